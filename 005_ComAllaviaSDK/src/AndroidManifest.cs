@@ -1,0 +1,1 @@
+[assembly: Android.Runtime.ResourceDesignerAttribute("Com.Allavia.SDK.Aofcameralib.Resource", IsApplication=false)]

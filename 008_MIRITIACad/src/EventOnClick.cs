@@ -1,0 +1,9 @@
+using System;
+
+namespace MIRITIA.Cad
+{
+    /// <summary>
+    /// Delegate per l'evento OnClick
+    /// </summary>
+    public delegate void EventOnClick(double dX, double dY);
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace MIRITIA.Cad
+{
+    /// <summary>
+    /// Delegate per l'evento EventOnGeneric
+    /// </summary>
+    public delegate void EventOnGeneric();
+}

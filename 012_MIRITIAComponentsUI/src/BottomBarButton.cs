@@ -1,0 +1,32 @@
+namespace MIRITIA.Components.UI
+{
+    /// <summary>
+    /// Buttons for the bottom bar; Space is listed among the buttons, so it occupies a slot like
+    /// any other.
+    /// </summary>
+    public enum BottomBarButton
+    {
+        None,
+        Back,
+        Option,
+        OK,
+        Cancel,
+        Space,
+        Add,
+        Undo,
+        Save,
+        Next,
+        Refresh,
+        Search,
+        Delete,
+        Share,
+        Down,
+        Up,
+        Select,
+        Edit,
+        Play,
+        Stop,
+        Download,
+        Photo
+    }
+}

@@ -1,0 +1,483 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Text.RegularExpressions;
+using Android.Widget;
+
+namespace MIRITIA.Core
+{
+    public class Common
+    {
+        #region Constantes y Variables
+        /// <summary>
+        /// Carriage return followed by line feed, built from the character codes 13 and 10.
+        /// </summary>
+        public static string CR = ((char)13).ToString() + (char)10;
+        public static string CRCR = CR + CR;
+
+        public static NumberFormatSettings nfs = new NumberFormatSettings();
+
+        public static OnLanguageStringsEventHandler ProcLanguageLoadStrings; 
+
+        public static string DecimalSeparator = ".";
+
+        public static StyleManager StyleManager = new StyleManager();
+
+        public static string[] strList = null;
+
+        #endregion
+        #region Funcions
+        /// <summary>
+        /// Loads the shared string table once; later calls return at once while strList is
+        /// non-null. A registered language handler wins over the built-in English list, and
+        /// BooleanToString relies on indexes 1 and 2 being the yes and no texts.
+        /// </summary>
+        public static void SetStrings()
+        {
+            if (strList != null) return;
+
+            if (ProcLanguageLoadStrings != null)
+            {
+                strList = ProcLanguageLoadStrings();
+                return;
+            }
+
+            strList = new string[6];
+            strList[0] = "OK";
+            strList[1] = "Yes";
+            strList[2] = "No";
+            strList[3] = "Cancel";
+            strList[4] = "Error";
+            strList[5] = "Stop";
+        }
+
+        /// <summary>
+        /// Trims both ends, then keeps only the first space of each run. The index stays put after
+        /// a removal so the character that slid into place is checked too, e.g. "a   b" becomes "a
+        /// b".
+        /// </summary>
+        public static string RemoveMultipleSpaces(string sLine)
+        {
+            string sResult = sLine.Trim();
+            bool bSpace = false;
+            bool bIncrement;
+
+            for (int i = 0; i < sResult.Length; )
+            {
+                bIncrement = true;
+                if (sResult[i] == ' ')
+                {
+                    if (bSpace)
+                    {
+                        sResult = sResult.Remove(i, 1);
+                        bIncrement = false;
+                    }
+                    else
+                    {
+                        bSpace = true;
+                    }
+                }
+                else
+                {
+                    bSpace = false;
+                }
+
+                if (bIncrement)
+                {
+                    i++;
+                }
+            }
+
+            return sResult;
+        }
+
+        public static void Swap(ref int iVal1, ref int iVal2)
+        {
+            int iVal = iVal1;
+            iVal1 = iVal2;
+            iVal2 = iVal;
+        }
+        public static void Swap(ref uint iVal1, ref uint iVal2)
+        {
+            uint iVal = iVal1;
+            iVal1 = iVal2;
+            iVal2 = iVal;
+        }
+		public static void Swap(ref float dVal1, ref float dVal2)
+		{
+			float dVal = dVal1;
+			dVal1 = dVal2;
+			dVal2 = dVal;
+		}
+        public static void Swap(ref double dVal1, ref double dVal2)
+        {
+            double dVal = dVal1;
+            dVal1 = dVal2;
+            dVal2 = dVal;
+        }
+        public static void Swap(ref string s1, ref string s2)
+        {
+            string s = s1;
+            s1 = s2;
+            s2 = s;
+        }
+        public static void Swap(ref XDouble dVal1, ref XDouble dVal2)
+        {
+            XDouble dVal = dVal1;
+            dVal1 = dVal2;
+            dVal2 = dVal;
+        }
+        public static void Swap(ref XYZPoint p1, ref XYZPoint p2)
+        {
+            XYZPoint p = p1;
+            p1 = p2;
+            p2 = p;
+        }
+
+        // Conversiones
+        public static double StringToDouble(string sValue)
+        {
+            bool bError = false;
+
+            return StringToDouble(sValue, out bError);
+        }
+        /// <summary>
+        /// Tries the configured number format first. On failure it swaps the decimal mark and
+        /// retries, so "1,5" and "1.5" can both be read. bError is set when every attempt fails,
+        /// and the result is then 0.
+        /// </summary>
+        public static double StringToDouble(string sValue, out bool bError)
+        {
+            double dRes = 0;
+            bError = false;
+            sValue = sValue.Trim();
+            try
+            {
+                dRes = Convert.ToDouble(sValue, nfs.nfi);
+                
+            }
+            catch
+            {
+                if (sValue.IndexOf(',') >= 0)
+                {
+                    sValue = sValue.Replace(',', '.');
+                    try
+                    {
+                        dRes = Convert.ToDouble(sValue, nfs.nfi);
+                    }
+                    catch
+                    {
+                        bError = true;
+                    }
+                }
+                else if (sValue.IndexOf('.') >= 0)
+                {
+                    // The second retry passes no format provider, so the comma form is read with
+                    // the current culture rather than nfs.
+                    sValue = sValue.Replace('.', ',');
+                    try
+                    {
+                        dRes = Convert.ToDouble(sValue);
+                    }
+                    catch
+                    {
+                        bError = true;
+                    }
+                }
+                else
+                {
+                    bError = true;
+                }
+            }
+
+            return dRes;
+        }
+        public static int StringToInt(string sValue)
+        {
+            bool _bError = false;
+
+            return StringToInt(sValue, out _bError);
+        }
+        /// <summary>
+        /// Leading and trailing blanks are ignored. Any conversion failure, including overflow,
+        /// returns 0 with bError set.
+        /// </summary>
+        public static int StringToInt(string sValue, out bool bError)
+        {
+            bError = false;
+            int iRes = 0;
+
+            try
+            {
+                sValue = sValue.Trim();
+                iRes = Convert.ToInt32(sValue);
+            }
+            catch
+            {
+                bError = true;
+            }
+            return iRes;
+        }
+        public static long StringToLong(string sValue)
+        {
+            bool bError = false;
+
+            return StringToLong(sValue, out bError);
+        }
+        public static long StringToLong(string sValue, out bool bError)
+        {
+            bError = false;
+            long iRes = 0;
+
+            try
+            {
+                sValue = sValue.Trim();
+                iRes = Convert.ToInt64(sValue);
+            }
+            catch
+            {
+                bError = true;
+            }
+
+            return iRes;
+        }
+
+        // FileName
+        public static bool ValidFileName(string sFile)
+        {
+            bool bRes = true;
+            if (sFile.Length > 0)
+            {
+                string uriPattern = @"[\~&*{}/:<>?|" + "\"]";
+                Regex reg = new Regex(uriPattern);
+                if (reg.IsMatch(sFile))
+                    bRes = false;
+            }
+            else
+            {
+                bRes = false;
+            }
+
+            return bRes;
+        }
+        /// <summary>
+        /// Accepts only letters, digits, '-', '_' and '/', compared case-insensitively after
+        /// upper-casing. An empty name is refused.
+        /// </summary>
+        public static bool ValidName(string sFile)
+        {
+            bool bRes = true;
+            if (sFile.Length > 0)
+            {
+                sFile = sFile.ToUpper();
+                for (int i = 0; i < sFile.Length; i++)
+                {
+                    if ((sFile[i] >= '0' && sFile[i] <= '9') ||
+                        (sFile[i] >= 'A' && sFile[i] <= 'Z') ||
+                         sFile[i] == '-' || sFile[i] == '_' || sFile[i] == '/')
+                        continue;
+
+                    bRes = false;
+                    break;
+                }
+            }
+            else
+            {
+                bRes = false;
+            }
+
+            return bRes;
+        }
+        /// <summary>
+        /// Same character check as ValidFileName, but a slash is allowed, so a path-like name can
+        /// pass.
+        /// </summary>
+        public static bool ValidNameExt(string sFile)
+        {
+            bool bRes = true;
+            if (sFile.Length > 0)
+            {
+                sFile = sFile.ToUpper();
+                string uriPattern = @"[\~&*{}:<>?|" + "\"]";
+                Regex reg = new Regex(uriPattern);
+                if (reg.IsMatch(sFile))
+                    bRes = false;
+            }
+            else
+            {
+                bRes = false;
+            }
+
+            return bRes;
+        }
+
+        /// <summary>
+        /// Uses decimal units. Below 1000 it shows bytes, above 1000000 megabytes with one decimal,
+        /// and whole kilobytes otherwise. Exactly 1000000 gives "1000 Kbytes", and 2500000 gives
+        /// "2.5 Mbytes" (the decimal mark depends on the current culture).
+        /// </summary>
+        public static string FileLengthToString(long iLength)
+        {
+            string sRes;
+            if (iLength < 1000)
+            {
+                sRes = iLength.ToString() + " bytes";
+            }
+            else if (iLength > 1000000)
+            {
+                double dMLength = iLength / 1000000.0;
+                sRes = dMLength.ToString("F1") + " Mbytes";
+            }
+            else
+            {
+                sRes = (iLength / 1000).ToString() + " Kbytes";
+            }
+
+            return sRes;
+        }
+
+        /// <summary>
+        /// Increments the trailing run of digits, e.g. "File009" gives "File010" and "File" gives
+        /// "File1". Leading zeros keep the original width, so "File99" gives "File100".
+        /// </summary>
+        public static string GetNextName(string sName)
+        {
+            string sNum = "";
+            int i = sName.Length - 1;
+            while (i >= 0)
+            {
+                // The characters '/' and ':' bracket '0'..'9', so this stops at the first
+                // non-digit from the end.
+                if (sName[i] <= '/' || sName[i] >= ':')
+                    break;
+
+                sNum = sName[i] + sNum;
+                --i;
+            }
+
+            int iCeros = 0;
+            int iTam = sNum.Length;
+            for (i = 0; i < sNum.Length; i++)
+            {
+                if (sNum[i] != '0')
+                    break;
+
+                ++iCeros;
+            }
+
+            string sNomBase = sName.Substring(0, sName.Length - sNum.Length);
+            // An empty digit run converts to 0, so a name with no trailing digits gets 1. A run
+            // too long for a long converts to 0 as well.
+            sNum = (Common.StringToLong(sNum) + 1).ToString();
+            if (iCeros > 0)
+                sNum = sNum.PadLeft(iTam, '0');
+
+            return sNomBase + sNum;
+        }
+
+        /// <summary>
+        /// Turns the literal two-character escapes backslash-r backslash-n into a real line break.
+        /// </summary>
+        public static string SetCR(string sValue)
+        {
+            return sValue.Replace("\\r\\n", CR);
+        }
+
+        public static string StringToUnicodeString(string sValue)
+        {
+            bool bUnicode = false;
+
+            foreach (char c in sValue)
+            {
+                if (c > 127)
+                {
+                    bUnicode = true;
+                    break;
+                }
+            }
+
+            if (bUnicode)
+            {
+                StringBuilder sb = new StringBuilder();
+
+                foreach (char c in sValue)
+                {
+                    string sec = "\\u+" + ((int)c).ToString("x4");
+                    sb.Append(sec);
+                }
+
+                return sb.ToString();
+            }
+
+            return sValue;
+        }
+
+        public static string BooleanToString(bool value)
+        {
+            SetStrings();
+            if (value)
+                return strList[1];
+            else
+                return strList[2];
+        }
+
+        /// <summary>
+        /// ASCII encoding turns characters outside 0 to 127 into '?', so this round trip is lossy
+        /// for such text.
+        /// </summary>
+        public static byte[] StringToByteArray(string sData)
+        {
+            return Encoding.ASCII.GetBytes(sData);
+        }
+
+        public static string ByteArrayToString(byte[] data)
+        {
+            return Encoding.ASCII.GetString(data, 0 , data.Length);
+        }
+        public static string ByteArrayToString(byte[] data, int iCount)
+        {
+            return Encoding.ASCII.GetString(data, 0, iCount);
+        }
+
+        public static string TimeToStringShort(DateTime time)
+        {
+            return time.ToString(nfs.dtfi.ShortTimePattern);
+        }
+        public static string TimeToStringLong(DateTime time)
+        {
+            return time.ToString(nfs.dtfi.LongTimePattern);
+        }
+        public static string DateToStringShort(DateTime date)
+        {
+            return date.ToString(nfs.dtfi.ShortDatePattern);
+        }
+        public static string DateToStringLong(DateTime date)
+        {
+            return date.ToString(nfs.dtfi.LongDatePattern);
+        }
+
+        /// <summary>
+        /// Converts a Celsius value to the requested unit, e.g. 100 °C gives 212 °F. Any unit other
+        /// than Fahrenheit is returned unchanged.
+        /// </summary>
+        public static double CelsiusToValue(double dTemp, TemperatureUnit unit)
+        {
+            if (unit == TemperatureUnit.Fahrenheit)
+                return (dTemp * 1.8) + 32;
+
+            return dTemp;
+        }
+        /// <summary>
+        /// Inverse of CelsiusToValue, e.g. 212 °F gives 100 °C.
+        /// </summary>
+        public static double ValueToCelsius(double dTemp, TemperatureUnit unit)
+        {
+            if (unit == TemperatureUnit.Fahrenheit)
+                return (dTemp - 32) / 1.8;
+
+            return dTemp;
+        }
+
+        #endregion
+    }
+}

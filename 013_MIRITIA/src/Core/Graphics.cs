@@ -1,0 +1,30 @@
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+namespace MIRITIA.Core
+{
+    public class Graphics
+    {
+        /// <summary>
+        /// Divides by the display density, subtracting 0.5 before the cast truncates toward zero.
+        /// At density 2, 100 px gives 49 dp.
+        /// </summary>
+        public static int PixelToDP(Context context, int pixels)
+        {
+            return (int)((pixels - 0.5f) / context.Resources.DisplayMetrics.Density);
+        }
+
+        /// <summary>
+        /// Adds 0.5 before truncating, so the result rounds to the nearest pixel, e.g. 10 dp at
+        /// density 1.5 gives 15 px.
+        /// </summary>
+        public static int DPToPixel(Context context, int dp)
+        {
+            return (int)(dp * context.Resources.DisplayMetrics.Density + 0.5f);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+namespace Surveying {
+	/// <summary>
+	/// One paired observation of the same point in the source and target frames.
+	/// </summary>
+	public class ControlPoint {
+		
+		#region Variables membro privat
+		public int m_iID;
+        /// <summary>
+        /// The adjustment reads only the X and Y fields; Z and weight are stored but not used
+        /// there.
+        /// </summary>
+        public double m_dXOr, m_dYOr, m_dZOr, m_dXDest, m_dYDest, m_dZDest, m_dWeight;
+
+		#endregion
+
+		#region Constructor
+		public ControlPoint(int iID, double dXOr, double dYOr, double dZOr, double dXDest, double dYDest, double dZDest, double dWeight) {
+            m_iID = iID;
+            m_dXOr = dXOr;
+            m_dYOr = dYOr;
+            m_dZOr = dZOr;
+            m_dXDest = dXDest;
+            m_dYDest = dYDest;
+            m_dZDest = dZDest;
+            m_dWeight = dWeight;
+		}
+
+		#endregion
+	}
+}

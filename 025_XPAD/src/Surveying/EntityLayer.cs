@@ -1,0 +1,213 @@
+using System;
+using System.Collections.Generic;
+using System.Collections;
+using System.Linq;
+
+using MIRITIA.Core;
+using MIRITIA.Camera;
+using XPAD;
+using XPAD.Surfaces;
+using MIRITIA.Cad;
+using MIRITIA.Chart;
+using XPAD.Surfaces.Levelling;
+using System.Drawing;
+using LogicNP.CryptoLicensing;
+using MIRITIA.Modelling;
+using MIRITIA.Command;
+using XPAD.Surfaces.Topographic;
+
+namespace Surveying
+{
+    public class EntityLayer : CadRecord
+    {
+        //* ***************
+        //* Data Management
+        //* ***************
+        public EntityCollection Entities;
+        public List<CadEntity> TopoEntities;
+
+        public EntityLayer(CommandLineInvoker doc, string name) : base(doc, name, (XPAD.Document.SubDocumentType)ResourceIds.GetInt(107022))
+        {
+            Entities = new EntityCollection();
+            // The layer starts hidden when the resource value is non-zero.
+            IsHidden = ResourceIds.GetInt(107026) != 0;
+            TopoEntities = null;
+        }
+
+        public static short DefaultColor = (short)ResourceIds.GetInt(107030);
+        public static short DefaultLineWeight = (short)ResourceIds.GetInt(107034);
+
+        public override void ClearAll()
+        {
+            base.ClearAll();
+            Entities.Clear();
+            // TopoEntities is null from construction until it is assigned, so it is checked before
+            // clearing.
+            if (TopoEntities != null)
+                TopoEntities.Clear();
+        }
+
+        //*********
+        //* Regen
+        //*********
+        public override void Regen(XCAD cad, List<CadEntity> lstDisplayList)
+        {
+            // The surface style is set before the entities regenerate so they are drawn smooth.
+            TSurface.CurrentSurfaceStyle = TSurfaceStyle.Smooth;
+            Entities.Regen(OwnerDocument, cad, lstDisplayList);
+        }
+        public override void RegenGoogleMap(Android.Gms.Maps.GoogleMap map, ref Android.Gms.Maps.Model.LatLngBounds.Builder bounds)
+        {
+            Entities.RegenGoogleMap(OwnerDocument, map, ref bounds);
+        }
+        public override void RegenGL3DViewer(GL3DRenderer renderer, List<GLBasicEntity> lstEntities)
+        {
+            Entities.RegenGL3DViewer(OwnerDocument, renderer, lstEntities);
+        }
+        public override void RegenOsmMap(MIRITIA.GMaps.OsmMapViewer map)
+        {
+            Entities.RegenOsmMap(OwnerDocument, map);
+        }
+        public override void UpdateTopoEntities(RecordFile db, CommandLineInvoker doc)
+        {
+            Entities.UpdateTopoEntities(db, doc);
+        }
+        public override bool RemoveItem(CadEntity data)
+        {
+            return Entities.RemoveItem(data);
+        }
+        //* Content Management
+        public void Refresh()
+        {
+            // Only this layer's entities are cleared, and the owner document is passed in.
+            Entities.Clear(OwnerDocument);
+        }
+        public void AddPolyline(ArrayList arX, ArrayList arY, bool bClosed)
+        {              
+            int type = 15;
+            short color = DefaultColor;
+            short style = DefaultLineWeight;
+            float size = 1.6f;
+
+            PolylineEntity list = new PolylineEntity();
+            list.LayerIndex = type;
+            list.ColorIndex = color;
+            list.LineTypeIndex = style;
+            list.LineTypeScale2 = size;
+            list.IsClosed = bClosed;
+            // arY must hold at least as many items as arX, and each item must be a boxed double. A
+            // boxed int or float throws InvalidCastException on unboxing.
+            for (int i = 0; i < arX.Count; i++)
+            {
+                PointRecord rec = new PointRecord();
+                rec.Location.X = (double)arX[i];
+                rec.Location.Y = (double)arY[i];
+                list.AddVertex(rec);
+            }
+            // The entity is saved to the data engine before it is added to the surfaces
+            // collection, so the collection only receives an entity that has already been saved.
+            list.Save(OwnerDocument.DataEngine);
+            // New entities go to OwnerDocument.Surfaces.Entities, not to this layer's Entities.
+            OwnerDocument.Surfaces.Entities.Add(list);
+        }
+
+        public void AddPolylineWithZ(ArrayList arX, ArrayList arY, ArrayList arZ, bool bClosed)
+        {
+            int type = 15;
+            short color = DefaultColor;
+            short style = DefaultLineWeight;
+            float size = 1.6f;
+
+            PolylineEntity list = new PolylineEntity();
+            list.LayerIndex = type;
+            list.ColorIndex = color;
+            list.LineTypeIndex = style;
+            list.LineTypeScale2 = size;
+            list.IsClosed = bClosed;
+            for (int i = 0; i < arX.Count; i++)
+            {
+                PointRecord rec = new PointRecord();
+                rec.Location.X = (double)arX[i];
+                rec.Location.Y = (double)arY[i];
+                // Z is set and marked present so the vertex counts as three-dimensional;
+                // AddPolyline leaves IsValue untouched.
+                rec.Location.Z.Value = (double)arZ[i];
+                rec.Location.Z.IsValue = true;
+                list.AddVertex(rec);
+            }
+            list.Save(OwnerDocument.DataEngine);
+            OwnerDocument.Surfaces.Entities.Add(list);
+        }
+
+        public void AddLine(MIRITIA.Core.XYZPoint ptP1, MIRITIA.Core.XYZPoint ptP2, string strLayer)
+        {
+            CadLine data = new CadLine();
+            // The secondary flags record the id of the surfaces record that owns the line.
+            data.SecondaryFlags = OwnerDocument.Surfaces.RecordId;
+            // The layer is looked up by name and its DataFlags are used as the layer index. The
+            // resource values supply the boolean and colour and style arguments of the lookup.
+            data.LayerIndex = OwnerDocument.Layers.GetEntryFromName(OwnerDocument.DataEngine, strLayer, ResourceIds.GetInt(106958) != 0, (short)ResourceIds.GetInt(106962), (short)ResourceIds.GetInt(106966)).DataFlags;
+            data.ColorIndex = DefaultColor;
+            data.LineTypeIndex = DefaultLineWeight;
+            data.LineTypeScale2 = 1.4F;
+            data.Start = ptP1;
+            data.End = ptP2;
+            data.Save(OwnerDocument.DataEngine);
+            OwnerDocument.Surfaces.Entities.Add(data);
+        }
+
+        public int GetEntityCount()
+        {
+            return Entities.Count;
+        }
+
+
+        /// <summary>
+        /// Returns true only for a CadLine or a PolylineEntity at a valid index. Any other entity
+        /// type, or an out-of-range index, gives false with a two-element array of default points
+        /// and White.
+        /// </summary>
+        public bool TryGetEntityGeometry(int index, out MIRITIA.Core.XYZPoint[] ptSrc, out Android.Graphics.Color clColor)
+        {
+            bool bOk = false;
+            ptSrc = new XYZPoint[2]; ;
+            clColor = Android.Graphics.Color.White;
+            if ((index >= 0) && (index < Entities.Count))
+            {
+                CadLine dataPt;
+                PolylineEntity dataList;
+                if (Entities[index] is CadLine)
+                {
+                    dataPt = (CadLine)Entities[index];
+                    short iColor = dataPt.ColorIndex;
+                    // A colour index below XPADColors.eNone means the entity carries no colour of
+                    // its own, so the layer colour is used instead.
+                    if (iColor < (short)XPADColors.eNone)
+                        iColor = dataPt.GetLayerColor(OwnerDocument);
+                    clColor = new Android.Graphics.Color(XCAD.CADColors[iColor]);
+                    // A line always yields exactly two points, start then end.
+                    XYZPoint[] segments = new XYZPoint[2];
+                    segments[0] = dataPt.Start;
+                    segments[1] = dataPt.End;
+                    ptSrc = segments;
+                    bOk = true;
+                }
+                else if (Entities[index] is PolylineEntity)
+                {
+                    dataList = (PolylineEntity)Entities[index];
+                    short iColor = dataList.ColorIndex;
+                    if (iColor < (short)XPADColors.eNone)
+                        iColor = dataList.GetLayerColor(OwnerDocument);
+                    clColor = new Android.Graphics.Color(XCAD.CADColors[iColor]);
+                    // The array is sized to the vertex count, so a polyline with no vertices still
+                    // returns true with an empty array.
+                    ptSrc = new XYZPoint[dataList.Vertices.Count];
+                    for (int i = 0; i < dataList.Vertices.Count; i++)
+                        ptSrc[i] = dataList.Vertices[i].Location;
+                    bOk = true;
+                }
+            }
+            return bOk;
+        }
+    }
+}

@@ -1,0 +1,93 @@
+#region using
+
+using System;
+using System.Text;
+using MIRITIA.Core;
+
+#endregion
+
+namespace Surveying
+{
+    internal partial class SurveyExporter
+    {
+        #region private methods
+
+        /// <summary>
+        /// Displays the time in HH:MM:SS format.
+        /// </summary>
+        /// <param name="aTime"></param>
+        /// <returns>string in HH:MM:SS format</returns>
+        private string FormatTime(DateTime aTime)
+        {
+            // Each part is padded to two digits, so 9:05:03 becomes "09:05:03". Hour is on the
+            // 24-hour clock, so 14:30:00 stays "14:30:00".
+            StringBuilder sb = new StringBuilder();
+            sb.Append(aTime.Hour.ToString().PadLeft(2, '0'));
+            sb.Append(':');
+            sb.Append(aTime.Minute.ToString().PadLeft(2, '0'));
+            sb.Append(':');
+            sb.Append(aTime.Second.ToString().PadLeft(2, '0'));
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Splits value into exactly three numbers. Any other part count, such as no separator or
+        /// an extra one, yields 0 for all three outputs, so a malformed value cannot be told apart
+        /// from a real all-zero value.
+        /// </summary>
+        private void ParseTime(string value, out int x, out int y, out int z)
+        {
+            string[] str = value.Split(new char[] { (char)ResourceIds.GetInt(163675) });
+            if (str.Length == 3)
+            {
+                x = Common.StringToInt(str[0]);
+                y = Common.StringToInt(str[1]);
+                z = Common.StringToInt(str[2]);
+            }
+            else
+            {
+                x = 0;
+                y = 0;
+                z = 0;
+            }
+        }
+
+        /// <summary>
+        /// Same three-part rule as ParseTime, but the separator comes from a different resource id,
+        /// so the two can differ.
+        /// </summary>
+        private void ParseDate(string data, out int point, out int dir, out int trig)
+        {
+            string[] str = data.Split(new char[] { (char)ResourceIds.GetInt(163715) });
+            if (str.Length == 3)
+            {
+                point = Common.StringToInt(str[0]);
+                dir = Common.StringToInt(str[1]);
+                trig = Common.StringToInt(str[2]);
+            }
+            else
+            {
+                point = 0;
+                dir = 0;
+                trig = 0;
+            }
+
+        }
+
+        /// <summary>
+        /// This will replace the carriage returns and special characters in a string and
+        /// replace it with proper characters so that info can be stored without any problems.
+        /// </summary>
+        /// <param name="s"></param>
+        /// <returns>string with carriage return and special characters updated.</returns>
+        private string NormalizeNewlines(string s)
+        {
+            // Carriage returns become spaces before the character swap, so every line break in s
+            // ends as a space.
+            s = s.Replace(Common.CR, " ");//replaces carriage return with space
+            return s.Replace((char)ResourceIds.GetInt(163747), (char)ResourceIds.GetInt(163751));//replaces special character with a replacement character
+        }
+
+        #endregion
+    }
+}

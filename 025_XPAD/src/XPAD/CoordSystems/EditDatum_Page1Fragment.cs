@@ -1,0 +1,117 @@
+using System.Collections;
+
+using Android.OS;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using Android.Runtime;
+using Android.Graphics;
+using Android.Media;
+
+using MIRITIA;
+using MIRITIA.Core;
+using MIRITIA.CoordTransf;
+using MIRITIA.Components;
+using MIRITIA.Components.UI;
+using XPAD.ImpExp;
+
+namespace XPAD.CoordSystems
+{
+    /// <summary>
+    /// General tab: name, shift type and the three axis shifts. Values live in fields between
+    /// pauses so the controls can be refilled.
+    /// </summary>
+    public class EditDatum_Page1Fragment : Android.Support.V4.App.Fragment
+    {
+        public Android.Views.View   view;
+        EditDatumActivity           mActivity;
+        internal PanelTextInput		NameInput;
+        internal PanelComboInput	TypeInput;
+        internal PanelDistanceInput ShiftXInput;
+        internal PanelDistanceInput ShiftYInput;
+        internal PanelDistanceInput ShiftZInput;
+
+        private ArrayList           _shiftTypes;
+        private string              _name               =   "";
+        private double              _shiftX				=   0;
+        private double              _shiftY				=   0;
+        private double              _shiftZ				=   0;
+        private int                 _shiftType			=   0;
+
+        /// <summary>
+        /// Parameterless constructor for the fragment system, which can recreate the fragment
+        /// without an activity.
+        /// </summary>
+        public EditDatum_Page1Fragment()
+        {
+        }
+        /// <summary>
+        /// Copies the starting values from the datum. Bursa-Wolf maps to combo position 1 and every
+        /// other type maps to 0.
+        /// </summary>
+        public EditDatum_Page1Fragment(EditDatumActivity activity)
+        {
+            mActivity	            =   activity;
+            _name	                =   mActivity.CurrentDatum.Name;
+            _shiftX		            =   mActivity.CurrentDatum.ShiftX;
+            _shiftY		            =   mActivity.CurrentDatum.ShiftY;
+            _shiftZ		            =   mActivity.CurrentDatum.ShiftZ;
+            if (mActivity.CurrentDatum.DatumType == TDatumType.datBursaWolf)
+                _shiftType	        =   1;
+            else
+                _shiftType	        =   0;
+
+            // The order here must match the positions used elsewhere: 0 is geocentric and 1 is
+            // Bursa-Wolf, both in the activity's validation and in the tab switch.
+            _shiftTypes = new System.Collections.ArrayList();
+            _shiftTypes.Add(Common.StringGeocentric);
+            _shiftTypes.Add(Common.StringBursaWolf);
+        }
+
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+        }
+
+        public override void OnPause ()
+        {
+            base.OnPause();
+            //Save Data
+            saveDataOnPause();
+        }
+
+        /// <summary>
+        /// Runs on every pause, so the controls must already exist by then.
+        /// </summary>
+        void saveDataOnPause()
+        {
+            _name						=   NameInput.EditComponent.Text;
+            _shiftX						=   ((DoubleEdit)ShiftXInput.EditComponent).Value;
+            _shiftY						=   ((DoubleEdit)ShiftYInput.EditComponent).Value;
+            _shiftZ						=   ((DoubleEdit)ShiftZInput.EditComponent).Value;
+            _shiftType					=   TypeInput.ComboComponent.SelectedItemPosition;
+        }
+
+        void updateOtherControls()
+        {
+            NameInput.EditComponent.Text = _name;
+            ((DoubleEdit)ShiftXInput.EditComponent).Value = _shiftX;
+            ((DoubleEdit)ShiftYInput.EditComponent).Value = _shiftY;
+            ((DoubleEdit)ShiftZInput.EditComponent).Value = _shiftZ;
+            // The spinner is filled inside a Begin/EndUpdate pair around the reload.
+            TypeInput.ComboComponent.BeginUpdate();
+            TypeInput.ComboComponent.SetSpinner(TypeInput.Caption, _shiftTypes, _shiftType);
+            TypeInput.ComboComponent.EndUpdate();
+        }
+
+        /// <summary>
+        /// The combo position is passed on as the shift type: position 1 shows the rotation-point
+        /// tab and 0 hides it.
+        /// </summary>
+        void onShiftTypeChanged(object sender, AdapterView.ItemSelectedEventArgs e)
+        {
+            mActivity.UpdateTabTitles(e.Position);
+        }
+    }
+}

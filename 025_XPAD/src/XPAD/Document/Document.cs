@@ -1,0 +1,36 @@
+using XPAD.Settings;
+using MIRITIA.Core;
+using MIRITIA.Collaborative;
+using MIRITIA.Modelling;
+using MIRITIA.Modelling.GPS;
+using PbfLibBinding;
+using MIRITIA.Modelling.Alrinor;
+using Android.Gms.Maps;
+
+namespace XPAD.Document
+{
+	/// <summary>
+	/// Callback handed the map once it is available.
+	/// </summary>
+	public delegate void MapReady(GoogleMap map);
+	public delegate void TExternal_OnAfterOpenDocument();
+	public delegate void TExternal_OnBeforeCloseDocument();
+}
+
+namespace XPAD.Document
+{
+	/// <summary>
+	/// Struktura pro obecna fixni target data
+	/// </summary>
+	public struct TPSFixedTargetData
+	{
+		// Absolutni uhlova vodorovna hodnota v prepoctenem jednotkovem systemu
+		public double HorizontalAngle;
+
+		/// <summary>
+		/// Distance kept as XDouble beside a plain double angle.
+		/// </summary>
+		public XDouble HorizontalDistance;
+	};
+
+}

@@ -1,0 +1,80 @@
+using MIRITIA.Core;
+using MIRITIA.Modelling;
+
+namespace XPAD.Settings
+{
+	/// <summary>
+	/// Typ akce na XDo tlacitku
+	/// </summary>
+	public enum XDoAction
+	{
+		/// <summary>
+		/// Zadna
+		/// </summary>
+		None = 0,
+
+		/// <summary>
+		/// Mereni
+		/// </summary>
+		Measure = 1,
+
+		/// <summary>
+		/// Zameri a ziska bod
+		/// </summary>
+		MeasureAndSave = 2,
+
+		/// <summary>
+		/// ZIjizeni aktivni
+		/// </summary>
+		GPSStatus = 3,
+
+		/// <summary>
+		/// Instrumentalni x-pole
+		/// </summary>
+		XPole = 4,
+
+		/// <summary>
+		/// Dalsi bod
+		/// </summary>
+		NextPoint = 5,
+
+		/// <summary>
+		/// Vybrat target
+		/// </summary>
+		TPSSelectTarget = 6,
+
+		/// <summary>
+		/// Prepinani mod jenotky a tps
+		/// </summary>
+		TPSRobotic = 7,
+
+		/// <summary>
+		/// Prepinani prism search
+		/// </summary>
+		TPSPrismSearch = 8,
+
+		/// <summary>
+		/// Start/End line
+		/// </summary>
+		StartEndLine = 9,
+		
+		/// <summary>
+		/// Prepinani target
+		/// </summary>
+		SwitchTarget = 10,
+	}
+}
+
+namespace XPAD.SmartPole
+{
+	/// <summary>
+	/// Unknown is first, so it is the default value of an unset field.
+	/// </summary>
+	public enum SmartLocalSystemStatus
+	{
+		Unknown,
+		None,
+		Calculated,
+		Disconnected,
+	}
+}

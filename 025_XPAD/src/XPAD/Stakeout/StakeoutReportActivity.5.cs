@@ -1,0 +1,113 @@
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Webkit;
+using Android.Widget;
+using Java.IO;
+using MIRITIA.Components.UI;
+using MIRITIA.Components.UI.Dialogs;
+using MIRITIA.Components.UI.ToolBar;
+using MIRITIA.Dxf;
+using MIRITIA.Report;
+using MIRITIA.XD;
+using System;
+using XPAD;
+using XPAD.Stakeout;
+using XPAD.Survey;
+
+namespace XPAD.Stakeout
+{
+	public partial class StakeoutReportActivity : BaseActivity, IOnBarListener
+	{
+		/// <summary>
+		/// Writes the stakeout-difference table: two header rows once, then one row per staked
+		/// point, newest first; nothing is written when no staked or not-recorded staked point
+		/// exists.
+		/// </summary>
+		private void FillReport5()
+		{
+			var lblStyle = report.Data.Styles[(int)ReportStyleList.style1];
+			var cellDataStyle = report.Data.Styles[(int)ReportStyleList.style5];
+			var cellValueStyle = report.Data.Styles[(int)ReportStyleList.style10];
+			var cellValueGreenStyle = report.AddStyle(ReportStyle_HorizontalAlignment.Right, ReportStyle_VerticalAlignment.Middle, MIRITIA.Drawing.Rgba.RED);
+			var isOddRow = true;
+
+			for (var i = this.m_lstReportData.Count - 1; i >= 0; i--)
+			{
+				var point = this.m_lstReportData[i];
+
+				if (point.ReportDataType == Survey.ReportDataType.Report_StakedPoint ||
+					point.ReportDataType == Survey.ReportDataType.Report_StakedPoint_NotRecorded)
+				{
+					if (isOddRow)
+					{
+						// Each label entry must split into at least six parts on SEP_CHAR, one per
+						// column, or indexing aux[5] throws.
+						var aux = Labels[0].Split(MIRITIA.Constants.SEP_CHAR);
+
+						report.AddRow(isOddRow);
+						report.AddCell(ReportCellDataType.Label, aux[0], cellDataStyle);
+						report.AddCell(ReportCellDataType.Label, aux[1], cellDataStyle);
+						report.AddCell(ReportCellDataType.Label, aux[2], lblStyle);
+						report.AddCell(ReportCellDataType.Label, aux[3], lblStyle);
+						report.AddCell(ReportCellDataType.Label, aux[4], lblStyle);
+						report.AddCell(ReportCellDataType.Label, aux[5], lblStyle);
+
+						aux = Labels[1].Split(MIRITIA.Constants.SEP_CHAR);
+						report.AddRow(isOddRow, false);
+						report.AddCell(ReportCellDataType.Label, aux[0], cellValueGreenStyle);
+						report.AddCell(ReportCellDataType.Label, aux[1], cellDataStyle);
+						report.AddCell(ReportCellDataType.Label, aux[2], lblStyle);
+						report.AddCell(ReportCellDataType.Label, aux[3], lblStyle);
+						report.AddCell(ReportCellDataType.Label, aux[4], lblStyle);
+						report.AddCell(ReportCellDataType.Label, aux[5], lblStyle);
+
+						// Clearing the flag keeps the headers to a single pair, and it also makes
+						// every data row call AddRow with true.
+						isOddRow = false;
+					}
+
+					var sDltH = this.Formatter.LineStore.FormatSlope(point.StakedSlope - point.TargetSlope, true);
+					var sDltStation = this.Formatter.LineStore.FormatStation(point.StakedStation - point.TargetStation, true);
+					var sDltOffset = this.Formatter.LineStore.FormatName(point.StakedOffset - point.TargetOffset, true);
+					string sDltV;
+					// The height difference needs both heights; if either is missing the cell
+					// shows NULL_TEXT instead of a number.
+					if (point.StakedPosition.Z.IsValue && point.TargetPosition.Z.IsValue)
+					{
+						// Unlike the other columns this is target minus staked, so a staked point
+						// 0.05 lower than its target shows +0.05.
+						sDltV = this.Formatter.LineStore.FormatHeight((point.TargetPosition.Z.Value - point.StakedPosition.Z.Value), true);
+					}
+					else
+					{
+						sDltV = MIRITIA.Resources.NULL_TEXT;
+					}
+
+					report.AddRow(!isOddRow);
+					report.AddCell(ReportCellDataType.Label, string.Empty, cellValueGreenStyle);
+					report.AddCell(ReportCellDataType.Label, point.StakedPoint, cellValueGreenStyle);
+					report.AddCell(ReportCellDataType.Label, sDltH, cellValueStyle);
+					report.AddCell(ReportCellDataType.Label, sDltStation, cellValueStyle);
+					report.AddCell(ReportCellDataType.Label, sDltOffset, cellValueStyle);
+
+					if (sDltV == MIRITIA.Resources.NULL_TEXT)
+					{
+						report.AddCell(ReportCellDataType.Label, sDltV, cellValueStyle);
+					}
+					else
+					{
+						report.AddCell(ReportCellDataType.Label, sDltV, cellValueStyle);
+					}
+				}
+			}
+
+			// A false flag means at least one point row was written, so the closing row follows
+			// only then.
+			if (!isOddRow)
+			{
+				report.AddRow(isOddRow, false);
+			}
+		}
+	}
+}

@@ -1,0 +1,103 @@
+using System;
+
+using Android.App;
+using Android.OS;
+using Android.Widget;
+using Android.Views;
+
+using MIRITIA.Report;
+using XPAD.Survey;
+
+namespace XPAD.Stakeout
+{
+	public partial class StakeoutReportActivity : MIRITIA.Components.UI.BaseActivity, MIRITIA.Components.UI.ToolBar.IOnBarListener
+	{
+        #region Private methods
+
+        private void FillReport()
+		{
+
+			bool bFirstTime = true;
+			string strValue, strValueZ, strValueZTarget, strValueZStaked;
+			string[] arrTargetParts;
+			StakeoutData data;
+			ReportStyle fontNormalCenter = report.Data.Styles[(int)ReportStyle_Type.HeaderCenter];
+			ReportStyle fontNormalCenterBorder = report.Data.Styles[(int)ReportStyle_Type.DataNormalCenterBorder];
+			ReportStyle fontNormalRight = report.Data.Styles[(int)ReportStyle_Type.DataNormalRight];
+			ReportStyle fontHeader = report.AddStyle(MIRITIA.Report.ReportStyle_HorizontalAlignment.MIRITIA_Report_HorizontalAlignment_Center, MIRITIA.Report.ReportStyle_VerticalAlignment.MIRITIA_Report_VerticalAlignment_Center, Surveying.ResourceIds.GetInt(213367));
+			// Walks the list from last to first, so rows appear in reverse order of how entries
+			// were added to m_lstReportData.
+			for (int i = m_lstReportData.Count - 1; i >= 0; i--)
+			{
+				data = m_lstReportData[i];				
+				//Add cells depending the type of data
+					if (data.ReportDataType == StakeoutData_ReportType.ReportHeader)
+					{
+						// The two header rows are written only once, before the first ReportHeader
+						// entry; if no entry has that type, the table gets no headers and no rows.
+						if (bFirstTime) {
+							// Labels[0] must hold at least four comma-separated parts: the name
+							// column title and the three height titles. Fewer parts throw
+							// IndexOutOfRangeException.
+							arrTargetParts = Labels[0].Split(',');
+							report.AddRow(false, false);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[0], fontNormalCenterBorder);
+							// Header order must match the coordinate order used for the data cells
+							// below, or titles and values end up in the wrong columns.
+							if (AppState.Formatting.CoordinateOptions.CoordOrderXY) {
+								report.AddCell(MIRITIA.Report.ReportCellDataType.Text, AppState.Formatting.CoordinateOptions.EastName, fontNormalCenter);
+								report.AddCell(MIRITIA.Report.ReportCellDataType.Text, AppState.Formatting.CoordinateOptions.NorthName, fontNormalCenter);
+							} else {
+								report.AddCell(MIRITIA.Report.ReportCellDataType.Text, AppState.Formatting.CoordinateOptions.NorthName, fontNormalCenter);
+								report.AddCell(MIRITIA.Report.ReportCellDataType.Text, AppState.Formatting.CoordinateOptions.EastName, fontNormalCenter);
+							}
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[1], fontNormalCenter);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[2], fontNormalCenter);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[3], fontNormalCenter);
+							report.AddRow(false, false);
+							// Labels[1] is the second header row and needs at least six
+							// comma-separated parts.
+							arrTargetParts = Labels[1].Split(',');
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[0], fontHeader);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[1], fontHeader);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[2], fontHeader);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[3], fontNormalCenter);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[4], fontNormalCenter);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[5], fontNormalCenter);
+							// This empty seventh cell makes the second header row one cell wider
+							// than the data rows.
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, "");
+							bFirstTime = false;
+						}
+
+						// The difference is staked minus target, so a positive value means the
+						// staked point is above the target. For example, staked 101.25 and target
+						// 100.00 give 1.25. Both Z values must have a value, or .Value throws.
+						strValueZTarget = AppState.Formatting.FormatHeight(data.StakedPosition.Z.Value - data.TargetPosition.Z.Value, Surveying.ResourceIds.GetInt(213759) != 0);
+						strValueZStaked = AppState.Formatting.FormatHeight(data.StakedPosition.Z.Value, Surveying.ResourceIds.GetInt(213763) != 0);
+						strValueZ = AppState.Formatting.FormatHeight(data.TargetPosition.Z.Value, Surveying.ResourceIds.GetInt(213767) != 0);
+						report.AddRow(false, false);
+						report.AddCell(MIRITIA.Report.ReportCellDataType.Text, data.StakedPoint, fontHeader);						
+						// With CoordOrderXY the X coordinate is shown under EastName; otherwise Y
+						// comes first, matching the header order above.
+						if (AppState.Formatting.CoordinateOptions.CoordOrderXY) {
+							strValue = AppState.Formatting.FormatName(data.StakedPosition.X, Surveying.ResourceIds.GetInt(213799) != 0);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValue, fontNormalRight);
+							strValue = AppState.Formatting.FormatName(data.StakedPosition.Y, Surveying.ResourceIds.GetInt(213823) != 0);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValue, fontNormalRight);
+						} else {
+							strValue = AppState.Formatting.FormatName(data.StakedPosition.Y, Surveying.ResourceIds.GetInt(213847) != 0);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValue, fontNormalRight);
+							strValue = AppState.Formatting.FormatName(data.StakedPosition.X, Surveying.ResourceIds.GetInt(213871) != 0);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValue, fontNormalRight);
+						}
+						report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValueZTarget, fontNormalRight);
+						report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValueZStaked, fontNormalRight);
+						report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValueZ, fontNormalRight);
+					}				
+			}
+		}	
+
+        #endregion
+    }
+}

@@ -1,0 +1,223 @@
+using System;
+
+using Android.OS;
+using Android.Net;
+using Android.App;
+using Android.Views;
+using Android.Widget;
+using Android.Content;
+using Android.Runtime;
+using Android.Provider;
+
+using Android.Support.V4.App;
+using Android.Support.V7.App;
+
+using MIRITIA.Core;
+using MIRITIA.Core.Common;
+using MIRITIA.Core.Data;
+using MIRITIA.Core.Component;
+using MIRITIA.Core.Coordinates;
+using MIRITIA.Core.Instruments;
+using MIRITIA.Core.SRS;
+
+using MIRITIA.Maps;
+using MIRITIA.Maps.Android;
+using MIRITIA.Maps.Entities;
+
+using MIRITIA.Dxf;
+using MIRITIA.Dxf.Exchanges;
+
+using MIRITIA.Gps;
+
+using MIRITIA.Instruments;
+using MIRITIA.Instruments.GPS;
+
+using MIRITIA.Components;
+using MIRITIA.Components.Dialogs;
+using MIRITIA.Components.UI;
+
+using XPAD.Forms;
+using XPAD.Database;
+using XPAD.Cloud;
+
+using XPAD.Survey.Navigation;
+using XPAD.Survey.Linework;
+
+namespace XPAD.Survey
+{
+  /// <summary>
+  /// Hosts the activity's shared Sketch view and keeps the current photo across pauses in
+  /// savedState.
+  /// </summary>
+  public class FieldBookMeas_SketchPageFragment : Android.Support.V4.App.Fragment
+  {
+
+    #region Private Fields
+
+    private bool cameraPhotoLoaded = false;
+
+    internal new FieldBookMeasActivity Activity;
+
+    private Bundle savedState;
+
+    #endregion
+
+    #region View Fields
+
+    public View view;
+
+    #endregion
+
+    #region Initialization
+
+    public FieldBookMeas_SketchPageFragment() { }
+
+    public FieldBookMeas_SketchPageFragment(FieldBookMeasActivity activity)
+    {
+
+      this.Activity = activity;
+
+      // Makes the first FillData load the stored sketch or photo for the point instead of a camera
+      // photo.
+      cameraPhotoLoaded = true;
+
+      savedState = new Bundle();
+
+    }
+
+    #endregion
+
+    #region Creation / Deletion
+
+    public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+    {
+
+      view = inflater.Inflate(Resource.Layout.FrgCameraSketch, container, false);
+
+      ((LinearLayout)view).AddView(Activity.Sketch);
+
+      // The handler is added on every view creation and never removed, so recreating the view adds
+      // a further subscription.
+      Activity.Sketch.OnCameraButtonClick += cameraframe_OnCameraButtonClick;
+
+      Activity.Sketch.SetToolbarBackground(Resources.GetColor(Resource.Color.cordovablue));
+
+      FillData(true);
+
+      return view;
+
+    }
+
+    public override void OnDestroyView()
+    {
+
+      ((LinearLayout)view).RemoveView(Activity.Sketch);
+
+      base.OnDestroyView();
+
+    }
+
+    public override void OnPause()
+    {
+      base.OnPause();
+
+      // The photo is saved on every pause so FillData(false) can restore it when the page comes
+      // back.
+      SaveState();
+    }
+
+    #endregion
+
+    #region State
+
+    private void SaveState()
+    {
+
+      savedState.PutParcelable("PHOTO", Activity.Sketch.CurrentSketch());
+
+    }
+
+    /// <summary>
+    /// First call loads the point's file by name; later calls show the new camera photo if
+    /// loadCameraPhoto is true, otherwise the bitmap saved in savedState.
+    /// </summary>
+    public void FillData(bool loadCameraPhoto)
+    {
+
+      if (cameraPhotoLoaded)
+      {
+
+        cameraPhotoLoaded = false;
+
+        // Only these four measure types have a PointName; for any other type nothing is loaded,
+        // but the current sketch is still saved.
+        if (Activity.CurrentMeasure.EntityType() == MIRITIA.Component.EntityFieldBookMeasureGPS)
+        {
+          LoadPhotoOrSketch(((FieldbookMeasureGPS)Activity.CurrentMeasure).PointName);
+        }
+        else if (Activity.CurrentMeasure.EntityType() == MIRITIA.Component.EntityFieldBookMeasureTPS)
+        {
+          LoadPhotoOrSketch(((FieldbookMeasureTPS)Activity.CurrentMeasure).PointName);
+        }
+        else if (Activity.CurrentMeasure.EntityType() == MIRITIA.Component.EntityFieldBookMeasureGPSDistDist)
+        {
+          LoadPhotoOrSketch(((FieldbookMeasureGPSDistDist)Activity.CurrentMeasure).PointName);
+        }
+        else if (Activity.CurrentMeasure.EntityType() == MIRITIA.Component.EntityFieldBookMeasureGPSAlignOffset)
+        {
+          LoadPhotoOrSketch(((FieldbookMeasureGPSAlignOffset)Activity.CurrentMeasure).PointName);
+        }
+
+        SaveState();
+
+      }
+      else
+      {
+
+        if (loadCameraPhoto)
+        {
+
+          loadCameraPhoto = false;
+
+          Activity.Sketch.SetPhoto();
+
+        }
+        else
+        {
+
+          Android.Graphics.Bitmap photo = (Android.Graphics.Bitmap)savedState.GetParcelable("PHOTO");
+
+          Activity.Sketch.SetPhoto(photo);
+
+        }
+      }
+    }
+    #endregion
+
+    #region Private Methods
+
+    private void LoadPhotoOrSketch(string name)
+    {
+      Activity.Sketch.LoadSketch(Activity.Document.CameraSketchExtension, name);
+    }
+
+    #endregion
+
+    #region Events
+
+    private void cameraframe_OnCameraButtonClick(object sender, EventArgs e)
+    {
+      Intent i = new Intent(MediaStore.ActionImageCapture);
+
+      // The camera writes the full-resolution image to PhotoHR; the result comes back to the
+      // activity with SketchRequestCode.
+      Intent o = i.PutExtra(MediaStore.ExtraOutput, Android.Net.Uri.FromFile(Activity.Sketch.PhotoHR));
+
+      Activity.StartActivityForResult(i, (int)Activity.SketchRequestCode);
+    }
+
+    #endregion
+
+  }
+
+}

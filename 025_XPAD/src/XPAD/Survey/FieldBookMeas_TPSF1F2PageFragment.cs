@@ -1,0 +1,151 @@
+using System;
+
+using MIRITIA;
+using MIRITIA.Utils;
+using MIRITIA.Core;
+using MIRITIA.Core.Math;
+using MIRITIA.Core.Survey;
+using MIRITIA.Core.Collaborative.Task;
+using MIRITIA.Core.Collaborative.Survey;
+using MIRITIA.Components;
+using MIRITIA.Components.UI;
+using MIRITIA.Components.Utils;
+
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Android.Hardware;
+
+using MIRITIA.CommunicationManager;
+
+namespace XPAD.Survey
+{
+	/// <summary>
+	/// Read-only page showing one TPS measurement: station and backsight captions, then three
+	/// offset values and the second-face horizontal angle, vertical angle and slope distance.
+	/// </summary>
+	public class FieldBookMeas_TPSF1F2PageFragment : global::Android.Support.V4.App.Fragment
+    {
+        public View view;
+        internal FieldBookMeasActivity measureActivity;
+
+		/// <summary>
+		/// Supplied only through the two-argument constructor; after a framework re-creation
+		/// through the empty constructor it stays null and LoadDataMeas would throw.
+		/// </summary>
+		protected FieldbookMeasureTPS m_meas;
+		#region Control Data members
+		
+		PanelLabelInput m_poStation;
+		PanelLabelInput m_poBackSight;
+		internal PanelAzimuthInput firstAzimuthInput;
+		internal PanelAzimuthInput secondAzimuthInput;
+		internal PanelDistanceInput firstDistanceInput;
+		internal PanelAzimuthInput thirdAzimuthInput;
+		internal PanelAzimuthInput fourthAzimuthInput;
+		internal PanelDistanceInput secondDistanceInput;
+
+		#endregion
+		
+
+		/// <summary>
+		/// Required so Android can re-create the fragment; this path leaves measureActivity and
+		/// m_meas unset, and OnCreateView reads both.
+		/// </summary>
+		public FieldBookMeas_TPSF1F2PageFragment()
+        {
+        }
+
+        public FieldBookMeas_TPSF1F2PageFragment(FieldBookMeasActivity activity, FieldbookMeasureTPS measure)
+        {
+            measureActivity = activity;
+			m_meas = measure;
+        }
+
+        /// <summary>
+        /// Every view is looked up, formatted and captioned before LoadDataMeas runs, so each value
+        /// is shown with the current settings' angle direction, type and decimals.
+        /// </summary>
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            view = inflater.Inflate(Resource.Layout.FieldBookTPSF1F2PageLayout, container, false);
+
+			m_poStation = view.FindViewById<PanelLabelInput>(Resource.Id.poStation);
+			m_poBackSight = view.FindViewById<PanelLabelInput>(Resource.Id.poBackSight);
+			// The field names follow creation order, not layout ids: firstAzimuthInput is bound to
+			// poOffsetHorizAngle, secondAzimuthInput to poOffsetCollimationH and
+			// firstDistanceInput to poOffsetCollimationV.
+			firstAzimuthInput = view.FindViewById<PanelAzimuthInput>(Resource.Id.poOffsetHorizAngle);
+			secondAzimuthInput = view.FindViewById<PanelAzimuthInput>(Resource.Id.poOffsetCollimationH);
+			firstDistanceInput = view.FindViewById<PanelDistanceInput>(Resource.Id.poOffsetCollimationV);
+			thirdAzimuthInput = view.FindViewById<PanelAzimuthInput>(Resource.Id.poOffsetFaceLeftHorizAngle);
+			fourthAzimuthInput = view.FindViewById<PanelAzimuthInput>(Resource.Id.poOffsetFaceLeftVerticalAngle);
+			secondDistanceInput = view.FindViewById<PanelDistanceInput>(Resource.Id.poOffsetFaceLeftSlopeDistance);
+			                
+			// Formatting goes on each edit component before Value is set in LoadDataMeas, so the
+			// first display already uses the configured units and precision.
+			firstAzimuthInput.EditComponent.AngleDirection = UnitConverter.Instance.AngleStringDirectionToAngleDirection(measureActivity.ApplicationSettings.AzimuthDirection);
+			firstAzimuthInput.EditComponent.AngleType = measureActivity.ApplicationSettings.AngleType;
+			firstAzimuthInput.EditComponent.DecDigits = measureActivity.ApplicationSettings.ANGDecimals;
+			secondAzimuthInput.EditComponent.AngleDirection = UnitConverter.Instance.AngleStringDirectionToAngleDirection (measureActivity.ApplicationSettings.AzimuthDirection);
+			secondAzimuthInput.EditComponent.AngleType = measureActivity.ApplicationSettings.AngleType;
+			secondAzimuthInput.EditComponent.DecDigits = measureActivity.ApplicationSettings.ANGDecimals;
+			firstDistanceInput.EditComponent.DistanceType = measureActivity.ApplicationSettings.DistanceType;
+			firstDistanceInput.EditComponent.DecDigits = measureActivity.ApplicationSettings.DistanceDecimals;
+			thirdAzimuthInput.EditComponent.AngleDirection = UnitConverter.Instance.AngleStringDirectionToAngleDirection (measureActivity.ApplicationSettings.AzimuthDirection);
+			thirdAzimuthInput.EditComponent.AngleType = measureActivity.ApplicationSettings.AngleType;
+			thirdAzimuthInput.EditComponent.DecDigits = measureActivity.ApplicationSettings.ANGDecimals;
+			fourthAzimuthInput.EditComponent.AngleDirection = UnitConverter.Instance.AngleStringDirectionToAngleDirection (measureActivity.ApplicationSettings.AzimuthDirection);
+			fourthAzimuthInput.EditComponent.AngleType = measureActivity.ApplicationSettings.AngleType;
+			fourthAzimuthInput.EditComponent.DecDigits = measureActivity.ApplicationSettings.ANGDecimals;
+			secondDistanceInput.EditComponent.DistanceType = measureActivity.ApplicationSettings.DistanceType;
+			secondDistanceInput.EditComponent.DecDigits = measureActivity.ApplicationSettings.DistanceDecimals;
+			
+			((PanelInput)m_poStation).Caption = measureActivity.m_stations[0] + ":" + measureActivity.m_stationsDesc[0];
+			((PanelInput)m_poBackSight).Caption = measureActivity.m_stations[2] + ":" + measureActivity.m_stationsDesc[2];
+			((PanelInput)firstAzimuthInput).Caption = measureActivity.Resources.GetString (Resource.String.FieldBookTPS_HorizontalAngle);
+			((PanelInput)secondAzimuthInput).Caption = measureActivity.Resources.GetString (Resource.String.FieldBookTPS_CollimationHorizontalAngle);
+			((PanelInput)firstDistanceInput).Caption = measureActivity.Resources.GetString (Resource.String.FieldBookTPS_CollimationHorizontalDistance);
+			((PanelInput)thirdAzimuthInput).Caption = measureActivity.Resources.GetString (Resource.String.FieldBookTPS_FaceLeftHorizontalAngle);
+			((PanelInput)fourthAzimuthInput).Caption = measureActivity.Resources.GetString (Resource.String.FieldBookTPS_FaceLeftVerticalAngle);
+			((PanelInput)secondDistanceInput).Caption = measureActivity.Resources.GetString (Resource.String.FieldBookTPS_FaceLeftSlopeDistance);
+			// ReadOnly blocks editing while Enabled keeps the controls in their normal look, so
+			// values stay legible but fixed.
+			firstAzimuthInput.EditComponent.ReadOnly = true;
+			secondAzimuthInput.EditComponent.ReadOnly = true;
+			firstDistanceInput.EditComponent.ReadOnly = true;
+			thirdAzimuthInput.EditComponent.ReadOnly = true;
+			fourthAzimuthInput.EditComponent.ReadOnly = true;
+			secondDistanceInput.EditComponent.ReadOnly = true;
+			firstAzimuthInput.EditComponent.Enabled = true;
+			secondAzimuthInput.EditComponent.Enabled = true;
+			firstDistanceInput.EditComponent.Enabled = true;
+			thirdAzimuthInput.EditComponent.Enabled = true;
+			fourthAzimuthInput.EditComponent.Enabled = true;
+			secondDistanceInput.EditComponent.Enabled = true;
+
+			LoadDataMeas ();
+
+            return view;
+        }
+
+		/// <summary>
+		/// The first three panels show OffsetDistance, OffsetOffset and OffsetVertical; the last
+		/// three show the values with suffix 2 (HorizAngle2, VertAngle2, SlopeDist2).
+		/// </summary>
+		void LoadDataMeas() 
+		{
+			firstAzimuthInput.EditComponent.Value = m_meas.OffsetDistance;
+			secondAzimuthInput.EditComponent.Value = m_meas.OffsetOffset;
+			firstDistanceInput.EditComponent.Value = m_meas.OffsetVertical;
+			thirdAzimuthInput.EditComponent.Value = m_meas.HorizAngle2;
+			fourthAzimuthInput.EditComponent.Value = m_meas.VertAngle2;
+			secondDistanceInput.EditComponent.Value = m_meas.SlopeDist2;
+		}
+
+        
+    }
+}

@@ -1,0 +1,437 @@
+using System;
+using System.Timers;
+
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+using Android.Hardware;
+using Android.OS;
+using Android.Widget;
+using Android.Views;
+using Android.Text;
+using Android.Views.InputMethods;
+
+
+using MIRITIA.Components.UI;
+using MIRITIA.Components.UI.ToolBar;
+using MIRITIA.Cad;
+using MIRITIA.Core.Drawing;
+using MIRITIA.Components;
+using MIRITIA.GMaps;
+using MIRITIAToposcope.Instruments.Station;
+using MIRITIA.Instruments.GPS;
+using MIRITIA.Collaborative;
+using MIRITIA.Instruments.TraceLaserDisto.Components.Commands.CommandDataReceived;
+using MIRITIA.Instruments.LaserDisto.Components.Commands.CommandDataReceived;
+using MIRITIA.Instruments.Station;
+using MIRITIA.Core;
+using MIRITIA.XDoButton;
+
+using XPAD.GPS;
+using Surveying;
+
+namespace XPAD.Survey
+{
+    public partial class GPSSurvey : BaseActivity, IOnBarListener, ISensorEventListener
+    {
+
+        #region Epochs
+
+        private void UpdateEpochCount()
+        {
+            if (gpsReceiver.IsFileLogging)
+                EpochCount = surveyContext.SurveyConfig.EpochsPPCount(gpsReceiver.GPSProfile.GPSSettings.UpdateFrequency);
+            else
+                EpochCount = surveyContext.SurveyConfig.EpochsCount(gpsReceiver.GPSProfile.GPSSettings.UpdateFrequency);
+        }
+
+        #endregion
+
+        #region Text inputs events
+
+        private void OnPointNameChanged(object sender, AfterTextChangedEventArgs e)
+        {
+            MainActivity.AppActivity.SmartPoleManager.PointName = pointNameInput.EditComponent.Text;
+        }
+
+        private void OnCadTextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (surveyContext.SurveyConfig.ScanningSettings.DrawScanArea)
+            {
+                if (IsScanCenterName(e.Text.ToString()))
+                {
+                    cadView.CurrentPositionDisplayMode = CurrentPositionDisplayMode.ScanArea;
+                    cadView.ScanZoneRadius = surveyContext.SurveyConfig.ScanningSettings.ScanRadius;
+                    return;
+                }
+            }
+
+            if (cadView.CurrentPositionDisplayMode != MainActivity.AppActivity.AppSettings.GPSSymbol)
+            {
+                cadView.HideCurrentPosition(true);
+                cadView.CurrentPositionDisplayMode = MainActivity.AppActivity.AppSettings.GPSSymbol;
+            }
+        }
+
+        #endregion
+
+        #region OnDestroy
+
+        protected override void OnDestroy()
+        {
+            // Flag is set before any teardown so that state saved during destruction is marked as
+            // coming from OnDestroy.
+            SaveStateOnDestroy = true;
+
+            //unregister CollaborativeManager events
+            Collaboration.OnReceiveTopoPoint -= OnTopoPointReceived;
+            // Unsubscribing from the static Collaboration events keeps them from calling into this
+            // destroyed activity.
+            Collaboration.OnReceiveMessage -= OnTextMessageReceived;
+
+            //stop the timers
+            if (PollTimer != null)
+            {
+                // The handler is detached before stopping so that no elapsed callback reaches the
+                // activity while it is being torn down.
+                PollTimer.Elapsed -= OnPollTimerElapsed2;
+                PollTimer.Stop();
+                PollTimer.Dispose();
+            }
+
+            // This second timer is distinct from PollTimer; both are stopped and disposed the same
+            // way.
+            if (pollTimer != null)
+            {
+                pollTimer.Elapsed -= OnPollTimerElapsed;
+                pollTimer.Stop();
+                pollTimer.Dispose();
+            }
+
+            //Covariance factors
+            gpsReceiver.PollingCovarianceFactors(false);
+
+            // A measurement still running is stopped before its event handlers are removed below.
+            if (gpsReceiver.GPSData.Measuring == true)
+            {
+                gpsReceiver.GPSData.StopMeasure();
+            }
+
+            //De-register the event
+            gpsReceiver.GPSData.OnMeasuredEpoch -= ProcessMeasurement;
+            gpsReceiver.GPSData.OnMeasureCompleted -= HandleStopRequest;
+
+
+            // The point log is closed after measuring has stopped and the epoch handlers are
+            // detached, so no more epochs are added to it.
+            FinishPointLogging(false);
+
+            gpsReceiver.GPSProfile.UpdateProfile();
+
+
+            // The code of the current point is kept so the next survey can start with it.
+            surveyContext.LineStore.LastCodes.GPSPointsCode = currentPoint.PointCode;
+
+            surveyContext.LineStore.SaveLastCodes(surveyContext.DataFolder);
+
+            if (cadView != null)
+            {
+                // The CAD view is saved only when it exists; the same null check guards the bitmap
+                // capture below.
+                surveyContext.CadConfig.CurrentView = cadView.GetCurrentView();
+                surveyContext.CadConfig.Save(surveyContext.DataFolder);
+            }
+
+            // The survey configuration is written only when the lat/long display choice has
+            // changed.
+            if (coordsPanel.ShowLatLong != surveyContext.SurveyConfig.ShowGPSLatLong)
+            {
+                surveyContext.SurveyConfig.ShowGPSLatLong = coordsPanel.ShowLatLong;
+                surveyContext.SurveyConfig.Save(surveyContext.DataFolder);
+            }
+
+            if (cadView != null)
+            {
+                // The snapshot is taken before the view is disposed, because a disposed view
+                // cannot be drawn.
+                Bitmap bmp = cadView.GetCurrentViewAsBitmap(true);
+                surveyContext.SetBitmap(bmp);
+                cadView.Dispose();
+            }
+
+            if (glViewer != null)
+            {
+                glViewer.Dispose();
+                glViewer = null;
+            }
+
+
+            mapViewer.Dispose();
+
+            // Lines are processed after all views are released and the last codes are saved.
+            surveyContext.Survey.ProcessLines();
+
+            if (MainActivity.AppActivity.LaserDisto != null)
+            {
+                if (MainActivity.AppActivity.LaserDisto.IsConnected)
+                {
+                    MainActivity.AppActivity.DisconnectLaserDisto();
+                }
+            }
+            if (MainActivity.AppActivity.Locator != null)
+            {
+                if (MainActivity.AppActivity.Locator.IsConnected)
+                {
+                    // The depth handler is removed before disconnecting, and only while the
+                    // locator is still connected.
+                    MainActivity.AppActivity.Locator.OnGetDepthData -= OnAntennaHeightChanged;
+                    MainActivity.AppActivity.DisconnectLocator(true);
+                }
+            }
+
+            base.OnDestroy();
+
+            // Clearing the back reference runs after base.OnDestroy so that the manager no longer
+            // points at this activity.
+            MainActivity.AppActivity.SmartPoleManager.ActivityGPSSurvey = null;
+            MainActivity.AppActivity.SmartPoleManager.ClearSurvey();
+        }
+
+        #endregion
+
+        #region OnNewIntent
+
+        protected override void OnNewIntent(Intent intent)
+        {
+            // The activity is reused, so the current point is reloaded from the shared pole
+            // manager.
+            currentPoint.IdxGraphicObject = surveyContext.CadConfig.LayerPoints;
+            currentPoint.PointCode = MainActivity.AppActivity.SmartPoleManager.PointCode;
+            currentPoint.PointName = MainActivity.AppActivity.SmartPoleManager.PointName;
+
+            surveyContext.LineWorkManager.InitComponent(this, cadView, mapViewer, null, ActionButton, codesInput);
+
+            // The saved view is applied only when the drawing view is shown.
+            if (cadView.Visibility == ViewStates.Visible)
+            {
+                RectangleD newCurrentView = MainActivity.AppActivity.SmartPoleManager.CadCurrentView;
+                // A saved view whose X1 equals its X2 is treated as empty and skipped; OnPause
+                // stores default(RectangleD) when the drawing view is hidden.
+                if (newCurrentView.X1 != MainActivity.AppActivity.SmartPoleManager.CadCurrentView.X2)
+                {
+                    cadView.SetCurrentView(MainActivity.AppActivity.SmartPoleManager.CadCurrentView, true, false);
+                }
+            }
+            // Code display is switched off while the inputs are filled in, and
+            // BeginUpdate/EndUpdate wrap the changes so that setting the text does not trigger
+            // linework handling.
+            ShowLineworkCode = false;
+            surveyContext.LineWorkManager.BeginUpdate();
+            if (surveyContext.LineWorkManager.LineworksActive || surveyContext.LineWorkManager.LineworksCommandActive)
+            {
+                // An active linework takes precedence, so its code is shown in place of the point
+                // code.
+                codesInput.EditComponent.Text = surveyContext.LineWorkManager.CurrentLineWork.Code;
+            }
+            else
+            {
+                codesInput.EditComponent.Text = currentPoint.PointCode;
+            }
+            pointNameInput.EditComponent.Text = currentPoint.PointName;
+            surveyContext.LineWorkManager.EndUpdate();
+            surveyContext.LineWorkManager.SetLineworkButton();
+
+            ShowLineworkCode = true;
+
+            coordsPanel.SetGPSData(gpsReceiver.GPSData);
+            gpsPanel.SetGPSData(gpsReceiver.GPSData);
+
+
+            base.OnNewIntent(intent);
+        }
+
+        #endregion
+
+        #region OnResume
+
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+
+
+            // Without a receiver nothing below is registered; OnPause still detaches handlers,
+            // which is harmless when none were attached.
+            if (MainActivity.AppActivity.Gps == null)
+                return;
+
+            XDoButtonManager.RegisterButtonsEvents();
+            XDoButtonManager.OnClick += OnSurveyButtonClick;
+            XDoButtonManager.OnDoubleClick += OnSurveyButtonDoubleClick;
+            XDoButtonManager.OnHoldClick += OnSurveyButtonHold;
+
+            // The pole button is created only once; the null check prevents duplicates on each
+            // resume.
+            if (MainActivity.AppActivity.SmartPoleManager.Activable && SmartPoleButton == null)
+            {
+                SmartPoleButton = AppBar.AddNotifyButton(Resource.Drawable.PoleSend, Resource.Drawable.PoleOn, SeparatorType.Before, AppBar.AppBarAlignment.Right);
+                SmartPoleButton.Click += OnSurveyTimerTick;
+            }
+
+            if (glViewer != null)
+            {
+                if (glViewer.Visibility == ViewStates.Visible)
+                    glViewer.OnResume();
+            }
+
+            // Handlers are attached here and detached in OnPause so that each pair stays balanced
+            // and epochs are not processed twice.
+            gpsReceiver.GPSData.OnMeasuredEpoch += ProcessMeasurement;
+            gpsReceiver.GPSData.OnMeasureCompleted += HandleStopRequest;
+
+            // SensorsActive records whether listeners were registered so that OnPause can
+            // unregister them.
+            SensorsActive = false;
+            if (surveyContext.SurveyConfig.CheckEBubble)
+            {
+                // Tilt sensors are used only when bubble checking is on and the sensor mode is
+                // eGPSSE102.
+                if ((int)surveyContext.SurveyConfig.SensorsMode == (int)EGPSSensorsMode.eGPSSE102)
+                {
+                    SensorsActive = true;
+                    SensorManager.RegisterListener(this, PrimarySensor,
+                                    SensorDelay.Ui);
+                    bool t = SensorManager.RegisterListener(this, SecondarySensor,
+                                    SensorDelay.Ui);
+                }
+            }
+
+            StartPolling();
+            // IsResumed is false on the first resume, so map switching and message history apply
+            // only when coming back from a pause.
+            if (IsResumed == true && LastViewMode == (short)GPSStates.MapContainer)
+            {
+                SwitchToMap();
+            }
+
+            if (IsResumed == true && Collaboration.Connected == true)
+            {
+                // Only one message button is added; its icon shows whether new messages are
+                // waiting.
+                if (MessageButton == null)
+                {
+                    if (Collaboration.ExistsNewMessage == true)
+                        MessageButton = AppBar.AddNotifyButton(Resource.Drawable.collab_new_msgs, Resource.Drawable.collab_new_msgs_check, SeparatorType.Before, AppBar.AppBarAlignment.Right);
+                    else
+                        MessageButton = AppBar.AddNotifyButton(Resource.Drawable.collab_connected, Resource.Drawable.collab_connected_check, SeparatorType.Before, AppBar.AppBarAlignment.Right);
+                    MessageButton.Click += OpenLiveView;
+                }
+
+                AsyncTask at = new HistoryLoadTask(this).Execute("");
+            }
+
+            if (Collaboration.Connected == true)
+                AppBar.SetNotyfyVisibility(Resource.Drawable.collab_connected_check, ViewStates.Visible);
+            else
+                AppBar.SetNotyfyVisibility(Resource.Drawable.collab_connected, ViewStates.Gone);
+
+            Collaboration.OnReconnect += StartBackgroundTask;
+
+            RefreshAntennaHeightButton();
+            // Set last so the first pass through this method is treated as the initial start.
+            IsResumed = true;
+        }
+
+        #endregion
+
+        #region OnPause
+
+
+        protected override void OnPause()
+        {
+            // Handlers are detached before the buttons are unregistered, matching the reverse of
+            // OnResume.
+            XDoButtonManager.OnClick -= OnSurveyButtonClick;
+            XDoButtonManager.OnDoubleClick -= OnSurveyButtonDoubleClick;
+            XDoButtonManager.OnHoldClick -= OnSurveyButtonHold;
+            XDoButtonManager.UnregisterButtonsEvents();
+
+            // The visible view is stored so that OnResume can reopen the map.
+            if (cadView.Visibility == ViewStates.Visible)
+                LastViewMode = (short)GPSStates.CadContainer;
+            else if (mapViewer.Visibility == ViewStates.Visible)
+                LastViewMode = (short)GPSStates.MapContainer;
+
+            if (cadView.Visibility == ViewStates.Visible)
+            {
+                MainActivity.AppActivity.SmartPoleManager.SetCurrentView(cadView.GetCurrentView(), true);
+            }
+            else
+            {
+                // A default rectangle tells OnNewIntent not to restore the drawing view.
+                MainActivity.AppActivity.SmartPoleManager.SetCurrentView(default(RectangleD), true);
+            }
+
+            Collaboration.OnReconnect -= StartBackgroundTask;
+
+            if (glViewer != null)
+            {
+                if (glViewer.Visibility == ViewStates.Visible)
+                    glViewer.OnPause();
+            }
+
+
+            gpsReceiver.GPSData.OnMeasuredEpoch -= ProcessMeasurement;
+            gpsReceiver.GPSData.OnMeasureCompleted -= HandleStopRequest;
+
+            // Because of operator precedence this reads (CheckEBubble and mode) or SensorsActive.
+            if ((surveyContext.SurveyConfig.CheckEBubble == true) && ((int)surveyContext.SurveyConfig.SensorsMode == (int)EGPSSensorsMode.eGPSSE102) || SensorsActive == true)
+            {
+                SensorManager.UnregisterListener(this, PrimarySensor);
+                SensorManager.UnregisterListener(this, SecondarySensor);
+                SensorsActive = false;
+            }
+
+            StopPollingAndSensors();
+
+            base.OnPause();
+        }
+
+        #endregion
+
+        #region Device buttons events implementation
+
+        public override bool OnKeyDown(Keycode keyCode, KeyEvent e)
+        {
+            // Both volume keys toggle measuring and are consumed, so the system volume does not
+            // change.
+            if (keyCode == Keycode.VolumeDown || keyCode == Keycode.VolumeUp)
+            {
+                ToggleMeasuring(true);
+                return true;
+            }
+
+            return base.OnKeyDown(keyCode, e);
+        }
+
+        private Boolean HandleVolumeKey(Keycode keyCode, KeyEvent e)
+        {
+            if (e.KeyCode == Keycode.VolumeDown || e.KeyCode == Keycode.VolumeUp)
+            {
+                ToggleMeasuring(true);
+                return true;
+            }
+            return false;
+        }
+
+        public override void OnConfigurationChanged(Android.Content.Res.Configuration newConfig)
+        {
+            // The bubble rotation follows the screen rotation so that the tilt display stays
+            // aligned.
+            gpsReceiver.GPSData.BubblePosition.Rotation = Utils.GetSurfaceOrientation(this);
+            base.OnConfigurationChanged(newConfig);
+        }
+
+        #endregion
+    }
+}

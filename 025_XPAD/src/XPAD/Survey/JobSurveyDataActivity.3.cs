@@ -1,0 +1,334 @@
+using System;
+using System.IO;
+
+using Android.App;
+using Android.Content;
+using Android.Content.Res;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+using Android.Support.V4.View;
+using MIRITIA;
+using MIRITIA.Components.UI;
+using XPAD;
+using XPAD.Survey;
+
+namespace XPAD.Survey
+{
+	public partial class JobSurveyDataActivity : BaseTabFormActivity, MIRITIA.Components.UI.ToolBar.IOnBarListener, ViewPager.IOnPageChangeListener
+	{ 
+		/// <summary>
+		/// Routes each helper-screen result to the page it belongs to; which branch runs depends on
+		/// the request code and, for most requests, on the returned result code.
+		/// </summary>
+		protected override void OnActivityResult (int requestCode, [GeneratedEnum] Result resultCode, Intent data)
+		{
+			// The base class sees every result first, so its handling of any shared request codes
+			// happens before the page updates below.
+			base.OnActivityResult (requestCode, resultCode, data);
+			
+			if	((requestCode == AddTopoPointRequest)
+			&&	((int)resultCode == A.ConstantTable.GetInt (165899)))
+			{
+				if	(data != null)
+				{
+					// The helper screen leaves its point in the document's temporary point list;
+					// the list is cleared right after reading, so each returned point is taken
+					// once and not seen by the next request.
+					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (A.ConstantTable.GetInt (165903));
+					SurveyData.Document.ClearTmpTopoPointList ();
+					FirstPointsFragment.AddNewPoint (TmpPt);
+				}
+			}
+			else if	(requestCode == SecondStateCode)
+			{
+				if	(((int)resultCode == A.ConstantTable.GetInt (165907))
+				&&	(data != null))
+				{
+					// The point id travels in the intent while the point object itself stays in
+					// the document's temporary list, so both must be read before the list is
+					// cleared.
+					int PtId = data.GetIntExtra (A.StringLookup.GetString (14007), A.ConstantTable.GetInt (165911));
+					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (A.ConstantTable.GetInt (165915));
+					SurveyData.Document.ClearTmpTopoPointList ();
+					FirstPointsFragment.ReplacePointAt (PtId, TmpPt);
+				}
+				// The fieldbook notes are shown again for this request whatever the result code,
+				// even when no point was replaced.
+				if	(FieldBookPage	!=	null)
+				{
+					FieldBookPage.BookAdapter.ShowNotes (MainActivity.AppActivity.Document.DocumentSettings.MeasureSet.Notes);
+				}
+			}
+			else if	((requestCode == FourthCountCode)
+			&&	((int)resultCode == A.ConstantTable.GetInt (165919)))
+			{
+				if	(data != null)
+				{
+					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (A.ConstantTable.GetInt (165923));
+					SurveyData.Document.ClearTmpTopoPointList ();
+					SecondPointsFragment.AddNewPoint (TmpPt);
+				}
+			}
+			else if	((requestCode == FirstIndexCode)
+			&&	((int)resultCode == A.ConstantTable.GetInt (165927)))
+			{
+				if	(data != null)
+				{
+					int PtId = data.GetIntExtra (A.StringLookup.GetString (14007), A.ConstantTable.GetInt (165931));
+					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (A.ConstantTable.GetInt (165935));
+					SurveyData.Document.ClearTmpTopoPointList ();
+					SecondPointsFragment.ReplacePointAt (PtId, TmpPt);
+				}
+			}
+			else if	((requestCode == AddNoteRequest)
+			&&	((int)resultCode == A.ConstantTable.GetInt (165939)))
+			{
+				if	(data != null)
+				{
+					// The temporary measure list is shared between notes, entries and measures, so
+					// it is cleared straight after each read.
+					FieldbookNote	Note	= (FieldbookNote)SurveyData.Document.GetTmpMeasureObj (A.ConstantTable.GetInt (165943));
+					SurveyData.Document.ClearTmpMeasureList ();
+					FieldBookPage.AddNote (Note);
+				}
+			}
+			else if	((requestCode == EditNoteRequest)
+			&&	((int)resultCode == A.ConstantTable.GetInt (165947)))
+			{
+				if	(data != null)
+				{
+					int PtId = data.GetIntExtra (A.StringLookup.GetString (14007), A.ConstantTable.GetInt (165951));
+					FieldbookNote	Note	= (FieldbookNote)SurveyData.Document.GetTmpMeasureObj (A.ConstantTable.GetInt (165955));
+					SurveyData.Document.ClearTmpMeasureList ();
+					FieldBookPage.ReplaceNote (PtId, Note);
+				}
+			}
+			else if	((requestCode == ThirdFlagCode)
+			&&	((int)resultCode == A.ConstantTable.GetInt (165959)))
+			{
+				if	(data != null)
+				{
+					// The first points list is redrawn before the fieldbook entry is replaced,
+					// because the edited entry can also change what that list shows.
+					if	(FirstPointsFragment	!=	null)
+					{
+						FirstPointsFragment.PointsAdapter.NotifyDataSetChanged ();
+					}
+					int	Index	= data.GetIntExtra (A.StringLookup.GetString (14007), A.ConstantTable.GetInt (165963));
+					FieldbookBase Note	= SurveyData.Document.GetTmpMeasureObj (A.ConstantTable.GetInt (165967));
+					SurveyData.Document.ClearTmpMeasureList ();
+					FieldBookPage.ReplaceEntry (Index, Note);
+				}
+			}
+			else if	((requestCode == SecondIndexCode)
+			&&	((int)resultCode == A.ConstantTable.GetInt (165971)))
+			{
+				if	(data != null)
+				{
+					// A missing or mistyped extra turns into a null code here through the "as"
+					// cast rather than throwing.
+					SurveyCode	Code	= data.GetSerializableExtra (A.StringLookup.GetString (28944)) as SurveyCode;
+					CodesPage.AddCode (Code);
+				}
+			}
+			else
+			{
+				// Requests handled in this block mostly drive the codes page, the active tab and
+				// the fieldbook settings.
+				if	(requestCode == CodeSelectionRequest)
+				{
+					if	(((int)resultCode == A.ConstantTable.GetInt (165975))
+					&&	(data != null))
+					{
+						int	Index	= data.GetIntExtra (A.StringLookup.GetString (14007), A.ConstantTable.GetInt (165979));
+						SurveyCode	Code	= data.GetSerializableExtra (A.StringLookup.GetString (28944)) as SurveyCode;
+						CodesPage.ReplaceCode (Index, Code);
+					}
+					else
+					{
+						// Any outcome other than an accepted result with data, including cancel,
+						// drops the current code selection so the list does not stay
+						// half-selected.
+						this.CodesPage.Adapter.ClearSelection ();
+					}
+				}
+				else if	((requestCode == CodeTextRequest)
+				&&	((int)resultCode == A.ConstantTable.GetInt (165983)))
+				{
+					// Unlike the branches above, the path requests here read the intent without
+					// checking it for null.
+					string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+					CodesPage.SetLibraryFromPath (Value);
+				}
+				else if	((requestCode == CodeNameRequest)
+				&&	((int)resultCode == A.ConstantTable.GetInt (165987)))
+				{
+					string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+					CodesPage.ImportLibraryFile (Value);
+				}
+				else if	((requestCode == CodeLabelRequest)
+				&&	((int)resultCode == A.ConstantTable.GetInt (165991)))
+				{
+					string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+					CodesPage.OpenAsciiImport (Value);
+				}
+				else if	((requestCode == CodeResetRequest)
+				&&	((int)resultCode == A.ConstantTable.GetInt (165995)))
+				{
+					this.CodesPage.OnAsciiImportReturned ();
+				}
+				else if	((requestCode == CodeClearRequest))
+				{
+					// This selection is cleared for every result code, cancel included.
+					this.CodesPage.Adapter.ClearSelection ();
+				}
+				else if	((requestCode == CodeFilterRequest)
+				&&	((int)resultCode == A.ConstantTable.GetInt (165999)))
+				{
+					string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+					this.CodesPage.RunTextImport (Value);
+				}
+				else if	((requestCode == CodeSearchRequest)
+				&&	((int)resultCode == A.ConstantTable.GetInt (166003)))
+				{
+					string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+					this.CodesPage.RunAsciiImport (Value);
+				}
+				else if	(requestCode == DialogMode)
+				{
+					// The page indicator position is mapped to a logical page index, so tab order
+					// can differ from page order.
+					int	Page	= MapPageIndex (((TabPageIndicator)Indicator).CurrentPage);
+					if	(((int)resultCode == A.ConstantTable.GetInt (166007))
+					&&	(data != null))
+					{
+						string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+						if	(Page == 0)
+						{
+							FirstPointsFragment.CopyCheckedPointsTo (Value);
+						}
+						else if	(Page == A.ConstantTable.GetInt (166011))
+						{
+							SecondPointsFragment.CopyCheckedPointsTo (Value);
+						}
+						// Multi-select mode ends only after a successful copy; on cancel the
+						// checked points stay in place so the copy can be retried.
+						ActiveSelectionMode	= MultiSelectCommand.None;
+					}
+				}
+				else if	((requestCode == PagedTextRequest)
+				&&	(data != null))
+				{
+					string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+					// Imported points go into whichever points page is active; any other tab
+					// ignores the file.
+					int	Page	= MapPageIndex (((TabPageIndicator)Indicator).CurrentPage);
+					if	(Page == 0)
+					{
+						FirstPointsFragment.ImportPointsFromGfd (Value);
+					}
+					else if	(Page == A.ConstantTable.GetInt (166019))
+					{
+						SecondPointsFragment.ImportPointsFromGfd (Value);
+					}
+				}
+				else if	((requestCode == FourthLimitCode)
+				&&	((int)resultCode == A.ConstantTable.GetInt (166023)))
+				{
+					int	Page	= MapPageIndex (((TabPageIndicator)Indicator).CurrentPage);
+					if	(Page == 0)
+					{
+						FirstPointsFragment.PointsAdapter.ClearSelection ();
+						// After the selection is cleared the list state is refreshed so the
+						// selection controls follow the now empty selection.
+						FirstPointsFragment.RefreshListState ();
+					}
+					else if	(Page == A.ConstantTable.GetInt (166027))
+					{
+						SecondPointsFragment.PointsAdapter.ClearSelection ();
+						SecondPointsFragment.RefreshListState ();
+					}
+				}
+				else if	((requestCode == FieldbookSettingsRequest)
+				&&	((int)resultCode == A.ConstantTable.GetInt (166031))
+				&&	(data != null))
+				{
+					if	(FieldBookPage	!=	null)
+					{
+						FieldBookPage.Label	= data.GetStringExtra (A.StringLookup.GetString (2786));
+						// Every setting falls back to a table default when the extra is missing,
+						// so a partial result still sets all four values before sessions reopen.
+						FieldBookPage.FilterActive	= data.GetBooleanExtra (A.StringLookup.GetString (32718), A.ConstantTable.GetInt (166035) != 0);
+						FieldBookPage.ContourStep	= (float)data.GetDoubleExtra (A.StringLookup.GetString (32735), A.ConstantTable.GetDouble (166039));
+						FieldBookPage.ContourColor	= data.GetShortExtra (A.StringLookup.GetString (32760), (short)A.ConstantTable.GetInt (166047));
+						// Sessions are opened again only after all four settings are assigned, so
+						// they start with the new label, filter and contour values.
+						FieldBookPage.OpenSessions ();
+					}
+				}
+				else if	((requestCode == FieldbookRefreshRequest)
+				&&	((int)resultCode == A.ConstantTable.GetInt (166051)))
+				{
+					// The surface is built only when there are more raw measure points than the
+					// table minimum.
+					if	((FieldBookPage	!=	null)
+					&&	(SurveyData.RawMeasurePointList	!=	null)
+					&&	(SurveyData.RawMeasurePointList.Count	> A.ConstantTable.GetInt (166055)))
+					{
+						FieldBookPage.BuildSurface ();
+					}
+				}
+				else if	((requestCode == SecondCountCode)
+				&&	((int)resultCode == A.ConstantTable.GetInt (166059)))
+				{
+					if	(FirstPointsFragment	!=	null)
+					{
+						FirstPointsFragment.PointsAdapter.NotifyDataSetChanged ();
+					}
+				}
+				else if	((requestCode == ThirdStateCode)
+				&&	((int)resultCode == A.ConstantTable.GetInt (166063)))
+				{
+					// The returned measure is read as a TPS measure, so the branch only runs while
+					// a TPS instrument is connected; otherwise the temporary measure list is left
+					// as it is.
+					if	(MainActivity.AppActivity.TpsInstrument	!=	null)
+					{
+						FieldbookMeasureTPS	Measure	= (FieldbookMeasureTPS)SurveyData.Document.GetTmpMeasureObj (A.ConstantTable.GetInt (166067));
+						SurveyData.Document.ClearTmpMeasureList ();
+						SecondPointsFragment.UpdateElevation (Measure.PointPos.Z);
+					}
+				}
+				else if	(requestCode == ThirdCountCode)
+				{
+					if	(FirstPointsFragment	!=	null)
+					{
+						FirstPointsFragment.PointsAdapter.NotifyDataSetChanged ();
+					}
+				}
+				else if	((requestCode == FourthStateCode)
+				&&	((int)resultCode == A.ConstantTable.GetInt (166071)))
+				{
+					// The upload project folder sits under the app data folder, and the station
+					// and point names come from the result intent.
+					string	ProjectName	= Path.Combine (MainActivity.AppDataFolder, A.SurveyDataStore.CompensationFolder);
+					string	SSName	= data.GetStringExtra (A.StringLookup.GetString (3799));
+					string	PointName	= data.GetStringExtra (A.StringLookup.GetString (3810));
+					if	(FirstPointsFragment	!=	null)
+					{
+						FirstPointsFragment.StartCloudUpload (ProjectName, SSName, PointName);
+					}
+				}
+				else if	((requestCode == SecondToken)
+				&&	((int)resultCode == A.ConstantTable.GetInt (166075))
+				&&	(FirstPointsFragment	!=	null))
+				{
+					FirstPointsFragment.StartCloudShare ();
+				}
+			}
+		}
+	}
+}
