@@ -1,0 +1,165 @@
+// Stand-in for the Android platform: Java.Lang.Object, the base of every Java peer. No Java VM stands
+// behind it: a peer is a plain .NET object whose handle is a number unique to it.
+using System;
+using System.Threading;
+using Android.Runtime;
+
+namespace Java.Lang
+{
+    [Register("java/lang/Object", DoNotGenerateAcw = true)]
+    public partial class Object : IJavaObject, IDisposable
+    {
+        static long nextHandle;
+        IntPtr handle;
+
+        public Object() { handle = new IntPtr(Interlocked.Increment(ref nextHandle)); }
+        public Object(IntPtr handle, JniHandleOwnership transfer) { this.handle = handle; }
+
+        public IntPtr Handle => handle;
+        protected virtual IntPtr ThresholdClass => IntPtr.Zero;
+        protected virtual Type ThresholdType => GetType();
+
+        protected void SetHandle(IntPtr value, JniHandleOwnership transfer) { handle = value; }
+
+        public virtual bool Equals(Object obj) => ReferenceEquals(this, obj);
+        public virtual string ToString_() => ToString();
+        public Class Class => new Class(GetType());
+        public void Notify() { lock (this) Monitor.Pulse(this); }
+        public void NotifyAll() { lock (this) Monitor.PulseAll(this); }
+        public void Wait() { lock (this) Monitor.Wait(this); }
+        public void Wait(long millis) { lock (this) Monitor.Wait(this, TimeSpan.FromMilliseconds(millis)); }
+
+        public void Dispose() { Dispose(true); GC.SuppressFinalize(this); }
+        protected virtual void Dispose(bool disposing) { }
+
+        public static T GetObject<T>(IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject => null;
+        public static T GetObject<T>(IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject => null;
+
+        public static implicit operator Object(string value) => value == null ? null : new String(value);
+        public static implicit operator Object(int value) => new Integer(value);
+        public static implicit operator Object(long value) => new Long(value);
+        public static implicit operator Object(double value) => new Double(value);
+        public static implicit operator Object(float value) => new Float(value);
+        public static implicit operator Object(bool value) => new Boolean(value);
+        public static explicit operator string(Object value) => value?.ToString();
+    }
+
+    public sealed class Class : Object
+    {
+        internal Class(Type type) { Type = type; }
+        public Type Type { get; }
+        public string Name => Type.FullName;
+        public string SimpleName => Type.Name;
+        public static Class FromType(Type type) => new Class(type);
+    }
+
+    public sealed class String : Object, ICharSequence
+    {
+        readonly string value;
+        public String(string value) { this.value = value ?? ""; }
+        public override string ToString() => value;
+        public override bool Equals(object obj) => obj is String s ? s.value == value : obj is string t && t == value;
+        public override int GetHashCode() => value.GetHashCode();
+        public int Length() => value.Length;
+        public char CharAt(int index) => value[index];
+        public ICharSequence SubSequenceFormatted(int start, int end) => new String(value.Substring(start, end - start));
+    }
+
+    public partial interface ICharSequence : IJavaObject
+    {
+        char CharAt(int index);
+        int Length();
+        ICharSequence SubSequenceFormatted(int start, int end);
+    }
+
+    public abstract class Number : Object
+    {
+        public abstract double DoubleValue();
+        public virtual float FloatValue() => (float)DoubleValue();
+        public virtual int IntValue() => (int)DoubleValue();
+        public virtual long LongValue() => (long)DoubleValue();
+    }
+
+    public sealed class Integer : Number
+    {
+        readonly int value;
+        public Integer(int value) { this.value = value; }
+        public override double DoubleValue() => value;
+        public override int IntValue() => value;
+        public override string ToString() => value.ToString();
+        public override bool Equals(object obj) => obj is Integer i && i.value == value;
+        public override int GetHashCode() => value;
+        public static explicit operator int(Integer value) => value.value;
+    }
+
+    public sealed class Long : Number
+    {
+        readonly long value;
+        public Long(long value) { this.value = value; }
+        public override double DoubleValue() => value;
+        public override long LongValue() => value;
+        public override string ToString() => value.ToString();
+        public override bool Equals(object obj) => obj is Long i && i.value == value;
+        public override int GetHashCode() => value.GetHashCode();
+        public static explicit operator long(Long value) => value.value;
+    }
+
+    public sealed class Double : Number
+    {
+        readonly double value;
+        public Double(double value) { this.value = value; }
+        public override double DoubleValue() => value;
+        public override string ToString() => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        public override bool Equals(object obj) => obj is Double i && i.value.Equals(value);
+        public override int GetHashCode() => value.GetHashCode();
+        public static explicit operator double(Double value) => value.value;
+    }
+
+    public sealed class Float : Number
+    {
+        readonly float value;
+        public Float(float value) { this.value = value; }
+        public override double DoubleValue() => value;
+        public override string ToString() => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        public override bool Equals(object obj) => obj is Float i && i.value.Equals(value);
+        public override int GetHashCode() => value.GetHashCode();
+        public static explicit operator float(Float value) => value.value;
+    }
+
+    public sealed class Boolean : Object
+    {
+        readonly bool value;
+        public Boolean(bool value) { this.value = value; }
+        public bool BooleanValue() => value;
+        public override string ToString() => value ? "true" : "false";
+        public override bool Equals(object obj) => obj is Boolean i && i.value == value;
+        public override int GetHashCode() => value.GetHashCode();
+        public static explicit operator bool(Boolean value) => value.value;
+    }
+
+    public partial class Throwable : System.Exception, IJavaObject
+    {
+        public Throwable() { }
+        public Throwable(string message) : base(message) { }
+        public Throwable(string message, System.Exception inner) : base(message, inner) { }
+        public Throwable(IntPtr handle, JniHandleOwnership transfer) { }
+        public IntPtr Handle => IntPtr.Zero;
+        public virtual string LocalizedMessage => Message;
+        public void PrintStackTrace() => Console.Error.WriteLine(this);
+        public void Dispose() { }
+    }
+
+    public partial class Exception : Throwable
+    {
+        public Exception() { }
+        public Exception(string message) : base(message) { }
+        public Exception(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+    }
+
+    public partial class RuntimeException : Exception
+    {
+        public RuntimeException() { }
+        public RuntimeException(string message) : base(message) { }
+        public RuntimeException(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+    }
+}
