@@ -53,7 +53,7 @@ namespace Java.Lang
         public static Class FromType(Type type) => new Class(type);
     }
 
-    public sealed class String : Object, ICharSequence
+    public sealed partial class String : Object, ICharSequence
     {
         readonly string value;
         public String(string value) { this.value = value ?? ""; }
@@ -161,5 +161,45 @@ namespace Java.Lang
         public RuntimeException() { }
         public RuntimeException(string message) : base(message) { }
         public RuntimeException(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+    }
+}
+
+namespace Java.Lang
+{
+    public partial class String
+    {
+        /// <summary>Java's String.format for the common conversions (%s, %d, %f, %n, %%).</summary>
+        public static string Format(string format, params Object[] args)
+        {
+            var sb = new System.Text.StringBuilder();
+            int arg = 0;
+            for (int i = 0; i < format.Length; i++)
+            {
+                if (format[i] != '%' || i + 1 >= format.Length) { sb.Append(format[i]); continue; }
+                int j = i + 1;
+                while (j < format.Length && "0123456789.$-+ ".IndexOf(format[j]) >= 0) j++;
+                if (j >= format.Length) { sb.Append(format, i, format.Length - i); break; }
+                string spec = format.Substring(i + 1, j - i - 1);
+                char c = format[j];
+                if (c == '%') sb.Append('%');
+                else if (c == 'n') sb.Append('\n');
+                else
+                {
+                    int index = arg++;
+                    int dollar = spec.IndexOf('$');
+                    if (dollar > 0) { index = int.Parse(spec.Substring(0, dollar)) - 1; spec = spec.Substring(dollar + 1); }
+                    object a = args != null && index < args.Length ? (object)args[index] : null;
+                    if (c == 'f' && a is Number n)
+                    {
+                        int dot = spec.IndexOf('.');
+                        int decimals = dot >= 0 ? int.Parse(spec.Substring(dot + 1)) : 6;
+                        sb.Append(n.DoubleValue().ToString("F" + decimals, System.Globalization.CultureInfo.InvariantCulture));
+                    }
+                    else sb.Append(a?.ToString() ?? "null");
+                }
+                i = j;
+            }
+            return sb.ToString();
+        }
     }
 }

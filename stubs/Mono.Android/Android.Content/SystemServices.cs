@@ -1,0 +1,20 @@
+// Stand-in for the Android platform: the host's system services. A service of a device that this
+// machine lacks (location, sensors, USB, Bluetooth, Wi-Fi) is absent: GetSystemService gives null
+// unless a stand-in registers one.
+using System;
+using System.Collections.Generic;
+
+namespace Android.Content
+{
+    public static class SystemServices
+    {
+        static readonly Dictionary<string, Func<Context, Java.Lang.Object>> factories = new Dictionary<string, Func<Context, Java.Lang.Object>>();
+        public static void Register(string name, Func<Context, Java.Lang.Object> factory) { lock (factories) factories[name] = factory; }
+        public static Java.Lang.Object Get(Context context, string name)
+        {
+            Func<Context, Java.Lang.Object> f;
+            lock (factories) factories.TryGetValue(name, out f);
+            return f?.Invoke(context);
+        }
+    }
+}
