@@ -1006,6 +1006,14 @@ namespace MIRITIA.Collaborative
         }
 
         /// <summary>
+        /// Join and leave notices of the presence channel. Like the connect handler above it does
+        /// nothing: PresenceSubscribe, which passes it, has no callers.
+        /// </summary>
+        private void PresenceMsgCallBack(string result)
+        {
+        }
+
+        /// <summary>
         /// 채널 그룹에 채널 추가한 후에 호출되는 응답 메서드
         /// </summary>
         /// <param name="result"></param>

@@ -97,7 +97,7 @@ namespace MIRITIA.Update
 		{
 			AutoUpdateResult bUpdateYes = AutoUpdateResult.ServerError;
 
-			if (Utils.CheckInternet(context))
+			if (Core.Utils.CheckInternet(context))
 			{
 				try
 				{
@@ -152,7 +152,7 @@ namespace MIRITIA.Update
 		{
 			AutoUpdateResult bUpdateYes = AutoUpdateResult.ServerError;
 
-			if (Utils.CheckInternet(context))
+			if (Core.Utils.CheckInternet(context))
 			{
 				try
 				{

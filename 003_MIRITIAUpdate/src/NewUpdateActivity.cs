@@ -24,7 +24,7 @@ namespace MIRITIA.Update
 		private bool m_bShowNews = false;
 		private string m_sNewsUrl;
 
-		public NewUpdateActivity() : base(AppBarOptions.Title | AppBarOptions.BackButton)
+		public NewUpdateActivity() : base(AppBarOptions.None)
 		{}
 
 		protected override void OnCreate(Bundle bundle)
@@ -37,7 +37,7 @@ namespace MIRITIA.Update
 			//Assign Layout.
 			this.SetContentView(ObdeRo.Resource.Layout.NewUpdateActivity);
 
-			if (Utils.CheckInternet(this))
+			if (Core.Utils.CheckInternet(this))
 			{
 				//Set Activity 
 				SetActivity();
@@ -68,16 +68,16 @@ namespace MIRITIA.Update
 		{
 			this.AppBar.Title = AutoUpdate.strList[0];
 
-			this.BottomBar.AddButton(BottomBarButton.BACK);
-			this.BottomBar.AddButton(BottomBarButton.SEPARATE);
+			this.BottomBar.AddButton(BottomBarButton.Back);
+			this.BottomBar.AddButton(BottomBarButton.Space);
 
 			if (m_bShowNews == true)
 			{
-				this.BottomBar.AddButton(BottomBarButton.SEPARATE);
+				this.BottomBar.AddButton(BottomBarButton.Space);
 			}
 			else
 			{
-				this.BottomBar.AddButton(BottomBarButton.FREE, AutoUpdate.strList[1]);
+				this.BottomBar.AddButton(BottomBarButton.None, AutoUpdate.strList[1]);
 			}
 
 			this.BottomBar.RegisterBarListener(this);
@@ -141,7 +141,7 @@ namespace MIRITIA.Update
 
 		private string m_sUrl = "";
 
-		public UpgradeActivity() : base(AppBarOptions.Title | AppBarOptions.BackButton)
+		public UpgradeActivity() : base(AppBarOptions.None)
 		{}
 
 		protected override void OnCreate(Bundle bundle)
@@ -154,7 +154,7 @@ namespace MIRITIA.Update
 			//Assign Layout.
 			this.SetContentView(ObdeRo.Resource.Layout.NewUpdateActivity);
 
-			if (Utils.CheckInternet(this))
+			if (Core.Utils.CheckInternet(this))
 			{
 				//Set Activity 
 				SetActivity();
@@ -187,9 +187,9 @@ namespace MIRITIA.Update
 		{
 			this.AppBar.Title = "Upgrade";
 
-			this.BottomBar.AddButton(BottomBarButton.BACK);
-			this.BottomBar.AddButton(BottomBarButton.SEPARATE);
-			this.BottomBar.AddButton(BottomBarButton.SEPARATE);
+			this.BottomBar.AddButton(BottomBarButton.Back);
+			this.BottomBar.AddButton(BottomBarButton.Space);
+			this.BottomBar.AddButton(BottomBarButton.Space);
 
 			this.BottomBar.RegisterBarListener(this);
 

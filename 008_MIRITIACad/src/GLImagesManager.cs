@@ -4,7 +4,6 @@ using Java.Nio;
 using MIRITIA.Cad;
 using MIRITIA.Components;
 using MIRITIA.Core;
-using MIRITIA.Droid;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Graphics;
-using MIRITIA.Droid;
 using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.Components;

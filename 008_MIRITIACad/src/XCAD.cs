@@ -156,7 +156,7 @@ namespace MIRITIA.Cad
         {
             m_bDisposed = false;
             m_context = context;
-            m_distType = DistanceUnits.Meters;
+            m_distType = DistanceUnits.duMeters;
             
             m_bHQDrawing = true;
             XCAD.SetStrings();
@@ -1401,7 +1401,7 @@ namespace MIRITIA.Cad
                     }
                 }
 
-                if (ptType == TopoPointType.cptTopo)
+                if (ptType == TopoPointType.cptSquare)
                 {
                     if (m_bPointHR || bTestSel)
                     {
@@ -2846,15 +2846,15 @@ namespace MIRITIA.Cad
                 double dValScale = Pixel2Drawing((Int32)(m_rectControl.Width() * 0.15));
                 // The base length is converted from metres into the display unit so it can be
                 // rounded to a round number in that unit.
-                if (m_distType == DistanceUnits.US_feet || m_distType == DistanceUnits.US_survey_feet)
+                if (m_distType == DistanceUnits.duFeet || m_distType == DistanceUnits.duUSFeet)
                 {
                     dValScale = Maths.MeterToFeet(dValScale);
                 }
-                else if (m_distType == DistanceUnits.US_feet_inch || m_distType == DistanceUnits.US_survey_feet_inch)
+                else if (m_distType == DistanceUnits.duFeetFractional || m_distType == DistanceUnits.duUSFeetFractional)
                 {
                     dValScale = Maths.MeterToUSFeet(dValScale);
                 }
-                else if (m_distType == DistanceUnits.Millimeters)
+                else if (m_distType == DistanceUnits.duMillimeters)
                 {
                     dValScale = Maths.MeterToMillimeter(dValScale);
                 }
@@ -2895,19 +2895,19 @@ namespace MIRITIA.Cad
                 double dValScaleMt = dValScale;
                 // The rounded value is converted back to metres so the pixel width and label match
                 // it exactly.
-                if (m_distType == DistanceUnits.US_feet || m_distType == DistanceUnits.US_survey_feet)
+                if (m_distType == DistanceUnits.duFeet || m_distType == DistanceUnits.duUSFeet)
                 {
                     dValScaleMt = Maths.FeetToMeter(dValScale);
                 }
-                else if (m_distType == DistanceUnits.US_feet_inch || m_distType == DistanceUnits.US_survey_feet_inch)
+                else if (m_distType == DistanceUnits.duFeetFractional || m_distType == DistanceUnits.duUSFeetFractional)
                 {
                     dValScaleMt = Maths.USFeetToMeter(dValScale);
                 }
-                else if (m_distType == DistanceUnits.Inches)
+                else if (m_distType == DistanceUnits.duInch)
                 {
                     dValScaleMt = Maths.InchToMeter(dValScale);
                 }
-                else if (m_distType == DistanceUnits.Millimeters)
+                else if (m_distType == DistanceUnits.duMillimeters)
                 {
                     dValScaleMt = Maths.MillimeterToMeter(dValScale);
                 }
@@ -3728,7 +3728,7 @@ namespace MIRITIA.Cad
             {
                 // Left-up reference systems mirror the view by making the scale negative in
                 // CalcViewParameters.
-                if (value == CoordinatesOrientation.ReferSystemLeftUp)
+                if (value == CoordinatesOrientation.South)
                 {
                     this.m_dMapOrientation = -1;
                 }

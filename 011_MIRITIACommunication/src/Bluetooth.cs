@@ -336,13 +336,13 @@ namespace MIRITIA.Communication
                     case MESSAGE_STATE_CHANGE:
                         switch (msg.Arg1)
                         {
-                            case BluetoothManager.STATE_CONNECTED:
+                            case STATE_CONNECTED:
                                 break;
-                            case BluetoothManager.STATE_CONNECTING:
+                            case STATE_CONNECTING:
                                 break;
-                            case BluetoothManager.STATE_LISTEN:
+                            case STATE_LISTEN:
                                 break;
-                            case BluetoothManager.STATE_NONE:
+                            case STATE_NONE:
                                 break;
                         }
                         break;

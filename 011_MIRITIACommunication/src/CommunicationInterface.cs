@@ -25,7 +25,8 @@ namespace MIRITIA.Communication
         File,
         BlueToothLE,
         Usb_Serial,
-        Usb_Bluetooth
+        Usb_Bluetooth,
+        Alrinor                 // Alrinor receiver: NMEA with its own $PLEIR sentences
     };
 
 	#endregion

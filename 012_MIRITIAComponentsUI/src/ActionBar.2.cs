@@ -8,7 +8,6 @@ using Android.Util;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using MIRITIA.UI;
 using Android.Graphics;
 
 namespace MIRITIA.Components.UI

@@ -7,7 +7,6 @@ using Android.Widget;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using MIRITIA.Core;
-using MIRITIA.Core.Common;
 using TalnoNo;
 
 namespace MIRITIA.Components.UI
@@ -79,7 +78,7 @@ namespace MIRITIA.Components.UI
 					break;
 				}
 				case ActionBarLayout.layout_DefaultWithSubtitle: {
-				    bool landScape = Utils.IsLandscape(this.Context);
+				    bool landScape = MIRITIA.Core.Utils.IsLandscape(this.Context);
 				    // In landscape, title and subtitle sit side by side and each takes half the
 				    // panel by weight. In portrait the panel stacks them vertically.
 				    LinearLayout.LayoutParams lp1 = new LinearLayout.LayoutParams(0, LayoutParams.MatchParent, 1.0f);
@@ -90,7 +89,7 @@ namespace MIRITIA.Components.UI
 				    LinearLayout panel = new LinearLayout(this.Context);
 					// Only one child of the panel receives a given touch sequence.
 					panel.MotionEventSplittingEnabled = false;
-					if (Utils.IsLandscape(this.Context))
+					if (MIRITIA.Core.Utils.IsLandscape(this.Context))
 					{
 					    panel.LayoutParameters = new LinearLayout.LayoutParams(0, LayoutParams.MatchParent, 1.0f);
 					}
@@ -107,13 +106,13 @@ namespace MIRITIA.Components.UI
 					m_Title.LayoutParameters = lp1;
 				    m_Title.Text = "";
 				    m_Subtitle = new TextView(this.Context, null, TalnoNo.Resource.Attribute.actionbar_TextStyle);
-					if (Utils.IsLandscape(this.Context))
+					if (MIRITIA.Core.Utils.IsLandscape(this.Context))
 					{
-					    m_Subtitle.SetTextAppearance(this.Context, StyleManager.NormalFontSmall);
+					    m_Subtitle.SetTextAppearance(this.Context, Common.StyleManager.NormalFontSmall);
 					}
 					else
 					{
-						m_Subtitle.SetTextAppearance(this.Context, StyleManager.NormalFontXSmall);
+						m_Subtitle.SetTextAppearance(this.Context, Common.StyleManager.NormalFontXSmall);
 					    // lp1 is the same object the title already uses, so this also changes the
 					    // title's height to WrapContent. That cancels the 0-height-plus-weight
 					    // setup made above.
@@ -124,7 +123,7 @@ namespace MIRITIA.Components.UI
 				    m_Subtitle.LayoutParameters = lp1;
 				    m_Subtitle.Text = "";
 				    m_Subtitle.SetTextColor(Android.Graphics.Color.White);
-				    if (Utils.IsLandscape(this.Context))
+				    if (MIRITIA.Core.Utils.IsLandscape(this.Context))
 					{
 				        // Right alignment in landscape pushes the subtitle to the far end of its
 				        // half, away from the title.
@@ -228,7 +227,7 @@ namespace MIRITIA.Components.UI
                 if (text.Length > 0)
                     (actionButton as Button).CompoundDrawablePadding = DimensionConverter.convertDpToPixel(12, this.Resources.DisplayMetrics);
 
-                if (Utils.IsLandscape(this.Context) == true)
+                if (MIRITIA.Core.Utils.IsLandscape(this.Context) == true)
                 {
                     // Padding values are in pixels, not dp.
                     actionButton.SetPadding(8, 4, 8, 0);
@@ -386,7 +385,7 @@ namespace MIRITIA.Components.UI
                 // Only Buttons get their Tag updated. On an ImageButton the Tag keeps the resource
                 // id from creation.
                 view.Tag = imageResource;
-                if (Utils.IsLandscape(this.Context) == true)
+                if (MIRITIA.Core.Utils.IsLandscape(this.Context) == true)
                     (view as Button).SetCompoundDrawablesWithIntrinsicBounds(imageResource, 0, 0, 0);
                 else
                     (view as Button).SetCompoundDrawablesWithIntrinsicBounds(0, imageResource, 0, 0);

@@ -39,8 +39,8 @@ namespace MIRITIA.Components.UI
 			base.InitControl();
 			m_Value = 0;
 			m_DecDigits = 4;
-			m_ADir = AngleDirection.Direct;
-			m_AType = AngleType.Sexagesimal;
+			m_ADir = AngleDirection.adNorthClockwise;
+			m_AType = AngleType.atDegreeDMS;
             m_bSimpleValue = false;
             // Set here but never read in the code shown.
             m_bFirstTime = true;
@@ -101,7 +101,7 @@ namespace MIRITIA.Components.UI
 		/// </summary>
 		private double CalcValueBase() {
 			string s = Text.Trim();
-            if (m_AType == AngleType.DecimalDegree && m_bSimpleValue)
+            if (m_AType == AngleType.atDegreeDMS && m_bSimpleValue)
             {
                 s = Maths.FormatInputAngle(s);
             }
@@ -117,7 +117,7 @@ namespace MIRITIA.Components.UI
 		/// </summary>
 		protected bool CalcValue() {
 			string s = Text.Trim();
-            if (m_AType == AngleType.DecimalDegree && m_bSimpleValue)
+            if (m_AType == AngleType.atDegreeDMS && m_bSimpleValue)
             {
                 s = Maths.FormatInputAngle(s);
             }
@@ -162,11 +162,11 @@ namespace MIRITIA.Components.UI
             else
             {
                 base.OnFocusChanged(gainFocus, direction, previouslyFocusedRect);
-                if (m_AType == AngleType.DecimalDegree)
+                if (m_AType == AngleType.atDegreeDMS)
                 {
                     // Decimal-degree values are edited in grades/primes/seconds form, and this
                     // text is converted back on the next parse.
-                    Text = Maths.AngleToString(m_Value, AngleType.GradesPrimesSeconds, m_ADir, m_DecDigits, true, false);
+                    Text = Maths.AngleToString(m_Value, AngleType.atDegreeDMSInput, m_ADir, m_DecDigits, true, false);
                 }
             }
         }

@@ -44,8 +44,8 @@ namespace MIRITIA.Components.UI
 			base.InitControl();
 			m_Value = 0;
 			m_DecDigits = 4;
-			m_ADir = AngleDirection.Direct;
-			m_AType = AngleType.Sexagesimal;
+			m_ADir = AngleDirection.adNorthClockwise;
+			m_AType = AngleType.atDegreeDMS;
             m_bSimpleValue = false;
             Gravity = GravityFlags.CenterVertical | GravityFlags.Right;
             InputType = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagSigned | Android.Text.InputTypes.NumberFlagDecimal;
@@ -80,21 +80,21 @@ namespace MIRITIA.Components.UI
 
                 // The same normalisation runs on the setter, so a stored value and a read value
                 // stay in one range.
-                if (m_ADir == AngleDirection.Quadrant)
+                if (m_ADir == AngleDirection.adEastCounterclockwise)
                 {
-                    return Maths.AdjustAngle(Maths.RadToTopoRad(dAngle), AngleType.Radiants);
+                    return Maths.AdjustAngle(Maths.RadToTopoRad(dAngle), AngleType.atRadians);
                 }
                 else
-                    return Maths.AdjustAngle(dAngle, AngleType.Radiants);
+                    return Maths.AdjustAngle(dAngle, AngleType.atRadians);
             }
             set 
             {
-                if (m_ADir == AngleDirection.Quadrant)
+                if (m_ADir == AngleDirection.adEastCounterclockwise)
                 {
-                    m_Value = Maths.AdjustAngle(Maths.RadToTopoRad(value), AngleType.Radiants);
+                    m_Value = Maths.AdjustAngle(Maths.RadToTopoRad(value), AngleType.atRadians);
                 }
                 else
-                    m_Value = Maths.AdjustAngle(value, AngleType.Radiants);
+                    m_Value = Maths.AdjustAngle(value, AngleType.atRadians);
 
                 m_bSimpleValue = false;
                 // m_Value is already normalised, so the text always shows the adjusted angle.
@@ -119,7 +119,7 @@ namespace MIRITIA.Components.UI
 
 		protected double CalcValueBase() {
 			string s = Text.Trim();
-            if (m_AType == AngleType.DecimalDegree && m_bSimpleValue)
+            if (m_AType == AngleType.atDegreeDMS && m_bSimpleValue)
             {
                 s = Maths.FormatInputAngle(s);
             }
@@ -135,7 +135,7 @@ namespace MIRITIA.Components.UI
 		/// </summary>
 		protected virtual bool CalcValue() {
 			string s = Text.Trim();
-            if (m_AType == AngleType.DecimalDegree && m_bSimpleValue)
+            if (m_AType == AngleType.atDegreeDMS && m_bSimpleValue)
             {
                 s = Maths.FormatInputAngle(s);
             }
@@ -165,12 +165,12 @@ namespace MIRITIA.Components.UI
                     bool bOk = CalcValue();
                     if (bOk)
                     {
-                        if (m_AType == AngleType.DecimalDegree)
+                        if (m_AType == AngleType.atDegreeDMS)
                         {
                             // Set before the text becomes grades/primes/seconds, so the
                             // loss-of-focus parse runs FormatInputAngle on it.
                             m_bSimpleValue = true;
-                            Text = Maths.AngleToString(m_Value, AngleType.GradesPrimesSeconds, m_ADir, m_DecDigits, m_bDeltaAngle, false);
+                            Text = Maths.AngleToString(m_Value, AngleType.atDegreeDMSInput, m_ADir, m_DecDigits, m_bDeltaAngle, false);
                         }
                         SelectAll();
                     }

@@ -12,8 +12,6 @@ using Android.Util;
 using Android.Widget;
 
 using MIRITIA.Core;
-using MIRITIA.Components.MIRITIACollector;
-using MIRITIA.Components.MIRITIACollector.Database;
 using TalnoNo;
 
 
@@ -620,7 +618,7 @@ namespace MIRITIA.Components.UI {
                         m_WeatherTask = new WeatherTask(this);
                         m_WeatherTask.Execute("");
                     } else {
-                        if (OpenWeatherAPI.LastWeatherData.Type != WeatherType.NA) {
+                        if (OpenWeatherAPI.LastWeatherData.Type != WeatherType.Anvailable) {
                             m_imgWeather.SetImageResource(OpenWeatherAPI.GetWeatherIcon(OpenWeatherAPI.LastWeatherData.Type, true));
                             AppBar.SetNotyfyVisibility(NOTIFY_WEATHER, ViewStates.Visible);
                         } else
@@ -665,7 +663,7 @@ namespace MIRITIA.Components.UI {
                     data = OpenWeatherAPI.CurrentWeatherByDeviceLocation();
                     // A result of type NA counts as a failed fetch, and the weather button is
                     // hidden.
-                    if (data.Type == WeatherType.NA) return false;
+                    if (data.Type == WeatherType.Anvailable) return false;
                     return true;
                 } catch (Exception exc) {
                     Log.Debug("BaseActivity", "RunInBackground: " + exc.Message);

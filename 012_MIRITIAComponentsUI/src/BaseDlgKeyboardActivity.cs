@@ -69,7 +69,7 @@ namespace MIRITIA.Components.UI
 
 			// On this controller in landscape the title bar is hidden to leave room for the input
 			// box and keyboard.
-			if ((Utils.ControllerModel == TControllerModel.XC700) && (Utils.IsLandscape(this)))
+			if ((MIRITIA.Core.Utils.ControllerModel == TControllerModel.NautizX8) && (MIRITIA.Core.Utils.IsLandscape(this)))
 				this.AppBar.Visibility = ViewStates.Gone;
 		}
 
@@ -211,7 +211,7 @@ namespace MIRITIA.Components.UI
 			{
 				// Foot-inch values need a separator that the number keypad may lack, so these
 				// units get a visible toggle. Other distances hide it.
-				if (((DistanceEdit)m_EditOwner).DistanceType == DistanceUnits.Unit_InternationalFootInch || ((DistanceEdit)m_EditOwner).DistanceType == DistanceUnits.Unit_USSurveyFootInch)
+				if (((DistanceEdit)m_EditOwner).DistanceType == DistanceUnits.duFeetFractional || ((DistanceEdit)m_EditOwner).DistanceType == DistanceUnits.duUSFeetFractional)
 				{
 					m_bKeyAlpha = false;
 					this.BottomBar.AddButtonWithImage(Resource.Drawable.ic_keyalpha, "", ViewStates.Visible, 1);
@@ -483,20 +483,20 @@ namespace MIRITIA.Components.UI
 			switch (m_RotateUnit)
 			{
 				case 0:
-					s = Maths.DistanceUnitToString(DistanceUnits.Unit_NautMile);
-					m_LastDistanceUnits = DistanceUnits.Unit_NautMile;
+					s = Maths.DistanceUnitToString(DistanceUnits.duMeters);
+					m_LastDistanceUnits = DistanceUnits.duMeters;
 					break;
 				case 1:
-					s = Maths.DistanceUnitToString(DistanceUnits.Unit_Mile);
-					m_LastDistanceUnits = DistanceUnits.Unit_Mile;
+					s = Maths.DistanceUnitToString(DistanceUnits.duFeet);
+					m_LastDistanceUnits = DistanceUnits.duFeet;
 					break;
 				case 2:
-					s = Maths.DistanceUnitToString(DistanceUnits.Unit_InternationalFoot);
-					m_LastDistanceUnits = DistanceUnits.Unit_InternationalFoot;
+					s = Maths.DistanceUnitToString(DistanceUnits.duUSFeet);
+					m_LastDistanceUnits = DistanceUnits.duUSFeet;
 					break;
 				case 3:
-					s = Maths.DistanceUnitToString(DistanceUnits.Unit_InternationalInch);
-					m_LastDistanceUnits = DistanceUnits.Unit_InternationalInch;
+					s = Maths.DistanceUnitToString(DistanceUnits.duInch);
+					m_LastDistanceUnits = DistanceUnits.duInch;
 					break;
 			}
 

@@ -7,7 +7,6 @@ using Android.OS;
 using Java.IO;
 using Java.Util;
 using MIRITIA.Core;
-using MIRITIA.Core.Common;
 
 namespace MIRITIA.Components.UI {
 	/// <summary>

@@ -10,9 +10,7 @@ using Android.Views;
 using Android.OS;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Support.V4.Content;
 using MIRITIA.Core;
-using MIRITIA.Core.Common;
 using TalnoNo;
 
 namespace MIRITIA.Components.UI
@@ -168,10 +166,10 @@ namespace MIRITIA.Components.UI
 		{
 			// The layer colour is taken as a palette index and used to mark the matching cell.
 			m_SelectedColor = layerColor; // Seleccionar el actual del CAD.
-			AlertDialog.Builder builder = new AlertDialog.Builder(new ContextThemeWrapper(m_activity, StyleManager.Dialog_Style));
+			AlertDialog.Builder builder = new AlertDialog.Builder(new ContextThemeWrapper(m_activity, Common.StyleManager.Dialog_Style));
 			// Icono del dialogo
 			builder.SetIcon(Android.Resource.Drawable.IcDialogInfo);
-			builder.SetTitle(Components.strList[StringsRes.Color]);
+			builder.SetTitle(Components.strList[26]);
 			// Layout
 			View view = m_activity.LayoutInflater.Inflate(Resource.Layout.DialogColors, null);
 			GridView gridView = view.FindViewById<GridView>(Resource.Id.gridView1);
@@ -181,14 +179,14 @@ namespace MIRITIA.Components.UI
 			gridView.Selector = m_GridSelector;
 			gridView.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(gridItemClick);
 			builder.SetView(view);
-			builder.SetNeutralButton(Components.strList[StringsRes.Ok], (s, o) => {});
+			builder.SetNeutralButton(Components.strList[32], (s, o) => {});
 			m_ColorDialog = builder.Create();
 			m_ColorDialog.Show();
 			// Looks up the platform title view by name so its style can be set; this only works
 			// after Show, when the dialog views exist.
 			int titleId = m_activity.Resources.GetIdentifier("alertTitle", "id", "android");
 			TextView txtTitle = (TextView)m_ColorDialog.FindViewById<TextView>(titleId);
-			txtTitle.SetTextAppearance(m_activity, StyleManager.DialogTitle_Style);
+			txtTitle.SetTextAppearance(m_activity, Common.StyleManager.DialogTitle_Style);
 			Messages.SetDialogButtonStyle(m_ColorDialog);
 		}
 		void gridItemClick(object sender, AdapterView.ItemClickEventArgs e)

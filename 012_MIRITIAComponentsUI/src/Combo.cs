@@ -13,14 +13,8 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Android.Media;
-using Android.Text.Style;
-using Android.Graphics.Drawables.Shapes;
-using Android.Graphics.Drawables.Shapes;
 using Android.Views.InputMethods;
 
-using MIRITIA.Utilities;
-using MIRITIA.Core.Entities;
-using MIRITIA.Core.Common;
 using TalnoNo;
 
 namespace MIRITIA.Components.UI

@@ -11,7 +11,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using MIRITIA.Core;
-using MIRITIA.Core.Common;
 
 namespace MIRITIA.Components.UI
 {
@@ -75,7 +74,7 @@ namespace MIRITIA.Components.UI
 			Text = m_Date.ToShortDateString();
 
 			// Set dialog style
-			m_DialogStyle = StyleManager.DialogPickDate_Style;
+			m_DialogStyle = Common.StyleManager.DialogPickDate_Style;
 		}
 
 		#endregion

@@ -4,8 +4,6 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using Android.App;
-using MIRITIA.Core.Common;
-using MIRITIA.UI;
 using TalnoNo;
 
 namespace MIRITIA.Components.UI
@@ -35,7 +33,7 @@ namespace MIRITIA.Components.UI
 			{
 				adapter = new MenuListAdapter(context, centerMenuItem, showIcon, items, menuItemHeight);
 			}
-			AlertDialog.Builder builder = new AlertDialog.Builder(new ContextThemeWrapper(context, StyleManager.DialogMenu_Style));
+			AlertDialog.Builder builder = new AlertDialog.Builder(new ContextThemeWrapper(context, Core.Common.StyleManager.DialogMenu_Style));
 			builder.SetTitle(title);
 			builder.SetAdapter(adapter, (sender, e) => {
 				((IDialogInterface)sender).Dismiss();
@@ -70,7 +68,7 @@ namespace MIRITIA.Components.UI
 			int dividerID = dialog.Context.Resources.GetIdentifier("alertTitle", "id", "android");
 
 			dialog.FindViewById<TextView>(dividerID).
-				SetTextAppearance(dialog.Context, StyleManager.DialogTitle_Style);
+				SetTextAppearance(dialog.Context, Core.Common.StyleManager.DialogTitle_Style);
 
 			Messages.SetDialogButtonStyle(dialog);
 		}
@@ -86,7 +84,7 @@ namespace MIRITIA.Components.UI
 			{
 				adapter = new MenuListAdapter(context, centerMenuItem, showIcon, items, menuItemHeight);
 			}
-			AlertDialog.Builder builder = new AlertDialog.Builder(new ContextThemeWrapper(context, StyleManager.DialogMenu_Style));
+			AlertDialog.Builder builder = new AlertDialog.Builder(new ContextThemeWrapper(context, Core.Common.StyleManager.DialogMenu_Style));
 			builder.SetTitle(title);
 			builder.SetAdapter(adapter, (sender, e) => {
 				((IDialogInterface)sender).Dismiss();
@@ -116,7 +114,7 @@ namespace MIRITIA.Components.UI
 			int dividerID = dialog.Context.Resources.GetIdentifier("alertTitle", "id", "android");
 
 			dialog.FindViewById<TextView>(dividerID).
-				SetTextAppearance(dialog.Context, StyleManager.DialogTitle_Style);
+				SetTextAppearance(dialog.Context, Core.Common.StyleManager.DialogTitle_Style);
 
 			Messages.SetDialogButtonStyle(dialog);
 		}
@@ -133,7 +131,7 @@ namespace MIRITIA.Components.UI
 			{
 				adapter = new MenuListAdapter(context, centerMenuItem, showIcon, items, menuItemHeight);
 			}
-			AlertDialog.Builder builder = new AlertDialog.Builder(new ContextThemeWrapper(context, StyleManager.DialogMenu_Style));
+			AlertDialog.Builder builder = new AlertDialog.Builder(new ContextThemeWrapper(context, Core.Common.StyleManager.DialogMenu_Style));
 			builder.SetTitle(title);
 			builder.SetAdapter(adapter, (sender, e) => {
 				((IDialogInterface)sender).Dismiss();
@@ -161,7 +159,7 @@ namespace MIRITIA.Components.UI
 			int dividerID = dialog.Context.Resources.GetIdentifier("alertTitle", "id", "android");
 
 			dialog.FindViewById<TextView>(dividerID).
-				SetTextAppearance(dialog.Context, StyleManager.DialogTitle_Style);
+				SetTextAppearance(dialog.Context, Core.Common.StyleManager.DialogTitle_Style);
 
 			Messages.SetDialogButtonStyle(dialog);
 		}
@@ -251,7 +249,7 @@ namespace MIRITIA.Components.UI
 
 				// Reads the menu text style from the dialog theme on every bind. The array is
 				// recycled at the end of GetView and must not be used after that.
-				var styledAttributes = m_context.Theme.ObtainStyledAttributes(StyleManager.DialogMenu_Style,
+				var styledAttributes = m_context.Theme.ObtainStyledAttributes(Core.Common.StyleManager.DialogMenu_Style,
 					new int[] { Resource.Attribute.MenuItemTextstyle });
 				int iStyleMenuText = styledAttributes.GetResourceId(0, 0);
 
@@ -282,7 +280,7 @@ namespace MIRITIA.Components.UI
 				// second line entirely.
 				if (quickAction.SubTitle.Length > 0)
 				{
-					menuTextView1.SetTextAppearance(m_context, StyleManager.NormalFontSmall);
+					menuTextView1.SetTextAppearance(m_context, Core.Common.StyleManager.NormalFontSmall);
 					menuTextView1.Text = quickAction.SubTitle;
 					menuTextView1.Visibility = ViewStates.Visible;
 				}

@@ -300,7 +300,7 @@ namespace MIRITIA.Components.UI
 
 			paintBorder = new Android.Graphics.Paint();
 			paintBorder.AntiAlias = true;
-			if (Utils.IsTablet(m_context))
+			if (MIRITIA.Core.Utils.IsTablet(m_context))
 			{
 				paintBorder.StrokeWidth = 4;
 			}

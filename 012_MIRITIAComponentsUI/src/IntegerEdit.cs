@@ -361,7 +361,7 @@ namespace MIRITIA.Components.UI
 
 			m_Value = 0;
 			m_DecDigits = 3;
-			m_DType = MIRITIA.Core.DistanceUnits.Meter; 
+			m_DType = MIRITIA.Core.DistanceUnits.duMeters; 
 			// By default an empty distance field must be filled before focus can leave it.
 			m_bAcceptBlankField = false;
 			SetSelectAllOnFocus(true);
@@ -534,7 +534,7 @@ namespace MIRITIA.Components.UI
 
 			m_Value = 0;
 			m_DecDigits = 3;
-			m_DType = MIRITIA.Core.DistanceUnits.Meter; 
+			m_DType = MIRITIA.Core.DistanceUnits.duMeters; 
 			// Area and station fields accept a blank entry by default, unlike DistanceEdit.
 			m_bAcceptBlankField = true;
 			SetSelectAllOnFocus(true);
@@ -690,8 +690,8 @@ namespace MIRITIA.Components.UI
 
 			m_Value = 0;
 			m_DecDigits = 3;
-			m_DistanceUnits = MIRITIA.Core.DistanceUnits.Meter; 
-			m_StatType = MIRITIA.Core.StationType.KmMeter; 
+			m_DistanceUnits = MIRITIA.Core.DistanceUnits.duMeters; 
+			m_StatType = MIRITIA.Core.StationType.stKm; 
 			m_bAcceptBlankField = true;
 			SetSelectAllOnFocus(true);
         }

@@ -32,8 +32,8 @@ namespace MIRITIA.Components.UI
 		
 		protected override void InitControl() {
 			base.InitControl();
-			m_ADir = AngleDirection.Direct;
-            m_AType = AngleType.DecimalDegree;
+			m_ADir = AngleDirection.adNorthClockwise;
+            m_AType = AngleType.atDegreeDMS;
             // Goes through the property so the text is reformatted right away, using the LatLong
             // settings set just above.
             DecDigits = 4;
@@ -84,7 +84,7 @@ namespace MIRITIA.Components.UI
             int iSign = 1; // Positive
             // A hemisphere letter is stripped only when the text is not in the simple form. The
             // simple form goes through FormatInputAngle instead.
-            if (m_AType == AngleType.DecimalDegree && m_bSimpleValue)
+            if (m_AType == AngleType.atDegreeDMS && m_bSimpleValue)
             {
                 s = Maths.FormatInputAngle(s);
             }

@@ -9,23 +9,13 @@ using Android.Views;
 using Android.Widget;
 using Android.Runtime;
 
-using MIRITIA.Native;
-using MIRITIA.UI;
 using Path = System.IO.Path;
 using File = System.IO.File;
 
-using static MIRITIA.Native.puiNativeAPI;
-using MIRITIA.Droid;
 using Newtonsoft.Json.Linq;
-using Android.Graphics.Pdf;
-using MIRITIA.Functions;
-using static MIRITIA.Droid.FieldMap;
-using static MIRITIA.Droid.GPSComm;
 using System.Security.Cryptography;
 using Java.IO;
 using Java.Lang;
-using MIRITIA.Core.Views;
-using static MIRITIA.Functions.MIRITIAMapLegacy;
 
 namespace MIRITIA.Components.UI
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using Android.Transitions;
 
 using Android.App;
 using Android.Content;
@@ -14,8 +13,6 @@ using Android.Content.Res;
 using Android.Text;
 using Android.Util;
 
-using MIRITIA.Utilities;
-using MIRITIA.Core.Common;
 using TalnoNo;
 
 namespace MIRITIA.Components.UI
@@ -130,8 +127,8 @@ namespace MIRITIA.Components.UI
 
             // Applied after SetMenuItemType. These calls set only the appearance, so the
             // visibility set by the type is kept.
-            m_MenuSubText1.SetTextAppearance(context, StyleManager.NormalFontSmall);
-            m_MenuSubText2.SetTextAppearance(context, StyleManager.NormalFontSmall);
+            m_MenuSubText1.SetTextAppearance(context, Core.Common.StyleManager.NormalFontSmall);
+            m_MenuSubText2.SetTextAppearance(context, Core.Common.StyleManager.NormalFontSmall);
 
 
 

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Android.Os;
 using Android.Content;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Android.App;
 using MIRITIA.Core;
-using MIRITIA.Core.Common;
-using MIRITIA.UI;
 using Java.Interop;
 using TalnoNo;
 
@@ -38,7 +35,7 @@ namespace MIRITIA.Components.UI
 		static void DoDialogOptionMenuList(Context context, String title, List<QuickAction> items, int flags, bool centerMenuItem, bool showIcon, int menuItemHeight, DialogOptionMenuListItemClick proc, string sTxtButton1, string sTxtButton2 ) {
 			m_CheckIdState = new SparseBooleanArray();
 
-			AlertDialog.Builder builder = new AlertDialog.Builder(new ContextThemeWrapper(context, StyleManager.DialogMenu_Style));
+			AlertDialog.Builder builder = new AlertDialog.Builder(new ContextThemeWrapper(context, Common.StyleManager.DialogMenu_Style));
 			builder.SetTitle(title);
 
 			for (int i=0; i < items.Count; i++)
@@ -107,7 +104,7 @@ namespace MIRITIA.Components.UI
 			int dividerID = dialog.Context.Resources.GetIdentifier("alertTitle", "id", "android");
 
 			dialog.FindViewById<TextView>(dividerID).
-				SetTextAppearance(dialog.Context, StyleManager.DialogTitle_Style);
+				SetTextAppearance(dialog.Context, Common.StyleManager.DialogTitle_Style);
 
 			Messages.SetDialogButtonStyle(dialog);
 		}
@@ -127,8 +124,8 @@ namespace MIRITIA.Components.UI
 				ImageView img = e.View.FindViewById<ImageView>(Resource.Id.imgCheck);
 				if (!isCheck)
 				{
-					menuTextView.SetTextAppearance(m_adapter.m_context, StyleManager.TextChecked_Style);
-					if (StyleManager.Application_Style == ApplicationStyle.Recipe)
+					menuTextView.SetTextAppearance(m_adapter.m_context, Common.StyleManager.TextChecked_Style);
+					if (Common.StyleManager.Application_Style == ApplicationStyle.asConstruction)
 					{
 						img.SetImageResource(Resource.Drawable.ic_on_b);
 					}
@@ -139,7 +136,7 @@ namespace MIRITIA.Components.UI
 				}
 				else
 				{
-					menuTextView.SetTextAppearance(m_adapter.m_context, StyleManager.TextUnChecked_Style);
+					menuTextView.SetTextAppearance(m_adapter.m_context, Common.StyleManager.TextUnChecked_Style);
 					img.SetImageResource(Resource.Drawable.ic_off);
 				}
 			} 
@@ -220,7 +217,7 @@ namespace MIRITIA.Components.UI
 
 				// Theme attributes are obtained only for recycling; their text style is not
 				// applied here because the check state sets the text appearance instead.
-				var styledAttributes = m_context.Theme.ObtainStyledAttributes(StyleManager.DialogMenu_Style,
+				var styledAttributes = m_context.Theme.ObtainStyledAttributes(Common.StyleManager.DialogMenu_Style,
 					new int[] { Resource.Attribute.MenuItemTextstyle });
 				int iStyleMenuText = styledAttributes.GetResourceId(0, 0);
 
@@ -245,8 +242,8 @@ namespace MIRITIA.Components.UI
 
 				if (OptionDialog.m_CheckIdState.Get(position))
 				{
-					menuTextView.SetTextAppearance(m_context, StyleManager.TextChecked_Style);
-					if (StyleManager.Application_Style == ApplicationStyle.Recipe)
+					menuTextView.SetTextAppearance(m_context, Common.StyleManager.TextChecked_Style);
+					if (Common.StyleManager.Application_Style == ApplicationStyle.asConstruction)
 					{
 						img.SetImageResource(Resource.Drawable.ic_on_b);
 					}
@@ -257,7 +254,7 @@ namespace MIRITIA.Components.UI
 				}
 				else
 				{
-					menuTextView.SetTextAppearance(m_context, StyleManager.TextUnChecked_Style);
+					menuTextView.SetTextAppearance(m_context, Common.StyleManager.TextUnChecked_Style);
 					img.SetImageResource(Resource.Drawable.ic_off);
 				}
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using MIRITIA.Core.Common;
 
 using Android.Content;
 using Android.Runtime;
@@ -672,7 +671,7 @@ namespace MIRITIA.Components.UI
 				m_IsEmpty = false;
 				m_IsModified = true;
 
-				Text text = new Text(Context, new XYZPoint(dx, dy, 0, false), StyleManager.DimNormalFont, sText, m_Paint);
+				Text text = new Text(Context, new XYZPoint(dx, dy, 0, false), Common.StyleManager.DimNormalFont, sText, m_Paint);
 				m_lstText.Add(text);
 
 				// abilito checkbox list

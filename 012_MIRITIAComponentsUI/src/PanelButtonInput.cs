@@ -8,7 +8,6 @@ using Android.Graphics;
 using Android.App;
 using Android.OS;
 using Android.Views;
-using Android.Support.V4.Content;
 using MIRITIA.Core;
 using TalnoNo;
 
@@ -41,7 +40,7 @@ namespace MIRITIA.Components.UI
             }
             
             LinearLayout.LayoutParams e;
-            if (m_layouttype == LAYOUT_TYPE.Horizontal)
+            if (m_layouttype == PanelInputLayout.horizontal)
             {
                 e = new LinearLayout.LayoutParams(iWidthpx, ViewGroup.LayoutParams.WrapContent);
             }

@@ -77,7 +77,7 @@ namespace MIRITIA.Components.UI
             
             LinearLayout.LayoutParams nStatusbarlayout;
             // The height is panelcolor_height in both layouts; only the width differs.
-            if (m_layouttype == LAYOUT_TYPE.Horizontal)
+            if (m_layouttype == PanelInputLayout.horizontal)
             {
                 nStatusbarlayout = new Android.Widget.LinearLayout.LayoutParams(iWidthpx,
                 Resources.GetDimensionPixelSize(Resource.Dimension.panelcolor_height));

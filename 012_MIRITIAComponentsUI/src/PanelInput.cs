@@ -11,8 +11,9 @@ namespace MIRITIA.Components.UI
 	using Android.Views;
 	using Android.Widget;
 	using MIRITIA.Components;
-	using MIRITIAComponents;
+	using TalnoNo;
 	using Android.Graphics;
+	using Android.Text;
 
 	public abstract class PanelInput : LinearLayout
 	{

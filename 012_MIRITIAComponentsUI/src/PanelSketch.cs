@@ -101,7 +101,7 @@ namespace MIRITIA.Components.UI
 
             // The left toolbar exists only in the landscape layout; SetToolbarBackground checks
             // orientation again before using it.
-            if (Utils.IsLandscape(context))
+            if (MIRITIA.Core.Utils.IsLandscape(context))
                 ToolbarLeft = FindViewById<LinearLayout>(Resource.Id.toolbarLeft);
 
             pnlDraw = FindViewById<RelativeLayout>(Resource.Id.pnlDraw);
@@ -127,7 +127,7 @@ namespace MIRITIA.Components.UI
             btnPointName.Click += PointNameClick;
 
             // Kept Invisible rather than Gone, so the toolbar layout does not shift.
-            if (!Utils.HasCamera(context))
+            if (!MIRITIA.Core.Utils.HasCamera(context))
                 btnCamera.Visibility = ViewStates.Invisible;
 
             btnPen.Selected = false;
@@ -580,7 +580,7 @@ namespace MIRITIA.Components.UI
         public void SetToolbarBackground(Color color)
         {
             Toolbar.SetBackgroundColor(color);
-            if (Utils.IsLandscape(base.Context))
+            if (MIRITIA.Core.Utils.IsLandscape(base.Context))
             {
                 ToolbarLeft.SetBackgroundColor(color);
             }

@@ -8,7 +8,6 @@ using Android.Graphics;
 using Android.App;
 using Android.OS;
 using Android.Views;
-using Android.Support.V4.Content;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using TalnoNo;
@@ -64,7 +63,7 @@ namespace MIRITIA.Components.UI
                 }
 
                 LinearLayout.LayoutParams nStatusbarlayout;
-                if (m_layouttype == LAYOUT_TYPE.Horizontal)
+                if (m_layouttype == PanelInputLayout.horizontal)
                 {
                     nStatusbarlayout = new LinearLayout.LayoutParams(iWidth_down_up_control, ViewGroup.LayoutParams.WrapContent);
                 }

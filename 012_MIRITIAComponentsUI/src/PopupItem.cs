@@ -11,10 +11,7 @@ using Android.Runtime;
 using Android.Util;
 using Android.Widget;
 using Android.Views;
-using Android.Animation;
 using Android.Views.Animations;
-using Android.Support.V4.Graphics.Drawable;
-using MIRITIA.Core.Common;
 using MIRITIA.Core;
 
 namespace MIRITIA.Components.UI {

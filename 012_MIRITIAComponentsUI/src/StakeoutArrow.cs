@@ -255,7 +255,7 @@ namespace MIRITIA.Components.UI
 		/// </summary>
 		public void SetStateValue(StakeoutSlope state)
 		{
-			if (state == StakeoutSlope.NotValid)
+			if (state == StakeoutSlope.Slope)
 			{
 				m_imgState.SetBackgroundResource (Resource.Drawable.radiobutton1);
 			}

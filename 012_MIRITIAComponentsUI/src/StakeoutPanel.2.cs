@@ -5,12 +5,7 @@ using Android.Text.Method;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using MIRITIA.Codes;
-using MIRITIA.Functions;
-using MIRITIA.UI;
 using System;
-using static MIRITIA.Constants;
-using static MIRITIA.Native.puiNativeAPI;
 
 namespace MIRITIA.Components.UI
 {

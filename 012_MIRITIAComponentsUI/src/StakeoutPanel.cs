@@ -120,7 +120,7 @@ namespace MIRITIA.Components.UI
 			// truncated to an integer, for stroke widths and margins.
 			if (MIRITIA.Core.Utils.IsTablet(context)) {
 				m_iMulti = 2;
-			} else if (Utils.IsHighResolution(this.Resources.DisplayMetrics)) {
+			} else if (MIRITIA.Core.Utils.IsHighResolution(this.Resources.DisplayMetrics)) {
 				m_iMulti = (int) this.Resources.DisplayMetrics.Density;
 			} else {
 				m_iMulti = 1;
@@ -692,7 +692,7 @@ namespace MIRITIA.Components.UI
 				// The value is stored as PI/2 - dValue. DrawCompass subtracts it from PI/2 again,
 				// so the drawn angle equals the adjusted dValue. Changes smaller than 1/3600 are
 				// ignored to avoid redraws.
-				dValue = Maths.AdjustAngle (dValue, AngleType.Deg360);
+				dValue = Maths.AdjustAngle (dValue, AngleType.atRadians);
 				if (!m_dTargetDir.IsValue || (Math.Abs ((Math.PI / 2.0) - m_dTargetDir.Value - dValue) >= (1.0 / 3600.0))) {
 					m_dTargetDir.Value = (Math.PI / 2.0) - dValue;
 					m_dTargetDir.IsValue = true;
@@ -734,7 +734,7 @@ namespace MIRITIA.Components.UI
 				m_dTargetDir.IsValue = true;
 				bUpdated = true;
 			} else {
-				dValue = Maths.AdjustAngle (dValue, AngleType.Deg360);
+				dValue = Maths.AdjustAngle (dValue, AngleType.atRadians);
 				if (!m_dTargetDir.IsValue || (Math.Abs ((Math.PI / 2.0) - m_dTargetDir.Value - dValue) >= (1.0 / 3600.0))) {
 					m_dTargetDir.Value = (Math.PI / 2.0) - dValue;
 					m_dTargetDir.IsValue = true;
@@ -770,7 +770,7 @@ namespace MIRITIA.Components.UI
 			if (Math.Abs (dDist) > this.m_dExternalLimit) {
 				bool bUpdated = false;
 
-				dTargetDirection = Maths.AdjustAngle (dTargetDirection, AngleType.Deg360);
+				dTargetDirection = Maths.AdjustAngle (dTargetDirection, AngleType.atRadians);
 
 				m_dDistance.IsValue = true;
 				m_dDistance.Value = dDist;
@@ -783,7 +783,7 @@ namespace MIRITIA.Components.UI
 					bUpdated = true;
 				}
 
-				dCurrRefDir = Maths.AdjustAngle (dCurrRefDir, AngleType.Deg360);
+				dCurrRefDir = Maths.AdjustAngle (dCurrRefDir, AngleType.atRadians);
 
 				if (!m_dReferenceDir.IsValue || (Math.Abs (m_dReferenceDir.Value - dCurrRefDir) >= this.m_dUpdateTolerance)) {
 					m_dReferenceDir.Value = dCurrRefDir;

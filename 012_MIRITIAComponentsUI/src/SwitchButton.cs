@@ -38,7 +38,7 @@ namespace MIRITIA.Components.UI
             {
                 // The BPoint style gets its own "on" image. Only the other branch also loads a
                 // disabled variant.
-                if (Core.Common.StyleManager.Application_Style == Core.ApplicationStyle.BPoint)
+                if (Core.Common.StyleManager.Application_Style == Core.ApplicationStyle.asConstruction)
                 {
                     m_ImageOn = Resources.GetDrawable(TalnoNo.Resource.Drawable.ic_on_b);
                 }
@@ -90,7 +90,7 @@ namespace MIRITIA.Components.UI
 
             if (m_ImageOn == null)
             {
-                if (Core.Common.StyleManager.Application_Style == Core.ApplicationStyle.BPoint)
+                if (Core.Common.StyleManager.Application_Style == Core.ApplicationStyle.asConstruction)
                 {
                     m_ImageOn = Resources.GetDrawable(TalnoNo.Resource.Drawable.ic_rightdir_b);
                 }
@@ -102,7 +102,7 @@ namespace MIRITIA.Components.UI
 
             if (m_ImageOff == null)
             {
-                if (Core.Common.StyleManager.Application_Style == Core.ApplicationStyle.BPoint)
+                if (Core.Common.StyleManager.Application_Style == Core.ApplicationStyle.asConstruction)
                 {
                     m_ImageOff = Resources.GetDrawable(TalnoNo.Resource.Drawable.ic_leftdir_b);
                 }
@@ -177,7 +177,7 @@ namespace MIRITIA.Components.UI
 
             if (m_ImageOn == null)
             {
-                if (Core.Common.StyleManager.Application_Style == Core.ApplicationStyle.BPoint)
+                if (Core.Common.StyleManager.Application_Style == Core.ApplicationStyle.asConstruction)
                 {
                     m_ImageOn = Resources.GetDrawable(TalnoNo.Resource.Drawable.ic_updir_b);
                 }
@@ -189,7 +189,7 @@ namespace MIRITIA.Components.UI
 
             if (m_ImageOff == null)
             {
-                if (Core.Common.StyleManager.Application_Style == Core.ApplicationStyle.BPoint)
+                if (Core.Common.StyleManager.Application_Style == Core.ApplicationStyle.asConstruction)
                 {
                     m_ImageOff = Resources.GetDrawable(TalnoNo.Resource.Drawable.ic_downdir_b);
                 }

@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Util;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
-using Android.Support.V4.Content;
 using Android.Support.V4.View;
 using Android.Graphics;
 using TalnoNo;

@@ -1,5 +1,3 @@
-using MIRITIA.Codes;
-using MIRITIA.Functions;
 
 namespace MIRITIA.Components.UI
 {

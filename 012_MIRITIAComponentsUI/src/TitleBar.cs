@@ -3,8 +3,6 @@ using Android.Graphics;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using MIRITIA.Core.Common;
-using MIRITIA.Core.Utils;
 
 namespace MIRITIA.Components.UI
 {

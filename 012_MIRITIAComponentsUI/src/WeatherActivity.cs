@@ -9,10 +9,8 @@ using Android.Net;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Animation;
 
 
-using Android.Gms.Maps.Model;
 
 using System.Globalization;
 using System.Timers;
@@ -21,7 +19,6 @@ using Android.Locations;
 using Java.Lang;
 using Java.IO;
 
-using Android.Provider;
 using Android.Content.Res;
 using MIRITIA.Core;
 using TalnoNo;

@@ -12,7 +12,6 @@ using Android.Widget;
 using Android.Util;
 using System.IO;
 using System.Xml.Serialization;
-using Java.Net;
 using Java.IO;
 using PelneDor;
 

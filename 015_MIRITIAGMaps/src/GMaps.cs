@@ -115,6 +115,8 @@ namespace MIRITIA.GMaps
         GoogleMap_Terrain,
         // Provider DAUM
         Daum,
+        // Provider CLOUDMADE (no source: offered by no list)
+        CloudMade,
     }
     #endregion
 

@@ -16,7 +16,6 @@ using Osmdroid.TileProvider;
 using Osmdroid.TileProvider.TileSource;
 using Osmdroid.TileProvider.Constants;
 using Osmdroid.TileProvider.Modules;
-using MIRITIA.Errors;
 using MIRITIA.Core;
 using MIRITIA.Dialogs;
 

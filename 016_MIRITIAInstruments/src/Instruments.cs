@@ -1,4 +1,5 @@
 using System;
+using MIRITIA.CoordTransf;
 
 namespace MIRITIA.Instruments {
     public class InstrumentProfile : Java.Lang.Object, Java.IO.ISerializable, Android.Runtime.IJavaObject, System.IDisposable {
@@ -49,7 +50,7 @@ namespace MIRITIA.Instruments {
             this.IDInstrument = 0;
             this.Name = "";
             // Default connection: no port type, 9600 baud, 8 data bits, 1 stop bit.
-            this.ComSettings = new MIRITIA.Communication.CommSettings(MIRITIA.Communication.PortType.CP_NONE, "COM1", "", "", "", 9600, 0, 8, 1, "");
+            this.ComSettings = new MIRITIA.Communication.CommSettings(MIRITIA.Communication.PortType.None, "COM1", "", "", "", 9600, 0, 8, 1, "");
             this.m_ProcUpdateProfil = null;
         }
 
@@ -550,7 +551,7 @@ namespace MIRITIA.Instruments.GPS {
             this.LogDataPP = false;
             this.LoggingRate = 1;
             this.PPFileType = TPPFileType.Default;
-            this.PPMemoryType = PPMemoryType.Internal;
+            this.PPMemoryType = PPMemoryType.InternalReceiverMemory;
             this.Latitude = 0.0;
             this.Longitude = 0.0;
             this.SettedCoords = false;

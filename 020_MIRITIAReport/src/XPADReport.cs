@@ -732,8 +732,8 @@ namespace MIRITIA.Report
             list.Add(new QuickAction(strList[2], 0));
             list.Add(new QuickAction(strList[3], 2));
 
-            Dialogs.DialogMenuList(context as Activity, strList[0], list, false, false,
-                (int)context.Resources.GetDimension(MIRITIAComponents.Resource.Dimension.menuItem_height), SaveReportItemClick);
+            MIRITIA.Components.UI.Dialogs.DialogMenuList(context as Activity, strList[0], list, false, false,
+                (int)context.Resources.GetDimension(TalnoNo.Resource.Dimension.menuItem_height), SaveReportItemClick);
         }
 
         private void SaveReportItemClick(int selectedItemIndex)
@@ -777,6 +777,8 @@ namespace MIRITIA.Report
                     // Mostramos el fichero
                     m_ShowShareFileProc(m_context, fileName, ext, mimeType);
                 }
+
+                OnAfterSave?.Invoke (this, EventArgs.Empty);
             }
         }
     }

@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
-using Java.Math;
 using System.Xml.Serialization;
 using System.Runtime.Serialization.Formatters;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -33,7 +32,8 @@ namespace MIRITIA.Core
 	public enum AngleDirection : int
 	{
 	    adNorthClockwise=0,
-		adEastCounterclockwise=1
+		adEastCounterclockwise=1,
+		adNorthCounterclockwise=2
 	}
 
 	public enum AngleType : int

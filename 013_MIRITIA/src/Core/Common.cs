@@ -25,6 +25,11 @@ namespace MIRITIA.Core
 
         public static string[] strList = null;
 
+        /// <summary>
+        /// Indexes of the texts in strList (see SetStrings).
+        /// </summary>
+        public enum lst { OK = 0, Yes = 1, No = 2, Cancel = 3, Error = 4, Stop = 5 }
+
         #endregion
         #region Funcions
         /// <summary>

@@ -14,8 +14,6 @@ using Android.Util;
 using static Android.Hardware.SensorDelay;
 using static Android.Hardware.SensorType;
 using Android.Net;
-using Android.Net.Wifi.P2p;
-using Android.Net.Wifi.P2p.Nsd;
 
 namespace MIRITIA.Core
 {
@@ -171,7 +169,7 @@ namespace MIRITIA.Core
 
             // GetOrientation yields -π to π; negative values move up by 2π so azimuth lies in 0 to
             // 2π.
-            if (m_DeviceDefaultOrientation == Orientation.Landscape)
+            if (m_DeviceDefaultOrientation == Android.Content.Res.Orientation.Landscape)
             {
                 // This model only adds π, so results may reach past 2π or stay negative.
                 if (m_sDeviceBrand == "GETAC" && m_sDeviceModel == "GETAC Z710")

@@ -2208,6 +2208,18 @@ namespace MIRITIA.Core
             return bRes;
         }
 
+        /// <summary>
+        /// sqrt(a² + b²) without overflow or underflow of the squares.
+        /// </summary>
+        public static double Hypot(double a, double b)
+        {
+            double x = Math.Abs(a), y = Math.Abs(b);
+            if (x < y) { double t = x; x = y; y = t; }
+            if (x == 0) return 0;
+            double r = y / x;
+            return x * Math.Sqrt(1 + r * r);
+        }
+
         #region "Risolve traingolo"
        /// <summary>
        /// Law of cosines: the side opposite dAng. Example: 3 and 4 at π/2 give 5.

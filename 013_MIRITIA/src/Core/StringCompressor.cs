@@ -63,9 +63,8 @@ namespace MIRITIA.Core
                     memoryStream.Position = 0;
                     using (var gZipStream = new GZipStream(memoryStream, CompressionMode.Decompress))
                     {
-                        // A single Read may return fewer bytes than asked for; any unread
-                        // remainder stays as zero bytes in the string.
-                        gZipStream.Read(buffer, 0, buffer.Length);
+                        // Reads until the buffer is full, as a single Read may return fewer bytes.
+                        gZipStream.ReadAtLeast(buffer, buffer.Length, false);
                     }
 
                     uncompressedString = Encoding.UTF8.GetString(buffer);

@@ -11,12 +11,10 @@ using Android.Net;
 using Android.Net.Wifi;
 using Android.Runtime;
 using Android.Hardware;
-using Android.Hardware.Camera2;
 using Android.Hardware.Usb;
 using Android.OS;
 using Android.Util;
 using Android.Views;
-using Android.Net.Wifi.P2p;
 
 using Com.Github.Pelsanex.Libaums;
 using Com.Github.Pelsanex.Libaums.FS;
@@ -24,7 +22,6 @@ using Com.Github.Pelsanex.Libaums.FS.Fat32;
 using Com.Github.Pelsanex.Libaums.Partition;
 
 using Java.IO;
-using Java.Net;
 using Java.Util.Zip;
 
 using PelneDor;

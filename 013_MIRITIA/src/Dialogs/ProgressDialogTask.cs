@@ -8,15 +8,6 @@ using MIRITIA.Core;
 namespace MIRITIA.Dialogs
 {
   /// <summary>
-  /// Runs on the background thread. Its result is passed to the completion callback, unless the
-  /// task was cancelled.
-  /// </summary>
-  public delegate bool ProgressDialogTaskMainProc(ProgressDialogTaskUpdateProgressProc progress, Java.Lang.String[] pars);
-  public delegate void ProgressDialogTaskUpdateProgressProc(int iProgess);
-  public delegate void ProgressDialogTaskCompleteProc(bool bOK);
-  public delegate void ProgressDialogTaskCancelProc();
-
-  /// <summary>
   /// Shows a horizontal 0-100 progress dialog while the main procedure runs in the background, then
   /// dismisses it and reports the result.
   /// </summary>

@@ -15,10 +15,6 @@ namespace MIRITIA.Dialogs
   {
     ProgressDialog dlgProgress;
 
-    public delegate bool WaitingDialogTaskMainProc(WaitingDialogTaskUpdateMessage progress, Java.Lang.String[] pars);
-    public delegate void WaitingDialogTaskUpdateMessage(string sMessage);
-    public delegate void WaitingDialogTaskCanceled();
-
     WaitingDialogTaskMainProc m_proc;
     ProgressDialogTaskCompleteProc m_procComplete;
     WaitingDialogTaskCanceled m_procCanceled;

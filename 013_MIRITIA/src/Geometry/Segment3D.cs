@@ -66,9 +66,8 @@ namespace MIRITIA.Geometry
 		}
 
 		static bool SetValue(Point3D p1, Point3D p2, double v1, double v2,
-			ref Point3D pOnA, ref Point3D pOnB, out double d1, out double d2)
+			ref Point3D pOnA, ref Point3D pOnB, ref double d1, ref double d2)
 		{
-			d1 = d2 = 0;
 			// Endpoints count as shared when every coordinate agrees within a tolerance of 1.
 			if (Utility.AreEqual(p1.X, p2.X, 1d)
 				&& Utility.AreEqual(p1.Y, p2.Y, 1d)
@@ -96,17 +95,18 @@ namespace MIRITIA.Geometry
 		{
 			pointOnA = null;
 			pointOnB = null;
+			paramOnA = paramOnB = 0;
 
 			Point3D a = segA.P0, b = segA.P1;
 			Point3D c = segB.P0, d = segB.P1;
 			int count = 0;
-			if (SetValue(a, c, 0, 0, ref pointOnA, ref pointOnB, out paramOnA, out paramOnB))
+			if (SetValue(a, c, 0, 0, ref pointOnA, ref pointOnB, ref paramOnA, ref paramOnB))
 				count++;
-			if (SetValue(b, c, 1, 0, ref pointOnA, ref pointOnB, out paramOnA, out paramOnB))
+			if (SetValue(b, c, 1, 0, ref pointOnA, ref pointOnB, ref paramOnA, ref paramOnB))
 				count++;
-			if (SetValue(a, d, 0, 1, ref pointOnA, ref pointOnB, out paramOnA, out paramOnB))
+			if (SetValue(a, d, 0, 1, ref pointOnA, ref pointOnB, ref paramOnA, ref paramOnB))
 				count++;
-			if (SetValue(b, d, 1, 1, ref pointOnA, ref pointOnB, out paramOnA, out paramOnB))
+			if (SetValue(b, d, 1, 1, ref pointOnA, ref pointOnB, ref paramOnA, ref paramOnB))
 				count++;
 			// Each matching endpoint pair overwrites the outputs, so the last match wins. Exactly
 			// two matches is treated as no single meeting point; one, three or four return the

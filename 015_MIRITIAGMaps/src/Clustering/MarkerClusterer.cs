@@ -9,6 +9,9 @@ using Osmdroid.Views.Overlay;
 
 namespace MIRITIA.GMaps.Clustering
 {
+    // Overlay alone would name the namespace MIRITIA.GMaps.Overlay here.
+    using Overlay = Osmdroid.Views.Overlay.Overlay;
+
     public abstract class MarkerClusterer : Overlay
     {
         protected List<Marker> mItems = new List<Marker>();

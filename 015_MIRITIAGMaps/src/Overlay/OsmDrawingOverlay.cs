@@ -10,7 +10,6 @@ using Osmdroid.Util;
 using Osmdroid.Views;
 using Osmdroid.Views.Overlay;
 using Org.Osmdroid.Views.Overlay.Infowindow;
-using MIRITIA.Errors;
 using MIRITIA.Core;
 
 

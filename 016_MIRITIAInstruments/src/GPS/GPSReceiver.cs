@@ -22,7 +22,7 @@ namespace MIRITIA.Instruments.GPS
     public delegate void OnGPSConnectedEventHandler(string sReceiver);
     public delegate void OnGPSEventHandler();
     public delegate void OnGPSQualityChangedEventHandler(GPSFixQuality quality);
-    public delegate void OnGPSCheckQualityChangedEventHandler(float hrms, float vrms);
+    public delegate void OnGPSCheckQualityChangedEventHandler(bool bQualityCheck);
     public delegate void OnGPSProgressEventHandler(int iProgress);
     public delegate void OnGPSReconnectingEventHandler();
     public delegate void OnGPSErrorMessageEventHandler(string sMessage);
@@ -624,19 +624,19 @@ namespace MIRITIA.Instruments.GPS
             }
             switch (GPSProfile.ComSettings.PortType)
             {
-                case PortType.ptBluetooth:
+                case PortType.BlueTooth:
                     m_Port = new Bluetooth(m_context);
                     bOpen = m_Port.Open(GPSProfile.ComSettings);
                     break;
-                case PortType.ptCompassPort:
+                case PortType.Compass:
                     m_Port = new CompassPort(m_context);
                     bOpen = m_Port.Open(GPSProfile.ComSettings);
                     break;
-                case PortType.ptFileSimulation:
+                case PortType.File:
                     m_Port = new FileSimulation(m_context);
                     bOpen = m_Port.Open(GPSProfile.ComSettings);
                     break;
-                case PortType.ptBluetoothLE:
+                case PortType.BlueToothLE:
                     // Bluetooth LE needs API level 18. Below that no port is created and the
                     // method returns false.
                     if ((int)Android.OS.Build.VERSION.SdkInt >= 18)
@@ -646,8 +646,8 @@ namespace MIRITIA.Instruments.GPS
                         bOpen = m_Port.Open(GPSProfile.ComSettings);
                     }
                     break;
-                case PortType.ptUSB:
-                case PortType.ptUSBConverter:
+                case PortType.Usb_Serial:
+                case PortType.Usb_Bluetooth:
                     // When USB connections are disallowed, the old port, if any, stays assigned
                     // and is hooked again below while the method returns false.
                     if (USBPort.AllowUSBConnection)
@@ -1351,7 +1351,7 @@ namespace MIRITIA.Instruments.GPS
         {
         }
 
-        public MIRITIA.Instruments.GPS.InstrumentType DeviceType()
+        public MIRITIA.Instruments.InstrumentType DeviceType()
         {
             return GPSProfile.IntrumentType;
         }

@@ -135,8 +135,8 @@ namespace MIRITIA.Instruments.GPS
 				m_bTimeout = false;
 				m_bPollingActive = true;
 				// Activamos los escuchadores de datos
-				if ((m_Port != null) && ((m_Port is GPSPort)))
-					((GPSPort)m_Port).ActivateGPSListeners();
+				if ((m_Port != null) && ((m_Port is MIRITIA.Communication.GPSPort)))
+					((MIRITIA.Communication.GPSPort)m_Port).ActivateGPSListeners();
 			}
 			try
 			{

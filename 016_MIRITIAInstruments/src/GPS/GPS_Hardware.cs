@@ -3,10 +3,8 @@ using Android.Locations;
 using Android.OS;
 using Java.Lang;
 using MIRITIA.Communication;
-using MIRITIA.Communication.Serial;
+using static MIRITIA.Communication.Serial;
 using MIRITIA.Core;
-using MIRITIA.Instruments.GPS.Common;
-using MIRITIA.Instruments.GPS.Common.Base;
 using System.Collections.Generic;
 
 namespace MIRITIA.Instruments.GPS
@@ -91,7 +89,7 @@ namespace MIRITIA.Instruments.GPS
 
             // Only the mock-location port type creates a port here. For any other type the
             // previous port object stays in place, and the method returns false.
-            if (portType == PortType.MockLocation)
+            if (portType == PortType.GPSHardware)
             {
                 m_Port = new GPSPort(m_context, OnExternalMockLocation);
                 bOpenPort = m_Port.Open(GPSProfile.ComSettings);

@@ -2,8 +2,6 @@ using System;
 using Android.Content;
 using MIRITIA.Communication;
 using MIRITIA.Core;
-using MIRITIA.Instruments.GPS.Common;
-using MIRITIA.Instruments.GPS.Common.Base;
 
 namespace MIRITIA.Instruments.GPS
 {

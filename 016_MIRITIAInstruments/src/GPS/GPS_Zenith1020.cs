@@ -1,12 +1,11 @@
 using System;
 using System.Text;
 using MIRITIA.Communication;
-using MIRITIA.Communication.Serial;
+using static MIRITIA.Communication.Serial;
 
 using System.Collections.Generic;
 using MIRITIA.Core;
 using Android.Content;
-using ElvaLix;
 
 
 namespace MIRITIA.Instruments.GPS

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Android.Content;
-using MIRITIA.Communication.Serial;
+using static MIRITIA.Communication.Serial;
 using MIRITIA.Core;
 
 namespace MIRITIA.Instruments.GPS
@@ -554,7 +554,7 @@ namespace MIRITIA.Instruments.GPS
                     {
                         if (GPSProfile.IntrumentType == InstrumentType.itGPSRover ||
                             (GPSProfile.IntrumentType == InstrumentType.itGPSBase &&
-                             (GPSProfile.RTKSettings.NTRIPServer.NetworkMode == NetworkMode.Default ||
+                             (GPSProfile.RTKSettings.NTRIPServer.NetworkMode == NetworkMode.NTRIP ||
                               GPSProfile.RTKSettings.NTRIPServer.NetworkMode == NetworkMode.PPP)))
                         {
                             sCmd = "SET,DEVICE.CUR_DATALINK,NETWORK";
@@ -567,7 +567,7 @@ namespace MIRITIA.Instruments.GPS
                         }
                     }
                     SetProgress(70);
-                    if (GPSProfile.RTKSettings.NTRIPServer.NetworkMode == NetworkMode.Default ||
+                    if (GPSProfile.RTKSettings.NTRIPServer.NetworkMode == NetworkMode.NTRIP ||
                         GPSProfile.RTKSettings.NTRIPServer.NetworkMode == NetworkMode.PPP)
                     {
                         if (bOK)
@@ -591,7 +591,7 @@ namespace MIRITIA.Instruments.GPS
                 // If bOK is already false, the else branch still sends AUTO_CONNECT NO and
                 // overwrites bOK with its result.
                 if (bOK &&
-                    (GPSProfile.RTKSettings.NTRIPServer.NetworkMode == NetworkMode.Default ||
+                    (GPSProfile.RTKSettings.NTRIPServer.NetworkMode == NetworkMode.NTRIP ||
                      GPSProfile.RTKSettings.NTRIPServer.NetworkMode == NetworkMode.DYNAMICDNS))
                 {
                     sCmd = "SET,NETWORK.AUTO_CONNECT,YES";

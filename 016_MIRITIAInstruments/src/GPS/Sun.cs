@@ -50,12 +50,12 @@ namespace MIRITIA.Instruments.GPS
             // zone offset.
             N += dateTime.TimeOfDay.TotalHours / 24; // rajout de l'heure (en TU)
             T = N / 36525; // nouveau siecle julien
-            double M = Maths.AdjustAngle((280.466 + 36000.77 * T) * Math.PI / 1.8e2, AngleType.Radian);   // moyen soleil , en radians
-            double g = Maths.AdjustAngle((357.529 + 35999.05 * T) * Math.PI / 1.8e2, AngleType.Radian);   // anomalie moyenne du soleil
+            double M = Maths.AdjustAngle((280.466 + 36000.77 * T) * Math.PI / 1.8e2, AngleType.atRadians);   // moyen soleil , en radians
+            double g = Maths.AdjustAngle((357.529 + 35999.05 * T) * Math.PI / 1.8e2, AngleType.atRadians);   // anomalie moyenne du soleil
             // Equation of centre, in degrees before conversion, so that M + c is the true ecliptic
             // longitude.
             double c = ((1.915d - 0.005d * T) * Math.Sin(g) + 0.02d * Math.Sin(2 * g)) * Math.PI / 1.8e2;
-            double Lambda = Maths.AdjustAngle(M + c, AngleType.Radian);                       // longitude écliptique
+            double Lambda = Maths.AdjustAngle(M + c, AngleType.atRadians);                       // longitude écliptique
             double epsilon = (23.439d - 0.013d * T) * Math.PI / 1.8e2;       // obliquité de l'écliptique
             // Atan2 keeps the right ascension in the same quadrant as Lambda, which a plain Atan
             // would lose.
@@ -63,7 +63,7 @@ namespace MIRITIA.Instruments.GPS
             double Delta = Math.Asin(Math.Sin(Alpha) * Math.Sin(epsilon));                   // déclinaison
             // Maths.AdjustAngle normalises the sidereal angle before Alpha (in -π..π) is
             // subtracted, so h can fall outside -π..π and is folded once below.
-            double h = Maths.AdjustAngle(LongitudeEnDegres * Math.PI / 1.8e2, AngleType.Radian) - Alpha;        // angle horaire
+            double h = Maths.AdjustAngle(LongitudeEnDegres * Math.PI / 1.8e2, AngleType.atRadians) - Alpha;        // angle horaire
             if (h > Math.PI) h -= 2 * Math.PI;
             // Elevation in -π/2..π/2; negative values mean the sun is below the horizon.
             dSunElev = Math.Asin(Math.Sin(latitude) * Math.Sin(Delta) + Math.Cos(latitude) * Math.Cos(Delta) * Math.Cos(h));  // hauteur

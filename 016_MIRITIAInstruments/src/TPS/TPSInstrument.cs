@@ -263,28 +263,28 @@ namespace MIRITIA.Instruments.TPS
 
             switch (TPSProfile.ComSettings.PortType)
             {
-                case PortType.Bluetooth:
+                case PortType.BlueTooth:
                     m_port = new Bluetooth(m_context);
                     ret = m_port.Open(TPSProfile.ComSettings);
                     break;
-                case PortType.JavaGPS:
+                case PortType.GPSHardware:
                     m_port = new GPSPort(m_context, null);
                     ret = m_port.Open(TPSProfile.ComSettings);
                     break;
-                case PortType.JavaCompass:
+                case PortType.Compass:
                     m_port = new CompassPort(m_context);
                     ret = m_port.Open(TPSProfile.ComSettings);
                     break;
-                case PortType.Simulation:
+                case PortType.File:
                     m_port = new FileSimulation(m_context);
                     ret = m_port.Open(TPSProfile.ComSettings);
                     break;
-                case PortType.SerialCOM:
+                case PortType.Serial:
                     m_port = new SerialCOMPort(m_context);
                     ret = m_port.Open(TPSProfile.ComSettings);
                     break;
-                case PortType.USB:
-                case PortType.CDC:
+                case PortType.Usb_Serial:
+                case PortType.Usb_Bluetooth:
                     if (USBPort.AllowUSBConnection)
                     {
                         m_port = new USBPort(m_context);

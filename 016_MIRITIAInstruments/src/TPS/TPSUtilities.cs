@@ -1,9 +1,7 @@
 using Android.Content;
 using Android.Preferences;
 using MIRITIA.Core;
-using MIRITIA.Core.Common;
-using MIRITIA.Core.Data;
-using MIRITIA.Data;
+using static MIRITIA.Core.Common;
 
 namespace MIRITIA.Instruments.TPS
 {

@@ -239,7 +239,7 @@ namespace MIRITIA.Instruments.TPS
             }
 
             string cmd = "PUT/21..12+";
-            dHorizAngle = Maths.AdjustAngle(dHorizAngle, AngleType.Geocom);
+            dHorizAngle = Maths.AdjustAngle(dHorizAngle, AngleType.atRadians);
             cmd += (Math.Abs(dHorizAngle * 200 / Math.PI * 100000)).ToString("F0").PadLeft(8, '0');
             cmd += " ";
             SendConfigurationCommand(cmd + Common.CR);

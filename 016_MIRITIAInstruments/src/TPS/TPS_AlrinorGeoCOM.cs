@@ -22,7 +22,7 @@ namespace MIRITIA.Instruments.TPS
 		#region constructor & destructor
 
 		public TPS_AlrinorGeoCOM(Android.Content.Context context, 
-			MIRITIA.Core.InstrumentProfileTPS profile)
+			InstrumentProfileTPS profile)
 			: base(context, profile)
 		{
 			if (profile.TPSSettings.UpdateFrequency > 0)
@@ -130,7 +130,7 @@ namespace MIRITIA.Instruments.TPS
 
 			if ( this.SendCommand(
 				"%R1Q,5035:" + Core.Common.CR, out iReturnCode, out sReceivedValues) && 
-				iReturnCode == (int)Common.TPSReturnCode.GRC_OK && 
+				iReturnCode == (int)TPSReturnCode.GRC_OK && 
 				sReceivedValues.Length >= 5 )
 			{
 				iReturnCode = Core.Common.StringToInt( sReceivedValues[3] );
@@ -367,7 +367,7 @@ namespace MIRITIA.Instruments.TPS
 			bool bReturn = false;
 			
 			// The target is normalised before the loop, so every retry sends the same value.
-			dHorizAngle = Core.Maths.AdjustAngle(dHorizAngle, AngleType.R);
+			dHorizAngle = Core.Maths.AdjustAngle(dHorizAngle, AngleType.atRadians);
 			// The tolerance is 0.001388... degrees, which is 5 arc seconds.
 			double dTolerance = Core.Maths.DegreesToRadians(0.001388888888888889);
 
@@ -379,7 +379,7 @@ namespace MIRITIA.Instruments.TPS
 				string[] sReceivedValues;
 				string sMsg = "%R1Q,2113:" + dHorizAngle.ToString("F9", Common.nfs.nfi) + Core.Common.CR;
 				if (this.SendCommand(sMsg, out iReturnCode, out sReceivedValues) && 
-					iReturnCode == (int)Common.TPSReturnCode.GRC_OK)
+					iReturnCode == (int)TPSReturnCode.GRC_OK)
 				{
 					TPSMeasureResult measureResult = this.GetHAVA(true);
 					if (measureResult == TPSMeasureResult.OK)
@@ -929,7 +929,7 @@ namespace MIRITIA.Instruments.TPS
 
 				if (this.SendCommand(
 					"%R1Q,5004:" + Core.Common.CR, out iReturnCode, out sReceivedValues) && 
-					iReturnCode == (int)Common.TPSReturnCode.GRC_OK && 
+					iReturnCode == (int)TPSReturnCode.GRC_OK && 
 					sReceivedValues.Length >= 4 )
 				{
 					lstInfo.Add("Instrum.Name|" + sReceivedValues[3].Replace("\"", ""));
@@ -937,7 +937,7 @@ namespace MIRITIA.Instruments.TPS
 
 				if (this.SendCommand(
 					"%R1Q,5003:" + Core.Common.CR, out iReturnCode, out sReceivedValues) && 
-					iReturnCode == (int)Common.TPSReturnCode.GRC_OK && 
+					iReturnCode == (int)TPSReturnCode.GRC_OK && 
 					sReceivedValues.Length >= 4 )
 				{
 					lstInfo.Add("Serial Number|" + sReceivedValues[3]);
@@ -945,7 +945,7 @@ namespace MIRITIA.Instruments.TPS
 
 				if (this.SendCommand(
 					"%R1Q,5034:" + Core.Common.CR, out iReturnCode, out sReceivedValues) && 
-					iReturnCode == (int)Common.TPSReturnCode.GRC_OK && 
+					iReturnCode == (int)TPSReturnCode.GRC_OK && 
 					sReceivedValues.Length >= 6 )
 				{
 					lstInfo.Add("Firmware vers.|" + sReceivedValues[3] + "." + 

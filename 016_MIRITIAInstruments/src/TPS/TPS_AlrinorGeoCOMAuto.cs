@@ -100,8 +100,8 @@ namespace MIRITIA.Instruments.TPS
                 int iInvert = 1;
                 if (TPSProfile.TPSSettings.RemoteControl) iInvert = -1;
                 
-                string sHorizAngle = Maths.AdjustAngle(m_dCurrentHA.Value + (dDeltaHA * iInvert), AngleType.Geocom).ToString("F6", Common.nfs.nfi);
-                string sVertAngle = Maths.AdjustAngle(m_dCurrentVA.Value + dDeltaVA, AngleType.Geocom).ToString("F6", Common.nfs.nfi);
+                string sHorizAngle = Maths.AdjustAngle(m_dCurrentHA.Value + (dDeltaHA * iInvert), AngleType.atRadians).ToString("F6", Common.nfs.nfi);
+                string sVertAngle = Maths.AdjustAngle(m_dCurrentVA.Value + dDeltaVA, AngleType.atRadians).ToString("F6", Common.nfs.nfi);
                 // Allows 30 seconds because a motorised move can be slow. The normal timeout is
                 // restored even when the send fails.
                 m_port.SetTimeoutTemporary(30); //30 seconds
@@ -125,8 +125,8 @@ namespace MIRITIA.Instruments.TPS
                 int iResult;
                 string[] sParams;
                 
-                string sHorizAngle = Maths.AdjustAngle(dHA, AngleType.Geocom).ToString("F6", Common.nfs.nfi);
-                string sVertAngle = Maths.AdjustAngle(dVA, AngleType.Geocom).ToString("F6", Common.nfs.nfi);
+                string sHorizAngle = Maths.AdjustAngle(dHA, AngleType.atRadians).ToString("F6", Common.nfs.nfi);
+                string sVertAngle = Maths.AdjustAngle(dVA, AngleType.atRadians).ToString("F6", Common.nfs.nfi);
                 m_port.SetTimeoutTemporary(30); //30 seconds
                 if (SendCommand("%R1Q,9027:" + sHorizAngle + "," + sVertAngle + ",1,0" + Common.CR, out iResult, out sParams))
                     bRes = iResult == 0;
@@ -143,15 +143,15 @@ namespace MIRITIA.Instruments.TPS
                 int iResult;
                 string[] sParams;
 
-                string sHorizAngle = Maths.AdjustAngle(dHA, AngleType.Geocom).ToString("F6", Common.nfs.nfi);
+                string sHorizAngle = Maths.AdjustAngle(dHA, AngleType.atRadians).ToString("F6", Common.nfs.nfi);
                 string sVertAngle;
 
                 // Without a known vertical angle, π/2, the horizontal line of sight, is used as
                 // the target vertical angle.
                 if (m_dCurrentVA.IsValue)
-                    sVertAngle = Maths.AdjustAngle(m_dCurrentVA.Value, AngleType.Geocom).ToString("F6", Common.nfs.nfi);
+                    sVertAngle = Maths.AdjustAngle(m_dCurrentVA.Value, AngleType.atRadians).ToString("F6", Common.nfs.nfi);
                 else
-                    sVertAngle = Maths.AdjustAngle(Math.PI / 2, AngleType.Geocom).ToString("F6", Common.nfs.nfi);
+                    sVertAngle = Maths.AdjustAngle(Math.PI / 2, AngleType.atRadians).ToString("F6", Common.nfs.nfi);
                 
                 m_port.SetTimeoutTemporary(30); //30 seconds
                 if (SendCommand("%R1Q,9027:" + sHorizAngle + "," + sVertAngle + ",1,0" + Common.CR, out iResult, out sParams))

@@ -173,7 +173,7 @@ namespace MIRITIA.Instruments.TPS
 			}
 			// The angle is normalised to the positive clockwise range before conversion, so
 			// negative inputs are never sent.
-			dHorizAngle = Maths.AdjustAngle(dHorizAngle, AngleType.PositiveClockWise);
+			dHorizAngle = Maths.AdjustAngle(dHorizAngle, AngleType.atRadians);
 			// Radians become grads with four decimals, e.g. PI/2 gives 100.0000; the invariant
 			// number format keeps a '.' decimal separator whatever the tablet locale.
 			if (m_port.SendCommand("WG,21=" + (dHorizAngle * 200.0 / Math.PI).ToString("F4", Common.nfs.nfi) + Common.CR,
@@ -383,7 +383,7 @@ namespace MIRITIA.Instruments.TPS
 							// return true with missing fields; callers check IsValue themselves.
 							if (sData.Length > 0)
 							{
-								dHA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sData, out bInvalid), AngleType.Grads);
+								dHA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sData, out bInvalid), AngleType.atGrades);
 								dHA.IsValue = !bInvalid;
 							}
 						}
@@ -393,7 +393,7 @@ namespace MIRITIA.Instruments.TPS
 							sData = sLines[i].Substring(iIndex+2);
 							if (sData.Length > 0)
 							{
-								dVA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sData, out bInvalid), AngleType.Grads);
+								dVA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sData, out bInvalid), AngleType.atGrades);
 								dVA.IsValue = !bInvalid;
 							}
 						}
@@ -564,10 +564,10 @@ namespace MIRITIA.Instruments.TPS
 					string sAnswer;
 					// Target = current + delta, normalised and sent in grads; e.g. HA 390 gon plus
 					// 20 gon gives 10.0000.
-					double dHA = Maths.AdjustAngle(m_dCurrentHA.Value + dDeltaHA*iMultiplier, AngleType.PositiveClockWise) *
+					double dHA = Maths.AdjustAngle(m_dCurrentHA.Value + dDeltaHA*iMultiplier, AngleType.atRadians) *
 						200.0 / Math.PI;
 					string sHA = dHA.ToString("F4", Common.nfs.nfi);
-					double dVA = Maths.AdjustAngle(m_dCurrentVA.Value + dDeltaVA*iMultiplier, AngleType.PositiveClockWise) *
+					double dVA = Maths.AdjustAngle(m_dCurrentVA.Value + dDeltaVA*iMultiplier, AngleType.atRadians) *
 						200.0 / Math.PI;
 					string sVA = dVA.ToString("F4", Common.nfs.nfi);
 					// 27 and 26 take the target HA and VA; the turn is started only if both were
@@ -680,10 +680,10 @@ namespace MIRITIA.Instruments.TPS
 					string sAnswer;
 					// Changing face adds PI (200 gon) to both angles; e.g. HA 50 gon becomes
 					// 250.0000.
-					double dHA = Maths.AdjustAngle(m_dCurrentHA.Value + Math.PI, AngleType.PositiveClockWise) *
+					double dHA = Maths.AdjustAngle(m_dCurrentHA.Value + Math.PI, AngleType.atRadians) *
 						200.0 / Math.PI;
 					string sHA = dHA.ToString("F4", Common.nfs.nfi);
-					double dVA = Maths.AdjustAngle(m_dCurrentVA.Value + Math.PI, AngleType.PositiveClockWise) *
+					double dVA = Maths.AdjustAngle(m_dCurrentVA.Value + Math.PI, AngleType.atRadians) *
 						200.0 / Math.PI;
 					string sVA = dVA.ToString("F4", Common.nfs.nfi);
 					if (m_port.SendCommand("WG,27=" + sHA + Common.CR, out sAnswer) &&

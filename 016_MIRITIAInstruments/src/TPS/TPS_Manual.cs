@@ -1,8 +1,6 @@
 using System;
 using MIRITIA.Core;
-using MIRITIA.Core.Common;
-using MIRITIA.Core.Data;
-using MIRITIA.Data;
+using static MIRITIA.Core.Common;
 using System.Timers;
 using Android.Content;
 using Android.Preferences;
@@ -195,7 +193,7 @@ namespace MIRITIA.Instruments.TPS
             // Adds PI/200 rad per tick, which is 0.9° or 1 gon; a full turn takes 400 ticks, about
             // 6 min 40 s at 1000 ms. AdjustAngle wraps the result into the 2PI range.
             m_dCurrentHA.IsValue = true;
-            m_dCurrentHA.Value = Maths.AdjustAngle(m_dCurrentHA.Value + (Math.PI / 200.0), AngleType.Angle_2PI);
+            m_dCurrentHA.Value = Maths.AdjustAngle(m_dCurrentHA.Value + (Math.PI / 200.0), AngleType.atRadians);
 
             // The vertical angle is set to PI/2, a horizontal line of sight, only when it has no
             // value yet, so positioning commands are not overwritten.

@@ -191,14 +191,14 @@ namespace MIRITIA.Instruments.TPS
 								// gives 350 degrees. Distance is divided by 10000, so "000123456"
 								// gives 12.3456.
 								sOut = sResponse.Substring(iIdx + 3, 9);
-								dHa.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sOut, out bOut) / 100000, AngleType.Degrees);
+								dHa.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sOut, out bOut) / 100000, AngleType.atDegree);
 								dHa.IsValue = !bOut;
 							}
 							iIdx = sResponse.IndexOf("VA");
 							if (iIdx >= 0)
 							{
 								sOut = sResponse.Substring(iIdx + 3, 9);
-								dVa.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sOut, out bOut) / 100000, AngleType.Degrees);
+								dVa.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sOut, out bOut) / 100000, AngleType.atDegree);
 								dVa.IsValue = !bOut;
 							}
 							iIdx = sResponse.IndexOf("SD");
@@ -290,7 +290,7 @@ namespace MIRITIA.Instruments.TPS
 				if (iIdx >= 0)
 				{
 					sOut = sResponse.Substring(iIdx + 3, 9);
-					m_dCurrentHA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sOut, out bOut) / 100000, AngleType.Degrees);
+					m_dCurrentHA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sOut, out bOut) / 100000, AngleType.atDegree);
 					m_dCurrentHA.IsValue = !bOut;
 					// VA is requested only after HA has parsed, so a failed HA leaves the stored
 					// VA from the previous read.
@@ -300,7 +300,7 @@ namespace MIRITIA.Instruments.TPS
 						if (iIdx >= 0)
 						{
 							sOut = sResponse.Substring(iIdx + 3, 9);
-							m_dCurrentVA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sOut, out bOut) / 100000, AngleType.Degrees);
+							m_dCurrentVA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sOut, out bOut) / 100000, AngleType.atDegree);
 							m_dCurrentVA.IsValue = !bOut;
 							m_currentAngleStatus = TPSMeasureResult.OK;
 						}

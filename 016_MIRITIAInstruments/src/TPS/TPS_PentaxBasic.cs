@@ -2,7 +2,6 @@ using System.Threading;
 
 using MIRITIA.Core;
 using MIRITIA.Instruments;
-using MIRITIA.Instruments.Comm;
 using Android.Content;
 
 namespace MIRITIA.Instruments.TPS
@@ -122,10 +121,10 @@ namespace MIRITIA.Instruments.TPS
                      {
 								 m_dCurrentHA.Value = Common.StringToDouble(sAnswer.Substring(7, 8));
 								 // Angles are gon times 10000; e.g. "01234567" gives 123.4567 gon.
-								 m_dCurrentHA.Value = Maths.AngleTypeToRadians(m_dCurrentHA.Value / 10000, AngleType.gon);
+								 m_dCurrentHA.Value = Maths.AngleTypeToRadians(m_dCurrentHA.Value / 10000, AngleType.atGrades);
 								 m_dCurrentHA.IsValue = true;
 								 m_dCurrentVA.Value = Common.StringToDouble(sAnswer.Substring(22, 8));
-								 m_dCurrentVA.Value = Maths.AngleTypeToRadians(m_dCurrentVA.Value / 10000, AngleType.gon);
+								 m_dCurrentVA.Value = Maths.AngleTypeToRadians(m_dCurrentVA.Value / 10000, AngleType.atGrades);
 								 m_dCurrentVA.IsValue = true;
 						       // The slope distance is used as received, with no unit conversion
 						       // or scaling.
@@ -190,10 +189,10 @@ namespace MIRITIA.Instruments.TPS
 					if (sAnswer.Length >= 30 && sAnswer.Substring(0,3) == "HHG" && sAnswer.Substring(15,3) == "VVG")
 					{
 						m_dCurrentHA.Value = Common.StringToDouble(sAnswer.Substring(7, 8));
-						m_dCurrentHA.Value = Maths.AngleTypeToRadians(m_dCurrentHA.Value / 10000, AngleType.gon);
+						m_dCurrentHA.Value = Maths.AngleTypeToRadians(m_dCurrentHA.Value / 10000, AngleType.atGrades);
 						m_dCurrentHA.IsValue = true;
 						m_dCurrentVA.Value = Common.StringToDouble(sAnswer.Substring(22, 8));
-						m_dCurrentVA.Value = Maths.AngleTypeToRadians(m_dCurrentVA.Value / 10000, AngleType.gon);
+						m_dCurrentVA.Value = Maths.AngleTypeToRadians(m_dCurrentVA.Value / 10000, AngleType.atGrades);
 						m_dCurrentVA.IsValue = true;
 						m_currentAngleStatus = TPSMeasureResult.OK;
 					}

@@ -178,10 +178,10 @@ namespace MIRITIA.Instruments.TPS
 								// millimetres; e.g. 1234567 gives 123.4567 gon, 12345 gives 12.345
 								// m.
 								m_dCurrentHA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sValues[2],
-									out bInvalid) / 10000.0, AngleType.Grads);
+									out bInvalid) / 10000.0, AngleType.atGrades);
 								m_dCurrentHA.IsValue = !bInvalid;
 								m_dCurrentVA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sValues[1],
-									out bInvalid) / 10000.0, AngleType.Grads);
+									out bInvalid) / 10000.0, AngleType.atGrades);
 								m_dCurrentVA.IsValue = !bInvalid;
 								dSlopeDist.Value = Common.StringToDouble(sValues[0], out bInvalid) / 1000.0;
 								dSlopeDist.IsValue = !bInvalid;
@@ -255,10 +255,10 @@ namespace MIRITIA.Instruments.TPS
 					{
 						bool bInvalid;
 						m_dCurrentHA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sValues[2],
-							out bInvalid)/10000.0, AngleType.Grads);
+							out bInvalid)/10000.0, AngleType.atGrades);
 						m_dCurrentHA.IsValue = !bInvalid;
 						m_dCurrentVA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sValues[1],
-							out bInvalid)/10000.0, AngleType.Grads);
+							out bInvalid)/10000.0, AngleType.atGrades);
 						m_dCurrentVA.IsValue = !bInvalid;
 						m_currentAngleStatus = TPSMeasureResult.OK;
 					}

@@ -220,10 +220,10 @@ namespace MIRITIA.Instruments.TPS
 									// Fields are "SD VA HA": angles are grads times 10000 and
 									// distance is millimetres, e.g. 1000000 gives 100 gon.
 									m_dCurrentHA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sValues[2],
-										out bInvalid) / 10000.0, AngleType.Grads);
+										out bInvalid) / 10000.0, AngleType.atGrades);
 									m_dCurrentHA.IsValue = !bInvalid;
 									m_dCurrentVA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sValues[1],
-										out bInvalid) / 10000.0, AngleType.Grads);
+										out bInvalid) / 10000.0, AngleType.atGrades);
 									m_dCurrentVA.IsValue = !bInvalid;
 									dSlopeDist.Value = Common.StringToDouble(sValues[0], out bInvalid) / 1000.0;
 									dSlopeDist.IsValue = !bInvalid;
@@ -296,10 +296,10 @@ namespace MIRITIA.Instruments.TPS
 					{
 						bool bInvalid;
 						m_dCurrentHA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sValues[2],
-							out bInvalid)/10000.0, AngleType.Grads);
+							out bInvalid)/10000.0, AngleType.atGrades);
 						m_dCurrentHA.IsValue = !bInvalid;
 						m_dCurrentVA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sValues[1],
-							out bInvalid)/10000.0, AngleType.Grads);
+							out bInvalid)/10000.0, AngleType.atGrades);
 						m_dCurrentVA.IsValue = !bInvalid;
 						m_currentAngleStatus = TPSMeasureResult.OK;
 					}
@@ -346,10 +346,10 @@ namespace MIRITIA.Instruments.TPS
 					{
 						bool bInvalid;
 						m_dCurrentHA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sValues[2],
-							out bInvalid)/10000.0, AngleType.Grads);
+							out bInvalid)/10000.0, AngleType.atGrades);
 						m_dCurrentHA.IsValue = !bInvalid;
 						m_dCurrentVA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sValues[1],
-							out bInvalid)/10000.0, AngleType.Grads);
+							out bInvalid)/10000.0, AngleType.atGrades);
 						m_dCurrentVA.IsValue = !bInvalid;
 						m_dLastSD.Value = Common.StringToDouble(sValues[0], out bInvalid) / 1000.0;
 						m_dLastSD.IsValue = !bInvalid;

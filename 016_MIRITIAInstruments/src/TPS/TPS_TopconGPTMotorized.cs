@@ -3,7 +3,6 @@ using System.Threading;
 
 using MIRITIA.Core;
 using MIRITIA.Instruments;
-using MIRITIA.Instruments.Comm;
 using Android.Content;
 
 namespace MIRITIA.Instruments.TPS
@@ -80,10 +79,10 @@ namespace MIRITIA.Instruments.TPS
 							if (sAnswer[iUnitIndex] == 'g')
 							{
 								m_dCurrentVA.Value = Common.StringToDouble(sAnswer.Substring(iAngleOffsetH, iValueLength));
-								m_dCurrentVA.Value = Maths.AngleTypeToRadians(m_dCurrentVA.Value / dAngleToRad, AngleType.gon);
+								m_dCurrentVA.Value = Maths.AngleTypeToRadians(m_dCurrentVA.Value / dAngleToRad, AngleType.atGrades);
 								m_dCurrentVA.IsValue = true;
 								m_dCurrentHA.Value = Common.StringToDouble(sAnswer.Substring(iAngleOffsetV, iValueLength));
-								m_dCurrentHA.Value = Maths.AngleTypeToRadians(m_dCurrentHA.Value / dAngleToRad, AngleType.gon);
+								m_dCurrentHA.Value = Maths.AngleTypeToRadians(m_dCurrentHA.Value / dAngleToRad, AngleType.atGrades);
 								m_dCurrentHA.IsValue = true;
 								iResult = TPSMeasureResult.OK;
 							}
@@ -217,8 +216,8 @@ namespace MIRITIA.Instruments.TPS
 					{
 						 int iDirMotor = 1;
 						 // New angles are wrapped into 0 to 2π before sending.
-						 double dNewHA = Maths.AdjustAngle(m_dCurrentHA.Value + dDeltaHA * iDirMotor, AdjustAngleMode.FROM_0_TO_2PI);
-						 double dNewVA = Maths.AdjustAngle(m_dCurrentVA.Value + dDeltaVA * iDirMotor, AdjustAngleMode.FROM_0_TO_2PI);
+						 double dNewHA = Maths.AdjustAngle(m_dCurrentHA.Value + dDeltaHA * iDirMotor, AngleType.atRadians);
+						 double dNewVA = Maths.AdjustAngle(m_dCurrentVA.Value + dDeltaVA * iDirMotor, AngleType.atRadians);
 
 						 bSuccess = SetHAVA(dNewHA, dNewVA, sAngleUnit);
 					}
@@ -275,8 +274,8 @@ namespace MIRITIA.Instruments.TPS
 					{
 						 // Other face: horizontal plus 180 degrees and vertical mirrored to 2π
 						 // minus its value; e.g. HA 30°, VA 80° gives HA 210°, VA 280°.
-						 double dNewHA = Maths.AdjustAngle(m_dCurrentHA.Value + Math.PI, AdjustAngleMode.FROM_0_TO_2PI);
-						 double dNewVA = Maths.AdjustAngle(2 * Math.PI - m_dCurrentVA.Value, AdjustAngleMode.FROM_0_TO_2PI);
+						 double dNewHA = Maths.AdjustAngle(m_dCurrentHA.Value + Math.PI, AngleType.atRadians);
+						 double dNewVA = Maths.AdjustAngle(2 * Math.PI - m_dCurrentVA.Value, AngleType.atRadians);
 
 						 bSuccess = SetHAVA(dNewHA, dNewVA, sAngleUnit);
 					}

@@ -3,7 +3,6 @@ using System.Threading;
 
 using MIRITIA.Core;
 using MIRITIA.Instruments;
-using MIRITIA.Instruments.Comm;
 using Android.Content;
 
 namespace MIRITIA.Instruments.TPS
@@ -166,7 +165,7 @@ namespace MIRITIA.Instruments.TPS
 									m_iWaitingAnswer = 0;
 									if (sAnswer[iIndex] == 'g' || sAnswer[iIndex] == 'd')
 									{
-										dHorizAngle = Maths.RadiansToAngleType(dHorizAngle, AngleType.gon);
+										dHorizAngle = Maths.RadiansToAngleType(dHorizAngle, AngleType.atGrades);
 										// Angle is sent in gon times 10000, zero-padded to 7
 										// digits, followed by the unit letter read from the frame;
 										// e.g. 123.4567 gon gives "J+1234567g". The gon conversion
@@ -383,10 +382,10 @@ namespace MIRITIA.Instruments.TPS
 															if (sAnswer[iAngleUnitIndex] == 'g')
 															{
 																 m_dCurrentVA.Value = Common.StringToDouble(sAnswer.Substring(iAngleOffsetV, iAngleLength));
-																 m_dCurrentVA.Value = Maths.AngleTypeToRadians(m_dCurrentVA.Value / dAngleToRad, AngleType.gon);
+																 m_dCurrentVA.Value = Maths.AngleTypeToRadians(m_dCurrentVA.Value / dAngleToRad, AngleType.atGrades);
 																 m_dCurrentVA.IsValue = true;
 																 m_dCurrentHA.Value = Common.StringToDouble(sAnswer.Substring(iAngleOffsetH, iAngleLength));
-																 m_dCurrentHA.Value = Maths.AngleTypeToRadians(m_dCurrentHA.Value / dAngleToRad, AngleType.gon);
+																 m_dCurrentHA.Value = Maths.AngleTypeToRadians(m_dCurrentHA.Value / dAngleToRad, AngleType.atGrades);
 																 m_dCurrentHA.IsValue = true;
 
 																 dHorizAngle = m_dCurrentHA.Value;
@@ -560,10 +559,10 @@ namespace MIRITIA.Instruments.TPS
 										 if (sAnswer[iUnitIndex] == 'g')
 										 {
 											 m_dCurrentVA.Value = Common.StringToDouble(sAnswer.Substring(iAngleOffsetH, iValueLength));
-											 m_dCurrentVA.Value = Maths.AngleTypeToRadians(m_dCurrentVA.Value / dAngleToRad, AngleType.gon);
+											 m_dCurrentVA.Value = Maths.AngleTypeToRadians(m_dCurrentVA.Value / dAngleToRad, AngleType.atGrades);
 											 m_dCurrentVA.IsValue = true;
 											 m_dCurrentHA.Value = Common.StringToDouble(sAnswer.Substring(iAngleOffsetV, iValueLength));
-											 m_dCurrentHA.Value = Maths.AngleTypeToRadians(m_dCurrentHA.Value / dAngleToRad, AngleType.gon);
+											 m_dCurrentHA.Value = Maths.AngleTypeToRadians(m_dCurrentHA.Value / dAngleToRad, AngleType.atGrades);
 											 m_dCurrentHA.IsValue = true;
 											 m_currentAngleStatus = TPSMeasureResult.OK;
 										 }

@@ -272,7 +272,7 @@ namespace MIRITIA.Instruments.TPS
 
 			// The target is normalised and then checked by reading it back, with a tolerance of
 			// 1/720 of a degree, which is 5 arc seconds. Up to 3 attempts are made, 100 ms apart.
-			dHorizAngle = Maths.AdjustAngle(dHorizAngle, AngleType.Radians);
+			dHorizAngle = Maths.AdjustAngle(dHorizAngle, AngleType.atRadians);
 			double dSetTol = Maths.DegreesToRadians(1.0 / 720); //max error is 5 sec
 			
 

@@ -518,7 +518,7 @@ namespace MIRITIA.Instruments.TPS
 				m_port.Abort ();
 			}
 			// Adjust Angle
-			dHorizAngle = Maths.AdjustAngle (dHorizAngle, AngleType.Vertical);
+			dHorizAngle = Maths.AdjustAngle (dHorizAngle, AngleType.atRadians);
 			// Five arc seconds in radians (5/3600 of a degree, about 0.0000242 rad). This is the
 			// tolerance for accepting that the instrument has taken the requested HA.
 			double dMaxDiff = Maths.DegreesToRadians (5d / (60 * 60));
@@ -1475,10 +1475,10 @@ namespace MIRITIA.Instruments.TPS
 				// %R1P,0,0:0
 				double dXC = (dXMax + dXMin) / 2.0F;
 				double dYC = (dYMax + dYMin) / 2.0F;
-				double dSA1 = Maths.AdjustAngle (dXMax - dXMin, AngleType.Vertical);
+				double dSA1 = Maths.AdjustAngle (dXMax - dXMin, AngleType.atRadians);
 				// Y uses the absolute span, so reversed bounds still give a positive height. X
 				// does not.
-				double dSA2 = Maths.AdjustAngle (Math.Abs (dYMax - dYMin), AngleType.Vertical);
+				double dSA2 = Maths.AdjustAngle (Math.Abs (dYMax - dYMin), AngleType.atRadians);
 				string sActive;
 				if (bEnabled) {
 					sActive = "1";
@@ -1792,8 +1792,8 @@ namespace MIRITIA.Instruments.TPS
 				string sMessage;
 				// The window sizes are sent as text produced by Maths.AngleToString with three
 				// decimals.
-				string sMode = Maths.AngleToString (dSearchWinAngleHA, AngleType.Vertical, AngleDirection.Right, 3, false, false);
-				string sCal = Maths.AngleToString (dSearchWinAngleVA, AngleType.Vertical, AngleDirection.Right, 3, false, false);
+				string sMode = Maths.AngleToString (dSearchWinAngleHA, AngleType.atRadians, AngleDirection.adNorthClockwise, 3, false, false);
+				string sCal = Maths.AngleToString (dSearchWinAngleVA, AngleType.atRadians, AngleDirection.adNorthClockwise, 3, false, false);
 				if (m_sKey.Length > 0) {
 					sMessage = string.Format ("%R1Q,9110:{0},{1},0," + m_sKey, sMode, sCal);
 				} else {
@@ -1980,9 +1980,9 @@ namespace MIRITIA.Instruments.TPS
 				}
 				string sHA, sVA, sMessage;
 				// Adjust Angle
-				double dHA = Maths.AdjustAngle (m_dCurrentHA.Value + dDeltaHA * iDir, AngleType.Vertical);
+				double dHA = Maths.AdjustAngle (m_dCurrentHA.Value + dDeltaHA * iDir, AngleType.atRadians);
 				sHA = dHA.ToString ("F6", Common.nfs.nfi);
-				sVA = Maths.AdjustAngle ((m_dCurrentVA.Value + dDeltaVA), AngleType.Vertical).ToString ("F6", Common.nfs.nfi);
+				sVA = Maths.AdjustAngle ((m_dCurrentVA.Value + dDeltaVA), AngleType.atRadians).ToString ("F6", Common.nfs.nfi);
 				m_port.SetTimeoutTemporary (60);
 				if (m_sKey.Length > 0) {
 					sMessage = "%R1Q,9108:" + sHA + "," + sVA + ",1,0,," + m_sKey;
@@ -2017,9 +2017,9 @@ namespace MIRITIA.Instruments.TPS
 				string[] tmp;
 				string sHA, sVA, sMessage;
 				// Adjust Angle
-				double dAdjustHA = Maths.AdjustAngle (dHA, AngleType.Vertical);
+				double dAdjustHA = Maths.AdjustAngle (dHA, AngleType.atRadians);
 				sHA = dAdjustHA.ToString ("F6", Common.nfs.nfi);
-				sVA = Maths.AdjustAngle (dVA, AngleType.Vertical).ToString ("F6", Common.nfs.nfi);
+				sVA = Maths.AdjustAngle (dVA, AngleType.atRadians).ToString ("F6", Common.nfs.nfi);
 				m_port.SetTimeoutTemporary (60);
 				if (m_sKey.Length > 0) {
 					sMessage = "%R1Q,9108:" + sHA + "," + sVA + ",1,0,," + m_sKey;
@@ -2052,14 +2052,14 @@ namespace MIRITIA.Instruments.TPS
 				string[] tmp;
 				string sHA, sVA, sMessage;
 				// Adjust Angle
-				double dAdjustHA = Maths.AdjustAngle (dHA, AngleType.Vertical);
+				double dAdjustHA = Maths.AdjustAngle (dHA, AngleType.atRadians);
 				sHA = dAdjustHA.ToString ("F6", Common.nfs.nfi);
 				if (m_dCurrentVA.IsValue) {
-					double dAdjustVA = Maths.AdjustAngle (m_dCurrentVA.Value, AngleType.Vertical);
+					double dAdjustVA = Maths.AdjustAngle (m_dCurrentVA.Value, AngleType.atRadians);
 					sVA = dAdjustVA.ToString ("F6", Common.nfs.nfi);
 				} else {
 					// Without a valid current VA, π/2 (horizontal sighting) is sent.
-					sVA = Maths.AdjustAngle (Math.PI / 2, AngleType.Vertical).ToString ("F6", Common.nfs.nfi);
+					sVA = Maths.AdjustAngle (Math.PI / 2, AngleType.atRadians).ToString ("F6", Common.nfs.nfi);
 				}
 				m_port.SetTimeoutTemporary (60);
 				if (m_sKey.Length > 0) {

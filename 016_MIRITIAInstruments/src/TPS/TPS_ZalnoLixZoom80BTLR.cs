@@ -23,10 +23,10 @@ namespace MIRITIA.Instruments.TPS
         /// </summary>
         protected override bool OpenPort()
         {
-            if (Utils.ControllerModel == TControllerModel.AB_NAUTIZX8)
+            if (Utils.ControllerModel == TControllerModel.NautizX8)
             {
                 m_tpsSettings.ComSettings.BTAddress = m_tpsSettings.ComSettings.BTAddress.Replace(":", "");
-                m_tpsSettings.ComSettings.PortType = MIRITIA.Communication.PortType.RS232;
+                m_tpsSettings.ComSettings.PortType = MIRITIA.Communication.PortType.Serial;
                 m_tpsSettings.ComSettings.COMPort = "/dev/ttyO0";
                 m_tpsSettings.ComSettings.BaudRate = 57600;
                 return base.OpenPort();
@@ -41,7 +41,7 @@ namespace MIRITIA.Instruments.TPS
         /// </summary>
         public override bool Reconnect()
         {
-            if (Utils.ControllerModel == TControllerModel.AB_NAUTIZX8)
+            if (Utils.ControllerModel == TControllerModel.NautizX8)
             {
                 StartDeviceConnectionNautizX8();
                 return m_bConnected;
@@ -52,7 +52,7 @@ namespace MIRITIA.Instruments.TPS
 
         protected override void StartDeviceConnection()
         {
-            if (Utils.ControllerModel == TControllerModel.AB_NAUTIZX8)
+            if (Utils.ControllerModel == TControllerModel.NautizX8)
                 StartDeviceConnectionNautizX8();
             else
                 base.StartDeviceConnection();
@@ -64,7 +64,7 @@ namespace MIRITIA.Instruments.TPS
         /// </summary>
         public override void DisconnectDevice()
         {
-            if (Utils.ControllerModel == TControllerModel.AB_NAUTIZX8)
+            if (Utils.ControllerModel == TControllerModel.NautizX8)
             {
                 DisconnectDeviceNautizX8();
             }

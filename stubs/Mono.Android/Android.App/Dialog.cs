@@ -32,7 +32,9 @@ namespace Android.App
         protected virtual void OnStop() { }
         public virtual void SetContentView(int layoutResID) => SetContentView(LayoutInflater.From(Context).Inflate(layoutResID, null));
         public virtual void SetContentView(View view) => ContentView = view;
-        public View FindViewById(int id) => ContentView?.FindViewById(id);
+        public View FindViewById(int id) => ContentView?.FindViewById(id) ?? FrameViewById(id);
+        /// <summary>The views of the dialog's own frame (title, message, buttons) by id.</summary>
+        protected virtual View FrameViewById(int id) => null;
         public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
         public void SetTitle(int titleId) => Title = Context?.GetString(titleId);
         public void SetTitle(string title) => Title = title;
@@ -40,6 +42,8 @@ namespace Android.App
         public void SetCanceledOnTouchOutside(bool cancel) { }
         public void RequestWindowFeature(int featureId) { }
         public void SetOnDismissListener(IDialogInterfaceOnDismissListener l) => dismissListener = l;
+        public void SetOnCancelListener(IDialogInterfaceOnCancelListener l) => cancelListener = l;
+        IDialogInterfaceOnCancelListener cancelListener;
         bool created;
         public virtual void Show()
         {
@@ -60,7 +64,7 @@ namespace Android.App
             dismissListener?.OnDismiss(this);
             DismissEvent?.Invoke(this, EventArgs.Empty);
         }
-        public virtual void Cancel() { CancelEvent?.Invoke(this, EventArgs.Empty); Dismiss(); }
+        public virtual void Cancel() { cancelListener?.OnCancel(this); CancelEvent?.Invoke(this, EventArgs.Empty); Dismiss(); }
         public void Hide() => Dismiss();
     }
 
@@ -80,6 +84,7 @@ namespace Android.App
         public void SetView(View view) => SetContentView(view);
         public void SetIcon(int resId) { }
         public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => buttons[(DialogButtonType)whichButton] = (text, handler);
+        public void SetButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton((int)DialogButtonType.Positive, text, handler);
         public IReadOnlyDictionary<DialogButtonType, (string text, EventHandler<DialogClickEventArgs> handler)> Buttons => buttons;
 
         public Android.Widget.Button GetButton(int whichButton)
@@ -135,6 +140,12 @@ namespace Android.App
             public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNeutralButton(dialog.Context?.GetString(textId), handler);
             public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { dialog.items = items; dialog.itemsHandler = handler; return this; }
             public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler) { dialog.items = items; dialog.checkedItem = checkedItem; dialog.itemsHandler = handler; return this; }
+            public Builder SetSingleChoiceItems(Android.Widget.IListAdapter adapter, int checkedItem, EventHandler<DialogClickEventArgs> handler)
+            {
+                var texts = new string[adapter.Count];
+                for (int i = 0; i < texts.Length; i++) texts[i] = adapter.GetItem(i)?.ToString();
+                return SetSingleChoiceItems(texts, checkedItem, handler);
+            }
             public Builder SetOnDismissListener(IDialogInterfaceOnDismissListener l) { dialog.SetOnDismissListener(l); return this; }
             public AlertDialog Create() => dialog;
             public AlertDialog Show() { dialog.Show(); return dialog; }
@@ -143,15 +154,11 @@ namespace Android.App
 
     public enum DialogButtonType { Positive = -1, Negative = -2, Neutral = -3 }
 
-    public class DialogClickEventArgs : EventArgs
-    {
-        public DialogClickEventArgs(int which) { Which = which; }
-        public int Which { get; }
-    }
-
     public partial class ProgressDialog : AlertDialog
     {
         public ProgressDialog(Context context) : base(context) { }
+        public ProgressDialog(Context context, int theme) : base(context, theme) { }
+        public void SetProgressDrawable(Android.Graphics.Drawables.Drawable d) { }
         public int Progress { get; set; }
         public int Max { get; set; } = 100;
         public bool Indeterminate { get; set; }
@@ -171,6 +178,12 @@ namespace Android.App
 
 namespace Android.Content
 {
+    public class DialogClickEventArgs : EventArgs
+    {
+        public DialogClickEventArgs(int which) { Which = which; }
+        public int Which { get; }
+    }
+
     public interface IDialogInterface : Android.Runtime.IJavaObject
     {
         void Cancel();
@@ -180,6 +193,11 @@ namespace Android.Content
     public interface IDialogInterfaceOnDismissListener : Android.Runtime.IJavaObject
     {
         void OnDismiss(IDialogInterface dialog);
+    }
+
+    public interface IDialogInterfaceOnCancelListener : Android.Runtime.IJavaObject
+    {
+        void OnCancel(IDialogInterface dialog);
     }
 
     public interface IDialogInterfaceOnClickListener : Android.Runtime.IJavaObject

@@ -17,15 +17,15 @@ namespace Android.Content.Res
         public virtual string GetString(int id, params Java.Lang.Object[] formatArgs) => Java.Lang.String.Format(GetString(id), formatArgs);
         public virtual string[] GetStringArray(int id) => ResourceTable.StringArray(id) ?? new string[0];
         public virtual string GetText(int id) => GetString(id);
-        public virtual int GetColor(int id) => ResourceTable.Color(id);
-        public virtual int GetColor(int id, Theme theme) => GetColor(id);
+        public virtual Android.Graphics.Color GetColor(int id) => new Android.Graphics.Color(ResourceTable.Color(id));
+        public virtual Android.Graphics.Color GetColor(int id, Theme theme) => GetColor(id);
         public virtual float GetDimension(int id) => ResourceTable.Dimension(id) * DisplayMetrics.Density;
         public virtual int GetDimensionPixelSize(int id) => (int)Math.Round(GetDimension(id));
         public virtual int GetInteger(int id) => ResourceTable.Integer(id);
         public virtual bool GetBoolean(int id) => ResourceTable.Integer(id) != 0;
         public virtual int[] GetIntArray(int id) => new int[0];
         public virtual string GetResourceEntryName(int id) => ResourceTable.NameOf(id);
-        public virtual int GetIdentifier(string name, string defType, string defPackage) => ResourceTable.IdOf(defType, name);
+        public virtual int GetIdentifier(string name, string defType, string defPackage) => defPackage == "android" && defType == "id" && name == "alertTitle" ? Android.App.AlertDialog.AlertTitleId : ResourceTable.IdOf(defType, name);
         public virtual Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.ColorDrawable(0);
         public virtual Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
 
@@ -39,7 +39,11 @@ namespace Android.Content.Res
         public int ScreenWidthDp { get; set; } = 1280;
         public int ScreenHeightDp { get; set; } = 800;
         public int SmallestScreenWidthDp { get; set; } = 800;
+        public ScreenLayout ScreenLayout { get; set; } = ScreenLayout.SizeLarge;
     }
+
+    [System.Flags]
+    public enum ScreenLayout { SizeUndefined = 0, SizeSmall = 1, SizeNormal = 2, SizeLarge = 3, SizeXlarge = 4, SizeMask = 15 }
 
     public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2 }
 }

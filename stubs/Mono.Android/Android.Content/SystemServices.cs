@@ -1,6 +1,7 @@
 // Stand-in for the Android platform: the host's system services. A service of a device that this
-// machine lacks (location, sensors, USB, Bluetooth, Wi-Fi) is absent: GetSystemService gives null
+// machine lacks (location, USB, Bluetooth, Wi-Fi) is absent: GetSystemService gives null
 // unless a stand-in registers one.
+// The window service (one display) and the sensor service (with no sensors) are always there, as on Android.
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +9,11 @@ namespace Android.Content
 {
     public static class SystemServices
     {
-        static readonly Dictionary<string, Func<Context, Java.Lang.Object>> factories = new Dictionary<string, Func<Context, Java.Lang.Object>>();
+        static readonly Dictionary<string, Func<Context, Java.Lang.Object>> factories = new Dictionary<string, Func<Context, Java.Lang.Object>>
+        {
+            [Context.WindowService] = c => Android.Views.WindowManager.Default,
+            [Context.SensorService] = c => new Android.Hardware.SensorManager(),
+        };
         public static void Register(string name, Func<Context, Java.Lang.Object> factory) { lock (factories) factories[name] = factory; }
         public static Java.Lang.Object Get(Context context, string name)
         {

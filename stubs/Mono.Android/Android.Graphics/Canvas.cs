@@ -38,7 +38,14 @@ namespace Android.Graphics
     public partial class Paint : Java.Lang.Object
     {
         public enum Style { Fill, Stroke, FillAndStroke }
-        public enum Align { Left, Center, Right }
+        /// <summary>A Java enum (a class with one instance a value), as the bindings hand it through JNI.</summary>
+        public sealed class Align : Java.Lang.Enum
+        {
+            public static readonly Align Left = new Align("LEFT"), Center = new Align("CENTER"), Right = new Align("RIGHT");
+            readonly string name;
+            Align(string name) : base(NewPeerHandle(), Android.Runtime.JniHandleOwnership.DoNotTransfer) { this.name = name; }
+            public override string ToString() => name;
+        }
         public enum Cap { Butt, Round, Square }
         public enum Join { Miter, Round, Bevel }
 
@@ -50,7 +57,7 @@ namespace Android.Graphics
         public Color Color { get; set; } = Color.Black;
         public float StrokeWidth { get; set; }
         public float TextSize { get; set; } = 12f;
-        public Align TextAlign { get; set; }
+        public Align TextAlign { get; set; } = Align.Left;
         public int Alpha { get; set; } = 255;
         public bool AntiAlias { get; set; }
         public Typeface Typeface { get; set; }
@@ -98,11 +105,12 @@ namespace Android.Graphics
 
     public partial class Matrix : Java.Lang.Object
     {
-        public void PostRotate(float degrees) { }
-        public void PostRotate(float degrees, float px, float py) { }
-        public void PostScale(float sx, float sy) { }
-        public void PostTranslate(float dx, float dy) { }
-        public void Reset() { }
+        public void PostRotate(float degrees) => v = Mul(Rot(degrees, 0, 0), v);
+        public void PostRotate(float degrees, float px, float py) => v = Mul(Rot(degrees, px, py), v);
+        public void PostScale(float sx, float sy) => v = Mul(new[] { sx, 0, 0, 0, sy, 0, 0, 0, 1f }, v);
+        public void PostTranslate(float dx, float dy) => v = Mul(new[] { 1, 0, dx, 0, 1, dy, 0, 0, 1f }, v);
+        public void PreTranslate(float dx, float dy) => v = Mul(v, new[] { 1, 0, dx, 0, 1, dy, 0, 0, 1f });
+        public void Reset() => SetIdentity();
     }
 
     public sealed partial class Bitmap : Java.Lang.Object

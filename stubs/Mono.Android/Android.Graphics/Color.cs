@@ -5,16 +5,16 @@ namespace Android.Graphics
 {
     public partial struct Color
     {
-        readonly int argb;
+        int argb;
         public Color(int argb) { this.argb = argb; }
         public Color(byte r, byte g, byte b) : this(r, g, b, (byte)255) { }
         public Color(byte r, byte g, byte b, byte a) { argb = (a << 24) | (r << 16) | (g << 8) | b; }
         public Color(int r, int g, int b) : this((byte)r, (byte)g, (byte)b, (byte)255) { }
         public Color(int r, int g, int b, int a) : this((byte)r, (byte)g, (byte)b, (byte)a) { }
-        public byte A => (byte)(argb >> 24);
-        public byte R => (byte)(argb >> 16);
-        public byte G => (byte)(argb >> 8);
-        public byte B => (byte)argb;
+        public byte A { get => (byte)(argb >> 24); set => argb = (argb & 0x00ffffff) | (value << 24); }
+        public byte R { get => (byte)(argb >> 16); set => argb = (int)((argb & 0xff00ffff) | (uint)(value << 16)); }
+        public byte G { get => (byte)(argb >> 8); set => argb = (int)((argb & 0xffff00ff) | (uint)(value << 8)); }
+        public byte B { get => (byte)argb; set => argb = (int)((argb & 0xffffff00) | value); }
         public int ToArgb() => argb;
         public static implicit operator int(Color c) => c.argb;
         public static bool operator ==(Color a, Color b) => a.argb == b.argb;
@@ -50,6 +50,9 @@ namespace Android.Graphics
         public static Color DarkGray => new Color(unchecked((int)0xff444444));
         public static Color LightGray => new Color(unchecked((int)0xffcccccc));
         public static Color Orange => new Color(unchecked((int)0xffffa500));
+        public static Color DarkBlue => new Color(unchecked((int)0xff00008b));
+        public static Color Navy => new Color(unchecked((int)0xff000080));
+        public static Color LightBlue => new Color(unchecked((int)0xffadd8e6));
     }
 
     public partial class Rect : Java.Lang.Object

@@ -69,6 +69,8 @@ namespace Android.OS
         public Message ObtainMessage() => Message.Obtain(this, 0);
         public Message ObtainMessage(int what) => Message.Obtain(this, what);
         public Message ObtainMessage(int what, Java.Lang.Object obj) => Message.Obtain(this, what, obj);
+        public Message ObtainMessage(int what, int arg1, int arg2) => new Message { Target = this, What = what, Arg1 = arg1, Arg2 = arg2 };
+        public Message ObtainMessage(int what, int arg1, int arg2, Java.Lang.Object obj) => new Message { Target = this, What = what, Arg1 = arg1, Arg2 = arg2, Obj = obj };
         public bool SendMessage(Message msg) { msg.Target = this; Looper.Post(() => HandleMessage(msg)); return true; }
         public bool SendEmptyMessage(int what) => SendMessage(Message.Obtain(this, what));
         public bool SendMessageDelayed(Message msg, long delayMillis) { msg.Target = this; Delay(() => HandleMessage(msg), delayMillis); return true; }

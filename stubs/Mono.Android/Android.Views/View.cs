@@ -103,8 +103,8 @@ namespace Android.Views
         public void Invalidate() { }
         public void PostInvalidate() { }
         public void RequestLayout() { }
-        public virtual bool RequestFocus() { RaiseFocusChange(true); return true; }
-        public void ClearFocus() { }
+        public virtual bool RequestFocus() => TakeFocus();
+        public void ClearFocus() => DropFocus();
         public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
         public virtual void SetBackgroundColor(Android.Graphics.Color color) => Background = new Android.Graphics.Drawables.ColorDrawable(color);
         public virtual void SetBackgroundResource(int resid) { }

@@ -112,7 +112,7 @@ namespace Android.Views
         public void Inflate(int menuRes, IMenu menu) { }
     }
 
-    public enum Keycode { Unknown = 0, Back = 4, Num0 = 7, Num1 = 8, Num2 = 9, Num3 = 10, Num4 = 11, Num5 = 12, Num6 = 13, Num7 = 14, Num8 = 15, Num9 = 16, DpadUp = 19, DpadDown = 20, DpadLeft = 21, DpadRight = 22, DpadCenter = 23, VolumeUp = 24, VolumeDown = 25, Camera = 27, Tab = 61, Space = 62, Enter = 66, Del = 67, Minus = 69, Period = 56, Comma = 55, Menu = 82, Search = 84, Escape = 111, ButtonA = 96, ButtonB = 97, F1 = 131, F2 = 132, F3 = 133, F4 = 134, NumpadEnter = 160 }
+    public enum Keycode { Unknown = 0, Home = 3, Back = 4, Num0 = 7, Num1 = 8, Num2 = 9, Num3 = 10, Num4 = 11, Num5 = 12, Num6 = 13, Num7 = 14, Num8 = 15, Num9 = 16, DpadUp = 19, DpadDown = 20, DpadLeft = 21, DpadRight = 22, DpadCenter = 23, VolumeUp = 24, VolumeDown = 25, Camera = 27, Tab = 61, Space = 62, Enter = 66, Del = 67, Minus = 69, Period = 56, Comma = 55, Menu = 82, Search = 84, Escape = 111, ButtonA = 96, ButtonB = 97, F1 = 131, F2 = 132, F3 = 133, F4 = 134, NumpadEnter = 160 }
     public enum KeyEventActions { Down = 0, Up = 1, Multiple = 2 }
 
     public partial class KeyEvent : Java.Lang.Object
@@ -127,14 +127,14 @@ namespace Android.Views
         public int UnicodeChar => 0;
     }
 
-    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, Outside = 4, PointerDown = 5, PointerUp = 6, Mask = 255, PointerIndexMask = 65280, PointerIndexShift = 8 }
+    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, Outside = 4, PointerDown = 5, PointerUp = 6, Pointer1Down = 5, Pointer1Up = 6, Pointer2Down = 261, Pointer2Up = 262, Mask = 255, PointerIndexMask = 65280, PointerIndexShift = 8 }
 
     public sealed partial class MotionEvent : Java.Lang.Object
     {
         readonly float[] xs, ys;
         public MotionEvent(MotionEventActions action, float[] x, float[] y) { Action = action; xs = x; ys = y; }
         public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) => new MotionEvent(action, new[] { x }, new[] { y });
-        public MotionEventActions Action { get; }
+        public MotionEventActions Action { get; set; }
         public MotionEventActions ActionMasked => Action & MotionEventActions.Mask;
         public int ActionIndex => ((int)Action & (int)MotionEventActions.PointerIndexMask) >> 8;
         public int PointerCount => xs.Length;

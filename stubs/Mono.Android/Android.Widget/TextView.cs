@@ -27,7 +27,7 @@ namespace Android.Widget
             get => text;
             set
             {
-                var old = text; var v = value ?? "";
+                var old = text; var v = ApplyFilters(value ?? "");
                 BeforeTextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs(v, 0, old.Length, v.Length));
                 text = v;
                 TextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs(v, 0, old.Length, v.Length));
@@ -61,12 +61,13 @@ namespace Android.Widget
         public void SetHint(int resid) => Hint = Context?.GetString(resid);
         public void SetTextAppearance(Context context, int resId) { }
         public void SetTextAppearance(int resId) { }
-        public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom) { }
-        public void SetCompoundDrawablesWithIntrinsicBounds(Android.Graphics.Drawables.Drawable left, Android.Graphics.Drawables.Drawable top, Android.Graphics.Drawables.Drawable right, Android.Graphics.Drawables.Drawable bottom) { }
+        public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom) => SetCompoundDrawablesWithIntrinsicBounds(DrawableOf(left), DrawableOf(top), DrawableOf(right), DrawableOf(bottom));
+        Android.Graphics.Drawables.Drawable DrawableOf(int id) => id == 0 ? null : Resources.GetDrawable(id);
+        public virtual void SetCompoundDrawablesWithIntrinsicBounds(Android.Graphics.Drawables.Drawable left, Android.Graphics.Drawables.Drawable top, Android.Graphics.Drawables.Drawable right, Android.Graphics.Drawables.Drawable bottom) { compoundDrawables[0] = left; compoundDrawables[1] = top; compoundDrawables[2] = right; compoundDrawables[3] = bottom; }
         public void AddTextChangedListener(Android.Text.ITextWatcher watcher) => watchers.Add(watcher);
         public void RemoveTextChangedListener(Android.Text.ITextWatcher watcher) => watchers.Remove(watcher);
-        public void SetFilters(Android.Text.IInputFilter[] filters) { }
-        public bool OnEditorAction(Android.Views.InputMethods.ImeAction action) { var e = new EditorActionEventArgs(false, action, null); EditorAction?.Invoke(this, e); return e.Handled; }
+        public void SetFilters(Android.Text.IInputFilter[] filters) => inputFilters = filters ?? new Android.Text.IInputFilter[0];
+        public bool OnEditorAction(Android.Views.InputMethods.ImeAction action) { if (editorActionListener != null && editorActionListener.OnEditorAction(this, action, null)) return true; var e = new EditorActionEventArgs(false, action, null); EditorAction?.Invoke(this, e); return e.Handled; }
 
         public enum BufferType { Normal, Spannable, Editable }
         public class EditorActionEventArgs : EventArgs
@@ -139,12 +140,12 @@ namespace Android.Widget
         protected ImageView(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base(handle, transfer) { }
         public int ImageResource { get; private set; }
         public Android.Graphics.Drawables.Drawable Drawable { get; private set; }
-        public void SetImageResource(int resId) => ImageResource = resId;
-        public void SetImageBitmap(Android.Graphics.Bitmap bm) { }
+        public virtual void SetImageResource(int resId) => ImageResource = resId;
+        public virtual void SetImageBitmap(Android.Graphics.Bitmap bm) { }
         public void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable) => Drawable = drawable;
         public void SetColorFilter(Android.Graphics.Color color) { }
         public void SetScaleType(ScaleType scaleType) { }
-        public enum ScaleType { Center, CenterCrop, CenterInside, FitCenter, FitXy, Matrix }
+        public enum ScaleType { Center, CenterCrop, CenterInside, FitCenter, FitEnd, FitStart, FitXy, Matrix }
     }
 
     public partial class ImageButton : ImageView

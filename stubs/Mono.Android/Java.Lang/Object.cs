@@ -44,7 +44,7 @@ namespace Java.Lang
         public static explicit operator string(Object value) => value?.ToString();
     }
 
-    public sealed class Class : Object
+    public sealed partial class Class : Object
     {
         internal Class(Type type) { Type = type; }
         public Type Type { get; }
@@ -80,7 +80,7 @@ namespace Java.Lang
         public virtual long LongValue() => (long)DoubleValue();
     }
 
-    public sealed class Integer : Number
+    public sealed partial class Integer : Number
     {
         readonly int value;
         public Integer(int value) { this.value = value; }
@@ -119,6 +119,12 @@ namespace Java.Lang
     {
         readonly float value;
         public Float(float value) { this.value = value; }
+        public static Float ValueOf(string s)
+        {
+            if (s == null || !float.TryParse(s.Trim().TrimEnd('f', 'F', 'd', 'D'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v))
+                throw new NumberFormatException("For input string: \"" + s + "\"");
+            return new Float(v);
+        }
         public override double DoubleValue() => value;
         public override string ToString() => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         public override bool Equals(object obj) => obj is Float i && i.value.Equals(value);
@@ -142,8 +148,12 @@ namespace Java.Lang
         public Throwable() { }
         public Throwable(string message) : base(message) { }
         public Throwable(string message, System.Exception inner) : base(message, inner) { }
-        public Throwable(IntPtr handle, JniHandleOwnership transfer) { }
-        public IntPtr Handle => IntPtr.Zero;
+        public Throwable(IntPtr handle, JniHandleOwnership transfer) { this.handle = handle; }
+        IntPtr handle;
+        public IntPtr Handle => handle;
+        protected void SetHandle(IntPtr value, JniHandleOwnership transfer) { handle = value; }
+        protected virtual IntPtr ThresholdClass => IntPtr.Zero;
+        protected virtual Type ThresholdType => GetType();
         public virtual string LocalizedMessage => Message;
         public void PrintStackTrace() => Console.Error.WriteLine(this);
         public void Dispose() { }

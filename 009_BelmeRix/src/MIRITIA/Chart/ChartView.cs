@@ -11,6 +11,9 @@ namespace MIRITIA.Chart
 	{
 		ctLinear,
 		ctBar,
+		// The names the app uses; both charts are line graphs (the app casts their GraphView to LineGraphView).
+		LineChart = ctLinear,
+		ESounder = ctLinear,
 	};
 
 	public class ChartView : RelativeLayout, View.IOnTouchListener

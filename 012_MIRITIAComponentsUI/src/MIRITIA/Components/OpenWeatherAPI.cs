@@ -16,7 +16,6 @@ using Android.Util;
 using Android.Locations;
 
 using MIRITIA.Core;
-using MIRITIA.Core.Common;
 using TalnoNo;
 
 namespace MIRITIA.Components
@@ -217,56 +216,56 @@ namespace MIRITIA.Components
 			case WeatherType.Sun:
 				if(whiteIcon)
 					return Resource.Drawable.ic_weather_sun;
-				else if(StyleManager.Application_Style == ApplicationStyle.Dark)
+				else if(Common.StyleManager.Application_Style == ApplicationStyle.asConstruction)
 					return Resource.Drawable.ic_weather_sun_b;
 				else
 					return Resource.Drawable.ic_weather_sun_o;
 			case WeatherType.FewClouds:
 				if(whiteIcon)
 					return Resource.Drawable.ic_weather_partcloud;
-				else if(StyleManager.Application_Style == ApplicationStyle.Dark)
+				else if(Common.StyleManager.Application_Style == ApplicationStyle.asConstruction)
 					return Resource.Drawable.ic_weather_partcloud_b;
 				else
 					return Resource.Drawable.ic_weather_partcloud_o;
 			case WeatherType.Cloudy:
 				if(whiteIcon)
 					return Resource.Drawable.ic_weather_cloud;
-				else if(StyleManager.Application_Style == ApplicationStyle.Dark)
+				else if(Common.StyleManager.Application_Style == ApplicationStyle.asConstruction)
 					return Resource.Drawable.ic_weather_cloud_b;
 				else
 					return Resource.Drawable.ic_weather_cloud_o;
 			case WeatherType.Overcast:
 				if(whiteIcon)
 					return Resource.Drawable.ic_weather_verycloud;
-				else if(StyleManager.Application_Style == ApplicationStyle.Dark)
+				else if(Common.StyleManager.Application_Style == ApplicationStyle.asConstruction)
 					return Resource.Drawable.ic_weather_verycloud_b;
 				else
 					return Resource.Drawable.ic_weather_verycloud_o;
 			case WeatherType.Rain:
 				if(whiteIcon)
 					return Resource.Drawable.ic_weather_rain;
-				else if(StyleManager.Application_Style == ApplicationStyle.Dark)
+				else if(Common.StyleManager.Application_Style == ApplicationStyle.asConstruction)
 					return Resource.Drawable.ic_weather_rain_b;
 				else
 					return Resource.Drawable.ic_weather_rain_o;
 			case WeatherType.Snow:
 				if(whiteIcon)
 					return Resource.Drawable.ic_weather_snow;
-				else if(StyleManager.Application_Style == ApplicationStyle.Dark)
+				else if(Common.StyleManager.Application_Style == ApplicationStyle.asConstruction)
 					return Resource.Drawable.ic_weather_snow_b;
 				else
 					return Resource.Drawable.ic_weather_snow_o;
 			case WeatherType.Thunderstorm:
 				if(whiteIcon)
 					return Resource.Drawable.ic_weather_storm;
-				else if(StyleManager.Application_Style == ApplicationStyle.Dark)
+				else if(Common.StyleManager.Application_Style == ApplicationStyle.asConstruction)
 					return Resource.Drawable.ic_weather_storm_b;
 				else
 					return Resource.Drawable.ic_weather_storm_o;
 			case WeatherType.Fog:
 				if(whiteIcon)
 					return Resource.Drawable.ic_weather_fog;
-				else if(StyleManager.Application_Style == ApplicationStyle.Dark)
+				else if(Common.StyleManager.Application_Style == ApplicationStyle.asConstruction)
 					return Resource.Drawable.ic_weather_fog_b;
 				else
 					return Resource.Drawable.ic_weather_fog_o;

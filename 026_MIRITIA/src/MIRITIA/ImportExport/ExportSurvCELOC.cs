@@ -113,10 +113,10 @@ namespace MIRITIA.ImportExport
                     m_sw.Write(line + MIRITIA.Core.Common.CR);
 
                     m_LocalizationMultiPointsDataProc(i, out sDescription, out PositionECEF, out PositionWGS84, out sName, out pLocal, out dbHRMS, out dbVRMS, out bCanUseHoriz, out bCanUseVert);
-                    sLat = MIRITIA.Core.Maths.LatLongToString(PositionWGS84.Latitude, MIRITIA.Core.AngleType.DegreesMinutesSeconds, 13, true, false);
-                    sLon = MIRITIA.Core.Maths.LatLongToString(PositionWGS84.Longitude, MIRITIA.Core.AngleType.DegreesMinutesSeconds, 13, false, false);
+                    sLat = MIRITIA.Core.Maths.LatLongToString(PositionWGS84.Latitude, MIRITIA.Core.AngleType.atDegreeDMS, 13, true, false);
+                    sLon = MIRITIA.Core.Maths.LatLongToString(PositionWGS84.Longitude, MIRITIA.Core.AngleType.atDegreeDMS, 13, false, false);
 
-                    sHeight = MIRITIA.Core.Maths.DistanceToString(PositionWGS84.Height, MIRITIA.Core.DistanceUnits.Meters, 4, false);
+                    sHeight = MIRITIA.Core.Maths.DistanceToString(PositionWGS84.Height, MIRITIA.Core.DistanceUnits.duMeters, 4, false);
 
                     line = string.Format("<value name=\"Lat\" value=\"{0}\"></value>", sLat);
                     m_sw.Write(line + MIRITIA.Core.Common.CR);
@@ -129,11 +129,11 @@ namespace MIRITIA.ImportExport
                     m_sw.Write("<value name=\"Geoid_Separation\" value=\"0.0\"></value>");
 
 
-                    sX = MIRITIA.Core.Maths.DistanceToString(pLocal.X, MIRITIA.Core.DistanceUnits.Meters, 4, false);
-                    sY = MIRITIA.Core.Maths.DistanceToString(pLocal.Y, MIRITIA.Core.DistanceUnits.Meters, 4, false);
+                    sX = MIRITIA.Core.Maths.DistanceToString(pLocal.X, MIRITIA.Core.DistanceUnits.duMeters, 4, false);
+                    sY = MIRITIA.Core.Maths.DistanceToString(pLocal.Y, MIRITIA.Core.DistanceUnits.duMeters, 4, false);
                     // pLocal.Z is nullable; a point with no Z throws here and aborts the whole
                     // export.
-                    sZ = MIRITIA.Core.Maths.DistanceToString(pLocal.Z.Value, MIRITIA.Core.DistanceUnits.Meters, 4, false);
+                    sZ = MIRITIA.Core.Maths.DistanceToString(pLocal.Z.Value, MIRITIA.Core.DistanceUnits.duMeters, 4, false);
 
                     line = string.Format("<value name=\"Local_X\" value=\"{0}\"></value>", sX);
                     m_sw.Write(line + MIRITIA.Core.Common.CR);
@@ -143,8 +143,8 @@ namespace MIRITIA.ImportExport
                     m_sw.Write(line + MIRITIA.Core.Common.CR);
 
                     {
-                        sHW = MIRITIA.Core.Maths.DistanceToString(dbHRMS, MIRITIA.Core.DistanceUnits.Meters, 4, false);
-                        sVW = MIRITIA.Core.Maths.DistanceToString(dbVRMS, MIRITIA.Core.DistanceUnits.Meters, 4, false);
+                        sHW = MIRITIA.Core.Maths.DistanceToString(dbHRMS, MIRITIA.Core.DistanceUnits.duMeters, 4, false);
+                        sVW = MIRITIA.Core.Maths.DistanceToString(dbVRMS, MIRITIA.Core.DistanceUnits.duMeters, 4, false);
                     }
                     line = string.Format("<value name=\"HRMS\" value=\"{0}\"></value>", sHW);
                     m_sw.Write(line + MIRITIA.Core.Common.CR);

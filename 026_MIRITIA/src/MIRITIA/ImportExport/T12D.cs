@@ -7,7 +7,6 @@ using Android.Content;
 using Android.Widget;
 
 using MIRITIA.Core;
-using MIRITIA.Survey;
 
 namespace MIRITIA.ImportExport
 {

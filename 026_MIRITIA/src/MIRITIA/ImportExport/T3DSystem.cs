@@ -97,29 +97,29 @@ namespace MIRITIA.ImportExport
                             
                             if (XYOrder)
                             {
-                                sAttr2 = Maths.DistanceToString(localPoint.X, DistanceUnits.Meters, 3, false);
+                                sAttr2 = Maths.DistanceToString(localPoint.X, DistanceUnits.duMeters, 3, false);
                                 line.Append(string.Format("{0,14}", sAttr2));
-                                sAttr2 = Maths.DistanceToString(localPoint.Y, DistanceUnits.Meters, 3, false);
+                                sAttr2 = Maths.DistanceToString(localPoint.Y, DistanceUnits.duMeters, 3, false);
                                 line.Append(string.Format("{0,14}", sAttr2));
 
                             }
                             else
                             {
-                                sAttr2 = Maths.DistanceToString(localPoint.Y, DistanceUnits.Meters, 3, false);
+                                sAttr2 = Maths.DistanceToString(localPoint.Y, DistanceUnits.duMeters, 3, false);
                                 line.Append(string.Format("{0,14}", sAttr2));
-                                sAttr2 = Maths.DistanceToString(localPoint.X, DistanceUnits.Meters, 3, false);
+                                sAttr2 = Maths.DistanceToString(localPoint.X, DistanceUnits.duMeters, 3, false);
                                 line.Append(string.Format("{0,14}", sAttr2));
                             }
 
                             // A point without a Z is written with height 0.000.
                             if (localPoint.Z.IsValue)
                             {
-                                sAttr2 = Maths.DistanceToString(localPoint.Z.Value, DistanceUnits.Meters, 3, false);
+                                sAttr2 = Maths.DistanceToString(localPoint.Z.Value, DistanceUnits.duMeters, 3, false);
                                 line.Append(string.Format("{0,14}", sAttr2));
                             }
                             else
                             {
-                                sAttr2 = Maths.DistanceToString(0, DistanceUnits.Meters, 3, false);
+                                sAttr2 = Maths.DistanceToString(0, DistanceUnits.duMeters, 3, false);
                                 line.Append(string.Format("{0,14}", sAttr2));
                             }
 

@@ -86,12 +86,12 @@ namespace MIRITIA.ImportExport
 			WriteLN (sw, "HEADER");
 			WriteLN (sw, "\tVERSION 1.20");
 			WriteLN (sw, "\tUNITS");
-			// This unit line must match the angle conversion in ExportMeasures. at360 and
-			// at360decs both mean degrees, at360rad means radians, and any other type is written
+			// This unit line must match the angle conversion in ExportMeasures. atDegree and
+			// atDegreeDMS both mean degrees, atRadians means radians, and any other type is written
 			// as grads.
-			if ((angleType == AngleType.at360) || (angleType == AngleType.at360decs))
+			if ((angleType == AngleType.atDegree) || (angleType == AngleType.atDegreeDMS))
 				WriteLN (sw, "\t\tANGULAR DEGREE");
-			else if (angleType == AngleType.at360rad)
+			else if (angleType == AngleType.atRadians)
 				WriteLN (sw, "\t\tANGULAR RADIANS");
 			else
 				WriteLN (sw, "\t\tANGULAR GRADS");
@@ -212,12 +212,12 @@ namespace MIRITIA.ImportExport
 					                          out dEastLocal, out dNorthLocal, out dElevLocal, out dGridSd);
 					// Check measures are left out of the file entirely.
 					if (!bIsCheckMeasure) {
-						if ((angleType == AngleType.at360) || (angleType == AngleType.at360decs)) {
+						if ((angleType == AngleType.atDegree) || (angleType == AngleType.atDegreeDMS)) {
 							// Angles arrive in grads and are converted to match the header unit.
 							// For example, 100 grads becomes 90 degrees, or π/2 radians.
 							dHa *= 180.0 / 200.0;
 							dVa *= 180.0 / 200.0;
-						} else if (angleType == AngleType.at360rad) {
+						} else if (angleType == AngleType.atRadians) {
 							dHa *= (Math.PI) / 200.0;
 							dVa *= (Math.PI) / 200.0;
 						}

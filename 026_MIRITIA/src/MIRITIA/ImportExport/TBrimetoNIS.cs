@@ -117,9 +117,9 @@ namespace MIRITIA.ImportExport
                                         strLine.Append(" ");
                                         strLine.Append("0");
                                         strLine.Append(" ");
-                                        strLine.Append(Maths.DistanceToString(pPointLocal.X, DistanceUnits.Meters, 3, false));
+                                        strLine.Append(Maths.DistanceToString(pPointLocal.X, DistanceUnits.duMeters, 3, false));
                                         strLine.Append(" ");
-                                        strLine.Append(Maths.DistanceToString(pPointLocal.Y, DistanceUnits.Meters, 3, false));
+                                        strLine.Append(Maths.DistanceToString(pPointLocal.Y, DistanceUnits.duMeters, 3, false));
                                         strLine.Append(" ");
                                         strLine.Append("0.000");
 
@@ -129,9 +129,9 @@ namespace MIRITIA.ImportExport
                                                     out bValid, out bUseHorizontal, out sDescription, out bUseElevation, out bExportVisible);
 
                                         strLine.Append(" ");
-                                        strLine.Append(Maths.DistanceToString(pPointLocal.X, DistanceUnits.Meters, 3, false));
+                                        strLine.Append(Maths.DistanceToString(pPointLocal.X, DistanceUnits.duMeters, 3, false));
                                         strLine.Append(" ");
-                                        strLine.Append(Maths.DistanceToString(pPointLocal.Y, DistanceUnits.Meters, 3, false));
+                                        strLine.Append(Maths.DistanceToString(pPointLocal.Y, DistanceUnits.duMeters, 3, false));
                                         strLine.Append(" ");
                                         strLine.Append("0.000");
                                         strLine.Append(" ");
@@ -175,9 +175,9 @@ namespace MIRITIA.ImportExport
                                             strLine.Append(" ");
                                             strLine.Append("0");
                                             strLine.Append(" ");
-                                            strLine.Append(Maths.DistanceToString(pPointLocal.X, DistanceUnits.Meters, 3, false));
+                                            strLine.Append(Maths.DistanceToString(pPointLocal.X, DistanceUnits.duMeters, 3, false));
                                             strLine.Append(" ");
-                                            strLine.Append(Maths.DistanceToString(pPointLocal.Y, DistanceUnits.Meters, 3, false));
+                                            strLine.Append(Maths.DistanceToString(pPointLocal.Y, DistanceUnits.duMeters, 3, false));
                                             strLine.Append(" ");
                                             strLine.Append("0.000");
                                             strLine.Append(" ");

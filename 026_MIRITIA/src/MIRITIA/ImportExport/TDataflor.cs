@@ -135,7 +135,7 @@ namespace MIRITIA.ImportExport
                                 pPointType(false, i, out iColor, out uBackColor, out bExtIsDrawing, out reference_time);
                                 // Arguments are passed as (sCode, sName), so the record's name
                                 // field receives the code and its code field receives the name.
-                                DataflorPoint pDataflor = new DataflorPoint(sCode, sName, p.X, p.Y, (double)p.Z);
+                                DataflorPoint pDataflor = new DataflorPoint(sCode, sName, p.X, p.Y, p.Z.Value);
                                 
                                 // Each line ends with Common.CR rather than Environment.NewLine.
                                 sw.Write(pDataflor.Write() + Common.CR);

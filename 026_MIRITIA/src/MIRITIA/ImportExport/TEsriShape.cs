@@ -469,8 +469,8 @@ namespace MIRITIA.ImportExport
             dZ = Z;
             if (!bENZData && CalculateNEZProc != null)
             {
-                Double dLatitude = Maths.AngleTypeToRadians(dY, AngleType.DecimalDegree);
-                Double dLongitude = Maths.AngleTypeToRadians(dX, AngleType.DecimalDegree);
+                Double dLatitude = Maths.AngleTypeToRadians(dY, AngleType.atDegree);
+                Double dLongitude = Maths.AngleTypeToRadians(dX, AngleType.atDegree);
                 Double dN, dE;
                 XDouble dH;
                 // Height 0 is passed to the converter, and on success Z is replaced by its result,
@@ -929,8 +929,8 @@ namespace MIRITIA.ImportExport
                         {
                             double dLatitude, dLongitude, dHeight;
                             CalculateLLHProc(enz.X, enz.Y, enz.Z, out dLongitude, out dLatitude, out dHeight);
-                            dLongitude = Maths.RadiansToAngleType(dLongitude, AngleType.DecimalDegree);
-                            dLatitude = Maths.RadiansToAngleType(dLatitude, AngleType.DecimalDegree);
+                            dLongitude = Maths.RadiansToAngleType(dLongitude, AngleType.atDegree);
+                            dLatitude = Maths.RadiansToAngleType(dLatitude, AngleType.atDegree);
                             dValues[0] = dLongitude;
                             dValues[1] = dLatitude;
                             dValues[2] = dHeight;
@@ -938,8 +938,8 @@ namespace MIRITIA.ImportExport
                         else
                         {
                             double dE;
-                            double dN = Maths.RadiansToAngleType(pos.Latitude, AngleType.DecimalDegree);
-                            dE = Maths.RadiansToAngleType(pos.Longitude, AngleType.DecimalDegree);
+                            double dN = Maths.RadiansToAngleType(pos.Latitude, AngleType.atDegree);
+                            dE = Maths.RadiansToAngleType(pos.Longitude, AngleType.atDegree);
 
                             dValues[0] = dE;
                             dValues[1] = dN;

@@ -246,7 +246,7 @@ namespace MIRITIA.ImportExport
                         sb.Append(sCode.PadRight(11, ' '));
                         sb.Append("6=");
                         sb.Append((SlopeDist.ToString("F3", Common.nfs.nfi)).PadRight(11, ' '));
-                        if (angType == AngleType.AngleType_Gon)
+                        if (angType == AngleType.atGrades)
                         {
                             // Multiplying by 180/200 turns gon into degrees: 100 gon gives
                             // 90.00000.
@@ -257,7 +257,7 @@ namespace MIRITIA.ImportExport
                             sb.Append("8=");
                             sb.Append(HzAngle.ToString("F5", Common.nfs.nfi).PadRight(14, ' '));
                         }
-                        else if (angType == AngleType.AngleType_Sex)
+                        else if (angType == AngleType.atDegreeDMS)
                         {
                             sb.Append("7=");
                             double H, M, S;

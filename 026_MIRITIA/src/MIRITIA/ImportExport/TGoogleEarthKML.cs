@@ -14,6 +14,7 @@ using XYZPoint = MIRITIA.Core.XYZPoint;
 using GPSPosition = MIRITIA.Core.GPSPosition;
 using SysColor = System.Drawing.Color;
 using AndroidColor = Android.Graphics.Color;
+using Path = System.IO.Path;
 
 using XPADImpExp.GoogleKML;
 

@@ -273,7 +273,7 @@ namespace MIRITIA.ImportExport
       m_sHeaderY     = "";
       m_sHeaderZ     = "";
       m_bInvertSignCoords = false;
-      m_atLatLongFormat   =  AngleType.WGS84DecimalDegree;
+      m_atLatLongFormat   =  AngleType.atDegree;
       //
       LoadExternalFileGPSQuality();
     }
@@ -290,7 +290,7 @@ namespace MIRITIA.ImportExport
       m_sHeaderY     = sHeaderNorth;
       m_sHeaderZ     = sHeaderElev;
       m_bInvertSignCoords = false;
-      m_atLatLongFormat   = AngleType.WGS84DecimalDegree;
+      m_atLatLongFormat   = AngleType.atDegree;
       //
       LoadExternalFileGPSQuality();
     }
@@ -1307,7 +1307,7 @@ namespace MIRITIA.ImportExport
                     if ( p < sValues.Length)
                     {
                       sPoint = sValues[p].Trim();
-                      dCoord = Maths.StringToAngle(sPoint, LatLongFormat, AngleDirection.AngleNE, true, out bElevValid);
+                      dCoord = Maths.StringToAngle(sPoint, LatLongFormat, AngleDirection.adNorthClockwise, true, out bElevValid);
                       // Same convention as the elevation: the parsed angle is kept only when the
                       // failure flag is false. Otherwise the coordinate stays 0, which later
                       // counts as absent.
@@ -1322,7 +1322,7 @@ namespace MIRITIA.ImportExport
                     if ( p < sValues.Length)
                     {
                       sPoint = sValues[p].Trim();
-                      dCoord = Maths.StringToAngle(sPoint, LatLongFormat, AngleDirection.AngleNE, true, out bElevValid);
+                      dCoord = Maths.StringToAngle(sPoint, LatLongFormat, AngleDirection.adNorthClockwise, true, out bElevValid);
                       if (!bElevValid)
                       {
                         gpsData.Longitude = dCoord;
@@ -2379,9 +2379,9 @@ namespace MIRITIA.ImportExport
         iLoop = 2;
       }
       //
-      if (angleType == AngleType.WGS84DecimalDegree)
+      if (angleType == AngleType.atDegree)
       {
-        angleType = AngleType.TopoDecimalDegree;
+        angleType = AngleType.atDegree;
       }
       for (int f = 0; f < iLoop; f++)
       {
@@ -2409,14 +2409,14 @@ namespace MIRITIA.ImportExport
               // Stored angles are in grads. For example, 100 gon is converted to π/2 rad, then
               // turned into a topographic angle and normalised before formatting.
               dHA = Maths.GradsToRadians(dHA);
-              dHA = Maths.AdjustAngle(Maths.RadToTopoRad(dHA), AngleType.Radians);
+              dHA = Maths.AdjustAngle(Maths.RadToTopoRad(dHA), AngleType.atRadians);
               sLine += Maths.AngleToString(dHA, angleType, angDir, angDec, false, false) + cSep;
               break;
             // Vertical angles always use the NE direction convention, whatever direction was
             // chosen for horizontal angles.
             case FIELD_TPS_VA:
               dVA = Maths.GradsToRadians(dVA);
-              sLine += Maths.AngleToString(dVA, angleType, AngleDirection.AngleNE, angDec, false, false) + cSep;
+              sLine += Maths.AngleToString(dVA, angleType, AngleDirection.adNorthClockwise, angDec, false, false) + cSep;
               break;
             case FIELD_TPS_SD:
               if (dstElev.IsValue)
@@ -4504,12 +4504,12 @@ namespace MIRITIA.ImportExport
                   break;
                 case FIELD_TPS_HA:
                   dHA = Maths.GradsToRadians(dHA);
-                  dHA = Maths.AdjustAngle(Maths.RadToTopoRad(dHA), AngleType.Radians);
+                  dHA = Maths.AdjustAngle(Maths.RadToTopoRad(dHA), AngleType.atRadians);
                   sLine = sLine + Maths.AngleToString(dHA, angleType, angDir, angDec, false, false) + cSep;
                   break;
                 case FIELD_TPS_VA:
                   dVA = Maths.GradsToRadians(dVA);
-                  sLine = sLine + Maths.AngleToString(dVA, angleType, AngleDirection.AngleNE, angDec, false, false) + cSep;
+                  sLine = sLine + Maths.AngleToString(dVA, angleType, AngleDirection.adNorthClockwise, angDec, false, false) + cSep;
                   break;
                 case FIELD_TPS_SD:
                   if (dstElev.IsValue)
@@ -4586,24 +4586,24 @@ namespace MIRITIA.ImportExport
                   break;
                 case FIELD_MONITOR_TPS_HAF1:
                   dF1HA = Maths.GradsToRadians(dF1HA);
-                  dF1HA = Maths.AdjustAngle(Maths.RadToTopoRad(dF1HA), AngleType.Radians);
+                  dF1HA = Maths.AdjustAngle(Maths.RadToTopoRad(dF1HA), AngleType.atRadians);
                   sLine = sLine + Maths.AngleToString(dF1HA, angleType, angDir, angDec, false, false) + cSep;
                   break;
                 case FIELD_MONITOR_TPS_VAF1:
                   dF1VA = Maths.GradsToRadians(dF1VA);
-                  sLine = sLine + Maths.AngleToString(dF1VA, angleType, AngleDirection.AngleNE, angDec, false, false) + cSep;
+                  sLine = sLine + Maths.AngleToString(dF1VA, angleType, AngleDirection.adNorthClockwise, angDec, false, false) + cSep;
                   break;
                 case FIELD_MONITOR_TPS_SDF1:
                   sLine = sLine + Maths.DistanceToString(dF1SD, distanceUnit, coordDec, false) + cSep;
                   break;
                 case FIELD_MONITOR_TPS_HAF2:
                   dF2HA = Maths.GradsToRadians(dF2HA);
-                  dF2HA = Maths.AdjustAngle(Maths.RadToTopoRad(dF2HA), AngleType.Radians);
+                  dF2HA = Maths.AdjustAngle(Maths.RadToTopoRad(dF2HA), AngleType.atRadians);
                   sLine = sLine + Maths.AngleToString(dF2HA, angleType, angDir, angDec, false, false) + cSep;
                   break;
                 case FIELD_MONITOR_TPS_VAF2:
                   dF2VA = Maths.GradsToRadians(dF2VA);
-                  sLine = sLine + Maths.AngleToString(dF2VA, angleType, AngleDirection.AngleNE, angDec, false, false) + cSep;
+                  sLine = sLine + Maths.AngleToString(dF2VA, angleType, AngleDirection.adNorthClockwise, angDec, false, false) + cSep;
                   break;
                 case FIELD_MONITOR_TPS_SDF2:
                   sLine = sLine + Maths.DistanceToString(dF2SD, distanceUnit, coordDec, false) + cSep;

@@ -813,7 +813,7 @@ namespace MIRITIA.ImportExport
                 strFormater.Append((instrumentHt * 1000).ToString("F0").PadLeft(16, '0'));
                 strFormater.Append(' '); //White on the first character
             }
-            if ((ExpTypeMode == TImportExportASCIIData.ExportMeasuresTPSLSS) || (angleType == AngleType.ang360DMS))
+            if ((ExpTypeMode == TImportExportASCIIData.ExportMeasuresTPSLSS) || (angleType == AngleType.atDegreeDMS))
             {
                 Maths.RadiansToDMS(Maths.GradsToRadians(dHzAngle), 0, out double d, out double m, out double s);
                 strFormater.Append("21.004"); //angle hz : DMS

@@ -615,7 +615,7 @@ namespace MIRITIA.ImportExport
             string result = "";
             dValue = Maths.GradsToRadians(dValue);
 
-            if (aType == AngleType.DMS)
+            if (aType == AngleType.atDegreeDMS)
             {
                 double degree, minute;
                 double second;
@@ -639,23 +639,23 @@ namespace MIRITIA.ImportExport
         private string GetAngleType(AngleType aAngleType)
         {
             string result = "";
-            if (aAngleType == AngleType.DEGREE)
+            if (aAngleType == AngleType.atDegree)
             {
                 result = "DEGREE";
             }
-            else if (aAngleType == AngleType.DMS)
+            else if (aAngleType == AngleType.atDegreeDMS)
             {
                 result = "DMS";
             }
-            else if (aAngleType == AngleType.DMSInput)
+            else if (aAngleType == AngleType.atDegreeDMSInput)
             {
                 result = "DMS INPUT";
             }
-            else if (aAngleType == AngleType.GRADS)
+            else if (aAngleType == AngleType.atGrades)
             {
                 result = "GRADS";
             }
-            else if (aAngleType == AngleType.RAD)
+            else if (aAngleType == AngleType.atRadians)
             {
                 result = "RAD";
             }

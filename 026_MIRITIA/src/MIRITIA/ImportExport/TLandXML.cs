@@ -117,8 +117,8 @@ namespace MIRITIA.ImportExport
             m_context = context;
 			sFileName = sXmlFile;
             OnSetProgressBar = null;
-            m_linearUnit = DistanceUnits.dmMeters;
-            m_angleUnit = AngleType.atDegreesSexagesimal;
+            m_linearUnit = DistanceUnits.duMeters;
+            m_angleUnit = AngleType.atDegreeDMS;
 		}
 		
 		/// <summary>
@@ -1578,15 +1578,15 @@ namespace MIRITIA.ImportExport
                     {
                         if(detailNode.Value == "foot")
                         {
-                            m_linearUnit = DistanceUnits.dmFeet;
+                            m_linearUnit = DistanceUnits.duFeet;
                         }
                         else if (detailNode.Value == "USSurveyFoot")
                         {
-                            m_linearUnit = DistanceUnits.dmUSSurveyFoot;
+                            m_linearUnit = DistanceUnits.duUSFeet;
                         }
                         else
                         {
-                            m_linearUnit = DistanceUnits.dmMeters;
+                            m_linearUnit = DistanceUnits.duMeters;
                         }
                     }
                     // angular units
@@ -1599,11 +1599,11 @@ namespace MIRITIA.ImportExport
                         }
                         else if(detailNode.Value == "decimal degrees")
                         {
-                            m_angleUnit = AngleType.atDegrees;
+                            m_angleUnit = AngleType.atDegree;
                         }
                         else
                         {
-                            m_angleUnit = AngleType.atDegreesSexagesimal;
+                            m_angleUnit = AngleType.atDegreeDMS;
                         }
                     }
                 }
@@ -1621,7 +1621,7 @@ namespace MIRITIA.ImportExport
         {
             bool e;	
 
-            return Maths.StringToAngle(sValue, m_angleUnit, AngleDirection.adClockWise, false, out e);
+            return Maths.StringToAngle(sValue, m_angleUnit, AngleDirection.adNorthClockwise, false, out e);
         }
 
         /// <summary>

@@ -246,13 +246,13 @@ namespace MIRITIA.ImportExport
                 // Coordinates are in metres and are scaled by 1000 so they are written in
                 // millimetres to one decimal place. Z is read through .Value, so the vertex must
                 // carry a height.
-                sb.Append(Core.Maths.DistanceToString(vertex.X * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                sb.Append(Core.Maths.DistanceToString(vertex.X * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                 sb.Append(",");
-                sb.Append(Core.Maths.DistanceToString(vertex.Y * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                sb.Append(Core.Maths.DistanceToString(vertex.Y * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                 sb.Append(",");
-                sb.Append(Core.Maths.DistanceToString(vertex.Z.Value * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                sb.Append(Core.Maths.DistanceToString(vertex.Z.Value * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                 sw.Write(sb.ToString() + MIRITIA.Core.Common.CR);
-                sw.Write("AntHt=" + Core.Maths.DistanceToString(dVAntH * 1000, Core.DistanceUnits.Millimetre, 0, false) + MIRITIA.Core.Common.CR);
+                sw.Write("AntHt=" + Core.Maths.DistanceToString(dVAntH * 1000, Core.DistanceUnits.duMillimeters, 0, false) + MIRITIA.Core.Common.CR);
                 bool dummy, isChainage, testIfIsLastPoint;
                 int iLine;
                 bool adjusted;
@@ -270,8 +270,8 @@ namespace MIRITIA.ImportExport
                     string Chainage = testIfIsLastPoint ? "C" : "";
                     sw.Write("StNoCCode=" + Chainage + MIRITIA.Core.Common.CR);
                 }
-                sw.Write("Dim= RMS2D=" + MIRITIA.Core.Maths.DistanceToString(dVPosRMS2D, Core.DistanceUnits.Millimetre, 4, false) + MIRITIA.Core.Common.CR);
-                sw.Write("Dim= RMS3D=" + MIRITIA.Core.Maths.DistanceToString(dVPosRMS3D, Core.DistanceUnits.Millimetre, 4, false) + MIRITIA.Core.Common.CR);
+                sw.Write("Dim= RMS2D=" + MIRITIA.Core.Maths.DistanceToString(dVPosRMS2D, Core.DistanceUnits.duMillimeters, 4, false) + MIRITIA.Core.Common.CR);
+                sw.Write("Dim= RMS3D=" + MIRITIA.Core.Maths.DistanceToString(dVPosRMS3D, Core.DistanceUnits.duMillimeters, 4, false) + MIRITIA.Core.Common.CR);
                 // The satellite total adds GPS, GLONASS, BeiDou, Galileo and QZSS counts. The
                 // "other" count is not included.
                 sw.Write("Dim= Sats=" + (nbSVUsedGPS + nbSVUsedGLONASS + nbSVUsedBeidou + nbSVUsedGalileo + nbSVUsedQzssGps).ToString() + MIRITIA.Core.Common.CR);
@@ -320,13 +320,13 @@ namespace MIRITIA.ImportExport
                 sw.Write("At=" + stationPName + MIRITIA.Core.Common.CR);
                 sb.Length = 0;
                 sb.Append("AtVertex=");
-                sb.Append(Core.Maths.DistanceToString(posStation.X * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                sb.Append(Core.Maths.DistanceToString(posStation.X * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                 sb.Append(",");
-                sb.Append(Core.Maths.DistanceToString(posStation.Y * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                sb.Append(Core.Maths.DistanceToString(posStation.Y * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                 sb.Append(",");
-                sb.Append(Core.Maths.DistanceToString(posStation.Z.Value * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                sb.Append(Core.Maths.DistanceToString(posStation.Z.Value * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                 sw.Write(sb.ToString() + MIRITIA.Core.Common.CR);
-                sw.Write("Inst Ht=" + Core.Maths.DistanceToString(c * 1000, Core.DistanceUnits.Millimetre, 0, false) + MIRITIA.Core.Common.CR);
+                sw.Write("Inst Ht=" + Core.Maths.DistanceToString(c * 1000, Core.DistanceUnits.duMillimeters, 0, false) + MIRITIA.Core.Common.CR);
                 if ((modeTPSSetup == 1) || (modeTPSSetup == 2))
                 {
                     // This "To=" text is added to the StringBuilder after the AtVertex line has
@@ -387,18 +387,18 @@ namespace MIRITIA.ImportExport
                     sw.Write("At=" + stationPName + MIRITIA.Core.Common.CR);
                     sw.Write("Feature=" + sFeature + MIRITIA.Core.Common.CR);
                     sw.Write("Number=STN" + MIRITIA.Core.Common.CR);
-                    sw.Write("TgtHt=" + Core.Maths.DistanceToString(c * 1000, Core.DistanceUnits.Millimetre, 0, false) + MIRITIA.Core.Common.CR);
+                    sw.Write("TgtHt=" + Core.Maths.DistanceToString(c * 1000, Core.DistanceUnits.duMillimeters, 0, false) + MIRITIA.Core.Common.CR);
                     sb.Length = 0;
                     sb.Append("Reading=");
                     sb.Append(ConvertAngle(a));
                     sb.Append(",");
                     sb.Append(ConvertAngle(b));
                     sb.Append(",");
-                    sb.Append(Core.Maths.DistanceToString(s2.Value * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                    sb.Append(Core.Maths.DistanceToString(s2.Value * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                     sw.Write(sb.ToString() + MIRITIA.Core.Common.CR);
                     // The prism constant r is written as it is, not multiplied by 1000 like the
                     // heights and distances.
-                    sw.Write("Pc=" + Core.Maths.DistanceToString(r, Core.DistanceUnits.Millimetre, 1, false) + MIRITIA.Core.Common.CR);
+                    sw.Write("Pc=" + Core.Maths.DistanceToString(r, Core.DistanceUnits.duMillimeters, 1, false) + MIRITIA.Core.Common.CR);
                     sw.Write("Time=" + dToday.ToString("dd/MM/yyyy") + " " + dToday.ToString("HH:mm") + MIRITIA.Core.Common.CR);
                     sw.Write(Core.Common.CR + "");
 
@@ -409,7 +409,7 @@ namespace MIRITIA.ImportExport
                     sw.Write("At=" + stationPName + MIRITIA.Core.Common.CR);
                     sw.Write("Feature=" + sFeature + MIRITIA.Core.Common.CR);
                     sw.Write("Number=BKB" + MIRITIA.Core.Common.CR);
-                    sw.Write("TgtHt=" + Core.Maths.DistanceToString(c * 1000, Core.DistanceUnits.Millimetre, 0, false) + MIRITIA.Core.Common.CR);
+                    sw.Write("TgtHt=" + Core.Maths.DistanceToString(c * 1000, Core.DistanceUnits.duMillimeters, 0, false) + MIRITIA.Core.Common.CR);
                     sb.Length = 0;
                     sb.Append("Reading=");
                     sb.Append(ConvertAngle(a));
@@ -418,7 +418,7 @@ namespace MIRITIA.ImportExport
                     sb.Append(",");
                     // The azimuth section always writes a zero slope distance, whatever distance
                     // was measured.
-                    sb.Append(Core.Maths.DistanceToString(0, Core.DistanceUnits.Millimetre, 1, false));
+                    sb.Append(Core.Maths.DistanceToString(0, Core.DistanceUnits.duMillimeters, 1, false));
                     sw.Write(sb.ToString() + MIRITIA.Core.Common.CR);
                     sw.Write("Time=" + dToday.ToString("dd/MM/yyyy") + " " + dToday.ToString("HH:mm") + MIRITIA.Core.Common.CR);
                     sw.Write(Core.Common.CR + "");
@@ -433,23 +433,23 @@ namespace MIRITIA.ImportExport
                     sw.Write("At=" + stationPName + MIRITIA.Core.Common.CR);
                     sw.Write("Feature=" + sFeature + MIRITIA.Core.Common.CR);
                     sw.Write("Number=STN" + MIRITIA.Core.Common.CR);
-                    sw.Write("TgtHt=" + Core.Maths.DistanceToString(c * 1000, Core.DistanceUnits.Millimetre, 0, false) + MIRITIA.Core.Common.CR);
-                    sw.Write("Pc=" + Core.Maths.DistanceToString(r, Core.DistanceUnits.Millimetre, 1, false) + MIRITIA.Core.Common.CR);
+                    sw.Write("TgtHt=" + Core.Maths.DistanceToString(c * 1000, Core.DistanceUnits.duMillimeters, 0, false) + MIRITIA.Core.Common.CR);
+                    sw.Write("Pc=" + Core.Maths.DistanceToString(r, Core.DistanceUnits.duMillimeters, 1, false) + MIRITIA.Core.Common.CR);
                     sb.Length = 0;
                     sb.Append("Reading=");
                     sb.Append(ConvertAngle(a));
                     sb.Append(",");
                     sb.Append(ConvertAngle(b));
                     sb.Append(",");
-                    sb.Append(Core.Maths.DistanceToString(s2.Value * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                    sb.Append(Core.Maths.DistanceToString(s2.Value * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                     sw.Write(sb.ToString() + MIRITIA.Core.Common.CR);
                     sb.Length = 0;
                     sb.Append("Vertex=");
-                    sb.Append(Core.Maths.DistanceToString(vertex.X * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                    sb.Append(Core.Maths.DistanceToString(vertex.X * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                     sb.Append(",");
-                    sb.Append(Core.Maths.DistanceToString(vertex.Y * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                    sb.Append(Core.Maths.DistanceToString(vertex.Y * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                     sb.Append(",");
-                    sb.Append(Core.Maths.DistanceToString(vertex.Z.Value * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                    sb.Append(Core.Maths.DistanceToString(vertex.Z.Value * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                     sw.Write(sb.ToString() + MIRITIA.Core.Common.CR);
                     sw.Write("Time=" + dToday.ToString("dd/MM/yyyy") + " " + dToday.ToString("HH:mm") + MIRITIA.Core.Common.CR);
                     sw.Write(Core.Common.CR + "");
@@ -514,15 +514,15 @@ namespace MIRITIA.ImportExport
                 sw.Write("At=" + stationPName + MIRITIA.Core.Common.CR);
                 sw.Write("Feature=" + sPCode.Replace('.', '#') + MIRITIA.Core.Common.CR);
                 sw.Write("Number=" + sPName + MIRITIA.Core.Common.CR);
-                sw.Write("TgtHt=" + Core.Maths.DistanceToString(c * 1000, Core.DistanceUnits.Millimetre, 0, false) + MIRITIA.Core.Common.CR);
-                sw.Write("Pc=" + Core.Maths.DistanceToString(r, Core.DistanceUnits.Millimetre, 1, false) + MIRITIA.Core.Common.CR);
+                sw.Write("TgtHt=" + Core.Maths.DistanceToString(c * 1000, Core.DistanceUnits.duMillimeters, 0, false) + MIRITIA.Core.Common.CR);
+                sw.Write("Pc=" + Core.Maths.DistanceToString(r, Core.DistanceUnits.duMillimeters, 1, false) + MIRITIA.Core.Common.CR);
                 sb.Length = 0;
                 sb.Append("Reading=");
                 sb.Append(ConvertAngle(a));
                 sb.Append(",");
                 sb.Append(ConvertAngle(b));
                 sb.Append(",");
-                sb.Append(Core.Maths.DistanceToString(s2.Value * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                sb.Append(Core.Maths.DistanceToString(s2.Value * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                 sw.Write(sb.ToString() + MIRITIA.Core.Common.CR);
                 int iLine;
                 bool isChainage, isOblique, adjusted, testIfIsLastPoint;
@@ -543,9 +543,9 @@ namespace MIRITIA.ImportExport
                 // non-zero. When all three are zero, nothing is written for them.
                 if (x != 0 || y != 0 || z != 0)
                 {
-                    sw.Write("Dim= H =" + Core.Maths.DistanceToString(x, Core.DistanceUnits.Millimetre, 3, false) + MIRITIA.Core.Common.CR);
-                    sw.Write("Dim= V =" + Core.Maths.DistanceToString(y, Core.DistanceUnits.Millimetre, 3, false) + MIRITIA.Core.Common.CR);
-                    sw.Write("Dim= L =" + Core.Maths.DistanceToString(z, Core.DistanceUnits.Millimetre, 3, false) + MIRITIA.Core.Common.CR);
+                    sw.Write("Dim= H =" + Core.Maths.DistanceToString(x, Core.DistanceUnits.duMillimeters, 3, false) + MIRITIA.Core.Common.CR);
+                    sw.Write("Dim= V =" + Core.Maths.DistanceToString(y, Core.DistanceUnits.duMillimeters, 3, false) + MIRITIA.Core.Common.CR);
+                    sw.Write("Dim= L =" + Core.Maths.DistanceToString(z, Core.DistanceUnits.duMillimeters, 3, false) + MIRITIA.Core.Common.CR);
                 }
                 if (sExtra.Length > 0)
                 {
@@ -559,11 +559,11 @@ namespace MIRITIA.ImportExport
                 sw.Write("Time=" + dToday.ToString("dd/MM/yyyy") + " " + dToday.ToString("HH:mm") + MIRITIA.Core.Common.CR);
                 sb.Length = 0;
                 sb.Append("Vertex=");
-                sb.Append(Core.Maths.DistanceToString(vertex.X * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                sb.Append(Core.Maths.DistanceToString(vertex.X * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                 sb.Append(",");
-                sb.Append(Core.Maths.DistanceToString(vertex.Y * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                sb.Append(Core.Maths.DistanceToString(vertex.Y * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                 sb.Append(",");
-                sb.Append(Core.Maths.DistanceToString(vertex.Z.Value * 1000, Core.DistanceUnits.Millimetre, 1, false));
+                sb.Append(Core.Maths.DistanceToString(vertex.Z.Value * 1000, Core.DistanceUnits.duMillimeters, 1, false));
                 sw.Write(sb.ToString() + MIRITIA.Core.Common.CR);
                 sw.Write(Core.Common.CR + "");
             }

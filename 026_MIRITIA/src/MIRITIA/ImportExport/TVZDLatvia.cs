@@ -216,10 +216,10 @@ namespace MIRITIA.ImportExport
             line.Append(sBase);   line.Append(",");
             line.Append(""); line.Append(",");
 
-            line.Append(Maths.LatLongToString(dLatRef, AngleType.DegreeMinuteSecond, 5, true, true));    line.Append(",");
-            line.Append(Maths.LatLongToString(dLonRef, AngleType.DegreeMinuteSecond, 5, false, true));    line.Append(",");
+            line.Append(Maths.LatLongToString(dLatRef, AngleType.atDegreeDMS, 5, true, true));    line.Append(",");
+            line.Append(Maths.LatLongToString(dLonRef, AngleType.atDegreeDMS, 5, false, true));    line.Append(",");
 
-            line.Append(Maths.DistanceToString(dHRef, DistanceUnits.Meters, 4, false)); 
+            line.Append(Maths.DistanceToString(dHRef, DistanceUnits.duMeters, 4, false)); 
 
             // write file line
             sw.Write(line.ToString() + Common.CR);

@@ -94,8 +94,8 @@ namespace MIRITIA.ImportExport
                         m_LocalizationMultiPointsDataProc(i, out sDescription, out PositionECEF, out PositionWGS84, out sName, out pLocal, out dbHRMS, out dbVRMS, out bCanUseHoriz, out bCanUseVert);
                         // Latitude and longitude use decimal minutes with 9 decimals, unlike the
                         // 13-decimal DMS used in the LOC export.
-                        sLat = MIRITIA.Core.Maths.LatLongToString(PositionWGS84.Latitude, MIRITIA.Core.AngleType.DecimalMinutes, 9, true, false);
-                        sLon = MIRITIA.Core.Maths.LatLongToString(PositionWGS84.Longitude, MIRITIA.Core.AngleType.DecimalMinutes, 9, false, false);
+                        sLat = MIRITIA.Core.Maths.LatLongToString(PositionWGS84.Latitude, MIRITIA.Core.AngleType.atDegreeDMSInput, 9, true, false);
+                        sLon = MIRITIA.Core.Maths.LatLongToString(PositionWGS84.Longitude, MIRITIA.Core.AngleType.atDegreeDMSInput, 9, false, false);
 
                         // Longitude precedes latitude in each row. Names containing commas are not
                         // quoted, so they shift every later column.

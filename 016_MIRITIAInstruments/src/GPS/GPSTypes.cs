@@ -1,0 +1,233 @@
+using MIRITIA.Core;
+
+namespace MIRITIA.Instruments.GPS
+{
+    /// <summary>Quality of a GNSS fix (the GGA fix indicator and the receivers' own codes).</summary>
+    public enum GPSFixQuality
+    {
+        fqUnknown = 0,
+        fqAutonomous,
+        fqDGPS,
+        fqRTKFloat,
+        fqRTKFixed,
+        fqQuickFix
+    }
+
+    /// <summary>Which data a receiver is asked to send while polling.</summary>
+    public enum GPSPollingRequest
+    {
+        prNone = 0,
+        prStandard
+    }
+
+    /// <summary>Firmware generation of a receiver, which decides the commands it takes.</summary>
+    public enum GPSFirmwareVer
+    {
+        Default = 0,
+        Second
+    }
+
+    /// <summary>Constellation of a satellite.</summary>
+    public enum SatelliteType
+    {
+        stGPS = 0,
+        stGLONASS,
+        stSBAS,
+        stBEIDOU,
+        stGALILEO
+    }
+
+    /// <summary>Device that brings the RTK corrections. Stored as a short by RTKSettings.</summary>
+    public enum RTKDevice
+    {
+        rtkNone = 0,
+        rtkRadioInternal,
+        rtkRadioExternal,
+        rtkGPRSInternal,
+        rtkGPRSExternal
+    }
+
+    /// <summary>Model of the radio or modem of the RTK link.</summary>
+    public enum RTKDeviceModel
+    {
+        Unknown = 0,
+        Zenith25InternalGPRS,
+        TelitSLG1,
+        TelitGFU28,
+        CinterionMC75i,
+        SatelTR1SLR5,
+        SatelOEM20,
+        Satel3ASGFU14,
+        MicrohardnL400
+    }
+
+    /// <summary>Format of the RTK corrections.</summary>
+    public enum RTKMessageType
+    {
+        RTCM2 = 0,
+        RTCM3,
+        RTCM3MSM,
+        CMR,
+        CMRPLUS,
+        RTCA,
+        DGPS,
+        NovatelX,
+        ZalnoLixX,
+        AlrinorProprietary
+    }
+
+    /// <summary>Kind of correction network solution.</summary>
+    public enum RTKNetworkType
+    {
+        Nearest = 0,
+        SingleBase,
+        VRS,
+        MAX,
+        IMAX,
+        FKP
+    }
+
+    /// <summary>How the receiver reaches the correction server.</summary>
+    public enum NetworkMode
+    {
+        NTRIP = 0,
+        IP,
+        CSD,
+        PPP,
+        DYNAMICDNS
+    }
+
+    /// <summary>Where raw data for post-processing is logged.</summary>
+    public enum PPMemoryType
+    {
+        InternalReceiverMemory = 0,
+        SDCard
+    }
+
+    /// <summary>Format of the raw data logged for post-processing.</summary>
+    public enum TPPFileType
+    {
+        Default = 0,
+        Rinex2,
+        Rinex3
+    }
+
+    /// <summary>Which sensors check the pole (electronic bubble, tilt).</summary>
+    public enum TCheckSensorsMode
+    {
+        None = 0,
+        EBubbleGPSReceiver,
+        TiltedPoleGPSReceiver
+    }
+
+    /// <summary>Sets the current position (latitude and longitude in radians, height in metres).</summary>
+    public delegate void SetPosition(double dLat, double dLong, double dHeight);
+    public delegate void OnGPSNewEpochEventHandler(short iEpochs);
+    public delegate void OnGPSMeasureCompletedEventHandler();
+    public delegate void OnChangeAntennaHeight(double dAntennaHeight);
+    /// <summary>Projects a geographic position to grid coordinates; false when it cannot.</summary>
+    public delegate bool OnCalculateNEZEventHandler(GPSPosition pos, out XYZPoint xyz);
+
+    /// <summary>A satellite in view, as the GSV sentences (or the receiver) report it.</summary>
+    public class Satellite
+    {
+        public SatelliteType Type;
+        public int SVNumber;
+        /// <summary>Used for the solution (tracked with a signal).</summary>
+        public bool Fixed;
+        /// <summary>Azimuth in radians, clockwise from north.</summary>
+        public double Azimut;
+        /// <summary>Elevation in radians above the horizon.</summary>
+        public double Elevation;
+        public int Signal;
+        /// <summary>In view: reported in the last complete set of GSV sentences of its constellation.</summary>
+        public bool Tracked;
+        /// <summary>Set on every change, cleared by the sky plot once it has drawn it.</summary>
+        public bool ChangedSkyPlot;
+        internal bool Updated;
+    }
+
+    /// <summary>
+    /// The satellites in view, indexed by their number (1 to MAX_SATELLITES; the parser moves
+    /// GLONASS, BeiDou and Galileo numbers above the GPS ones), and the counts of those used.
+    /// </summary>
+    public class Satellites
+    {
+        public const int MAX_SATELLITES = 300;
+
+        private Satellite[] m_list = new Satellite[MAX_SATELLITES + 1];
+
+        public Satellite[] SatelliteList { get { return m_list; } }
+
+        /// <summary>Satellites the receiver says it uses for the solution (GGA).</summary>
+        public short UsedSatellitesForSolution { get; set; }
+
+        public short UsedSatellites { get { return CountUsed(null); } }
+        public short UsedSatellitesGPS { get { return CountUsed(SatelliteType.stGPS); } }
+        public short UsedSatellitesGLONASS { get { return CountUsed(SatelliteType.stGLONASS); } }
+        public short UsedSatellitesSBAS { get { return CountUsed(SatelliteType.stSBAS); } }
+        public short UsedSatellitesBEIDOU { get { return CountUsed(SatelliteType.stBEIDOU); } }
+        public short UsedSatellitesGALILEO { get { return CountUsed(SatelliteType.stGALILEO); } }
+
+        private short CountUsed(SatelliteType? type)
+        {
+            short n = 0;
+            foreach (Satellite sat in m_list)
+                if (sat != null && sat.Tracked && sat.Fixed && (type == null || sat.Type == type))
+                    n++;
+            return n;
+        }
+
+        public void ResetSatellitesAll()
+        {
+            m_list = new Satellite[MAX_SATELLITES + 1];
+            UsedSatellitesForSolution = 0;
+        }
+
+        /// <summary>Drops every satellite of a constellation.</summary>
+        public void ResetSatellites(SatelliteType type)
+        {
+            for (int i = 0; i < m_list.Length; i++)
+                if (m_list[i] != null && m_list[i].Type == type)
+                    m_list[i] = null;
+        }
+
+        /// <summary>Adds or updates a satellite; a number out of range is ignored.</summary>
+        public void SetSatellite(SatelliteType type, int iSV, bool bFixed, double dAzimut, double dElevation, int iSignal)
+        {
+            if (iSV < 1 || iSV > MAX_SATELLITES)
+                return;
+            Satellite sat = m_list[iSV];
+            if (sat == null)
+                m_list[iSV] = sat = new Satellite();
+            sat.ChangedSkyPlot = sat.ChangedSkyPlot || !sat.Tracked || sat.Type != type || sat.Fixed != bFixed
+                || sat.Azimut != dAzimut || sat.Elevation != dElevation || sat.Signal != iSignal;
+            sat.Type = type;
+            sat.SVNumber = iSV;
+            sat.Fixed = bFixed;
+            sat.Azimut = dAzimut;
+            sat.Elevation = dElevation;
+            sat.Signal = iSignal;
+            sat.Tracked = true;
+            sat.Updated = true;
+        }
+
+        /// <summary>
+        /// Ends a set of GSV sentences: the satellites of the constellation that it did not report
+        /// are dropped, and the others wait for the next set.
+        /// </summary>
+        public void ClearUnusedSatellites(SatelliteType type)
+        {
+            for (int i = 0; i < m_list.Length; i++)
+            {
+                Satellite sat = m_list[i];
+                if (sat == null || sat.Type != type)
+                    continue;
+                if (sat.Updated)
+                    sat.Updated = false;
+                else
+                    m_list[i] = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,27 @@
+namespace MIRITIA.Instruments
+{
+    /// <summary>
+    /// Role of an instrument profile. Stored as a short by InstrumentProfile.
+    /// </summary>
+    public enum InstrumentType
+    {
+        itGPSRover = 0,
+        itGPSBase,
+        itTotalStation,
+        itLaserDisto
+    }
+
+    /// <summary>
+    /// Pole carrying the antenna or prism; a SmartPole adds InstrumentProfile.OFFSET_SMARTPOLE.
+    /// </summary>
+    public enum TPoleType
+    {
+        Default = 0,
+        SmartPole
+    }
+
+    /// <summary>
+    /// Called by UpdateProfile when a profile's settings were modified, to store the profile.
+    /// </summary>
+    public delegate void TProcUpdateProfile(InstrumentProfile profile);
+}

@@ -1,0 +1,160 @@
+using MIRITIA.Core;
+using MIRITIA.Instruments.GPS;
+
+namespace MIRITIA.Instruments.TPS
+{
+    /// <summary>Target the EDM measures to. Stored as a short by TPSSettings.</summary>
+    public enum TPSReflectorType
+    {
+        Prism = 0,
+        ReflectorLess,
+        Tape,
+        ReflectorLongRange
+    }
+
+    /// <summary>Outcome of a command or a measure sent to a total station.</summary>
+    public enum TPSMeasureResult
+    {
+        OK = 0,
+        CommunicationError,
+        Timeout,
+        Busy,
+        LevelError,
+        EDMError,
+        SideCoverOpen,
+        PrismNotFound
+    }
+
+    /// <summary>
+    /// Return codes in the replies of GeoCOM stations ("%R1P,0,0:RC,..."), as the drivers of this
+    /// part read them: angles measured but the distance not yet (keep polling), no distance, tilt
+    /// errors, and the stand-by modes in which a station still answers.
+    /// </summary>
+    public enum TPSReturnCode
+    {
+        GRC_OK = 0,
+        GRC_TPS_IN_SLEEP_MODE = 16,
+        GRC_TPS_IN_SENSOR_MODE = 18,
+        GRC_TPS_AUTO_INCLINE_ERROR = 1283,
+        GRC_TPS_MEAS_ANG_NOT_DONE = 1284,
+        GRC_TPS_ABS_NOT_ACTIVE = 1285,
+        GRC_TPS_INCL_ERROR = 1288,
+        GRC_TPS_INCL_ERROR_NOT_USEABLE = 1290,
+        GRC_TPS_ATR_NOT_READY = 1292
+    }
+
+    /// <summary>Outcome of an instrument check (e.g. the side cover of a robotic station).</summary>
+    public enum TPSResult
+    {
+        OK = 0,
+        SideCoverOpen,
+        GenericError
+    }
+
+    /// <summary>Distance measuring mode. Stored as a short by TPSSettings.</summary>
+    public enum TPSEDMMode
+    {
+        Standard = 0,
+        Fast,
+        Continuous,
+        Single
+    }
+
+    /// <summary>Prism model of a target; each model but Custom has its own constant.</summary>
+    public enum TPSPrismType
+    {
+        None = 0,
+        RoundPrism,
+        MiniPrism,
+        Prism360,
+        MiniPrism360,
+        MiniPrism344,
+        Custom
+    }
+
+    /// <summary>ATR sensitivity to the visibility of the prism.</summary>
+    public enum TPSATRVisibility
+    {
+        Normal = 0,
+        Low,
+        LowAlways,
+        High,
+        HighAlways
+    }
+
+    /// <summary>Precision of the ATR fine search.</summary>
+    public enum TPSATRSearchingMode
+    {
+        Standard = 0,
+        Fine,
+        UltraFine
+    }
+
+    /// <summary>What a robotic station does when it loses the prism.</summary>
+    public enum TPSActionOnLost
+    {
+        ReturnToLastLock = 0,
+        Aim360Scout,
+        ScoutOnly,
+        UseGPSPosition
+    }
+
+    /// <summary>Lock of a robotic station on its prism.</summary>
+    public enum TPSLockStatus
+    {
+        Unknown = 0,
+        LockedIn,
+        LockedOut,
+        Prediction
+    }
+
+    /// <summary>How the station aims at the prism.</summary>
+    public enum TPSPrismAimMode
+    {
+        None = 0,
+        ATR,
+        Lock,
+        Manual
+    }
+
+    /// <summary>Rotation speed of a motorized station; the values also serve as joystick rates.</summary>
+    public enum TPSRotationSpeed
+    {
+        Low = 1,
+        Medium = 2,
+        High = 3
+    }
+
+    /// <summary>Automatic turn of the station to the point to stake out.</summary>
+    public enum TPSTurnToPoint
+    {
+        None = 0,
+        Horizontal,
+        VerticalAndHorizontal
+    }
+
+    /// <summary>Handling of the vertical angle while measuring.</summary>
+    public enum TPSVerticalAngle
+    {
+        HoldAfterDist = 0
+    }
+
+    public delegate void OnTPSEventHandler();
+    public delegate void OnTPSConnectedEventHandler(string sReceiver);
+    public delegate void OnTPSErrorEventHandler(string sMessage);
+    public delegate void OnTPSProgressEventHandler(int iProgress);
+    public delegate void OnTPSSearchPrismHandler();
+    public delegate void OnTPSPassiveMeasureDataEventHandler(double dHA, double dVA, XDouble dSD);
+    public delegate void OnTPSSmartLocalizationEventHandler(double dHA, double dVA, double dSD);
+    public delegate bool OnTPSIsCheckFixedTargetEventHandler();
+    public delegate bool OnTPSCheckFixedTargetEventHandler(double dHA);
+    /// <summary>
+    /// Gives the position of the GPS on the smart pole to search the prism from, with the angles of
+    /// the pole, the quality of the fix and how the search should run. False when no position is
+    /// available.
+    /// </summary>
+    public delegate bool OnTPSSmartPoleEventHandler(out double dAngleA, out double dAngleB, out XYZPoint pos, out GPSFixQuality gpsQuality,
+        out bool bCallBackRefreshDevicePosition, out bool bPositionConstant, out bool bRTK, out double dSearchWinAngleHA, out double dSearchWinAngleVA);
+    /// <summary>Raised by the manual station, which has no port, for the operator to type the measure.</summary>
+    public delegate void OnTPSReadMeasureEventHandler(bool bHA, bool bVA, bool bMeasureDist, double dHA, double dVA, XDouble dSD);
+}

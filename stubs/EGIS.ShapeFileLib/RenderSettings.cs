@@ -1,0 +1,16 @@
+// Stand-in for EGIS.ShapeFileLib: of the render settings only the way to the shapefile's .dbf
+// is used; nothing is drawn.
+namespace EGIS.ShapeFileLib
+{
+    public class RenderSettings
+    {
+        public string FieldName { get; private set; }
+        public DbfReader DbfReader { get; private set; }
+
+        public RenderSettings(string shapeFileName, string fieldName)
+        {
+            FieldName = fieldName;
+            DbfReader = new DbfReader(System.IO.Path.ChangeExtension(shapeFileName, ".dbf"));
+        }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for the Android platform: BluetoothAdapter. This machine has no Bluetooth radio, so
+// DefaultAdapter is null, as on a tablet without Bluetooth.
+using System.Collections.Generic;
+using Java.Util;
+
+namespace Android.Bluetooth
+{
+    public enum State { Off = 10, TurningOn = 11, On = 12, TurningOff = 13 }
+
+    public sealed partial class BluetoothAdapter : Java.Lang.Object
+    {
+        public const string ActionRequestEnable = "android.bluetooth.adapter.action.REQUEST_ENABLE";
+        public const string ActionStateChanged = "android.bluetooth.adapter.action.STATE_CHANGED";
+        public const string ExtraState = "android.bluetooth.adapter.extra.STATE";
+
+        BluetoothAdapter() { }
+
+        /// <summary>The adapter of the device's radio: null, since there is none.</summary>
+        public static BluetoothAdapter DefaultAdapter => null;
+
+        public bool IsEnabled => false;
+        public State State => State.Off;
+        public string Address => "";
+        public string Name => "";
+        public bool IsDiscovering => false;
+        public ICollection<BluetoothDevice> BondedDevices => new List<BluetoothDevice>();
+        public bool Enable() => false;
+        public bool Disable() => false;
+        public bool StartDiscovery() => false;
+        public bool CancelDiscovery() => false;
+        public BluetoothDevice GetRemoteDevice(string address) => new BluetoothDevice(address);
+        public BluetoothServerSocket ListenUsingRfcommWithServiceRecord(string name, UUID uuid) => throw new Java.IO.IOException("Bluetooth is off");
+        public BluetoothServerSocket ListenUsingInsecureRfcommWithServiceRecord(string name, UUID uuid) => throw new Java.IO.IOException("Bluetooth is off");
+        public static bool CheckBluetoothAddress(string address) => address != null && System.Text.RegularExpressions.Regex.IsMatch(address, "^([0-9A-F]{2}:){5}[0-9A-F]{2}$");
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the Android platform: the system services of devices that every Android tablet
+// has a manager for, even when the device itself is absent or off (location, sensors, USB host).
+// Each manager reports no device; see its own file.
+using System.Runtime.CompilerServices;
+
+namespace Android.Content
+{
+    static class DeviceServices
+    {
+        [ModuleInitializer]
+        internal static void Register()
+        {
+            SystemServices.Register(Context.LocationService, c => new Android.Locations.LocationManager());
+            SystemServices.Register(Context.SensorService, c => new Android.Hardware.SensorManager());
+            SystemServices.Register(Context.UsbService, c => new Android.Hardware.Usb.UsbManager());
+        }
+    }
+}

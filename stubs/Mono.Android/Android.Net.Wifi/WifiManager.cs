@@ -1,0 +1,16 @@
+// Stand-in for the Android platform: Android.Net.Wifi. There is no Wi-Fi device: it is off and
+// not connected.
+namespace Android.Net.Wifi
+{
+    public partial class WifiManager : Java.Lang.Object
+    {
+        public virtual bool IsWifiEnabled => false;
+        public virtual WifiInfo ConnectionInfo => null;
+    }
+
+    public partial class WifiInfo : Java.Lang.Object
+    {
+        public virtual int LinkSpeed { get; set; }
+        public virtual string SSID { get; set; } = "<unknown ssid>";
+    }
+}

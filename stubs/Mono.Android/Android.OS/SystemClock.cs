@@ -1,0 +1,22 @@
+// Stand-in for the Android platform: SystemClock (time since this process started) and
+// ServiceManager, the platform's registry of named services: the vendor services of a particular
+// device are not on this machine, so GetService gives null.
+using System.Diagnostics;
+
+namespace Android.OS
+{
+    public static partial class SystemClock
+    {
+        static readonly Stopwatch clock = Stopwatch.StartNew();
+        public static long ElapsedRealtime() => clock.ElapsedMilliseconds;
+        public static long ElapsedRealtimeNanos() => clock.ElapsedTicks * (1000000000L / Stopwatch.Frequency);
+        public static long UptimeMillis() => clock.ElapsedMilliseconds;
+        public static long CurrentThreadTimeMillis() => clock.ElapsedMilliseconds;
+        public static void Sleep(long ms) => System.Threading.Thread.Sleep((int)ms);
+    }
+
+    public static partial class ServiceManager
+    {
+        public static IBinder GetService(string name) => null;
+    }
+}

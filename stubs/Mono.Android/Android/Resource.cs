@@ -1,0 +1,22 @@
+// Stand-in for the Android platform: Android.Resource, the platform's own resource ids (android.R),
+// with the platform's values.
+namespace Android
+{
+    public sealed partial class Resource
+    {
+        public sealed partial class Drawable
+        {
+            public const int BtnDefault = 17301508;
+            public const int IcDialogAlert = 17301543;
+            public const int IcDialogInfo = 17301659;
+        }
+
+        public sealed partial class Id
+        {
+            public const int Message = 16908299;
+            public const int Button1 = 16908313;
+            public const int Button2 = 16908314;
+            public const int Button3 = 16908315;
+        }
+    }
+}
