@@ -10,7 +10,7 @@ using Android.Widget;
 using MIRITIA.Core;
 using MIRITIA.Cloud.DropBox;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Cloud.SkyDrive;
 using DradeVo;
 
@@ -265,6 +265,22 @@ namespace MIRITIA.Cloud
 				{
 					return items.Count;				
 				}
+			}
+
+			/// <summary>
+			/// One row a cloud file, showing its name as the provider gives it.
+			/// </summary>
+			public override View GetView (int position, View convertView, ViewGroup parent)
+			{
+				TextView row = convertView as TextView ?? new TextView (activity);
+				object item = items [position];
+				if (item is Dropbox.Api.Files.Metadata)
+					row.Text = Path.GetFileName (((Dropbox.Api.Files.Metadata)item).Name);
+				else if (item is SkyDrive_FolderContentData)
+					row.Text = ((SkyDrive_FolderContentData)item).Name;
+				else if (item is MIRITIA.Cloud.GDrive.GDriveFile)
+					row.Text = ((MIRITIA.Cloud.GDrive.GDriveFile)item).Title;
+				return row;
 			}
 		}
 

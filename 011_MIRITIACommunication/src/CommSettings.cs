@@ -86,9 +86,6 @@ namespace MIRITIA.Communication
 			FileSimulator = "";
 		}
 
-        /// <summary>
-        /// FileSimulator is not copied, so the clone keeps "" from Reset.
-        /// </summary>
         public CommSettings Clone()
         {
             CommSettings clone = new CommSettings();
@@ -101,6 +98,7 @@ namespace MIRITIA.Communication
             clone.DataBits = DataBits;
             clone.Parity = Parity;
             clone.StopBits = StopBits;
+            clone.FileSimulator = FileSimulator;
             return clone;
         }
 		#endregion

@@ -144,9 +144,6 @@ namespace MIRITIA.Components.UI
                 {
                     if (CalcValue())
                     {
-                        // Marks the text as the formatted form, so the next parse normalises it
-                        // with FormatInputAngle.
-                        m_bSimpleValue = true;
                         base.OnFocusChanged(gainFocus, direction, previouslyFocusedRect);
                     }
                     else
@@ -165,7 +162,8 @@ namespace MIRITIA.Components.UI
                 if (m_AType == AngleType.atDegreeDMS)
                 {
                     // Decimal-degree values are edited in grades/primes/seconds form, and this
-                    // text is converted back on the next parse.
+                    // text is converted back on the next parse (FormatInputAngle runs on it).
+                    m_bSimpleValue = true;
                     Text = Maths.AngleToString(m_Value, AngleType.atDegreeDMSInput, m_ADir, m_DecDigits, true, false);
                 }
             }

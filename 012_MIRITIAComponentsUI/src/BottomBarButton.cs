@@ -27,6 +27,8 @@ namespace MIRITIA.Components.UI
         Play,
         Stop,
         Download,
-        Photo
+        Photo,
+        // The help button (dlgCreateOfflineMap in 015 adds it).
+        Help
     }
 }

@@ -19,6 +19,7 @@ using MIRITIA.GMaps.Provider;
 using TorveNo;
 
 using Android.Support.V4.App;
+using Path = System.IO.Path;
 
 namespace MIRITIA.GMaps
 {
@@ -361,12 +362,12 @@ namespace MIRITIA.GMaps
 
                 // bouton Zoom Plus
                 m_btnZoomPlus = (ImageButton)FindViewById(Resource.Id.btnZoomPlus);
-                m_btnZoomPlus.SetImageResource(MIRITIAComponents.Resource.Drawable.ic_zoomPlus);
+                m_btnZoomPlus.SetImageResource(TalnoNo.Resource.Drawable.ic_zoomPlus);
                 m_btnZoomPlus.Click += ZoomPlus_Click;
 
                 // bouton Zoom Minus
                 m_btnZoomMinus = (ImageButton)FindViewById(Resource.Id.btnZoomMinus);
-                m_btnZoomMinus.SetImageResource(MIRITIAComponents.Resource.Drawable.ic_zoomMinus);
+                m_btnZoomMinus.SetImageResource(TalnoNo.Resource.Drawable.ic_zoomMinus);
                 m_btnZoomMinus.Click += ZoomMinus_Click;
 
                 int dp4 = MIRITIA.Core.Graphics.DPToPixel(m_activity, 4);

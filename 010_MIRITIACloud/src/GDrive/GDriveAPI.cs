@@ -12,7 +12,6 @@ using Java.Net;
 using Java.IO;
 
 using Android.Content;
-using Android.Security;
 
 using Newtonsoft.Json;
 

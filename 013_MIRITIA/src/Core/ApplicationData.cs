@@ -42,7 +42,10 @@ namespace MIRITIA.Core
 		atDegree=1,
 		atRadians=2,
 		atDegreeDMS=3,
-		atDegreeDMSInput=4
+		atDegreeDMSInput=4,
+		// The names the maps (015) and the app give decimal degrees.
+		Degrees=atDegree,
+		DecimalDegree=atDegree
 	}
 
 	public enum CoordinatesOrientation : int

@@ -1258,14 +1258,14 @@ namespace MIRITIA.Instruments.GPS
                     quality = GPSFixQuality.fqUnknown;
                     if (vWords[6].Length > 0)
                     {
-                        // Only the first character of field 6 is read. Codes 2 and 5 both map to
-                        // fqRTKFloat, and codes not listed stay fqUnknown.
+                        // Only the first character of field 6 is read. Codes not listed stay
+                        // fqUnknown.
                         if (vWords[6][0] == '0')
                             quality = GPSFixQuality.fqUnknown;
                         else if (vWords[6][0] == '1')
                             quality = GPSFixQuality.fqAutonomous;
                         else if (vWords[6][0] == '2')
-                            quality = GPSFixQuality.fqRTKFloat;
+                            quality = GPSFixQuality.fqDGPS;
                         else if (vWords[6][0] == '4')
                             quality = GPSFixQuality.fqRTKFixed;
                         else if (vWords[6][0] == '5')

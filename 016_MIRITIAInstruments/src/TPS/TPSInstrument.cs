@@ -674,10 +674,10 @@ namespace MIRITIA.Instruments.TPS
             }
             finally
             {
-                // m_bIsMeasuring is cleared here only for single and fast EDM modes. In other
-                // modes it stays true after the call returns. That keeps incoming port data routed
-                // to ReadContinuosMeasureData until StopMeasure or a later change clears it.
-                if (( m_tpsSettings.TPSSettings.EDMMode == TPSEDMMode.Single) ||
+                // m_bIsMeasuring is cleared here only for the single-shot EDM modes (standard and
+                // fast). In continuous mode it stays true after the call returns. That keeps incoming
+                // port data routed to ReadContinuosMeasureData until StopMeasure clears it.
+                if (( m_tpsSettings.TPSSettings.EDMMode == TPSEDMMode.Standard) ||
                     (m_tpsSettings.TPSSettings.EDMMode == TPSEDMMode.Fast))
                 {
                     m_bIsMeasuring = false;

@@ -56,8 +56,7 @@ namespace MIRITIA.Instruments.TPS
     {
         Standard = 0,
         Fast,
-        Continuous,
-        Single
+        Continuous
     }
 
     /// <summary>Prism model of a target; each model but Custom has its own constant.</summary>

@@ -2,7 +2,6 @@ using System;
 
 
 using MIRITIA.Core;
-using MIRITIA.Modelling;
 
 using netDxf;
 

@@ -2,17 +2,10 @@ using System;
 using System.Linq;
 using System.Xml.Serialization;
 
-using MIRITIA.Utilities;
 using MIRITIA.Core;
 using MIRITIA.CoordTransf;
-using MIRITIA.Cad.Dxf;
-using MIRITIA.MapProjections;
-using MIRITIA.Xpad.ImpExp;
 using MIRITIA.Cloud;
 using MIRITIA.Cad;
-using MIRITIA.InSitu;
-using MIRITIA.Attr;
-using MIRITIA.Xpad;
 
 using XPAD;
 using XPAD.CoordSystems;

@@ -3,16 +3,13 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Schema;
 using MIRITIA.Core;
-using MIRITIA.Registry;
 using MIRITIA.Math;
-using MIRITIA.Math.Collaborative;
 using MIRITIA.CoordTransf;
 using MIRITIA.Dialogs;
 using Android.Content;
 using Android.OS;
 using Android.App;
 using Android.Util;
-using MIRITIA.CoordTransf.AbsoluteOrientation;
 
 namespace Surveying
 {

@@ -9,12 +9,8 @@ using XPAD;
 using XPAD.Surfaces;
 using MIRITIA.Cad;
 using MIRITIA.Chart;
-using XPAD.Surfaces.Levelling;
 using System.Drawing;
 using LogicNP.CryptoLicensing;
-using MIRITIA.Modelling;
-using MIRITIA.Command;
-using XPAD.Surfaces.Topographic;
 
 namespace Surveying
 {

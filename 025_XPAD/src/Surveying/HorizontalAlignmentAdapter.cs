@@ -9,7 +9,6 @@ using Android.Support.V4.App;
 using MIRITIA;
 
 using XPAD;
-using XPAD.Models;
 using XPAD.Roads;
 
 namespace Surveying

@@ -10,7 +10,6 @@ using Android.Bluetooth;
 
 using MIRITIA;
 using MIRITIA.Core;
-using MIRITIA.Components.IO;
 using MIRITIA.Components.UI;
 
 using XPAD;

@@ -8,11 +8,9 @@ using Android.Util;
 using Android.Content.PM;
 
 using MIRITIA.Core;
-using MIRITIA.Drawing;
-using MIRITIA.Maps;
 
 using XPAD.Roads;
-using XPAD.MainActivity;
+using static XPAD.MainActivity;
 
 namespace Surveying
   {

@@ -2,7 +2,6 @@ using System;
 using Android.Graphics;
 using Android.Widget;
 using MIRITIA.Core;
-using MIRITIA.Modelling;
 
 namespace Surveying
 {

@@ -7,7 +7,7 @@ using Android.Widget;
 using Android.App;
 using XPAD;
 using XPAD.Roads;
-using XPAD.MainActivity;
+using static XPAD.MainActivity;
 using MIRITIA.Core;
 
 

@@ -9,7 +9,6 @@ using MIRITIA;
 using MIRITIA.Core;
 using XPAD;
 using XPAD.Roads;
-using MIRITIA.Components.GPSData.NMEA;
 using MIRITIA.Collaborative;
 
 namespace Surveying

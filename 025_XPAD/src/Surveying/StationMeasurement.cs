@@ -10,7 +10,6 @@ using Android.Content;
 
 using MIRITIA.Core;
 
-using MIRITIA.Utilities;
 using MIRITIA.Dialogs;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Instruments;

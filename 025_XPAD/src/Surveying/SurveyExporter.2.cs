@@ -1,13 +1,9 @@
 namespace Surveying {
     using XPAD.CoordSystems;
     using MIRITIA.Core;
-    using MIRITIA.Geo;
-    using MIRITIA.Geo.Coordinates;
-    using MIRITIA.smLicenseManager;
     using Android.Content;
     using Android.Content.Res;
     using Android.Graphics;
-    using MIRITIA.Components.Gps;
 
     internal partial class SurveyExporter
     {

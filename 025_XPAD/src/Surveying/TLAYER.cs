@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using MIRITIA;
-using MIRITIA.Work;
-using MIRITIA.Work.Hatches;
 using Surveying;
 
 namespace Surveying

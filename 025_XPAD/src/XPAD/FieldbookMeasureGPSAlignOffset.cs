@@ -1,6 +1,5 @@
 using MIRITIA.Core;
 using MIRITIA.Cad;
-using MIRITIA.Modelling;
 using MIRITIA.GMaps;
 using Java.Lang;
 using Java.Text;

@@ -11,7 +11,7 @@ using MIRITIA.Components.UI;
 using MIRITIA.CoordTransf;
 using static MIRITIA.Messages;
 using MIRITIA.Update;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Collaborative;
 
 using String = System.String;

@@ -16,7 +16,7 @@ using PelneDor = global::MIRITIA.Core;
 using MIRITIAUpdate = global::MIRITIA.Update;
 using MIRITIACollaborative = global::MIRITIA.Collaborative;
 
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Components.UI;
 
 using HardwareSensors = Android.Hardware;

@@ -12,7 +12,6 @@ using Android.Widget;
 using Android.App;
 using Android.Support.V4.View;
 using Android.Support.V4.Widget;
-using XPAD.Points;
 using XPAD.Misc;
 using XPAD.Settings;
 

@@ -1,9 +1,6 @@
 using System.IO;
 
 using MIRITIA;
-using MIRITIA.App;
-using MIRITIA.App.Barcode;
-using MIRITIA.AppUpdates;
 using MIRITIA.Cloud;
 using MIRITIA.CoordTransf;
 using MIRITIA.Core;
@@ -11,14 +8,7 @@ using MIRITIA.FileDialogs;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.Camera;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.IS.NMEA;
-using MIRITIA.Instruments.PHS;
-using MIRITIA.Instruments.Stream;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Instruments.TPS.Alrinor;
-using MIRITIA.Linework;
-using MIRITIA.Linework.Maps;
-using MIRITIA.Topology;
 
 using Android.App;
 using Android.Content;
@@ -37,7 +27,7 @@ using Android.Content.PM;
 using Android.Preferences;
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 
 using Surveying;
 
@@ -49,16 +39,10 @@ using XPAD.Settings;
 using XPAD.ImportExport;
 using XPAD.TPS;
 using XPAD.GPS;
-using XPAD.GPS.Base;
-using XPAD.Cad;
-using XPAD.Alert;
-using XPAD.Linee;
 using XPAD.Network;
 using XPAD.CoordSystems;
 using XPAD.Cogo;
 using XPAD.Stakeout;
-using XPAD.Edit;
-using XPAD.Topology;
 using XPAD.Surfaces;
 using XPAD.Roads;
 

@@ -3,7 +3,7 @@ using id = MIRITIA.Instruments;
 using System;
 using System.Collections.Generic;
 using MIRITIA.Dialogs;
-using MIRITIA.Messages;
+using static MIRITIA.Messages;
 
 namespace XPAD
 {

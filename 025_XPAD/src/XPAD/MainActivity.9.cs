@@ -20,21 +20,13 @@ using MIRITIA;
 using MIRITIA.Dialogs;
 using MIRITIA.Utils;
 using MIRITIA.Core;
-using MIRITIA.XDo;
-using MIRITIA.Components.XmlProject;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 
-using XPAD.Gis;
-using XPAD.Main;
 using XPAD.Settings;
 using XPAD.Instruments;
-using XPAD.Instruments.SimStation;
-using XPAD.Instruments.BluetoothConnectBox;
-using XPAD.Instruments.MIRITIAStation;
 using XPAD.Utils;
 using XPAD.Roads;
-using XPAD.Cloud;
 using XPAD.SmartPole;
 
 namespace XPAD

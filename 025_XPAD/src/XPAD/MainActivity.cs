@@ -17,14 +17,11 @@ using Android.Net;
 
 using MIRITIA.Collaborative;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Communication;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Instruments.Locator;
-using MIRITIA.Instruments.Laser;
-using MIRITIA.Instruments.ESounder;
 using MIRITIA.GMaps;
 
 using MIRITIA.CoordTransf;
@@ -36,7 +33,6 @@ using MIRITIA.Monitor;
 using MIRITIA.Report;
 using MIRITIA.Update;
 using MIRITIA.Camera;
-using MIRITIA.CameraRemoteAPI;
 
 using XPAD.Settings;
 using XPAD.SmartPole;

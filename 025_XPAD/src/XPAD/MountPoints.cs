@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Dialogs;

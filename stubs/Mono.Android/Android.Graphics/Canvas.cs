@@ -120,7 +120,9 @@ namespace Android.Graphics
         int[] pixels;
         public int Width { get; private set; }
         public int Height { get; private set; }
-        public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap { Width = width, Height = height, pixels = new int[width * height] };
+        public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap { Width = width, Height = height, pixels = new int[width * height], config = config };
+        Config config = Config.Argb8888;
+        public Config GetConfig() => config;
         public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) => CreateBitmap(dstWidth, dstHeight, Config.Argb8888);
         public static Bitmap CreateBitmap(Bitmap src, int x, int y, int width, int height, Matrix m, bool filter) => CreateBitmap(width, height, Config.Argb8888);
         public int GetPixel(int x, int y) => pixels[y * Width + x];

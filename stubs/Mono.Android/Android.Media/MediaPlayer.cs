@@ -1,5 +1,5 @@
-// Stand-in for the Android platform: MediaPlayer. There is no audio output: a prepared player
-// "plays" by finishing at once, so Completion runs on Start.
+// Stand-in for the Android platform: MediaPlayer. There is no audio output: a started player
+// finishes at once, and Completion runs on the host's UI loop, as Android posts it.
 using System;
 
 namespace Android.Media
@@ -8,9 +8,8 @@ namespace Android.Media
     {
         string source;
         public event EventHandler Completion;
-        public bool IsPlaying { get; private set; }
 
-        public virtual void Reset() { source = null; IsPlaying = false; }
+        public virtual void Reset() { source = null; }
         public virtual void SetDataSource(string path) { source = path; }
         public virtual void SetDataSource(Java.IO.FileDescriptor fd, long offset, long length) { source = "fd:" + offset + "+" + length; }
         public virtual void Prepare()
@@ -22,9 +21,7 @@ namespace Android.Media
         {
             if (source == null)
                 throw new Java.Lang.IllegalStateException("Not prepared");
-            Completion?.Invoke(this, EventArgs.Empty);
+            Android.OS.Looper.Post(() => Completion?.Invoke(this, EventArgs.Empty));
         }
-        public virtual void Stop() { IsPlaying = false; }
-        public virtual void Release() { source = null; }
     }
 }

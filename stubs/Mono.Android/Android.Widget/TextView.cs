@@ -205,7 +205,8 @@ namespace Android.Widget
         public ToastLength Duration { get; set; }
         public View View { get; set; }
         public Toast(Context context) { }
-        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(context) { Text = text, Duration = duration };
+        /// <summary>As on Android, the toast's view is a text view of id android.R.id.message.</summary>
+        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(context) { Text = text, Duration = duration, View = new TextView(context) { Id = Android.Resource.Id.Message, Text = text } };
         public static Toast MakeText(Context context, int resId, ToastLength duration) => MakeText(context, context?.GetString(resId), duration);
         public static Toast MakeText(Context context, Java.Lang.ICharSequence text, ToastLength duration) => MakeText(context, text?.ToString(), duration);
         public void SetText(string s) => Text = s;

@@ -15,10 +15,6 @@ using Timer = System.Timers.Timer;
 
 namespace MIRITIA.Monitor
 {
-  public delegate void EventHandler_ReportLogChange();
-  public delegate void EventHandler_BeginSessionMonitor();
-  public delegate void EventHandler_EndSessionMonitor();
-
   public class MonitorGPS
   {
     #region Fields

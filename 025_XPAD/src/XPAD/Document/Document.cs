@@ -1,10 +1,6 @@
 using XPAD.Settings;
 using MIRITIA.Core;
 using MIRITIA.Collaborative;
-using MIRITIA.Modelling;
-using MIRITIA.Modelling.GPS;
-using PbfLibBinding;
-using MIRITIA.Modelling.Alrinor;
 using Android.Gms.Maps;
 
 namespace XPAD.Document

@@ -13,9 +13,7 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
-using MIRITIA.Core.Cartography;
-using MIRITIA.Core.Common;
-using MIRITIA.Core.IO;
+using static MIRITIA.Core.Common;
 using Surveying;
 
 namespace XPAD.Document

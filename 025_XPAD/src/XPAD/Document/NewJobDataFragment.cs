@@ -11,7 +11,6 @@ using MIRITIA.Components.UI;
 using XPAD.Document;
 using MIRITIA.FileDialogs;
 using Surveying;
-using XPad;
 
 namespace XPAD.Document
 {

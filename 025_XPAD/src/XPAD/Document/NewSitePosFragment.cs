@@ -12,8 +12,6 @@ using Android.Widget;
 using XPAD.Common;
 using XPAD.Config;
 using MIRITIA.Utils;
-using MIRITIA.BIMbase;
-using XPAD.Base;
 using XPAD.Utils;
 
 namespace XPAD.Document

@@ -11,17 +11,13 @@ using Android.Widget;
 
 using MIRITIA;
 using MIRITIA.Core;
-using MIRITIA.Survey;
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.Dialogs;
+using static MIRITIA.Components.UI.Dialogs;
 using MIRITIA.Dialogs;
-using MIRITIA.Preferences;
-using MIRITIA.Strings;
 
 using XPAD.Document;
 using XPAD.Survey;
-using XPAD.Survey.UI;
 
 using AndroidView = Android.Views.View;
 using SVIEW = MIRITIA.Survey.UI;

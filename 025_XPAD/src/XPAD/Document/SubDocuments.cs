@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using MIRITIA.Core;
 using MIRITIA.Communication;
-using MIRITIA.Cad.Elements;
 using MIRITIA;
-using MIRITIA.Camera.CameraManager;
 using MIRITIA.Camera;
 using Surveying;
 

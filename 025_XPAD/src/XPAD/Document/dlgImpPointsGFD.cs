@@ -5,7 +5,6 @@ using Android.Content;
 using Android.OS;
 using Android.Runtime;
 using MIRITIA;
-using MIRITIA.Core.Geometry;
 using MIRITIA.Components.UI;
 using Android.Support.V4.View;
 using Android.Support.V4.App;

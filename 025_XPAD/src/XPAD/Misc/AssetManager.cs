@@ -14,15 +14,10 @@ using LicenceKey = MIRITIA.Licensing.LicenceKey;
 using MIRITIA;
 using MIRITIA.Dialogs;
 using MIRITIA.Gui.ImportExport;
-using MIRITIA.MapInteraction;
-using MIRITIA.SensorSelection;
-using MIRITIA.Parsing;
 using MIRITIA.Point;
 
 using MIRITIA.Report;
-using XPAD.UtilityFunctions;
 
-using XPAD.UI;
 
 
 namespace XPAD.Misc

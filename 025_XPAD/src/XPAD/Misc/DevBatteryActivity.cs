@@ -8,7 +8,7 @@ using Android.Views;
 using MIRITIA.Components.UI;
 using Android.Content;
 
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
 using Android.Views.InputMethods;
 

@@ -17,24 +17,16 @@ using Android.Hardware;
 using Android.Locations;
 
 using XPAD.Document;
-using XPAD.Conversions;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
-using XPAD.ImpExp.Cloud;
 using XPAD.Map.Location;
-using XPAD.Map;
-using MIRITIA.Map;
-using MIRITIA.Map.Logics;
-using MIRITIA.Map.Maps;
 using MIRITIA.Dialogs;
 
-using XPad.GPS;
 using Java.IO;
 
 
 using Android.Content.PM;
 using static Android.Content.Res.Resources;
-using MIRITIA.Controls;
 
 namespace XPAD.Misc
 {

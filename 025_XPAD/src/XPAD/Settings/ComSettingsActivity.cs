@@ -5,9 +5,7 @@ using Android.OS;
 using System.Collections;
 using MIRITIA;
 using MIRITIA.Core;
-using MIRITIA.Components.Collections.List;
 using MIRITIA.Components.UI;
-using MIRITIA.KeyboardTrigger;
 using Surveying;
 
 namespace XPAD.Settings

@@ -23,15 +23,12 @@ using XPAD.Instruments;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.PopupWindows;
+using static MIRITIA.Components.UI.PopupWindows;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.Camera;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.Monitor;
-using MIRITIA.Instruments.Monitor.LaserMeter;
-using MIRITIA.Instruments.Monitor.AngularMeter;
 using MIRITIA.Instruments.Monitor.Camera;
-using MIRITIA.CloudServices;
 
 
 namespace XPAD.Settings

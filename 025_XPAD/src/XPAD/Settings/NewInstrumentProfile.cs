@@ -12,7 +12,6 @@ using Java.Util;
 using MIRITIA;
 using MIRITIA.Communication;
 using MIRITIA.Core;
-using MIRITIA.Components.GPS;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Components.UI;

@@ -14,7 +14,6 @@ using Android.Support.V4.View;
 using MIRITIA.Components.UI;
 using MIRITIA.Communication;
 using MIRITIA.Instruments;
-using MIRITIA.Instruments.Laser;
 using MIRITIA;
 
 namespace XPAD.Settings 

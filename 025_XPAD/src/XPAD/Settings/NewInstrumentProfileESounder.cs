@@ -10,7 +10,6 @@ namespace XPAD.Settings {
 	using MIRITIA.Components.UI;
 	using MIRITIA.Communication;
 	using MIRITIA.Instruments;
-	using MIRITIA.Instruments.ESounder;
 	using XPAD.Instruments;
 	using Surveying;
 

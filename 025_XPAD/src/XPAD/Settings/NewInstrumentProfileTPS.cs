@@ -7,8 +7,6 @@ using System.Xml.Serialization;
 using Android.OS;
 using Android.Views;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.Views;
-using MIRITIA.Components.UI.Views.ViewsListDef;
 using Android.Support.V4.View;
 using Android.Support.V4.App;
 using Android.Support.V4.Content;

@@ -9,12 +9,7 @@ using Android.Graphics;
 
 using MIRITIA.Components.UI;
 using MIRITIA;
-using MIRITIA.ExtendedDevices.ExDo.ExDo30;
-using XPAD.ExDo.ExDo30;
-using XPAD.ExDo._30Ex;
 
-using XPAD.XPADCore;
-using MIRITIA.Instruments.Laser;
 
 namespace XPAD.Settings
 {

@@ -14,7 +14,6 @@ using Android.OS;
 using MIRITIA.Instruments;
 
 using XPAD.Instruments;
-using XPAD.Instruments.ECommunity;
 using MIRITIA.Components.UI;
 using Android.Bluetooth;
 using MIRITIA.Communication;

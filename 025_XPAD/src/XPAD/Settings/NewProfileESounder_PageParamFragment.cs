@@ -9,11 +9,10 @@ using Android.OS;
 
 using MIRITIA.Core;
 using MIRITIA.Instruments;
-using MIRITIA.Instruments.ESounder;
 
 using XPAD.Instruments;
 
-using MIRITIA.Components.UI.Dialogs;
+using static MIRITIA.Components.UI.Dialogs;
 using MIRITIA.Components.UI;
 using XPAD.Dialogs;
 

@@ -14,13 +14,8 @@ using Android.Support.V4.App;
 using Android.Support.V4.View;
 
 using MIRITIA.Components.UI;
-using XPAD.Databases;
 using XPAD.Instruments;
-using XPAD.InstrumentControl;
-using XPAD.InstrumentControl.Gui;
 using MIRITIA.Instruments;
-using MIRITIA.Instruments.TransducerArrays;
-using MIRITIA.Hydro;
 
 namespace XPAD.Settings
 {

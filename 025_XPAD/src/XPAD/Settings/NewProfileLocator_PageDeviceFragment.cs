@@ -11,15 +11,12 @@ using Android.Views;
 using Android.Widget;
 
 using XPAD.Instruments;
-using XPAD.DateTimeManagement;
 
 using MIRITIA.Application;
 using Android.Net;
 using Android.Support.V4.App;
-using MIRITIA.Comm;
 using Android.Util;
 using MIRITIA.Instruments;
-using MIRITIA.Integrations.LogMonitor;
 
 using Surveying;
 

@@ -10,7 +10,6 @@ using Android.Views;
 using Android.Widget;
 
 using XPAD.Instruments;
-using XPAD.DateTimeManagement;
 
 using MIRITIA.Application;
 using Android.Net;

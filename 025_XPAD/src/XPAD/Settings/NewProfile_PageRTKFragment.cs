@@ -11,7 +11,6 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Language;
 using XPAD.Instruments;
 
 namespace XPAD.Settings
@@ -30,7 +29,6 @@ namespace XPAD.Settings
 
     using MIRITIA.Components.UI;
     using MIRITIA.Instruments.GPS;
-    using MIRITIA.Language;
 
     using XPAD.Instruments;
 

@@ -3,7 +3,6 @@ using System.Collections;
 
 using MIRITIA.Components.UI;
 
-using XPAD.SelectInstrument;
 using MIRITIA.Instruments.GPS;
 using XPAD.Instruments;
 
@@ -15,14 +14,10 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
-using XPAD.CameraActions;
 
 using MIRITIA.Core;
 using MIRITIA.Instruments;
-using MIRITIA.Components.UserInteractions;
 using System.Collections.Generic;
-using XPAD.Communications;
-using XPAD.Settings.InstrumentSetup;
 
 namespace XPAD.Settings
 {

@@ -5,12 +5,7 @@ using System.Linq;
 
 using MIRITIA;
 using MIRITIA.Core;
-using MIRITIA.Components.Input;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.Stakeout;
-using MIRITIA.Components.Stakeout.Line;
-using MIRITIA.Components.Map;
-using MIRITIA.Services.Storage.Access;
 using MIRITIA.Core.Projection;
 
 using Android.App;

@@ -1,5 +1,4 @@
 using MIRITIA.Core;
-using MIRITIA.Modelling;
 
 namespace XPAD.Settings
 {

@@ -6,9 +6,7 @@ using System;
 using MIRITIA.Components.UI;
 using Android.Views;
 using MIRITIA;
-using XPAD.ImpExp;
 using Android.Widget;
-using XPAD.Enums;
 using Android.Content.Res;
 
 namespace XPAD.Settings

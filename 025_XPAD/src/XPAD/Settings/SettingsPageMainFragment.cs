@@ -16,9 +16,6 @@ using Android.Support.V4.App;
 using MIRITIA.Instruments;
 using MIRITIA.Monitor;
 using MIRITIA.Cloud;
-using MIRITIA.XDO.Device;
-using MIRITIA.DataBase;
-using MIRITIA.Lang;
 using MIRITIA.Dialogs;
 
 namespace XPAD.Settings

@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V4.App;
 using MIRITIA.Components.UI;
-using XPAD.Views;
 using Surveying;
 namespace XPAD.Settings
 {
