@@ -8,7 +8,6 @@ using Android.Util;
 
 using MJpegViewer;
 
-using MIRITIA.Utils;
 using MIRITIA.Dialogs;
 using SolriTra.Components;
 

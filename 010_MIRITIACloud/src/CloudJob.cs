@@ -4,7 +4,6 @@ using System.IO;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using MIRITIA.Core;
@@ -51,7 +50,7 @@ namespace MIRITIA.Cloud
 		internal int	m_idIcoAppDoc = 0;
 		internal string m_sFilter = null;
 
-		public CloudJob () : base(MIRITIA.Components.UI.AppBarOptions.ActionBar_BottomBar) {}
+		public CloudJob () : base(MIRITIA.Components.UI.AppBarOptions.None) {}
 
 		/// <summary>
 		/// Loads the provider's file list into lsFiles while a cancelable progress dialog is shown.
@@ -300,7 +299,7 @@ namespace MIRITIA.Cloud
 
 			AppBar.Title = CloudService.strList [2];
 
-			ActionBar.SetActionBarLayout (MIRITIA.Components.UI.ActionBarLayout.Left);
+			ActionBar.SetActionBarLayout (MIRITIA.Components.UI.ActionBarLayout.layout_Default);
 			ActionBar.SetLeftButtonIcon (CloudService.GetCloudServerIcon);
 			ActionBar.Title = CloudService.GetCloudServerName;
 
@@ -387,7 +386,7 @@ namespace MIRITIA.Cloud
 		/// </summary>
 		void DownloadFileMessageProc (Messages.DialogButton button)
 		{
-			if (button == Messages.DialogButton.Line1) //ok descargar
+			if (button == Messages.DialogButton.Ok) //ok descargar
 			{
 				// The trailing slash does not change what Path.Combine produces from the folder
 				// and the name.
@@ -460,7 +459,7 @@ namespace MIRITIA.Cloud
 		/// </summary>
 		void RenameFileProc (Messages.DialogButton button, string editValue)
 		{
-			if (button == Messages.DialogButton.Line1)
+			if (button == Messages.DialogButton.Ok)
 			{
 				string sExtension = Path.GetExtension (m_FileNameToDownload);
 				string sFile = m_sPath + "/" + Path.GetFileNameWithoutExtension (editValue) + sExtension;

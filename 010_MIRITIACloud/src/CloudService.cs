@@ -175,7 +175,7 @@ namespace MIRITIA.Cloud
     /// </summary>
     public static void Connect(int requestCode)
     {
-      if (HttpUtility.CheckInternet(m_CloudService.m_activity))
+      if (Core.Utils.CheckInternet(m_CloudService.m_activity))
       {
         switch (m_CloudService.m_Server)
         {

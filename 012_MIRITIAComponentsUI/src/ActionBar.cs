@@ -272,7 +272,7 @@ namespace MIRITIA.Components.UI
             return actionButton;
         }
 
-        public View AddButton(ActionBarButton type, string text, bool showSeparator, int width)
+        public View AddButton(ActionBarButton type, string text = "", bool showSeparator = true, int width = 80)
         {
             // The public overloads always place the separator before the button.
             return DoAddButton(type, 0, 0, text, showSeparator, SeparatorType.Before, width);
@@ -283,7 +283,7 @@ namespace MIRITIA.Components.UI
             return DoAddButton(ActionBarButton.None, iconLeft, iconRight, text, showSeparator, SeparatorType.Before, width);
         }
 
-        public void AddButtonWithImage(int id_image, string text, bool showSeparator, int width)
+        public void AddButtonWithImage(int id_image, string text = "", bool showSeparator = true, int width = 80)
         {
             DoAddButton(ActionBarButton.None, id_image, 0, text, showSeparator, SeparatorType.Before, width);
         }

@@ -113,7 +113,7 @@ namespace MIRITIA.Components.UI
         /// <param name="id_image">id image resource</param>
         /// <param name="text">Chuỗi hiển thị dưới image button</param>
         /// <param name="weight">Trọng số</param>
-        public void AddButtonWithImage(int id_image, string text, ViewStates visible, int weight)
+        public void AddButtonWithImage(int id_image, string text = "", ViewStates visible = ViewStates.Visible, int weight = 0)
         {
             DoAddButton(BottomBarButton.None, id_image, text, visible, weight);
         }

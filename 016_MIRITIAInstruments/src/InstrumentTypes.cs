@@ -1,14 +1,17 @@
 namespace MIRITIA.Instruments
 {
     /// <summary>
-    /// Role of an instrument profile. Stored as a short by InstrumentProfile.
+    /// Role of an instrument profile (the app also keeps echo sounder and locator profiles). Stored
+    /// as a short by InstrumentProfile.
     /// </summary>
     public enum InstrumentType
     {
         itGPSRover = 0,
         itGPSBase,
         itTotalStation,
-        itLaserDisto
+        itLaserDisto,
+        itESounder,
+        itLocator
     }
 
     /// <summary>

@@ -11,10 +11,9 @@ namespace Device.Service
         void SetExpansion3p3vPower(bool on);
     }
 
-    public abstract class DeviceServiceStub : Java.Lang.Object, IDeviceService
+    public static class DeviceServiceStub
     {
         /// <summary>The service behind a binder: the binder itself when it is one, null for no binder.</summary>
         public static IDeviceService AsInterface(IBinder obj) => obj as IDeviceService;
-        public abstract void SetExpansion3p3vPower(bool on);
     }
 }

@@ -110,6 +110,9 @@ namespace Android.Gms.Maps
         internal const float MaxZoom = 21f;
 
         readonly List<Marker> markers = new List<Marker>();
+        readonly List<Shape> shapes = new List<Shape>();
+        IOnCameraChangeListener cameraChangeListener;
+        IInfoWindowAdapter infoWindowAdapter;
         readonly Func<View> view;
         int nextMarker;
         IOnMarkerClickListener markerClickListener;
@@ -131,6 +134,50 @@ namespace Android.Gms.Maps
             bool OnMarkerClick(Marker marker);
         }
 
+        public interface IOnCameraChangeListener : Android.Runtime.IJavaObject
+        {
+            void OnCameraChange(CameraPosition position);
+        }
+
+        public interface IInfoWindowAdapter : Android.Runtime.IJavaObject
+        {
+            View GetInfoContents(Marker marker);
+            View GetInfoWindow(Marker marker);
+        }
+
+        public class MarkerClickEventArgs : EventArgs
+        {
+            public MarkerClickEventArgs(bool handled, Marker marker) { Handled = handled; Marker = marker; }
+            public bool Handled { get; set; }
+            public Marker Marker { get; }
+        }
+
+        public class InfoWindowClickEventArgs : EventArgs
+        {
+            public InfoWindowClickEventArgs(Marker marker) { Marker = marker; }
+            public Marker Marker { get; }
+        }
+
+        public event EventHandler<MarkerClickEventArgs> MarkerClick;
+        public event EventHandler<InfoWindowClickEventArgs> InfoWindowClick;
+
+        public bool MyLocationEnabled { get; set; }
+        public IList<Shape> Shapes => shapes.AsReadOnly();
+
+        public void SetOnCameraChangeListener(IOnCameraChangeListener listener) { cameraChangeListener = listener; }
+        public void SetInfoWindowAdapter(IInfoWindowAdapter adapter) { infoWindowAdapter = adapter; }
+
+        public Polygon AddPolygon(PolygonOptions options) { var p = new Polygon(this, options); shapes.Add(p); return p; }
+        public Polyline AddPolyline(PolylineOptions options) { var p = new Polyline(this, options); shapes.Add(p); return p; }
+        public Circle AddCircle(CircleOptions options) { var c = new Circle(this, options); shapes.Add(c); return c; }
+        internal void RemoveShape(Shape shape) { shapes.Remove(shape); }
+
+        /// <summary>A tap on a marker's open info window.</summary>
+        public void ClickInfoWindow(Marker marker)
+        {
+            InfoWindowClick?.Invoke(this, new InfoWindowClickEventArgs(marker));
+        }
+
         public int MapType { get; set; }
         public CameraPosition CameraPosition { get; private set; }
         public IList<Marker> Markers => markers.AsReadOnly();
@@ -147,9 +194,13 @@ namespace Android.Gms.Maps
 
         internal void RemoveMarker(Marker marker) { markers.Remove(marker); }
 
-        public void Clear() { markers.Clear(); }
+        public void Clear() { markers.Clear(); shapes.Clear(); }
 
-        public void MoveCamera(CameraUpdate update) { CameraPosition = Clamp(update.Apply(this)); }
+        public void MoveCamera(CameraUpdate update)
+        {
+            CameraPosition = Clamp(update.Apply(this));
+            cameraChangeListener?.OnCameraChange(CameraPosition);
+        }
 
         /// <summary>No animation: the camera is where it goes at once.</summary>
         public void AnimateCamera(CameraUpdate update) { MoveCamera(update); }
@@ -161,10 +212,20 @@ namespace Android.Gms.Maps
 
         public void SetOnMarkerClickListener(IOnMarkerClickListener listener) { markerClickListener = listener; }
 
-        /// <summary>A tap on a marker: the listener decides; with none, or false, its window opens.</summary>
+        /// <summary>
+        /// A tap on a marker: the listener or the MarkerClick handlers decide; when none takes it, its
+        /// window opens (through the info window adapter, when one is set).
+        /// </summary>
         public bool ClickMarker(Marker marker)
         {
             if (markerClickListener != null && markerClickListener.OnMarkerClick(marker)) return true;
+            if (MarkerClick != null)
+            {
+                var args = new MarkerClickEventArgs(true, marker);
+                MarkerClick(this, args);
+                if (args.Handled) return true;
+            }
+            if (infoWindowAdapter != null) { infoWindowAdapter.GetInfoWindow(marker); infoWindowAdapter.GetInfoContents(marker); }
             marker.ShowInfoWindow();
             return false;
         }

@@ -7,8 +7,8 @@ using Android.Hardware.Usb;
 
 namespace Hoho.Android.UsbSerial.Driver
 {
-    public enum Parity { None = 0, Odd = 1, Even = 2, Mark = 3, Space = 4 }
-    public enum StopBits { One = 1, Two = 2, OnePointFive = 3 }
+    public enum Parity { None = 0, Odd = 1, Even = 2 }
+    public enum StopBits { One = 1, Two = 2 }
 
     public interface IUsbSerialPort
     {
@@ -16,7 +16,7 @@ namespace Hoho.Android.UsbSerial.Driver
         void Open(UsbDeviceConnection connection);
         void Close();
         int Read(byte[] dest, int timeoutMillis);
-        int Write(byte[] src, int timeoutMillis);
+        int Write(byte[] src, int length);
         void SetParameters(int baudRate, int dataBits, StopBits stopBits, Parity parity);
     }
 

@@ -36,7 +36,6 @@ namespace Hoho.Android.UsbSerial.Util
         public bool IsOpen => running;
 
         public event EventHandler<SerialDataReceivedArgs> DataReceived;
-        public event EventHandler<UnhandledExceptionEventArgs> ErrorReceived;
 
         /// <summary>Opens the port's device through the manager, sets the line and starts reading.</summary>
         public void Open(UsbManager usbManager, int bufferSize = 4096)
@@ -64,10 +63,10 @@ namespace Hoho.Android.UsbSerial.Util
                             DataReceived?.Invoke(this, new SerialDataReceivedArgs(data));
                         }
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
+                        // A read error (e.g. the device was unplugged) ends the reading.
                         running = false;
-                        ErrorReceived?.Invoke(this, new UnhandledExceptionEventArgs(e, false));
                     }
                 }
             }) { IsBackground = true };

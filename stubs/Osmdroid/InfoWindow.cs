@@ -25,6 +25,7 @@ namespace Org.Osmdroid.Views.Overlay.Infowindow
 
         public MapView MapView { get; }
         public View View { get; }
+        protected View MView => View;
         public bool IsOpen { get; private set; }
         public GeoPoint Position { get; private set; }
 

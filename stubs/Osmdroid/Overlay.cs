@@ -177,4 +177,18 @@ namespace Osmdroid.Views.Overlay
             return true;
         }
     }
+
+    /// <summary>A polygon on the map with its outline and fill; nothing is drawn.</summary>
+    public class Polygon : Overlay
+    {
+        public Polygon(Context ctx) : base(ctx) { }
+
+        public IList<GeoPoint> Points { get; set; } = new List<GeoPoint>();
+        public int FillColor { get; set; }
+        public int StrokeColor { get; set; }
+        public float StrokeWidth { get; set; }
+        public string Title { get; set; }
+
+        public override void Draw(Canvas c, MapView osmv, bool shadow) { }
+    }
 }

@@ -9,12 +9,13 @@ namespace Surveying.Tests.Communication
 {
     public class FileSimulationTests
     {
-        /// <summary>Installs a file among the app's assets and gives its asset name.</summary>
+        /// <summary>Installs a file among the app's assets (named after its content) and gives its asset name.</summary>
         internal static string Asset(params string[] lines)
         {
             string dir = Path.Combine(Android.OS.Environment.Root, "data", "app", "assets");
             Directory.CreateDirectory(dir);
-            string name = "sim-" + Guid.NewGuid().ToString("N") + ".txt";
+            byte[] hash = System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(string.Join("\n", lines)));
+            string name = "sim-" + Convert.ToHexString(hash, 0, 8) + ".txt";
             File.WriteAllLines(Path.Combine(dir, name), lines);
             return name;
         }

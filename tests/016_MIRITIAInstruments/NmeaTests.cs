@@ -103,5 +103,23 @@ namespace Surveying.Tests.Instruments
             Assert.False(gps.GPSData.Satellites.SatelliteList[2].Fixed);
             Assert.Equal(2, gps.GPSData.Satellites.UsedSatellitesGLONASS);
         }
+
+        [Fact]
+        public void MeasureAveragesTheEpochsAndCompletes()
+        {
+            var gps = new FedReceiver();
+            int epochs = 0, completed = 0;
+            gps.GPSData.OnMeasuredEpoch += n => epochs = n;
+            gps.GPSData.OnMeasureCompleted += () => completed++;
+            gps.GPSData.StartMeasure(3);
+            gps.Feed("$GPGGA,092750.000,5321.6802,N,00630.3372,W,4,08,1.03,10.0,M,0.0,M,1.0,0031*5D\r\n$GPGGA,092751.000,5321.6802,N,00630.3372,W,4,08,1.03,10.2,M,0.0,M,1.0,0031*5E\r\n$GPGGA,092752.000,5321.6802,N,00630.3372,W,4,08,1.03,10.4,M,0.0,M,1.0,0031*5B\r\n$GPGGA,092753.000,5321.6802,N,00630.3372,W,4,08,1.03,11.0,M,0.0,M,1.0,0031*5F\r\n");
+
+            Assert.Equal(3, epochs);
+            Assert.Equal(1, completed);
+            Assert.False(gps.GPSData.Measuring);
+            GPSPosition mean;
+            Assert.Equal(3, gps.GPSData.MeasurePosition(out mean));
+            Assert.Equal(10.2, mean.Height, 9);
+        }
     }
 }

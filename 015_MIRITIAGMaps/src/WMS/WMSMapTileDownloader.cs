@@ -184,6 +184,8 @@ namespace MIRITIA.GMaps.WMS
                             dataStream.Write(buffer, 0, bytesRead);
                         }
                         dataStream.Flush();
+                        // The cache reads the tile from the stream's position, so it starts at the first byte.
+                        dataStream.Position = 0;
 
                         if (mMapTileModuleProviderBase.mFilesystemCache != null)
                         {

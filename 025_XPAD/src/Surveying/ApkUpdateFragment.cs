@@ -10,6 +10,7 @@ using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using MIRITIA.Dialogs;
 using MIRITIA.Update;
+using XPad;
 using XPAD.Document;
 using XPAD.Misc;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Schema;
 using MIRITIA.Core;
-using MIRITIA.Math;
 using MIRITIA.CoordTransf;
 using MIRITIA.Dialogs;
 using Android.Content;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Linq;
 
 using MIRITIA.Core;
-using MIRITIA.Camera;
 using XPAD;
 using XPAD.Surfaces;
 using MIRITIA.Cad;

@@ -8,6 +8,7 @@ using Android.Util;
 using Android.Content.PM;
 
 using MIRITIA.Core;
+using MIRITIA.Drawing;
 
 using XPAD.Roads;
 using static XPAD.MainActivity;

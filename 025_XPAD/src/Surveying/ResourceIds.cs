@@ -15,6 +15,7 @@ namespace Surveying
     public static class StringTable
     {
         public static string GetString2(int id) => "";
+        public static string GetString(int id) => "";
         public static int Gis_StringTable_Menu => 0;
 
         public enum Indices

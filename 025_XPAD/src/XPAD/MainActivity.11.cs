@@ -34,31 +34,31 @@ namespace XPAD
         /// </summary>
         public static void SetThemesAndStyles()
         {
-            StyleManager.Application_Theme = ResourceIds.GetInt(64248);
-            StyleManager.Dialog_Style = ResourceIds.GetInt(64252);
-            StyleManager.Dialog_Style_SmallText = ResourceIds.GetInt(64256);
-            StyleManager.DialogProgress_Style = ResourceIds.GetInt(64260);
-            StyleManager.DialogTitle_Style = ResourceIds.GetInt(64264);
-            StyleManager.DialogMenu_Style = ResourceIds.GetInt(64268);
-            StyleManager.Toast_Style = ResourceIds.GetInt(64272);
-            StyleManager.TextChecked_Style = ResourceIds.GetInt(64276);
-            StyleManager.TextUnChecked_Style = ResourceIds.GetInt(64280);
-            StyleManager.NormalFont = ResourceIds.GetInt(64284);
-            StyleManager.NormalFontSmall = ResourceIds.GetInt(64288);
-            StyleManager.NormalFontXSmall = ResourceIds.GetInt(64292);
-            StyleManager.BoldFont = ResourceIds.GetInt(64296);
-            StyleManager.BoldFont_Blue = ResourceIds.GetInt(64300);
-            StyleManager.BoldFont_White = ResourceIds.GetInt(64304);
-            StyleManager.BoldFontLarge = ResourceIds.GetInt(64308);
-            StyleManager.DialogPickDate_Style = ResourceIds.GetInt(64312);
-            StyleManager.Dialog_ButtonSelectionStyle = ResourceIds.GetInt(64316);
-            StyleManager.ProgressBarStyle = ResourceIds.GetInt(64320);
-            StyleManager.BottomBarButtonStyle = ResourceIds.GetInt(64324);
-            StyleManager.ButtonStyle = ResourceIds.GetInt(64328);
+            Common.StyleManager.Application_Theme = ResourceIds.GetInt(64248);
+            Common.StyleManager.Dialog_Style = ResourceIds.GetInt(64252);
+            Common.StyleManager.Dialog_Style_SmallText = ResourceIds.GetInt(64256);
+            Common.StyleManager.DialogProgress_Style = ResourceIds.GetInt(64260);
+            Common.StyleManager.DialogTitle_Style = ResourceIds.GetInt(64264);
+            Common.StyleManager.DialogMenu_Style = ResourceIds.GetInt(64268);
+            Common.StyleManager.Toast_Style = ResourceIds.GetInt(64272);
+            Common.StyleManager.TextChecked_Style = ResourceIds.GetInt(64276);
+            Common.StyleManager.TextUnChecked_Style = ResourceIds.GetInt(64280);
+            Common.StyleManager.NormalFont = ResourceIds.GetInt(64284);
+            Common.StyleManager.NormalFontSmall = ResourceIds.GetInt(64288);
+            Common.StyleManager.NormalFontXSmall = ResourceIds.GetInt(64292);
+            Common.StyleManager.BoldFont = ResourceIds.GetInt(64296);
+            Common.StyleManager.BoldFont_Blue = ResourceIds.GetInt(64300);
+            Common.StyleManager.BoldFont_White = ResourceIds.GetInt(64304);
+            Common.StyleManager.BoldFontLarge = ResourceIds.GetInt(64308);
+            Common.StyleManager.DialogPickDate_Style = ResourceIds.GetInt(64312);
+            Common.StyleManager.Dialog_ButtonSelectionStyle = ResourceIds.GetInt(64316);
+            Common.StyleManager.ProgressBarStyle = ResourceIds.GetInt(64320);
+            Common.StyleManager.BottomBarButtonStyle = ResourceIds.GetInt(64324);
+            Common.StyleManager.ButtonStyle = ResourceIds.GetInt(64328);
 
-            StyleManager.SelectionColor = ResourceIds.GetInt(64332);
-            StyleManager.DimNormalFont = ResourceIds.GetInt(64336);
-            StyleManager.DimXSmallFont = ResourceIds.GetInt(64340);
+            Common.StyleManager.SelectionColor = ResourceIds.GetInt(64332);
+            Common.StyleManager.DimNormalFont = ResourceIds.GetInt(64336);
+            Common.StyleManager.DimXSmallFont = ResourceIds.GetInt(64340);
         }
 
         public static String AppDataFolder

@@ -14,7 +14,6 @@ using MIRITIA.Dialogs;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA;
-using static MIRITIA.Core.Device;
 using XPAD.SmartPole;
 using Surveying;
 using Toast = MIRITIA.Core.Toast;

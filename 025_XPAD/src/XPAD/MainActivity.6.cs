@@ -12,6 +12,7 @@ using MIRITIA.Core;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
+using MIRITIA.Instruments.ESounder;
 using MIRITIA.Components.UI;
 using static MIRITIA.Components.UI.ToolBar;
 using XPAD.Survey;

@@ -6,7 +6,6 @@ using MIRITIA.CoordTransf;
 using MIRITIA.Core;
 using MIRITIA.FileDialogs;
 using MIRITIA.Instruments;
-using MIRITIA.Instruments.Camera;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
 
@@ -39,7 +38,6 @@ using XPAD.Settings;
 using XPAD.ImportExport;
 using XPAD.TPS;
 using XPAD.GPS;
-using XPAD.Network;
 using XPAD.CoordSystems;
 using XPAD.Cogo;
 using XPAD.Stakeout;

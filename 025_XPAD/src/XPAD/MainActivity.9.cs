@@ -25,8 +25,8 @@ using static MIRITIA.Components.UI.ToolBar;
 
 using XPAD.Settings;
 using XPAD.Instruments;
-using XPAD.Utils;
 using XPAD.Roads;
+using XPAD.Cloud;
 using XPAD.SmartPole;
 
 namespace XPAD

@@ -22,6 +22,9 @@ using MIRITIA.Communication;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
+using MIRITIA.Instruments.Locator;
+using MIRITIA.Instruments.Laser;
+using MIRITIA.Instruments.ESounder;
 using MIRITIA.GMaps;
 
 using MIRITIA.CoordTransf;
@@ -32,7 +35,6 @@ using MIRITIA.Chart;
 using MIRITIA.Monitor;
 using MIRITIA.Report;
 using MIRITIA.Update;
-using MIRITIA.Camera;
 
 using XPAD.Settings;
 using XPAD.SmartPole;

@@ -10,8 +10,6 @@ namespace Android.Bluetooth
     public sealed partial class BluetoothAdapter : Java.Lang.Object
     {
         public const string ActionRequestEnable = "android.bluetooth.adapter.action.REQUEST_ENABLE";
-        public const string ActionStateChanged = "android.bluetooth.adapter.action.STATE_CHANGED";
-        public const string ExtraState = "android.bluetooth.adapter.extra.STATE";
 
         BluetoothAdapter() { }
 
@@ -31,6 +29,5 @@ namespace Android.Bluetooth
         public BluetoothDevice GetRemoteDevice(string address) => new BluetoothDevice(address);
         public BluetoothServerSocket ListenUsingRfcommWithServiceRecord(string name, UUID uuid) => throw new Java.IO.IOException("Bluetooth is off");
         public BluetoothServerSocket ListenUsingInsecureRfcommWithServiceRecord(string name, UUID uuid) => throw new Java.IO.IOException("Bluetooth is off");
-        public static bool CheckBluetoothAddress(string address) => address != null && System.Text.RegularExpressions.Regex.IsMatch(address, "^([0-9A-F]{2}:){5}[0-9A-F]{2}$");
     }
 }

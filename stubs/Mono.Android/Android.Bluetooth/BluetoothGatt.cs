@@ -23,8 +23,6 @@ namespace Android.Bluetooth
         public bool DiscoverServices() => false;
         public bool SetCharacteristicNotification(BluetoothGattCharacteristic characteristic, bool enable) => false;
         public bool WriteDescriptor(BluetoothGattDescriptor descriptor) => false;
-        public bool WriteCharacteristic(BluetoothGattCharacteristic characteristic) => false;
-        public bool ReadCharacteristic(BluetoothGattCharacteristic characteristic) => false;
         public void Disconnect() { }
         public void Close() { }
     }
@@ -44,7 +42,6 @@ namespace Android.Bluetooth
         readonly List<BluetoothGattCharacteristic> characteristics = new List<BluetoothGattCharacteristic>();
         public BluetoothGattService(UUID uuid) { Uuid = uuid; }
         public UUID Uuid { get; }
-        public IList<BluetoothGattCharacteristic> Characteristics => characteristics;
         public BluetoothGattCharacteristic GetCharacteristic(UUID uuid) => characteristics.Find(c => c.Uuid.Equals(uuid));
     }
 
@@ -54,7 +51,6 @@ namespace Android.Bluetooth
         byte[] value;
         public BluetoothGattCharacteristic(UUID uuid) { Uuid = uuid; }
         public UUID Uuid { get; }
-        public IList<BluetoothGattDescriptor> Descriptors => descriptors;
         public BluetoothGattDescriptor GetDescriptor(UUID uuid) => descriptors.Find(d => d.Uuid.Equals(uuid));
         public byte[] GetValue() => value;
         public bool SetValue(byte[] value) { this.value = value; return true; }
@@ -62,9 +58,7 @@ namespace Android.Bluetooth
 
     public partial class BluetoothGattDescriptor : Java.Lang.Object
     {
-        public static IList<byte> EnableNotificationValue => new byte[] { 1, 0 };
         public static IList<byte> EnableIndicationValue => new byte[] { 2, 0 };
-        public static IList<byte> DisableNotificationValue => new byte[] { 0, 0 };
         byte[] value;
         public BluetoothGattDescriptor(UUID uuid) { Uuid = uuid; }
         public UUID Uuid { get; }

@@ -7,7 +7,9 @@ namespace Android.Content
 {
     static class DeviceServices
     {
+#pragma warning disable CA2255 // the platform sets itself up when first used
         [ModuleInitializer]
+#pragma warning restore CA2255
         internal static void Register()
         {
             SystemServices.Register(Context.LocationService, c => new Android.Locations.LocationManager());

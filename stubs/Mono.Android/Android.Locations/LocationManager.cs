@@ -29,12 +29,10 @@ namespace Android.Locations
     {
         public const string GpsProvider = "gps";
         public const string NetworkProvider = "network";
-        public const string PassiveProvider = "passive";
 
         readonly List<Java.Lang.Object> listeners = new List<Java.Lang.Object>();
 
         public bool IsProviderEnabled(string provider) => false;
-        public IList<string> AllProviders => new List<string> { PassiveProvider };
         public Location GetLastKnownLocation(string provider) => null;
         public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener) { lock (listeners) listeners.Add((Java.Lang.Object)listener); }
         public void RemoveUpdates(ILocationListener listener) { lock (listeners) listeners.Remove((Java.Lang.Object)listener); }

@@ -11,7 +11,6 @@ namespace Android.OS
         public static long ElapsedRealtime() => clock.ElapsedMilliseconds;
         public static long ElapsedRealtimeNanos() => clock.ElapsedTicks * (1000000000L / Stopwatch.Frequency);
         public static long UptimeMillis() => clock.ElapsedMilliseconds;
-        public static long CurrentThreadTimeMillis() => clock.ElapsedMilliseconds;
         public static void Sleep(long ms) => System.Threading.Thread.Sleep((int)ms);
     }
 

@@ -8,10 +8,8 @@ namespace Android.Opengl
     {
         public const int GlNoError = 0;
         public const int GlPoints = 0x0000;
-        public const int GlLines = 0x0001;
         public const int GlLineStrip = 0x0003;
         public const int GlTriangles = 0x0004;
-        public const int GlTriangleStrip = 0x0005;
         public const int GlTriangleFan = 0x0006;
         public const int GlUnsignedShort = 0x1403;
         public const int GlFloat = 0x1406;
@@ -21,10 +19,8 @@ namespace Android.Opengl
         public const int GlBlend = 0x0BE2;
         public const int GlSrcAlpha = 0x0302;
         public const int GlOneMinusSrcAlpha = 0x0303;
-        public const int GlLequal = 0x0203;
         public const int GlFragmentShader = 0x8B30;
         public const int GlVertexShader = 0x8B31;
-        public const int GlCompileStatus = 0x8B81;
 
         static int lastName;
 
@@ -32,8 +28,6 @@ namespace Android.Opengl
         public static int GlCreateShader(int type) => ++lastName;
         public static void GlShaderSource(int shader, string source) { }
         public static void GlCompileShader(int shader) { }
-        public static void GlGetShaderiv(int shader, int pname, int[] parameters, int offset) { parameters[offset] = 1; }
-        public static void GlDeleteShader(int shader) { }
         public static void GlAttachShader(int program, int shader) { }
         public static void GlLinkProgram(int program) { }
         public static void GlUseProgram(int program) { }
@@ -54,8 +48,6 @@ namespace Android.Opengl
         public static void GlClearColor(float red, float green, float blue, float alpha) { }
         public static void GlClear(int mask) { }
         public static void GlEnable(int cap) { }
-        public static void GlDisable(int cap) { }
         public static void GlBlendFunc(int sfactor, int dfactor) { }
-        public static void GlDepthFunc(int func) { }
     }
 }

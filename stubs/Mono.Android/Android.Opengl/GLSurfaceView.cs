@@ -33,7 +33,6 @@ namespace Android.Opengl
         public void SetEGLConfigChooser(int redSize, int greenSize, int blueSize, int alphaSize, int depthSize, int stencilSize) { }
         public void SetRenderer(IRenderer renderer) { Renderer = renderer; }
         public void RequestRender() { RequestedRenders++; }
-        public void QueueEvent(Action action) { action(); }
         public virtual void OnPause() { }
         public virtual void OnResume() { }
     }

@@ -8,7 +8,9 @@ namespace Android.Runtime
 {
     static class CodePages
     {
+#pragma warning disable CA2255 // the platform sets itself up when first used
         [ModuleInitializer]
+#pragma warning restore CA2255
         internal static void Register() => Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
     }
 }

@@ -19,6 +19,7 @@ namespace Android.Views
         public bool WillNotDraw { get; private set; }
         public void SetWillNotDraw(bool willNotDraw) => WillNotDraw = willNotDraw;
         public bool DrawingCacheEnabled { get; set; }
+        public void RefreshDrawableState() { }
         public Android.OS.IBinder WindowToken => Host == null ? null : windowToken ??= new Android.OS.Binder();
         Android.OS.IBinder windowToken;
     }

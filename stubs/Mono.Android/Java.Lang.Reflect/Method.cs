@@ -28,6 +28,5 @@ namespace Java.Lang
     public static partial class JavaSystem
     {
         public static long CurrentTimeMillis() => System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        public static long NanoTime() => System.Diagnostics.Stopwatch.GetTimestamp() * (1000000000L / System.Diagnostics.Stopwatch.Frequency);
     }
 }

@@ -11,7 +11,6 @@ namespace Java.Lang
         public StringBuilder Append(int i) { sb.Append(i); return this; }
         /// <summary>Removes the characters from start up to, not including, end.</summary>
         public StringBuilder Delete(int start, int end) { sb.Remove(start, System.Math.Min(end, sb.Length) - start); return this; }
-        public StringBuilder Insert(int offset, string s) { sb.Insert(offset, s); return this; }
         public void SetLength(int length) => sb.Length = length;
         public int Length() => sb.Length;
         public char CharAt(int index) => sb[index];

@@ -92,9 +92,11 @@ namespace Java.Net
             var request = new StringBuilder();
             request.Append(RequestMethod).Append(' ').Append(Url.File).Append(" HTTP/1.0\r\nHost: ").Append(Url.Host).Append("\r\n");
             foreach (KeyValuePair<string, string> p in requestProperties) request.Append(p.Key).Append(": ").Append(p.Value).Append("\r\n");
+            if (requestBody != null) request.Append("Content-Length: ").Append(requestBody.Length).Append("\r\n");
             request.Append("\r\n");
             byte[] bytes = Encoding.ASCII.GetBytes(request.ToString());
             socket.OutputStream.Write(bytes, 0, bytes.Length);
+            if (requestBody != null) socket.OutputStream.Write(requestBody.ToArray(), 0, (int)requestBody.Length);
             socket.OutputStream.Flush();
 
             var reply = new MemoryStream();

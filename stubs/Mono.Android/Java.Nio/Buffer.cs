@@ -19,7 +19,6 @@ namespace Java.Nio
             Position(Position() + src.Length);
             return this;
         }
-        public float Get(int index) => array[index];
     }
 
     public partial class ShortBuffer : Buffer
@@ -32,7 +31,6 @@ namespace Java.Nio
             Position(Position() + src.Length);
             return this;
         }
-        public short Get(int index) => array[index];
     }
 
     public partial class ByteBuffer

@@ -87,7 +87,8 @@ namespace Android.Support.V4.View
         public abstract int Count { get; }
         public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
         public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => null;
-        public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object obj) { }
+        public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object obj) => DestroyItem((Android.Views.View)container, position, obj);
+        public virtual void DestroyItem(Android.Views.View container, int position, Java.Lang.Object obj) { }
         public virtual bool IsViewFromObject(Android.Views.View view, Java.Lang.Object obj) => view == obj;
         public virtual int GetItemPosition(Java.Lang.Object obj) => -1;
         public virtual void NotifyDataSetChanged() => pager?.Populate();

@@ -98,7 +98,7 @@ namespace MIRITIA.FileDialogs
                 // A FileInfo built from a bare USB file name does not point at the file on the
                 // stick. Size and date therefore come from the values read at load time. This
                 // model check must match the one in LoadFilesList.
-                if (activity.m_StorageType == ETypeFileStorage.USBStorage && (Utils.ControllerModel == TControllerModel.PAD_I8GP_NONCE || Utils.ControllerModel == TControllerModel.PGP20_E34))
+                if (activity.m_StorageType == OpenFileActivity.StorageType.USB && (Core.Utils.ControllerModel == TControllerModel.GeoTabPro || Core.Utils.ControllerModel == TControllerModel.AlgizRT7))
                 {
                     cellSize.Text = FileLengthToString(fData.FileSize);
                     cellDateTime.Text = Common.DateToStringShort(fData.DateLastModified) + " " + Common.TimeToStringShort(fData.DateLastModified);

@@ -81,12 +81,12 @@ namespace MIRITIA.FileDialogs
             {
                 List<FileData> fiSorted = new List<FileData>();
 
-                if (m_activity.m_StorageType == ETypeFileStorage.USBStorage)
+                if (m_activity.m_StorageType == OpenFileActivity.StorageType.USB)
                 {
                     // Only these two models read the stick through libaums. Any other model lists
                     // USB storage as an ordinary directory. The same model check in the adapter
                     // must stay in step with this one.
-                    if (Utils.ControllerModel == TControllerModel.PAD_I8GP_NONCE || Utils.ControllerModel == TControllerModel.PGP20_E34)
+                    if (Core.Utils.ControllerModel == TControllerModel.GeoTabPro || Core.Utils.ControllerModel == TControllerModel.AlgizRT7)
                         LoadFilesFromUSB(sPath, fiSorted);
                     else
                         LoadFilesFromStorage(sPath, fiSorted);

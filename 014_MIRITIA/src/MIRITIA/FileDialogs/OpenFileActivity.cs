@@ -7,18 +7,16 @@ using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using MIRITIA.Cloud;
 using System;
-using MIRITIA.Components.Graphics;
 using System.Collections;
 using System.IO;
 using System.Collections.Generic;
 using System.Diagnostics;
-using static MIRITIA.FileDialogs.Messages;
+using static MIRITIA.Messages;
 using Com.Github.Pelsanex.Libaums;
 using Com.Github.Pelsanex.Libaums.FS;
 using Android.Hardware.Usb;
 using Java.IO;
 using Com.Github.Pelsanex.Libaums.FS.Fat32;
-using Java.Util;
 using System.Threading.Tasks;
 using SolriFen;
 
@@ -102,7 +100,7 @@ namespace MIRITIA.FileDialogs
 
         #region Methods
 
-        public OpenFileActivity():base(AppBarOptions.Toolbar)
+        public OpenFileActivity():base(AppBarOptions.None)
         { }
         protected override void OnCreate(Bundle bundle)
         {
@@ -132,8 +130,8 @@ namespace MIRITIA.FileDialogs
 
             if (!m_bSaveMode)
             {
-                BottomBar.AddButton(BottomBarButton.Button1);
-                BottomBar.AddButton(MIRITIAComponents.Resource.Drawable.ic_SortDatDesc);
+                BottomBar.AddButton(BottomBarButton.Back);
+                BottomBar.AddButton(TalnoNo.Resource.Drawable.ic_SortDatDesc);
                 if (m_bCloudEnable)
                 {
                     BottomBar.AddButtonWithImage(SolriFen.Resource.Drawable.ic_cloud);
@@ -147,13 +145,13 @@ namespace MIRITIA.FileDialogs
                 
                 if (m_bMultiSelect)
                 {
-                    BottomBar.AddButton(BottomBarButton.Button3);
+                    BottomBar.AddButton(BottomBarButton.OK);
                 }
             }
             else
             {
-                BottomBar.AddButton(BottomBarButton.Button1);
-                BottomBar.AddButton(MIRITIAComponents.Resource.Drawable.ic_SortDatDesc);
+                BottomBar.AddButton(BottomBarButton.Back);
+                BottomBar.AddButton(TalnoNo.Resource.Drawable.ic_SortDatDesc);
                 if (m_bCloudEnable)
                 {
                     BottomBar.AddButtonWithImage(SolriFen.Resource.Drawable.ic_cloud);
@@ -162,22 +160,22 @@ namespace MIRITIA.FileDialogs
                 {
                     BottomBar.AddButtonWithImage(SolriFen.Resource.Drawable.ic_cloud, "", ViewStates.Invisible);
                 }
-                BottomBar.AddButton(BottomBarButton.Button3);
+                BottomBar.AddButton(BottomBarButton.OK);
 
             }
 
            
 
             BottomBar.RegisterBarListener(this);
-            ActionBar.SetActionBarLayout(ActionBarLayout.Basic);
+            ActionBar.SetActionBarLayout(ActionBarLayout.layout_Default);
             ActionBar.SetLeftButtonIcon(SolriFen.Resource.Drawable.ic_folder);
 
-            if (Utils.CheckUsb(this, ref m_sPathUsb))
+            if (Core.Utils.CheckUsb(this, out m_sPathUsb))
             {
                 ActionBar.AddButtonWithImage(SolriFen.Resource.Drawable.ic_USB);
             }
 
-            ActionBar.AddButton(ActionBarButton.Manual7);
+            ActionBar.AddButton(ActionBarButton.List);
 
 
             // Index 1 hides the USB button when a stick is present; without one it falls on the
@@ -362,9 +360,9 @@ namespace MIRITIA.FileDialogs
                 case 0: // Local cloud
                     // A new connection is made when nobody is logged in or another server type is
                     // active; otherwise the open or save goes ahead at once.
-                    if (!CloudService.IsLogged || (CloudService.Server != CloudServerType.Local))
+                    if (!CloudService.IsLogged || (CloudService.Server != CloudServerType.DropBox))
                     {
-                        CloudService.InitCloudService(CloudServerType.Local, this, m_CloudAppFolder);
+                        CloudService.InitCloudService(CloudServerType.DropBox, this, m_CloudAppFolder);
                         CloudService.Connect(RC_CLOUD_CONNEXT);
                     }
                     else
@@ -381,9 +379,9 @@ namespace MIRITIA.FileDialogs
                     }
                     break;
                 case 1: // OWNCLOUD
-                    if (!CloudService.IsLogged || (CloudService.Server != CloudServerType.Owncloud))
+                    if (!CloudService.IsLogged || (CloudService.Server != CloudServerType.GDrive))
                     {
-                        CloudService.InitCloudService(CloudServerType.Owncloud, this, m_CloudAppFolder);
+                        CloudService.InitCloudService(CloudServerType.GDrive, this, m_CloudAppFolder);
                         CloudService.Connect(RC_CLOUD_CONNEXT);
                     }
                     else
@@ -399,9 +397,9 @@ namespace MIRITIA.FileDialogs
                     }
                     break;
                 case 2: // ONEDRIVE
-                    if (!CloudService.IsLogged || (CloudService.Server != CloudServerType.OneDrive))
+                    if (!CloudService.IsLogged || (CloudService.Server != CloudServerType.SkyDrive))
                     {
-                        CloudService.InitCloudService(CloudServerType.OneDrive, this, m_CloudAppFolder);
+                        CloudService.InitCloudService(CloudServerType.SkyDrive, this, m_CloudAppFolder);
                         CloudService.Connect(RC_CLOUD_CONNEXT);
                     }
                     else
@@ -428,7 +426,7 @@ namespace MIRITIA.FileDialogs
                 if (resultCode == Result.Ok)
                 {
                     m_currFolder = data.GetStringExtra("_currFolder");
-                    if (Utils.CheckUsb(this, ref m_sPathUsb))
+                    if (Core.Utils.CheckUsb(this, out m_sPathUsb))
                     {
                         // The storage type from the folder chooser is applied only when a USB
                         // volume is present; otherwise the type already set is kept.
@@ -484,7 +482,7 @@ namespace MIRITIA.FileDialogs
                 // Without a USB volume the USB action button is never added in OnCreate, so every
                 // later button sits one position lower; shifting the index keeps case 1 as the
                 // storage toggle and case 2 as the folder chooser.
-                if (!Utils.CheckUsb(this, ref m_sPathUsb))
+                if (!Core.Utils.CheckUsb(this, out m_sPathUsb))
                 {
                     position = position + 1;
                 }
@@ -542,7 +540,7 @@ namespace MIRITIA.FileDialogs
                         menuList.Add(new QuickAction(FileDialogs.strList[12], 1));
                         menuList.Add(new QuickAction(FileDialogs.strList[13], 2));
                         menuList.Add(new QuickAction(FileDialogs.strList[9], 3));
-                        Dialogs.DialogMenuList(this, FileDialogs.strList[10], menuList, false, true, Resources.GetDimensionPixelSize(Resource.Dimension.menuItem_height), OrderDialogMenuListItemClick);
+                        Components.UI.Dialogs.DialogMenuList(this, FileDialogs.strList[10], menuList, false, true, Resources.GetDimensionPixelSize(Resource.Dimension.menuItem_height), OrderDialogMenuListItemClick);
                         break;
                     case 2: //Select cloud
                         List<QuickAction> listMenu = new List<QuickAction>();
@@ -551,7 +549,7 @@ namespace MIRITIA.FileDialogs
                         {
                             listMenu.Add(new QuickAction(cloudSVR[i].Icon, cloudSVR[i].Title, i));
                         }
-                        Dialogs.DialogMenuList(this, FileDialogs.strList[2], listMenu, false, true, Resources.GetDimensionPixelSize(Resource.Dimension.menuItem_height), CloudDialogMenuListItemClick);
+                        Components.UI.Dialogs.DialogMenuList(this, FileDialogs.strList[2], listMenu, false, true, Resources.GetDimensionPixelSize(Resource.Dimension.menuItem_height), CloudDialogMenuListItemClick);
                         break;
                     case 3: // Ok
                         if (m_bSaveMode)
@@ -561,7 +559,7 @@ namespace MIRITIA.FileDialogs
                             {
                                 // An existing target first asks for confirmation; only Yes,
                                 // through CheckFileOverwrite, returns the result.
-                                if (File.Exists(FileName))
+                                if (System.IO.File.Exists(FileName))
                                 {
                                     MessageProc d = CheckFileOverwrite;
                                     MessageWarningYesNo(this, AppBar.Title, FileDialogs.strList[3] + Common.CRCR + FileDialogs.strList[4], d);
@@ -599,16 +597,16 @@ namespace MIRITIA.FileDialogs
             switch (m_otOrderType)
             {
                 case OrderType.DateAsc:
-                    BottomBar.SetIconButton(1, MIRITIAComponents.Resource.Drawable.ic_SortDatAsc);
+                    BottomBar.SetIconButton(1, TalnoNo.Resource.Drawable.ic_SortDatAsc);
                     break;
                 case OrderType.DateDesc:
-                    BottomBar.SetIconButton(1, MIRITIAComponents.Resource.Drawable.ic_SortDatDesc);
+                    BottomBar.SetIconButton(1, TalnoNo.Resource.Drawable.ic_SortDatDesc);
                     break;
                 case OrderType.FileNameAsc:
-                    BottomBar.SetIconButton(1, MIRITIAComponents.Resource.Drawable.ic_SortNameAsc);
+                    BottomBar.SetIconButton(1, TalnoNo.Resource.Drawable.ic_SortNameAsc);
                     break;
                 case OrderType.FileNameDesc:
-                    BottomBar.SetIconButton(1, MIRITIAComponents.Resource.Drawable.ic_SortNameDesc);
+                    BottomBar.SetIconButton(1, TalnoNo.Resource.Drawable.ic_SortNameDesc);
                     break;
             }
             new LoadFilesList(this).Execute(m_currFolder, m_fileFilters);

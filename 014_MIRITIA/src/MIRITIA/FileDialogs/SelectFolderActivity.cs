@@ -12,7 +12,6 @@ using MIRITIA.Core;
 using Com.Github.Pelsanex.Libaums;
 using Com.Github.Pelsanex.Libaums.FS.Fat32;
 using Com.Github.Pelsanex.Libaums.FS;
-using MIRITIA.Core.Common;
 using Java.IO;
 using SolriFen;
 
@@ -41,7 +40,7 @@ namespace MIRITIA.FileDialogs
         private string m_ExcludeFolder = "";
         #endregion
 
-        public SelectFolderActivity() : base(AppBarOptions.Default) { }
+        public SelectFolderActivity() : base(AppBarOptions.None) { }
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -83,9 +82,9 @@ namespace MIRITIA.FileDialogs
             }
 
             AppBar.Title = FileDialogs.strList[6];
-            ActionBar.SetActionBarLayout(ActionBarLayout.SubtitleButtons);
+            ActionBar.SetActionBarLayout(ActionBarLayout.layout_DefaultWithSubtitle);
             ActionBar.SetLeftButtonIcon(Resource.Drawable.ic_folder);
-            if (Utils.CheckUsb(this, out m_sPathUsb))
+            if (Core.Utils.CheckUsb(this, out m_sPathUsb))
             {
                 if (m_StorageType == OpenFileActivity.StorageType.DeviceStorage)
                 {
@@ -103,8 +102,8 @@ namespace MIRITIA.FileDialogs
             ActionBar.RegisterBarListener(this);
 
             BottomBar.AddButton(BottomBarButton.Cancel);
-            BottomBar.AddButton(BottomBarButton.SelectFile, 0);
-            BottomBar.AddButton(BottomBarButton.SaveFile);
+            BottomBar.AddButton(BottomBarButton.OK, 0);
+            BottomBar.AddButton(BottomBarButton.Save);
             BottomBar.RegisterBarListener(this);
 
             m_lwFolders = FindViewById<ListView>(Resource.Id.lwFolders);
@@ -134,7 +133,7 @@ namespace MIRITIA.FileDialogs
                 // When no USB drive is attached, the storage switch button is never added, so the
                 // folder-up button sits at index 1. Shifting the position keeps case 2 meaning
                 // "folder up" either way.
-                if (!Utils.CheckUsb(this, out m_sPathUsb))
+                if (!Core.Utils.CheckUsb(this, out m_sPathUsb))
                 {
                     position++;
                 }
@@ -243,7 +242,7 @@ namespace MIRITIA.FileDialogs
                 // models treat the USB path as a normal file system path.
                 if (m_StorageType == OpenFileActivity.StorageType.USB)
                 {
-                    if (Utils.ControllerModel == TControllerModel.cmCompactElement || Utils.ControllerModel == TControllerModel.cmStandardElement)
+                    if (Core.Utils.ControllerModel == TControllerModel.GeoTabPro || Core.Utils.ControllerModel == TControllerModel.AlgizRT7)
                     {
                         LoadFoldersFromUSB(directory);
                     }
@@ -259,7 +258,7 @@ namespace MIRITIA.FileDialogs
             }
             catch (Exception)
             {
-                Toast.MakeText(this, FileDialogs.strList[7] + " " + directory, ToastLength.Long).Show();
+                Core.Toast.MakeText(this, FileDialogs.strList[7] + " " + directory, ToastLength.Long).Show();
             }
         }
 
@@ -566,8 +565,8 @@ namespace MIRITIA.FileDialogs
                     view.FindViewById<TextView>(Resource.Id.cellCounter)
                 );
 
-                viewHolder.TextView.SetTextAppearance(activity, StyleManager.BoldFont);
-                viewHolder.TvCellCounter.SetTextAppearance(activity, StyleManager.NormalFontSmall);
+                viewHolder.TextView.SetTextAppearance(activity, Common.StyleManager.BoldFont);
+                viewHolder.TvCellCounter.SetTextAppearance(activity, Common.StyleManager.NormalFontSmall);
                 view.Tag = viewHolder;
             }
             else

@@ -12,7 +12,6 @@ using Com.Github.Pelsanex.Libaums;
 using Com.Github.Pelsanex.Libaums.FS;
 using Com.Github.Pelsanex.Libaums.FS.Fat32;
 using Com.Github.Pelsanex.Libaums.Partition;
-using Com.Github.Pelsanex.Libaums.Log;
 
 using File = System.IO.File;
 using Android.Views;

@@ -103,7 +103,7 @@ namespace MIRITIA.Monitor
             SessionExportType = SessionExportType.LastSession;
             LastSessionNumberToExport = 1;
             VDVFileName = "";
-            ATRSearchingMode = MIRITIA.Instruments.TPS.TPSATRSearchingMode.OR;
+            ATRSearchingMode = MIRITIA.Instruments.TPS.TPSATRSearchingMode.Standard;
         }
 
         /// <summary>

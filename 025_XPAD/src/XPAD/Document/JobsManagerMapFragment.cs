@@ -12,7 +12,6 @@ using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
 using Android.Graphics;
 using XPAD.Document;
-using XPAD.Resources;
 using System.IO;
 
 using MIRITIA.Core;

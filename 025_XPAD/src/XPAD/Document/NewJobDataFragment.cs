@@ -11,6 +11,7 @@ using MIRITIA.Components.UI;
 using XPAD.Document;
 using MIRITIA.FileDialogs;
 using Surveying;
+using XPad;
 
 namespace XPAD.Document
 {

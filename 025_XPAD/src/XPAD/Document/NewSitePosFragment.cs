@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
+using MIRITIA.Utils;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -9,10 +10,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
-using XPAD.Common;
-using XPAD.Config;
-using MIRITIA.Utils;
-using XPAD.Utils;
 
 namespace XPAD.Document
 {

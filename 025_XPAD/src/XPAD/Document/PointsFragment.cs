@@ -11,6 +11,7 @@ using Android.Widget;
 
 using MIRITIA;
 using MIRITIA.Core;
+using MIRITIA.Survey;
 
 using MIRITIA.Components.UI;
 using static MIRITIA.Components.UI.Dialogs;

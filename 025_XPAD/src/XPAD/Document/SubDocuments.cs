@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using MIRITIA.Core;
 using MIRITIA.Communication;
 using MIRITIA;
-using MIRITIA.Camera;
 using Surveying;
 
 namespace XPAD.Document

@@ -19,7 +19,6 @@ using static MIRITIA.Components.UI.Dialogs;
 using XPAD.ImportExport;
 using Surveying;
 using static MIRITIA.Messages;
-using static MIRITIA.Dialogs.BaseDialog;
 
 namespace XPAD.Document
 {

@@ -13,7 +13,6 @@ using Android.Widget;
 using LicenceKey = MIRITIA.Licensing.LicenceKey;
 using MIRITIA;
 using MIRITIA.Dialogs;
-using MIRITIA.Gui.ImportExport;
 using MIRITIA.Point;
 
 using MIRITIA.Report;

@@ -16,7 +16,6 @@ using Android.Locations;
 using XPAD.Document;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
-using XPAD.Map.Location;
 using MIRITIA.Dialogs;
 
 using Java.IO;

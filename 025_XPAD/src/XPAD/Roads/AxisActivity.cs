@@ -17,6 +17,7 @@ using MIRITIA.Components.UI;
 using System.Collections;
 using Surveying;
 using static XPAD.MainActivity;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Roads
 {

@@ -6,7 +6,7 @@ using Android.OS;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
 using MIRITIA.Collaborative;
-using MIRITIA.Modelling;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Roads
 {

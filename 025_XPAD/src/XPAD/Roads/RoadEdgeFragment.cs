@@ -11,8 +11,6 @@ using Android.OS;
 using Android.Support.V4.App;
 
 using MIRITIA;
-using MIRITIA.Android;
-using MIRITIA.Android.Dialogs;
 using MIRITIA.Components.UI;
 
 using Surveying;

@@ -12,22 +12,16 @@ using Android.Util;
 
 using MIRITIA;
 using MIRITIA.Core;
-using MIRITIA.Drawing;
-using MIRITIA.Diagnostics;
 using MIRITIA.Communication;
-using MIRITIA.Location;
-using MIRITIA.Application;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.UI.PopupWindows;
+using static MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.PopupWindows;
 using MIRITIA.Dialogs;
 using MIRITIA.ImportExport;
 
 using MIRITIA.Cad;
-using MIRITIA.Cad.Drawing;
 
-using XPPoints;
 
 using Surveying;
 

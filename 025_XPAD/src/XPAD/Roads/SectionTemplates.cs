@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using MIRITIA.Core;
-using XPAD.MainActivity;
+using static XPAD.MainActivity;
 
 namespace XPAD.Roads
 {

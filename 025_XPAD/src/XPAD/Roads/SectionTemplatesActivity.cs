@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using A = Android;
 using D = Android.OS;
 using L = Android.App;
 using P = Android.Widget;
@@ -13,6 +12,7 @@ using Surveying;
 
 namespace XPAD.Roads
 {
+    using A = Android; // inside the namespace: the global namespace also holds a namespace A (CryptoLicensing)
     /// <summary>
     /// Lists road cross-section templates, previews the active one in the CAD view, and returns a
     /// chosen name to the caller. The add/edit flag picks which mode the buttons and layout use.

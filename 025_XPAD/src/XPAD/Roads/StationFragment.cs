@@ -14,8 +14,6 @@ using MIRITIA.Components.UI;
 using XPAD.Stakeout;
 using XPAD.Survey;
 using Android.Views;
-using MIRITIA.DXF;
-using MIRITIA.Drawing;
 using Surveying;
 
 namespace XPAD.Roads

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using A = Android;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
 using XPAD;
 namespace XPAD.Roads
 {
+    using A = Android; // inside the namespace: the global namespace also holds a namespace A (CryptoLicensing)
 	public class SuperElevationFragment : Android.Support.V4.App.Fragment, MIRITIA.Components.UI.PopupWindows.IActionItemClickListener, MIRITIA.Components.UI.PopupWindows.IPopupDismissListener
 	{
 		private const short Cmnd_Properties = 0;

@@ -15,16 +15,6 @@ using Surveying;
 
 namespace XPAD.Roads
 {
-	#region CROSS SECTION DATA
-
-	public class TStationInfo
-	{
-		public double Station;
-		public string Description;
-	}
-
-	#endregion //CROSS SECTION DATA
-
 	public class TAxis : CadRecord
 	{
 		#region MEMBERS

@@ -30,7 +30,7 @@ namespace XPAD.Roads
 
         public override int EntityType()
         {
-            return (int)GlobalType.THALClothoid;
+            return (int)TAligmentEntityType.kESP;
         }
 
         public override ushort EntityVersion()
@@ -272,7 +272,7 @@ namespace XPAD.Roads
                             {
                                 // trovo angolo retta e punto su curva
                                 MIRITIA.Core.Maths.XY2DistSq(dMinX2, dMinY2, pointIne.X, pointIne.Y, pPosition.X, pPosition.Y,
-                                                         ref dMinX1, ref dMinY1, ref dMinDist, ref dRelX1);
+                                                         out dMinX1, out dMinY1, out dMinDist, out dRelX1);
 
                                 if (iPos > 1)
                                 {

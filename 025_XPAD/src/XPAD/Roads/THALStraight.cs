@@ -16,7 +16,7 @@ namespace XPAD.Roads
         public override int EntityType()
         {
             // Identifies the record type written by Save through the base AppendRecord call.
-            return (int)MIRITIA.Core.TypeOfFeature.Altimetric_Straight;
+            return (int)TAligmentEntityType.kLT2L;
         }
 
         public override ushort EntityVersion()
@@ -167,7 +167,7 @@ namespace XPAD.Roads
             if (Length > 0)
             {
                 bool bCalc = Maths.XY2DistSq(StartPoint.X, StartPoint.Y, EndPoint.X, EndPoint.Y, pPosition.X, pPosition.Y,
-                    ref dCoeffA, ref dCoeffB, ref dCoeffC, ref dCoeffD);
+                    out dCoeffA, out dCoeffB, out dCoeffC, out dCoeffD);
 
                 // Coefficient C is the distance along the segment and D the offset; a point whose
                 // projection falls before the start or past the end is rejected. Example:

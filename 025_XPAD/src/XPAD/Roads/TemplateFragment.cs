@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Support.V4.App;
 
 using MIRITIA;
-using MIRITIA.XPad;
 using Surveying;
 
 namespace XPAD.Roads

@@ -7,7 +7,6 @@ using Android.Content;
 using Android.Support.V4.App;
 
 using MIRITIA;
-using MIRITIA.Geodesy;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
 using Surveying;

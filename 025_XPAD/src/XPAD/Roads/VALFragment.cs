@@ -7,7 +7,6 @@ using Android.OS;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
 using MIRITIA.Collaborative;
-using MIRITIA.Modelling;
 using Surveying;
 
 namespace XPAD.Roads

@@ -11,6 +11,7 @@ using MIRITIA;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Roads
 {

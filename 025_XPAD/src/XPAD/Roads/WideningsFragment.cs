@@ -12,8 +12,6 @@ using Android.Support.V4.App;
 
 using MIRITIA.Components.UI;
 using XPAD;
-using XPAD.XPADCore;
-using XPAD.Extensions;
 using MIRITIA;
 using Surveying;
 

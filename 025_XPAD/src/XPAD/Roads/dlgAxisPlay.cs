@@ -14,6 +14,7 @@ using MIRITIA.Cad;
 using Surveying;
 
 using static XPAD.MainActivity;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Roads
 {

@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 
 using MIRITIA;
-using MIRITIA.Utils;
 using MIRITIA.Components.UI;
 using XPAD.Roads;
 using MIRITIA.Core;

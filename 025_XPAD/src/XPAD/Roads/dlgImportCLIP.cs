@@ -14,6 +14,7 @@ using MIRITIA.Components.UI;
 using MIRITIA.Dialogs;
 
 using Surveying;
+using Environment = System.Environment;
 
 namespace XPAD.Roads {
 		[Activity (Label = "dlgImportCLIP")]

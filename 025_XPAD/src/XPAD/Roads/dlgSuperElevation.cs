@@ -70,7 +70,7 @@ namespace XPAD.Roads
 		internal int roadIndex;
 		internal bool isAddEdit;
 		internal MIRITIA.Cad.XCAD cadView;
-		internal XPAD.TAxis alignment;
+		internal TAxis alignment;
 		#endregion Campos internos
 
 		#region	Métodos privados
@@ -94,7 +94,7 @@ namespace XPAD.Roads
 			fProject = MainActivity.AppActivity.Document;
 			// The road index defaults to 0 when absent, so a caller that omits it edits the first
 			// alignment; an index outside Alignments fails here.
-			alignment = (XPAD.TAxis)fProject.Alignments[roadIndex];
+			alignment = (TAxis)fProject.Alignments[roadIndex];
 
 			// Obtenemos los paneles
 			fPanelStation = FindViewById<PanelStationInput>(Resource.Id.panelStation);

@@ -16,7 +16,6 @@ using Surveying;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
 using MIRITIA.Cad;
-using MIRITIA.Modelling;
 using MIRITIA.GMaps.WMS;
 using MIRITIA.GMaps;
 using MIRITIA.Components;
@@ -30,7 +29,6 @@ using System.Timers;
 using XPAD.Stakeout;
 using MIRITIA.Dialogs;
 using XPAD.Settings;
-using MIRITIA.Instruments.GPS.Brimeto;
 namespace XPAD.Roads
 {
     [Activity(Label = "dlgWhereIAmGPS")]

@@ -6,9 +6,8 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Widget;
 using Android.Views;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Cad;
-using MIRITIA.Cad.Events;
 using MIRITIA.Core;
 using XPAD.TPS;
 using MIRITIA.Components.UI;
@@ -16,6 +15,7 @@ using System.Timers;
 using Android.Provider;
 using Android.Locations;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Roads
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Timers;
-using System.Web.Services;
 using Android.App;
 using Android.Content;
 using Android.Runtime;
@@ -18,36 +17,20 @@ using Android.Hardware;
 using Java.Lang;
 
 using MIRITIA.Core;
-using PowerWidgets;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.LaserScanner;
 using MIRITIA.Cad;
 
-using XPAD.Resources.Layout;
-using XPAD.Misurements;
 using XPAD.MAP;
 using XPAD.TPS;
-using XPAD.Laser;
 using XPAD.GPS;
 using XPAD.Instruments;
 using XPAD.Settings;
-using XPAD.FileManager;
 using MIRITIA.GMaps;
-using XPAD.NMEA;
-using XPAD.Cameras;
-using XPAD.SapWeb;
-using MIRITIA.Core.Reflection;
 using XPAD.SmartPole;
-using XPAD.Resources.Menu;
 using MIRITIA;
 using MIRITIA.Cloud;
-using XPAD.Collaborative;
-using XPAD.Network;
-using XPAD.Globalization;
-using XPAD.GUID;
-using XPAD.Utils;
 using XPAD.Roads;
 using Android.Views.InputMethods;
 

@@ -9,7 +9,7 @@ using Android.Runtime;
 using Android.Widget;
 using Android.Util;
 
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Cad;
 using MIRITIA.Components;
 using MIRITIA.Core;
@@ -17,6 +17,7 @@ using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Components.UI;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Roads
 {

@@ -18,10 +18,7 @@ using MIRITIA.Cad;
 using MIRITIA.Core;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.DialogActivities;
-using MIRITIA.VectorFormat;
-using MIRITIA.ConnectionInstrument;
+using static MIRITIA.Components.UI.ToolBar;
 
 
 namespace XPAD.Roads

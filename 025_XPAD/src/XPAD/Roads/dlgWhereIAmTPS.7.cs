@@ -8,15 +8,12 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Android.Renderscripts;
 using Android.Hardware;
 
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments;
-using XPAD.DeviceGPS;
-using XPAD.DeviceGPS.NMEA;
 using XPAD.Survey;
 using Surveying;
 using static MIRITIA.Messages;

@@ -5,12 +5,13 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using System;
 using Android.Hardware;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Roads
 {

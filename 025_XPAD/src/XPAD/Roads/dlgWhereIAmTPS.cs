@@ -12,17 +12,9 @@ using Android.Widget;
 using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
-using MIRITIA.Drawing;
 using MIRITIA.GMaps;
-using MIRITIA.Graphics;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.IO.GPX;
-using MIRITIA.Programs;
-using MIRITIA.TxMovingList;
-using MIRITIA.XCheckbox;
-using MIRITIA.SpinnerList;
-using MIRITIA.Modelling;
 using XPAD.Survey;
 using XPAD.TPS;
 

@@ -9,7 +9,7 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Cad;
 using Surveying;
 

@@ -17,10 +17,9 @@ using MIRITIA.Cloud;
 using MIRITIA.Collaborative;
 using MIRITIA.Core;
 using MIRITIA.Instruments;
+using MIRITIA.IO;
 using MIRITIA.Monitor;
 using Surveying;
-using XPAD.Camera;
-using XPAD.Network;
 using XPADImpExp;
 
 namespace XPAD.Settings

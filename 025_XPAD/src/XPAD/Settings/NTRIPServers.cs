@@ -25,10 +25,7 @@ using MIRITIA.Core;
 using MIRITIA.Components.UI;
 using static MIRITIA.Components.UI.PopupWindows;
 using MIRITIA.Instruments;
-using MIRITIA.Instruments.Camera;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.Monitor;
-using MIRITIA.Instruments.Monitor.Camera;
 
 
 namespace XPAD.Settings

@@ -14,6 +14,7 @@ using Android.Support.V4.View;
 using MIRITIA.Components.UI;
 using MIRITIA.Communication;
 using MIRITIA.Instruments;
+using MIRITIA.Instruments.Laser;
 using MIRITIA;
 
 namespace XPAD.Settings 

@@ -10,6 +10,7 @@ namespace XPAD.Settings {
 	using MIRITIA.Components.UI;
 	using MIRITIA.Communication;
 	using MIRITIA.Instruments;
+	using MIRITIA.Instruments.ESounder;
 	using XPAD.Instruments;
 	using Surveying;
 

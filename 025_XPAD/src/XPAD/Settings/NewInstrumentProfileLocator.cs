@@ -7,6 +7,7 @@ using Android.Widget;
 using Android.Support.V4.App;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments;
+using MIRITIA.Instruments.Locator;
 using MIRITIA;
 using Android.Content.PM;
 using Android.Support.V4.View;

@@ -7,6 +7,7 @@ using Android.Widget;
 using Android.Support.V4.App;
 using Android.Graphics;
 
+using MIRITIA.Instruments.Laser;
 using MIRITIA.Components.UI;
 using MIRITIA;
 

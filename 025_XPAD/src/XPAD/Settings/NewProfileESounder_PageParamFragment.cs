@@ -9,12 +9,12 @@ using Android.OS;
 
 using MIRITIA.Core;
 using MIRITIA.Instruments;
+using MIRITIA.Instruments.ESounder;
 
 using XPAD.Instruments;
 
 using static MIRITIA.Components.UI.Dialogs;
 using MIRITIA.Components.UI;
-using XPAD.Dialogs;
 
 
 namespace XPAD.Settings

@@ -11,7 +11,6 @@ using Android.Widget;
 
 using XPAD.Instruments;
 
-using MIRITIA.Application;
 using Android.Net;
 using Android.Support.V4.App;
 using MIRITIA.Instruments;

@@ -6,7 +6,6 @@ using System.Linq;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Core.Projection;
 
 using Android.App;
 using Android.Content;

@@ -12,10 +12,8 @@ using Android.Content.PM;
 using Android.Provider;
 
 using MIRITIA.Components.UI;
-using XPAD.ReportDesigner;
 
 using MIRITIA;
-using MIRITIA.Test;
 using Android.Text;
 using Surveying;
 

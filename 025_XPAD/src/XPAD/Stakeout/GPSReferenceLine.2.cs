@@ -9,7 +9,7 @@ namespace XPAD.Stakeout
     using Android.OS;
     using Android.Widget;
     using MIRITIA.Components.UI;
-    using MIRITIA.Components.UI.ToolBar;
+    using static MIRITIA.Components.UI.ToolBar;
     using XPAD.GPS;
     using Android.Hardware;
     using MIRITIA.Cad;

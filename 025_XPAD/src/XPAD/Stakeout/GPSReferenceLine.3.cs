@@ -18,13 +18,11 @@ using MIRITIA.Core;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.Draw;
-using MIRITIA.Components.UI.Draw.Feature;
-using MIRITIA.Core.Exceptions;
 
 using Ionic.Zip;
 
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Stakeout
 {

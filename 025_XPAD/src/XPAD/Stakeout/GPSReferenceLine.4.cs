@@ -14,14 +14,11 @@ namespace XPAD.Stakeout
 	using MIRITIA.Instruments;
 	using MIRITIA.Instruments.GPS;
 
-	using MIRITIA.Services;
 	using XPAD;
 	using XPAD.GPS;
-	using MIRITIA.LayerLib;
-	using MIRITIA.Messages;
+	using static MIRITIA.Messages;
+using Utils = MIRITIA.Core.Utils;
 
-	using MIRITIA.Modelling.Survey;
-	using MIRITIA.Instruments.Electronic;
 
 	public partial class GPSReferenceLine : BaseActivity, MIRITIA.Components.UI.ToolBar.IOnBarListener, ISensorEventListener
 	{

@@ -8,13 +8,11 @@ using Android.OS;
 using Android.Hardware;
 
 using MIRITIA.Core;
-using MIRITIA.Core.UI;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Collaborative;
 using MIRITIA.XDoButton;
 
-using XPAD.Base;
 using XPAD.GPS;
 using XPAD.Survey;
 

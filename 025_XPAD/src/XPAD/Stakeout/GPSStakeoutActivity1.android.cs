@@ -2,10 +2,11 @@ using Android.Hardware;
 using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
 using Surveying;
 using System;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Stakeout
 {

@@ -11,7 +11,7 @@ using Android.Widget;
 using Android.Hardware;
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.XDoButton;

@@ -8,16 +8,13 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
-using XPAD.Import;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Monitor;
 using XPAD.Survey;
 using XPAD.GPS;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
 using Environment = Android.OS.Environment;
-using Realm = MIRITIA.Modelling.Realm;
-using XPAD.SurveyRoom;
 using Surveying;
 
 namespace XPAD.Stakeout

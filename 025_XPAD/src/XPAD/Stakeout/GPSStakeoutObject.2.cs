@@ -12,25 +12,16 @@ using System.Threading;
 using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Survey;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.GMaps;
-using MIRITIA.GPS;
 using MIRITIA.Instruments;
 using MIRITIA.XDoButton;
-using GPSProfileOptions = MIRITIA.Survey.TInstrumentProfileOptions;
 using XPAD.Roads;
 using XPAD.GPS;
 using XPAD.Stakeout;
-using XPAD.Inclinometer;
 using XPAD.Survey;
 using Surveying;
 using static XPAD.Survey.TGPSStakeoutReference;
-using PointSurvey = MIRITIA.Core.XCoordsPoint;
-using TraceType = MIRITIA.Survey.TTraceSurvey.TraceType;
-using static MIRITIA.Survey.TInstrumentProfileOptions;
-using static MIRITIA.MIRITIAController;
-using static MIRITIA.Core.TConstants;
 
 namespace XPAD.Stakeout {
   public partial class GPSStakeoutObject: BaseActivity, IOnBarListener, ISensorEventListener {

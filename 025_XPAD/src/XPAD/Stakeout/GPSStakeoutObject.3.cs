@@ -15,29 +15,22 @@ using Android.Hardware;
 using Android.Views;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 using Android.Media;
 
 using MIRITIA.Core;
-using MIRITIA.Modelling;
 using MIRITIA.Collaborative;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Components.UI;
 using MIRITIA.Dialogs;
 using MIRITIA.XDoButton;
-using MIRITIA.Dxf;
-using MIRITIA.ImpExp;
-using MIRITIACoordTransf;
 
 using Surveying;
 
-using XPAD.Stakeout.Adapter;
-using XPAD.ViewMap;
 using XPAD.Survey;
 using XPAD.MAP;
-using XPAD.KB;
 using XPAD.GPS;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Stakeout
 {

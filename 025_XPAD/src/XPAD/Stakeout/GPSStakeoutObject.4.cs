@@ -4,13 +4,11 @@ using Android.Hardware;
 using Android.Views;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
 using MIRITIA.Dialogs;
 using MIRITIA.Instruments.GPS;
 using Surveying;
-using XPAD.Cad;
-using XPAD.Core;
 using XPAD.GPS;
 
 namespace XPAD.Stakeout

@@ -9,15 +9,10 @@ using Android.Views;
 using Android.Widget;
 
 using MIRITIA.Cad;
-using MIRITIA.Collaborative.Tools;
 using MIRITIA.Core;
 using MIRITIA.Dialogs;
-using MIRITIA.Drawing;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.Cad;
-using MIRITIA.Components.UI.Dxf;
-using MIRITIA.Components.UI.ToolBar;
-using XPAD.ConfigImpExp;
+using static MIRITIA.Components.UI.ToolBar;
 using Surveying;
 
 namespace XPAD.Stakeout

@@ -14,20 +14,15 @@ using Java.Lang;
 
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
-using MIRITIA.Core.Math3D;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.Surveys;
 
 using Surveying;
 using XPAD;
 using XPAD.Settings;
 using XPAD.GPS;
 using XPAD.Survey;
-using XPAD.Instruments.Manager;
 using XPAD.Instruments;
-using XPAD.Instruments.Disto;
-using XPAD.DGPS;
 using XPAD.Surfaces;
 
 namespace XPAD.Stakeout

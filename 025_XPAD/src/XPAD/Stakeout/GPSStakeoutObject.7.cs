@@ -3,7 +3,7 @@ using System;
 using MIRITIA.Cad;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Surveying;
 
 namespace XPAD.Stakeout

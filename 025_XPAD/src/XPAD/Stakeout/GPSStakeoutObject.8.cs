@@ -8,7 +8,7 @@ using MIRITIA.GMaps;
 using MIRITIA.GMaps.WMS;
 using MIRITIA.Core;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Components.UI;
 
 using XPAD.MAP;

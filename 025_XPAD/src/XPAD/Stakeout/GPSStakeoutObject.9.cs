@@ -5,7 +5,7 @@ using Android.Hardware;
 
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 
 using Surveying;
 

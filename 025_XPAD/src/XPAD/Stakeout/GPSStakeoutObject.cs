@@ -7,7 +7,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Locations;
-using Android.Gms.Location;
 
 
 using MIRITIA;
@@ -16,28 +15,18 @@ using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.GMaps;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.Collectors;
-using MIRITIA.Instruments.NmeaSentences;
 
 
 using XPAD.Survey;
-using XPAD.Dialogs;
 using XPAD.Roads;
 using XPAD.GPS;
 
 using Android.Content.Res;
-using Android.Support.V4.Content;
-using Android.Support.Design.Widget;
-using MIRITIA.Components.Utils;
 using MIRITIA.Components.UI;
-using XPAD.Stakeout.Arrows;
-using XPAD.Stakeout.GPSProfile;
-using XPAD.Stakeout.GPSObject;
 
 
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
-using Android.Animation;
 using Android.Graphics;
 using Android.Hardware;
 using MIRITIA.Instruments;

@@ -10,6 +10,7 @@ using MIRITIA.GMaps;
 using MIRITIA.XDoButton;
 using XPAD.Survey;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Stakeout
 {

@@ -7,7 +7,6 @@ using Android.Views;
 using MIRITIA.Components.UI;
 using MIRITIA.Dialogs;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Report.Database;
 using System;
 using System.Runtime.CompilerServices;
 using System.Timers;

@@ -14,7 +14,7 @@ using MIRITIA.Cad;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Components.UI;
 using MIRITIA.Dialogs;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using XPAD.GPS;
 using Android.Hardware;
 using Surveying;

@@ -13,7 +13,7 @@ using Android.Views.Animations;
 using Android.Widget;
 using MIRITIA;
 using MIRITIA.Core;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Environment = Android.OS.Environment;
 using ImageButton = Android.Widget.ImageButton;
 using MIRITIA.Instruments.GPS;

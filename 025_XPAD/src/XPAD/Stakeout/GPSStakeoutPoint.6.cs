@@ -4,6 +4,7 @@ using Android.Views;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Stakeout
 {

@@ -14,16 +14,10 @@ using MIRITIA.GMaps;
 using MIRITIA.Core;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.Theodolite;
-using MIRITIA.Survey;
 using Surveying;
-using XPAD.API;
-using XPAD.Codes;
 using XPAD.GPS;
 using XPAD.MAP;
-using XPAD.Setting;
 using XPAD.Survey;
-using XPAD.Dlg;
 
 namespace XPAD.Stakeout
 {

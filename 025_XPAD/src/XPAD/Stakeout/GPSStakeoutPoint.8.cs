@@ -35,7 +35,7 @@ namespace XPAD.Stakeout
             // This first projection fills only currentLatitude and currentLongitude, which feed
             // the spoken guidance; the on-screen offsets come from the second projection below.
             MIRITIA.Core.Maths.XY2DistSq(dProyX, dProyY, dEntreX, dEntreY,
-                targetPoint.X, targetPoint.Y, ref dX, ref dY, ref currentLatitude, ref currentLongitude);
+                targetPoint.X, targetPoint.Y, out dX, out dY, out currentLatitude, out currentLongitude);
 
             // With no GPS reference the offsets are taken along a line through the current
             // position at azimuthBase; otherwise the line runs through the target and the roles of
@@ -44,7 +44,7 @@ namespace XPAD.Stakeout
             {
                 dEntreX = dProyX - Math.Sin(azimuthBase) * ResourceIds.GetDouble(158851);
                 dEntreY = dProyY - Math.Cos(azimuthBase) * ResourceIds.GetDouble(158859);
-                MIRITIA.Core.Maths.XY2DistSq(dProyX, dProyY, dEntreX, dEntreY, targetPoint.X, targetPoint.Y, ref dX, ref dY, ref distanceToTarget, ref bearingToTarget);
+                MIRITIA.Core.Maths.XY2DistSq(dProyX, dProyY, dEntreX, dEntreY, targetPoint.X, targetPoint.Y, out dX, out dY, out distanceToTarget, out bearingToTarget);
             }
             else
             {
@@ -56,7 +56,7 @@ namespace XPAD.Stakeout
                 dEntreY = targetPoint.Y + Math.Sin(dRHorizAngRef) * ResourceIds.GetDouble(158883);
 
                 MIRITIA.Core.Maths.XY2DistSq(targetPoint.X, targetPoint.Y, dEntreX, dEntreY,
-                    dProyX, dProyY, ref dX, ref dY, ref distanceToTarget, ref bearingToTarget);
+                    dProyX, dProyY, out dX, out dY, out distanceToTarget, out bearingToTarget);
 
             }
 

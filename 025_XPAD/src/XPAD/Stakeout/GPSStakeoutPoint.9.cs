@@ -18,28 +18,13 @@ using MIRITIA.Components;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Surveying;
 
 namespace XPAD.Stakeout
 {
-    [Activity(Label = "")]			
     public partial class GPSStakeoutPoint: BaseActivity, IOnBarListener, ISensorEventListener
     {
-        GPSReceiver gpsReceiver;
-        CommandLineInvoker localizationSettings;
-        String pointName;
-        bool convertToGrid;
-        double headingDegrees;
-        XDouble elevationDifference;
-        CoordinateConverter2 coordinateConverter;
-        bool isMapReady;
-        GPSPosition gpsPosition;
-        XYZPoint gridPoint;
-        bool gridConverted;
-        String[] menuLabels;
-        int pointRequestCode;
-        int messageResourceId;
         
         private void ValidateAndStore()
 		{

@@ -11,7 +11,7 @@ using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
 using MIRITIA.Instruments.GPS;
 using XPAD.GPS;

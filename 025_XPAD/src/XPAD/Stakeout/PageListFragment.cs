@@ -12,11 +12,8 @@ using Android.Content;
 
 using MIRITIA;
 using MIRITIA.Core;
-using MIRITIA.Modelling;
 using MIRITIA.Dialogs;
 using MIRITIA.Components.UI;
-using MIRITIA.Files3D;
-using MIRITIA.Face3D;
 using MIRITIA.Communication;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;

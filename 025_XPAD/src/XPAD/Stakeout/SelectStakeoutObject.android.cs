@@ -952,7 +952,7 @@ namespace XPAD.Stakeout
                     Maths.XY2DistSq(ReferenceTab.FirstSelectedPoint.PointPosition.X, ReferenceTab.FirstSelectedPoint.PointPosition.Y,
                         ReferenceTab.ThirdSelectedPoint.PointPosition.X, ReferenceTab.ThirdSelectedPoint.PointPosition.Y,
                         ReferenceTab.SecondSelectedPoint.PointPosition.X, ReferenceTab.SecondSelectedPoint.PointPosition.Y,
-                        ref angIni, ref angEnd, ref ll, ref angDelta);
+                        out angIni, out angEnd, out ll, out angDelta);
 
                     // The sign of the turn from the first point through the middle point to the
                     // third point sets the direction. A negative turn sets m_CCW, and the middle

@@ -12,7 +12,6 @@ using Android.Provider;
 using MIRITIA.Components.UI;
 
 using MIRITIA;
-using MIRITIA.Test;
 using Android.Text;
 using Surveying;
 

@@ -1,5 +1,5 @@
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Report;
 using Surveying;
 using XPAD.Survey;

@@ -3,23 +3,16 @@ using System;
 using Android.App;
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 
-using XOM;
-using XPAD.Parser;
 using XPAD.Survey;
 
 using MIRITIA.Report;
-using MIRITIA.UI;
 using MIRITIA.Components;
-using MIRITIA.Report.Views;
 using XPAD.ImportExport;
 using Android.Widget;
 using Android.Support.V4.View;
 using Android.Content;
-using XPAD.SurveyPoints;
-using MIRITIA.Templates;
-using MIRITIABaseFramework.Services;
 
 namespace XPAD.Stakeout
 {

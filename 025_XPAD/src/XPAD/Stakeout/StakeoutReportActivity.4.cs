@@ -4,7 +4,7 @@ using Android.App;
 using Android.OS;
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 
 namespace XPAD.Stakeout
 {

@@ -1,7 +1,7 @@
 using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Surveying;
 using XPAD.Survey;
 

@@ -11,10 +11,8 @@ using Android.Widget;
 using Android.Graphics;
 
 using MIRITIA.Components.UI;
-using XPAD.UI;
 
 using MIRITIA;
-using MIRITIA.Modelling;
 using XPAD.Survey;
 using MIRITIA.Report;
 using Surveying;

@@ -14,25 +14,18 @@ using System.Threading;
 using System.Timers;
 
 using MIRITIA;
-using MIRITIA.TPS;
 using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.GMaps;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Modelling;
-using MIRITIA.LiveCam;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments;
 using MIRITIA.Collaborative;
 
-using XPAD.Tools.Data.Pickers;
-using XPAD.QData;
 using XPAD.TPS;
-using XPAD.Dialogs;
-using XPAD.Configuration;
-using XPAD.FileSelector;
 
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Stakeout
 {

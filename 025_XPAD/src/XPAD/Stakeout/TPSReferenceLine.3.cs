@@ -12,7 +12,6 @@ using MIRITIA.Components.UI;
 using MIRITIA.GMaps;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Instruments.TPS.Gadgets;
 using Android.Hardware;
 using MIRITIA.Instruments;
 using System.Collections.Generic;

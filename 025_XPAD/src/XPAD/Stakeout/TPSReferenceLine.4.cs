@@ -1,9 +1,8 @@
 using System;
 
-using CnC = MIRITIA.Core.Cnv;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
 using MIRITIA.Instruments.TPS;
 using static MIRITIA.Messages;

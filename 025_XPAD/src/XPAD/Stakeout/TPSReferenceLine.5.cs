@@ -2,7 +2,7 @@ using Android.Hardware;
 using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
 using MIRITIA.GMaps;
 using MIRITIA.GMaps.WMS;

@@ -9,9 +9,10 @@ using Android.Hardware;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using XPAD.TPS;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Stakeout
 {

@@ -12,11 +12,12 @@ using Java.IO;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using MIRITIA.Monitor;
-using MIRITIA.Messages;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Messages;
+using static MIRITIA.Components.UI.ToolBar;
 using XPAD.TPS;
 using MIRITIA.Cad;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Stakeout
 {

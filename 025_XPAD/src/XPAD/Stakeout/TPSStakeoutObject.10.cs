@@ -12,54 +12,20 @@ using Android.Media;
 using Android.Widget;
 using Android.OS;
 using Android.Provider;
-using Xamarin;
-using Xamarin.Android;
 using MIRITIA.Core;
-using MIRITIA.Core.Maths;
-using MIRITIA.Core.DB;
-using MIRITIA.Modelling;
-using MIRITIA.Modelling.Minerals;
-using MIRITIA.Modelling.Structures;
-using MIRITIA.Modelling.Loaders;
+using static MIRITIA.Core.Maths;
 using MIRITIA.Cad;
-using MIRITIA.Cad.Controls;
-using MIRITIA.Phs;
-using MIRITIA.Phs.Server;
-using MIRITIA.Phs.GIS;
 using MIRITIA.Update;
 using MIRITIA.Monitor;
-using MIRITIA.IO.Communication;
 using MIRITIA.GMaps;
-using MIRITIA.Components.Cloud;
-using MIRITIA.Components.Cloud.Server;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.UI.XDoButton;
-using MIRITIA.Components.UI.List;
-using MIRITIA.Components.UI.Form;
-using MIRITIA.Components.UI.PhsControls;
-using MIRITIA.Components.UI.ImageView;
-using MIRITIA.Components.UI.Charts;
-using MIRITIA.Components.Comm;
-using MIRITIA.Components.Report;
-using MIRITIA.Components.Camera;
-using MIRITIA.Components.Dialogs;
+using static MIRITIA.Components.UI.ToolBar;
 using Ionic.Zip;
 using Newtonsoft.Json;
-using MJpegViewer;
-using ImpExp;
-using ImpExp.Xml;
 using PubNubMessaging.Core;
 using XPAD.TPS;
-using XPAD.XRay;
-using XPAD.Lists;
-using XPAD.Device.WT901BLE;
-using XPAD.Device.WT901BLE.Config;
-using XPAD.Achievements;
 using Android.Content.Res;
 using Android.Util;
-using Android.Transitions;
-using Android.Hardware.Display;
 using Surveying;
 using Object = Java.Lang.Object;
 
@@ -364,7 +330,7 @@ namespace XPAD.Stakeout
 						// Otherwise the differences are split along the line from the chosen
 						// reference point (topo point or station) to the target; a and b are not
 						// used afterwards.
-						Maths.XY2DistSq( this.OffsetPoint.X, this.OffsetPoint.Y, this.TopoPoint.PointPosition.X, this.TopoPoint.PointPosition.Y, this.StakeoutPoint.X, this.StakeoutPoint.Y, ref a, ref b, ref this.DistanceTolerance, ref this.HeightTolerance ) ;
+						Maths.XY2DistSq( this.OffsetPoint.X, this.OffsetPoint.Y, this.TopoPoint.PointPosition.X, this.TopoPoint.PointPosition.Y, this.StakeoutPoint.X, this.StakeoutPoint.Y, out a, out b, out this.DistanceTolerance, out this.HeightTolerance ) ;
 					}
 					else
 					{

@@ -11,16 +11,14 @@ using Android.Hardware;
 
 using MIRITIA;
 using MIRITIA.Core;
-using MIRITIA.Core.DataBase;
-using MIRITIA.Core.Map;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments;
-using MIRITIA.TPS;
 
 using A5 = Android.Views;
 
 using XPAD.TPS;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Stakeout
 {

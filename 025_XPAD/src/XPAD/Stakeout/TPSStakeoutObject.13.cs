@@ -13,8 +13,7 @@ using Android.Widget;
 using Android.Runtime;
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.UI.Common.Layouts;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments.TPS;
 
 using Surveying;

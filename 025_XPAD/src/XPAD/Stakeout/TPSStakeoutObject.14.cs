@@ -13,7 +13,7 @@ using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 
 using XPAD.TPS;
 using Surveying;

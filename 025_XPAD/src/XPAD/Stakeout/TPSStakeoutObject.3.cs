@@ -3,14 +3,13 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
+using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Language;
-using MIRITIA.Modelling;
 using MIRITIA.XDoButton;
 using Android.Bluetooth;
 using System;
@@ -20,6 +19,7 @@ using System.Timers;
 using XPAD.Instruments;
 using XPAD.MAP;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 #endregion
 
 namespace XPAD.Stakeout

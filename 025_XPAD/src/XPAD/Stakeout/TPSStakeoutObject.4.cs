@@ -12,12 +12,9 @@ namespace XPAD.Stakeout
     using Android.Runtime;
     using Android.Views;
     using Android.Widget;
-    using MIRITIA.Collab;
-    using MIRITIA.Collab.Cloud.PubNub;
     using MIRITIA.Components.UI;
-    using MIRITIA.Components.UI.ToolBar;
+    using static MIRITIA.Components.UI.ToolBar;
     using MIRITIA.Core;
-    using MIRITIA.Core.Formating;
     using MIRITIA.Instruments.TPS;
     using Surveying;
 

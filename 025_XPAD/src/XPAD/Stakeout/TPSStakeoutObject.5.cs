@@ -13,11 +13,9 @@ using Android.App;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Core;
 using MIRITIA.Cad;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Components.UI;
-using MIRITIA.COGO;
 using MIRITIA;
-using XPAD.MainProcesses;
 using Surveying;
 
 namespace XPAD.Stakeout

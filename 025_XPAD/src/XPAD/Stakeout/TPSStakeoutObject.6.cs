@@ -13,10 +13,9 @@ using Android.Graphics.Drawables;
 using Android.Hardware;
 
 using MIRITIA.Core;
-using MIRITIA.Core.Views;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Dialogs;
 using Messages = MIRITIA.Messages;
 using DialogButton = MIRITIA.Messages.DialogButton;

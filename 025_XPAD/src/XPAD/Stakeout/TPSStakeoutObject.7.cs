@@ -6,9 +6,8 @@ namespace XPAD.Stakeout
     using Android.OS;
     using Android.Widget;
     using MIRITIA.Components.UI;
-    using MIRITIA.Components.UI.ToolBar;
+    using static MIRITIA.Components.UI.ToolBar;
     using MIRITIA.Cad;
-    using XPAD.Project;
     using MIRITIA.Core;
     using Android.Hardware;
     using Surveying;

@@ -14,7 +14,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Android.Support.V4.View;
-using DialogFragment = Android.App.DialogFragment;
 using Android.Text;
 using Android.Text.Method;
 using MIRITIA;
@@ -22,48 +21,23 @@ using MIRITIA.Chart;
 using MIRITIA.Cloud;
 using MIRITIA.Collaborative;
 using MIRITIA.Collaborative.Message;
-using MIRITIA.Communication.Connection;
-using MIRITIA.Communication.Connection.BlueTooth;
-using MIRITIA.Communication.Connection.Http;
-using MIRITIA.Communication.Connection.Rfid;
-using MIRITIA.Communication.Connection.Serial;
-using MIRITIA.Communication.Connection.Tcp;
-using MIRITIA.Communication.Connection.WiFi;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.CustomColorPicker;
-using MIRITIA.Components.UI.EditText;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.UI.ToolBar.CadOperations;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
-using MIRITIA.Core.Network;
 using MIRITIA.Dialogs;
-using MIRITIA.Dxf.Bha;
-using MIRITIA.Dxf;
-using MIRITIA.GCode;
 using MIRITIA.GMaps;
-using MIRITIA.Instruments.Tachy.AlrinorCommunication;
-using MIRITIA.Instruments.Tachy.AlrinorCommunication.Tps1200;
-using MIRITIA.Instruments.Tachy;
-using MIRITIA.Language;              
-using MIRITIA.Media;                 
 using MIRITIA.Monitor;
-using MIRITIA.Phoenix;
-using MIRITIA.Utility;
-using MIRITIA.ValueVectors;
-using Tachy = MIRITIA.Instruments.Tachy;
 using Math = System.Math;
 using File = System.IO.File;
 using Environment = System.Environment;
 using Stream = System.IO.Stream;
 using Debug = System.Diagnostics.Debug;
 using StringBuilder = System.Text.StringBuilder;
-using LessonManager = MIRITIA.Core.LessonManager;
-using DialogResult = MIRITIA.Dialogs.DialogResult;
-using Android.Graphics.Pdf;
+using Utils = MIRITIA.Core.Utils;
+using Orientation = Android.Content.Res.Orientation;
 
 namespace XPAD.Stakeout
 {
-    [Android.App.ActivityAttribute(Label = "")]
     public partial class TPSStakeoutObject : BaseActivity,
         MIRITIA.Components.UI.ToolBar.IOnBarListener,
         ISensorEventListener

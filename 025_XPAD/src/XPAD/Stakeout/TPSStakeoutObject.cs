@@ -10,13 +10,11 @@ using Android.Graphics;
 using System.Diagnostics;
 
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Survey;
 using MIRITIA.Core;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Geometrics;
 
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using XPAD.Survey;
 using XPAD.TPS;
 using XPAD.Roads;

@@ -25,11 +25,9 @@ using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
 
 using MIRITIA.XDoButton;
-using MIRITIA.Utility.Android;
 
 using XPAD.Survey;
 using XPAD.TPS;
-using XPAD.Model;
 using MIRITIA.Components;
 
 using Surveying;

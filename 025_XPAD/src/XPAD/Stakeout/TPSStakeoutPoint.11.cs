@@ -5,12 +5,10 @@ using Android.Widget;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Core.Measurements.TPS;
-using TPS;
-using MIRITIA.Communication.TPS;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Android.Hardware;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Stakeout
 {

@@ -16,13 +16,14 @@ using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.GMaps;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments;
 using MIRITIA.Collaborative;
 using MIRITIA.XDoButton;
 using XPAD.TPS;
 using XPAD.Survey;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Stakeout
 {

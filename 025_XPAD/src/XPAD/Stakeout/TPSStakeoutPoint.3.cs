@@ -17,15 +17,10 @@ using Android.Widget;
 
 using MIRITIA.Components.UI;
 using Surveying;
-using XPAD.Graph2D;
-using XPAD.Graphics.Layers;
 using XPAD.Instruments;
 
-using Address = MIRITIA.Core.Address;
-using FieldbookNote = MIRITIA.Core.Fieldbook.FieldbookNote;
 using File = Java.IO.File;
 using GPSPollingRequest = MIRITIA.Instruments.GPS.GPSPollingRequest;
-using IInstrument = MIRITIA.Instruments.IInstrument;
 using TPS_Manual = MIRITIA.Instruments.TPS.TPS_Manual;
 using Utils = MIRITIA.Core.Utils;
 using View = Android.Views.View;

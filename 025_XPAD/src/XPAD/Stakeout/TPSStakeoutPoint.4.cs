@@ -12,13 +12,10 @@ using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;
-using MIRITIACommon;
-using MIRITIACommon.Tracking;
 using AndroidApp = XPAD;
 using AndroidActivity = Android.App.Activity;
 using XPAD.Survey;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.EDM;
 using Surveying;
 
 using Android.OS;

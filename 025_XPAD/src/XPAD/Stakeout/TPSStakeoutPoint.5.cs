@@ -4,7 +4,7 @@ namespace XPAD.Stakeout
     using Android.Content;
     using Android.Hardware;
     using MIRITIA.Components.UI;
-    using MIRITIA.Components.UI.ToolBar;
+    using static MIRITIA.Components.UI.ToolBar;
     using MIRITIA.Core;
     using MIRITIA.Dialogs;
     using MIRITIA.Instruments.TPS;

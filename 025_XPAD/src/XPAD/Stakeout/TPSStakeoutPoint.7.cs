@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using MIRITIA.Components.UI;
 using Android.Hardware;
 using MIRITIA.Core;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.GMaps;
 using MIRITIA.GMaps.WMS;
 using Osmdroid.Views.Overlay;

@@ -6,29 +6,19 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Android.Speech;
-using Android.Support.V4.Content;
 using Android.Hardware;
 using Android.Media;
 
 using MIRITIA;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
-using MIRITIA.Survey.Data;
-using MIRITIA.CuttingEdit;
 
 using static System.Math;
 
 using Surveying;
 using XPAD.Survey;
-using XPAD.SurveySupport;
 using static XPAD.MainActivity;
-using XPAD.Project;
 using XPAD.Instruments;
-using XPAD.DxfSrv;
-using static XPAD.CommunicationSrv.Recorder;
-using static XPAD.Acquisition.XYZFilterProc;
-using XPAD.CommunicationSrv;
 
 namespace XPAD.Stakeout
 {

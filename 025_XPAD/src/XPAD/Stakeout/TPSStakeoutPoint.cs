@@ -6,7 +6,7 @@ using Android.Gms.Maps.Model;
 using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.GMaps;
 using MIRITIA.Instruments.GPS;
 using XPAD.TPS;

@@ -11,7 +11,7 @@ using PubNubMessaging.Core;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Cad;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;
@@ -91,7 +91,7 @@ namespace XPAD.Stakeout
                     deltaEast = targetPoint.X - MeasuredPoint.X;
                 }
                 else if ((int)StationSetup.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(298973) && referencePoint != null)
-                    Maths.XY2DistSq(MeasuredPoint.X, MeasuredPoint.Y, referencePoint.PointPosition.X, referencePoint.PointPosition.Y, targetPoint.X, targetPoint.Y, ref dist, ref dir, ref deltaNorth, ref deltaEast);
+                    Maths.XY2DistSq(MeasuredPoint.X, MeasuredPoint.Y, referencePoint.PointPosition.X, referencePoint.PointPosition.Y, targetPoint.X, targetPoint.Y, out dist, out dir, out deltaNorth, out deltaEast);
                 else
                     Maths.XY2DistSq(MeasuredPoint.X, MeasuredPoint.Y, StationSetup.TpsConfig.StationPos.X, StationSetup.TpsConfig.StationPos.Y, targetPoint.X, targetPoint.Y, ref dist, ref dir, ref deltaNorth, ref deltaEast);
                 if (StationSetup.SurveyConfig.IsReferenceSurface)

@@ -5,8 +5,6 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
 using System;
-using XDoButton;
-using MessageBox = MIRITIA.DialogData.MessageBox;
 
 namespace XPAD.Stakeout
 {

@@ -1,5 +1,4 @@
 using Android.App;
-using Android.App.Admin;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
@@ -8,7 +7,6 @@ using Android.Views;
 
 using MIRITIA;
 using MIRITIA.Components.UI;
-using XPAD.XPADCore;
 
 namespace XPAD.Stakeout
 {

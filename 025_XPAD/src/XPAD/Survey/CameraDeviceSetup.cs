@@ -31,7 +31,7 @@ namespace XPAD.Survey
 
         private PanelSwitchInput m_PanelCameraWizard;
 
-        private Surveying.SurveyDataStore m_SurveyInformation;
+        private Surveying.CommandLineInvoker m_SurveyInformation;
 
         private string[] m_AvailableStillSize;
         private int m_iStillSize;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 
-using A = XPAD.AndroidResources;
 
 using Android.App;
 using Android.Content;
@@ -17,44 +16,15 @@ using Message = System.String;
 using Surveying;
 
 using MIRITIA;
-using MIRITIA.Effects;
-using MIRITIA.Types;
-using MIRITIA.Sensors;
-using MIRITIA.Elements;
 using MIRITIA.Instruments;
-using MIRITIA.Instruments.DTM;
-using MIRITIA.Instruments.BTDevices;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.ETS;
-using MIRITIA.Instruments.Leveling;
-using MIRITIA.Instruments.USTape;
-using MIRITIA.Projection.NTv2;
-using MIRITIA.Calibration;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Cryptography;
 using MIRITIA.Dialogs;
-using MIRITIA.Dialogs.About;
-using MIRITIA.Customizer;
-using MIRITIA.Customizer.UI;
-using MIRITIA.Opcionals;
-using MIRITIA.Sensors.Light;
-using MIRITIA.Sensors.Mag;
-using MIRITIA.Sensors.Baro;
-using MIRITIA.Sensors.Acceleration;
-using MIRITIA.Sensors.RotVector;
-using MIRITIA.Sensors.Projection;
-using MIRITIA.Sensors.Luminance;
-using MIRITIA.Sensors.AmbTemperature;
-using MIRITIA.Sensors.Open;
-using MIRITIA.Sensors.Orientation;
-using MIRITIA.Sensors.Proximity;
-using MIRITIA.Sensors.RelHumidity;
-using MIRITIA.Sensors.SFlow;
-using MIRITIA.Sensors.Tilt;
 
 namespace XPAD.Survey
 {
+    using A = XPAD.AndroidResources;
     public class EBubbleClick
     {
         public const int TIME_SLEEP_TO_RECONNECTION = 1000;

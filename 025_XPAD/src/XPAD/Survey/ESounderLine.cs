@@ -48,7 +48,7 @@ namespace XPAD.Survey
             return bRet;
         }
 
-        public override void DxfOut(StreamWriter sw, SurveyDataStore docMain, String sDXFFile, Boolean bDXF3D)
+        public override void DxfOut(StreamWriter sw, CommandLineInvoker docMain, String sDXFFile, Boolean bDXF3D)
         {
             // The base export may change the saved colour index, so it is kept and put back
             // afterwards.
@@ -110,7 +110,7 @@ namespace XPAD.Survey
                 // existing record is opened for editing.
                 if (filePosition == Int64.MaxValue)
                 {
-                    filePosition = db.AppendRecord((Int16)APP_ENTITIES.TYPE_ESOU_LINE, (ushort)SurveyDataStore.SURVEY_VERSION_2017_11_05, (uint)checksum);
+                    filePosition = db.AppendRecord((Int16)APP_ENTITIES.TYPE_ESOU_LINE, (ushort)CommandLineInvoker.SURVEY_VERSION_2017_11_05, (uint)checksum);
                     bNew = (filePosition > 0);
                 }
                 else

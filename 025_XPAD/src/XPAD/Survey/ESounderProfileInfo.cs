@@ -2,7 +2,6 @@ using System;
 
 using Android.Content;
 using Android.Runtime;
-using Android.Support.V7.App;
 using Android.Views;
 using Android.Widget;
 using AWidgets = Android.Widget;

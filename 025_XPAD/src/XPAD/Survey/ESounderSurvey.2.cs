@@ -11,15 +11,11 @@ using Javax.Microedition.Khronos.Egl;
 using Math = System.Math;
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.Keyboard;
-using MIRITIA.Components.UI.Dialog;
 using MIRITIA.Core;
-using Point = MIRITIA.Core.Point;
 using GPSPosition = MIRITIA.Core.GPSPosition;
 using XPADImpExp;
 using Surveying;
 using Button = Android.Widget.Button;
-using Camera = Android.Hardware.Camera;
 using View = Android.Views.View;
 
 namespace XPAD.Survey

@@ -11,23 +11,16 @@ using Com.Jalrevex.Graphview;
 using MIRITIA.Chart;
 using MIRITIA.Cad;
 using MIRITIA.Components;
-using MIRITIA.Components.MIRITIAEventArgs;
 using MIRITIA.Core;
 using MIRITIA.GMaps;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.NMEA;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.EditorViews;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.GIS;
-using MIRITIA.Modelling;
+using static MIRITIA.Components.UI.ToolBar;
 using XPAD.GPS;
 using Surveying;
 using TPoleType = MIRITIA.Instruments.TPoleType;
 using Timer = System.Timers.Timer;
-using XPAD.Properties;
-using XPAD.SensorsManager;
 
 namespace XPAD.Survey
 {

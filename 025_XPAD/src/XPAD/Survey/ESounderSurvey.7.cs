@@ -4,7 +4,7 @@ using MIRITIA.Cad;
 using Android.Views;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Surveying;
 
 namespace XPAD.Survey

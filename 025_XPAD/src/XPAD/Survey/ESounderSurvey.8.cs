@@ -15,7 +15,6 @@ using MIRITIA.Core;
 using MIRITIA.Dialogs;
 using MIRITIA.GMaps;
 using MIRITIA.GMaps.WMS;
-using MIRITIA.Instruments.ESounder;
 using MIRITIA.Instruments.GPS;
 
 using Surveying;

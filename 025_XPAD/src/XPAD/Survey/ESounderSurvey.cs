@@ -21,9 +21,8 @@ using MIRITIA;
 using MIRITIA.Cad;
 using MIRITIA.Chart;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
-using MIRITIA.Instruments.ESounder;
 using MIRITIA.Instruments.GPS;
 using XPAD.GPS;
 
@@ -108,6 +107,8 @@ namespace XPAD.Survey {
         private GPSReceiver gpsReceiver;
         private ESounderInstrument esounderInstrument;
         private Surveying.CommandLineInvoker project;
+        // The pieces of this class read the job document as AppState.
+        private Surveying.CommandLineInvoker AppState => project;
         private ESounderLine CurrentLine;
         private string InitialName;
         private bool useLargeIcons;

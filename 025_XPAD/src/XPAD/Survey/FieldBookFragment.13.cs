@@ -6,13 +6,10 @@ using Android.Widget;
 using MIRITIA.Core;
 using Android.Graphics;
 using Android.Support.V4.App;
-using MIRITIA.Core.Collaborative.CollaborativeClient;
 using PubNubMessaging.Core;
 using Android.Content;
 using Java.Lang;
 using Newtonsoft.Json.Linq;
-using MIRITIA.Modelling.Transform;
-using Wireless;
 
 namespace XPAD.Survey
 {

@@ -4,19 +4,11 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Java.Util;
-using MIRITIA.Build.Common;
-using MIRITIA.Components.UI.PopupWindows;
+using static MIRITIA.Components.UI.PopupWindows;
 using MIRITIA.Core;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.LanguageManager;
-using MIRITIA.Modelling;
-using MIRITIA.Modelling.TP;
 using MIRITIA.Report;
-using MIRITIA.Survey;
 using System;
-using XPAD.ReportDesign;
-using XPAD.Start;
-using XPAD.XDoButton;
 
 namespace XPAD.Survey
 {

@@ -10,31 +10,19 @@ using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
 using IT.Syrotra.Base;
-using IT.Syrotra.Phs;
 using IT.Syrotra.Rgls;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.PopupWindows;
+using static MIRITIA.Components.UI.PopupWindows;
 using MIRITIA.Core;
 using MIRITIA.Dialogs;
 using MIRITIA.ImportExport;
 using MIRITIA.Report;
-using XPAD.ApplicationStorage;
 using XPAD.ImportExport;
 
 namespace XPAD.Survey
 {
 	public partial class FieldBookFragment : global::Android.Support.V4.App.Fragment, IActionItemClickListener, IPopupDismissListener
 	{
-		internal JobSurveyDataActivity SurveyActivity;
-		internal FieldBookFragment.FieldBooksAdapter BookAdapter;
-		private MIRITIA.Components.UI.PopupMenu popupMenu;
-		private Surveying.SurveyDataStore surveyConfig;
-		private List<TTopoPoint> TopoPoints;
-		private List<string> Names;
-		private AlignmentQuality Quality;
-		private XPADReport report;
-		private string SearchText;
-		private string FilterText;
 
 		/// <summary>
 		/// Report layout comes from the app report settings; the PDF is written next to the
@@ -43,7 +31,7 @@ namespace XPAD.Survey
 		internal void ExportReport(bool _withMeasurementTab)
 		{
 			string parent = Path.GetDirectoryName(surveyConfig.FieldbookFileName);
-			string fileName = Path.Combine(parent, Surveying.SurveyDataStore.ReportFileName);
+			string fileName = Path.Combine(parent, Surveying.CommandLineInvoker.ReportFileName);
 			report = new XPADReport(fileName, Resources.GetString(Resource.String.Report_Title_RTK), new XPADReport.TExternal_ShowShareFile(ShareFileActivity2.ShowShareFile));
 			report.Orientation = (ReportOrientation)MainActivity.AppActivity.AppSettings.ReportSettings.PageOrientation;
 			report.UseCellMargin = (MainActivity.AppActivity.AppSettings.ReportSettings.UseCellMargin != 0);
@@ -78,7 +66,7 @@ namespace XPAD.Survey
 		{
 			#region License by telephone
 			bool valid = false;
-			string dir = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath + "/" + Surveying.SurveyDataStore.CloudClientId + "/" + Surveying.SurveyDataStore.AppFolder + "/" + Surveying.SurveyDataStore.DataFolder + "/";
+			string dir = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath + "/" + Surveying.CommandLineInvoker.CloudClientId + "/" + Surveying.CommandLineInvoker.AppFolder + "/" + Surveying.CommandLineInvoker.DataFolder + "/";
 			// The data folder is created when missing so that CreateHostID below has somewhere to
 			// write.
 			if (!System.IO.Directory.Exists(dir))

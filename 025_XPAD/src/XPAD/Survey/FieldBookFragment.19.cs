@@ -13,15 +13,12 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 
 using MIRITIA;
-using MIRITIA.Stakeout;
 using MIRITIA.Monitor;
-using MIRITIA.Monitor.Formatters;
 using MIRITIA.Core;
 
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.PopupWindows;
-using MIRITIA.Survey.Options;
+using static MIRITIA.Components.UI.PopupWindows;
 
 using Surveying;
 
@@ -29,9 +26,7 @@ namespace XPAD.Survey
 {
     public partial class FieldBookFragment : Android.Support.V4.App.Fragment, IActionItemClickListener, IPopupDismissListener
     {
-        internal JobSurveyDataActivity SurveyActivity;
 
-        private AlignmentQuality Quality;
 
         /// <summary>
         /// Completion callback for the waiting task started in HandleDialogButton; success reports
@@ -89,7 +84,7 @@ namespace XPAD.Survey
 
     public partial class FieldBookFragment : Android.Support.V4.App.Fragment, IActionItemClickListener, IPopupDismissListener
     {
-        public class FieldBooksAdapter : AdvanceListViewAdapter
+        public partial class FieldBooksAdapter : AdvanceListViewAdapter
         {
             private JobSurveyDataActivity Activity;
             private EntityCollection Books;

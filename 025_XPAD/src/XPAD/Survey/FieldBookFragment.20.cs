@@ -7,16 +7,14 @@ using System;
 using System.Linq;
 
 using XPAD;
-using XPAD.Survey.A;
 using MIRITIA.Core;
 using MIRITIA.Instruments.GPS;
 using System.IO;
-using MIRITIA.Instruments.Monitor_TCP_IP;
 
 using Android.Util;
 using PubNubMessaging.Core;
 
-using MIRITIA.Components.UI.PopupWindows;
+using static MIRITIA.Components.UI.PopupWindows;
 using Android.Support.V4.App;
 using Android.Text;
 using MIRITIA.Components.UI;
@@ -80,7 +78,7 @@ namespace XPAD.Survey
 
                 // A null entry falls through to the return, so its row shows the recycled view
                 // unchanged.
-                FieldbookPoint loEntity = Books[position];
+                FieldbookBase loEntity = Books[position];
 
                 if (loEntity != null)
                 {
@@ -337,7 +335,7 @@ namespace XPAD.Survey
                         // Sketch images are kept in a folder beside the survey file, named after
                         // the file without its extension plus the picture extension. The image
                         // file is the sketch name plus the JPG extension.
-                        string pathPictDir = Path.Combine(Path.GetDirectoryName(AppState.PATHNAME), Path.GetFileNameWithoutExtension(AppState.PATHNAME) + SurveyDataStore.PICTEXTENSION);
+                        string pathPictDir = Path.Combine(Path.GetDirectoryName(AppState.PATHNAME), Path.GetFileNameWithoutExtension(AppState.PATHNAME) + CommandLineInvoker.PICTEXTENSION);
                         string pathImage = Path.Combine(pathPictDir, ((FieldbookNote)loFieldBook).PathSketch + Common.JPGEXTENSION);
                         // The flag icon is shown only when the note names a sketch and that file
                         // is still on disk. A sketch name whose file is gone leaves the flag

@@ -14,47 +14,25 @@ using Android.Database;
 using MIRITIA;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.PopupWindows;
+using static MIRITIA.Components.UI.PopupWindows;
 using MIRITIA.Core;
-using MIRITIA.Comm07;
-using MIRITIA.Device;
 using MIRITIA.Dialogs;
 using static MIRITIA.Messages;
-using MIRITIA.Location.Interface;
-using MIRITIA.Location.GPS;
-using MIRITIA.Interfaces;
-using MIRITIA.Geometry2D;
-using MIRITIA.LicenseManager;
-using MIRITIA.TopoDataSetNMEA;
-using MIRITIA.KMLnet;
 using MIRITIA.Instruments;
-using MIRITIA.Instruments.Model;
-using MIRITIA.TopoDataSetNMEA.Messages;
-using MIRITIA.Instruments.Resident.Topcon;
-using MIRITIA.Instruments.Resident.Topcon.GTS230W;
-using MIRITIA.Dxf;
 using MIRITIA.Cad;
-using MIRITIA.Cad.Points;
-using MIRITIA.Cad.Lines;
-using MIRITIA.Sdr;
 
 using MIRITIA.Report;
 
-using XPAD.Fieldbook;
 using XPAD.Document;
 using XPAD.Surfaces;
 
 using Surveying;
 
-using MainActivity = XPAD.Survey.MainActivity;
 using Fragment = Android.Support.V4.App.Fragment;
 using StringBuilder = System.Text.StringBuilder;
 using String = System.String;
 using System.IO;
 using Android.Support.V4.App;
-using MIRITIA.Components.Map;
-using MIRITIA.Dialogs.LogDialogs;
-using MIRITIA.Settings;
 using XPAD.Settings;
 
 namespace XPAD.Survey

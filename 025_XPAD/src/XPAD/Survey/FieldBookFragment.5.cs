@@ -1,6 +1,6 @@
 using System.IO;
 using Android.Support.V4.App;
-using MIRITIA.Components.UI.PopupWindows;
+using static MIRITIA.Components.UI.PopupWindows;
 using Surveying;
 
 namespace XPAD.Survey

@@ -14,14 +14,10 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using MIRITIA;
-using MIRITIA.Components.UI.Buttons;
-using MIRITIA.Components.UI.PopupWindows;
+using static MIRITIA.Components.UI.PopupWindows;
 using MIRITIA.Instruments;
-using MIRITIA.Instruments.GNSS;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.LanguageManager;
 using Surveying;
-using XPAD.Dialogs;
 using Uri = Android.Net.Uri;
 
 namespace XPAD.Survey

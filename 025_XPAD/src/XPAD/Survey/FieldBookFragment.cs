@@ -10,7 +10,7 @@ using Android.Widget;
 using MIRITIA.Core;
 using MIRITIA.Report;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.PopupWindows;
+using static MIRITIA.Components.UI.PopupWindows;
 using XPAD.Surfaces;
 
 namespace XPAD.Survey
@@ -50,7 +50,9 @@ namespace XPAD.Survey
         private TextView CountLabel = null;
         private MIRITIA.Components.UI.PopupMenu popupMenu;
 
-        private Surveying.SurveyDataStore surveyConfig;
+        private Surveying.CommandLineInvoker surveyConfig;
+        // The pieces of this class read the job document as AppState.
+        private Surveying.CommandLineInvoker AppState => surveyConfig;
 
         private List<TTopoPoint> TopoPoints;
         private List<string> Names;
@@ -224,7 +226,7 @@ namespace XPAD.Survey
 
             // The row's entry decides which actions the menu offers. Each branch that shows a menu
             // builds a new PopupMenu, so items from an earlier tap never carry over.
-            Surveying.FieldbookPoint item = BookAdapter.Items[position];
+            XPAD.FieldbookBase item = BookAdapter.Items[position];
             bool show = true;
 
             // Total points get a menu only when feature eleven is licensed. Otherwise show stays

@@ -10,7 +10,6 @@ using Android.Widget;
 using Android.Support;
 using Android.Support.V4.App;
 
-using MIRITIATopoDBHandlerCross;
 
 namespace XPAD.Survey
 {

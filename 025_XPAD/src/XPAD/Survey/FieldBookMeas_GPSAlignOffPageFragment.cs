@@ -5,7 +5,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
-using Android.Support.V4.Widget;
 using Android.Support.V4.App;
 
 using MIRITIA.Components.UI;

@@ -11,6 +11,7 @@ using Android.Views;
 using Android.Widget;
 
 using MIRITIA.Core;
+using Surveying;
 
 
 namespace XPAD.Survey

@@ -10,38 +10,20 @@ using Android.Runtime;
 using Android.Provider;
 
 using Android.Support.V4.App;
-using Android.Support.V7.App;
 
 using MIRITIA.Core;
-using MIRITIA.Core.Common;
-using MIRITIA.Core.Data;
-using MIRITIA.Core.Component;
-using MIRITIA.Core.Coordinates;
-using MIRITIA.Core.Instruments;
-using MIRITIA.Core.SRS;
+using static MIRITIA.Core.Common;
 
-using MIRITIA.Maps;
-using MIRITIA.Maps.Android;
-using MIRITIA.Maps.Entities;
 
-using MIRITIA.Dxf;
-using MIRITIA.Dxf.Exchanges;
 
-using MIRITIA.Gps;
 
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 
 using MIRITIA.Components;
-using MIRITIA.Components.Dialogs;
 using MIRITIA.Components.UI;
 
-using XPAD.Forms;
-using XPAD.Database;
-using XPAD.Cloud;
 
-using XPAD.Survey.Navigation;
-using XPAD.Survey.Linework;
 
 namespace XPAD.Survey
 {

@@ -1,15 +1,9 @@
 using System;
 
 using MIRITIA;
-using MIRITIA.Utils;
 using MIRITIA.Core;
-using MIRITIA.Core.Math;
-using MIRITIA.Core.Survey;
-using MIRITIA.Core.Collaborative.Task;
-using MIRITIA.Core.Collaborative.Survey;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.Utils;
 
 using Android.App;
 using Android.Content;
@@ -19,7 +13,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Hardware;
 
-using MIRITIA.CommunicationManager;
 
 namespace XPAD.Survey
 {

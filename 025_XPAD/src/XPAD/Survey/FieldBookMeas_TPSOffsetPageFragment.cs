@@ -27,12 +27,12 @@ namespace XPAD.Survey
     {
       // This page shows only the offset value, so the distance panels filled by the base FillData
       // are not filled here.
-      MIRITIA.Instruments.TPS.TPSMeasureMode m_poolmeasurementmode = m_meas.MeasureMode;
+      XPAD.TPSMeasureMode m_poolmeasurementmode = m_meas.MeasureMode;
 
       // With any other measure mode no panel is filled, but all panels stay visible.
       switch (m_poolmeasurementmode)
       {
-        case MIRITIA.Instruments.TPS.TPSMeasureMode.OffsetHorizontalAngle:
+        case XPAD.TPSMeasureMode.OffsetHorizontalAngle:
 
           // For a horizontal angle offset, OffsetDistance goes into the horizontal angle panel and
           // the vertical angle and slope distance panels are hidden.
@@ -43,7 +43,7 @@ namespace XPAD.Survey
           horizAzimuthInput.Separator_Visibility = ViewStates.Gone;
           break;
 
-        case MIRITIA.Instruments.TPS.TPSMeasureMode.OffsetVerticalAngle:
+        case XPAD.TPSMeasureMode.OffsetVerticalAngle:
 
           // For a vertical angle offset, OffsetDistance goes into the vertical angle panel, with
           // the horizontal angle and slope distance panels hidden.

@@ -1,4 +1,3 @@
-using RTCGlobals;
 using System;
 
 using Android.App;
@@ -36,7 +35,7 @@ namespace XPAD.Survey
         private String[] tabPageTitles;
         internal Boolean IsEditing;
         internal Int32 NoteIndex;
-        internal A.SurveyDataStore SurveyDocument;
+        internal Surveying.CommandLineInvoker SurveyDocument;
         internal FieldbookNote Note;
         internal PanelSketch Sketch;
         private TextEdit editKeyboard;

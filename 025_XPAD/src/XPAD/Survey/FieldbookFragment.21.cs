@@ -11,12 +11,10 @@ using Android.Views;
 using Android.Widget;
 
 using Android.Support.V4.App;
-using Android.Support.V7.Widget;
 
 using MIRITIA;
-using MIRITIA.Survey;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.PopupWindows;
+using static MIRITIA.Components.UI.PopupWindows;
 
 using Surveying;
 

@@ -7,21 +7,14 @@ using Android.Views;
 using Android.Graphics.Drawables;
 using Android.Widget;
 using Android.Gms.Common;
-using Android.Graphics.Drawables.Shapes;
 using Android.Telephony;
 using Android.Media;
-using Android.Speech.Tts;
 
 using Android.Hardware;
 using Android.Locations;
 using Android.Views.Animations;
 
 
-using Com.Osmdroid.Views;
-using Com.Osmdroid.Tileprovider.Tilesource;
-using Com.Osmdroid.Tileprovider.Tilesource.Bing;
-using Com.Osmdroid.Views.Overlay;
-using Com.Osmdroid.Tileprovider;
 
 using Java.Lang;
 using Android.Text;

@@ -11,23 +11,11 @@ using Android.Views;
 using Android.Widget;
 
 using MIRITIA;
-using MIRITIA.Camera;
-using MIRITIA.Core.Collaborative;
-using MIRITIA.Modelling;
-using MIRITIA.Phs;
-using MIRITIA.Components.Activities;
-using MIRITIA.Components.Actions;
-using MIRITIA.Components.Collaborative;
 using MIRITIA.Dialogs;
-using MIRITIA.File;
 using MIRITIA.Core;
 using MIRITIA.GMaps;
-using MIRITIA.Modelling.Data;
-using MIRITIA.Tools.Resources;
-using MIRITIA.Tools.AAV;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Logic;
 using Surveying;
 
 namespace XPAD.Survey

@@ -17,7 +17,7 @@ using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Cad;
 using MIRITIA.GMaps;
 using MIRITIA.Instruments;
@@ -25,9 +25,7 @@ using MIRITIA.Instruments.GPS;
 using MIRITIA.Collaborative;
 using MIRITIA.XDoButton;
 using XPAD.Settings;
-using XPAD.Cad;
 using XPAD.Monitor;
-using XPAD.IdleLocation;
 using XPADImpExp;
 using Surveying;
 

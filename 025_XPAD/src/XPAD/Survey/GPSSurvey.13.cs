@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Android.Content;
-using Android.Database.Sqlite;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Hardware;
@@ -14,21 +13,15 @@ using Android.Widget;
 using MIRITIA.Collaborative;
 using MIRITIA.Communication;
 using MIRITIA.Components;
-using MIRITIA.Components.CommonIHMObjects;
-using MIRITIA.Components.Instruments;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ExpandableHList;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
 using MIRITIA.Dialogs;
-using MIRITIA.Dialogs.SolriFen;
 using MIRITIA.Monitor;
-using MIRITIA.Resources;
 using MIRITIA.Update;
 using MIRITIA.Cad;
 using Surveying;
 using Math = System.Math;
-using TPointType = MIRITIA.Cad.TPointType;
 
 namespace XPAD.Survey
 {

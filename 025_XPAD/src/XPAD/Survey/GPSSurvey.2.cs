@@ -12,36 +12,23 @@ using Android.Widget;
 
 using MIRITIA.Cad;
 using MIRITIA.Collaborative;
-using MIRITIA.Communication.TxRx.Bluetooth;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Dialogs;
 
 using MIRITIA.Core;
 using MIRITIA.GMaps;
-using MIRITIA.Instruments.CloudModules;
-using MIRITIA.PhsLib;
-using MIRITIA.Reporting;
 using Environment = System.Environment;
 using Android.Hardware;
-using SATA = MIRITIA.Cad.SignActionTypeAssigner;
 
-using SPT = MIRITIA.Cad.TriStateNonNullableBool;
 using Android.Graphics.Drawables;
 using XPAD.MAP;
 using XPAD.TPS;
 using Android.Provider;
-using XPADpub;
-using Android.Support.V4.Content;
 using MIRITIA.Update;
 using MIRITIA.Instruments;
-using MIRITIA.Xim;
-using MIRITIA.Instruments.CloudModules.Bluetooth;
 using Android.Support.V4.App;
 using MIRITIA.Cloud;
-using MIRITIA.Dxf;
-using MIRITIA.Modelling;
-using MIRITIA.Camera;
 using MIRITIA.XDoButton;
 using MIRITIA.Monitor;
 using Surveying;

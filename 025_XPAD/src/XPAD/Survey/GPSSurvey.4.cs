@@ -19,33 +19,19 @@ using Android.Provider;
 using File = Java.IO.File;
 using Android.Support.V4.App;
 using Android.Hardware;
-using Android.Support.V4.Content;
 using Android.Content.PM;
-using Android.Support.V4.Content.PM;
 
 using MIRITIA.Cad;
 using MIRITIA.Core;
-using MIRITIA.Modelling;
 using MIRITIA.GMaps;
 using MIRITIA.Instruments;
-using MIRITIA.Instruments.Windows;
-using static MIRITIA.Gis.GisMaps;
-using MIRITIA.Gis;
 using XPAD.SmartPole;
 
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using static MIRITIA.Messages;
-using MIRITIA.Import;
-using MIRITIA.Xpad;
-using MIRITIA.Import.Xpad;
 
-using static MIRITIA.Cloud.Common;
 using MIRITIA.Monitor;
-using MIRITIA.Definitions;
-using XDoButtonLightAndroid.DataLayer;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.Dialog.Message;
-using MIRITIA.GPS.Common.Constants;
 
 using Surveying;
 
@@ -251,9 +237,9 @@ namespace XPAD.Survey
 		}
 		private void HandlePointSelected(TTopoPoint pt)
 		{
-			MIRITIA.Definitions.LineworkType type = surveyContext.LinesworkController.Type;
+			LineworkType type = surveyContext.LinesworkController.Type;
 			var lw = surveyContext.LinesworkController.CurrentLineWork;
-			if (type != MIRITIA.Definitions.LineworkType.None)
+			if (type != LineworkType.None)
 			{
 				// ShowLineworkCode is raised only while the code field is set, so code reacting to
 				// the text change can tell it came from a picked point; it is cleared straight
@@ -278,16 +264,16 @@ namespace XPAD.Survey
 			}
 
 			// not start point
-			bool result = (type == MIRITIA.Definitions.LineworkType.LINEWORK ||
-				type == MIRITIA.Definitions.LineworkType.PERIMETER ||
-				type == MIRITIA.Definitions.LineworkType.ISLAND_INNER_LIMIT ||
-				type == MIRITIA.Definitions.LineworkType.ISLAND_OUTER_LIMIT ||
-				type == MIRITIA.Definitions.LineworkType.INTERRUPTED ||
-				type == MIRITIA.Definitions.LineworkType.AXIS);
+			bool result = (type == LineworkType.LINEWORK ||
+				type == LineworkType.PERIMETER ||
+				type == LineworkType.ISLAND_INNER_LIMIT ||
+				type == LineworkType.ISLAND_OUTER_LIMIT ||
+				type == LineworkType.INTERRUPTED ||
+				type == LineworkType.AXIS);
 
 			// Axis points are not added at once; the picked point is held in endPoint until the
 			// surveyor confirms in the dialog, and OnAddPointConfirmed adds it.
-			if (type == MIRITIA.Definitions.LineworkType.AXIS)
+			if (type == LineworkType.AXIS)
 			{
 				endPoint = pt;
 
@@ -301,7 +287,7 @@ namespace XPAD.Survey
 
 			if (result == true)
 			{
-				if (type == MIRITIA.Definitions.LineworkType.LINEWORK)
+				if (type == LineworkType.LINEWORK)
 				{
 					surveyContext.LinesworkController.SetDrawingCommand(type);
 
@@ -311,7 +297,7 @@ namespace XPAD.Survey
 				{
 					// Resetting the command to None before setting the type again restarts the
 					// drawing command for this type rather than carrying on the previous one.
-					surveyContext.LinesworkController.SetDrawingCommand(MIRITIA.Definitions.LineworkType.None);
+					surveyContext.LinesworkController.SetDrawingCommand(LineworkType.None);
 					surveyContext.LinesworkController.SetDrawingCommand(type);
 					surveyContext.LinesworkController.UpdateDrawing(pt);
 				}

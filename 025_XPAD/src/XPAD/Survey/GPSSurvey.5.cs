@@ -10,7 +10,7 @@ using MIRITIA.GMaps.WMS;
 using MIRITIA.Cad;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Dialogs;
 using MIRITIA.Instruments.GPS;
 using Osmdroid.Views.Overlay;

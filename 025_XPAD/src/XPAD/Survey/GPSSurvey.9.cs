@@ -8,7 +8,6 @@ using Android.Widget;
 using Android.Hardware;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments.GPS;
-using XPADEngine;
 using Surveying;
 
 namespace XPAD.Survey

@@ -13,17 +13,12 @@ using Android.Views.InputMethods;
 
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Cad;
-using MIRITIA.Core.Drawing;
 using MIRITIA.Components;
 using MIRITIA.GMaps;
-using MIRITIAToposcope.Instruments.Station;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Collaborative;
-using MIRITIA.Instruments.TraceLaserDisto.Components.Commands.CommandDataReceived;
-using MIRITIA.Instruments.LaserDisto.Components.Commands.CommandDataReceived;
-using MIRITIA.Instruments.Station;
 using MIRITIA.Core;
 using MIRITIA.XDoButton;
 

@@ -11,13 +11,10 @@ using Android.Support.V4.View;
 
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.Fragments;
 using MIRITIA.Core;
 using XPAD.MAP;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.Laser;
 using MIRITIA.Dialogs;
-using XPAD.Topografia._3DTopography;
 using Surveying;
 
 namespace XPAD.Survey

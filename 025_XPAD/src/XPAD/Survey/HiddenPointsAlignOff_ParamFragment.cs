@@ -27,7 +27,7 @@ namespace XPAD.Survey
         /// <summary>
         /// Document courant
         /// </summary>
-        private Surveying.SurveyDataStore document;
+        private Surveying.CommandLineInvoker document;
         private ArrayList baseItems;
         private MIRITIA.Components.UI.PanelLabelInput labelPanel;
         internal MIRITIA.Components.UI.PanelComboInput ComboPanel;

@@ -10,8 +10,6 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
-using static Android.Widget.TableRow;
-using XPAD.MapObjects;
 using View = Android.Views.View;
 using Console = System.Console;
 using MIRITIA;

@@ -32,7 +32,7 @@ namespace XPAD.Survey
 		public View view;
 		HiddenPointsAlignOff fCAD;
 		bool bFirstLoad;
-		Surveying.SurveyDataStore fSettings;
+		Surveying.CommandLineInvoker fSettings;
 		XCAD cCAD;
 		internal OsmMapViewer mapView;
 		TextView vlblTransf;
@@ -98,7 +98,7 @@ namespace XPAD.Survey
 					Log.Debug("XPad", "XCAD is not null");
 				}
 				cCAD = new MIRITIA.Cad.XCAD(fCAD);
-				cCAD.SetSymbolsPath(MainActivity.AppDataFolder + Surveying.SurveyDataStore.DataFolder);
+				cCAD.SetSymbolsPath(MainActivity.AppDataFolder + Surveying.CommandLineInvoker.DataFolder);
 				cCAD.OnRegenDrawing += cCAD_RegenCallBack;
 				cCAD.OnClick += cCAD_CADMapClick;
 				cCAD.OnCountTopoPoints += cCAD_OnCountPoints;

@@ -12,13 +12,9 @@ using Android.Views;
 
 using MIRITIA;
 using MIRITIA.Core;
-using MIRITIA.ExternalPoints;
 using MIRITIA.Components.UI;
-using MIRITIA.Preferences;
 using MIRITIA.Dialogs;
-using MIRITIA.Utilities;
 using MIRITIA.Instruments.GPS;
-using MainActivity = MIRITIA.MainActivity;
 
 namespace XPAD.Survey
 {
@@ -121,7 +117,7 @@ namespace XPAD.Survey
         /// <summary>
         /// Istanza del gestore del documento
         /// </summary>
-        internal Surveying.SurveyDataStore Document;
+        internal Surveying.CommandLineInvoker Document;
 
         /// <summary>
         /// Riceve i dati dal gps

@@ -10,7 +10,6 @@ using Java.Interop;
 using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Maths;
 using MIRITIA.GMaps;
 using MIRITIA.Components.UI;
 using static MIRITIA.Messages;
@@ -18,8 +17,6 @@ using Graphics = MIRITIA.Core.Graphics;
 using Common = MIRITIA.Core.Common;
 using Android.Support.V4.App;
 using XPAD.GPS;
-using XPad.Resources.Lang;
-using MIRITIA.Phs;
 using Surveying;
 
 

@@ -40,7 +40,7 @@ namespace XPAD.Survey
         const short C_RESULT_OK = 1;
 
         internal string[] TabTitles;
-        internal SurveyDataStore Document;
+        internal CommandLineInvoker Document;
         private TCheckSensorsMode m_ProfileSensorsMode;
         private bool m_ProfileUseCompass;
         private Android.Widget.ImageButton m_BtnGPSState;

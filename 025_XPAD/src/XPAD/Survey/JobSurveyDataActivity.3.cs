@@ -30,28 +30,28 @@ namespace XPAD.Survey
 			base.OnActivityResult (requestCode, resultCode, data);
 			
 			if	((requestCode == AddTopoPointRequest)
-			&&	((int)resultCode == A.ConstantTable.GetInt (165899)))
+			&&	((int)resultCode == Surveying.ResourceIds.GetInt (165899)))
 			{
 				if	(data != null)
 				{
 					// The helper screen leaves its point in the document's temporary point list;
 					// the list is cleared right after reading, so each returned point is taken
 					// once and not seen by the next request.
-					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (A.ConstantTable.GetInt (165903));
+					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (Surveying.ResourceIds.GetInt (165903));
 					SurveyData.Document.ClearTmpTopoPointList ();
 					FirstPointsFragment.AddNewPoint (TmpPt);
 				}
 			}
 			else if	(requestCode == SecondStateCode)
 			{
-				if	(((int)resultCode == A.ConstantTable.GetInt (165907))
+				if	(((int)resultCode == Surveying.ResourceIds.GetInt (165907))
 				&&	(data != null))
 				{
 					// The point id travels in the intent while the point object itself stays in
 					// the document's temporary list, so both must be read before the list is
 					// cleared.
-					int PtId = data.GetIntExtra (A.StringLookup.GetString (14007), A.ConstantTable.GetInt (165911));
-					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (A.ConstantTable.GetInt (165915));
+					int PtId = data.GetIntExtra (Surveying.StringTable.GetString (14007), Surveying.ResourceIds.GetInt (165911));
+					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (Surveying.ResourceIds.GetInt (165915));
 					SurveyData.Document.ClearTmpTopoPointList ();
 					FirstPointsFragment.ReplacePointAt (PtId, TmpPt);
 				}
@@ -63,51 +63,51 @@ namespace XPAD.Survey
 				}
 			}
 			else if	((requestCode == FourthCountCode)
-			&&	((int)resultCode == A.ConstantTable.GetInt (165919)))
+			&&	((int)resultCode == Surveying.ResourceIds.GetInt (165919)))
 			{
 				if	(data != null)
 				{
-					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (A.ConstantTable.GetInt (165923));
+					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (Surveying.ResourceIds.GetInt (165923));
 					SurveyData.Document.ClearTmpTopoPointList ();
 					SecondPointsFragment.AddNewPoint (TmpPt);
 				}
 			}
 			else if	((requestCode == FirstIndexCode)
-			&&	((int)resultCode == A.ConstantTable.GetInt (165927)))
+			&&	((int)resultCode == Surveying.ResourceIds.GetInt (165927)))
 			{
 				if	(data != null)
 				{
-					int PtId = data.GetIntExtra (A.StringLookup.GetString (14007), A.ConstantTable.GetInt (165931));
-					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (A.ConstantTable.GetInt (165935));
+					int PtId = data.GetIntExtra (Surveying.StringTable.GetString (14007), Surveying.ResourceIds.GetInt (165931));
+					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (Surveying.ResourceIds.GetInt (165935));
 					SurveyData.Document.ClearTmpTopoPointList ();
 					SecondPointsFragment.ReplacePointAt (PtId, TmpPt);
 				}
 			}
 			else if	((requestCode == AddNoteRequest)
-			&&	((int)resultCode == A.ConstantTable.GetInt (165939)))
+			&&	((int)resultCode == Surveying.ResourceIds.GetInt (165939)))
 			{
 				if	(data != null)
 				{
 					// The temporary measure list is shared between notes, entries and measures, so
 					// it is cleared straight after each read.
-					FieldbookNote	Note	= (FieldbookNote)SurveyData.Document.GetTmpMeasureObj (A.ConstantTable.GetInt (165943));
+					FieldbookNote	Note	= (FieldbookNote)SurveyData.Document.GetTmpMeasureObj (Surveying.ResourceIds.GetInt (165943));
 					SurveyData.Document.ClearTmpMeasureList ();
 					FieldBookPage.AddNote (Note);
 				}
 			}
 			else if	((requestCode == EditNoteRequest)
-			&&	((int)resultCode == A.ConstantTable.GetInt (165947)))
+			&&	((int)resultCode == Surveying.ResourceIds.GetInt (165947)))
 			{
 				if	(data != null)
 				{
-					int PtId = data.GetIntExtra (A.StringLookup.GetString (14007), A.ConstantTable.GetInt (165951));
-					FieldbookNote	Note	= (FieldbookNote)SurveyData.Document.GetTmpMeasureObj (A.ConstantTable.GetInt (165955));
+					int PtId = data.GetIntExtra (Surveying.StringTable.GetString (14007), Surveying.ResourceIds.GetInt (165951));
+					FieldbookNote	Note	= (FieldbookNote)SurveyData.Document.GetTmpMeasureObj (Surveying.ResourceIds.GetInt (165955));
 					SurveyData.Document.ClearTmpMeasureList ();
 					FieldBookPage.ReplaceNote (PtId, Note);
 				}
 			}
 			else if	((requestCode == ThirdFlagCode)
-			&&	((int)resultCode == A.ConstantTable.GetInt (165959)))
+			&&	((int)resultCode == Surveying.ResourceIds.GetInt (165959)))
 			{
 				if	(data != null)
 				{
@@ -117,20 +117,20 @@ namespace XPAD.Survey
 					{
 						FirstPointsFragment.PointsAdapter.NotifyDataSetChanged ();
 					}
-					int	Index	= data.GetIntExtra (A.StringLookup.GetString (14007), A.ConstantTable.GetInt (165963));
-					FieldbookBase Note	= SurveyData.Document.GetTmpMeasureObj (A.ConstantTable.GetInt (165967));
+					int	Index	= data.GetIntExtra (Surveying.StringTable.GetString (14007), Surveying.ResourceIds.GetInt (165963));
+					FieldbookBase Note	= SurveyData.Document.GetTmpMeasureObj (Surveying.ResourceIds.GetInt (165967));
 					SurveyData.Document.ClearTmpMeasureList ();
 					FieldBookPage.ReplaceEntry (Index, Note);
 				}
 			}
 			else if	((requestCode == SecondIndexCode)
-			&&	((int)resultCode == A.ConstantTable.GetInt (165971)))
+			&&	((int)resultCode == Surveying.ResourceIds.GetInt (165971)))
 			{
 				if	(data != null)
 				{
 					// A missing or mistyped extra turns into a null code here through the "as"
 					// cast rather than throwing.
-					SurveyCode	Code	= data.GetSerializableExtra (A.StringLookup.GetString (28944)) as SurveyCode;
+					SurveyCode	Code	= data.GetSerializableExtra (Surveying.StringTable.GetString (28944)) as SurveyCode;
 					CodesPage.AddCode (Code);
 				}
 			}
@@ -140,11 +140,11 @@ namespace XPAD.Survey
 				// the fieldbook settings.
 				if	(requestCode == CodeSelectionRequest)
 				{
-					if	(((int)resultCode == A.ConstantTable.GetInt (165975))
+					if	(((int)resultCode == Surveying.ResourceIds.GetInt (165975))
 					&&	(data != null))
 					{
-						int	Index	= data.GetIntExtra (A.StringLookup.GetString (14007), A.ConstantTable.GetInt (165979));
-						SurveyCode	Code	= data.GetSerializableExtra (A.StringLookup.GetString (28944)) as SurveyCode;
+						int	Index	= data.GetIntExtra (Surveying.StringTable.GetString (14007), Surveying.ResourceIds.GetInt (165979));
+						SurveyCode	Code	= data.GetSerializableExtra (Surveying.StringTable.GetString (28944)) as SurveyCode;
 						CodesPage.ReplaceCode (Index, Code);
 					}
 					else
@@ -156,27 +156,27 @@ namespace XPAD.Survey
 					}
 				}
 				else if	((requestCode == CodeTextRequest)
-				&&	((int)resultCode == A.ConstantTable.GetInt (165983)))
+				&&	((int)resultCode == Surveying.ResourceIds.GetInt (165983)))
 				{
 					// Unlike the branches above, the path requests here read the intent without
 					// checking it for null.
-					string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+					string	Value	= data.GetStringExtra (Surveying.StringTable.GetString (245));
 					CodesPage.SetLibraryFromPath (Value);
 				}
 				else if	((requestCode == CodeNameRequest)
-				&&	((int)resultCode == A.ConstantTable.GetInt (165987)))
+				&&	((int)resultCode == Surveying.ResourceIds.GetInt (165987)))
 				{
-					string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+					string	Value	= data.GetStringExtra (Surveying.StringTable.GetString (245));
 					CodesPage.ImportLibraryFile (Value);
 				}
 				else if	((requestCode == CodeLabelRequest)
-				&&	((int)resultCode == A.ConstantTable.GetInt (165991)))
+				&&	((int)resultCode == Surveying.ResourceIds.GetInt (165991)))
 				{
-					string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+					string	Value	= data.GetStringExtra (Surveying.StringTable.GetString (245));
 					CodesPage.OpenAsciiImport (Value);
 				}
 				else if	((requestCode == CodeResetRequest)
-				&&	((int)resultCode == A.ConstantTable.GetInt (165995)))
+				&&	((int)resultCode == Surveying.ResourceIds.GetInt (165995)))
 				{
 					this.CodesPage.OnAsciiImportReturned ();
 				}
@@ -186,15 +186,15 @@ namespace XPAD.Survey
 					this.CodesPage.Adapter.ClearSelection ();
 				}
 				else if	((requestCode == CodeFilterRequest)
-				&&	((int)resultCode == A.ConstantTable.GetInt (165999)))
+				&&	((int)resultCode == Surveying.ResourceIds.GetInt (165999)))
 				{
-					string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+					string	Value	= data.GetStringExtra (Surveying.StringTable.GetString (245));
 					this.CodesPage.RunTextImport (Value);
 				}
 				else if	((requestCode == CodeSearchRequest)
-				&&	((int)resultCode == A.ConstantTable.GetInt (166003)))
+				&&	((int)resultCode == Surveying.ResourceIds.GetInt (166003)))
 				{
-					string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+					string	Value	= data.GetStringExtra (Surveying.StringTable.GetString (245));
 					this.CodesPage.RunAsciiImport (Value);
 				}
 				else if	(requestCode == DialogMode)
@@ -202,15 +202,15 @@ namespace XPAD.Survey
 					// The page indicator position is mapped to a logical page index, so tab order
 					// can differ from page order.
 					int	Page	= MapPageIndex (((TabPageIndicator)Indicator).CurrentPage);
-					if	(((int)resultCode == A.ConstantTable.GetInt (166007))
+					if	(((int)resultCode == Surveying.ResourceIds.GetInt (166007))
 					&&	(data != null))
 					{
-						string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+						string	Value	= data.GetStringExtra (Surveying.StringTable.GetString (245));
 						if	(Page == 0)
 						{
 							FirstPointsFragment.CopyCheckedPointsTo (Value);
 						}
-						else if	(Page == A.ConstantTable.GetInt (166011))
+						else if	(Page == Surveying.ResourceIds.GetInt (166011))
 						{
 							SecondPointsFragment.CopyCheckedPointsTo (Value);
 						}
@@ -222,7 +222,7 @@ namespace XPAD.Survey
 				else if	((requestCode == PagedTextRequest)
 				&&	(data != null))
 				{
-					string	Value	= data.GetStringExtra (A.StringLookup.GetString (245));
+					string	Value	= data.GetStringExtra (Surveying.StringTable.GetString (245));
 					// Imported points go into whichever points page is active; any other tab
 					// ignores the file.
 					int	Page	= MapPageIndex (((TabPageIndicator)Indicator).CurrentPage);
@@ -230,13 +230,13 @@ namespace XPAD.Survey
 					{
 						FirstPointsFragment.ImportPointsFromGfd (Value);
 					}
-					else if	(Page == A.ConstantTable.GetInt (166019))
+					else if	(Page == Surveying.ResourceIds.GetInt (166019))
 					{
 						SecondPointsFragment.ImportPointsFromGfd (Value);
 					}
 				}
 				else if	((requestCode == FourthLimitCode)
-				&&	((int)resultCode == A.ConstantTable.GetInt (166023)))
+				&&	((int)resultCode == Surveying.ResourceIds.GetInt (166023)))
 				{
 					int	Page	= MapPageIndex (((TabPageIndicator)Indicator).CurrentPage);
 					if	(Page == 0)
@@ -246,43 +246,43 @@ namespace XPAD.Survey
 						// selection controls follow the now empty selection.
 						FirstPointsFragment.RefreshListState ();
 					}
-					else if	(Page == A.ConstantTable.GetInt (166027))
+					else if	(Page == Surveying.ResourceIds.GetInt (166027))
 					{
 						SecondPointsFragment.PointsAdapter.ClearSelection ();
 						SecondPointsFragment.RefreshListState ();
 					}
 				}
 				else if	((requestCode == FieldbookSettingsRequest)
-				&&	((int)resultCode == A.ConstantTable.GetInt (166031))
+				&&	((int)resultCode == Surveying.ResourceIds.GetInt (166031))
 				&&	(data != null))
 				{
 					if	(FieldBookPage	!=	null)
 					{
-						FieldBookPage.Label	= data.GetStringExtra (A.StringLookup.GetString (2786));
+						FieldBookPage.Label	= data.GetStringExtra (Surveying.StringTable.GetString (2786));
 						// Every setting falls back to a table default when the extra is missing,
 						// so a partial result still sets all four values before sessions reopen.
-						FieldBookPage.FilterActive	= data.GetBooleanExtra (A.StringLookup.GetString (32718), A.ConstantTable.GetInt (166035) != 0);
-						FieldBookPage.ContourStep	= (float)data.GetDoubleExtra (A.StringLookup.GetString (32735), A.ConstantTable.GetDouble (166039));
-						FieldBookPage.ContourColor	= data.GetShortExtra (A.StringLookup.GetString (32760), (short)A.ConstantTable.GetInt (166047));
+						FieldBookPage.FilterActive	= data.GetBooleanExtra (Surveying.StringTable.GetString (32718), Surveying.ResourceIds.GetInt (166035) != 0);
+						FieldBookPage.ContourStep	= (float)data.GetDoubleExtra (Surveying.StringTable.GetString (32735), Surveying.ResourceIds.GetDouble (166039));
+						FieldBookPage.ContourColor	= data.GetShortExtra (Surveying.StringTable.GetString (32760), (short)Surveying.ResourceIds.GetInt (166047));
 						// Sessions are opened again only after all four settings are assigned, so
 						// they start with the new label, filter and contour values.
 						FieldBookPage.OpenSessions ();
 					}
 				}
 				else if	((requestCode == FieldbookRefreshRequest)
-				&&	((int)resultCode == A.ConstantTable.GetInt (166051)))
+				&&	((int)resultCode == Surveying.ResourceIds.GetInt (166051)))
 				{
 					// The surface is built only when there are more raw measure points than the
 					// table minimum.
 					if	((FieldBookPage	!=	null)
 					&&	(SurveyData.RawMeasurePointList	!=	null)
-					&&	(SurveyData.RawMeasurePointList.Count	> A.ConstantTable.GetInt (166055)))
+					&&	(SurveyData.RawMeasurePointList.Count	> Surveying.ResourceIds.GetInt (166055)))
 					{
 						FieldBookPage.BuildSurface ();
 					}
 				}
 				else if	((requestCode == SecondCountCode)
-				&&	((int)resultCode == A.ConstantTable.GetInt (166059)))
+				&&	((int)resultCode == Surveying.ResourceIds.GetInt (166059)))
 				{
 					if	(FirstPointsFragment	!=	null)
 					{
@@ -290,14 +290,14 @@ namespace XPAD.Survey
 					}
 				}
 				else if	((requestCode == ThirdStateCode)
-				&&	((int)resultCode == A.ConstantTable.GetInt (166063)))
+				&&	((int)resultCode == Surveying.ResourceIds.GetInt (166063)))
 				{
 					// The returned measure is read as a TPS measure, so the branch only runs while
 					// a TPS instrument is connected; otherwise the temporary measure list is left
 					// as it is.
 					if	(MainActivity.AppActivity.TpsInstrument	!=	null)
 					{
-						FieldbookMeasureTPS	Measure	= (FieldbookMeasureTPS)SurveyData.Document.GetTmpMeasureObj (A.ConstantTable.GetInt (166067));
+						FieldbookMeasureTPS	Measure	= (FieldbookMeasureTPS)SurveyData.Document.GetTmpMeasureObj (Surveying.ResourceIds.GetInt (166067));
 						SurveyData.Document.ClearTmpMeasureList ();
 						SecondPointsFragment.UpdateElevation (Measure.PointPos.Z);
 					}
@@ -310,20 +310,20 @@ namespace XPAD.Survey
 					}
 				}
 				else if	((requestCode == FourthStateCode)
-				&&	((int)resultCode == A.ConstantTable.GetInt (166071)))
+				&&	((int)resultCode == Surveying.ResourceIds.GetInt (166071)))
 				{
 					// The upload project folder sits under the app data folder, and the station
 					// and point names come from the result intent.
-					string	ProjectName	= Path.Combine (MainActivity.AppDataFolder, A.SurveyDataStore.CompensationFolder);
-					string	SSName	= data.GetStringExtra (A.StringLookup.GetString (3799));
-					string	PointName	= data.GetStringExtra (A.StringLookup.GetString (3810));
+					string	ProjectName	= Path.Combine (MainActivity.AppDataFolder, Surveying.CommandLineInvoker.CompensationFolder);
+					string	SSName	= data.GetStringExtra (Surveying.StringTable.GetString (3799));
+					string	PointName	= data.GetStringExtra (Surveying.StringTable.GetString (3810));
 					if	(FirstPointsFragment	!=	null)
 					{
 						FirstPointsFragment.StartCloudUpload (ProjectName, SSName, PointName);
 					}
 				}
 				else if	((requestCode == SecondToken)
-				&&	((int)resultCode == A.ConstantTable.GetInt (166075))
+				&&	((int)resultCode == Surveying.ResourceIds.GetInt (166075))
 				&&	(FirstPointsFragment	!=	null))
 				{
 					FirstPointsFragment.StartCloudShare ();

@@ -5,7 +5,7 @@ using Android.Support.V4.View;
 using Android.Views;
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Components;
 
 namespace XPAD.Survey

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
 using Android.OS;
-using Android.Renderscripts;
 using Android.Support.V4.View;
 using Android.Views;
 using Android.Views.InputMethods;
@@ -15,7 +14,7 @@ using Android.Text;
 using Android.App;
 using MIRITIA.Components.UI;
 using MIRITIA;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Surveying;
 
 

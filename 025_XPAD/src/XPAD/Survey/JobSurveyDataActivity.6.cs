@@ -11,15 +11,11 @@ using Android.Views.Animations;
 using Android.Widget;
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
-using MIRITIA.CtrlInstrument.GundadGPS;
-using MIRITIA.Geodesy;
 using MIRITIA.Instruments;
 using System;
 using System.Collections.Generic;
-using Xamarin.Android.Net;
-using XPad.Topo;
 using XPADImpExp;
 
 namespace XPAD.Survey
@@ -148,7 +144,7 @@ namespace XPAD.Survey
 					{
 						if (SurveyData.Controls.TempMeasList == null)
 						{
-							SurveyData.Controls.TempMeasList = new List<Surveying.FieldbookPoint>();
+							SurveyData.Controls.TempMeasList = new List<Surveying.CadEntity>();
 						}
 
 						SurveyData.Controls.TempMeasList.Clear();
@@ -158,7 +154,7 @@ namespace XPAD.Survey
 							FieldbookBase item = _control.CheckedItems[i] as FieldbookBase;
 							if (item != null)
 							{
-								SurveyData.Controls.TempMeasList.Add((Surveying.FieldbookPoint)item);
+								SurveyData.Controls.TempMeasList.Add((XPAD.FieldbookBase)item);
 							}
 						}
 					}
@@ -382,7 +378,7 @@ namespace XPAD.Survey
 						case 5:
 							{
 								Intent intent = new Intent(this, typeof(XPAD.GIS.dlgGISFeatures));
-								intent.PutExtra(Surveying.StringLookup.GetString2(696), (short)1);
+								intent.PutExtra(Surveying.StringTable.GetString2(696), (short)1);
 								this.StartActivityForResult(intent, this.CodeClearRequest);
 								break;
 							}
@@ -407,7 +403,7 @@ namespace XPAD.Survey
 							{
 								List<MIRITIA.Components.UI.QuickAction> menu = new List<MIRITIA.Components.UI.QuickAction>();
 
-								menu.Add(new QuickAction(PageTitles[(int)FieldLabels.TXT_IMPORT] + Surveying.StringLookup.GetString2(435) + MainActivity.APP_NAME, 0));
+								menu.Add(new QuickAction(PageTitles[(int)FieldLabels.TXT_IMPORT] + Surveying.StringTable.GetString2(435) + MainActivity.APP_NAME, 0));
 								menu.Add(new QuickAction(PageTitles[(int)FieldLabels.CODELIST_WINDOW_TITLE], 1));
 								menu.Add(new QuickAction(PageTitles[(int)FieldLabels.MSG_WINDOW_TITLE], 2));
 								menu.Add(new QuickAction(PageTitles[(int)FieldLabels.LBL_XDO_SYSTEM_NAME], 3));

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using MIRITIA;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Components.UI;
 
 using Android.Support.V4.View;

@@ -1,20 +1,9 @@
 using System;
-using MIRITIA.Core.Interfaces;
-using MIRITIA.Core.Helpers;
 using System.Collections.Generic;
-using MIRITIA.GMaps.MapObjects;
-using MIRITIA.Components.Core.MapLayers;
 using MIRITIA.Core;
-using MIRITIA.Core.Models;
-using MIRITIA.CoordTransf.Geoids;
-using MIRITIA.Phs.Lib;
-using MIRITIA.Core.XbmObsFiles;
 using Android.Locations;
-using MIRITIA.Core.Tools;
-using MIRITIA.Components.Core.Controllers;
 using System.Text;
 using Android.Util;
-using Sizes = MIRITIA.Core.Sizes;
 using System.Xml.Serialization;
 using Android.Support.V4.App;
 
@@ -26,8 +15,6 @@ using Android.Support.V4.View;
 using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
-using PicturePoint = MIRITIA.Core.BusObjects.CMiscImageFile;
-using MIRITIA.Core.BusObjects;
 using Surveying;
 
 namespace XPAD.Survey

@@ -7,25 +7,12 @@ using Android.Support.V4.View;
 using Android.Views;
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Surveying;
-using MIRITIAHal;
-using MIRITIA.Components.Listener;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.DistanceMetre;
-using MIRITIA.Instruments.Motors;
-using MIRITIA.Instruments.Levels;
-using MIRITIA.Instruments.Servo;
 using BrileDex;
-using Surveying.Estructures;
-using Surveying.Commands;
 using Android.Support.V4.App;
-using XPAD.Gis;
-using XPAD.POI;
-using XPAD.Models;
-using XPAD.Commands.Reports;
 using Android.Graphics;
-using static MIRITIA.Instruments.GPS.LSEGPSData;
 
 namespace XPAD.Survey
 {

@@ -33,7 +33,7 @@ namespace XPAD.Survey
 		private PanelComboInput FMemoryType;
 
 		bool FStatic;
-		Surveying.SurveyDataStore FDocument;
+		Surveying.CommandLineInvoker FDocument;
 		MIRITIA.Instruments.GPS.GPSReceiver FGPS;
 
 		int FMemNumFiles;

@@ -6,11 +6,11 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Core;
 using Android.Support.V4.App;
-using A = Android.Support;
 using MIRITIA.Components.UI;
 
 namespace XPAD.Survey
 {
+    using A = Android.Support;
     public class Page1Fragment : Android.Support.V4.App.Fragment
     {
         public Android.Views.View view;

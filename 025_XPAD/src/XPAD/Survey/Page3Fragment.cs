@@ -17,8 +17,6 @@ using MIRITIA.GMaps;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
 
-using MIRITIA.WM10.Dlg;
-using MIRITIA.Android.Dlg;
 
 using MIRITIA.GMaps.WMS;
 

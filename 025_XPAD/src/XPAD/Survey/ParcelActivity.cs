@@ -32,8 +32,8 @@ namespace XPAD.Survey
         private PanelComboInput dlbrColore;
         private PanelComboInput dlbrTipoLinea;
 
-        Surveying.SurveyDataStore AppState;
-        Surveying.FieldbookPoint theParcelManager;
+        Surveying.CommandLineInvoker AppState;
+        Surveying.CadEntity theParcelManager;
 
         string[] CellLabels;
 

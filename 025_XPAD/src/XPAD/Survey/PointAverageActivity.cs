@@ -8,7 +8,6 @@ using MIRITIA.Core;
 using MIRITIA.Components.UI;
 
 using Surveying;
-using XPAD.Gpa;
 
 namespace XPAD.Survey
 {

@@ -5,7 +5,6 @@ using Android.Views;
 
 using MIRITIA.Components.UI;
 
-using XPAD.Gpa;
 
 namespace XPAD.Survey
 {

@@ -9,10 +9,7 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
 using XPAD.CAD;
-using IT.Syrotra.Phs;
-using TriangleNet;
 using Android.Graphics;
-using TriangleNet.IO;
 using Surveying;
 
 namespace XPAD.Survey

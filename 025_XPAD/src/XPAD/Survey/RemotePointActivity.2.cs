@@ -11,10 +11,7 @@ using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Instruments.GPS;
 using MIRITIA;
-using MIRITIA.Components.UI.Views;
-using MIRITIA.Modelling.Gis;
 using MIRITIA.Core;
-using MIRITIA.Instruments.BluetoothHelpers;
 using MIRITIA.Chart;
 using MIRITIA.Collaborative;
 

@@ -15,26 +15,12 @@ using Android.Support.V4.View;
 
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Controllers;
 using MIRITIA.Instruments;
-using MIRITIA.Services;
-using MIRITIA.Camera;
 using XPAD.GPS;
 using XPAD.TPS;
-using XPAD.Collaborative.Service;
-using XPAD.Collaborative.Data.Item;
 using MIRITIA;
 using SolriTra;
-using XPAD.Collaborative.Data;
 using System.IO;
-using XPAD.Messages;
-using XPAD.Survey.Dialog;
-using XPAD.Survey.Scene;
-using XPAD.Dialog;
-using XPAD.Dialog.Survey;
-using XPAD.Survey.Dialog.Survey;
-using XPAD.Graphics.Draw;
-using XPAD.Graphics.Object;
 using Surveying;
 
 namespace XPAD.Survey

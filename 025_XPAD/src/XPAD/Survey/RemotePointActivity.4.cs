@@ -16,28 +16,17 @@ using System.Timers;
 using Android.Graphics;
 
 using MIRITIA;
-using MIRITIA.SensorSystem;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
-using MIRITIA.PHoto;
-using MIRITIA.Instruments.IMU;
 using Android.Views.InputMethods;
 using XPAD.GPS;
-using XPAD.Collaborative;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.DXF;
+using static MIRITIA.Components.UI.ToolBar;
 using Newtonsoft.Json;
-using MIRITIA.Camera;
-using MIRITIA.Cloud.Components.Services.BingMaps;
-using MIRITIA.Cloud.Components.DataSets;
-using MIRITIA.Map;
 using MIRITIA.Instruments.GPS;
 using PubNubMessaging.Core;
 using MIRITIA.Cloud;
 using MIRITIA.Instruments;
-using MIRITIA.Cloud.DataSets;
 using MIRITIA.Collaborative;
-using MIRITIA.Import.Export;
 using Surveying;
 
 namespace XPAD.Survey

@@ -9,9 +9,8 @@ using MIRITIA;
 using MIRITIA.Instruments;
 using MIRITIA.Core;
 using static MIRITIA.Messages;
-using MIRITIA.Survey;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using XPAD.TPS;
 
 namespace XPAD.Survey
@@ -26,7 +25,7 @@ namespace XPAD.Survey
             if (tpsInstrument.IsMotorized)
             {
                 Intent intent = new Intent(this, typeof(XPAD.TPS.TPSRoboticSetup));
-                intent.PutExtra(TPSSetupBase.EntryKey, A.ConstantTable.GetInt(54188) != 0);
+                intent.PutExtra(TPSSetupBase.EntryKey, Surveying.ResourceIds.GetInt(54188) != 0);
                 StartActivityForResult(intent, SetupRequestCode);
                 return;
             }
@@ -161,17 +160,17 @@ namespace XPAD.Survey
             // Manual mode saves without computing coordinates.
             if (MeasureMode == TPSMeasureMode.MANUAL)
             {
-                SavePoint(A.ConstantTable.GetInt(54336) != 0);
+                SavePoint(Surveying.ResourceIds.GetInt(54336) != 0);
                 return;
             }
             // If the coordinate computation fails, a warning is shown and the UI is told the
             // measurement ended in error.
             if (CalculateSurveyPoints())
             {
-                SavePoint(A.ConstantTable.GetInt(54340) != 0);
+                SavePoint(Surveying.ResourceIds.GetInt(54340) != 0);
                 return;
             }
-            MIRITIA.Messages.MessageWarningOK(this, MainActivity.APP_NAME, Labels[A.ConstantTable.GetInt(54344)]);
+            MIRITIA.Messages.MessageWarningOK(this, MainActivity.APP_NAME, Labels[Surveying.ResourceIds.GetInt(54344)]);
             PostToUiThread(MeasureCallback.Error);
         }
         private void StartManualMeasure(bool IsColl, bool HorVertAsOne, bool DynamicHz, double HzAd, double VAd, XDouble PrismConstant)
@@ -210,7 +209,7 @@ namespace XPAD.Survey
             // remain in them.
             SurveyPointB = default(XYZPoint);
             SurveyPointC = default(XYZPoint);
-            bool result = Surveying.TraverseCalculator.ComputeCurvePoint(theCalcMode, AppHost.TpsConfig.StationPos, (double)AppHost.TpsConfig.InstrumHeight, A.ConstantTable.GetDouble(54360), TargetHorizontal, AppHost.TpsConfig.CorrectionAngle, TargetVertical, TargetDistance.Value, PressureValue, TemperatureValue, HumidityValue, WavelengthValue, PrismConstant, A.ConstantTable.GetInt(54368) != 0, AppHost.SurveyConfig.AverageElevation, AppHost.SurveyConfig.ScaleFactor, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity, out SurveyPointA, out SurveyPointB, out SurveyPointC);
+            bool result = Surveying.TraverseCalculator.ComputeCurvePoint(theCalcMode, AppHost.TpsConfig.StationPos, (double)AppHost.TpsConfig.InstrumHeight, Surveying.ResourceIds.GetDouble(54360), TargetHorizontal, AppHost.TpsConfig.CorrectionAngle, TargetVertical, TargetDistance.Value, PressureValue, TemperatureValue, HumidityValue, WavelengthValue, PrismConstant, Surveying.ResourceIds.GetInt(54368) != 0, AppHost.SurveyConfig.AverageElevation, AppHost.SurveyConfig.ScaleFactor, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity, out SurveyPointA, out SurveyPointB, out SurveyPointC);
             return result;
         }
         private void RunLockPrismTask(object sender, EventArgs args)

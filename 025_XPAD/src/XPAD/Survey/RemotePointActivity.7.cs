@@ -13,20 +13,14 @@ using Android.Support.V4.View;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
 using SolriTra;
 
-using IT.Syrotra.Phs;
-using IT.Syrotra.Phs.Contracts;
-using IT.Syrotra.Base.Types;
 
-using XPAD.SurveyParams;
-using XPAD.LayerMeasure;
 using XPAD.GPS;
 using XPAD.TPS;
-using XPAD.Utility;
 
 namespace XPAD.Survey {
 	public partial class RemotePointActivity : BaseTabFormActivity, IOnBarListener, ViewPager.IOnPageChangeListener {

@@ -21,18 +21,12 @@ using MIRITIA.Instruments.TPS;
 
 using XPAD.GPS;
 using XPAD.Instruments;
-using MIRITIA.Components.Sleeve;
-using XPAD.Sleeve;
 using XPAD.TPS;
-using XPAD.Measure;
-using XPAD.Check;
 
 using Surveying;
 
-using AndroidInterface = XPAD.UI.AndroidInterface;
-using Symbols = MIRITIA.Core.Symbols;
 using System.Threading;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Android.Graphics;
 
 namespace XPAD.Survey
@@ -72,6 +66,8 @@ namespace XPAD.Survey
         internal short pointRequestCode;
         internal short CameraWizardRequestCode;
         internal CommandLineInvoker AppHost;
+        // The pieces of this class read the job document as AppState.
+        private Surveying.CommandLineInvoker AppState => AppHost;
         internal PageRequest State;
         internal MeasureCallback pointEditor;
         internal RemotePoint_Page1Fragment FirstPage;

@@ -7,22 +7,15 @@ using System;
 using SolriTra;
 using SolriTra.Components;
 using PelneDor;
-using PelneDor.Models;
-using MIRITIALanguageManager;
 using Android.Content;
-using PelneDor.Locations;
 using Java.Util;
 using Android.Graphics;
-using MIRITIAComponents.Interfaces;
-using Org.Apache.Http;
 using Uri = Android.Net.Uri;
 using Android.Graphics.Drawables;
-using SolriFen.Fragments;
 using XPAD.Survey;
 using Java.Interop;
 using Android.Support.V4.App;
 using Android.Webkit;
-using Com.Camera.Simplemjpeg;
 
 namespace XPAD.Survey
 {

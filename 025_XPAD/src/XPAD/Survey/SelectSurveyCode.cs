@@ -37,7 +37,7 @@ namespace XPAD.Survey
         internal SelectSurveyCode_QCodeFragment ExtraCodesFragment;
         private string[] m_FragmentTitles = new string[4];
 
-        private Surveying.SurveyDataStore m_Document;
+        private Surveying.CommandLineInvoker m_Document;
         internal string[] LocalizedStrings;
         internal SurveyCode SelectedSurveyCode;
         internal bool AllowPaging;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Xamarin.Android;
 namespace XPAD.Survey
 {
     public class SelectSurveyCode_QCodeFragment : Android.Support.V4.App.Fragment
@@ -14,7 +13,7 @@ namespace XPAD.Survey
 
         private SelectSurveyCode_QCodeFragment.QCodeAdapter codeAdapter;
 
-        internal Surveying.SurveyDataStore SurveyDocument;
+        internal Surveying.CommandLineInvoker SurveyDocument;
 
         private System.Collections.Generic.List<SurveyCode> pageCodes;
 

@@ -4,7 +4,6 @@ using Android.Util;
 using Android.Content;
 using Android.Widget;
 using Android.Support.V4.App;
-using Android.Support.V4.Widget;
 using Android.Support.V4.View;
 
 using System.Collections.Generic;
@@ -12,7 +11,6 @@ using MIRITIA.Components;
 using MIRITIA;
 using MIRITIA.Components.UI;
 using MIRITIA.Dialogs;
-using MIRITIA.FantaEntities;
 
 namespace XPAD.Survey
 {
@@ -29,7 +27,7 @@ namespace XPAD.Survey
 		const short PAGEUTM = 2;
 		
 		internal string[] TabTitles;
-		internal Surveying.SurveyDataStore Document;
+		internal Surveying.CommandLineInvoker Document;
 		internal List<TTopoPoint> GpsPoints;
 		List<TTopoPoint> vBaseObsPointList;
 		internal ShiftGPSBase_ParamFragment ParamFragment;
@@ -261,7 +259,7 @@ namespace XPAD.Survey
 				// are checked.
 				for (int iFieldbook = Document.Survey.Fieldbook.Count - 1; iFieldbook >= 0; iFieldbook--)
 				{
-					Surveying.FieldbookPoint mf = Document.Survey.Fieldbook [iFieldbook];
+					XPAD.FieldbookBase mf = Document.Survey.Fieldbook [iFieldbook];
 					if (mf.EntityType () == TEntityType.ENTFIELDBOOKMEASUREGPS)
 					{
 						FieldbookMeasureGPS mFldBkMeaGps = (FieldbookMeasureGPS)mf;

@@ -12,29 +12,15 @@ using Android.Telephony;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using MIRITIA.Context;
-using MIRITIA.Context.Model;
-using MIRITIA.Context.File;
-using MIRITIA.Context.Options;
-using MIRITIA.Context.Model.Collections;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
 using Java.Security;
 using Android.Hardware;
-using Android.Support.V4.Graphics.Drawable;
 using Android.Support.V4.View;
-using Javax.Xml.Datatype;
 using Java.Lang;
-using XPAD.Context;
 using Android.Preferences;
 using System.Timers;
-using MIRITIA.Context.Converter;
-using Android.Nfc;
-using MIRITIA.Context.DXFIO;
-using MIRITIA.PhsCorrections;
 using MIRITIA.Collaborative;
-using MIRITIA.PhsCorrections.Azimuthal;
-using Android.Support.V4.Content;
 
 
 namespace XPAD.Survey
@@ -124,7 +110,7 @@ namespace XPAD.Survey
                     // The lower bound comes from the shared constant table rather than a literal;
                     // when the point count does not exceed it, the fields keep whatever they last
                     // showed instead of being cleared.
-                    if (hostActivity.GpsPoints.Count > Surveying.ConstantTable.GetInt(50520))
+                    if (hostActivity.GpsPoints.Count > Surveying.ResourceIds.GetInt(50520))
                         {
                         // The same axis-order flag decides the captions in OnCreateView, so the
                         // values must follow the same swap or the first field would show north

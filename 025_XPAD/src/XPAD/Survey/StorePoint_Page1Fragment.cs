@@ -8,8 +8,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using MIRITIA.Core;
-using MIRITIA.Survey;
-using MIRITIA.Survey;
 using MIRITIA.Core;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using PointF = System.Drawing.PointF;
 
 using Android.Graphics;
-using PointCl = MIRITIA.Collaborative.PointCl;
-using PointB = MIRITIA.Core.PointB;
-using Line = MIRITIA.Graph.Line;
 using MIRITIA;
 
 using PointListF = System.Collections.Generic.List<System.Drawing.PointF>;

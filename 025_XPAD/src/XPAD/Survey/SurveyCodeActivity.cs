@@ -17,7 +17,6 @@ using Android.Hardware;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Cad;
-using MIRITIA.Cad.Symbols;
 using MIRITIA.Components.UI;
 
 using MIRITIA.Components;

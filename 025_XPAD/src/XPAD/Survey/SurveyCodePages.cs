@@ -8,12 +8,8 @@ using Android.Graphics;
 
 using System;
 
-using MIRITIA.DxfImpExp;
 using MIRITIA.Core;
-using MIRITIA.DXF;
-using MIRITIA.Language;
 
-using XPAD.Core;
 using XPAD.GIS;
 
 using XPAD.CAD;

@@ -36,7 +36,7 @@ namespace XPAD.Survey
             this.ownerActivity = activity;
             charCodes = new List<int>();
             selectedCharCode = ownerActivity.currentCode.SymbolID;
-            if (selectedCharCode < Surveying.ConstantTable.GetInt(220303)) selectedCharCode = Surveying.ConstantTable.GetInt(220307);
+            if (selectedCharCode < Surveying.ResourceIds.GetInt(220303)) selectedCharCode = Surveying.ResourceIds.GetInt(220307);
             FillCharsList();
         }
 
@@ -72,7 +72,7 @@ namespace XPAD.Survey
 
         internal void ResetSelection()
         {
-            selectedCharCode = Surveying.ConstantTable.GetInt(220267);
+            selectedCharCode = Surveying.ResourceIds.GetInt(220267);
             FillCharsList();
             FillData();
         }
@@ -138,7 +138,7 @@ namespace XPAD.Survey
         {
             SurveyCodeActivity activity;
             List<int> charCodes;
-            Surveying.SurveyDataStore doc;
+            Surveying.CommandLineInvoker doc;
             XCADFont font;
 
             public SymbolAdapter(SurveyCodeActivity activity, List<int> objects, ListView listView) : base(activity, activity, listView, objects, Resource.Layout.lblist_item_symbol, Resource.Id.itemMark)
@@ -179,7 +179,7 @@ namespace XPAD.Survey
                     holder.cadSymbol.Data = "A";
                     holder.lbSymbol.Text = activity.originalLayerName;
                 }
-                else if (charCode > Surveying.ConstantTable.GetInt(220327))
+                else if (charCode > Surveying.ResourceIds.GetInt(220327))
                 {
                     holder.cadSymbol.Data = charCode.ToString();
                     TCADChar ch = font.GetChar(charCode);

@@ -11,15 +11,7 @@ using Android.Runtime;
 using Android.Preferences;
 using Android.Graphics;
 using MIRITIA.Cad;
-using MIRITIA.Components.Dxf;
-using MIRITIA.GeoCoordinates;
-using XPAD.Panel;
-using XPAD.Cloud;
-using XPAD.PubNub;
 
-using XPADImpExp.XPad.Types;
-using XPADImpExp.XPad.Db;
-using XPADImpExp.Survey;
 
 using Surveying;
 
@@ -411,12 +403,10 @@ namespace XPAD.Survey
         {
             if (TempMeasList == null)
             {
-                TempMeasList = new List<FieldbookPoint>();
+                TempMeasList = new List<CadEntity>();
             }
 
-            // The cast throws InvalidCastException for any FieldbookBase that is not a
-            // FieldbookPoint.
-            TempMeasList.Add((FieldbookPoint)measure);
+            TempMeasList.Add((CadEntity)measure);
         }
 
         public FieldbookBase GetTmpMeasureObj(Int32 index)
@@ -542,13 +532,13 @@ namespace XPAD.Survey
     #region IComparer
 
     /// <summary>
-    /// Both comparers cast to TTopoPoint, so sorting a list holding other FieldbookPoint types
+    /// Both comparers cast to TTopoPoint, so sorting a list holding other CadEntity types
     /// throws InvalidCastException. bDesc swaps the operands to reverse the order.
     /// </summary>
-    public class TTopoPointsSortClassDate : IComparer<FieldbookPoint>
+    public class TTopoPointsSortClassDate : IComparer<CadEntity>
     {
         public Boolean bDesc = false;
-        int IComparer<FieldbookPoint>.Compare(FieldbookPoint a, FieldbookPoint b)
+        int IComparer<CadEntity>.Compare(CadEntity a, CadEntity b)
         {
             TTopoPoint pA = (TTopoPoint)a;
             TTopoPoint pB = (TTopoPoint)b;
@@ -566,10 +556,10 @@ namespace XPAD.Survey
 
     }
 
-    public class TTopoPointsSortClassName : IComparer<FieldbookPoint>
+    public class TTopoPointsSortClassName : IComparer<CadEntity>
     {
         public Boolean bDesc = false;
-        int IComparer<FieldbookPoint>.Compare(FieldbookPoint a, FieldbookPoint b)
+        int IComparer<CadEntity>.Compare(CadEntity a, CadEntity b)
         {
             TTopoPoint pA = (TTopoPoint)a;
             TTopoPoint pB = (TTopoPoint)b;

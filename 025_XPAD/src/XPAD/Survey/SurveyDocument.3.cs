@@ -6,7 +6,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using MIRITIA.Components.UI.Dialogs;
+using static MIRITIA.Components.UI.Dialogs;
 using MIRITIA.Core;
 using Surveying;
 

@@ -2,10 +2,6 @@ using System;
 using System.Linq;
 using System.Xml.Serialization;
 using MIRITIA.Core;
-using MIRITIA.Survey;
-using MIRITIA.Activities;
-using MIRITIA.Point;
-using MIRITIA.Math;
 using Surveying;
 
 namespace XPAD.Survey
@@ -18,7 +14,7 @@ namespace XPAD.Survey
         /// point is a candidate only if it is not flagged ptfNoComputed and is not a stakeout,
         /// polyline stakeout start/end or start point.
         /// </summary>
-        public bool GetNextPointToStakeout(bool bSinglePoint, StakeoutNextPointMode nextpoint, MIRITIA.Point.TTopoPoint pCurrPoint, bool bCoords, MIRITIA.Core.XYZPoint pCurrPos, out MIRITIA.Point.TTopoPoint pNextPoint)
+        public bool GetNextPointToStakeout(bool bSinglePoint, StakeoutNextPointMode nextpoint, TTopoPoint pCurrPoint, bool bCoords, MIRITIA.Core.XYZPoint pCurrPos, out TTopoPoint pNextPoint)
         {
             bool bRes = false;
             pNextPoint = null;
@@ -31,9 +27,9 @@ namespace XPAD.Survey
                     // pCurrPos are never chosen, so the result can be false even when candidates
                     // exist.
                     double DistanceMin = 500.0, Distance;
-                    MIRITIA.Point.TTopoPoint pTopoPoint = null;
-                    MIRITIA.Point.TTopoPoint pNearestPoint = null;
-                    MIRITIA.Point.TTopoPoint pPoint;
+                    TTopoPoint pTopoPoint = null;
+                    TTopoPoint pNearestPoint = null;
+                    TTopoPoint pPoint;
 
                     bool bReference = false;
 
@@ -59,9 +55,9 @@ namespace XPAD.Survey
                     for (int i = 0; i < PointCount; i += 1)
                     {
                         if (bReference == true)
-                            pTopoPoint = (MIRITIA.Point.TTopoPoint)DatumPoints[i];
+                            pTopoPoint = (TTopoPoint)DatumPoints[i];
                         else
-                            pTopoPoint = (MIRITIA.Point.TTopoPoint)TopoPoints[i];
+                            pTopoPoint = (TTopoPoint)TopoPoints[i];
 
                         // The current point is skipped by ID so the nearest search never returns
                         // the point already being staked out.
@@ -200,9 +196,9 @@ namespace XPAD.Survey
                                 }
 
                                 if (bReference == true)
-                                    pTopoPoint = (MIRITIA.Point.TTopoPoint)DatumPoints[ires];
+                                    pTopoPoint = (TTopoPoint)DatumPoints[ires];
                                 else
-                                    pTopoPoint = (MIRITIA.Point.TTopoPoint)TopoPoints[ires];
+                                    pTopoPoint = (TTopoPoint)TopoPoints[ires];
 
                                 bPointOk = ((((pTopoPoint.PointFlags & PointFlagsConst.ptfNoComputed) == 0) &&
                                             (pTopoPoint.PointType != MIRITIA.Point.TopoPointType.TPYStakeOut) &&
@@ -239,7 +235,7 @@ namespace XPAD.Survey
                             // The same 500.0 radius limits the search in the stakeout list.
                             double DistanceMin = 500.0, Distance;
                             int indxMin = -1;
-                            MIRITIA.Point.TTopoPoint pTopoPoint = null;
+                            TTopoPoint pTopoPoint = null;
 
                             for (int i = 0; i < StakeoutPointsList.Count; i += 1)
                             {

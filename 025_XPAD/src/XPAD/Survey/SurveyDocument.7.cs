@@ -7,8 +7,6 @@ using MIRITIA.Core;
 using Surveying;
 
 using XPAD.GIS;
-using XPAD.MeasureDevices;
-using XPAD.Model;
 
 namespace XPAD.Survey
 {

@@ -5,7 +5,6 @@ using MIRITIA.Core;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.Level;
 using MIRITIA.Collaborative;
 
 namespace XPAD.Survey

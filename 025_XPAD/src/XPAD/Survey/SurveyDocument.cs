@@ -8,7 +8,6 @@ using MIRITIA.Instruments;
 using MIRITIA.Cad;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
-using MIRITIA.Core.Math;
 using Surveying;
 
 namespace XPAD.Survey

@@ -3,8 +3,6 @@ using MIRITIA.Core;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Monitor;
-using XPAD.P;
-using XPAD.Measure;
 using XPAD.Surfaces;
 
 namespace XPAD.Survey

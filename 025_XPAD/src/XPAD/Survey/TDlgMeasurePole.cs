@@ -6,7 +6,6 @@ using Android.Views;
 using Android.Widget;
 
 using MIRITIA.Components.UI;
-using MIRITIA.Controllers;
 using MIRITIA.Core;
 using MIRITIA.Instruments.TPS;
 
@@ -30,7 +29,7 @@ namespace XPAD.Survey
         private TextView tbxCaption;
         private string strFileName;
         private TPSInstrument TpsInstrument;
-        private SurveyDataStore AppState;
+        private CommandLineInvoker AppState;
         private PolePointsAdapter gTargetAdapter;
         private List<SurveyBounds> gListMeasurePointL15;
         private System.Collections.ArrayList gSurveyRoadsSetting;
@@ -287,7 +286,7 @@ namespace XPAD.Survey
                             MIRITIA.Messages.MessageInformationOK(this, MainActivity.APP_NAME, CellLabels[57] + Common.CRCR + CellLabels[58] + " " + AppState.Formatting.FormatName(deltaTrg2, false) + Common.CRCR + CellLabels[59] + " " + AppState.Formatting.FormatName(dltTrg1, false));
                             break;
                         default:
-                            MIRITIA.Messages.MessageInformationYesNo(this, MainActivity.APP_NAME, CellLabels[57] + Common.CR + FormatTargetName(iRefTarget) + StringLookup.GetString2(3645) + FormatTargetName(iRefMedido) + Common.CR + AppState.Formatting.FormatName(deltaTrg2, false) + Common.CRCR + CellLabels[59], dlgMidePuntoDuplicado);
+                            MIRITIA.Messages.MessageInformationYesNo(this, MainActivity.APP_NAME, CellLabels[57] + Common.CR + FormatTargetName(iRefTarget) + StringTable.GetString2(3645) + FormatTargetName(iRefMedido) + Common.CR + AppState.Formatting.FormatName(deltaTrg2, false) + Common.CRCR + CellLabels[59], dlgMidePuntoDuplicado);
                             break;
                     }
 
@@ -367,7 +366,7 @@ namespace XPAD.Survey
 
             if (!btnActivado && TrgtMP != null)
             {
-                MIRITIA.Messages.MessageInformationYesNo(this, MainActivity.APP_NAME, CellLabels[63] + Common.CR + FormatTargetName(TrgtMP.IDTarget) + StringLookup.GetString2(3645) + FormatTargetName(iRefAnterior) + Common.CR + AppState.Formatting.FormatName(resultado, false) + Common.CRCR + CellLabels[80], dlgContinueCalculatePole);
+                MIRITIA.Messages.MessageInformationYesNo(this, MainActivity.APP_NAME, CellLabels[63] + Common.CR + FormatTargetName(TrgtMP.IDTarget) + StringTable.GetString2(3645) + FormatTargetName(iRefAnterior) + Common.CR + AppState.Formatting.FormatName(resultado, false) + Common.CRCR + CellLabels[80], dlgContinueCalculatePole);
             }
             else
             {
@@ -453,7 +452,7 @@ namespace XPAD.Survey
                             Intent PutExtras5 = MyIntent.PutExtra("OPERATINGMODE", false);
                             Intent PutExtras6 = MyIntent.PutExtra("VIEWPARAMS", false);
                             Intent PutExtras7 = MyIntent.PutExtra("VIEW_STORE_COMPLETE", false);
-                            Intent PutExtras8 = MyIntent.PutExtra(StringLookup.GetString2(10208), false);
+                            Intent PutExtras8 = MyIntent.PutExtra(StringTable.GetString2(10208), false);
                             Intent PutExtras9 = MyIntent.PutExtra("NREFLECTORS", gPoleSettings.NReflector);
                             MyIntent.PutExtra("iPosicionTarget", iRefTarget);
                             Intent PutExtras10 = MyIntent.PutExtra("SATATIONINFO", 0);

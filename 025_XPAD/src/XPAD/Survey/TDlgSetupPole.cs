@@ -11,9 +11,8 @@ using Android.Widget;
 
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments.TPS;
-using XPAD.Data;
 using XPAD.Instruments;
 
 namespace XPAD.Survey

@@ -8,7 +8,7 @@ using Android.Runtime;
 
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;

@@ -12,24 +12,16 @@ using Android.App;
 using Android.Text;
 
 using MIRITIA;
-using MIRITIA.Maths;
 using MIRITIA.Core;
 using MIRITIA.Cad;
-using MIRITIA.Core.Database;
 using MIRITIA.Monitor;
 using MIRITIA.Chart;
-using MIRITIA.Media;
-using MIRITIA.GPS;
-using MIRITIA.GPS.Sensors;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Modelling;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.Map;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.UI.Dialogs;
-using MIRITIA.Components.UI.QuickActionWidget;
-using MIRITIA.Components.Xpc.SmartPole;
+using static MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.Dialogs;
+using static MIRITIA.Components.UI.QuickActionWidget;
 using Surveying;
 
 namespace XPAD.Survey

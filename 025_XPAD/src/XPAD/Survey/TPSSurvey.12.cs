@@ -10,13 +10,11 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Documents;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments;
 using Messages = MIRITIA.Messages;
 using UI = MIRITIA.Components.UI;
 using Util = MIRITIA.Core.Common;
-using XPAD.Math.Functions;
 using MIRITIA.Core;
 using Surveying;
 

@@ -16,9 +16,8 @@ using MIRITIA.Components.UI;
 using static MIRITIA.Messages;
 using MIRITIA.Core;
 using static MIRITIA.Core.Common;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.UI.QuickActionWidget;
-using MIRITIA.Loc;
+using static MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.QuickActionWidget;
 using XPAD.TPS;
 
 namespace XPAD.Survey

@@ -9,17 +9,14 @@ using Android.Views;
 using XPAD;
 using XPAD.TPS;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Instruments.TPS.Alrinor;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments.GPS;
 using Android.Hardware;
-using MIRITIA.Instruments.Base;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments;
-using MIRITIA.Components.UI.QuickActionWidget;
+using static MIRITIA.Components.UI.QuickActionWidget;
 using System.Xml.Serialization;
-using PointCloudGrid;
 using Surveying;
 
 namespace XPAD.Survey

@@ -17,10 +17,9 @@ using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.Collaborative;
 using MIRITIA.Instruments;
-using MIRITIA.Dxf.Writer;
 
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.UI.QuickActionWidget;
+using static MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.QuickActionWidget;
 
 using XPAD.TPS;
 

@@ -10,34 +10,21 @@ using Android.Util;
 
 using Android.Graphics.Drawables;
 using Android.Preferences;
-using Xamarin.Android.ButtonKit;
 using Android.Hardware;
 
 using Android.Content.PM;
 
-using MJpegViewSample;
-using MIRITIA.Instruments.CameraB;
-using Xamarin.Android.ButtonKit.Events;
 using MIRITIA.XDoButton;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 
 
 using MIRITIA.Cad;
-using MIRITIA.Cad.Drawables;
 using MIRITIA.Core;
 
 using XPAD.Instruments;
-using MIRITIA.Pnezd;
-using MIRITIA.MJpeg;
-using XPAD.Pnezd;
-using MIRITIA.Core.Pnezd;
 
-using MIRITIA.Commandline;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Instruments.LDISTO;
-using MIRITIA.Cad.DataBinding;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.EditText;
 using MIRITIA.GMaps;
 
 namespace XPAD.Survey

@@ -9,27 +9,13 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.BarCodeReader;
 using MIRITIA.Core;
-using MIRITIA.Exceptions;
-using MIRITIA.Instruments.CAM;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.SMARTPole;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Instruments.TPS.Measure;
-using MIRITIA.Instruments.TPS.Protocol;
-using MIRITIA.Modelling;
-using MIRITIA.Services;
-using MIRITIA.Support;
-using MIRITIA.Support.COGO;
 using Surveying;
 using System;
 using System.ComponentModel;
-using XPAD.ETS;
-using XPAD.ETSMirror;
-using XPAD.ETT;
 using XPAD.TPS;
-using XPAD.Utility;
 
 namespace XPAD.Survey
 {

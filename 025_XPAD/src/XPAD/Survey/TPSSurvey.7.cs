@@ -15,24 +15,18 @@ using Java.Util;
 using MIRITIA.Instruments.GPS;
 using XPAD.MAP;
 using MIRITIA.Components.UI;
-using System.Json;
 using MIRITIA.Instruments.TPS;
-using XPAD.Cloud;
-using XPAD.Cloud.Tasks;
 using Android.Preferences;
 using Android.Provider;
-using XPAD.TOPO;
 using Osmdroid.Views.Overlay;
 using MIRITIA.Cad;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.UI.QuickActionWidget;
+using static MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.QuickActionWidget;
 using Android.Views.InputMethods;
-using MIRITIA.Messages;
+using static MIRITIA.Messages;
 using Android.Hardware;
 using MIRITIA.Core;
 using MIRITIA.GMaps.WMS;
-using MIRITIA.Messages.Toast;
-using MIRITIA.Components.Instruments.GPS;
 using Surveying;
 
 namespace XPAD.Survey

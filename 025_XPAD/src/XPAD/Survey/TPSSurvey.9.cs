@@ -9,7 +9,7 @@ using Android.Widget;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;
@@ -66,15 +66,15 @@ namespace XPAD.Survey
             string msgTmp = "";
             if (g1f1 > surveyContext.SurveyConfig.TPSHATolerance)
             {
-                msgTmp = msgTmp + messages[9] + A.StringLookup.GetString2(435) + surveyContext.LineStore.FormatHorizontalAngle(g1f1) + Common.CR;
+                msgTmp = msgTmp + messages[9] + Surveying.StringTable.GetString2(435) + surveyContext.LineStore.FormatHorizontalAngle(g1f1) + Common.CR;
             }
             if (g2f1 > surveyContext.SurveyConfig.TPSVATolerance)
             {
-                msgTmp = msgTmp + messages[10] + A.StringLookup.GetString2(435) + surveyContext.LineStore.FormatVerticalAngle(g2f1) + Common.CR;
+                msgTmp = msgTmp + messages[10] + Surveying.StringTable.GetString2(435) + surveyContext.LineStore.FormatVerticalAngle(g2f1) + Common.CR;
             }
             if (sdg1 > surveyContext.SurveyConfig.TPSSDTolerance)
             {
-                msgTmp = msgTmp + messages[11] + A.StringLookup.GetString2(435) + surveyContext.LineStore.FormatName(sdg1) + Common.CR;
+                msgTmp = msgTmp + messages[11] + Surveying.StringTable.GetString2(435) + surveyContext.LineStore.FormatName(sdg1) + Common.CR;
             }
 
             // Any non-empty message means at least one tolerance was exceeded.
@@ -132,7 +132,7 @@ namespace XPAD.Survey
             gpsFollowEnabled = false;
 
             tpsInstrument.StopMeasure();
-            FinishOnUiThread(A.ConstantTable.GetInt(266465));
+            FinishOnUiThread(Surveying.ResourceIds.GetInt(266465));
             completed();
         }
 

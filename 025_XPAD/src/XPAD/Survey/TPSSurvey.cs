@@ -9,8 +9,8 @@ using Android.Widget;
 
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.QuickActionWidget;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.QuickActionWidget;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
 using MIRITIA.GMaps;
 using MIRITIA.Instruments.GPS;

@@ -1,13 +1,7 @@
 using System.Timers;
 
 using XPAD.Survey;
-using XPAD.Survey.OSM;
-using XPAD.Survey.IO;
 using XPAD.TPS;
-using XPAD.Utilities;
-using XPAD.UI.Main;
-using XPAD.UI.Toolbars;
-using XPAD.UI.WorkSessions;
 
 using Surveying;
 
@@ -20,20 +14,13 @@ using Android.Content.PM;
 using Android.Hardware;
 using Android.Runtime;
 
-using Android.Support.V4.Content;
 using Android.Support.V4.App;
-using Java.Util.Concurrent;
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Utils;
-using MIRITIA.Components.UI.Dialogs;
-using MIRITIA.Components.UI.Themes;
-using MIRITIA.Instruments.Core;
+using static MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.Dialogs;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Instruments.Monitor;
 using MIRITIA.Geometry;
-using MIRITIA.Instruments.Core.IO;
 
 namespace XPAD.Survey
 {

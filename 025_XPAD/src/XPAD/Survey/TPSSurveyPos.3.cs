@@ -1,6 +1,5 @@
 using System;
 
-using Android.Animation;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -18,27 +17,16 @@ using Android.Widget;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Controls;
-using MIRITIA.Gis.Map;
-using MIRITIA.IO;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.GPS.AtlAgr;
-using MIRITIA.Instruments.GPS.NMEA;
-using MIRITIA.Instruments.GPS.UBlox;
-using MIRITIA.Instruments.GPSLevel;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Monitor;
 using MIRITIA.Update;
 using MIRITIA.XDoButton;
-using MIRITIALang = MIRITIA.Language.LanguageManager;
 
-using XPAD.Controls;
 using XPAD.GPS;
 using XPAD.Instruments;
-using XPAD.IO;
 using XPAD.TPS;
-using XPAD.XPADCC;
 
 using Surveying;
 

@@ -17,16 +17,14 @@ using Android.Hardware;
 
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
 
 using XPAD;
-using XPAD.Tools;
 
 using Surveying;
 
-using Strings = MIRITIA.Languages.XDictionary;
 
 namespace XPAD.Survey
 {

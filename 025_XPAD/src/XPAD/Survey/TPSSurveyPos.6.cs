@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Timers;
 
-using Android.Os;
 using Android.App;
 using Android.Graphics;
 using Android.Widget;

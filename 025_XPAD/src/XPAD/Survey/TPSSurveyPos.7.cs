@@ -11,21 +11,13 @@ using Android.Hardware;
 using Android.Content.PM;
 
 using MIRITIA.Core;
-using MIRITIA.Log;
-using MIRITIA.Maps;
-using MIRITIA.Maps.Controls;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.Maps;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Core.Persistence;
-using MIRITIA.Tools;
-using XPAD.Commons;
+using static MIRITIA.Components.UI.ToolBar;
 
 using XPAD.Settings;
 using Android.Graphics;
-using XPAD.Points;
 using MIRITIA.Instruments;
 using Surveying;
 

@@ -12,9 +12,7 @@ using System.Timers;
 
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.MonoAndroid;
 using MIRITIA.XDoButton;
-using MIRITIA.XDoButton.Dialog;
 
 
 using System.Xml.Serialization;

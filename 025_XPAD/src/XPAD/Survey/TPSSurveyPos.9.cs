@@ -6,16 +6,10 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
-using MIRITIA.Instruments.Hardware.TPS;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Modelling.Math;
-using MIRITIA.Modelling.Topography;
 using System;
 using Surveying;
-using XPAD.MobileAPP.Activities;
-using XPAD.Resources;
 using XPAD.TPS;
-using XPAD.Utilities;
 
 namespace XPAD.Survey
 {

@@ -6,26 +6,15 @@ using Android.Widget;
 using Android.OS;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Instruments.TPS.Contracts.Interfaces;
 using MIRITIA.Core;
-using MIRITIA.Modelling;
 using MIRITIA.Components.UI;
-using MIRITIA.Survey;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Android.Graphics;
 using Android.Views;
-using MIRITIA.LanguageManager;
-using MIRITIA.XDO;
-using MIRITIA.XDO.XDoBaseBeaconReceiver;
 using Android.Runtime;
-using MIRITIA.Modelling.Data;
-using MIRITIA.Spatial;
 using Android.Views.InputMethods;
 using Android.Hardware;
-using MIRITIA.PrismMounts;
 using XPAD.TPS;
-using XPAD.XPADMonitoring;
-using XPAD.XPADMonitoring.Model;
 
 namespace XPAD.Survey
 {
@@ -102,7 +91,9 @@ namespace XPAD.Survey
 		private int CurrentTargetIndex;
 		private bool isCalibrated;
 		private TPSInstrument instrument;
-		private Surveying.SurveyDataStore SurveyContext;
+		private Surveying.CommandLineInvoker SurveyContext;
+		// The pieces of this class read the job document as AppState.
+		private Surveying.CommandLineInvoker AppState => SurveyContext;
 		private bool UseAutoFace;
 		private TTopoPoint topoPoint;
 		private FieldbookMeasureTPS fieldbookMeasure;

@@ -10,7 +10,6 @@ using MIRITIA.Core;
 using MIRITIA.CoordTransf;
 using MIRITIA.GMaps;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Phs;
 using Newtonsoft.Json;
 using Surveying;
 using System;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Android.Util;
-using XPAD.Model;
 
 
 namespace XPAD.Survey

@@ -8,7 +8,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using StringRes = XPad.Resource.String;
+using StringRes = XPAD.Resource.String;
 using Android.Support.V4.App;
 
 using MIRITIA.Core;
@@ -16,70 +16,33 @@ using MIRITIA.Collaborative;
 using MIRITIA;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Core.GPSDevice;
 using System.Xml.Serialization;
 
-using MIRITIA.Core.Model;
 using System.Net.NetworkInformation;
 using System.Web;
 
-using MIRITIA.Crypto;
-using MIRITIA.Core.CloudService;
 
-using XPAD.Cloud;
-using XPAD.Object;
-using XPAD.ImpEx;
 using XPAD.GPS;
-using XPAD.Schemas;
-using XPAD.Core;
 
-using MIRITIA.Components.Measurement;
 using Ionic.Zlib;
 using MIRITIA.Dialogs;
-using MIRITIA.Core.Camera;
-using MIRITIA.Core.Camera.Advanced.SonyAPI;
-using MIRITIA.Core.Camera.Advanced.Android;
 
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using static Android.Icu.Text.ListFormatter;
 
-using static XPAD.Observations.Unspecified.UDPMeasure;
-using XPAD.Components;
-using static Android.Renderscripts.ScriptGroup;
 
-using XPAD.Import_Export;
 
 
 using Android.Graphics;
 
-using MIRITIA.GoogleMaps;
 
 using MIRITIA.XDoButton;
-using XPAD.EDM;
-using XPAD.ValueWheelComponent;
-using XPAD.GPS.Thales;
-using XPAD.TotalStation;
-using XPAD.COGO;
 
-using MIRITIA.Instruments.Alrinor;
-using static Android.Content.ClipData;
-using XPAD.COGO.Measures;
 using Android.Opengl;
 using Android.Bluetooth;
-using static MIRITIA.Instruments.Brimeto.DC;
-using XPAD.Cameras;
-using MIRITIA.Chart.Graph;
-using MIRITIA.Instruments.Zalnolix;
-using MIRITIA.Instruments.FOIF;
-using MIRITIA.Dxf;
-using MIRITIA.Dxf.Tables;
-using XPAD.COGO.PickFilter;
-using MIRITIA.Components.Collaborative;
 using Android.Graphics.Drawables;
 using Android.Gms.Maps.Model;
-using MIRITIA.MapsMonitor;
 
 
 namespace XPAD.Survey

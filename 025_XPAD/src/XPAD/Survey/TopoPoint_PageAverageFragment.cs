@@ -19,12 +19,11 @@ using Javax.Microedition.Khronos.Egl;
 using Javax.Microedition.Khronos.Opengles;
 
 using XPAD;
-using XPAD.XDoBox;
 using Surveying;
 
 // Interfaces
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.PopupWindows;
+using static MIRITIA.Components.UI.PopupWindows;
 using Android.Support.V4.App;
 
 namespace XPAD.Survey

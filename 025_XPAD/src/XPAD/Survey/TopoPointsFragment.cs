@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using A = Android;
 using J = Java;
-using MIRITIA.Components.UI.PopupWindows;
+using static MIRITIA.Components.UI.PopupWindows;
 using Surveying;
 
 namespace XPAD.Survey
 {
+    using A = Android;
 	/// <summary>
 	/// Fragment for topographic points.
 	/// </summary>

@@ -9,7 +9,7 @@ namespace XPAD.Survey {
         /// empty catch. Any exception therefore stops output at that point, leaves the rows already
         /// added in the document, and returns to the caller with no signal.
         /// </summary>
-        private void WriteSurveyReport(MIRITIA.Report.XPADReport document) {
+        private void WriteLocalizationReport(MIRITIA.Report.XPADReport document) {
             try {
                 // All styles except the empty-cell style are read from the document by looked-up
                 // index. A missing entry throws, and the empty catch then leaves the report

@@ -12,13 +12,9 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 
 using MIRITIA;
-using MIRITIA.KeyboardScreens;
-using MIRITIA.Survey;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.GIS;
-using MIRITIA.Tracking;
 
 
 
@@ -224,10 +220,10 @@ namespace XPAD.Survey
             switch (poleType)
             {
                 case TPoleType.pt_Basic:
-                    imgPole.SetImageResource(Surveying.ConstantTable.GetInt(48056));
+                    imgPole.SetImageResource(Surveying.ResourceIds.GetInt(48056));
                     break;
                 case TPoleType.pt_Plumb:
-                    imgPole.SetImageResource(Surveying.ConstantTable.GetInt(48060));
+                    imgPole.SetImageResource(Surveying.ResourceIds.GetInt(48060));
                     break;
                 default:
                     break;

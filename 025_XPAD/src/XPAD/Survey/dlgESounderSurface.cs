@@ -41,7 +41,7 @@ namespace XPAD.Survey
 		/// <summary>
 		/// References to the active document
 		/// </summary>
-		internal Surveying.SurveyDataStore surveyDocument;
+		internal Surveying.CommandLineInvoker surveyDocument;
 		/// <summary>
 		/// Dialog to select colors
 		/// </summary>

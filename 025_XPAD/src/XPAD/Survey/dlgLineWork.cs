@@ -37,7 +37,7 @@ namespace XPAD.Survey
         internal LineWorkFragment FirstTabFragment;
         internal LineWorkFragment SecondTabFragment;
 
-        internal SurveyDataStore Document;
+        internal CommandLineInvoker Document;
         internal TLinework CurrentLineWork;
 
         internal bool RegenerationRequired;
@@ -300,9 +300,9 @@ namespace XPAD.Survey
                 // The target is the comments file in the same folder as the survey file.
                 oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_TARGET, System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Document.FileName), SurveyCommon.FILE_COMMENTS));
                 oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILE_FILTER, Common.FILE_ALL_EXT);
-                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_DIRECTORY, string.Concat(SurveyDataStore.CloudClientId, System.IO.Path.DirectorySeparatorChar, SurveyDataStore.AppFolder));
+                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_DIRECTORY, string.Concat(CommandLineInvoker.CloudClientId, System.IO.Path.DirectorySeparatorChar, CommandLineInvoker.AppFolder));
 
-                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILE_MASK, SurveyDataStore.CloudClientId);
+                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILE_MASK, CommandLineInvoker.CloudClientId);
                 // The chooser is opened read-only.
                 oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_READ_ONLY, true);
 

@@ -7,9 +7,7 @@ using Android.Widget;
 using MIRITIA;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Dc;
 using MIRITIA.Cad;
-using MIRITIA.Cad.Dc;
 using XPAD;
 
 namespace XPAD.Survey

@@ -34,7 +34,7 @@ namespace XPAD.Survey
         internal PanelDistanceInput YInput;
         internal PanelDistanceInput ZInput;
 
-        internal SurveyDataStore Document;
+        internal Surveying.CommandLineInvoker Document;
         private String[] strLanguage;
 
         public dlgTopoPointInputECEF() : base() { }

@@ -6,7 +6,6 @@ using System.Xml;
 using Android.Content;
 using Android.OS;
 
-using IT.Syrotra.Phs;
 using IT.Syrotra.Rgls;
 
 using MIRITIA.Core;

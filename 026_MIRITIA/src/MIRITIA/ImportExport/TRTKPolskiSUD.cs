@@ -3,8 +3,6 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using MIRITIA.Core;
-using MIRITIA.Utils;
-using static MIRITIA.Utils.UtilsCSV;
 using MIRITIA.Report;
 
 namespace MIRITIA.ImportExport

@@ -1,0 +1,10 @@
+using Surveying;
+
+namespace XPAD.Stakeout
+{
+    public partial class StakeoutReportActivity
+    {
+        // Some pieces of this screen read the job as AppState; it is the Formatter field set in OnCreate.
+        private CommandLineInvoker AppState => Formatter;
+    }
+}

@@ -1,0 +1,10 @@
+using Surveying;
+
+namespace XPAD.Stakeout
+{
+    public partial class TPSStakeoutObject
+    {
+        // Some pieces of this screen read the job as AppState; it is the session field set in OnCreate.
+        private CommandLineInvoker AppState => session;
+    }
+}

@@ -1,0 +1,89 @@
+using Android.App;
+using Android.Graphics;
+using Android.Views;
+using MIRITIA.Cad;
+using MIRITIA.Core;
+using Xunit;
+
+namespace Surveying.Tests.Cad
+{
+    public class CadTests
+    {
+        static MotionEvent Touch(MotionEventActions action, int x, int y) => new MotionEvent(action, new float[] { x }, new float[] { y });
+
+        /// <summary>A 2D viewer showing all of two lines, with one frame drawn.</summary>
+        static XCAD ViewerOnTwoLines()
+        {
+            var cad = new XCAD(new Activity());
+            cad.OnRegenDrawing += (s, e) =>
+            {
+                cad.DrawLine(0, 0, 0, 100, 0, 0, 1, 0, 1, 1, DrawingMode.cdmNormal);
+                cad.DrawLine(100, 0, 0, 100, 50, 0, 1, 0, 1, 1, DrawingMode.cdmNormal);
+            };
+            cad.ZoomAll(true);
+            ((View)cad.GetChildAt(0)).Draw(new Canvas());
+            return cad;
+        }
+
+        [Fact]
+        public void ZoomAllShowsEveryEntityAndATapGivesTheDrawingPointUnderIt()
+        {
+            XCAD cad = ViewerOnTwoLines();
+            RectangleD view = cad.GetCurrentView();
+            Assert.True(view.X1 < 0 && view.Y1 < 0 && view.X2 > 100 && view.Y2 > 50);
+
+            int x, y;
+            cad.Drawing2Screen(100, 50, 0, out x, out y);
+            double clickedX = 0, clickedY = 0;
+            cad.OnClick += (dX, dY) => { clickedX = dX; clickedY = dY; };
+            cad.OnViewerTouch(Touch(MotionEventActions.Down, x, y), false, 1, 0, 0);
+            cad.OnViewerTouch(Touch(MotionEventActions.Up, x, y), false, 1, 0, 0);
+
+            double pixel = cad.Pixel2Drawing(1);
+            Assert.Equal(100, clickedX, pixel);
+            Assert.Equal(50, clickedY, pixel);
+        }
+
+        [Fact]
+        public void DragPansTheViewAndGivesNoTap()
+        {
+            XCAD cad = ViewerOnTwoLines();
+            RectangleD before = cad.GetCurrentView();
+            double hundredPixels = cad.Pixel2Drawing(100);
+            bool tapped = false;
+            cad.OnClick += (dX, dY) => tapped = true;
+
+            cad.OnViewerTouch(Touch(MotionEventActions.Down, 300, 300), false, 1, 0, 0);
+            cad.OnViewerTouch(Touch(MotionEventActions.Move, 400, 300), false, 1, 0, 0);
+            cad.OnViewerTouch(Touch(MotionEventActions.Up, 400, 300), false, 1, 0, 0);
+
+            // Dragging right by 100 pixels moves the view left by 100 pixels' worth of drawing.
+            RectangleD after = cad.GetCurrentView();
+            Assert.False(tapped);
+            Assert.Equal((before.X1 + before.X2) / 2 - hundredPixels, (after.X1 + after.X2) / 2, 0.01 * hundredPixels);
+            Assert.Equal((before.Y1 + before.Y2) / 2, (after.Y1 + after.Y2) / 2, 0.01 * hundredPixels);
+        }
+
+        [Fact]
+        public void The3DViewLoadsItsSceneNormalisedAndTurnsItsAxisViewWithIt()
+        {
+            var view = new GL3DSurfaceView(new Activity());
+            var axis = new GL3DSurfaceView(new Activity());
+            view.SetAxisSurfaceView(axis);
+            GLText label = null;
+            view.OnGetSceneParameters += (out Rectangle3D rect) => rect = new Rectangle3D(100, 200, 0, 140, 220, 10);
+            view.OnLoadEntities += (renderer, list) => list.Add(label = new GLText(renderer, "P1", 140, 220, 10, 0.1));
+
+            GL3DRenderer r = view.GetRenderer();
+            r.OnSurfaceCreated(null, null);
+            r.OnSurfaceChanged(null, 800, 400);
+            view.FrontView();
+            r.OnDrawFrame(null);
+
+            // The extent's centre (120, 210, 5) goes to the origin and its largest side (40) to 2.
+            Assert.True(r.Ready);
+            Assert.Equal(new[] { 1f, 0.5f, 0.25f }, new[] { label.x, label.y, label.z });
+            Assert.Equal(-90f, axis.GetRenderer().mAngleY);
+        }
+    }
+}
