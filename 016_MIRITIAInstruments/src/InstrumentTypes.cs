@@ -11,7 +11,18 @@ namespace MIRITIA.Instruments
         itTotalStation,
         itLaserDisto,
         itESounder,
-        itLocator
+        itLocator,
+        // Kinds the app tells apart when it lists, saves and filters profiles.
+        GpsNmeaSimulation,
+        GpsRTK,
+        GpsRTK_ST,
+        PackPole,
+        CircleReflector,
+        Robot,
+        DistoX,
+        Lite,
+        All,
+        NONE
     }
 
     /// <summary>

@@ -4,12 +4,10 @@ namespace EGIS.ShapeFileLib
 {
     public class RenderSettings
     {
-        public string FieldName { get; private set; }
         public DbfReader DbfReader { get; private set; }
 
         public RenderSettings(string shapeFileName, string fieldName)
         {
-            FieldName = fieldName;
             DbfReader = new DbfReader(System.IO.Path.ChangeExtension(shapeFileName, ".dbf"));
         }
     }

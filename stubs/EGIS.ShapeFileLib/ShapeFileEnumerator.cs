@@ -1,12 +1,10 @@
 // Stand-in for EGIS.ShapeFileLib: walks the records of an open shapefile in file order.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace EGIS.ShapeFileLib
 {
-    public class ShapeFileEnumerator : IEnumerator<ReadOnlyCollection<PointD[]>>
+    public class ShapeFileEnumerator : IDisposable
     {
         /// <summary>How records are filtered by an extent; None takes every record.</summary>
         public enum IntersectionType
@@ -26,8 +24,6 @@ namespace EGIS.ShapeFileLib
 
         public ReadOnlyCollection<PointD[]> Current { get { return shapeFile.GetShapeDataD(index); } }
 
-        object IEnumerator.Current { get { return Current; } }
-
         /// <summary>The heights of the current record, one array a part.</summary>
         public ReadOnlyCollection<double[]> GetCurrentZValues()
         {
@@ -40,11 +36,6 @@ namespace EGIS.ShapeFileLib
                 return false;
             index++;
             return true;
-        }
-
-        public void Reset()
-        {
-            index = -1;
         }
 
         public void Dispose()

@@ -3,7 +3,6 @@ namespace EGIS.ShapeFileLib
 {
     public enum ShapeType
     {
-        NullShape = 0,
         Point = 1,
         PolyLine = 3,
         Polygon = 5,

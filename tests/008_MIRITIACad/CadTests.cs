@@ -72,7 +72,13 @@ namespace Surveying.Tests.Cad
             view.SetAxisSurfaceView(axis);
             GLText label = null;
             view.OnGetSceneParameters += (out Rectangle3D rect) => rect = new Rectangle3D(100, 200, 0, 140, 220, 10);
-            view.OnLoadEntities += (renderer, list) => list.Add(label = new GLText(renderer, "P1", 140, 220, 10, 0.1));
+            view.OnLoadEntities += (renderer, list) =>
+            {
+                var line = new GLLine();
+                line.SetVerts(renderer, 100, 200, 0, 140, 220, 10);
+                list.Add(line);
+                list.Add(label = new GLText(renderer, "P1", 140, 220, 10, 0.1));
+            };
 
             GL3DRenderer r = view.GetRenderer();
             r.OnSurfaceCreated(null, null);

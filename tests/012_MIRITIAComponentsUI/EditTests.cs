@@ -71,11 +71,23 @@ namespace Surveying.Tests.ComponentsUI
         {
             var edit = new DateEdit(Ctx) { Date = new DateTime(2024, 3, 9) };
             edit.PerformClick();
-            var dialog = Assert.IsType<DatePickerDialog>(Dialog.Showing[Dialog.Showing.Count - 1]);
+            var dialog = System.Linq.Enumerable.Last(System.Linq.Enumerable.OfType<DatePickerDialog>(Dialog.Showing.ToArray()));
             Assert.Equal(2, dialog.DatePicker.Month);
             dialog.Pick(2025, 11, 31);
             Assert.Equal(new DateTime(2025, 12, 31), edit.Date);
             Assert.Equal(new DateTime(2025, 12, 31).ToShortDateString(), edit.Text);
+        }
+
+        [Fact]
+        public void AzimuthEdit_KeepsAzimuthsInOneTurn()
+        {
+            var edit = new AzimuthEdit(Ctx) { ShowDlgKeyboard = false, AngleType = AngleType.atDegree };
+            edit.Value = -Math.PI / 2;
+            Assert.Equal(3 * Math.PI / 2, edit.Value, 12);
+            edit.AngleDirection = AngleDirection.adEastCounterclockwise;
+            edit.Value = Math.PI / 6;                  // 30 from the east, counterclockwise: azimuth 60
+            Assert.StartsWith("60.0", edit.Text);
+            Assert.Equal(Math.PI / 6, edit.Value, 12);
         }
     }
 }

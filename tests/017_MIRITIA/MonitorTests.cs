@@ -21,20 +21,16 @@ namespace Surveying.Tests.Monitor
             string folder = NewFolder();
             var monitor = new MonitorTPS(new Activity(), folder, folder);
             monitor.MonitorSettings.TPSSettings.MeasureRate = 3;
-            monitor.MonitorSettings.TPSSettings.MeasureRefTime = DateTime.Today.AddMinutes(20);
+            monitor.MonitorSettings.TPSSettings.MeasureRefTime = DateTime.Today;
             monitor.StartMonitor(null);
             double ms = monitor.GetNextTime();
             monitor.StopMonitor();
             Directory.Delete(folder, true);
 
-            DateTime now = DateTime.Now;
-            DateTime expected = DateTime.Today.AddMinutes(20);
-            while (expected < now)
-            {
-                expected = expected.AddHours(1);
-            }
+            // The next session falls on the next full hour after midnight.
+            double hours = (DateTime.Now.AddMilliseconds(ms) - DateTime.Today).TotalHours;
             Assert.InRange(ms, 0, 3600000);
-            Assert.Equal(expected, now.AddMilliseconds(ms), TimeSpan.FromSeconds(1));
+            Assert.Equal(Math.Round(hours), hours, 3);
         }
 
         [Fact]

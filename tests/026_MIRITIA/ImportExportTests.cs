@@ -69,7 +69,7 @@ namespace Surveying.Tests.ImportExport
 
     public class ImportExportTests : IDisposable
     {
-        readonly string dir = Path.Combine(Path.GetTempPath(), "h026-" + Guid.NewGuid().ToString("N"));
+        readonly string dir = Path.Combine(Path.GetTempPath(), "importexport-" + Guid.NewGuid().ToString("N"));
         readonly Activity context = new Activity();
 
         public ImportExportTests() => Directory.CreateDirectory(dir);
@@ -223,6 +223,12 @@ namespace Surveying.Tests.ImportExport
 
             Assert.Equal(2, added);
             AssertSamePoints(job, back);
+
+            // Without the GIS callbacks the records are read plainly: unnamed points, heights from Z.
+            var plain = new Job();
+            Assert.True(read.Import(plain.AddPoint, (x, y, closed) => { }, (x, y, z, closed) => { }, null, null, null, true,
+                out added, out ignored, out renamed, out gis));
+            Assert.Equal(job.Points.Select(p => (p.Pos.X, p.Pos.Y, p.Pos.Z.Value)).Reverse(), plain.Points.Select(p => (p.Pos.X, p.Pos.Y, p.Pos.Z.Value)));
         }
     }
 }

@@ -10,7 +10,11 @@ namespace MIRITIA.Instruments.GPS
         fqDGPS,
         fqRTKFloat,
         fqRTKFixed,
-        fqQuickFix
+        fqQuickFix,
+        // Precise point positioning: converged, still converging; a receiver losing lock while searching.
+        PPP,
+        PPPConv,
+        SearchingSattsLosingLock
     }
 
     /// <summary>Which data a receiver is asked to send while polling.</summary>

@@ -22,7 +22,9 @@ namespace MIRITIA.Instruments.TPS
         LevelError,
         EDMError,
         SideCoverOpen,
-        PrismNotFound
+        PrismNotFound,
+        // No measure has been taken yet.
+        MissingMeasure
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using MIRITIA.Dialogs;
 using MIRITIA.Update;
-using XPad;
+using XPAD;
 using XPAD.Document;
 using XPAD.Misc;
 

@@ -14,7 +14,6 @@ using MIRITIA.Cad;
 using MIRITIA.Instruments;
 using MIRITIA.XDoButton;
 using Java.Lang;
-using Java.Util.Concurrent.Locks;
 using XPAD.ImportExport;
 using Exception = System.Exception;
 using Object = Java.Lang.Object;

@@ -8,7 +8,6 @@ using Android.Util;
 using Android.Content.PM;
 
 using MIRITIA.Core;
-using MIRITIA.Drawing;
 
 using XPAD.Roads;
 using static XPAD.MainActivity;

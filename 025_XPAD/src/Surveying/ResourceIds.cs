@@ -12,6 +12,26 @@ namespace Surveying
         public static void FillIntArray(int[] array, int id) { }
     }
 
+    // The same hidden constants, under the name that some screens use.
+    public static class ConstantTable
+    {
+        public static int GetInt(int id) => ResourceIds.GetInt(id);
+        public static double GetDouble(int id) => ResourceIds.GetDouble(id);
+    }
+
+    // The same hidden strings, under the name that some screens use.
+    public static class StringLookup
+    {
+        public static string GetString(int id) => StringTable.GetString(id);
+        public static string GetString2(int id) => StringTable.GetString2(id);
+    }
+
+    // Caches of the key maps that the exporters build from hidden strings on first use.
+    public static class ResourceIdMaps
+    {
+        public static System.Collections.Generic.Dictionary<string, int> StringIdTable7, StringIdTable10, StringIdTable11, StringIdTable12;
+    }
+
     public static class StringTable
     {
         public static string GetString2(int id) => "";

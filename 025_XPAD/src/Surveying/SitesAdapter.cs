@@ -12,6 +12,7 @@ using System.IO;
 using System.Xml.Serialization;
 
 using XPAD.Document;
+using XPAD;
 
 namespace Surveying
 {

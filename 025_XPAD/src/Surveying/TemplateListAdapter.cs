@@ -8,6 +8,7 @@ using Android.Database;
 using Android.Text;
 using System.Collections.Generic;
 using Android.Util;
+using XPAD;
 
 namespace Surveying
 {

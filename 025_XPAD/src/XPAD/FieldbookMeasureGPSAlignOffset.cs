@@ -2,7 +2,6 @@ using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.GMaps;
 using Java.Lang;
-using Java.Text;
 using Java.Util;
 using Java.IO;
 using System;

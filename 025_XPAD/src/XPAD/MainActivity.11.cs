@@ -90,14 +90,14 @@ namespace XPAD
             AppActivity.RunOnUiThread(helper.ShowWarningOkWithActivity);
         }
 
-        public CoordSystems CoordSystems
+        public MIRITIA.CoordTransf.CoordSystems CoordSystems
         {
             get
             {
                 // Created lazily on first read and kept afterwards; the flag from the resource
                 // table and the data folder are fixed at that moment.
                 if (coordSystem == null)
-                    coordSystem = new CoordSystems(this, ResourceIds.GetInt(64372) != 0,
+                    coordSystem = new MIRITIA.CoordTransf.CoordSystems(this, ResourceIds.GetInt(64372) != 0,
                         MainActivity.AppDataFolder);
                 return coordSystem;
             }

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using Android.Content;
 using Android.App;
 using Android.Support.V4.View;
-using Android.Support.V4.Widget;
 
 using Android.Widget;
 using Android.Views;
@@ -44,7 +43,7 @@ namespace XPAD
                         // visibility.
                         if (activity.buttonOne == null)
                         {
-                            activity.buttonOne = activity.AppBar.AddNotifyButton(MIRITIAComponents.Resource.Drawable.ic_notify_download, Resource.String.toolbr_update, SeparatorType.SeparatorBefore, Surveying.ResourceIds.GetInt(64912));
+                            activity.buttonOne = activity.AppBar.AddNotifyButton(TalnoNo.Resource.Drawable.ic_notify_download, Resource.String.toolbr_update, SeparatorType.SeparatorBefore, Surveying.ResourceIds.GetInt(64912));
                             activity.buttonOne.Click += activity.OpenUpdateScreen;
                         }
 
@@ -93,7 +92,7 @@ namespace XPAD
                     {
                         if (activity.buttonOne == null)
                         {
-                            activity.buttonOne = activity.AppBar.AddNotifyButton(MIRITIAComponents.Resource.Drawable.ic_notify_download, Resource.String.toolbr_MajorUpdate, SeparatorType.SeparatorBefore, Surveying.ResourceIds.GetInt(64936));
+                            activity.buttonOne = activity.AppBar.AddNotifyButton(TalnoNo.Resource.Drawable.ic_notify_download, Resource.String.toolbr_MajorUpdate, SeparatorType.SeparatorBefore, Surveying.ResourceIds.GetInt(64936));
                             // Unlike the update task, a tap here leads to the upgrade prompt, not
                             // the update screen.
                             activity.buttonOne.Click += activity.ConfirmUpgrade;

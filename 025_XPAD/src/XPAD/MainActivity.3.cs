@@ -11,17 +11,13 @@ using Android.Views;
 using Android.Widget;
 using Android.App;
 using Android.Support.V4.View;
-using Android.Support.V4.Widget;
 using XPAD.Misc;
 using XPAD.Settings;
 
 using Surveying;
 using MIRITIA;
-using QuickActionItem = MIRITIA.Components.UI.QuickActionItem;
 
 using StakeoutPoint = System.Object;
-using JobSettingsView = XPAD.Jobs.JobSettingsView;
-using Android.App.Job;
 using MIRITIA.Core;
 
 namespace XPAD

@@ -17,7 +17,6 @@ using Android.Runtime;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using XPAD.Cloud;
 using XPAD.Instruments;
 using XPAD.Survey;
 using XPAD.Settings;

@@ -26,7 +26,6 @@ using static MIRITIA.Components.UI.ToolBar;
 using XPAD.Settings;
 using XPAD.Instruments;
 using XPAD.Roads;
-using XPAD.Cloud;
 using XPAD.SmartPole;
 
 namespace XPAD

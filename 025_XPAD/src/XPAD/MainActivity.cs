@@ -10,8 +10,6 @@ using Android.Hardware;
 using Android.Util;
 
 using Android.Support.V4.App;
-using Android.Support.V4.Content;
-using Android.Support.V4.Widget;
 
 using Android.Net;
 
@@ -306,7 +304,7 @@ namespace XPAD
 
         private bool isSmartPoleActive;
 
-        private CoordSystems coordSystem;
+        private MIRITIA.CoordTransf.CoordSystems coordSystem;
 
         private string
             LanguageBaseFolder,

@@ -38,7 +38,7 @@ namespace XPAD
             bOpenedDocument = bOpenedDoc;
 		}
 
-		public void Refresh()
+		public void Update()
 		{
 			PrimaryAdapter.NotifyDataSetChanged ();
 			if (onTablet) {

@@ -37,7 +37,7 @@ namespace XPAD {
 			}
 		}
 		
-		public class Layout {
+		public partial class Layout {
 			
 			// aapt resource value: 0x7f030000
 			public const int About = 2130903040;
@@ -1562,7 +1562,7 @@ namespace XPAD {
 			}
 		}
 		
-		public class String {
+		public partial class String {
 			
 			// aapt resource value: 0x7f06001c
 			public const int ApplicationName = 2131099676;

@@ -3,7 +3,7 @@
 namespace XPAD {
 	public partial class Resource {
 		
-		public class Style {
+		public partial class Style {
 			
 			// aapt resource value: 0x7f090031
 			public const int ActionBar = 2131296305;

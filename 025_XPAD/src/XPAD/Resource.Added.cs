@@ -9,6 +9,13 @@ namespace XPAD
 			public const int activity_fade_out = 2136408065;
 			public const int splash_container_in = 2136408066;
 		}
+		public partial class Array
+		{
+			public const int LicenseToolBarMenu = 2136473601;
+			public const int NEW_ADD_PROFILE_LOCATOR_TABS_TITLES = 2136473602;
+			public const int NewSite = 2136473603;
+			public const int XDO_Device = 2136473604;
+		}
 		public partial class Color
 		{
 			public const int BackgroundLight = 2136342529;
@@ -20,6 +27,8 @@ namespace XPAD
 			public const int blue_watchet = 2136342535;
 			public const int pisBackgroundColor = 2136342536;
 			public const int white = 2136342537;
+			public const int highlighted_text_holo_light = 2136342538;
+			public const int primary_material_dark = 2136342539;
 		}
 		public partial class Dimension
 		{
@@ -196,6 +205,9 @@ namespace XPAD
 			public const int xpad_number_edit_bkgnd = 2136015003;
 			public const int xpad_text = 2136015004;
 			public const int xpadlogobest = 2136015005;
+			public const int carriageway0 = 2136015006;
+			public const int icon_apk = 2136015007;
+			public const int list_icon = 2136015008;
 		}
 		public partial class Id
 		{
@@ -609,6 +621,21 @@ namespace XPAD
 			public const int vocalInfoEditBoxAutoSave = 2135949733;
 			public const int vp_main = 2135949734;
 			public const int webView_Browser = 2135949735;
+			public const int header_footer = 2135949736;
+			public const int header_text = 2135949737;
+			public const int listTitle = 2135949738;
+			public const int lvChoice1 = 2135949739;
+			public const int plRemoteText = 2135949740;
+			public const int sites_manager_item_ivIcon = 2135949741;
+			public const int sites_manager_item_separator_tvSeparator1 = 2135949742;
+			public const int sites_manager_item_separator_tvSeparator2 = 2135949743;
+			public const int sites_manager_item_tvQuantidadeItens = 2135949744;
+			public const int sites_manager_item_tvSiteName = 2135949745;
+			public const int txtDate = 2135949746;
+			public const int txtSize = 2135949747;
+			public const int unit_selection = 2135949748;
+			public const int unit_selection_gps = 2135949749;
+			public const int unit_selection_image = 2135949750;
 		}
 		public partial class Layout
 		{
@@ -701,6 +728,10 @@ namespace XPAD
 			public const int webservercontrolpanel = 2136080471;
 			public const int work_file_template = 2136080472;
 			public const int xdobuttonitem_layout = 2136080473;
+			public const int header = 2136080474;
+			public const int largeimageandtext = 2136080475;
+			public const int remote = 2136080476;
+			public const int sites_manager_item_separator = 2136080477;
 		}
 		public partial class String
 		{
@@ -774,6 +805,11 @@ namespace XPAD
 			public const int captiontextS_strk = 2136277001;
 			public const int sipComboDialogStyle = 2136277002;
 			public const int textDialog = 2136277003;
+		}
+		public partial class Raw
+		{
+			public const int XDoSettings = 2136539137;
+			public const int settingsmessages = 2136539138;
 		}
 	}
 }

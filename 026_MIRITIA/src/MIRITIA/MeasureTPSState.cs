@@ -3,25 +3,15 @@ using System;
 namespace MIRITIA
 {
     /// <summary>
-    /// The state flags of a TPS measurement, kept by the job with each measure and handed to the
-    /// formats through the measurement-book type callback. The formats use the short names.
+    /// The state flags of a TPS measurement as the formats read them from the measurement-book
+    /// type callback; the values are the app's (XPAD.MeasureTPSState mtsBACKSIGHT,
+    /// mtsLINEWORKFIRSTPOINT, mtsLINEWORKPOINT).
     /// </summary>
     [Flags]
-    public enum MeasureTPSState
+    internal enum MeasureTPSState
     {
-        mtsNone = 0,
-        mtsDELETED = 1,
-        mtsBACKSIGHT = 2,
-        mtsUSEFORTPSSETUP = 4,
-        mtsLINEWORKFIRSTPOINT = 8,
-        mtsLINEWORKPOINT = 16,
-        mtsFREESTATIONERR = 32,
-        mtsFREESTATIONEH = 64,
-        mtsFREESTATIONEV = 128,
-        mtsFREESTATIONEHV = mtsFREESTATIONEH | mtsFREESTATIONEV,
-
-        Backsight = mtsBACKSIGHT,
-        LineworkFirstPoint = mtsLINEWORKFIRSTPOINT,
-        LineworkPoint = mtsLINEWORKPOINT
+        Backsight = 2,
+        LineworkFirstPoint = 8,
+        LineworkPoint = 16
     }
 }

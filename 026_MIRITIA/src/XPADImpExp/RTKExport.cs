@@ -43,23 +43,23 @@ namespace XPADImpExp
             // 0: fill
             ReportStyle stylePoint = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Center, ReportStyle_VerticalAlignment.Center, 8);
             stylePoint.StyleFont.Bold = false;
-            stylePoint.Border = ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom;
+            stylePoint.Border = ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom;
             stylePoint.BackgroundColor = "#CCFFCC";
             // 1: fill
             ReportStyle styleEquipment = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Center, ReportStyle_VerticalAlignment.Center, 8);
             styleEquipment.StyleFont.Bold = false;
-            styleEquipment.Border = ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom;
+            styleEquipment.Border = ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom;
             styleEquipment.BackgroundColor = "";
             // 2: fill
             ReportStyle styleMerge = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Center, ReportStyle_VerticalAlignment.Center, 8);
             styleMerge.StyleFont.Bold = false;
-            styleMerge.Border = ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom;
+            styleMerge.Border = ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom;
             styleMerge.BackgroundColor = "#B8CCE4";
             styleMerge.WrapText = 1;
             // 3: Rotation
             ReportStyle styleRotation = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Center, ReportStyle_VerticalAlignment.Center, 8);
             styleRotation.StyleFont.Bold = false;
-            styleRotation.Border = ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom;
+            styleRotation.Border = ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom;
             styleRotation.BackgroundColor = "#B8CCE4";
             styleRotation.Rotation = 90;
             styleRotation.WrapText = 1;
@@ -76,21 +76,21 @@ namespace XPADImpExp
             // 6: style
             ReportStyle styleLeft = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Center, ReportStyle_VerticalAlignment.Center, 8);
             styleLeft.StyleFont.Bold = false;
-            styleLeft.Border = ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeBottom;
+            styleLeft.Border = ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Bottom;
             styleLeft.BackgroundColor = "#B8CCE4";
             styleLeft.WrapText = 1;
 
             // 7: style
             ReportStyle styleCenter = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Center, ReportStyle_VerticalAlignment.Center, 8);
             styleCenter.StyleFont.Bold = false;
-            styleCenter.Border = ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeBottom;
+            styleCenter.Border = ReportCellBorder.Top | ReportCellBorder.Bottom;
             styleCenter.BackgroundColor = "#B8CCE4";
             styleCenter.WrapText = 1;
 
             // 8: style
             ReportStyle styleRight = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Center, ReportStyle_VerticalAlignment.Center, 8);
             styleRight.StyleFont.Bold = false;
-            styleRight.Border = ReportCellBorder.xlEdgeTop |ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom;
+            styleRight.Border = ReportCellBorder.Top |ReportCellBorder.Right | ReportCellBorder.Bottom;
             styleRight.BackgroundColor = "#B8CCE4";
             styleRight.WrapText = 1;
         }
@@ -199,9 +199,9 @@ namespace XPADImpExp
                     // The odd/even test uses the point counter, so every row belonging to one
                     // point shares one background colour.
                     if (iRowIndex % 2 == 1)
-                        m_Report.AddCell(ReportCellDataType.String, point.PointName, PointStyle, 10, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+                        m_Report.AddCell(ReportCellDataType.String, point.PointName, PointStyle, 10, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
                     else
-                        m_Report.AddCell(ReportCellDataType.String, point.PointName, LeftStyle, 10, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+                        m_Report.AddCell(ReportCellDataType.String, point.PointName, LeftStyle, 10, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
                     int iCol = 1;
                     foreach (RTKExport.TMeasure mea in point.lstMeasure)
                     {
@@ -212,44 +212,44 @@ namespace XPADImpExp
                         {
                             m_Report.AddRow(true, false);
                             if (iRowIndex % 2 == 1)
-                                m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 10, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+                                m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 10, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
                             else
-                                m_Report.AddCell(ReportCellDataType.String, "", LeftStyle, 10, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+                                m_Report.AddCell(ReportCellDataType.String, "", LeftStyle, 10, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
                         }
                         // The thirteen cells below must stay in the same order and widths as the
                         // second header row in WriteHeader. Otherwise values land under the wrong
                         // headings.
                         if (iRowIndex % 2 == 1)
                         {
-                            m_Report.AddCell(ReportCellDataType.Number, iCol.ToString(), PointStyle, 5, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.String, mea.Date.ToString("dd/MM/yyyy HH:mm:ss"), PointStyle, 35, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.Epoch.ToString(), PointStyle, 7, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.Hz.ToString(), PointStyle, 7, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.Satellites.ToString(), PointStyle, 7, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.RMS.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 12, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.PDOP.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 10, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.String, mea.SolutionType, PointStyle, 20, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.String, mea.MountPoint, PointStyle, 20, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.AntennaHeight.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 21, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.H.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 22, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+                            m_Report.AddCell(ReportCellDataType.Number, iCol.ToString(), PointStyle, 5, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.String, mea.Date.ToString("dd/MM/yyyy HH:mm:ss"), PointStyle, 35, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.Epoch.ToString(), PointStyle, 7, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.Hz.ToString(), PointStyle, 7, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.Satellites.ToString(), PointStyle, 7, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.RMS.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 12, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.PDOP.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 10, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.String, mea.SolutionType, PointStyle, 20, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.String, mea.MountPoint, PointStyle, 20, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.AntennaHeight.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 21, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.H.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 22, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
                         }
                         else
                         {
-                            m_Report.AddCell(ReportCellDataType.Number, iCol.ToString(), LeftStyle, 5, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.String, mea.Date.ToString("dd/MM/yyyy HH:mm:ss"), LeftStyle, 35, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.Epoch.ToString(), LeftStyle, 7, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.Hz.ToString(), LeftStyle, 7, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.Satellites.ToString(), LeftStyle, 7, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.RMS.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 12, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.PDOP.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 10, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.String, mea.SolutionType, LeftStyle, 20, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.String, mea.MountPoint, LeftStyle, 20, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.AntennaHeight.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 21, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                            m_Report.AddCell(ReportCellDataType.Number, mea.H.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 22, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+                            m_Report.AddCell(ReportCellDataType.Number, iCol.ToString(), LeftStyle, 5, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.String, mea.Date.ToString("dd/MM/yyyy HH:mm:ss"), LeftStyle, 35, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.Epoch.ToString(), LeftStyle, 7, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.Hz.ToString(), LeftStyle, 7, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.Satellites.ToString(), LeftStyle, 7, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.RMS.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 12, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.PDOP.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 10, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.String, mea.SolutionType, LeftStyle, 20, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.String, mea.MountPoint, LeftStyle, 20, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.AntennaHeight.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 21, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                            m_Report.AddCell(ReportCellDataType.Number, mea.H.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 22, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
                         }
                         // In repeated mode, three extra columns hold the averaged coordinates.
                         // They are written only on the point's first row and left blank on later
@@ -260,30 +260,30 @@ namespace XPADImpExp
                             {
                                 if (iRowIndex % 2 == 1)
                                 {
-                                    m_Report.AddCell(ReportCellDataType.Number, point.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                                    m_Report.AddCell(ReportCellDataType.Number, point.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                                    m_Report.AddCell(ReportCellDataType.Number, point.H.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+                                    m_Report.AddCell(ReportCellDataType.Number, point.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                                    m_Report.AddCell(ReportCellDataType.Number, point.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                                    m_Report.AddCell(ReportCellDataType.Number, point.H.ToString("F3", MIRITIA.Core.Common.nfs.nfi), PointStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
                                 }
                                 else
                                 {
-                                    m_Report.AddCell(ReportCellDataType.Number, point.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                                    m_Report.AddCell(ReportCellDataType.Number, point.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                                    m_Report.AddCell(ReportCellDataType.Number, point.H.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+                                    m_Report.AddCell(ReportCellDataType.Number, point.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                                    m_Report.AddCell(ReportCellDataType.Number, point.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                                    m_Report.AddCell(ReportCellDataType.Number, point.H.ToString("F3", MIRITIA.Core.Common.nfs.nfi), LeftStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
                                 }
                             }
                             else
                             {
                                 if (iRowIndex % 2 == 1)
                                 {
-                                    m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                                    m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                                    m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+                                    m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                                    m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                                    m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
                                 }
                                 else
                                 {
-                                    m_Report.AddCell(ReportCellDataType.String, "", LeftStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                                    m_Report.AddCell(ReportCellDataType.String, "", LeftStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                                    m_Report.AddCell(ReportCellDataType.String, "", LeftStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+                                    m_Report.AddCell(ReportCellDataType.String, "", LeftStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                                    m_Report.AddCell(ReportCellDataType.String, "", LeftStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                                    m_Report.AddCell(ReportCellDataType.String, "", LeftStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
                                 }
                             }
                         }
@@ -321,49 +321,49 @@ namespace XPADImpExp
             // The first row is blank except for a grouped caption spanning the three coordinate
             // columns. The left, centre and right styles frame the three cells as one block.
             m_Report.AddRow(true, false);
-            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 10, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 5, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 35, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 7, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 7, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 7, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 12, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 10, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 20, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 20, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 21, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "", LeftStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "COORDINATES", CenterStyle, 17, 0, 0, ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "", RightStyle, 22, 0, 0, ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 10, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 5, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 35, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 7, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 7, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 7, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 12, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 10, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 20, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 20, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "", PointStyle, 21, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "", LeftStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "COORDINATES", CenterStyle, 17, 0, 0, ReportCellBorder.Top | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "", RightStyle, 22, 0, 0, ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
             // The averaged-coordinate caption and its three column headings appear only in
             // repeated mode, matching the extra cells Export writes in that mode.
             if (!m_bOnlySingleMeasure)
             {
-                m_Report.AddCell(ReportCellDataType.String, "", LeftStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeBottom);
-                m_Report.AddCell(ReportCellDataType.String, "ABSOLUTE COORDINATES(ITRF-TM 3°30° E)", CenterStyle, 17, 0, 0, ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeBottom);
-                m_Report.AddCell(ReportCellDataType.String, "", RightStyle, 17, 0, 0, ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+                m_Report.AddCell(ReportCellDataType.String, "", LeftStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Bottom);
+                m_Report.AddCell(ReportCellDataType.String, "ABSOLUTE COORDINATES(ITRF-TM 3°30° E)", CenterStyle, 17, 0, 0, ReportCellBorder.Top | ReportCellBorder.Bottom);
+                m_Report.AddCell(ReportCellDataType.String, "", RightStyle, 17, 0, 0, ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
             }
             // Second row: one heading per data column, in the order Export writes the values.
             m_Report.AddRow(true, false);
-            m_Report.AddCell(ReportCellDataType.String, "Point number", PointStyle, 10, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "Session No.", EquipStyle, 5, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "Session Date&Time (UTC)", PointStyle, 35, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "Number of Epoch", EquipStyle, 7, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "Hz", EquipStyle, 7, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "Number of Satellite", EquipStyle, 7, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "RMS (m)", PointStyle, 12, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "PDOP", PointStyle, 10, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "Solution Type", EquipStyle, 20, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "Mountpoint (VRS,FKP,MAC)", EquipStyle, 20, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "Antenna Height", EquipStyle, 21, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "(" + sEastName +")(m)", PointStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "(" + sNorthName + ")(m)", PointStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-            m_Report.AddCell(ReportCellDataType.String, "Elipsoidal Height (" + sElevName + ")(m)", PointStyle, 22, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+            m_Report.AddCell(ReportCellDataType.String, "Point number", PointStyle, 10, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "Session No.", EquipStyle, 5, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "Session Date&Time (UTC)", PointStyle, 35, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "Number of Epoch", EquipStyle, 7, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "Hz", EquipStyle, 7, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "Number of Satellite", EquipStyle, 7, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "RMS (m)", PointStyle, 12, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "PDOP", PointStyle, 10, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "Solution Type", EquipStyle, 20, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "Mountpoint (VRS,FKP,MAC)", EquipStyle, 20, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "Antenna Height", EquipStyle, 21, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "(" + sEastName +")(m)", PointStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "(" + sNorthName + ")(m)", PointStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            m_Report.AddCell(ReportCellDataType.String, "Elipsoidal Height (" + sElevName + ")(m)", PointStyle, 22, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
             if (!m_bOnlySingleMeasure)
             {
-                m_Report.AddCell(ReportCellDataType.String, "(" + sEastName + ")(m)", PointStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                m_Report.AddCell(ReportCellDataType.String, "(" + sNorthName + ")(m)", PointStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
-                m_Report.AddCell(ReportCellDataType.String, "(" + sElevName + ")(m)", PointStyle, 17, 0, 0, ReportCellBorder.xlEdgeLeft | ReportCellBorder.xlEdgeTop | ReportCellBorder.xlEdgeRight | ReportCellBorder.xlEdgeBottom);
+                m_Report.AddCell(ReportCellDataType.String, "(" + sEastName + ")(m)", PointStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                m_Report.AddCell(ReportCellDataType.String, "(" + sNorthName + ")(m)", PointStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+                m_Report.AddCell(ReportCellDataType.String, "(" + sElevName + ")(m)", PointStyle, 17, 0, 0, ReportCellBorder.Left | ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
             }
         }
        #region Struct

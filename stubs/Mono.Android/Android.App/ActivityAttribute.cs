@@ -10,7 +10,7 @@ namespace Android.App
         public string Label { get; set; }
         public string Name { get; set; }
         public string Theme { get; set; }
-        public int Icon { get; set; }
+        public string Icon { get; set; }
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
         public bool Exported { get; set; }

@@ -14,7 +14,7 @@ namespace Android.Content.Res
         static Dictionary<int, (string type, string name)> names;
 
         public static void Set(int id, object value) { lock (values) values[id] = value; }
-        static T Value<T>(int id) { lock (values) return values.TryGetValue(id, out var v) && v is T t ? t : default; }
+        static T Value<T>(int id) { Android.Views.LayoutLoader.LoadValues(); lock (values) return values.TryGetValue(id, out var v) && v is T t ? t : default; }
 
         public static string String(int id) => Value<string>(id);
         public static string[] StringArray(int id) => Value<string[]>(id);
@@ -25,24 +25,40 @@ namespace Android.Content.Res
         /// <summary>Every (type, name) of the loaded parts' Resource classes, by id.</summary>
         public static IReadOnlyDictionary<int, (string type, string name)> Names
         {
-            get
+            get { lock (all) return FindNames(); }
+        }
+
+        static IReadOnlyDictionary<int, (string type, string name)> FindNames()
+        {
             {
-                if (names != null) return names;
+                var loaded = AppDomain.CurrentDomain.GetAssemblies();
+                if (names != null && namesSeen == loaded.Length) return names;
+                namesSeen = loaded.Length;
+                all.Clear();
                 var map = new Dictionary<int, (string, string)>();
-                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (var asm in loaded)
                 {
                     Type[] types;
                     try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
                     foreach (var t in types.Where(t => t.Name == "Resource" && t.IsClass))
                         foreach (var nested in t.GetNestedTypes())
                             foreach (var f in nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
-                                map[(int)f.GetValue(null)] = (nested.Name.ToLowerInvariant(), f.Name);
+                            {
+                                int id = (int)f.GetValue(null);
+                                map[id] = (nested.Name.ToLowerInvariant(), f.Name);
+                                if (!all.TryGetValue(id, out var list)) all[id] = list = new List<(string, string)>();
+                                list.Add((nested.Name.ToLowerInvariant(), f.Name));
+                            }
                 }
                 return names = map;
             }
         }
 
-        public static void Reset() => names = null;
+        static int namesSeen;
+        public static void Reset() { lock (all) { names = null; all.Clear(); } }
+        // Parts built apart from the app give the same number to different resources: every name an id has.
+        static readonly Dictionary<int, List<(string type, string name)>> all = new Dictionary<int, List<(string type, string name)>>();
+        public static IEnumerable<(string type, string name)> NamesOf(int id) { lock (all) { FindNames(); return all.TryGetValue(id, out var l) ? l.ToArray() : new (string, string)[0]; } }
         public static string NameOf(int id) => Names.TryGetValue(id, out var n) ? n.name : null;
         public static int IdOf(string type, string name) => Names.FirstOrDefault(kv => kv.Value.name == name && (type == null || kv.Value.type == type.ToLowerInvariant())).Key;
     }

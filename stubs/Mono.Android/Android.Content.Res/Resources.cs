@@ -1,6 +1,7 @@
 // Stand-in for the Android platform: Resources. Values come from the resource tables that the
 // parts register (ResourceTable); a missing value is the type's default.
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using Android.Util;
 
@@ -27,7 +28,7 @@ namespace Android.Content.Res
         public virtual string GetResourceEntryName(int id) => ResourceTable.NameOf(id);
         public virtual int GetIdentifier(string name, string defType, string defPackage) => defPackage == "android" && defType == "id" && name == "alertTitle" ? Android.App.AlertDialog.AlertTitleId : ResourceTable.IdOf(defType, name);
         // A blank placeholder; the app names its nine-patch images "...9p", and those come as a NinePatchDrawable.
-        public virtual Android.Graphics.Drawables.Drawable GetDrawable(int id) => (ResourceTable.NameOf(id) ?? "").EndsWith("9p") ? new Android.Graphics.Drawables.NinePatchDrawable(this, null, null, null, null) : new Android.Graphics.Drawables.ColorDrawable(0);
+        public virtual Android.Graphics.Drawables.Drawable GetDrawable(int id) => ResourceTable.NamesOf(id).Any(n => n.type == "drawable" && n.name.EndsWith("9p")) ? new Android.Graphics.Drawables.NinePatchDrawable(this, null, null, null, null) : new Android.Graphics.Drawables.ColorDrawable(0);
         public virtual Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
 
         public partial class Theme : Java.Lang.Object { }

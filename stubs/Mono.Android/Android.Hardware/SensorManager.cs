@@ -34,6 +34,8 @@ namespace Android.Hardware
     public partial class SensorManager : Java.Lang.Object
     {
         public virtual Sensor GetDefaultSensor(SensorType type) => null;
+        // The device has no sensors, so every list is empty.
+        public virtual System.Collections.Generic.IList<Sensor> GetSensorList(SensorType type) => new System.Collections.Generic.List<Sensor>();
         public virtual bool RegisterListener(ISensorEventListener listener, Sensor sensor, SensorDelay rate) => false;
         public virtual void UnregisterListener(ISensorEventListener listener, Sensor sensor) { }
         public virtual void UnregisterListener(ISensorEventListener listener) { }

@@ -23,5 +23,10 @@ namespace Android.Media
                 throw new Java.Lang.IllegalStateException("Not prepared");
             Android.OS.Looper.Post(() => Completion?.Invoke(this, EventArgs.Empty));
         }
+        // With no audio output a started sound has already ended, so the player is never playing.
+        public virtual bool IsPlaying => false;
+        public virtual bool Looping { get; set; }
+        public virtual void Pause() { }
+        public virtual void Release() { source = null; }
     }
 }

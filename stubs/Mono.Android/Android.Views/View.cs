@@ -98,6 +98,7 @@ namespace Android.Views
         protected virtual void OnAttachedToWindow() { }
         protected virtual void OnDetachedFromWindow() { }
         protected virtual void OnFinishInflate() { }
+        internal void FinishInflate() => OnFinishInflate();
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight) { }
         public virtual void Draw(Android.Graphics.Canvas canvas) => OnDraw(canvas);
         public void Invalidate() { }

@@ -7,9 +7,9 @@ namespace Android.Views
     public partial class View
     {
         public virtual bool FocusableInTouchMode { get; set; }
-        static View focusedView;
+        [System.ThreadStatic] static View focusedView;
         bool focused;
-        /// <summary>One view holds the focus at a time; taking it tells the view that had it.</summary>
+        /// <summary>One view holds the focus at a time (on the UI thread); taking it tells the view that had it.</summary>
         public virtual bool IsFocused => focused;
         bool TakeFocus()
         {

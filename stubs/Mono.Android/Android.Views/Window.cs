@@ -65,10 +65,10 @@ namespace Android.Views
     [Flags]
     public enum GravityFlags { NoGravity = 0, Left = 3, Right = 5, Top = 48, Bottom = 80, CenterHorizontal = 1, CenterVertical = 16, Center = 17, Start = 8388611, End = 8388613, FillHorizontal = 7, FillVertical = 112, Fill = 119 }
 
-    /// <summary>Inflates a layout by its id. The host sets Loader (the layout files' reader); without it a layout is an empty group.</summary>
+    /// <summary>Inflates a layout by its id. Loader reads the layout file that the part ships; a layout that no part ships is an empty group.</summary>
     public partial class LayoutInflater : Java.Lang.Object
     {
-        public static Func<Context, int, ViewGroup, View> Loader;
+        public static Func<Context, int, ViewGroup, View> Loader = LayoutLoader.Load;
         readonly Context context;
         protected LayoutInflater(Context context) { this.context = context; }
         public static LayoutInflater From(Context context) => new LayoutInflater(context);

@@ -6,6 +6,8 @@ namespace Android.Widget
 
     public partial class RelativeLayout
     {
+        public const int True = -1;
+
         public new partial class LayoutParams : Android.Views.ViewGroup.MarginLayoutParams
         {
             public const int True = -1;

@@ -26,7 +26,9 @@ namespace Android.Support.V4.App
         public FragmentManager FragmentManager => Activity?.SupportFragmentManager;
         public string GetString(int resId) => Resources.GetString(resId);
 
-        public virtual void OnAttach(Context context) { }
+        /// <summary>As on Android, attaching to a context that is an activity also runs OnAttach(Activity).</summary>
+        public virtual void OnAttach(Context context) { if (context is Android.App.Activity activity) OnAttach(activity); }
+        public virtual void OnAttach(Android.App.Activity activity) { }
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
         public virtual void OnViewCreated(View view, Bundle savedInstanceState) { }
@@ -47,7 +49,7 @@ namespace Android.Support.V4.App
         {
             if (Activity != null) return View;
             Activity = activity;
-            OnAttach(activity);
+            OnAttach((Context)activity);
             OnCreate(null);
             View = OnCreateView(LayoutInflater.From(activity), container, null);
             if (View != null) OnViewCreated(View, null);

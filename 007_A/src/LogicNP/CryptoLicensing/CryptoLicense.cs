@@ -45,7 +45,7 @@ namespace LogicNP.CryptoLicensing
 			return true;
 		}
 
-		public bool IsFeaturePresentEx(short feature)
+		public bool IsFeaturePresentEx(int feature)
 		{
 			return false;
 		}

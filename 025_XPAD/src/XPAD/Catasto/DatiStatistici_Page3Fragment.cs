@@ -7,7 +7,6 @@ using Android.Widget;
 using Android.OS;
 using Android.Support.V4.App;
 using Android.Runtime;
-using Android.Support.V4.Content;
 
 namespace XPAD.Catasto
 {

@@ -6,39 +6,24 @@ using Android.Support.V4.App;
 using Android.Widget;
 
 using MIRITIA.Core;
-using MIRITIA.Survey;
-using MIRITIA.XPAD_Camera;
-using MIRITIA.Survey.Display;
 using MIRITIA.Components.UI;
-using MIRITIA.Geomatics.Load_Save;
 
-using XPAD.XPAD_Camera;
 using XPAD.Survey;
-using XPAD.XPAD_Survey;
 using XPAD.GPS;
-using XPAD.XPAD_LSEGL;
-using XPAD.UI;
-using XPAD.UI.Fragments;
 using XPAD.Settings;
-using XPAD.Note;
-using XPAD.POI;
-using XPAD.Elab;
 using XPAD.CAD;
-using XPAD.OSMMap;
-using XPAD.Log_Trace;
 
 using Android.Content;
 using Android.OS;
 using Android.Views;
 
 using IO = System.IO;
-using XResources = XPAD.Resources;
 
 using Android.Graphics;
 using Android.Views.InputMethods;
-using MIRITIA.GoogleMaps;
 
 using Surveying;
+using Utils = MIRITIA.Core.Utils; // also the name of a class in MIRITIA.Components.UI
 
 namespace XPAD.Catasto
 {

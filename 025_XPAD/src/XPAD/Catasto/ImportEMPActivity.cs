@@ -13,7 +13,6 @@ using System.Linq;
 using System.Collections;
 using System.IO;
 using Surveying;
-using XPAD.Generic;
 using XPAD.MAP;
 using XPAD.Survey;
 

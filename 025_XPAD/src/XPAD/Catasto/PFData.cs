@@ -5,7 +5,6 @@ using System.IO;
 
 using MIRITIA.Core;
 
-using Java.Sql;
 
 using Android.Util;
 using Android.Database.Sqlite;

@@ -20,7 +20,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Graphics;
 
-using Java.Text;
 
 
 using MIRITIA;
@@ -36,14 +35,16 @@ using static MIRITIA.Core.Common;
 using ProgressDialogStyle = Android.App.ProgressDialogStyle;
 
 using InputTypes = Android.Text.InputTypes;
+using Utils = MIRITIA.Core.Utils; // also the name of a class in MIRITIA.Components.UI
 
-using Xamarin.Android.Net;
 
 namespace XPAD.Catasto
 {
 	[Activity(Label = "Province")]
 	public class ProvinceActivity : BaseActivity, ToolBar.IOnBarListener
 	{
+		// The styles of MIRITIA.Core.Common (the name is also the type's, which the usings bring in too).
+		static StyleManager StyleManager { get { return Common.StyleManager; } }
 		const String archDistURL = @"http://wwwt.agenziaentrate.gov.it/servizi/UfficiProvinciali/Province/{0}/dist.zip";
 		const String nuovoArchDistURL = @"https://www1.agenziaentrate.gov.it/servizi/TafDis/download.php?&tipofile=DIST&iduff={0}1";
 

@@ -14,6 +14,7 @@ using AndroidMIRITIA = MIRITIA;
 using MIRITIA.Components.UI;
 using Surveying;
 using XPAD.Survey;
+using Utils = MIRITIA.Core.Utils; // also the name of a class in MIRITIA.Components.UI
 
 
 namespace XPAD.Catasto

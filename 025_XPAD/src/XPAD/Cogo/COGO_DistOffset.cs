@@ -14,14 +14,12 @@ using Android.Graphics.Drawables;
 using XPADImpExp;
 using MIRITIA;
 using MIRITIA.Core;
-using MIRITIA.Stakeout;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Cad;
 using MIRITIA.GMaps;
 using MIRITIA.GMaps.WMS;
 using XPAD.Survey;
-using XPAD.Survey.Utilities;
 using Surveying;
 
 using Android.Content;

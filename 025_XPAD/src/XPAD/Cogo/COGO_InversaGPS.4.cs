@@ -1,28 +1,14 @@
-using A = MIRITIA.Components.AndroidHelper;
 using System;
-using MIRITIA.Collab;
 using Android.Support.V4.App;
 using Android.Support.V4.View;
 using Android.Hardware;
-using MIRITIA.Sensors;
 using Android.Util;
-using MIRITIA.Components.AndroidHelper;
-using Android.Support.V7.Widget;
 using Android.Text;
 using XPAD.Survey;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.Interactive;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Components.UI;
-using MIRITIA.Drawing;
-using XPAD.Measure;
-using MIRITIA.Tools;
-using XPAD.Cogo.Inverse;
-using QuickFont;
-using XPAD.Common;
-using Android.Support.V4.Widget;
 using Android.Widget;
 using Android.Content;
-using MIRITIA.SensorsAdapter;
 
 namespace XPAD.Cogo
 {

@@ -8,7 +8,6 @@ using Android.Hardware;
 using Android.Locations;
 using Android.Preferences;
 using Android.Runtime;
-using Android.Support.V4.Widget;
 using Newtonsoft.Json;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;

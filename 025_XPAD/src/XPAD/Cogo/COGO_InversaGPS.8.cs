@@ -19,6 +19,7 @@ using XPAD.MAP;
 using XPAD.Survey;
 
 using Surveying;
+using Utils = MIRITIA.Core.Utils; // also the name of a class in MIRITIA.Components.UI
 
 namespace XPAD.Cogo
 {

@@ -11,14 +11,9 @@ using MIRITIA.Collaborative;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using MIRITIA.Instruments;
-using MIRITIA.Phs;
 
-using XPAD.Report;
 using XPAD.Cogo;
-using MenuItemId = MIRITIA.Components.UI.ToolBar.ToolBarItemId;
-using CloudItemId = MIRITIA.Components.UI.ToolBar.ToolBarItemId;
-using MIRITIA.Components.UI.ToolBar;
-using Pt = MIRITIA.Core.Point;
+using static MIRITIA.Components.UI.ToolBar;
 
 using XPAD.Survey;
 using Android.Util;

@@ -14,11 +14,8 @@ using XPAD.GPS;
 using XPAD.MAP;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments.GPS;
-using MIRITIA.Instruments.GPS.GPSDevices;
-using MIRITIA.Instruments.GPS.GPSOperational;
 using System.Timers;
 using XPAD.Survey;
-using MIRITIA.Components.Collaborative;
 using MIRITIA.Instruments;
 using MIRITIA.Dialogs;
 using Android.Support.V4.View;
@@ -34,10 +31,10 @@ namespace XPAD.Cogo
 
 
     [Android.App.Activity(Label = "TASK_COGO", ScreenOrientation = ScreenOrientation.FullSensor, Icon = "@drawable/cogoinversaIcon",
-        Theme = "@style/Theme.EOM.OffTitlebarX", ConfigurationChanges = Android.Content.PM.ConfigurationChanges.Mcc | Android.Content.PM.ConfigurationChanges.Mnc |
-        Android.Content.PM.ConfigurationChanges.Keyboard | Android.Content.PM.ConfigurationChanges.KeyboardHidden |
-        Android.Content.PM.ConfigurationChanges.Locale | Android.Content.PM.ConfigurationChanges.Orientation |
-        Android.Content.PM.ConfigurationChanges.ScreenSize | Android.Content.PM.ConfigurationChanges.Touchscreen)]
+        Theme = "@style/Theme.EOM.OffTitlebarX", ConfigurationChanges = Android.Content.PM.ConfigChanges.Mcc | Android.Content.PM.ConfigChanges.Mnc |
+        Android.Content.PM.ConfigChanges.Keyboard | Android.Content.PM.ConfigChanges.KeyboardHidden |
+        Android.Content.PM.ConfigChanges.Locale | Android.Content.PM.ConfigChanges.Orientation |
+        Android.Content.PM.ConfigChanges.ScreenSize | Android.Content.PM.ConfigChanges.Touchscreen)]
 
 	public partial class COGO_InversaGPS : MIRITIA.Components.UI.BaseTabFormActivity, MIRITIA.Components.UI.ToolBar.IOnBarListener, Android.Support.V4.View.ViewPager.IOnPageChangeListener, Android.Hardware.ISensorEventListener
     {

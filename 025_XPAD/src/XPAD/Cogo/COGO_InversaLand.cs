@@ -6,7 +6,7 @@ using Android.Widget;
 
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 
 using Surveying;
 

@@ -16,17 +16,11 @@ using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Components.UI;
-using MIRITIA.Language;
 
-using XPAD.Cad;
-using XPAD.Menu;
 using XPAD.TPS;
-using XPAD.Communication;
-using XPAD.Card;
-using static XPAD.Projects.ProjectsDlg;
 using Android.Support.V4.View;
+using Utils = MIRITIA.Core.Utils; // also the name of a class in MIRITIA.Components.UI
 
-using TPSConst = XPAD.TPS.TPSConst;
 
 namespace XPAD.Cogo
 {

@@ -12,7 +12,6 @@ using Android.Graphics;
 using Android.Webkit;
 using Android.Database;
 using Android.Graphics.Drawables;
-using Android.Animation;
 using Android.Util;
 using Android.Support.V4.View;
 using Android.Support.V4.App;

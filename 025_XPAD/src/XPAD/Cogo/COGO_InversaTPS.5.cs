@@ -9,7 +9,7 @@ using Android.Support.V4.View;
 using Android.Hardware;
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Java.Lang;
 using MIRITIA.Cad;
 using MIRITIA.Core;

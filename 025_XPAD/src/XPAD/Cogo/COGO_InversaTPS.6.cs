@@ -9,14 +9,11 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Core;
-using XPAD.Presenter;
-using XPAD.Configurations;
-using XPAD.PatternTemplates.GSI;
 using Surveying;
 
 namespace	XPAD.Cogo

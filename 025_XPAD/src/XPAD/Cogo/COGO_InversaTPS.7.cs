@@ -9,7 +9,6 @@ using Android.Content.Res;
 using Android.OS;
 using Android.Runtime;
 using Android.Support.V4.View;
-using Android.Support.V7.App;
 using Android.Views;
 using Android.Widget;
 using Android.Graphics;
@@ -19,7 +18,6 @@ using Android.Hardware;
 using Android.Locations;
 using Java.IO;
 using Android.Bluetooth;
-using Android.Support.V4.Widget;
 
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Cad;
@@ -33,10 +31,8 @@ using MIRITIA.Core;
 using XPAD.TPS;
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.GIS.GMaps;
+using static MIRITIA.Components.UI.ToolBar;
 using XPAD.Instruments;
-using MIRITIA.Camera;
 using Surveying;
 namespace XPAD.Cogo
 {

@@ -11,7 +11,7 @@ using Android.Views;
 using Android.Widget;
 using System;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Core;
 using Surveying;

@@ -18,10 +18,8 @@ using MIRITIA.Instruments;
 using System;
 using Surveying;
 using XPAD;
-using XPAD.Import_Export;
-using XPAD.Model;
-using XPAD.NavigationMenu;
 using XPAD.TPS;
+using Utils = MIRITIA.Core.Utils; // also the name of a class in MIRITIA.Components.UI
 
 namespace XPAD.Cogo
 {

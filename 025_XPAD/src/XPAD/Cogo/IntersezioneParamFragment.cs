@@ -8,9 +8,7 @@ using Android.Widget;
 using System.Collections;
 
 using MIRITIA.Components.UI;
-using MIRITIA.Survey.XPad;
 
-using HgLib;
 
 using XPAD.Survey;
 using Surveying;
@@ -29,6 +27,8 @@ namespace XPAD.Cogo
         CommandLineInvoker document;
         PanelLabelInput panelCalcoloDa;
         internal PanelComboInput comboInput;
+        // COGO_Intersezione and the result page read the method combo as PointsSource.
+        internal PanelComboInput PointsSource { get { return comboInput; } }
         internal PanelTopoPointInput firstPointInput;
         internal PanelTopoPointInput secondPointInput;
         PanelDistanceInput panelDistanza;

@@ -5,22 +5,15 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Android.Graphics;
-using Pngcs;
 using System;
 using Java.IO;
 using XPAD;
-using MIRITIA.MatLib;
 using MIRITIA.Components;
 using MIRITIA.Core;
 using MIRITIA.Collaborative;
 using XPAD.Survey;
-using XPAD.Forms;
-using XPAD.Estaciones;
-using XPAD.Coordinates;
 using MIRITIA.GMaps;
-using XPAD.GoogleMap;
 using XPAD.Cogo;
-using XPAD.EditSurvey;      
 using Surveying;
 
 namespace XPAD.Cogo

@@ -6,18 +6,16 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
-using MIRITIA.Phs;
 using XPAD.Survey;
-using MIRITIA.Language;
 using MIRITIA.Instruments;
 using Android.Util;
 using MIRITIA.Dialogs;
 using Android.Text;
-using XPAD.Db;
 using PubNubMessaging.Core;
 using MIRITIA.Collaborative;
 using MIRITIA.Cad;
 using Surveying;
+using Utils = MIRITIA.Core.Utils; // also the name of a class in MIRITIA.Components.UI
 
 namespace XPAD.Cogo
 {

@@ -5,10 +5,7 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
-using MIRITIA.Localization;
 using Surveying;
-using XPAD.Classes;
-using XPAD.Map;
 
 namespace XPAD.Cogo {
 	/// <summary>

@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Support.V4.App;
 using Android.App;
 using XPAD.Cogo;
-using MIRITIA.Modelling;
 using System.Collections;
 using Surveying;
 

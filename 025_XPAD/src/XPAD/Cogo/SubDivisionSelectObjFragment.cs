@@ -7,9 +7,7 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
 using Org.Json;
-using Org.Osmdroid.Util;
 using XPAD.CAD;
-using XPAD.Collaborative;
 
 namespace XPAD.Cogo
 {

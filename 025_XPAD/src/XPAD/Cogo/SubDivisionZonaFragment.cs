@@ -7,7 +7,6 @@ using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
-using XPAD.Collaborative;
 using XPAD.Survey;
 using Activity = Android.App.Activity;
 

@@ -7,7 +7,6 @@ using Android.Content;
 using Android.OS;
 using Android.Support.V4.App;
 using Android.Text;
-using Android.Text.Style;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;

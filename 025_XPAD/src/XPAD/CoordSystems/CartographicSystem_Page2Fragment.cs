@@ -4,7 +4,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
-using XPADLib.Resources;
 
 namespace XPAD.CoordSystems
 {

@@ -23,6 +23,7 @@ using Android.Views.InputMethods;
 using Android.Graphics;
 
 using PopupMenu = MIRITIA.Components.UI.PopupMenu;
+using Utils = MIRITIA.Components.UI.Utils; // also the name of a class in MIRITIA.Core
 
 namespace XPAD.CoordSystems
 {

@@ -8,7 +8,6 @@ using Android.Content.Res;
 using Android.Graphics;
 using Android.OS;
 using Android.Text;
-using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
 

@@ -20,7 +20,6 @@ using File = System.IO.File;
 using Directory = System.IO.Directory;
 using Path = System.IO.Path;
 using Encoding = System.Text.Encoding;
-using XPAD.ImpExp;
 
 namespace XPAD.CoordSystems
 {

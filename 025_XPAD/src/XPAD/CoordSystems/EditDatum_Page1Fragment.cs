@@ -14,7 +14,6 @@ using MIRITIA.Core;
 using MIRITIA.CoordTransf;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using XPAD.ImpExp;
 
 namespace XPAD.CoordSystems
 {

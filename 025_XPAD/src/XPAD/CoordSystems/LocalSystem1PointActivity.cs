@@ -9,13 +9,10 @@ using Android.Views;
 using Android.Widget;
 using Android.Text;
 using Android.Text.Method;
-using GMaps;
 using XPAD.Survey;
 using Surveying;
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Drawing.Layer;
-using MIRITIA.Drawing;
 using A = MIRITIA.Activities;
 
 namespace XPAD.CoordSystems
@@ -60,7 +57,7 @@ namespace XPAD.CoordSystems
       SetContentView(Resource.Layout.LocalSystem1Point);
 
       // With no extra present, the screen behaves as a new definition.
-      IsNewLocalSystem = Intent.GetBooleanExtra(A.Params.PARAM_NEW, true);
+      IsNewLocalSystem = Intent.GetBooleanExtra(PARAM_LS_NEW, true);
 
       if (IsNewLocalSystem)
       {
@@ -68,10 +65,10 @@ namespace XPAD.CoordSystems
       }
       else
       {
-        xIndex = Intent.GetIntExtra(A.Params.PARAM_INDEX, -1);
+        xIndex = Intent.GetIntExtra(PARAM_LS_INDEX, -1);
         // For an edit, PointData is whatever the caller serialized. The as cast leaves it null for
         // any other type.
-        PointData = Intent.GetSerializableExtra(A.Params.PARAM_OBJ) as LocationRecord;
+        PointData = Intent.GetSerializableExtra(PARAM_LS_OBJ) as LocationRecord;
       }
 
       SurveyDocument = MainActivity.AppActivity.Document;
@@ -460,8 +457,8 @@ namespace XPAD.CoordSystems
           Intent _data = new Intent();
           // When a new system is created, xIndex keeps its default of 0. When an existing one is
           // edited, it is -1 if the caller passed no index.
-          _data.PutExtra(A.Params.PARAM_INDEX, xIndex);
-          _data.PutExtra(A.Params.PARAM_OBJ, PointData);
+          _data.PutExtra(PARAM_LS_INDEX, xIndex);
+          _data.PutExtra(PARAM_LS_OBJ, PointData);
           SetResult(Result.Ok, _data);
           Finish();
         }

@@ -8,7 +8,6 @@ using Android.Widget;
 using Android.Support.V4;
 using MIRITIA.Core;
 using Android.Text;
-using XPAD.Project;
 using XPAD.Survey;
 using MIRITIA.Components.UI;
 

@@ -8,7 +8,6 @@ using MIRITIA;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using Android.Support.V4.App;
-using MIRITIA.Components.UI.Adapters;
 using XPAD;
 using Android.Support.V4.View;
 using XPADImpExp;

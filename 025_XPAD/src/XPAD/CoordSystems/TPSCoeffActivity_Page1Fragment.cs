@@ -12,10 +12,7 @@ using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.CoordTransf;
 using MIRITIA.Collaborative;
-using MIRITIA.Components.Layout;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.Drawing;
-using MIRITIA.Instruments.Core;
 
 using Android.Support.V4.App;
 

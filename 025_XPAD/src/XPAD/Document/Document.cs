@@ -5,10 +5,7 @@ using Android.Gms.Maps;
 
 namespace XPAD.Document
 {
-	/// <summary>
-	/// Callback handed the map once it is available.
-	/// </summary>
-	public delegate void MapReady(GoogleMap map);
+	// MapReady stands in ExtSupportMapFragment.cs.
 	public delegate void TExternal_OnAfterOpenDocument();
 	public delegate void TExternal_OnBeforeCloseDocument();
 }

@@ -393,16 +393,16 @@ namespace XPAD.Document
             {
                 case SortMode.DateAscending:
                     // Bottom-bar button 1 is the sort button, and its icon shows the active order.
-                    this.BottomBar.SetIconButton(1, MIRITIAComponents.Resource.Drawable.ic_SortDatAsc);
+                    this.BottomBar.SetIconButton(1, TalnoNo.Resource.Drawable.ic_SortDatAsc);
                     break;
                 case SortMode.DateDescending:
-                    this.BottomBar.SetIconButton(1, MIRITIAComponents.Resource.Drawable.ic_SortDatDesc);
+                    this.BottomBar.SetIconButton(1, TalnoNo.Resource.Drawable.ic_SortDatDesc);
                     break;
                 case SortMode.NameAscending:
-                    this.BottomBar.SetIconButton(1, MIRITIAComponents.Resource.Drawable.ic_SortNameAsc);
+                    this.BottomBar.SetIconButton(1, TalnoNo.Resource.Drawable.ic_SortNameAsc);
                     break;
                 case SortMode.NameDescending:
-                    this.BottomBar.SetIconButton(1, MIRITIAComponents.Resource.Drawable.ic_SortNameDesc);
+                    this.BottomBar.SetIconButton(1, TalnoNo.Resource.Drawable.ic_SortNameDesc);
                     break;
             }
             this.Refresh();

@@ -10,7 +10,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Android.Views.Animations;
-using Android.Text.Format;
 using Android.Provider;
 using Android.Support.V4.App;
 

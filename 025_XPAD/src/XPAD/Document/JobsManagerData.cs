@@ -24,30 +24,14 @@ using Ionic.Zip;
 
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
-using MIRITIA.Document;
 using MIRITIA.Instruments;
-using MIRITIA.Community;
 using MIRITIA.Cloud;
 using MIRITIA.Core;
-using MIRITIA.Instruments.Controllers;
-using MIRITIA.Modelling.Real;
-using MIRITIA.MCommon;
 using MIRITIA.Chart;
-using MIRITIA.Chart.TeeChart;
-using MIRITIA.Document.backup;
 using MIRITIA.Components;
-using MIRITIA.Modelling;
-using MIRITIA.Modelling.Control;
-using MIRITIA.Calibration;
-using MIRITIA.Modelling.Real.BasicMath;
-using MIRITIA.Instruments.Singlebeam;
 using MIRITIA.Cad;
-using MIRITIA.Instruments.Datalogger;
-using MIRITIA.MultibeamModelling;
 using MIRITIA.Monitor;
-using MIRITIA.Controls;
 using MIRITIA.Report;
-using GoogleMaps.Api.Geocoding;
 #endif
 
 namespace XPAD.Document

@@ -12,7 +12,6 @@ using Android.Util;
 using Android.Gms.Maps.Model;
 using Android.Widget;
 using Android.Support.V4.App;
-using MIRITIACad;
 using MIRITIA.GMaps;
 using XPAD.Survey;
 using Surveying;

@@ -11,7 +11,7 @@ using MIRITIA.Components.UI;
 using XPAD.Document;
 using MIRITIA.FileDialogs;
 using Surveying;
-using XPad;
+using XPAD;
 
 namespace XPAD.Document
 {

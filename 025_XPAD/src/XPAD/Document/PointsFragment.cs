@@ -11,7 +11,6 @@ using Android.Widget;
 
 using MIRITIA;
 using MIRITIA.Core;
-using MIRITIA.Survey;
 
 using MIRITIA.Components.UI;
 using static MIRITIA.Components.UI.Dialogs;

@@ -120,7 +120,7 @@ namespace XPAD.Document
             Pages[1] = LocalStrings[2];
 
             BottomBar.AddButton(BottomBarButton.Close);
-            BottomBar.AddButton(MIRITIAComponents.Resource.Drawable.ic_SortNameAsc);
+            BottomBar.AddButton(TalnoNo.Resource.Drawable.ic_SortNameAsc);
             if (enableAdd)
                 BottomBar.AddButton(BottomBarButton.AddNew);
             base.BottomBar.RegisterBarListener(this);
@@ -156,7 +156,7 @@ namespace XPAD.Document
             Indicator = FindViewById<TabPageIndicator>(Resource.Id.TabPageIndicator);
             this.Indicator.SetViewPager(this.PageControl);
             ((MIRITIA.Components.UI.TabPageIndicator)Indicator).SetTabTextStyle(Resource.Style.Light8Bottom);
-            ((A.Views.View)((TabPageIndicator)Indicator)).SetBackgroundColor(Resources.GetColor(MIRITIAComponents.Resource.Color.primary_material_dark));
+            ((A.Views.View)((TabPageIndicator)Indicator)).SetBackgroundColor(Resources.GetColor(TalnoNo.Resource.Color.primary_material_dark));
         }
 
         protected override void OnResume()
@@ -214,10 +214,10 @@ namespace XPAD.Document
             switch (CurrentSortOrder)
             {
                 case SortOrder.NameAscending:
-                    BottomBar.SetIconButton(2, MIRITIAComponents.Resource.Drawable.ic_SortNameAsc);
+                    BottomBar.SetIconButton(2, TalnoNo.Resource.Drawable.ic_SortNameAsc);
                     break;
                 case SortOrder.NameDescending:
-                    BottomBar.SetIconButton(2, MIRITIAComponents.Resource.Drawable.ic_SortNameDesc);
+                    BottomBar.SetIconButton(2, TalnoNo.Resource.Drawable.ic_SortNameDesc);
                     break;
             }
 

@@ -13,7 +13,6 @@ using MIRITIA;
 using MIRITIA.Components.UI;
 using static MIRITIA.Components.UI.PopupWindows;
 using static MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.UI.Dialogs.DialogRename;
 using MIRITIA.Dialogs;
 using static MIRITIA.Components.UI.Dialogs;
 using XPAD.ImportExport;

@@ -8,7 +8,6 @@ using MIRITIA;
 using MIRITIA.Components.UI;
 using Android.Support.V4.View;
 using Android.Support.V4.App;
-using Android.Support.V4.Widget;
 using Android.Views;
 
 using Java.IO;

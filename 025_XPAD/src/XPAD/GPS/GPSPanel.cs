@@ -9,7 +9,6 @@ namespace XPAD.GPS
 
     using MIRITIA;
 	using MIRITIA.Collaborative;
-	using MIRITIA.Graphics;
     using MIRITIA.Instruments.GPS;
 	using XPAD.Instruments;
 
@@ -107,7 +106,7 @@ namespace XPAD.GPS
 			mLastUsedSatellitesGlonass = 0;
 			mLastUsedSatellitesBeidou = 0;
 			mLastUsedSatellitesSBAS = 0;
-			mLastFixQuality = GPSFixQuality.Invalid;
+			mLastFixQuality = GPSFixQuality.fqUnknown;
 			mLastHRMS = 0;
 			mLastVRMS = 0;
             mControlQualityStatus = false;
@@ -233,11 +232,11 @@ namespace XPAD.GPS
 					mTxtFixQuality.Text = GPS_Data.GetFixQualityText(ActualGPSData.Quality);
 					mLastFixQuality = ActualGPSData.Quality;
 
-					if (mLastFixQuality == GPSFixQuality.DifferentialFix) 
+					if (mLastFixQuality == GPSFixQuality.fqRTKFixed) 
 					{
 						mImgQuality.SetImageResource(Resource.Drawable.quality_base_green);
 					}
-					else if (mLastFixQuality == GPSFixQuality.DifferentialFloat) 
+					else if (mLastFixQuality == GPSFixQuality.fqRTKFloat) 
 					{
 						mImgQuality.SetImageResource(Resource.Drawable.quality_base_yellow);
 					}
@@ -287,7 +286,7 @@ namespace XPAD.GPS
 
                 // The delay clock blinks only for differential and PPP fixes. For any other fix it
                 // is always hidden.
-                if (mLastFixQuality == GPSFixQuality.DifferentialFix || mLastFixQuality == GPSFixQuality.DifferentialFloat ||
+                if (mLastFixQuality == GPSFixQuality.fqRTKFixed || mLastFixQuality == GPSFixQuality.fqRTKFloat ||
                     mLastFixQuality == GPSFixQuality.PPP || mLastFixQuality == GPSFixQuality.PPPConv)
                 {
                     // Within the limit the clock flips visibility on every second call, because

@@ -13,8 +13,6 @@ using Android.Views;
 using Android.Widget;
 
 using Android.Support.V4.App;
-using Android.Support.V4.Content;
-using Android.Support.V4.Widget;
 
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
@@ -24,8 +22,6 @@ using MIRITIA.Monitor;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments.GPS;
-using XPAD.PcBasic;
-using XPAD.GNSS;
 using Surveying;
 
 namespace XPAD.GPS
@@ -116,9 +112,9 @@ namespace XPAD.GPS
 
 				// RTK mode needs both RTCM31 enabled and a receiver of one of the two listed
 				// device types; either alone leaves the tilt panel hidden.
-				_bRTK = (_Activity.Document.GPSProfile.RTKSettings.RTCM31 &&
-										(((GNSSDevice)_Activity.Document.GPSProfile.RTKSettings.RTKDevice == GNSSDevice.EMLID_REACH_RTK_ROVER) ||
-										 ((GNSSDevice)_Activity.Document.GPSProfile.RTKSettings.RTKDevice == GNSSDevice.EMLID_REACH_RTK_BASE)) ? true : false);
+				_bRTK = (_Activity.Gps.GPSProfile.RTKSettings.RTCM31 &&
+										(((GNSSDevice)_Activity.Gps.GPSProfile.RTKSettings.RTKDevice == GNSSDevice.EMLID_REACH_RTK_ROVER) ||
+										 ((GNSSDevice)_Activity.Gps.GPSProfile.RTKSettings.RTKDevice == GNSSDevice.EMLID_REACH_RTK_BASE)) ? true : false);
 
 				LinearLayout hdop = view.FindViewById<LinearLayout>(Resource.Id.hdop);
 				// The precision row is shown when position state is non-zero or in RTK mode, so a

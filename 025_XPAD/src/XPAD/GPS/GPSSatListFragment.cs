@@ -129,7 +129,7 @@ namespace XPAD.GPS
                     // to inviewCount.
                     if (sat.Fixed)
                     {
-                        if (sat.Type == MIRITIA.Instruments.GPS.SatelliteType.GPS)
+                        if (sat.Type == MIRITIA.Instruments.GPS.SatelliteType.stGPS)
                             countGPS++;
                         else if ((int)sat.Type == Surveying.ResourceIds.GetInt(96274))
                             countGLO++;

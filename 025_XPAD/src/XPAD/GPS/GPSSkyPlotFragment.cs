@@ -123,7 +123,7 @@ namespace XPAD.GPS
 
                 // The elevation mask comes from the current profile's cut-off angle, so changing
                 // that setting only reaches the plot on the next redraw.
-                SkyPlot.ElevationMask = (double)gpsActivity.GPSMainFragment.GPSProfile.GPSSettings.CutOffAngle;
+                SkyPlot.ElevationMask = (double)gpsActivity.Gps.GPSProfile.GPSSettings.CutOffAngle;
                 SkyPlot.UpdateSatellite(gpsData.Satellites);
                 // PostInvalidate schedules the redraw through the message queue, so this method
                 // may also be called from a thread other than the UI thread.

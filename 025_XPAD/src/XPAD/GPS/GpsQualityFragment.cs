@@ -14,6 +14,7 @@ using MIRITIA.Core;
 using Android.Support.V4.App;
 using Android.Support.V4.View;
 using Android.OS;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.GPS
 {

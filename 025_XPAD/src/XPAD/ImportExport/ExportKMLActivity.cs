@@ -10,12 +10,10 @@ using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using MIRITIA.Dialogs;
 using MIRITIA.ImportExport;
-using MIRITIA.Modelling;
 using MIRITIA.Monitor;
 using System;
 using System.IO;
 using Java.Lang;
-using MIRITIA.CAD;
 using Ionic.Zip;
 using Surveying;
 

@@ -9,7 +9,6 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Consts;
 using Newtonsoft.Json.Linq;
 
 namespace XPAD.ImportExport

@@ -21,10 +21,10 @@ using MIRITIA.Dialogs;
 using XPAD.ImportExport;
 using Surveying;
 
-using A = Android;
 
 namespace XPAD.ImportExport
 {
+    using A = Android; // inside the namespace: the global namespace also holds a namespace A (CryptoLicensing)
     [Activity(Label = "Import ASCII")]
     public partial class ImportASCIIActivity : BaseTabFormActivity, MIRITIA.Components.UI.ToolBar.IOnBarListener
     {

@@ -13,7 +13,6 @@ using XPAD.Survey;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
 using MIRITIA.ImportExport;
-using MIRITIA.Survey;
 using Surveying;
 using static Android.Widget.AdapterView;
 using Android.Support.V4.App;

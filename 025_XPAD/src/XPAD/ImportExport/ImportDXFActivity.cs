@@ -13,15 +13,11 @@ using Android.Widget;
 
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.Dialog;
 using MIRITIA.Core;
 using MIRITIA.Dialogs;
 using MIRITIA.Geometry;
-using MIRITIA.Interface;
-using MIRITIA.ServerAccess;
 
 using XPAD.CAD;
-using MIRITIA.Monitor.UI;
 using MIRITIA;
 using Surveying;
 

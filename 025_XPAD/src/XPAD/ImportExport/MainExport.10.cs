@@ -8,11 +8,8 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Consts;
 using MIRITIA.Dialogs;
 using MIRITIA.ImportExport;
-using XPAD.Constants;
-using XPAD.Usecase;
 
 namespace XPAD.ImportExport
 {

@@ -16,26 +16,15 @@ using Android.Widget;
 using System.Resources;
 using Java.Lang;
 using MIRITIA.Dialogs;
-using static MIRITIA.InputValue;
-using MIRITIA.Components.UI.Tabs;
 using Android.Graphics.Drawables;
-using static MIRITIA.TUpdateData;
-using static MIRITIA.Instruments.TInstrument;
 using static XPAD.MainActivity;
 using MIRITIA;
-using ChartViewListFragment = XPAD.ChartViewListFragment;
 using Convert = System.Convert;
 using MIRITIA.Collaborative;
 using Android.Webkit;
-using Java.Lang.Annotation;
-using static XPAD.Utility;
-using static XPAD.MainFragment;
 
 using Android.Runtime;
-using System.Runtime.Remoting.Contexts;
 using Java.Util.Zip;
-using static XPAD.ImportExport.ExportFragment;
-using static XPAD.MainResultPageFragment;
 using Surveying;
 
 namespace XPAD.ImportExport

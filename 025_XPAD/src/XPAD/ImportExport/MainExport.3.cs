@@ -2,11 +2,10 @@ using System.Collections;
 using System.IO;
 
 using MIRITIA.ImportExport;
-using MIRITIA.Report.XPADReport;
+using static MIRITIA.Report.XPADReport;
 
 using Android.Content;
 
-using XPAD.Utils;
 using Surveying;
 
 namespace XPAD.ImportExport

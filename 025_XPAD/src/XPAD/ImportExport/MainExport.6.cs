@@ -7,11 +7,11 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
 using MIRITIA.Dialogs;
 using MIRITIA.ImportExport;
-using MIRITIA.Messages;
+using static MIRITIA.Messages;
 using Surveying;
 using XPAD;
 

@@ -8,17 +8,12 @@ using MIRITIA.ImportExport;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using System.IO;
-using XPAD.PartidSO;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Android.Text.Method;
 using MIRITIA.Instruments;
 using MIRITIA.Monitor;
 using Android.Support.V4.App;
-using MIRITIA.VisualControls.XDoButton;
-using XPAD.Background;
-using XPAD.TopoImplantScreen;
 using MIRITIA.Dialogs;
-using MJpegView;
 using Surveying;
 using Toast = MIRITIA.Core.Toast;
 

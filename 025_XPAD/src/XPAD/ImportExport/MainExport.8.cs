@@ -12,10 +12,9 @@ using Java.Lang;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Dialogs;
 using MIRITIA.ImportExport;
-using XPAD.MonitorExt;
 using Surveying;
 using Toast = MIRITIA.Core.Toast;
 

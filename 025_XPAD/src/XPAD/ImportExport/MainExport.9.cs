@@ -5,7 +5,7 @@ using Android.Content;
 using Android.OS;
 using Android.Widget;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
 using MIRITIA.ImportExport;
 using MIRITIA.Dialogs;

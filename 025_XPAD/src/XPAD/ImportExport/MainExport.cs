@@ -29,15 +29,14 @@ using Android.Media;
 using MIRITIA;
 using MIRITIA.Components.UI;
 using MIRITIA.ImportExport;
-using MIRITIA.IO;
 
 using Surveying;
 
 using PointF = System.Drawing.PointF;
 using SizeF = System.Drawing.SizeF;
 using Android.Webkit;
-using MIRITIA.Text;
 using Android.Text;
+using Path = System.IO.Path; // also the name of a class in Android.Graphics
 
 namespace XPAD.ImportExport
 {

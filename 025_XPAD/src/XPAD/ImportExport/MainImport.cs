@@ -15,7 +15,6 @@ using MIRITIA.Core;
 using MIRITIA.Components.UI;
 using MIRITIA.Dialogs;
 using MIRITIA.Collaborative;
-using MIRITIA.Collaborative.Message;
 
 namespace XPAD.ImportExport
 {

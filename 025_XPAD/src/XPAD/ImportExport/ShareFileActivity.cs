@@ -12,14 +12,11 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 
-using XPAD.Main;
-using XPAD.Main.Common;
-using XPAD.Main.Modules.Import;
 
 using MIRITIA.Components.UI;
 using MIRITIA.Cloud;
 using MIRITIA.Core;
-using MIRITIA.Core.Common;
+using static MIRITIA.Core.Common;
 using MIRITIA.FileDialogs;
 
 using Surveying;

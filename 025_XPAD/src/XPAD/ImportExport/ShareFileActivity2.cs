@@ -24,6 +24,7 @@ using File = System.IO.File;
 using Path = System.IO.Path;
 using Directory = System.IO.Directory;
 using OpenFileActivity = MIRITIA.FileDialogs.OpenFileActivity;
+using Utils = MIRITIA.Core.Utils; // also the name of a class in MIRITIA.Components.UI
 
 namespace XPAD.ImportExport
 {

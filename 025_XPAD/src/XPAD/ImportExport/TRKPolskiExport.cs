@@ -10,7 +10,7 @@ using Android.Runtime;
 
 using MIRITIA.Dialogs;
 using MIRITIA.ImportExport;
-using MIRITIA.Report.XPADReport;
+using static MIRITIA.Report.XPADReport;
 
 using XPAD;
 using XPAD.ImportExport;

@@ -7,6 +7,7 @@ using Android.Widget;
 using MIRITIA;
 using MIRITIA.Components.UI;
 using Surveying;
+using Path = System.IO.Path; // also the name of a class in Android.Graphics
 
 
 namespace XPAD.ImportExport

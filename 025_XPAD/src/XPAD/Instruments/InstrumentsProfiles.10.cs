@@ -7,7 +7,6 @@ using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Core;
 using System.Collections.Generic;
-using GeodesyLib;
 
 namespace XPAD.Instruments
 {    
@@ -448,7 +447,7 @@ namespace XPAD.Instruments
             bIsNumericValue = false;
             if (profile.IDInstrument == ID_GPS_ZALNOLIX_ZENITH15 || profile.IDInstrument == ID_GPS_ZALNOLIX_ZENITH25)
             {
-                if (profile.RTKSettings.RTKDevice == RTKDevice.No)
+                if (profile.RTKSettings.RTKDevice == RTKDevice.rtkNone)
                 {
 
                     if (profile.GPSSettings.UseSBAS && SBASValue == 0)

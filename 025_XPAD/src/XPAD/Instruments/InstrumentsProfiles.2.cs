@@ -6,7 +6,6 @@ using System.Xml;
 using Java.IO;
 using Android.Content;
 using MIRITIA.Instruments;
-using XBiblio.MiscFunct;
 
 namespace XPAD.Instruments
 {
@@ -84,9 +83,9 @@ namespace XPAD.Instruments
                             attr = xmlDoc.CreateAttribute(AppConstants.TYPE);
                             // For any other instrument type, the type attribute is appended with
                             // no value set.
-                            if (iprof.IntrumentType == InstrumentProfile.InstrumentType.Gps) attr.Value = AppConstants.GPS;
-                            else if (iprof.IntrumentType == InstrumentProfile.InstrumentType.Tps) attr.Value = AppConstants.TPS;
-                            else if (iprof.IntrumentType == InstrumentProfile.InstrumentType.GpsNmeaSimulation) attr.Value = AppConstants.GPSSIMULATION;
+                            if (iprof.IntrumentType == InstrumentType.itGPSRover) attr.Value = AppConstants.GPS;
+                            else if (iprof.IntrumentType == InstrumentType.itTotalStation) attr.Value = AppConstants.TPS;
+                            else if (iprof.IntrumentType == InstrumentType.GpsNmeaSimulation) attr.Value = AppConstants.GPSSIMULATION;
                             XmlAttribute tipo = elem.Attributes.Append(attr);
                             attr = xmlDoc.CreateAttribute(AppConstants.NAME);
                             attr.Value = iprof.Name;
@@ -111,8 +110,8 @@ namespace XPAD.Instruments
                             // settings, so they always come first among the entry's children.
                             AppendCommSettings(xmlDoc, elem, iprof.ComSettings);
 
-                            if (iprof.IntrumentType == InstrumentProfile.InstrumentType.Gps ||
-                               iprof.IntrumentType == InstrumentProfile.InstrumentType.GpsNmeaSimulation)
+                            if (iprof.IntrumentType == InstrumentType.itGPSRover ||
+                               iprof.IntrumentType == InstrumentType.GpsNmeaSimulation)
                             {
                                 // The last argument is true only for the profile whose id is the
                                 // NMEA simulation id. The other GPS profiles pass false.
@@ -122,18 +121,18 @@ namespace XPAD.Instruments
                             // RTK profiles are cast to the GPS profile class, so their objects
                             // must derive from it. Otherwise the cast throws and the catch below
                             // drops the whole save.
-                            if (iprof.IntrumentType == InstrumentProfile.InstrumentType.GpsRTK ||
-                                iprof.IntrumentType == InstrumentProfile.InstrumentType.GpsRTK_ST)
+                            if (iprof.IntrumentType == InstrumentType.GpsRTK ||
+                                iprof.IntrumentType == InstrumentType.GpsRTK_ST)
                             {
                                 AppendRtkSettings(xmlDoc, elem, ((MIRITIA.Instruments.GPS.InstrumentProfileGPS)iprof).RTKSettings);
                             }
-                            if (iprof.IntrumentType == InstrumentProfile.InstrumentType.GpsRTK ||
-                                iprof.IntrumentType == InstrumentProfile.InstrumentType.GpsRTK_ST)
+                            if (iprof.IntrumentType == InstrumentType.GpsRTK ||
+                                iprof.IntrumentType == InstrumentType.GpsRTK_ST)
                             {
                                 AppendGpsAntenna(xmlDoc, elem, ((MIRITIA.Instruments.GPS.InstrumentProfileGPS)iprof).AntennaSettings);
                             }
 
-                            if (iprof.IntrumentType == InstrumentProfile.InstrumentType.Tps)
+                            if (iprof.IntrumentType == InstrumentType.itTotalStation)
                             {
                                 // A TPS entry holds three targets, written in the order IR, RL,
                                 // tape, followed by the TPS settings.
@@ -442,9 +441,9 @@ namespace XPAD.Instruments
                 // The type stays an empty string for families other than GPS, TPS and GPS
                 // simulation. Such a profile only matches an entry whose type attribute is empty.
                 String type = "";
-                if (profile.IntrumentType == InstrumentProfile.InstrumentType.Gps) type = AppConstants.GPS;
-                else if (profile.IntrumentType == InstrumentProfile.InstrumentType.Tps) type = AppConstants.TPS;
-                else if (profile.IntrumentType == InstrumentProfile.InstrumentType.GpsNmeaSimulation) type = AppConstants.GPSSIMULATION;
+                if (profile.IntrumentType == InstrumentType.itGPSRover) type = AppConstants.GPS;
+                else if (profile.IntrumentType == InstrumentType.itTotalStation) type = AppConstants.TPS;
+                else if (profile.IntrumentType == InstrumentType.GpsNmeaSimulation) type = AppConstants.GPSSIMULATION;
                 // The id is compared as text, so it must equal the stored attribute exactly, e.g.
                 // 3 matches "3" but not "03".
                 String idInstrument = profile.IDInstrument.ToString();
@@ -507,23 +506,23 @@ namespace XPAD.Instruments
                                                             // The same child layout as in SaveProfilesList is
                                                             // rebuilt: communication settings first, then the
                                                             // type-specific blocks.
-                                                            if (profile.IntrumentType == InstrumentProfile.InstrumentType.Gps ||
-                                                                profile.IntrumentType == InstrumentProfile.InstrumentType.GpsNmeaSimulation)
+                                                            if (profile.IntrumentType == InstrumentType.itGPSRover ||
+                                                                profile.IntrumentType == InstrumentType.GpsNmeaSimulation)
                                                             {
                                                                 WriteGpsSettings(xmlDoc, el, ((MIRITIA.Instruments.GPS.InstrumentProfileGPS)profile).GPSSettings,
                                                                     (profile.IDInstrument == InstrumentsProfiles.ID_GPS_NMEA_SIMULATION));                                                                    
                                                             }
-                                                            if (profile.IntrumentType == InstrumentProfile.InstrumentType.GpsRTK ||
-                                                               profile.IntrumentType == InstrumentProfile.InstrumentType.GpsRTK_ST)
+                                                            if (profile.IntrumentType == InstrumentType.GpsRTK ||
+                                                               profile.IntrumentType == InstrumentType.GpsRTK_ST)
                                                             {
                                                                 AppendRtkSettings(xmlDoc, el, ((MIRITIA.Instruments.GPS.InstrumentProfileGPS)profile).RTKSettings);
                                                             }
-                                                            if (profile.IntrumentType == InstrumentProfile.InstrumentType.GpsRTK ||
-                                                                profile.IntrumentType == InstrumentProfile.InstrumentType.GpsRTK_ST)
+                                                            if (profile.IntrumentType == InstrumentType.GpsRTK ||
+                                                                profile.IntrumentType == InstrumentType.GpsRTK_ST)
                                                             {
                                                                 AppendGpsAntenna(xmlDoc, el, ((MIRITIA.Instruments.GPS.InstrumentProfileGPS)profile).AntennaSettings);                                                                
                                                             }
-                                                            if (profile.IntrumentType == InstrumentProfile.InstrumentType.Tps)
+                                                            if (profile.IntrumentType == InstrumentType.itTotalStation)
                                                             {
                                                                 AppendTpsTarget(xmlDoc, el, ((MIRITIA.Instruments.TPS.InstrumentProfileTPS)profile).TargetIR, AppConstants.TARGETIR);
                                                                 AppendTpsTarget(xmlDoc, el, ((MIRITIA.Instruments.TPS.InstrumentProfileTPS)profile).TargetRL, AppConstants.TARGETRL);

@@ -133,7 +133,7 @@ namespace XPAD.Instruments
                 if (xTPS.Attributes.GetNamedItem("VerticalAngle") != null)
                     TPS.VerticalAngle = (TPSVerticalAngle)Common.StringToInt(xTPS.Attributes.GetNamedItem("VerticalAngle").Value);
                 else
-                    TPS.VerticalAngle = TPSVerticalAngle.VA_0;
+                    TPS.VerticalAngle = TPSVerticalAngle.HoldAfterDist;
                 if (xTPS.Attributes.GetNamedItem("ATRVisibility") != null)
                     TPS.ATRVisibility = (TPSATRVisibility)Common.StringToInt(xTPS.Attributes.GetNamedItem("ATRVisibility").Value);
                 else

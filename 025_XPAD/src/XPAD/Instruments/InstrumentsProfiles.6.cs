@@ -1,7 +1,7 @@
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
 using System.Xml;
-using MIRITIA.Core.Common;
+using static MIRITIA.Core.Common;
 using System;
 using MIRITIA.Communication;
 

@@ -13,7 +13,7 @@ namespace XPAD.Instruments
     /// </summary>
     public static void GetBrandsList(InstrumentType type, System.Collections.ArrayList lstBrands)
     {
-      if (type == InstrumentType.GPS)
+      if (type == InstrumentType.itGPSRover)
       {
         lstBrands.Add(LocalizedString02);
         lstBrands.Add(LocalizedString01);
@@ -38,7 +38,7 @@ namespace XPAD.Instruments
           lstBrands.Add(LocalizedString16);
         }
       }
-      else if (type == InstrumentType.TPS)
+      else if (type == InstrumentType.itTotalStation)
       {
         lstBrands.Add(LocalizedString06);
         lstBrands.Add(LocalizedString10);
@@ -50,17 +50,17 @@ namespace XPAD.Instruments
         lstBrands.Add(LocalizedString11);
         lstBrands.Add(LocalizedString09);
       }
-      else if (type == InstrumentType.LaserDisto)
+      else if (type == InstrumentType.itLaserDisto)
       {
         lstBrands.Add(LocalizedString03);
         lstBrands.Add(LocalizedString15);
       }
-      else if (type == InstrumentType.eSounder)
+      else if (type == InstrumentType.itESounder)
       {
         lstBrands.Add(LocalizedString12);
         lstBrands.Add(LocalizedString13);
       }
-      else if (type == InstrumentType.Locator3D)
+      else if (type == InstrumentType.itLocator)
       {
         lstBrands.Add(LocalizedString14);
       }
@@ -88,7 +88,7 @@ namespace XPAD.Instruments
       {
         // Brand 02 has two disjoint model sets. The total-station models go in this branch, and
         // every other type gets the receiver models in the else branch.
-        if (tp == InstrumentType.TPS)
+        if (tp == InstrumentType.itTotalStation)
         {
           // The second feature flag must exceed 71, or feature nine must be on, to unlock these
           // two models. They go first, ahead of the unconditional ones. The same test gates the
@@ -115,7 +115,7 @@ namespace XPAD.Instruments
       }
       else if (sBrand == LocalizedString03)
       {
-        if (tp == InstrumentType.TPS)
+        if (tp == InstrumentType.itTotalStation)
         {
           lstModels.Add(LocalizedString40);
           lstModels.Add(LocalizedString39);
@@ -137,7 +137,7 @@ namespace XPAD.Instruments
         {
           return;
         }
-        else if (tp == InstrumentType.LaserDisto)
+        else if (tp == InstrumentType.itLaserDisto)
         {
           lstModels.Add(LocalizedString55);
           lstModels.Add(LocalizedString56);
@@ -145,7 +145,7 @@ namespace XPAD.Instruments
       }
       else if (sBrand == LocalizedString08)
       {
-        if (tp == InstrumentType.TPS)
+        if (tp == InstrumentType.itTotalStation)
         {
           lstModels.Add(LocalizedString45);
           lstModels.Add(LocalizedString46);
@@ -153,7 +153,7 @@ namespace XPAD.Instruments
       }
       else if (sBrand == LocalizedString09)
       {
-        if (tp == InstrumentType.TPS)
+        if (tp == InstrumentType.itTotalStation)
         {
           lstModels.Add(LocalizedString49);
           lstModels.Add(LocalizedString48);
@@ -161,7 +161,7 @@ namespace XPAD.Instruments
       }
       else if (sBrand == LocalizedString11)
       {
-        if (tp == InstrumentType.TPS)
+        if (tp == InstrumentType.itTotalStation)
         {
           lstModels.Add(LocalizedString51);
           lstModels.Add(LocalizedString52);
@@ -170,14 +170,14 @@ namespace XPAD.Instruments
       }
       else if (sBrand == LocalizedString04)
       {
-        if (tp == InstrumentType.TPS)
+        if (tp == InstrumentType.itTotalStation)
         {
           lstModels.Add(LocalizedString54);
         }
       }
       else if (sBrand == LocalizedString10)
       {
-        if (tp == InstrumentType.TPS)
+        if (tp == InstrumentType.itTotalStation)
         {
           lstModels.Add(LocalizedString50);
         }
@@ -190,28 +190,28 @@ namespace XPAD.Instruments
       }
       else if (sBrand == LocalizedString07)
       {
-        if (tp == InstrumentType.TPS)
+        if (tp == InstrumentType.itTotalStation)
         {
           lstModels.Add(LocalizedString47);
         }
       }
       else if (sBrand == LocalizedString13)
       {
-        if (tp == InstrumentType.eSounder)
+        if (tp == InstrumentType.itESounder)
         {
           lstModels.Add(LocalizedString58);
         }
       }
       else if (sBrand == LocalizedString12)
       {
-        if (tp == InstrumentType.eSounder)
+        if (tp == InstrumentType.itESounder)
         {
           lstModels.Add(LocalizedString59);
         }
       }
       else if (sBrand == LocalizedString14)
       {
-        if (tp == InstrumentType.Locator3D)
+        if (tp == InstrumentType.itLocator)
         {
           lstModels.Add(LocalizedString60);
         }
@@ -219,21 +219,21 @@ namespace XPAD.Instruments
       else if (sBrand == LocalizedString16)//[StonexGnss]
       {
         // This accepts both GPS and PackPole, matching the two places GetBrandsList adds brand 16.
-        if (tp == InstrumentType.GPS || tp == InstrumentType.PackPole)
+        if (tp == InstrumentType.itGPSRover || tp == InstrumentType.PackPole)
         {
           lstModels.Add(LocalizedString27);
         }
       }
       else if (sBrand == LocalizedString17)//[HitargetGnss]
       {
-        if (tp == InstrumentType.GPS)
+        if (tp == InstrumentType.itGPSRover)
         {
           lstModels.Add(LocalizedString28);
         }
       }
       else if (sBrand == LocalizedString15)
       {
-        if (tp == InstrumentType.LaserDisto)
+        if (tp == InstrumentType.itLaserDisto)
         {
           lstModels.Add(LocalizedString57);
         }

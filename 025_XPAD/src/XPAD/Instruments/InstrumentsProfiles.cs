@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Android.OS;
-using XPAD.MS;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;

@@ -11,9 +11,7 @@ using Android.Graphics.Drawables;
 
 
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.UI.PopUp;
-using MIRITIA.Components.UI.ButtonImproved;
+using static MIRITIA.Components.UI.ToolBar;
 
 using System.Timers;
 

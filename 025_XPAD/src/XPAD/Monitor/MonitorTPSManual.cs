@@ -20,6 +20,7 @@ using XPAD.Survey;
 using XPAD.Instruments;
 using MIRITIA.Cad;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Monitor
 {
@@ -316,7 +317,7 @@ namespace XPAD.Monitor
             
             // Entering the screen always switches the distance meter to single fast and turns
             // remote control off.
-            m_TPSInstrument.SetEDMMode(TPSEDMMode.modeEDM_SINGLE_FAST);
+            m_TPSInstrument.SetEDMMode(TPSEDMMode.Fast);
             m_TPSInstrument.TPSProfile.TPSSettings.RemoteControl = false;
             // Tracking is switched on only for an ATR prism.
             m_TPSInstrument.SetATRState(m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSTargetType.PrismTypeATR);
@@ -559,11 +560,11 @@ namespace XPAD.Monitor
                 // Any mode other than standard or fast, none included, is shown as tracking. List
                 // index 0 is the invalidate entry, so the EDMMode_* values don't line up with the
                 // list entries.
-                if (m_TPSInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.modeEDM_SINGLE_STD)
+                if (m_TPSInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Standard)
                 {
                     current = EDMMode_STANDARD;
                 }
-                else if (m_TPSInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.modeEDM_SINGLE_FAST)
+                else if (m_TPSInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Fast)
                 {
                     current = EDMMode_FAST;
                 }
@@ -587,11 +588,11 @@ namespace XPAD.Monitor
                 }
                 else if (nItem == 1) //fast
                 {
-                    m_TPSInstrument.SetEDMMode(TPSEDMMode.modeEDM_SINGLE_FAST);
+                    m_TPSInstrument.SetEDMMode(TPSEDMMode.Fast);
                 }
                 else if (nItem == 2) //tracking
                 {
-                    m_TPSInstrument.SetEDMMode(TPSEDMMode.modeEDM_TRACKING);
+                    m_TPSInstrument.SetEDMMode(TPSEDMMode.Continuous);
                 }
                 TPSPanelUpdate();
             }
@@ -740,7 +741,7 @@ namespace XPAD.Monitor
             {
                 // While tracking with a known position, the drawing shows the current position
                 // against the target instead of the direction line.
-                if ((m_TPSInstrument.GetEDMMode() == TPSEDMMode.modeEDM_TRACKING) && m_TPSInstrument.IsMeasuring && m_bAssistedMode)
+                if ((m_TPSInstrument.GetEDMMode() == TPSEDMMode.Continuous) && m_TPSInstrument.IsMeasuring && m_bAssistedMode)
                 {
                     RefreshPosition(true);
                     return;

@@ -1,6 +1,5 @@
 using Android.OS;
 using MIRITIA.Core;
-using MIRITIA.Survey;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,12 +5,10 @@ using Android.Runtime;
 using MIRITIA.Core;
 using Android.Views;
 using Android.Widget;
-using XPAD.Monitor.Resources;
 using Java.Lang;
 using MIRITIA.Instruments.TPS;
 using Surveying;
 using XPAD.Survey;
-using XPAD.Utilities;
 using ReportLogType = MIRITIA.Monitor.ReportLogType;
 using MonitorTPS = MIRITIA.Monitor.MonitorTPS;
 

@@ -57,7 +57,7 @@ namespace XPAD.Monitor
                 }
 
                 //Definisco classe report e istruisco
-                MIRITIA.Monitor.TMonitorTPSResultReport ResultTPSReport = new MIRITIA.Monitor.TMonitorTPSResultReport(document, monitor.MonitorSettings.TPSSettings.DistanceTolerance, monitor.MonitorSettings.TPSSettings.ElevationTolerance);
+                TMonitorTPSResultReport ResultTPSReport = new TMonitorTPSResultReport(document, monitor.MonitorSettings.TPSSettings.DistanceTolerance, monitor.MonitorSettings.TPSSettings.ElevationTolerance);
                 //Se incluso nel formato di invio calcolo il report
                 if (bReportByPoint || bReportBySession)
                 {

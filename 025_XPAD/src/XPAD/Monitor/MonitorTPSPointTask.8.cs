@@ -9,7 +9,6 @@ using Android.Widget;
 using XPAD.Survey;
 using MIRITIA.Core;
 using MIRITIA.Instruments.TPS;
-using Android.Text.Style;
 using MIRITIA.Monitor;
 using Surveying;
 namespace XPAD.Monitor
@@ -42,7 +41,12 @@ namespace XPAD.Monitor
         public enum MonitorTPSType
         {
             ReferencePoint,
-            MonitorPoint
+            MonitorPoint,
+            MonitorDatumPoints,
+            MeasuringPoints,
+            MeasurePoints,
+            INIT_SESSION,
+            LOGGING_SESSION
         }
         public delegate void CompleteProc(MonitorTPSType type, bool result);
         public delegate void Update();

@@ -7,13 +7,13 @@ using Android.Content;
 using Android.OS;
 using Android.Support.V4.App;
 using Android.Support.V4.View;
-using MIRITIA.IO;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Monitor;
 using MIRITIA.Dialogs;
 using MIRITIA.ImportExport;
 using MIRITIA.Report;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Monitor
 {
@@ -137,7 +137,7 @@ namespace XPAD.Monitor
 
             // Labels must be loaded before InitializeControl, because the titles, tab names and
             // menu text all index into it.
-            Labels = MIRITIA.LanguageManager.LoadStrings(XPAD.MonitorTPS.Save.Constants.LNG_MonitorTPSResultActivity);
+            Labels = MIRITIA.LanguageManager.LoadStrings(Constants.LNG_MonitorTPSResultActivity);
 
             SetContentView(XPad.Resource.Layout.Monitor_TPS_Result);
 

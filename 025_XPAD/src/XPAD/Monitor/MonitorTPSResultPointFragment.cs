@@ -9,9 +9,6 @@ using Android.Content;
 using Android.Runtime;
 
 using MIRITIA.Core;
-using MIRITIA.Base;
-using MIRITIA.Station;
-using MIRITIA.Station.MIRITIA_TPS1200;
 
 using Android.Support.V4.App;
 using Android.Support.V4.View;

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using MIRITIA.Instruments;
 using MIRITIA.Core;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Instruments.Common;
 using Android.Views.InputMethods;
 using Android.Support.V4.App;
 using MIRITIA.Monitor;

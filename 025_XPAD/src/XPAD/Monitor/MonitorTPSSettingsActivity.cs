@@ -10,10 +10,7 @@ namespace XPAD.Monitor
 	using MIRITIA.Components.UI;
 	using MIRITIA.Instruments.TPS;
 	using MIRITIA.Monitor;
-	using MIRITIA.Monitor.Common;
-	using MIRITIA.Monitor.Settings;
 	using MIRITIA;
-	using MIRITIA.Components.UI.Fragments;
 	
 	/// <summary>
 	/// XM monitor tps settings activity

@@ -11,9 +11,6 @@ using Android.Util;
 using Android.Content.PM;
 using Android.Views;
 using MIRITIA.Components;
-using MIRITIA.Components.Activities;
-using MIRITIA.Components.Document;
-using MIRITIA.Components.Fragment;
 using MIRITIA.Components.UI;
 using Surveying;
 

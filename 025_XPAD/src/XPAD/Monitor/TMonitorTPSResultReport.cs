@@ -5,7 +5,6 @@ using System.IO;
 
 using MIRITIA.Core;
 using MIRITIA.Monitor;
-using MIRITIA.Survey;
 using MIRITIA.Report;
 using XPAD.Survey;
 using Android.Content;

@@ -1,7 +1,6 @@
 using MIRITIA.Core;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Survey;
 using System;
 using System.Collections.Generic;
 using XPAD.Survey;

@@ -55,7 +55,7 @@ namespace XPAD.Roads
             m_edtE = (PanelDistanceInput)view.FindViewById(Resource.Id.XpdMainAxisDetailPanelDistanceInputStarWestY);
             m_edtN = (PanelDistanceInput)view.FindViewById(Resource.Id.XpdMainAxisDetailPanelDistanceInputStarSouthX);
             m_edtName.Caption = ParentActivity.strList[20];
-            m_edtName.EditComponent.Text = ParentActivity.m_Axis.Name;
+            m_edtName.EditComponent.Text = ParentActivity.m_Axis.Label;
             m_edtStart.Caption = ParentActivity.strList[33];
             m_edtStart.EditComponent.Value = ParentActivity.m_Axis.StartStation;
             // The station input takes its distance unit, station unit and decimal digits from the

@@ -119,7 +119,7 @@ namespace XPAD.Roads
                     Activity.SelectedVertexIndex = 0;
                     if (Activity.SlopePage != null)
                     {
-                        Activity.SlopePage.Refresh(); // explicit call, engroixa solucio per xdopanel, temporal       
+                        Activity.SlopePage.ApplySegmentSlope(); // explicit call, engroixa solucio per xdopanel, temporal       
                     }
                     return Activity.CrossSectionSurface.Vertexes[Activity.SelectedVertexIndex];
                 }
@@ -144,7 +144,7 @@ namespace XPAD.Roads
                 {
                     if (Activity.SlopePage != null)
                     {
-                        Activity.SlopePage.Refresh();
+                        Activity.SlopePage.ApplySegmentSlope();
                     }
                     return Activity.CrossSectionSurface.Vertexes[Activity.SelectedVertexIndex];
                 }
@@ -153,7 +153,7 @@ namespace XPAD.Roads
                     Activity.SelectedVertexIndex = 0;
                     if (Activity.SlopePage != null)
                     {
-                        Activity.SlopePage.Refresh();
+                        Activity.SlopePage.ApplySegmentSlope();
                     }
                     return Activity.CrossSectionSurface.Vertexes[Activity.SelectedVertexIndex];
                 }
@@ -178,7 +178,7 @@ namespace XPAD.Roads
                 {
                     if (Activity.SlopePage != null)
                     {
-                        Activity.SlopePage.Refresh();
+                        Activity.SlopePage.ApplySegmentSlope();
                     }
                     return Activity.CrossSectionSurface.Vertexes[Activity.SelectedVertexIndex];
                 }
@@ -187,7 +187,7 @@ namespace XPAD.Roads
                     Activity.SelectedVertexIndex = Activity.CrossSectionSurface.Vertexes.Count - 1;
                     if (Activity.SlopePage != null)
                     {
-                        Activity.SlopePage.Refresh();
+                        Activity.SlopePage.ApplySegmentSlope();
                     }
                     return Activity.CrossSectionSurface.Vertexes[Activity.SelectedVertexIndex];
                 }

@@ -256,8 +256,8 @@ namespace XPAD.Roads
 
             layoutParams.Weight = 0.5f;
 
-            this.cmdImportRoad = new IconButton(this, null, MIRITIAComponents.Resource.Attribute.bottombar_ButtonStyle);
-            this.cmdImportRoad.SetBackgroundColor(this.Resources.GetColor(MIRITIAComponents.Resource.Color.back_color_darkgray));
+            this.cmdImportRoad = new IconButton(this, null, TalnoNo.Resource.Attribute.bottombar_ButtonStyle);
+            this.cmdImportRoad.SetBackgroundColor(this.Resources.GetColor(TalnoNo.Resource.Color.back_color_darkgray));
             this.cmdImportRoad.SetPadding(-2, -2, -2, -2);
             this.cmdImportRoad.Gravity = GravityFlags.Center;
             this.cmdImportRoad.LayoutParameters = layoutParams;
@@ -271,7 +271,7 @@ namespace XPAD.Roads
             this.cmdImportRoad.Click += OncmdImportRoadClick;
             llRingFitZoom.AddView(this.cmdImportRoad);
 
-            this.cmdRingFit = new IconButton(this, null, MIRITIAComponents.Resource.Attribute.bottombar_ButtonStyle);
+            this.cmdRingFit = new IconButton(this, null, TalnoNo.Resource.Attribute.bottombar_ButtonStyle);
             this.cmdRingFit.SetPadding(-2, -2, -2, -2);
             this.cmdRingFit.Gravity = GravityFlags.Center;
             this.cmdRingFit.LayoutParameters = layoutParams;

@@ -124,6 +124,19 @@ namespace XPAD.Roads
             }
         }
 
+        /// <summary>
+        /// Draws the section in the section view: each surface in a colour of its own, the given
+        /// one with a double line; while points are input (ctrlPointInput) the vertices carry their
+        /// codes.
+        /// </summary>
+        public void DrawXSecView(MIRITIA.Cad.XCAD cad, TCrossSectionSurface selected, bool ctrlPointInput)
+        {
+            for (int i = 0; i < Surfaces.Count; i++)
+            {
+                Surfaces[i].Draw(cad, (short)(i + 1), Surfaces[i] == selected, ctrlPointInput);
+            }
+        }
+
         public void DrawCursorXSecView(MIRITIA.Cad.XCAD cad)
         {
             if (Surfaces.Count > 0)

@@ -144,22 +144,22 @@ namespace XPAD.Roads
 			LinearLayout layer_buttons = FindViewById<LinearLayout> ( ResourceIds.GetInt ( 23184 ) );
 
 			LinearLayout.LayoutParams param = new LinearLayout.LayoutParams ( ResourceIds.GetInt ( 23188 ), ResourceIds.GetInt ( 23192 ) ) { Weight = ResourceIds.GetSingle ( 23196 ) };
-			mBtgps = new IconButton ( this, null, MIRITIAComponents.Resource.Attribute.bottombar_ButtonStyle );
-			mBtgps.SetBackgroundColor ( this.Resources.GetColor ( MIRITIAComponents.Resource.Color.back_color_darkgray ) );
+			mBtgps = new IconButton ( this, null, TalnoNo.Resource.Attribute.bottombar_ButtonStyle );
+			mBtgps.SetBackgroundColor ( this.Resources.GetColor ( TalnoNo.Resource.Color.back_color_darkgray ) );
 			mBtgps.SetPadding ( ResourceIds.GetInt ( 23200 ), ResourceIds.GetInt ( 23204 ), ResourceIds.GetInt ( 23208 ), ResourceIds.GetInt ( 23212 ) );
 			mBtgps.Gravity = ( GravityFlags ) ResourceIds.GetInt ( 23216 );
 			mBtgps.LayoutParameters = param;
 			mBtgps.Click += btnSetViewGPS_Clicked;
 			layer_buttons.AddView ( mBtgps );
 
-			mBtruler = new IconButton ( this, null, MIRITIAComponents.Resource.Attribute.bottombar_ButtonStyle );
+			mBtruler = new IconButton ( this, null, TalnoNo.Resource.Attribute.bottombar_ButtonStyle );
 			mBtruler.SetPadding ( ResourceIds.GetInt ( 23220 ), ResourceIds.GetInt ( 23224 ), ResourceIds.GetInt ( 23228 ), ResourceIds.GetInt ( 23232 ) );
 			mBtruler.Gravity = ( GravityFlags ) ResourceIds.GetInt ( 23236 );
 			mBtruler.LayoutParameters = param;
 			mBtruler.Click += btnSetViewRuler_Clicked;
 			layer_buttons.AddView ( mBtruler );
 
-			mBtcompass = new IconButton ( this, null, MIRITIAComponents.Resource.Attribute.bottombar_ButtonStyle );
+			mBtcompass = new IconButton ( this, null, TalnoNo.Resource.Attribute.bottombar_ButtonStyle );
 			mBtcompass.SetPadding ( ResourceIds.GetInt ( 23240 ), ResourceIds.GetInt ( 23244 ), ResourceIds.GetInt ( 23248 ), ResourceIds.GetInt ( 23252 ) );
 			mBtcompass.Gravity = ( GravityFlags ) ResourceIds.GetInt ( 23256 );
 			mBtcompass.LayoutParameters = param;

@@ -243,6 +243,8 @@ namespace XPAD.Roads
 		enum BubbleState
 		{
 			First = 0,
+			None = First,
+			NONE = First,
 			Second = 1,
 			Third = 2
 		};
@@ -252,6 +254,7 @@ namespace XPAD.Roads
 		enum DialogState
 		{
 			First = 0,
+			None = First,
 			Second = 1,
 			Third = 2
 		};

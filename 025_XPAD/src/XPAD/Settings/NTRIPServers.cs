@@ -12,7 +12,6 @@ using Android.Content;
 using Android.Text;
 using Android.Util;
 using Android.Bluetooth;
-using Android.Graphics.Pdf;
 
 using Java.IO;
 

@@ -9,7 +9,6 @@ using Android.Views;
 using MIRITIA.Components.UI;
 using Android.Support.V4.View;
 using Android.Support.V4.App;
-using Android.Support.V4.Content;
 using Android.App;
 using Android.Widget;
 using Android.Content;

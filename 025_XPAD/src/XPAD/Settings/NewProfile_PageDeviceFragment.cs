@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V4;
 using MIRITIA.Components.UI;
-using MIRITIA.IO;
 using MIRITIA.Instruments;
 using Android.Support.V4.App;
 using XPADImpExp;

@@ -92,7 +92,7 @@ namespace XPAD.Settings
         /// Read from the launching intent's PARAM_MODE extra; when it is absent the value is
         /// MODE_GPS, that is 0.
         /// </summary>
-        internal SettingsMode Mode;
+        internal AppModes Mode;
         internal string[] Strings;
 
         public const int RC_NEW_INSTRUMENT_PROFILE = 100;
@@ -106,7 +106,7 @@ namespace XPAD.Settings
             base.OnCreate(bundle);
 
             // GetIntExtra falls back to MODE_GPS (0) when the caller passes no mode.
-            Mode = (SettingsMode)Intent.GetIntExtra(PARAM_MODE, MODE_GPS);
+            Mode = (AppModes)Intent.GetIntExtra(PARAM_MODE, MODE_GPS);
 
             SetContentView (Resource.Layout.settings_main);
 
@@ -245,6 +245,11 @@ namespace XPAD.Settings
         #endregion
 
         #region toolbar
+
+        public void OnBarItemClicked(ToolBar sender, int position)
+        {
+            OnBarButtonSelected(sender.GetButtonView(position).Id);
+        }
 
         private void OnBarButtonSelected(int buttonID)
         {

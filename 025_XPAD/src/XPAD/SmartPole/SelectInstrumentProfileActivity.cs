@@ -144,7 +144,7 @@ namespace XPAD.SmartPole
 				// A GPS filter keeps only GPS profiles. A Robot filter drops only DistoX and Lite
 				// profiles and keeps every other type. Any other filter value keeps the whole
 				// list.
-				if (aux_filter == InstrumentType.GPS && profile.IntrumentType != InstrumentType.GPS)
+				if (aux_filter == InstrumentType.itGPSRover && profile.IntrumentType != InstrumentType.itGPSRover)
                 {
 						instrument_profiles_list.RemoveAt(i);
 				}
@@ -193,7 +193,7 @@ namespace XPAD.SmartPole
 				ImageView iview = view.FindViewById<ImageView> (Resource.Id.InstrumentProfileIcon);
 
 				switch (item.IntrumentType) {
-				case InstrumentType.GPS:
+				case InstrumentType.itGPSRover:
 					// The GPS icon depends on the RTK device: Robot and NoRobot share one icon,
 					// the mini variants share another, and any other device gets the generic GPS
 					// icon.

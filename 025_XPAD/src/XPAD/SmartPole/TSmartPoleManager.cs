@@ -15,29 +15,18 @@ using MIRITIA.Instruments.TPS;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Monitor;
 using MIRITIA.Cloud;
-using MIRITIA.PabloWebService;
-using MIRITIA.Android;
 using MIRITIA.Dialogs;
-using MIRITIA.XDrawing;
-using MIRITIA.Drawing;
-using MIRITIA.Android.XTools;
 using MIRITIA.Update;
 
 using XPAD;
-using XPAD.Report;
-using XPAD.Tools;
 using XPAD.Instruments;
 using XPAD.CoordSystems;
-using XPAD.Cloud.RDT;
-using XPAD.GlobalMapsLayers;
 
 using Surveying;
 
 using g3 = MIRITIA.Core;
-using gd = MIRITIA.Drawing;
 using cmn = MIRITIA.Core.Common;
 using dlg = MIRITIA.Dialogs;
-using MIRITIA.Android.XDialogs;
 
 
 namespace XPAD.SmartPole
@@ -328,7 +317,7 @@ namespace XPAD.SmartPole
 			{
 				if( m_gpsMain.MainInstrument == true )
 				{
-                    eInstrumentType = InstrumentType.TPS;
+                    eInstrumentType = InstrumentType.itTotalStation;
                     return eInstrumentType;
 				}
 			}
@@ -337,7 +326,7 @@ namespace XPAD.SmartPole
 			{
 				if( m_tpsMain.MainInstrument == true )
 				{
-                    eInstrumentType = InstrumentType.GPS;
+                    eInstrumentType = InstrumentType.itGPSRover;
 				}
 			}
 
@@ -546,11 +535,11 @@ namespace XPAD.SmartPole
 		{
 			if( m_gpsMain.MainInstrument == false )
 			{
-				return InstrumentType.GPS;
+				return InstrumentType.itGPSRover;
 			}
 			else if( m_tpsMain.MainInstrument == false )
 			{
-				return InstrumentType.TPS;
+				return InstrumentType.itTotalStation;
 			}
 
 			return InstrumentType.NONE;
@@ -1748,7 +1737,7 @@ namespace XPAD.SmartPole
                 if( result == true )
                 {
 	                dlg.WaitingDialogTask wt = null;
-                    if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.GPS )
+                    if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.itGPSRover )
                     {
                         wt = new dlg.WaitingDialogTask( SelectInstrumentProfileActivity.AppActivity,
                                                 				MainActivity.AppActivity.strListForSmartPole[6],
@@ -1759,7 +1748,7 @@ namespace XPAD.SmartPole
                                                                }
                                                              );
                     }
-                    else if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.TPS )
+                    else if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.itTotalStation )
                     {
                         wt = new dlg.WaitingDialogTask( SelectInstrumentProfileActivity.AppActivity,
                                                 				MainActivity.AppActivity.strListForSmartPole[8],
@@ -1786,13 +1775,13 @@ namespace XPAD.SmartPole
 
             private bool m_TaskRun_GPS( dlg.WaitingDialogTaskUpdateMessage updateMessage, params Java.Lang.String[] @params )
             {
-                if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.TPS )
+                if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.itTotalStation )
                 {
                     // The app slot for the auxiliary type is cleared before m_ProfileInstrument
                     // connects the chosen profile into it.
                     MainActivity.AppActivity.TpsInstrument = null;
                 }
-                else if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.GPS )
+                else if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.itGPSRover )
                 {
                     MainActivity.AppActivity.Gps = null;
                 }
@@ -1802,7 +1791,7 @@ namespace XPAD.SmartPole
                 MainActivity.AppActivity.CurrentProfile = null;
                 MainActivity.AppActivity.m_ProfileInstrument( m_eOuterInstance.AuxProfile, false );
 
-				if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.GPS )
+				if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.itGPSRover )
                 {
                     // On failure the device is released and the previous main instrument is put
                     // back as the current one.
@@ -1828,7 +1817,7 @@ namespace XPAD.SmartPole
 						MainActivity.AppActivity.CurrentProfile			= m_eOuterInstance.m_tpsMain.TPSProfile;
 					}
                 }
-                else if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.TPS )
+                else if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.itTotalStation )
                 {
                     if( MainActivity.AppActivity.TpsInstrument.IsConnected == true )
                     {

@@ -318,7 +318,7 @@ namespace XPAD.Stakeout
                 report.TargetOffset = fieldTwo;
                 // Modes tied to a road axis save the report under the axis ID instead of the
                 // report ID read at the start.
-                lReportID = roadAxis.AxisId;
+                lReportID = roadAxis.RecordId;
             }
             else if ((int)stakeoutMode == ResourceIds.GetInt(246773))
             {
@@ -339,7 +339,7 @@ namespace XPAD.Stakeout
                 {
                     report.TargetSlope = lowerBound;
                 }
-                lReportID = roadAxis.AxisId;
+                lReportID = roadAxis.RecordId;
             }
             else
             {

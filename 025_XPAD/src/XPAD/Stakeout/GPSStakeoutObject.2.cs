@@ -9,6 +9,7 @@ using Android.Widget;
 using Android.Content.PM;
 using Android.Hardware;
 using System.Threading;
+using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;

@@ -353,7 +353,7 @@ namespace XPAD.Stakeout
                 double directionNorth = North + Math.Cos(Bearing) * ResourceIds.GetDouble(245913);
                 double directionEast = East + Math.Sin(Bearing) * ResourceIds.GetDouble(245921);
                 Maths.XY2DistSq(North, East, directionNorth, directionEast,
-                    currentPosition2.X, currentPosition2.Y, ref deltaX, ref deltaY, ref angleEnd, ref arcRadius);
+                    currentPosition2.X, currentPosition2.Y, out deltaX, out deltaY, out angleEnd, out arcRadius);
 
                 // This setting picks the reference frame: the device heading about the fix, or the
                 // azimuth about the target with the roles of target and fix swapped.
@@ -362,7 +362,7 @@ namespace XPAD.Stakeout
                     directionNorth = North - Math.Sin(AppState.LocalizationService.Heading) * ResourceIds.GetDouble(245929);
                     directionEast = East - Math.Cos(AppState.LocalizationService.Heading) * ResourceIds.GetDouble(245937);
                     Maths.XY2DistSq(North, East, directionNorth, directionEast,
-                        currentPosition2.X, currentPosition2.Y, ref deltaX, ref deltaY, ref directionAngle, ref eastOffset);
+                        currentPosition2.X, currentPosition2.Y, out deltaX, out deltaY, out directionAngle, out eastOffset);
                 }
                 else
                 {
@@ -370,7 +370,7 @@ namespace XPAD.Stakeout
                     directionNorth = currentPosition2.X + Math.Cos(angle) * ResourceIds.GetDouble(245953);
                     directionEast = currentPosition2.Y + Math.Sin(angle) * ResourceIds.GetDouble(245961);
                     Maths.XY2DistSq(currentPosition2.X, currentPosition2.Y, directionNorth, directionEast,
-                        North, East, ref deltaX, ref deltaY, ref directionAngle, ref eastOffset);
+                        North, East, out deltaX, out deltaY, out directionAngle, out eastOffset);
                 }
 
                 // A reference surface height takes priority over the design Z when both are

@@ -130,8 +130,8 @@ namespace XPAD.Stakeout
         private TextView txtOccNum;
         private ImageView imgArrowSyncMode;
 
-		private MIRITIA.Instruments.GPS.GPSReceiver mttReceiver;
-        private CommandLineInvoker mttUi;
+		private MIRITIA.Instruments.GPS.GPSReceiver gpsReceiver;
+        private CommandLineInvoker session;
 		private bool mbCloseCollector = false;
 
 
@@ -139,8 +139,8 @@ namespace XPAD.Stakeout
 		private TTopoPoint mttTPntStn = null;
 
 
-		private GpsPositionHandler mtPositionListener;
-		private HideGpsHandler mtHideGpsHandler;
+		private GpsPositionHandler gpsHandler;
+		private HideGpsHandler hideGpsHandler;
 		private long mttLastTicks;
 
         private Marker selectedMarker;
@@ -151,26 +151,26 @@ namespace XPAD.Stakeout
 		private UInt32 mttStkGroup;
 		private float mttPrecision;
 		private bool mbItemStored;
-		private GPSPosition mttLastPosition;
+		private GPSPosition currentPosition;
 		private XYZPoint mttCurrentPoint;
-		private bool mbHasPosition;
+		private bool hasPosition;
 		private int mttPositionCounter;
 		private bool mbUpdating;
 
-		private SensorManager _sensorManager;
-		private Sensor _gravitySensor;
-		private Sensor _magneticSensor;
+		private SensorManager sensorManager;
+		private Sensor accelerometer;
+		private Sensor magnetometer;
         private bool ibFirstCall = false;
 
-        private eBubbleView ebubBubbleView;
+        private eBubbleView bubbleView;
 
         private bool botw;
         
         private bool ibLongPressed;
         private int mnOrientation;
 
-        private ObjectStakeoutMode mttMode;
-        private ObjectStakeoutType mttType;
+        private ObjectStakeoutMode stakeoutMode;
+        private ObjectStakeoutType stakeoutType;
 
         private bool mttAzimuthActive;
 
@@ -181,15 +181,15 @@ namespace XPAD.Stakeout
         private XYZPoint mttPointPoint2;
         private XYZPoint mttPointCenter;
 
-        private double mttArcRadius;
-        private double mttAngle1;
-        private double mttAngle2;
+        private double arcRadius;
+        private double angleStart;
+        private double angleEnd;
         private CadEntity mttArcEntity;
         private double mttSta;
         private double mttOff;
         private double mttDistHDiff;
         private bool ibArcClockwise;
-        private XYZPoint mttPntTarget;
+        private XYZPoint targetPoint;
         private double mttValue1;
         private double mttValue2;
         private double mttValue3;
@@ -202,7 +202,7 @@ namespace XPAD.Stakeout
         private XYZPoint mttPntProj;
         private XYZPoint mttPntOnDir;
         private XYZPoint mttPntAux;
-        private StakeoutVocalNavigator mttVocalNavigator;
+        private StakeoutVocalNavigator vocalNavigator;
 
         #endregion
 
@@ -210,18 +210,18 @@ namespace XPAD.Stakeout
 	    
         private bool ibRightDirection;
         private bool bAllowNextPoint;
-        private TAxis mttAxis;
-        private int mttAxisIndex;
+        private TAxis roadAxis;
+        private int segmentIndex;
         private double mttProjSlopeCut;
         private double mttProjSlopeFill;
         private bool ibProjectFlag;
-        private ViewState mttViewState;
-        private TStakeoutAxisNextPoint mttNextPoint;
+        private ViewState stakeoutStatus;
+        private TStakeoutAxisNextPoint axisNextPoint;
         
-        private TCrossSection mttCSectRight;
+        private TCrossSection crossSectionRight;
         private TCrossSection mttCSectLeft;
-        private THALElement mttHalElement;
-        private TVALElement mttValElement;
+        private THALElement horizontalAlignment;
+        private TVALElement verticalAlignment;
 
         private StakeoutSlope slopeGraph;
         private double mttSlopeValue1;
@@ -236,29 +236,29 @@ namespace XPAD.Stakeout
         private bool ibBoundsFlag2;
         #endregion
 
-        private ActivityCallback mtActivityCallback;
+        private ActivityCallback resultCallback;
         /// <summary>
         /// A System.Timers.Timer raises Elapsed on a thread-pool thread, not the UI thread. Any
         /// view touched from its handler has to be marshalled back to the UI thread. It is null
         /// until assigned, so callers must check before stopping or disposing it.
         /// </summary>
         System.Timers.Timer timerStatusChecker = null;
-        private EBubbleClick mtBubbleClick;
-        private string[] localizedStrings;
+        private EBubbleClick bubbleClick;
+        private string[] menuStrings;
 
         /// <summary>
         /// These ids are read once, when the instance is created, as field initializers. Reading
         /// them elsewhere would call ResourceIds again each time.
         /// </summary>
-        private int resourceId1 = ResourceIds.GetInt(246881);
-        private int resourceId2 = ResourceIds.GetInt(246885);
-        private int resourceId3 = ResourceIds.GetInt(246889);
-        private int resourceId4 = ResourceIds.GetInt(246893);
-        private int resourceId5 = ResourceIds.GetInt(246897);
-        private int resourceId6 = ResourceIds.GetInt(246901);
-        private int resourceId7 = ResourceIds.GetInt(246905);
-        private int resourceId8 = ResourceIds.GetInt(246909);
-        private int resourceId9 = ResourceIds.GetInt(246913);
+        private int iconIdFirst = ResourceIds.GetInt(246881);
+        private int iconIdSecond = ResourceIds.GetInt(246885);
+        private int antennaHeightRequestCode = ResourceIds.GetInt(246889);
+        private int calibrateRequestCode = ResourceIds.GetInt(246893);
+        private int fieldBookRequestCode = ResourceIds.GetInt(246897);
+        private int iconIdSixth = ResourceIds.GetInt(246901);
+        private int iconIdSeventh = ResourceIds.GetInt(246905);
+        private int iconIdEighth = ResourceIds.GetInt(246909);
+        private int iconIdNinth = ResourceIds.GetInt(246913);
 
         #endregion
 

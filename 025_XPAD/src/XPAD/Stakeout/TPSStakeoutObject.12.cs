@@ -19,6 +19,7 @@ using A5 = Android.Views;
 
 using XPAD.TPS;
 using Utils = MIRITIA.Core.Utils;
+using R = XPAD.Resource;
 
 namespace XPAD.Stakeout
 {

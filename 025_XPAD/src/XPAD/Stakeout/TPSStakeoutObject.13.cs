@@ -323,7 +323,7 @@ namespace XPAD.Stakeout
 			// Result.Ok after storing; every other mode stays open for the next point.
 			if( stakeoutMode == ObjectStakeoutMode.DirectionDistance || stakeoutMode == ObjectStakeoutMode.XYZDimsCoordinates )
 				{
-					SetResult(Result.Ok);
+					SetResult(Android.App.Result.Ok);
 				    Finish();
 				}
 		}

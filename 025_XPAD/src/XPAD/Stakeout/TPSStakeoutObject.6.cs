@@ -299,7 +299,7 @@ private void DispatchCommand(int itemCode)
                     {
                         ShowQuickActions();
 
-                        whichButton = (int)Result.Canceled;
+                        whichButton = (int)Android.App.Result.Canceled;
                     }
                     break;
                 // Index 4 is the extra select-point item, which has no StakeoutReference value.
@@ -405,7 +405,7 @@ private void DispatchCommand(int itemCode)
     /// </summary>
     public void SelectTopoPointCompleteProc(Result resultCode, Intent data)
     {
-        if (resultCode == Result.Ok)
+        if (resultCode == Android.App.Result.Ok)
         {
             if (data != null)
             {

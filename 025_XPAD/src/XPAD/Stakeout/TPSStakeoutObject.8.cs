@@ -20,7 +20,6 @@ using MIRITIA;
 using MIRITIA.Chart;
 using MIRITIA.Cloud;
 using MIRITIA.Collaborative;
-using MIRITIA.Collaborative.Message;
 using MIRITIA.Components.UI;
 using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;

@@ -80,7 +80,7 @@ namespace XPAD.Stakeout
                 {
                     // dist and dir are scratch outputs that are never read. Only deltaNorth and
                     // deltaEast are kept.
-                    Maths.XY2DistSq(ReferencePoint.X, ReferencePoint.Y, StationSetup.TpsConfig.StationPos.X, StationSetup.TpsConfig.StationPos.Y, backsightPoint.X, backsightPoint.Y, ref dist, ref dir, ref deltaNorth, ref deltaEast);
+                    Maths.XY2DistSq(ReferencePoint.X, ReferencePoint.Y, StationSetup.TpsConfig.StationPos.X, StationSetup.TpsConfig.StationPos.Y, backsightPoint.X, backsightPoint.Y, out dist, out dir, out deltaNorth, out deltaEast);
                     // This overwrites the measured-to-target distance set above, so in this setup
                     // mode the panel scales by the reference-to-backsight distance.
                     distance = Maths.Distance2D(ReferencePoint.X, ReferencePoint.Y, backsightPoint.X, backsightPoint.Y);
@@ -93,7 +93,7 @@ namespace XPAD.Stakeout
                 else if ((int)StationSetup.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(298973) && referencePoint != null)
                     Maths.XY2DistSq(MeasuredPoint.X, MeasuredPoint.Y, referencePoint.PointPosition.X, referencePoint.PointPosition.Y, targetPoint.X, targetPoint.Y, out dist, out dir, out deltaNorth, out deltaEast);
                 else
-                    Maths.XY2DistSq(MeasuredPoint.X, MeasuredPoint.Y, StationSetup.TpsConfig.StationPos.X, StationSetup.TpsConfig.StationPos.Y, targetPoint.X, targetPoint.Y, ref dist, ref dir, ref deltaNorth, ref deltaEast);
+                    Maths.XY2DistSq(MeasuredPoint.X, MeasuredPoint.Y, StationSetup.TpsConfig.StationPos.X, StationSetup.TpsConfig.StationPos.Y, targetPoint.X, targetPoint.Y, out dist, out dir, out deltaNorth, out deltaEast);
                 if (StationSetup.SurveyConfig.IsReferenceSurface)
                 {
                     XDouble friendLocalCoordinate;

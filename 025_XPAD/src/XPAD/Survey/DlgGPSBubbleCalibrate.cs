@@ -32,19 +32,19 @@ namespace XPAD.Survey
             base.OnCreate(bundle);
             SetContentView(Resource.Layout.DlgGPSBubbleCalibrate);
 
-            CellLabels = LanguageManager.LoadStrings(ResourceIds.GetInt(48232));
+            CellLabels = LanguageManager.LoadStrings(ConstantTable.GetInt(48232));
 
             AppState = MainActivity.AppActivity.Document;
             GpsController = MainActivity.AppActivity.Gps;
 
             BottomBar.AddButton(BottomBarButton.Reject, 0);
             BottomBar.AddButton(BottomBarButton.Accept, 1);
-            BottomBar.AddButtonWithImage(ResourceIds.GetInt(48252), CellLabels[ResourceIds.GetInt(48256)], ViewStates.Invisible, 2);
+            BottomBar.AddButtonWithImage(ConstantTable.GetInt(48252), CellLabels[ConstantTable.GetInt(48256)], ViewStates.Invisible, 2);
             BottomBar.RegisterBarListener(this);
 
-            AppBar.Title = CellLabels[ResourceIds.GetInt(48268)];
+            AppBar.Title = CellLabels[ConstantTable.GetInt(48268)];
             TextView _msg1 = FindViewById<TextView>(Resource.Id.msg1);
-            _msg1.Text = CellLabels[ResourceIds.GetInt(48276)];
+            _msg1.Text = CellLabels[ConstantTable.GetInt(48276)];
             BubbleView = FindViewById<eBubbleView>(Resource.Id.bubbleView);
 
             _refreshTimer = new System.Timers.Timer();
@@ -92,7 +92,7 @@ namespace XPAD.Survey
                     case 1:
                         // Calibration runs as a waiting task behind a progress dialog. The result
                         // is reported through a toast in the completion callback.
-                        WaitingDialogTask GpsTask = new WaitingDialogTask(this, CellLabels[ResourceIds.GetInt(48300)], CellLabels[ResourceIds.GetInt(48304)], _ExecuteRoutine, _Progress_TaskCompleted);
+                        WaitingDialogTask GpsTask = new WaitingDialogTask(this, CellLabels[ConstantTable.GetInt(48300)], CellLabels[ConstantTable.GetInt(48304)], _ExecuteRoutine, _Progress_TaskCompleted);
                         var x = GpsTask.Execute("");
                         break;
                 }
@@ -116,11 +116,11 @@ namespace XPAD.Survey
         {
             if (result)
             {
-                MIRITIA.Core.Toast.MakeText(this, CellLabels[ResourceIds.GetInt(48324)], ToastLength.Short).Show();
+                MIRITIA.Core.Toast.MakeText(this, CellLabels[ConstantTable.GetInt(48324)], ToastLength.Short).Show();
             }
             else
             {
-                MIRITIA.Core.Toast.MakeText(this, CellLabels[ResourceIds.GetInt(48332)], ToastLength.Short).Show();
+                MIRITIA.Core.Toast.MakeText(this, CellLabels[ConstantTable.GetInt(48332)], ToastLength.Short).Show();
             }
         }
 

@@ -40,7 +40,7 @@ namespace XPAD.Survey
 			lastSounderState = ResourceIds.GetInt(339809) != 0;
 			// overwrite currentldata layer
 			currentPoint = new TTopoPoint();
-			currentPoint.Layer = project.CadConfig.LayerPoints;
+			currentPoint.LayerIndex = project.CadConfig.LayerPoints;
 			currentPoint.PointCode = project.DocumentSettings.PointCodes.LastSurveyedCode;
 			currentPoint.PointName = project.NextPointName();
 			// ----------------------------

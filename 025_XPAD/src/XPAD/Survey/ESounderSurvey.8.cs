@@ -15,6 +15,7 @@ using MIRITIA.Core;
 using MIRITIA.Dialogs;
 using MIRITIA.GMaps;
 using MIRITIA.GMaps.WMS;
+using MIRITIA.Instruments.ESounder;
 using MIRITIA.Instruments.GPS;
 
 using Surveying;

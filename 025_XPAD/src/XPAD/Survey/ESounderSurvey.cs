@@ -23,6 +23,7 @@ using MIRITIA.Chart;
 using MIRITIA.Components.UI;
 using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
+using MIRITIA.Instruments.ESounder;
 using MIRITIA.Instruments.GPS;
 using XPAD.GPS;
 

@@ -63,19 +63,19 @@ namespace XPAD.Survey
                     // Column widths all come from Surveying.ConstantTable, so the measured, known
                     // and difference groups only line up when those widths match the header row
                     // that goes with this line.
-                    WriteLine2(SWriter, PadRightFill(aMeasH.PointName, Surveying.ResourceIds.GetInt(173367)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatAngle(xe), Surveying.ResourceIds.GetInt(173375)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatAngle(ye), Surveying.ResourceIds.GetInt(173383)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatHeight((double)aMeasH.PointPos.Z), Surveying.ResourceIds.GetInt(173391)) +
+                    WriteLine2(SWriter, PadRightFill(aMeasH.PointName, Surveying.ConstantTable.GetInt(173367)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatAngle(xe), Surveying.ConstantTable.GetInt(173375)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatAngle(ye), Surveying.ConstantTable.GetInt(173383)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatHeight((double)aMeasH.PointPos.Z), Surveying.ConstantTable.GetInt(173391)) +
                         "  " +
-                        PadRightFill(aTM.PointName, Surveying.ResourceIds.GetInt(173403)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatAngle(xp), Surveying.ResourceIds.GetInt(173411)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatAngle(yp), Surveying.ResourceIds.GetInt(173419)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatHeight((double)aTM.PointPosition.Z), Surveying.ResourceIds.GetInt(173427)) +
+                        PadRightFill(aTM.PointName, Surveying.ConstantTable.GetInt(173403)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatAngle(xp), Surveying.ConstantTable.GetInt(173411)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatAngle(yp), Surveying.ConstantTable.GetInt(173419)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatHeight((double)aTM.PointPosition.Z), Surveying.ConstantTable.GetInt(173427)) +
                         "  " +
-                        PadLeftFill(surveyConfig.LineStore.FormatName(xp - xe), Surveying.ResourceIds.GetInt(173439)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatName(yp - ye), Surveying.ResourceIds.GetInt(173447)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatHeight((double)(aTM.PointPosition.Z - aMeasH.PointPos.Z)), Surveying.ResourceIds.GetInt(173455))
+                        PadLeftFill(surveyConfig.LineStore.FormatName(xp - xe), Surveying.ConstantTable.GetInt(173439)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatName(yp - ye), Surveying.ConstantTable.GetInt(173447)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatHeight((double)(aTM.PointPosition.Z - aMeasH.PointPos.Z)), Surveying.ConstantTable.GetInt(173455))
                         );
                 }
             }

@@ -30,64 +30,64 @@ namespace XPAD.Survey {
             FieldbookMeasureTPS tpsEntry;
             FieldbookTPSSetup tpsSetup;
 
-            bool logGPS = ResourceIds.GetInt(176983) != 0;
-            bool logGPSRaw = ResourceIds.GetInt(176987) != 0;
-            bool logTPS = ResourceIds.GetInt(176991) != 0;
-            bool logTPSRaw = ResourceIds.GetInt(176995) != 0;
+            bool logGPS = ConstantTable.GetInt(176983) != 0;
+            bool logGPSRaw = ConstantTable.GetInt(176987) != 0;
+            bool logTPS = ConstantTable.GetInt(176991) != 0;
+            bool logTPSRaw = ConstantTable.GetInt(176995) != 0;
 
-            // The start offset, lower bound and step all come from ResourceIds. The list is
+            // The start offset, lower bound and step all come from ConstantTable. The list is
             // indexed directly, so the start must stay below Count.
-            for (int n = surveyConfig.EntityDataList.Fieldbook.Count - ResourceIds.GetInt(176999); n >= ResourceIds.GetInt(177063); n -= ResourceIds.GetInt(177059)) {
-                if (surveyConfig.EntityDataList.Fieldbook[n].EntityType() == ResourceIds.GetInt(177003)) {
+            for (int n = surveyConfig.EntityDataList.Fieldbook.Count - ConstantTable.GetInt(176999); n >= ConstantTable.GetInt(177063); n -= ConstantTable.GetInt(177059)) {
+                if (surveyConfig.EntityDataList.Fieldbook[n].EntityType() == ConstantTable.GetInt(177003)) {
                     // The cast relies on EntityType matching the concrete class; a mismatch throws
                     // InvalidCastException.
                     gpsEntry = (FieldbookMeasureGPS)surveyConfig.EntityDataList.Fieldbook[n];
                     if (logGPS) {
-                        logGPS = ResourceIds.GetInt(177007) != 0;
-                        logGPSRaw = ResourceIds.GetInt(177011) != 0;
+                        logGPS = ConstantTable.GetInt(177007) != 0;
+                        logGPSRaw = ConstantTable.GetInt(177011) != 0;
                         AddSummaryRows(report);
                     }
                     WriteGpsReportSection(report, gpsEntry);
-                } else if (surveyConfig.EntityDataList.Fieldbook[n].EntityType() == ResourceIds.GetInt(177015)) {
+                } else if (surveyConfig.EntityDataList.Fieldbook[n].EntityType() == ConstantTable.GetInt(177015)) {
                     tpsEntry = (FieldbookMeasureTPS)surveyConfig.EntityDataList.Fieldbook[n];
                     // Measurements used for a setup are skipped entirely, so none of the inner
                     // output applies to them.
                     if (!tpsEntry.UseForTPSSetup) { //-- do not print the TPS setup results
                         if (logTPSRaw) {
-                            if (tpsEntry.StkPointID > ResourceIds.GetInt(177019)) {
+                            if (tpsEntry.StkPointID > ConstantTable.GetInt(177019)) {
                                 TTopoPoint stkPoint;
                                 int index = surveyConfig.EntityDataList.FindPointByID(tpsEntry.StkPointID, out stkPoint);
                                 // When the point lookup yields null, nothing is written for this
                                 // entry and the header flag stays set.
                                 if (stkPoint != null) {
                                     if (logTPS) {
-                                        logTPS    = ResourceIds.GetInt(177023) != 0;
+                                        logTPS    = ConstantTable.GetInt(177023) != 0;
                                         // This resets logGPSRaw, which also gates the header in
                                         // the else branch below, so the two branches share header
                                         // state.
-                                        logGPSRaw = ResourceIds.GetInt(177027) != 0;
+                                        logGPSRaw = ConstantTable.GetInt(177027) != 0;
                                         AddFieldbookTPSTableHeader(report);
                                     }
                                     AddFieldbookTPS(report, tpsEntry, stkPoint);
                                 }
                             } else {
                                 if (logGPSRaw) {
-                                    logGPSRaw = ResourceIds.GetInt(177031) != 0;
-                                    logTPS    = ResourceIds.GetInt(177035) != 0;
+                                    logGPSRaw = ConstantTable.GetInt(177031) != 0;
+                                    logTPS    = ConstantTable.GetInt(177035) != 0;
                                     WriteFieldBookRows(report);
                                 }
                                 WritePointRow(report, tpsEntry);
                             }
                         }
                     }
-                } else if (surveyConfig.EntityDataList.Fieldbook[n].EntityType() == ResourceIds.GetInt(177039)) {
+                } else if (surveyConfig.EntityDataList.Fieldbook[n].EntityType() == ConstantTable.GetInt(177039)) {
                     tpsSetup = (FieldbookTPSSetup)surveyConfig.EntityDataList.Fieldbook[n];
                     // A setup rereads all four flags, so section headers after it can be written
                     // again for the entries that follow.
-                    logGPS    = ResourceIds.GetInt(177047) != 0;
-                    logGPSRaw = ResourceIds.GetInt(177051) != 0;
-                    logTPS    = ResourceIds.GetInt(177055) != 0;
-                    logTPSRaw = ResourceIds.GetInt(177043) != 0;
+                    logGPS    = ConstantTable.GetInt(177047) != 0;
+                    logGPSRaw = ConstantTable.GetInt(177051) != 0;
+                    logTPS    = ConstantTable.GetInt(177055) != 0;
+                    logTPSRaw = ConstantTable.GetInt(177043) != 0;
                     WriteSetupToReport(report, tpsSetup);
                 }
             }

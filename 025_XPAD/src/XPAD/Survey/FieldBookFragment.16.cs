@@ -32,7 +32,7 @@ namespace XPAD.Survey
 
             // The target type is worked out once, before the branch, so both column orders show
             // the same text. The flag is true whenever the constant-table entry is not zero.
-            string TargetType = TPSMeasure.GetTargetType(Surveying.ResourceIds.GetInt(182611) != 0);
+            string TargetType = TPSMeasure.GetTargetType(Surveying.ConstantTable.GetInt(182611) != 0);
             // Every cell added after this goes into the new row. Each path must add the same
             // number of cells, 11 here plus 3 for offsets, or later columns shift.
             Report.AddRow(true);

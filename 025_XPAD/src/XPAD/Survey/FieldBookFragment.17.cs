@@ -12,15 +12,15 @@ namespace XPAD.Survey
 		/// </summary>
 		private void HtmlPrintHeaderPoints(XPADReport cReport)
 		{
-			ReportStyle cStyleField = cReport.Data.Styles[Surveying.ResourceIds.GetInt(183175)];
-			ReportStyle cStyleValue = cReport.Data.Styles[Surveying.ResourceIds.GetInt(183179)];
-			ReportStyle cStyleValueNoBorder = cReport.Data.Styles[Surveying.ResourceIds.GetInt(183183)];
+			ReportStyle cStyleField = cReport.Data.Styles[Surveying.ConstantTable.GetInt(183175)];
+			ReportStyle cStyleValue = cReport.Data.Styles[Surveying.ConstantTable.GetInt(183179)];
+			ReportStyle cStyleValueNoBorder = cReport.Data.Styles[Surveying.ConstantTable.GetInt(183183)];
 
-			cReport.AddRow(Surveying.ResourceIds.GetInt(183187) != 0, Surveying.ResourceIds.GetInt(183191) != 0);
+			cReport.AddRow(Surveying.ConstantTable.GetInt(183187) != 0, Surveying.ConstantTable.GetInt(183191) != 0);
 
-				cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183195), SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(183199)],
-					cStyleField, Surveying.ResourceIds.GetInt(183203),
-					(uint)Surveying.ResourceIds.GetInt(183207), (uint)Surveying.ResourceIds.GetInt(183211), (ReportCellBorder)Surveying.ResourceIds.GetInt(183215));
+				cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183195), SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(183199)],
+					cStyleField, Surveying.ConstantTable.GetInt(183203),
+					(uint)Surveying.ConstantTable.GetInt(183207), (uint)Surveying.ConstantTable.GetInt(183211), (ReportCellBorder)Surveying.ConstantTable.GetInt(183215));
 
 			// Coordinates
 			string	strCoordX, strCoordY;
@@ -41,60 +41,60 @@ namespace XPAD.Survey
 
 			string	strCoordZ = surveyConfig.Formatting.CoordinateOptions.ElevName;
 
-			cReport.AddRow(Surveying.ResourceIds.GetInt(183219) != 0, Surveying.ResourceIds.GetInt(183223) != 0);
+			cReport.AddRow(Surveying.ConstantTable.GetInt(183219) != 0, Surveying.ConstantTable.GetInt(183223) != 0);
 
-				cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183227), SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(183231)],
-					cStyleValue, Surveying.ResourceIds.GetInt(183235),
-					(uint)Surveying.ResourceIds.GetInt(183239), (uint)Surveying.ResourceIds.GetInt(183243), (ReportCellBorder)Surveying.ResourceIds.GetInt(183247));
+				cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183227), SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(183231)],
+					cStyleValue, Surveying.ConstantTable.GetInt(183235),
+					(uint)Surveying.ConstantTable.GetInt(183239), (uint)Surveying.ConstantTable.GetInt(183243), (ReportCellBorder)Surveying.ConstantTable.GetInt(183247));
 
 				// The axis names come from the coordinate options, so the labels follow the user's
 				// naming. The first and second names depend on CoordOrderXY, which is resolved
 				// above.
-				cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183251), strCoordX,
-					cStyleValueNoBorder, Surveying.ResourceIds.GetInt(183255),
-					(uint)Surveying.ResourceIds.GetInt(183259), (uint)Surveying.ResourceIds.GetInt(183263), (ReportCellBorder)Surveying.ResourceIds.GetInt(183267));
+				cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183251), strCoordX,
+					cStyleValueNoBorder, Surveying.ConstantTable.GetInt(183255),
+					(uint)Surveying.ConstantTable.GetInt(183259), (uint)Surveying.ConstantTable.GetInt(183263), (ReportCellBorder)Surveying.ConstantTable.GetInt(183267));
 
-				cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183271), strCoordY,
-					cStyleValueNoBorder, Surveying.ResourceIds.GetInt(183275),
-					(uint)Surveying.ResourceIds.GetInt(183279), (uint)Surveying.ResourceIds.GetInt(183283), (ReportCellBorder)Surveying.ResourceIds.GetInt(183287));
+				cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183271), strCoordY,
+					cStyleValueNoBorder, Surveying.ConstantTable.GetInt(183275),
+					(uint)Surveying.ConstantTable.GetInt(183279), (uint)Surveying.ConstantTable.GetInt(183283), (ReportCellBorder)Surveying.ConstantTable.GetInt(183287));
 
-				cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183291), strCoordZ,
-					cStyleValueNoBorder, Surveying.ResourceIds.GetInt(183295),
-					(uint)Surveying.ResourceIds.GetInt(183299), (uint)Surveying.ResourceIds.GetInt(183303), (ReportCellBorder)Surveying.ResourceIds.GetInt(183307));
+				cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183291), strCoordZ,
+					cStyleValueNoBorder, Surveying.ConstantTable.GetInt(183295),
+					(uint)Surveying.ConstantTable.GetInt(183299), (uint)Surveying.ConstantTable.GetInt(183303), (ReportCellBorder)Surveying.ConstantTable.GetInt(183307));
 
-				cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183311), SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(183315)],
-					cStyleValue, Surveying.ResourceIds.GetInt(183319),
-					(uint)Surveying.ResourceIds.GetInt(183323), (uint)Surveying.ResourceIds.GetInt(183327), (ReportCellBorder)Surveying.ResourceIds.GetInt(183331));
+				cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183311), SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(183315)],
+					cStyleValue, Surveying.ConstantTable.GetInt(183319),
+					(uint)Surveying.ConstantTable.GetInt(183323), (uint)Surveying.ConstantTable.GetInt(183327), (ReportCellBorder)Surveying.ConstantTable.GetInt(183331));
 
-				cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183335), strCoordX,
-					cStyleValueNoBorder, Surveying.ResourceIds.GetInt(183339),
-					(uint)Surveying.ResourceIds.GetInt(183343), (uint)Surveying.ResourceIds.GetInt(183347), (ReportCellBorder)Surveying.ResourceIds.GetInt(183351));
+				cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183335), strCoordX,
+					cStyleValueNoBorder, Surveying.ConstantTable.GetInt(183339),
+					(uint)Surveying.ConstantTable.GetInt(183343), (uint)Surveying.ConstantTable.GetInt(183347), (ReportCellBorder)Surveying.ConstantTable.GetInt(183351));
 
-				cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183355), strCoordY,
-					cStyleValueNoBorder, Surveying.ResourceIds.GetInt(183359),
-					(uint)Surveying.ResourceIds.GetInt(183363), (uint)Surveying.ResourceIds.GetInt(183367), (ReportCellBorder)Surveying.ResourceIds.GetInt(183371));
+				cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183355), strCoordY,
+					cStyleValueNoBorder, Surveying.ConstantTable.GetInt(183359),
+					(uint)Surveying.ConstantTable.GetInt(183363), (uint)Surveying.ConstantTable.GetInt(183367), (ReportCellBorder)Surveying.ConstantTable.GetInt(183371));
 
-				cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183375), strCoordZ,
-					cStyleValueNoBorder, Surveying.ResourceIds.GetInt(183379),
-					(uint)Surveying.ResourceIds.GetInt(183383), (uint)Surveying.ResourceIds.GetInt(183387), (ReportCellBorder)Surveying.ResourceIds.GetInt(183391));
+				cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183375), strCoordZ,
+					cStyleValueNoBorder, Surveying.ConstantTable.GetInt(183379),
+					(uint)Surveying.ConstantTable.GetInt(183383), (uint)Surveying.ConstantTable.GetInt(183387), (ReportCellBorder)Surveying.ConstantTable.GetInt(183391));
 
 				// The three difference columns prefix the same axis names used above with a page
 				// title. This keeps their order tied to the coordinate columns.
-				cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183395), SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(183399)] + strCoordX,
-					cStyleValueNoBorder, Surveying.ResourceIds.GetInt(183403),
-					(uint)Surveying.ResourceIds.GetInt(183407), (uint)Surveying.ResourceIds.GetInt(183411), (ReportCellBorder)Surveying.ResourceIds.GetInt(183415));
+				cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183395), SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(183399)] + strCoordX,
+					cStyleValueNoBorder, Surveying.ConstantTable.GetInt(183403),
+					(uint)Surveying.ConstantTable.GetInt(183407), (uint)Surveying.ConstantTable.GetInt(183411), (ReportCellBorder)Surveying.ConstantTable.GetInt(183415));
 
-				cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183419), SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(183423)] + strCoordY,
-					cStyleValueNoBorder, Surveying.ResourceIds.GetInt(183427),
-					(uint)Surveying.ResourceIds.GetInt(183431), (uint)Surveying.ResourceIds.GetInt(183435), (ReportCellBorder)Surveying.ResourceIds.GetInt(183439));
+				cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183419), SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(183423)] + strCoordY,
+					cStyleValueNoBorder, Surveying.ConstantTable.GetInt(183427),
+					(uint)Surveying.ConstantTable.GetInt(183431), (uint)Surveying.ConstantTable.GetInt(183435), (ReportCellBorder)Surveying.ConstantTable.GetInt(183439));
 
-				cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183443), SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(183447)] + strCoordZ,
-					cStyleValueNoBorder, Surveying.ResourceIds.GetInt(183451),
-					(uint)Surveying.ResourceIds.GetInt(183455), (uint)Surveying.ResourceIds.GetInt(183459), (ReportCellBorder)Surveying.ResourceIds.GetInt(183463));
+				cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183443), SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(183447)] + strCoordZ,
+					cStyleValueNoBorder, Surveying.ConstantTable.GetInt(183451),
+					(uint)Surveying.ConstantTable.GetInt(183455), (uint)Surveying.ConstantTable.GetInt(183459), (ReportCellBorder)Surveying.ConstantTable.GetInt(183463));
 
-				cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183467), SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(183471)],
-					cStyleValueNoBorder, Surveying.ResourceIds.GetInt(183475),
-					(uint)Surveying.ResourceIds.GetInt(183479), (uint)Surveying.ResourceIds.GetInt(183483), (ReportCellBorder)Surveying.ResourceIds.GetInt(183487));
+				cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183467), SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(183471)],
+					cStyleValueNoBorder, Surveying.ConstantTable.GetInt(183475),
+					(uint)Surveying.ConstantTable.GetInt(183479), (uint)Surveying.ConstantTable.GetInt(183483), (ReportCellBorder)Surveying.ConstantTable.GetInt(183487));
 		}
 
 		/// <summary>
@@ -112,9 +112,9 @@ namespace XPAD.Survey
 					// The styles are looked up by index in the report's style table. The table
 					// must already contain these entries, or the indexer lookup fails before any
 					// cell is written.
-					ReportStyle cStyleValue = cReport.Data.Styles[Surveying.ResourceIds.GetInt(183491)];
-					ReportStyle cStyleField = cReport.Data.Styles[Surveying.ResourceIds.GetInt(183495)];
-					ReportStyle cStyleNameData = cReport.Data.Styles[Surveying.ResourceIds.GetInt(183499)];
+					ReportStyle cStyleValue = cReport.Data.Styles[Surveying.ConstantTable.GetInt(183491)];
+					ReportStyle cStyleField = cReport.Data.Styles[Surveying.ConstantTable.GetInt(183495)];
+					ReportStyle cStyleNameData = cReport.Data.Styles[Surveying.ConstantTable.GetInt(183499)];
 
 					// Coordinates
 					double	dblCoord1, dblCoord2, dblCoordSurveyd1, dblCoordSurveyd2;
@@ -145,66 +145,66 @@ namespace XPAD.Survey
 					// differences, and the prism constant. That makes twelve cells. Adding,
 					// removing or reordering a cell here without the same change in
 					// HtmlPrintHeaderPoints shifts every later column under the wrong title.
-					cReport.AddRow(Surveying.ResourceIds.GetInt(183503) != 0, Surveying.ResourceIds.GetInt(183507) != 0);
+					cReport.AddRow(Surveying.ConstantTable.GetInt(183503) != 0, Surveying.ConstantTable.GetInt(183507) != 0);
 
-						cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183511), cRow.PointName,
-							cStyleNameData, Surveying.ResourceIds.GetInt(183515),
-							(uint)Surveying.ResourceIds.GetInt(183519), (uint)Surveying.ResourceIds.GetInt(183523), (ReportCellBorder)Surveying.ResourceIds.GetInt(183527));
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183511), cRow.PointName,
+							cStyleNameData, Surveying.ConstantTable.GetInt(183515),
+							(uint)Surveying.ConstantTable.GetInt(183519), (uint)Surveying.ConstantTable.GetInt(183523), (ReportCellBorder)Surveying.ConstantTable.GetInt(183527));
 
-						cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183531), surveyConfig.Formatting.FormatAngle(dblCoord1),
-							cStyleValue, Surveying.ResourceIds.GetInt(183535),
-							(uint)Surveying.ResourceIds.GetInt(183539), (uint)Surveying.ResourceIds.GetInt(183543), (ReportCellBorder)Surveying.ResourceIds.GetInt(183547));
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183531), surveyConfig.Formatting.FormatAngle(dblCoord1),
+							cStyleValue, Surveying.ConstantTable.GetInt(183535),
+							(uint)Surveying.ConstantTable.GetInt(183539), (uint)Surveying.ConstantTable.GetInt(183543), (ReportCellBorder)Surveying.ConstantTable.GetInt(183547));
 
-						cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183551), surveyConfig.Formatting.FormatAngle(dblCoord2),
-							cStyleValue, Surveying.ResourceIds.GetInt(183555),
-							(uint)Surveying.ResourceIds.GetInt(183559), (uint)Surveying.ResourceIds.GetInt(183563), (ReportCellBorder)Surveying.ResourceIds.GetInt(183567));
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183551), surveyConfig.Formatting.FormatAngle(dblCoord2),
+							cStyleValue, Surveying.ConstantTable.GetInt(183555),
+							(uint)Surveying.ConstantTable.GetInt(183559), (uint)Surveying.ConstantTable.GetInt(183563), (ReportCellBorder)Surveying.ConstantTable.GetInt(183567));
 
 						// Z is nullable, and .Value throws InvalidOperationException when it holds
 						// no value. A point without a height therefore aborts the report instead
 						// of leaving the cell empty.
-						cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183571), surveyConfig.Formatting.FormatHeight(cRow.PointPos.Z.Value),
-							cStyleValue, Surveying.ResourceIds.GetInt(183575),
-							(uint)Surveying.ResourceIds.GetInt(183579), (uint)Surveying.ResourceIds.GetInt(183583), (ReportCellBorder)Surveying.ResourceIds.GetInt(183587));
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183571), surveyConfig.Formatting.FormatHeight(cRow.PointPos.Z.Value),
+							cStyleValue, Surveying.ConstantTable.GetInt(183575),
+							(uint)Surveying.ConstantTable.GetInt(183579), (uint)Surveying.ConstantTable.GetInt(183583), (ReportCellBorder)Surveying.ConstantTable.GetInt(183587));
 
-						cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183591), cPointData.PointName,
-							cStyleNameData, Surveying.ResourceIds.GetInt(183595),
-							(uint)Surveying.ResourceIds.GetInt(183599), (uint)Surveying.ResourceIds.GetInt(183603), (ReportCellBorder)Surveying.ResourceIds.GetInt(183607));
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183591), cPointData.PointName,
+							cStyleNameData, Surveying.ConstantTable.GetInt(183595),
+							(uint)Surveying.ConstantTable.GetInt(183599), (uint)Surveying.ConstantTable.GetInt(183603), (ReportCellBorder)Surveying.ConstantTable.GetInt(183607));
 
-						cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183611), surveyConfig.Formatting.FormatAngle(dblCoordSurveyd1),
-							cStyleValue, Surveying.ResourceIds.GetInt(183615),
-							(uint)Surveying.ResourceIds.GetInt(183619), (uint)Surveying.ResourceIds.GetInt(183623), (ReportCellBorder)Surveying.ResourceIds.GetInt(183627));
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183611), surveyConfig.Formatting.FormatAngle(dblCoordSurveyd1),
+							cStyleValue, Surveying.ConstantTable.GetInt(183615),
+							(uint)Surveying.ConstantTable.GetInt(183619), (uint)Surveying.ConstantTable.GetInt(183623), (ReportCellBorder)Surveying.ConstantTable.GetInt(183627));
 
-						cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183631), surveyConfig.Formatting.FormatAngle(dblCoordSurveyd2),
-							cStyleValue, Surveying.ResourceIds.GetInt(183635),
-							(uint)Surveying.ResourceIds.GetInt(183639), (uint)Surveying.ResourceIds.GetInt(183643), (ReportCellBorder)Surveying.ResourceIds.GetInt(183647));
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183631), surveyConfig.Formatting.FormatAngle(dblCoordSurveyd2),
+							cStyleValue, Surveying.ConstantTable.GetInt(183635),
+							(uint)Surveying.ConstantTable.GetInt(183639), (uint)Surveying.ConstantTable.GetInt(183643), (ReportCellBorder)Surveying.ConstantTable.GetInt(183647));
 
-						cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183651), surveyConfig.Formatting.FormatHeight(cPointData.PointPosition.Z.Value),
-							cStyleValue, Surveying.ResourceIds.GetInt(183655),
-							(uint)Surveying.ResourceIds.GetInt(183659), (uint)Surveying.ResourceIds.GetInt(183663), (ReportCellBorder)Surveying.ResourceIds.GetInt(183667));
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183651), surveyConfig.Formatting.FormatHeight(cPointData.PointPosition.Z.Value),
+							cStyleValue, Surveying.ConstantTable.GetInt(183655),
+							(uint)Surveying.ConstantTable.GetInt(183659), (uint)Surveying.ConstantTable.GetInt(183663), (ReportCellBorder)Surveying.ConstantTable.GetInt(183667));
 
 						// Each difference is the cPointData value minus the cRow value, never the
 						// reverse. For example, 1250.40 - 1250.25 gives 0.15. Swapping the
 						// operands flips the sign of every reported deviation.
-						cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183671), surveyConfig.Formatting.FormatName(dblCoordSurveyd1 - dblCoord1),
-							cStyleValue, Surveying.ResourceIds.GetInt(183675),
-							(uint)Surveying.ResourceIds.GetInt(183679), (uint)Surveying.ResourceIds.GetInt(183683), (ReportCellBorder)Surveying.ResourceIds.GetInt(183687));
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183671), surveyConfig.Formatting.FormatName(dblCoordSurveyd1 - dblCoord1),
+							cStyleValue, Surveying.ConstantTable.GetInt(183675),
+							(uint)Surveying.ConstantTable.GetInt(183679), (uint)Surveying.ConstantTable.GetInt(183683), (ReportCellBorder)Surveying.ConstantTable.GetInt(183687));
 
-						cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183691), surveyConfig.Formatting.FormatName(dblCoordSurveyd2 - dblCoord2),
-							cStyleValue, Surveying.ResourceIds.GetInt(183695),
-							(uint)Surveying.ResourceIds.GetInt(183699), (uint)Surveying.ResourceIds.GetInt(183703), (ReportCellBorder)Surveying.ResourceIds.GetInt(183707));
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183691), surveyConfig.Formatting.FormatName(dblCoordSurveyd2 - dblCoord2),
+							cStyleValue, Surveying.ConstantTable.GetInt(183695),
+							(uint)Surveying.ConstantTable.GetInt(183699), (uint)Surveying.ConstantTable.GetInt(183703), (ReportCellBorder)Surveying.ConstantTable.GetInt(183707));
 
 						// This needs both heights to be set, for the same reason as the height
 						// cells above. For example, 312.10 - 312.04 gives 0.06.
-						cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183711), surveyConfig.Formatting.FormatHeight(cPointData.PointPosition.Z.Value - cRow.PointPos.Z.Value),
-							cStyleValue, Surveying.ResourceIds.GetInt(183715),
-							(uint)Surveying.ResourceIds.GetInt(183719), (uint)Surveying.ResourceIds.GetInt(183723), (ReportCellBorder)Surveying.ResourceIds.GetInt(183727));
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183711), surveyConfig.Formatting.FormatHeight(cPointData.PointPosition.Z.Value - cRow.PointPos.Z.Value),
+							cStyleValue, Surveying.ConstantTable.GetInt(183715),
+							(uint)Surveying.ConstantTable.GetInt(183719), (uint)Surveying.ConstantTable.GetInt(183723), (ReportCellBorder)Surveying.ConstantTable.GetInt(183727));
 
 						// The value depends on the reflector type and target model as well as the
 						// stored constant. The cell can therefore differ from cRow.PrismConstant
 						// alone. TargetModelID is cast through int to reach the TPSPrismType enum.
-						cReport.AddCell((ReportCellDataType)Surveying.ResourceIds.GetInt(183731), MIRITIA.Instruments.TPS.TPSUtilities.GetPrismConstant(cRow.ReflectorType, (TPSPrismType)(int)cRow.TargetModelID, (double)cRow.PrismConstant),
-							cStyleValue, Surveying.ResourceIds.GetInt(183735),
-							(uint)Surveying.ResourceIds.GetInt(183739), (uint)Surveying.ResourceIds.GetInt(183743), (ReportCellBorder)Surveying.ResourceIds.GetInt(183747));
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183731), MIRITIA.Instruments.TPS.TPSUtilities.GetPrismConstant(cRow.ReflectorType, (TPSPrismType)(int)cRow.TargetModelID, (double)cRow.PrismConstant),
+							cStyleValue, Surveying.ConstantTable.GetInt(183735),
+							(uint)Surveying.ConstantTable.GetInt(183739), (uint)Surveying.ConstantTable.GetInt(183743), (ReportCellBorder)Surveying.ConstantTable.GetInt(183747));
 				}
 			}
 		}

@@ -25,7 +25,7 @@ namespace XPAD.Survey
         /// must be set before the menu is shown and left alone until the chosen action has run.
         /// </summary>
         public void OnPopUpMenuItemClick(PopupWindows source, int pos, int actionId) {
-            switch (actionId - Surveying.ResourceIds.GetInt(170143)) {
+            switch (actionId - Surveying.ConstantTable.GetInt(170143)) {
                 case 0: {
                         //点击的是"编辑"
                         this.BookAdapter.ClearSelection();
@@ -71,7 +71,7 @@ namespace XPAD.Survey
                         if(libphsInterface.ValidLicense(SurveyActivity)) {
                             // Quality is reset before alignment runs, so ShowQualityResult never
                             // reports a value left over from an earlier run.
-                            this.Quality = (AlignmentQuality)Surveying.ResourceIds.GetInt(170147);
+                            this.Quality = (AlignmentQuality)Surveying.ConstantTable.GetInt(170147);
                             int index = (int)this.popupMenu.Tag;
                             FieldbookMeasurePicPoint picPoint = this.BookAdapter.Items[index] as FieldbookMeasurePicPoint;
                             this.BookAdapter.ClearSelection();
@@ -84,13 +84,13 @@ namespace XPAD.Survey
                                 if(libphsInterface.CalibrationFileExists(picPoint.Camera_SSID)) {
                                     // Alignment needs at least the configured number of photo
                                     // points; with fewer, the action silently does nothing.
-                                    if(picPoint.Points.Count >= Surveying.ResourceIds.GetInt(170151)) {
+                                    if(picPoint.Points.Count >= Surveying.ConstantTable.GetInt(170151)) {
                                         if(picPoint.Aligned) {
                                             // An already aligned point is not realigned here; the
                                             // user is asked first and HandleDialogButton decides.
-                                            MessageInformationYesNo(this.SurveyActivity, this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170155)],
-                                                this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170159)] + MIRITIA.Core.Common.CRCR +
-                                                this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170163)],
+                                            MessageInformationYesNo(this.SurveyActivity, this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170155)],
+                                                this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170159)] + MIRITIA.Core.Common.CRCR +
+                                                this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170163)],
                                                 new MessageProc(this.HandleDialogButton));
                                             break;
                                         }else {
@@ -98,12 +98,12 @@ namespace XPAD.Survey
                                             // dialog, and ShowQualityResult runs once it
                                             // completes.
                                             WaitingDialogTask waitingTask = new WaitingDialogTask(this.SurveyActivity,
-                                            this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170167)],
-                                            this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170171)],
+                                            this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170167)],
+                                            this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170171)],
                                             new WaitingDialogTaskMainProc(this.AlignPhotos), new ProgressDialogTaskCompleteProc(this.ShowQualityResult));
                                             WaitingDialogTask task = waitingTask;
-                                            Java.Lang.Object[] taskParams = new Java.Lang.Object[Surveying.ResourceIds.GetInt(170175)];
-                                            taskParams[Surveying.ResourceIds.GetInt(170179)] = (Java.Lang.Object)"";
+                                            Java.Lang.Object[] taskParams = new Java.Lang.Object[Surveying.ConstantTable.GetInt(170175)];
+                                            taskParams[Surveying.ConstantTable.GetInt(170179)] = (Java.Lang.Object)"";
                                             Android.OS.AsyncTask asyncTask = task.Execute(taskParams);
                                             break;
                                         }
@@ -111,9 +111,9 @@ namespace XPAD.Survey
                                 }else {
                                     // Without a calibration file for the camera, only a warning is
                                     // shown and no alignment is started.
-                                    MessageWarningOK(this.SurveyActivity, this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170183)],
-                                        this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170187)] + MIRITIA.Core.Common.CRCR +
-                                        this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170191)]);
+                                    MessageWarningOK(this.SurveyActivity, this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170183)],
+                                        this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170187)] + MIRITIA.Core.Common.CRCR +
+                                        this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170191)]);
                                     break;
                                 }
                             }
@@ -133,11 +133,11 @@ namespace XPAD.Survey
                                 // Remote picking opens only when the photo point holds enough
                                 // points; the session directory and session name go to the picker
                                 // as extras.
-                                if(RemoteResultPoint.Points.Count >= Surveying.ResourceIds.GetInt(170195)) {
+                                if(RemoteResultPoint.Points.Count >= Surveying.ConstantTable.GetInt(170195)) {
                                     //extra params
                                     Intent limintent = new Intent(this.SurveyActivity, typeof(RemotePickPointActivity));
-                                    Intent RemoteLimitentPutExtra = limintent.PutExtra(Surveying.StringTable.GetString2(10340), remoteSessionDir);
-                                    Intent RemoteLimitentPutExtra1 = limintent.PutExtra(Surveying.StringTable.GetString2(10361), RemoteResultPoint.SessionName);
+                                    Intent RemoteLimitentPutExtra = limintent.PutExtra(Surveying.StringLookup.GetString2(10340), remoteSessionDir);
+                                    Intent RemoteLimitentPutExtra1 = limintent.PutExtra(Surveying.StringLookup.GetString2(10361), RemoteResultPoint.SessionName);
                                     ((Activity)this.SurveyActivity).StartActivityForResult(limintent, (int)this.SurveyActivity.ThirdCountCode);
                                 }
                             }
@@ -165,7 +165,7 @@ namespace XPAD.Survey
                 // table, so changing one without the other scrolls away from the new note.
                 this.surveyConfig.Survey.Fieldbook.Insert(Surveying.ResourceIds.GetInt(170199), (XPAD.FieldbookBase)note);
                 this.BookAdapter.ClearSelection();
-                MIRITIA.Components.UI.Utils.EnsureVisible(this.ItemList, Surveying.ResourceIds.GetInt(170203));
+                MIRITIA.Components.UI.Utils.EnsureVisible(this.ItemList, Surveying.ConstantTable.GetInt(170203));
                 this.UpdateEmptyState();
             }
         }
@@ -174,7 +174,7 @@ namespace XPAD.Survey
             if(note != null) {
                 // Out-of-range positions are ignored without saving. The upper bound is the
                 // adapter count, so the adapter and Fieldbook must stay the same length.
-                if(position >= Surveying.ResourceIds.GetInt(170207)) {
+                if(position >= Surveying.ConstantTable.GetInt(170207)) {
                     if(position < ((Android.Widget.BaseAdapter)this.BookAdapter).Count) {
                         note.Save(this.surveyConfig.Connection);
                         this.surveyConfig.Survey.Fieldbook[position] = (XPAD.FieldbookBase)note;
@@ -187,7 +187,7 @@ namespace XPAD.Survey
 
         internal void ReplaceEntry(int position, FieldbookBase entry) {
             if(entry != null) {
-                if(position >= Surveying.ResourceIds.GetInt(170211)) {
+                if(position >= Surveying.ConstantTable.GetInt(170211)) {
                     if(position < ((Android.Widget.BaseAdapter)this.BookAdapter).Count) {
                         // The field book slot comes from GetMeasureIndex on the entry's DataFlags,
                         // not from the list position; the adapter is updated at position
@@ -196,13 +196,13 @@ namespace XPAD.Survey
                         this.surveyConfig.Survey.Fieldbook[measureIndex] = (XPAD.FieldbookBase)entry;
                         // Only these four measurement types are saved; any other entry type is
                         // swapped in memory but not written to the database.
-                        if(entry.EntityType() == Surveying.ResourceIds.GetInt(170215)) {
+                        if(entry.EntityType() == Surveying.ConstantTable.GetInt(170215)) {
                             ((FieldbookMeasureGPS)((object)this.surveyConfig.Survey.Fieldbook[measureIndex])).Save(this.surveyConfig.Connection);
-                        }else if(entry.EntityType() == Surveying.ResourceIds.GetInt(170219)) {
+                        }else if(entry.EntityType() == Surveying.ConstantTable.GetInt(170219)) {
                             ((FieldbookMeasureGPSAlignOffset)((object)this.surveyConfig.Survey.Fieldbook[measureIndex])).Save(this.surveyConfig.Connection);
-                        }else if(entry.EntityType() == Surveying.ResourceIds.GetInt(170223)) {
+                        }else if(entry.EntityType() == Surveying.ConstantTable.GetInt(170223)) {
                             ((FieldbookMeasureGPSDistDist)((object)this.surveyConfig.Survey.Fieldbook[measureIndex])).Save(this.surveyConfig.Connection);
-                        }else if(entry.EntityType() == Surveying.ResourceIds.GetInt(170227)) {
+                        }else if(entry.EntityType() == Surveying.ConstantTable.GetInt(170227)) {
                             ((FieldbookMeasureTPS)((object)this.surveyConfig.Survey.Fieldbook[measureIndex])).Save(this.surveyConfig.Connection);
                         }
                         this.BookAdapter.Replace(position, (object)entry);
@@ -218,43 +218,43 @@ namespace XPAD.Survey
         /// clears the selection.
         /// </summary>
         internal void DeleteCheckedItems(DialogButton button) {
-            if((int)button == Surveying.ResourceIds.GetInt(170231)) {
+            if((int)button == Surveying.ConstantTable.GetInt(170231)) {
                 int count = this.BookAdapter.CheckedItems.Count;
                 // Checked entries are walked from the last to the first, so removing items from
                 // the lists during the loop does not disturb the entries still to be visited.
-                for(int i = count - Surveying.ResourceIds.GetInt(170235);
-                    i >= Surveying.ResourceIds.GetInt(170279);
-                    i -= Surveying.ResourceIds.GetInt(170275)) {
+                for(int i = count - Surveying.ConstantTable.GetInt(170235);
+                    i >= Surveying.ConstantTable.GetInt(170279);
+                    i -= Surveying.ConstantTable.GetInt(170275)) {
                     XPAD.FieldbookBase item = this.BookAdapter.CheckedItems[i] as XPAD.FieldbookBase;
                     if(item != null) {
-                        if(item.EntityType() != Surveying.ResourceIds.GetInt(170239)) {
+                        if(item.EntityType() != Surveying.ConstantTable.GetInt(170239)) {
                             FieldbookBase fieldbookEntry = item as FieldbookBase;
                             if(fieldbookEntry != null) {
                                 // Notes are deleted from the database and removed from the field
                                 // book. Measurements are kept, flagged Deleted and saved.
-                                if(fieldbookEntry.EntityType() == Surveying.ResourceIds.GetInt(170243)) {
+                                if(fieldbookEntry.EntityType() == Surveying.ConstantTable.GetInt(170243)) {
                                     ((FieldbookNote)((object)fieldbookEntry)).Delete(this.surveyConfig.Connection);
                                     this.surveyConfig.Survey.Fieldbook.Remove((XPAD.FieldbookBase)fieldbookEntry);
                                 }else {
                                     // pointId keeps this default when the entry matches none of
                                     // the four measurement types, and SavePoint is still called
                                     // with it.
-                                    uint pointId = (uint)Surveying.ResourceIds.GetInt(170247);
-                                    fieldbookEntry.Deleted = Surveying.ResourceIds.GetInt(170251) != 0;
-                                    if(fieldbookEntry.EntityType() == Surveying.ResourceIds.GetInt(170255)) {
+                                    uint pointId = (uint)Surveying.ConstantTable.GetInt(170247);
+                                    fieldbookEntry.Deleted = Surveying.ConstantTable.GetInt(170251) != 0;
+                                    if(fieldbookEntry.EntityType() == Surveying.ConstantTable.GetInt(170255)) {
                                         pointId = ((FieldbookMeasureGPS)((object)fieldbookEntry)).PointID;
                                         ((FieldbookMeasureGPS)((object)fieldbookEntry)).Save(this.surveyConfig.Connection);
-                                    }else if(fieldbookEntry.EntityType() == Surveying.ResourceIds.GetInt(170259)) {
+                                    }else if(fieldbookEntry.EntityType() == Surveying.ConstantTable.GetInt(170259)) {
                                         pointId = ((FieldbookMeasureGPSDistDist)((object)fieldbookEntry)).PointID;
                                         ((FieldbookMeasureGPSDistDist)((object)fieldbookEntry)).Save(this.surveyConfig.Connection);
-                                    }else if(fieldbookEntry.EntityType() == Surveying.ResourceIds.GetInt(170263)) {
+                                    }else if(fieldbookEntry.EntityType() == Surveying.ConstantTable.GetInt(170263)) {
                                         pointId = ((FieldbookMeasureGPSAlignOffset)((object)fieldbookEntry)).PointID;
                                         ((FieldbookMeasureGPSAlignOffset)((object)fieldbookEntry)).Save(this.surveyConfig.Connection);
-                                    } else if (fieldbookEntry.EntityType() == Surveying.ResourceIds.GetInt(170267)) {
+                                    } else if (fieldbookEntry.EntityType() == Surveying.ConstantTable.GetInt(170267)) {
                                         pointId = ((FieldbookMeasureTPS)((object)fieldbookEntry)).PointID;
                                         ((FieldbookMeasureTPS)((object)fieldbookEntry)).Save(this.surveyConfig.Connection);
                                     }
-                                    this.SavePoint(pointId, Surveying.ResourceIds.GetInt(170271) != 0);
+                                    this.SavePoint(pointId, Surveying.ConstantTable.GetInt(170271) != 0);
                                 }
                             }
                         }else {
@@ -269,9 +269,9 @@ namespace XPAD.Survey
                 }
                 // The points fragment shares the selection, so its adapter is cleared too, or it
                 // would show rows that no longer exist.
-                this.SurveyActivity.FirstPointsFragment.BookAdapter.ClearSelection();
+                this.SurveyActivity.FirstPointsFragment.PointsAdapter.ClearSelection();
                 this.BookAdapter.ClearSelection();
-                MIRITIA.Components.UI.Utils.EnsureVisible(this.ItemList, Surveying.ResourceIds.GetInt(170283));
+                MIRITIA.Components.UI.Utils.EnsureVisible(this.ItemList, Surveying.ConstantTable.GetInt(170283));
                 this.UpdateEmptyState();
             }else {
                 this.BookAdapter.ClearSelection();
@@ -279,16 +279,16 @@ namespace XPAD.Survey
         }
 
         private void EditItem(int position) {
-            if(position >= Surveying.ResourceIds.GetInt(170287)) {
+            if(position >= Surveying.ConstantTable.GetInt(170287)) {
                 if(position < ((Android.Widget.BaseAdapter)this.BookAdapter).Count) {
                     FieldbookBase entry = this.BookAdapter.Items[position] as FieldbookBase;
                     // Notes open the note editor and measurements open the measurement editor.
                     // Each gets the position as an extra so the result can come back to
                     // ReplaceNote or ReplaceEntry.
-                    if(entry.EntityType() == Surveying.ResourceIds.GetInt(170291)) {
+                    if(entry.EntityType() == Surveying.ConstantTable.GetInt(170291)) {
                         Intent intent = new Intent((Context)base.Activity, typeof(FieldBookNoteActivity));
-                        intent.PutExtra(Surveying.StringTable.GetString2(25646), Surveying.ResourceIds.GetInt(170295) != 0);
-                        Intent positionIntent =  intent.PutExtra(Surveying.StringTable.GetString2(14007),  position);
+                        intent.PutExtra(Surveying.StringLookup.GetString2(25646), Surveying.ConstantTable.GetInt(170295) != 0);
+                        Intent positionIntent =  intent.PutExtra(Surveying.StringLookup.GetString2(14007),  position);
                         // The editor takes the entry from the survey's temporary measure list, so
                         // the list is emptied first so that it holds just this entry.
                         this.surveyConfig.Survey.ClearTmpMeasureList();
@@ -296,7 +296,7 @@ namespace XPAD.Survey
                         ((Activity)base.Activity).StartActivityForResult(intent, (int)this.SurveyActivity.EditNoteRequest);
                     }else {
                         Intent measIntent = new Intent((Context)base.Activity, typeof(FieldBookMeasActivity));
-                        Intent extraIntent =  measIntent.PutExtra(Surveying.StringTable.GetString2(14007),  position);
+                        Intent extraIntent =  measIntent.PutExtra(Surveying.StringLookup.GetString2(14007),  position);
                         this.surveyConfig.Survey.ClearTmpMeasureList();
                         this.surveyConfig.Survey.AddTmpMeasureObj(entry);
                         ((Activity)base.Activity).StartActivityForResult(measIntent, (int)this.SurveyActivity.ThirdFlagCode);
@@ -306,33 +306,33 @@ namespace XPAD.Survey
         }
 
         private void ConfirmDeleteItem(int position) {
-            if(position >= Surveying.ResourceIds.GetInt(170299)) {
+            if(position >= Surveying.ConstantTable.GetInt(170299)) {
                 if(position < ((Android.Widget.BaseAdapter)this.BookAdapter).Count) {
                     // Only the confirmation is shown here. The chosen handler reads the position
                     // again from popupMenu.Tag once the user answers.
                     XPAD.FieldbookBase item = this.BookAdapter.Items[position];
-                    if(item.EntityType() == Surveying.ResourceIds.GetInt(170303)) {
-                        MessageWarningYesNo((Context)base.Activity, this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170307)],
-                            this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170311)],
+                    if(item.EntityType() == Surveying.ConstantTable.GetInt(170303)) {
+                        MessageWarningYesNo((Context)base.Activity, this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170307)],
+                            this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170311)],
                             new MessageProc(this.ConfirmDeleteLine));
                     }else {
                         FieldbookBase entry = this.BookAdapter.Items[position] as FieldbookBase;
-                        if(entry.EntityType() == Surveying.ResourceIds.GetInt(170315) || 
-                            entry.EntityType() == Surveying.ResourceIds.GetInt(170319) || 
-                            entry.EntityType() == Surveying.ResourceIds.GetInt(170323) || 
-                            entry.EntityType() == Surveying.ResourceIds.GetInt(170327)) {
-                            MessageWarningYesNo((Context)base.Activity, this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170331)],
-                                this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170335)],
+                        if(entry.EntityType() == Surveying.ConstantTable.GetInt(170315) || 
+                            entry.EntityType() == Surveying.ConstantTable.GetInt(170319) || 
+                            entry.EntityType() == Surveying.ConstantTable.GetInt(170323) || 
+                            entry.EntityType() == Surveying.ConstantTable.GetInt(170327)) {
+                            MessageWarningYesNo((Context)base.Activity, this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170331)],
+                                this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170335)],
                                 new MessageProc(this.DeleteItem));
                         }else {
                             // Entry types not named here get no confirmation and are not deleted.
-                            if(entry.EntityType() == Surveying.ResourceIds.GetInt(170339)) {
-                                MessageWarningYesNo((Context)base.Activity, this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170343)],
-                                    this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170347)],
+                            if(entry.EntityType() == Surveying.ConstantTable.GetInt(170339)) {
+                                MessageWarningYesNo((Context)base.Activity, this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170343)],
+                                    this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170347)],
                                     new MessageProc(this.ConfirmDeleteRemotePoint));
-                            }else if(entry.EntityType() == Surveying.ResourceIds.GetInt(170351)) {
-                                MessageWarningYesNo((Context)base.Activity, this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170355)],
-                                    this.SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(170359)],
+                            }else if(entry.EntityType() == Surveying.ConstantTable.GetInt(170351)) {
+                                MessageWarningYesNo((Context)base.Activity, this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170355)],
+                                    this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170359)],
                                     new MessageProc(this.ConfirmDeleteNote));
                             }
                         }
@@ -346,30 +346,30 @@ namespace XPAD.Survey
         /// rechecked, since the list can change while the dialog is open.
         /// </summary>
         private void DeleteItem(DialogButton button) {
-            if((int)button == Surveying.ResourceIds.GetInt(170363)) {
+            if((int)button == Surveying.ConstantTable.GetInt(170363)) {
                 int index = (int)this.popupMenu.Tag;
-                if(index >= Surveying.ResourceIds.GetInt(170367)) {
+                if(index >= Surveying.ConstantTable.GetInt(170367)) {
                     if(index < ((Android.Widget.BaseAdapter)this.BookAdapter).Count) {
-                        uint pointId = (uint)Surveying.ResourceIds.GetInt(170371);
+                        uint pointId = (uint)Surveying.ConstantTable.GetInt(170371);
                         FieldbookBase entry = this.BookAdapter.Items[index] as FieldbookBase;
                         // Deletion is soft: the measurement stays in the list with Deleted set and
                         // is saved, then its point is saved again through SavePoint.
-                        entry.Deleted = Surveying.ResourceIds.GetInt(170375) != 0;
-                        if(entry.EntityType() == Surveying.ResourceIds.GetInt(170379)) {
+                        entry.Deleted = Surveying.ConstantTable.GetInt(170375) != 0;
+                        if(entry.EntityType() == Surveying.ConstantTable.GetInt(170379)) {
                             ((FieldbookMeasureGPS)((object)entry)).Save(this.surveyConfig.Connection);
                             pointId = ((FieldbookMeasureGPS)((object)entry)).PointID;
-                        }else if(entry.EntityType() == Surveying.ResourceIds.GetInt(170383)) {
+                        }else if(entry.EntityType() == Surveying.ConstantTable.GetInt(170383)) {
                             ((FieldbookMeasureGPSDistDist)((object)entry)).Save(this.surveyConfig.Connection);
                             pointId = ((FieldbookMeasureGPSDistDist)((object)entry)).PointID;
-                        }else if(entry.EntityType() == Surveying.ResourceIds.GetInt(170387)) {
+                        }else if(entry.EntityType() == Surveying.ConstantTable.GetInt(170387)) {
                             ((FieldbookMeasureGPSAlignOffset)((object)entry)).Save(this.surveyConfig.Connection);
                             pointId = ((FieldbookMeasureGPSAlignOffset)((object)entry)).PointID;
-                        }else if(entry.EntityType() == Surveying.ResourceIds.GetInt(170391)) {
+                        }else if(entry.EntityType() == Surveying.ConstantTable.GetInt(170391)) {
                             ((FieldbookMeasureTPS)((object)entry)).Save(this.surveyConfig.Connection);
                             pointId = ((FieldbookMeasureTPS)((object)entry)).PointID;
                         }
-                        this.SavePoint(pointId, Surveying.ResourceIds.GetInt(170395) != 0);
-                        this.SurveyActivity.FirstPointsFragment.BookAdapter.ClearSelection();
+                        this.SavePoint(pointId, Surveying.ConstantTable.GetInt(170395) != 0);
+                        this.SurveyActivity.FirstPointsFragment.PointsAdapter.ClearSelection();
                         this.BookAdapter.ClearSelection();
                         MIRITIA.Components.UI.Utils.EnsureVisible(this.ItemList, index);
                         this.UpdateEmptyState();

@@ -34,6 +34,7 @@ using String = System.String;
 using System.IO;
 using Android.Support.V4.App;
 using XPAD.Settings;
+using Utils = MIRITIA.Components.UI.Utils;
 
 namespace XPAD.Survey
 {
@@ -152,7 +153,7 @@ namespace XPAD.Survey
                 SavePoint(LinkID, (Position > 0));
                 // Selection is cleared in both this fragment and FirstPointsFragment because both
                 // adapters show the same fieldbook.
-                SurveyActivity.FirstPointsFragment.BookAdapter.ClearSelection();
+                SurveyActivity.FirstPointsFragment.PointsAdapter.ClearSelection();
                 BookAdapter.ClearSelection();
                 Utils.EnsureVisible(ItemList, Position);
             }

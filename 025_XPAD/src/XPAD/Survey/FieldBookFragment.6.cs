@@ -94,9 +94,9 @@ namespace XPAD.Survey
         private void WriteHeader(StreamWriter sw)
         {
             WriteLine2(sw, "");
-            WriteLine2(sw, CreateBlankField(Surveying.ResourceIds.GetInt(171715)));
-            WriteLine2(sw, SurveyActivity.PageTitles[Surveying.ResourceIds.GetInt(171719)]);
-            WriteLine2(sw, CreateBlankField(Surveying.ResourceIds.GetInt(171723)));
+            WriteLine2(sw, CreateBlankField(Surveying.ConstantTable.GetInt(171715)));
+            WriteLine2(sw, SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(171719)]);
+            WriteLine2(sw, CreateBlankField(Surveying.ConstantTable.GetInt(171723)));
         }
     }
 }

@@ -29,13 +29,13 @@ namespace XPAD.Survey
 		/// </summary>
 		private void WriteMeasureReport(System.IO.StreamWriter wr, FieldbookMeasureGPS GPSData)
 		{
-			Func<int, int> constant = Surveying.ResourceIds.GetInt;
+			Func<int, int> constant = Surveying.ConstantTable.GetInt;
 			// A title is looked up in two steps: the id gives an index, and the index selects an
 			// entry of SurveyActivity.PageTitles.
 			Func<int, string> label = id => SurveyActivity.PageTitles[constant(id)];
-			string valueSep = Surveying.StringTable.GetString2(10143);
-			string labelSep = Surveying.StringTable.GetString2(5410);
-			string gap = Surveying.StringTable.GetString2(435);
+			string valueSep = Surveying.StringLookup.GetString2(10143);
+			string labelSep = Surveying.StringLookup.GetString2(5410);
+			string gap = Surveying.StringLookup.GetString2(435);
 			var fmt = surveyConfig.Formatting;
 			var cs = fmt.CoordinateOptions;
 
@@ -58,7 +58,7 @@ namespace XPAD.Survey
 			InstrumentsProfiles.GetBrandAndModel(GPSData.GPSModelID, out GPSManufacturer, out GPSModel);
 
 			WriteLine2(wr, PadRightFill(label(171759) + labelSep, constant(171763))
-				+ PadRightFill(Surveying.StringTable.GetString2(2684), constant(171767))
+				+ PadRightFill(Surveying.StringLookup.GetString2(2684), constant(171767))
 				+ PadRightFill(GPSModel, constant(171771)));
 			WriteLine2(wr, PadRightFill(label(171775) + labelSep, constant(171779))
 				+ PadRightFill(fmt.FormatHeight((double)GPSData.BaseAntennaHeight), constant(171783))
@@ -87,13 +87,13 @@ namespace XPAD.Survey
 			WriteLine2(wr, "");
 			WriteLine2(wr, PadRightFill(label(171875) + labelSep, constant(171879))
 				+ PadRightFill(MIRITIA.Core.Common.DateToStringLong(GPSData.UTCDateTimeBegin) + gap + MIRITIA.Core.Common.TimeToStringLong(GPSData.UTCDateTimeBegin), constant(171883))
-				+ PadRightFill(GPSData.UTCDateTimeEnd.ToString(Surveying.StringTable.GetString2(33182)), constant(171887)));
+				+ PadRightFill(GPSData.UTCDateTimeEnd.ToString(Surveying.StringLookup.GetString2(33182)), constant(171887)));
 
 			// Duration is end minus begin. With a begin of 10:00:00 and an end of 10:02:30 it
 			// prints 150 seconds; an end before the begin prints a negative number.
 			TimeSpan ts = GPSData.UTCDateTimeEnd - GPSData.UTCDateTimeBegin;
 			WriteLine2(wr, PadRightFill(label(171891) + labelSep, constant(171895))
-				+ PadRightFill(ts.TotalSeconds.ToString(Surveying.StringTable.GetString2(13933)) + Surveying.StringTable.GetString2(5407), constant(171899)));
+				+ PadRightFill(ts.TotalSeconds.ToString(Surveying.StringLookup.GetString2(13933)) + Surveying.StringLookup.GetString2(5407), constant(171899)));
 
 			// The RMS texts are built once so that both branches below only change their order.
 			string eastRms = cs.EastName + valueSep + fmt.FormatName((double)GPSData.XRMS);
@@ -130,7 +130,7 @@ namespace XPAD.Survey
 
 			// All three DOP values share one format and number format info, so the decimal
 			// separator does not follow the device locale.
-			string dopFormat = Surveying.StringTable.GetString2(10957);
+			string dopFormat = Surveying.StringLookup.GetString2(10957);
 			WriteLine2(wr, PadRightFill(label(171995) + labelSep, constant(171999))
 				+ PadRightFill(label(172003) + valueSep + GPSData.PDOP.ToString(dopFormat, MIRITIA.Core.Common.nfs.nfi), constant(172007))
 				+ PadRightFill(label(172011) + valueSep + GPSData.HDOP.ToString(dopFormat, MIRITIA.Core.Common.nfs.nfi), constant(172015))

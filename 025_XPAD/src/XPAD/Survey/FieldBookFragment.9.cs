@@ -28,9 +28,9 @@ namespace XPAD.Survey
 			// The empty line, the blank field, the section title and a second blank field come
 			// before the column titles, so each section starts as its own block.
 			WriteLine2(writer, "");
-			WriteLine2(writer, CreateBlankField(ResourceIds.GetInt(172951)));
-			WriteLine2(writer, SurveyActivity.PageTitles[ResourceIds.GetInt(172955)]);
-			WriteLine2(writer, CreateBlankField(ResourceIds.GetInt(172959)));
+			WriteLine2(writer, CreateBlankField(ConstantTable.GetInt(172951)));
+			WriteLine2(writer, SurveyActivity.PageTitles[ConstantTable.GetInt(172955)]);
+			WriteLine2(writer, CreateBlankField(ConstantTable.GetInt(172959)));
 
 			string f;
 			string s;
@@ -50,16 +50,16 @@ namespace XPAD.Survey
 			// name and target columns are padded on the right and the numeric columns on the left,
 			// as in the measurement lines.
 			WriteLine2(writer,
-				PadRightFill(SurveyActivity.PageTitles[ResourceIds.GetInt(172971)], ResourceIds.GetInt(172975)) +
-				PadLeftFill(SurveyActivity.PageTitles[ResourceIds.GetInt(172983)], ResourceIds.GetInt(172987)) +
-				PadLeftFill(SurveyActivity.PageTitles[ResourceIds.GetInt(172995)], ResourceIds.GetInt(172999)) +
-				PadLeftFill(SurveyActivity.PageTitles[ResourceIds.GetInt(173007)], ResourceIds.GetInt(173011)) +
-				PadLeftFill(f, ResourceIds.GetInt(173019)) +
-				PadLeftFill(s, ResourceIds.GetInt(173027)) +
-				PadLeftFill(surveyConfig.Formatting.CoordinateOptions.ElevName, ResourceIds.GetInt(173035)) +
-				PadLeftFill(SurveyActivity.PageTitles[ResourceIds.GetInt(173043)], ResourceIds.GetInt(173047)) +
-				StringTable.GetString2(435) +
-				PadRightFill(SurveyActivity.PageTitles[ResourceIds.GetInt(173059)], ResourceIds.GetInt(173063))
+				PadRightFill(SurveyActivity.PageTitles[ConstantTable.GetInt(172971)], ConstantTable.GetInt(172975)) +
+				PadLeftFill(SurveyActivity.PageTitles[ConstantTable.GetInt(172983)], ConstantTable.GetInt(172987)) +
+				PadLeftFill(SurveyActivity.PageTitles[ConstantTable.GetInt(172995)], ConstantTable.GetInt(172999)) +
+				PadLeftFill(SurveyActivity.PageTitles[ConstantTable.GetInt(173007)], ConstantTable.GetInt(173011)) +
+				PadLeftFill(f, ConstantTable.GetInt(173019)) +
+				PadLeftFill(s, ConstantTable.GetInt(173027)) +
+				PadLeftFill(surveyConfig.Formatting.CoordinateOptions.ElevName, ConstantTable.GetInt(173035)) +
+				PadLeftFill(SurveyActivity.PageTitles[ConstantTable.GetInt(173043)], ConstantTable.GetInt(173047)) +
+				StringLookup.GetString2(435) +
+				PadRightFill(SurveyActivity.PageTitles[ConstantTable.GetInt(173059)], ConstantTable.GetInt(173063))
 				);
 		}
 
@@ -78,16 +78,16 @@ namespace XPAD.Survey
 				// CoordOrderXY is set, otherwise Y then X. Keep this order in step with the f/s
 				// choice in WriteStationRecord and WriteOffsetRecord.
 				WriteLine2(writer,
-					PadRightFill(tpsMeasure.PointName, ResourceIds.GetInt(173075)) +
-					PadLeftFill(surveyConfig.Formatting.Hz(tpsMeasure.HorizAngle), ResourceIds.GetInt(173083)) +
-					PadLeftFill(surveyConfig.Formatting.V(tpsMeasure.VertAngle), ResourceIds.GetInt(173091)) +
-					PadLeftFill(surveyConfig.Formatting.FormatName(tpsMeasure.SlopeDist.Value), ResourceIds.GetInt(173099)) +
-					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.X), ResourceIds.GetInt(173107)) +
-					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.Y), ResourceIds.GetInt(173115)) +
-					PadLeftFill(surveyConfig.Formatting.FormatHeight(tpsMeasure.PointPos.Z.Value), ResourceIds.GetInt(173123)) +
-					PadLeftFill(surveyConfig.Formatting.FormatHeight(tpsMeasure.PrismHeight), ResourceIds.GetInt(173131)) +
-					StringTable.GetString2(435) +
-					PadRightFill(s, ResourceIds.GetInt(173143))
+					PadRightFill(tpsMeasure.PointName, ConstantTable.GetInt(173075)) +
+					PadLeftFill(surveyConfig.Formatting.Hz(tpsMeasure.HorizAngle), ConstantTable.GetInt(173083)) +
+					PadLeftFill(surveyConfig.Formatting.V(tpsMeasure.VertAngle), ConstantTable.GetInt(173091)) +
+					PadLeftFill(surveyConfig.Formatting.FormatName(tpsMeasure.SlopeDist.Value), ConstantTable.GetInt(173099)) +
+					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.X), ConstantTable.GetInt(173107)) +
+					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.Y), ConstantTable.GetInt(173115)) +
+					PadLeftFill(surveyConfig.Formatting.FormatHeight(tpsMeasure.PointPos.Z.Value), ConstantTable.GetInt(173123)) +
+					PadLeftFill(surveyConfig.Formatting.FormatHeight(tpsMeasure.PrismHeight), ConstantTable.GetInt(173131)) +
+					StringLookup.GetString2(435) +
+					PadRightFill(s, ConstantTable.GetInt(173143))
 					);
 			}
 			else
@@ -96,16 +96,16 @@ namespace XPAD.Survey
 				// widths from its own ConstantTable entries, so a width changed in one branch must
 				// be changed in the other too.
 				WriteLine2(writer,
-					PadRightFill(tpsMeasure.PointName, ResourceIds.GetInt(173155)) +
-					PadLeftFill(surveyConfig.Formatting.Hz(tpsMeasure.HorizAngle), ResourceIds.GetInt(173163)) +
-					PadLeftFill(surveyConfig.Formatting.V(tpsMeasure.VertAngle), ResourceIds.GetInt(173171)) +
-					PadLeftFill(surveyConfig.Formatting.FormatName(tpsMeasure.SlopeDist.Value), ResourceIds.GetInt(173179)) +
-					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.Y), ResourceIds.GetInt(173187)) +
-					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.X), ResourceIds.GetInt(173195)) +
-					PadLeftFill(surveyConfig.Formatting.FormatHeight(tpsMeasure.PointPos.Z.Value), ResourceIds.GetInt(173203)) +
-					PadLeftFill(surveyConfig.Formatting.FormatHeight(tpsMeasure.PrismHeight), ResourceIds.GetInt(173211)) +
-					StringTable.GetString2(435) +
-					PadRightFill(s, ResourceIds.GetInt(173223))
+					PadRightFill(tpsMeasure.PointName, ConstantTable.GetInt(173155)) +
+					PadLeftFill(surveyConfig.Formatting.Hz(tpsMeasure.HorizAngle), ConstantTable.GetInt(173163)) +
+					PadLeftFill(surveyConfig.Formatting.V(tpsMeasure.VertAngle), ConstantTable.GetInt(173171)) +
+					PadLeftFill(surveyConfig.Formatting.FormatName(tpsMeasure.SlopeDist.Value), ConstantTable.GetInt(173179)) +
+					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.Y), ConstantTable.GetInt(173187)) +
+					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.X), ConstantTable.GetInt(173195)) +
+					PadLeftFill(surveyConfig.Formatting.FormatHeight(tpsMeasure.PointPos.Z.Value), ConstantTable.GetInt(173203)) +
+					PadLeftFill(surveyConfig.Formatting.FormatHeight(tpsMeasure.PrismHeight), ConstantTable.GetInt(173211)) +
+					StringLookup.GetString2(435) +
+					PadRightFill(s, ConstantTable.GetInt(173223))
 					);
 
 			}
@@ -114,9 +114,9 @@ namespace XPAD.Survey
 		void WriteOffsetRecord(StreamWriter writer)
 		{
 			WriteLine2(writer, "");
-			WriteLine2(writer, CreateBlankField(ResourceIds.GetInt(173227)));
-			WriteLine2(writer, SurveyActivity.PageTitles[ResourceIds.GetInt(173231)]);
-			WriteLine2(writer, CreateBlankField(ResourceIds.GetInt(173235)));
+			WriteLine2(writer, CreateBlankField(ConstantTable.GetInt(173227)));
+			WriteLine2(writer, SurveyActivity.PageTitles[ConstantTable.GetInt(173231)]);
+			WriteLine2(writer, CreateBlankField(ConstantTable.GetInt(173235)));
 
 			string f;
 			string s;
@@ -134,19 +134,19 @@ namespace XPAD.Survey
 			// The offset header repeats the f, s and elevation titles in two groups. It then adds
 			// three columns whose titles are a page title with an axis name appended.
 			WriteLine2(writer,
-				PadRightFill(SurveyActivity.PageTitles[ResourceIds.GetInt(173247)], ResourceIds.GetInt(173251)) +
-				PadLeftFill(f, ResourceIds.GetInt(173259)) +
-				PadLeftFill(s, ResourceIds.GetInt(173267)) +
-				PadLeftFill(surveyConfig.Formatting.CoordinateOptions.ElevName, ResourceIds.GetInt(173275)) +
-				StringTable.GetString2(435) +
-				PadRightFill(SurveyActivity.PageTitles[ResourceIds.GetInt(173287)], ResourceIds.GetInt(173291)) +
-				PadLeftFill(f, ResourceIds.GetInt(173299)) +
-				PadLeftFill(s, ResourceIds.GetInt(173307)) +
-				PadLeftFill(surveyConfig.Formatting.CoordinateOptions.ElevName, ResourceIds.GetInt(173315)) +
-				StringTable.GetString2(435) +
-				PadLeftFill(SurveyActivity.PageTitles[ResourceIds.GetInt(173327)] + f, ResourceIds.GetInt(173331)) +
-				PadLeftFill(SurveyActivity.PageTitles[ResourceIds.GetInt(173339)] + s, ResourceIds.GetInt(173343)) +
-				PadLeftFill(SurveyActivity.PageTitles[ResourceIds.GetInt(173351)] + surveyConfig.Formatting.CoordinateOptions.ElevName, ResourceIds.GetInt(173355))
+				PadRightFill(SurveyActivity.PageTitles[ConstantTable.GetInt(173247)], ConstantTable.GetInt(173251)) +
+				PadLeftFill(f, ConstantTable.GetInt(173259)) +
+				PadLeftFill(s, ConstantTable.GetInt(173267)) +
+				PadLeftFill(surveyConfig.Formatting.CoordinateOptions.ElevName, ConstantTable.GetInt(173275)) +
+				StringLookup.GetString2(435) +
+				PadRightFill(SurveyActivity.PageTitles[ConstantTable.GetInt(173287)], ConstantTable.GetInt(173291)) +
+				PadLeftFill(f, ConstantTable.GetInt(173299)) +
+				PadLeftFill(s, ConstantTable.GetInt(173307)) +
+				PadLeftFill(surveyConfig.Formatting.CoordinateOptions.ElevName, ConstantTable.GetInt(173315)) +
+				StringLookup.GetString2(435) +
+				PadLeftFill(SurveyActivity.PageTitles[ConstantTable.GetInt(173327)] + f, ConstantTable.GetInt(173331)) +
+				PadLeftFill(SurveyActivity.PageTitles[ConstantTable.GetInt(173339)] + s, ConstantTable.GetInt(173343)) +
+				PadLeftFill(SurveyActivity.PageTitles[ConstantTable.GetInt(173351)] + surveyConfig.Formatting.CoordinateOptions.ElevName, ConstantTable.GetInt(173355))
 				);
 		}
 

@@ -21,6 +21,7 @@ using MIRITIA.Instruments.GPS;
 
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
+using Environment = System.Environment;
 
 
 

@@ -206,8 +206,8 @@ namespace XPAD.Survey
         /// </summary>
         private void SaveData()
         {
-            this.savedInstanceState.PutString(XPAD.Survey.Resource.Id.Panel_Name.ToString(), this.NameInput.EditComponent.Text);
-            this.savedInstanceState.PutDouble(XPAD.Survey.Resource.Id.Panel_RodHeight.ToString(), this.HeightInput.EditComponent.Value);
+            this.savedInstanceState.PutString(XPAD.Resource.Id.Panel_Name.ToString(), this.NameInput.EditComponent.Text);
+            this.savedInstanceState.PutDouble(XPAD.Resource.Id.Panel_RodHeight.ToString(), this.HeightInput.EditComponent.Value);
         }
 
         /// <summary>
@@ -255,9 +255,9 @@ namespace XPAD.Survey
                 // point always shows the measure's own name and height again.
                 if (this.basePoint == true)
                 {
-                    this.NameInput.EditComponent.Text = this.savedInstanceState.GetString(XPAD.Survey.Resource.Id.Panel_Name.ToString());
+                    this.NameInput.EditComponent.Text = this.savedInstanceState.GetString(XPAD.Resource.Id.Panel_Name.ToString());
                     // A missing key yields 0 for the height.
-                    this.HeightInput.EditComponent.Value = this.savedInstanceState.GetDouble(XPAD.Survey.Resource.Id.Panel_RodHeight.ToString(), 0);
+                    this.HeightInput.EditComponent.Value = this.savedInstanceState.GetDouble(XPAD.Resource.Id.Panel_RodHeight.ToString(), 0);
                 }
             }
             // The record time is turned to device local time. Date and time are joined by a fixed

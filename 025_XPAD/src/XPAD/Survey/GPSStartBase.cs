@@ -75,10 +75,10 @@ namespace XPAD.Survey
 		internal GPSStartBase_RoverFragment		RoverPanel;
 		internal GPSStartBase_PageRTKPos		RtkPanel;
 
-		internal short			EditRequestCode = (short)Surveying.ResourceIds.GetInt(260061);
+		internal short			EditRequestCode = (short)Surveying.ConstantTable.GetInt(260061);
 		private string			m_RTKErrorMessage = "";
 
-		public GPSStartBase() : base((AppBarOptions)Surveying.ResourceIds.GetInt(260065))
+		public GPSStartBase() : base((AppBarOptions)Surveying.ConstantTable.GetInt(260065))
 		{
 		}
 
@@ -86,23 +86,23 @@ namespace XPAD.Survey
         {
 			base.OnCreate(bundle);
 
-			LocalizedStrings = MIRITIA.LanguageManager.LoadStrings(Surveying.ResourceIds.GetInt(258445));
+			LocalizedStrings = MIRITIA.LanguageManager.LoadStrings(Surveying.ConstantTable.GetInt(258445));
 			// The mode comes from the launching intent, with a table default when the extra is
 			// missing, and decides which pages, buttons and flows are active.
-			Mode = (GPSStartBaseMode)this.Intent.GetShortExtra(Surveying.StringTable.GetString2(696), (short)Surveying.ResourceIds.GetInt(258449));
+			Mode = (GPSStartBaseMode)this.Intent.GetShortExtra(Surveying.StringLookup.GetString2(696), (short)Surveying.ConstantTable.GetInt(258449));
 
 			Receiver = MainActivity.AppActivity.Gps;
             Document = MainActivity.AppActivity.Document;
 
 			// The screen cannot work without a connected receiver, and one mode value is refused
 			// outright; both close the activity before any layout is set.
-			if ((int)Mode == Surveying.ResourceIds.GetInt(258453) || Receiver == null)
+			if ((int)Mode == Surveying.ConstantTable.GetInt(258453) || Receiver == null)
             {
                 Finish();
                 return;
             }
 
-			SetContentView(Surveying.ResourceIds.GetInt(258457));
+			SetContentView(Surveying.ConstantTable.GetInt(258457));
             InitToolBars();
         }
 
@@ -156,22 +156,22 @@ namespace XPAD.Survey
 				{
 					GoBack();
 				}
-				else if (position == Surveying.ResourceIds.GetInt(258461))
+				else if (position == Surveying.ConstantTable.GetInt(258461))
 				{
 					DoForwardPoint();
 				}
-				else if (position == Surveying.ResourceIds.GetInt(258465))
+				else if (position == Surveying.ConstantTable.GetInt(258465))
 				{
 					// In these two modes the middle button offers a choice of base source,
 					// measuring now or typing values in; other modes go straight to the
 					// closest-point search.
-					if ((int)Mode == Surveying.ResourceIds.GetInt(258469) || (int)Mode == Surveying.ResourceIds.GetInt(258473))
+					if ((int)Mode == Surveying.ConstantTable.GetInt(258469) || (int)Mode == Surveying.ConstantTable.GetInt(258473))
 					{
 						// set base source
 						List<QuickAction> qaList = new List<QuickAction>();
-						qaList.Add(new QuickAction(LocalizedStrings[Surveying.ResourceIds.GetInt(258477)], (long)Surveying.ResourceIds.GetInt(258481)));
-						qaList.Add(new QuickAction(LocalizedStrings[Surveying.ResourceIds.GetInt(258485)], (long)Surveying.ResourceIds.GetInt(258489)));
-						MIRITIA.Components.UI.Dialogs.DialogMenuList(this, LocalizedStrings[Surveying.ResourceIds.GetInt(258493)], qaList, Surveying.ResourceIds.GetInt(258497) != 0, Surveying.ResourceIds.GetInt(258501) != 0, (int)this.Resources.GetDimension(Surveying.ResourceIds.GetInt(258505)), (int ID) =>
+						qaList.Add(new QuickAction(LocalizedStrings[Surveying.ConstantTable.GetInt(258477)], (long)Surveying.ConstantTable.GetInt(258481)));
+						qaList.Add(new QuickAction(LocalizedStrings[Surveying.ConstantTable.GetInt(258485)], (long)Surveying.ConstantTable.GetInt(258489)));
+						MIRITIA.Components.UI.Dialogs.DialogMenuList(this, LocalizedStrings[Surveying.ConstantTable.GetInt(258493)], qaList, Surveying.ConstantTable.GetInt(258497) != 0, Surveying.ConstantTable.GetInt(258501) != 0, (int)this.Resources.GetDimension(Surveying.ConstantTable.GetInt(258505)), (int ID) =>
 							{
 								// The callback swallows every exception, so a failure in the
 								// chosen action leaves the menu closed with no message.
@@ -181,13 +181,13 @@ namespace XPAD.Survey
 									{
 										StartMeasureBasePosition();
 									}
-									else if (ID == Surveying.ResourceIds.GetInt(258517))
+									else if (ID == Surveying.ConstantTable.GetInt(258517))
 									{
-										m_bWaitForFix = Surveying.ResourceIds.GetInt(258521) != 0;
-										m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(258525) != 0;
-										m_iTimeout = Surveying.ResourceIds.GetInt(258529);
+										m_bWaitForFix = Surveying.ConstantTable.GetInt(258521) != 0;
+										m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(258525) != 0;
+										m_iTimeout = Surveying.ConstantTable.GetInt(258529);
 										
-										Indicator.SetCurrentItem(Surveying.ResourceIds.GetInt(258533));
+										Indicator.SetCurrentItem(Surveying.ConstantTable.GetInt(258533));
 									}
 								} catch {
 
@@ -199,11 +199,11 @@ namespace XPAD.Survey
 						ShowClosestPointMenu();
 					}
 				}
-				else if (position == Surveying.ResourceIds.GetInt(258509))
+				else if (position == Surveying.ConstantTable.GetInt(258509))
 				{
 					DoStartBase();
 				}
-				else if (position == Surveying.ResourceIds.GetInt(258513))
+				else if (position == Surveying.ConstantTable.GetInt(258513))
 				{
 					DoSelectRtkProfile();
 				}
@@ -219,9 +219,9 @@ namespace XPAD.Survey
 		{
 			base.OnActivityResult(requestCode, resultCode, data);
 			
-			if (requestCode == EditRequestCode && (int)resultCode == Surveying.ResourceIds.GetInt(258537))
+			if (requestCode == EditRequestCode && (int)resultCode == Surveying.ConstantTable.GetInt(258537))
 			{
-				((DoubleEdit)NamePanel.AntennaHeightInput.EditComponent).Value = data.GetDoubleExtra(Surveying.StringTable.GetString2(10124), ((DoubleEdit)NamePanel.AntennaHeightInput.EditComponent).Value);
+				((DoubleEdit)NamePanel.AntennaHeightInput.EditComponent).Value = data.GetDoubleExtra(Surveying.StringLookup.GetString2(10124), ((DoubleEdit)NamePanel.AntennaHeightInput.EditComponent).Value);
 			}
 		}
 
@@ -230,10 +230,10 @@ namespace XPAD.Survey
 		{
 			// The delayed reset of profiles is only set up for one mode. The timer fires once: the
 			// handler stops and disables it before doing any work.
-			if ((int)Mode == Surveying.ResourceIds.GetInt(258541))
+			if ((int)Mode == Surveying.ConstantTable.GetInt(258541))
 			{
 				m_tAdjustScreenTimer = new System.Timers.Timer();
-				m_tAdjustScreenTimer.Interval = Surveying.ResourceIds.GetDouble(258545);
+				m_tAdjustScreenTimer.Interval = Surveying.ConstantTable.GetDouble(258545);
 				m_tAdjustScreenTimer.Elapsed += new ElapsedEventHandler(OnAdjustTimedEvent);
 				m_tAdjustScreenTimer.Start();
 	        }
@@ -243,7 +243,7 @@ namespace XPAD.Survey
 		{
 			m_tAdjustScreenTimer.Stop();
 
-			m_tAdjustScreenTimer.Enabled = Surveying.ResourceIds.GetInt(258553) != 0;
+			m_tAdjustScreenTimer.Enabled = Surveying.ConstantTable.GetInt(258553) != 0;
 			
 			DoAdjustDataFields();
         }
@@ -258,28 +258,28 @@ namespace XPAD.Survey
         private void InitToolBars()
         {
 			// top bar
-            AppBar.Title = this.LocalizedStrings[Surveying.ResourceIds.GetInt(258557)];
+            AppBar.Title = this.LocalizedStrings[Surveying.ConstantTable.GetInt(258557)];
 			
 			// bottom bar
-			BottomBar.AddButton((BottomBarButton)Surveying.ResourceIds.GetInt(258561));
+			BottomBar.AddButton((BottomBarButton)Surveying.ConstantTable.GetInt(258561));
 			
-			BottomBar.AddButtonWithImage(Surveying.ResourceIds.GetInt(258565), this.LocalizedStrings[Surveying.ResourceIds.GetInt(258569)], (ViewStates)Surveying.ResourceIds.GetInt(258573), Surveying.ResourceIds.GetInt(258577));
+			BottomBar.AddButtonWithImage(Surveying.ConstantTable.GetInt(258565), this.LocalizedStrings[Surveying.ConstantTable.GetInt(258569)], (ViewStates)Surveying.ConstantTable.GetInt(258573), Surveying.ConstantTable.GetInt(258577));
 
-			BottomBar.AddButton((BottomBarButton)Surveying.ResourceIds.GetInt(258581));
+			BottomBar.AddButton((BottomBarButton)Surveying.ConstantTable.GetInt(258581));
 
-			BottomBar.AddButton((BottomBarButton)Surveying.ResourceIds.GetInt(258585), this.LocalizedStrings[Surveying.ResourceIds.GetInt(258589)], Surveying.ResourceIds.GetInt(258593));
+			BottomBar.AddButton((BottomBarButton)Surveying.ConstantTable.GetInt(258585), this.LocalizedStrings[Surveying.ConstantTable.GetInt(258589)], Surveying.ConstantTable.GetInt(258593));
 
-            BottomBar.AddButton((BottomBarButton)Surveying.ResourceIds.GetInt(258597));
+            BottomBar.AddButton((BottomBarButton)Surveying.ConstantTable.GetInt(258597));
 			base.BottomBar.RegisterBarListener(this);
 
 			// buttons initial visibility
-            base.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(258601), (ViewStates)Surveying.ResourceIds.GetInt(258605));
-            base.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(258609), (ViewStates)Surveying.ResourceIds.GetInt(258613));
+            base.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(258601), (ViewStates)Surveying.ConstantTable.GetInt(258605));
+            base.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(258609), (ViewStates)Surveying.ConstantTable.GetInt(258613));
 			
 			// inits
-			m_SecondsPassed = Surveying.ResourceIds.GetInt(258617);
-			m_SecondsForPoint = Surveying.ResourceIds.GetInt(258621);
-			m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(258625) != 0;
+			m_SecondsPassed = Surveying.ConstantTable.GetInt(258617);
+			m_SecondsForPoint = Surveying.ConstantTable.GetInt(258621);
+			m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(258625) != 0;
 			m_WorkingPosition = new MIRITIA.Core.GPSPosition();
 
             m_OldGpsProfile = null;
@@ -287,9 +287,9 @@ namespace XPAD.Survey
         	
 			// init vars
 			m_dMaxRMS = Document.SurveyConfig.HRMSMax;								// tolerance default
-			m_iTimeout = Surveying.ResourceIds.GetInt(258629);					// timeout default
-			m_iSecondsOnPoint = Surveying.ResourceIds.GetInt(258633);				// seconds on point
-			m_bWaitForFix = Surveying.ResourceIds.GetInt(258637) != 0;			// wait for fix
+			m_iTimeout = Surveying.ConstantTable.GetInt(258629);					// timeout default
+			m_iSecondsOnPoint = Surveying.ConstantTable.GetInt(258633);				// seconds on point
+			m_bWaitForFix = Surveying.ConstantTable.GetInt(258637) != 0;			// wait for fix
 			
 			// reload profiles
 			InitProfilesList();
@@ -311,12 +311,12 @@ namespace XPAD.Survey
 			int		iProfilesCount = m_InstrumentsProfiles.LoadProfilesList(m_InstrumentProfiles);
 			
 			// filters RTK profiles (RTK rover, RTK Base)
-			for (int iIndex = Surveying.ResourceIds.GetInt(258641); iIndex < m_InstrumentProfiles.Count; iIndex += Surveying.ResourceIds.GetInt(258657))
+			for (int iIndex = Surveying.ConstantTable.GetInt(258641); iIndex < m_InstrumentProfiles.Count; iIndex += Surveying.ConstantTable.GetInt(258657))
 			{
-				if ((int)m_InstrumentProfiles[iIndex].IntrumentType == Surveying.ResourceIds.GetInt(258645))
+				if ((int)m_InstrumentProfiles[iIndex].IntrumentType == Surveying.ConstantTable.GetInt(258645))
 				{
-					if ((int)((InstrumentProfileGPS)m_InstrumentProfiles[iIndex]).RTKSettings.RTKDevice == Surveying.ResourceIds.GetInt(258649) ||
-					    (int)((InstrumentProfileGPS)m_InstrumentProfiles[iIndex]).RTKSettings.RTKDevice == Surveying.ResourceIds.GetInt(258653))
+					if ((int)((InstrumentProfileGPS)m_InstrumentProfiles[iIndex]).RTKSettings.RTKDevice == Surveying.ConstantTable.GetInt(258649) ||
+					    (int)((InstrumentProfileGPS)m_InstrumentProfiles[iIndex]).RTKSettings.RTKDevice == Surveying.ConstantTable.GetInt(258653))
 					{
 						RtkProfiles.Add(m_InstrumentProfiles[iIndex]);
 					}
@@ -327,13 +327,13 @@ namespace XPAD.Survey
 
 		private void StartMeasureBasePosition()
 		{
-			m_bWaitForFix = Surveying.ResourceIds.GetInt(258661) != 0;
-			m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(258665) != 0;
-			m_iTimeout = Surveying.ResourceIds.GetInt(258669);
+			m_bWaitForFix = Surveying.ConstantTable.GetInt(258661) != 0;
+			m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(258665) != 0;
+			m_iTimeout = Surveying.ConstantTable.GetInt(258669);
 
 			MIRITIA.Dialogs.WaitingDialogTask task = new MIRITIA.Dialogs.WaitingDialogTask(this,
-				LocalizedStrings[Surveying.ResourceIds.GetInt(258673)],
-				LocalizedStrings[Surveying.ResourceIds.GetInt(258677)],
+				LocalizedStrings[Surveying.ConstantTable.GetInt(258673)],
+				LocalizedStrings[Surveying.ConstantTable.GetInt(258677)],
 				new MIRITIA.Dialogs.WaitingDialogTaskMainProc(MeasureBasePosProc),
 				new MIRITIA.Dialogs.ProgressDialogTaskCompleteProc(MeasureBasePosCompleteProc));
 			task.Execute(new Java.Lang.Object[] { "" });
@@ -345,8 +345,8 @@ namespace XPAD.Survey
 		/// </summary>
 		public bool MeasureBasePosProc(MIRITIA.Dialogs.WaitingDialogTaskUpdateMessage procUpdateMessage, params Java.Lang.String[] @params)
 		{
-			m_bWaitForFix = Surveying.ResourceIds.GetInt(258689) != 0;
-			m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(258693) != 0;
+			m_bWaitForFix = Surveying.ConstantTable.GetInt(258689) != 0;
+			m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(258693) != 0;
 			m_WorkingPosition.Reset();
 			WaitForPosition();
 			return m_bAnalyzingPosition;
@@ -361,7 +361,7 @@ namespace XPAD.Survey
 		{
 			if (m_bAnalyzingPosition)
 			{
-				m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(258697) != 0;
+				m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(258697) != 0;
 				((AzimuthEdit)PositionPanel.latitudePanel.EditComponent).Value = m_WorkingPosition.Latitude;
 				((AzimuthEdit)PositionPanel.longitudePanel.EditComponent).Value = m_WorkingPosition.Longitude;
 				((DoubleEdit)PositionPanel.heightPanel.EditComponent).Value = m_WorkingPosition.Height;
@@ -379,15 +379,15 @@ namespace XPAD.Survey
 			// one is kept for the finally block.
 			if (!Receiver.PollingActive)
 			{
-				Receiver.StartPolling((GPSPollingRequest)Surveying.ResourceIds.GetInt(258701));
-				bStopPolling = Surveying.ResourceIds.GetInt(258705) != 0;
-				oldRequest = (GPSPollingRequest)Surveying.ResourceIds.GetInt(258709);
+				Receiver.StartPolling((GPSPollingRequest)Surveying.ConstantTable.GetInt(258701));
+				bStopPolling = Surveying.ConstantTable.GetInt(258705) != 0;
+				oldRequest = (GPSPollingRequest)Surveying.ConstantTable.GetInt(258709);
 			}
 			else
 			{
-				bStopPolling = Surveying.ResourceIds.GetInt(258713) != 0;
+				bStopPolling = Surveying.ConstantTable.GetInt(258713) != 0;
 				oldRequest = Receiver.GetPollingRequest;
-				Receiver.SetPollingRequest((GPSPollingRequest)Surveying.ResourceIds.GetInt(258717));
+				Receiver.SetPollingRequest((GPSPollingRequest)Surveying.ConstantTable.GetInt(258717));
 			}
 
 			try
@@ -395,7 +395,7 @@ namespace XPAD.Survey
 				if (m_tUpdatePositionTimer == null)
 				{
 					m_tUpdatePositionTimer = new System.Timers.Timer();
-					m_tUpdatePositionTimer.Interval = Surveying.ResourceIds.GetDouble(258721);
+					m_tUpdatePositionTimer.Interval = Surveying.ConstantTable.GetDouble(258721);
 					m_tUpdatePositionTimer.Elapsed += new ElapsedEventHandler(OnUpdatePositionTimedEvent);
 				}
 
@@ -405,9 +405,9 @@ namespace XPAD.Survey
 				Receiver.GPSData.AntennaHeight = ((DoubleEdit)NamePanel.AntennaHeightInput.EditComponent).Value;
 				// In this mode the antenna height from the name page is replaced by a fixed table
 				// value, so the typed height does not apply here.
-				if ((int)Mode == Surveying.ResourceIds.GetInt(258729))
+				if ((int)Mode == Surveying.ConstantTable.GetInt(258729))
 				{
-					Receiver.GPSData.AntennaHeight = Surveying.ResourceIds.GetDouble(258733);
+					Receiver.GPSData.AntennaHeight = Surveying.ConstantTable.GetDouble(258733);
 				}
 
 				// Without the wait-for-fix rule the receiver is put into autonomous mode, and the
@@ -418,9 +418,9 @@ namespace XPAD.Survey
 				}
 
 				m_tUpdatePositionTimer.Start();
-				m_SecondsPassed = Surveying.ResourceIds.GetInt(258741);
-				m_SecondsForPoint = Surveying.ResourceIds.GetInt(258745);
-				m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(258749) != 0;
+				m_SecondsPassed = Surveying.ConstantTable.GetInt(258741);
+				m_SecondsForPoint = Surveying.ConstantTable.GetInt(258745);
+				m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(258749) != 0;
 				m_WorkingPosition.Reset();
 
 				// This loop blocks the calling worker thread until the timer handler sets
@@ -429,7 +429,7 @@ namespace XPAD.Survey
 				// messages back through RunOnUiThread.
 				while (!m_bAnalyzingPosition && m_tUpdatePositionTimer.Enabled)
 				{
-					System.Threading.Thread.Sleep(Surveying.ResourceIds.GetInt(258753));
+					System.Threading.Thread.Sleep(Surveying.ConstantTable.GetInt(258753));
 				}
 			}
 			catch
@@ -469,7 +469,7 @@ namespace XPAD.Survey
 			float fRmsFirst, fRmsSecond;
 			short sQuality1, sQuality2;
 
-			m_SecondsPassed += Surveying.ResourceIds.GetInt(258761);
+			m_SecondsPassed += Surveying.ConstantTable.GetInt(258761);
 			if (m_SecondsPassed >= m_iTimeout)
 			{
 				m_tUpdatePositionTimer.Stop();
@@ -482,7 +482,7 @@ namespace XPAD.Survey
 				// give sqrt(0.0025) = 0.05. The square root is only taken above a table threshold,
 				// so very small sums are compared as squares.
 				double dRms = fRmsFirst * fRmsFirst + fRmsSecond * fRmsSecond;
-				if (dRms > Surveying.ResourceIds.GetDouble(258765))
+				if (dRms > Surveying.ConstantTable.GetDouble(258765))
 				{
 					dRms = Math.Sqrt(dRms);
 				}
@@ -490,21 +490,21 @@ namespace XPAD.Survey
 				// Only one fix quality counts. Any other quality clears the analysing flag and
 				// resets the seconds-on-point count, so the required run of good epochs must be
 				// consecutive.
-				if ((int)quality == Surveying.ResourceIds.GetInt(258773))
+				if ((int)quality == Surveying.ConstantTable.GetInt(258773))
 				{
 					if (dRms <= m_dMaxRMS)
 					{
 						if (Receiver.GPSData.GetPosition(out m_WorkingPosition))
 						{
-							m_SecondsForPoint += Surveying.ResourceIds.GetInt(258777);
+							m_SecondsForPoint += Surveying.ConstantTable.GetInt(258777);
 							// The position is accepted only after m_SecondsForPoint good epochs
 							// have built up against m_iSecondsOnPoint; a failed GetPosition resets
 							// the count.
-							m_bAnalyzingPosition = (m_SecondsForPoint < m_iSecondsOnPoint ? 1 : 0) == Surveying.ResourceIds.GetInt(258781);
+							m_bAnalyzingPosition = (m_SecondsForPoint < m_iSecondsOnPoint ? 1 : 0) == Surveying.ConstantTable.GetInt(258781);
 						}
 						else
 						{
-							m_SecondsForPoint = Surveying.ResourceIds.GetInt(258785);
+							m_SecondsForPoint = Surveying.ConstantTable.GetInt(258785);
 						}
 
 						// Messages are sent only when a dialog callback was saved, which only
@@ -528,8 +528,8 @@ namespace XPAD.Survey
 					{
 						RunOnUiThread(new Action(ReportWaitingFix));
 					}
-					m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(258789) != 0;
-					m_SecondsForPoint = Surveying.ResourceIds.GetInt(258793);
+					m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(258789) != 0;
+					m_SecondsForPoint = Surveying.ConstantTable.GetInt(258793);
 				}
 			}
 			else
@@ -541,23 +541,23 @@ namespace XPAD.Survey
 
 		private void ReportDistance(double dRms)
 		{
-			m_UpdateMessage.Invoke(LocalizedStrings[Surveying.ResourceIds.GetInt(352051)] + MIRITIA.Core.Common.CRCR +
-				LocalizedStrings[Surveying.ResourceIds.GetInt(352063)] + Surveying.StringTable.GetString2(435) +
-				m_SecondsForPoint.ToString() + Surveying.StringTable.GetString2(33928) +
-				LocalizedStrings[Surveying.ResourceIds.GetInt(352083)] + Surveying.StringTable.GetString2(435) +
+			m_UpdateMessage.Invoke(LocalizedStrings[Surveying.ConstantTable.GetInt(352051)] + MIRITIA.Core.Common.CRCR +
+				LocalizedStrings[Surveying.ConstantTable.GetInt(352063)] + Surveying.StringLookup.GetString2(435) +
+				m_SecondsForPoint.ToString() + Surveying.StringLookup.GetString2(33928) +
+				LocalizedStrings[Surveying.ConstantTable.GetInt(352083)] + Surveying.StringLookup.GetString2(435) +
 				Document.LineStore.FormatDistance(dRms));
 		}
 
 		private void ReportNoFix(double dRms)
 		{
-			m_UpdateMessage.Invoke(LocalizedStrings[Surveying.ResourceIds.GetInt(352103)] + MIRITIA.Core.Common.CRCR +
-				LocalizedStrings[Surveying.ResourceIds.GetInt(352115)] + Surveying.StringTable.GetString2(435) +
+			m_UpdateMessage.Invoke(LocalizedStrings[Surveying.ConstantTable.GetInt(352103)] + MIRITIA.Core.Common.CRCR +
+				LocalizedStrings[Surveying.ConstantTable.GetInt(352115)] + Surveying.StringLookup.GetString2(435) +
 				Document.LineStore.FormatDistance(dRms));
 		}
 
 		private void ReportWaitingFix()
 		{
-			m_UpdateMessage.Invoke(LocalizedStrings[Surveying.ResourceIds.GetInt(260057)]);
+			m_UpdateMessage.Invoke(LocalizedStrings[Surveying.ConstantTable.GetInt(260057)]);
 		}
 
 		///////////////////////////////////////////////
@@ -575,15 +575,15 @@ namespace XPAD.Survey
 			InstrumentsProfiles instrumentsProfiles = new InstrumentsProfiles();
 			instrumentsProfiles.LoadProfilesList(profiles);
 
-			for (int iIndex = Surveying.ResourceIds.GetInt(258797); iIndex < profiles.Count; iIndex += Surveying.ResourceIds.GetInt(258813))
+			for (int iIndex = Surveying.ConstantTable.GetInt(258797); iIndex < profiles.Count; iIndex += Surveying.ConstantTable.GetInt(258813))
 			{
 				InstrumentProfile profile = profiles[iIndex];
-				if ((int)profile.IntrumentType == Surveying.ResourceIds.GetInt(258801))
+				if ((int)profile.IntrumentType == Surveying.ConstantTable.GetInt(258801))
 				{
 					if (profile.ComSettings.BTAddress == Receiver.GPSProfile.ComSettings.BTAddress)
 					{
 						InstrumentProfileGPS	GpsProfile = (InstrumentProfileGPS)profile;
-						if ((int)GpsProfile.RTKSettings.RTKDevice == Surveying.ResourceIds.GetInt(258805) || (int)GpsProfile.RTKSettings.RTKDevice == Surveying.ResourceIds.GetInt(258809))
+						if ((int)GpsProfile.RTKSettings.RTKDevice == Surveying.ConstantTable.GetInt(258805) || (int)GpsProfile.RTKSettings.RTKDevice == Surveying.ConstantTable.GetInt(258809))
 						{
 							m_GPSProfiles.Add(GpsProfile);
 						}
@@ -593,28 +593,28 @@ namespace XPAD.Survey
 
             // With too few matching profiles the user is warned and nothing else happens; the
             // receiver profile is left unchanged.
-            if (m_GPSProfiles.Count <= Surveying.ResourceIds.GetInt(258817))
+            if (m_GPSProfiles.Count <= Surveying.ConstantTable.GetInt(258817))
             {
-            	MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ResourceIds.GetInt(258821)], LocalizedStrings[Surveying.ResourceIds.GetInt(258825)] + MIRITIA.Core.Common.CR + LocalizedStrings[Surveying.ResourceIds.GetInt(258829)]);
+            	MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ConstantTable.GetInt(258821)], LocalizedStrings[Surveying.ConstantTable.GetInt(258825)] + MIRITIA.Core.Common.CR + LocalizedStrings[Surveying.ConstantTable.GetInt(258829)]);
             	return;
             }
             
             // Several matches bring up a menu whose item IDs are list indices; a single match is
             // selected without asking.
-            if (m_GPSProfiles.Count > Surveying.ResourceIds.GetInt(258833))
+            if (m_GPSProfiles.Count > Surveying.ConstantTable.GetInt(258833))
             {
 				List<QuickAction> qaList = new List<QuickAction>();
-        		for (int iIndex = Surveying.ResourceIds.GetInt(258837); iIndex < m_GPSProfiles.Count; iIndex += Surveying.ResourceIds.GetInt(258841))
+        		for (int iIndex = Surveying.ConstantTable.GetInt(258837); iIndex < m_GPSProfiles.Count; iIndex += Surveying.ConstantTable.GetInt(258841))
 		        {
 		            qaList.Add(new QuickAction(m_GPSProfiles[iIndex].Name, (long)iIndex));
 		        }
 		
-	            MIRITIA.Components.UI.Dialogs.DialogMenuList(this, LocalizedStrings[Surveying.ResourceIds.GetInt(258845)], qaList, Surveying.ResourceIds.GetInt(258849) != 0, Surveying.ResourceIds.GetInt(258853) != 0, (int)this.Resources.GetDimension(Surveying.ResourceIds.GetInt(258857)),
+	            MIRITIA.Components.UI.Dialogs.DialogMenuList(this, LocalizedStrings[Surveying.ConstantTable.GetInt(258845)], qaList, Surveying.ConstantTable.GetInt(258849) != 0, Surveying.ConstantTable.GetInt(258853) != 0, (int)this.Resources.GetDimension(Surveying.ConstantTable.GetInt(258857)),
 					new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(OnGpsProfileSelected));
 	        }
             else
             {
-            	OnGpsProfileSelected(Surveying.ResourceIds.GetInt(258861));
+            	OnGpsProfileSelected(Surveying.ConstantTable.GetInt(258861));
             }
 		}
 
@@ -631,12 +631,12 @@ namespace XPAD.Survey
                 Receiver.GPSProfile = ProfileSelected;
                 m_SelectedProfile = ProfileSelected;
                 new MIRITIA.Dialogs.ProgressDialogTask(this,
-                    LocalizedStrings[Surveying.ResourceIds.GetInt(258865)], 
-                    LocalizedStrings[Surveying.ResourceIds.GetInt(258869)] + Surveying.StringTable.GetString2(435) + m_SelectedProfile.Name,
+                    LocalizedStrings[Surveying.ConstantTable.GetInt(258865)], 
+                    LocalizedStrings[Surveying.ConstantTable.GetInt(258869)] + Surveying.StringLookup.GetString2(435) + m_SelectedProfile.Name,
                     new MIRITIA.Dialogs.ProgressDialogTaskMainProc(ConfigureReceiverProc),
                     new MIRITIA.Dialogs.ProgressDialogTaskCompleteProc(ConfigureReceiverComplete),
-                    Surveying.ResourceIds.GetInt(258873) != 0,
-                    (MIRITIA.Dialogs.ProgressDialogTaskCancelProc)null).Execute(new Java.Lang.String[Surveying.ResourceIds.GetInt(258877)]);
+                    Surveying.ConstantTable.GetInt(258873) != 0,
+                    (MIRITIA.Dialogs.ProgressDialogTaskCancelProc)null).Execute(new Java.Lang.String[Surveying.ConstantTable.GetInt(258877)]);
 	        }
 		}
 
@@ -649,18 +649,18 @@ namespace XPAD.Survey
         {
             if (bResult)
         	{
-				m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(258881) != 0;
+				m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(258881) != 0;
 				m_WorkingPosition.Reset();
 
-				if ((int)Mode == Surveying.ResourceIds.GetInt(258885))
+				if ((int)Mode == Surveying.ConstantTable.GetInt(258885))
 				{
-					Indicator.SetCurrentItem(Surveying.ResourceIds.GetInt(258889));
+					Indicator.SetCurrentItem(Surveying.ConstantTable.GetInt(258889));
 				}
 
 				MIRITIA.Dialogs.WaitingDialogTask task = new MIRITIA.Dialogs.WaitingDialogTask(this,
-					LocalizedStrings[Surveying.ResourceIds.GetInt(258893)],
-					LocalizedStrings[Surveying.ResourceIds.GetInt(258897)],
-					Surveying.ResourceIds.GetInt(258901) != 0,
+					LocalizedStrings[Surveying.ConstantTable.GetInt(258893)],
+					LocalizedStrings[Surveying.ConstantTable.GetInt(258897)],
+					Surveying.ConstantTable.GetInt(258901) != 0,
 					new MIRITIA.Dialogs.WaitingDialogTaskMainProc(DoSearchClosest),
 					new MIRITIA.Dialogs.ProgressDialogTaskCompleteProc(OnRoverSearchComplete),
 					new MIRITIA.Dialogs.WaitingDialogTaskCanceled(OnSearchCanceled));
@@ -668,7 +668,7 @@ namespace XPAD.Survey
             }
             else
             {
-				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ResourceIds.GetInt(258913)], LocalizedStrings[Surveying.ResourceIds.GetInt(258917)]);
+				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ConstantTable.GetInt(258913)], LocalizedStrings[Surveying.ConstantTable.GetInt(258917)]);
             }
 		}
 
@@ -680,7 +680,7 @@ namespace XPAD.Survey
 		private void OnSearchCanceled()
 		{
 			m_tUpdatePositionTimer.Stop();
-			RestoreGpsProfile((MIRITIA.Messages.DialogButton)Surveying.ResourceIds.GetInt(258921));
+			RestoreGpsProfile((MIRITIA.Messages.DialogButton)Surveying.ConstantTable.GetInt(258921));
 		}
 
 		/// <summary>
@@ -693,26 +693,26 @@ namespace XPAD.Survey
 			{
 				if (m_bAnalyzingPosition)
 				{
-					MeasureBasePosCompleteProc(Surveying.ResourceIds.GetInt(258925) != 0);
+					MeasureBasePosCompleteProc(Surveying.ConstantTable.GetInt(258925) != 0);
 
 					Receiver.GPSProfile = m_OldGpsProfile;
 					m_SelectedProfile = m_OldGpsProfile;
 					new MIRITIA.Dialogs.ProgressDialogTask(this,
-						LocalizedStrings[Surveying.ResourceIds.GetInt(258929)],
-						LocalizedStrings[Surveying.ResourceIds.GetInt(258933)] + Surveying.StringTable.GetString2(435) + m_SelectedProfile.Name,
+						LocalizedStrings[Surveying.ConstantTable.GetInt(258929)],
+						LocalizedStrings[Surveying.ConstantTable.GetInt(258933)] + Surveying.StringLookup.GetString2(435) + m_SelectedProfile.Name,
 						new MIRITIA.Dialogs.ProgressDialogTaskMainProc(ConfigureReceiverProc),
 						new MIRITIA.Dialogs.ProgressDialogTaskCompleteProc(OnRestoreProfileComplete),
-						Surveying.ResourceIds.GetInt(258937) != 0,
-						(MIRITIA.Dialogs.ProgressDialogTaskCancelProc)null).Execute(new Java.Lang.String[Surveying.ResourceIds.GetInt(258941)]);
+						Surveying.ConstantTable.GetInt(258937) != 0,
+						(MIRITIA.Dialogs.ProgressDialogTaskCancelProc)null).Execute(new Java.Lang.String[Surveying.ConstantTable.GetInt(258941)]);
 				}
 				else
 				{
-					MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ResourceIds.GetInt(258945)], LocalizedStrings[Surveying.ResourceIds.GetInt(258949)], new MIRITIA.Messages.MessageProc(RestoreGpsProfile), Surveying.ResourceIds.GetInt(258953) != 0);
+					MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ConstantTable.GetInt(258945)], LocalizedStrings[Surveying.ConstantTable.GetInt(258949)], new MIRITIA.Messages.MessageProc(RestoreGpsProfile), Surveying.ConstantTable.GetInt(258953) != 0);
 				}
 			}
 			else
 			{
-				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ResourceIds.GetInt(258957)], LocalizedStrings[Surveying.ResourceIds.GetInt(258961)], new MIRITIA.Messages.MessageProc(RestoreGpsProfile), Surveying.ResourceIds.GetInt(258965) != 0);
+				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ConstantTable.GetInt(258957)], LocalizedStrings[Surveying.ConstantTable.GetInt(258961)], new MIRITIA.Messages.MessageProc(RestoreGpsProfile), Surveying.ConstantTable.GetInt(258965) != 0);
 			}
 		}
 
@@ -724,12 +724,12 @@ namespace XPAD.Survey
 		{
 			if (!bResult)
 			{
-				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ResourceIds.GetInt(258969)], LocalizedStrings[Surveying.ResourceIds.GetInt(258973)], new MIRITIA.Messages.MessageProc(RestoreGpsProfile), Surveying.ResourceIds.GetInt(258977) != 0);
+				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ConstantTable.GetInt(258969)], LocalizedStrings[Surveying.ConstantTable.GetInt(258973)], new MIRITIA.Messages.MessageProc(RestoreGpsProfile), Surveying.ConstantTable.GetInt(258977) != 0);
 			}
-			else if ((int)Mode == Surveying.ResourceIds.GetInt(258981))
+			else if ((int)Mode == Surveying.ConstantTable.GetInt(258981))
 			{
-				Indicator.SetCurrentItem(Surveying.ResourceIds.GetInt(258985));
-				OnStartBaseConfirmed((MIRITIA.Messages.DialogButton)Surveying.ResourceIds.GetInt(258989));
+				Indicator.SetCurrentItem(Surveying.ConstantTable.GetInt(258985));
+				OnStartBaseConfirmed((MIRITIA.Messages.DialogButton)Surveying.ConstantTable.GetInt(258989));
 			}
 		}
 
@@ -738,19 +738,19 @@ namespace XPAD.Survey
 			Receiver.GPSProfile = m_OldGpsProfile;
 			m_SelectedProfile = m_OldGpsProfile;
 			new MIRITIA.Dialogs.ProgressDialogTask(this,
-				LocalizedStrings[Surveying.ResourceIds.GetInt(258993)],
-				LocalizedStrings[Surveying.ResourceIds.GetInt(258997)] + Surveying.StringTable.GetString2(435) + m_SelectedProfile.Name,
+				LocalizedStrings[Surveying.ConstantTable.GetInt(258993)],
+				LocalizedStrings[Surveying.ConstantTable.GetInt(258997)] + Surveying.StringLookup.GetString2(435) + m_SelectedProfile.Name,
 				new MIRITIA.Dialogs.ProgressDialogTaskMainProc(ConfigureReceiverProc),
 				new MIRITIA.Dialogs.ProgressDialogTaskCompleteProc(OnRestoreGpsProfileComplete),
-				Surveying.ResourceIds.GetInt(259001) != 0,
-				(MIRITIA.Dialogs.ProgressDialogTaskCancelProc)null).Execute(new Java.Lang.String[Surveying.ResourceIds.GetInt(259005)]);
+				Surveying.ConstantTable.GetInt(259001) != 0,
+				(MIRITIA.Dialogs.ProgressDialogTaskCancelProc)null).Execute(new Java.Lang.String[Surveying.ConstantTable.GetInt(259005)]);
 		}
 
 		private void OnRestoreGpsProfileComplete(bool bResult)
 		{
 			// The screen closes after a restore only when no position was caught and the mode
 			// matches, so a measured position keeps the user on this screen.
-			if (!m_bAnalyzingPosition && (int)Mode == Surveying.ResourceIds.GetInt(259009))
+			if (!m_bAnalyzingPosition && (int)Mode == Surveying.ConstantTable.GetInt(259009))
 			{
 				Finish();
 			}
@@ -808,24 +808,24 @@ namespace XPAD.Survey
 		/// </summary>
 		private bool TryConvertCoordinates(double dLatitude, double dLongitude, double dHeight, out double dFirst, out double dSecond, out MIRITIA.Core.XDouble xdElevation)
 		{
-			dFirst = Surveying.ResourceIds.GetDouble(259013);
-			dSecond = Surveying.ResourceIds.GetDouble(259021);
-			xdElevation.IsValue = Surveying.ResourceIds.GetInt(259029) != 0;
-			xdElevation.Value = Surveying.ResourceIds.GetDouble(259033);
+			dFirst = Surveying.ConstantTable.GetDouble(259013);
+			dSecond = Surveying.ConstantTable.GetDouble(259021);
+			xdElevation.IsValue = Surveying.ConstantTable.GetInt(259029) != 0;
+			xdElevation.Value = Surveying.ConstantTable.GetDouble(259033);
 
 			if (Document.GpsStore.IsTransformationActive())
 			{
 				return Document.GpsStore.GeodeticToLocal(dLatitude, dLongitude, dHeight, out dFirst, out dSecond, out xdElevation);
 			}
-			return Surveying.ResourceIds.GetInt(259041) != 0;
+			return Surveying.ConstantTable.GetInt(259041) != 0;
 		}
 
 		private void ShowClosestPointMenu()
 		{
 			List<QuickAction> qaList = new List<QuickAction>();
-			QuickAction qaClosest = new QuickAction(LocalizedStrings[Surveying.ResourceIds.GetInt(259045)], (long)Surveying.ResourceIds.GetInt(259049));
+			QuickAction qaClosest = new QuickAction(LocalizedStrings[Surveying.ConstantTable.GetInt(259045)], (long)Surveying.ConstantTable.GetInt(259049));
 			qaList.Add(qaClosest);
-			MIRITIA.Components.UI.Dialogs.DialogMenuList(this, LocalizedStrings[Surveying.ResourceIds.GetInt(259053)], qaList, Surveying.ResourceIds.GetInt(259057) != 0, Surveying.ResourceIds.GetInt(259061) != 0, this.Resources.GetDimensionPixelSize(Surveying.ResourceIds.GetInt(259065)), (int ID) =>
+			MIRITIA.Components.UI.Dialogs.DialogMenuList(this, LocalizedStrings[Surveying.ConstantTable.GetInt(259053)], qaList, Surveying.ConstantTable.GetInt(259057) != 0, Surveying.ConstantTable.GetInt(259061) != 0, this.Resources.GetDimensionPixelSize(Surveying.ConstantTable.GetInt(259065)), (int ID) =>
 				{
 					if (ID == 0)
 					{
@@ -836,21 +836,21 @@ namespace XPAD.Survey
 
 		private void StartSearchClosest()
 		{
-			m_bWaitForFix = Surveying.ResourceIds.GetInt(259069) != 0;
-			m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(259073) != 0;
-			m_iTimeout = Surveying.ResourceIds.GetInt(259077);
+			m_bWaitForFix = Surveying.ConstantTable.GetInt(259069) != 0;
+			m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(259073) != 0;
+			m_iTimeout = Surveying.ConstantTable.GetInt(259077);
 
 			// Without datum points there is nothing to match against, so the search stops before
 			// any polling starts.
 			if (Document.Survey.DatumPoints.Count == 0)
 			{
-				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ResourceIds.GetInt(259081)], LocalizedStrings[Surveying.ResourceIds.GetInt(259085)]);
+				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ConstantTable.GetInt(259081)], LocalizedStrings[Surveying.ConstantTable.GetInt(259085)]);
 				return;
 			}
 
 			MIRITIA.Dialogs.WaitingDialogTask task = new MIRITIA.Dialogs.WaitingDialogTask(this,
-				LocalizedStrings[Surveying.ResourceIds.GetInt(259089)],
-				LocalizedStrings[Surveying.ResourceIds.GetInt(259093)],
+				LocalizedStrings[Surveying.ConstantTable.GetInt(259089)],
+				LocalizedStrings[Surveying.ConstantTable.GetInt(259093)],
 				new MIRITIA.Dialogs.WaitingDialogTaskMainProc(DoSearchClosest),
 				new MIRITIA.Dialogs.ProgressDialogTaskCompleteProc(DoSearchClosestComplete));
 			task.Execute(new Java.Lang.Object[] { "" });
@@ -863,7 +863,7 @@ namespace XPAD.Survey
 		public bool DoSearchClosest(MIRITIA.Dialogs.WaitingDialogTaskUpdateMessage procUpdateMessage, params Java.Lang.String[] @params)
 		{
 			m_UpdateMessage = procUpdateMessage;
-			m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(259105) != 0;
+			m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(259105) != 0;
 			m_WorkingPosition.Reset();
 			WaitForPosition();
 			return m_bAnalyzingPosition;
@@ -873,13 +873,13 @@ namespace XPAD.Survey
 		{
 			if (m_bAnalyzingPosition)
 			{
-				m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(259109) != 0;
+				m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(259109) != 0;
 
 				double dDistance;
 				// Looks up a point by geodetic position first; only if that fails and a
 				// transformation is active is the position projected and looked up in grid
 				// coordinates.
-				TTopoPoint ttPoint = Document.Survey.FindPointByGPSPosition(m_WorkingPosition.Latitude, m_WorkingPosition.Longitude, Surveying.ResourceIds.GetInt(259113) != 0, Surveying.ResourceIds.GetInt(259117) != 0, out dDistance);
+				TTopoPoint ttPoint = Document.Survey.FindPointByGPSPosition(m_WorkingPosition.Latitude, m_WorkingPosition.Longitude, Surveying.ConstantTable.GetInt(259113) != 0, Surveying.ConstantTable.GetInt(259117) != 0, out dDistance);
 				if (ttPoint == null && Document.GpsStore.IsTransformationActive())
 				{
 					double dFirst, dSecond;
@@ -888,21 +888,21 @@ namespace XPAD.Survey
 					{
 						// This lookup does not update dDistance, so the distance check below uses
 						// the value from the geodetic search.
-						ttPoint = Document.Survey.FindPointByPosition(dFirst, dSecond, Surveying.ResourceIds.GetInt(259121) != 0, Surveying.ResourceIds.GetInt(259125) != 0);
+						ttPoint = Document.Survey.FindPointByPosition(dFirst, dSecond, Surveying.ConstantTable.GetInt(259121) != 0, Surveying.ConstantTable.GetInt(259125) != 0);
 					}
 					else
 					{
-						MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ResourceIds.GetInt(259129)], LocalizedStrings[Surveying.ResourceIds.GetInt(259133)]);
+						MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ConstantTable.GetInt(259129)], LocalizedStrings[Surveying.ConstantTable.GetInt(259133)]);
 					}
 				}
 
 				if (ttPoint == null)
 				{
-					MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ResourceIds.GetInt(259137)], LocalizedStrings[Surveying.ResourceIds.GetInt(259141)]);
+					MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ConstantTable.GetInt(259137)], LocalizedStrings[Surveying.ConstantTable.GetInt(259141)]);
 				}
-				else if (dDistance > Surveying.ResourceIds.GetDouble(259145))
+				else if (dDistance > Surveying.ConstantTable.GetDouble(259145))
 				{
-					MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ResourceIds.GetInt(259153)], LocalizedStrings[Surveying.ResourceIds.GetInt(259157)]);
+					MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ConstantTable.GetInt(259153)], LocalizedStrings[Surveying.ConstantTable.GetInt(259157)]);
 				}
 				else
 				{
@@ -911,15 +911,15 @@ namespace XPAD.Survey
 			}
 			else
 			{
-				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ResourceIds.GetInt(259161)], LocalizedStrings[Surveying.ResourceIds.GetInt(259165)]);
+				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ConstantTable.GetInt(259161)], LocalizedStrings[Surveying.ConstantTable.GetInt(259165)]);
 			}
 		}
 
 		private void DoCheckCurrentPosition()
 		{
 			MIRITIA.Dialogs.WaitingDialogTask task = new MIRITIA.Dialogs.WaitingDialogTask(this,
-				LocalizedStrings[Surveying.ResourceIds.GetInt(259169)],
-				LocalizedStrings[Surveying.ResourceIds.GetInt(259173)],
+				LocalizedStrings[Surveying.ConstantTable.GetInt(259169)],
+				LocalizedStrings[Surveying.ConstantTable.GetInt(259173)],
 				new MIRITIA.Dialogs.WaitingDialogTaskMainProc(MeasureBasePosProc),
 				new MIRITIA.Dialogs.ProgressDialogTaskCompleteProc(CheckCurrentPositionCompleteProc));
 			task.Execute(new Java.Lang.Object[] { "" });
@@ -931,33 +931,33 @@ namespace XPAD.Survey
 		/// </summary>
 		public void CheckCurrentPositionCompleteProc(bool bResult)
 		{
-			m_bWaitForFix = Surveying.ResourceIds.GetInt(259185) != 0;
-            m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(259189) != 0;
-			m_iTimeout = Surveying.ResourceIds.GetInt(259193);
+			m_bWaitForFix = Surveying.ConstantTable.GetInt(259185) != 0;
+            m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(259189) != 0;
+			m_iTimeout = Surveying.ConstantTable.GetInt(259193);
 
 			if (bResult)
 			{
-				bool	bCheck = Surveying.ResourceIds.GetInt(259197) != 0;
+				bool	bCheck = Surveying.ConstantTable.GetInt(259197) != 0;
 				if (bResult)
 				{
-					m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(259201) != 0;
+					m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(259201) != 0;
 					
 					// The measured position is compared with the typed one per axis, in radians; a
 					// difference at or above the limit on either axis asks the user to confirm
 					// before the base starts.
 					double	lat_dif = Math.Abs(m_WorkingPosition.Latitude - ((AzimuthEdit)PositionPanel.latitudePanel.EditComponent).Value);
 					double	lon_dif = Math.Abs(m_WorkingPosition.Longitude - ((AzimuthEdit)PositionPanel.longitudePanel.EditComponent).Value);
-					double	max_dif = MIRITIA.Core.Maths.DegreesToRadians(Surveying.ResourceIds.GetDouble(259205));
+					double	max_dif = MIRITIA.Core.Maths.DegreesToRadians(Surveying.ConstantTable.GetDouble(259205));
 					
 					if (lat_dif >= max_dif || lon_dif >= max_dif)
 					{
-						bCheck = Surveying.ResourceIds.GetInt(259213) != 0;
-                        MIRITIA.Messages.MessageInformationYesNo(this, LocalizedStrings[Surveying.ResourceIds.GetInt(259217)], LocalizedStrings[Surveying.ResourceIds.GetInt(259221)] + MIRITIA.Core.Common.CRCR + LocalizedStrings[Surveying.ResourceIds.GetInt(259225)],
+						bCheck = Surveying.ConstantTable.GetInt(259213) != 0;
+                        MIRITIA.Messages.MessageInformationYesNo(this, LocalizedStrings[Surveying.ConstantTable.GetInt(259217)], LocalizedStrings[Surveying.ConstantTable.GetInt(259221)] + MIRITIA.Core.Common.CRCR + LocalizedStrings[Surveying.ConstantTable.GetInt(259225)],
                         new MIRITIA.Messages.MessageProc(OnStartBaseConfirmed));
 					}
 					else
 					{
-						m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(259229) != 0;
+						m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(259229) != 0;
 					}
 
 					// The base starts at once only when no confirmation is pending; otherwise
@@ -965,8 +965,8 @@ namespace XPAD.Survey
 					if (m_bAnalyzingPosition && !bCheck)
 					{
 		                MIRITIA.Dialogs.WaitingDialogTask task = new MIRITIA.Dialogs.WaitingDialogTask(this,
-		                                            LocalizedStrings[Surveying.ResourceIds.GetInt(259233)],
-		                                            LocalizedStrings[Surveying.ResourceIds.GetInt(259237)],
+		                                            LocalizedStrings[Surveying.ConstantTable.GetInt(259233)],
+		                                            LocalizedStrings[Surveying.ConstantTable.GetInt(259237)],
 		                                            new MIRITIA.Dialogs.WaitingDialogTaskMainProc(StartBaseProc),
 		                                            new MIRITIA.Dialogs.ProgressDialogTaskCompleteProc(StartBaseCompleteProc));
 		                task.Execute(new Java.Lang.Object[] { "" });
@@ -977,11 +977,11 @@ namespace XPAD.Survey
 
 		private void OnStartBaseConfirmed(MIRITIA.Messages.DialogButton dlgButton)
 		{
-			if ((int)dlgButton == Surveying.ResourceIds.GetInt(259257))
+			if ((int)dlgButton == Surveying.ConstantTable.GetInt(259257))
 			{
 				MIRITIA.Dialogs.WaitingDialogTask task = new MIRITIA.Dialogs.WaitingDialogTask(this,
-				                                            LocalizedStrings[Surveying.ResourceIds.GetInt(259261)],
-				                                            LocalizedStrings[Surveying.ResourceIds.GetInt(259265)],
+				                                            LocalizedStrings[Surveying.ConstantTable.GetInt(259261)],
+				                                            LocalizedStrings[Surveying.ConstantTable.GetInt(259265)],
 				                                            new MIRITIA.Dialogs.WaitingDialogTaskMainProc(StartBaseProc),
 				                                            new MIRITIA.Dialogs.ProgressDialogTaskCompleteProc(StartBaseCompleteProc));
 				task.Execute(new Java.Lang.Object[] { "" });
@@ -994,10 +994,10 @@ namespace XPAD.Survey
 		/// </summary>
 		private void DoStartBase()
 		{
-			bool	bForward = Surveying.ResourceIds.GetInt(259277) != 0;
+			bool	bForward = Surveying.ConstantTable.GetInt(259277) != 0;
 			int		iPage = GetCurrentPage();
 
-			if (iPage == Surveying.ResourceIds.GetInt(259281))
+			if (iPage == Surveying.ConstantTable.GetInt(259281))
 			{
 				if (((SwitchButtonBase)SystemPanel.visibilitySwitch.SwitchComponent).Checked)
 				{
@@ -1005,9 +1005,9 @@ namespace XPAD.Survey
 					{
 						if (((TextView)SystemPanel.topoPointPanel.EditComponent).Text.Length == 0)
 						{
-							bForward = Surveying.ResourceIds.GetInt(259285) != 0;
+							bForward = Surveying.ConstantTable.GetInt(259285) != 0;
 							SystemPanel.topoPointPanel.EditComponent.RequestFocus();
-							MIRITIA.Messages.MessageWarningOK(this, SystemPanel.topoPointPanel.Caption, LocalizedStrings[Surveying.ResourceIds.GetInt(259289)]);
+							MIRITIA.Messages.MessageWarningOK(this, SystemPanel.topoPointPanel.Caption, LocalizedStrings[Surveying.ConstantTable.GetInt(259289)]);
 						}
 					}
 				}
@@ -1026,13 +1026,13 @@ namespace XPAD.Survey
         /// </summary>
         public bool StartBaseProc(MIRITIA.Dialogs.WaitingDialogTaskUpdateMessage procUpdateMessage, params Java.Lang.String[] @params)
 		{
-            bool bResult = Surveying.ResourceIds.GetInt(259293) != 0;
+            bool bResult = Surveying.ConstantTable.GetInt(259293) != 0;
 			MIRITIA.Core.GPSPosition	GPSPositionOfBase;
 			MIRITIA.Core.XYZPoint		xyBase = default(MIRITIA.Core.XYZPoint);
 
             try
             {
-				m_bProcessingReceiver = Surveying.ResourceIds.GetInt(259297) != 0;
+				m_bProcessingReceiver = Surveying.ConstantTable.GetInt(259297) != 0;
 
 				// Coordinates
 				GPSPositionOfBase.Latitude = ((AzimuthEdit)PositionPanel.latitudePanel.EditComponent).Value;
@@ -1060,9 +1060,9 @@ namespace XPAD.Survey
 				Receiver.GPSProfile.GPSSettings.LoggingRate = NamePanel.SelectedCode;
 
 				double dAntHeight = ((DoubleEdit)NamePanel.AntennaHeightInput.EditComponent).Value;
-				if ((int)Mode == Surveying.ResourceIds.GetInt(259301))
+				if ((int)Mode == Surveying.ConstantTable.GetInt(259301))
 				{
-					dAntHeight = Surveying.ResourceIds.GetDouble(259305);
+					dAntHeight = Surveying.ConstantTable.GetDouble(259305);
 				}
 				
 				// StartBase reports through m_bProcessingReceiver whether the receiver itself
@@ -1097,41 +1097,41 @@ namespace XPAD.Survey
 					}
 					
 					xyBase.Z.Value = ((DoubleEdit)SystemPanel.elevationPanel.EditComponent).Value;
-					xyBase.Z.IsValue = Surveying.ResourceIds.GetInt(259313) != 0;
+					xyBase.Z.IsValue = Surveying.ConstantTable.GetInt(259313) != 0;
 			
 					// add a base note on fieldbook
                     FieldbookNote FBaseNote = new FieldbookNote();
-                    FBaseNote.Note = LocalizedStrings[Surveying.ResourceIds.GetInt(259325)] + Surveying.StringTable.GetString2(435) + 
+                    FBaseNote.Note = LocalizedStrings[Surveying.ConstantTable.GetInt(259325)] + Surveying.StringLookup.GetString2(435) + 
 							Receiver.GPSProfile.RTKSettings.BaseID + MIRITIA.Core.Common.CR +
-							LocalizedStrings[Surveying.ResourceIds.GetInt(259345)] + Surveying.StringTable.GetString2(435) + 
-							Document.LineStore.FormatCoordinate(((AzimuthEdit)PositionPanel.latitudePanel.EditComponent).Value, Surveying.ResourceIds.GetInt(259357) != 0) + MIRITIA.Core.Common.CR +
-							LocalizedStrings[Surveying.ResourceIds.GetInt(259369)] + Surveying.StringTable.GetString2(435) + 
-							Document.LineStore.FormatCoordinate(((AzimuthEdit)PositionPanel.longitudePanel.EditComponent).Value, Surveying.ResourceIds.GetInt(259381) != 0) + MIRITIA.Core.Common.CR +
-							LocalizedStrings[Surveying.ResourceIds.GetInt(259393)] + Surveying.StringTable.GetString2(435) + 
+							LocalizedStrings[Surveying.ConstantTable.GetInt(259345)] + Surveying.StringLookup.GetString2(435) + 
+							Document.LineStore.FormatCoordinate(((AzimuthEdit)PositionPanel.latitudePanel.EditComponent).Value, Surveying.ConstantTable.GetInt(259357) != 0) + MIRITIA.Core.Common.CR +
+							LocalizedStrings[Surveying.ConstantTable.GetInt(259369)] + Surveying.StringLookup.GetString2(435) + 
+							Document.LineStore.FormatCoordinate(((AzimuthEdit)PositionPanel.longitudePanel.EditComponent).Value, Surveying.ConstantTable.GetInt(259381) != 0) + MIRITIA.Core.Common.CR +
+							LocalizedStrings[Surveying.ConstantTable.GetInt(259393)] + Surveying.StringLookup.GetString2(435) + 
 							Document.LineStore.FormatHeight(((DoubleEdit)PositionPanel.heightPanel.EditComponent).Value) + MIRITIA.Core.Common.CR +
-							Surveying.StringTable.GetString2(60514) + 
+							Surveying.StringLookup.GetString2(60514) + 
 							Document.LineStore.FormatHeight(dAntHeight);
 	                FBaseNote.Save(Document.FieldbookPath);
 
 	                // The note is saved to the fieldbook file and also inserted into the in-memory
 	                // fieldbook, so the list matches the file without a reload.
-	                Document.Survey.Fieldbook.Insert(Surveying.ResourceIds.GetInt(259417), FBaseNote);
+	                Document.Survey.Fieldbook.Insert(Surveying.ConstantTable.GetInt(259417), FBaseNote);
 					
 					if (((SwitchButtonBase)SystemPanel.visibilitySwitch.SwitchComponent).Checked)
 					{
 						// add a base point on project
 						if (SystemPanel.topoPointPanel.PointSelected == null)
 						{
-							if (!Document.Survey.FindPointByName(((TextView)SystemPanel.topoPointPanel.EditComponent).Text, Surveying.ResourceIds.GetInt(259421) != 0, Surveying.ResourceIds.GetInt(259425) != 0, out TTopoPoint ttPoint))
+							if (!Document.Survey.FindPointByName(((TextView)SystemPanel.topoPointPanel.EditComponent).Text, Surveying.ConstantTable.GetInt(259421) != 0, Surveying.ConstantTable.GetInt(259425) != 0, out TTopoPoint ttPoint))
 			                {
 				                ttPoint = new TTopoPoint
 				                {
-									GPSData = Surveying.ResourceIds.GetInt(259429) != 0,
+									GPSData = Surveying.ConstantTable.GetInt(259429) != 0,
 				                    PointGPSPosition = GPSPositionOfBase,
 				                    PointName = ((TextView)SystemPanel.topoPointPanel.EditComponent).Text,
-				                    XYZData = Surveying.ResourceIds.GetInt(259433) != 0,
+				                    XYZData = Surveying.ConstantTable.GetInt(259433) != 0,
 				                    PointPosition = xyBase,
-				                    PointType = (TPointType)Surveying.ResourceIds.GetInt(259437),
+				                    PointType = (TPointType)Surveying.ConstantTable.GetInt(259437),
 									PointCode = ((TextView)NamePanel.CodesPanel.EditComponent).Text,
 				                };
 					            if (Document.CodeLibrary.GetCodeData(((TextView)NamePanel.CodesPanel.EditComponent).Text, out string description, out int typecode, out short symbol, out short layer, out SurveyCodeType sctype, out float symSize))
@@ -1143,7 +1143,7 @@ namespace XPAD.Survey
 					                	ttPoint.SymbolSize = symSize;
 					            }
 				                ttPoint.SaveWithSound(Document.FieldbookPath);
-				                Document.Survey.TopoPoints.Insert(Surveying.ResourceIds.GetInt(259441), ttPoint);
+				                Document.Survey.TopoPoints.Insert(Surveying.ConstantTable.GetInt(259441), ttPoint);
 							}
 						}
 						
@@ -1158,17 +1158,17 @@ namespace XPAD.Survey
 					Receiver.GPSProfile.AntennaSettings.Height = dAntHeight;
         			luTask.UpdateActiveProfile(Receiver.GPSProfile);
 	
-					bResult = Surveying.ResourceIds.GetInt(259445) != 0;
+					bResult = Surveying.ConstantTable.GetInt(259445) != 0;
 				}
                 else if (m_bProcessingReceiver)
                 {
-                    bResult = Surveying.ResourceIds.GetInt(259449) != 0;
+                    bResult = Surveying.ConstantTable.GetInt(259449) != 0;
                 }
                 
             }
             catch
             {
-                bResult = Surveying.ResourceIds.GetInt(259453) != 0;
+                bResult = Surveying.ConstantTable.GetInt(259453) != 0;
 			}
 
             return bResult;
@@ -1182,34 +1182,34 @@ namespace XPAD.Survey
 		{
 			if (bResult)
 			{
-				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ResourceIds.GetInt(259457)], LocalizedStrings[Surveying.ResourceIds.GetInt(259461)],
+				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ConstantTable.GetInt(259457)], LocalizedStrings[Surveying.ConstantTable.GetInt(259461)],
 					(MIRITIA.Messages.DialogButton envButton) =>
 					{
-						if ((int)Mode == Surveying.ResourceIds.GetInt(259529))
+						if ((int)Mode == Surveying.ConstantTable.GetInt(259529))
 						{
 							Finish();
 						}
 						else
 						{
-							Indicator.SetCurrentItem(Surveying.ResourceIds.GetInt(259533));
-							BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(259537), (ViewStates)Surveying.ResourceIds.GetInt(259541));
-							BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(259545), (ViewStates)Surveying.ResourceIds.GetInt(259549));
-							BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(259553), (ViewStates)Surveying.ResourceIds.GetInt(259557));
-							BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(259561), (ViewStates)Surveying.ResourceIds.GetInt(259565));
+							Indicator.SetCurrentItem(Surveying.ConstantTable.GetInt(259533));
+							BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(259537), (ViewStates)Surveying.ConstantTable.GetInt(259541));
+							BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(259545), (ViewStates)Surveying.ConstantTable.GetInt(259549));
+							BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(259553), (ViewStates)Surveying.ConstantTable.GetInt(259557));
+							BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(259561), (ViewStates)Surveying.ConstantTable.GetInt(259565));
 							RoverPanel.RefreshInstruments();
 						}
-                    }, Surveying.ResourceIds.GetInt(259465) != 0);
+                    }, Surveying.ConstantTable.GetInt(259465) != 0);
 			}
 			else if (m_bProcessingReceiver)
 			{
 				MIRITIA.Messages.MessageWarningOK(this, NamePanel.ExtraTextInput.Caption,
-					LocalizedStrings[Surveying.ResourceIds.GetInt(259477)] + MIRITIA.Core.Common.CRCR +
+					LocalizedStrings[Surveying.ConstantTable.GetInt(259477)] + MIRITIA.Core.Common.CRCR +
 					((TextView)NamePanel.ExtraTextInput.EditComponent).Text + MIRITIA.Core.Common.CRCR +
-					LocalizedStrings[Surveying.ResourceIds.GetInt(259497)]);
+					LocalizedStrings[Surveying.ConstantTable.GetInt(259497)]);
 
-				BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(259501), (ViewStates)Surveying.ResourceIds.GetInt(259505));
-				BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(259509), (ViewStates)Surveying.ResourceIds.GetInt(259513));
-				Indicator.SetCurrentItem(Surveying.ResourceIds.GetInt(259517));
+				BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(259501), (ViewStates)Surveying.ConstantTable.GetInt(259505));
+				BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(259509), (ViewStates)Surveying.ConstantTable.GetInt(259513));
+				Indicator.SetCurrentItem(Surveying.ConstantTable.GetInt(259517));
 
 				if (NamePanel.ExtraTextInput.Visibility == ViewStates.Visible)
 				{
@@ -1218,7 +1218,7 @@ namespace XPAD.Survey
 			}
 			else
 			{
-				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ResourceIds.GetInt(259521)], LocalizedStrings[Surveying.ResourceIds.GetInt(259525)]);
+				MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ConstantTable.GetInt(259521)], LocalizedStrings[Surveying.ConstantTable.GetInt(259525)]);
 			}
 		}
 
@@ -1231,20 +1231,20 @@ namespace XPAD.Survey
 		{
 			try
 			{
-				if (RtkProfiles.Count > Surveying.ResourceIds.GetInt(259569))
+				if (RtkProfiles.Count > Surveying.ConstantTable.GetInt(259569))
 				{
 					m_SelectedProfile = RtkProfiles[RoverPanel.instrumentMenu.SelectedItemIndex];
 
-					for (int iIndex = Surveying.ResourceIds.GetInt(259573); iIndex < m_InstrumentProfiles.Count; iIndex += Surveying.ResourceIds.GetInt(259581))
+					for (int iIndex = Surveying.ConstantTable.GetInt(259573); iIndex < m_InstrumentProfiles.Count; iIndex += Surveying.ConstantTable.GetInt(259581))
 					{
 						InstrumentProfile profile = m_InstrumentProfiles[iIndex];
 						if (profile != m_SelectedProfile && profile.Current)
 						{
-							profile.Current = Surveying.ResourceIds.GetInt(259577) != 0;
+							profile.Current = Surveying.ConstantTable.GetInt(259577) != 0;
 						}
 					}
 
-					m_SelectedProfile.Current = Surveying.ResourceIds.GetInt(259585) != 0;
+					m_SelectedProfile.Current = Surveying.ConstantTable.GetInt(259585) != 0;
 					m_InstrumentsProfiles.SaveProfilesList(m_InstrumentProfiles);
 					AskConfigureReceiver(m_SelectedProfile);
 				}
@@ -1260,10 +1260,10 @@ namespace XPAD.Survey
 
 		private void AskConfigureReceiver(InstrumentProfile profile)
 		{
-			if ((int)profile.IntrumentType == Surveying.ResourceIds.GetInt(259589) || (int)profile.IntrumentType == Surveying.ResourceIds.GetInt(259593))
+			if ((int)profile.IntrumentType == Surveying.ConstantTable.GetInt(259589) || (int)profile.IntrumentType == Surveying.ConstantTable.GetInt(259593))
 			{
 				m_SelectedProfile = profile;
-				MIRITIA.Messages.MessageWarningYesNo(this, LocalizedStrings[Surveying.ResourceIds.GetInt(259597)], LocalizedStrings[Surveying.ResourceIds.GetInt(259601)], new MIRITIA.Messages.MessageProc(ConfigureReceiver));
+				MIRITIA.Messages.MessageWarningYesNo(this, LocalizedStrings[Surveying.ConstantTable.GetInt(259597)], LocalizedStrings[Surveying.ConstantTable.GetInt(259601)], new MIRITIA.Messages.MessageProc(ConfigureReceiver));
 			}
 		}
 
@@ -1273,18 +1273,18 @@ namespace XPAD.Survey
 		/// </summary>
 		public void ConfigureReceiver(MIRITIA.Messages.DialogButton button)
 		{
-			if ((int)button == Surveying.ResourceIds.GetInt(259605))
+			if ((int)button == Surveying.ConstantTable.GetInt(259605))
 			{
 				if (m_SelectedProfile.IDInstrument == InstrumentsProfiles.ID_GPS_PREXISO_GNSS ||
 				    InstrumentsProfiles.IsZenith25Series(m_SelectedProfile.IDInstrument) ||
 				    InstrumentsProfiles.IsZenith35Series(m_SelectedProfile.IDInstrument))
 				{
 					MIRITIA.Dialogs.ProgressDialogTask task = new MIRITIA.Dialogs.ProgressDialogTask(this,
-						LocalizedStrings[Surveying.ResourceIds.GetInt(259609)],
-						LocalizedStrings[Surveying.ResourceIds.GetInt(259613)] + Surveying.StringTable.GetString2(435) + m_SelectedProfile.Name,
+						LocalizedStrings[Surveying.ConstantTable.GetInt(259609)],
+						LocalizedStrings[Surveying.ConstantTable.GetInt(259613)] + Surveying.StringLookup.GetString2(435) + m_SelectedProfile.Name,
 						new MIRITIA.Dialogs.ProgressDialogTaskMainProc(ConnectReceiverProc),
 						new MIRITIA.Dialogs.ProgressDialogTaskCompleteProc(ConnectReceiverComplete),
-						Surveying.ResourceIds.GetInt(259617) != 0,
+						Surveying.ConstantTable.GetInt(259617) != 0,
 						(MIRITIA.Dialogs.ProgressDialogTaskCancelProc)null);
 					task.Execute(new Java.Lang.Object[] { "" });
 				}
@@ -1303,7 +1303,7 @@ namespace XPAD.Survey
         /// </summary>
         private bool ConfigureReceiverProc(MIRITIA.Dialogs.ProgressDialogTaskUpdateProgressProc procUpdateProgress, params Java.Lang.String[] @params)
         {
-            bool bConfigured = Surveying.ResourceIds.GetInt(259629) != 0;
+            bool bConfigured = Surveying.ConstantTable.GetInt(259629) != 0;
 			m_RTKErrorMessage = "";
             try {
                 MainActivity.AppActivity.SetGPSProgressProc(procUpdateProgress);
@@ -1315,11 +1315,11 @@ namespace XPAD.Survey
             finally
             {
 				if (MainActivity.AppActivity.Gps.LastErrorMessage != null &&
-					MainActivity.AppActivity.Gps.LastErrorMessage.Length > Surveying.ResourceIds.GetInt(259633)
+					MainActivity.AppActivity.Gps.LastErrorMessage.Length > Surveying.ConstantTable.GetInt(259633)
 					)
 				{
 					m_RTKErrorMessage = MainActivity.AppActivity.Gps.LastErrorMessage;
-					bConfigured = Surveying.ResourceIds.GetInt(259637) != 0;
+					bConfigured = Surveying.ConstantTable.GetInt(259637) != 0;
 				}
 				
                 MainActivity.AppActivity.SetGPSProgressProc(null);
@@ -1335,13 +1335,13 @@ namespace XPAD.Survey
         /// </summary>
         private bool ConnectReceiverProc(MIRITIA.Dialogs.ProgressDialogTaskUpdateProgressProc procUpdateProgress, params Java.Lang.String[] @params)
         {
-            bool bConnected = Surveying.ResourceIds.GetInt(259641) != 0;
+            bool bConnected = Surveying.ConstantTable.GetInt(259641) != 0;
 			m_RTKErrorMessage = "";
             try {
 				MainActivity.AppActivity.DisconnectDevice(null, null);
                 MainActivity.AppActivity.SetGPSProgressProc(procUpdateProgress);
-                MainActivity.AppActivity.ConnectInstrument(m_SelectedProfile, Surveying.ResourceIds.GetInt(259645) != 0);
-                bConnected = Surveying.ResourceIds.GetInt(259649) != 0;
+                MainActivity.AppActivity.ConnectInstrument(m_SelectedProfile, Surveying.ConstantTable.GetInt(259645) != 0);
+                bConnected = Surveying.ConstantTable.GetInt(259649) != 0;
             }
             catch
             {
@@ -1349,11 +1349,11 @@ namespace XPAD.Survey
             finally
             {
 				if (MainActivity.AppActivity.Gps.LastErrorMessage != null &&
-					MainActivity.AppActivity.Gps.LastErrorMessage.Length > Surveying.ResourceIds.GetInt(259653)
+					MainActivity.AppActivity.Gps.LastErrorMessage.Length > Surveying.ConstantTable.GetInt(259653)
 					)
 				{
 					m_RTKErrorMessage = MainActivity.AppActivity.Gps.LastErrorMessage;
-					bConnected = Surveying.ResourceIds.GetInt(259657) != 0;
+					bConnected = Surveying.ConstantTable.GetInt(259657) != 0;
 				}
 				
                 MainActivity.AppActivity.SetGPSProgressProc(null);
@@ -1367,7 +1367,7 @@ namespace XPAD.Survey
         {
             if (!bResult)
         	{
-				MIRITIA.Messages.MessageWarningOK(this, MainActivity.APP_NAME, LocalizedStrings[Surveying.ResourceIds.GetInt(259661)] + MIRITIA.Core.Common.CRCR + m_RTKErrorMessage);
+				MIRITIA.Messages.MessageWarningOK(this, MainActivity.APP_NAME, LocalizedStrings[Surveying.ConstantTable.GetInt(259661)] + MIRITIA.Core.Common.CRCR + m_RTKErrorMessage);
             }
             else
             {
@@ -1382,27 +1382,27 @@ namespace XPAD.Survey
         void CommonInit()
         {
             TabTitles = new string[] { 
-				LocalizedStrings[Surveying.ResourceIds.GetInt(259673)], 
-				LocalizedStrings[Surveying.ResourceIds.GetInt(259681)], 
-				LocalizedStrings[Surveying.ResourceIds.GetInt(259689)], 
-				LocalizedStrings[Surveying.ResourceIds.GetInt(259697)],
-				Surveying.StringTable.GetString2(60521) };
+				LocalizedStrings[Surveying.ConstantTable.GetInt(259673)], 
+				LocalizedStrings[Surveying.ConstantTable.GetInt(259681)], 
+				LocalizedStrings[Surveying.ConstantTable.GetInt(259689)], 
+				LocalizedStrings[Surveying.ConstantTable.GetInt(259697)],
+				Surveying.StringLookup.GetString2(60521) };
 
 			// prepare adapter
             PageAdapter = new TabPageAdapter(this.SupportFragmentManager, this);
 
-            PageControl = FindViewById<AdvanceViewPager>(Surveying.ResourceIds.GetInt(259705));	// retrieve the ViewPager from the layout
+            PageControl = FindViewById<AdvanceViewPager>(Surveying.ConstantTable.GetInt(259705));	// retrieve the ViewPager from the layout
 
 			// update
 			PageControl.Adapter = PageAdapter;
 
 			// toggle paging
-			((AdvanceViewPager)PageControl).PagerEnabled = Surveying.ResourceIds.GetInt(259709) != 0;
+			((AdvanceViewPager)PageControl).PagerEnabled = Surveying.ConstantTable.GetInt(259709) != 0;
 
 			// tab indicator
-			Indicator = FindViewById<TabPageIndicator>(Surveying.ResourceIds.GetInt(259713));	// retrieve the TabPageIndicator
+			Indicator = FindViewById<TabPageIndicator>(Surveying.ConstantTable.GetInt(259713));	// retrieve the TabPageIndicator
             Indicator.SetViewPager(PageControl);
-            ((TabPageIndicator)Indicator).Visibility = (ViewStates)Surveying.ResourceIds.GetInt(259717);
+            ((TabPageIndicator)Indicator).Visibility = (ViewStates)Surveying.ConstantTable.GetInt(259717);
 
             ((TabPageIndicator)Indicator).SetOnPageChangeListener(this);
         }
@@ -1417,30 +1417,30 @@ namespace XPAD.Survey
 		{
 			if (iPage == 0)
 			{
-				base.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(259721), (ViewStates)Surveying.ResourceIds.GetInt(259725));
+				base.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(259721), (ViewStates)Surveying.ConstantTable.GetInt(259725));
 			} 
-			else if (iPage == Surveying.ResourceIds.GetInt(259729))
+			else if (iPage == Surveying.ConstantTable.GetInt(259729))
 			{
-				if ((int)Mode == Surveying.ResourceIds.GetInt(259733) || (int)Mode == Surveying.ResourceIds.GetInt(259737))
+				if ((int)Mode == Surveying.ConstantTable.GetInt(259733) || (int)Mode == Surveying.ConstantTable.GetInt(259737))
 				{
-					base.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(259741), (ViewStates)Surveying.ResourceIds.GetInt(259745));
-					base.BottomBar.SetButtonText(Surveying.ResourceIds.GetInt(259749), LocalizedStrings[Surveying.ResourceIds.GetInt(259753)]);
-					base.BottomBar.SetIconButton(Surveying.ResourceIds.GetInt(259757), Surveying.ResourceIds.GetInt(259761));
+					base.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(259741), (ViewStates)Surveying.ConstantTable.GetInt(259745));
+					base.BottomBar.SetButtonText(Surveying.ConstantTable.GetInt(259749), LocalizedStrings[Surveying.ConstantTable.GetInt(259753)]);
+					base.BottomBar.SetIconButton(Surveying.ConstantTable.GetInt(259757), Surveying.ConstantTable.GetInt(259761));
 				}
 				else if (Mode == GPSStartBaseMode.gbmROVER)
 				{
-					base.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(259765), (ViewStates)Surveying.ResourceIds.GetInt(259769));
-					base.BottomBar.SetButtonText(Surveying.ResourceIds.GetInt(259773), LocalizedStrings[Surveying.ResourceIds.GetInt(259777)]);
-					base.BottomBar.SetIconButton(Surveying.ResourceIds.GetInt(259781), (BottomBarButton)Surveying.ResourceIds.GetInt(259785));
+					base.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(259765), (ViewStates)Surveying.ConstantTable.GetInt(259769));
+					base.BottomBar.SetButtonText(Surveying.ConstantTable.GetInt(259773), LocalizedStrings[Surveying.ConstantTable.GetInt(259777)]);
+					base.BottomBar.SetIconButton(Surveying.ConstantTable.GetInt(259781), (BottomBarButton)Surveying.ConstantTable.GetInt(259785));
 				}
 				else
 				{
-					base.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(259789), (ViewStates)Surveying.ResourceIds.GetInt(259793));
+					base.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(259789), (ViewStates)Surveying.ConstantTable.GetInt(259793));
 				}
 			}
 			else
 			{
-				base.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(259797), (ViewStates)Surveying.ResourceIds.GetInt(259801));
+				base.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(259797), (ViewStates)Surveying.ConstantTable.GetInt(259801));
 			}
 		}
 
@@ -1466,28 +1466,28 @@ namespace XPAD.Survey
 		private void GoBack()
 		{
 			int	iPage = GetCurrentPage();
-			if (iPage == 0 || iPage == Surveying.ResourceIds.GetInt(259805))
+			if (iPage == 0 || iPage == Surveying.ConstantTable.GetInt(259805))
 			{
-				SetResult((Result)Surveying.ResourceIds.GetInt(259809));
+				SetResult((Result)Surveying.ConstantTable.GetInt(259809));
 				Finish();
 			}
 
-			if (iPage == Surveying.ResourceIds.GetInt(259813))
+			if (iPage == Surveying.ConstantTable.GetInt(259813))
 			{
-				Indicator.SetCurrentItem(Surveying.ResourceIds.GetInt(259817));
+				Indicator.SetCurrentItem(Surveying.ConstantTable.GetInt(259817));
 			}
 			else {
-				BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(259821), (ViewStates)Surveying.ResourceIds.GetInt(259825));
-				BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(259829), (ViewStates)Surveying.ResourceIds.GetInt(259833));
+				BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(259821), (ViewStates)Surveying.ConstantTable.GetInt(259825));
+				BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(259829), (ViewStates)Surveying.ConstantTable.GetInt(259833));
 
-				if (iPage == Surveying.ResourceIds.GetInt(259837))
+				if (iPage == Surveying.ConstantTable.GetInt(259837))
 				{
 					SystemPanel.OnPause();
 				}
 				
-				if (iPage > Surveying.ResourceIds.GetInt(259841))
+				if (iPage > Surveying.ConstantTable.GetInt(259841))
 				{
-					iPage -= Surveying.ResourceIds.GetInt(259845);
+					iPage -= Surveying.ConstantTable.GetInt(259845);
 				}
 				
 				Indicator.SetCurrentItem(iPage);
@@ -1496,7 +1496,7 @@ namespace XPAD.Survey
 
 		private void DoForwardPoint()
 		{
-			bool	bForward = Surveying.ResourceIds.GetInt(259853) != 0;
+			bool	bForward = Surveying.ConstantTable.GetInt(259853) != 0;
 			int		iCurrentPage = GetCurrentPage();
 
 			if (iCurrentPage == 0)
@@ -1522,25 +1522,25 @@ namespace XPAD.Survey
 				if (Receiver.GPSProfile.IDInstrument == InstrumentsProfiles.ID_GPS_PREXISO_GNSS ||
 					InstrumentsProfiles.IsZenith35Series(Receiver.GPSProfile.IDInstrument))
 				{
-					strBaseID = strBaseID.PadLeft(Surveying.ResourceIds.GetInt(259857), (char)Surveying.ResourceIds.GetInt(259861));
+					strBaseID = strBaseID.PadLeft(Surveying.ConstantTable.GetInt(259857), (char)Surveying.ConstantTable.GetInt(259861));
 				}
 				
 				if (!MIRITIA.Core.Common.ValidNameExt(strBaseID))
 				{
-					bForward = Surveying.ResourceIds.GetInt(259865) != 0;
+					bForward = Surveying.ConstantTable.GetInt(259865) != 0;
 					NamePanel.BaseIdTextInput.EditComponent.RequestFocus();
-					MIRITIA.Messages.MessageWarningOK(this, NamePanel.BaseIdTextInput.Caption, LocalizedStrings[Surveying.ResourceIds.GetInt(259869)]);
+					MIRITIA.Messages.MessageWarningOK(this, NamePanel.BaseIdTextInput.Caption, LocalizedStrings[Surveying.ConstantTable.GetInt(259869)]);
 				}
-				else if (Document.Survey.FindPointByName(strBaseID, Surveying.ResourceIds.GetInt(259873) != 0, Surveying.ResourceIds.GetInt(259877) != 0, out TTopoPoint ttPoint))
+				else if (Document.Survey.FindPointByName(strBaseID, Surveying.ConstantTable.GetInt(259873) != 0, Surveying.ConstantTable.GetInt(259877) != 0, out TTopoPoint ttPoint))
 				{
 					// the base id already exists
-                    string strMsg = LocalizedStrings[Surveying.ResourceIds.GetInt(259889)] + MIRITIA.Core.Common.CRCR +
-						LocalizedStrings[Surveying.ResourceIds.GetInt(259901)] + MIRITIA.Core.Common.CRCR +
-						LocalizedStrings[Surveying.ResourceIds.GetInt(259913)];
+                    string strMsg = LocalizedStrings[Surveying.ConstantTable.GetInt(259889)] + MIRITIA.Core.Common.CRCR +
+						LocalizedStrings[Surveying.ConstantTable.GetInt(259901)] + MIRITIA.Core.Common.CRCR +
+						LocalizedStrings[Surveying.ConstantTable.GetInt(259913)];
                     AlertDialog.Builder builder = MIRITIA.Messages.MessageWarning(this, "", strMsg);
-					builder.SetPositiveButton(MIRITIA.Core.Common.strList[Surveying.ResourceIds.GetInt(259917)], (object sender, DialogClickEventArgs e) =>
+					builder.SetPositiveButton(MIRITIA.Core.Common.strList[Surveying.ConstantTable.GetInt(259917)], (object sender, DialogClickEventArgs e) =>
 						{
-							bForward = Surveying.ResourceIds.GetInt(352127) != 0;
+							bForward = Surveying.ConstantTable.GetInt(352127) != 0;
 							if (NamePanel.BaseIdNumberInput.Visibility == ViewStates.Visible)
 							{
 								NamePanel.BaseIdNumberInput.EditComponent.RequestFocus();
@@ -1550,18 +1550,18 @@ namespace XPAD.Survey
 								NamePanel.BaseIdTextInput.EditComponent.RequestFocus();
 							}
 						});
-					builder.SetNegativeButton(MIRITIA.Core.Common.strList[Surveying.ResourceIds.GetInt(259921)], (object sender, DialogClickEventArgs e) =>
+					builder.SetNegativeButton(MIRITIA.Core.Common.strList[Surveying.ConstantTable.GetInt(259921)], (object sender, DialogClickEventArgs e) =>
 						{
-							bForward = Surveying.ResourceIds.GetInt(352131) != 0;
+							bForward = Surveying.ConstantTable.GetInt(352131) != 0;
 						});
 					AlertDialog dialog = builder.Create();
 					dialog.Show();
 
 					// The dialog title view is found by resource name at run time to apply the app
 					// text style.
-					int iTitleId = this.Resources.GetIdentifier(Surveying.StringTable.GetString2(16183), Surveying.StringTable.GetString2(16204), Surveying.StringTable.GetString2(16209));
+					int iTitleId = this.Resources.GetIdentifier(Surveying.StringLookup.GetString2(16183), Surveying.StringLookup.GetString2(16204), Surveying.StringLookup.GetString2(16209));
 					dialog.FindViewById<TextView>(iTitleId).SetTextAppearance(this, MIRITIA.Core.Common.StyleManager.DialogTitle_Style);
-					dialog.FindViewById<TextView>(Surveying.ResourceIds.GetInt(259925)).SetTextAppearance(this, MIRITIA.Core.Common.StyleManager.Dialog_Style);
+					dialog.FindViewById<TextView>(Surveying.ConstantTable.GetInt(259925)).SetTextAppearance(this, MIRITIA.Core.Common.StyleManager.Dialog_Style);
 				}
 
 				if (bForward)
@@ -1571,9 +1571,9 @@ namespace XPAD.Survey
 					{
 						if (((TextView)NamePanel.ExtraTextInput.EditComponent).Text.Length == 0)
 						{
-							bForward = Surveying.ResourceIds.GetInt(259929) != 0;
+							bForward = Surveying.ConstantTable.GetInt(259929) != 0;
 							NamePanel.ExtraTextInput.EditComponent.RequestFocus();
-							MIRITIA.Messages.MessageWarningOK(this, NamePanel.ExtraTextInput.Caption, LocalizedStrings[Surveying.ResourceIds.GetInt(259933)]);
+							MIRITIA.Messages.MessageWarningOK(this, NamePanel.ExtraTextInput.Caption, LocalizedStrings[Surveying.ConstantTable.GetInt(259933)]);
 						}
 						else if (InstrumentsProfiles.IsZenith25Series(Receiver.GPSProfile.IDInstrument))
 						{	
@@ -1581,22 +1581,22 @@ namespace XPAD.Survey
 							// failing to read it stops the move forward.
 							if (!Receiver.GetMemoryInfo(out long lFreeMem, out long lTotalMem))
 							{
-								bForward = Surveying.ResourceIds.GetInt(259937) != 0;
-								MIRITIA.Messages.MessageWarningOK(this, "", LocalizedStrings[Surveying.ResourceIds.GetInt(259941)] + MIRITIA.Core.Common.CRCR + LocalizedStrings[Surveying.ResourceIds.GetInt(259945)]);
+								bForward = Surveying.ConstantTable.GetInt(259937) != 0;
+								MIRITIA.Messages.MessageWarningOK(this, "", LocalizedStrings[Surveying.ConstantTable.GetInt(259941)] + MIRITIA.Core.Common.CRCR + LocalizedStrings[Surveying.ConstantTable.GetInt(259945)]);
 							}
 						}
 					}
 				}
 			}
-			else if (iCurrentPage == Surveying.ResourceIds.GetInt(259949))
+			else if (iCurrentPage == Surveying.ConstantTable.GetInt(259949))
 			{
 				// A latitude and longitude both equal to the table default count as not entered.
-				if (((AzimuthEdit)PositionPanel.latitudePanel.EditComponent).Value == Surveying.ResourceIds.GetDouble(259953))
+				if (((AzimuthEdit)PositionPanel.latitudePanel.EditComponent).Value == Surveying.ConstantTable.GetDouble(259953))
 				{
-					if (((AzimuthEdit)PositionPanel.longitudePanel.EditComponent).Value == Surveying.ResourceIds.GetDouble(259961))
+					if (((AzimuthEdit)PositionPanel.longitudePanel.EditComponent).Value == Surveying.ConstantTable.GetDouble(259961))
 					{
-						bForward = Surveying.ResourceIds.GetInt(259969) != 0;
-						MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ResourceIds.GetInt(259973)], LocalizedStrings[Surveying.ResourceIds.GetInt(259977)]);
+						bForward = Surveying.ConstantTable.GetInt(259969) != 0;
+						MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[Surveying.ConstantTable.GetInt(259973)], LocalizedStrings[Surveying.ConstantTable.GetInt(259977)]);
 
 						if (PositionPanel.latitudePanel.EditComponent.Enabled)
 						{
@@ -1609,43 +1609,43 @@ namespace XPAD.Survey
 					}
 				}
 			}
-			else if (iCurrentPage == Surveying.ResourceIds.GetInt(259981))
+			else if (iCurrentPage == Surveying.ConstantTable.GetInt(259981))
 			{
 				// check if switch is ON
 				if (((SwitchButtonBase)SystemPanel.visibilitySwitch.SwitchComponent).Checked && SystemPanel.topoPointPanel.PointSelected == null)
 				{
 					if (((TextView)SystemPanel.topoPointPanel.EditComponent).Text.Length == 0)
 					{
-						bForward = Surveying.ResourceIds.GetInt(259985) != 0;
+						bForward = Surveying.ConstantTable.GetInt(259985) != 0;
 						SystemPanel.topoPointPanel.EditComponent.RequestFocus();
-						MIRITIA.Messages.MessageWarningOK(this, SystemPanel.topoPointPanel.Caption, LocalizedStrings[Surveying.ResourceIds.GetInt(259989)]);
+						MIRITIA.Messages.MessageWarningOK(this, SystemPanel.topoPointPanel.Caption, LocalizedStrings[Surveying.ConstantTable.GetInt(259989)]);
 					}
 				}
 			}
-			else if (iCurrentPage == Surveying.ResourceIds.GetInt(259993))
+			else if (iCurrentPage == Surveying.ConstantTable.GetInt(259993))
 			{
 				m_dMaxRMS = (float)((DoubleEdit)RtkPanel.MaxRmsInput.EditComponent).Value;
 				m_iTimeout = ((IntegerEdit)RtkPanel.TimeoutInput.EditComponent).Value;
 				m_iSecondsOnPoint = ((IntegerEdit)RtkPanel.SecondsOnPointInput.EditComponent).Value;
-				iCurrentPage = Surveying.ResourceIds.GetInt(259997);
+				iCurrentPage = Surveying.ConstantTable.GetInt(259997);
 				
 				InitInstrumentActiveProfiles();
 			}
 			
 			if (bForward)
 			{
-				if (iCurrentPage + Surveying.ResourceIds.GetInt(260001) < PageAdapter.Count)
+				if (iCurrentPage + Surveying.ConstantTable.GetInt(260001) < PageAdapter.Count)
 				{
-					iCurrentPage += Surveying.ResourceIds.GetInt(260005);
+					iCurrentPage += Surveying.ConstantTable.GetInt(260005);
 				}
 
 				// The first test is redundant when the second holds; the button change applies to
 				// one target page only.
-				if (iCurrentPage != Surveying.ResourceIds.GetInt(260009) && iCurrentPage == Surveying.ResourceIds.GetInt(260013))
+				if (iCurrentPage != Surveying.ConstantTable.GetInt(260009) && iCurrentPage == Surveying.ConstantTable.GetInt(260013))
 				{
-					BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(260017), (ViewStates)Surveying.ResourceIds.GetInt(260021));
-					BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(260025), (ViewStates)Surveying.ResourceIds.GetInt(260029));
-					BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(260033), (ViewStates)Surveying.ResourceIds.GetInt(260037));
+					BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(260017), (ViewStates)Surveying.ConstantTable.GetInt(260021));
+					BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(260025), (ViewStates)Surveying.ConstantTable.GetInt(260029));
+					BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(260033), (ViewStates)Surveying.ConstantTable.GetInt(260037));
 				}
 				
 				Indicator.SetCurrentItem(iCurrentPage);
@@ -1654,11 +1654,11 @@ namespace XPAD.Survey
 
 		private void ResetAndInitProfiles()
 		{
-			m_bWaitForFix = Surveying.ResourceIds.GetInt(260041) != 0;
-			m_bAnalyzingPosition = Surveying.ResourceIds.GetInt(260045) != 0;
-			m_iTimeout = Surveying.ResourceIds.GetInt(260049);
+			m_bWaitForFix = Surveying.ConstantTable.GetInt(260041) != 0;
+			m_bAnalyzingPosition = Surveying.ConstantTable.GetInt(260045) != 0;
+			m_iTimeout = Surveying.ConstantTable.GetInt(260049);
 			m_dMaxRMS = Document.SurveyConfig.HRMSMax;
-			m_iSecondsOnPoint = Surveying.ResourceIds.GetInt(260053);
+			m_iSecondsOnPoint = Surveying.ConstantTable.GetInt(260053);
 			InitInstrumentActiveProfiles();
 		}
 
@@ -1739,7 +1739,7 @@ namespace XPAD.Survey
 
 			public bool IsVisible(int position)
 			{
-				return Surveying.ResourceIds.GetInt(260069) != 0;
+				return Surveying.ConstantTable.GetInt(260069) != 0;
 			}
 		}
     }

@@ -20,6 +20,7 @@ using Surveying;
 using XPAD.Catasto;
 using XPAD.GPS;
 using XPAD.Instruments;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Survey
 	{

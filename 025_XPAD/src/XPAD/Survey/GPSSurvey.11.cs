@@ -27,13 +27,13 @@ namespace XPAD.Survey
     // Avvia la registrazione GPS su file
     void StartSurveyLogging()
     {
-      WaitingDialogTask task = new WaitingDialogTask(this, labels[ResourceIds.GetInt(146685)], labels[ResourceIds.GetInt(146689)], RunStartLogging, OnStartLoggingCompleted);
+      WaitingDialogTask task = new WaitingDialogTask(this, labels[ConstantTable.GetInt(146685)], labels[ConstantTable.GetInt(146689)], RunStartLogging, OnStartLoggingCompleted);
       task.Execute("");
     }
     // Interrompe la registrazione GPS su file
     void StopSurveyLogging()
     {
-      WaitingDialogTask task = new WaitingDialogTask(this, labels[ResourceIds.GetInt(146701)], labels[ResourceIds.GetInt(146705)], RunStopLogging, null);
+      WaitingDialogTask task = new WaitingDialogTask(this, labels[ConstantTable.GetInt(146701)], labels[ConstantTable.GetInt(146705)], RunStopLogging, null);
       task.Execute("");
     }
 
@@ -45,12 +45,12 @@ namespace XPAD.Survey
       bool nmeaFlow = gpsReceiver.PauseNMEAlog();
       // Any running file log is stopped first, so a new start never overlaps an open log file.
       gpsReceiver.StopFileLogging();
-      gpsReceiver.GPSProfile.GPSSettings.LogDataPP = ResourceIds.GetInt(146717) != 0;
+      gpsReceiver.GPSProfile.GPSSettings.LogDataPP = ConstantTable.GetInt(146717) != 0;
 
       bool hasErrors;
 
       gpsReceiver.StartFileLogging(
-        (int)surveyMode == ResourceIds.GetInt(146721),
+        (int)surveyMode == ConstantTable.GetInt(146721),
         surveyContext.SurveyConfig.LogFile,
         out hasErrors);
       // NMEA is restored before the error is checked, so a failed start still leaves the flow as
@@ -61,8 +61,8 @@ namespace XPAD.Survey
       }
 
       if (hasErrors)
-        return ResourceIds.GetInt(146725) != 0;
-      return ResourceIds.GetInt(146729) != 0;
+        return ConstantTable.GetInt(146725) != 0;
+      return ConstantTable.GetInt(146729) != 0;
     }
 
     // Esito dell'avvio della registrazione GPS
@@ -77,7 +77,7 @@ namespace XPAD.Survey
 
         // In this survey mode a successful start goes straight into a new occupation measure, and
         // the method returns without further steps.
-        if ((int)surveyMode == ResourceIds.GetInt(146733))
+        if ((int)surveyMode == ConstantTable.GetInt(146733))
         {
           RetryOccupationMeasure();
           return;
@@ -90,13 +90,13 @@ namespace XPAD.Survey
         string text = gpsReceiver.LastErrorMessage;
 
         if (!String.IsNullOrWhiteSpace(text))
-          Messages.MessageWarningOK(this, MainActivity.APP_NAME, labels[ResourceIds.GetInt(146737)] + Common.CRCR + text);
+          Messages.MessageWarningOK(this, MainActivity.APP_NAME, labels[ConstantTable.GetInt(146737)] + Common.CRCR + text);
         else
-          Messages.MessageWarningOK(this, MainActivity.APP_NAME, labels[ResourceIds.GetInt(146741)]);
+          Messages.MessageWarningOK(this, MainActivity.APP_NAME, labels[ConstantTable.GetInt(146741)]);
 
-        if ((int)surveyMode == ResourceIds.GetInt(146745))
+        if ((int)surveyMode == ConstantTable.GetInt(146745))
         {
-          RestartMeasure(ResourceIds.GetInt(146749) != 0);
+          RestartMeasure(ConstantTable.GetInt(146749) != 0);
         }
       }
     }
@@ -124,60 +124,60 @@ namespace XPAD.Survey
       {
         gpsReceiver.RestoreNMEAlog();
       }
-      gpsReceiver.GPSProfile.GPSSettings.LogDataPP = ResourceIds.GetInt(146753) != 0;
+      gpsReceiver.GPSProfile.GPSSettings.LogDataPP = ConstantTable.GetInt(146753) != 0;
       
       // After stopping, the epoch count uses the plain count instead of the post-processing count
       // set at start.
       EpochCount = surveyContext.SurveyConfig.EpochsCount(gpsReceiver.GPSProfile.GPSSettings.UpdateFrequency);
 
-      return ResourceIds.GetInt(146757) != 0;
+      return ConstantTable.GetInt(146757) != 0;
     }
 
     void WriteLogFileNote(string fileName, short logType)
     {
       FieldbookNote fn = new FieldbookNote();
-      fn.NoteType = (FieldbookNoteType)ResourceIds.GetInt(146761);
+      fn.NoteType = (FieldbookNoteType)ConstantTable.GetInt(146761);
 
       // Some logging-rate codes map to fixed values. Any other rate is scaled by a constant factor
       // before it goes into the note.
-      if (logType == ResourceIds.GetInt(146765))
+      if (logType == ConstantTable.GetInt(146765))
       {
-        logType = (short)Math.Round(ResourceIds.GetDouble(146769));
+        logType = (short)Math.Round(ConstantTable.GetDouble(146769));
       }
-      else if (logType == ResourceIds.GetInt(146777))
+      else if (logType == ConstantTable.GetInt(146777))
       {
-        logType = (short)Math.Round(ResourceIds.GetDouble(146781));
+        logType = (short)Math.Round(ConstantTable.GetDouble(146781));
       }
-      else if (logType == ResourceIds.GetInt(146789))
+      else if (logType == ConstantTable.GetInt(146789))
       {
-        logType = (short)Math.Round(ResourceIds.GetDouble(146793));
+        logType = (short)Math.Round(ConstantTable.GetDouble(146793));
       }
       else
       {
-        logType = (short)(logType * ResourceIds.GetInt(146801));
+        logType = (short)(logType * ConstantTable.GetInt(146801));
       }
-      fn.Note = StringTable.GetString2(3099) + fileName + StringTable.GetString2(3172) + logType.ToString() + StringTable.GetString2(3185);
+      fn.Note = StringLookup.GetString2(3099) + fileName + StringLookup.GetString2(3172) + logType.ToString() + StringLookup.GetString2(3185);
       fn.Save(surveyContext.Database);
       // The note is saved to the database first and then inserted into the in-memory fieldbook at
       // a fixed index.
-      surveyContext.Survey.Fieldbook.Insert(ResourceIds.GetInt(146829), fn);
+      surveyContext.Survey.Fieldbook.Insert(ConstantTable.GetInt(146829), fn);
 
     }
 
     void WriteLogNote(string fileName)
     {
       FieldbookNote fn = new FieldbookNote();
-      fn.NoteType = (FieldbookNoteType)ResourceIds.GetInt(146833);
+      fn.NoteType = (FieldbookNoteType)ConstantTable.GetInt(146833);
 
-      fn.Note = StringTable.GetString2(3194) + fileName;
+      fn.Note = StringLookup.GetString2(3194) + fileName;
 
       fn.Save(surveyContext.Database);
-      surveyContext.Survey.Fieldbook.Insert(ResourceIds.GetInt(146837), fn);
+      surveyContext.Survey.Fieldbook.Insert(ConstantTable.GetInt(146837), fn);
     }
 
     bool TryStartPointLogging(short heightAnt)
     {
-      bool ret = ResourceIds.GetInt(146841) != 0;
+      bool ret = ConstantTable.GetInt(146841) != 0;
       // Point logging can start only while a file log is running; otherwise the default result is
       // returned and the receiver is left untouched.
       if (gpsReceiver.IsFileLogging)
@@ -213,13 +213,13 @@ namespace XPAD.Survey
       {
         // The shorter check interval applies only when the area check is enabled, a localization
         // exists and the store is in the matching survey mode.
-        if (surveyContext.GpsStore.HasLocalization() && (int)surveyContext.GpsStore.SurveyMode == ResourceIds.GetInt(146845))
+        if (surveyContext.GpsStore.HasLocalization() && (int)surveyContext.GpsStore.SurveyMode == ConstantTable.GetInt(146845))
         {
-          elapsedIntervalMs = ResourceIds.GetInt(146849);
+          elapsedIntervalMs = ConstantTable.GetInt(146849);
           return;
         }
       }
-      elapsedIntervalMs = ResourceIds.GetInt(146853);
+      elapsedIntervalMs = ConstantTable.GetInt(146853);
     }
 
     // Mostra un messaggio nel thread della UI
@@ -246,7 +246,7 @@ namespace XPAD.Survey
 
     public void ForceMeasureWithLocator(Messages.DialogButton button)
     {
-      if ((int)button == ResourceIds.GetInt(146865))
+      if ((int)button == ConstantTable.GetInt(146865))
       {
         Action showMethod = () =>
         {
@@ -270,7 +270,7 @@ namespace XPAD.Survey
       // messages through this handler.
       Collaboration.OnReceiveMessage -= OnTextMessageReceived;
       Intent LS = new Intent(this, typeof(dlgXLive));
-      LS.PutExtra(StringTable.GetString2(696), (short)ResourceIds.GetInt(146869)).PutExtra(StringTable.GetString2(3788), (short)ResourceIds.GetInt(146873));
+      LS.PutExtra(StringLookup.GetString2(696), (short)ConstantTable.GetInt(146869)).PutExtra(StringLookup.GetString2(3788), (short)ConstantTable.GetInt(146873));
       StartActivityForResult(LS, importTextId);
     }
 
@@ -293,7 +293,7 @@ namespace XPAD.Survey
 
     void StartBackgroundTask()
     {
-      new HistoryLoadTask(this).Execute(new Java.Lang.String[ResourceIds.GetInt(146877)]);
+      new HistoryLoadTask(this).Execute(new Java.Lang.String[ConstantTable.GetInt(146877)]);
     }
 
     void DrawRemotePositions()
@@ -304,12 +304,12 @@ namespace XPAD.Survey
       {
         // Positions whose time token is at or below the threshold are skipped. A stale position
         // has its token reset, so it is not drawn again until a new update arrives.
-        if (user.Value.TimeToken > ResourceIds.GetInt(146881))
+        if (user.Value.TimeToken > ConstantTable.GetInt(146881))
         {
           var time = DateTime.Now;
           var diff = time.Subtract(Collaboration.UnixTimeStampToDateTime(user.Value.TimeToken));
 
-          if (diff.TotalMinutes < ResourceIds.GetInt(146885))
+          if (diff.TotalMinutes < ConstantTable.GetInt(146885))
           {
 
             // Remote users are drawn only when a localization exists and their coordinates convert
@@ -319,15 +319,15 @@ namespace XPAD.Survey
               if (surveyContext.GpsStore.GetLatLonHeight(user.Value.Lat, user.Value.Lon, user.Value.Height, out double lat, out double lon, out XDouble localCoord))
               {
                 //Draw point
-                position = (short)ResourceIds.GetInt(146889);
-                cadView.DrawTopoPoint(lat, lon, localCoord.Value, user.Value.UserID, "", localCoord, (short)ResourceIds.GetInt(146893), (short)ResourceIds.GetInt(146897), (short)ResourceIds.GetInt(146901), (short)ResourceIds.GetInt(146905), (DrawingMode)ResourceIds.GetInt(146909), (TopoPointType)ResourceIds.GetInt(146913), ResourceIds.GetInt(146917) != 0, ref position, null);
+                position = (short)ConstantTable.GetInt(146889);
+                cadView.DrawTopoPoint(lat, lon, localCoord.Value, user.Value.UserID, "", localCoord, (short)ConstantTable.GetInt(146893), (short)ConstantTable.GetInt(146897), (short)ConstantTable.GetInt(146901), (short)ConstantTable.GetInt(146905), (DrawingMode)ConstantTable.GetInt(146909), (TopoPointType)ConstantTable.GetInt(146913), ConstantTable.GetInt(146917) != 0, ref position, null);
               }
             }
 
           }
           else
           {
-            user.Value.TimeToken = ResourceIds.GetInt(146921);
+            user.Value.TimeToken = ConstantTable.GetInt(146921);
           }
         }
 
@@ -363,7 +363,7 @@ namespace XPAD.Survey
     {
       // The collaboration flag is set at the start of the tick and set again at the end,
       // bracketing the update.
-      isCollaborating = ResourceIds.GetInt(146925) != 0;
+      isCollaborating = ConstantTable.GetInt(146925) != 0;
       if (selectedIndex == 0)
       {
         gpsPanel.Update();
@@ -376,14 +376,14 @@ namespace XPAD.Survey
           // outside-area warning is recomputed only once per cycle.
           if (elapsedIntervalMs == 0)
           {
-            coordsPanel.CoordinatesWarning = (surveyContext.IsOutsideArea(computedCoordinate) ? 1 : 0) == ResourceIds.GetInt(146929);
+            coordsPanel.CoordinatesWarning = (surveyContext.IsOutsideArea(computedCoordinate) ? 1 : 0) == ConstantTable.GetInt(146929);
           }
-          if (elapsedIntervalMs >= ResourceIds.GetInt(146933))
+          if (elapsedIntervalMs >= ConstantTable.GetInt(146933))
           {
             elapsedIntervalMs += (int)pollTimer.Interval;
-            if (elapsedIntervalMs >= ResourceIds.GetInt(146937))
+            if (elapsedIntervalMs >= ConstantTable.GetInt(146937))
             {
-              elapsedIntervalMs = ResourceIds.GetInt(146941);
+              elapsedIntervalMs = ConstantTable.GetInt(146941);
             }
           }
           coordsPanel.Update(gpsPosition, coordinateOK, computedCoordinate);
@@ -402,12 +402,12 @@ namespace XPAD.Survey
         bubbleView.Update(hasBubble, bubbleX, bubbleY, bubbleAngle, bubbleLevel);
       }
       gpsReceiver.KeepAlive();
-      selectedIndex += ResourceIds.GetInt(146961);
-      if (selectedIndex >= ResourceIds.GetInt(146965))
+      selectedIndex += ConstantTable.GetInt(146961);
+      if (selectedIndex >= ConstantTable.GetInt(146965))
       {
-        selectedIndex = ResourceIds.GetInt(146969);
+        selectedIndex = ConstantTable.GetInt(146969);
       }
-      isCollaborating = ResourceIds.GetInt(146973) != 0;
+      isCollaborating = ConstantTable.GetInt(146973) != 0;
     }
 
     void StartGPSPolling()
@@ -420,8 +420,8 @@ namespace XPAD.Survey
     {
       // The pending flag is set before the sensor mode is checked, so it is set even when no
       // calibration screen is opened.
-      calibrationPending = ResourceIds.GetInt(146977) != 0;
-      if ((int)MainActivity.AppActivity.Document.GpsSettings.SensorsMode == ResourceIds.GetInt(146981))
+      calibrationPending = ConstantTable.GetInt(146977) != 0;
+      if ((int)MainActivity.AppActivity.Document.GpsSettings.SensorsMode == ConstantTable.GetInt(146981))
       {
         var eBubbledlg = new Intent(this, typeof(BubbleCalibrate));
         this.StartActivityForResult(eBubbledlg, calibrateRequestCode);

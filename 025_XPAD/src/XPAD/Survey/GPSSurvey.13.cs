@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Android.Content;
+using Android.Database.Sqlite;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Hardware;

@@ -10,6 +10,7 @@ namespace XPAD.Survey
     using MIRITIA.Components.UI;
     using MIRITIA.Core;
     using MIRITIA.Instruments.GPS;
+    using Resource = XPAD.Resource;
 
     using System;
     using System.Timers;
@@ -211,8 +212,8 @@ namespace XPAD.Survey
             if (code.Length == 0)
             {
                 currentPoint.PointDesc = "";
-                currentPoint.Layer = AppState.ProjectFile.LayerPoints;
-                currentPoint.LabelStyle = EntityLayer.DefaultColor;
+                currentPoint.LayerIndex = AppState.ProjectFile.LayerPoints;
+                currentPoint.ColorIndex = EntityLayer.DefaultColor;
                 currentPoint.PointSymbol = (short)ResourceIds.GetInt(144217);
                 currentPoint.SymbolSize = ResourceIds.GetSingle(144221);
                 return;
@@ -224,8 +225,8 @@ namespace XPAD.Survey
                 if (AppState.CodeLibrary.GetCodeData(code, out codeDesc, out layer, out symbol, out textListProp, out codeType, out symbolSize))
                 {
                     currentPoint.PointDesc = codeDesc;
-                    currentPoint.Layer = layer;
-                    currentPoint.LabelStyle = textListProp;
+                    currentPoint.LayerIndex = layer;
+                    currentPoint.ColorIndex = textListProp;
                     currentPoint.PointSymbol = symbol;
                     currentPoint.SymbolSize = symbolSize;
 
@@ -340,8 +341,8 @@ namespace XPAD.Survey
                     // An unknown code that may not be added falls back to the default point
                     // settings and clears the linework code.
                     currentPoint.PointDesc = "";
-                    currentPoint.Layer = AppState.ProjectFile.LayerPoints;
-                    currentPoint.LabelStyle = EntityLayer.DefaultColor;
+                    currentPoint.LayerIndex = AppState.ProjectFile.LayerPoints;
+                    currentPoint.ColorIndex = EntityLayer.DefaultColor;
                     currentPoint.PointSymbol = (short)ResourceIds.GetInt(144337);
                     currentPoint.SymbolSize = ResourceIds.GetSingle(144341);
                     AppState.LineWorkManager.ChangeCode((SurveyCodeType)ResourceIds.GetInt(144345), "", AppState.ProjectFile.LayerPoints, EntityLayer.DefaultColor, ResourceIds.GetInt(144349) != 0, ResourceIds.GetInt(144353) != 0);

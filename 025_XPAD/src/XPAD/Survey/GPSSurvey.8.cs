@@ -25,19 +25,19 @@ namespace XPAD.Survey
         {
             if (visible)
             {
-                this.BottomBar.SetButtonVisibility(ResourceIds.GetInt(145769), (ViewStates)ResourceIds.GetInt(145773));
-                this.BottomBar.SetButtonVisibility(ResourceIds.GetInt(145777), (ViewStates)ResourceIds.GetInt(145781));
-                this.BottomBar.SetButtonVisibility(ResourceIds.GetInt(145785), (ViewStates)ResourceIds.GetInt(145789));
-                this.BottomBar.SetButtonVisibility(ResourceIds.GetInt(145793), (ViewStates)ResourceIds.GetInt(145797));
-                if ((int)surveyMode != ResourceIds.GetInt(145801))
-                    this.BottomBar.SetButtonVisibility(ResourceIds.GetInt(145805), (ViewStates)ResourceIds.GetInt(145809));
+                this.BottomBar.SetButtonVisibility(ConstantTable.GetInt(145769), (ViewStates)ConstantTable.GetInt(145773));
+                this.BottomBar.SetButtonVisibility(ConstantTable.GetInt(145777), (ViewStates)ConstantTable.GetInt(145781));
+                this.BottomBar.SetButtonVisibility(ConstantTable.GetInt(145785), (ViewStates)ConstantTable.GetInt(145789));
+                this.BottomBar.SetButtonVisibility(ConstantTable.GetInt(145793), (ViewStates)ConstantTable.GetInt(145797));
+                if ((int)surveyMode != ConstantTable.GetInt(145801))
+                    this.BottomBar.SetButtonVisibility(ConstantTable.GetInt(145805), (ViewStates)ConstantTable.GetInt(145809));
 
                 if (buttonLayout != null)
-                    buttonLayout.Visibility = (ViewStates)ResourceIds.GetInt(145813);
+                    buttonLayout.Visibility = (ViewStates)ConstantTable.GetInt(145813);
 
-                progressBar.Visibility = (ViewStates)ResourceIds.GetInt(145817);
-                statusText.Visibility = (ViewStates)ResourceIds.GetInt(145821);
-                pointNameInput.Enabled = ResourceIds.GetInt(145825) != 0;
+                progressBar.Visibility = (ViewStates)ConstantTable.GetInt(145817);
+                statusText.Visibility = (ViewStates)ConstantTable.GetInt(145821);
+                pointNameInput.Enabled = ConstantTable.GetInt(145825) != 0;
                 if ((commentEdit != null))
                 {
                     // Focus goes back only to the field that was last being edited, and only when
@@ -48,54 +48,54 @@ namespace XPAD.Survey
                         codesInput.EditComponent.RequestFocus();
                 }
 
-                codesInput.Visibility = (ViewStates)ResourceIds.GetInt(145829);
+                codesInput.Visibility = (ViewStates)ConstantTable.GetInt(145829);
 
-                antennaHeightButton.Enabled = ResourceIds.GetInt(145833) != 0;
+                antennaHeightButton.Enabled = ConstantTable.GetInt(145833) != 0;
 
-                SetRecordButtonEnabled(ResourceIds.GetInt(145837) != 0);
+                SetRecordButtonEnabled(ConstantTable.GetInt(145837) != 0);
             }
             else
             {
-                this.BottomBar.SetButtonVisibility(ResourceIds.GetInt(145841), (ViewStates)ResourceIds.GetInt(145845));
-                this.BottomBar.SetButtonVisibility(ResourceIds.GetInt(145849), (ViewStates)ResourceIds.GetInt(145853));
-                if ((int)surveyMode != ResourceIds.GetInt(145857))
-                    this.BottomBar.SetButtonVisibility(ResourceIds.GetInt(145861), (ViewStates)ResourceIds.GetInt(145865));
-                this.BottomBar.SetButtonVisibility(ResourceIds.GetInt(145869), (ViewStates)ResourceIds.GetInt(145873));
-                this.BottomBar.SetButtonVisibility(ResourceIds.GetInt(145877), (ViewStates)ResourceIds.GetInt(145881));
-                pointNameInput.Enabled = ResourceIds.GetInt(145885) != 0;
+                this.BottomBar.SetButtonVisibility(ConstantTable.GetInt(145841), (ViewStates)ConstantTable.GetInt(145845));
+                this.BottomBar.SetButtonVisibility(ConstantTable.GetInt(145849), (ViewStates)ConstantTable.GetInt(145853));
+                if ((int)surveyMode != ConstantTable.GetInt(145857))
+                    this.BottomBar.SetButtonVisibility(ConstantTable.GetInt(145861), (ViewStates)ConstantTable.GetInt(145865));
+                this.BottomBar.SetButtonVisibility(ConstantTable.GetInt(145869), (ViewStates)ConstantTable.GetInt(145873));
+                this.BottomBar.SetButtonVisibility(ConstantTable.GetInt(145877), (ViewStates)ConstantTable.GetInt(145881));
+                pointNameInput.Enabled = ConstantTable.GetInt(145885) != 0;
                 // The name field's focus is cleared along with disabling it, so no input stays on
                 // a disabled field.
                 pointNameInput.EditComponent.ClearFocus();
-                codesInput.Visibility = (ViewStates)ResourceIds.GetInt(145889);
+                codesInput.Visibility = (ViewStates)ConstantTable.GetInt(145889);
 
-                if ((int)surveyMode == ResourceIds.GetInt(145893))
+                if ((int)surveyMode == ConstantTable.GetInt(145893))
                 {
                     // In this mode the progress bar is changed only when an occupation time is
                     // configured; otherwise it keeps its current visibility.
-                    if (surveyContext.SurveySettings2.OccupationTime > ResourceIds.GetInt(145897))
-                        progressBar.Visibility = (ViewStates)ResourceIds.GetInt(145901);
+                    if (surveyContext.SurveySettings2.OccupationTime > ConstantTable.GetInt(145897))
+                        progressBar.Visibility = (ViewStates)ConstantTable.GetInt(145901);
                 }
                 else
-                    progressBar.Visibility = (ViewStates)ResourceIds.GetInt(145905);
+                    progressBar.Visibility = (ViewStates)ConstantTable.GetInt(145905);
 
                 if (buttonLayout != null)
                 {
-                    buttonLayout.Visibility = (ViewStates)ResourceIds.GetInt(145909);
+                    buttonLayout.Visibility = (ViewStates)ConstantTable.GetInt(145909);
                 }
 
                 // The None mode is handled like the compared mode for the status text.
-                if ((int)surveyMode == ResourceIds.GetInt(145913) || surveyMode == GPSSurveyMode.None)
+                if ((int)surveyMode == ConstantTable.GetInt(145913) || surveyMode == GPSSurveyMode.None)
                 {
-                    statusText.Visibility = (ViewStates)ResourceIds.GetInt(145917);
+                    statusText.Visibility = (ViewStates)ConstantTable.GetInt(145917);
                 }
                 else
                 {
-                    statusText.Visibility = (ViewStates)ResourceIds.GetInt(145921);
+                    statusText.Visibility = (ViewStates)ConstantTable.GetInt(145921);
                 }
 
-                antennaHeightButton.Enabled = ResourceIds.GetInt(145925) != 0;
+                antennaHeightButton.Enabled = ConstantTable.GetInt(145925) != 0;
 
-                SetRecordButtonEnabled(ResourceIds.GetInt(145929) != 0);
+                SetRecordButtonEnabled(ConstantTable.GetInt(145929) != 0);
             }
             // These four controls follow the flag directly whichever branch ran, so the antenna
             // height button's state from the branch above is overwritten here.
@@ -110,7 +110,7 @@ namespace XPAD.Survey
         /// </summary>
         private string BuildRecord(string prefix, string param, string value)
         {
-            return prefix + StringTable.GetString2(2983) + param + StringTable.GetString2(2983) + value;
+            return prefix + StringLookup.GetString2(2983) + param + StringLookup.GetString2(2983) + value;
         }
 
         /// <summary>
@@ -133,23 +133,23 @@ namespace XPAD.Survey
                     out floatValue1, out floatValue2, out floatValue3, out floatValue4, out doubleValue1, out doubleValue2,
                     out floatValue5, out floatValue6, out floatValue7, out floatValue8, out time1, out time2);
 
-                resultat.Add(BuildRecord(labels[ResourceIds.GetInt(145957)], StringTable.GetString2(540), surveyContext.Formatting.FormatName(doubleValue1)));
-                resultat.Add(BuildRecord(labels[ResourceIds.GetInt(145961)], StringTable.GetString2(540), surveyContext.Formatting.FormatHeight(doubleValue2)));
+                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145957)], StringLookup.GetString2(540), surveyContext.Formatting.FormatName(doubleValue1)));
+                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145961)], StringLookup.GetString2(540), surveyContext.Formatting.FormatHeight(doubleValue2)));
                 // An empty line separates the first two figures from the rest of the list.
                 resultat.Add("");
-                resultat.Add(BuildRecord(labels[ResourceIds.GetInt(145965)], StringTable.GetString2(540), surveyContext.Formatting.FormatName(floatValue1)));
-                resultat.Add(BuildRecord(labels[ResourceIds.GetInt(145969)], StringTable.GetString2(540), surveyContext.Formatting.FormatHeight(floatValue2)));
-                resultat.Add(BuildRecord(labels[ResourceIds.GetInt(145973)], StringTable.GetString2(540), intValue.ToString()));
-                resultat.Add(BuildRecord(labels[ResourceIds.GetInt(145977)], StringTable.GetString2(540), shortValue1.ToString()));
-                resultat.Add(BuildRecord(labels[ResourceIds.GetInt(145981)], StringTable.GetString2(540), shortValue2.ToString()));
-                resultat.Add(BuildRecord(labels[ResourceIds.GetInt(145985)], StringTable.GetString2(540), shortValue3.ToString()));
-                resultat.Add(BuildRecord(StringTable.GetString2(2986), StringTable.GetString2(540), shortValue4.ToString()));
+                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145965)], StringLookup.GetString2(540), surveyContext.Formatting.FormatName(floatValue1)));
+                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145969)], StringLookup.GetString2(540), surveyContext.Formatting.FormatHeight(floatValue2)));
+                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145973)], StringLookup.GetString2(540), intValue.ToString()));
+                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145977)], StringLookup.GetString2(540), shortValue1.ToString()));
+                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145981)], StringLookup.GetString2(540), shortValue2.ToString()));
+                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145985)], StringLookup.GetString2(540), shortValue3.ToString()));
+                resultat.Add(BuildRecord(StringLookup.GetString2(2986), StringLookup.GetString2(540), shortValue4.ToString()));
                 // These four figures share one number format and the common number format info, so
                 // the text does not depend on the device locale.
-                resultat.Add(BuildRecord(labels[ResourceIds.GetInt(145989)], StringTable.GetString2(540), floatValue6.ToString(StringTable.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
-                resultat.Add(BuildRecord(labels[ResourceIds.GetInt(145993)], StringTable.GetString2(540), floatValue5.ToString(StringTable.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
-                resultat.Add(BuildRecord(labels[ResourceIds.GetInt(145997)], StringTable.GetString2(540), floatValue7.ToString(StringTable.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
-                resultat.Add(BuildRecord(StringTable.GetString2(3016), StringTable.GetString2(540), floatValue8.ToString(StringTable.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
+                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145989)], StringLookup.GetString2(540), floatValue6.ToString(StringLookup.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
+                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145993)], StringLookup.GetString2(540), floatValue5.ToString(StringLookup.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
+                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145997)], StringLookup.GetString2(540), floatValue7.ToString(StringLookup.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
+                resultat.Add(BuildRecord(StringLookup.GetString2(3016), StringLookup.GetString2(540), floatValue8.ToString(StringLookup.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
             }
 
             return (string[])resultat.ToArray(typeof(string));
@@ -158,15 +158,15 @@ namespace XPAD.Survey
         private void SavePoint(bool autoincrement, bool editAltern)
         {
             // Uses fixed defaults for the height override flag and the measurement height.
-            SavePoint(autoincrement, editAltern, ResourceIds.GetInt(146001) != 0, ResourceIds.GetDouble(146005));
+            SavePoint(autoincrement, editAltern, ConstantTable.GetInt(146001) != 0, ConstantTable.GetDouble(146005));
         }
 
         private void SavePoint(bool autoincrement, bool editAltern, bool refOverride, double measurementHeight)
         {
             try
             {
-                bool resultGet3DPointData_XYZ = ResourceIds.GetInt(146013) != 0;
-                int resultGet3DPointData_GPS = ResourceIds.GetInt(146017);
+                bool resultGet3DPointData_XYZ = ConstantTable.GetInt(146013) != 0;
+                int resultGet3DPointData_GPS = ConstantTable.GetInt(146017);
                 GPSPosition resultGet3DPointData_GPSPosition = default(GPSPosition);
                 XYZPoint resultGet3DPointData_XYZPoint = default(XYZPoint);
 
@@ -181,16 +181,16 @@ namespace XPAD.Survey
 
                 String pointPoleAndEccentric = LookupCodeDescription(pointCode, currentPoint.PointDesc);
 
-                if ((int)surveyMode == ResourceIds.GetInt(146021))
+                if ((int)surveyMode == ConstantTable.GetInt(146021))
                 {
-                    resultGet3DPointData_GPS = ResourceIds.GetInt(146025);
+                    resultGet3DPointData_GPS = ConstantTable.GetInt(146025);
                     // In this mode nothing new is measured; the position, the local point and the
                     // XYZ flag are reused from earlier state.
                     resultGet3DPointData_GPSPosition = previousPosition;
                     resultGet3DPointData_XYZ = isSyncing;
                     resultGet3DPointData_XYZPoint = previousXyz;
                 }
-                else if ((int)surveyMode == ResourceIds.GetInt(146029))
+                else if ((int)surveyMode == ConstantTable.GetInt(146029))
                 {
                     gpsReceiver.GPSData.GetPosition(out resultGet3DPointData_GPSPosition, out resultGet3DPointData_XYZ, out resultGet3DPointData_XYZPoint);
                     XDouble differenceHeightMode = new XDouble();
@@ -198,7 +198,7 @@ namespace XPAD.Survey
                     {
                         if (MainActivity.AppActivity.Locator.LocatorData.GetData(out differenceHeightMode))
                         {
-                            resultGet3DPointData_GPS = ResourceIds.GetInt(146033);
+                            resultGet3DPointData_GPS = ConstantTable.GetInt(146033);
                             // The locator's value is subtracted from the geographic height, while
                             // the local Z is overwritten by that value and takes its validity from
                             // it, not from the receiver.
@@ -215,7 +215,7 @@ namespace XPAD.Survey
 
                 // Nothing is stored or forwarded unless the position result passes this threshold;
                 // a failed measurement leaves currentPoint's position fields untouched.
-                if (resultGet3DPointData_GPS > ResourceIds.GetInt(146037))
+                if (resultGet3DPointData_GPS > ConstantTable.GetInt(146037))
                 {
                     if (refOverride)
                     {
@@ -276,28 +276,28 @@ namespace XPAD.Survey
                             surveyContext.LineProcessor.ClearTmpTopoPointList();
                             surveyContext.LineProcessor.AddTmpTopoPointObj(currentPoint);
 
-                            Intent pltoStr = newIntent.PutExtra(StringTable.GetString2(1391), ResourceIds.GetInt(146041) != 0);
-                            Intent clltsrStr = newIntent.PutExtra(StringTable.GetString2(1418), ResourceIds.GetInt(146045) != 0);
-                            Intent pntNm = newIntent.PutExtra(StringTable.GetString2(969), currentPoint.PointName);
-                            Intent pntCd = newIntent.PutExtra(StringTable.GetString2(982), pointCode);
+                            Intent pltoStr = newIntent.PutExtra(StringLookup.GetString2(1391), ConstantTable.GetInt(146041) != 0);
+                            Intent clltsrStr = newIntent.PutExtra(StringLookup.GetString2(1418), ConstantTable.GetInt(146045) != 0);
+                            Intent pntNm = newIntent.PutExtra(StringLookup.GetString2(969), currentPoint.PointName);
+                            Intent pntCd = newIntent.PutExtra(StringLookup.GetString2(982), pointCode);
                             // A code description takes priority; the name-based description is
                             // looked up only when no code description is found.
-                            if (pointPoleAndEccentric.Length > ResourceIds.GetInt(146049))
+                            if (pointPoleAndEccentric.Length > ConstantTable.GetInt(146049))
                             {
-                                Intent pieccStr = newIntent.PutExtra(StringTable.GetString2(995), pointPoleAndEccentric);
+                                Intent pieccStr = newIntent.PutExtra(StringLookup.GetString2(995), pointPoleAndEccentric);
                             }
-                            else if ((currentPoint.PointName.Length >= ResourceIds.GetInt(146053)) && (currentPoint.PointName[ResourceIds.GetInt(146057)] == ResourceIds.GetInt(146061)))
+                            else if ((currentPoint.PointName.Length >= ConstantTable.GetInt(146053)) && (currentPoint.PointName[ConstantTable.GetInt(146057)] == ConstantTable.GetInt(146061)))
                             {
-                                if (currentPoint.PointName[ResourceIds.GetInt(146065)] == ResourceIds.GetInt(146069))
+                                if (currentPoint.PointName[ConstantTable.GetInt(146065)] == ConstantTable.GetInt(146069))
                                 {
                                     String pfdscr = XPAD.Catasto.DBTaf.GetPFDescr(this, currentPoint.PointName, MainActivity.AppDataFolder);
-                                    Intent pieccStr = newIntent.PutExtra(StringTable.GetString2(995), pfdscr);
+                                    Intent pieccStr = newIntent.PutExtra(StringLookup.GetString2(995), pfdscr);
                                 }
                             }
 
-                            Intent asdrlt = newIntent.PutExtra(StringTable.GetString2(1435), ResourceIds.GetInt(146073) != 0);
+                            Intent asdrlt = newIntent.PutExtra(StringLookup.GetString2(1435), ConstantTable.GetInt(146073) != 0);
 
-                            newIntent.PutExtra(StringTable.GetString2(3025), GetQualityInfo());
+                            newIntent.PutExtra(StringLookup.GetString2(3025), GetQualityInfo());
                             // Exceptions while opening the point-storing screen are swallowed, so
                             // the measurement is simply not forwarded.
                             StartActivityForResult(newIntent, mainTextId);
@@ -318,7 +318,7 @@ namespace XPAD.Survey
             {
                 // Any failure during measuring or saving is written to the receiver log and not
                 // rethrown, so the caller gets no signal.
-                gpsReceiver.WriteLog(StringTable.GetString2(3046) + eae.Message);
+                gpsReceiver.WriteLog(StringLookup.GetString2(3046) + eae.Message);
             }
         }
 
@@ -326,7 +326,7 @@ namespace XPAD.Survey
         {
             // Passes the text on to MeasurePoint with fixed defaults for the override flag and the
             // height.
-            MeasurePoint(editAltern, text, ResourceIds.GetInt(146077) != 0, ResourceIds.GetDouble(146081));
+            MeasurePoint(editAltern, text, ConstantTable.GetInt(146077) != 0, ConstantTable.GetDouble(146081));
         }
     }
 }

@@ -24,6 +24,7 @@ using MIRITIA.XDoButton;
 
 using XPAD.GPS;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Survey
 {

@@ -21,6 +21,7 @@ using MIRITIA.Instruments.GPS;
 using MIRITIA.XDoButton;
 
 using XPAD.GPS;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Survey
 {

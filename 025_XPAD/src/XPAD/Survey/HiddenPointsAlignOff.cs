@@ -14,6 +14,7 @@ using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using XPAD.MAP;
 using MIRITIA.Instruments.GPS;
+using MIRITIA.Instruments.Laser;
 using MIRITIA.Dialogs;
 using Surveying;
 

@@ -590,8 +590,8 @@ namespace XPAD.Survey
             {
                 // dT1, dT2 and dX are overwritten by the second call; only dRSq1 and dRSq2 are
                 // compared.
-                bool bB1 = MIRITIA.Core.Maths.XY2DistSq(fCAD.Point1Position.X, fCAD.Point1Position.Y, fCAD.Point2Position.X, fCAD.Point2Position.Y, dLeft, dBottom, ref dT1, ref dT2, ref dX, ref dRSq1);
-                bool b2 = MIRITIA.Core.Maths.XY2DistSq(fCAD.Point1Position.X, fCAD.Point1Position.Y, fCAD.Point2Position.X, fCAD.Point2Position.Y, fCAD.Point1Projected.X, fCAD.Point1Projected.Y, ref dT1, ref dT2, ref dX, ref dRSq2);
+                bool bB1 = MIRITIA.Core.Maths.XY2DistSq(fCAD.Point1Position.X, fCAD.Point1Position.Y, fCAD.Point2Position.X, fCAD.Point2Position.Y, dLeft, dBottom, out dT1, out dT2, out dX, out dRSq1);
+                bool b2 = MIRITIA.Core.Maths.XY2DistSq(fCAD.Point1Position.X, fCAD.Point1Position.Y, fCAD.Point2Position.X, fCAD.Point2Position.Y, fCAD.Point1Projected.X, fCAD.Point1Projected.Y, out dT1, out dT2, out dX, out dRSq2);
                 // XY2DistSq is run against the line from Point1Position to Point2Position, once
                 // for the tapped point and once for Point1Projected. Equal signs mean both lie on
                 // the same side of that line, so the tap selects the Point1Projected solution;

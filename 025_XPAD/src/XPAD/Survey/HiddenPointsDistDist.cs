@@ -894,7 +894,7 @@ namespace XPAD.Survey
                 double A = 0.0, B = 0.0, C = 0.0, dist = 0.0;
                 bool bXY1Intersect = Maths.XY2DistSq(this.PointOneXyz.X, this.PointOneXyz.Y,
                     this.PointTwoXyz.X, this.PointTwoXyz.Y,
-                    this.IntersectionA.X, this.IntersectionA.Y, ref A, ref B, ref C, ref dist);
+                    this.IntersectionA.X, this.IntersectionA.Y, out A, out B, out C, out dist);
                 // Reorders the two intersections by the value XY2DistSq returns in dist for
                 // IntersectionA against the line from point one to point two. When it is positive
                 // the pair is swapped, so A and B always come out in the same order relative to

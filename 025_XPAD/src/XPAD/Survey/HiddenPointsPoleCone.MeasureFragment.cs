@@ -18,6 +18,7 @@ using Common = MIRITIA.Core.Common;
 using Android.Support.V4.App;
 using XPAD.GPS;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 
 namespace XPAD.Survey
@@ -67,6 +68,17 @@ namespace XPAD.Survey
         internal double height1;
         internal double height2;
         internal double height3;
+        // The result page reads the measured points and radii under these names, and draws a
+        // point once it has been measured.
+        internal TTopoPoint Point1 => point1;
+        internal TTopoPoint Point2 => point2;
+        internal TTopoPoint Point3 => point3;
+        internal double Radius1 => radius1;
+        internal double Radius2 => radius2;
+        internal double Radius3 => radius3;
+        internal bool DrawPoint1 => point1Measured;
+        internal bool DrawPoint2 => point2Measured;
+        internal bool DrawPoint3 => point3Measured;
 
         public HiddenPointsPoleCone_MeasureFragment()
         {

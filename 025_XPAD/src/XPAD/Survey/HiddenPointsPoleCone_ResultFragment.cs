@@ -323,11 +323,11 @@ namespace XPAD.Survey {
                 bSwitchable = ResourceIds.GetInt(59068) != 0;
                 //Compare distances
                 Maths.XY2DistSq(ParentActivity.measureFragment.Point1.PointPosition.X, ParentActivity.measureFragment.Point1.PointPosition.Y, ParentActivity.measureFragment.Point2.PointPosition.X, ParentActivity.measureFragment.Point2.PointPosition.Y,
-                                        X, Y, ref V1P11PX, ref V1P11PY, ref V1P11PZ, ref V1P12PZ);
+                                        X, Y, out V1P11PX, out V1P11PY, out V1P11PZ, out V1P12PZ);
                 // This call's return value, bSolution, is not read afterwards; only V2P21PZ
                 // matters.
                 bool bSolution = Maths.XY2DistSq(ParentActivity.measureFragment.Point1.PointPosition.X, ParentActivity.measureFragment.Point1.PointPosition.Y, ParentActivity.measureFragment.Point2.PointPosition.X, ParentActivity.measureFragment.Point2.PointPosition.Y,
-                                        solutionPoint1.X, solutionPoint1.Y, ref V1P11PX, ref V1P11PY, ref V1P11PZ, ref V2P21PZ);
+                                        solutionPoint1.X, solutionPoint1.Y, out V1P11PX, out V1P11PY, out V1P11PZ, out V2P21PZ);
                 // The sign of the cross product tells which side of the line from pole 1 to pole 2
                 // a point lies on. If the tap and solution 1 fall on the same side, solution 1 is
                 // selected; otherwise solution 2.

@@ -16,6 +16,7 @@ using MIRITIA.Components.UI;
 using MIRITIA;
 using static MIRITIA.Components.UI.ToolBar;
 using Surveying;
+using LicenseManager = Surveying.LicenseManager;
 
 
 namespace XPAD.Survey

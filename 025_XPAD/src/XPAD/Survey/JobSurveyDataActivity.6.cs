@@ -378,7 +378,7 @@ namespace XPAD.Survey
 						case 5:
 							{
 								Intent intent = new Intent(this, typeof(XPAD.GIS.dlgGISFeatures));
-								intent.PutExtra(Surveying.StringTable.GetString2(696), (short)1);
+								intent.PutExtra(Surveying.StringLookup.GetString2(696), (short)1);
 								this.StartActivityForResult(intent, this.CodeClearRequest);
 								break;
 							}
@@ -403,7 +403,7 @@ namespace XPAD.Survey
 							{
 								List<MIRITIA.Components.UI.QuickAction> menu = new List<MIRITIA.Components.UI.QuickAction>();
 
-								menu.Add(new QuickAction(PageTitles[(int)FieldLabels.TXT_IMPORT] + Surveying.StringTable.GetString2(435) + MainActivity.APP_NAME, 0));
+								menu.Add(new QuickAction(PageTitles[(int)FieldLabels.TXT_IMPORT] + Surveying.StringLookup.GetString2(435) + MainActivity.APP_NAME, 0));
 								menu.Add(new QuickAction(PageTitles[(int)FieldLabels.CODELIST_WINDOW_TITLE], 1));
 								menu.Add(new QuickAction(PageTitles[(int)FieldLabels.MSG_WINDOW_TITLE], 2));
 								menu.Add(new QuickAction(PageTitles[(int)FieldLabels.LBL_XDO_SYSTEM_NAME], 3));

@@ -74,8 +74,8 @@ namespace XPAD.Survey
 		private void ShowSortMenu()
 		{
 			List<QuickAction> DialogOptions = new List<QuickAction>();
-			DialogOptions.Add(new QuickAction(PageTitles[0], (long)SearchOptions.InvertX));
-			DialogOptions.Add(new QuickAction(PageTitles[1], (long)SearchOptions.InvertY));
+			DialogOptions.Add(new QuickAction(PageTitles[0], (long)SearchOptions.Horizontal));
+			DialogOptions.Add(new QuickAction(PageTitles[1], (long)SearchOptions.Vertical));
 			MIRITIA.Components.UI.Dialogs.DialogMenuList(this, this.Resources.GetString(MIRITIA.Core.Resource.String.InvertCoordinate), DialogOptions,
 													 false, false, this.Resources.GetDimensionPixelSize(MIRITIA.Core.MetroThemeHelper.GetResourceId(this, MIRITIA.Core.Resource.Attribute.ListPreferredItemHeight)),
 			                                         new Dialogs.DialogMenuListItemClick(OnQuickMenuItemClicked));
@@ -89,13 +89,13 @@ namespace XPAD.Survey
 			// changes.
 			if(SurveyData.SurveyParams.XYOrder.CoordOrderXY)
 			{
-				DialogOptions.Add(new QuickAction(PageTitles[0] + Sizes.coordinateSeparator + SurveyData.SurveyParams.XYOrder.EastName, (long)SearchOptions.InvertX));
-				DialogOptions.Add(new QuickAction(PageTitles[1] + Sizes.coordinateSeparator + SurveyData.SurveyParams.XYOrder.NorthName, (long)SearchOptions.InvertY));
+				DialogOptions.Add(new QuickAction(PageTitles[0] + Sizes.coordinateSeparator + SurveyData.SurveyParams.XYOrder.EastName, (long)SearchOptions.Horizontal));
+				DialogOptions.Add(new QuickAction(PageTitles[1] + Sizes.coordinateSeparator + SurveyData.SurveyParams.XYOrder.NorthName, (long)SearchOptions.Vertical));
 			}
 			else
 			{
-				DialogOptions.Add(new QuickAction(PageTitles[1] + Sizes.coordinateSeparator + SurveyData.SurveyParams.XYOrder.NorthName, (long)SearchOptions.InvertX));
-				DialogOptions.Add(new QuickAction(PageTitles[0] + Sizes.coordinateSeparator + SurveyData.SurveyParams.XYOrder.EastName, (long)SearchOptions.InvertY));
+				DialogOptions.Add(new QuickAction(PageTitles[1] + Sizes.coordinateSeparator + SurveyData.SurveyParams.XYOrder.NorthName, (long)SearchOptions.Horizontal));
+				DialogOptions.Add(new QuickAction(PageTitles[0] + Sizes.coordinateSeparator + SurveyData.SurveyParams.XYOrder.EastName, (long)SearchOptions.Vertical));
 			}
 			MIRITIA.Components.UI.OptionDialog.DialogOptionMenuList(this, this.Resources.GetString(MIRITIA.Core.Resource.String.InvertCoordinate), DialogOptions,
 			                                                    Resource.Layout.action_list_item, false, false, (int)this.Resources.GetDimension(Resource.Dimension.actionitemwidth),
@@ -130,12 +130,12 @@ namespace XPAD.Survey
 		
 		private bool ChangesXCoordinate(SearchOptions i)
 		{
-			return ((int)i & (int)SearchOptions.InvertX) == (int)SearchOptions.InvertX;
+			return ((int)i & (int)SearchOptions.Horizontal) == (int)SearchOptions.Horizontal;
 		}
 		
 		private bool ChangesYCoordinate(SearchOptions i)
 		{
-			return ((int)i & (int)SearchOptions.InvertY) == (int)SearchOptions.InvertY;
+			return ((int)i & (int)SearchOptions.Vertical) == (int)SearchOptions.Vertical;
 		}
 		
 		private void ResetZCoordinates()

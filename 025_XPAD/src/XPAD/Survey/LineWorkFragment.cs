@@ -9,6 +9,7 @@ using Android.Widget;
 
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Survey
 {

@@ -19,6 +19,7 @@ namespace XPAD.Survey
 
     using XPAD.ImportExport;
     using XPAD.Instruments;
+    using Resource = XPAD.Resource;
 
     /// <summary>
     /// LogFileManager Activity.

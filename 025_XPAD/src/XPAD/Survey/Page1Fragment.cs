@@ -7,6 +7,7 @@ using Android.Widget;
 using MIRITIA.Core;
 using Android.Support.V4.App;
 using MIRITIA.Components.UI;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Survey
 {

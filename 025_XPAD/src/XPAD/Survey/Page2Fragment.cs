@@ -10,6 +10,7 @@ using Android.Content.PM;
 
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Survey
 {

@@ -836,13 +836,13 @@ namespace XPAD.Survey
         private void xcad_OnClick(double dX, double dY)
         {
             double dSinAlpha = 0, dCosAlpha = 0, dUnU = 0, dA2 = 0;
-            bool bIsOnFirstLine = Maths.XY2DistSq(activity.PointOneXyz.X, activity.PointOneXyz.Y, activity.PointTwoXyz.X, activity.PointTwoXyz.Y, dX, dY, ref dSinAlpha, ref dCosAlpha, ref dUnU, ref dA2);
+            bool bIsOnFirstLine = Maths.XY2DistSq(activity.PointOneXyz.X, activity.PointOneXyz.Y, activity.PointTwoXyz.X, activity.PointTwoXyz.Y, dX, dY, out dSinAlpha, out dCosAlpha, out dUnU, out dA2);
 
             double dA21 = 0;
             // The same sin, cos and dUnU variables are reused, so only dA2 and dA21 are compared
             // afterwards.
             bool bSecondPointIsOnFirstLine = Maths.XY2DistSq(activity.PointOneXyz.X, activity.PointOneXyz.Y, activity.PointTwoXyz.X, activity.PointTwoXyz.Y,
-            activity.IntersectionA.X, activity.IntersectionA.Y, ref dSinAlpha, ref dCosAlpha, ref dUnU, ref dA21);
+            activity.IntersectionA.X, activity.IntersectionA.Y, out dSinAlpha, out dCosAlpha, out dUnU, out dA21);
 
             activity.UseSolutionA = Math.Sign(dA2) == Math.Sign(dA21);
 

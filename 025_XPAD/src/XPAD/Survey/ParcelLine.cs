@@ -62,7 +62,7 @@ namespace XPAD.Survey
         }
         public override int EntityType()
         {
-            return ResourceIds.GetInt(118842);
+            return ConstantTable.GetInt(118842);
         }
         public override bool DrawBase(XCAD cad, DrawingMode mode, short iColor, short iLType, short iWidth, float dGlobalLTScale)
         {
@@ -148,14 +148,14 @@ namespace XPAD.Survey
             if (AreaReal.IsValue)
             {
                 TextEntity nameText = new TextEntity();
-                nameText.Rotation = ResourceIds.GetDouble(118950);
+                nameText.Rotation = ConstantTable.GetDouble(118950);
                 nameText.ColorIndex = ColorIndex;
-                nameText.Height = ResourceIds.GetDouble(118958);
+                nameText.Height = ConstantTable.GetDouble(118958);
                 nameText.LayerIndex = LayerIndex;
                 nameText.LineTypeIndex = LineTypeIndex;
                 nameText.LineTypeScale2 = LineTypeScale2;
                 nameText.Location = PointBarycenter;
-                nameText.WidthFactor = ResourceIds.GetDouble(118966);
+                nameText.WidthFactor = ConstantTable.GetDouble(118966);
                 nameText.Text = ParcelName;
                 nameText.DxfOut(sw, docMain, sDXFFile, bDXF3D);
             }
@@ -197,7 +197,7 @@ namespace XPAD.Survey
 				    DataFlags = db.IncrementCounter();
 			    }
 			    if (Handle == 0) {
-                    Handle = db.AppendRecord(35, 12, (uint)ResourceIds.GetInt(119010));
+                    Handle = db.AppendRecord(35, 12, (uint)ConstantTable.GetInt(119010));
 				    add = (Handle > 0);
 			    } else {
 				    add = db.TryBeginEdit(Handle);

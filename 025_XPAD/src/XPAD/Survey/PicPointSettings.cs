@@ -29,17 +29,17 @@ namespace XPAD.Survey
             base.OnCreate(bundle);
             // The strings must be loaded before InitApp, because every caption and combo item is
             // read from mStrings.
-            mStrings = LanguageManager.LoadStrings(ResourceIds.GetInt(22660));
-            SetContentView(ResourceIds.GetInt(22664));
+            mStrings = LanguageManager.LoadStrings(ConstantTable.GetInt(22660));
+            SetContentView(ConstantTable.GetInt(22664));
             // sview Elements
-            PLModalità = FindViewById<PanelLabelInput>(ResourceIds.GetInt(22668));
-            PCMisura = FindViewById<PanelComboInput>(ResourceIds.GetInt(22672));
-            PSManual = FindViewById<PanelSwitchInput>(ResourceIds.GetInt(22676));
-            PSFull = FindViewById<PanelSwitchInput>(ResourceIds.GetInt(22680));
-            PEccView = FindViewById<PanelLabelInput>(ResourceIds.GetInt(22684));
-            PSView_TP = FindViewById<PanelSwitchInput>(ResourceIds.GetInt(22688));
-            PSView_RP = FindViewById<PanelSwitchInput>(ResourceIds.GetInt(22692));
-            PSView_epilines = FindViewById<PanelSwitchInput>(ResourceIds.GetInt(22696));
+            PLModalità = FindViewById<PanelLabelInput>(ConstantTable.GetInt(22668));
+            PCMisura = FindViewById<PanelComboInput>(ConstantTable.GetInt(22672));
+            PSManual = FindViewById<PanelSwitchInput>(ConstantTable.GetInt(22676));
+            PSFull = FindViewById<PanelSwitchInput>(ConstantTable.GetInt(22680));
+            PEccView = FindViewById<PanelLabelInput>(ConstantTable.GetInt(22684));
+            PSView_TP = FindViewById<PanelSwitchInput>(ConstantTable.GetInt(22688));
+            PSView_RP = FindViewById<PanelSwitchInput>(ConstantTable.GetInt(22692));
+            PSView_epilines = FindViewById<PanelSwitchInput>(ConstantTable.GetInt(22696));
             InitApp();
         }
 
@@ -48,30 +48,30 @@ namespace XPAD.Survey
             // The controls are filled from this document's settings, which stay untouched until
             // the save button copies the controls back.
             doc= MainActivity.AppActivity.Document;
-            AppBar.Title = mStrings[ResourceIds.GetInt(22700)];
-            BottomBar.AddButton((BottomBarButton)ResourceIds.GetInt(22704));
-            BottomBar.AddButton((BottomBarButton)ResourceIds.GetInt(22708));
-            BottomBar.AddButton((BottomBarButton)ResourceIds.GetInt(22712));
+            AppBar.Title = mStrings[ConstantTable.GetInt(22700)];
+            BottomBar.AddButton((BottomBarButton)ConstantTable.GetInt(22704));
+            BottomBar.AddButton((BottomBarButton)ConstantTable.GetInt(22708));
+            BottomBar.AddButton((BottomBarButton)ConstantTable.GetInt(22712));
             BottomBar.RegisterBarListener(this);
-            PLModalità.Caption = mStrings[ResourceIds.GetInt(22716)];
-            PCMisura.Caption = mStrings[ResourceIds.GetInt(22720)];
-            PSManual.Caption = mStrings[ResourceIds.GetInt(22724)];
-            PSFull.Caption = mStrings[ResourceIds.GetInt(22728)];
-            PEccView.Caption = mStrings[ResourceIds.GetInt(22732)];
-            PSView_TP.Caption = mStrings[ResourceIds.GetInt(22736)];
-            PSView_RP.Caption = mStrings[ResourceIds.GetInt(22740)];
-            PSView_epilines.Caption = mStrings[ResourceIds.GetInt(22744)];
+            PLModalità.Caption = mStrings[ConstantTable.GetInt(22716)];
+            PCMisura.Caption = mStrings[ConstantTable.GetInt(22720)];
+            PSManual.Caption = mStrings[ConstantTable.GetInt(22724)];
+            PSFull.Caption = mStrings[ConstantTable.GetInt(22728)];
+            PEccView.Caption = mStrings[ConstantTable.GetInt(22732)];
+            PSView_TP.Caption = mStrings[ConstantTable.GetInt(22736)];
+            PSView_RP.Caption = mStrings[ConstantTable.GetInt(22740)];
+            PSView_epilines.Caption = mStrings[ConstantTable.GetInt(22744)];
             string[] items;
             int num = 0;
             if (doc.ItemForm.Settings.MeasureAutoMode == true)
-                num = ResourceIds.GetInt(22752);
+                num = ConstantTable.GetInt(22752);
             else
-                num = ResourceIds.GetInt(22756);
+                num = ConstantTable.GetInt(22756);
             // The two combo entries are placed by index, so their order has to match the positions
             // used for the initial selection and the save check.
-            items = new string[ResourceIds.GetInt(22760)];
-            items[ResourceIds.GetInt(22764)] = mStrings[ResourceIds.GetInt(22768)];
-            items[ResourceIds.GetInt(22772)] = mStrings[ResourceIds.GetInt(22776)];
+            items = new string[ConstantTable.GetInt(22760)];
+            items[ConstantTable.GetInt(22764)] = mStrings[ConstantTable.GetInt(22768)];
+            items[ConstantTable.GetInt(22772)] = mStrings[ConstantTable.GetInt(22776)];
             // The handler is attached before SetSpinner, so the selection that SetSpinner applies
             // can also run FillComponents and set the initial visibility of the manual and
             // full-photo switches.
@@ -96,11 +96,11 @@ namespace XPAD.Survey
                 Finish();
                 return;
             }
-            if (position == ResourceIds.GetInt(22780))
+            if (position == ConstantTable.GetInt(22780))
             {
                 // Automatic mode is stored only when the combo sits at this exact position; any
                 // other position is saved as normal mode.
-                doc.ItemForm.Settings.MeasureAutoMode = PCMisura.ComboComponent.SelectedItemPosition == ResourceIds.GetInt(22784);
+                doc.ItemForm.Settings.MeasureAutoMode = PCMisura.ComboComponent.SelectedItemPosition == ConstantTable.GetInt(22784);
                 doc.ItemForm.Settings.AutoMeasureManual = PSManual.SwitchComponent.Checked;
                 doc.ItemForm.Settings.UseAllPhoto = PSFull.SwitchComponent.Checked;
                 doc.ItemForm.Settings.ViewTopoPoint = PSView_TP.SwitchComponent.Checked;
@@ -109,7 +109,7 @@ namespace XPAD.Survey
                 // Saving happens only after every control has been copied into the settings, so
                 // the project file gets the full new set of choices before the screen closes.
                 doc.ItemForm.Save(doc.DocFileForm);
-                SetResult((Result)ResourceIds.GetInt(22788));
+                SetResult((Result)ConstantTable.GetInt(22788));
                 Finish();
             }
         }
@@ -121,15 +121,15 @@ namespace XPAD.Survey
         {
             if (position == 0)
             {
-                PCMisura.Separator_Visibility = (Android.Views.ViewStates)ResourceIds.GetInt(22792);
-                PSManual.Visibility = (Android.Views.ViewStates)ResourceIds.GetInt(22796);
-                PSFull.Visibility = (Android.Views.ViewStates)ResourceIds.GetInt(22800);
+                PCMisura.Separator_Visibility = (Android.Views.ViewStates)ConstantTable.GetInt(22792);
+                PSManual.Visibility = (Android.Views.ViewStates)ConstantTable.GetInt(22796);
+                PSFull.Visibility = (Android.Views.ViewStates)ConstantTable.GetInt(22800);
             }
             else
             {
-                PCMisura.Separator_Visibility = (Android.Views.ViewStates)ResourceIds.GetInt(22804);
-                PSManual.Visibility = (Android.Views.ViewStates)ResourceIds.GetInt(22808);
-                PSFull.Visibility = (Android.Views.ViewStates)ResourceIds.GetInt(22812);
+                PCMisura.Separator_Visibility = (Android.Views.ViewStates)ConstantTable.GetInt(22804);
+                PSManual.Visibility = (Android.Views.ViewStates)ConstantTable.GetInt(22808);
+                PSFull.Visibility = (Android.Views.ViewStates)ConstantTable.GetInt(22812);
             }
         }
     }

@@ -801,7 +801,7 @@ namespace XPAD.Survey
                         // The sign of dir tells on which side of the line through two session
                         // photo positions the POV lies. Only survey points on that same side are
                         // kept, because points behind the camera line cannot appear in the photo.
-                        MIRITIA.Core.Maths.XY2DistSq(x1, y1, x2, y2, pov.X, _picPointSessionData.Points[ResourceIds.GetInt(51196)].PointPOV.Y, ref dist, ref dx, ref dy, ref dir);
+                        MIRITIA.Core.Maths.XY2DistSq(x1, y1, x2, y2, pov.X, _picPointSessionData.Points[ResourceIds.GetInt(51196)].PointPOV.Y, out dist, out dx, out dy, out dir);
                         int side = Math.Sign(dir);
                         // Both topo points and datum points are scanned, and both go into the same
                         // overlay list.
@@ -832,7 +832,7 @@ namespace XPAD.Survey
                         _picPointSessionData.Points[ResourceIds.GetInt(51220)].PointPos.X,
                         _picPointSessionData.Points[ResourceIds.GetInt(51224)].PointPos.Y,
                         topoPoint.PointPosition.X, topoPoint.PointPosition.Y,
-                        ref dist, ref dx, ref dy, ref dir);
+                        out dist, out dx, out dy, out dir);
                     if (Math.Sign(dir) == side)
                     {
                         AddTopoPointRecord(topoPoint, imageRect);

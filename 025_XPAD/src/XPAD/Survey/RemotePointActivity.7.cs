@@ -21,6 +21,7 @@ using SolriTra;
 
 using XPAD.GPS;
 using XPAD.TPS;
+using Path = System.IO.Path;
 
 namespace XPAD.Survey {
 	public partial class RemotePointActivity : BaseTabFormActivity, IOnBarListener, ViewPager.IOnPageChangeListener {

@@ -17,7 +17,9 @@ namespace XPAD.Survey
         #region ................................................ Enumerations ......
         internal enum MeasureCallback { Idle = 0, Connecting = 1, Connected = 2, Failed = 3 }
 
-        internal enum PageRequest { First = 0, Second = 1, Third = 2, Fourth = 3, Fifth = 4 }
+        internal enum PageRequest { First = 0, Second = 1, Third = 2, Fourth = 3, Fifth = 4,
+            Level = 5, Level_TPS = 6, Absolute_TPS = 7, Collimation_TPS = 8, HorizontalRemotePoint = 9, VerticalRemotePoint = 10,
+            ProvisionalRemotePoint = 11, OnEmptyPointCreationCause = 12, OnInvalidPointNameCause = 13, OnDuplicatedPointNameCause = 14, OnLocateOrientatePointChecksCause = 15, OnPicPointAddedCause = 16 }
         #endregion ........................................... End Enumerations ......
 
         void UpdateStatusDisplay()
@@ -29,9 +31,9 @@ namespace XPAD.Survey
                 if (this.cameraManager.CameraDevice.Status == SolriTra.CameraDeviceStatus.ConnOk)
                 {
                     if (this.PrismEnabled)
-                    { this.cameraInfoLabel.SetCompoundDrawablesWithIntrinsicBounds(Surveying.ResourceIds.GetInt(55868), Surveying.ResourceIds.GetInt(55872), Surveying.ResourceIds.GetInt(55876), Surveying.ResourceIds.GetInt(55880)); }
+                    { this.cameraInfoLabel.SetCompoundDrawablesWithIntrinsicBounds(Surveying.ConstantTable.GetInt(55868), Surveying.ConstantTable.GetInt(55872), Surveying.ConstantTable.GetInt(55876), Surveying.ConstantTable.GetInt(55880)); }
                     else
-                    { this.cameraInfoLabel.SetCompoundDrawablesWithIntrinsicBounds(Surveying.ResourceIds.GetInt(55884), Surveying.ResourceIds.GetInt(55888), Surveying.ResourceIds.GetInt(55892), Surveying.ResourceIds.GetInt(55896)); }
+                    { this.cameraInfoLabel.SetCompoundDrawablesWithIntrinsicBounds(Surveying.ConstantTable.GetInt(55884), Surveying.ConstantTable.GetInt(55888), Surveying.ConstantTable.GetInt(55892), Surveying.ConstantTable.GetInt(55896)); }
 
                     // The resolution is queried with the prism flag, so the text can differ
                     // between prism and non-prism mode for the same camera.
@@ -39,10 +41,10 @@ namespace XPAD.Survey
 
                     // A resolution string no longer than the threshold is treated as unusable, so
                     // a label text is shown instead of the SSID and resolution pair.
-                    if (theResolution.Length > Surveying.ResourceIds.GetInt(55900))
+                    if (theResolution.Length > Surveying.ConstantTable.GetInt(55900))
                     { this.cameraInfoLabel.Text = this.cameraManager.CameraDevice.SSID + MIRITIA.Core.Common.CR + theResolution; }
                     else
-                    { this.cameraInfoLabel.Text = this.Labels[Surveying.ResourceIds.GetInt(55904)]; }
+                    { this.cameraInfoLabel.Text = this.Labels[Surveying.ConstantTable.GetInt(55904)]; }
 
                     // Returning here keeps the connected drawables and text from being overwritten
                     // by the offline values below.
@@ -52,11 +54,11 @@ namespace XPAD.Survey
 
             // Offline values.
             if (MIRITIA.Core.Utils.IsLandscape(this))
-            { this.cameraInfoLabel.SetCompoundDrawablesWithIntrinsicBounds(Surveying.ResourceIds.GetInt(55908), Surveying.ResourceIds.GetInt(55912), Surveying.ResourceIds.GetInt(55916), Surveying.ResourceIds.GetInt(55920)); }
+            { this.cameraInfoLabel.SetCompoundDrawablesWithIntrinsicBounds(Surveying.ConstantTable.GetInt(55908), Surveying.ConstantTable.GetInt(55912), Surveying.ConstantTable.GetInt(55916), Surveying.ConstantTable.GetInt(55920)); }
             else
-            { this.cameraInfoLabel.SetCompoundDrawablesWithIntrinsicBounds(Surveying.ResourceIds.GetInt(55924), Surveying.ResourceIds.GetInt(55928), Surveying.ResourceIds.GetInt(55932), Surveying.ResourceIds.GetInt(55936)); }
+            { this.cameraInfoLabel.SetCompoundDrawablesWithIntrinsicBounds(Surveying.ConstantTable.GetInt(55924), Surveying.ConstantTable.GetInt(55928), Surveying.ConstantTable.GetInt(55932), Surveying.ConstantTable.GetInt(55936)); }
 
-            this.cameraInfoLabel.Text = this.Labels[Surveying.ResourceIds.GetInt(55940)];
+            this.cameraInfoLabel.Text = this.Labels[Surveying.ConstantTable.GetInt(55940)];
         }
 
         /// <summary>
@@ -137,7 +139,7 @@ namespace XPAD.Survey
             {
                 // Posts a measure state to the UI before the background read starts, so the
                 // toolbar and panels change before the instrument is contacted.
-                this.activity.PostToUiThread((MeasureCallback)Surveying.ResourceIds.GetInt(55988));
+                this.activity.PostToUiThread((MeasureCallback)Surveying.ConstantTable.GetInt(55988));
             }
 
             protected override bool RunInBackground(params Java.Lang.String[] @params)
@@ -146,14 +148,14 @@ namespace XPAD.Survey
                 {
                     // The measure mode is reduced to a 1 or 0 flag before being compared, so only
                     // one MeasureMode value selects the alternate read.
-                    if (this.activity.tpsInstrument.ReadTPSData((((int)this.activity.MeasureMode == Surveying.ResourceIds.GetInt(55992)) ? 1 : 0) == Surveying.ResourceIds.GetInt(55996),
-                        Surveying.ResourceIds.GetInt(56000) != 0, out this.activity.TargetHorizontal, out this.activity.TargetVertical, out this.activity.TargetDistance))
-                    { return Surveying.ResourceIds.GetInt(56004) != 0; }
+                    if (this.activity.tpsInstrument.ReadTPSData((((int)this.activity.MeasureMode == Surveying.ConstantTable.GetInt(55992)) ? 1 : 0) == Surveying.ConstantTable.GetInt(55996),
+                        Surveying.ConstantTable.GetInt(56000) != 0, out this.activity.TargetHorizontal, out this.activity.TargetVertical, out this.activity.TargetDistance))
+                    { return Surveying.ConstantTable.GetInt(56004) != 0; }
                     else
-                    { return Surveying.ResourceIds.GetInt(56008) != 0; }
+                    { return Surveying.ConstantTable.GetInt(56008) != 0; }
                 }
                 catch
-                { return Surveying.ResourceIds.GetInt(56012) != 0; }
+                { return Surveying.ConstantTable.GetInt(56012) != 0; }
             }
 
             protected override void OnPostExecute(bool result)
@@ -170,13 +172,13 @@ namespace XPAD.Survey
                 {
                     // For one EDM mode the result is ignored entirely, and neither StartMeasure
                     // nor the failure state is triggered.
-                    if ((int)this.activity.tpsInstrument.TPSProfile.TPSSettings.EDMMode == Surveying.ResourceIds.GetInt(56016))
+                    if ((int)this.activity.tpsInstrument.TPSProfile.TPSSettings.EDMMode == Surveying.ConstantTable.GetInt(56016))
                         return;
 
                     if (result)
-                        this.activity.StartMeasure(Surveying.ResourceIds.GetInt(56020) != 0);
+                        this.activity.StartMeasure(Surveying.ConstantTable.GetInt(56020) != 0);
                     else
-                        this.activity.PostToUiThread((MeasureCallback)Surveying.ResourceIds.GetInt(56024));
+                        this.activity.PostToUiThread((MeasureCallback)Surveying.ConstantTable.GetInt(56024));
                 }
             }
         }
@@ -192,7 +194,7 @@ namespace XPAD.Survey
             public ToastRunnable() { }
 
             public void Show3()
-            { MIRITIA.Core.Toast.MakeText(Application.Context, this.message, (ToastLength)Surveying.ResourceIds.GetInt(350831)).Show(); }
+            { MIRITIA.Core.Toast.MakeText(Application.Context, this.message, (ToastLength)Surveying.ConstantTable.GetInt(350831)).Show(); }
         }
         #endregion ......... End Show Toast ......
 
@@ -214,53 +216,53 @@ namespace XPAD.Survey
                 // enabled flags, so no setting from an earlier state is left behind.
                 if (this.activity.pointEditor == MeasureCallback.Idle)
                 {
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350835), (ViewStates)Surveying.ResourceIds.GetInt(350839));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350843), (ViewStates)Surveying.ResourceIds.GetInt(350847));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350851), (ViewStates)Surveying.ResourceIds.GetInt(350855));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350859), (ViewStates)Surveying.ResourceIds.GetInt(350863));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350867), (ViewStates)Surveying.ResourceIds.GetInt(350871));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350875), (ViewStates)Surveying.ResourceIds.GetInt(350879));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350883), (ViewStates)Surveying.ResourceIds.GetInt(350887));
-                    this.activity.footerLayout.Visibility = (ViewStates)Surveying.ResourceIds.GetInt(350891);
-                    this.activity.progressBar.Visibility = (ViewStates)Surveying.ResourceIds.GetInt(350895);
-                    this.activity.GpsPanel.Enabled = Surveying.ResourceIds.GetInt(350899) != 0;
-                    this.activity.Panel.Enabled = Surveying.ResourceIds.GetInt(350903) != 0;
-                    this.activity.cameraInfoLabel.Enabled = Surveying.ResourceIds.GetInt(350907) != 0;
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350835), (ViewStates)Surveying.ConstantTable.GetInt(350839));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350843), (ViewStates)Surveying.ConstantTable.GetInt(350847));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350851), (ViewStates)Surveying.ConstantTable.GetInt(350855));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350859), (ViewStates)Surveying.ConstantTable.GetInt(350863));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350867), (ViewStates)Surveying.ConstantTable.GetInt(350871));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350875), (ViewStates)Surveying.ConstantTable.GetInt(350879));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350883), (ViewStates)Surveying.ConstantTable.GetInt(350887));
+                    this.activity.footerLayout.Visibility = (ViewStates)Surveying.ConstantTable.GetInt(350891);
+                    this.activity.progressBar.Visibility = (ViewStates)Surveying.ConstantTable.GetInt(350895);
+                    this.activity.GpsPanel.Enabled = Surveying.ConstantTable.GetInt(350899) != 0;
+                    this.activity.Panel.Enabled = Surveying.ConstantTable.GetInt(350903) != 0;
+                    this.activity.cameraInfoLabel.Enabled = Surveying.ConstantTable.GetInt(350907) != 0;
                 }
-                else if (((int)this.activity.pointEditor == Surveying.ResourceIds.GetInt(350911)) || ((int)this.activity.pointEditor == Surveying.ResourceIds.GetInt(350915)))
+                else if (((int)this.activity.pointEditor == Surveying.ConstantTable.GetInt(350911)) || ((int)this.activity.pointEditor == Surveying.ConstantTable.GetInt(350915)))
                 {
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350919), (ViewStates)Surveying.ResourceIds.GetInt(350923));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350927), (ViewStates)Surveying.ResourceIds.GetInt(350931));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350935), (ViewStates)Surveying.ResourceIds.GetInt(350939));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350943), (ViewStates)Surveying.ResourceIds.GetInt(350947));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350951), (ViewStates)Surveying.ResourceIds.GetInt(350955));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350959), (ViewStates)Surveying.ResourceIds.GetInt(350963));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350967), (ViewStates)Surveying.ResourceIds.GetInt(350971));
-                    this.activity.GpsPanel.Enabled = Surveying.ResourceIds.GetInt(350975) != 0;
-                    this.activity.Panel.Enabled = Surveying.ResourceIds.GetInt(350979) != 0;
-                    this.activity.footerLayout.Visibility = (ViewStates)Surveying.ResourceIds.GetInt(350983);
-                    this.activity.progressBar.Visibility = (ViewStates)Surveying.ResourceIds.GetInt(350987);
-                    this.activity.cameraInfoLabel.Enabled = Surveying.ResourceIds.GetInt(350991) != 0;
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350919), (ViewStates)Surveying.ConstantTable.GetInt(350923));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350927), (ViewStates)Surveying.ConstantTable.GetInt(350931));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350935), (ViewStates)Surveying.ConstantTable.GetInt(350939));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350943), (ViewStates)Surveying.ConstantTable.GetInt(350947));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350951), (ViewStates)Surveying.ConstantTable.GetInt(350955));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350959), (ViewStates)Surveying.ConstantTable.GetInt(350963));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350967), (ViewStates)Surveying.ConstantTable.GetInt(350971));
+                    this.activity.GpsPanel.Enabled = Surveying.ConstantTable.GetInt(350975) != 0;
+                    this.activity.Panel.Enabled = Surveying.ConstantTable.GetInt(350979) != 0;
+                    this.activity.footerLayout.Visibility = (ViewStates)Surveying.ConstantTable.GetInt(350983);
+                    this.activity.progressBar.Visibility = (ViewStates)Surveying.ConstantTable.GetInt(350987);
+                    this.activity.cameraInfoLabel.Enabled = Surveying.ConstantTable.GetInt(350991) != 0;
                 }
-                else if ((int)this.activity.pointEditor == Surveying.ResourceIds.GetInt(350995))
+                else if ((int)this.activity.pointEditor == Surveying.ConstantTable.GetInt(350995))
                 {
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(350999), (ViewStates)Surveying.ResourceIds.GetInt(351003));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(351007), (ViewStates)Surveying.ResourceIds.GetInt(351011));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(351015), (ViewStates)Surveying.ResourceIds.GetInt(351019));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(351023), (ViewStates)Surveying.ResourceIds.GetInt(351027));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(351031), (ViewStates)Surveying.ResourceIds.GetInt(351035));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(351039), (ViewStates)Surveying.ResourceIds.GetInt(351043));
-                    this.activity.BottomBar.SetButtonVisibility(Surveying.ResourceIds.GetInt(351047), (ViewStates)Surveying.ResourceIds.GetInt(351051));
-                    this.activity.BottomBar.SetButtonText(Surveying.ResourceIds.GetInt(351055),
-                        this.activity.Labels[Surveying.ResourceIds.GetInt(351059)] + Surveying.StringTable.GetString2(3652) + (this.activity.picPoints.Count + Surveying.ResourceIds.GetInt(351063)));
-                    this.activity.GpsPanel.Enabled = Surveying.ResourceIds.GetInt(351067) != 0;
-                    this.activity.Panel.Enabled = Surveying.ResourceIds.GetInt(351071) != 0;
-                    this.activity.footerLayout.Visibility = (ViewStates)Surveying.ResourceIds.GetInt(351075);
-                    this.activity.progressBar.Visibility = (ViewStates)Surveying.ResourceIds.GetInt(351079);
-                    this.activity.cameraInfoLabel.Enabled = Surveying.ResourceIds.GetInt(351083) != 0;
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350999), (ViewStates)Surveying.ConstantTable.GetInt(351003));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(351007), (ViewStates)Surveying.ConstantTable.GetInt(351011));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(351015), (ViewStates)Surveying.ConstantTable.GetInt(351019));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(351023), (ViewStates)Surveying.ConstantTable.GetInt(351027));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(351031), (ViewStates)Surveying.ConstantTable.GetInt(351035));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(351039), (ViewStates)Surveying.ConstantTable.GetInt(351043));
+                    this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(351047), (ViewStates)Surveying.ConstantTable.GetInt(351051));
+                    this.activity.BottomBar.SetButtonText(Surveying.ConstantTable.GetInt(351055),
+                        this.activity.Labels[Surveying.ConstantTable.GetInt(351059)] + Surveying.StringLookup.GetString2(3652) + (this.activity.picPoints.Count + Surveying.ConstantTable.GetInt(351063)));
+                    this.activity.GpsPanel.Enabled = Surveying.ConstantTable.GetInt(351067) != 0;
+                    this.activity.Panel.Enabled = Surveying.ConstantTable.GetInt(351071) != 0;
+                    this.activity.footerLayout.Visibility = (ViewStates)Surveying.ConstantTable.GetInt(351075);
+                    this.activity.progressBar.Visibility = (ViewStates)Surveying.ConstantTable.GetInt(351079);
+                    this.activity.cameraInfoLabel.Enabled = Surveying.ConstantTable.GetInt(351083) != 0;
                     // Only this state sets the summary text; the other states leave whatever text
                     // was shown last.
-                    this.activity.SummaryText.Text = this.activity.Labels[Surveying.ResourceIds.GetInt(351087)];
+                    this.activity.SummaryText.Text = this.activity.Labels[Surveying.ConstantTable.GetInt(351087)];
                 }
             }
         }

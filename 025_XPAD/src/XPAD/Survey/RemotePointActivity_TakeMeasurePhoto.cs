@@ -83,21 +83,21 @@ namespace XPAD.Survey
             string sMessage = "";
             if (dADif > AppHost.SurveyConfig.TPSHATolerance)
             {
-                sMessage = sMessage + Labels[Surveying.ResourceIds.GetInt(54592)] + ": " + AppHost.LineStore.FormatHorizontalAngle(dADif) + Common.CR;
+                sMessage = sMessage + Labels[Surveying.ConstantTable.GetInt(54592)] + ": " + AppHost.LineStore.FormatHorizontalAngle(dADif) + Common.CR;
             }
             if (dSDif > AppHost.SurveyConfig.TPSVATolerance)
             {
-                sMessage = sMessage + Labels[Surveying.ResourceIds.GetInt(54620)] + ": " + AppHost.LineStore.FormatVerticalAngle(dSDif) + Common.CR;
+                sMessage = sMessage + Labels[Surveying.ConstantTable.GetInt(54620)] + ": " + AppHost.LineStore.FormatVerticalAngle(dSDif) + Common.CR;
             }
             if (dVDif > AppHost.SurveyConfig.TPSSDTolerance)
             {
-                sMessage = sMessage + Labels[Surveying.ResourceIds.GetInt(54648)] + ": " + AppHost.LineStore.FormatName(dVDif) + Common.CR;
+                sMessage = sMessage + Labels[Surveying.ConstantTable.GetInt(54648)] + ": " + AppHost.LineStore.FormatName(dVDif) + Common.CR;
             }            
             if (sMessage.Length > 0)
             {
                 // The header and footer are added only when at least one line exists, so a reading
                 // within tolerance shows no dialog.
-                sMessage = Labels[Surveying.ResourceIds.GetInt(54676)] + Common.CRCR + sMessage + Common.CR + Labels[Surveying.ResourceIds.GetInt(54696)];
+                sMessage = Labels[Surveying.ConstantTable.GetInt(54676)] + Common.CRCR + sMessage + Common.CR + Labels[Surveying.ConstantTable.GetInt(54696)];
                 Messages.MessageWarningYesNo(this, MainActivity.APP_NAME, sMessage, new Messages.MessageProc(MeasureF1F2Error));
                 return true;
             }
@@ -147,7 +147,7 @@ namespace XPAD.Survey
                 {
                     FirstPage.loadingIndicator.Visibility = ViewStates.Gone;
                 }
-                Dialogs.WaitingDialogTask oTask = new Dialogs.WaitingDialogTask(this, AppBar.Title, Labels[Surveying.ResourceIds.GetInt(54720)], ConnectWifiInBackground, OnCameraConnectFinished);
+                Dialogs.WaitingDialogTask oTask = new Dialogs.WaitingDialogTask(this, AppBar.Title, Labels[Surveying.ConstantTable.GetInt(54720)], ConnectWifiInBackground, OnCameraConnectFinished);
                 oTask.Execute("");
             }
             else
@@ -212,7 +212,7 @@ namespace XPAD.Survey
             if (sSSID.Length > 0)
             {
                 //Request Wi-Fi password
-                MIRITIA.Messages.MessagePrompt_Password(this, Labels[Surveying.ResourceIds.GetInt(54744)] + ": " + sSSID, Labels[Surveying.ResourceIds.GetInt(54748)], OnWifiPasswordEntered);
+                MIRITIA.Messages.MessagePrompt_Password(this, Labels[Surveying.ConstantTable.GetInt(54744)] + ": " + sSSID, Labels[Surveying.ConstantTable.GetInt(54748)], OnWifiPasswordEntered);
             }
         }
 
@@ -370,13 +370,13 @@ namespace XPAD.Survey
                     if (State == PageRequest.HorizontalRemotePoint || State == PageRequest.VerticalRemotePoint || State == PageRequest.ProvisionalRemotePoint)
                     {
                         bAccept = false;
-                        if (Math.Abs(Maths.Distance2DLatLng(LastPicPoint.PointGPSPos.Latitude, LastPicPoint.PointGPSPos.Longitude, lastGpsPosition.Latitude, lastGpsPosition.Longitude)) >= Surveying.ResourceIds.GetDouble(54808))
+                        if (Math.Abs(Maths.Distance2DLatLng(LastPicPoint.PointGPSPos.Latitude, LastPicPoint.PointGPSPos.Longitude, lastGpsPosition.Latitude, lastGpsPosition.Longitude)) >= Surveying.ConstantTable.GetDouble(54808))
                         {
                             bAccept = true;
                         }
                         else
                         {
-                            MIRITIA.Messages.MessageWarningOK(this, AppBar.Title, Labels[Surveying.ResourceIds.GetInt(54820)]);
+                            MIRITIA.Messages.MessageWarningOK(this, AppBar.Title, Labels[Surveying.ConstantTable.GetInt(54820)]);
                         }
                     }
                     // The photo is taken only while live view is running. The return value reports

@@ -102,7 +102,7 @@ namespace XPAD.Survey
             public PicturePagerAdapter(RemotePointActivity activity) : base()
             {
                 this.activity = activity;
-                editMode = Surveying.ResourceIds.GetInt(56340) != 0;
+                editMode = Surveying.ConstantTable.GetInt(56340) != 0;
             }
             public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
             {
@@ -115,7 +115,7 @@ namespace XPAD.Survey
                 imageContainer.SetImageBitmap(loadImageFromStorage(getPhotoFilename(position)));
                 // Captions are numbered from 1 by page position, not by point, so numbers follow
                 // the displayed order.
-                txtContainer.Caption = activity.Labels[Surveying.ResourceIds.GetInt(56244)] + " " + (position + 1);
+                txtContainer.Caption = activity.Labels[Surveying.ConstantTable.GetInt(56244)] + " " + (position + 1);
                 // The tag links the page to its point; GetItemPosition relies on it to relocate
                 // the page.
                 layout.Tag = activity.picPoints[position];
@@ -154,7 +154,7 @@ namespace XPAD.Survey
             /// </summary>
             public void ResetOrder()
             {
-                editMode = Surveying.ResourceIds.GetInt(56272) != 0;
+                editMode = Surveying.ConstantTable.GetInt(56272) != 0;
 
                 NotifyDataSetChanged();
             }

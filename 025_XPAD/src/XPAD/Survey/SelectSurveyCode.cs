@@ -15,6 +15,7 @@ using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
 using XPAD;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Survey
 {

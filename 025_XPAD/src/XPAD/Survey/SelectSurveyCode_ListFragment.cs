@@ -129,8 +129,8 @@ namespace XPAD.Survey
             buttonParams.Weight = ResourceIds.GetSingle(155971);
             buttonParams.SetMargins(ResourceIds.GetInt(155975), ResourceIds.GetInt(155979), ResourceIds.GetInt(155983), ResourceIds.GetInt(155987));
 
-            btnChangeSearchState = new MIRITIA.Components.UI.IconButton(this.SurveyActivity, null, MIRITIAComponents.Resource.Attribute.bottombar_ButtonStyle);
-            btnChangeSearchState.SetBackgroundColor(this.Resources.GetColor(MIRITIAComponents.Resource.Color.back_color_darkgray));
+            btnChangeSearchState = new MIRITIA.Components.UI.IconButton(this.SurveyActivity, null, TalnoNo.Resource.Attribute.bottombar_ButtonStyle);
+            btnChangeSearchState.SetBackgroundColor(this.Resources.GetColor(TalnoNo.Resource.Color.back_color_darkgray));
             btnChangeSearchState.SetCompoundDrawablesWithIntrinsicBounds(this.Resources.GetDrawable(ResourceIds.GetInt(155991)), null, null, null);
             btnChangeSearchState.SetPadding(ResourceIds.GetInt(155995), ResourceIds.GetInt(155999), ResourceIds.GetInt(156003), ResourceIds.GetInt(156007));
             btnChangeSearchState.Gravity = (GravityFlags)ResourceIds.GetInt(156011);

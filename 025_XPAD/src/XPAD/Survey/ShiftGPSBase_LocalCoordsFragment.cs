@@ -110,7 +110,7 @@ namespace XPAD.Survey
                     // The lower bound comes from the shared constant table rather than a literal;
                     // when the point count does not exceed it, the fields keep whatever they last
                     // showed instead of being cleared.
-                    if (hostActivity.GpsPoints.Count > Surveying.ResourceIds.GetInt(50520))
+                    if (hostActivity.GpsPoints.Count > Surveying.ConstantTable.GetInt(50520))
                         {
                         // The same axis-order flag decides the captions in OnCreateView, so the
                         // values must follow the same swap or the first field would show north

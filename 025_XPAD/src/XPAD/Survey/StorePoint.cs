@@ -24,7 +24,7 @@ using Surveying;
 namespace XPAD.Survey
 {
 	[Activity(Label = "StorePoint")]
-    public class StorePoint : BaseTabFormActivity, ToolBar.IOnBarListener,
+    public partial class StorePoint : BaseTabFormActivity, ToolBar.IOnBarListener,
                                                    ViewPager.IOnPageChangeListener
     {
         const short c_iPOINTTOPOGRAPHY_PAGE = 0;
@@ -564,9 +564,9 @@ namespace XPAD.Survey
                 EditedPoint.PointDesc = PointDescription;
                 if (this.WriteSymbolData)
                 {
-                    EditedPoint.PointLayer = this.SymbolLayer;
+                    EditedPoint.LayerIndex = this.SymbolLayer;
 
-                    EditedPoint.PointColor = this.SymbolColor;
+                    EditedPoint.ColorIndex = this.SymbolColor;
                     
                     EditedPoint.PointSymbol = this.SymbolIndex;
 

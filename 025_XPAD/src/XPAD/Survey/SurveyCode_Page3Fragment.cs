@@ -36,7 +36,7 @@ namespace XPAD.Survey
             this.ownerActivity = activity;
             charCodes = new List<int>();
             selectedCharCode = ownerActivity.currentCode.SymbolID;
-            if (selectedCharCode < Surveying.ResourceIds.GetInt(220303)) selectedCharCode = Surveying.ResourceIds.GetInt(220307);
+            if (selectedCharCode < Surveying.ConstantTable.GetInt(220303)) selectedCharCode = Surveying.ConstantTable.GetInt(220307);
             FillCharsList();
         }
 
@@ -72,7 +72,7 @@ namespace XPAD.Survey
 
         internal void ResetSelection()
         {
-            selectedCharCode = Surveying.ResourceIds.GetInt(220267);
+            selectedCharCode = Surveying.ConstantTable.GetInt(220267);
             FillCharsList();
             FillData();
         }
@@ -179,7 +179,7 @@ namespace XPAD.Survey
                     holder.cadSymbol.Data = "A";
                     holder.lbSymbol.Text = activity.originalLayerName;
                 }
-                else if (charCode > Surveying.ResourceIds.GetInt(220327))
+                else if (charCode > Surveying.ConstantTable.GetInt(220327))
                 {
                     holder.cadSymbol.Data = charCode.ToString();
                     TCADChar ch = font.GetChar(charCode);

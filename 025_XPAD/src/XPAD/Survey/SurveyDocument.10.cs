@@ -84,14 +84,14 @@ namespace XPAD.Survey
                     var medPoint = Maths.CalcArcMediumPoint(arc.Center, arc.Radius, arc.StartAngle, arc.EndAngle);
                     // Only the sign and size of cross are used from this call. Start, middle and
                     // end points in a straight row give a cross near zero and no bulge.
-                    bool br = Maths.XY2DistSq(startPoint.X, startPoint.Y, medPoint.X, medPoint.Y, endPoint.X, endPoint.Y, ref distX, ref distY, ref distSq, ref cross);
+                    bool br = Maths.XY2DistSq(startPoint.X, startPoint.Y, medPoint.X, medPoint.Y, endPoint.X, endPoint.Y, out distX, out distY, out distSq, out cross);
 
                     // A degenerate arc leaves bOK false and the defaults set above.
                     if (Math.Abs(cross) > Maths.C_EPSILON)
                     {
                         var clockwise = cross > 0.0;
 
-                        Maths.XY2DistSq(startPoint.X, startPoint.Y, endPoint.X, endPoint.Y, arc.Center.X, arc.Center.Y, ref distX, ref distY, ref distSq, ref cross);
+                        Maths.XY2DistSq(startPoint.X, startPoint.Y, endPoint.X, endPoint.Y, arc.Center.X, arc.Center.Y, out distX, out distY, out distSq, out cross);
 
                         // Compares the side the centre lies on with the turning direction to pick
                         // the large or small arc formula below.

@@ -36,10 +36,10 @@ namespace XPAD.Survey
                     // The find methods return a value below -1 when the point is not found. Only
                     // then are the reference points searched, and the topo list is kept unless
                     // that search succeeds.
-                    int res = FindPointByID(pCurrPoint.ID, out pPoint, false);   // ricerca il punto corrente indipendentemente dal fatto che sia stato cancellato o meno
+                    int res = FindPointByID(pCurrPoint.DataFlags, out pPoint, false);   // ricerca il punto corrente indipendentemente dal fatto che sia stato cancellato o meno
                     if (res < -1)
                     {
-                        res = FindReferencePointByID(pCurrPoint.ID, out pPoint, false);
+                        res = FindReferencePointByID(pCurrPoint.DataFlags, out pPoint, false);
                         if (res >= -1)
                             bReference = false;
                         else
@@ -61,7 +61,7 @@ namespace XPAD.Survey
 
                         // The current point is skipped by ID so the nearest search never returns
                         // the point already being staked out.
-                        if (pTopoPoint.ID != pCurrPoint.ID)
+                        if (pTopoPoint.DataFlags != pCurrPoint.DataFlags)
                         {
                             // The nearest search also needs XYZData, because a point without
                             // coordinates has no distance to compare. Stepping by index does not
@@ -107,10 +107,10 @@ namespace XPAD.Survey
                         if (pCurrPoint != null)
                         {
                             TTopoPoint pPoint;
-                            ires = FindPointByID(pCurrPoint.ID, out pPoint, false);   // ricerca il punto corrente indipendentemente dal fatto che sia stato cancellato o meno
+                            ires = FindPointByID(pCurrPoint.DataFlags, out pPoint, false);   // ricerca il punto corrente indipendentemente dal fatto che sia stato cancellato o meno
                             if (ires < -1)
                             {
-                                ires = FindReferencePointByID(pCurrPoint.ID, out pPoint, false);
+                                ires = FindReferencePointByID(pCurrPoint.DataFlags, out pPoint, false);
                                 if (ires >= -1)
                                     bReference = false;
                                 else
@@ -242,7 +242,7 @@ namespace XPAD.Survey
                                 pTopoPoint = StakeoutPointsList[i];
                                 // pCurrPoint is dereferenced here without a null check, so the
                                 // nearest mode needs a current point.
-                                if (pTopoPoint.ID != pCurrPoint.ID)
+                                if (pTopoPoint.DataFlags != pCurrPoint.DataFlags)
                                 {
                                     if (((pTopoPoint.XYZData) &&
                                         ((pTopoPoint.PointFlags & PointFlagsConst.ptfNoComputed) == 0) &&
@@ -292,7 +292,7 @@ namespace XPAD.Survey
                                     {
                                         if (!StakeoutPointsList[indx].Deleted)
                                         {
-                                            if (StakeoutPointsList[indx].ID == pCurrPoint.ID)
+                                            if (StakeoutPointsList[indx].DataFlags == pCurrPoint.DataFlags)
                                             {
                                                 ires = indx;
                                                 break;

@@ -6,6 +6,7 @@ using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Collaborative;
+using Surveying;
 
 namespace XPAD.Survey
 {
@@ -233,7 +234,7 @@ namespace XPAD.Survey
                             // returned success flag are not passed out, so Sq keeps whatever
                             // XY2DistSq leaves in it even when it reports failure.
                             bool bRes = Maths.XY2DistSq(f.Point1Pos.X, f.Point1Pos.Y,
-                                f.Point2Pos.X, f.Point2Pos.Y, f.PointPos.X, f.PointPos.Y, ref X, ref Y, ref Z, ref Sq);
+                                f.Point2Pos.X, f.Point2Pos.Y, f.PointPos.X, f.PointPos.Y, out X, out Y, out Z, out Sq);
 
                             dtaMeas = f.RecordDateTime;
                         }
@@ -297,7 +298,7 @@ namespace XPAD.Survey
                             // caller, from the plan coordinates of the two reference points and
                             // the measured point.
                             bool bRes = Maths.XY2DistSq(f.Point1Pos.X, f.Point1Pos.Y,
-                                f.Point2Pos.X, f.Point2Pos.Y, f.PointPos.X, f.PointPos.Y, ref X, ref Y, ref Z, ref Sq);
+                                f.Point2Pos.X, f.Point2Pos.Y, f.PointPos.X, f.PointPos.Y, out X, out Y, out Z, out Sq);
 
                             dtaMeas = f.RecordDateTime;
                         }

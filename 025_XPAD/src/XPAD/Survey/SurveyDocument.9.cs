@@ -243,7 +243,7 @@ namespace XPAD.Survey
 						PointGPSPos.Height=m_mea.PointGPSPos.Height;
 						
 						double dHA = 0, dVA = 0; double leftside = 0; double dDistX = 0;
-						bool bRes = Maths.XY2DistSq(m_mea.Point1Pos.X, m_mea.Point1Pos.Y, m_mea.Point2Pos.X, m_mea.Point2Pos.Y, m_mea.PointPos.X, m_mea.PointPos.Y, ref dHA, ref dVA, ref leftside, ref dDistX);
+						bool bRes = Maths.XY2DistSq(m_mea.Point1Pos.X, m_mea.Point1Pos.Y, m_mea.Point2Pos.X, m_mea.Point2Pos.Y, m_mea.PointPos.X, m_mea.PointPos.Y, out dHA, out dVA, out leftside, out dDistX);
 						// iPosToLineAB is the sign of the distance XY2DistSq returns for the point
 						// against line A to B. The result is -1, 0 or +1.
 						iPosToLineAB = Math.Sign(dDistX);
@@ -279,7 +279,7 @@ namespace XPAD.Survey
 						double f = 0, g = 0;
 						double j = 0;
 						double h = 0;
-						bool res = Maths.XY2DistSq(m_mea.Point1Pos.X, m_mea.Point1Pos.Y, m_mea.Point2Pos.X, m_mea.Point2Pos.Y, m_mea.PointPos.X, m_mea.PointPos.Y, ref f, ref g, ref j, ref h);
+						bool res = Maths.XY2DistSq(m_mea.Point1Pos.X, m_mea.Point1Pos.Y, m_mea.Point2Pos.X, m_mea.Point2Pos.Y, m_mea.PointPos.X, m_mea.PointPos.Y, out f, out g, out j, out h);
 						// In align-offset mode, "from A" holds the distance along the line and
 						// "from B" holds the horizontal offset. The vertical offset goes into the
 						// A height slot.

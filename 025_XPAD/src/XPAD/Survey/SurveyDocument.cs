@@ -23,6 +23,8 @@ namespace XPAD.Survey
         public EntityCollection EMP;
 		public Catasto.DatiStatistici DatiStatistici;
         public EntityCollection SurveyDrawingData;
+        // The pieces of this class read the owning job document as ProjectContext.
+        private CommandLineInvoker ProjectContext => OwnerDocument;
 
         private int importState;
         private List<CadLine> drawableItems;

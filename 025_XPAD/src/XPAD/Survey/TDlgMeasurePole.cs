@@ -12,6 +12,7 @@ using MIRITIA.Instruments.TPS;
 using Surveying;
 
 using System.Collections.Generic;
+using Utils = MIRITIA.Components.UI.Utils;
 
 namespace XPAD.Survey
 {
@@ -286,7 +287,7 @@ namespace XPAD.Survey
                             MIRITIA.Messages.MessageInformationOK(this, MainActivity.APP_NAME, CellLabels[57] + Common.CRCR + CellLabels[58] + " " + AppState.Formatting.FormatName(deltaTrg2, false) + Common.CRCR + CellLabels[59] + " " + AppState.Formatting.FormatName(dltTrg1, false));
                             break;
                         default:
-                            MIRITIA.Messages.MessageInformationYesNo(this, MainActivity.APP_NAME, CellLabels[57] + Common.CR + FormatTargetName(iRefTarget) + StringTable.GetString2(3645) + FormatTargetName(iRefMedido) + Common.CR + AppState.Formatting.FormatName(deltaTrg2, false) + Common.CRCR + CellLabels[59], dlgMidePuntoDuplicado);
+                            MIRITIA.Messages.MessageInformationYesNo(this, MainActivity.APP_NAME, CellLabels[57] + Common.CR + FormatTargetName(iRefTarget) + StringLookup.GetString2(3645) + FormatTargetName(iRefMedido) + Common.CR + AppState.Formatting.FormatName(deltaTrg2, false) + Common.CRCR + CellLabels[59], dlgMidePuntoDuplicado);
                             break;
                     }
 
@@ -366,7 +367,7 @@ namespace XPAD.Survey
 
             if (!btnActivado && TrgtMP != null)
             {
-                MIRITIA.Messages.MessageInformationYesNo(this, MainActivity.APP_NAME, CellLabels[63] + Common.CR + FormatTargetName(TrgtMP.IDTarget) + StringTable.GetString2(3645) + FormatTargetName(iRefAnterior) + Common.CR + AppState.Formatting.FormatName(resultado, false) + Common.CRCR + CellLabels[80], dlgContinueCalculatePole);
+                MIRITIA.Messages.MessageInformationYesNo(this, MainActivity.APP_NAME, CellLabels[63] + Common.CR + FormatTargetName(TrgtMP.IDTarget) + StringLookup.GetString2(3645) + FormatTargetName(iRefAnterior) + Common.CR + AppState.Formatting.FormatName(resultado, false) + Common.CRCR + CellLabels[80], dlgContinueCalculatePole);
             }
             else
             {
@@ -452,7 +453,7 @@ namespace XPAD.Survey
                             Intent PutExtras5 = MyIntent.PutExtra("OPERATINGMODE", false);
                             Intent PutExtras6 = MyIntent.PutExtra("VIEWPARAMS", false);
                             Intent PutExtras7 = MyIntent.PutExtra("VIEW_STORE_COMPLETE", false);
-                            Intent PutExtras8 = MyIntent.PutExtra(StringTable.GetString2(10208), false);
+                            Intent PutExtras8 = MyIntent.PutExtra(StringLookup.GetString2(10208), false);
                             Intent PutExtras9 = MyIntent.PutExtra("NREFLECTORS", gPoleSettings.NReflector);
                             MyIntent.PutExtra("iPosicionTarget", iRefTarget);
                             Intent PutExtras10 = MyIntent.PutExtra("SATATIONINFO", 0);
@@ -795,15 +796,15 @@ namespace XPAD.Survey
 
             if (bounds.Source == TExtremePoints.TExtremePointsXY)
             {
-                Maths.XY2DistSq(bounds.MinY, bounds.MaxY, bounds.MinZ, bounds.MaxZ, pt.X, pt.Y, ref Xmma, ref Ymma, ref Dsq, ref Dabs);
+                Maths.XY2DistSq(bounds.MinY, bounds.MaxY, bounds.MinZ, bounds.MaxZ, pt.X, pt.Y, out Xmma, out Ymma, out Dsq, out Dabs);
             }
             else if (bounds.Source == TExtremePoints.TExtremePointsXZ)
             {
-                Maths.XY2DistSq(bounds.MinY, bounds.MaxY, bounds.MinZ, bounds.MaxZ, pt.X, pt.Z.Value, ref Xmma, ref Ymma, ref Dsq, ref Dabs);
+                Maths.XY2DistSq(bounds.MinY, bounds.MaxY, bounds.MinZ, bounds.MaxZ, pt.X, pt.Z.Value, out Xmma, out Ymma, out Dsq, out Dabs);
             }
             else if (bounds.Source == TExtremePoints.TExtremePointsYZ)
             {
-                Maths.XY2DistSq(bounds.MinY, bounds.MaxY, bounds.MinZ, bounds.MaxZ, pt.Y, pt.Z.Value, ref Xmma, ref Ymma, ref Dsq, ref Dabs);
+                Maths.XY2DistSq(bounds.MinY, bounds.MaxY, bounds.MinZ, bounds.MaxZ, pt.Y, pt.Z.Value, out Xmma, out Ymma, out Dsq, out Dabs);
             }
             return Dabs;
         }

@@ -7,6 +7,7 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
+using Android.Database.Sqlite;
 using Android.Text;
 using System;
 using System.Runtime;
@@ -28,6 +29,7 @@ using Orientation = Android.Content.Res.Orientation;
 using static MIRITIA.Components.UI.ToolBar;
 using static MIRITIA.Components.UI.QuickActionWidget;
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Survey
 {

@@ -118,7 +118,7 @@ namespace XPAD.Survey
         {
             // When the activity is reused, its point state is rebuilt from the SmartPole manager
             // rather than from the intent.
-            this.topoPoint.Layer = this.surveyContext.CadConfig.LayerPoints;
+            this.topoPoint.LayerIndex = this.surveyContext.CadConfig.LayerPoints;
 
             this.topoPoint.PointCode = MainActivity.AppActivity.SmartPoleManager.PointCode;
             this.topoPoint.PointName = MainActivity.AppActivity.SmartPoleManager.PointName;

@@ -201,8 +201,8 @@ namespace XPAD.Survey
             if (new_code.Length == 0)
             {
                 topoPoint.PointDesc = "";
-                topoPoint.PointLayer = surveyContext.CadConfig.LayerPoints;
-                topoPoint.PointColor = EntityLayer.DefaultColor;
+                topoPoint.LayerIndex = surveyContext.CadConfig.LayerPoints;
+                topoPoint.ColorIndex = EntityLayer.DefaultColor;
                 topoPoint.PointSymbol = (short)ResourceIds.GetInt(264849);
                 topoPoint.SymbolSize = ResourceIds.GetSingle(264853);
 
@@ -216,8 +216,8 @@ namespace XPAD.Survey
                 if (surveyContext.CodeLibrary.GetCodeData(new_code, out point_desc, out layer, out symbol, out color, out code_type, out svSize))
                 {
                     topoPoint.PointDesc = point_desc;
-                    topoPoint.PointLayer = layer;
-                    topoPoint.PointColor = color;
+                    topoPoint.LayerIndex = layer;
+                    topoPoint.ColorIndex = color;
                     topoPoint.PointSymbol = symbol;
                     topoPoint.SymbolSize = svSize;
 
@@ -350,8 +350,8 @@ namespace XPAD.Survey
                 {
                     /*no existe el código, así que cargamos los valores iniciales para un código nuevo*/
                     topoPoint.PointDesc = "";
-                    topoPoint.PointLayer = surveyContext.CadConfig.LayerPoints;
-                    topoPoint.PointColor = EntityLayer.DefaultColor;
+                    topoPoint.LayerIndex = surveyContext.CadConfig.LayerPoints;
+                    topoPoint.ColorIndex = EntityLayer.DefaultColor;
                     topoPoint.PointSymbol = (short)ResourceIds.GetInt(264969);
                     topoPoint.SymbolSize = ResourceIds.GetSingle(264973);
 

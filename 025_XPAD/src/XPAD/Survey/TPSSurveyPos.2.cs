@@ -31,55 +31,55 @@ namespace XPAD.Survey
             // Bloqueamos la orientación
             LockOrientation();
 
-            IsPaused = Surveying.ResourceIds.GetInt(283229) != 0;
-            KeepPointName = Surveying.ResourceIds.GetInt(283233) != 0;
-            IsNameLocked = Surveying.ResourceIds.GetInt(283237) != 0;
-            LastReadingA = Surveying.ResourceIds.GetDouble(283241);
-            verticalAngle = Surveying.ResourceIds.GetDouble(283249);
+            IsPaused = Surveying.ConstantTable.GetInt(283229) != 0;
+            KeepPointName = Surveying.ConstantTable.GetInt(283233) != 0;
+            IsNameLocked = Surveying.ConstantTable.GetInt(283237) != 0;
+            LastReadingA = Surveying.ConstantTable.GetDouble(283241);
+            verticalAngle = Surveying.ConstantTable.GetDouble(283249);
             northing = default(MIRITIA.Core.XDouble);
-            angleValue = Surveying.ResourceIds.GetDouble(283257);
-            savedVerticalAngle = Surveying.ResourceIds.GetDouble(283265);
+            angleValue = Surveying.ConstantTable.GetDouble(283257);
+            savedVerticalAngle = Surveying.ConstantTable.GetDouble(283265);
             easting = default(MIRITIA.Core.XDouble);
-            horizontalAngle = Surveying.ResourceIds.GetDouble(283273);
-            measuredVertical = Surveying.ResourceIds.GetDouble(283281);
+            horizontalAngle = Surveying.ConstantTable.GetDouble(283273);
+            measuredVertical = Surveying.ConstantTable.GetDouble(283281);
             elevation = default(MIRITIA.Core.XDouble);
-            offsetHorizontal = Surveying.ResourceIds.GetDouble(283289);
-            instrumentHeight = Surveying.ResourceIds.GetDouble(283297);
-            deltaX = Surveying.ResourceIds.GetDouble(283305);
-            deltaY = Surveying.ResourceIds.GetDouble(283313);
-            deltaZ = Surveying.ResourceIds.GetDouble(283321);
-            CurrentTargetIndex = Surveying.ResourceIds.GetInt(283329);
-            isBusy = Surveying.ResourceIds.GetInt(283333) != 0;
+            offsetHorizontal = Surveying.ConstantTable.GetDouble(283289);
+            instrumentHeight = Surveying.ConstantTable.GetDouble(283297);
+            deltaX = Surveying.ConstantTable.GetDouble(283305);
+            deltaY = Surveying.ConstantTable.GetDouble(283313);
+            deltaZ = Surveying.ConstantTable.GetDouble(283321);
+            CurrentTargetIndex = Surveying.ConstantTable.GetInt(283329);
+            isBusy = Surveying.ConstantTable.GetInt(283333) != 0;
 
-            SuppressBubble = Intent.GetBooleanExtra(Surveying.StringTable.GetString(5823), Surveying.ResourceIds.GetInt(283337) != 0);
-            isPointSaved = Intent.GetBooleanExtra(Surveying.StringTable.GetString(6354), Surveying.ResourceIds.GetInt(283341) != 0);
-            isFixedName = Intent.GetBooleanExtra(Surveying.StringTable.GetString(6282), Surveying.ResourceIds.GetInt(283345) != 0);
+            SuppressBubble = Intent.GetBooleanExtra(Surveying.StringLookup.GetString(5823), Surveying.ConstantTable.GetInt(283337) != 0);
+            isPointSaved = Intent.GetBooleanExtra(Surveying.StringLookup.GetString(6354), Surveying.ConstantTable.GetInt(283341) != 0);
+            isFixedName = Intent.GetBooleanExtra(Surveying.StringLookup.GetString(6282), Surveying.ConstantTable.GetInt(283345) != 0);
             IsReadOnly = Intent.GetBooleanExtra("CAN_EDIT_POINT", true);
             IsTextEntryMode = Intent.GetBooleanExtra("SHOW_LABELS", true);
-            isLocked = Intent.GetBooleanExtra(Surveying.StringTable.GetString(60932), Surveying.ResourceIds.GetInt(283357) != 0);
-            isReady = Intent.GetBooleanExtra(Surveying.StringTable.GetString(10208), Surveying.ResourceIds.GetInt(283361) != 0);
-            isSensorRegistered = Intent.GetBooleanExtra(Surveying.StringTable.GetString(60955), Surveying.ResourceIds.GetInt(283365) != 0);
+            isLocked = Intent.GetBooleanExtra(Surveying.StringLookup.GetString(60932), Surveying.ConstantTable.GetInt(283357) != 0);
+            isReady = Intent.GetBooleanExtra(Surveying.StringLookup.GetString(10208), Surveying.ConstantTable.GetInt(283361) != 0);
+            isSensorRegistered = Intent.GetBooleanExtra(Surveying.StringLookup.GetString(60955), Surveying.ConstantTable.GetInt(283365) != 0);
             bool canUseMeasureMode = Intent.GetBooleanExtra("CAN_USE_CONTINUOUS_MODE", true);
             // The distance value and its validity flag come from separate extras and can disagree.
             // The value is used only where IsValue allows it.
-            slopeLength.Value = Intent.GetDoubleExtra(Surveying.StringTable.GetString(60974), Surveying.ResourceIds.GetDouble(283373));
-            slopeLength.IsValue = Intent.GetBooleanExtra(Surveying.StringTable.GetString(60997), Surveying.ResourceIds.GetInt(283381) != 0);
+            slopeLength.Value = Intent.GetDoubleExtra(Surveying.StringLookup.GetString(60974), Surveying.ConstantTable.GetDouble(283373));
+            slopeLength.IsValue = Intent.GetBooleanExtra(Surveying.StringLookup.GetString(60997), Surveying.ConstantTable.GetInt(283381) != 0);
 
             PendingReflectorCount = Intent.GetIntExtra("FIXED_HEIGHT", 900);
             // This replaces the CurrentTargetIndex read from the constant table a few lines above,
             // so the intent extra wins and the earlier value is only its fallback.
-            CurrentTargetIndex = Intent.GetIntExtra("USER_HEIGHT", Surveying.ResourceIds.GetInt(283389));
-            isCalibrated = Surveying.ResourceIds.GetInt(283393) != 0;
-            isCancelled = Intent.GetBooleanExtra(Surveying.StringTable.GetString(61010), Surveying.ResourceIds.GetInt(283397) != 0);
-            isRefreshing = Intent.GetBooleanExtra(Surveying.StringTable.GetString(34570), Surveying.ResourceIds.GetInt(283401) != 0);
-            StationOptionOne = Surveying.ResourceIds.GetInt(283405) != 0;
-            StationOptionTwo = Surveying.ResourceIds.GetInt(283409) != 0;
+            CurrentTargetIndex = Intent.GetIntExtra("USER_HEIGHT", Surveying.ConstantTable.GetInt(283389));
+            isCalibrated = Surveying.ConstantTable.GetInt(283393) != 0;
+            isCancelled = Intent.GetBooleanExtra(Surveying.StringLookup.GetString(61010), Surveying.ConstantTable.GetInt(283397) != 0);
+            isRefreshing = Intent.GetBooleanExtra(Surveying.StringLookup.GetString(34570), Surveying.ConstantTable.GetInt(283401) != 0);
+            StationOptionOne = Surveying.ConstantTable.GetInt(283405) != 0;
+            StationOptionTwo = Surveying.ConstantTable.GetInt(283409) != 0;
             measureMode = (XPAD.TPSMeasureMode)Intent.GetIntExtra(Surveying.StringTable.GetString(10270), Surveying.ResourceIds.GetInt(283413));
             // SurveyContext must be assigned before topoPoint reads its layer and next point name.
             SurveyContext = MainActivity.AppActivity.Document;
-            UseAutoFace = Surveying.ResourceIds.GetInt(283417) != 0;
+            UseAutoFace = Surveying.ConstantTable.GetInt(283417) != 0;
             topoPoint = new TTopoPoint();
-            topoPoint.Layer = SurveyContext.CadConfig.LayerPoints;
+            topoPoint.LayerIndex = SurveyContext.CadConfig.LayerPoints;
             topoPoint.PointName = SurveyContext.NextPointName();
             instrument = MainActivity.AppActivity.TpsInstrument;
                 
@@ -115,13 +115,13 @@ namespace XPAD.Survey
             // The timer flag and the EDM mode are settled here, before RefreshEdmMode, so the
             // panel shows the mode that is actually in effect. When the profile's EDM mode equals
             // the listed constant, the flag is set again and the stored mode is replaced.
-            isTimerRunning = Surveying.ResourceIds.GetInt(283457) != 0;
+            isTimerRunning = Surveying.ConstantTable.GetInt(283457) != 0;
             // The enum is compared as an int against the table value, so the check depends on the
             // enum's numeric values.
-            if ((int)instrument.TPSProfile.TPSSettings.EDMMode == Surveying.ResourceIds.GetInt(283461))
+            if ((int)instrument.TPSProfile.TPSSettings.EDMMode == Surveying.ConstantTable.GetInt(283461))
             {
-                isTimerRunning = Surveying.ResourceIds.GetInt(283465) != 0;
-                instrument.TPSProfile.TPSSettings.EDMMode = (MIRITIA.Instruments.TPS.TPSEDMMode)Surveying.ResourceIds.GetInt(283469);
+                isTimerRunning = Surveying.ConstantTable.GetInt(283465) != 0;
+                instrument.TPSProfile.TPSSettings.EDMMode = (MIRITIA.Instruments.TPS.TPSEDMMode)Surveying.ConstantTable.GetInt(283469);
             }
             RefreshEdmMode();
 
@@ -223,19 +223,19 @@ namespace XPAD.Survey
                                                                      
             AppBar.Title = MessageTexts[9];
 
-            imageButton = AppBar.AddNotifyButton(Resource.Drawable.opciones, Surveying.ResourceIds.GetInt(283605),
-                MIRITIA.Components.UI.ToolBar.SeparatorType.FIRST_ELEMENT, Surveying.ResourceIds.GetInt(283613));
+            imageButton = AppBar.AddNotifyButton(Resource.Drawable.opciones, Surveying.ConstantTable.GetInt(283605),
+                MIRITIA.Components.UI.ToolBar.SeparatorType.FIRST_ELEMENT, Surveying.ConstantTable.GetInt(283613));
             imageButton.Click += OpenBatteryActivity;
 
-            BottomBar.AddButton((MIRITIA.Components.UI.BottomBarButton)Surveying.ResourceIds.GetInt(283617), Resource.String.app_button_point);
-            BottomBar.AddButton((MIRITIA.Components.UI.BottomBarButton)Surveying.ResourceIds.GetInt(283625), MessageTexts[3],
-                (ViewStates)Surveying.ResourceIds.GetInt(283633), Surveying.ResourceIds.GetInt(283637));
+            BottomBar.AddButton((MIRITIA.Components.UI.BottomBarButton)Surveying.ConstantTable.GetInt(283617), Resource.String.app_button_point);
+            BottomBar.AddButton((MIRITIA.Components.UI.BottomBarButton)Surveying.ConstantTable.GetInt(283625), MessageTexts[3],
+                (ViewStates)Surveying.ConstantTable.GetInt(283633), Surveying.ConstantTable.GetInt(283637));
             BottomBar.AddButtonWithImage(Resource.Drawable.target, MessageTexts[11],
-                (ViewStates)Surveying.ResourceIds.GetInt(283649), Surveying.ResourceIds.GetInt(283653));
+                (ViewStates)Surveying.ConstantTable.GetInt(283649), Surveying.ConstantTable.GetInt(283653));
             BottomBar.AddButtonWithImage(Resource.Drawable.guardar, MessageTexts[7],
-                (ViewStates)Surveying.ResourceIds.GetInt(283665), Surveying.ResourceIds.GetInt(283669));
+                (ViewStates)Surveying.ConstantTable.GetInt(283665), Surveying.ConstantTable.GetInt(283669));
             BottomBar.AddButtonWithImage(Resource.Drawable.abandonar, MessageTexts[6],
-                (ViewStates)Surveying.ResourceIds.GetInt(283681), Surveying.ResourceIds.GetInt(283685));
+                (ViewStates)Surveying.ConstantTable.GetInt(283681), Surveying.ConstantTable.GetInt(283685));
             BottomBar.RegisterBarListener(this);
 
             sampleCount = -1;
@@ -308,7 +308,7 @@ namespace XPAD.Survey
 
             // Cargamos el nivel de pértiga inteliggente
             ReflectorInput = FindViewById<MIRITIA.Components.UI.PanelComboInput>(Resource.Id.panelListPoleHeight);
-            ReflectorInput.ComboComponent.SetDialogStyle(Surveying.ResourceIds.GetInt(283777));
+            ReflectorInput.ComboComponent.SetDialogStyle(Surveying.ConstantTable.GetInt(283777));
             ReflectorInput.Caption = MessageTexts[4];
 
             PolePanelControl = FindViewById<MIRITIA.Components.UI.PolePanel>(Resource.Id.polePanel);

@@ -29,6 +29,7 @@ using XPAD.Instruments;
 using XPAD.TPS;
 
 using Surveying;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Survey
 {

@@ -10,6 +10,7 @@ using MIRITIA.Instruments.TPS;
 using System;
 using Surveying;
 using XPAD.TPS;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Survey
 {

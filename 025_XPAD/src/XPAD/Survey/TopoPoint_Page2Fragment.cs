@@ -82,7 +82,7 @@ namespace XPAD.Survey
 				buttonPanel.Separator_Visibility = ViewStates.Gone;
 				buttonPanel.Visibility = ViewStates.Gone;
 
-				buttonPanel.SetButtonBackgroundColor(Resources.GetDrawable(XPAD.Survey.Resource.Color.lightgray));
+				buttonPanel.SetButtonBackgroundColor(Resources.GetDrawable(XPAD.Resource.Color.lightgray));
 
 				buttonPanel.Caption = m_ActivityRef.Strings[13];
 				buttonPanel.Button.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.overlay_button_edit_photo)); // Set button background

@@ -127,12 +127,12 @@ namespace XPAD.Survey
 			// Six entries, positions 0 to 5, read back by GetPrismType. Reordering them changes
 			// which prism type is returned.
 			CMBPrismItems = new string[6];
-			CMBPrismItems[0] = HostActivity.Strings[Surveying.ResourceIds.GetInt(270725)];
-			CMBPrismItems[1] = HostActivity.Strings[Surveying.ResourceIds.GetInt(270733)];
-			CMBPrismItems[2] = HostActivity.Strings[Surveying.ResourceIds.GetInt(270741)];
-			CMBPrismItems[3] = HostActivity.Strings[Surveying.ResourceIds.GetInt(270749)];
-			CMBPrismItems[4] = HostActivity.Strings[Surveying.ResourceIds.GetInt(270757)];
-			CMBPrismItems[5] = HostActivity.Strings[Surveying.ResourceIds.GetInt(270765)];
+			CMBPrismItems[0] = HostActivity.Strings[Surveying.ConstantTable.GetInt(270725)];
+			CMBPrismItems[1] = HostActivity.Strings[Surveying.ConstantTable.GetInt(270733)];
+			CMBPrismItems[2] = HostActivity.Strings[Surveying.ConstantTable.GetInt(270741)];
+			CMBPrismItems[3] = HostActivity.Strings[Surveying.ConstantTable.GetInt(270749)];
+			CMBPrismItems[4] = HostActivity.Strings[Surveying.ConstantTable.GetInt(270757)];
+			CMBPrismItems[5] = HostActivity.Strings[Surveying.ConstantTable.GetInt(270765)];
 		}
 
 		// ------------------------------------------------------------------
@@ -149,7 +149,7 @@ namespace XPAD.Survey
 			// does not raise OnChangedValue.
 			TargetTypeSwitch.SwitchComponent.Checked = AutoMeasuring_UseTargetType;
 
-			TargetTypeSwitch.Caption = HostActivity.Strings[Surveying.ResourceIds.GetInt(270437)];
+			TargetTypeSwitch.Caption = HostActivity.Strings[Surveying.ConstantTable.GetInt(270437)];
 			TargetTypeSwitch.SwitchComponent.Checked = AutoMeasuring_UseTargetType;
 
 			TargetTypeSwitch.SwitchComponent.OnChangedValue += new EventHandler(OnAutomeasuringTypeChanged);
@@ -160,7 +160,7 @@ namespace XPAD.Survey
 			// The initial selection comes from the index worked out in the constructor, for
 			// example 1 for the built-in controller.
 			TargetTypeCombo.ComboComponent.SetSpinner(TargetTypeCombo.Caption, CMBTargetItems, TargetType);
-			TargetTypeCombo.Caption = HostActivity.Strings[Surveying.ResourceIds.GetInt(270445)];
+			TargetTypeCombo.Caption = HostActivity.Strings[Surveying.ConstantTable.GetInt(270445)];
 
 			// This handler is attached after SetSpinner, so whether the initial selection raises
 			// it depends on the combo component.
@@ -168,13 +168,13 @@ namespace XPAD.Survey
 
 			PrismTypeCombo = view.FindViewById<PanelComboInput>(Resource.Id.TopoPagedata13_panelPrismType);
 			PrismTypeCombo.ComboComponent.SetSpinner(TargetTypeCombo.Caption, CMBPrismItems, PrismType);
-			PrismTypeCombo.Caption = HostActivity.Strings[Surveying.ResourceIds.GetInt(270453)];
+			PrismTypeCombo.Caption = HostActivity.Strings[Surveying.ConstantTable.GetInt(270453)];
 
 			ToleranceSwitch = view.FindViewById<PanelSwitchInput>(Resource.Id.TopoPagedata13_panelUseTolerance);
 
 			ToleranceSwitch.SwitchComponent.Checked = AutoMeasuring_UseTolerance;
 
-			ToleranceSwitch.Caption = HostActivity.Strings[Surveying.ResourceIds.GetInt(270461)];
+			ToleranceSwitch.Caption = HostActivity.Strings[Surveying.ConstantTable.GetInt(270461)];
 			ToleranceSwitch.SwitchComponent.Checked = AutoMeasuring_UseTolerance;
 
 			ToleranceSwitch.SwitchComponent.OnChangedValue += new EventHandler(OnAutoMeasuringUseToleranceChanged);
@@ -184,7 +184,7 @@ namespace XPAD.Survey
 
 			DistanceToleranceInput.EditComponent.Value = DistanceTolerance;
 
-			DistanceToleranceInput.Caption = HostActivity.Strings[Surveying.ResourceIds.GetInt(270473)];
+			DistanceToleranceInput.Caption = HostActivity.Strings[Surveying.ConstantTable.GetInt(270473)];
 			// Both tolerances use the document distance unit. Elevation takes ElevationDigits,
 			// while distance takes DecimalDigits.
 			DistanceToleranceInput.EditComponent.DistanceType = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit;
@@ -194,7 +194,7 @@ namespace XPAD.Survey
 
 			ElevationToleranceInput.EditComponent.Value = ElevationTolerance;
 
-			ElevationToleranceInput.Caption = HostActivity.Strings[Surveying.ResourceIds.GetInt(270481)];
+			ElevationToleranceInput.Caption = HostActivity.Strings[Surveying.ConstantTable.GetInt(270481)];
 			ElevationToleranceInput.EditComponent.DistanceType = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit;
 			ElevationToleranceInput.EditComponent.DecDigits = (int)MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.ElevationDigits;
 

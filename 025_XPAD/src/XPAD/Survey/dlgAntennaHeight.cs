@@ -220,10 +220,10 @@ namespace XPAD.Survey
             switch (poleType)
             {
                 case TPoleType.pt_Basic:
-                    imgPole.SetImageResource(Surveying.ResourceIds.GetInt(48056));
+                    imgPole.SetImageResource(Surveying.ConstantTable.GetInt(48056));
                     break;
                 case TPoleType.pt_Plumb:
-                    imgPole.SetImageResource(Surveying.ResourceIds.GetInt(48060));
+                    imgPole.SetImageResource(Surveying.ConstantTable.GetInt(48060));
                     break;
                 default:
                     break;

@@ -41,20 +41,20 @@ namespace XPAD.Survey
 
         private void InitializeComponents()
         {
-            CellLabels = LanguageManager.LoadStrings(ResourceIds.GetInt(48088));
+            CellLabels = LanguageManager.LoadStrings(ConstantTable.GetInt(48088));
 
-            AppBar.Title = CellLabels[ResourceIds.GetInt(48092)];
+            AppBar.Title = CellLabels[ConstantTable.GetInt(48092)];
             
             _panelInputSesto = FindViewById<PanelLabelInput>(Resource.Id.inputSesto);
             _panelInputRilevato_V = FindViewById<PanelDistanceInput>(Resource.Id.inputRilevato_V);
             _panelInputRilevato_S = FindViewById<PanelDistanceInput>(Resource.Id.inputRilevato_S);
             _panelInputUfficio = FindViewById<PanelDistanceInput>(Resource.Id.inputUfficio);
             
-            _panelInputSesto.Caption = CellLabels[ResourceIds.GetInt(48112)];
+            _panelInputSesto.Caption = CellLabels[ConstantTable.GetInt(48112)];
             
-            _panelInputRilevato_V.Caption = CellLabels[ResourceIds.GetInt(48116)];
-            _panelInputRilevato_S.Caption = CellLabels[ResourceIds.GetInt(48120)];
-            _panelInputUfficio.Caption = CellLabels[ResourceIds.GetInt(48124)];
+            _panelInputRilevato_V.Caption = CellLabels[ConstantTable.GetInt(48116)];
+            _panelInputRilevato_S.Caption = CellLabels[ConstantTable.GetInt(48120)];
+            _panelInputUfficio.Caption = CellLabels[ConstantTable.GetInt(48124)];
 
             _panelInputRilevato_V.EditComponent.DistanceType = AppState.Formatting.DistanceUnits2.DistanceType;
             _panelInputRilevato_V.EditComponent.DecDigits = (int)AppState.Formatting.Precision.DistancePrecision;

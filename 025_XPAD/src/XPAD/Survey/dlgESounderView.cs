@@ -8,6 +8,7 @@ using MIRITIA.Core;
 using MIRITIA.Chart;
 using MIRITIA.Components.UI;
 using Com.Jalrevex.Graphview;
+using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Survey
 {

@@ -88,8 +88,8 @@ namespace XPAD.Survey
 			item12.ButtonType = ButtonGridType.ILSToggleImage;
 			item12.Text = CellLabels[LanguageManager.DialogLineworkTools.IdFreeLine];
 			item12.Visible = false;
-			item12.Image = Resource.Graphics.xpad_toolbox_linework_free_line;
-			item12.ResourceColor = Resource.Colors.tool_button_menu_free_line_checked_selector;
+			item12.Image = Resource.Drawable.xpad_toolbox_linework_free_line;
+			item12.ResourceColor = Resource.Color.tool_button_menu_free_line_checked_selector;
 			// Each tool's checked state mirrors the document's current drawing-chain type, so the
 			// active mode shows as selected when the screen opens.
 			item12.Checked = MainActivity.AppActivity.Document.DrawingChain.Type == DrawingChainType.DC_FREE;
@@ -98,8 +98,8 @@ namespace XPAD.Survey
 			var itemA = new ButtonGridItem();
 			itemA.ButtonType = ButtonGridType.ILSToggleImage;
 			itemA.Text = CellLabels[LanguageManager.DialogLineworkTools.IdOrthogonalLine];
-			itemA.Image = Resource.Graphics.xpad_toolbox_linework_orthogonal_line;
-			itemA.ResourceColor = Resource.Colors.tool_button_menu_orthogonal_line_checked_selector;
+			itemA.Image = Resource.Drawable.xpad_toolbox_linework_orthogonal_line;
+			itemA.ResourceColor = Resource.Color.tool_button_menu_orthogonal_line_checked_selector;
 			itemA.Checked = MainActivity.AppActivity.Document.DrawingChain.Type == DrawingChainType.DC_ORTHOGONAL;
 			itemA.Visible = true;
 			data.Add(itemA);
@@ -107,8 +107,8 @@ namespace XPAD.Survey
 			var item10 = new ButtonGridItem();
 			item10.ButtonType = ButtonGridType.ILSToggleImage;
 			item10.Text = CellLabels[LanguageManager.DialogLineworkTools.IdAlignedLine];
-			item10.Image = Resource.Graphics.xpad_toolbox_linework_aligned_line;
-			item10.ResourceColor = Resource.Colors.tool_button_menu_aligned_line_checked_selector;
+			item10.Image = Resource.Drawable.xpad_toolbox_linework_aligned_line;
+			item10.ResourceColor = Resource.Color.tool_button_menu_aligned_line_checked_selector;
 			item10.Checked = MainActivity.AppActivity.Document.DrawingChain.Type == DrawingChainType.DC_PARALLEL;
 			item10.Visible = true;
 			data.Add(item10);
@@ -116,8 +116,8 @@ namespace XPAD.Survey
 			var item11 = new ButtonGridItem();
 			item11.ButtonType = ButtonGridType.ILSToggleImage;
 			item11.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineByChainages];
-			item11.Image = Resource.Graphics.xpad_toolbox_linework_chainages;
-			item11.ResourceColor = Resource.Colors.tool_button_menu_chaining_axis_checked_selector;
+			item11.Image = Resource.Drawable.xpad_toolbox_linework_chainages;
+			item11.ResourceColor = Resource.Color.tool_button_menu_chaining_axis_checked_selector;
 			item11.Checked = MainActivity.AppActivity.Document.DrawingChain.Type == DrawingChainType.DC_CHAINING;
 			item11.Visible = true;
 			data.Add(item11);
@@ -125,8 +125,8 @@ namespace XPAD.Survey
 			var item13 = new ButtonGridItem();
 			item13.ButtonType = ButtonGridType.ILSToggleImage;
 			item13.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineByOffsets];
-			item13.Image = Resource.Graphics.xpad_toolbox_linework_offsets;
-			item13.ResourceColor = Resource.Colors.tool_button_menu_offsets_axis_checked_selector;
+			item13.Image = Resource.Drawable.xpad_toolbox_linework_offsets;
+			item13.ResourceColor = Resource.Color.tool_button_menu_offsets_axis_checked_selector;
 			item13.Checked = MainActivity.AppActivity.Document.DrawingChain.Type == DrawingChainType.DC_OFFSET;
 			item13.Visible = true;
 			data.Add(item13);
@@ -134,8 +134,8 @@ namespace XPAD.Survey
 			var item14 = new ButtonGridItem();
 			item14.ButtonType = ButtonGridType.ILSToggleImage;
 			item14.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineByDistances];
-			item14.Image = Resource.Graphics.xpad_toolbox_linework_distances;
-			item14.ResourceColor = Resource.Colors.tool_button_menu_distances_axis_checked_selector;
+			item14.Image = Resource.Drawable.xpad_toolbox_linework_distances;
+			item14.ResourceColor = Resource.Color.tool_button_menu_distances_axis_checked_selector;
 			item14.Checked = MainActivity.AppActivity.Document.DrawingChain.Type == DrawingChainType.DC_DISTANCES;
 			item14.Visible = true;
 			data.Add(item14);
@@ -143,8 +143,8 @@ namespace XPAD.Survey
 			var item15 = new ButtonGridItem();
 			item15.ButtonType = ButtonGridType.ILSToggleImage;
 			item15.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineByBearings];
-			item15.Image = Resource.Graphics.xpad_toolbox_linework_bearings;
-			item15.ResourceColor = Resource.Colors.tool_button_menu_bearings_axis_checked_selector;
+			item15.Image = Resource.Drawable.xpad_toolbox_linework_bearings;
+			item15.ResourceColor = Resource.Color.tool_button_menu_bearings_axis_checked_selector;
 			item15.Checked = MainActivity.AppActivity.Document.DrawingChain.Type == DrawingChainType.DC_AZIMUTHS;
 			item15.Visible = true;
 			data.Add(item15);
@@ -152,8 +152,8 @@ namespace XPAD.Survey
 			var item16 = new ButtonGridItem();
 			item16.ButtonType = ButtonGridType.ILSToggleImage;
 			item16.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineByCoordinates];
-			item16.Image = Resource.Graphics.xpad_toolbox_linework_coords;
-			item16.ResourceColor = Resource.Colors.tool_button_menu_coords_axis_checked_selector;
+			item16.Image = Resource.Drawable.xpad_toolbox_linework_coords;
+			item16.ResourceColor = Resource.Color.tool_button_menu_coords_axis_checked_selector;
 			item16.Checked = MainActivity.AppActivity.Document.DrawingChain.Type == DrawingChainType.DC_COORDINATES;
 			item16.Visible = true;
 			data.Add(item16);
@@ -161,8 +161,8 @@ namespace XPAD.Survey
 			var item17 = new ButtonGridItem();
 			item17.ButtonType = ButtonGridType.ILSToggleImage;
 			item17.Text = CellLabels[LanguageManager.DialogLineworkTools.IdRotatePolyline];
-			item17.Image = Resource.Graphics.xpad_toolbox_polyline_rotate;
-			item17.ResourceColor = Resource.Colors.tool_button_menu_rotate_polyline_checked_selector;
+			item17.Image = Resource.Drawable.xpad_toolbox_polyline_rotate;
+			item17.ResourceColor = Resource.Color.tool_button_menu_rotate_polyline_checked_selector;
 			item17.Checked = MainActivity.AppActivity.Document.DrawingChain.Type == DrawingChainType.DC_ROTATION;
 			item17.Visible = true;
 			data.Add(item17);
@@ -170,16 +170,16 @@ namespace XPAD.Survey
 			var item18 = new ButtonGridItem();
 			item18.ButtonType = ButtonGridType.ILSToggleImage;
 			item18.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineFromPhoto];
-			item18.Image = Resource.Graphics.xpad_toolbox_polyline_image;
-			item18.ResourceColor = Resource.Colors.tool_button_menu_photo_checked_selector;
+			item18.Image = Resource.Drawable.xpad_toolbox_polyline_image;
+			item18.ResourceColor = Resource.Color.tool_button_menu_photo_checked_selector;
 			item18.Visible = true;
 			data.Add(item18);
 
 			var item19 = new ButtonGridItem();
 			item19.ButtonType = ButtonGridType.ILSToggleImage;
 			item19.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineByIntersections];
-			item19.Image = Resource.Graphics.xpad_toolbox_polyline_intersections;
-			item19.ResourceColor = Resource.Colors.tool_button_menu_intersections_checked_selector;
+			item19.Image = Resource.Drawable.xpad_toolbox_polyline_intersections;
+			item19.ResourceColor = Resource.Color.tool_button_menu_intersections_checked_selector;
 			item19.Visible = true;
 			data.Add(item19);
 
@@ -191,8 +191,8 @@ namespace XPAD.Survey
 				var item1 = new ButtonGridItem();
 				item1.ButtonType = ButtonGridType.ILSToggleImage;
 				item1.Text = CellLabels[LanguageManager.DialogLineworkTools.IdVertices];
-				item1.Image = Resource.Graphics.dlgcontrolpoints_vertex;
-				item1.ResourceColor = Resource.Colors.tool_button_menu_selector_coords;
+				item1.Image = Resource.Drawable.dlgcontrolpoints_vertex;
+				item1.ResourceColor = Resource.Color.tool_button_menu_selector_coords;
 				item1.Checked = MainActivity.AppActivity.Document.DrawingChain.Type == DrawingChainType.DC_VERTEX;
 				item1.Visible = true;
 				item1.Enabled = true;
@@ -211,7 +211,7 @@ namespace XPAD.Survey
 			var item2 = new ButtonGridItem();
 			item2.ButtonType = ButtonGridType.ILSToggleImage;
 			item2.Text = CellLabels[LanguageManager.DialogLineworkTools.IdArcs];
-			item2.Image = Resource.Graphics.dlgcontrolpoints_arc;
+			item2.Image = Resource.Drawable.dlgcontrolpoints_arc;
 			item2.Visible = true;
 			item2.Enabled = true;
 			data.Add(item2);
@@ -219,7 +219,7 @@ namespace XPAD.Survey
 			var item3 = new ButtonGridItem();
 			item3.ButtonType = ButtonGridType.ILSToggleImage;
 			item3.Text = CellLabels[LanguageManager.DialogLineworkTools.IdInflectionPoints];
-			item3.Image = Resource.Graphics.dlgcontrolpoints_inflection;
+			item3.Image = Resource.Drawable.dlgcontrolpoints_inflection;
 			item3.Visible = true;
 			item3.Enabled = true;
 			data.Add(item3);

@@ -13,7 +13,6 @@ using Android.Widget;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using LTSWork;
 
 using Java.IO;
 

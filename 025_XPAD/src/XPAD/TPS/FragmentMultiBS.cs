@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MIRITIA;
-using MIRITIA.ADO;
 using Surveying;
 
 namespace XPAD.TPS

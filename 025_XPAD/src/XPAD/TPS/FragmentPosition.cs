@@ -110,11 +110,11 @@ namespace XPAD.TPS
 
 			// The saved station name is reused only when it is non-empty. Otherwise the next free
 			// name is proposed.
-			if (activity.StationContext.TpsSetup.StationName != null && activity.StationContext.TpsSetup.StationName.Length > 0)
-				sStationName = activity.StationContext.TpsSetup.StationName;
+			if (activity.StationContext.TpsConfig.StationName != null && activity.StationContext.TpsConfig.StationName.Length > 0)
+				sStationName = activity.StationContext.TpsConfig.StationName;
 			else
 				sStationName = activity.StationContext.GetNextIcName();
-			fInstrumHeight = activity.StationContext.TpsSetup.InstrumHeight;
+			fInstrumHeight = activity.StationContext.TpsConfig.InstrumHeight;
 			
 			this.topoPointPanel.EditComponent.Text = sStationName;
 			this.instrumHeightPanel.EditComponent.Value = fInstrumHeight;
@@ -127,10 +127,10 @@ namespace XPAD.TPS
 			// This always proposes the next free name and ignores any name kept by StoreData. The
 			// position comes from the current setup.
 			sStationName = activity.StationContext.GetNextIcName();
-			fInstrumHeight = activity.StationContext.TpsSetup.InstrumHeight;
-			fStationxPos = activity.StationContext.TpsSetup.StationPos.X;
-			fStationyPos = activity.StationContext.TpsSetup.StationPos.Y;
-			fStationzPos = activity.StationContext.TpsSetup.StationPos.Z;
+			fInstrumHeight = activity.StationContext.TpsConfig.InstrumHeight;
+			fStationxPos = activity.StationContext.TpsConfig.StationPos.X;
+			fStationyPos = activity.StationContext.TpsConfig.StationPos.Y;
+			fStationzPos = activity.StationContext.TpsConfig.StationPos.Z;
 
 			this.topoPointPanel.EditComponent.Text = sStationName;
 			this.instrumHeightPanel.EditComponent.Value = fInstrumHeight;

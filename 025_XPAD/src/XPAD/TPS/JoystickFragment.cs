@@ -10,8 +10,6 @@ using Android.Support.V4;
 using Android.Support.V4.App;
 using Android.Graphics;
 using Android.Support.V4.View;
-using Android.Support.V4.Widget;
-using Android.Service.Media;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;
 

@@ -46,7 +46,7 @@ namespace XPAD.TPS
 			if (button == Messages.DialogButton.YES)
 			{
 				string title; 
-				if (TpsInstrument.CurrentLockStatus == TPSLockStatus.Locked)
+				if (TpsInstrument.CurrentLockStatus == TPSLockStatus.LockedIn)
 					title = CellLabels["MESSAGE_UNLOCK_PRISM"]; 
 				else if (TpsInstrument.UseGPSforFindPrism && !bOnlyPrism)
 					title = CellLabels["MESSAGE_USE_GPS"]; 
@@ -66,7 +66,7 @@ namespace XPAD.TPS
 			// The reflector is always switched to the mini round prism before locking or
 			// unlocking, whatever the profile held.
 			TpsInstrument.SetReflectorType(TPSReflectorType.PrismRoundMini); 
-			if (TpsInstrument.CurrentLockStatus == TPSLockStatus.Locked)
+			if (TpsInstrument.CurrentLockStatus == TPSLockStatus.LockedIn)
 			{
 				if (TpsInstrument.UnlockTarget()) 
 				{

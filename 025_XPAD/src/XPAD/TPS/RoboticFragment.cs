@@ -12,7 +12,6 @@ using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 using MIRITIA.Core;
-using MIRITIA.Xamarin.Core;
 
 
 namespace XPAD.TPS
@@ -236,8 +235,8 @@ namespace XPAD.TPS
 					// REFLECT_TARGET (or REFLECT_TARGET_ROUND while continuous measuring is on),
 					// REFLECT_TARGET to REFLECT_TARGET_ROUND. Any other mode falls back to
 					// STANDARD through this default.
-					TPSEDMMode edmMode = TPSEDMMode.STANDARD;
-					if (RoboticSetup.TpsInstrument.TPSProfile.TPSSettings.EDMMode ==  TPSEDMMode.STANDARD) edmMode = TPSEDMMode.FAR;
+					TPSEDMMode edmMode = TPSEDMMode.Standard;
+					if (RoboticSetup.TpsInstrument.TPSProfile.TPSSettings.EDMMode ==  TPSEDMMode.Standard) edmMode = TPSEDMMode.FAR;
 					else if (RoboticSetup.TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.FAR)
 					{
 						if (RoboticSetup.ContinuousMeasureEnabled) edmMode = TPSEDMMode.REFLECT_TARGET_ROUND; 
@@ -467,7 +466,7 @@ namespace XPAD.TPS
 					// When unlocked, the first button offers LOCK. Otherwise the GPS-lock button's
 					// icon shows whether the smart pole GPS position is in use and whether its
 					// local system is good.
-					if (status == TPSLockStatus.LTS_Unlocked)
+					if (status == TPSLockStatus.LockedOut)
 					{
 						buttonList[0].Image = Resource.Drawable.unlocked_160x160;
 						buttonList[0].Text = RoboticSetup.Strings[MSG.LOCK];
@@ -496,7 +495,7 @@ namespace XPAD.TPS
 		/// </summary>
 		private void SetupPlayPauseButton()
 		{
-			if (RoboticSetup.TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.STANDARD)
+			if (RoboticSetup.TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Standard)
 			{
 				buttonList[2].Image = Resource.Drawable.ic_edm_infrared_160x160;
 				buttonList[2].Text = RoboticSetup.Strings[MSG.EDM];

@@ -9,9 +9,8 @@ using Android.Views;
 using Android.Widget;
 
 using MIRITIA;
-using MIRITIA.Survey;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments.TPS;
 
 using Surveying;
@@ -116,7 +115,7 @@ namespace XPAD.TPS
             {
                 iCurrentItem = 1;
             }
-            else if (tpsProfile.TargetIR.PrismType == TPSPrismType.MINIPRISM)
+            else if (tpsProfile.TargetIR.PrismType == TPSPrismType.MiniPrism)
             {
                 iCurrentItem = 2;
             }
@@ -174,7 +173,7 @@ namespace XPAD.TPS
             }
             else if (picTargetType.ComboComponent.SelectedItemPosition == 2)
             {
-                tpsProfile.TargetIR.PrismType = TPSPrismType.MINIPRISM;
+                tpsProfile.TargetIR.PrismType = TPSPrismType.MiniPrism;
             }
             else if (picTargetType.ComboComponent.SelectedItemPosition == 3)
             {

@@ -9,10 +9,8 @@ using MIRITIA.Components.UI;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;
 
-using XPAD.Model;
 using XPAD.Instruments;
 using MIRITIA.Core;
-using XPAD.Controls;
 using Surveying;
 
 

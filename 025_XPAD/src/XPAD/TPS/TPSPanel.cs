@@ -10,12 +10,9 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA;
 using MIRITIA.Core;
-using MIRITIA.Camera;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Update;
 using Surveying;
-using XPAD.MonitoringEvent;
-using XPAD.RoboticTPS;
 using XPAD.SmartPole;
 
 namespace XPAD.TPS
@@ -78,7 +75,7 @@ namespace XPAD.TPS
             btEDMMode.Click += btEDMMode_Click;
             btPower = FindViewById<ImageButton>(Resource.Id.btPower);
             btPower.Click += btPower_Click;
-            mLockStatus = TPSLockStatus.NONE;
+            mLockStatus = TPSLockStatus.Unknown;
             mChanged = false;
         }
 
@@ -119,7 +116,7 @@ namespace XPAD.TPS
                     mChanged = true;
                     // Resetting the cached lock status to NONE means a later robotic refresh sees
                     // a difference whenever the instrument reports any other status.
-                    mLockStatus = TPSLockStatus.NONE;
+                    mLockStatus = TPSLockStatus.Unknown;
                 }
             }
             else if (mTPS.IsRobotic)
@@ -139,7 +136,7 @@ namespace XPAD.TPS
                     // against ChkUseGPSPosition in bChangeScan, so while the two differ every call
                     // counts as a change and redraws.
                     mShowLocStatus = MainActivity.AppActivity.SmartPoleManager.ChkAddSmartLocalizationPoint;
-                    if (mLockStatus == TPSLockStatus.LOCKED)
+                    if (mLockStatus == TPSLockStatus.LockedIn)
                     {
                         btMeasure.Text = sTexts[Resource.String.menu_prism_release];
                         btMeasure.SetCompoundDrawablesWithIntrinsicBounds(Resource.Drawable.measure_prism_release, 0, 0, 0);
@@ -167,7 +164,7 @@ namespace XPAD.TPS
             // The Tag acts as a flag so the image is set only once per transition: DONE shows the
             // refresh icon, NONE restores the distance icon; any other status leaves the current
             // image.
-            if (mTPS.CurrentStatus == TPSMeasureResult.DONE)
+            if (mTPS.CurrentStatus == TPSMeasureResult.OK)
             {
                 if (btPower.Tag == null)
                 {
@@ -175,7 +172,7 @@ namespace XPAD.TPS
                     btPower.Tag = "Processing";
                 }
             }
-            else if (mTPS.CurrentStatus == TPSMeasureResult.NONE)
+            else if (mTPS.CurrentStatus == TPSMeasureResult.MissingMeasure)
             {
                 if (btPower.Tag != null)
                 {

@@ -65,7 +65,7 @@ namespace XPAD.TPS
             CurrentHA = new MIRITIA.Core.XDouble();
             CurrentVA = new MIRITIA.Core.XDouble();
             CurrentHD = new MIRITIA.Core.XDouble();
-            CurrentStatus = TPSMeasureResult.TPS_MR_MissingMeasure;
+            CurrentStatus = TPSMeasureResult.MissingMeasure;
             reconnect = false;
 			coordLabel.Click += OnCoordLabelClick;
 
@@ -93,7 +93,7 @@ namespace XPAD.TPS
 
 			refreshButton.Visibility = ViewStates.Invisible;
 
-            if (tps.CurrentStatus == TPSMeasureResult.TPS_MR_NoError)
+            if (tps.CurrentStatus == TPSMeasureResult.OK)
             {
 				// sono nel caso che viene fatto quando aggiorno il pannello con i valori già visti
 				if (tps.CurrentHA.IsValue == CurrentHA.IsValue &&
@@ -124,7 +124,7 @@ namespace XPAD.TPS
 			}
 
             //MissingMeasure
-            if (tps.CurrentStatus == TPSMeasureResult.TPS_MR_MissingMeasure)
+            if (tps.CurrentStatus == TPSMeasureResult.MissingMeasure)
             {
                 // Shows the missing-measure message only on the first transition into that status;
                 // repeated updates in the same state leave the label untouched.
@@ -138,7 +138,7 @@ namespace XPAD.TPS
             
             // Any other non-success status is handled once per change: CurrentStatus records it so
             // the label is not rewritten on every poll.
-            if (tps.CurrentStatus != TPSMeasureResult.TPS_MR_NoError && tps.CurrentStatus != CurrentStatus)
+            if (tps.CurrentStatus != TPSMeasureResult.OK && tps.CurrentStatus != CurrentStatus)
 			{
                 CurrentStatus = tps.CurrentStatus;
                 coordLabel.Text = "";

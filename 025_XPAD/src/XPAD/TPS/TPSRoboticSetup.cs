@@ -8,17 +8,11 @@ using Android.Views;
 using Android.Widget;
 
 using MIRITIA;
-using MIRITIA.Instruments.Enumerations;
 using MIRITIA.Instruments.TPS;
 using MIRITIA.Core;
-using MIRITIA.LevelingProcedures;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.Wizards;
-using MIRITIA.Mapping;
 
-using XPAD.LevelingProcedures;
 using XPAD.Document;
-using XPAD.Termodynamic;
 
 using Surveying;
 

@@ -239,7 +239,7 @@ namespace XPAD.TPS
 						// reflector, so tracking does not stay on the previous target.
 						if (estacion.IsRobotic)
 						{
-							if (estacion.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.RL)
+							if (estacion.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.ReflectorLess)
 							{
 								estacion.UnlockTarget();
 							}
@@ -259,7 +259,7 @@ namespace XPAD.TPS
 					{
 						if (estacion.IsRobotic)
 						{
-							if (estacion.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.RL)
+							if (estacion.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.ReflectorLess)
 							{
 								estacion.UnlockTarget();
 							}

@@ -12,16 +12,14 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Android.Graphics.Pdf;
 using Android.Views.Animations;
 using Android.Support.V4.View;
-using Android.Support.V4.View.Animation;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Instruments;
 using MIRITIA.Components.UI;
 using Android.Provider;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Surveying;
 
 namespace XPAD.TPS

@@ -1,6 +1,6 @@
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using Android.App;
 using Android.OS;
 using Android.Support.V4.View;

@@ -2,20 +2,18 @@ using Android.App;
 using Android.OS;
 using Android.Support.V4.View;
 using Android.Widget;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments.TPS;
 using XPAD.Survey;
 using MIRITIA.Components.UI;
 using Android.Runtime;
 using Android.Content.PM;
 using Android.Content;
-using MIRITIA.Utility;
 using XPAD.Document;
 using MIRITIA.Core;
 using MIRITIA.Components;
-using MIRITIA.Messages;
+using static MIRITIA.Messages;
 using MIRITIA;
-using MIRITIA.Components.Dialog;
 using Surveying;
 
 namespace XPAD.TPS

@@ -13,15 +13,13 @@ using Android.Support.V4.View;
 using MIRITIA.Core;
 using static MIRITIA.Messages;
 using MIRITIA.Dialogs;
-using MIRITIA.Template;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 
 using Surveying;
 
 using XPAD.Survey;
 using XPAD.Document;
-using XPAD.Shape;
 
 namespace XPAD.TPS
 {

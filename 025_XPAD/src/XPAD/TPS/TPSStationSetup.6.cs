@@ -4,19 +4,13 @@ using Android.OS;
 using Android.Support.V4.View;
 using Android.Widget;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using System;
 using System.Linq;
 using System.Threading;
 using Surveying;
-using XPAD.Core;
 using XPAD.Document;
-using XPAD.DrawEngine;
-using XPAD.DrawEngine.Common;
-using XPAD.Engine;
-using XPAD.Engine.Resources;
 using XPAD.Instruments;
-using XPAD.Props;
 
 namespace XPAD.TPS
 {
@@ -167,7 +161,7 @@ namespace XPAD.TPS
           // angle cannot be set returns false.
           FResult = false;
           string FErrorMsg = string.Empty;
-          if (Instrument.CurrentLockStatus == TPSLockStatus.locked)
+          if (Instrument.CurrentLockStatus == TPSLockStatus.LockedIn)
           {
             bool FR = Instrument.UnlockTarget();
           }

@@ -4,8 +4,6 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
-using Android.Support.Design.Widget;
-using Android.Support.V4.Content;
 using Android.Support.V4.View;
 using Android.Util;
 using Android.Views;
@@ -13,23 +11,10 @@ using Android.Views.InputMethods;
 using Android.Widget;
 
 using MIRITIA.Core;
-using MIRITIA.TPS.PTS.CE.COMMON;
-using MIRITIA.TPS.PTS.CE.TPS;
-using MIRITIA.TPS.PTS.CE.Wrapper;
 using MIRITIA.Components;
-using MIRITIA.Components.IO;
-using MIRITIA.Components.Interface;
-using MIRITIA.Components.Modelling;
-using MIRITIA.Components.Monitor;
-using MIRITIA.Components.Settings;
-using MIRITIA.Components.Survey;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.Theme;
 
-using BD;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Core.IO;
-using MIRITIA.Components.Projects;
+using static MIRITIA.Components.UI.ToolBar;
 
 using Surveying;
 

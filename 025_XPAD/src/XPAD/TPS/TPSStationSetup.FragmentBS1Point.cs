@@ -9,14 +9,11 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V4.App;
 using Android.Support.V4.View;
-using Android.Support.Design.Widget;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.Updater;
 using XPAD.Survey;
 
-using ALT = MIRITIA.AndroidLanguageTranslate;
 
 namespace XPAD.TPS
 {

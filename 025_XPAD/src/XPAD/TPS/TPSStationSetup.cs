@@ -6,7 +6,7 @@ using Android.App;
 using Android.OS;
 using Android.Support.V4.View;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments.TPS;
 using XPAD;
 using XPAD.Document;

@@ -10,6 +10,7 @@ using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
 using static MIRITIA.Messages;
+using Utils = MIRITIA.Core.Utils;
 
 
 namespace XPAD.TPS
@@ -284,17 +285,17 @@ namespace XPAD.TPS
 		{
 			// FreeStation is checked on the activity's own SetupMode, while the other branches
 			// read the station context's mode.
-			if(_activity.StationContext.ElectronicStation.SetupMode == TPSESMode.ESMode.Traditional ||
+			if(_activity.StationContext.TpsConfig.SetupMode == TPSESMode.ESMode.Traditional ||
 			_activity.SetupMode == TPSESMode.ESMode.FreeStation)
 				_titleMode.Text = _activity.Labels[50];
-			else if(_activity.StationContext.ElectronicStation.SetupMode == TPSESMode.ESMode.SingleBS)
+			else if(_activity.StationContext.TpsConfig.SetupMode == TPSESMode.ESMode.SingleBS)
 				_titleMode.Text =_activity.Labels[51];
-			else if(_activity.StationContext.ElectronicStation.SetupMode == TPSESMode.ESMode.SingleBSPoint)
+			else if(_activity.StationContext.TpsConfig.SetupMode == TPSESMode.ESMode.SingleBSPoint)
 				_titleMode.Text =_activity.Labels[51]
-					+ StrPack.CrLf + _activity.StationContext.ElectronicStation.BSPointName + StrPack.CLOSEPAR;
-			else if(_activity.StationContext.ElectronicStation.SetupMode == TPSESMode.ESMode.RemoteElev)
+					+ StrPack.CrLf + _activity.StationContext.TpsConfig.BSPointName + StrPack.CLOSEPAR;
+			else if(_activity.StationContext.TpsConfig.SetupMode == TPSESMode.ESMode.RemoteElev)
 				_titleMode.Text =_activity.Labels[52];
-			else if(_activity.StationContext.ElectronicStation.SetupMode == TPSESMode.ESMode.MultiBS)
+			else if(_activity.StationContext.TpsConfig.SetupMode == TPSESMode.ESMode.MultiBS)
 				_titleMode.Text =_activity.Labels[53];
 			else
 				_titleMode.Text =_activity.Labels[50];
@@ -306,21 +307,21 @@ namespace XPAD.TPS
 			// whenever the station changes.
 			SetTitleMode();
 			
-			_eName.EditComponent.Text = _activity.StationContext.ElectronicStation.StationName;
-			_eiHeight.EditComponent.Value = _activity.StationContext.ElectronicStation.InstrumHeight;
+			_eName.EditComponent.Text = _activity.StationContext.TpsConfig.StationName;
+			_eiHeight.EditComponent.Value = _activity.StationContext.TpsConfig.InstrumHeight;
 			if(_activity.StationContext.CoordSystem.Axes.CoordOrderXY)
 			{
 				// The plan fields follow the same axis order as the captions set in OnCreateView.
-				_eY.EditComponent.Value = _activity.StationContext.ElectronicStation.StationPos.X;
-				_eX.EditComponent.Value = _activity.StationContext.ElectronicStation.StationPos.Y;
+				_eY.EditComponent.Value = _activity.StationContext.TpsConfig.StationPos.X;
+				_eX.EditComponent.Value = _activity.StationContext.TpsConfig.StationPos.Y;
 			}
 			else
 			{
-				_eY.EditComponent.Value = _activity.StationContext.ElectronicStation.StationPos.Y;
-				_eX.EditComponent.Value = _activity.StationContext.ElectronicStation.StationPos.X;
+				_eY.EditComponent.Value = _activity.StationContext.TpsConfig.StationPos.Y;
+				_eX.EditComponent.Value = _activity.StationContext.TpsConfig.StationPos.X;
 			}
-			if(_activity.StationContext.ElectronicStation.StationPos.Z.IsValue)
-				_eZ.EditComponent.Value = _activity.StationContext.ElectronicStation.StationPos.Z.Value;
+			if(_activity.StationContext.TpsConfig.StationPos.Z.IsValue)
+				_eZ.EditComponent.Value = _activity.StationContext.TpsConfig.StationPos.Z.Value;
 			else
 				_eZ.EditComponent.Text = StrPack.EMPTY;
 		}

@@ -12,7 +12,6 @@ using MIRITIA.Core;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
-using MIRITIA.Utilities;
 using Surveying;
 using XPAD.Instruments;
 using Timer = System.Timers.Timer;
@@ -603,7 +602,7 @@ namespace XPAD.TPS
                     {
                         c_BtnATR.SetImageResource(Resource.Drawable.ic_eye);
                         c_PrismLocked = true;
-                        c_LastLockStatus = TPSLockStatus.Locked;
+                        c_LastLockStatus = TPSLockStatus.LockedIn;
                     }
                 }
                 else
@@ -612,7 +611,7 @@ namespace XPAD.TPS
                     {
                         c_LastLockStatus = c_AuxTPS.CurrentLockStatus;
                         c_PrismLocked = true;
-                        if (c_LastLockStatus == TPSLockStatus.Locked)
+                        if (c_LastLockStatus == TPSLockStatus.LockedIn)
                         {
                             c_BtnATR.SetImageResource(Resource.Drawable.ic_lock);
                         }
@@ -705,7 +704,7 @@ namespace XPAD.TPS
                 // A remote-controlled instrument locked on a prism first runs LockUnlockPrism. The
                 // measurement starts from its callback, OnClickStartMeasure, instead of directly.
                 if ((c_AuxTPS.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Prism) &&
-                    (c_AuxTPS.CurrentLockStatus == TPSLockStatus.Locked) &&
+                    (c_AuxTPS.CurrentLockStatus == TPSLockStatus.LockedIn) &&
                     (c_AuxTPS.TPSProfile.TPSSettings.RemoteControl))
                 {
                     var lockUnlock = new LockUnlockPrism(this, OnClickStartMeasure, false);

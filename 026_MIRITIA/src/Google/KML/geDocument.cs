@@ -14,6 +14,8 @@ namespace Google.KML
 		public override void ToKML(XmlTextWriter kml)
 		{
 			WriteStart(kml, "Document");
+			// The container writes its children after its own elements; they are held back here so
+			// that the schemas come between.
 			List<geFeature> features = Features;
 			Features = new List<geFeature>();
 			base.ToKML(kml);

@@ -24,6 +24,16 @@ namespace MIRITIA.ImportExport
     internal enum MeasureGPSState
     {
         LineworkFirstPoint = 0x100,
-        LineworkPoint = 0x200
+        LineworkPoint = 0x200,
+        STATE_COORD = 0x800
+    }
+
+    /// <summary>
+    /// The localization method that the localization callback reports; 0 is none.
+    /// </summary>
+    public enum TLocalizationMethod
+    {
+        LOC_2POINTS = 1,
+        LOC_PROJ = 2
     }
 }

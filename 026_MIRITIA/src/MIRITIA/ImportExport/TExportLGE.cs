@@ -114,15 +114,15 @@ namespace MIRITIA.ImportExport
 					OnSetProgressBar((int) ((100.0 * iCurrMeasIdx) / iNbMeas));
 
 				m_measTypeProc(iMeas, out iMeasItem, out iMeasState, out uiMeasDate);
-				if (iMeasItem == (int) Common.MEAS_ITEM.ITEM_GPS_MEASURE)
+				if (iMeasItem == ImportExport.RECTYPE_FBMEASUREGPS)
 				{
 					ExportFieldBookGPSMeasure(iMeas, iMeasState);
 				}
-				else if (iMeasItem == (int) Common.MEAS_ITEM.ITEM_GPS_DISTDIST)
+				else if (iMeasItem == ImportExport.RECTYPE_FBMEASUREGPS_DISTDIST)
 				{
 					ExportFieldBookGPSMeasureDistDist(iMeas);
 				}
-				else if (iMeasItem == (int) Common.MEAS_ITEM.ITEM_GPS_ALIGNOFF)
+				else if (iMeasItem == ImportExport.RECTYPE_FBMEASUREGPS_ALIGNOFF)
 				{
 					ExportFieldBookGPSMeasureAlignOff(iMeas);
 				}
@@ -134,7 +134,7 @@ namespace MIRITIA.ImportExport
 			for(int iMeas = iNbMeas - 1; iMeas >= 0; iMeas--)
 			{
 				m_measTypeProc(iMeas, out iMeasItem, out iMeasState, out uiMeasDate);
-				if (iMeasItem == (int) Common.MEAS_ITEM.ITEM_TPS_MEASURE)
+				if (iMeasItem == ImportExport.RECTYPE_FBMEASURETPS)
 				{
 					// The station name is passed by ref so the current station carries over
 					// between calls. A new "1;" record appears only when the station changes.
@@ -316,7 +316,7 @@ namespace MIRITIA.ImportExport
 			sb.Append(";");
 
             // The coordinates are written only when every bit of STATE_COORD is set in the state.
-            if((iState&((int)(Common.MEAS_STATE.STATE_COORD)))==((int)(Common.MEAS_STATE.STATE_COORD)))
+            if((iState&((int)MeasureGPSState.STATE_COORD))==((int)MeasureGPSState.STATE_COORD))
 			{
                 TGPSPositionECEF pp=MathsTopo.LLH2ECEF(posMobil);
                 sb.Append(pp.X.ToString("F3", Common.nfs.nfi));
@@ -350,7 +350,7 @@ namespace MIRITIA.ImportExport
 
             // Same flag test as the B record, so both records either carry coordinates or leave
             // them empty.
-            if((iState&((int)(Common.MEAS_STATE.STATE_COORD))) == ((int)(Common.MEAS_STATE.STATE_COORD)))
+            if((iState&((int)MeasureGPSState.STATE_COORD)) == ((int)MeasureGPSState.STATE_COORD))
 			{
                 TGPSPositionECEF pp=MathsTopo.LLH2ECEF(posMobil);
 				TGPSPositionECEF prov=MathsTopo.LLH2ECEF(posMobil1);

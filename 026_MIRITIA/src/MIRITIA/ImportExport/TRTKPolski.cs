@@ -67,7 +67,7 @@ namespace MIRITIA.ImportExport
             string sFullFileName = System.IO.Path.Combine(sDirectory, this.sFileName);
 
             this.m_Report = new MIRITIA.Report.XPADReport(sFullFileName, "Report", ShowShareFileProc);
-            this.m_Report.Orientation = ReportOrientation.EPortrait;
+            this.m_Report.Orientation = ReportOrientation.Portrait;
             this.m_Report.UseCellMargin = true;
             this.m_Report.SetReportHeader(sHeader, sLogoPath);
             this.SetStyles();
@@ -85,48 +85,48 @@ namespace MIRITIA.ImportExport
         /// </summary>
         private void SetStyles()
         {
-            ReportStyle StyleHeader_01 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.ECenter,
-                                                                ReportStyle_VerticalAlignment.EMiddle,
+            ReportStyle StyleHeader_01 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.Center,
+                                                                ReportStyle_VerticalAlignment.Center,
                                                                 9);
             StyleHeader_01.StyleFont.Bold = true;
 
-            ReportStyle StyleHeader_02 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.ECenter,
-                                                                ReportStyle_VerticalAlignment.EMiddle,
+            ReportStyle StyleHeader_02 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.Center,
+                                                                ReportStyle_VerticalAlignment.Center,
                                                                 9);
             StyleHeader_02.StyleFont.Bold = false;
 
-            ReportStyle StyleHeader_03 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.ERight,
-                                                                ReportStyle_VerticalAlignment.EMiddle,
+            ReportStyle StyleHeader_03 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.Right,
+                                                                ReportStyle_VerticalAlignment.Center,
                                                                 9);
             StyleHeader_03.StyleFont.Bold = false;
             // Builds the format "0.000": three zero decimals, matching the "F3" strings passed
             // with each number.
             StyleHeader_03.NumberFormat = "0." + "".PadRight(3, '0');
 
-            ReportStyle StyleHeader_04 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.ECenter,
-                                                                ReportStyle_VerticalAlignment.EMiddle,
+            ReportStyle StyleHeader_04 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.Center,
+                                                                ReportStyle_VerticalAlignment.Center,
                                                                 9);
             StyleHeader_04.StyleFont.Bold = true;
-            StyleHeader_04.Border = ReportCellBorder.EAll;
+            StyleHeader_04.Border = ReportCellBorder.All;
 
-            ReportStyle StyleCell_01 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.ECenter,
-                                                                ReportStyle_VerticalAlignment.EMiddle,
+            ReportStyle StyleCell_01 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.Center,
+                                                                ReportStyle_VerticalAlignment.Center,
                                                                 9);
             StyleCell_01.StyleFont.Bold = false;
-            StyleCell_01.Border = ReportCellBorder.EAll;
+            StyleCell_01.Border = ReportCellBorder.All;
 
-            ReportStyle StyleCell_02 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.ERight,
-                                                                ReportStyle_VerticalAlignment.EMiddle,
+            ReportStyle StyleCell_02 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.Right,
+                                                                ReportStyle_VerticalAlignment.Center,
                                                                 9);
             StyleCell_02.StyleFont.Bold = false;
-            StyleCell_02.Border = ReportCellBorder.EAll;
+            StyleCell_02.Border = ReportCellBorder.All;
             StyleCell_02.NumberFormat = "0." + "".PadRight(3, '0');
 
-            ReportStyle StyleCell_03 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.ERight,
-                                                                ReportStyle_VerticalAlignment.EMiddle,
+            ReportStyle StyleCell_03 = this.m_Report.AddStyle(ReportStyle_HorizontalAlignment.Right,
+                                                                ReportStyle_VerticalAlignment.Center,
                                                                 8);
             StyleCell_03.StyleFont.Bold = false;
-            StyleCell_03.Border = ReportCellBorder.EAll;
+            StyleCell_03.Border = ReportCellBorder.All;
             // Used for integer columns such as epoch and satellite counts.
             StyleCell_03.NumberFormat = "0"; 
         }
@@ -213,9 +213,9 @@ namespace MIRITIA.ImportExport
                 ReportStyle StyleHeader_01 = this.m_Report.Data.Styles[0];
                 ReportStyle StyleHeader_02 = this.m_Report.Data.Styles[1];
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "RAPORT Z POMIARÓW GNSS", StyleHeader_01, 200, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, "RAPORT Z POMIARÓW GNSS", StyleHeader_01, 200, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "======================", StyleHeader_02, 200, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, "======================", StyleHeader_02, 200, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
                 this.m_Report.AddRow(true, false);
 
@@ -227,7 +227,7 @@ namespace MIRITIA.ImportExport
             private void WriteHeader_InfoDocument(string sJobName)
             {
                 ReportStyle StyleHeader_01 = this.m_Report.Data.Styles[0];
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Nazwa projektu: " + sJobName, StyleHeader_01, 200, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, "Nazwa projektu: " + sJobName, StyleHeader_01, 200, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
                 this.m_Report.AddRow(true, false);
             }
@@ -236,11 +236,11 @@ namespace MIRITIA.ImportExport
             {
                 ReportStyle StyleHeader_01 = this.m_Report.Data.Styles[0];
                 ReportStyle StyleHeader_02 = this.m_Report.Data.Styles[1];
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "System Wspólrzednych", StyleHeader_01, 200, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, "System Wspólrzednych", StyleHeader_01, 200, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, " System: European Systems", StyleHeader_02, 200, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, " System: European Systems", StyleHeader_02, 200, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, " Strefa: " + sCoordSystemName, StyleHeader_02, 200, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, " Strefa: " + sCoordSystemName, StyleHeader_02, 200, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
                 this.m_Report.AddRow(true, false);
             }
@@ -249,11 +249,11 @@ namespace MIRITIA.ImportExport
             {
                 ReportStyle StyleHeader_01 = this.m_Report.Data.Styles[0];
                 ReportStyle StyleHeader_02 = this.m_Report.Data.Styles[1];
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Wyrównanie pionowe", StyleHeader_01, 200, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, "Wyrównanie pionowe", StyleHeader_01, 200, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, " Rodzaj wyrównania: kombinowany", StyleHeader_02, 200, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, " Rodzaj wyrównania: kombinowany", StyleHeader_02, 200, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, " Plik geoidy: " + sGeoid, StyleHeader_02, 200, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, " Plik geoidy: " + sGeoid, StyleHeader_02, 200, 0, 0, ReportCellBorder.None);
             }
 
             private void WriteHeader_InfoGPS(string sGPSName, string sGPSL1, string sGPSL2)
@@ -262,13 +262,13 @@ namespace MIRITIA.ImportExport
                 ReportStyle StyleHeader_02 = this.m_Report.Data.Styles[1];
                 this.m_Report.AddRow(true, false);
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Odbiornik GPS", StyleHeader_01, 200, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, "Odbiornik GPS", StyleHeader_01, 200, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, " Typ anteny: Desc =" + sGPSName, StyleHeader_02, 200, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, " Typ anteny: Desc =" + sGPSName, StyleHeader_02, 200, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, " Przesuniecie L1: " + sGPSL1, StyleHeader_02, 200, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, " Przesuniecie L1: " + sGPSL1, StyleHeader_02, 200, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, " Przesuniecie L2: " + sGPSL2, StyleHeader_02, 200, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, " Przesuniecie L2: " + sGPSL2, StyleHeader_02, 200, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
                 this.m_Report.AddRow(true, false);
             }
@@ -416,88 +416,88 @@ namespace MIRITIA.ImportExport
                 ReportStyle StyleHeader_04 = this.m_Report.Data.Styles[3];
                 ReportStyle StyleCell_01 = this.m_Report.Data.Styles[4];
                 ReportStyle StyleCell_02 = this.m_Report.Data.Styles[5];
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Stacja referencyjna", StyleHeader_01, 17, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, "Stacja referencyjna", StyleHeader_01, 17, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
 
                 // Header
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Nr", StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, "Nr", StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
 
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Data", StyleHeader_04, 17, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Czas", StyleHeader_04, 14, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, "Data", StyleHeader_04, 17, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, "Czas", StyleHeader_04, 14, 0, 0, ReportCellBorder.All);
                 // m_bOrderXY decides whether the East or the North column comes first. Every table
                 // below repeats the same switch, both for its headers and for its values.
                 if (this.m_bOrderXY)
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.String, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.String, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.String, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.String, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
                 }
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "H", StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, "H", StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
                 this.m_Report.AddRow(true, false);
 
-                this.m_Report.AddCell(ReportCellDataType.ETextString, sStationName, StyleCell_01, 21, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, sStationName, StyleCell_01, 21, 0, 0, ReportCellBorder.All);
                 // Date and time are shown in local time. The measurement rows add a separate GMT
                 // column without that conversion.
-                this.m_Report.AddCell(ReportCellDataType.ETextString, dtaMeas.ToLocalTime().ToString("dd-MM-yyyy"), StyleCell_01, 17, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, dtaMeas.ToLocalTime().ToString("HH:mm:ss"), StyleCell_01, 14, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, dtaMeas.ToLocalTime().ToString("dd-MM-yyyy"), StyleCell_01, 17, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, dtaMeas.ToLocalTime().ToString("HH:mm:ss"), StyleCell_01, 14, 0, 0, ReportCellBorder.All);
                 if (this.m_bOrderXY)
                 {
                     // The values are pre-formatted with "F3" and the shared number format info, so
                     // the decimal separator does not follow the device culture.
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.Number, X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.Number, Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.Number, Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.Number, X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
                 }
-                this.m_Report.AddCell(ReportCellDataType.ENumber, Z.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.Number, Z.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
                 this.m_Report.AddRow(true, false);
 
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Pomiary sytuacyjno-wysokosciowe", StyleHeader_01, 100, 0, 0, ReportCellBorder.ENone);
+                this.m_Report.AddCell(ReportCellDataType.String, "Pomiary sytuacyjno-wysokosciowe", StyleHeader_01, 100, 0, 0, ReportCellBorder.None);
                 this.m_Report.AddRow(true, false);
 
                 // Header
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Nr", StyleHeader_04, 35, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Data", StyleHeader_04, 17, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Czas", StyleHeader_04, 14, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "GMT", StyleHeader_04, 14, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Tryb", StyleHeader_04, 11, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, "Nr", StyleHeader_04, 35, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, "Data", StyleHeader_04, 17, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, "Czas", StyleHeader_04, 14, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, "GMT", StyleHeader_04, 14, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, "Tryb", StyleHeader_04, 11, 0, 0, ReportCellBorder.All);
                 if (this.m_bOrderXY)
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, "d" + this.m_sEastName, StyleHeader_04, 17, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, "d" + this.m_sNorthName, StyleHeader_04, 17, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.String, "d" + this.m_sEastName, StyleHeader_04, 17, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.String, "d" + this.m_sNorthName, StyleHeader_04, 17, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, "d" + this.m_sNorthName, StyleHeader_04, 17, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, "d" + this.m_sEastName, StyleHeader_04, 17, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.String, "d" + this.m_sNorthName, StyleHeader_04, 17, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.String, "d" + this.m_sEastName, StyleHeader_04, 17, 0, 0, ReportCellBorder.All);
                 }
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "d" + this.m_sElevName, StyleHeader_04, 17, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, "d" + this.m_sElevName, StyleHeader_04, 17, 0, 0, ReportCellBorder.All);
                 if (this.m_bOrderXY)
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.String, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.String, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.String, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.String, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
                 }
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "H", StyleHeader_04, 14, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "E", StyleHeader_04, 6, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Sat", StyleHeader_04, 7, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "PDOP", StyleHeader_04, 11, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Rms2D", StyleHeader_04, 13, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Rms1D", StyleHeader_04, 13, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "H.ant", StyleHeader_04, 10, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Kod", StyleHeader_04, 9, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, "H", StyleHeader_04, 14, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, "E", StyleHeader_04, 6, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, "Sat", StyleHeader_04, 7, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, "PDOP", StyleHeader_04, 11, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, "Rms2D", StyleHeader_04, 13, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, "Rms1D", StyleHeader_04, 13, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, "H.ant", StyleHeader_04, 10, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, "Kod", StyleHeader_04, 9, 0, 0, ReportCellBorder.All);
                 }
                 catch { }
             }
@@ -536,43 +536,43 @@ namespace MIRITIA.ImportExport
                     sFixedString = "Q-Fix";
                 }
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, sPointName, StyleCell_01, 35, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, dtaMeas.ToLocalTime().ToString("dd-MM-yyyy"), StyleCell_01, 17, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, dtaMeas.ToLocalTime().ToString("HH:mm:ss"), StyleCell_01, 14, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, sPointName, StyleCell_01, 35, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, dtaMeas.ToLocalTime().ToString("dd-MM-yyyy"), StyleCell_01, 17, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, dtaMeas.ToLocalTime().ToString("HH:mm:ss"), StyleCell_01, 14, 0, 0, ReportCellBorder.All);
                 // The GMT column formats dtaMeas as stored, without ToLocalTime, unlike the two
                 // columns before it.
-                this.m_Report.AddCell(ReportCellDataType.ETextString, dtaMeas.ToString("HH:mm:ss"), StyleCell_01, 14, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, sFixedString, StyleCell_01, 11, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, dtaMeas.ToString("HH:mm:ss"), StyleCell_01, 14, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, sFixedString, StyleCell_01, 11, 0, 0, ReportCellBorder.All);
                 if (this.m_bOrderXY)
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, dX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 17, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, dY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 17, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.Number, dX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 17, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.Number, dY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 17, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, dY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 17, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, dX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 17, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.Number, dY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 17, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.Number, dX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 17, 0, 0, ReportCellBorder.All);
                 }
-                this.m_Report.AddCell(ReportCellDataType.ENumber, dZ.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 17, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.Number, dZ.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 17, 0, 0, ReportCellBorder.All);
                 if (this.m_bOrderXY)
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 21, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 21, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.Number, X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 21, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.Number, Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 21, 0, 0, ReportCellBorder.All);
                 }
                 else 
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 21, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 21, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.Number, Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 21, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.Number, X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 21, 0, 0, ReportCellBorder.All);
                 }
-                this.m_Report.AddCell(ReportCellDataType.ENumber, Z.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 14, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.Number, Z.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 14, 0, 0, ReportCellBorder.All);
                 // E is the epoch count passed by the caller, shown with the integer style 6.
-                this.m_Report.AddCell(ReportCellDataType.ENumber, E.ToString(), StyleCell_05, 6, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ENumber, Sat.ToString(), StyleCell_05, 7, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ENumber, PDOP.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 11, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ENumber, VRMS.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 13, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ENumber, HRMS.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 13, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ENumber, HAnt.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 10, 0, 0, ReportCellBorder.EAll);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, code, StyleCell_01, 9, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.Number, E.ToString(), StyleCell_05, 6, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.Number, Sat.ToString(), StyleCell_05, 7, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.Number, PDOP.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 11, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.Number, VRMS.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 13, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.Number, HRMS.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 13, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.Number, HAnt.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_04, 10, 0, 0, ReportCellBorder.All);
+                this.m_Report.AddCell(ReportCellDataType.String, code, StyleCell_01, 9, 0, 0, ReportCellBorder.All);
                 }
                 catch { }
             }
@@ -629,7 +629,7 @@ namespace MIRITIA.ImportExport
                                     bWriteHeader = false;
                                     this.m_Report.AddRow(true, false);
                                     this.m_Report.AddRow(true, false);
-                                    this.m_Report.AddCell(ReportCellDataType.ETextString, "Wykaz uśrednionych współrzędnych płaskich i wysokości", StyleHeader_01, 200, 0, 0, ReportCellBorder.ENone);
+                                    this.m_Report.AddCell(ReportCellDataType.String, "Wykaz uśrednionych współrzędnych płaskich i wysokości", StyleHeader_01, 200, 0, 0, ReportCellBorder.None);
                                     this.m_Report.AddRow(true, false);
                                 }
                                 // The column header is repeated for every averaged point, not once
@@ -654,29 +654,29 @@ namespace MIRITIA.ImportExport
                 ReportStyle StyleHeader_04 = this.m_Report.Data.Styles[3];
 
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "Nr", StyleHeader_04, 35, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, "Nr", StyleHeader_04, 35, 0, 0, ReportCellBorder.All);
                 if (this.m_bOrderXY)
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.String, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.String, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.String, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.String, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
                 }
-                this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sElevName, StyleHeader_04, 14, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, this.m_sElevName, StyleHeader_04, 14, 0, 0, ReportCellBorder.All);
                 if (this.m_bOrderXY)
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, "odch." + this.m_sEastName, StyleHeader_04, 12, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, "odch." + this.m_sNorthName, StyleHeader_04, 12, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.String, "odch." + this.m_sEastName, StyleHeader_04, 12, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.String, "odch." + this.m_sNorthName, StyleHeader_04, 12, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, "odch." + this.m_sNorthName, StyleHeader_04, 12, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, "odch." + this.m_sEastName, StyleHeader_04, 12, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.String, "odch." + this.m_sNorthName, StyleHeader_04, 12, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.String, "odch." + this.m_sEastName, StyleHeader_04, 12, 0, 0, ReportCellBorder.All);
                 }
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "odch." + this.m_sElevName, StyleHeader_04, 17, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, "odch." + this.m_sElevName, StyleHeader_04, 17, 0, 0, ReportCellBorder.All);
                 }
                 catch { }
             }
@@ -759,48 +759,48 @@ namespace MIRITIA.ImportExport
                         dX = pTopo.X - dAvgX;
                         dY = pTopo.Y - dAvgY;
                         dZ = pTopo.Z.Value - dAvgZ;
-                        this.m_Report.AddCell(ReportCellDataType.ETextString, sPointShort, StyleCell_01, 35, 0, 0, ReportCellBorder.EAll);
+                        this.m_Report.AddCell(ReportCellDataType.String, sPointShort, StyleCell_01, 35, 0, 0, ReportCellBorder.All);
                         if (this.m_bOrderXY)
                         {
-                            this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
-                            this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
+                            this.m_Report.AddCell(ReportCellDataType.Number, pTopo.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
+                            this.m_Report.AddCell(ReportCellDataType.Number, pTopo.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
                         }
                         else
                         {
-                            this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
-                            this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
+                            this.m_Report.AddCell(ReportCellDataType.Number, pTopo.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
+                            this.m_Report.AddCell(ReportCellDataType.Number, pTopo.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
                         }
-                        this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.Z.Value.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 14, 0, 0, ReportCellBorder.EAll);
+                        this.m_Report.AddCell(ReportCellDataType.Number, pTopo.Z.Value.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 14, 0, 0, ReportCellBorder.All);
                         if (this.m_bOrderXY)
                         {
-                            this.m_Report.AddCell(ReportCellDataType.ENumber, dX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 12, 0, 0, ReportCellBorder.EAll);
-                            this.m_Report.AddCell(ReportCellDataType.ENumber, dY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 12, 0, 0, ReportCellBorder.EAll);
+                            this.m_Report.AddCell(ReportCellDataType.Number, dX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 12, 0, 0, ReportCellBorder.All);
+                            this.m_Report.AddCell(ReportCellDataType.Number, dY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 12, 0, 0, ReportCellBorder.All);
                         }
                         else
                         {
-                            this.m_Report.AddCell(ReportCellDataType.ENumber, dY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 12, 0, 0, ReportCellBorder.EAll);
-                            this.m_Report.AddCell(ReportCellDataType.ENumber, dX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 12, 0, 0, ReportCellBorder.EAll);
+                            this.m_Report.AddCell(ReportCellDataType.Number, dY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 12, 0, 0, ReportCellBorder.All);
+                            this.m_Report.AddCell(ReportCellDataType.Number, dX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 12, 0, 0, ReportCellBorder.All);
                         }
-                        this.m_Report.AddCell(ReportCellDataType.ENumber, dZ.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 17, 0, 0, ReportCellBorder.EAll);
+                        this.m_Report.AddCell(ReportCellDataType.Number, dZ.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 17, 0, 0, ReportCellBorder.All);
                         iCounter++;
                     }
                 }
                 this.m_Report.AddRow(true, false);
-                this.m_Report.AddCell(ReportCellDataType.ETextString, "", StyleCell_01, 35, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, "", StyleCell_01, 35, 0, 0, ReportCellBorder.All);
                 if (this.m_bOrderXY)
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, dAvgX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, dAvgY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.Number, dAvgX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.Number, dAvgY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, dAvgY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ENumber, dAvgX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.Number, dAvgY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.Number, dAvgX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
                 }
-                this.m_Report.AddCell(ReportCellDataType.ENumber, dAvgZ.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 14, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.Number, dAvgZ.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 14, 0, 0, ReportCellBorder.All);
                 // Width 41 spans the three deviation columns (12 + 12 + 17), so the label fills
                 // the rest of the average row.
-                this.m_Report.AddCell(ReportCellDataType.ETextString, " (punkt uśredniony)", StyleCell_01, 41, 0, 0, ReportCellBorder.EAll);
+                this.m_Report.AddCell(ReportCellDataType.String, " (punkt uśredniony)", StyleCell_01, 41, 0, 0, ReportCellBorder.All);
                 this.m_Report.AddRow(true, false);
                 }
                 catch { }
@@ -870,7 +870,7 @@ namespace MIRITIA.ImportExport
 									{
                                         bWriteHeader = false;
                                         this.m_Report.AddRow(true, false);
-                                        this.m_Report.AddCell(ReportCellDataType.ETextString, "Wykaz współrzędnych płaskich i wysokości z pomiaru kontrolnego", StyleHeader_01, 45, 0, 0, ReportCellBorder.ENone);
+                                        this.m_Report.AddCell(ReportCellDataType.String, "Wykaz współrzędnych płaskich i wysokości z pomiaru kontrolnego", StyleHeader_01, 45, 0, 0, ReportCellBorder.None);
                                         this.m_Report.AddRow(true, false);
                                         this.WriteHeader_AvgPoints();
                                     }
@@ -883,36 +883,36 @@ namespace MIRITIA.ImportExport
                                     dX = pTopo.X - pDatum.X;
                                     dY = pTopo.Y - pDatum.Y;
                                     dZ = pTopo.Z.Value - pDatum.Z.Value;
-                                    this.m_Report.AddCell(ReportCellDataType.ETextString, sShortName, StyleCell_01, 35, 0, 0, ReportCellBorder.ENone);
+                                    this.m_Report.AddCell(ReportCellDataType.String, sShortName, StyleCell_01, 35, 0, 0, ReportCellBorder.None);
                                     if (this.m_bOrderXY)
                                     {
-                                        this.m_Report.AddCell(ReportCellDataType.ENumber, pDatum.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.ENone);
-                                        this.m_Report.AddCell(ReportCellDataType.ENumber, pDatum.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.ENone);
+                                        this.m_Report.AddCell(ReportCellDataType.Number, pDatum.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.None);
+                                        this.m_Report.AddCell(ReportCellDataType.Number, pDatum.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.None);
                                     }
                                     else
                                     {
-                                        this.m_Report.AddCell(ReportCellDataType.ENumber, pDatum.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.ENone);
-                                        this.m_Report.AddCell(ReportCellDataType.ENumber, pDatum.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.ENone);
+                                        this.m_Report.AddCell(ReportCellDataType.Number, pDatum.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.None);
+                                        this.m_Report.AddCell(ReportCellDataType.Number, pDatum.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.None);
                                     }
-                                    this.m_Report.AddCell(ReportCellDataType.ENumber, pDatum.Z.Value.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 14, 0, 0, ReportCellBorder.ENone);
-                                    this.m_Report.AddCell(ReportCellDataType.ETextString, " (współrzędne katalogowe)", StyleCell_01, 19, 0, 0, ReportCellBorder.ENone);
+                                    this.m_Report.AddCell(ReportCellDataType.Number, pDatum.Z.Value.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 14, 0, 0, ReportCellBorder.None);
+                                    this.m_Report.AddCell(ReportCellDataType.String, " (współrzędne katalogowe)", StyleCell_01, 19, 0, 0, ReportCellBorder.None);
                                     this.m_Report.AddRow(true, false);
 
-                                    this.m_Report.AddCell(ReportCellDataType.ETextString, sShortName, StyleCell_01, 21, 0, 0, ReportCellBorder.ENone);
+                                    this.m_Report.AddCell(ReportCellDataType.String, sShortName, StyleCell_01, 21, 0, 0, ReportCellBorder.None);
                                     if (this.m_bOrderXY)
                                     {
-                                        this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.ENone);
-                                        this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.ENone);
+                                        this.m_Report.AddCell(ReportCellDataType.Number, pTopo.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.None);
+                                        this.m_Report.AddCell(ReportCellDataType.Number, pTopo.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.None);
                                     }
                                     else
                                     {
-                                        this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.ENone);
-                                        this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.ENone);
+                                        this.m_Report.AddCell(ReportCellDataType.Number, pTopo.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.None);
+                                        this.m_Report.AddCell(ReportCellDataType.Number, pTopo.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.None);
                                     }
-                                    this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.Z.Value.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_01, 14, 0, 0, ReportCellBorder.ENone);
-                                    this.m_Report.AddCell(ReportCellDataType.ENumber, dX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 9, 0, 0, ReportCellBorder.ENone);
-                                    this.m_Report.AddCell(ReportCellDataType.ENumber, dY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 11, 0, 0, ReportCellBorder.ENone);
-                                    this.m_Report.AddCell(ReportCellDataType.ENumber, dZ.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 11, 0, 0, ReportCellBorder.ENone);
+                                    this.m_Report.AddCell(ReportCellDataType.Number, pTopo.Z.Value.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_01, 14, 0, 0, ReportCellBorder.None);
+                                    this.m_Report.AddCell(ReportCellDataType.Number, dX.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 9, 0, 0, ReportCellBorder.None);
+                                    this.m_Report.AddCell(ReportCellDataType.Number, dY.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 11, 0, 0, ReportCellBorder.None);
+                                    this.m_Report.AddCell(ReportCellDataType.Number, dZ.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 11, 0, 0, ReportCellBorder.None);
                                     // Stop after the first matching catalogue point, so a name is
                                     // never compared twice.
                                     break;
@@ -959,25 +959,25 @@ namespace MIRITIA.ImportExport
                 {
                     this.m_Report.AddRow(true, false);
                     this.m_Report.AddRow(true, false);
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, "Wykaz współrzędnych punktów pomierzonych", StyleHeader_01, 41, 0, 0, ReportCellBorder.ENone);
+                    this.m_Report.AddCell(ReportCellDataType.String, "Wykaz współrzędnych punktów pomierzonych", StyleHeader_01, 41, 0, 0, ReportCellBorder.None);
                     this.m_Report.AddRow(true, false);
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, "========================================", StyleHeader_02, 40, 0, 0, ReportCellBorder.ENone);
+                    this.m_Report.AddCell(ReportCellDataType.String, "========================================", StyleHeader_02, 40, 0, 0, ReportCellBorder.None);
                     this.m_Report.AddRow(true, false);
                     this.m_Report.AddRow(true, false);
 
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, "Nr", StyleHeader_04, 35, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.String, "Nr", StyleHeader_04, 35, 0, 0, ReportCellBorder.All);
                     if (this.m_bOrderXY)
                     {
-                        this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
-                        this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
+                        this.m_Report.AddCell(ReportCellDataType.String, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
+                        this.m_Report.AddCell(ReportCellDataType.String, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
                     }
                     else
                     {
-                        this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
-                        this.m_Report.AddCell(ReportCellDataType.ETextString, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.EAll);
+                        this.m_Report.AddCell(ReportCellDataType.String, this.m_sNorthName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
+                        this.m_Report.AddCell(ReportCellDataType.String, this.m_sEastName, StyleHeader_04, 21, 0, 0, ReportCellBorder.All);
                     }
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, "H", StyleHeader_04, 14, 0, 0, ReportCellBorder.EAll);
-                    this.m_Report.AddCell(ReportCellDataType.ETextString, "Kod", StyleHeader_04, 14, 0, 0, ReportCellBorder.EAll);
+                    this.m_Report.AddCell(ReportCellDataType.String, "H", StyleHeader_04, 14, 0, 0, ReportCellBorder.All);
+                    this.m_Report.AddCell(ReportCellDataType.String, "Kod", StyleHeader_04, 14, 0, 0, ReportCellBorder.All);
 
                     for (int i = iPoints - 1; i >= 0; i--)
                     {
@@ -1000,20 +1000,20 @@ namespace MIRITIA.ImportExport
                         if (!bHidden)
                         {
                             this.m_Report.AddRow(true, false);
-                            this.m_Report.AddCell(ReportCellDataType.ETextString, sShortName, StyleCell_01, 35, 0, 0, ReportCellBorder.EAll);
+                            this.m_Report.AddCell(ReportCellDataType.String, sShortName, StyleCell_01, 35, 0, 0, ReportCellBorder.All);
                             if (this.m_bOrderXY)
                             {
-                                this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
-                                this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
+                                this.m_Report.AddCell(ReportCellDataType.Number, pTopo.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
+                                this.m_Report.AddCell(ReportCellDataType.Number, pTopo.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
                             }
                             else
                             {
-                                this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
-                                this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.EAll);
+                                this.m_Report.AddCell(ReportCellDataType.Number, pTopo.Y.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
+                                this.m_Report.AddCell(ReportCellDataType.Number, pTopo.X.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 21, 0, 0, ReportCellBorder.All);
                             }
-                            this.m_Report.AddCell(ReportCellDataType.ENumber, pTopo.Z.Value.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 14, 0, 0, ReportCellBorder.EAll);
+                            this.m_Report.AddCell(ReportCellDataType.Number, pTopo.Z.Value.ToString("F3", MIRITIA.Core.Common.nfs.nfi), StyleCell_02, 14, 0, 0, ReportCellBorder.All);
                             // The "Kod" column shows sLongName, not sSubCode.
-                            this.m_Report.AddCell(ReportCellDataType.ETextString, sLongName, StyleCell_01, 14, 0, 0, ReportCellBorder.EAll);
+                            this.m_Report.AddCell(ReportCellDataType.String, sLongName, StyleCell_01, 14, 0, 0, ReportCellBorder.All);
                         }
                     }
                 }

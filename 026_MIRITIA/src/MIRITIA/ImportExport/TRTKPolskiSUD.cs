@@ -101,7 +101,7 @@ namespace MIRITIA.ImportExport
             // The styles must be added here, before any writer runs, because every writer looks
             // them up by index in m_Report.Data.Styles.
             m_Report = new XPADReport(sFullFileName, "Report", ShowShareFileProc);
-            m_Report.Orientation = ReportOrientation.LANDSCAPE;
+            m_Report.Orientation = ReportOrientation.Landscape;
             m_Report.UseCellMargin = true;
             m_Report.SetReportHeader(sHeader, sLogoPath);
             SetStyles();
@@ -114,47 +114,47 @@ namespace MIRITIA.ImportExport
         /// </summary>
         private void SetStyles()
         {
-            ReportStyle oStyleHeader = m_Report.AddStyle(ReportStyle_HorizontalAlignment.LEFT, ReportStyle_VerticalAlignment.CENTER, 8);
+            ReportStyle oStyleHeader = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Left, ReportStyle_VerticalAlignment.Center, 8);
             oStyleHeader.StyleFont.Bold = true;
-            ReportStyle oTimeStyle = m_Report.AddStyle(ReportStyle_HorizontalAlignment.LEFT, ReportStyle_VerticalAlignment.CENTER, 8);
+            ReportStyle oTimeStyle = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Left, ReportStyle_VerticalAlignment.Center, 8);
             oTimeStyle.StyleFont.Bold = false;
-            ReportStyle oNumber4Decimals = m_Report.AddStyle(ReportStyle_HorizontalAlignment.RIGHT, ReportStyle_VerticalAlignment.CENTER, 8);
+            ReportStyle oNumber4Decimals = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Right, ReportStyle_VerticalAlignment.Center, 8);
             
             oTimeStyle.StyleFont.Bold = false;
             // This gives "0.000", three decimals. The style added just above keeps its defaults.
             oTimeStyle.NumberFormat = "0." + "".PadRight(3, '0');
 
-            ReportStyle oStyleSummaryHeader = m_Report.AddStyle(ReportStyle_HorizontalAlignment.LEFT, ReportStyle_VerticalAlignment.CENTER, 8);
+            ReportStyle oStyleSummaryHeader = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Left, ReportStyle_VerticalAlignment.Center, 8);
             oStyleSummaryHeader.StyleFont.Bold = true;
-            oStyleSummaryHeader.Border = ReportCellBorder.ALL;
+            oStyleSummaryHeader.Border = ReportCellBorder.All;
 
-            ReportStyle oStyleSummaryInfo = m_Report.AddStyle(ReportStyle_HorizontalAlignment.LEFT, ReportStyle_VerticalAlignment.CENTER, 8);
+            ReportStyle oStyleSummaryInfo = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Left, ReportStyle_VerticalAlignment.Center, 8);
             oStyleSummaryInfo.StyleFont.Bold = false;
-            oStyleSummaryInfo.Border = ReportCellBorder.ALL;
+            oStyleSummaryInfo.Border = ReportCellBorder.All;
 
-            ReportStyle oStyleSummaryNum = m_Report.AddStyle(ReportStyle_HorizontalAlignment.RIGHT, ReportStyle_VerticalAlignment.CENTER, 8);
+            ReportStyle oStyleSummaryNum = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Right, ReportStyle_VerticalAlignment.Center, 8);
             oStyleSummaryNum.StyleFont.Bold = false;
-            oStyleSummaryNum.Border = ReportCellBorder.ALL;
+            oStyleSummaryNum.Border = ReportCellBorder.All;
             oStyleSummaryNum.NumberFormat = "0." + "".PadRight(3, '0');
 
-            ReportStyle oStyleSummaryCenter = m_Report.AddStyle(ReportStyle_HorizontalAlignment.CENTER, ReportStyle_VerticalAlignment.CENTER, 8);
+            ReportStyle oStyleSummaryCenter = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Center, ReportStyle_VerticalAlignment.Center, 8);
             oStyleSummaryCenter.StyleFont.Bold = true;
-            oStyleSummaryCenter.Border = ReportCellBorder.ALL;
+            oStyleSummaryCenter.Border = ReportCellBorder.All;
 
-            ReportStyle oStyleSummaryTime = m_Report.AddStyle(ReportStyle_HorizontalAlignment.RIGHT, ReportStyle_VerticalAlignment.CENTER, 8);
+            ReportStyle oStyleSummaryTime = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Right, ReportStyle_VerticalAlignment.Center, 8);
             oStyleSummaryTime.StyleFont.Bold = false;
-            oStyleSummaryTime.Border = ReportCellBorder.ALL;
+            oStyleSummaryTime.Border = ReportCellBorder.All;
             // This gives "0.0", one decimal.
             oStyleSummaryTime.NumberFormat = "0." + "".PadRight(1, '0');
 
-            ReportStyle oStyleSummaryNum12 = m_Report.AddStyle(ReportStyle_HorizontalAlignment.RIGHT, ReportStyle_VerticalAlignment.CENTER, 8);
+            ReportStyle oStyleSummaryNum12 = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Right, ReportStyle_VerticalAlignment.Center, 8);
             oStyleSummaryNum12.StyleFont.Bold = false;
-            oStyleSummaryNum12.Border = ReportCellBorder.ALL;
+            oStyleSummaryNum12.Border = ReportCellBorder.All;
             oStyleSummaryNum12.NumberFormat = "0." + "".PadRight(2, '0');
 
-            ReportStyle oStyleSummaryEpoch = m_Report.AddStyle(ReportStyle_HorizontalAlignment.RIGHT, ReportStyle_VerticalAlignment.CENTER, 8);
+            ReportStyle oStyleSummaryEpoch = m_Report.AddStyle(ReportStyle_HorizontalAlignment.Right, ReportStyle_VerticalAlignment.Center, 8);
             oStyleSummaryEpoch.StyleFont.Bold = false;
-            oStyleSummaryEpoch.Border = ReportCellBorder.ALL;
+            oStyleSummaryEpoch.Border = ReportCellBorder.All;
             oStyleSummaryEpoch.NumberFormat = "0";
         }
 
@@ -262,22 +262,22 @@ namespace MIRITIA.ImportExport
             ReportStyle oStyleData = m_Report.Data.Styles[1];
 
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "1. DANE ODBIORNIKA RUCHOMEGO", oStyleHeader, 200);
+            m_Report.AddCell(ReportCellDataType.String, "1. DANE ODBIORNIKA RUCHOMEGO", oStyleHeader, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Producent i model odbiornika: " + sGPSName, oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Producent i model odbiornika: " + sGPSName, oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Numer seryjny odbiornika:" + sGPSSerial, oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Numer seryjny odbiornika:" + sGPSSerial, oStyleData, 200);
             m_Report.AddRow(true);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Wykorzystywanie systemu: " + sNTRIPName, oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Wykorzystywanie systemu: " + sNTRIPName, oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Nazwa uzytkownika dostepowego do Systemu: " + sNTRIPLogin, oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Nazwa uzytkownika dostepowego do Systemu: " + sNTRIPLogin, oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Typ wykorzystanych poprawek: RTN", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Typ wykorzystanych poprawek: RTN", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Zapis surowych obserwacji: NIE", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Zapis surowych obserwacji: NIE", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Wykorzystany strumien poprawek systemu: " + sMountPoint, oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Wykorzystany strumien poprawek systemu: " + sMountPoint, oStyleData, 200);
             m_Report.AddRow(true);
 
             }
@@ -361,35 +361,35 @@ namespace MIRITIA.ImportExport
                                                 out dCrdSysFalseElevation, out dCrdSysCentralParallel, out dCrdSysStdVertical);
 
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "2. USTAWIENIA POMIARU", oStyleHeader, 200);
+            m_Report.AddCell(ReportCellDataType.String, "2. USTAWIENIA POMIARU", oStyleHeader, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Uklad wspólrzednych: " + sCrdSysName, oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Uklad wspólrzednych: " + sCrdSysName, oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Model elipsoidy: " + sCrdSysDatumName, oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Model elipsoidy: " + sCrdSysDatumName, oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Pólos elipsoidy: " + dCrdSysA1Factor.ToString("F6", Common.nfs.nfi), oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Pólos elipsoidy: " + dCrdSysA1Factor.ToString("F6", Common.nfs.nfi), oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Splaszczenie elipsoidy: 0.003353", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Splaszczenie elipsoidy: 0.003353", oStyleData, 200);
             // With no geoid file, the labels are still written without a value, so the section
             // keeps the same row count.
             if (sLocGeoidFile.Length > 0)
                 {
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Model geoidy: " + Path.GetFileNameWithoutExtension(sLocGeoidFile), oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Model geoidy: " + Path.GetFileNameWithoutExtension(sLocGeoidFile), oStyleData, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Nazwa pliku: " + Path.GetFileName(sLocGeoidFile), oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Nazwa pliku: " + Path.GetFileName(sLocGeoidFile), oStyleData, 200);
                 }
             else
                 {
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Model geoidy:", oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Model geoidy:", oStyleData, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Nazwa pliku:", oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Nazwa pliku:", oStyleData, 200);
                 }
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Uklad odniesienia: WGS84", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Uklad odniesienia: WGS84", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Uklad wspólrzednych: WGS84", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Uklad wspólrzednych: WGS84", oStyleData, 200);
             m_Report.AddRow(true);
             // Only the two-point localization and the projection methods add a subsection. Any
             // other localization type ends the section here.
@@ -401,15 +401,15 @@ namespace MIRITIA.ImportExport
                 iCount = m_pLocalizationMultiPointsCount(out dLoc2PointsScaleFactor);
 
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "2.1 Transfomracja", oStyleHeader, 200);
+                m_Report.AddCell(ReportCellDataType.String, "2.1 Transfomracja", oStyleHeader, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Nazwa: " + sLocName, oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Nazwa: " + sLocName, oStyleData, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Typ: " + sLocTransType, oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Typ: " + sLocTransType, oStyleData, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Rodzaj wysokoœci: ortometryczne", oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Rodzaj wysokoœci: ortometryczne", oStyleData, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Skala: " + dLoc2PointsScaleFactor.ToString("F9", Common.nfs.nfi), oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Skala: " + dLoc2PointsScaleFactor.ToString("F9", Common.nfs.nfi), oStyleData, 200);
                 m_Report.AddRow(true);
                 m_Report.AddRow(true);
                 // With zero points, the table and its titles are not written at all.
@@ -417,44 +417,44 @@ namespace MIRITIA.ImportExport
                     {
                     m_Report.AddRow(true);
 
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 25);
-                    m_Report.AddCell(ReportCellDataType.STRING, "Punkt pierwotny", oStyleHeader, 25);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 19);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 19);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 25);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 25);
-                    m_Report.AddCell(ReportCellDataType.STRING, "Punkt wtórny", oStyleHeader, 25);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 19);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 25);
+                    m_Report.AddCell(ReportCellDataType.String, "Punkt pierwotny", oStyleHeader, 25);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 19);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 19);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 25);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 25);
+                    m_Report.AddCell(ReportCellDataType.String, "Punkt wtórny", oStyleHeader, 25);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 19);
                     // A width of 0 is passed to this spacer. How it is laid out depends on
                     // XPADReport.
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 0);
-                    m_Report.AddCell(ReportCellDataType.STRING, "Odchy³ki", oStyleHeader, 25);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 0);
+                    m_Report.AddCell(ReportCellDataType.String, "Odchy³ki", oStyleHeader, 25);
 
                     m_Report.AddRow(true);
 
                     // Titles for the 2 points parameters table
-                    m_Report.AddCell(ReportCellDataType.STRING, "Nazwa", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, "X", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, "Y", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, "Z", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, "  ", oStyleData, 25, 0, 0, ReportCellBorder.NONE);
-                    m_Report.AddCell(ReportCellDataType.STRING, "Nazwa", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, "Nazwa", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, "X", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, "Y", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, "Z", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, "  ", oStyleData, 25, 0, 0, ReportCellBorder.None);
+                    m_Report.AddCell(ReportCellDataType.String, "Nazwa", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.All);
 
                     // Information about the projection points
                     if (m_bOrderXY)
                         {
-                        m_Report.AddCell(ReportCellDataType.STRING, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.String, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
                         }
                     else
                         {
-                        m_Report.AddCell(ReportCellDataType.STRING, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.String, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
                         }
-                    m_Report.AddCell(ReportCellDataType.STRING, m_sElevName, oStyleTitleMeas, 14, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, m_sElevName, oStyleTitleMeas, 14, 0, 0, ReportCellBorder.All);
 
-                    m_Report.AddCell(ReportCellDataType.STRING, "ΔD", oStyleTitleMeas, 14, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, "ΔH", oStyleTitleMeas, 14, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, "ΔD", oStyleTitleMeas, 14, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, "ΔH", oStyleTitleMeas, 14, 0, 0, ReportCellBorder.All);
 
                     m_Report.AddRow(true);
 
@@ -480,39 +480,39 @@ namespace MIRITIA.ImportExport
                                 {
                                 // Names are cut to 16 characters to fit the 25-wide name column.
                                 if (sEcef1.Length > 16)
-                                    m_Report.AddCell(ReportCellDataType.STRING, sEcef1.Substring(0, 16), oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
+                                    m_Report.AddCell(ReportCellDataType.String, sEcef1.Substring(0, 16), oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
                                 else
-                                    m_Report.AddCell(ReportCellDataType.STRING, sEcef1, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
-                                m_Report.AddCell(ReportCellDataType.NUMBER, gpsPositionLocal.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                                m_Report.AddCell(ReportCellDataType.NUMBER, gpsPositionLocal.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                                m_Report.AddCell(ReportCellDataType.NUMBER, gpsPositionLocal.Z.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                                m_Report.AddCell(ReportCellDataType.STRING, "  ", oStyleData, 25, 0, 0, ReportCellBorder.NONE);
+                                    m_Report.AddCell(ReportCellDataType.String, sEcef1, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
+                                m_Report.AddCell(ReportCellDataType.Number, gpsPositionLocal.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                                m_Report.AddCell(ReportCellDataType.Number, gpsPositionLocal.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                                m_Report.AddCell(ReportCellDataType.Number, gpsPositionLocal.Z.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                                m_Report.AddCell(ReportCellDataType.String, "  ", oStyleData, 25, 0, 0, ReportCellBorder.None);
                                 if (sEcef2.Length > 16)
-                                    m_Report.AddCell(ReportCellDataType.STRING, sEcef2.Substring(0, 16), oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
+                                    m_Report.AddCell(ReportCellDataType.String, sEcef2.Substring(0, 16), oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
                                 else
-                                    m_Report.AddCell(ReportCellDataType.STRING, sEcef2, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
+                                    m_Report.AddCell(ReportCellDataType.String, sEcef2, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
                                 if (m_bOrderXY)
                                     {
-                                    m_Report.AddCell(ReportCellDataType.NUMBER, pointProj.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                                    m_Report.AddCell(ReportCellDataType.NUMBER, pointProj.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                                    m_Report.AddCell(ReportCellDataType.Number, pointProj.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                                    m_Report.AddCell(ReportCellDataType.Number, pointProj.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                                     }
                                 else
                                     {
-                                    m_Report.AddCell(ReportCellDataType.NUMBER, pointProj.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                                    m_Report.AddCell(ReportCellDataType.NUMBER, pointProj.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                                    m_Report.AddCell(ReportCellDataType.Number, pointProj.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                                    m_Report.AddCell(ReportCellDataType.Number, pointProj.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                                     }
                                 // Z is nullable. Value throws if the delegate returns a point
                                 // without height, and that exception ends the export.
-                                m_Report.AddCell(ReportCellDataType.NUMBER, pointProj.Z.Value.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                                m_Report.AddCell(ReportCellDataType.Number, pointProj.Z.Value.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
                                 // Deltas parameters
                                 if (isPoint1)
-                                    m_Report.AddCell(ReportCellDataType.NUMBER, deltaPlanimetric.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                                    m_Report.AddCell(ReportCellDataType.Number, deltaPlanimetric.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
                                 else
-                                    m_Report.AddCell(ReportCellDataType.STRING, new string(' ', 9), oStyleNameOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                                    m_Report.AddCell(ReportCellDataType.String, new string(' ', 9), oStyleNameOrigWith, 14, 0, 0, ReportCellBorder.All);
                                 if (isPoint2)
-                                    m_Report.AddCell(ReportCellDataType.NUMBER, deltaHeight.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                                    m_Report.AddCell(ReportCellDataType.Number, deltaHeight.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
                                 else
-                                    m_Report.AddCell(ReportCellDataType.STRING, new string(' ', 9), oStyleNameOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                                    m_Report.AddCell(ReportCellDataType.String, new string(' ', 9), oStyleNameOrigWith, 14, 0, 0, ReportCellBorder.All);
 
                                 m_Report.AddRow(true);
                                 }
@@ -523,28 +523,28 @@ namespace MIRITIA.ImportExport
             else if (iLocType == (int)TLocalizationMethod.LOC_PROJ)
                 {
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "2.1 Odwzorowanie", oStyleHeader, 200);
+                m_Report.AddCell(ReportCellDataType.String, "2.1 Odwzorowanie", oStyleHeader, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Nazwa odwzorowania: " + sCrdSysName, oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Nazwa odwzorowania: " + sCrdSysName, oStyleData, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Typ: " + GetProjectionType(sCrdSysTypeProj), oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Typ: " + GetProjectionType(sCrdSysTypeProj), oStyleData, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Y punktu glównego: " + dCrdSysFalseEasting.ToString("F6", Common.nfs.nfi), oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Y punktu glównego: " + dCrdSysFalseEasting.ToString("F6", Common.nfs.nfi), oStyleData, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "X punktu glównego: " + dCrdSysFalseNorthing.ToString("F6", Common.nfs.nfi), oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "X punktu glównego: " + dCrdSysFalseNorthing.ToString("F6", Common.nfs.nfi), oStyleData, 200);
                 m_Report.AddRow(true);
                 // The meridian and origin are shown as DMS text, not as raw numbers.
-                m_Report.AddCell(ReportCellDataType.STRING, "Dlug. p.glównego: " + Maths.LatLongToString(dCrdSysMeridian, AngleType.DMS5, 0, true, true), oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Dlug. p.glównego: " + Maths.LatLongToString(dCrdSysMeridian, AngleType.atDegreeDMS, 0, true, true), oStyleData, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Szer. p. glównego: " + Maths.LatLongToString(dCrdSysTrueOrigin, AngleType.DMS5, 0, true, true), oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Szer. p. glównego: " + Maths.LatLongToString(dCrdSysTrueOrigin, AngleType.atDegreeDMS, 0, true, true), oStyleData, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Szerokosc strefy: 2°58'12\"", oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Szerokosc strefy: 2°58'12\"", oStyleData, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Skala: " + dCrdSysScaleFactor.ToString("F6", Common.nfs.nfi), oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Skala: " + dCrdSysScaleFactor.ToString("F6", Common.nfs.nfi), oStyleData, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Interwal obserwacji RTK: 1 sek.", oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Interwal obserwacji RTK: 1 sek.", oStyleData, 200);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Kat obciecia horyzontu: " + iCutOffAngle.ToString() + '°', oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Kat obciecia horyzontu: " + iCutOffAngle.ToString() + '°', oStyleData, 200);
                 }
             }
 
@@ -555,11 +555,11 @@ namespace MIRITIA.ImportExport
             m_Report.AddRow(true);
             m_Report.AddRow(true);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "3. POMIARY SYTUACYJNO-WYSOKOSCIOWE", oStyleHeader, 200);
+            m_Report.AddCell(ReportCellDataType.String, "3. POMIARY SYTUACYJNO-WYSOKOSCIOWE", oStyleHeader, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Miejsce:", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Miejsce:", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Wykonawca: " + sCrew, oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Wykonawca: " + sCrew, oStyleData, 200);
             }
 
         private void WriteLegend()
@@ -569,31 +569,31 @@ namespace MIRITIA.ImportExport
             m_Report.AddRow(true);
             m_Report.AddRow(true);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "Objasnienia skrótów:", oStyleHeader, 200);
+            m_Report.AddCell(ReportCellDataType.String, "Objasnienia skrótów:", oStyleHeader, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "k - punkt kontrolny pomierzony za pomoca pomiarów GNSS", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "k - punkt kontrolny pomierzony za pomoca pomiarów GNSS", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "* - punkt usredniony", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "* - punkt usredniony", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "t - czas rozpoczecia pomiaru punktu", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "t - czas rozpoczecia pomiaru punktu", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "n - typ rozwiazania nieoznaczonosci:  Fixed/DGNSS/Nawig.", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "n - typ rozwiazania nieoznaczonosci:  Fixed/DGNSS/Nawig.", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "dXbaza, dYbaza, dZbaza - przyrosty wspólrzednych kartezjanskich w ukladzie WGS84", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "dXbaza, dYbaza, dZbaza - przyrosty wspólrzednych kartezjanskich w ukladzie WGS84", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "x, y - wspólrzedne w lokalnym ukladzie wspólrzednych", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "x, y - wspólrzedne w lokalnym ukladzie wspólrzednych", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "h - wysokosc normalna lub elipsoidalna", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "h - wysokosc normalna lub elipsoidalna", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "e - liczba epok/czas pomiaru na punkcie", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "e - liczba epok/czas pomiaru na punkcie", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "sat - liczba sledzonych satelitów, na podstawie których zostala wyznaczona pozycja", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "sat - liczba sledzonych satelitów, na podstawie których zostala wyznaczona pozycja", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "PDOP - parametr rozmieszczenia geometrycznego satelitów", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "PDOP - parametr rozmieszczenia geometrycznego satelitów", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "RMS2D - (Root Mean Square) odchylenie standardowe wspólrzednych plaskich 1s (poziom ufnosci 68%) w milimetrach", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "RMS2D - (Root Mean Square) odchylenie standardowe wspólrzednych plaskich 1s (poziom ufnosci 68%) w milimetrach", oStyleData, 200);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "RMS1D - (Root Mean Square) odchylenie standardowe wspólrzednych wysokościowych 1s (poziom ufnosci 68%) w milimetrach", oStyleData, 200);
+            m_Report.AddCell(ReportCellDataType.String, "RMS1D - (Root Mean Square) odchylenie standardowe wspólrzednych wysokościowych 1s (poziom ufnosci 68%) w milimetrach", oStyleData, 200);
             m_Report.AddRow(true);
         }
 
@@ -951,25 +951,25 @@ namespace MIRITIA.ImportExport
 
                 m_Report.AddRow(true);
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Stacja referencyjna: " + sStationName, oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Stacja referencyjna: " + sStationName, oStyleData, 200);
                 m_Report.AddRow(true);
                 // When m_bOrderXY is true, east is printed before north, here and in every
                 // coordinate column of the report. Title cells and data cells must use the same
                 // flag so the columns line up.
                 if (m_bOrderXY)
                     {
-                    m_Report.AddCell(ReportCellDataType.STRING, "Wspólrzedne stacji z RTCM: " + m_sEastName + "=" + X.ToString("F3", Common.nfs.nfi) + " " +
+                    m_Report.AddCell(ReportCellDataType.String, "Wspólrzedne stacji z RTCM: " + m_sEastName + "=" + X.ToString("F3", Common.nfs.nfi) + " " +
                                                                 m_sNorthName + "=" + Y.ToString("F3", Common.nfs.nfi) + " H=" + Z.ToString("F3", Common.nfs.nfi),
                                      oStyleData, 200);
                     }
                 else
                     {
-                    m_Report.AddCell(ReportCellDataType.STRING, "Wspólrzedne stacji z RTCM: " + m_sNorthName + "=" + Y.ToString("F3", Common.nfs.nfi) + " " +
+                    m_Report.AddCell(ReportCellDataType.String, "Wspólrzedne stacji z RTCM: " + m_sNorthName + "=" + Y.ToString("F3", Common.nfs.nfi) + " " +
                                                                 m_sEastName + "=" + X.ToString("F3", Common.nfs.nfi) + " H=" + Z.ToString("F3", Common.nfs.nfi),
                                      oStyleData, 200);
                     }
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Wykorzystany strumieñ poprawek FIXED: " + sMountpoint, oStyleData, 200);
+                m_Report.AddCell(ReportCellDataType.String, "Wykorzystany strumieñ poprawek FIXED: " + sMountpoint, oStyleData, 200);
                 m_Report.AddRow(true);
                 m_Report.AddRow(true);
 
@@ -978,78 +978,78 @@ namespace MIRITIA.ImportExport
                 if (bStakeHeader)
                 {
                     // Header of points stake
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 25);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 32);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 9);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 10);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 19);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 19);
-                    m_Report.AddCell(ReportCellDataType.STRING, "Pomiar punktów kontrolnych/tyczonych", oStyleHeader, 70);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 25);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 32);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 9);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 10);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 19);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 19);
+                    m_Report.AddCell(ReportCellDataType.String, "Pomiar punktów kontrolnych/tyczonych", oStyleHeader, 70);
                 }
                 else
                 {
                     // Header of measured points
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 25);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 32);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 9);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 10);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 19);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 19);
-                    m_Report.AddCell(ReportCellDataType.STRING, "Pomiar punktów/pikiet", oStyleHeader, 70);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 25);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 32);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 9);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 10);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 19);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 19);
+                    m_Report.AddCell(ReportCellDataType.String, "Pomiar punktów/pikiet", oStyleHeader, 70);
                 }
 
                 m_Report.AddRow(true);
 
                 // Header point measured by rover
-                m_Report.AddCell(ReportCellDataType.STRING, "k", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, "t", oStyleTitleMeas, 32, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, "n", oStyleTitleMeas, 10, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, "Hant", oStyleTitleMeas, 9, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, "k", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, "t", oStyleTitleMeas, 32, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, "n", oStyleTitleMeas, 10, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, "Hant", oStyleTitleMeas, 9, 0, 0, ReportCellBorder.All);
 
                 // Information about the base point
                 if (m_bOrderXY)
                 {
-                    m_Report.AddCell(ReportCellDataType.STRING, "d" + m_sEastName + " baza", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, "d" + m_sNorthName + " baza", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, "d" + m_sEastName + " baza", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, "d" + m_sNorthName + " baza", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    m_Report.AddCell(ReportCellDataType.STRING, "d" + m_sNorthName + " baza", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, "d" + m_sEastName + " baza", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, "d" + m_sNorthName + " baza", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, "d" + m_sEastName + " baza", oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
                 }
-                m_Report.AddCell(ReportCellDataType.STRING, "dZ baza", oStyleTitleMeas, 14, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, "dZ baza", oStyleTitleMeas, 14, 0, 0, ReportCellBorder.All);
 
                 // Information about the projection points
                 if (m_bOrderXY)
                 {
-                    m_Report.AddCell(ReportCellDataType.STRING, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    m_Report.AddCell(ReportCellDataType.STRING, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
                 }
-                m_Report.AddCell(ReportCellDataType.STRING, m_sElevName, oStyleTitleMeas, 14, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, m_sElevName, oStyleTitleMeas, 14, 0, 0, ReportCellBorder.All);
                 if (bStakeHeader)
                 {
                     if (m_bOrderXY)
                     {
-                        m_Report.AddCell(ReportCellDataType.STRING, "d" + m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, "d" + m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.String, "d" + m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, "d" + m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
                     }
                     else
                     {
-                        m_Report.AddCell(ReportCellDataType.STRING, "d" + m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, "d" + m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.String, "d" + m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, "d" + m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
                     }
-                    m_Report.AddCell(ReportCellDataType.STRING, "d" + m_sElevName, oStyleTitleMeas, 14, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, "d" + m_sElevName, oStyleTitleMeas, 14, 0, 0, ReportCellBorder.All);
                 }
-                m_Report.AddCell(ReportCellDataType.STRING, "e", oStyleTitleMeas, 6, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, "sat", oStyleTitleMeas, 6, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, "PDOP", oStyleTitleMeas, 9, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, "RMS2D", oStyleTitleMeas, 12, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, "RMS1D", oStyleTitleMeas, 12, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, "e", oStyleTitleMeas, 6, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, "sat", oStyleTitleMeas, 6, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, "PDOP", oStyleTitleMeas, 9, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, "RMS2D", oStyleTitleMeas, 12, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, "RMS1D", oStyleTitleMeas, 12, 0, 0, ReportCellBorder.All);
                 }
             catch
                 {
@@ -1084,9 +1084,9 @@ namespace MIRITIA.ImportExport
                     {
                     m_Report.AddRow(true);
                     if (stakeData.TargetPoint.Length > 16)
-                        m_Report.AddCell(ReportCellDataType.STRING, stakeData.TargetPoint.Substring(0, 16), oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.String, stakeData.TargetPoint.Substring(0, 16), oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
                     else
-                        m_Report.AddCell(ReportCellDataType.STRING, stakeData.TargetPoint, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.String, stakeData.TargetPoint, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
 
                     // Without a stored target measurement, every measurement cell is written empty
                     // but still bordered, so the row keeps the same column count as the title row.
@@ -1095,110 +1095,110 @@ namespace MIRITIA.ImportExport
                         // Times are converted to local time before printing, here and in every
                         // row.
                         string sDate = stakeData.OriginalDateTime.ToLocalTime().ToString("yyyy-MM-dd") + " " + stakeData.OriginalDateTime.ToLocalTime().ToString("HH:mm:ss");
-                        m_Report.AddCell(ReportCellDataType.STRING, sDate, oStyleNameOrigWith, 32, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, "FIXED", oStyleNameOrigWith, 10, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, stakeData.Hant.ToString("F2", Common.nfs.nfi), oStyleNumberOrigWith, 9, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.String, sDate, oStyleNameOrigWith, 32, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, "FIXED", oStyleNameOrigWith, 10, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, stakeData.Hant.ToString("F2", Common.nfs.nfi), oStyleNumberOrigWith, 9, 0, 0, ReportCellBorder.All);
                         if (stakeData.ValidBasePos)
                         {
                             if (m_bOrderXY)
                             {
-                                m_Report.AddCell(ReportCellDataType.STRING, stakeData.BaseX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                                m_Report.AddCell(ReportCellDataType.STRING, stakeData.BaseY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                                m_Report.AddCell(ReportCellDataType.String, stakeData.BaseX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                                m_Report.AddCell(ReportCellDataType.String, stakeData.BaseY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                             }
                             else
                             {
-                                m_Report.AddCell(ReportCellDataType.STRING, stakeData.BaseY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                                m_Report.AddCell(ReportCellDataType.STRING, stakeData.BaseX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                                m_Report.AddCell(ReportCellDataType.String, stakeData.BaseY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                                m_Report.AddCell(ReportCellDataType.String, stakeData.BaseX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                             }
-                            m_Report.AddCell(ReportCellDataType.STRING, stakeData.BaseZ.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                            m_Report.AddCell(ReportCellDataType.String, stakeData.BaseZ.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
                         }
                         else
                         {
-                            m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                            m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                            m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                            m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                            m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                            m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
                         }
                     }
                     else
                     {
-                        m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNameOrigWith, 32, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNameOrigWith, 10, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 9, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.String, "", oStyleNameOrigWith, 32, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, "", oStyleNameOrigWith, 10, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 9, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
                     }
 
                     if (m_bOrderXY)
                     {
-                        m_Report.AddCell(ReportCellDataType.NUMBER, stakeData.TargetPos.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.NUMBER, stakeData.TargetPos.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.Number, stakeData.TargetPos.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.Number, stakeData.TargetPos.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                     }
                     else
                     {
-                        m_Report.AddCell(ReportCellDataType.NUMBER, stakeData.TargetPos.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.NUMBER, stakeData.TargetPos.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.Number, stakeData.TargetPos.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.Number, stakeData.TargetPos.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                     }
-                    m_Report.AddCell(ReportCellDataType.NUMBER, stakeData.TargetPos.Z.Value.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.Number, stakeData.TargetPos.Z.Value.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
 
                     // Target rows leave the delta columns empty. The deltas appear only on the
                     // staked point's row.
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
 
                     if (stakeData.ValidMeasure)
                     {
-                        m_Report.AddCell(ReportCellDataType.STRING, stakeData.E.ToString(), oStyleNumberOrigWith, 6, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, stakeData.Sat.ToString(), oStyleNumberOrigWith, 6, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, stakeData.PDOP.ToString("F1", Common.nfs.nfi), oStyleNumberOrigWith, 9, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, (stakeData.HRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, (stakeData.VRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.String, stakeData.E.ToString(), oStyleNumberOrigWith, 6, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, stakeData.Sat.ToString(), oStyleNumberOrigWith, 6, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, stakeData.PDOP.ToString("F1", Common.nfs.nfi), oStyleNumberOrigWith, 9, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, (stakeData.HRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, (stakeData.VRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.All);
                     }
                     else
                     {
-                        m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 6, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 6, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 9, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 6, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 6, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 9, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.All);
                     }
                 }
 
                 m_Report.AddRow(true);
                 if (sPointName.Length > 16)
-                    m_Report.AddCell(ReportCellDataType.STRING, sPointName.Substring(0, 16), oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, sPointName.Substring(0, 16), oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
                 else
-                    m_Report.AddCell(ReportCellDataType.STRING, sPointName, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, sPointName, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
 
                 string sDateMeasure = dtaMeas.ToLocalTime().ToString("yyyy-MM-dd") + " " + dtaMeas.ToLocalTime().ToString("HH:mm:ss");
-                m_Report.AddCell(ReportCellDataType.STRING, sDateMeasure, oStyleNameOrigWith, 32, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, sDateMeasure, oStyleNameOrigWith, 32, 0, 0, ReportCellBorder.All);
                 // The solution type is always printed as FIXED. iQuality is not read.
-                m_Report.AddCell(ReportCellDataType.STRING, "FIXED", oStyleNameOrigWith, 10, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.NUMBER, dHant.ToString("F2", Common.nfs.nfi), oStyleTime, 9, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, "FIXED", oStyleNameOrigWith, 10, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.Number, dHant.ToString("F2", Common.nfs.nfi), oStyleTime, 9, 0, 0, ReportCellBorder.All);
 
                 if (m_bOrderXY)
                 {
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.Number, dX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.Number, dY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.Number, dY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.Number, dX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                 }
-                m_Report.AddCell(ReportCellDataType.NUMBER, dZ.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.Number, dZ.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
                 if (m_bOrderXY)
                 {
-                    m_Report.AddCell(ReportCellDataType.NUMBER, X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.NUMBER, Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.Number, X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.Number, Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    m_Report.AddCell(ReportCellDataType.NUMBER, Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.NUMBER, X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.Number, Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.Number, X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                 }
-                m_Report.AddCell(ReportCellDataType.NUMBER, Z.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.Number, Z.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
 
                 // The deltas are target minus staked position, taken from the stakeout pair and
                 // not from this measurement's coordinates. Example: target X 100.000 and staked X
@@ -1207,21 +1207,21 @@ namespace MIRITIA.ImportExport
                 {
                     if (m_bOrderXY)
                     {
-                        m_Report.AddCell(ReportCellDataType.NUMBER, (stakeData.TargetPos.X - stakeData.StakePos.X).ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.NUMBER, (stakeData.TargetPos.Y - stakeData.StakePos.Y).ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.Number, (stakeData.TargetPos.X - stakeData.StakePos.X).ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.Number, (stakeData.TargetPos.Y - stakeData.StakePos.Y).ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                     }
                     else
                     {
-                        m_Report.AddCell(ReportCellDataType.NUMBER, (stakeData.TargetPos.Y - stakeData.StakePos.Y).ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                        m_Report.AddCell(ReportCellDataType.NUMBER, (stakeData.TargetPos.X - stakeData.StakePos.X).ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.Number, (stakeData.TargetPos.Y - stakeData.StakePos.Y).ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                        m_Report.AddCell(ReportCellDataType.Number, (stakeData.TargetPos.X - stakeData.StakePos.X).ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                     }
-                    m_Report.AddCell(ReportCellDataType.NUMBER, (stakeData.TargetPos.Z.Value - stakeData.StakePos.Z.Value).ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.Number, (stakeData.TargetPos.Z.Value - stakeData.StakePos.Z.Value).ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
                 }
-                m_Report.AddCell(ReportCellDataType.NUMBER, E.ToString(), oStyleEpoch, 6, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.NUMBER, Sat.ToString(), oStyleEpoch, 6, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.NUMBER, PDOP.ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 9, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.NUMBER, (HRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.NUMBER, (VRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.Number, E.ToString(), oStyleEpoch, 6, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.Number, Sat.ToString(), oStyleEpoch, 6, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.Number, PDOP.ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 9, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.Number, (HRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.Number, (VRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.All);
                 }
             catch
                 {
@@ -1302,35 +1302,35 @@ namespace MIRITIA.ImportExport
             ReportStyle oStyleNumberOrigTime = m_Report.Data.Styles[6];
             m_Report.AddRow(true);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 25);
-            m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 32);
-            m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 25);
-            m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 25);
-            m_Report.AddCell(ReportCellDataType.STRING, "Punkty niedostepne: 2 odleglosci", oStyleHeader, 150);
+            m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 25);
+            m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 32);
+            m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 25);
+            m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 25);
+            m_Report.AddCell(ReportCellDataType.String, "Punkty niedostepne: 2 odleglosci", oStyleHeader, 150);
             m_Report.AddRow(true);
 
             // Titles for the HIDE points
-            m_Report.AddCell(ReportCellDataType.STRING, "", oStyleNumberOrigTime, 25, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "t", oStyleNumberOrigTime, 32, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "Punkt A", oStyleNumberOrigTime, 25, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "Punkt B", oStyleNumberOrigTime, 25, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "Odl. A", oStyleNumberOrigTime, 14, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "Odl. B", oStyleNumberOrigTime, 14, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "Polozenie", oStyleNumberOrigTime, 24, 0, 0, ReportCellBorder.ALL);
+            m_Report.AddCell(ReportCellDataType.String, "", oStyleNumberOrigTime, 25, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "t", oStyleNumberOrigTime, 32, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "Punkt A", oStyleNumberOrigTime, 25, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "Punkt B", oStyleNumberOrigTime, 25, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "Odl. A", oStyleNumberOrigTime, 14, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "Odl. B", oStyleNumberOrigTime, 14, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "Polozenie", oStyleNumberOrigTime, 24, 0, 0, ReportCellBorder.All);
             if (m_bOrderXY)
                 {
-                m_Report.AddCell(ReportCellDataType.STRING, m_sEastName, oStyleNumberOrigTime, 19, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, m_sNorthName, oStyleNumberOrigTime, 19, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, m_sEastName, oStyleNumberOrigTime, 19, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, m_sNorthName, oStyleNumberOrigTime, 19, 0, 0, ReportCellBorder.All);
                 }
             else
                 {
-                m_Report.AddCell(ReportCellDataType.STRING, m_sNorthName, oStyleNumberOrigTime, 19, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, m_sEastName, oStyleNumberOrigTime, 19, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, m_sNorthName, oStyleNumberOrigTime, 19, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, m_sEastName, oStyleNumberOrigTime, 19, 0, 0, ReportCellBorder.All);
                 }
-            m_Report.AddCell(ReportCellDataType.STRING, m_sElevName, oStyleNumberOrigTime, 14, 0, 0, ReportCellBorder.ALL);
+            m_Report.AddCell(ReportCellDataType.String, m_sElevName, oStyleNumberOrigTime, 14, 0, 0, ReportCellBorder.All);
 
-            m_Report.AddCell(ReportCellDataType.STRING, "RMS2D", oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "RMS1D", oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.ALL);
+            m_Report.AddCell(ReportCellDataType.String, "RMS2D", oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "RMS1D", oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.All);
             }
 
         private void WriteMeasureHiddenRowGPSDistDist(string sPointName, DateTime dtaMeas, string sPointA, string sPointB,
@@ -1347,39 +1347,39 @@ namespace MIRITIA.ImportExport
 
                 m_Report.AddRow(true);
                 if (sPointName.Length > 16)
-                    m_Report.AddCell(ReportCellDataType.STRING, sPointName.Substring(0, 16), oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, sPointName.Substring(0, 16), oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
                 else
-                    m_Report.AddCell(ReportCellDataType.STRING, sPointName, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, sPointName, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
 
                 string sDateMeasure = dtaMeas.ToLocalTime().ToString("yyyy-MM-dd") + " " + dtaMeas.ToLocalTime().ToString("HH:mm:ss");
-                m_Report.AddCell(ReportCellDataType.STRING, sDateMeasure, oStyleNameOrigWith, 32, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, sDateMeasure, oStyleNameOrigWith, 32, 0, 0, ReportCellBorder.All);
 
-                m_Report.AddCell(ReportCellDataType.STRING, sPointA, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, sPointB, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.NUMBER, dDistFromA.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.NUMBER, dDistFromB.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, sPointA, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, sPointB, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.Number, dDistFromA.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.Number, dDistFromB.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
 
                 // Negative values print as left of AB. Zero and positive values print as right of
                 // AB.
                 if (iPosToLineAB < 0)
-                    m_Report.AddCell(ReportCellDataType.STRING, "Lewo od AB", oStyleNameOrigWith, 24, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, "Lewo od AB", oStyleNameOrigWith, 24, 0, 0, ReportCellBorder.All);
                 else
-                    m_Report.AddCell(ReportCellDataType.STRING, "Prawo od AB", oStyleNameOrigWith, 24, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, "Prawo od AB", oStyleNameOrigWith, 24, 0, 0, ReportCellBorder.All);
 
                 if (m_bOrderXY)
                 {
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.Number, dX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.Number, dY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.Number, dY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.Number, dX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                 }
-                m_Report.AddCell(ReportCellDataType.NUMBER, dZ.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.Number, dZ.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
 
-                m_Report.AddCell(ReportCellDataType.NUMBER, (dHRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.NUMBER, (dVRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.Number, (dHRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.Number, (dVRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.All);
                 }
             catch
                 {
@@ -1455,35 +1455,35 @@ namespace MIRITIA.ImportExport
             ReportStyle oStyleNumberOrigTime = m_Report.Data.Styles[7];
             m_Report.AddRow(true);
             m_Report.AddRow(true);
-            m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 25);
-            m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 32);
-            m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 25);
-            m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 25);
-            m_Report.AddCell(ReportCellDataType.STRING, "Punkty niedostepne: odciêta i rzêdna", oStyleHeader, 150);
+            m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 25);
+            m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 32);
+            m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 25);
+            m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 25);
+            m_Report.AddCell(ReportCellDataType.String, "Punkty niedostepne: odciêta i rzêdna", oStyleHeader, 150);
             m_Report.AddRow(true);
 
             // Titles for the HIDE points
-            m_Report.AddCell(ReportCellDataType.STRING, "", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "t", oStyleTitleMeas, 32, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "Punkt A", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "Punkt B", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "Odciêta", oStyleTitleMeas, 14, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "Rzêdna", oStyleTitleMeas, 14, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "Polozenie", oStyleTitleMeas, 24, 0, 0, ReportCellBorder.ALL);
+            m_Report.AddCell(ReportCellDataType.String, "", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "t", oStyleTitleMeas, 32, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "Punkt A", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "Punkt B", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "Odciêta", oStyleTitleMeas, 14, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "Rzêdna", oStyleTitleMeas, 14, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "Polozenie", oStyleTitleMeas, 24, 0, 0, ReportCellBorder.All);
             if (m_bOrderXY)
                 {
-                m_Report.AddCell(ReportCellDataType.STRING, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
                 }
             else
                 {
-                m_Report.AddCell(ReportCellDataType.STRING, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
                 }
-            m_Report.AddCell(ReportCellDataType.STRING, m_sElevName, oStyleTitleMeas, 14, 0, 0, ReportCellBorder.ALL);
+            m_Report.AddCell(ReportCellDataType.String, m_sElevName, oStyleTitleMeas, 14, 0, 0, ReportCellBorder.All);
 
-            m_Report.AddCell(ReportCellDataType.STRING, "RMS2D", oStyleTitleMeas, 12, 0, 0, ReportCellBorder.ALL);
-            m_Report.AddCell(ReportCellDataType.STRING, "RMS1D", oStyleTitleMeas, 12, 0, 0, ReportCellBorder.ALL);
+            m_Report.AddCell(ReportCellDataType.String, "RMS2D", oStyleTitleMeas, 12, 0, 0, ReportCellBorder.All);
+            m_Report.AddCell(ReportCellDataType.String, "RMS1D", oStyleTitleMeas, 12, 0, 0, ReportCellBorder.All);
             }
 
         private void WriteMeasureHiddenRowGPSDistOffset(string sPointName, DateTime dtaMeas, string sPointA, string sPointB,
@@ -1501,33 +1501,33 @@ namespace MIRITIA.ImportExport
 
                 m_Report.AddRow(true);
                 if (sPointName.Length > 16)
-                    m_Report.AddCell(ReportCellDataType.STRING, sPointName.Substring(0, 16), oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, sPointName.Substring(0, 16), oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
                 else
-                    m_Report.AddCell(ReportCellDataType.STRING, sPointName, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, sPointName, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
 
                 string sDateMeasure = dtaMeas.ToLocalTime().ToString("yyyy-MM-dd") + " " + dtaMeas.ToLocalTime().ToString("HH:mm:ss");
-                m_Report.AddCell(ReportCellDataType.STRING, sDateMeasure, oStyleNameOrigWith, 32, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, sDateMeasure, oStyleNameOrigWith, 32, 0, 0, ReportCellBorder.All);
 
-                m_Report.AddCell(ReportCellDataType.STRING, sPointA, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, sPointB, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.NUMBER, dDistFromA.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.NUMBER, dDistFromB.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, sPointA, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, sPointB, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.Number, dDistFromA.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.Number, dDistFromB.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
 
-                m_Report.AddCell(ReportCellDataType.STRING, "Prawo od AB", oStyleNameOrigWith, 24, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, "Prawo od AB", oStyleNameOrigWith, 24, 0, 0, ReportCellBorder.All);
                 if (m_bOrderXY)
                 {
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.Number, dX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.Number, dY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.Number, dY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.Number, dX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                 }
-                m_Report.AddCell(ReportCellDataType.NUMBER, dZ.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.Number, dZ.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
 
-                m_Report.AddCell(ReportCellDataType.STRING, (dHRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.ALL);
-                m_Report.AddCell(ReportCellDataType.STRING, (dVRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, (dHRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.All);
+                m_Report.AddCell(ReportCellDataType.String, (dVRMS * 1000).ToString("F1", Common.nfs.nfi), oStyleNumberOrigTime, 12, 0, 0, ReportCellBorder.All);
                 }
             catch
                 {
@@ -1680,8 +1680,8 @@ namespace MIRITIA.ImportExport
                                 bFirstItem = false;
                                 m_Report.AddRow(true);
                                 m_Report.AddRow(true);
-                                m_Report.AddCell(ReportCellDataType.STRING, "", oStyleData, 25);
-                                m_Report.AddCell(ReportCellDataType.STRING, "Wykaz uœrednionych wspó³rzêdnych p³askich i wysokoœci", oStyleHeader, 200);
+                                m_Report.AddCell(ReportCellDataType.String, "", oStyleData, 25);
+                                m_Report.AddCell(ReportCellDataType.String, "Wykaz uœrednionych wspó³rzêdnych p³askich i wysokoœci", oStyleHeader, 200);
                                 }
 
                             // Write columns header
@@ -1711,29 +1711,29 @@ namespace MIRITIA.ImportExport
                 ReportStyle oStyleNumberOrigTime = m_Report.Data.Styles[7];
 
                 m_Report.AddRow(true);
-                m_Report.AddCell(ReportCellDataType.STRING, "Nr", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, "Nr", oStyleTitleMeas, 25, 0, 0, ReportCellBorder.All);
                 if (m_bOrderXY)
                 {
-                    m_Report.AddCell(ReportCellDataType.STRING, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    m_Report.AddCell(ReportCellDataType.STRING, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, m_sNorthName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, m_sEastName, oStyleTitleMeas, 19, 0, 0, ReportCellBorder.All);
                 }
-                m_Report.AddCell(ReportCellDataType.STRING, m_sElevName, oStyleTitleMeas, 14, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, m_sElevName, oStyleTitleMeas, 14, 0, 0, ReportCellBorder.All);
                 if (m_bOrderXY)
                 {
-                    m_Report.AddCell(ReportCellDataType.STRING, m_sEastName, oStyleTitleMeas, 12, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, m_sNorthName, oStyleTitleMeas, 12, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, m_sEastName, oStyleTitleMeas, 12, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, m_sNorthName, oStyleTitleMeas, 12, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    m_Report.AddCell(ReportCellDataType.STRING, m_sNorthName, oStyleTitleMeas, 12, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.STRING, m_sEastName, oStyleTitleMeas, 12, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.String, m_sNorthName, oStyleTitleMeas, 12, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.String, m_sEastName, oStyleTitleMeas, 12, 0, 0, ReportCellBorder.All);
                 }
-                m_Report.AddCell(ReportCellDataType.STRING, "odch." + m_sElevName, oStyleTitleMeas, 12, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, "odch." + m_sElevName, oStyleTitleMeas, 12, 0, 0, ReportCellBorder.All);
                 }
             catch
                 {
@@ -1820,30 +1820,30 @@ namespace MIRITIA.ImportExport
                         dDeltaX = rpPointPos.X - dAvgX;
                         dDeltaY = rpPointPos.Y - dAvgY;
                         dDeltaZ = rpPointPos.Z.Value - dAvgZ;
-                        m_Report.AddCell(ReportCellDataType.STRING, sName, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.String, sName, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
                         if (m_bOrderXY)
                         {
-                            m_Report.AddCell(ReportCellDataType.NUMBER, rpPointPos.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                            m_Report.AddCell(ReportCellDataType.NUMBER, rpPointPos.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                            m_Report.AddCell(ReportCellDataType.Number, rpPointPos.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                            m_Report.AddCell(ReportCellDataType.Number, rpPointPos.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                         }
                         else
                         {
-                            m_Report.AddCell(ReportCellDataType.NUMBER, rpPointPos.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                            m_Report.AddCell(ReportCellDataType.NUMBER, rpPointPos.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                            m_Report.AddCell(ReportCellDataType.Number, rpPointPos.Y.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                            m_Report.AddCell(ReportCellDataType.Number, rpPointPos.X.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                         }
-                        m_Report.AddCell(ReportCellDataType.NUMBER, rpPointPos.Z.Value.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.Number, rpPointPos.Z.Value.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
 
                         if (m_bOrderXY)
                         {
-                            m_Report.AddCell(ReportCellDataType.NUMBER, dDeltaX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.ALL);
-                            m_Report.AddCell(ReportCellDataType.NUMBER, dDeltaY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.ALL);
+                            m_Report.AddCell(ReportCellDataType.Number, dDeltaX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.All);
+                            m_Report.AddCell(ReportCellDataType.Number, dDeltaY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.All);
                         }
                         else
                         {
-                            m_Report.AddCell(ReportCellDataType.NUMBER, dDeltaY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.ALL);
-                            m_Report.AddCell(ReportCellDataType.NUMBER, dDeltaX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.ALL);
+                            m_Report.AddCell(ReportCellDataType.Number, dDeltaY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.All);
+                            m_Report.AddCell(ReportCellDataType.Number, dDeltaX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.All);
                         }
-                        m_Report.AddCell(ReportCellDataType.NUMBER, dDeltaZ.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.ALL);
+                        m_Report.AddCell(ReportCellDataType.Number, dDeltaZ.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 12, 0, 0, ReportCellBorder.All);
 
 
                         m_Report.AddRow(true);
@@ -1851,20 +1851,20 @@ namespace MIRITIA.ImportExport
                         }
                     }
 
-                m_Report.AddCell(ReportCellDataType.STRING, sPointName, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, sPointName, oStyleNameOrigWith, 25, 0, 0, ReportCellBorder.All);
                 if (m_bOrderXY)
                 {
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dAvgX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dAvgY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.Number, dAvgX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.Number, dAvgY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                 }
                 else
                 {
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dAvgY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
-                    m_Report.AddCell(ReportCellDataType.NUMBER, dAvgX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.ALL);
+                    m_Report.AddCell(ReportCellDataType.Number, dAvgY.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
+                    m_Report.AddCell(ReportCellDataType.Number, dAvgX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
                 }
-                m_Report.AddCell(ReportCellDataType.NUMBER, dAvgZ.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.Number, dAvgZ.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
                 // This marker matches the "*" averaged-point entry in the legend.
-                m_Report.AddCell(ReportCellDataType.STRING, " (punkt uśredniony)", oStyleNameOrigWith, 36, 0, 0, ReportCellBorder.ALL);
+                m_Report.AddCell(ReportCellDataType.String, " (punkt uśredniony)", oStyleNameOrigWith, 36, 0, 0, ReportCellBorder.All);
 
                 m_Report.AddRow(true);
 

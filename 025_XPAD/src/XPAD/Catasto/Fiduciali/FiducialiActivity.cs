@@ -22,7 +22,6 @@ using MIRITIA.Instruments.GPS;
 using MIRITIA.Core;
 
 using XPAD.MAP;
-using XPAD.Catasto.Common;
 using XPAD.Instruments;
 
 using Surveying;

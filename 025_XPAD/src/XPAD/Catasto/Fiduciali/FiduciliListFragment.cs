@@ -15,26 +15,9 @@ using Android.Support.V4.App;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 
-using Credo.Core.Data;
 using MIRITIA.Core;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.AO;
-using MIRITIA.Alert;
-using MIRITIA.Alert.UI;
-using MIRITIA.GIS.CoordinateSystems.PreferenceDialogs;
-using MIRITIA.GIS.CoordinateSystems;
-using MIRITIA.GIS.Map;
-using MIRITIA.GIS.Map.UI;
-using MIRITIA.GIS.Map.Offline;
-using MIRITIA.GPS;
-using MIRITIA.GPS.NMEA;
-using MIRITIA.GPS.Listenring.UI;
-using MIRITIA.Workflow.Library.PreferenceDialogs;
-using XPAD.MyGPS;
-using XPAD.Catasto.Database;
-using XPAD.Datatypes;
-using XPAD.GUI;
 
 namespace XPAD.Catasto.Fiduciali
 {

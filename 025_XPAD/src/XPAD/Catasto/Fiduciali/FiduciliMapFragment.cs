@@ -22,11 +22,9 @@ using Osmdroid.Util;
 using MIRITIA.Components.UI;
 using MIRITIA.GMaps.WMS;
 using Osmdroid.Api;
-using Osmdroid.Views.Overlay.Infowindow;
 using MIRITIA.GMaps.Clustering;
-using Android.Support.V4.Content;
-using MIRITIA.XDostation;
 using static MIRITIA.GMaps.OsmMapViewer;
+using FiduciliMode = XPAD.Catasto.TypeSearchPF; // the search mode, also named TypeSearchPF on FiducialiActivity
 
 namespace XPAD.Catasto.Fiduciali
 {

@@ -1,6 +1,5 @@
 using System;
 
-using XPAD.Fiduciali;
 
 using Android.Graphics;
 using MIRITIA.GMaps;

@@ -12,10 +12,8 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 
-using XPadBase;
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.ApplicationState;
 
 namespace XPAD.Catasto.Misurate
 {

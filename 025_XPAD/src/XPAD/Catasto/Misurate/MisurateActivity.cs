@@ -8,9 +8,9 @@ using Android.Widget;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using MIRITIA.Dialogs;
-using XPAD.Properties;
 using XPAD.Survey;
 using Surveying;
+using Utils = MIRITIA.Core.Utils; // also the name of a class in MIRITIA.Components.UI
 
 namespace XPAD.Catasto.Misurate
 {

@@ -10,7 +10,6 @@ using MIRITIA;
 using MIRITIA.Components.UI;
 
 using Android.Views.InputMethods;
-using MIRITIA.PhotoCamera;
 using XPAD.Survey;
 
 namespace XPAD.Catasto.Misurate

@@ -13,6 +13,7 @@ using MIRITIA.Core;
 using MIRITIA.Dialogs;
 using MIRITIA.Components.UI;
 using Surveying;
+using Utils = MIRITIA.Core.Utils; // also the name of a class in MIRITIA.Components.UI
 
 namespace XPAD.Catasto.Misurate
 {
