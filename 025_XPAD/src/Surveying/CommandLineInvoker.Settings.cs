@@ -2,8 +2,8 @@ namespace Surveying
 {
     /// <summary>
     /// The job's settings and sub-document lists that the exporters, the CAD and the survey
-    /// screens read: CAD settings, the survey settings (SurveyConfig; GpsSettings for the GNSS
-    /// survey), the line types, the surfaces and the external documents.
+    /// screens read: units and formats (LineStore), CAD settings, the survey settings (SurveyConfig;
+    /// GpsSettings for the GNSS survey), the line types, the surfaces and the external documents.
     /// </summary>
     public partial class CommandLineInvoker
     {
@@ -14,8 +14,17 @@ namespace Surveying
         public XPAD.Document.SubDocuments Surfaces;
         public XPAD.Document.SubDocuments ExternalDocuments;
 
+        /// <summary>The job's record file, which the import passes and the topo updates read.</summary>
+        private RecordFile reader;
+
+        /// <summary>The job's units and formats, under the name the settings screens use.</summary>
+        public MeasurementSettings DocumentSettings { get { return LineStore; } }
+
         public CommandLineInvoker()
         {
+            LineStore = new MeasurementSettings();
+            modifiedPoints = new System.Collections.Generic.List<XPAD.Document.ModifiedTopoPoint>();
+            pointIds = new System.Collections.Generic.List<uint>();
             SurveyConfig = new XPAD.Survey.SurveySettings(this);
             GpsSettings = new XPAD.Survey.SurveySettings(this);
             Surfaces = new XPAD.Document.SubDocuments(this);

@@ -5,7 +5,6 @@ using Android.Gms.Maps.Model;
 using MIRITIA.Cad;
 using MIRITIA.Chart;
 using MIRITIA.GMaps;
-using XPAD.Document;
 
 namespace Surveying
 {

@@ -13,9 +13,13 @@ namespace Surveying
 
         public SurveySettings2 Units;
         public ShortMatrix Precision;
-        public XPAD.Document.Coordinates Coordinates;
+        public XPAD.Document.Coordinates Coordinates = new XPAD.Document.Coordinates();
         public ReportHeader Report;
         public XPAD.Document.PicPointSettings PicPoints;
+        // The screens read the coordinate names and the picture point options under these names.
+        public XPAD.Document.Coordinates CoordinateOptions { get { return Coordinates; } }
+        public XPAD.Document.Coordinates CoordinateNames { get { return Coordinates; } }
+        public XPAD.Document.PicPointSettings PicPointOptions { get { return PicPoints; } }
         private string[] _strings;
 
         public MeasurementSettings()
@@ -407,6 +411,11 @@ namespace Surveying
         public string FormatDistanceAlt(double dist, bool hideExtDist)
         {
             return Maths.DistanceToString(dist, Units.Units, (int)Precision.M13, hideExtDist);
+        }
+
+        public string FormatHeight(double height)
+        {
+            return FormatElevation(height);
         }
 
         public string FormatElevation(double dist)

@@ -7,7 +7,7 @@ using Android.Support.V4.View;
 using Android.Views;
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using System;
 using Uri = Android.Net.Uri;
 

@@ -10,13 +10,10 @@ using Android.Views;
 using Android.Widget;
 using Android.OS;
 using MIRITIA;
-using MIRITIA.IO;
 using MIRITIA.Cad;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.DateTime;
 using MIRITIA.Dialogs;
-using MIRITIA.XDialogs;
 using Surveying;
 
 namespace XPAD.CAD

@@ -2,7 +2,7 @@ using Android.OS;
 using Android.Widget;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.QuickActionWidget;
+using static MIRITIA.Components.UI.QuickActionWidget;
 using MIRITIA.Core;
 using System;
 using System.Collections.Generic;

@@ -10,9 +10,7 @@ namespace XPAD.CAD
     using MIRITIA.Components.UI;
     using MIRITIA.Core;
     using Surveying;
-    using XPAD.Parser;
     using XPAD.Survey;
-    using XPAD.XCAD4D;
 
     public partial class XCad4DActivity : BaseActivity, MIRITIA.Components.UI.ToolBar.IOnBarListener, MIRITIA.Components.UI.QuickActionWidget.IOnQuickActionClickListener
     {

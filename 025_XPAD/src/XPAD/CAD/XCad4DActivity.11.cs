@@ -4,7 +4,7 @@ using Android.Views;
 using Android.Widget;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.Dialogs;
+using static MIRITIA.Components.UI.Dialogs;
 using MIRITIA.Core;
 using Surveying;
 using XPAD.Survey;

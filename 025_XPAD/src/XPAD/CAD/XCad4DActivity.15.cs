@@ -4,25 +4,12 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.QuickActionWidget;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.QuickActionWidget;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Core;
-using MIRITIA.Core.Interop;
-using MIRITIA.Phsl.Data.Implementation.Model;
-using MIRITIA.Phsl.Data.Implementation.Transaction;
 using Surveying;
 using XPAD.CAD;
-using XPAD.CAD.Button;
-using XPAD.CAD.ControlBar;
-using XPAD.CAD.DragAndDrop;
-using XPAD.CAD.Notification;
-using XPAD.CommandManager;
-using XPAD.CommandManager.Interfaces;
-using XPAD.Compatibility;
-using XPAD.Core;
-using XPAD.Models;
 using XPAD.Survey;
-using XPAD.WorkSession;
 
 namespace XPAD.CAD
 {

@@ -13,28 +13,12 @@ using Android.Widget;
 using Android.Net.Wifi;
 using Android.Media;
 
-using MIRITIA.Components.UI.QuadView;
-using MIRITIA.Components.UI.CADDraw;
 
 using MIRITIA;
 using MIRITIA.Components.UI;
-using MIRITIA.Graphics.Drawing.GDI;
-using MIRITIA.Graphics.Geometry;
-using MIRITIA.IO;
-using MIRITIA.IO.RSeek;
-using MIRITIA.Stats.Normalisation;
 
-using MIRITIA.GoogleMaps;
-using MIRITIA.Android;
 using MIRITIA.Core;
-using MIRITIA.Drawing;
-using MIRITIA.SRS2D;
-using MIRITIA.Android.GDI;
-using MIRITIA.GoogleMaps.MapTypes;
-using MIRITIA.GoogleMaps.TileGoogleProvider;
 
-using MIRITIA.Drawing.Layouts;
-using MIRITIA.Drawing.Tables;
 using XPAD;
 using Surveying;
 

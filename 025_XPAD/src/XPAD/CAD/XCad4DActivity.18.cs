@@ -8,8 +8,8 @@ using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.QuickActionWidget;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.QuickActionWidget;
+using static MIRITIA.Components.UI.ToolBar;
 using XPAD.Survey;
 using Surveying;
 

@@ -12,11 +12,10 @@ using MIRITIA.Components.UI;
 using XPAD.Survey;
 using MIRITIA.Cad;
 using Android.Text;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.UI.QuickActionWidget;
+using static MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.QuickActionWidget;
 using Android.Views.InputMethods;
 using Java.Util;
-using XPAD.Localization;
 using Surveying;
 
 namespace  XPAD.CAD

@@ -1,11 +1,11 @@
 using Android.Widget;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using System;
 using MIRITIA.Core;
 using XPAD.Survey;
 using Android.OS;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.QuickActionWidget;
+using static MIRITIA.Components.UI.QuickActionWidget;
 using Android.Views;
 using Surveying;
 namespace XPAD.CAD

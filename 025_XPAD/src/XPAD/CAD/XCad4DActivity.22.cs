@@ -23,21 +23,15 @@ using Java.Util;
 
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.UI.QuickActionWidget;
+using static MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.QuickActionWidget;
 using MIRITIA.Cad;
-using MIRITIA.Cad.DxfLib;
 using MIRITIA.Core;
 using MIRITIA.Update;
 using MIRITIA.Cloud;
 using MIRITIA.Cloud.DropBox;
-using MIRITIA.License;
 
-using XPAD.Entities;
-using XPAD.ImpExp;
 using XPAD.Survey;
-using XPAD.Contest;
-using XPAD.Cloud.Collaborative;
 
 using Surveying;
 

@@ -9,18 +9,14 @@ namespace XPAD.CAD
     using Android.Views;
     using MIRITIA.Cad;
     using MIRITIA.Core;
-    using MIRITIA.Core.Serialize;
     using MIRITIA.Components.UI;
-    using MIRITIA.Components.UI.ToolBar;
-    using MIRITIA.Components.UI.QuickActionWidget;
-    using MIRITIA.Components.UI.MapWidget;
-    using MIRITIA.Components.Core;
+    using static MIRITIA.Components.UI.ToolBar;
+    using static MIRITIA.Components.UI.QuickActionWidget;
     using MIRITIA.Instruments;
     using Android.Content;
     using MIRITIA.Components;
     using Java.Lang;
     using Android.Text.Method;
-    using MIRITIA.Components.UI.SnapOption;
     using Surveying;
 
 

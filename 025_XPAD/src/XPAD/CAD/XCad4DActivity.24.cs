@@ -9,7 +9,7 @@ using Android.Widget;
 using MIRITIA.Cad;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
-using MIRITIA.Components.UI.QuickActionWidget;
+using static MIRITIA.Components.UI.QuickActionWidget;
 using Surveying;
 using XPAD.Survey;
 

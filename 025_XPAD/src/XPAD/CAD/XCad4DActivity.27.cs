@@ -9,7 +9,6 @@ using Android.Util;
 
 using MIRITIA.Core;
 using MIRITIA.Monitor;
-using MIRITIA.Monitor.ControlsAndViews;
 using MIRITIA.Collaborative;
 
 using Android.Graphics.Drawables;

@@ -8,9 +8,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using XPAD.PubNub;
 using MIRITIA.Components.UI;
-using MIRITIA.Cad.Db;
 using Surveying;
 
 namespace XPAD.CAD

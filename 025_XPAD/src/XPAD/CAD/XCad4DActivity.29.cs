@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 
 using Android.OS;
-using Com.Google.Android.Gms.Maps;
-using Com.Google.Android.Gms.Maps.Model;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;

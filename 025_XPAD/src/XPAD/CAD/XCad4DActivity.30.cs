@@ -6,14 +6,11 @@ using Android.Content;
 using Android.OS;
 using Android.Support.V4.Widget;
 using MIRITIA.Cad;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.QuickActionWidget;
-using MIRITIA.Cad.Layers;
-using MIRITIA.Components.UI.Canvas;
+using static MIRITIA.Components.UI.QuickActionWidget;
 using MIRITIA.Collaborative;
 using MIRITIA.Core;
-using MIRITIA.Updates;
 using Surveying;
 using XPAD.Survey;
 

@@ -15,8 +15,6 @@
 #endif
 
 #if CAMOK
-using MIRITIA.Camera;
-using MIRITIA.Camera.Android;
 #endif
 
 using Android.App;
@@ -30,17 +28,12 @@ using Android.Text;
 
 using MIRITIA;
 using MIRITIA.Core;
-using MIRITIA.CAD;
-using MIRITIA.Core.Geometry;
-using MIRITIA.Controllers;
 using MIRITIA.Components;
-using MIRITIA.Components.Android;
 using MIRITIA.Components.UI;
 
 using XPAD.Survey;
 using XPADImpExp;
 using Android.Gms.Location;
-using PbfMapLibrary;
 using System.Collections.Generic;
 using System.Threading;
 

@@ -15,20 +15,17 @@ using Android.Util;
 using Android.Gms.Maps.Model;
 
 using MIRITIA.Components.UI;
+using static MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.QuickActionWidget;
 using MIRITIA.Cad;
-using MIRITIA.Dxf.CAD;
 using TorveNo;
 using MIRITIA.Core;
 using MIRITIA.GMaps;
 using MIRITIA.Dialogs;
 using MIRITIA.Instruments;
 using MIRITIA.Monitor;
-using MIRITIA.Modelling;
 using MIRITIA.Components;
 using MIRITIA.Collaborative;
-using MIRITIA.Cad.EntityEditor;
-using MIRITIA.Map.MAP_Entities;
-using LSENGProject;
 using Surveying;
 
 namespace XPAD.CAD

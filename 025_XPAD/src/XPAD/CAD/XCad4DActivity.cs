@@ -10,8 +10,8 @@ using Android.Widget;
 
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.ToolBar;
-using MIRITIA.Components.UI.QuickActionWidget;
+using static MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.QuickActionWidget;
 using MIRITIA.GMaps;
 
 using MIRITIA.Cad;

@@ -16,8 +16,8 @@ using Android.Support.V4.View;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.QuickActionWidget;
-using MIRITIA.Components.UI.ToolBar;
+using static MIRITIA.Components.UI.QuickActionWidget;
+using static MIRITIA.Components.UI.ToolBar;
 
 using XPAD.Survey;
 

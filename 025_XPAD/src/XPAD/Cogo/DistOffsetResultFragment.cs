@@ -61,7 +61,7 @@ namespace XPAD.Cogo
         internal void ShowResults()
         {
             XYZPoint point = owner.NewPoint;
-            if (view == null || point == null) return;
+            if (view == null) return;
 
             if (document.Formatting.CoordinateOptions.CoordOrderXY)
             {

@@ -4,7 +4,7 @@ namespace XPAD.Document
     /// How the job names and orders coordinates (MeasurementSettings.Coordinates): the names of
     /// the east, north and elevation axes, whether X comes before Y, and the axes' orientation.
     /// </summary>
-    public struct Coordinates
+    public class Coordinates
     {
         public bool CoordOrderXY;
         public string EastName;

@@ -11,7 +11,6 @@ using Android.Widget;
 using Android.Views.InputMethods;
 using Android.Graphics;
 
-using XPad;
 using nfs = MIRITIA.Core.Common.nfs;
 using MIRITIA;
 

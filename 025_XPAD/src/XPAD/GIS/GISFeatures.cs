@@ -1,6 +1,4 @@
 using MIRITIA.Core;
-using MIRITIA.Xml;
-using MIRITIAXml;
 using Surveying;
 using System;
 using System.Collections;
@@ -8,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using XPAD.Survey;
-using XPADXml;
 
 namespace XPAD.GIS {
    /// <summary>

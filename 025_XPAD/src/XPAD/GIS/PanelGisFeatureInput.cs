@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Util;
 using Android.Widget;
 using Android.Text;
-using GraphView;
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
 using MIRITIA.Instruments;

@@ -10,9 +10,7 @@ using MIRITIA.Communication;
 using MIRITIA.Instruments.GPS;
 using Newtonsoft.Json;
 using PubNubMessaging.Core;
-using SharedLibraryXamarin;
 using Surveying;
-using XPAD.Image;
 using XPAD.Survey;
 using XPAD.Surfaces;
 

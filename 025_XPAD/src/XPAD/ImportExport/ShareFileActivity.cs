@@ -25,6 +25,8 @@ namespace XPAD.ImportExport
 {
     [Activity(Label = "ShareFile")]
     public class ShareFileActivity : BaseTabFormActivity, ToolBar.IOnBarListener {
+        // The styles of MIRITIA.Core.Common (the name is also the type's, which the usings bring in too).
+        static StyleManager StyleManager { get { return Common.StyleManager; } }
         public const string PARAM_SHARE_TITLE = "_title";
         public const string PARAM_SHARE_COPYFILE = "_copy";
         public const string PARAM_SHARE_EXT = "_ext";

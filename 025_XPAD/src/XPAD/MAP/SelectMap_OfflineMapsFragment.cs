@@ -16,8 +16,7 @@ using static MIRITIA.Messages;
 using static MIRITIA.Core.Common;
 using static MIRITIA.Components.UI.Utils;
 using static MIRITIA.Components.UI.PopupWindows;
-using static XPAD.MAP.XPadConfigApp;
-using static XPAD.MAP.MainActivity;
+using static XPAD.MainActivity;
 using PopupMenu = MIRITIA.Components.UI.PopupMenu;
 
 namespace XPAD.MAP

@@ -14,7 +14,6 @@ using MIRITIA.Components.UI;
 using static MIRITIA.Components.UI.PopupWindows;
 using PopupMenu = MIRITIA.Components.UI.PopupMenu;
 
-using AppResources = MIRITIA.Localization.Properties.Resources;
 
 using Surveying;
 

@@ -303,11 +303,11 @@ namespace XPAD.Roads
                         {
                             // A position of -1 means the editor sent no index back, and the result
                             // is then ignored apart from clearing the temp list.
-                            var position = data.GetIntExtra(TemplateActivity.PARM_POSITION,-1);
+                            var position = data.GetIntExtra(TemplateActivity.PARAM_TEMPLATE_INDEX,-1);
 
                             if(position >= 0)
                             {
-                                var oldtemplateName = data.GetStringExtra(TemplateActivity.PARM_TEMPLATE);
+                                var oldtemplateName = data.GetStringExtra(TemplateActivity.PARAM_TEMPLATE_OLDNAME);
 
                                 // The old stored entry is deleted before the new one is saved, so
                                 // renaming does not leave the old name behind. If the name is
@@ -476,7 +476,7 @@ namespace XPAD.Roads
             Doc.TempSectionTemplates.Add(template);
 
             var intent = new A.Content.Intent(this, typeof(TemplateActivity));
-            var pIntent = intent.PutExtra(TemplateActivity.PARM_POSITION, pos);
+            var pIntent = intent.PutExtra(TemplateActivity.PARAM_TEMPLATE_INDEX, pos);
 
             this.StartActivityForResult(intent, cTemplateCreateEditTemplate);
         }

@@ -181,10 +181,10 @@ namespace XPAD.Roads
             if (requestCode == RequestEditVertex)
             {
                 // A cancelled result is ignored, leaving the template as it was.
-                if ((int)resultCode == Result_Ok)
+                if (resultCode == Result.Ok)
                 {
-                    int index = data.GetIntExtra(PARAM_TEMPLATEVERTEX_INDEX, -1);
-                    TemplateVertex v = data.GetSerializableExtra(PARAM_TEMPLATEVERTEX) as TemplateVertex;
+                    int index = data.GetIntExtra(VertexActivity.PARAM_VERTEX_INDEX, -1);
+                    TemplateVertex v = data.GetSerializableExtra(VertexActivity.PARAM_VERTEX_OBJ) as TemplateVertex;
                     // An index of -1, past the end of the list, or a missing vertex leaves the
                     // list unchanged.
                     if (index >= 0)
@@ -202,11 +202,11 @@ namespace XPAD.Roads
             }
             else if (requestCode == RequestAddVertex)
             {
-                if ((int)resultCode == Result_Ok)
+                if (resultCode == Result.Ok)
                 {
                     // A hard cast here, unlike the edit branch, so an extra of another type throws
                     // instead of being skipped.
-                    TemplateVertex v = (TemplateVertex)data.GetSerializableExtra(PARAM_TEMPLATEVERTEX);
+                    TemplateVertex v = (TemplateVertex)data.GetSerializableExtra(VertexActivity.PARAM_VERTEX_OBJ);
                     if (v != null) 
                     {
                         m_template.Vertexes.Add(v);
@@ -236,7 +236,7 @@ namespace XPAD.Roads
                     switch (position)
                         {
                         case 0: //Undo
-                            this.SetResult((Result)Result_Cancel);
+                            this.SetResult(Result.Canceled);
                             this.Finish();
                             break;
                         // Bar position 1 is the save button; see the order in OnCreate.
@@ -254,7 +254,7 @@ namespace XPAD.Roads
                                 // PutExtra returns the same intent, so both extras go into i.
                                 Android.Content.Intent ret = i.PutExtra(PARAM_TEMPLATE_INDEX, m_templateIndex);
                                 Android.Content.Intent ret2 = i.PutExtra(PARAM_TEMPLATE_OLDNAME, this.m_templateOldName);
-                                this.SetResult((Result)Result_Ok, i);
+                                this.SetResult(Result.Ok, i);
                                 this.Finish();
                             }
                             break;

@@ -155,20 +155,20 @@ namespace XPAD.Roads
         private void startEditActivity(int position, TemplateVertex template)
         {
             Intent intent = new Intent(this.activity, typeof(VertexActivity));
-            intent.PutExtra(IntentCommon.POINT_POSITION, position);
+            intent.PutExtra(VertexActivity.PARAM_VERTEX_INDEX, position);
             // The vertex is read again from the list by position, so the template argument does
             // not reach the intent.
-            intent.PutExtra(IntentCommon.PARAMETER_VERTEX, this.activity.m_template.Vertexes[position]);
+            intent.PutExtra(VertexActivity.PARAM_VERTEX_OBJ, this.activity.m_template.Vertexes[position]);
 
-            this.activity.StartActivityForResult(intent, TemplateActivity.INTENT_ADD_EDIT);
+            this.activity.StartActivityForResult(intent, TemplateActivity.RequestEditVertex);
         }
 
         internal void AddVertex()
         {
             // No position extra is passed, and this is how the edit screen can tell an added
-            // vertex from an edited one; both return under the same request code.
+            // vertex from an edited one; an added one returns under RequestAddVertex.
             Intent intent = new Intent(this.activity, typeof(VertexActivity));
-            this.activity.StartActivityForResult(intent, TemplateActivity.INTENT_ADD_EDIT);
+            this.activity.StartActivityForResult(intent, TemplateActivity.RequestAddVertex);
         }
 
         private void delete(int position)

@@ -220,7 +220,7 @@ namespace XPAD.Roads
 
 			if (requestCode == RC_AXIS_TEMPLATE1) {
 				if ((int)resultCode == (int)Result.Ok) {
-					string sRL = data.GetStringExtra (SectionTemplatesActivity.PARAM_SECTION_TEMPLATE_NAME);
+					string sRL = data.GetStringExtra (SectionTemplatesActivity.PARAM_TEMPLATE_NAME);
 					edSectionLeft.EditComponent.Text = sRL;
 					// Choosing a left template also fills an empty right side with the same name,
 					// so one pick gives a complete position. A right side that is already set is
@@ -235,7 +235,7 @@ namespace XPAD.Roads
 			} 
 			else if (requestCode == RC_AXIS_TEMPLATE2) {
 				if ((int)resultCode == (int)Result.Ok) {
-					string sRL = data.GetStringExtra (SectionTemplatesActivity.PARAM_SECTION_TEMPLATE_NAME);
+					string sRL = data.GetStringExtra (SectionTemplatesActivity.PARAM_TEMPLATE_NAME);
 					edSectionRight.EditComponent.Text = sRL;
 					// This mirrors the left-side rule: an empty left side takes the right
 					// template's name, and a left side that is already set is kept.
@@ -255,10 +255,10 @@ namespace XPAD.Roads
 			// The current name is passed to the picker so it can start on that entry. The result
 			// comes back in OnActivityResult under RC_AXIS_TEMPLATE1.
 			Intent intent = new Intent (this, typeof(SectionTemplatesActivity));
-			intent.PutExtra (SectionTemplatesActivity.PARAM_SECTION_TEMPLATE_NAME, edSectionLeft.EditComponent.Text);
+			intent.PutExtra (SectionTemplatesActivity.PARAM_TEMPLATE_NAME, edSectionLeft.EditComponent.Text);
 			// RL_ONLYONE == RL_BOTH compares two distinct constants (0 and 1), so the picker
 			// always receives false for the type flag.
-			intent.PutExtra (SectionTemplatesActivity.PARAM_SECTION_TEMPLATE_TYPERL, RL_ONLYONE == RL_BOTH);
+			intent.PutExtra (SectionTemplatesActivity.PARAM_IS_ADDEDIT, RL_ONLYONE == RL_BOTH);
 			StartActivityForResult (intent, RC_AXIS_TEMPLATE1);
 		}
 			
@@ -267,8 +267,8 @@ namespace XPAD.Roads
 			// This is the right-side counterpart. Its result is told apart from the left side by
 			// RC_AXIS_TEMPLATE2.
 			Intent intent = new Intent (this, typeof(SectionTemplatesActivity));
-			intent.PutExtra (SectionTemplatesActivity.PARAM_SECTION_TEMPLATE_NAME, edSectionRight.EditComponent.Text);
-			intent.PutExtra (SectionTemplatesActivity.PARAM_SECTION_TEMPLATE_TYPERL, RL_ONLYONE == RL_BOTH);
+			intent.PutExtra (SectionTemplatesActivity.PARAM_TEMPLATE_NAME, edSectionRight.EditComponent.Text);
+			intent.PutExtra (SectionTemplatesActivity.PARAM_IS_ADDEDIT, RL_ONLYONE == RL_BOTH);
 			StartActivityForResult (intent, RC_AXIS_TEMPLATE2);
 		}
 

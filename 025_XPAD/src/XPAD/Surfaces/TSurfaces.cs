@@ -5,7 +5,7 @@ namespace XPAD.Surfaces
     /// </summary>
     public class TSurfaces : Document.SubDocuments
     {
-        public TSurfaces(Surveying.ProjectDocument doc) : base(doc)
+        public TSurfaces(Surveying.CommandLineInvoker doc) : base(doc)
         {
 
         }

@@ -6,7 +6,6 @@ using MIRITIA;
 using MIRITIA.Cad;
 using MIRITIA.Core;
 using MIRITIA.GMaps;
-using MIRITIA.Xml;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
 using Surveying;
@@ -305,7 +304,7 @@ namespace XPAD.Surfaces
 			}
 		}
 
-		public override void DxfOut(StreamWriter sw, ProjectDocument docMain, string sDXFFile, bool bDXF3D)
+		public override void DxfOut(StreamWriter sw, CommandLineInvoker docMain, string sDXFFile, bool bDXF3D)
 		{
 		}
 		#endregion

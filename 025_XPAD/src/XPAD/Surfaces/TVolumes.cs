@@ -1,4 +1,3 @@
-using XPAD.Points;
 
 namespace XPAD.Surfaces
 {
@@ -7,7 +6,7 @@ namespace XPAD.Surfaces
     /// </summary>
     public class TVolumes : Document.SubDocuments
     {
-        public TVolumes(Surveying.ProjectDocument doc) : base(doc)
+        public TVolumes(Surveying.CommandLineInvoker doc) : base(doc)
         {
         }
 

@@ -60,7 +60,7 @@ namespace XPAD.Surfaces {
 
         internal string[] Labels;
         
-        internal Surveying.ProjectDocument Project;
+        internal Surveying.CommandLineInvoker Project;
         
         internal MIRITIA.Components.UI.ColorDialog ColorPicker;
         

@@ -14,7 +14,6 @@ using Android.Views.InputMethods;
 using System.Runtime.CompilerServices;
 using System.Diagnostics;
 using XPAD.Survey;
-using XPAD.Model;
 
 namespace XPAD.Surfaces
 {

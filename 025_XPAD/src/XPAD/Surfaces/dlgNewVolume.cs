@@ -26,7 +26,7 @@ namespace XPAD.Surfaces
         private const short BASE_CQ_REF_TO_PLANE = 1;
         private String[] menuMode;
         internal String[] localStrings;
-        internal Surveying.ProjectDocument document;
+        internal Surveying.CommandLineInvoker document;
         private TSurface mSelectedSurface;
         internal dlgNewVolume_TypeFragment typeFragment;
         internal dlgNewVolume_RifFragment rifFragment;

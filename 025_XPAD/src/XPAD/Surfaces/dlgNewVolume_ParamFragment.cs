@@ -2,9 +2,8 @@ using System;
 using Android.Views;
 using Android.Widget;
 using System.Collections;
-using MIRITIA.Core.Common;
+using static MIRITIA.Core.Common;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.Tools;
 using System.Collections.Generic;
 using Android.Support.V4.App;
 

@@ -30,7 +30,7 @@ namespace XPAD.Surfaces
         private PanelComboInput surfaceComboInput;
         private PanelSwitchInput viewSurfaceInput;
 
-        ProjectDocument CSCDocument;
+        Surveying.CommandLineInvoker CSCDocument;
         ArrayList surfaceItems;
         uint surfaceID;
         bool allowDisplay;
@@ -45,7 +45,7 @@ namespace XPAD.Surfaces
 
             // The extra travels as int and is cast back to uint; OK sends it out again as int, so
             // the round trip keeps the bits.
-            surfaceID = (uint)Intent.GetIntExtra(PARAM_SURFACE_ID, ProjectDocument.FIRST_SURFACE);
+            surfaceID = (uint)Intent.GetIntExtra(PARAM_SURFACE_ID, Surveying.CommandLineInvoker.FIRST_SURFACE);
             allowDisplay = Intent.GetBooleanExtra(PARAM_SURFACE_ALLOWDISPLAY, false);
 
             strings = LoadStrings("cj03lse34surf");
@@ -146,7 +146,7 @@ namespace XPAD.Surfaces
         {
             // Position 0 ("none") and any negative position return FIRST_SURFACE, the same value
             // OnCreate uses when no ID is passed.
-            uint _id = ProjectDocument.FIRST_SURFACE;
+            uint _id = Surveying.CommandLineInvoker.FIRST_SURFACE;
             if (surfaceComboInput.ComboComponent.SelectedItemPosition > 0)
             {
                 // Combo position 0 is the "none" entry, so list index is position minus one; e.g.

@@ -23,7 +23,7 @@ namespace XPAD.Surfaces
         internal dlgSurfaceProp_PropFragment propFragment;
         internal dlgSurfaceProp_ContourFragment contourFragment;
         internal string[] Labels;
-        internal Surveying.ProjectDocument Document;
+        internal Surveying.CommandLineInvoker Document;
         internal TSurface EditedSurface;
         internal ColorDialog ColorPicker;
 

@@ -1,15 +1,6 @@
 using Java.Interop;
-using MIRITIA.ColorControls;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
-using MIRITIA.DXF.Entities;
-using MIRITIA.DXF.ImpExp;
-using MIRITIA.DXF.Tables;
-using MIRITIA.DXF.Table.Entries;
-using MIRITIA.DXF.Properties;
-using MIRITIA.DXF.Objects;
-using MIRITIA.GMap;
-using MIRITIA.Modelling;
 using MIRITIA.FileDialogs;
 using Android.App;
 using Android.Content;
@@ -22,20 +13,8 @@ using Android.Widget;
 using System;
 using Android.Support.V4.App;
 using MIRITIA;
-using XPAD.Doc;
-using XPAD.DXFEntities;
-using XPAD.Layer;
-using XPAD.Dialogs;
-using XPAD.IO;
-using XPAD.Models;
-using XPAD.Modelling;
-using XPAD.Photos;
-using XPAD.Views;
-using XPAD.Poligons;
-using XPAD.Refinement;
 using Camera = Android.Hardware.Camera;
 using String = System.String;
-using XPAD.Framework;
 
 namespace XPAD.Surfaces
 {

@@ -12,7 +12,7 @@ using MIRITIA.GMaps.WMS;
 using MIRITIA.Cad;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.Dialogs;
+using static MIRITIA.Components.UI.Dialogs;
 using XPAD.CAD;
 using XPAD.MAP;
 using XPAD.Survey;

@@ -17,10 +17,8 @@ using Android.Support.V4.App;
 
 using MIRITIA;
 using MIRITIA.Dialogs;
-using MIRITIA.Managers;
 using MIRITIA.Core;
 using MIRITIA.Cad;
-using MIRITIA.Managers.Files;
 using MIRITIA.GMaps;
 using MIRITIA.GMaps.WMS;
 

@@ -12,7 +12,7 @@ using Android.OS;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
-using MIRITIA.Components.UI.Dialogs;
+using static MIRITIA.Components.UI.Dialogs;
 using XPAD.Surfaces;
 using PopupMenu = MIRITIA.Components.UI.PopupMenu;
 
@@ -39,7 +39,7 @@ namespace XPAD.Surfaces
 
         private string[] mStrings;
 
-        Surveying.ProjectDocument mXPSurface;
+        Surveying.CommandLineInvoker mXPSurface;
         TextView txvNoItems;
         ListView lvItems;
         public dlgVolumes() : base(AppBarOptions.Back) { }

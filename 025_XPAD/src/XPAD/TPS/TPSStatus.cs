@@ -268,11 +268,11 @@ namespace XPAD.TPS
                 // marked as having no value, so no slope, HD or VD is computed from it.
                 if(resultCode == Result.Ok)
                 {
-                    var newVA = data.GetDoubleExtra(TPSManualMeasure.VAParam, 0);
+                    var newVA = data.GetDoubleExtra(TPSManualMeasure.PARAM_VA, 0);
                     XDouble newSD;
-                    if (data.GetBooleanExtra(TPSManualMeasure.HasSDParam, false))
+                    if (data.GetBooleanExtra(TPSManualMeasure.PARAM_ASK_SD, false))
                     {
-                        newSD.Value = data.GetDoubleExtra(TPSManualMeasure.SDParam, 0);
+                        newSD.Value = data.GetDoubleExtra(TPSManualMeasure.PARAM_SD, 0);
                         newSD.IsValue = true;
                     }
                     else
@@ -555,12 +555,12 @@ namespace XPAD.TPS
         {
             var intent = new Intent(this, typeof(TPSManualMeasure));
 
-                   intent.PutExtra(TPSManualMeasure.HasVAParam, hasVA)
-                   .PutExtra(TPSManualMeasure.HasHAParam, hasHA)
-                   .PutExtra(TPSManualMeasure.HasSDParam, hasSD)
-                   .PutExtra(TPSManualMeasure.HAParam, ha)
-                   .PutExtra(TPSManualMeasure.VAParam, va)
-                   .PutExtra(TPSManualMeasure.SDParam, sd.Value);
+                   intent.PutExtra(TPSManualMeasure.PARAM_ASK_VA, hasVA)
+                   .PutExtra(TPSManualMeasure.PARAM_ASK_HA, hasHA)
+                   .PutExtra(TPSManualMeasure.PARAM_ASK_SD, hasSD)
+                   .PutExtra(TPSManualMeasure.PARAM_HA, ha)
+                   .PutExtra(TPSManualMeasure.PARAM_VA, va)
+                   .PutExtra(TPSManualMeasure.PARAM_SD, sd.Value);
 
             StartActivityForResult(intent, (int) IntentsAndResults.CodeSelectTPSMeasure);
         }

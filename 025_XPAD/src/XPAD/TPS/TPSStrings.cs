@@ -63,4 +63,17 @@ namespace XPAD.TPS
         internal const string BlankSpace = "---";
         internal const double DefaultAngle = 0.0;
     }
+
+    /// <summary>Indices of the station setup's labels (TPSStationSetup.Labels) for the notes written when a setup is done.</summary>
+    internal enum TPSSetupDoneMessages
+    {
+        ConfigDone = 140,
+        SetupForInstrumentNoBS,
+        KnownZDone,
+        FreeStationDone,
+        COrientationDone,
+        BaseOrientationDone,
+        FreeStationKnownZDone,
+        FreeStationKnownHeightDone,
+    }
 }

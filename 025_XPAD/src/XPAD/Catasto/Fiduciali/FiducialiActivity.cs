@@ -980,6 +980,12 @@ namespace XPAD.Catasto.Fiduciali
             public float ReferenceAzimuth;
             public bool HasFix;
 
+            // The list and the map read the same state under these names.
+            public MIRITIA.Core.GPSPosition Position { get { return ReferencePosition; } }
+            public float Azimuth { get { return ReferenceAzimuth; } }
+            public float Heading { get { return ReferenceAzimuth; } }
+            public bool HasValidPosition { get { return HasFix; } }
+
             public GpsTrackState()
             {
                 Reset();

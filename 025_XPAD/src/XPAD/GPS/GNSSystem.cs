@@ -1,0 +1,13 @@
+namespace XPAD.GPS
+{
+    /// <summary>Indices of the GPS status screen's labels (GPSStatus.Labels) that name each satellite system and the totals.</summary>
+    internal enum GNSSystem
+    {
+        GNSS_SYSTEM_GPS = 20,
+        GNSS_SYSTEM_GLONASS,
+        GNSS_SYSTEM_SBAS,
+        GNSS_SYSTEM_BEIDOU,
+        GNSS_SYSTEM_UNKNOWN,
+        GNSS_SYSTEM_GNSS,
+    }
+}
