@@ -58,7 +58,15 @@ namespace MIRITIA.Instruments.TPS
     {
         Standard = 0,
         Fast,
-        Continuous
+        Continuous,
+        // The app's further modes: long range, reflectorless (single or continuous), silent, a
+        // coarse measure, and none (the EDM is left as it is).
+        FAR,
+        REFLECT_TARGET,
+        REFLECT_TARGET_ROUND,
+        EDM_SILENT,
+        TPSEDMModeMeasuringCoarse,
+        TPSEDMModeDoNothing
     }
 
     /// <summary>Prism model of a target; each model but Custom has its own constant.</summary>

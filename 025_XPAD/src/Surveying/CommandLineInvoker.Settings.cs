@@ -20,6 +20,20 @@ namespace Surveying
         /// <summary>The job's units and formats, under the name the settings screens use.</summary>
         public MeasurementSettings DocumentSettings { get { return LineStore; } }
 
+        /// <summary>The job's GNSS localization (record 06 orientation, the GPS setup record).</summary>
+        public CoordinateLocalizer GpsStore;
+
+        // The screens read the same objects under other names.
+        public MeasurementSettings Formatting { get { return LineStore; } }
+        public XPAD.Survey.SurveySettings SurveySettings2 { get { return SurveyConfig; } }
+        public XPAD.Survey.SurveyDocument LineProcessor { get { return Survey; } }
+        public XPAD.Survey.SurveyDocument PointCollections { get { return Survey; } }
+        public XPAD.CAD.CADSettings LayerCollections { get { return CadConfig; } }
+        public XPAD.CAD.CADSettings ProjectFile { get { return CadConfig; } }
+        public XPAD.Document.TPSSetup StationSetup { get { return TpsConfig; } }
+        public CoordinateLocalizer LocalizationService { get { return GpsStore; } }
+        public CoordinateLocalizer DocumentRefresher { get { return GpsStore; } }
+
         public CommandLineInvoker()
         {
             LineStore = new MeasurementSettings();
@@ -27,6 +41,7 @@ namespace Surveying
             pointIds = new System.Collections.Generic.List<uint>();
             SurveyConfig = new XPAD.Survey.SurveySettings(this);
             GpsSettings = new XPAD.Survey.SurveySettings(this);
+            GpsStore = new CoordinateLocalizer();
             Surfaces = new XPAD.Document.SubDocuments(this);
             ExternalDocuments = new XPAD.Document.SubDocuments(this);
         }

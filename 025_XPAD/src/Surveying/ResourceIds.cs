@@ -19,6 +19,12 @@ namespace Surveying
         public static double GetDouble(int id) => ResourceIds.GetDouble(id);
     }
 
+    // The same hidden constants, under the name that the surface dialogs and an exporter use.
+    public static class ResourceStrings
+    {
+        public static int GetInt(int id) => ResourceIds.GetInt(id);
+    }
+
     // The same hidden strings, under the name that some screens use.
     public static class StringLookup
     {

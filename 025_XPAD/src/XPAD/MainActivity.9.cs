@@ -18,7 +18,6 @@ using Java.Security;
 
 using MIRITIA;
 using MIRITIA.Dialogs;
-using MIRITIA.Utils;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
 using static MIRITIA.Components.UI.ToolBar;

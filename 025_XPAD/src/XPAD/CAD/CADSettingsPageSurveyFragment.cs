@@ -8,10 +8,7 @@ using MIRITIA.Components.UI;
 using MIRITIA;
 using Android.Webkit;
 using Android.Support.V4.View;
-using Android.Support.Design.Widget;
 using Android.Support.V4.App;
-using Android.Support.V4.Widget;
-using Android.Support.V7.App;
 using AlertDialog=Android.App.AlertDialog;
 
 namespace XPAD.CAD

@@ -11,7 +11,6 @@ using Android.Util;
 using Android.Graphics;
 using Android.Views.InputMethods;
 using Android.Support.V4.App;
-using Android.Support.V4.Widget;
 using Surveying;
 
 namespace XPAD.CAD

@@ -11,7 +11,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Graphics;
-using Android.Animation;
 using Android.Webkit;
 using MIRITIA.Monitor;
 using MIRITIA.Components.UI;

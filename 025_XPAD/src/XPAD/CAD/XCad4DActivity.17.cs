@@ -5,7 +5,6 @@ using Android.App;
 using Android.Content.PM;
 using Android.Content;
 using Android.OS;
-using Android.Gestures;
 using Android.Locations;
 using Android.Provider;
 using Android.Views;

@@ -13,7 +13,6 @@ using Android.Util;
 using Android.Views;
 using Android.Text;
 using Android.Text.Method;
-using Android.Text.Style;
 using Android.Content.Res;
 
 using Java.Net;

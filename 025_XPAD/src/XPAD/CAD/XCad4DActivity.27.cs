@@ -14,11 +14,9 @@ using MIRITIA.Collaborative;
 using Android.Graphics.Drawables;
 using Android.Runtime;
 using Android.Views.InputMethods;
-using Android.Support.V4.Widget;
 using Android.Opengl;
 using Android.Content.PM;
 using Android.Support.V4.App;
-using Android.Support.V4.Content;
 
 namespace XPAD.CAD
 {

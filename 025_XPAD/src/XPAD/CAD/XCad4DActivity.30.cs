@@ -4,7 +4,6 @@ using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Support.V4.Widget;
 using MIRITIA.Cad;
 using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Components.UI;

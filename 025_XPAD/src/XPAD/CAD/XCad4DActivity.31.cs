@@ -33,7 +33,6 @@ using MIRITIA.Components.UI;
 
 using XPAD.Survey;
 using XPADImpExp;
-using Android.Gms.Location;
 using System.Collections.Generic;
 using System.Threading;
 

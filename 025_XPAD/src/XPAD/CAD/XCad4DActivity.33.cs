@@ -14,7 +14,6 @@ using static MIRITIA.Components.UI.Dialogs;
 using static MIRITIA.Components.UI.QuickActionWidget;
 using static MIRITIA.Components.UI.ToolBar;
 using System;
-using System.IO.Ports.Extended;
 using System.Linq;
 using System.Threading;
 

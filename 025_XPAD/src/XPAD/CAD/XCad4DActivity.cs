@@ -139,7 +139,7 @@ namespace XPAD.CAD
         #endregion
 
         #region "Variables privadas"
-        private CommandLineInvoker attParser;
+        private CommandLineInvoker surveyContext;
 
         private bool isInitialized;
         private bool isLoaded;
@@ -166,17 +166,17 @@ namespace XPAD.CAD
         private QuickActionBar acInsAutolistFile;
 
         //CAD
-        private XCAD xcad;
+        private XCAD cadView;
 
         //GL3D
-        private GL3DViewer gl3dViewer;
+        private GL3DViewer viewer3D;
 
         //Map
-        private OsmMapViewer omvMapa;
+        private OsmMapViewer mapViewer;
 
-        private TTopoPoint topoPoint;
+        private TTopoPoint selectedTopoPoint;
 
-        private CadEntity cadEntity;
+        private CadEntity selectedEntity;
 
         internal bool IsSelectionActive;
         internal XYZPoint SelectedPoint;
@@ -197,7 +197,7 @@ namespace XPAD.CAD
         private bool m_bEditarAutolista;
         private bool m_bBusyGetPosition;
         private bool m_bAutoMasivo;
-        private List<PageEntry> tReportItems;
+        private List<PageEntry> cadEntities;
         private string title;
         private XYZPoint touchPointMove;
         private bool isXYMove;
@@ -213,46 +213,46 @@ namespace XPAD.CAD
         /// <summary>
         /// Boolean que indica si la visibilidad del panel de input está activa.
         /// </summary>
-        private bool inputPanelVisible = false;
+        private bool isPanelVisible = false;
 
         /// <summary>
         /// Input panel para un código 
         /// </summary>
-        private PanelTextInput panelTextInput;
+        private PanelTextInput textInputPanel;
 
         /// <summary>
         /// Input panel para un número entero 
         /// </summary>
-        private PanelIntegerInput panelIntegerInput;
+        private PanelIntegerInput integerInputPanel;
 
         /// <summary>
         /// Input panel para un número real
         /// </summary>
-        private PanelDoubleInput panelDoubleInput;
+        private PanelDoubleInput doubleInputPanel;
 
         /// <summary>
         /// Input panel para Switches
         /// </summary>
-        private PanelSwitchInput panelSwitchInput;
+        private PanelSwitchInput switchInputPanel;
 
         /// <summary>
         /// Input panel para lable 
         /// </summary>
-        private PanelLabelInput panelLabelInput;
+        private PanelLabelInput labelInputPanel;
         /// <summary>
         /// Input panel para nuevo puntos desde botón posición
         /// </summary>
-        private PanelTopoPointInput panelTopoPointInput;
+        private PanelTopoPointInput topoPointInputPanel;
 
         /// <summary>
         /// Input panel para distanxcias
         /// </summary>
-        private PanelDistanceInput panelDistanceInput;
+        private PanelDistanceInput distanceInputPanel;
 
         /// <summary>
         /// botón confirmación de los input panels
         /// </summary>
-        private CADInputButtons buttonsInput;
+        private CADInputButtons inputButtons;
         #endregion
 
         internal EventOnExternalTaskRegen ExternalTaskRegen;

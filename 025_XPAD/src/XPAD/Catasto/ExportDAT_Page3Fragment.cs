@@ -572,7 +572,7 @@ namespace XPAD.Catasto
                     bool areaerror = MIRITIA.Core.Maths.XY2DistSq(measureGPSDistDist.Point1Pos.X, measureGPSDistDist.Point1Pos.Y,
                                                               measureGPSDistDist.Point2Pos.X, measureGPSDistDist.Point2Pos.Y,
                                                               measureGPSDistDist.PointPos.X, measureGPSDistDist.PointPos.Y,
-                                                               ref dist1, ref dist2, ref bl, ref area);
+                                                               out dist1, out dist2, out bl, out area);
 
                     // cFlag is the grads angle truncated to an integer, carrying the sign of the
                     // signed area from XY2DistSq. For example, 87.6 grads with a negative area

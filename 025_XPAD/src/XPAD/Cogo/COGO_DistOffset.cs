@@ -1145,10 +1145,10 @@ namespace XPAD.Cogo
                             RifFragment.Point3.PointPosition.Y,
                             RifFragment.Point2.PointPosition.X,
                             RifFragment.Point2.PointPosition.Y,
-                            ref footX,
-                            ref footY,
-                            ref z3,
-                            ref sideDistance);
+                            out footX,
+                            out footY,
+                            out z3,
+                            out sideDistance);
 
                         arcClockwise = sideDistance < 0.0;
                     }

@@ -123,7 +123,7 @@ namespace XPAD.Cogo
                             // the third the second point lies on. That side sets the arc
                             // direction, so the computed length follows the arc that passes
                             // through the second point.
-                            MIRITIA.Core.Maths.XY2DistSq(ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.thirdPointInput.PointSelected.PointPosition.X, ParamFragment.thirdPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, ref xD, ref yD, ref dist, ref zD);
+                            MIRITIA.Core.Maths.XY2DistSq(ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.thirdPointInput.PointSelected.PointPosition.X, ParamFragment.thirdPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, out xD, out yD, out dist, out zD);
                             arcClockwise = zD < ResourceIds.GetDouble(344773);
                             // The arc length runs from the first point to the third around the
                             // fitted centre, in the direction found above.

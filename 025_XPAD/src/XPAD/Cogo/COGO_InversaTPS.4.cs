@@ -109,7 +109,7 @@ namespace XPAD.Cogo
                                 // threshold tells which side of the line from the first to the
                                 // third point the second point lies on, and so the direction of
                                 // travel.
-                                MIRITIA.Core.Maths.XY2DistSq(ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.thirdPointInput.PointSelected.PointPosition.X, ParamFragment.thirdPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, ref ptStX, ref ptStY, ref dummy3, ref ptTeX);
+                                MIRITIA.Core.Maths.XY2DistSq(ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.thirdPointInput.PointSelected.PointPosition.X, ParamFragment.thirdPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, out ptStX, out ptStY, out dummy3, out ptTeX);
                                 IsFirstMeasure = ptTeX < Surveying.ResourceIds.GetDouble(348254);
                                 // The length is measured from the first point to the second point,
                                 // not to the third, in the direction just found.

@@ -624,7 +624,7 @@ namespace XPAD.Cogo {
 							// The side of Pol1's centroid is compared with the side the user
 							// clicked (PointSign). VertSubd is true when Pol1 is the part on the
 							// clicked side, and that part is filled and measured.
-							bool SideOk = Maths.XY2DistSq (P0.X, P0.Y, P1.X, P1.Y, Centroid.X, Centroid.Y, ref d1, ref d2, ref Length, ref Dist);
+							bool SideOk = Maths.XY2DistSq (P0.X, P0.Y, P1.X, P1.Y, Centroid.X, Centroid.Y, out d1, out d2, out Length, out Dist);
 							VertSubd = Math.Sign (Dist) == PointSign;
 						}
 					}
@@ -721,7 +721,7 @@ namespace XPAD.Cogo {
 						// Side is the signed distance of the tap from the centred reference line.
 						// Its sign alone is kept as PointSign to choose which part of the parcel
 						// is filled.
-						bool XY2Ok = Maths.XY2DistSq (P0.X, P0.Y, P1.X, P1.Y, CoordX, CoordY, ref d1, ref d2, ref Length, ref Side);
+						bool XY2Ok = Maths.XY2DistSq (P0.X, P0.Y, P1.X, P1.Y, CoordX, CoordY, out d1, out d2, out Length, out Side);
 					
 						PointSign = Math.Sign (Side);
 						ClickPoint.X = CoordX;
@@ -782,7 +782,7 @@ namespace XPAD.Cogo {
 					PointRecord Vertex = CurrentPath.Vertices[i];
 					// Offset is the signed side distance of the vertex from the line, so vertices
 					// on opposite sides give opposite signs.
-					bool Ok = Maths.XY2DistSq (P0.X, P0.Y, P1.X, P1.Y, Vertex.Location.X, Vertex.Location.Y, ref d1, ref d2, ref d3, ref Offset);
+					bool Ok = Maths.XY2DistSq (P0.X, P0.Y, P1.X, P1.Y, Vertex.Location.X, Vertex.Location.Y, out d1, out d2, out d3, out Offset);
 					if (Offset < DistMin) {
 						DistMin = Offset;
 					}

@@ -13,7 +13,6 @@ using XPAD.Survey;
 using Surveying;
 using MIRITIA;
 using MIRITIA.Components.UI;
-using A = MIRITIA.Activities;
 
 namespace XPAD.CoordSystems
 {

@@ -11,7 +11,7 @@ using Android.Widget;
 using Android.Views.InputMethods;
 using Android.Graphics;
 
-using nfs = MIRITIA.Core.Common.nfs;
+using static MIRITIA.Core.Common;
 using MIRITIA;
 
 namespace XPAD.GIS

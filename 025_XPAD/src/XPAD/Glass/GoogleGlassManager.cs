@@ -7,6 +7,7 @@ using Android.OS;
 using MIRITIA.Core;
 using MIRITIA.Cad;
 using MIRITIA.Communication;
+using static MIRITIA.Communication.BluetoothServer;
 using MIRITIA.Instruments.GPS;
 using Newtonsoft.Json;
 using PubNubMessaging.Core;

@@ -54,7 +54,7 @@ namespace XPAD.ImportExport
         {
             if (ok)
             {
-                this.finish();
+                this.Finish();
             }
             else
                 MIRITIA.Core.Toast.MakeText(this, StringTable.GetString2(59846), ToastLength.Long).Show();
@@ -125,7 +125,7 @@ namespace XPAD.ImportExport
         {
             if (ok)
             {
-                this.finish();
+                this.Finish();
             }
             else
                 MIRITIA.Core.Toast.MakeText(this, messages[2], ToastLength.Long).Show();
@@ -178,7 +178,7 @@ namespace XPAD.ImportExport
         {
             if (ok)
             {
-                this.finish();
+                this.Finish();
             }
             else
                 MIRITIA.Core.Toast.MakeText(this, messages[2], ToastLength.Long).Show();
@@ -222,7 +222,7 @@ namespace XPAD.ImportExport
         {
             if (ok)
             {
-                this.finish();
+                this.Finish();
             }
             else
                 MIRITIA.Core.Toast.MakeText(this, messages[2], ToastLength.Long).Show();
@@ -259,7 +259,7 @@ namespace XPAD.ImportExport
         {
             if (ok)
             {
-                this.finish();
+                this.Finish();
             }
             else
                 MIRITIA.Core.Toast.MakeText(this, StringTable.GetString2(59925), ToastLength.Long).Show();
@@ -296,7 +296,7 @@ namespace XPAD.ImportExport
         private void OnMapaExportCompleted(Boolean ok)
         {
             if (ok)
-                this.finish();
+                this.Finish();
             else
                 MIRITIA.Core.Toast.MakeText(this, messages[2], ToastLength.Long).Show();
         }

@@ -123,8 +123,8 @@ namespace XPAD.ImportExport
 		int exportMode;
 
 		internal String[] clickList = null;
-		ExportFragment_Standard exportFragment = null;
-		ExportFragment_Desktop exportFragment_Desktop = null;
+		ExportFragment_Standard m_ExportFragment_Standard = null;
+		ExportFragment_Desktop m_ExportFragment_Desktop = null;
 
 		String dialogMessage = "";
 		String imageFilename = "";

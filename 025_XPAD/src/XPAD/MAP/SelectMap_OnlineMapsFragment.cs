@@ -8,7 +8,6 @@ using Android.Graphics;
 using MIRITIA.GMaps;
 using MIRITIA.Components.UI;
 using Android.Support.V4.View;
-using Android.Support.V4.Content;
 using Android.Support.V4.App;
 using Android.Graphics.Drawables;
 

@@ -10,10 +10,8 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 
-using LicenceKey = MIRITIA.Licensing.LicenceKey;
 using MIRITIA;
 using MIRITIA.Dialogs;
-using MIRITIA.Point;
 
 using MIRITIA.Report;
 

@@ -584,7 +584,7 @@ namespace XPAD.Monitor
             {
                 if (nItem == 0) //invalidate
                 {
-                    m_TPSInstrument.SetEDMMode(TPSEDMMode.modeEDM_None);
+                    m_TPSInstrument.SetEDMMode(TPSEDMMode.TPSEDMModeDoNothing);
                 }
                 else if (nItem == 1) //fast
                 {

@@ -17,6 +17,7 @@ namespace XPAD.Settings
 	using MIRITIA.Update;
 	using MIRITIA.Communication;
 	using Surveying;
+	using MIRITIA.CoordTransf;
 
 	/// <summary>
 	/// Settings page for RTK corrections over mobile data or Wi-Fi. The provider and caster combos

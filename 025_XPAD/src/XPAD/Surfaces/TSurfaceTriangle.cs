@@ -12,7 +12,7 @@ using System.IO;
 
 namespace XPAD.Surfaces
 {
-    public class TSurfaceTriangle : CadEntity
+    public partial class TSurfaceTriangle : CadEntity
     {
         public XYZPoint Point1;
         public XYZPoint Point2;

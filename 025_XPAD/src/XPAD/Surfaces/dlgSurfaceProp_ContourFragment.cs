@@ -13,7 +13,6 @@ using Android.Widget;
 using System;
 using Android.Support.V4.App;
 using MIRITIA;
-using Camera = Android.Hardware.Camera;
 using String = System.String;
 
 namespace XPAD.Surfaces

@@ -509,18 +509,18 @@ namespace XPAD.Surfaces
             }
 
             mReport.AddRow(true, true);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Labels[knVolumeData], RSRight, 9, 350, 4000, ReportCellBorder.xpadrepNoBorder);
+            mReport.AddCell(ReportCellDataType.String, Labels[knVolumeData], RSRight, 9, 350, 4000, ReportCellBorder.None);
 
             mReport.AddRow(true, true);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Labels[ktProject], RSNormal, nextRowHeight, 9, 4000, ReportCellBorder.xpadrepNoBorder);
+            mReport.AddCell(ReportCellDataType.String, Labels[ktProject], RSNormal, nextRowHeight, 9, 4000, ReportCellBorder.None);
 
             mReport.AddRow(true, true);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Labels[ktVolume], RSNormal, nextRowHeight, 9, 4000, ReportCellBorder.xpadrepNoBorder);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Path.GetFileNameWithoutExtension(Document.FileName), RSLeft, nextRowHeight, 9, 4000, ReportCellBorder.xpadrepNoBorder);
+            mReport.AddCell(ReportCellDataType.String, Labels[ktVolume], RSNormal, nextRowHeight, 9, 4000, ReportCellBorder.None);
+            mReport.AddCell(ReportCellDataType.String, Path.GetFileNameWithoutExtension(Document.FileName), RSLeft, nextRowHeight, 9, 4000, ReportCellBorder.None);
 
             mReport.AddRow(true, true);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Labels[kmnExportedOn_], RSNormal, nextRowHeight, 9, 4000, ReportCellBorder.xpadrepNoBorder);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Common.DateToStringShort(DateTime.Now) + " " + Common.TimeToStringLong(DateTime.Now), RSLeft, nextRowHeight, 9, 4000, ReportCellBorder.xpadrepNoBorder);
+            mReport.AddCell(ReportCellDataType.String, Labels[kmnExportedOn_], RSNormal, nextRowHeight, 9, 4000, ReportCellBorder.None);
+            mReport.AddCell(ReportCellDataType.String, Common.DateToStringShort(DateTime.Now) + " " + Common.TimeToStringLong(DateTime.Now), RSLeft, nextRowHeight, 9, 4000, ReportCellBorder.None);
 
             mReport.AddRow(true, true);
 
@@ -537,19 +537,19 @@ namespace XPAD.Surfaces
                 {
                     if (ReportItems[i].IsHighlighted)
                     {
-                        mReport.AddCell(ReportCellDataType.xpadrepCDTText, ReportItems[i].Title, RSNormal, nextRowHeight, 9, 1500, ReportCellBorder.xpadrepNoBorder);
+                        mReport.AddCell(ReportCellDataType.String, ReportItems[i].Title, RSNormal, nextRowHeight, 9, 1500, ReportCellBorder.None);
                     }
                     else
                     {
-                        mReport.AddCell(ReportCellDataType.xpadrepCDTText, ReportItems[i].Title, RSLeft, nextRowHeight, 9, 1500, ReportCellBorder.xpadrepNoBorder);
+                        mReport.AddCell(ReportCellDataType.String, ReportItems[i].Title, RSLeft, nextRowHeight, 9, 1500, ReportCellBorder.None);
                     }
 
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, ReportItems[i].Subtitle, RSNormal, nextRowHeight, 9, 2500, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, ReportItems[i].Subtitle, RSNormal, nextRowHeight, 9, 2500, ReportCellBorder.None);
 
                     if (i == 0)
                     {
                         // Imagen Vista preliminar
-                        mReport.AddCell(ReportCellDataType.xpadrepCDTPicture, stream, tableWidth, (uint)ReportItems.Count, 0);
+                        mReport.AddCell(ReportCellDataType.Image, stream, tableWidth, (uint)ReportItems.Count, 0);
                     }
                 }
             }
@@ -572,24 +572,24 @@ namespace XPAD.Surfaces
             {
                 if (Document.Formatting.CoordinateOptions.CoordOrderXY)
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.CoordinateOptions.EastName, RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.CoordinateOptions.NorthName, RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.CoordinateOptions.EastName, RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.None);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.CoordinateOptions.NorthName, RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
                 else
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.CoordinateOptions.NorthName, RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.CoordinateOptions.EastName, RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.CoordinateOptions.NorthName, RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.None);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.CoordinateOptions.EastName, RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
 
-                mReport.AddCell(ReportCellDataType.xpadrepCDTText, Labels[kmnElev] + " " + Document.Formatting.CoordinateOptions.ElevName, RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                mReport.AddCell(ReportCellDataType.String, Labels[kmnElev] + " " + Document.Formatting.CoordinateOptions.ElevName, RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.None);
             }
 
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Labels[kmnFill] + Common.CR + Labels[knTotal], RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Labels[kmnFill] + Common.CR + Labels[kmnTotalDev], RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Labels[kmnCut] + Common.CR + Labels[knTotal], RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Labels[kmnCut] + Common.CR + Labels[kmnTotalDev], RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Labels[ktFill], RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Labels[ktCut], RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+            mReport.AddCell(ReportCellDataType.String, Labels[kmnFill] + Common.CR + Labels[knTotal], RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.None);
+            mReport.AddCell(ReportCellDataType.String, Labels[kmnFill] + Common.CR + Labels[kmnTotalDev], RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.None);
+            mReport.AddCell(ReportCellDataType.String, Labels[kmnCut] + Common.CR + Labels[knTotal], RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.None);
+            mReport.AddCell(ReportCellDataType.String, Labels[kmnCut] + Common.CR + Labels[kmnTotalDev], RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.None);
+            mReport.AddCell(ReportCellDataType.String, Labels[ktFill], RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.None);
+            mReport.AddCell(ReportCellDataType.String, Labels[ktCut], RSNormal, 9, nextRowHeight, 1000, ReportCellBorder.None);
 
             // Units
             mReport.AddRow(true, true);
@@ -598,17 +598,17 @@ namespace XPAD.Surfaces
             // appended and the 2 volume columns get "3", giving 15.
             for (int col = 0; col < 9; col++)
             {
-                mReport.AddCell(ReportCellDataType.xpadrepCDTText, Maths.DistanceUnitToString(Document.Formatting.DistanceUnits2.DistanceUnits), RSLeft, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                mReport.AddCell(ReportCellDataType.String, Maths.DistanceUnitToString(Document.Formatting.DistanceUnits2.DistanceUnits), RSLeft, 9, nextRowHeight, 1000, ReportCellBorder.None);
             }
 
             for (int col = 0; col < 4; col++)
             {
-                mReport.AddCell(ReportCellDataType.xpadrepCDTText, Maths.DistanceUnitToString(Document.Formatting.DistanceUnits2.DistanceUnits) + "2", RSLeft, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                mReport.AddCell(ReportCellDataType.String, Maths.DistanceUnitToString(Document.Formatting.DistanceUnits2.DistanceUnits) + "2", RSLeft, 9, nextRowHeight, 1000, ReportCellBorder.None);
             }
 
             for (int col = 0; col < 2; col++)
             {
-                mReport.AddCell(ReportCellDataType.xpadrepCDTText, Maths.DistanceUnitToString(Document.Formatting.DistanceUnits2.DistanceUnits) + "3", RSLeft, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                mReport.AddCell(ReportCellDataType.String, Maths.DistanceUnitToString(Document.Formatting.DistanceUnits2.DistanceUnits) + "3", RSLeft, 9, nextRowHeight, 1000, ReportCellBorder.None);
             }
 
             mReport.AddRow(true, true);
@@ -616,7 +616,7 @@ namespace XPAD.Surfaces
             // This blank spacer row needs one empty cell per column, 15 in total.
             for (int col = 0; col < 15; col++)
             {
-                mReport.AddCell(ReportCellDataType.xpadrepCDTText, "", RSLeft, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                mReport.AddCell(ReportCellDataType.String, "", RSLeft, 9, nextRowHeight, 1000, ReportCellBorder.None);
             }
 
             double TotalArea2DFill = 0;
@@ -634,62 +634,62 @@ namespace XPAD.Surfaces
 
                 if (Document.Formatting.CoordinateOptions.CoordOrderXY)
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatAngle(Tri.Point1.X, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatAngle(Tri.Point1.Y, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatAngle(Tri.Point1.X, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatAngle(Tri.Point1.Y, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
                 else
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatAngle(Tri.Point1.Y, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatAngle(Tri.Point1.X, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatAngle(Tri.Point1.Y, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatAngle(Tri.Point1.X, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
 
                 if (Tri.Point1.Z.IsValue)
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatHeight(Tri.Point1.Z.Value, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatHeight(Tri.Point1.Z.Value, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
                 else
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
 
                 if (Document.Formatting.CoordinateOptions.CoordOrderXY)
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatAngle(Tri.Point2.X, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatAngle(Tri.Point2.Y, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatAngle(Tri.Point2.X, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatAngle(Tri.Point2.Y, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
                 else
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatAngle(Tri.Point2.Y, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatAngle(Tri.Point2.X, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatAngle(Tri.Point2.Y, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatAngle(Tri.Point2.X, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
 
                 if (Tri.Point2.Z.IsValue)
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatHeight(Tri.Point2.Z.Value, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatHeight(Tri.Point2.Z.Value, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
                 else
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
 
                 if (Document.Formatting.CoordinateOptions.CoordOrderXY)
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatAngle(Tri.Point3.X, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatAngle(Tri.Point3.Y, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatAngle(Tri.Point3.X, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatAngle(Tri.Point3.Y, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
                 else
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatAngle(Tri.Point3.Y, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatAngle(Tri.Point3.X, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatAngle(Tri.Point3.Y, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatAngle(Tri.Point3.X, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
 
                 if (Tri.Point3.Z.IsValue)
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatHeight(Tri.Point3.Z.Value, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatHeight(Tri.Point3.Z.Value, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
                 else
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
 
                 double VolumeFill = 0;
@@ -751,56 +751,56 @@ namespace XPAD.Surfaces
                 // exactly one cell to keep the 15 columns aligned.
                 if (Area2DFill != 0)
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatArea(Area2DFill, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatArea(Area2DFill, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
                 else
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
 
                 if (Area3DFill != 0)
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatArea(Area3DFill, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatArea(Area3DFill, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
                 else
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
 
                 if (Area2DCut != 0)
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatArea(Area2DCut, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatArea(Area2DCut, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
                 else
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
 
                 if (Area3DCut != 0)
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatArea(Area3DCut, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatArea(Area3DCut, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
                 else
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
 
                 if (VolumeFill != 0)
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatVolume(VolumeFill, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatVolume(VolumeFill, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
                 else
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
 
                 if (VolumeCut != 0)
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatVolume(VolumeCut, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatVolume(VolumeCut, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
                 else
                 {
-                    mReport.AddCell(ReportCellDataType.xpadrepCDTText, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                    mReport.AddCell(ReportCellDataType.String, "", RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
                 }
             }
 
@@ -808,7 +808,7 @@ namespace XPAD.Surfaces
 
             for (int col = 0; col < 15; col++)
             {
-                mReport.AddCell(ReportCellDataType.xpadrepCDTText, "", RSLeft, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                mReport.AddCell(ReportCellDataType.String, "", RSLeft, 9, nextRowHeight, 1000, ReportCellBorder.None);
             }
 
             //Total
@@ -818,17 +818,17 @@ namespace XPAD.Surfaces
             // totals line up with the area and volume columns above them.
             for (int col = 0; col < 9; col++)
             {
-                mReport.AddCell(ReportCellDataType.xpadrepCDTText, "", RSLeft, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+                mReport.AddCell(ReportCellDataType.String, "", RSLeft, 9, nextRowHeight, 1000, ReportCellBorder.None);
             }
 
             // These totals are sums of the per-triangle figures built in this table. They are not
             // the Volume.VolumeCut and VolumeFill values shown in the details list.
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatArea(TotalArea2DFill, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatArea(TotalArea3DFill, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatArea(TotalArea2DCut, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatArea(TotalArea3DCut, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatVolume(TotalVolumeFill, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
-            mReport.AddCell(ReportCellDataType.xpadrepCDTText, Document.Formatting.FormatVolume(TotalVolumeCut, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.xpadrepNoBorder);
+            mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatArea(TotalArea2DFill, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
+            mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatArea(TotalArea3DFill, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
+            mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatArea(TotalArea2DCut, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
+            mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatArea(TotalArea3DCut, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
+            mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatVolume(TotalVolumeFill, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
+            mReport.AddCell(ReportCellDataType.String, Document.Formatting.FormatVolume(TotalVolumeCut, true), RSRight, 9, nextRowHeight, 1000, ReportCellBorder.None);
         }
 
         public void OnPageSelected(int iPage)

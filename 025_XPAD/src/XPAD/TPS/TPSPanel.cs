@@ -240,7 +240,7 @@ namespace XPAD.TPS
         /// </summary>
         public void SetEDMMode(TPSEDMMode mode)
         {
-            if (mode == TPSEDMMode.EDM_NORMAL)
+            if (mode == TPSEDMMode.Standard)
                 btEDMMode.SetImageResource(Resource.Drawable.ic_distance_sm);
             else if (mode == TPSEDMMode.EDM_SILENT)
                 btEDMMode.SetImageResource(Resource.Drawable.ic_distance_sc);
