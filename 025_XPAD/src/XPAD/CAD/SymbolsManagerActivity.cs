@@ -565,7 +565,7 @@ namespace XPAD.CAD
                         p1 = ImportDXFFonts_calcPoint(last, cp1, t, fator, out p2);
 
                         Double xc2 = 0, yc2 = 0, dist = 0, t1 = 0;
-                        Maths.XY2DistSq(s.X, s.Y, t.X, t.Y, cp2.X, cp2.Y, ref xc2, ref yc2, ref dist, ref t1);
+                        Maths.XY2DistSq(s.X, s.Y, t.X, t.Y, cp2.X, cp2.Y, out xc2, out yc2, out dist, out t1);
                         // z is the chord-to-middle value t1 as a percentage of the radius. For t1
                         // = 2.5 and radius 5, z = 50.
                         int z = (int)System.Math.Round(t1 / o.Radius * 100);

@@ -238,7 +238,7 @@ namespace XPAD.CAD
 								// task cancels.
 								if (Maths.Points2Circle(firstPoint.PointPosition.X, firstPoint.PointPosition.Y, secondPoint.PointPosition.X, secondPoint.PointPosition.Y, thirdPoint.PointPosition.X, thirdPoint.PointPosition.Y, out r_x, out r_y, out dRadius))
 								{
-									Maths.XY2DistSq(firstPoint.PointPosition.X, firstPoint.PointPosition.Y, secondPoint.PointPosition.X, secondPoint.PointPosition.Y, thirdPoint.PointPosition.X, thirdPoint.PointPosition.Y, ref angRotRadGrad, ref angRotSenoMisurato, ref angRotOrarioMisurato, ref dMisuraAngolo);
+									Maths.XY2DistSq(firstPoint.PointPosition.X, firstPoint.PointPosition.Y, secondPoint.PointPosition.X, secondPoint.PointPosition.Y, thirdPoint.PointPosition.X, thirdPoint.PointPosition.Y, out angRotRadGrad, out angRotSenoMisurato, out angRotOrarioMisurato, out dMisuraAngolo);
 									// An angle near zero means the three points are almost
 									// collinear; no arc is drawn and the task cancels.
 									if (Math.Abs(dMisuraAngolo) > (0.0000001))

@@ -280,7 +280,7 @@ namespace XPAD.CAD
 														thirdPoint.PointPosition.X, thirdPoint.PointPosition.Y,
 														out circleCenter.X, out circleCenter.Y, out radius))
 								{
-									Maths.XY2DistSq(firstPoint.PointPosition.X, firstPoint.PointPosition.Y, secondPoint.PointPosition.X, secondPoint.PointPosition.Y, thirdPoint.PointPosition.X, thirdPoint.PointPosition.Y, ref distSqFirst, ref distSqSecond, ref distance, ref orientation);
+									Maths.XY2DistSq(firstPoint.PointPosition.X, firstPoint.PointPosition.Y, secondPoint.PointPosition.X, secondPoint.PointPosition.Y, thirdPoint.PointPosition.X, thirdPoint.PointPosition.Y, out distSqFirst, out distSqSecond, out distance, out orientation);
 
 									// The orientation value must exceed a threshold in magnitude
 									// before anything is drawn. Its sign then gives the turning

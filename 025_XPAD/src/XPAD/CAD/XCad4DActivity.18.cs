@@ -226,7 +226,7 @@ namespace XPAD.CAD
 									if (this.arcMode == ResourceIds.GetInt(136732))
 									{
 										MIRITIA.Core.Maths.XY2DistSq (first.X, first.Y, second.X, second.Y, third.X, third.Y, 
-											ref x, ref y, ref z, ref chordSide);
+											out x, out y, out z, out chordSide);
 										
 										// chordSide is the signed offset of the third point from
 										// the line through the first two; points that are almost
@@ -244,7 +244,7 @@ namespace XPAD.CAD
 												PolylineEntity polyline = AddPolylineEntity(ResourceIds.GetInt(136752) != 0);
 												
 												MIRITIA.Core.Maths.XY2DistSq (first.X, first.Y, second.X, second.Y, center.X, center.Y, 
-													ref x, ref y, ref z, ref centerSide);
+													out x, out y, out z, out centerSide);
 												
 												// sameSide tells whether the center lies on the same
 												// side of this chord as the third point; that picks
@@ -272,7 +272,7 @@ namespace XPAD.CAD
 												AddArcVertex (polyline, first, bulge, firstId);
 												
 												MIRITIA.Core.Maths.XY2DistSq (second.X, second.Y, third.X, third.Y, center.X, center.Y, 
-													ref x, ref y, ref z, ref centerSide);
+													out x, out y, out z, out centerSide);
 												
 												sameSide = (System.Math.Sign (chordSide) == System.Math.Sign (centerSide) ? 1 : 0) == ResourceIds.GetInt(136768);
 												

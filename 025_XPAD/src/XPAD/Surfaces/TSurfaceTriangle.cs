@@ -3,6 +3,7 @@ using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
 using MIRITIA.Cad;
 using MIRITIA.Core;
+using MIRITIA.Geometry;
 using MIRITIA.GMaps;
 using Surveying;
 using System;
@@ -457,23 +458,23 @@ namespace XPAD.Surfaces
             {
                 if (s == 0)
                 {
-                    Maths.XY2DistSq(Point1.X, Point1.Y, Point2.X, Point2.Y, dX, dY, ref t, ref Z, ref d, ref dLoc);
+                    Maths.XY2DistSq(Point1.X, Point1.Y, Point2.X, Point2.Y, dX, dY, out t, out Z, out d, out dLoc);
                 }
                 else if (s == 1)
                 {
-                    Maths.XY2DistSq(Point2.X, Point2.Y, Point3.X, Point3.Y, dX, dY, ref t, ref Z, ref d, ref dLoc);
+                    Maths.XY2DistSq(Point2.X, Point2.Y, Point3.X, Point3.Y, dX, dY, out t, out Z, out d, out dLoc);
                 }
                 else if (s == 2 && !UsePoint4)
                 {
-                    Maths.XY2DistSq(Point3.X, Point3.Y, Point1.X, Point1.Y, dX, dY, ref t, ref Z, ref d, ref dLoc);
+                    Maths.XY2DistSq(Point3.X, Point3.Y, Point1.X, Point1.Y, dX, dY, out t, out Z, out d, out dLoc);
                 }
                 else if (s == 2 && UsePoint4)
                 {
-                    Maths.XY2DistSq(Point3.X, Point3.Y, Point4.X, Point4.Y, dX, dY, ref t, ref Z, ref d, ref dLoc);
+                    Maths.XY2DistSq(Point3.X, Point3.Y, Point4.X, Point4.Y, dX, dY, out t, out Z, out d, out dLoc);
                 }
                 else if (s == 3 && UsePoint4)
                 {
-                    Maths.XY2DistSq(Point4.X, Point4.Y, Point1.X, Point1.Y, dX, dY, ref t, ref Z, ref d, ref dLoc);
+                    Maths.XY2DistSq(Point4.X, Point4.Y, Point1.X, Point1.Y, dX, dY, out t, out Z, out d, out dLoc);
                 }
                 else
                 {
@@ -618,7 +619,7 @@ namespace XPAD.Surfaces
             if (!UsePoint4)
             {
                 double t = 0, Z = 0, d = 0, dLoc = 0;
-                Maths.XY2DistSq(Point1.X, Point1.Y, Point2.X, Point2.Y, Point3.X, Point3.Y, ref t, ref Z, ref d, ref dLoc);
+                Maths.XY2DistSq(Point1.X, Point1.Y, Point2.X, Point2.Y, Point3.X, Point3.Y, out t, out Z, out d, out dLoc);
                 if (dLoc < 0)
                 {
                     Common.Swap(ref Point2, ref Point3);

@@ -5,6 +5,7 @@ using System.IO;
 using MIRITIA;
 using MIRITIA.Cad;
 using MIRITIA.Core;
+using MIRITIA.Geometry;
 using MIRITIA.GMaps;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
@@ -412,15 +413,15 @@ namespace XPAD.Surfaces
 			{
 				if (i == 0)
 				{
-					Maths.XY2DistSq(Point1.X, Point1.Y, Point2.X, Point2.Y, dX, dY, ref dPerpX, ref dPerpY, ref dDir, ref dist);
+					Maths.XY2DistSq(Point1.X, Point1.Y, Point2.X, Point2.Y, dX, dY, out dPerpX, out dPerpY, out dDir, out dist);
 				}
 				else if (i == 2)
 				{
-					Maths.XY2DistSq(Point2.X, Point2.Y, Point3.X, Point3.Y, dX, dY, ref dPerpX, ref dPerpY, ref dDir, ref dist);
+					Maths.XY2DistSq(Point2.X, Point2.Y, Point3.X, Point3.Y, dX, dY, out dPerpX, out dPerpY, out dDir, out dist);
 				}
 				else if (i == 4)
 				{
-					Maths.XY2DistSq(Point3.X, Point3.Y, Point1.X, Point1.Y, dX, dY, ref dPerpX, ref dPerpY, ref dDir, ref dist);
+					Maths.XY2DistSq(Point3.X, Point3.Y, Point1.X, Point1.Y, dX, dY, out dPerpX, out dPerpY, out dDir, out dist);
 				}
 				else
 				{
