@@ -32,6 +32,8 @@ namespace MIRITIA.Components.UI {
         public const short RC_TABLE_SELECTFEATURE = 1003;
         public const short RC_TABLE_SELECTTYPELINE = 1004;
         public const short RC_HANTENNAGPS = 1100;
+        /// <summary>First request code of a screen's own codes, above those of the base.</summary>
+        public const short REQUEST_USER_START = 2000;
 
         /// <summary>
         /// Ids for the notify buttons in the top bar. The same id is passed to SetNotyfyVisibility

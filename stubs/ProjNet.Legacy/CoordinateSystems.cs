@@ -40,6 +40,7 @@ namespace ProjNet.CoordinateSystems
         public AngularUnit(double radiansPerUnit) { RadiansPerUnit = radiansPerUnit; }
         public double RadiansPerUnit { get; set; }
         public static AngularUnit Degrees { get { return new AngularUnit(Math.PI / 180); } }
+        public static AngularUnit Grad { get { return new AngularUnit(Math.PI / 200); } }
     }
 
     public class LinearUnit

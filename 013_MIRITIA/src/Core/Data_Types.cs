@@ -18,6 +18,9 @@ namespace MIRITIA.Core
     public double Value;
     public bool IsValue;        // Value is filled out
 
+    /// <summary>No value (NaN, not filled out).</summary>
+    public static readonly XDouble NaN = new XDouble(double.NaN, false);
+
     public XDouble(double dValue, bool bValue)
     {
       Value = dValue;

@@ -13,5 +13,10 @@ namespace Surveying
         public const string DataFolder = "Data";
         public const string JobFolderSuffix = "_Jobs";
         public const string DirectorySeparator = ".job";
+
+        /// <summary>The format of the job files this build reads and writes (RecordFile's file type);
+        /// a job file of another format is converted by ImportDocument when opened.</summary>
+        public const ushort ReaderFormat = 1;
+        public const ushort CodePage = ReaderFormat;
     }
 }

@@ -16,6 +16,15 @@ namespace Surveying
 
         /// <summary>The job's record file, which the import passes and the topo updates read.</summary>
         private RecordFile reader;
+        // RunTask opens and walks it as Interpreter; the settings are written to it as Session/Storage.
+        private RecordFile Interpreter { get { return reader; } }
+        public RecordFile Session { get { return reader; } }
+        public RecordFile Storage { get { return reader; } }
+
+        /// <summary>The job's header record (title, subject, texts), record type of ImportVolumes.</summary>
+        public PositionRecord VolumeStore = new PositionRecord();
+        /// <summary>The job's layer table (pages of the drawing).</summary>
+        public PageEntryList Layers = new PageEntryList();
 
         /// <summary>The job's units and formats, under the name the settings screens use.</summary>
         public MeasurementSettings DocumentSettings { get { return LineStore; } }
@@ -37,6 +46,7 @@ namespace Surveying
         public CommandLineInvoker()
         {
             LineStore = new MeasurementSettings();
+            reader = new RecordFile(ReaderFormat);
             modifiedPoints = new System.Collections.Generic.List<XPAD.Document.ModifiedTopoPoint>();
             pointIds = new System.Collections.Generic.List<uint>();
             SurveyConfig = new XPAD.Survey.SurveySettings(this);

@@ -11,7 +11,7 @@ namespace Surveying
     /// Converts between WGS84 geographic coordinates and a local grid anchored on one reference
     /// record, with an optional height-based scale and a rotation about the reference point.
     /// </summary>
-    public class CoordinateConverter : Java.Lang.Object
+    public partial class CoordinateConverter2 : Java.Lang.Object
     {
         private LocationRecord location;
         private CoordinateSystemFactory factory;
@@ -26,7 +26,7 @@ namespace Surveying
         private bool rotate;
         private double rotationAngle;
 
-        public CoordinateConverter()
+        public CoordinateConverter2()
         {
             try
             {
@@ -48,7 +48,7 @@ namespace Surveying
         /// The JNI activation constructor leaves rotate and rotationAngle at false and 0 until
         /// Configure sets them.
         /// </summary>
-        public CoordinateConverter(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        public CoordinateConverter2(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
             try
             {

@@ -1,6 +1,6 @@
 namespace Surveying {
 using System;
-public class GeodeticAdjustment : LocalGridTransform
+public class GeodeticAdjustment : AdjustmentTable
 {
 	private const int MaxIterations = 50;
 

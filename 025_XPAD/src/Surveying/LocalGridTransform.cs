@@ -11,7 +11,7 @@ namespace Surveying
     /// <summary>
     /// Class to manage affine transformation
     /// </summary>
-    public class LocalGridTransform : Java.Lang.Object
+    public partial class AdjustmentTable : Java.Lang.Object
     {
         private const short MaxPoints = 25;
 
@@ -47,7 +47,7 @@ namespace Surveying
         /// <summary>
         /// Simple costructor
         /// </summary>
-        public LocalGridTransform()
+        public AdjustmentTable()
         {
             // The arrays below hold at most 25 points
             sourcePoints = new LocationRecord[25];
@@ -67,7 +67,7 @@ namespace Surveying
         /// <summary>
         /// Simple costructor
         /// </summary>
-        public LocalGridTransform(IntPtr handle,
+        public AdjustmentTable(IntPtr handle,
             Android.Runtime.JniHandleOwnership transfer) : base(handle, transfer)
         {
             // The arrays below hold at most 25 points

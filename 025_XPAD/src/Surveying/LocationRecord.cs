@@ -7,7 +7,7 @@ namespace Surveying
     /// <summary>
     /// La classe Station rappresenta una delle stazioni della poligonale (nella sequenza ordinata i-esima)
     /// </summary>
-    public class LocationRecord : Java.Lang.Object, Java.IO.ISerializable
+    public partial class LocationRecord : Java.Lang.Object, Java.IO.ISerializable
     {
         public bool IsValid;                 //Posizione di primo setup
         public bool IsActive;                  //Stazione usata per la misurazione o no

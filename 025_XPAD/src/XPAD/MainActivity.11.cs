@@ -8,6 +8,7 @@ using MIRITIA;
 using MIRITIA.Core;
 using static MIRITIA.Core.Common;
 using MIRITIA.Components.UI;
+using Utils = MIRITIA.Core.Utils;
 using MIRITIA.CoordTransf;
 using static MIRITIA.Messages;
 using MIRITIA.Update;

@@ -17,13 +17,15 @@ using MIRITIA.Instruments;
 using XPAD.Instruments;
 using Surveying;
 
-namespace XPAD
+namespace XPAD.Settings
 {
     [Activity(Label = "MountPoints")]			
     public class MountPoints : BaseActivity, IOnBarListener
     {		
         // public constant Strings
         public const String PARAM_MPOINT_NTRIP = "_ntrip";
+        // The RTK profile page hands the caster under this name.
+        public const String PARAM_CAST_CODE = PARAM_MPOINT_NTRIP;
         public const String PARAM_PROFILE = "_profile";
         public const String PARAM_FROMSETUP = "_fromSetup";
 

@@ -15,6 +15,7 @@ namespace XPAD
 			public const int NEW_ADD_PROFILE_LOCATOR_TABS_TITLES = 2136473602;
 			public const int NewSite = 2136473603;
 			public const int XDO_Device = 2136473604;
+			public const int NewJob = 2136473605;
 		}
 		public partial class Color
 		{

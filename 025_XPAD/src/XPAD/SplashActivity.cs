@@ -31,6 +31,8 @@ namespace XPAD {
 
     private string[] _arrStBoardStrings;
 
+    // The about screen reopens the splash with this flag (read in OnCreate as "_backFromAbout").
+    public const string PARAM_SKIPSPLASH = "_backFromAbout";
     private bool _bReOpenedFromAbout = false;
     private bool _bProtectedApp = false;
     private String _sSerialNumber = "";

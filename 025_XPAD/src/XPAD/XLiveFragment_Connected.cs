@@ -15,6 +15,8 @@ namespace XPAD
   {
   public class XLiveFragment_Connected : Android.Support.V4.App.Fragment
     {
+    public const short PAGE = dlgXLive.PAGE_CONNECTED;
+
     public View view;
 
     /// <summary>

@@ -189,7 +189,7 @@ namespace XPAD {
 
                     // MiniChat mode skips the group existence check and goes straight to
                     // subscribing.
-                    if ( Owner.Mode == dlgXLive.XLiveMode.MiniChat ) {
+                    if ( Owner.Mode == dlgXLiveMode.MiniChat ) {
                         // there is nothing to check
                         bOK = true;
                     }

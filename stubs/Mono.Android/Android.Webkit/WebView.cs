@@ -30,6 +30,8 @@ namespace Android.Webkit
         public bool CanGoBack() => false;
         public void GoBack() { }
         public void StopLoading() { }
+        // No page is fetched, so there is no cache to clear.
+        public void ClearCache(bool includeDiskFiles) { }
         public void Destroy() { }
     }
 

@@ -83,6 +83,7 @@ namespace Android.Support.V4.View
 
     public abstract partial class PagerAdapter : Java.Lang.Object
     {
+        public const int PositionNone = -2;
         internal ViewPager pager;
         public abstract int Count { get; }
         public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;

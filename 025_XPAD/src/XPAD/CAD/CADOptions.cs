@@ -1,3 +1,6 @@
+// CAD_OPTIONS is the name some screens give the same flags.
+global using CAD_OPTIONS = XPAD.CAD.CADOptions;
+
 using System;
 
 namespace XPAD.CAD
@@ -33,7 +36,24 @@ namespace XPAD.CAD
         ShowDescription = 1 << 23,
         ShowAdvDescription = 1 << 24,
         QualityMode = 1 << 25,
-        LineTypes = 1 << 26
+        LineTypes = 1 << 26,
+        ShowCode = 1 << 27,
+        XLivePoints = 1 << 28,
+        AllLinesOneWidth = 1 << 29,
+        ChangeExtensions = 1 << 30,
+
+        // The same flags under the names of the drawing and survey screens.
+        CAD_UNIQUE_COLOR = UniqueColor, UNIQUE_COLOR = UniqueColor,
+        CAD_LINETYPE = LineTypes, LINE_TYPES = LineTypes,
+        CAD_POINT_NAME = ShowPointName, SHOW_NAME = ShowPointName,
+        CAD_POINT_CODE = ShowCode, SHOW_CODE = ShowCode,
+        CAD_POINT_ELEVATION = ShowHeight, SHOW_ELEVATION = ShowHeight,
+        CAD_POINT_SYMBOL = ShowSymbol, SHOW_POINTS = ShowSymbol,
+        CAD_POINT_DESC = ShowDescription, SHOW_DESCRIPTION = ShowDescription,
+        CAD_XLIVE = XLivePoints, USE_XLIVE_BAT = XLivePoints,
+        CAD_ALL_LINES_ONE_WIDTH = AllLinesOneWidth, LINEWIDTH_THIN = AllLinesOneWidth,
+        CAD_QUALITY_DRAWING = QualityMode, HIGH_QUALITY = QualityMode,
+        CAD_CHANGE_EXTENSIONS = ChangeExtensions
     }
 
     /// <summary>The DXF import and export options kept as one set of flags in the CAD settings.</summary>

@@ -53,31 +53,31 @@ namespace XPAD.CAD
             AutoConstruction.Caption = Container.Strings[4];
             // A switch is on only when its flag bit is set; the other bits of CADOptions do not
             // affect it.
-            AutoConstruction.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & Documents.CAD.Options.CADOptions.AutoConstruction) == Documents.CAD.Options.CADOptions.AutoConstruction;
+            AutoConstruction.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & CADOptions.AutoConstruction) == CADOptions.AutoConstruction;
 
             Rilievo = view.FindViewById<PanelSwitchInput>(Resource.Id.RilievoSwitch);
             Rilievo.Caption = Container.Strings[7];
-            Rilievo.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & Documents.CAD.Options.CADOptions.Survey) == Documents.CAD.Options.CADOptions.Survey;
+            Rilievo.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & CADOptions.Survey) == CADOptions.Survey;
 
             Picchetti = view.FindViewById<PanelSwitchInput>(Resource.Id.PicchettiSwitch);
             Picchetti.Caption = Container.Strings[2];
-            Picchetti.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & Documents.CAD.Options.CADOptions.Picchetti) == Documents.CAD.Options.CADOptions.Picchetti;
+            Picchetti.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & CADOptions.Picchetti) == CADOptions.Picchetti;
 
             Poligonale = view.FindViewById<PanelSwitchInput>(Resource.Id.PoligonaleSwitch);
             Poligonale.Caption = Container.Strings[3];
-            Poligonale.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & Documents.CAD.Options.CADOptions.Polyline) == Documents.CAD.Options.CADOptions.Polyline;
+            Poligonale.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & CADOptions.Polyline) == CADOptions.Polyline;
 
             SistemaRelativo = view.FindViewById<PanelSwitchInput>(Resource.Id.SistemaRelativoSwitch);
             SistemaRelativo.Caption = Container.Strings[8];
-            SistemaRelativo.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & Documents.CAD.Options.CADOptions.LocalDisplaySystem) == Documents.CAD.Options.CADOptions.LocalDisplaySystem;
+            SistemaRelativo.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & CADOptions.LocalDisplaySystem) == CADOptions.LocalDisplaySystem;
 
             InternationalOption = view.FindViewById<PanelSwitchInput>(Resource.Id.InternationalOptionSwitch);
             // This switch keeps its layout caption; only its checked state is loaded from the
             // document.
-            InternationalOption.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & Documents.CAD.Options.CADOptions.InternationalOption) == Documents.CAD.Options.CADOptions.InternationalOption;
+            InternationalOption.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & CADOptions.InternationalOption) == CADOptions.InternationalOption;
 
             ElaborateBox = view.FindViewById<PanelSwitchInput>(Resource.Id.ElaborateBox);
-            ElaborateBox.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & Documents.CAD.Options.CADOptions.ScriviUltimoPoligonoElaborato) == Documents.CAD.Options.CADOptions.ScriviUltimoPoligonoElaborato;
+            ElaborateBox.SwitchComponent.Checked = (MainActivity.AppActivity.Document.LayerCollections.CADOptions & CADOptions.ScriviUltimoPoligonoElaborato) == CADOptions.ScriviUltimoPoligonoElaborato;
             // Caption is a literal, so it is not localized like the others.
             ElaborateBox.Caption = "Write Last Elaborated Polygon";
 
@@ -107,61 +107,61 @@ namespace XPAD.CAD
             // Setting with |= and clearing with &= ~ changes just this flag and leaves the
             // remaining bits untouched.
             if (AutoConstruction.SwitchComponent.Checked)
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= Documents.CAD.Options.CADOptions.AutoConstruction;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= CADOptions.AutoConstruction;
             else
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~Documents.CAD.Options.CADOptions.AutoConstruction;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~CADOptions.AutoConstruction;
 
             #endregion
 
             #region Rilievo
             if (Rilievo.SwitchComponent.Checked)
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= Documents.CAD.Options.CADOptions.Survey;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= CADOptions.Survey;
             else
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~Documents.CAD.Options.CADOptions.Survey;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~CADOptions.Survey;
 
             #endregion
 
             #region Picchetti
 
             if (Picchetti.SwitchComponent.Checked)
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= Documents.CAD.Options.CADOptions.Picchetti;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= CADOptions.Picchetti;
             else
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~Documents.CAD.Options.CADOptions.Picchetti;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~CADOptions.Picchetti;
 
             #endregion
 
             #region Poligonale
 
             if (Poligonale.SwitchComponent.Checked)
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= Documents.CAD.Options.CADOptions.Polyline;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= CADOptions.Polyline;
             else
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~Documents.CAD.Options.CADOptions.Polyline;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~CADOptions.Polyline;
 
             #endregion
 
             #region LocalDisplaySystem
 
             if (SistemaRelativo.SwitchComponent.Checked)
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= Documents.CAD.Options.CADOptions.LocalDisplaySystem;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= CADOptions.LocalDisplaySystem;
             else
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~Documents.CAD.Options.CADOptions.LocalDisplaySystem;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~CADOptions.LocalDisplaySystem;
 
             #endregion
 
             #region InternationalOption
 
             if (InternationalOption.SwitchComponent.Checked)
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= Documents.CAD.Options.CADOptions.InternationalOption;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= CADOptions.InternationalOption;
             else
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~Documents.CAD.Options.CADOptions.InternationalOption;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~CADOptions.InternationalOption;
 
             #endregion
 
             #region ElaborateBox
             if (ElaborateBox.SwitchComponent.Checked)
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= Documents.CAD.Options.CADOptions.ScriviUltimoPoligonoElaborato;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions |= CADOptions.ScriviUltimoPoligonoElaborato;
             else
-                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~Documents.CAD.Options.CADOptions.ScriviUltimoPoligonoElaborato;
+                MainActivity.AppActivity.Document.LayerCollections.CADOptions &= ~CADOptions.ScriviUltimoPoligonoElaborato;
 
             #endregion
 

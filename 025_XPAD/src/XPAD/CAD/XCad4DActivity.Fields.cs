@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 using Android.Widget;
 
 using MIRITIA.Core;

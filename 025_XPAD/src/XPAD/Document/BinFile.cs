@@ -14,7 +14,7 @@ namespace Surveying {
     /// write moves the same position, and each header Load or Apply leaves the pointer after that
     /// header.
     /// </summary>
-    public class RecordFile {
+    public partial class RecordFile {
         private DeviceStatus _FileHeader;
         private DeviceSettings _RecordHeader;
         private DeviceSettings _RecordWorkingHeader;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
-using MIRITIA.Utils;
 using Android.App;
 using Android.Content;
 using Android.OS;

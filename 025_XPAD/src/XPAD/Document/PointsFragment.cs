@@ -20,7 +20,6 @@ using XPAD.Document;
 using XPAD.Survey;
 
 using AndroidView = Android.Views.View;
-using SVIEW = MIRITIA.Survey.UI;
 
 using Messages = MIRITIA.Messages;
 

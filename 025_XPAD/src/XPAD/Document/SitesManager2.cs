@@ -14,7 +14,6 @@ using Android.Widget;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using Surveying;
-using static MIRITIA.Core.Collaborative;
 using static MIRITIA.Components.UI.Dialogs;
 
 using A = Android;

@@ -33,7 +33,7 @@ namespace XPAD.GIS
     /// One attribute of a GIS feature: its kind, how it is shown, the default value, the
     /// optional bounds and the list of allowed values.
     /// </summary>
-    public class GISAttribute
+    public class GISAttribute : Java.Lang.Object
     {
         /// <summary>The attribute kinds under the names of the data form (GISDataFragment).</summary>
         public static class AttributeType

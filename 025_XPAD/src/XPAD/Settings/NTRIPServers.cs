@@ -22,6 +22,7 @@ using XPAD.Instruments;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
+using Utils = MIRITIA.Components.UI.Utils;
 using static MIRITIA.Components.UI.PopupWindows;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
@@ -29,6 +30,8 @@ using MIRITIA.Instruments.GPS;
 
 namespace XPAD.Settings
 {
+	// The NTRIP types are the GPS part's (MIRITIA.Instruments.GPS), not this app's XPAD.GPS.
+	using GPS = MIRITIA.Instruments.GPS;
 	[Activity (Label = "NTRIPServer")]			
 	public class NTRIPServers : BaseActivity, ToolBar.IOnBarListener, PopupWindows.IActionItemClickListener, PopupWindows.IPopupDismissListener
 	{

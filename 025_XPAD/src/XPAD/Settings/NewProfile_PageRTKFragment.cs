@@ -31,6 +31,8 @@ namespace XPAD.Settings
     using MIRITIA.Instruments.GPS;
 
     using XPAD.Instruments;
+    // MIRITIA.Instruments.GPS holds that part's own Resource class; this page's ids are the app's.
+    using Resource = XPAD.Resource;
 
     public class NewProfile_PageRTKFragment : Android.Support.V4.App.Fragment
     {

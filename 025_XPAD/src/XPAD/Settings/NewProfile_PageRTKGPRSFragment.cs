@@ -13,6 +13,8 @@ namespace XPAD.Settings
 	using MIRITIA.Instruments.GPS;
 	using MIRITIA.Instruments;
 	using XPAD.Instruments;
+	// MIRITIA.Instruments.GPS holds that part's own Resource class; this page's ids are the app's.
+	using Resource = XPAD.Resource;
 	using Android.Views.InputMethods;
 	using MIRITIA.Update;
 	using MIRITIA.Communication;

@@ -10,6 +10,7 @@ using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Components.UI;
+using Utils = MIRITIA.Components.UI.Utils;
 using XPAD.Instruments;
 using static MIRITIA.Messages;
 using PopupMenu = MIRITIA.Components.UI.PopupMenu;

@@ -339,7 +339,7 @@ namespace XPAD.Settings
                     {
                         // The pattern match both checks the extra's type and skips a missing
                         // profile.
-                        if (data.GetSerializableExtra(NewInstrumentProfile.PARAM_INSTRUMENT_PROFILE) is InstrumentProfile instrumentProfile)
+                        if (data.GetSerializableExtra(NewInstrumentProfile.PARAM_PROFILE_OBJ) is InstrumentProfile instrumentProfile)
                         {
                             InstrumentsPageFragment.AddProfile(instrumentProfile, true);
 
@@ -355,9 +355,9 @@ namespace XPAD.Settings
                     if (InstrumentsPageFragment != null)
                     {
                         // -1 marks a result that carries no selected profile position.
-                        int position = data.GetIntExtra(NewInstrumentProfile.PARAM_SELECTED_PROFILE, -1);
+                        int position = data.GetIntExtra(NewInstrumentProfile.PARAM_PROFILE_INDEX, -1);
 
-                        if (data.GetSerializableExtra(NewInstrumentProfile.PARAM_INSTRUMENT_PROFILE) is InstrumentProfile instrumentProfile)
+                        if (data.GetSerializableExtra(NewInstrumentProfile.PARAM_PROFILE_OBJ) is InstrumentProfile instrumentProfile)
                         {
                             InstrumentsPageFragment.UpdateProfile(instrumentProfile, position, true);
 

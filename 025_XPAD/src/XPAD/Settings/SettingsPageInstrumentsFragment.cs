@@ -22,6 +22,7 @@ using MIRITIA.Instruments.GPS;
 
 using MIRITIA.Components;
 using MIRITIA.Components.UI;
+using Utils = MIRITIA.Components.UI.Utils;
 
 using PopupMenu = MIRITIA.Components.UI.PopupMenu;
 

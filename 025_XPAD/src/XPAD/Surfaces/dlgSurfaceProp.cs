@@ -71,7 +71,7 @@ namespace XPAD.Surfaces
 
         private void InitializeApp()
         {
-            AppBar.Title = Labels[0] + ": " + EditedSurface.Description;
+            AppBar.Title = Labels[0] + ": " + EditedSurface.Label;
 
             BottomBar.AddButton(new BottomBarButton(EBottomButton.Cancel));
             BottomBar.AddButton(new BottomBarButton(EBottomButton.CheckBox, Resource.Drawable.HLP_BACK));
@@ -102,8 +102,8 @@ namespace XPAD.Surfaces
             bool result = true;
 
             //Validar
-            EditedSurface.Description = ((TextView)propFragment.NameInput.EditComponent).Text.Trim();
-            if (EditedSurface.Description.Length == 0)
+            EditedSurface.Label = ((TextView)propFragment.NameInput.EditComponent).Text.Trim();
+            if (EditedSurface.Label.Length == 0)
             {
                 result = false;
                 Messages.MessageInformationOK(this, propFragment.NameInput.Caption, Labels[3]);

@@ -52,7 +52,7 @@ namespace XPAD.Surfaces
 
             // The values are copied into fields because the view can be destroyed and rebuilt when
             // the pager moves away. RestoreValues puts these copies back into the new view.
-            Description = parentActivity.EditedSurface.Description;
+            Description = parentActivity.EditedSurface.Label;
 
             // Maps the surface style to a spinner position: 0 is custom and 1 is from map. This is
             // the reverse of the mapping in ValidateData.

@@ -262,7 +262,7 @@ namespace XPAD.Surfaces
         /// </summary>
         private void RefreshForm() {
 
-            base.AppBar.Title = _oStrings[ResourceIds.GetInt(271837)] + StringTable.GetString2(3645) + _oActiveSurface.Name;
+            base.AppBar.Title = _oStrings[ResourceIds.GetInt(271837)] + StringTable.GetString2(3645) + _oActiveSurface.Label;
 
             RefreshButtonBar();
             base.BottomBar.RegisterBarListener(this);

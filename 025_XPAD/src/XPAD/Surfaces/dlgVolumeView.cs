@@ -167,7 +167,7 @@ namespace XPAD.Surfaces
             // task fills it.
             ReportItems = new List<VolumeItem>();
 
-            AppBar.Title = Labels[ktVolume] + " " + Volume.Name;
+            AppBar.Title = Labels[ktVolume] + " " + Volume.Label;
 
             BottomBar.AddButton(new BottomBarButton());
             BottomBar.AddButton(Resource.Styleable.ToolBar_btnBack);
@@ -258,7 +258,7 @@ namespace XPAD.Surfaces
             // section headings.
             ReportItems.Clear();
 
-            ReportItems.Add(new VolumeItem(Labels[konDate], true, Volume.Name));
+            ReportItems.Add(new VolumeItem(Labels[konDate], true, Volume.Label));
             ReportItems.Add(new VolumeItem(Labels[ktGeom], true, CalcOnVolumeModeString(Volume)));
             ReportItems.Add(new VolumeItem(Labels[knSurface], true, Document.CAD3D.GetSurfaceName(Volume.ReferenceSurface)));
 
@@ -437,11 +437,11 @@ namespace XPAD.Surfaces
 
                 if (lLandscape)
                 {
-                    mReport.Orientation = ReportOrientation.xpadrepLandscape;
+                    mReport.Orientation = ReportOrientation.Landscape;
                 }
                 else
                 {
-                    mReport.Orientation = ReportOrientation.xpadrepPortrait;
+                    mReport.Orientation = ReportOrientation.Portrait;
                 }
 
                 // If no bitmap is produced, an empty stream is still passed on, so the picture
@@ -491,11 +491,11 @@ namespace XPAD.Surfaces
         }
         void AddReportHeader(XPADReport mReport, bool bLandscape, MemoryStream stream)
         {
-            ReportStyle RSNormal = mReport.AddStyle(ReportStyle_HorizontalAlignment.xpadrepCenter, ReportStyle_VerticalAlignment.xpadrepCenterVertical, 9);
+            ReportStyle RSNormal = mReport.AddStyle(ReportStyle_HorizontalAlignment.Center, ReportStyle_VerticalAlignment.Center, 9);
             RSNormal.StyleFont.Bold = true;
 
-            ReportStyle RSLeft = mReport.AddStyle(ReportStyle_HorizontalAlignment.xpadrepLeft, ReportStyle_VerticalAlignment.xpadrepCenterVertical, 9);
-            ReportStyle RSRight = mReport.AddStyle(ReportStyle_HorizontalAlignment.xpadrepRight, ReportStyle_VerticalAlignment.xpadrepCenterVertical, 9);
+            ReportStyle RSLeft = mReport.AddStyle(ReportStyle_HorizontalAlignment.Left, ReportStyle_VerticalAlignment.Center, 9);
+            ReportStyle RSRight = mReport.AddStyle(ReportStyle_HorizontalAlignment.Right, ReportStyle_VerticalAlignment.Center, 9);
             RSRight.StyleFont.Bold = true;
 
             // Landscape uses shorter rows and a table twice as wide (2000 instead of 1000),
@@ -558,11 +558,11 @@ namespace XPAD.Surfaces
         {
             uint nextRowHeight = 250;
 
-            ReportStyle RSNormal = mReport.AddStyle(ReportStyle_HorizontalAlignment.xpadrepCenter, ReportStyle_VerticalAlignment.xpadrepCenterVertical, 9);
+            ReportStyle RSNormal = mReport.AddStyle(ReportStyle_HorizontalAlignment.Center, ReportStyle_VerticalAlignment.Center, 9);
             RSNormal.StyleFont.Bold = true;
 
-            ReportStyle RSLeft = mReport.AddStyle(ReportStyle_HorizontalAlignment.xpadrepLeft, ReportStyle_VerticalAlignment.xpadrepCenterVertical, 9);
-            ReportStyle RSRight = mReport.AddStyle(ReportStyle_HorizontalAlignment.xpadrepRight, ReportStyle_VerticalAlignment.xpadrepCenterVertical, 9);
+            ReportStyle RSLeft = mReport.AddStyle(ReportStyle_HorizontalAlignment.Left, ReportStyle_VerticalAlignment.Center, 9);
+            ReportStyle RSRight = mReport.AddStyle(ReportStyle_HorizontalAlignment.Right, ReportStyle_VerticalAlignment.Center, 9);
 
             mReport.AddRow(true, true);
             mReport.AddRow(true, true);

@@ -1,0 +1,19 @@
+namespace Surveying
+{
+    /// <summary>
+    /// The job file under the names that CommandLineInvoker.RunTask (the job's opening) reads it
+    /// by: the same walk as ImportDocument's (MoveNext to start, HasData at the end, MovePrevious to
+    /// step on) and the current record's offset, flags and checksum that every record loader takes.
+    /// </summary>
+    public partial class RecordFile
+    {
+        public ushort FileCodePage { get { return Version; } }
+        public long TotalSize { get { return FileLength; } }
+        public void Start() { MoveNext(); }
+        public bool EndOfData() { return HasData(); }
+        public bool IsRecordValid() { return MovePrevious(); }
+        public long RecordCode { get { return RecordOffset; } }
+        public ushort RecordFields { get { return RecordFlags; } }
+        public uint RecordLine { get { return RecordChecksum; } }
+    }
+}

@@ -1,0 +1,32 @@
+using Android.Widget;
+using Toast = MIRITIA.Core.Toast;
+
+namespace XPAD
+{
+    /// <summary>
+    /// The state objects that carry a message into work posted on the UI thread
+    /// (RefreshGpsWithText, ShowMessage).
+    /// </summary>
+    public partial class MainActivity
+    {
+        internal class GpsStatusState
+        {
+            public string message;
+
+            public void ShowToastMessage()
+            {
+                Toast.MakeText(global::Android.App.Application.Context, message, ToastLength.Long).Show();
+            }
+        }
+
+        internal class ActivityWarningOkHelper
+        {
+            public string message;
+
+            public void ShowWarningOkWithActivity()
+            {
+                MIRITIA.Messages.MessageWarningOK(AppActivity, APP_NAME, message);
+            }
+        }
+    }
+}
