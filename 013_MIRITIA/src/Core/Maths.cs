@@ -16,6 +16,8 @@ namespace MIRITIA.Core
         public static bool m_bOrigin = false;
         public static double m_dOriginX = 0;
         public static double m_dOriginY = 0;
+        // pi2 is the right angle, as the zenith formulas use it (cos(pi2 - z) = sin z).
+        public const double pi = Math.PI, PI = Math.PI, pi2 = Math.PI / 2;
         #endregion
         #region "Procedure Generali"
         /// <summary>

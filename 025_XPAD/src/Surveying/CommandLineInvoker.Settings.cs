@@ -21,10 +21,17 @@ namespace Surveying
         public RecordFile Session { get { return reader; } }
         public RecordFile Storage { get { return reader; } }
 
-        /// <summary>The job's header record (title, subject, texts), record type of ImportVolumes.</summary>
+        /// <summary>The job's PositionRecord (subject, body, position, time): ImportVolumes copies it, ImportSurveyFile reads its Subject.</summary>
         public PositionRecord VolumeStore = new PositionRecord();
         /// <summary>The job's layer table (pages of the drawing).</summary>
         public PageEntryList Layers = new PageEntryList();
+        /// <summary>The job's map settings: online or offline map and the WMS servers.</summary>
+        public XPAD.MAP.TMapsManager MapSettings = new XPAD.MAP.TMapsManager();
+        public XPAD.MAP.TMapsManager m_MapsManager { get { return MapSettings; } }
+        public XPAD.MAP.TMapsManager _Maps { get { return MapSettings; } }
+        public XPAD.MAP.TMapsManager MapsConfig { get { return MapSettings; } }
+        public XPAD.MAP.TMapsManager MapConfig { get { return MapSettings; } }
+        public XPAD.MAP.TMapsManager MapOptions { get { return MapSettings; } }
 
         /// <summary>The job's units and formats, under the name the settings screens use.</summary>
         public MeasurementSettings DocumentSettings { get { return LineStore; } }

@@ -12,6 +12,15 @@ namespace Surveying {
         /// </summary>
         public double m_dXOr, m_dYOr, m_dZOr, m_dXDest, m_dYDest, m_dZDest, m_dWeight;
 
+        // The estimators read the same values under these names (the order of AddObservation).
+        public double SourceX { get { return m_dXOr; } }
+        public double SourceY { get { return m_dYOr; } }
+        public double SourceZ { get { return m_dZOr; } }
+        public double TargetX { get { return m_dXDest; } }
+        public double TargetY { get { return m_dYDest; } }
+        public double TargetZ { get { return m_dZDest; } }
+        public double Accuracy { get { return m_dWeight; } }
+
 		#endregion
 
 		#region Constructor

@@ -46,7 +46,7 @@ namespace Surveying
     /// Survey display settings bundled together; horizontal and vertical angles carry separate
     /// angle types.
     /// </summary>
-    public struct SurveySettings2
+    public partial struct SurveySettings2
     {
         public MIRITIA.Core.DistanceUnits Units;
         public MIRITIA.Core.AngleType HorizontalAngleType;

@@ -7,7 +7,7 @@ using Surveying;
 
 namespace Surveying
 {
-    public class MeasurementSettings
+    public partial class MeasurementSettings
     {
         internal long Revision;
 

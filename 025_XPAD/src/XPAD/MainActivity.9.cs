@@ -9,6 +9,7 @@ using Android.Content.PM;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
+using Toast = MIRITIA.Core.Toast;
 using Android.OS;
 using Android.Graphics;
 
@@ -268,7 +269,7 @@ namespace XPAD
 
             if (profile != null)
             {
-                if (profile.IntrumentType == MIRITIA.Instruments.Instrument.itLaserDisto)
+                if (profile.IntrumentType == MIRITIA.Instruments.InstrumentType.itLaserDisto)
                 {
                     MIRITIA.Instruments.Laser.InstrumentProfileLaserDisto p = (MIRITIA.Instruments.Laser.InstrumentProfileLaserDisto)profile;
                     // An existing device is reused and only reconnected when it is not connected.
@@ -334,7 +335,7 @@ namespace XPAD
                 // The brand and model come from the connected device's own profile. The
                 // manufacturename argument is not used.
                 XPAD.Instruments.InstrumentsProfiles.GetBrandAndModel(LaserDisto.LaserDistoProfile.IDInstrument, out brand, out model);
-                RunOnUiThread(() => edDescription.Text = brand + " " + model + " " + XPAD.Instruments.InstrumentsProfiles.GetInstrumentIntTypeText(MIRITIA.Instruments.Instrument.itLaserDisto));
+                RunOnUiThread(() => edDescription.Text = brand + " " + model + " " + XPAD.Instruments.InstrumentsProfiles.GetInstrumentIntTypeText(MIRITIA.Instruments.InstrumentType.itLaserDisto));
             }
         }
 
@@ -370,7 +371,7 @@ namespace XPAD
 
             if (profile != null)
             {
-                if (profile.IntrumentType == MIRITIA.Instruments.Instrument.itESounder)
+                if (profile.IntrumentType == MIRITIA.Instruments.InstrumentType.itESounder)
                 {
                     MIRITIA.Instruments.ESounder.InstrumentProfileESounder p = (MIRITIA.Instruments.ESounder.InstrumentProfileESounder)profile;
                     if (ESounder == null)
@@ -427,7 +428,7 @@ namespace XPAD
             if (ESounder != null)
             {
                 XPAD.Instruments.InstrumentsProfiles.GetBrandAndModel(ESounder.ESounderProfile.IDInstrument, out brand, out model);
-                RunOnUiThread(() => edDescription.Text = brand + " " + model + " " + XPAD.Instruments.InstrumentsProfiles.GetInstrumentIntTypeText(MIRITIA.Instruments.Instrument.itESounder));
+                RunOnUiThread(() => edDescription.Text = brand + " " + model + " " + XPAD.Instruments.InstrumentsProfiles.GetInstrumentIntTypeText(MIRITIA.Instruments.InstrumentType.itESounder));
             }
         }
 
@@ -479,7 +480,7 @@ namespace XPAD
 
             if (profile != null)
             {
-                if (profile.IntrumentType == MIRITIA.Instruments.Instrument.itLocator)
+                if (profile.IntrumentType == MIRITIA.Instruments.InstrumentType.itLocator)
                 {
                     MIRITIA.Instruments.Locator.InstrumentProfileLocator p = (MIRITIA.Instruments.Locator.InstrumentProfileLocator)profile;
                     if (Locator == null)
@@ -538,7 +539,7 @@ namespace XPAD
             if (Locator != null)
             {
                 XPAD.Instruments.InstrumentsProfiles.GetBrandAndModel(Locator.LocatorProfile.IDInstrument, out brand, out model);
-                RunOnUiThread(() => edDescription.Text = brand + " " + model + " " + XPAD.Instruments.InstrumentsProfiles.GetInstrumentIntTypeText(MIRITIA.Instruments.Instrument.itLocator));
+                RunOnUiThread(() => edDescription.Text = brand + " " + model + " " + XPAD.Instruments.InstrumentsProfiles.GetInstrumentIntTypeText(MIRITIA.Instruments.InstrumentType.itLocator));
             }
         }
 

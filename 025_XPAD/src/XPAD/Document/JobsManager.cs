@@ -41,6 +41,7 @@ namespace XPAD.Document
         public const string PARAM_JOBLON = "_jobLon";
         public const string PARAM_REF_LIBCODE = "_refLibCode";
         public const string PARAM_REF_LIBGIS = "_refLibGIS";
+        public const string PARAM_REAL_RESULT = "_realResult";
 
         internal const int TabGalleryIndex = 0;
         internal const int TabListIndex = 1;

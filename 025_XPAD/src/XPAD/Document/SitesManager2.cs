@@ -85,6 +85,7 @@ namespace XPAD.Document
         /// </summary>
         public const string SYSFILE_SITEGPSPOS = "_sitedata.ini";
         public const string PARAM_SITES_FOLDER = "_sitesFolder";
+        public const string PARAM_SITESFOLDER = PARAM_SITES_FOLDER;
         public const string PARAM_SELECTED_SITE = "_selectedSite";
         public const string PARAM_ENABLEDADD = "_enabledAdd";
 

@@ -1,0 +1,22 @@
+using MIRITIA.Core;
+
+namespace Surveying
+{
+    /// <summary>
+    /// The job's units (MeasurementSettings.Units) under the names the screens read and set them by.
+    /// </summary>
+    public partial struct SurveySettings2
+    {
+        public DistanceUnits DistanceUnit { get { return Units; } set { Units = value; } }
+        public DistanceUnits DistanceUnits { get { return Units; } set { Units = value; } }
+        public AngleType AngleUnit { get { return HorizontalAngleType; } set { HorizontalAngleType = value; } }
+        public AngleType AngleType { get { return HorizontalAngleType; } set { HorizontalAngleType = value; } }
+        public AngleType UnitAngle { get { return HorizontalAngleType; } set { HorizontalAngleType = value; } }
+        public AngleDirection AngleDirection { get { return Direction; } set { Direction = value; } }
+        public AngleDirection AzimuthDirection { get { return Direction; } set { Direction = value; } }
+        public SlopeType SlopeType { get { return SlopeMode; } set { SlopeMode = value; } }
+        public SlopeType SlopeUnit { get { return SlopeMode; } set { SlopeMode = value; } }
+        public SlopeType SlopeUnits { get { return SlopeMode; } set { SlopeMode = value; } }
+        public StationType StationUnit { get { return StationKind; } set { StationKind = value; } }
+    }
+}
