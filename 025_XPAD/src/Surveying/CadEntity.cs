@@ -21,6 +21,9 @@ namespace Surveying {
 		internal long Handle;
 		internal uint DataFlags;
 		internal uint SecondaryFlags;
+		// The record's place in the job file and its id, as the job's import steps read them.
+		public long StreamPosition { get { return Handle; } set { Handle = value; } }
+		public uint Id { get { return DataFlags; } }
 		public int LayerIndex;
 		public short ColorIndex;
 		public short LineTypeIndex;

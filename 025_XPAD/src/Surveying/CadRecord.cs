@@ -14,6 +14,7 @@ namespace Surveying
   {
     #region FIELDS
     internal long Offset;
+    public long StreamPosition { get { return Offset; } set { Offset = value; } }
     public uint RecordId;
     public SubDocumentType SubType;
     public bool IsHidden;

@@ -14,6 +14,17 @@ namespace Surveying
         public const string JobFolderSuffix = "_Jobs";
         public const string DirectorySeparator = ".job";
 
+        // Beside a job file: its header file, its backup copy (the .LPT file), its preview picture,
+        // its attachments and topo folders ("job" + suffix). The app's symbols and helper files
+        // sit in the data folder.
+        public const string BackupExtension = ".hdr";
+        public const string BackupExtension2 = ".lpt";
+        public const string SidecarExtension = BackupExtension2;
+        public const string ImageExtension = ".jpg";
+        public const string FilesFolderSuffix = "_Files";
+        public const string TopoFolderSuffix = "_Topo";
+        public const string BackupBaseName = DataFolder;
+
         /// <summary>The format of the job files this build reads and writes (RecordFile's file type);
         /// a job file of another format is converted by ImportDocument when opened.</summary>
         public const ushort ReaderFormat = 1;

@@ -13,18 +13,35 @@ namespace Surveying
         public LayerList LineTypes = new LayerList();
         public XPAD.Document.SubDocuments Surfaces;
         public XPAD.Document.SubDocuments ExternalDocuments;
+        /// <summary>The job's road axes (alignments), which the job's opening loads (LoadAxis).</summary>
+        public XPAD.Roads.TAxisList Axis;
+        public XPAD.Roads.TAxisList Axes { get { return Axis; } }
+        public XPAD.Roads.TAxisList ProjectAxisList { get { return Axis; } }
+        public XPAD.Roads.TAxisList AxisCollection { get { return Axis; } }
 
         /// <summary>The job's record file, which the import passes and the topo updates read.</summary>
         private RecordFile reader;
-        // RunTask opens and walks it as Interpreter; the settings are written to it as Session/Storage.
+        // RunTask opens and walks it as Interpreter; the records are written to it under the other names.
         private RecordFile Interpreter { get { return reader; } }
         public RecordFile Session { get { return reader; } }
         public RecordFile Storage { get { return reader; } }
+        public RecordFile ProjFilePath { get { return reader; } }
+        public RecordFile Database { get { return reader; } }
+        public RecordFile Document { get { return reader; } }
+        public RecordFile Context { get { return reader; } }
+        /// <summary>The path of the job file (also read as DocumentPath, FileName, CurrentFile).</summary>
+        public string FilePath { get { return reader.FilePath; } }
+        public string DocumentPath { get { return FilePath; } }
+        public string FileName { get { return FilePath; } }
+        public string CurrentFile { get { return FilePath; } }
+        public string Name { get { return FilePath; } }
 
         /// <summary>The job's PositionRecord (subject, body, position, time): ImportVolumes copies it, ImportSurveyFile reads its Subject.</summary>
         public PositionRecord VolumeStore = new PositionRecord();
         /// <summary>The job's layer table (pages of the drawing).</summary>
         public PageEntryList Layers = new PageEntryList();
+        public PageEntryList Pages { get { return Layers; } }
+        public PageEntryList ColorTable { get { return Layers; } }
         /// <summary>The job's map settings: online or offline map and the WMS servers.</summary>
         public XPAD.MAP.TMapsManager MapSettings = new XPAD.MAP.TMapsManager();
         public XPAD.MAP.TMapsManager m_MapsManager { get { return MapSettings; } }
@@ -41,14 +58,29 @@ namespace Surveying
 
         // The screens read the same objects under other names.
         public MeasurementSettings Formatting { get { return LineStore; } }
+        public MeasurementSettings Formatter { get { return LineStore; } }
+        public XPAD.Document.SubDocuments ExternalReferences { get { return ExternalDocuments; } }
         public XPAD.Survey.SurveySettings SurveySettings2 { get { return SurveyConfig; } }
         public XPAD.Survey.SurveyDocument LineProcessor { get { return Survey; } }
         public XPAD.Survey.SurveyDocument PointCollections { get { return Survey; } }
+        public XPAD.Survey.SurveyDocument Datum { get { return Survey; } }
         public XPAD.CAD.CADSettings LayerCollections { get { return CadConfig; } }
         public XPAD.CAD.CADSettings ProjectFile { get { return CadConfig; } }
         public XPAD.Document.TPSSetup StationSetup { get { return TpsConfig; } }
         public CoordinateLocalizer LocalizationService { get { return GpsStore; } }
         public CoordinateLocalizer DocumentRefresher { get { return GpsStore; } }
+
+        /// <summary>Raises maxId to the id of a record the import has written, when larger.</summary>
+        private static void TrackRecordId(uint recordId, ref uint maxId)
+        {
+            if (recordId > maxId)
+                maxId = recordId;
+        }
+
+        private static void UpdateMaxId(uint recordId, ref uint maxId)
+        {
+            TrackRecordId(recordId, ref maxId);
+        }
 
         public CommandLineInvoker()
         {
@@ -61,6 +93,7 @@ namespace Surveying
             GpsStore = new CoordinateLocalizer();
             Surfaces = new XPAD.Document.SubDocuments(this);
             ExternalDocuments = new XPAD.Document.SubDocuments(this);
+            Axis = new XPAD.Roads.TAxisList(this);
         }
     }
 }

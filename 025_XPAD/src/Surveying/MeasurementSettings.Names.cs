@@ -7,6 +7,11 @@ namespace Surveying
     {
         public ref SurveySettings2 UnitSettings { get { return ref Units; } }
         public ref SurveySettings2 Settings { get { return ref Units; } }
+        public ref SurveySettings2 Configuration { get { return ref Units; } }
+        public XPAD.Document.Coordinates Coordinates2 { get { return Coordinates; } }
+        public XPAD.Document.Coordinates CoordFormat { get { return Coordinates; } }
+
+        public void Save(RecordFile file) { WriteTo(file); }
 
         public string FormatName(double dist) { return FormatDistance(dist); }
         public string FormatName(double dist, bool hideExtDist) { return FormatDistance(dist, hideExtDist); }

@@ -18,5 +18,8 @@ namespace Surveying
         public SlopeType SlopeUnit { get { return SlopeMode; } set { SlopeMode = value; } }
         public SlopeType SlopeUnits { get { return SlopeMode; } set { SlopeMode = value; } }
         public StationType StationUnit { get { return StationKind; } set { StationKind = value; } }
+        public DistanceUnits DistanceFormat { get { return Units; } set { Units = value; } }
+        public AngleType AngleFormat { get { return HorizontalAngleType; } set { HorizontalAngleType = value; } }
+        public AngleDirection AngleCoded { get { return Direction; } set { Direction = value; } }
     }
 }
