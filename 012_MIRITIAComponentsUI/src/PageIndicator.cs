@@ -10,6 +10,7 @@ namespace MIRITIA.Components.UI
         void SetViewPager(ViewPager view);
         void SetViewPager(ViewPager view, int initialPosition);
         void SetCurrentItem(int item);
+        int CurrentPage { get; set; }
         void SetOnPageChangeListener(ViewPager.IOnPageChangeListener listener);
         void NotifyDataSetChanged();
     }

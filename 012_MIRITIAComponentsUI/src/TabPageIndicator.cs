@@ -29,6 +29,7 @@ namespace MIRITIA.Components.UI
         public int CurrentPage
         {
             get { return m_SelectedTabIndex; }
+            set { SetCurrentItem(value); }
         }
 
         public void SetViewPager(ViewPager view)

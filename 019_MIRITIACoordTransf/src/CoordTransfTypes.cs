@@ -63,7 +63,11 @@ namespace MIRITIA.CoordTransf
         None = 0,
         HorizontalOnly = 1,
         VerticalOnly = 2,
-        HorizontalVertical = 3
+        HorizontalVertical = 3,
+        // How a receiver profile takes the RTCM 3.1 stream (the app's RTK setting).
+        InputGPS = 4,
+        SpareAsGPS = 5,
+        SpareAsGLONASS = 6
     }
 
     /// <summary>

@@ -14,8 +14,8 @@ namespace Android.Gms.Maps.Model
             Longitude = longitude >= -180 && longitude < 180 ? longitude : ((longitude - 180) % 360 + 360) % 360 - 180;
         }
 
-        public double Latitude { get; }
-        public double Longitude { get; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
 
         public override bool Equals(object obj) => obj is LatLng o && o.Latitude == Latitude && o.Longitude == Longitude;
         public override int GetHashCode() => Latitude.GetHashCode() ^ Longitude.GetHashCode();

@@ -39,6 +39,13 @@ namespace FendaVel
             public static int ic_zoomPlusPressed = 2130837529;
             public static int ic_zoomWin = 2130837530;
             public static int ic_zoomWinPressed = 2130837531;
+            public static int setheight = 2130837532;
+            public static int setheightPressed = 2130837533;
+            public static int ic_backtodefaultview = 2130837534;
+            // Also in the app's Resource (the build merges the ids of the parts into the app's).
+            public static int ic_autozoom = 2130837644;
+            public static int ic_autozoomPressed = 2130837645;
+            public static int ic_topopoint_r = 2130838138;
         }
     }
 }

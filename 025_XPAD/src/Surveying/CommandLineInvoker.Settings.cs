@@ -11,7 +11,8 @@ namespace Surveying
         public XPAD.Survey.SurveySettings SurveyConfig;
         public XPAD.Survey.SurveySettings GpsSettings;
         public LayerList LineTypes = new LayerList();
-        public XPAD.Document.SubDocuments Surfaces;
+        public XPAD.Surfaces.TSurfaces Surfaces;
+        public XPAD.Surfaces.TSurfaces ListSurfaces { get { return Surfaces; } }
         public XPAD.Document.SubDocuments ExternalDocuments;
         /// <summary>The job's road axes (alignments), which the job's opening loads (LoadAxis).</summary>
         public XPAD.Roads.TAxisList Axis;
@@ -29,6 +30,8 @@ namespace Surveying
         public RecordFile Database { get { return reader; } }
         public RecordFile Document { get { return reader; } }
         public RecordFile Context { get { return reader; } }
+        public RecordFile db { get { return reader; } }
+        public RecordFile SurveyDB { get { return reader; } }
         /// <summary>The path of the job file (also read as DocumentPath, FileName, CurrentFile).</summary>
         public string FilePath { get { return reader.FilePath; } }
         public string DocumentPath { get { return FilePath; } }
@@ -42,6 +45,7 @@ namespace Surveying
         public PageEntryList Layers = new PageEntryList();
         public PageEntryList Pages { get { return Layers; } }
         public PageEntryList ColorTable { get { return Layers; } }
+        public PageEntryList CADlayers { get { return Layers; } }
         /// <summary>The job's map settings: online or offline map and the WMS servers.</summary>
         public XPAD.MAP.TMapsManager MapSettings = new XPAD.MAP.TMapsManager();
         public XPAD.MAP.TMapsManager m_MapsManager { get { return MapSettings; } }
@@ -53,12 +57,14 @@ namespace Surveying
         /// <summary>The job's units and formats, under the name the settings screens use.</summary>
         public MeasurementSettings DocumentSettings { get { return LineStore; } }
 
-        /// <summary>The job's GNSS localization (record 06 orientation, the GPS setup record).</summary>
+        /// <summary>The job's GNSS localization: its coordinate system, localization points and modes.</summary>
         public CoordinateLocalizer GpsStore;
 
         // The screens read the same objects under other names.
         public MeasurementSettings Formatting { get { return LineStore; } }
         public MeasurementSettings Formatter { get { return LineStore; } }
+        public MeasurementSettings Units { get { return LineStore; } }
+        public XPAD.Survey.SurveyDocument SurveyData { get { return Survey; } }
         public XPAD.Document.SubDocuments ExternalReferences { get { return ExternalDocuments; } }
         public XPAD.Survey.SurveySettings SurveySettings2 { get { return SurveyConfig; } }
         public XPAD.Survey.SurveyDocument LineProcessor { get { return Survey; } }
@@ -67,6 +73,7 @@ namespace Surveying
         public XPAD.CAD.CADSettings LayerCollections { get { return CadConfig; } }
         public XPAD.CAD.CADSettings ProjectFile { get { return CadConfig; } }
         public XPAD.Document.TPSSetup StationSetup { get { return TpsConfig; } }
+        public XPAD.Document.TPSSetup Station { get { return TpsConfig; } }
         public CoordinateLocalizer LocalizationService { get { return GpsStore; } }
         public CoordinateLocalizer DocumentRefresher { get { return GpsStore; } }
 
@@ -91,7 +98,7 @@ namespace Surveying
             SurveyConfig = new XPAD.Survey.SurveySettings(this);
             GpsSettings = new XPAD.Survey.SurveySettings(this);
             GpsStore = new CoordinateLocalizer();
-            Surfaces = new XPAD.Document.SubDocuments(this);
+            Surfaces = new XPAD.Surfaces.TSurfaces(this);
             ExternalDocuments = new XPAD.Document.SubDocuments(this);
             Axis = new XPAD.Roads.TAxisList(this);
         }

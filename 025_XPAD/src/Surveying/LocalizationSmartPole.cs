@@ -8,7 +8,7 @@ namespace Surveying
     /// <summary>
     /// Three by three matrix of short values, stored row by row as M11 to M33.
     /// </summary>
-    public struct ShortMatrix
+    public partial struct ShortMatrix
     {
         public short M11;
         public short M12;

@@ -73,6 +73,26 @@ namespace Surveying
             Count = 0;
         }
 
+        /// <summary>Copies the source's table and flags into this instance and fits it again.</summary>
+        public void CopyFrom(AdjustmentTable source)
+        {
+            Reset();
+            Count = source.Count;
+            for (int i = 0; i < MaxPoints; i++)
+                Points[i].CopyFrom(source.Points[i]);
+            IsEnabled = source.IsEnabled;
+            IsMetric = source.IsMetric;
+            UseHorizontal = source.UseHorizontal;
+            UseVertical = source.UseVertical;
+            isgeodetic = source.isgeodetic;
+            forpolyhedra = source.forpolyhedra;
+            Reversed = source.Reversed;
+            UseLongitudeFirst = source.UseLongitudeFirst;
+            UseProjectionParams = source.UseProjectionParams;
+            if (source.IsValid)
+                Calculate(Points, source.coordSystem);
+        }
+
         /// <summary>Geographic to local plane; the plane fit leaves the height as it is.</summary>
         public bool TryForward(double latitude, double longitude, double height, out double northing, out double easting, out double elevation)
         {
@@ -104,6 +124,30 @@ namespace Surveying
         }
 
         public LocationRecord Station { get { return StationInfo; } }
+
+        /// <summary>Copies the source's station and the projection set up on it.</summary>
+        public void CopyFrom(CoordinateConverter2 source)
+        {
+            if (source.location != null)
+            {
+                StationInfo.CopyFrom(source.location);
+            }
+            else
+            {
+                location = null;
+            }
+            factory = source.factory;
+            geographicSystem = source.geographicSystem;
+            projection = source.projection;
+            projectedSystem = source.projectedSystem;
+            transformationFactory = source.transformationFactory;
+            toProjectedTransformation = source.toProjectedTransformation;
+            toGeographicTransformation = source.toGeographicTransformation;
+            parameters = source.parameters;
+            heightScale = source.heightScale;
+            rotate = source.rotate;
+            rotationAngle = source.rotationAngle;
+        }
 
         public void Calculate(LocationRecord station, bool useRotation, double angle)
         {

@@ -58,8 +58,8 @@ namespace XPAD
             PanelLabelInput label = (PanelLabelInput)FindViewById (Resource.Id.inputAutoType);
             label.Caption = m_Strings [Resource.String.AutoMeasureActivityStrings_typeAuto];
 
-            BottomBar.AddButton (BottomBarButton.CANCEL);
-            BottomBar.AddButton (BottomBarButton.SAVE, Resource.String.DocumentPropertiesActivityStrings_apply);
+            BottomBar.AddButton (BottomBarButton.Cancel);
+            BottomBar.AddButton (BottomBarButton.Save, Resource.String.DocumentPropertiesActivityStrings_apply);
             BottomBar.AddButton (BottomBarButton.PRESETS, m_Strings [Resource.String.AutoMeasureActivityStrings_advanced]);
             BottomBar.RegisterBarListener (this);
 

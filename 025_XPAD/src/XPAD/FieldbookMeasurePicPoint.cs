@@ -370,7 +370,7 @@ namespace XPAD
                         {
                             if (i + 1 < Points.Count)
                             {
-                                if (mode == DrawingMode.Selected)
+                                if (mode == DrawingMode.cdmSelected)
                                 {
                                     cad.DrawLineSelected(Points[i].PointPos.X, Points[i].PointPos.Y, Points[i].PointPos.Z.Value, Points[i + 1].PointPos.X, Points[i + 1].PointPos.Y, Points[i + 1].PointPos.Z.Value);
                                 }
@@ -457,7 +457,7 @@ namespace XPAD
             path.Close();
 
             /// Se la modalità è selezionato, assegna sempre il colore 1
-            if(mode == DrawingMode.Selected)
+            if(mode == DrawingMode.cdmSelected)
             {
                 color = 1;
             }

@@ -85,7 +85,7 @@ namespace XPAD
             PointAux1.Reset();
             PointAux2.Reset();
             MeasureMode = TPSMeasureMode.tmmNone;
-            ReflectorType = TPSReflectorType.rtPrism;
+            ReflectorType = TPSReflectorType.Prism;
             PrismAimMode = TPSPrismAimMode.paDirect;
             // _State is reset before Deleted is set, because the Deleted setter only changes its
             // own bit in whatever _State already holds.
@@ -794,7 +794,7 @@ namespace XPAD
             // Reflector types not handled below return an empty string.
             string[] lsMode = LanguageManager.LoadStrings(Language.izLS040); // letto da risorsa stringhe
             string sRet = "";
-            if ((ReflectorType == TPSReflectorType.rtPrism) || (ReflectorType == TPSReflectorType.rtPrismFree))
+            if ((ReflectorType == TPSReflectorType.Prism) || (ReflectorType == TPSReflectorType.rtPrismFree))
                 sRet = TPSUtilities.GetPrismDesc((TPSPrismType)TargetModelID, PrismConstant, false, bShort);
             else if (ReflectorType == TPSReflectorType.rtSmartTarget)
             {

@@ -43,7 +43,7 @@ namespace XPAD
                         // visibility.
                         if (activity.buttonOne == null)
                         {
-                            activity.buttonOne = activity.AppBar.AddNotifyButton(TalnoNo.Resource.Drawable.ic_notify_download, Resource.String.toolbr_update, SeparatorType.SeparatorBefore, Surveying.ResourceIds.GetInt(64912));
+                            activity.buttonOne = activity.AppBar.AddNotifyButton(TalnoNo.Resource.Drawable.ic_notify_download, Resource.String.toolbr_update, SeparatorType.Before, Surveying.ResourceIds.GetInt(64912));
                             activity.buttonOne.Click += activity.OpenUpdateScreen;
                         }
 
@@ -92,7 +92,7 @@ namespace XPAD
                     {
                         if (activity.buttonOne == null)
                         {
-                            activity.buttonOne = activity.AppBar.AddNotifyButton(TalnoNo.Resource.Drawable.ic_notify_download, Resource.String.toolbr_MajorUpdate, SeparatorType.SeparatorBefore, Surveying.ResourceIds.GetInt(64936));
+                            activity.buttonOne = activity.AppBar.AddNotifyButton(TalnoNo.Resource.Drawable.ic_notify_download, Resource.String.toolbr_MajorUpdate, SeparatorType.Before, Surveying.ResourceIds.GetInt(64936));
                             // Unlike the update task, a tap here leads to the upgrade prompt, not
                             // the update screen.
                             activity.buttonOne.Click += activity.ConfirmUpgrade;

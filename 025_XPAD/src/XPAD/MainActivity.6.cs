@@ -457,7 +457,7 @@ namespace XPAD
         /// <param name="DlgButton">Dlg button.</param>
         private void OnConfirmSetupCopyButton(Messages.DialogButton DlgButton)
         {
-            if (DlgButton == Messages.DialogButton.YES)
+            if (DlgButton == Messages.DialogButton.Yes)
             {
                 // Assign would overwrite the recording time, so it is saved first and put back
                 // before the config is persisted.
@@ -555,13 +555,13 @@ namespace XPAD
         {
             // Yes starts station setup. No under SmartPole switches to the master instrument and
             // resumes polling on an open GPS survey. Any other button does nothing.
-            if (DlgButton == Messages.DialogButton.YES)
+            if (DlgButton == Messages.DialogButton.Yes)
             {
                 TPSStationSetup();
                 return;
             }
 
-            if (DlgButton == Messages.DialogButton.NO)
+            if (DlgButton == Messages.DialogButton.No)
             {
                 if (SmartPoleManager.Enabled)
                 {

@@ -1,3 +1,5 @@
+// 008's resource ids stand in its root namespace FendaVel; the screens name them MIRITIACad.Resource.
+global using MIRITIACad = FendaVel;
 // Resource ids that the app's screens use and that the shipped Resource designer files lack.
 // Android's resource tool would give them values; these are given in a range of their own.
 namespace XPAD

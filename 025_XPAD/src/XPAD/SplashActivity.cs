@@ -15,7 +15,7 @@ using Surveying;
 using XPAD.Settings;
 
 namespace XPAD {
-  [Activity(Label = "X•PAD")]
+  [Activity(Label = "X•PAD", MainLauncher = true)]
   public class SplashActivity : Activity {
     #region Constants
     public const String PARAM_CHECK_ENDUSERLICENSE = "_chkEndUserLicense";
@@ -252,7 +252,7 @@ namespace XPAD {
             return;
           }
         }
-        StartWithoutLic(MIRITIA.Messages.DialogButton.OK);
+        StartWithoutLic(MIRITIA.Messages.DialogButton.Ok);
       }
     }
 

@@ -51,7 +51,7 @@ namespace XPAD
 		internal String[]						Strings;
 
 
-		public dlgXLive() : base(AppBarOptions.DEFAULT_BACK_TITLE) 
+		public dlgXLive() : base(AppBarOptions.None) 
 		{
 		}
 

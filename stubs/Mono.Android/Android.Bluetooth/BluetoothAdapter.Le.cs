@@ -1,5 +1,5 @@
 // Stand-in for the Android platform: BluetoothAdapter's discovery broadcast and Bluetooth LE scan.
-// There is no radio (DefaultAdapter is null), so a scan never starts and finds nothing.
+// The radio is off, so a scan never starts and finds nothing.
 namespace Android.Bluetooth
 {
     public sealed partial class BluetoothAdapter

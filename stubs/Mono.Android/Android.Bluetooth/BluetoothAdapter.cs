@@ -1,5 +1,5 @@
-// Stand-in for the Android platform: BluetoothAdapter. This machine has no Bluetooth radio, so
-// DefaultAdapter is null, as on a tablet without Bluetooth.
+// Stand-in for the Android platform: BluetoothAdapter. This machine has no Bluetooth radio: the
+// adapter is there but off, and it cannot be turned on, so it finds and connects to nothing.
 using System.Collections.Generic;
 using Java.Util;
 
@@ -13,8 +13,8 @@ namespace Android.Bluetooth
 
         BluetoothAdapter() { }
 
-        /// <summary>The adapter of the device's radio: null, since there is none.</summary>
-        public static BluetoothAdapter DefaultAdapter => null;
+        /// <summary>The adapter of the device's radio, which stays off.</summary>
+        public static BluetoothAdapter DefaultAdapter { get; } = new BluetoothAdapter();
 
         public bool IsEnabled => false;
         public State State => State.Off;

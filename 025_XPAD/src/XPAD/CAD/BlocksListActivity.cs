@@ -34,7 +34,7 @@ namespace XPAD.CAD
         ListActivityType activityType;
         string[] CellLabels;
 
-        public BlocksListActivity() : base(AppBarOptions.Default)
+        public BlocksListActivity() : base(AppBarOptions.None)
         {
 
         }

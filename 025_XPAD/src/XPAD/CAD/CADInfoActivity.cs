@@ -36,7 +36,7 @@ namespace XPAD.CAD
         public const string PARAM_ADDZVAL = "_zval";
 
         public CADInfoActivity() :
-            base(AppBarOptions.CLOSE)
+            base(AppBarOptions.None)
         {
         }
 

@@ -34,7 +34,7 @@ namespace XPAD.CAD
         private string[] _language = null;
 
         public LineTypeActivity()
-            : base(AppBarOptions.Default)
+            : base(AppBarOptions.None)
         {	
         }
 
@@ -50,7 +50,7 @@ namespace XPAD.CAD
 
             ////Настраиваем нижнюю панель
             BottomBar.AddButton(BottomBarButton.Back);
-            BottomBar.AddButton(BottomBarButton.Forward);
+            BottomBar.AddButton(BottomBarButton.Next);
             BottomBar.AddButton(BottomBarButton.Close);
             BottomBar.RegisterBarListener(this);
             

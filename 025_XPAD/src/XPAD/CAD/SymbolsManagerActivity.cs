@@ -27,7 +27,7 @@ namespace XPAD.CAD
         private const int REQUEST_LOAD_EXCCAD = 100;
         private const int REQUEST_IMPORT_DXF = 101;
 
-        public SymbolsManagerActivity() : base(AppBarOptions.TOPANDBOTTOM_BACKBUTTON)
+        public SymbolsManagerActivity() : base(AppBarOptions.None)
         {
         }
 
@@ -80,7 +80,7 @@ namespace XPAD.CAD
             listView.Adapter = adapter;
             adapter.OnItemClick += Adapter_OnItemClick;
 
-            menu = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Below);
+            menu = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Bottom);
             menu.AddPopupItem(new PopupItem((int)CADItemActionStatus.DELETE, strings[Resource.String.common_delete], this.Resources.GetDrawable(Resource.Drawable.button_cancel)));
             menu.SetOnActionItemClickListener(this);
             menu.SetOnDismissListener(this);

@@ -41,7 +41,7 @@ namespace XPAD.CAD
             });
 
             bool   stop = false;
-            var    osnapMode = OsnapType.osFree;
+            var    osnapMode = OsnapType.otNone;
             do
             {
                 // A false result means no tap was delivered; the branches below then decide
@@ -78,7 +78,7 @@ namespace XPAD.CAD
                         stop = true;
                         retVal = true;
                     }
-                    else if (surveyContext.CadConfig.OsnapMode == OsnapType.osFree)
+                    else if (surveyContext.CadConfig.OsnapMode == OsnapType.otNone)
                     {
                         stop = true;
                         retVal = true;
@@ -161,7 +161,7 @@ namespace XPAD.CAD
             });
 
             stop = false;
-            var   osnapMode = OsnapType.osFree;
+            var   osnapMode = OsnapType.otNone;
             do
             {
                 if (cadView.InputPoint(out sp))

@@ -29,7 +29,7 @@ namespace XPAD.CAD
             {
                 bool canUpdate = activity.cadView.BeginDrawSelected();
                 for (int i = 0; i < pendingEntities.Count; i++)
-                    pendingEntities[i].DrawWithLayer(activity.surveyContext, activity.cadView, DrawingMode.Selecting);
+                    pendingEntities[i].DrawWithLayer(activity.surveyContext, activity.cadView, DrawingMode.cdmSelected);
 
                 if (canUpdate)
                 {
@@ -203,7 +203,7 @@ namespace XPAD.CAD
                 // in selecting mode between the two calls.
                 bool canUpdate = activity.cadView.BeginDrawSelected();
                 for (int i = 0; i < activity.surveyContext.CommonDataCad.ListObjectViewport.Count; i++)
-                    activity.surveyContext.CommonDataCad.ListObjectViewport[i].DrawWithLayer(activity.surveyContext, activity.cadView, DrawingMode.Selecting);
+                    activity.surveyContext.CommonDataCad.ListObjectViewport[i].DrawWithLayer(activity.surveyContext, activity.cadView, DrawingMode.cdmSelected);
 
                 if (canUpdate)
                 {
@@ -373,7 +373,7 @@ namespace XPAD.CAD
                 // end.
                 bool canUpdate = activity.cadView.BeginDrawSelected();
                 if (currentEntity != null)
-                    currentEntity.DrawWithLayer(activity.surveyContext, activity.cadView, DrawingMode.Selecting);
+                    currentEntity.DrawWithLayer(activity.surveyContext, activity.cadView, DrawingMode.cdmSelected);
 
                 if (canUpdate)
                 {

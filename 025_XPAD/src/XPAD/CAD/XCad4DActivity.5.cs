@@ -44,10 +44,10 @@ namespace XPAD.CAD
 
 			// The parcel is drawn once with its old name and again after the rename and update.
 			// The return values of both draws are discarded.
-			update = line.DrawWithLayer(surveyContext, cadView, DrawingMode.Cad);
+			update = line.DrawWithLayer(surveyContext, cadView, DrawingMode.cdmNormal);
 			line.ParcelName = parcelName;
 			UpdateParcel(line);
-			update = line.DrawWithLayer(surveyContext, cadView, DrawingMode.Cad);
+			update = line.DrawWithLayer(surveyContext, cadView, DrawingMode.cdmNormal);
 		}
 		#endregion
 

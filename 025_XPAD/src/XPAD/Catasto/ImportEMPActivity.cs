@@ -45,7 +45,7 @@ namespace XPAD.Catasto
         private string filename;
         private CommandLineInvoker doc;
         private const int PICK_MAP_REQUEST = 1194;
-        public ImportEMPActivity() : base(AppBarOptions.Show)
+        public ImportEMPActivity() : base(AppBarOptions.None)
         {
         }
         protected override void OnCreate(Bundle bundle)
@@ -99,7 +99,7 @@ namespace XPAD.Catasto
             AppBar.Title = "Importa EMP";
             BottomBar.AddButton(BottomBarButton.Cancel);
             BottomBar.AddButton(BottomBarButton.Import);
-            BottomBar.AddButton(BottomBarButton.Empty);
+            BottomBar.AddButton(BottomBarButton.Space);
             BottomBar.RegisterBarListener(this);
             pliFilename = FindViewById<PanelLabelInput>(Resource.Id.empFilename);
             pscChkPoints = FindViewById<PanelSwitchInput>(Resource.Id.impChkPoints);
@@ -494,7 +494,7 @@ namespace XPAD.Catasto
             foreach (var ent in emPList)
             {
                 CadEntity obj = ent as CadEntity;
-                bool stat = obj.DrawWithLayer(doc, cadVista, MIRITIA.Cad.DrawingMode.Full);
+                bool stat = obj.DrawWithLayer(doc, cadVista, MIRITIA.Cad.DrawingMode.cdmNormal);
             }
         }
         private void ShowMap()
@@ -545,7 +545,7 @@ namespace XPAD.Catasto
                 {
                     prfColor = obj.ColorIndex;
                 }
-                bool stat = obj.DrawBaseOsmMap(osmMap, MIRITIA.Cad.DrawingMode.Full, prfColor, (short)1, (short)1, 1f);
+                bool stat = obj.DrawBaseOsmMap(osmMap, MIRITIA.Cad.DrawingMode.cdmNormal, prfColor, (short)1, (short)1, 1f);
             }
         }
         private void osmMap_OnLoadWMS(bool bOnline)
@@ -584,7 +584,7 @@ namespace XPAD.Catasto
                     {
                         prfColor = obj.ColorIndex;
                     }
-                    bool stat = obj.DrawBaseOsmMap(osmMap, MIRITIA.Cad.DrawingMode.Full, prfColor, (short)1, (short)1, 1f);
+                    bool stat = obj.DrawBaseOsmMap(osmMap, MIRITIA.Cad.DrawingMode.cdmNormal, prfColor, (short)1, (short)1, 1f);
                 }
             }
         }

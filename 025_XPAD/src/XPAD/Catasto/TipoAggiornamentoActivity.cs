@@ -30,7 +30,7 @@ namespace XPAD.Catasto
         internal ArrayList TipoCodes = null;
         internal ArrayList TipoDescriptions = null;
 
-        public TipoAggiornamentoActivity() : base(AppBarOptions.LEFT_LABEL_BUTTONS) { }
+        public TipoAggiornamentoActivity() : base(AppBarOptions.None) { }
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -48,7 +48,7 @@ namespace XPAD.Catasto
 
             AppBar.Title = "Patches";
 
-            BottomBar.AddButton(BottomBarButton.Trash);
+            BottomBar.AddButton(BottomBarButton.Delete);
             BottomBar.AddButton(BottomBarButton.Edit);
             BottomBar.AddButton(BottomBarButton.Add);
             BottomBar.RegisterBarListener(this);

@@ -169,7 +169,7 @@ namespace XPAD.Catasto
 		private TTopoPoint newPoint;
         
         public dlgSavePF() : 
-		    base(AppBarOptions.AppBarHasBack)
+		    base(AppBarOptions.None)
 		{
 		}
 

@@ -31,7 +31,7 @@ namespace XPAD.Cogo
     public class COGO_DistOffset : BaseTabFormActivity, ToolBar.IOnBarListener
     {
         public COGO_DistOffset()
-            : base(AppBarOptions.Standard) { }
+            : base(AppBarOptions.None) { }
 
         const short PageReference = 0;
         const short PageParameters = 1;
@@ -538,7 +538,7 @@ namespace XPAD.Cogo
             topopoint.DrawWithLayer(
                 document,
                 CadView,
-                DrawingMode.Main);
+                DrawingMode.cdmNormal);
             storedPointName = topopoint.PointName;
             document.LineStore.StoreSettings.LastPointName = topopoint.PointName;
         }
@@ -633,7 +633,7 @@ namespace XPAD.Cogo
                 {
                     // Polilinea selezionata
                     SelectedTopoPoint.ColorIndex = 0;
-                    SelectedTopoPoint.DrawWithLayer(document, CadView, DrawingMode.Main);                   
+                    SelectedTopoPoint.DrawWithLayer(document, CadView, DrawingMode.cdmNormal);                   
                 }
             }
                   
@@ -646,12 +646,12 @@ namespace XPAD.Cogo
                     RifFragment.Point1.DrawWithLayer(
                         document,
                         CadView,
-                        DrawingMode.Main);
+                        DrawingMode.cdmNormal);
 
                     RifFragment.Point2.DrawWithLayer(
                         document,
                         CadView,
-                        DrawingMode.Main);                    
+                        DrawingMode.cdmNormal);                    
                 }
             }
             else if (RifFragment.ReferenceMode == ReferenceModes.ThreePoints)
@@ -664,17 +664,17 @@ namespace XPAD.Cogo
                     RifFragment.Point1.DrawWithLayer(
                         document,
                         CadView,
-                        DrawingMode.Main);
+                        DrawingMode.cdmNormal);
 
                     RifFragment.Point2.DrawWithLayer(
                         document,
                         CadView,
-                        DrawingMode.Main);
+                        DrawingMode.cdmNormal);
 
                     RifFragment.Point3.DrawWithLayer(
                         document,
                         CadView,
-                        DrawingMode.Main);                   
+                        DrawingMode.cdmNormal);                   
                 }
             }
             else if (RifFragment.ReferenceMode == ReferenceModes.RadiusPoints)
@@ -685,12 +685,12 @@ namespace XPAD.Cogo
                     RifFragment.Point1.DrawWithLayer(
                         document,
                         CadView,
-                        DrawingMode.Main);
+                        DrawingMode.cdmNormal);
 
                     RifFragment.Point2.DrawWithLayer(
                         document,
                         CadView,
-                        DrawingMode.Main);                   
+                        DrawingMode.cdmNormal);                   
                 }
             }
             // DISTANZA CALCOLATA
@@ -723,7 +723,7 @@ namespace XPAD.Cogo
                     PointStyle.LineType,
                     trashcolor, //Colore
                     PointStyle.Symbol,
-                    DrawingMode.Main,
+                    DrawingMode.cdmNormal,
                     TopoPointType.Survey,
                     false,
                     ref trashcolor);               
@@ -799,12 +799,12 @@ namespace XPAD.Cogo
                 RifFragment.Point1.DrawOnOsmMap(
                     document,
                     mView,
-                    DrawingMode.Main);
+                    DrawingMode.cdmNormal);
 
                 RifFragment.Point2.DrawOnOsmMap(
                     document,
                     mView,
-                    DrawingMode.Main);
+                    DrawingMode.cdmNormal);
             }
 
             else if (RifFragment.ReferenceMode == ReferenceModes.ThreePoints &&
@@ -815,17 +815,17 @@ namespace XPAD.Cogo
                 RifFragment.Point1.DrawOnOsmMap(
                     document,
                     mView,
-                    DrawingMode.Main);
+                    DrawingMode.cdmNormal);
 
                 RifFragment.Point2.DrawOnOsmMap(
                     document,
                     mView,
-                    DrawingMode.Main);
+                    DrawingMode.cdmNormal);
 
                 RifFragment.Point3.DrawOnOsmMap(
                     document,
                     mView,
-                    DrawingMode.Main);
+                    DrawingMode.cdmNormal);
             }                  
 
             else if (RifFragment.ReferenceMode == ReferenceModes.RadiusPoints &&
@@ -834,12 +834,12 @@ namespace XPAD.Cogo
                 RifFragment.Point1.DrawOnOsmMap(
                     document,
                     mView,
-                    DrawingMode.Main);
+                    DrawingMode.cdmNormal);
 
                 RifFragment.Point2.DrawOnOsmMap(
                     document,
                     mView,
-                    DrawingMode.Main);                                      
+                    DrawingMode.cdmNormal);                                      
             }
 
             // DISTANZA CALCOLATA
@@ -904,7 +904,7 @@ namespace XPAD.Cogo
             {
                 // Polilinea selezionata
                 SelectedTopoPoint.ColorIndex = 0;
-                bool t = SelectedTopoPoint.DrawOnOsmMap(document, mView, DrawingMode.Main);
+                bool t = SelectedTopoPoint.DrawOnOsmMap(document, mView, DrawingMode.cdmNormal);
             }
 
             if (pointCalculated)

@@ -26,7 +26,7 @@ namespace XPAD.Cogo
     public class COGO_Intersezione : BaseTabFormActivity, ToolBar.IOnBarListener
     {
         public COGO_Intersezione()
-            : base(AppBarOptions.Standard) { }
+            : base(AppBarOptions.None) { }
 
         const short PageFirst = 0;
         const short PageSecond = 1;

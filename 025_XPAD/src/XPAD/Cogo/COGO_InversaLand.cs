@@ -40,7 +40,7 @@ namespace XPAD.Cogo
 
 
 		public COGO_InversaLand ()
-			: base (AppBarOptions.BACK_OPTIONED)
+			: base (AppBarOptions.None)
 		{
 		}
 

@@ -34,7 +34,7 @@ namespace	XPAD.Cogo
 						if	(ParamFragment.firstPointInput.PointSelected != null)
 						{
 							if	(Preview)
-								ParamFragment.firstPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.Normal);
+								ParamFragment.firstPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmNormal);
 						}
 					}
 					else	if	(RifFragment.rgMenuItemIndex==1)

@@ -88,7 +88,7 @@ namespace XPAD.Cogo
             HasPoint = ResourceIds.GetInt(346990) != 0;
             // ItemNames must hold at least five entries, because indices 0 to 4 are used below.
             base.AppBar.Title = ItemNames[0];
-            BottomBar.AddButton(BottomBarButton.BACK);
+            BottomBar.AddButton(BottomBarButton.Back);
             BottomBar.AddButton(BottomBarButton.OK, ItemNames[1]);
             BottomBar.AddButtonWithImage((int)BottomBarButton.LEFT_BUTTON, ItemNames[2], ViewStates.Gone, Android.Resource.Drawable.IcMenuRevert);
             BottomBar.AddButtonWithImage((int)BottomBarButton.RIGHT_BUTTON, ItemNames[3], ViewStates.Gone, Android.Resource.Drawable.IcMenuSave);

@@ -80,7 +80,7 @@ namespace XPAD.Cogo {
 		/// <summary>
 		///  Este constructor define una actividad con AppBar y BottomBar
 		/// </summary>
-		public COGO_SubDivision () : base (AppBarOptions.Enabled) {
+		public COGO_SubDivision () : base (AppBarOptions.None) {
 		}
 
 		/// <summary>
@@ -233,7 +233,7 @@ namespace XPAD.Cogo {
 			BottomBar.AddButton (BottomBarButton.Save, Strings[6]);
 			BottomBar.AddButtonWithImage (MIRITIAResource.Drawable.ic_save, Strings[9], ViewStates.Visible, MIRITIAResource.Color.base_only_menu_selected);
 			BottomBar.AddButton (BottomBarButton.Next);
-			BottomBar.AddButton (BottomBarButton.Accept, Strings[8]);
+			BottomBar.AddButton (BottomBarButton.OK, Strings[8]);
 			// Save, next and store stay hidden until the screens that use them. OnNextButton and
 			// OnBackButton switch them per tab.
 			BottomBar.SetButtonVisibility (BUTTON_SELECT, ViewStates.Invisible);

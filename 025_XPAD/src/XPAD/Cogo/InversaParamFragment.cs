@@ -128,7 +128,7 @@ namespace XPAD.Cogo
                 new EventHandler(EditPanel_OnAfterShowKeyboard);
             // The bar holds a single row with one button.
             bottomBar.OneRow = true;
-            bottomBar.AddButton(BottomBarButton.New, parentActivity.FieldValues[Resource.String.Survey_New_Points]);
+            bottomBar.AddButton(BottomBarButton.Add, parentActivity.FieldValues[Resource.String.Survey_New_Points]);
             bottomBar.RegisterBarListener(this);
             // Stored values are put back before the change handlers below are attached, so
             // restoring them does not fire a map refresh for each field. RestoreState refreshes

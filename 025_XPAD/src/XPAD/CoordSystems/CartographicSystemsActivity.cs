@@ -55,7 +55,7 @@ namespace XPAD.CoordSystems
 
 		private string[] languageStrings;		
 
-		public CartographicSystemsActivity() : base(AppBarOptions.MainActionBarTop)
+		public CartographicSystemsActivity() : base(AppBarOptions.None)
 		{
 		}
 
@@ -178,7 +178,7 @@ namespace XPAD.CoordSystems
 			AppBar.Title = languageStrings [LOC_TITLE];
 
 			// Bar buttons
-			BottomBar.AddButton(BottomBarButton.Ok);
+			BottomBar.AddButton(BottomBarButton.OK);
 			BottomBar.AddButton(BottomBarButton.Edit);
 			BottomBar.AddButton(BottomBarButton.Add);
 			BottomBar.RegisterBarListener(this);
@@ -250,7 +250,7 @@ namespace XPAD.CoordSystems
 
 			if (activityMode == CartographicSystemsActivityMode.Browse)
 			{
-				BottomBar.AddButton(BottomBarButton.Ok);
+				BottomBar.AddButton(BottomBarButton.OK);
 				BottomBar.AddButton(BottomBarButton.Edit);
 				BottomBar.AddButton(BottomBarButton.Add);
 			}
@@ -446,7 +446,7 @@ namespace XPAD.CoordSystems
 
 		private void DeleteConfirmation_Result(MIRITIA.Messages.DialogButton button)
 		{
-			if (button == Messages.DialogButton.YES) 
+			if (button == Messages.DialogButton.Yes) 
 			{
 				// The popup's Tag holds the row index chosen when the popup was shown; the
 				// confirmation callback carries no position, so it reads the index back from the

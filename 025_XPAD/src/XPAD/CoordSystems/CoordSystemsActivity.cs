@@ -67,7 +67,7 @@ namespace XPAD.CoordSystems
 
 		#region Constructors
 		public CoordSystemsActivity() :
-			base(AppBarOptions.DEF_APP_BAR_GEN)
+			base(AppBarOptions.None)
 		{ }
 		#endregion
 
@@ -710,7 +710,7 @@ namespace XPAD.CoordSystems
 		/// </summary>
 		private void OnResultMsgInfoYesNo(Messages.DialogButton msgButton)
 		{
-			if (msgButton == Messages.DialogButton.OK)
+			if (msgButton == Messages.DialogButton.Yes)
 			{
 				Intent cartographicSystemsIntent = new Intent(this, typeof(CartographicSystemsActivity));
 				StartActivityForResult(cartographicSystemsIntent, BTN_CARTOGRAPHIC_PROC_ID);
@@ -765,7 +765,7 @@ namespace XPAD.CoordSystems
 
 		private void OnResultMsgInfoYesNoCartographic(Messages.DialogButton msgButton)
 		{
-			if (msgButton == Messages.DialogButton.OK)
+			if (msgButton == Messages.DialogButton.Yes)
 			{
 				CoordSystemMode = FixStage.BaseSet;
 				Intent coordSystemsModeIntent = new Intent(this, typeof(CoordSystemsModeActivity));

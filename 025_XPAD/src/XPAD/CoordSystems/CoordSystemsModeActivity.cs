@@ -45,7 +45,7 @@ namespace XPAD.CoordSystems
         #endregion
 
         #region public methods
-        public CoordSystemsModeActivity() : base(AppBarOptions.Hamburger)
+        public CoordSystemsModeActivity() : base(AppBarOptions.None)
         { }
         #endregion
         #region private members
@@ -205,7 +205,7 @@ namespace XPAD.CoordSystems
             AppBar.Title = _strings[4];
 
             /* add bottom bar buttons */
-            BottomBar.AddButton(BottomBarButton.Previous);
+            BottomBar.AddButton(BottomBarButton.Back);
             BottomBar.AddButton(BottomBarButton.Next);
 
             if (this.m_mode == EditMode.Create)

@@ -36,7 +36,7 @@ namespace XPAD.CoordSystems
         private String[] Strings;
 
         //##
-        public DatumActivity() : base(AppBarOptions.OptionsDefault)
+        public DatumActivity() : base(AppBarOptions.None)
         {
         }
 
@@ -144,9 +144,9 @@ namespace XPAD.CoordSystems
             AppBar.Title = Strings[0];
             // This button set must match the Browse branch of BuildBottomBar, since the activity
             // starts in Browse mode by default.
-            BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.BACK);
-            BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.EDIT);
-            BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.ADD);
+            BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Back);
+            BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Edit);
+            BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Add);
             BottomBar.RegisterBarListener(this);
             // Legge l'elenco dei datum
             Objects = MainActivity.AppActivity.CoordSystems.LoadDatums();
@@ -163,7 +163,7 @@ namespace XPAD.CoordSystems
                 MIRITIA.Components.UI.Utils.EnsureVisible(lv, Index);
             }
             // Popup menu
-            popup1 = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.BELOW_ANCHORED);
+            popup1 = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Bottom);
         }
 
         //##
@@ -192,16 +192,16 @@ namespace XPAD.CoordSystems
             BottomBar.Clear();
             if (Mode == DatumActivityMode.Browse)
             {
-                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.BACK);
-                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.EDIT);
-                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.ADD);
+                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Back);
+                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Edit);
+                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Add);
             }
             else
             {
-                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.UNDO);
+                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Undo);
                 // An empty middle slot keeps ADD at the same right-hand position in both modes.
-                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.NONE);
-                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.ADD);
+                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.None);
+                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Add);
             }
         }
 
@@ -340,7 +340,7 @@ namespace XPAD.CoordSystems
             Int32 Index;
             MIRITIA.CoordTransf.Datum usd;
 
-            if (button == MIRITIA.Messages.DialogButton.Left)
+            if (button == MIRITIA.Messages.DialogButton.Yes)
             {
                 // The position comes from the popup Tag set when the menu was shown; the confirm
                 // dialog does not carry it, so it must be read back here.
@@ -370,7 +370,7 @@ namespace XPAD.CoordSystems
             if (o != null)
             {
                 // Prepara il Popup Menu
-                popup1 = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.BELOW_ANCHORED);
+                popup1 = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Bottom);
                 if (o.UserDefined == true)
                 {
                     popup1.AddPopupItem(new PopupItem(0, Strings[13], Resources.GetDrawable(Resource.Drawable.action_edit)));

@@ -84,7 +84,7 @@ namespace XPAD.CoordSystems
         {
             AppBar.Title = Strings[0];
             BottomBar.AddButton(BottomBarButton.Cancel);
-            BottomBar.AddButton(BottomBarButton.Ok);
+            BottomBar.AddButton(BottomBarButton.OK);
             if(Mode == EditDatumActivityMode.Browse)
                 BottomBar.AddButton(BottomBarButton.Edit);
             else

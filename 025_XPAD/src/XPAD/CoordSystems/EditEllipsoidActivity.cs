@@ -28,7 +28,7 @@ namespace XPAD.CoordSystems
         String[] Strings;
 
         public EditEllipsoidActivity()
-            : base(AppBarOptions.BOTTOMBAR| AppBarOptions.DISPLAYHOMEASUPENABLED)
+            : base(AppBarOptions.None)
         {}
 
         protected override void OnCreate(Bundle bundle)

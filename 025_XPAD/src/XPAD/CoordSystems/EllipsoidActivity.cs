@@ -111,7 +111,7 @@ namespace XPAD.CoordSystems
 
 		string[] mStrings;
 
-		public EllipsoidActivity() : base(AppBarOptions.MainNormal) { }
+		public EllipsoidActivity() : base(AppBarOptions.None) { }
 
 		protected override void OnCreate(Bundle bundle)
 		{
@@ -226,7 +226,7 @@ namespace XPAD.CoordSystems
 			}
 
 			// MENU
-			mMenu = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.ANCHOR_VIEW);
+			mMenu = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Auto);
 		}
 
 		private void SwitchMode()
@@ -422,7 +422,7 @@ namespace XPAD.CoordSystems
 			Ellipsoid item = mAdapter.GetItem(pos) as Ellipsoid;
 			if (item != null)
 			{
-				mMenu = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.ANCHOR_VIEW);
+				mMenu = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Auto);
 
 				// Both entries need a user-defined item; ids 0 and 1 are the actionId values
 				// handled in OnPopUpMenuItemClick.

@@ -36,7 +36,7 @@ namespace XPAD.CoordSystems
 		internal string[] LocalizedStrings;
 		internal CommandLineInvoker Document;
 
-		public TPSCoeffActivity() : base(AppBarOptions.BACK_OPTION + AppBarOptions.TITLE) { }
+		public TPSCoeffActivity() : base(AppBarOptions.None) { }
 
 		protected override void OnCreate(Bundle bundle)
 		{

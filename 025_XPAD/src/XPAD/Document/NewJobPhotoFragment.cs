@@ -12,6 +12,7 @@ using Android.Graphics;
 
 using MIRITIA.Core;
 using MIRITIA.Monitor;
+using R = XPAD.Resource;
 
 namespace XPAD.Document
 {

@@ -15,6 +15,7 @@ using Android.Support.V4.View;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Monitor;
+using R = XPAD.Resource;
 using MIRITIA.Components.UI;
 
 namespace XPAD.Document

@@ -26,7 +26,7 @@ namespace XPAD.GIS
 		public const string PARAM_SHOWTOOLS = "_showTools";
         public const string PARAM_CHANGE_HANTENNA = "_changeAntennaHeight";
         public const string PARAM_HANTENNA = "_hantenna";
-		public dlgEditGISData() : base(AppBarOptions.AppBarMenu)
+		public dlgEditGISData() : base(AppBarOptions.None)
 		{		
 		}
 		public class TabPageAdapter : FragmentPagerAdapter, TitleProvider 

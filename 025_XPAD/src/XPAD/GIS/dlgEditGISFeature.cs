@@ -47,7 +47,7 @@ namespace XPAD.GIS {
         private const short CODE_ADD_GPROATTRIBUTE = (short)2;
 
         public dlgEditGISFeature()
-            : base(AppBarOptions.NavigationUp) {
+            : base(AppBarOptions.None) {
         }
 
         protected override void OnCreate(Bundle bundle) {

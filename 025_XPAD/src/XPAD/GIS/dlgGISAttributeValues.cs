@@ -128,7 +128,7 @@ namespace XPAD.GIS
         /// <summary>
         /// Constructor
         /// </summary>
-        public dlgGISAttributeValues() : base((MIRITIA.Components.UI.AppBarOptions)(0 | AppBarOptions.EnableSubTitle)) { }
+        public dlgGISAttributeValues() : base(MIRITIA.Components.UI.AppBarOptions.None) { }
 
         /// <summary>
         /// First callback during the activity life-cycle.

@@ -51,7 +51,7 @@ namespace XPAD.GIS
         private CommandLineInvoker mDocument;
         private string[] mStrings;
 
-        public dlgGISFeatures() : base(AppBarOptions.Standard)
+        public dlgGISFeatures() : base(AppBarOptions.None)
         {
         }
 
@@ -260,10 +260,10 @@ namespace XPAD.GIS
             {
                 case GISFeaturesActivityMode.Browse:
                     {
-                        BottomBar.AddButton(BottomBarButton.BackButton);
-                        BottomBar.AddButton(BottomBarButton.SelectButton);
+                        BottomBar.AddButton(BottomBarButton.Back);
+                        BottomBar.AddButton(BottomBarButton.Select);
                         BottomBar.AddButton(BottomBarButton.AddButton2);
-                        BottomBar.AddButton(BottomBarButton.EmptyButton);
+                        BottomBar.AddButton(BottomBarButton.Space);
                         BottomBar.RegisterBarListener(this);
                         // Index 3 is the EmptyButton placeholder added just above. It stays hidden
                         // until items are checked.
@@ -272,9 +272,9 @@ namespace XPAD.GIS
                     break;
                 default:
                     {
-                        BottomBar.AddButton(BottomBarButton.BackButton);
+                        BottomBar.AddButton(BottomBarButton.Back);
                         BottomBar.AddButton(BottomBarButton.MenuButton);
-                        BottomBar.AddButton(BottomBarButton.EmptyButton, mStrings[76]);
+                        BottomBar.AddButton(BottomBarButton.Space, mStrings[76]);
                         BottomBar.RegisterBarListener(this);
                     }
                     break;
@@ -359,16 +359,16 @@ namespace XPAD.GIS
             BottomBar.Clear();
             if (this.mActivityMode == GISFeaturesActivityMode.Browse)
             {
-                BottomBar.AddButton(BottomBarButton.BackButton);
-                BottomBar.AddButton(BottomBarButton.SelectButton);
-                BottomBar.AddButton(BottomBarButton.EmptyButton, mStrings[76]);
+                BottomBar.AddButton(BottomBarButton.Back);
+                BottomBar.AddButton(BottomBarButton.Select);
+                BottomBar.AddButton(BottomBarButton.Space, mStrings[76]);
             }
             else
             {
-                BottomBar.AddButton(BottomBarButton.BackButton);
+                BottomBar.AddButton(BottomBarButton.Back);
                 BottomBar.AddButton(BottomBarButton.MenuButton);
                 BottomBar.AddButton(BottomBarButton.AddButton2);
-                BottomBar.AddButton(BottomBarButton.EmptyButton);
+                BottomBar.AddButton(BottomBarButton.Space);
                 // Index 3 is the EmptyButton. GISFeaturesAdapter_OnStateChange shows it once items
                 // are checked.
                 BottomBar.SetButtonVisibility(3, ViewStates.Invisible);

@@ -45,7 +45,7 @@ namespace XPAD.ImportExport
         #endregion
         string[] CellLabels;
 
-        public ExportGSIActivity() : base(AppBarOptions.BackArrow | AppBarOptions.Settings)
+        public ExportGSIActivity() : base(AppBarOptions.None)
         {
         }
         protected override void OnCreate(Bundle bundle)
@@ -141,7 +141,7 @@ namespace XPAD.ImportExport
             AppBar.Title = CellLabels[2];
             BottomBar.AddButton(BottomBarButton.Close);
             BottomBar.AddButton(BottomBarButton.OK);
-            BottomBar.AddButton(BottomBarButton.Empty);
+            BottomBar.AddButton(BottomBarButton.Space);
             BottomBar.RegisterBarListener(this);
             PanelFileName = FindViewById<PanelLabelInput>(Resource.Id.panelFileName);
             PanelDataType = FindViewById<PanelComboInput>(Resource.Id.PanelDataType);

@@ -88,7 +88,7 @@ namespace XPAD.ImportExport
         /// <summary>
         /// Class constructor
         /// </summary>
-        public ImportReport() : base(AppBarOptions.Visible) {}
+        public ImportReport() : base(AppBarOptions.None) {}
 
         #endregion
 
@@ -159,7 +159,7 @@ namespace XPAD.ImportExport
                 AppBar.Title = LanguageStrings[Cns.Intro_Activity_Export_Report] + XpadConsts.TITLE_DELIMITER + m_FormatName;
             }
 
-            BottomBar.AddButton(BottomBarButton.Ok);
+            BottomBar.AddButton(BottomBarButton.OK);
             BottomBar.AddButton(BottomBarButton.Cancel);
             BottomBar.AddButton(BottomBarButton.Info);
 

@@ -162,8 +162,8 @@ namespace XPAD.ImportExport
 			AppBar.Title = messages[0];
 
 			BottomBar.AddButton(BottomBarButton.OK);
-			BottomBar.AddButton(BottomBarButton.SHARE);
-			BottomBar.AddButton(BottomBarButton.CANCEL);
+			BottomBar.AddButton(BottomBarButton.Share);
+			BottomBar.AddButton(BottomBarButton.Cancel);
 
 			BottomBar.RegisterBarListener(this);
 

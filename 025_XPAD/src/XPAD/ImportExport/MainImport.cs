@@ -97,7 +97,7 @@ namespace XPAD.ImportExport
 		/// <summary>
 		/// Constructor <c>MainImport</c>
 		/// </summary>
-		public MainImport() : base(MIRITIA.Components.UI.AppBarOptions.NoAction)
+		public MainImport() : base(MIRITIA.Components.UI.AppBarOptions.None)
 		{
 		}
 		

@@ -51,7 +51,7 @@ namespace XPAD.ImportExport
         PanelLabelInput pnlFolder;
         PanelTextInput pnlFileName;
         PanelLabelInput pnlFormat;
-        public ShareFileActivity() : base(AppBarOptions.ShowSave)
+        public ShareFileActivity() : base(AppBarOptions.None)
         { }
 
         protected override void OnCreate(Bundle bundle)
@@ -70,7 +70,7 @@ namespace XPAD.ImportExport
             if ((_filePath.Length > 0) && (fileExtension.Trim().Length > 0))
             {
                 AppBar.Title = shareTitle;
-                BottomBar.AddButton(BottomBarButton.Ok);
+                BottomBar.AddButton(BottomBarButton.OK);
                 BottomBar.AddButton(BottomBarButton.Cancel);
                 BottomBar.AddButton(BottomBarButton.Rename);
                 BottomBar.RegisterBarListener(this);

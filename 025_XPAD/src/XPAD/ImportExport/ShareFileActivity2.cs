@@ -88,7 +88,7 @@ namespace XPAD.ImportExport
         
         #endregion
 
-        public ShareFileActivity2() : base(AppBarOptions.Save){ }
+        public ShareFileActivity2() : base(AppBarOptions.None){ }
 
         #region IOnBarListener implementation
 

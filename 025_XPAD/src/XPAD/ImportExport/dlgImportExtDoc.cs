@@ -24,7 +24,7 @@ namespace XPAD.ImportExport
         private ColorDialog dlgColor;
         private CommandLineInvoker document;
 
-        public dlgImportExtDoc() : base(AppBarOptions.Default) { }
+        public dlgImportExtDoc() : base(AppBarOptions.None) { }
         public const string PARAM_FILENAME = "_fileName";
         public const string PARAM_ALLINONELAYER = "_allInOneLayer";
         public const string PARAM_LAYERNAME = "_layerName";

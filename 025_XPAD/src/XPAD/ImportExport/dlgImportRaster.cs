@@ -42,7 +42,7 @@ namespace XPAD.ImportExport
         private int pixmapHeight;
         private int dpi;
 
-        public dlgImportRaster() : base(AppBarOptions.Default)
+        public dlgImportRaster() : base(AppBarOptions.None)
         {
         }
 

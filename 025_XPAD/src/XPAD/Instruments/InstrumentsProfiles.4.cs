@@ -4,6 +4,7 @@ using MIRITIA.Core;
 using MIRITIA.Communication;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
+using MIRITIA.CoordTransf;
 
 using Android.Content;
 

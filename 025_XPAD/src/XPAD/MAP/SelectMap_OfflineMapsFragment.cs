@@ -73,7 +73,7 @@ namespace XPAD.MAP
                 }
             };
 
-            m_popup = new PopupMenu(Host, PopupMenu.PopupAnchor.ABOVE);
+            m_popup = new PopupMenu(Host, PopupMenu.PopupAnchor.Top);
 
             m_popup.AddPopupItem(new PopupItem(REMOVE_MAP, Host.Labels[remove],
                 Resources.GetDrawable(XPAD.RESOURCE.BOTON_DELETE)));

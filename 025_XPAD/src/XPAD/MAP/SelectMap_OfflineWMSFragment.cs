@@ -111,7 +111,7 @@ namespace XPAD.MAP {
         
 
         private void popup_OnYesNoMessage(DialogButton button) {
-            if (button == DialogButton.Positive) {
+            if (button == DialogButton.Yes) {
                 try {
                     // popup.Tag holds the list position stored by popup_OnContextButtoMenuClick
                     // when the menu was opened.

@@ -59,7 +59,7 @@ namespace XPAD.MAP
             lvItems.FastScrollEnabled = true;
 
             lbWMSServerEmpty.Text = "NoWMSOnline";
-            qAcWMSServer = new MIRITIA.Components.UI.PopupMenu(hostActivity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Centered);
+            qAcWMSServer = new MIRITIA.Components.UI.PopupMenu(hostActivity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Center);
 
             qAcWMSServer.AddPopupItem(new PopupItem(ActionItemEdit, hostActivity.Labels[104], Resources.GetDrawable(Resource.Drawable.RC_spotlight)));
             qAcWMSServer.AddPopupItem(new PopupItem(ActionItemDelete, hostActivity.Labels[114], Resources.GetDrawable(Resource.Drawable.RC_img_bin)));
@@ -195,7 +195,7 @@ namespace XPAD.MAP
 
         void deleteCurrentWMSServer(MIRITIA.Messages.DialogButton which)
         {
-            if (which == MIRITIA.Messages.DialogButton.BUTTON_POSITIVE)
+            if (which == MIRITIA.Messages.DialogButton.Yes)
             {
                 // The popup's Tag holds the list position stored when the row's menu was opened;
                 // deletion uses that index, so the list must not change between opening the menu

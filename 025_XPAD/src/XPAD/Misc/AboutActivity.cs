@@ -67,7 +67,7 @@ namespace XPAD.Misc
 
         #region Constructors
 
-        public AboutActivity() : base(AppBarOptions.Standard)
+        public AboutActivity() : base(AppBarOptions.None)
         {
         }
         #endregion

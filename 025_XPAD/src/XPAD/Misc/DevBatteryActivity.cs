@@ -23,7 +23,7 @@ namespace XPAD.Misc
         private InfoAdapter adapter;
         private List<string> items;
 
-        public DevBatteryActivity() : base(AppBarOptions.CreateAppBar(R.Layout.appbar_menu, true, Resource.String.AppBar_Misc_DevDb))
+        public DevBatteryActivity() : base(AppBarOptions.None)
         {
         }
 

@@ -48,7 +48,7 @@ namespace XPAD.Misc
         private string[] strList;
 
         public SelectInstallPackageLocalizationActivity()
-            : base(AppBarOptions.MENU | AppBarOptions.TITLE)
+            : base(AppBarOptions.None)
         {
         }
 

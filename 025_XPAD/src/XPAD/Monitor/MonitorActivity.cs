@@ -53,7 +53,7 @@ namespace XPAD.Monitor
         private float m_fTargetHeightCurrent;
         private string[] CellLabels;
 
-        public MonitorActivity() : base(AppBarOptions.Default)
+        public MonitorActivity() : base(AppBarOptions.None)
         {
         }
 

@@ -90,7 +90,7 @@ namespace XPAD.Monitor {
 									OnSettingsSaved, ResourceIds.GetInt(319001) != 0);
 							}
 							else {
-								OnSettingsSaved(MIRITIA.Messages.DialogButton.bOK);
+								OnSettingsSaved(MIRITIA.Messages.DialogButton.Ok);
 							}
 						}
 						break;
@@ -106,9 +106,9 @@ namespace XPAD.Monitor {
 			MonitorConfig = MainActivity.AppActivity.MonitorGPS.MonitorSettings;
 
 			AppBar.Title = LocalizedStrings[ResourceIds.GetInt(319009)];
-			BottomBar.AddButton(BottomBarButton.IDBBCancel);
-			BottomBar.AddButton(BottomBarButton.IDBBOK);
-			BottomBar.AddButton(BottomBarButton.IDBBSvae);
+			BottomBar.AddButton(BottomBarButton.Cancel);
+			BottomBar.AddButton(BottomBarButton.OK);
+			BottomBar.AddButton(BottomBarButton.Save);
 
 			BottomBar.RegisterBarListener(this);
 

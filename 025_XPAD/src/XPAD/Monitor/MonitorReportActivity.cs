@@ -52,7 +52,7 @@ namespace XPAD.Monitor
 
         #endregion
 
-        public MonitorReportActivity() : base(AppBarOptions.TITLE | AppBarOptions.LOGO | AppBarOptions.BACK_BUTTON)
+        public MonitorReportActivity() : base(AppBarOptions.None)
         {
         }
 

@@ -104,7 +104,7 @@ namespace XPAD.Monitor
         private XDouble m_MeasuredSD;
         private XDouble m_MeasuredSD2;
 
-        public MonitorTPSManual() : base(AppBarOptions.DISPLAY_HOME_USER) { }
+        public MonitorTPSManual() : base(AppBarOptions.None) { }
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -478,7 +478,7 @@ namespace XPAD.Monitor
             m_MenuItemSensor.Click += new EventHandler(OnMenuButton);
 
             BottomBar.AddButton(BottomBarButton.Back, 0);
-            BottomBar.AddButton(BottomBarButton.Settings, sTexts[Resource.String.tps_config], ViewStates.Visible, 1);
+            BottomBar.AddButton(BottomBarButton.Option, sTexts[Resource.String.tps_config], ViewStates.Visible, 1);
             BottomBar.AddButtonWithImage(2, sTexts[Resource.String.tpsmonitor_Start], ViewStates.Visible, Resource.Drawable.play);
             BottomBar.AddButtonWithImage(3, sTexts[Resource.String.tpsmonitor_Stop], ViewStates.Gone, Resource.Drawable.stop);
             BottomBar.RegisterBarListener(this);
@@ -1322,7 +1322,7 @@ namespace XPAD.Monitor
                 {
                     u = Resource.Drawable.tps360gpr;
                 }
-                else if (m_TPSInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.Standard)
+                else if (m_TPSInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.RoundPrism)
                 {
                     u = Resource.Drawable.tps360s;
                 }

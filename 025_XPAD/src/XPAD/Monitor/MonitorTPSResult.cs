@@ -148,7 +148,7 @@ namespace XPAD.Monitor
 
         public void OnBarItemClicked(ToolBar sender, int position)
         {
-            if (position == MIRITIA.Core.BottomBarButton.BACK)
+            if (position == MIRITIA.Core.BottomBarButton.Back)
             {
                 Finish();
             }

@@ -55,7 +55,7 @@ namespace XPAD.Monitor
 		/// <summary>
 		/// Initializes a new instance of the <see cref="MonitorTPSSettingsActivity"/> class.
 		/// </summary>
-		public MonitorTPSSettingsActivity() : base (MIRITIA.Components.UI.AppBarOptions.MenuButton )
+		public MonitorTPSSettingsActivity() : base (MIRITIA.Components.UI.AppBarOptions.None)
 		{
 		}
 		
@@ -191,8 +191,8 @@ namespace XPAD.Monitor
 			// Buttons are added in this order so that position 0 is Cancel and position 1 is Ok in
 			// OnBarItemClicked. The Empty slot has no case there, so clicking it does nothing.
 			BottomBar.AddButton(BottomBarButton.Cancel);			
-			BottomBar.AddButton(BottomBarButton.Ok);
-			BottomBar.AddButton(BottomBarButton.Empty);
+			BottomBar.AddButton(BottomBarButton.OK);
+			BottomBar.AddButton(BottomBarButton.Space);
 			BottomBar.RegisterBarListener(this);
 
 			// The adapter is built last. Its Count reads mstrTitlesMenu, which

@@ -95,7 +95,7 @@ namespace XPAD.Roads
         }
 
         public AxisActivity()
-            : base(AppBarOptions.TitleAndUp)
+            : base(AppBarOptions.None)
         {
 
         }
@@ -109,8 +109,8 @@ namespace XPAD.Roads
             // Next, Options and Accept are added but hidden here; OnPageSelected shows Options and
             // Accept only on the name tab, and Next is never made visible in this class.
             BottomBar.AddButton(BottomBarButton.Next, ToolBar.BUTTON_NEXT);
-            BottomBar.AddButton(BottomBarButton.Options, ToolBar.BUTTON_OPTIONS);
-            BottomBar.AddButton(BottomBarButton.Accept, ToolBar.BUTTON_ACCEPT);
+            BottomBar.AddButton(BottomBarButton.Option, ToolBar.BUTTON_OPTIONS);
+            BottomBar.AddButton(BottomBarButton.OK, ToolBar.BUTTON_ACCEPT);
             BottomBar.RegisterBarListener(this);
             BottomBar.SetButtonVisibility(ToolBar.BUTTON_NEXT, Android.Views.ViewStates.Gone);
             BottomBar.SetButtonVisibility(ToolBar.BUTTON_OPTIONS, Android.Views.ViewStates.Gone);

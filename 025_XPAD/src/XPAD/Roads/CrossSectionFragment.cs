@@ -132,7 +132,7 @@ namespace XPAD.Roads
         {
             try
             {
-                ActionPopup = new MIRITIA.Components.UI.PopupMenu(ParentActivity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.PopupAnchor_LEFT);
+                ActionPopup = new MIRITIA.Components.UI.PopupMenu(ParentActivity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Left);
 
                 ActionPopup.AddPopupItem(new MIRITIA.Components.UI.PopupItem(0, ParentActivity.strList[11], ParentActivity.Resources.GetDrawable(Resource.Drawable.ic_action_settings)));
 

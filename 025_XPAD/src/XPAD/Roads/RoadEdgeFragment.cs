@@ -254,7 +254,7 @@ namespace XPAD.Roads
         /// </summary>
         private void QuestionDeleteConfirmed(MIRITIA.Messages.DialogButton button)
         {
-            if (button == MIRITIA.Messages.DialogButton.YES)
+            if (button == MIRITIA.Messages.DialogButton.Yes)
             {
                 int iIndex = (int)actionMenu.Tag;
 

@@ -190,7 +190,7 @@ namespace XPAD.Roads
 
         internal string[] strings;
 
-        public RoadManager() : base(AppBarOptions.AppBarOptionsDefault) { }
+        public RoadManager() : base(AppBarOptions.None) { }
 
         // entering activity
         protected override void OnCreate(Bundle bundle)
@@ -204,7 +204,7 @@ namespace XPAD.Roads
             this.strings = MIRITIA.LanguageManager.LoadStrings(c.ROAD_MANAGER_MODULE_NAME);
             this.BottomBar.AddButton(BottomBarButton.Delete, Resource.Drawable.delete_24dp);
             this.BottomBar.AddButton(BottomBarButton.Back, Resource.Drawable.ic_back);
-            this.BottomBar.AddButton(BottomBarButton.Settings, Resource.Drawable.ic_settings);
+            this.BottomBar.AddButton(BottomBarButton.Option, Resource.Drawable.ic_settings);
             this.BottomBar.RegisterBarListener(this);
 
             this.AppBar.Title = this.strings[c.STRING_SETTINGS_CAPTION];

@@ -58,7 +58,7 @@ namespace XPAD.Roads
 
         internal PopupMenu contextMenu;
 
-        public SectionTemplatesActivity() : base(AppBarOptions.Default | AppBarOptions.NeutralButton)
+        public SectionTemplatesActivity() : base(AppBarOptions.None)
         {
         }
 
@@ -361,7 +361,7 @@ namespace XPAD.Roads
         {
             try
             {
-                contextMenu = new PopupMenu(this,PopupMenu.PopupAnchor.RIGHT);
+                contextMenu = new PopupMenu(this,PopupMenu.PopupAnchor.Right);
                 contextMenu.AddPopupItem(new PopupItem(0,msg[69],Resources.GetDrawable(Resource.Drawable.edit)));
                 contextMenu.AddPopupItem(new PopupItem(1,msg[70],Resources.GetDrawable(Resource.Drawable.delete)));
 
@@ -520,7 +520,7 @@ namespace XPAD.Roads
 
                 if (template != null)
                 {
-                    template.Draw(Doc, xCAD, MIRITIA.Cad.DrawingMode.Screen, null, V.Color.White.ToArgb());
+                    template.Draw(Doc, xCAD, MIRITIA.Cad.DrawingMode.cdmNormal, null, V.Color.White.ToArgb());
                 }
             }
         }

@@ -273,7 +273,7 @@ namespace XPAD.Roads
 
 					hal = (THALElement)HorizontalAlignment[HorizontalAlignment.Count - 1];
 					double vtxsize = cad.Pixel2Drawing(24);
-					cad.DrawCircle(hal.EndPoint.X, hal.EndPoint.Y, 0, vtxsize, (short)DrawingColors.Cyan, 1, (short)0, 1, 0f, DrawingMode.Offscreen);
+					cad.DrawCircle(hal.EndPoint.X, hal.EndPoint.Y, 0, vtxsize, (short)DrawingColors.Cyan, 1, (short)0, 1, 0f, DrawingMode.cdmNormal);
 
 					for (int i = 0; i < CrossSections.Count; i++)
 					{
@@ -311,16 +311,16 @@ namespace XPAD.Roads
 				{
 					//DRAW HORIZONTAL BASE LINE
 
-					cad.DrawLine(evalstart.StartPoint.X, ystart, 0, evalend.EndPoint.X, ystart, 0, (short)DrawingColors.White, 1, (short)1, 0f, DrawingMode.Offscreen);
+					cad.DrawLine(evalstart.StartPoint.X, ystart, 0, evalend.EndPoint.X, ystart, 0, (short)DrawingColors.White, 1, (short)1, 0f, DrawingMode.cdmNormal);
 					//DRAW VERTICAL BASE LINES
 					TVALElement ele;
 					for (int i = 0; i < VerticalAlignment.Count; i++)
 					{
 						ele = (TVALElement)VerticalAlignment[i];
-						cad.DrawLine(ele.StartPoint.X, ele.StartPoint.Y, 0, ele.StartPoint.X, ystart, 0, (short)DrawingColors.Red, 1, (short)3, 0f, DrawingMode.Offscreen);
+						cad.DrawLine(ele.StartPoint.X, ele.StartPoint.Y, 0, ele.StartPoint.X, ystart, 0, (short)DrawingColors.Red, 1, (short)3, 0f, DrawingMode.cdmNormal);
 						if (i == VerticalAlignment.Count - 1)
 						{
-							cad.DrawLine(ele.EndPoint.X, ele.EndPoint.Y, 0, ele.EndPoint.X, ystart, 0, (short)DrawingColors.Red, 1, (short)3, 0f, DrawingMode.Offscreen);
+							cad.DrawLine(ele.EndPoint.X, ele.EndPoint.Y, 0, ele.EndPoint.X, ystart, 0, (short)DrawingColors.Red, 1, (short)3, 0f, DrawingMode.cdmNormal);
 						}
 
 						string label = ele.GetLabel();
@@ -342,8 +342,8 @@ namespace XPAD.Roads
 				if (screen)
 				{
 					double vtxsize = cad.Pixel2Drawing(24);
-					cad.DrawCircle(evalstart.StartPoint.X, evalstart.StartPoint.Y, 0, vtxsize, (short)DrawingColors.Cyan, 1, (short)0, 1, 0f, DrawingMode.Offscreen);
-					cad.DrawCircle(evalend.EndPoint.X, evalend.EndPoint.Y, 0, vtxsize, (short)DrawingColors.Cyan, 1, (short)0, 1, 0f, DrawingMode.Offscreen);
+					cad.DrawCircle(evalstart.StartPoint.X, evalstart.StartPoint.Y, 0, vtxsize, (short)DrawingColors.Cyan, 1, (short)0, 1, 0f, DrawingMode.cdmNormal);
+					cad.DrawCircle(evalend.EndPoint.X, evalend.EndPoint.Y, 0, vtxsize, (short)DrawingColors.Cyan, 1, (short)0, 1, 0f, DrawingMode.cdmNormal);
 				}
 			}
 			else
@@ -355,7 +355,7 @@ namespace XPAD.Roads
 
 		public void RegenSuperelevations(XCAD cad, ArrayList lstDisplayList, TValueByStation current)
 		{
-			cad.DrawLine(this.StartStation, 0, 0, this.StartStation + this.Length, 0, 0, (short)DrawingColors.DarkRed, 1, 2, 0f, DrawingMode.Offscreen);
+			cad.DrawLine(this.StartStation, 0, 0, this.StartStation + this.Length, 0, 0, (short)DrawingColors.DarkRed, 1, 2, 0f, DrawingMode.cdmNormal);
 
 			if (this.Superelevations.Count > 0)
 			{
@@ -410,15 +410,15 @@ namespace XPAD.Roads
 							stat = this.StartStation + this.Length;
 						}
 
-						cad.DrawLine(item.Station, item.ValueLeft * factXX, 0, stat, item2.ValueLeft * factXX, 0, (short)DrawingColors.DarkRed, 1, (short)2, 0f, DrawingMode.Offscreen);
-						cad.DrawLine(item.Station, item.ValueRight * factXX, 0, stat, item2.ValueRight * factXX, 0, (short)DrawingColors.DarkRed, 1, (short)2, 0f, DrawingMode.Offscreen);
+						cad.DrawLine(item.Station, item.ValueLeft * factXX, 0, stat, item2.ValueLeft * factXX, 0, (short)DrawingColors.DarkRed, 1, (short)2, 0f, DrawingMode.cdmNormal);
+						cad.DrawLine(item.Station, item.ValueRight * factXX, 0, stat, item2.ValueRight * factXX, 0, (short)DrawingColors.DarkRed, 1, (short)2, 0f, DrawingMode.cdmNormal);
 
 						item = item2;
 					}
 
 					if (current != null)
 					{
-						cad.DrawLine(current.Station, -5 * factXX, 0, current.Station, 5 * factXX, 0, (short)DrawingColors.DarkRed, 1, (short)5, 0f, DrawingMode.Offscreen);
+						cad.DrawLine(current.Station, -5 * factXX, 0, current.Station, 5 * factXX, 0, (short)DrawingColors.DarkRed, 1, (short)5, 0f, DrawingMode.cdmNormal);
 					}
 
 					item2 = Superelevations[0];
@@ -446,7 +446,7 @@ namespace XPAD.Roads
 
 		public void RegenWidenings(XCAD cad, ArrayList lstDisplayList, TValueByStation current)
 		{
-			cad.DrawLine(this.StartStation, 0, 0, this.StartStation + this.Length, 0, 0, (short)DrawingColors.DarkBlue, 1, 2, 0f, DrawingMode.Offscreen);
+			cad.DrawLine(this.StartStation, 0, 0, this.StartStation + this.Length, 0, 0, (short)DrawingColors.DarkBlue, 1, 2, 0f, DrawingMode.cdmNormal);
 
 			if (this.Widenings.Count > 0)
 			{
@@ -487,9 +487,9 @@ namespace XPAD.Roads
 						stat = this.StartStation + this.Length;
 					}
 
-					cad.DrawLine(item.Station, item.ValueLeft * fact, 0, stat, item2.ValueLeft * fact, 0, (short)DrawingColors.DarkBlue, 1, (short)2, 0f, DrawingMode.Offscreen);
+					cad.DrawLine(item.Station, item.ValueLeft * fact, 0, stat, item2.ValueLeft * fact, 0, (short)DrawingColors.DarkBlue, 1, (short)2, 0f, DrawingMode.cdmNormal);
 
-					cad.DrawLine(item.Station, -item.ValueRight * fact, 0, stat, -item2.ValueRight * fact, 0, (short)DrawingColors.DarkBlue, 1, (short)2, 0f, DrawingMode.Offscreen);
+					cad.DrawLine(item.Station, -item.ValueRight * fact, 0, stat, -item2.ValueRight * fact, 0, (short)DrawingColors.DarkBlue, 1, (short)2, 0f, DrawingMode.cdmNormal);
 
 					item = item2;
 				}
@@ -497,7 +497,7 @@ namespace XPAD.Roads
 				if (current != null)
 				{
 					cad.DrawLine(current.Station, max * fact, 0, current.Station, -max * fact, 0, (short)DrawingColors.DarkBlue,
-						1, (short)5, 0f, DrawingMode.Offscreen);
+						1, (short)5, 0f, DrawingMode.cdmNormal);
 				}
 
 				item2 = Widenings[0];

@@ -118,7 +118,7 @@ namespace XPAD.Roads
                     // It extends 20 dp on each side of the position.
                     double dAz = Maths.RadToTopoRad(Azimuth) + Math.PI / 2.0;
                     {
-                        cad.DrawLine(Position.X - dDP * Math.Cos(dAz), Position.Y - dDP * Math.Sin(dAz), 0.0f, Position.X + dDP * Math.Cos(dAz), Position.Y + dDP * Math.Sin(dAz), 0.0f, 11, 0, 12, 0.0f, MIRITIA.Cad.DrawingMode.TVDM_Normal);
+                        cad.DrawLine(Position.X - dDP * Math.Cos(dAz), Position.Y - dDP * Math.Sin(dAz), 0.0f, Position.X + dDP * Math.Cos(dAz), Position.Y + dDP * Math.Sin(dAz), 0.0f, 11, 0, 12, 0.0f, MIRITIA.Cad.DrawingMode.cdmNormal);
                     }
                 }
             }

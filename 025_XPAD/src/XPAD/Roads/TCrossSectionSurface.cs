@@ -165,11 +165,11 @@ namespace XPAD.Roads
                 {
                     if (bDoubleWidth)
                     {
-                        cad.DrawLine(this.Vertexes[i - 1].X, this.Vertexes[i - 1].Y, 0.0, this.Vertexes[i].X, this.Vertexes[i].Y, 0.0, iColor, 1, 2, ResourceIds.GetSingle(45636), DrawingMode.CAD_NORMAL);
+                        cad.DrawLine(this.Vertexes[i - 1].X, this.Vertexes[i - 1].Y, 0.0, this.Vertexes[i].X, this.Vertexes[i].Y, 0.0, iColor, 1, 2, ResourceIds.GetSingle(45636), DrawingMode.cdmNormal);
                     }
                     else
                     {
-                        cad.DrawLine(this.Vertexes[i - 1].X, this.Vertexes[i - 1].Y, 0.0, this.Vertexes[i].X, this.Vertexes[i].Y, 0.0, iColor, 1, 1, ResourceIds.GetSingle(45676), DrawingMode.CAD_NORMAL);
+                        cad.DrawLine(this.Vertexes[i - 1].X, this.Vertexes[i - 1].Y, 0.0, this.Vertexes[i].X, this.Vertexes[i].Y, 0.0, iColor, 1, 1, ResourceIds.GetSingle(45676), DrawingMode.cdmNormal);
                     }
                 }
                 double dX = 0.0;
@@ -205,15 +205,15 @@ namespace XPAD.Roads
                 lcRightRects.Sort(comparer);
                 foreach (TLabelPos pos in lcLeftRects)
                 {
-                    cad.DrawLine(pos.X, pos.Y, 0.0, pos.X, pos.Ymin, 0.0, 150, 2, 1, ResourceIds.GetSingle(45780), DrawingMode.CAD_NORMAL);
+                    cad.DrawLine(pos.X, pos.Y, 0.0, pos.X, pos.Ymin, 0.0, 150, 2, 1, ResourceIds.GetSingle(45780), DrawingMode.cdmNormal);
                     double dHeight = cad.Pixel2Drawing(20.0);
-                    cad.DrawText(pos.Code, pos.X, pos.Ymin, 0.0, dHeight, dHeight, 0.0, 0x19, 2, 1, ResourceIds.GetSingle(45820), DrawingMode.CAD_NORMAL);
+                    cad.DrawText(pos.Code, pos.X, pos.Ymin, 0.0, dHeight, dHeight, 0.0, 0x19, 2, 1, ResourceIds.GetSingle(45820), DrawingMode.cdmNormal);
                 }
                 foreach (TLabelPos pos2 in lcRightRects)
                 {
-                    cad.DrawLine(pos2.X, pos2.Y, 0.0, pos2.X, pos2.Ymin, 0.0, 150, 2, 1, ResourceIds.GetSingle(45856), DrawingMode.CAD_NORMAL);
+                    cad.DrawLine(pos2.X, pos2.Y, 0.0, pos2.X, pos2.Ymin, 0.0, 150, 2, 1, ResourceIds.GetSingle(45856), DrawingMode.cdmNormal);
                     double dHeight = cad.Pixel2Drawing(20.0);
-                    cad.DrawText(pos2.Code, pos2.X, pos2.Ymin, 0.0, dHeight, dHeight, 0.0, 7, 2, 1, ResourceIds.GetSingle(45896), DrawingMode.CAD_NORMAL);
+                    cad.DrawText(pos2.Code, pos2.X, pos2.Ymin, 0.0, dHeight, dHeight, 0.0, 7, 2, 1, ResourceIds.GetSingle(45896), DrawingMode.cdmNormal);
                 }
             }
         }
@@ -224,7 +224,7 @@ namespace XPAD.Roads
             {
                 for (int i = 1; i < this.Vertexes.Count; i++)
                 {
-                    cad.DrawLine(this.Vertexes[i - 1].X, this.Vertexes[i - 1].Y, 0.0, this.Vertexes[i].X, this.Vertexes[i].Y, 0.0, 2, 1, 1, ResourceIds.GetSingle(45956), DrawingMode.CAD_NORMAL);
+                    cad.DrawLine(this.Vertexes[i - 1].X, this.Vertexes[i - 1].Y, 0.0, this.Vertexes[i].X, this.Vertexes[i].Y, 0.0, 2, 1, 1, ResourceIds.GetSingle(45956), DrawingMode.cdmNormal);
                 }
             }
         }

@@ -49,8 +49,8 @@ namespace XPAD.Roads
                 // This is the intersection point of the two tangents, half the length along the
                 // incoming grade. The two tangent lines are drawn through it.
                 double dY = StartPoint.Y + Length / 2f * SlopeIn;
-                cad.DrawLine(StartPoint.X, StartPoint.Y, 0.0, dX, dY, 0f, (short)ResourceIds.GetInt(44924), (short)ResourceIds.GetInt(44928), (short)ResourceIds.GetInt(44932), ResourceIds.GetSingle(44936), MIRITIA.Cad.DrawingMode.TVDM_Normal);
-                cad.DrawLine(dX, dY, 0.0, EndPoint.X, EndPoint.Y, 0f, (short)ResourceIds.GetInt(44960), (short)ResourceIds.GetInt(44964), (short)ResourceIds.GetInt(44968), ResourceIds.GetSingle(44972), MIRITIA.Cad.DrawingMode.TVDM_Normal);
+                cad.DrawLine(StartPoint.X, StartPoint.Y, 0.0, dX, dY, 0f, (short)ResourceIds.GetInt(44924), (short)ResourceIds.GetInt(44928), (short)ResourceIds.GetInt(44932), ResourceIds.GetSingle(44936), MIRITIA.Cad.DrawingMode.cdmNormal);
+                cad.DrawLine(dX, dY, 0.0, EndPoint.X, EndPoint.Y, 0f, (short)ResourceIds.GetInt(44960), (short)ResourceIds.GetInt(44964), (short)ResourceIds.GetInt(44968), ResourceIds.GetSingle(44972), MIRITIA.Cad.DrawingMode.cdmNormal);
                 cad.DrawMarkPoint(dX, dY, 0.0);
                 double dDeltaX = Length / 2f / iSteps;
                 double dSumX = 0.0f;

@@ -171,7 +171,7 @@ namespace XPAD.Roads
         {
             try
             {
-                ActionPopup = new MIRITIA.Components.UI.PopupMenu(ParentActivity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.PopupAnchor_LEFT);
+                ActionPopup = new MIRITIA.Components.UI.PopupMenu(ParentActivity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Left);
 
                 ActionPopup.AddPopupItem(new MIRITIA.Components.UI.PopupItem(0, ParentActivity.strList[23], ParentActivity.Resources.GetDrawable(Resource.Drawable.ic_action_edit)));
                 ActionPopup.AddPopupItem(new MIRITIA.Components.UI.PopupItem(1, ParentActivity.strList[24], ParentActivity.Resources.GetDrawable(Resource.Drawable.ic_action_remove)));

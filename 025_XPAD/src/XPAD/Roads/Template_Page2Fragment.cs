@@ -105,7 +105,7 @@ namespace XPAD.Roads
             {
                 // The menu is rebuilt on every open, so its Tag always holds the row of the latest
                 // opening.
-                this.popupMenu = new PopupMenu(this.activity, PopupMenu.PopupAnchor.RELATIVE_TO_ANCHOR);
+                this.popupMenu = new PopupMenu(this.activity, PopupMenu.PopupAnchor.Auto);
 
                 this.popupMenu.AddPopupItem(new PopupItem(ACTIONID_EDIT, this.activity.Strings[Label.edit], Resources.GetDrawable(Resource.Drawable.ic_action_edit)));
                 this.popupMenu.AddPopupItem(new PopupItem(ACTIONID_DELETE, this.activity.Strings[Label.delete], Resources.GetDrawable(Resource.Drawable.ic_action_delete)));
@@ -193,7 +193,7 @@ namespace XPAD.Roads
         /// <param name="button">Bottone riferito al caso del click utente.</param>
         private void messageWarningCallback(MIRITIA.Messages.DialogButton button)
         {
-            if (button == MIRITIA.Messages.DialogButton.Positive)
+            if (button == MIRITIA.Messages.DialogButton.Yes)
             {
                 int position = (int)this.popupMenu.Tag;
                 // The index is checked again because the list may have changed while the dialog

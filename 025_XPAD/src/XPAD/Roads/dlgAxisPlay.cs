@@ -84,9 +84,9 @@ namespace XPAD.Roads
             BottomBar.AddButton(BottomBarButton.Cancel, Resource.Drawable.ic_exit_black_24dp);
             BottomBar.AddButton(BottomBarButton.Play, Resource.Drawable.ic_play_arrow_black_24dp);
             BottomBar.AddButton(BottomBarButton.Stop, Resource.Drawable.ic_stop_black_24dp);
-            BottomBar.AddButton(BottomBarButton.Confirm, Resource.Drawable.ic_done_black_24dp);
+            BottomBar.AddButton(BottomBarButton.OK, Resource.Drawable.ic_done_black_24dp);
 
-            BottomBar.SetButtonVisibility(BottomBarButton.Confirm, ViewStates.Gone);
+            BottomBar.SetButtonVisibility(BottomBarButton.OK, ViewStates.Gone);
 
             BottomBar.RegisterBarListener(this);
 

@@ -50,7 +50,7 @@ namespace XPAD.Roads
 		string[] strTexts = null;
 
 
-		public dlgAxisTemplate () : base (AppBarOptions.OkCancelHelp)
+		public dlgAxisTemplate () : base (AppBarOptions.None)
 		{
 		}
 

@@ -31,7 +31,7 @@ namespace XPAD.Roads
         private double m_roadStakeoutInterval;
 
         private string[] CellLabels;
-        public dlgCalcInterval() : base(AppBarOptions.Back)
+        public dlgCalcInterval() : base(AppBarOptions.None)
         {
         }
 

@@ -56,7 +56,7 @@ namespace XPAD.Roads {
 		private string uxDialogFileFilterSectionsISTRAM = "Sezioni-*.txt";
 
 		public dlgImportCLIP () 
-      		: base (AppBarOptions.Default) {}
+      		: base (AppBarOptions.None) {}
 
     	protected override void OnCreate (Bundle bundle)	{
     		base.OnCreate (bundle);
@@ -66,7 +66,7 @@ namespace XPAD.Roads {
 			//------------------------------------------------
 			BottomBar.AddButton (BottomBarButton.Revert, fLanguage[2]);
 			BottomBar.AddButton (BottomBarButton.OK, fLanguage[3]);
-			BottomBar.AddButton (BottomBarButton.Apply, fLanguage[4]);
+			BottomBar.AddButton (BottomBarButton.OK, fLanguage[4]);
 			//------------------------------------------------
 			BottomBar.RegisterBarListener (this);
 			//------------------------------------------------

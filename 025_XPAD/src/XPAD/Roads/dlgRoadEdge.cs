@@ -53,7 +53,7 @@ namespace XPAD.Roads
         List<TAxis> availableRoadEdges;
         string[] lbls;
 
-        public dlgRoadEdge() : base(AppBarOptions.ButtonPositive) { }
+        public dlgRoadEdge() : base(AppBarOptions.None) { }
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -69,7 +69,7 @@ namespace XPAD.Roads
             //Customize the bottom bar to include custom buttons
             BottomBar.AddButton(BottomBarButton.Close, ResourceIds.GetInt(32952));
             BottomBar.AddButton(BottomBarButton.ActionMenu, ResourceIds.GetInt(32960));
-            BottomBar.AddButton(BottomBarButton.Ok, ResourceIds.GetInt(32968));            
+            BottomBar.AddButton(BottomBarButton.OK, ResourceIds.GetInt(32968));            
             
             //Subscribe to the events of the tool bar
             BottomBar.RegisterBarListener(this);

@@ -64,7 +64,7 @@ namespace XPAD.Roads
 
         string[] strParams;
 
-        public dlgStationsList() : base(AppBarOptions.ButtonBack)
+        public dlgStationsList() : base(AppBarOptions.None)
         {
 
         }

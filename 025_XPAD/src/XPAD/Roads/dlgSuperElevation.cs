@@ -60,7 +60,7 @@ namespace XPAD.Roads
 		/// </summary>
 		/// <returns>Nuevo objeto</returns>
 		public dlgSuperElevation() :
-			base(AppBarOptions.Default)
+			base(AppBarOptions.None)
 		{
 		}
 		#endregion Constructores
@@ -144,7 +144,7 @@ namespace XPAD.Roads
 
 			// Ponemos los respectivos botones en la Barra de Botones
 			BottomBar.AddButton(BottomBarButton.Cancel, c_button_id_cancelar);
-			BottomBar.AddButton(BottomBarButton.Ok, c_button_id_aceptar);
+			BottomBar.AddButton(BottomBarButton.OK, c_button_id_aceptar);
 			BottomBar.RegisterBarListener(this);
 
 			// Ponemos el título

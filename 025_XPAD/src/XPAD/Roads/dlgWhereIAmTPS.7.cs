@@ -271,7 +271,7 @@ namespace XPAD.Roads
 
         public void ChangeStationSingle(DialogButton button)
         {
-            if (button == DialogButton.OK)
+            if (button == DialogButton.Yes)
             {
                 StartStationSetup(topoPoints[0]);
             }
@@ -290,12 +290,12 @@ namespace XPAD.Roads
                 k++;
             }
 
-            MessageSingleChoiceList(this, DialogButton.OK, choiceLabels[(int)Msgs.selectstation_point_namestacionamento], items, 0, OnStationChosen);
+            MessageSingleChoiceList(this, DialogButton.Ok, choiceLabels[(int)Msgs.selectstation_point_namestacionamento], items, 0, OnStationChosen);
         }
 
         private void OnStationChosen(DialogButton result, int selectedOption)
         {
-            if (result != DialogButton.CANCEL)
+            if (result != DialogButton.Cancel)
             {
                 if (selectedOption >= 0)
                 {

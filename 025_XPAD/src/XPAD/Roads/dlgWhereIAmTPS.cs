@@ -176,7 +176,7 @@ namespace XPAD.Roads
     /// toolbar buttons reach the bar listener.
     /// </summary>
     public dlgWhereIAmTPS()
-      : base(AppBarOptions.MenuBackMenuForwardOk)
+      : base(AppBarOptions.None)
     {
     }
 }

@@ -117,8 +117,8 @@ namespace XPAD.Settings
            // Renumbering TPSPrismType or the other stored enums would change the meaning of values
            // already saved.
            this.PrismType1 = (TPSPrismType)prefs.GetInt("PrismType1", (Int32)TPSPrismType.TPSPRISM_ROUNDMINI);
-           this.PrismType2 = (TPSPrismType)prefs.GetInt("PrismType2", (Int32)TPSPrismType.TPSPRISM_ROUND);
-           this.PrismType3 = (TPSPrismType)prefs.GetInt("PrismType3", (Int32)TPSPrismType.TPSPRISM_MINI);
+           this.PrismType2 = (TPSPrismType)prefs.GetInt("PrismType2", (Int32)TPSPrismType.RoundPrism);
+           this.PrismType3 = (TPSPrismType)prefs.GetInt("PrismType3", (Int32)TPSPrismType.MiniPrism);
 
            this.ExportType = prefs.GetInt("ExportType", 1);
            // ExportDataType is kept as Int16 but stored as int. The cast narrows it again on load.

@@ -28,7 +28,7 @@ namespace XPAD.Settings
         /// </summary>
         public const string PARAM_USE_BTLRSLOT = "_useBTLRSlot";
         #region Constructors
-        public BTDeviceScanActivity() : base(AppBarOptions.FromResource(Resource.Layout.BaseActivityBarsContent))
+        public BTDeviceScanActivity() : base(AppBarOptions.None)
         {
         }
         #endregion Constructors

@@ -42,7 +42,7 @@ namespace XPAD.Settings
 
         #region Constructors
 
-        public ComSettingsActivity() : base(AppBarOptions.XDoSettingsActivity) { }
+        public ComSettingsActivity() : base(AppBarOptions.None) { }
 
         #endregion
 
@@ -109,7 +109,7 @@ namespace XPAD.Settings
 
             //Añadimos los botones de la barra inferior
             BottomBar.AddButton(BottomBarButton.Cancel);
-            BottomBar.AddButton(BottomBarButton.Accept);
+            BottomBar.AddButton(BottomBarButton.OK);
             BottomBar.AddButton(BottomBarButton.List);
             BottomBar.RegisterBarListener(this);
 

@@ -44,7 +44,7 @@ namespace XPAD.Settings
 
             //inserisco i bottoni
             this.BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Back);
-            this.BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Settings);
+            this.BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Option);
             this.BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Save);
             //mi metto in ascolto sulla barra
             this.BottomBar.RegisterBarListener(this);

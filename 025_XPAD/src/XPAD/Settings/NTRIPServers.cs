@@ -57,7 +57,7 @@ namespace XPAD.Settings
 
 		internal string[]				strings;
 
-		public NTRIPServers() : base (AppBarOptions.BackButton | AppBarOptions.Menu)
+		public NTRIPServers() : base (AppBarOptions.None)
 		{
 		}
 

@@ -14,6 +14,7 @@ using MIRITIA.Communication;
 using MIRITIA.Core;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
+using MIRITIA.CoordTransf;
 using MIRITIA.Components.UI;
 using Android.Support.V4.View;
 using Android.Support.V4.App;
@@ -435,7 +436,7 @@ namespace XPAD.Settings
 				NTRIPServer NTRIP = RtkGprsPage.NTRIPServer;
 
 				RTKDevice device = RtkPage.GetRTKDevice ();
-				if (InstrumentsProfiles.IsZenith25Series (InstrumentId) && (device == RTKDevice._INTERNALGPRS) && !CheckDigits (NTRIP.IP)) {
+				if (InstrumentsProfiles.IsZenith25Series (InstrumentId) && (device == RTKDevice.rtkGPRSInternal) && !CheckDigits (NTRIP.IP)) {
 					Messages.MessageWarningOK (this, this.Strings [15], this.Strings [16]);
 					return false;
 				}
@@ -524,7 +525,7 @@ namespace XPAD.Settings
 				if (ProfilePage.cbType.ComboComponent.SelectedItemPosition == InstrumentType._XDO.GetHashCode ()) {
 					profile.IntrumentType = InstrumentType._XDO;
 				} else {
-					profile.IntrumentType = InstrumentType._GPS;
+					profile.IntrumentType = InstrumentType.itGPSRover;
 				}
 
 				if (profile.IDInstrument == InstrumentsProfiles.ID_GPS_NMEA_SIMULATION) {
@@ -537,7 +538,7 @@ namespace XPAD.Settings
 					profile.ComSettings.BTAddress = DevicePage.Address;
 				}
 
-				((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice._NONE;
+				((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice.rtkNone;
 
 				((InstrumentProfileGPS)profile).RTKSettings.Provider.Reset ();
 				((InstrumentProfileGPS)profile).RTKSettings.NTRIPServer.Reset ();
@@ -555,7 +556,7 @@ namespace XPAD.Settings
 				((InstrumentProfileGPS)profile).RTKSettings.RadioExtBaudRate = 300;
 
 				((InstrumentProfileGPS)profile).RTKSettings.RTCM31 = false;
-				((InstrumentProfileGPS)profile).RTKSettings.RTCM31ProcessMode = RTCM31ProcessMode._NONE;
+				((InstrumentProfileGPS)profile).RTKSettings.RTCM31ProcessMode = RTCM31ProcessMode.None;
 				((InstrumentProfileGPS)profile).RTKSettings.RTCM1025 = false;
 
 				((InstrumentProfileGPS)profile).RTKSettings.SendGPUID = false;
@@ -573,11 +574,11 @@ namespace XPAD.Settings
 						if ((RtkPage.cbRTKDevice != null) && (RtkPage.cbRTKDevice.ComboComponent.SelectedItemPosition >= 0)) {
 							RTKDevice _devicel = RtkPage.GetRTKDevice ();
 
-							if ((_devicel == RTKDevice._INTERNALGPRS) ||
+							if ((_devicel == RTKDevice.rtkGPRSInternal) ||
 							    (_devicel == RTKDevice._INTERNALETHERNET)) {
 								if (RtkGprsPage.cbNTRIP.ComboComponent.SelectedItemPosition >= 0) {
-									if (_devicel == RTKDevice._INTERNALGPRS) {
-										((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice._INTERNALGPRS;
+									if (_devicel == RTKDevice.rtkGPRSInternal) {
+										((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice.rtkGPRSInternal;
 									} else {
 										((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice._INTERNALETHERNET;
 									}
@@ -599,8 +600,8 @@ namespace XPAD.Settings
 								}
 							}
 
-							if (_devicel == RTKDevice._INTERNALRTKRADIO) {
-								((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice._INTERNALRTKRADIO;
+							if (_devicel == RTKDevice.rtkRadioInternal) {
+								((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice.rtkRadioInternal;
 								if (RtkRadioPage.cbChannels.ComboComponent.SelectedItemPosition >= 0) {
 									((InstrumentProfileGPS)profile).RTKSettings.RadioChannel = (short)(RtkRadioPage.cbChannels.ComboComponent.SelectedItemPosition + 1);
 								}
@@ -628,7 +629,7 @@ namespace XPAD.Settings
 								((InstrumentProfileGPS)profile).RTKSettings.RadioFrequenceList = sFrequences2;
 								((InstrumentProfileGPS)profile).RTKSettings.MessageType = RtkRadioPage.RTKMessageType;
 								((InstrumentProfileGPS)profile).RTKSettings.UseBaseID = RtkRadioPage.swSetBaseID.SwitchComponent.Checked;
-								if (((InstrumentProfileGPS)profile).RTKSettings.MessageType == RTKMessageType._RTCA) {
+								if (((InstrumentProfileGPS)profile).RTKSettings.MessageType == RTKMessageType.RTCA) {
 									((InstrumentProfileGPS)profile).RTKSettings.BaseID = RtkRadioPage.edtBaseIDText.EditComponent.Text;
 								} else {
 									((InstrumentProfileGPS)profile).RTKSettings.BaseID = RtkRadioPage.edtBaseID.EditComponent.Value.ToString ();
@@ -638,7 +639,7 @@ namespace XPAD.Settings
 								((InstrumentProfileGPS)profile).RTKSettings.RadioExtBaudRate = RtkRadioPage.RadioExtBaudRate;
 								((InstrumentProfileGPS)profile).RTKSettings.MessageType = RtkRadioPage.RTKMessageType;
 								((InstrumentProfileGPS)profile).RTKSettings.UseBaseID = RtkRadioPage.swSetBaseID.SwitchComponent.Checked;
-								if (((InstrumentProfileGPS)profile).RTKSettings.MessageType == RTKMessageType._RTCA) {
+								if (((InstrumentProfileGPS)profile).RTKSettings.MessageType == RTKMessageType.RTCA) {
 									((InstrumentProfileGPS)profile).RTKSettings.BaseID = RtkRadioPage.edtBaseIDText.EditComponent.Text;
 								} else {
 									((InstrumentProfileGPS)profile).RTKSettings.BaseID = RtkRadioPage.edtBaseID.EditComponent.Value.ToString ();
@@ -651,11 +652,11 @@ namespace XPAD.Settings
 							if (RtkPage.cbRTKDevice.ComboComponent.SelectedItemPosition >= 0) {
 								RTKDevice _device2 = RtkPage.GetRTKDevice ();
 
-								if ((_device2 == RTKDevice._INTERNALGPRS) || (_device2 == RTKDevice._INTERNALETHERNET)) {
+								if ((_device2 == RTKDevice.rtkGPRSInternal) || (_device2 == RTKDevice._INTERNALETHERNET)) {
 									if (RtkGprsPage.cbProvider.ComboComponent.SelectedItemPosition >= 0) {
 										if (RtkGprsPage.cbNTRIP.ComboComponent.SelectedItemPosition >= 0) {
-											if (_device2 == RTKDevice._INTERNALGPRS) {
-												((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice._INTERNALGPRS;
+											if (_device2 == RTKDevice.rtkGPRSInternal) {
+												((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice.rtkGPRSInternal;
 											} else {
 												((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice._INTERNALETHERNET;
 											}
@@ -687,8 +688,8 @@ namespace XPAD.Settings
 										}
 									}
 								}
-								if (_device2 == RTKDevice._INTERNALRTKRADIO) {
-									((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice._INTERNALRTKRADIO;
+								if (_device2 == RTKDevice.rtkRadioInternal) {
+									((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice.rtkRadioInternal;
 									if (InstrumentsProfiles.IsZenith25Series (((InstrumentProfileGPS)profile).IDInstrument)) {
 										((InstrumentProfileGPS)profile).RTKSettings.GPRSDevice = RTKDeviceModel._ZENITH_10;
 									}
@@ -759,7 +760,7 @@ namespace XPAD.Settings
 									}		
 									((InstrumentProfileGPS)profile).RTKSettings.MessageType = RtkRadioPage.RTKMessageType;
 									((InstrumentProfileGPS)profile).RTKSettings.UseBaseID = RtkRadioPage.swSetBaseID.SwitchComponent.Checked;
-									if (((InstrumentProfileGPS)profile).RTKSettings.MessageType == RTKMessageType._RTCA) {
+									if (((InstrumentProfileGPS)profile).RTKSettings.MessageType == RTKMessageType.RTCA) {
 										((InstrumentProfileGPS)profile).RTKSettings.BaseID = RtkRadioPage.edtBaseIDText.EditComponent.Text;
 									} else {
 										((InstrumentProfileGPS)profile).RTKSettings.BaseID = RtkRadioPage.edtBaseID.EditComponent.Value.ToString ();
@@ -769,7 +770,7 @@ namespace XPAD.Settings
 									((InstrumentProfileGPS)profile).RTKSettings.RadioChannel = (short)RtkRadioPage.cbChannels.ComboComponent.SelectedItemPosition;
 									((InstrumentProfileGPS)profile).RTKSettings.MessageType = RtkRadioPage.RTKMessageType;
 									((InstrumentProfileGPS)profile).RTKSettings.UseBaseID = RtkRadioPage.swSetBaseID.SwitchComponent.Checked;
-									if (((InstrumentProfileGPS)profile).RTKSettings.MessageType == RTKMessageType._RTCA) {
+									if (((InstrumentProfileGPS)profile).RTKSettings.MessageType == RTKMessageType.RTCA) {
 										((InstrumentProfileGPS)profile).RTKSettings.BaseID = RtkRadioPage.edtBaseIDText.EditComponent.Text;
 									} else {
 										((InstrumentProfileGPS)profile).RTKSettings.BaseID = RtkRadioPage.edtBaseID.EditComponent.Value.ToString ();
@@ -782,10 +783,10 @@ namespace XPAD.Settings
 							if (RtkPage.cbRTKDevice.ComboComponent.SelectedItemPosition >= 0) {
 								RTKDevice _device3 = RtkPage.GetRTKDevice ();
 
-								if ((_device3 == RTKDevice._INTERNALGPRS) || (_device3 == RTKDevice._INTERNALETHERNET)) {
+								if ((_device3 == RTKDevice.rtkGPRSInternal) || (_device3 == RTKDevice._INTERNALETHERNET)) {
 									if (RtkGprsPage.cbNTRIP.ComboComponent.SelectedItemPosition >= 0) {
-										if (_device3 == RTKDevice._INTERNALGPRS) {
-											((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice._INTERNALGPRS;
+										if (_device3 == RTKDevice.rtkGPRSInternal) {
+											((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice.rtkGPRSInternal;
 										} else {
 											((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice._INTERNALETHERNET;
 										}

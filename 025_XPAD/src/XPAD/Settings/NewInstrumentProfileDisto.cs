@@ -53,7 +53,7 @@ namespace XPAD.Settings
       internal int BTManagerRequestCode = 1;
       private Int32 _index = -1;
 
-      public NewInstrumentProfileDISTO() : base(AppBarOptions.Accept | AppBarOptions.Cancel)
+      public NewInstrumentProfileDISTO() : base(AppBarOptions.None)
       {
       }
 
@@ -106,10 +106,10 @@ namespace XPAD.Settings
             this.AppBar.Title = Strings[4];
          // The order of these four buttons fixes the positions handled in OnBarItemClicked and the
          // btn*ID constants.
-         BottomBar.AddButton(BottomBarButton.Previous);
+         BottomBar.AddButton(BottomBarButton.Back);
          BottomBar.AddButton(Resource.Drawable.Bluetooth);
          BottomBar.AddButton(BottomBarButton.Next);
-         BottomBar.AddButton(BottomBarButton.Accept);
+         BottomBar.AddButton(BottomBarButton.OK);
 
          // At start only Previous and Next are visible, matching the first page.
          BottomBar.SetButtonVisibility(btnBTID, ViewStates.Gone);
@@ -401,7 +401,7 @@ namespace XPAD.Settings
             // even if the user went back and changed it.
             InstrumentId = ProfileFragment.InstrumentID;
             profile.IDInstrument = InstrumentId;
-            profile.IntrumentType = InstrumentType.Laser;
+            profile.IntrumentType = InstrumentType.itLaserDisto;
             profile.Name = ProfileFragment.edtProfileName.EditComponent.Text;
             // An empty or blank name becomes "Brand Model" from the profile page.
             if (profile.Name.Trim().Length == 0)

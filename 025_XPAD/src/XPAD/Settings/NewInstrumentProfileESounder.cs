@@ -46,7 +46,7 @@ namespace XPAD.Settings {
 
 
 		public NewInstrumentProfileESounder()
-		: base(AppBarOptions.RETURNTOMODULE) {
+		: base(AppBarOptions.None) {
 		}
 
 
@@ -157,9 +157,9 @@ namespace XPAD.Settings {
 			} else {
 				AppBar.Title = Strings[109];
 			}
-			BottomBar.AddButton(BottomBarButton.BACK);
+			BottomBar.AddButton(BottomBarButton.Back);
 			BottomBar.AddButton(Resource.Drawable.tb_bluetooth);
-			BottomBar.AddButton(BottomBarButton.NEXT);
+			BottomBar.AddButton(BottomBarButton.Next);
 			BottomBar.AddButton(BottomBarButton.OK);
 			// OK and Bluetooth start hidden because the form opens on the profile page.
 			BottomBar.SetButtonVisibility(Resource.Drawable.tb_ok, ViewStates.Gone);
@@ -252,7 +252,7 @@ namespace XPAD.Settings {
 				InstrumentId = ProfilePage.InstrumentID;
 
 				objInstrumentProfile.IDInstrument = InstrumentId;
-				objInstrumentProfile.IntrumentType = InstrumentType.ESounder;
+				objInstrumentProfile.IntrumentType = InstrumentType.itESounder;
 				objInstrumentProfile.Name = ((TextView)ProfilePage.edtProfileName.EditComponent).Text;
 				// An empty or whitespace-only name falls back to brand and model, e.g. "Acme" and
 				// "D100" give "Acme D100".

@@ -262,7 +262,7 @@ namespace XPAD.Settings
                 if (IsBluetooth) InstrumentsProfiles.GetBrandAndModel(InstrumentId, out strBrand, out strModel);
 
                 p.IDInstrument = InstrumentId; 
-                p.IntrumentType = InstrumentType.TPS;
+                p.IntrumentType = InstrumentType.itTotalStation;
                 p.Name = ProfileFragment.edtProfileName.EditComponent.Text;
                 // A blank or whitespace-only name falls back to the fragment's brand and the
                 // model, e.g. "ZalnoLix" + " " + "Zoom80".

@@ -47,7 +47,7 @@ namespace XPAD.Settings
       private ArrayList serverList;
       internal string[] strings;
 
-      public NewNTRIPServer(): base(AppBarOptions.DefaultLocked)
+      public NewNTRIPServer(): base(AppBarOptions.None)
       {
       }
 
@@ -66,7 +66,7 @@ namespace XPAD.Settings
          isNew = Intent.GetBooleanExtra(PARAM_NTRIP_NEW, false);
          index = Intent.GetIntExtra(PARAM_NTRIP_INDEX, -1);
          profile = Intent.GetIntExtra(PARAM_PROFILE_ID, InstrumentsProfiles.ID_GPS_GENERIC_GNSS);
-         BottomBar.AddButton (BottomBarButton.DoneButton);
+         BottomBar.AddButton (BottomBarButton.OK);
          BottomBar.AddButton (BottomBarButton.Separator);
          BottomBar.AddButton (BottomBarButton.VariantButton);
          BottomBar.RegisterBarListener(this);

@@ -189,7 +189,7 @@ namespace XPAD.Settings
         {
             this.arrInstrumentsBrands.Clear();
 
-            InstrumentsProfiles.GetBrandsList(InstrumentType.ESounder, this.arrInstrumentsBrands);
+            InstrumentsProfiles.GetBrandsList(InstrumentType.itESounder, this.arrInstrumentsBrands);
 
             // Keep the stored index inside the freshly loaded list; an empty list or a stale index
             // from an earlier list falls back to position 0.
@@ -210,7 +210,7 @@ namespace XPAD.Settings
             // The brand is read from the brand spinner's current position, not from
             // selectedInstrumentsBrand, so the brand spinner must already be filled and positioned
             // before this runs.
-            InstrumentsProfiles.GetModelsList(InstrumentType.ESounder, (string)arrInstrumentsBrands[cbBrand.ComboComponent.SelectedItemPosition], this.arrInstrumentsModels);
+            InstrumentsProfiles.GetModelsList(InstrumentType.itESounder, (string)arrInstrumentsBrands[cbBrand.ComboComponent.SelectedItemPosition], this.arrInstrumentsModels);
 
             if (selectedInstrumentsModel < 0 || selectedInstrumentsModel >= this.arrInstrumentsModels.Count)
             {

@@ -68,7 +68,7 @@ namespace XPAD.Settings
 			instrumentTypesSpinnerList = new ArrayList();
 			instrumentBrandsSpinnerList = new ArrayList();
 			instrumentModelsSpinnerList = new ArrayList();
-			instrumentTypesSpinnerList.Add(this.fatherActivity.Labels[(int)MIRITIA.Instruments.InstrumentType.TOTAL_STATION]);
+			instrumentTypesSpinnerList.Add(this.fatherActivity.Labels[(int)MIRITIA.Instruments.InstrumentType.itTotalStation]);
 		}
 
         //Chamado a cada variação de orientação entre Landscape e Portrait:
@@ -207,7 +207,7 @@ namespace XPAD.Settings
 		private void LoadBrandsList()
 		{
 			this.instrumentBrandsSpinnerList.Clear();
-			InstrumentsProfiles.GetBrandsList(InstrumentType.TOTAL_STATION, this.instrumentBrandsSpinnerList);
+			InstrumentsProfiles.GetBrandsList(InstrumentType.itTotalStation, this.instrumentBrandsSpinnerList);
 			
 			// Clamps a stale position to 0 when the new list is shorter. For example, position 5
 			// against a list of 3 brands becomes 0. An empty list still gets 0 here.
@@ -226,7 +226,7 @@ namespace XPAD.Settings
 			// stateInstrumentBrand. For this reason LoadBrandsList and the brand SetSelection must
 			// run first, or the models will belong to the wrong brand. A position of -1 would make
 			// the indexer throw.
-			InstrumentsProfiles.GetModelsList(InstrumentType.TOTAL_STATION, this.instrumentBrandsSpinnerList[this.cbBrand.ComboComponent.SelectedItemPosition] as string, this.instrumentModelsSpinnerList);
+			InstrumentsProfiles.GetModelsList(InstrumentType.itTotalStation, this.instrumentBrandsSpinnerList[this.cbBrand.ComboComponent.SelectedItemPosition] as string, this.instrumentModelsSpinnerList);
 			
 			if(this.stateInstrumentModel < 0 || this.stateInstrumentModel >= this.instrumentModelsSpinnerList.Count)
 			{

@@ -89,7 +89,7 @@ namespace XPAD.Settings
                 // selected, and never on the S10.
                 if (InstrumentsProfiles.IsZenith35Series(this.profile.InstrumentId))
                 {
-                    if (this.GetRTKDevice() == RTKDevice.None)
+                    if (this.GetRTKDevice() == RTKDevice.rtkNone)
                     {
                         this.cbRTKDevice.Separator_Visibility = ViewStates.Gone;
                         this.swUseRTKExtraSafe.Visibility = ViewStates.Gone;
@@ -152,7 +152,7 @@ namespace XPAD.Settings
                 // IP; an RTKDevice value not listed here leaves the previous position in place.
                 switch (((InstrumentProfileGPS)this.profile.CurrentProfile).RTKSettings.RTKDevice)
                 {
-                    case RTKDevice.None:
+                    case RTKDevice.rtkNone:
                         this.lastPosSelRTKDeviceAntenna = 0;
                         break;
 
@@ -181,7 +181,7 @@ namespace XPAD.Settings
             var rtkList = new System.Collections.ArrayList();
 
             // Entry 0 is always present, so position 0 is valid for every model and maps to
-            // RTKDevice.None.
+            // RTKDevice.rtkNone.
             rtkList.Add(this.profile.Strings[0]);
 
             if (this.profile.InstrumentId == InstrumentsProfiles.ID_GPS_PREXISO_GNSS || InstrumentsProfiles.IsZenith35Series(this.profile.InstrumentId))
@@ -243,7 +243,7 @@ namespace XPAD.Settings
                 {
                     return RTKDevice.IP;
                 }
-                return RTKDevice.None;
+                return RTKDevice.rtkNone;
             }
             else if (InstrumentsProfiles.IsZenith25Series(this.profile.InstrumentId))
             {
@@ -263,7 +263,7 @@ namespace XPAD.Settings
                 {
                     return RTKDevice.IP;
                 }
-                return RTKDevice.None;
+                return RTKDevice.rtkNone;
             }
             else if (this.profile.InstrumentId == InstrumentsProfiles.ID_GPS_HITARGET_QBOX8)
             {
@@ -271,7 +271,7 @@ namespace XPAD.Settings
                 // IP.
                 if (this.cbRTKDevice.ComboComponent.SelectedItemPosition == 0)
                 {
-                    return RTKDevice.None;
+                    return RTKDevice.rtkNone;
                 }
                 else
                 {
@@ -280,7 +280,7 @@ namespace XPAD.Settings
             }
 
             // Models that get only the "none" entry always report no RTK device.
-            return RTKDevice.None;
+            return RTKDevice.rtkNone;
         }
     }
 }

@@ -635,13 +635,13 @@ namespace XPAD.Settings
                         case 0:
                             return RTKMessageType.Prexiso;
                         case 1:
-                            return RTKMessageType.cmr;
+                            return RTKMessageType.CMR;
                         case 2:
                             return RTKMessageType.rtcm3_gps_glot;
                         case 3:
                             return RTKMessageType.rtcm3_gps_glot_glot_gal_qzs;
                         case 4:
-                            return RTKMessageType.rtcm2;
+                            return RTKMessageType.RTCM2;
                         case 5:
                             return RTKMessageType.rtcm2_st22;
                         default:
@@ -659,7 +659,7 @@ namespace XPAD.Settings
                         case 0:
                             return RTKMessageType.Prexiso;
                         case 1:
-                            return RTKMessageType.cmr;
+                            return RTKMessageType.CMR;
                         case 2:
                             return RTKMessageType.rtcm3_gps_glot_glot_gal_qzs;
                         case 3:
@@ -677,11 +677,11 @@ namespace XPAD.Settings
                     switch (msgTypeIndex)
                     {
                         case 0:
-                            return RTKMessageType.cmr;
+                            return RTKMessageType.CMR;
                         case 1:
                             return RTKMessageType.rtcm3_gps_glot_glot_gal_qzs;
                         case 2:
-                            return RTKMessageType.rtcm2;
+                            return RTKMessageType.RTCM2;
                         case 3:
                             return RTKMessageType.rtcm2_st22;
                         default:
@@ -710,13 +710,13 @@ namespace XPAD.Settings
                 {
                     case RTKMessageType.Prexiso:
                         return 0;
-                    case RTKMessageType.cmr:
+                    case RTKMessageType.CMR:
                         return 1;
                     case RTKMessageType.rtcm3_gps_glot:
                         return 2;
                     case RTKMessageType.rtcm3_gps_glot_glot_gal_qzs:
                         return 3;
-                    case RTKMessageType.rtcm2:
+                    case RTKMessageType.RTCM2:
                         return 4;
                     case RTKMessageType.rtcm2_st22:
                         return 5;
@@ -730,7 +730,7 @@ namespace XPAD.Settings
                 {
                     case RTKMessageType.Prexiso:
                         return 0;
-                    case RTKMessageType.cmr:
+                    case RTKMessageType.CMR:
                         return 1;
                     case RTKMessageType.rtcm3_gps_glot_glot_gal_qzs:
                         return 2;
@@ -748,7 +748,7 @@ namespace XPAD.Settings
                         return 0;
                     case RTKMessageType.rtcm3_gps_glot_glot_gal_qzs:
                         return 1;
-                    case RTKMessageType.rtcm2:
+                    case RTKMessageType.RTCM2:
                         return 2;
                     case RTKMessageType.rtcm2_st22:
                         return 3;

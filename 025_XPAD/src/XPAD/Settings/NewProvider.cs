@@ -16,7 +16,7 @@ namespace XPAD.Settings {
     [Activity(Label = "Providers")]
     public class NewProvider : BaseActivity, ToolBar.IOnBarListener {
 
-        public NewProvider() : base(AppBarOptions.Title) {
+        public NewProvider() : base(AppBarOptions.None) {
         }
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace XPAD.Settings
 		/**********************
 		 * Constructors
 		 *********************/
-		public Providers( ) : base( AppBarOptions.Title | AppBarOptions.Button1 )
+		public Providers( ) : base(AppBarOptions.None)
 		{
 		}
 
@@ -150,7 +150,7 @@ namespace XPAD.Settings
 			lstProviders.Adapter = Adapter;
 
 			// Set up menu
-			Menu = new PopupMenu( this, PopupMenu.PopupAnchor.AnchorRight );
+			Menu = new PopupMenu( this, PopupMenu.PopupAnchor.Right );
 			Menu.AddPopupItem( new PopupItem( PopupMenu.ITEM_1, strings[1], Resources.GetDrawable( Resource.Drawable.edit ) ) );
 			Menu.AddPopupItem( new PopupItem( PopupMenu.ITEM_2, strings[0], Resources.GetDrawable( Resource.Drawable.delete ) ) );
 			Menu.SetOnActionItemClickListener( this );
@@ -365,7 +365,7 @@ namespace XPAD.Settings
 
 		private void ConfirmProviderDelete_Single_Handler( DialogButton choice )
 		{
-			if ( choice == DialogButton.YES )
+			if ( choice == DialogButton.Yes )
 			{
 				fChanged = true;
 
@@ -391,7 +391,7 @@ namespace XPAD.Settings
 		private void ConfirmProviderDelete_Batch( DialogButton choice )
 		{
 
-			if ( choice == DialogButton.YES )
+			if ( choice == DialogButton.Yes )
 			{
 				fChanged = true;
 

@@ -65,7 +65,7 @@ namespace XPAD.Settings
             AppBar.Title = labels[BaseDialog.BUTTON_ACCEPT];
             
             // prepara barra botones
-            BottomBar.AddButton(BottomBarButton.Accept);
+            BottomBar.AddButton(BottomBarButton.OK);
             BottomBar.AddButton(BottomBarButton.Cancel);
             BottomBar.AddButton(BottomBarButton.Clear);
             BottomBar.RegisterBarListener(this);

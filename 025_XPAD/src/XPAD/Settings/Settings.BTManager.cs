@@ -16,7 +16,7 @@ namespace XPAD.Settings
 		public const string PARAM_USE_BTLRSLOT = "_useBTLRSlot";
 	
 		public BTManagerActivity ()
-			: base(AppBarOptions.Title | AppBarOptions.HamburgerMenu)
+			: base(AppBarOptions.None)
 		{
 		}
 		

@@ -124,7 +124,7 @@ namespace XPAD.Settings
             TitleBar.Visibility = ViewStates.Gone;
             BottomBar.AddButton(BottomBarButton.DocumentLoad);
             BottomBar.AddButton(BottomBarButton.DocumentSaveAs);
-            BottomBar.AddButton(BottomBarButton.New);
+            BottomBar.AddButton(BottomBarButton.Add);
             BottomBar.AddButton(BottomBarButton.Edit);
             BottomBar.AddButton(BottomBarButton.Delete);
             BottomBar.RegisterBarListener (this);

@@ -205,7 +205,7 @@ public class NewProfileDISTO_PageProfileFragment : Android.Support.V4.App.Fragme
 	{
 		brandsList.Clear();
 		
-		InstrumentsProfiles.GetBrandsList(InstrumentType.InstrTypeDISTO, brandsList);
+		InstrumentsProfiles.GetBrandsList(InstrumentType.itLaserDisto, brandsList);
 
 		// A position kept from an earlier fill can be past the end of a shorter list, so any
 		// out-of-range index is replaced before it reaches the spinner.
@@ -221,7 +221,7 @@ public class NewProfileDISTO_PageProfileFragment : Android.Support.V4.App.Fragme
 		
 		// The brand is taken from the brand combo's current selection, so that selection must be
 		// set before this runs.
-		InstrumentsProfiles.GetModelsList(InstrumentType.InstrTypeDISTO, (brandsList[cbBrand.ComboComponent.SelectedItemPosition] as string), modelsList);
+		InstrumentsProfiles.GetModelsList(InstrumentType.itLaserDisto, (brandsList[cbBrand.ComboComponent.SelectedItemPosition] as string), modelsList);
 
 		// A model index kept from the previous brand may not fit this brand's list, so it is
 		// replaced when it falls outside the list.

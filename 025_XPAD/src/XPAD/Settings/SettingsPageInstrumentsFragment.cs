@@ -340,7 +340,7 @@ namespace XPAD.Settings
             if (index >= 0 && index < profiles.Count)
             {
                 InstrumentProfile profile = profiles[index];
-                if (profile.IntrumentType == InstrumentType.InstrumentTypeGPS)
+                if (profile.IntrumentType == InstrumentType.itGPSRover)
                 {
                     Intent intent = new Intent(Activity, typeof(NewInstrumentProfileTPS));
                     Intent intent1 = intent.PutExtra(Common.EXTRA_MODIFY_PROFILE, false);
@@ -348,7 +348,7 @@ namespace XPAD.Settings
                     Intent intent3 = intent.PutExtra(Common.EXTRA_INSTRUMENT_PROFILE, profile);
                     Activity.StartActivityForResult(intent, Common.REQUEST_SETTINGS_PROFILE);
                 }
-                else if (profile.IntrumentType == InstrumentType.InstrumentTypeLaserDistoSW)
+                else if (profile.IntrumentType == InstrumentType.itLaserDisto)
                 {
                     Intent intent = new Intent(Activity, typeof(NewInstrumentProfileDISTO));
                     Intent intent1 = intent.PutExtra(Common.EXTRA_MODIFY_PROFILE, false);
@@ -356,7 +356,7 @@ namespace XPAD.Settings
                     Intent intent3 = intent.PutExtra(Common.EXTRA_INSTRUMENT_PROFILE, profile);
                     Activity.StartActivityForResult(intent, Common.REQUEST_SETTINGS_PROFILE);
                 }
-                else if (profile.IntrumentType == InstrumentType.InstrumentTypeESounder)
+                else if (profile.IntrumentType == InstrumentType.itESounder)
                 {
                     Intent intent = new Intent(Activity, typeof(NewInstrumentProfileESounder));
                     Intent intent1 = intent.PutExtra(Common.EXTRA_MODIFY_PROFILE, false);
@@ -364,7 +364,7 @@ namespace XPAD.Settings
                     Intent intent3 = intent.PutExtra(Common.EXTRA_INSTRUMENT_PROFILE, profile);
                     Activity.StartActivityForResult(intent, Common.REQUEST_SETTINGS_PROFILE);
                 }
-                else if (profile.IntrumentType == InstrumentType.InstrumentTypeLocator)
+                else if (profile.IntrumentType == InstrumentType.itLocator)
                 {
                     Intent intent = new Intent(Activity, typeof(NewInstrumentProfileLocator));
                     Intent intent1 = intent.PutExtra(Common.EXTRA_MODIFY_PROFILE, false);
@@ -372,7 +372,7 @@ namespace XPAD.Settings
                     Intent intent3 = intent.PutExtra(Common.EXTRA_INSTRUMENT_PROFILE, profile);
                     Activity.StartActivityForResult(intent, Common.REQUEST_SETTINGS_PROFILE);
                 }
-                else if (profile.IntrumentType == InstrumentType.InstrumentTypeTPS ||
+                else if (profile.IntrumentType == InstrumentType.itTotalStation ||
                          profile.IntrumentType == InstrumentType.InstrumentTypeLaserEDM)
                 {
                     Intent intent = new Intent(Activity, typeof(NewInstrumentProfile));
@@ -407,7 +407,7 @@ namespace XPAD.Settings
 		/// </summary>
 		void OnDeleteProfileMessageResult (Messages.DialogButton button)
 		{
-			if (button == Messages.DialogButton.DialogButtonButton1)
+			if (button == Messages.DialogButton.Yes)
 			{
 				bAnyProfileModified = true;
                 // The index is checked again here because the list can change while the
@@ -471,7 +471,7 @@ namespace XPAD.Settings
         /// </summary>
         void ShowInstrumentProfileConfigurationDialog (InstrumentProfile profile)
         {
-            if (profile.IntrumentType == InstrumentType.InstrumentTypeGPS || profile.IntrumentType == InstrumentType.InstrumentTypeTPS)
+            if (profile.IntrumentType == InstrumentType.itGPSRover || profile.IntrumentType == InstrumentType.itTotalStation)
             {
                 profileSelected = profile;
 	            if (profileSelected.IDInstrument == InstrumentsProfiles.ID_GPS_PREXISO_GNSS ||
@@ -486,7 +486,7 @@ namespace XPAD.Settings
 
 		public void ConfigureReceiver(Messages.DialogButton button)
 		{
-            if (button == Messages.DialogButton.DialogButtonButton1)
+            if (button == Messages.DialogButton.Yes)
             {
                 // The model is checked again because the POS_DELETE menu item calls this directly,
                 // without the prompt.
@@ -629,7 +629,7 @@ namespace XPAD.Settings
                         popupMenu.SetActionItemVisibility(POS_ENABLE, ViewStates.Visible);
                     }
                 }
-                if (profile.IntrumentType == InstrumentType.InstrumentTypeGPS || profile.IntrumentType == InstrumentType.InstrumentTypeTPS)
+                if (profile.IntrumentType == InstrumentType.itGPSRover || profile.IntrumentType == InstrumentType.itTotalStation)
                 {
                     if (profile.IDInstrument == InstrumentsProfiles.ID_GPS_PREXISO_GNSS ||
                         InstrumentsProfiles.IsZenith25Series(profile.IDInstrument) ||
@@ -648,7 +648,7 @@ namespace XPAD.Settings
                 }
                 // POS_SHAREWEB is appended only for the receiver series that has a web control
                 // panel. It is added after the fixed items, so it always appears last.
-                if (profile.IntrumentType == InstrumentType.InstrumentTypeGPS || profile.IntrumentType == InstrumentType.InstrumentTypeTPS)
+                if (profile.IntrumentType == InstrumentType.itGPSRover || profile.IntrumentType == InstrumentType.itTotalStation)
 				{
 					if (InstrumentsProfiles.IsZenith35Series (profile.IDInstrument))
 					{
@@ -702,9 +702,9 @@ namespace XPAD.Settings
                 case POS_DELETE:
                     int iPosDeletet = (int)popupMenu.Tag;
                     profileSelected = profiles[iPosDeletet];
-                    if (profileSelected.IntrumentType == InstrumentType.InstrumentTypeGPS || profileSelected.IntrumentType == InstrumentType.InstrumentTypeTPS)
+                    if (profileSelected.IntrumentType == InstrumentType.itGPSRover || profileSelected.IntrumentType == InstrumentType.itTotalStation)
                     {
-                        ConfigureReceiver(Messages.DialogButton.DialogButtonButton1);
+                        ConfigureReceiver(Messages.DialogButton.Yes);
                     }
                     adapter.ClearSelection();
                     break;
@@ -797,10 +797,10 @@ namespace XPAD.Settings
                 ImageView iv = view.FindViewById<ImageView>(Resource.Id.ImageViewInstrument);
                 switch (profileItem.IntrumentType)
                 {
-                    case InstrumentType.InstrumentTypeTPS:
+                    case InstrumentType.itTotalStation:
                         iv.SetImageResource(Resource.Drawable.ic_TPS);
                         break;
-                    case InstrumentType.InstrumentTypeGPS:
+                    case InstrumentType.itGPSRover:
                         // This assumes every GPS-type item is an InstrumentProfileGPS. A plain
                         // profile of that type would throw here.
                         if ((profileItem as InstrumentProfileGPS).RTKSettings.RTKDevice == RTKDeviceType.RTKDeviceTypeBluetuth ||
@@ -824,10 +824,10 @@ namespace XPAD.Settings
                     case InstrumentType.InstrumentTypeLaserDistoRS232:
                         iv.SetImageResource(Resource.Drawable.ic_LaserDisto);
                         break;
-                    case InstrumentType.InstrumentTypeLaserDistoSW:
+                    case InstrumentType.itLaserDisto:
                         iv.SetImageResource(Resource.Drawable.ic_LaserDisto);
                         break;
-                    case InstrumentType.InstrumentTypeLocator:
+                    case InstrumentType.itLocator:
                         iv.SetImageResource(Resource.Drawable.ic_locator);
                         break;
                     default:

@@ -336,7 +336,7 @@ namespace XPAD.Settings
                         {
                             MIRITIA.Messages.MessagePrompt_Password(this.m_SettingsActivity, this.m_SettingsActivity.Strings[1079],this.m_SettingsActivity.Strings[531], (t, s) =>
                                 {
-                                    if (t == MIRITIA.Messages.DialogButton.Right)
+                                    if (t == MIRITIA.Messages.DialogButton.Ok)
                                     {
                                         if (MainActivity.AppActivity.MenuCommandsManager.CheckPassword(s))
                                         {

@@ -430,7 +430,7 @@ namespace XPAD.Settings
 
         private void OnRequestDownloadCallback(MIRITIA.Messages.DialogButton btn)
         {
-            if (btn == MIRITIA.Messages.DialogButton.YES)
+            if (btn == MIRITIA.Messages.DialogButton.Yes)
             {
                 // Deletion and the toast happen only when the file still exists at the moment the
                 // user confirms. A missing file gives no message.

@@ -343,7 +343,7 @@ namespace XPAD.Settings
 		private void ShowXDoButtonActionMenu(object sender,int selpos)
 		{
 
-			popupMenu									=	new MIRITIA.Components.UI.PopupMenu (Activity,MIRITIA.Components.UI.PopupMenu.PopupAnchor.Centred);
+			popupMenu									=	new MIRITIA.Components.UI.PopupMenu (Activity,MIRITIA.Components.UI.PopupMenu.PopupAnchor.Center);
 
 			popupMenu.AddPopupItem (new PopupItem (POPUPCMDCONTROL,     context.Strings [(int)MlspLib.ID.Control],		    Resources.GetDrawable (Resource.Drawable.popup_edit)));
 			popupMenu.AddPopupItem (new PopupItem (POPUPCMDRENAME,      context.Strings [(int)MlspLib.ID.RenameRunway],      Resources.GetDrawable (Resource.Drawable.popup_edit)));
@@ -444,7 +444,7 @@ namespace XPAD.Settings
 			}
 			else if (actionId == POPUPCMDRENAME)
 			{
-				RenameXDoButtonDialog (Messages.DialogButton.OK);
+				RenameXDoButtonDialog (Messages.DialogButton.Ok);
 			}
 			else if (actionId == POPUPCMDIDENT)
 			{
@@ -477,7 +477,7 @@ namespace XPAD.Settings
 		/// </summary>
 		private void	OnRenameXDoButtonDialogOKproc(Messages.DialogButton button,string resultstring)
 		{
-			if (button == Messages.DialogButton.OK)
+			if (button == Messages.DialogButton.Ok)
 			{
 				if (Common.ValidName (resultstring))
 				{

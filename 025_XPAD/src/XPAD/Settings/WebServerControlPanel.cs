@@ -94,9 +94,9 @@ namespace XPAD.Settings
             else
                 AppBar.Title = _strings[0];
 
-            BottomBar.AddButton(BottomBarButton.CANCEL);
-            BottomBar.AddButton(BottomBarButton.EMPTY);
-            BottomBar.AddButton(BottomBarButton.REFRESH);
+            BottomBar.AddButton(BottomBarButton.Cancel);
+            BottomBar.AddButton(BottomBarButton.Space);
+            BottomBar.AddButton(BottomBarButton.Refresh);
             BottomBar.RegisterBarListener(this);
 
             timerConn = new System.Timers.Timer();

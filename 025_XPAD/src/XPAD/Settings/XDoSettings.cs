@@ -128,7 +128,7 @@ namespace XPAD.Settings
 
             AppBar.Title = labels[0];
 
-            BottomBar.AddButton (BottomBarButton.BACK);
+            BottomBar.AddButton (BottomBarButton.Back);
             BottomBar.AddButton (BottomBarButton.FINISH);
             BottomBar.AddButton (BottomBarButton.ABORT);
             BottomBar.RegisterBarListener (this);

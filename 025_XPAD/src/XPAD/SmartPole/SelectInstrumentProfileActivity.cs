@@ -30,7 +30,7 @@ namespace XPAD.SmartPole
 		private InstrumentSettingsType aux_ast;
 
 		public SelectInstrumentProfileActivity ()
-			: base (AppBarOptions.DefaultNOK)
+			: base (AppBarOptions.None)
 		{
 		}
 

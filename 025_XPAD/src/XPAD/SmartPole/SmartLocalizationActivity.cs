@@ -25,7 +25,7 @@ namespace XPAD.SmartPole
         private string[] strArray;
         private MIRITIA.Components.UI.PanelDistanceInput _panelMaxResidual;
 
-        public SmartLocalizationActivity() : base(AppBarOptions.Hide)
+        public SmartLocalizationActivity() : base(AppBarOptions.None)
         {
             this.Document = MainActivity.AppActivity.Document;
         }
@@ -35,7 +35,7 @@ namespace XPAD.SmartPole
             this.strArray = LanguageManager.LoadStrings("XPAD.SmartLocalization.SmartLocalizationActivity");
             SetContentView(Resource.Layout.SmartLocalization);
             AppBar.Title = this.strArray[0];
-            BottomBar.AddButton(BottomBarButton.ApplyChanges, Resource.Drawable.Apply32);
+            BottomBar.AddButton(BottomBarButton.OK, Resource.Drawable.Apply32);
             BottomBar.AddButton(BottomBarButton.Help, Resource.Drawable.Help32);
             BottomBar.AddButton(BottomBarButton.Custom, this.strArray[8]);
             BottomBar.RegisterBarListener(this);

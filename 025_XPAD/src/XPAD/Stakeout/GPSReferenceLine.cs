@@ -163,13 +163,13 @@ namespace XPAD.Stakeout
             //! Setup the toolbar.
             AppBar.Title = strText[0];
 
-            butSetHeight = AppBar.AddNotifyButton(MIRITIACad.Resource.Drawable.setheight, MIRITIACad.Resource.Drawable.setheightPressed, SeparatorType.ST_NONE, Color.White);
+            butSetHeight = AppBar.AddNotifyButton(MIRITIACad.Resource.Drawable.setheight, MIRITIACad.Resource.Drawable.setheightPressed, SeparatorType.None, Color.White);
             butSetHeight.Click += new System.EventHandler(this.ButSaveClick);
 
             // Bottom Bar
             BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Back, Resource.Drawable.bt_back_arrow_face);
 
-            BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Config, strText[1], ViewStates.Gone);
+            BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Option, strText[1], ViewStates.Gone);
 
             // Standard options for Stakeout
             BottomBar.AddButtonWithImage(Resource.Drawable.measurereflinetopo, strText[2], ViewStates.Visible);

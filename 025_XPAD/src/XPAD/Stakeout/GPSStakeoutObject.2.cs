@@ -230,7 +230,7 @@ namespace XPAD.Stakeout {
                                                      ToolBar.SeparatorType.LEFT_SEPARATOR, GlobalSystemButtonID);
       backButton.Click += OnBatteryInfoClick;
 
-      base.BottomBar.AddButton(BottomBarButton.CANCEL, GlobalCancel);
+      base.BottomBar.AddButton(BottomBarButton.Cancel, GlobalCancel);
       base.BottomBar.AddButton((BottomBarButton)ResourceIds.GetInt(242409), menuStrings[ResourceIds.GetInt(242413)],
                                (ViewStates)ResourceIds.GetInt(242417), ResourceIds.GetInt(242421));
       base.BottomBar.AddButtonWithImage(ResourceIds.GetInt(242425), menuStrings[ResourceIds.GetInt(242429)],

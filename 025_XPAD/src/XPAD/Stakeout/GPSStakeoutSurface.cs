@@ -114,7 +114,7 @@ namespace XPAD.Stakeout
         private int requestSelectMap = REQUEST_SELECT_MAP;
 
         public GPSStakeoutSurface() :
-            base(AppBarOptions.AppBarConfirm)
+            base(AppBarOptions.None)
         {
         }
 

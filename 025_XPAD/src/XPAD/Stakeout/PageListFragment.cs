@@ -40,7 +40,7 @@ namespace XPAD.Stakeout
 		{
 			// Yes goes through menu item 7, the save dialog. No discards the changes and closes
 			// the activity as cancelled.
-			if (button == Messages.DialogButton.yes)
+			if (button == Messages.DialogButton.Yes)
 				LocalMenuClick(7);
 			else
 			{

@@ -208,7 +208,7 @@ namespace XPAD.Stakeout
             // and the BUTTON_ constants rely on.
             BottomBar.AddButton(BottomBarButton.Back);
             BottomBar.AddButton(BottomBarButton.Reverse);
-            BottomBar.AddButton(BottomBarButton.Ok);
+            BottomBar.AddButton(BottomBarButton.OK);
             BottomBar.RegisterBarListener(this);
             BottomBar.SetButtonVisibility(BUTTON_REVERSE, ViewStates.Invisible);
 
@@ -615,10 +615,10 @@ namespace XPAD.Stakeout
                         if (m_bOffsetOK)
                         {
                             CadView.DrawLine(ReferenceTab.FirstSelectedPoint.PointPosition.X, ReferenceTab.FirstSelectedPoint.PointPosition.Y, 0.0,
-                                m_refPoint.X, m_refPoint.Y, 0.0, 3, 0, 1, 1.0f, DrawingMode.NORMAL_MODE);
+                                m_refPoint.X, m_refPoint.Y, 0.0, 3, 0, 1, 1.0f, DrawingMode.cdmNormal);
                         }
                         CadView.DrawLineWithDirection(ReferenceTab.FirstSelectedPoint.PointPosition.X, ReferenceTab.FirstSelectedPoint.PointPosition.Y, 0.0,
-                            ReferenceTab.SecondSelectedPoint.PointPosition.X, ReferenceTab.SecondSelectedPoint.PointPosition.Y, 0.0, 5, 0, 1, 1.0f, DrawingMode.NORMAL_MODE);
+                            ReferenceTab.SecondSelectedPoint.PointPosition.X, ReferenceTab.SecondSelectedPoint.PointPosition.Y, 0.0, 5, 0, 1, 1.0f, DrawingMode.cdmNormal);
 
                         // The CadLine is reused between redraws and rebuilt only when the active
                         // object is of another type. It is the shape that taps are tested against.
@@ -639,15 +639,15 @@ namespace XPAD.Stakeout
                             Maths.DistSq2XY(ReferenceTab.SecondSelectedPoint.PointPosition.X, ReferenceTab.SecondSelectedPoint.PointPosition.Y,
                                 ReferenceTab.FirstSelectedPoint.PointPosition.X, ReferenceTab.FirstSelectedPoint.PointPosition.Y,
                                 0.0, -offset, out p2.X, out p2.Y, out auxX, out auxY);
-                            CadView.DrawLine(p1.X, p1.Y, 0.0, p2.X, p2.Y, 0.0, 1, 0, 1, 1.0f, DrawingMode.NORMAL_MODE);
+                            CadView.DrawLine(p1.X, p1.Y, 0.0, p2.X, p2.Y, 0.0, 1, 0, 1, 1.0f, DrawingMode.cdmNormal);
                         }
                     }
                     else if (ReferenceTab.SelectedComboIndex == 1 || ReferenceTab.SelectedComboIndex == 2)
                     {
                         // The arc is drawn once in the opposite direction as a faint trace, then
                         // again with an arrow in the working direction.
-                        CadView.DrawArc(m_r1.X, m_r1.Y, 0.0, m_cr1rc1_radius, m_cr1rc1_angleIni, m_cr1rc1_angleFin, !m_CCW, 8, 2, 1, 1.0f, DrawingMode.NORMAL_MODE);
-                        CadView.DrawArcWithDirection(m_r1.X, m_r1.Y, 0.0, m_cr1rc1_radius, m_cr1rc1_angleIni, m_cr1rc1_angleFin, m_CCW, 5, 0, 1, 1.0f, DrawingMode.NORMAL_MODE);
+                        CadView.DrawArc(m_r1.X, m_r1.Y, 0.0, m_cr1rc1_radius, m_cr1rc1_angleIni, m_cr1rc1_angleFin, !m_CCW, 8, 2, 1, 1.0f, DrawingMode.cdmNormal);
+                        CadView.DrawArcWithDirection(m_r1.X, m_r1.Y, 0.0, m_cr1rc1_radius, m_cr1rc1_angleIni, m_cr1rc1_angleFin, m_CCW, 5, 0, 1, 1.0f, DrawingMode.cdmNormal);
 
                         if (ActiveObject == null || !(ActiveObject is CadArc))
                             ActiveObject = new CadArc();
@@ -667,7 +667,7 @@ namespace XPAD.Stakeout
                                 r -= offset;
                             else
                                 r += offset;
-                            CadView.DrawArc(m_r1.X, m_r1.Y, 0.0, r, m_cr1rc1_angleIni, m_cr1rc1_angleFin, m_CCW, 1, 0, 1, 1.0f, DrawingMode.NORMAL_MODE);
+                            CadView.DrawArc(m_r1.X, m_r1.Y, 0.0, r, m_cr1rc1_angleIni, m_cr1rc1_angleFin, m_CCW, 1, 0, 1, 1.0f, DrawingMode.cdmNormal);
                         }
                     }
                     else if (ReferenceTab.SelectedComboIndex == 3 && SelectedObject != null)
@@ -675,7 +675,7 @@ namespace XPAD.Stakeout
                         // This sets the entity's own colour index, so the change is not confined
                         // to the preview.
                         SelectedObject.ColorIndex = 5;
-                        SelectedObject.DrawWithLayer(m_document, CadView, DrawingMode.SELECT_MODE);
+                        SelectedObject.DrawWithLayer(m_document, CadView, DrawingMode.cdmSelected);
                         if (StakeoutMode == ObjectStakeoutMode.StakeoutHorizontalOffset && page == 1)
                         {
                             if (offset != 0.0)
@@ -686,7 +686,7 @@ namespace XPAD.Stakeout
                                 if (offsetEntity != null)
                                 {
                                     offsetEntity.ColorIndex = 1;
-                                    offsetEntity.DrawWithLayer(m_document, CadView, DrawingMode.NORMAL_MODE);
+                                    offsetEntity.DrawWithLayer(m_document, CadView, DrawingMode.cdmNormal);
                                 }
                             }
                         }
@@ -706,34 +706,34 @@ namespace XPAD.Stakeout
                     ReferenceTab.FirstSelectedPoint != null &&
                     ReferenceTab.SecondSelectedPoint != null)
                 {
-                    ReferenceTab.FirstSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.SELECT_MODE);
-                    ReferenceTab.SecondSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.SELECT_MODE);
+                    ReferenceTab.FirstSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.cdmSelected);
+                    ReferenceTab.SecondSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.cdmSelected);
                 }
                 else if (ReferenceTab.SelectedComboIndex == 1 &&
                     ReferenceTab.FirstSelectedPoint != null &&
                     ReferenceTab.SecondSelectedPoint != null &&
                     ReferenceTab.ThirdSelectedPoint != null)
                 {
-                    ReferenceTab.FirstSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.SELECT_MODE);
-                    ReferenceTab.SecondSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.SELECT_MODE);
-                    ReferenceTab.ThirdSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.SELECT_MODE);
+                    ReferenceTab.FirstSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.cdmSelected);
+                    ReferenceTab.SecondSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.cdmSelected);
+                    ReferenceTab.ThirdSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.cdmSelected);
                 }
                 else if (ReferenceTab.SelectedComboIndex == 2 &&
                     ReferenceTab.FirstSelectedPoint != null &&
                     ReferenceTab.SecondSelectedPoint != null)
                 {
-                    ReferenceTab.FirstSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.SELECT_MODE);
-                    ReferenceTab.SecondSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.SELECT_MODE);
+                    ReferenceTab.FirstSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.cdmSelected);
+                    ReferenceTab.SecondSelectedPoint.DrawWithLayer(m_document, CadView, DrawingMode.cdmSelected);
                 }
 
                 // The line from the reference point to the stake point is drawn only after a
                 // successful offset calculation.
                 if ((StakeoutMode == ObjectStakeoutMode.StakeoutHorizontalOffset || StakeoutMode == ObjectStakeoutMode.StakeoutSideSlopes) && m_bOffsetOK)
                 {
-                    CadView.DrawLine(m_refPoint.X, m_refPoint.Y, 0.0, OffsetPointA.X, OffsetPointA.Y, 0.0, 3, 0, 1, 1.0f, DrawingMode.NORMAL_MODE);
+                    CadView.DrawLine(m_refPoint.X, m_refPoint.Y, 0.0, OffsetPointA.X, OffsetPointA.Y, 0.0, 3, 0, 1, 1.0f, DrawingMode.cdmNormal);
                     short auxId = MIRITIACad.Constants.GRAPH_ID_NONE;
                     CadView.DrawTopoPoint(OffsetPointA.X, OffsetPointA.Y, OffsetPointA.Z.Value, Strings[(int)ConstantData.STAKEOUTOBJECT_BASEOFSLOPE], "",
-                        OffsetPointA.Z, 3, 1, 1, 1, DrawingMode.NORMAL_MODE, TopoPointType.Backsight, true, ref auxId, null);
+                        OffsetPointA.Z, 3, 1, 1, 1, DrawingMode.cdmNormal, TopoPointType.Backsight, true, ref auxId, null);
                 }
             }
             else if (page == 2 && StakeoutMode == ObjectStakeoutMode.StakeoutSideSlopes)
@@ -760,22 +760,22 @@ namespace XPAD.Stakeout
                 double baseOfSlope = XPAD.Constants.STAKEOUT_BASEOFSLOPE_SCALE * ((DoubleEdit)SideslopeTab.CutInput.EditComponent).Value;
                 double ditch = XPAD.Constants.STAKEOUT_DITCH_SCALE * ((DoubleEdit)SideslopeTab.m_edtFill.EditComponent).Value;
 
-                CadView.DrawLine(-1.0, baseOfSlope, 0.0, 1.0, ditch, 0.0, 8, 0, 1, 1.0f, DrawingMode.NORMAL_MODE);
+                CadView.DrawLine(-1.0, baseOfSlope, 0.0, 1.0, ditch, 0.0, 8, 0, 1, 1.0f, DrawingMode.cdmNormal);
 
-                CadView.DrawLine(0.0, 0.0, 0.0, offset, 0.0, 0.0, 5, 0, 1, 1.0f, DrawingMode.NORMAL_MODE);
-                CadView.DrawLine(offset, 0.0, 0.0, offset, height, 0.0, 5, 0, 1, 1.0f, DrawingMode.NORMAL_MODE);
-                CadView.DrawLine(0.0, 0.0, 0.0, offset, height, 0.0, 3, 0, 1, 1.0f, DrawingMode.NORMAL_MODE);
+                CadView.DrawLine(0.0, 0.0, 0.0, offset, 0.0, 0.0, 5, 0, 1, 1.0f, DrawingMode.cdmNormal);
+                CadView.DrawLine(offset, 0.0, 0.0, offset, height, 0.0, 5, 0, 1, 1.0f, DrawingMode.cdmNormal);
+                CadView.DrawLine(0.0, 0.0, 0.0, offset, height, 0.0, 3, 0, 1, 1.0f, DrawingMode.cdmNormal);
 
                 // Both slope arrows run one unit sideways from the offset point. They rise by the
                 // cut or the fill value, each scaled by its constant.
-                CadView.DrawLineWithArrow(offset, height, 0.0, offset + sign, height + baseOfSlope, 0.0, 1, 0, 1, 1.0f, DrawingMode.NORMAL_MODE);
-                CadView.DrawLineWithArrow(offset, height, 0.0, offset + sign, height + ditch, 0.0, 1, 0, 1, 1.0f, DrawingMode.NORMAL_MODE);
+                CadView.DrawLineWithArrow(offset, height, 0.0, offset + sign, height + baseOfSlope, 0.0, 1, 0, 1, 1.0f, DrawingMode.cdmNormal);
+                CadView.DrawLineWithArrow(offset, height, 0.0, offset + sign, height + ditch, 0.0, 1, 0, 1, 1.0f, DrawingMode.cdmNormal);
 
                 // The circle size is taken from GRAPH_SELECT_ITEM_SIZE as given, without a dp
                 // conversion.
                 double delta = CadView.Pixel2Drawing(XPAD.Constants.GRAPH_SELECT_ITEM_SIZE);
-                CadView.DrawCircle(0.0, 0.0, 0.0, delta, 5, 0, 1, 1, 1.0f, DrawingMode.NORMAL_MODE);
-                CadView.DrawCircle(offset, height, 0.0, delta, 3, 0, 1, 1, 1.0f, DrawingMode.NORMAL_MODE);
+                CadView.DrawCircle(0.0, 0.0, 0.0, delta, 5, 0, 1, 1, 1.0f, DrawingMode.cdmNormal);
+                CadView.DrawCircle(offset, height, 0.0, delta, 3, 0, 1, 1, 1.0f, DrawingMode.cdmNormal);
             }
         }
 

@@ -118,7 +118,7 @@ namespace XPAD.Stakeout
             BottomBar.AddButton(BottomBarButton.Save, Strings[12] , ViewStates.Gone , BottomBar.VP);
             BottomBar.AddButton(BottomBarButton.Delete, Strings[13] , ViewStates.Gone , BottomBar.VP); 
 
-            BottomBar.AddButton(BottomBarButton.Settings, Strings[14] , ViewStates.Gone ,  BottomBar.VP);  
+            BottomBar.AddButton(BottomBarButton.Option, Strings[14] , ViewStates.Gone ,  BottomBar.VP);  
             
             // Bar clicks are routed to OnBarItemClicked by position. The case numbers there depend
             // on the bar's own numbering, not on the order buttons are added here.
@@ -152,19 +152,19 @@ namespace XPAD.Stakeout
             {
                 BottomBar.SetButtonVisibility((int)BottomBarButton.Cad, ViewStates.Gone);
                 BottomBar.SetButtonVisibility((int)BottomBarButton.Delete, ViewStates.Gone);
-                BottomBar.SetButtonVisibility((int)BottomBarButton.Settings, ViewStates.Gone);
+                BottomBar.SetButtonVisibility((int)BottomBarButton.Option, ViewStates.Gone);
             }
             else if (iPage == TAB_COORDS)
             {
                 BottomBar.SetButtonVisibility((int)BottomBarButton.Cad, ViewStates.Gone);
                 BottomBar.SetButtonVisibility((int)BottomBarButton.Delete, ViewStates.Gone);
-                BottomBar.SetButtonVisibility((int)BottomBarButton.Settings, ViewStates.Gone);
+                BottomBar.SetButtonVisibility((int)BottomBarButton.Option, ViewStates.Gone);
             }
             else if (iPage == TAB_LIST)
             {
                 BottomBar.SetButtonVisibility((int)BottomBarButton.Cad, ViewStates.Visible);
                 BottomBar.SetButtonVisibility((int)BottomBarButton.Delete, ViewStates.Visible);
-                BottomBar.SetButtonVisibility((int)BottomBarButton.Settings, ViewStates.Visible);
+                BottomBar.SetButtonVisibility((int)BottomBarButton.Option, ViewStates.Visible);
 
                 // Listeners are registered only while the list tab is shown, and OnPause removes
                 // them. Switching away from the list tab by paging does not unregister them.
@@ -181,7 +181,7 @@ namespace XPAD.Stakeout
             {
                 BottomBar.SetButtonVisibility((int)BottomBarButton.Cad, ViewStates.Gone);
                 BottomBar.SetButtonVisibility((int)BottomBarButton.Delete, ViewStates.Gone);
-                BottomBar.SetButtonVisibility((int)BottomBarButton.Settings, ViewStates.Gone);
+                BottomBar.SetButtonVisibility((int)BottomBarButton.Option, ViewStates.Gone);
             }
 
             BottomBar.SetSpaceVisibility(ViewStates.Gone);

@@ -54,24 +54,24 @@ namespace XPAD.Stakeout
                         report.AddRow();
 
                         report.AddCell(
-                            ReportCellDataType.Text,
+                            ReportCellDataType.String,
                             strArrayTemp[0], objDataStyle, "02",
-                            1, 1, ReportCellBorder.ALL);
+                            1, 1, ReportCellBorder.All);
 
                         report.AddCell(
-                            ReportCellDataType.Text,
+                            ReportCellDataType.String,
                             strArrayTemp[1], objDataStyle, "03",
-                            1, 1, ReportCellBorder.ALL);
+                            1, 1, ReportCellBorder.All);
 
                         report.AddCell(
-                            ReportCellDataType.Text,
+                            ReportCellDataType.String,
                             strArrayTemp[2], objHeaderStyle, "04",
-                            1, 1, ReportCellBorder.ALL);
+                            1, 1, ReportCellBorder.All);
 
                         report.AddCell(
-                            ReportCellDataType.Text,
+                            ReportCellDataType.String,
                             strArrayTemp[3], objHeaderStyle, "05",
-                            1, 1, ReportCellBorder.ALL);
+                            1, 1, ReportCellBorder.All);
 
                         strTemp = Labels[1];
                         strArrayTemp = strTemp.Split(new Char[] { ';' });
@@ -79,23 +79,23 @@ namespace XPAD.Stakeout
 
                         // This cell carries no style or border, unlike the other header cells.
                         report.AddCell(
-                            ReportCellDataType.Text,
+                            ReportCellDataType.String,
                             strArrayTemp[0]);
 
                         report.AddCell(
-                            ReportCellDataType.Text,
+                            ReportCellDataType.String,
                             strArrayTemp[1], objDataStyle, "06",
-                            1, 1, ReportCellBorder.ALL);
+                            1, 1, ReportCellBorder.All);
 
                         report.AddCell(
-                            ReportCellDataType.Text,
+                            ReportCellDataType.String,
                             strArrayTemp[2], objHeaderStyle, "07",
-                            1, 1, ReportCellBorder.ALL);
+                            1, 1, ReportCellBorder.All);
 
                         report.AddCell(
-                            ReportCellDataType.Text,
+                            ReportCellDataType.String,
                             strArrayTemp[3], objHeaderStyle, "08",
-                            1, 1, ReportCellBorder.ALL);
+                            1, 1, ReportCellBorder.All);
 
                         blAddHeader = false;
                     }
@@ -127,15 +127,15 @@ namespace XPAD.Stakeout
 
                     // Empty Cell.
                     report.AddCell(
-                        ReportCellDataType.Text,
+                        ReportCellDataType.String,
                         "");
 
                     report.AddCell(
-                        ReportCellDataType.Text,
+                        ReportCellDataType.String,
                         objData.StakedPoint);
 
                     report.AddCell(
-                        ReportCellDataType.Text,
+                        ReportCellDataType.String,
                         strOffset);
 
                     // Both branches add the same plain cell, so the not-available text and a
@@ -144,13 +144,13 @@ namespace XPAD.Stakeout
                              XPADApp.M_STR_APPLICATION_NOT_AVAILABLE))
                     {
                         report.AddCell(
-                            ReportCellDataType.Text,
+                            ReportCellDataType.String,
                             strStackingHeight);
                     }
                     else
                     {
                         report.AddCell(
-                            ReportCellDataType.Text,
+                            ReportCellDataType.String,
                             strStackingHeight);
                     }
                 }

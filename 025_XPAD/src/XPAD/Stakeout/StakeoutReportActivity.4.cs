@@ -23,7 +23,7 @@ namespace XPAD.Stakeout
             MIRITIA.Report.ReportStyle cTitleStyle = report.Data.Styles["TITLE"];
             MIRITIA.Report.ReportStyle cColumnTitleStyle = report.Data.Styles["COLUMN_TITLE"];
             MIRITIA.Report.ReportStyle cRegularStyle = report.Data.Styles["REGULAR"];
-            MIRITIA.Report.ReportStyle cCenteredStyle = report.AddStyle(MIRITIA.Report.ReportStyle_HorizontalAlignment.Center, MIRITIA.Report.ReportStyle_VerticalAlignment.Middle, "CENTERED");
+            MIRITIA.Report.ReportStyle cCenteredStyle = report.AddStyle(MIRITIA.Report.ReportStyle_HorizontalAlignment.Center, MIRITIA.Report.ReportStyle_VerticalAlignment.Center, "CENTERED");
 
             bFirst = true;
             // Walks the list from the last entry to the first, so rows come out in reverse list
@@ -45,11 +45,11 @@ namespace XPAD.Stakeout
                         char[] delimiter = new char[]{ (char) 9};
                         arrValues = s.Split(delimiter);
                         report.AddRow(true, true);
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, arrValues[0], cColumnTitleStyle);
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, arrValues[1], cColumnTitleStyle);
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, arrValues[2], cTitleStyle);
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, arrValues[3], cTitleStyle);
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, arrValues[4], cTitleStyle);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrValues[0], cColumnTitleStyle);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrValues[1], cColumnTitleStyle);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrValues[2], cTitleStyle);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrValues[3], cTitleStyle);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrValues[4], cTitleStyle);
 
                         s = Labels[33];
                         // The second heading label is split on character 8 instead, and also needs
@@ -57,11 +57,11 @@ namespace XPAD.Stakeout
                         char[] delimiter2 = new char[]{ (char) 8};
                         arrValues = s.Split(delimiter2);
                         report.AddRow(true, true);
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, arrValues[0], cCenteredStyle);
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, arrValues[1], cColumnTitleStyle);
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, arrValues[2], cTitleStyle);
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, arrValues[3], cTitleStyle);
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, arrValues[4], cTitleStyle);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrValues[0], cCenteredStyle);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrValues[1], cColumnTitleStyle);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrValues[2], cTitleStyle);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrValues[3], cTitleStyle);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrValues[4], cTitleStyle);
 
                         bFirst = false;
                     }
@@ -77,16 +77,16 @@ namespace XPAD.Stakeout
                         sHeight = "-----";
 
                     report.AddRow(true, true);
-                    report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, "", cCenteredStyle);
-                    report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, cEntry.StakedPoint,  cCenteredStyle);
-                    report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, sStation,  cRegularStyle);
-                    report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, sOffset,  cRegularStyle);
+                    report.AddCell(MIRITIA.Report.ReportCellDataType.String, "", cCenteredStyle);
+                    report.AddCell(MIRITIA.Report.ReportCellDataType.String, cEntry.StakedPoint,  cCenteredStyle);
+                    report.AddCell(MIRITIA.Report.ReportCellDataType.String, sStation,  cRegularStyle);
+                    report.AddCell(MIRITIA.Report.ReportCellDataType.String, sOffset,  cRegularStyle);
                     // The placeholder is recognised by string comparison, so a formatted height
                     // equal to the dash text would take the same path.
                     if (sHeight == "-----")
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, sHeight, cRegularStyle);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.String, sHeight, cRegularStyle);
                     else
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.TEXT, sHeight, cRegularStyle);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.String, sHeight, cRegularStyle);
                 }
             }
 

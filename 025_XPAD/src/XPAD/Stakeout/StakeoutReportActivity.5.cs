@@ -27,7 +27,7 @@ namespace XPAD.Stakeout
 			var lblStyle = report.Data.Styles[(int)ReportStyleList.style1];
 			var cellDataStyle = report.Data.Styles[(int)ReportStyleList.style5];
 			var cellValueStyle = report.Data.Styles[(int)ReportStyleList.style10];
-			var cellValueGreenStyle = report.AddStyle(ReportStyle_HorizontalAlignment.Right, ReportStyle_VerticalAlignment.Middle, MIRITIA.Drawing.Rgba.RED);
+			var cellValueGreenStyle = report.AddStyle(ReportStyle_HorizontalAlignment.Right, ReportStyle_VerticalAlignment.Center, MIRITIA.Drawing.Rgba.RED);
 			var isOddRow = true;
 
 			for (var i = this.m_lstReportData.Count - 1; i >= 0; i--)
@@ -44,21 +44,21 @@ namespace XPAD.Stakeout
 						var aux = Labels[0].Split(MIRITIA.Constants.SEP_CHAR);
 
 						report.AddRow(isOddRow);
-						report.AddCell(ReportCellDataType.Label, aux[0], cellDataStyle);
-						report.AddCell(ReportCellDataType.Label, aux[1], cellDataStyle);
-						report.AddCell(ReportCellDataType.Label, aux[2], lblStyle);
-						report.AddCell(ReportCellDataType.Label, aux[3], lblStyle);
-						report.AddCell(ReportCellDataType.Label, aux[4], lblStyle);
-						report.AddCell(ReportCellDataType.Label, aux[5], lblStyle);
+						report.AddCell(ReportCellDataType.String, aux[0], cellDataStyle);
+						report.AddCell(ReportCellDataType.String, aux[1], cellDataStyle);
+						report.AddCell(ReportCellDataType.String, aux[2], lblStyle);
+						report.AddCell(ReportCellDataType.String, aux[3], lblStyle);
+						report.AddCell(ReportCellDataType.String, aux[4], lblStyle);
+						report.AddCell(ReportCellDataType.String, aux[5], lblStyle);
 
 						aux = Labels[1].Split(MIRITIA.Constants.SEP_CHAR);
 						report.AddRow(isOddRow, false);
-						report.AddCell(ReportCellDataType.Label, aux[0], cellValueGreenStyle);
-						report.AddCell(ReportCellDataType.Label, aux[1], cellDataStyle);
-						report.AddCell(ReportCellDataType.Label, aux[2], lblStyle);
-						report.AddCell(ReportCellDataType.Label, aux[3], lblStyle);
-						report.AddCell(ReportCellDataType.Label, aux[4], lblStyle);
-						report.AddCell(ReportCellDataType.Label, aux[5], lblStyle);
+						report.AddCell(ReportCellDataType.String, aux[0], cellValueGreenStyle);
+						report.AddCell(ReportCellDataType.String, aux[1], cellDataStyle);
+						report.AddCell(ReportCellDataType.String, aux[2], lblStyle);
+						report.AddCell(ReportCellDataType.String, aux[3], lblStyle);
+						report.AddCell(ReportCellDataType.String, aux[4], lblStyle);
+						report.AddCell(ReportCellDataType.String, aux[5], lblStyle);
 
 						// Clearing the flag keeps the headers to a single pair, and it also makes
 						// every data row call AddRow with true.
@@ -83,19 +83,19 @@ namespace XPAD.Stakeout
 					}
 
 					report.AddRow(!isOddRow);
-					report.AddCell(ReportCellDataType.Label, string.Empty, cellValueGreenStyle);
-					report.AddCell(ReportCellDataType.Label, point.StakedPoint, cellValueGreenStyle);
-					report.AddCell(ReportCellDataType.Label, sDltH, cellValueStyle);
-					report.AddCell(ReportCellDataType.Label, sDltStation, cellValueStyle);
-					report.AddCell(ReportCellDataType.Label, sDltOffset, cellValueStyle);
+					report.AddCell(ReportCellDataType.String, string.Empty, cellValueGreenStyle);
+					report.AddCell(ReportCellDataType.String, point.StakedPoint, cellValueGreenStyle);
+					report.AddCell(ReportCellDataType.String, sDltH, cellValueStyle);
+					report.AddCell(ReportCellDataType.String, sDltStation, cellValueStyle);
+					report.AddCell(ReportCellDataType.String, sDltOffset, cellValueStyle);
 
 					if (sDltV == MIRITIA.Resources.NULL_TEXT)
 					{
-						report.AddCell(ReportCellDataType.Label, sDltV, cellValueStyle);
+						report.AddCell(ReportCellDataType.String, sDltV, cellValueStyle);
 					}
 					else
 					{
-						report.AddCell(ReportCellDataType.Label, sDltV, cellValueStyle);
+						report.AddCell(ReportCellDataType.String, sDltV, cellValueStyle);
 					}
 				}
 			}

@@ -24,7 +24,7 @@ namespace XPAD.Stakeout
 			ReportStyle fontNormalCenter = report.Data.Styles[(int)ReportStyle_Type.HeaderCenter];
 			ReportStyle fontNormalCenterBorder = report.Data.Styles[(int)ReportStyle_Type.DataNormalCenterBorder];
 			ReportStyle fontNormalRight = report.Data.Styles[(int)ReportStyle_Type.DataNormalRight];
-			ReportStyle fontHeader = report.AddStyle(MIRITIA.Report.ReportStyle_HorizontalAlignment.MIRITIA_Report_HorizontalAlignment_Center, MIRITIA.Report.ReportStyle_VerticalAlignment.MIRITIA_Report_VerticalAlignment_Center, Surveying.ResourceIds.GetInt(213367));
+			ReportStyle fontHeader = report.AddStyle(MIRITIA.Report.ReportStyle_HorizontalAlignment.Center, MIRITIA.Report.ReportStyle_VerticalAlignment.Center, Surveying.ResourceIds.GetInt(213367));
 			// Walks the list from last to first, so rows appear in reverse order of how entries
 			// were added to m_lstReportData.
 			for (int i = m_lstReportData.Count - 1; i >= 0; i--)
@@ -41,32 +41,32 @@ namespace XPAD.Stakeout
 							// IndexOutOfRangeException.
 							arrTargetParts = Labels[0].Split(',');
 							report.AddRow(false, false);
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[0], fontNormalCenterBorder);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrTargetParts[0], fontNormalCenterBorder);
 							// Header order must match the coordinate order used for the data cells
 							// below, or titles and values end up in the wrong columns.
 							if (AppState.Formatting.CoordinateOptions.CoordOrderXY) {
-								report.AddCell(MIRITIA.Report.ReportCellDataType.Text, AppState.Formatting.CoordinateOptions.EastName, fontNormalCenter);
-								report.AddCell(MIRITIA.Report.ReportCellDataType.Text, AppState.Formatting.CoordinateOptions.NorthName, fontNormalCenter);
+								report.AddCell(MIRITIA.Report.ReportCellDataType.String, AppState.Formatting.CoordinateOptions.EastName, fontNormalCenter);
+								report.AddCell(MIRITIA.Report.ReportCellDataType.String, AppState.Formatting.CoordinateOptions.NorthName, fontNormalCenter);
 							} else {
-								report.AddCell(MIRITIA.Report.ReportCellDataType.Text, AppState.Formatting.CoordinateOptions.NorthName, fontNormalCenter);
-								report.AddCell(MIRITIA.Report.ReportCellDataType.Text, AppState.Formatting.CoordinateOptions.EastName, fontNormalCenter);
+								report.AddCell(MIRITIA.Report.ReportCellDataType.String, AppState.Formatting.CoordinateOptions.NorthName, fontNormalCenter);
+								report.AddCell(MIRITIA.Report.ReportCellDataType.String, AppState.Formatting.CoordinateOptions.EastName, fontNormalCenter);
 							}
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[1], fontNormalCenter);
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[2], fontNormalCenter);
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[3], fontNormalCenter);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrTargetParts[1], fontNormalCenter);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrTargetParts[2], fontNormalCenter);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrTargetParts[3], fontNormalCenter);
 							report.AddRow(false, false);
 							// Labels[1] is the second header row and needs at least six
 							// comma-separated parts.
 							arrTargetParts = Labels[1].Split(',');
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[0], fontHeader);
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[1], fontHeader);
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[2], fontHeader);
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[3], fontNormalCenter);
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[4], fontNormalCenter);
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, arrTargetParts[5], fontNormalCenter);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrTargetParts[0], fontHeader);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrTargetParts[1], fontHeader);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrTargetParts[2], fontHeader);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrTargetParts[3], fontNormalCenter);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrTargetParts[4], fontNormalCenter);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrTargetParts[5], fontNormalCenter);
 							// This empty seventh cell makes the second header row one cell wider
 							// than the data rows.
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, "");
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, "");
 							bFirstTime = false;
 						}
 
@@ -77,23 +77,23 @@ namespace XPAD.Stakeout
 						strValueZStaked = AppState.Formatting.FormatHeight(data.StakedPosition.Z.Value, Surveying.ResourceIds.GetInt(213763) != 0);
 						strValueZ = AppState.Formatting.FormatHeight(data.TargetPosition.Z.Value, Surveying.ResourceIds.GetInt(213767) != 0);
 						report.AddRow(false, false);
-						report.AddCell(MIRITIA.Report.ReportCellDataType.Text, data.StakedPoint, fontHeader);						
+						report.AddCell(MIRITIA.Report.ReportCellDataType.String, data.StakedPoint, fontHeader);						
 						// With CoordOrderXY the X coordinate is shown under EastName; otherwise Y
 						// comes first, matching the header order above.
 						if (AppState.Formatting.CoordinateOptions.CoordOrderXY) {
 							strValue = AppState.Formatting.FormatName(data.StakedPosition.X, Surveying.ResourceIds.GetInt(213799) != 0);
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValue, fontNormalRight);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, strValue, fontNormalRight);
 							strValue = AppState.Formatting.FormatName(data.StakedPosition.Y, Surveying.ResourceIds.GetInt(213823) != 0);
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValue, fontNormalRight);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, strValue, fontNormalRight);
 						} else {
 							strValue = AppState.Formatting.FormatName(data.StakedPosition.Y, Surveying.ResourceIds.GetInt(213847) != 0);
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValue, fontNormalRight);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, strValue, fontNormalRight);
 							strValue = AppState.Formatting.FormatName(data.StakedPosition.X, Surveying.ResourceIds.GetInt(213871) != 0);
-							report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValue, fontNormalRight);
+							report.AddCell(MIRITIA.Report.ReportCellDataType.String, strValue, fontNormalRight);
 						}
-						report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValueZTarget, fontNormalRight);
-						report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValueZStaked, fontNormalRight);
-						report.AddCell(MIRITIA.Report.ReportCellDataType.Text, strValueZ, fontNormalRight);
+						report.AddCell(MIRITIA.Report.ReportCellDataType.String, strValueZTarget, fontNormalRight);
+						report.AddCell(MIRITIA.Report.ReportCellDataType.String, strValueZStaked, fontNormalRight);
+						report.AddCell(MIRITIA.Report.ReportCellDataType.String, strValueZ, fontNormalRight);
 					}				
 			}
 		}	

@@ -47,7 +47,7 @@ namespace XPAD.Stakeout
 
                         foreach (String strHeader in strCells)
                         {
-                            report.AddCell(MIRITIA.Report.ReportCellDataType.String, strHeader, headerStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.Single);
+                            report.AddCell(MIRITIA.Report.ReportCellDataType.String, strHeader, headerStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.All);
                         }
 
                         strCells = Labels[1].Split('\t');
@@ -98,25 +98,25 @@ namespace XPAD.Stakeout
                     // this is the row header
                     report.AddCell(MIRITIA.Report.ReportCellDataType.String, revRec.StakedPoint);
 
-                    report.AddCell(MIRITIA.Report.ReportCellDataType.Float, strestStaion, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.Single);
-                    report.AddCell(MIRITIA.Report.ReportCellDataType.Float, strestOffset, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.Single);
+                    report.AddCell(MIRITIA.Report.ReportCellDataType.Number, strestStaion, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.All);
+                    report.AddCell(MIRITIA.Report.ReportCellDataType.Number, strestOffset, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.All);
 
                     if (revRec.TargetPosition.Z.IsValue)
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.Float, strestHeight, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.Single);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.Number, strestHeight, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.All);
                     else
                         report.AddCell(MIRITIA.Report.ReportCellDataType.String, "");
 
 
-                    report.AddCell(MIRITIA.Report.ReportCellDataType.Float, strSurveyStation, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.Single);
-                    report.AddCell(MIRITIA.Report.ReportCellDataType.Float, strSurveyOffset, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.Single);
+                    report.AddCell(MIRITIA.Report.ReportCellDataType.Number, strSurveyStation, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.All);
+                    report.AddCell(MIRITIA.Report.ReportCellDataType.Number, strSurveyOffset, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.All);
                     if (revRec.StakedPosition.Z.IsValue)
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.Float, strSurveyHeight, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.Single);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.Number, strSurveyHeight, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.All);
                     else
                         report.AddCell(MIRITIA.Report.ReportCellDataType.String, "");
 
 
-                    report.AddCell(MIRITIA.Report.ReportCellDataType.Float, strDStation, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.Single);
-                    report.AddCell(MIRITIA.Report.ReportCellDataType.Float, strDOffset, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.Single);
+                    report.AddCell(MIRITIA.Report.ReportCellDataType.Number, strDStation, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.All);
+                    report.AddCell(MIRITIA.Report.ReportCellDataType.Number, strDOffset, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.All);
 
                     // The height difference cell is chosen by comparing text with the NOTVALIDDATA
                     // resource, so a formatted height that happened to equal that string would
@@ -127,7 +127,7 @@ namespace XPAD.Stakeout
                     }
                     else
                     {
-                        report.AddCell(MIRITIA.Report.ReportCellDataType.Float, strDHeight, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.Single);
+                        report.AddCell(MIRITIA.Report.ReportCellDataType.Number, strDHeight, cellStyle, (int)ViewStates.Visible, 169, 40, MIRITIA.Report.ReportCellBorder.All);
                     }
 
                 }

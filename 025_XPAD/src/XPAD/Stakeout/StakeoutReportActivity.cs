@@ -60,7 +60,7 @@ namespace XPAD.Stakeout
         /// <summary>
         /// Inizializza i parametri necessari all'activity.
         /// </summary>
-        public StakeoutReportActivity() : base(AppBarOptions.TAB)
+        public StakeoutReportActivity() : base(AppBarOptions.None)
         {
             // The labels are loaded in the constructor so they are ready when OnCreate sets the
             // title and buttons.
@@ -184,24 +184,24 @@ namespace XPAD.Stakeout
             report.SetReportHeader(MainActivity.AppActivity.AppSettings.ReportSettings.Header,
                                       MainActivity.AppActivity.AppSettings.ReportSettings.LogoFileName);
 
-            ReportStyle titleStyle = report.AddStyle(ReportStyle_HorizontalAlignment.HAlignLeft,
-                ReportStyle_VerticalAlignment.VAlignCenter, Color.Gray);
+            ReportStyle titleStyle = report.AddStyle(ReportStyle_HorizontalAlignment.Left,
+                ReportStyle_VerticalAlignment.Center, Color.Gray);
             titleStyle.StyleFont.Bold = true;
 
-            ReportStyle basicStyle2 = report.AddStyle(ReportStyle_HorizontalAlignment.HAlignLeft,
-                        ReportStyle_VerticalAlignment.VAlignCenter, Color.Gray);
+            ReportStyle basicStyle2 = report.AddStyle(ReportStyle_HorizontalAlignment.Left,
+                        ReportStyle_VerticalAlignment.Center, Color.Gray);
             basicStyle2.StyleFont.Bold = true;
 
-            ReportStyle basicStyle = report.AddStyle(ReportStyle_HorizontalAlignment.HAlignLeft,
-                ReportStyle_VerticalAlignment.VAlignCenter, Color.Cyan);
+            ReportStyle basicStyle = report.AddStyle(ReportStyle_HorizontalAlignment.Left,
+                ReportStyle_VerticalAlignment.Center, Color.Cyan);
 
-            ReportStyle basicStyle3 = report.AddStyle(ReportStyle_HorizontalAlignment.HAlignLeft,
-                        ReportStyle_VerticalAlignment.VAlignCenter, Color.Black);
+            ReportStyle basicStyle3 = report.AddStyle(ReportStyle_HorizontalAlignment.Left,
+                        ReportStyle_VerticalAlignment.Center, Color.Black);
 
             //Aggiungo titolo
             report.AddRow(true,false);
             // The title row repeats the screen title from Labels[0].
-            report.AddCell(ReportCellDataType.TEXT, Labels[0], basicStyle2, 0, 1, 2, ReportCellBorder.ALL);
+            report.AddCell(ReportCellDataType.String, Labels[0], basicStyle2, 0, 1, 2, ReportCellBorder.All);
 
             //Aggiungo cartella e nome file
             string fileName = Labels[2]+Path.GetFileName(Formatter.m_strFilePath);
@@ -213,8 +213,8 @@ namespace XPAD.Stakeout
 
             // The left cell of the pair is drawn with the bold gray style and carries the left
             // border, so the pieces read as one framed box.
-            report.AddCell(ReportCellDataType.TEXT, cellText[0], basicStyle2, 0,    1, 2,  ReportCellBorder.TOP | ReportCellBorder.RIGHT | ReportCellBorder.LEFT);
-            report.AddCell(ReportCellDataType.TEXT, cellText[1], basicStyle, 0,    1, 2,  ReportCellBorder.TOP | ReportCellBorder.RIGHT);
+            report.AddCell(ReportCellDataType.String, cellText[0], basicStyle2, 0,    1, 2,  ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Left);
+            report.AddCell(ReportCellDataType.String, cellText[1], basicStyle, 0,    1, 2,  ReportCellBorder.Top | ReportCellBorder.Right);
 
             //Aggiungo data e ora 
             string dateTime = Labels[3] + MIRITIA.Core.Common.DateToStringShort(DateTime.Now)+ Labels[4] + MIRITIA.Core.Common.TimeToStringShort(DateTime.Now);
@@ -225,10 +225,10 @@ namespace XPAD.Stakeout
             report.AddRow(true, false);
 
             // The date and time row also closes the header box with a bottom border.
-            report.AddCell(ReportCellDataType.TEXT, cellText[0], basicStyle2, 0, 1, 2,  ReportCellBorder.TOP | ReportCellBorder.RIGHT | ReportCellBorder.LEFT| ReportCellBorder.BOTTOM);
-            report.AddCell(ReportCellDataType.TEXT, cellText[1], basicStyle, 0,    1, 2,  ReportCellBorder.TOP | ReportCellBorder.RIGHT|ReportCellBorder.BOTTOM);
-            report.AddCell(ReportCellDataType.TEXT, cellText[2], basicStyle2, 0, 1, 2,  ReportCellBorder.TOP | ReportCellBorder.RIGHT | ReportCellBorder.BOTTOM);
-            report.AddCell(ReportCellDataType.TEXT, cellText[3], basicStyle, 0,    1, 2,  ReportCellBorder.TOP | ReportCellBorder.RIGHT|ReportCellBorder.BOTTOM);
+            report.AddCell(ReportCellDataType.String, cellText[0], basicStyle2, 0, 1, 2,  ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Left| ReportCellBorder.Bottom);
+            report.AddCell(ReportCellDataType.String, cellText[1], basicStyle, 0,    1, 2,  ReportCellBorder.Top | ReportCellBorder.Right|ReportCellBorder.Bottom);
+            report.AddCell(ReportCellDataType.String, cellText[2], basicStyle2, 0, 1, 2,  ReportCellBorder.Top | ReportCellBorder.Right | ReportCellBorder.Bottom);
+            report.AddCell(ReportCellDataType.String, cellText[3], basicStyle, 0,    1, 2,  ReportCellBorder.Top | ReportCellBorder.Right|ReportCellBorder.Bottom);
 
             // Two empty rows separate the header block from the result rows.
             report.AddRow(true, false);

@@ -227,7 +227,7 @@ namespace XPAD.Stakeout
 				def = 1;
 			else
 				def = 2;
-			MIRITIA.Messages.MessageSingleChoiceList(this, DialogButton.OKCancel, labelTexts[52], values, def, new MessagePromptListProc(OnEdmModeChosen));
+			MIRITIA.Messages.MessageSingleChoiceList(this, DialogButton.Ok | DialogButton.Cancel, labelTexts[52], values, def, new MessagePromptListProc(OnEdmModeChosen));
 		}
 
 		private void OnEdmModeChosen(DialogButton pressedButton, int selIndex)

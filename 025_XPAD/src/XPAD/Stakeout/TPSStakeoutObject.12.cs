@@ -180,7 +180,7 @@ namespace XPAD.Stakeout
 					}
 					else
 					{
-						ForceStore(MIRITIA.Messages.DialogButton.Button1);
+						ForceStore(MIRITIA.Messages.DialogButton.Yes);
 					}	
 				}
                 else
@@ -232,12 +232,12 @@ namespace XPAD.Stakeout
 							}
 							else
 							{
-								ForceStore(MIRITIA.Messages.DialogButton.Button1);
+								ForceStore(MIRITIA.Messages.DialogButton.Yes);
 							}
 						}
 						else
 						{
-							ForceStore(MIRITIA.Messages.DialogButton.Button1);
+							ForceStore(MIRITIA.Messages.DialogButton.Yes);
 						}
 					}
 				}

@@ -31,7 +31,7 @@ namespace XPAD.Stakeout
 		{
 			// Only the second dialog button stores the point; any other answer just hides the
 			// marker.
-			if(button == MIRITIA.Messages.DialogButton.rMbAction2)
+			if(button == MIRITIA.Messages.DialogButton.Yes)
 			{
 				// With confirmation on, storing waits for the result screen to answer request code
 				// 300; otherwise it stores at once with empty labels and no symbol, so SavePoint

@@ -162,14 +162,14 @@ namespace XPAD.Stakeout
 			iIconID = Resource.Drawable.target18;
 			if (instrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.StandardIR)
 			{
-				if (instrument.TPSProfile.TargetIR.PrismType == TPSPrismType.Round)
+				if (instrument.TPSProfile.TargetIR.PrismType == TPSPrismType.RoundPrism)
 					iIconID = Resource.Drawable.prism_round18;
 				else if (instrument.TPSProfile.TargetIR.PrismType == TPSPrismType.Avegant)
 					iIconID = Resource.Drawable.prism_avteg18;
 				else if (instrument.TPSProfile.TargetIR.PrismType == TPSPrismType.Feinbar || instrument.TPSProfile.TargetIR.PrismType == TPSPrismType.Tape
 					)
 					iIconID = Resource.Drawable.tape18;
-				else if (instrument.TPSProfile.TargetIR.PrismType == TPSPrismType.Miniprism)
+				else if (instrument.TPSProfile.TargetIR.PrismType == TPSPrismType.MiniPrism)
 					iIconID = Resource.Drawable.prism_mini18;
 				else
 					iIconID = Resource.Drawable.prism_360_18;

@@ -65,7 +65,7 @@ namespace XPAD.Stakeout
                 RightDrawable = Resource.Drawable.prism360;
             else if (tpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.MiniPrism)
                 RightDrawable = Resource.Drawable.miniprism;
-            else if (tpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Reflectorless)
+            else if (tpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.ReflectorLess)
                 RightDrawable = Resource.Drawable.reflectorless;
 
             // The drawable goes in the left slot, ahead of the text.

@@ -163,7 +163,7 @@ namespace XPAD.Stakeout
 				selected = 0;
 			}
 
-			MIRITIA.Messages.MessageSingleChoiceList(this, MIRITIA.Messages.DialogButton.OKCancel, labels[21], items, selected, OnReferenceChoice);
+			MIRITIA.Messages.MessageSingleChoiceList(this, MIRITIA.Messages.DialogButton.Ok | MIRITIA.Messages.DialogButton.Cancel, labels[21], items, selected, OnReferenceChoice);
 		}
 
 		private void OnReferenceChoice(MIRITIA.Messages.DialogButton button, int index)

@@ -176,7 +176,7 @@ namespace XPAD.Stakeout
 		/// The app bar offers OK and Cancel plus the project entry; the constructor adds nothing
 		/// beyond that.
 		/// </summary>
-		public TPSStakeoutPoint() : base(AppBarOptions.AppBarOkCancel | AppBarOptions.AppBarProject)
+		public TPSStakeoutPoint() : base(AppBarOptions.None)
 		{
 
 		}

@@ -138,7 +138,7 @@ namespace XPAD.Stakeout
         private int CodigoResultadoSurfaceDescription = 9;
         private int CodigoResultadoSurfaces = 10;
 
-        public TPSStakeoutSurface() : base(AppBarOptions.Default)
+        public TPSStakeoutSurface() : base(AppBarOptions.None)
         {
         }
 
@@ -201,7 +201,7 @@ namespace XPAD.Stakeout
 
             // AppBar
             AppBar.Title = CellLabels[55];
-            _btNotification = AppBar.AddNotifyButton(0, 0, ToolBar.SeparatorType.NONE, Resource.Color.status_button_hollow);
+            _btNotification = AppBar.AddNotifyButton(0, 0, ToolBar.SeparatorType.None, Resource.Color.status_button_hollow);
             _btNotification.Click += new EventHandler(OnTpsStatusClick);
 
             // BottomBar
@@ -1152,7 +1152,7 @@ namespace XPAD.Stakeout
             else iSelected = 2;
 
             // The list order (PRP, SA, TR) must match the ids handled in OnTargetSetProcCallBack.
-            Messages.MessageSingleChoiceList(this, Messages.DialogButton.Ok_Cancel, CellLabels[23], sa, iSelected, new Messages.MessagePromptListProc(OnTargetSetProcCallBack));
+            Messages.MessageSingleChoiceList(this, Messages.DialogButton.Ok | Messages.DialogButton.Cancel, CellLabels[23], sa, iSelected, new Messages.MessagePromptListProc(OnTargetSetProcCallBack));
         }
 
         private void OnTargetSetProcCallBack(Messages.DialogButton button, int iIdCode)
@@ -1970,13 +1970,13 @@ namespace XPAD.Stakeout
                     // type becomes reflectorless.
                     if (!TpsInstrument.IsMeasuring)
                     {
-                        if (TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.REFLECTORLESS)
+                        if (TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.ReflectorLess)
                         {
-                            TpsInstrument.SetReflectorType(TPSReflectorType.PRISMA);
+                            TpsInstrument.SetReflectorType(TPSReflectorType.Prism);
                             VerBotonesAnticuados();
                             return;
                         }
-                        TpsInstrument.SetReflectorType(TPSReflectorType.REFLECTORLESS);
+                        TpsInstrument.SetReflectorType(TPSReflectorType.ReflectorLess);
                         VerBotonesAnticuados();
                     }
                 }
@@ -2141,18 +2141,18 @@ namespace XPAD.Stakeout
             }
 
             int iIcon = 0;
-            if (TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.PRISMA)
+            if (TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Prism)
             {
-                if (TpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.ROUND)
+                if (TpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.RoundPrism)
                 {
                     iIcon = Resource.Drawable.XPAD_PrismRound;
                 }
-                else if (TpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.MINI)
+                else if (TpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.MiniPrism)
                 {
                     iIcon = Resource.Drawable.XPAD_PrismMini;
                 }
-                else if (TpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.PRISM_360 ||
-                         TpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.MINI_360)
+                else if (TpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.Prism360 ||
+                         TpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.MiniPrism360)
                 {
                     iIcon = Resource.Drawable.XPAD_Prism360;
                 }
@@ -2169,7 +2169,7 @@ namespace XPAD.Stakeout
             {
                 iIcon = Resource.Drawable.XPAD_Prism360;
             }
-            else if (TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.REFLECTORLESS)
+            else if (TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.ReflectorLess)
             {
                 iIcon = Resource.Drawable.XPAD_Reflectorless;
             }

@@ -20,7 +20,7 @@ namespace XPAD.Stakeout
         public const string PARAM_STAKEOUTINTERVAL_LENGTH = "_length";
         public const string PARAM_STAKEOUTINTERVAL_INTERVAL = "_interval";
 
-        public dlgStakeoutInterval() : base(AppBarOptions.CLOSE_TITLE)
+        public dlgStakeoutInterval() : base(AppBarOptions.None)
         {
         }
 

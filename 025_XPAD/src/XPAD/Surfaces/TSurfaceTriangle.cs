@@ -381,7 +381,7 @@ namespace XPAD.Surfaces
         {
             bool success = false;
             //FindPoint
-            if ((currOsnap & (OsnapType.OSNAP_NODE | OsnapType.OSNAP_VERT)) > OsnapType.OSNAP_NONE)
+            if ((currOsnap & (OsnapType.otNode | OsnapType.OSNAP_VERT)) > OsnapType.otNone)
             {
                 UpdateClosestSnap(dXtest, dYtest, dZtest, Point1.X, Point1.Y, Point1.Z, OsnapType.OSNAP_VERT, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref success);
                 UpdateClosestSnap(dXtest, dYtest, dZtest, Point2.X, Point2.Y, Point2.Z, OsnapType.OSNAP_VERT, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref success);

@@ -36,7 +36,7 @@ namespace XPAD.Surfaces
         /// Constructor for the activity
         /// </summary>
         public dlgNewVolume()
-            : base(AppBarOptions.SHOW_TITLE | AppBarOptions.SHOW_TOPAREA | AppBarOptions.SHOW_BOTTOMBAR | AppBarOptions.ANIMATED_BACKGROUND) { }
+            : base(AppBarOptions.None) { }
 
         protected override void OnCreate(Android.OS.Bundle savedInstanceState)
         {
@@ -111,7 +111,7 @@ namespace XPAD.Surfaces
         {
             mSelectedSurface = null;
             AppBar.Title = localStrings[0];
-            BottomBar.AddButton(BottomBarButton.IC_ARROW_BACK);
+            BottomBar.AddButton(BottomBarButton.Back);
             BottomBar.AddButton(BottomBarButton.IC_ARROW_FORWARD);
             BottomBar.AddButton(BottomBarButton.IC_CHECK);
             BottomBar.AddButton(BottomBarButton.IC_VIEW_STREAM);

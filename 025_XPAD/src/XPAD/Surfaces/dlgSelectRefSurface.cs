@@ -86,7 +86,7 @@ namespace XPAD.Surfaces
             CSCDocument = MainActivity.AppActivity.Document;
 
             BottomBar.AddButton(BottomBarButton.Back);
-            BottomBar.AddButton(BottomBarButton.Ok);
+            BottomBar.AddButton(BottomBarButton.OK);
             BottomBar.AddButton(BottomBarButton.Help);
             BottomBar.RegisterBarListener(this);
 

@@ -72,7 +72,7 @@ namespace XPAD.Surfaces
         /// Initializes a new instance of the dlgSurfaces class.
         /// </summary>
         public dlgSurfaces()
-            : base(AppBarOptions.OPT_BACKKEY_FINISH_INTENT_CANCELED) {
+            : base(AppBarOptions.None) {
         }
 
         // ---------
@@ -218,13 +218,13 @@ namespace XPAD.Surfaces
             {
                 BottomBar.AddButton(BottomBarButton.Save);
                 BottomBar.AddButton(BottomBarButton.Open);
-                BottomBar.AddButton(BottomBarButton.New);
+                BottomBar.AddButton(BottomBarButton.Add);
             }
             else
             {       
                 BottomBar.AddButton(BottomBarButton.Cancel);
                 BottomBar.AddButton(BottomBarButton.Open);
-                BottomBar.AddButton(BottomBarButton.New);
+                BottomBar.AddButton(BottomBarButton.Add);
             }
             //
             BottomBar.RegisterBarListener(this);
@@ -757,7 +757,7 @@ namespace XPAD.Surfaces
         /// <param name="which"></param>
         private void OnDialogMessageDelete(Messages.DialogButton which) {
             // Check button clicked
-            if (which == Messages.DialogButton.BUTTON_POSITIVE) {
+            if (which == Messages.DialogButton.Yes) {
 
                 // The target row comes from m_Popup.Tag, which both the popup path and
                 // OnDeleteButtonClick set before showing the confirmation. Any new route into

@@ -63,7 +63,7 @@ namespace XPAD.Surfaces
         
         internal bool IsToggleOn;
 
-        public dlgVolumeView() : base(AppBarOptions.BarWithBottomTabs)
+        public dlgVolumeView() : base(AppBarOptions.None)
         {
             IsToggleOn = false;
         }

@@ -42,7 +42,7 @@ namespace XPAD.Surfaces
         Surveying.CommandLineInvoker mXPSurface;
         TextView txvNoItems;
         ListView lvItems;
-        public dlgVolumes() : base(AppBarOptions.Back) { }
+        public dlgVolumes() : base(AppBarOptions.None) { }
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -120,7 +120,7 @@ namespace XPAD.Surfaces
             base.AppBar.Title = mStrings[SEC_TITULO];
             base.BottomBar.AddButton(BottomBarButton.Close);
             base.BottomBar.AddButton(BottomBarButton.Add);
-            base.BottomBar.AddButton(BottomBarButton.Empty);
+            base.BottomBar.AddButton(BottomBarButton.Space);
 
             base.BottomBar.RegisterBarListener(this);
 
@@ -341,7 +341,7 @@ namespace XPAD.Surfaces
 
         private void MessageWarningYesNo_ResultHandler(Messages.DialogButton button)
         {
-            if (button == Messages.DialogButton.dbPositive)
+            if (button == Messages.DialogButton.Yes)
             {
                 // The position comes from the Tag set by btnItemDelete_Click or btnItemInfo_Click.
                 // It is checked against the adapter count again because the list may have changed

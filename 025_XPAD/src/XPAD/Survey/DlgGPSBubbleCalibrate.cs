@@ -38,7 +38,7 @@ namespace XPAD.Survey
             GpsController = MainActivity.AppActivity.Gps;
 
             BottomBar.AddButton(BottomBarButton.Reject, 0);
-            BottomBar.AddButton(BottomBarButton.Accept, 1);
+            BottomBar.AddButton(BottomBarButton.OK, 1);
             BottomBar.AddButtonWithImage(ConstantTable.GetInt(48252), CellLabels[ConstantTable.GetInt(48256)], ViewStates.Invisible, 2);
             BottomBar.RegisterBarListener(this);
 

@@ -163,7 +163,7 @@ namespace XPAD.Survey
         private void m_MessageProcCalibrateTiltedPole(MIRITIA.Messages.DialogButton dbResult)
         {
             // Any answer other than Yes cancels the calibration silently.
-            if (dbResult == MIRITIA.Messages.DialogButton.Btn_Yes)
+            if (dbResult == MIRITIA.Messages.DialogButton.Yes)
             {
                 if (this.m_OnCalibrateTiltedPole != null)
                 {

@@ -172,7 +172,7 @@ namespace XPAD.Survey {
 			if (CurrentMethod == ButtonState.BoatSoundingModule && Converter != null) {
 				short previousColorIndex = Converter.ColorIndex;
 				Converter.ColorIndex = 1;
-				Converter.DrawWithLayer(project, cadView, DrawingMode.Normal);
+				Converter.DrawWithLayer(project, cadView, DrawingMode.cdmNormal);
 				// The saved ColorIndex is restored so the selected line is drawn with colour index
 				// 1 only for this draw.
 				Converter.ColorIndex = previousColorIndex;
@@ -239,7 +239,7 @@ namespace XPAD.Survey {
 
 		private void OnSelectionDialogResult(Messages.DialogButton ieButtonSelected) {
 			// Declining clears both the flag and Converter, so no line stays active.
-			if (ieButtonSelected == Messages.DialogButton.BTN_LEFT) { // ok (set the new current line)
+			if (ieButtonSelected == Messages.DialogButton.Yes) { // ok (set the new current line)
 				HasStationData = true;
 				return;
 			}

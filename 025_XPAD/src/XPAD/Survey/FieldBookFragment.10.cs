@@ -183,7 +183,7 @@ namespace XPAD.Survey
             // AddRow calls in a row leave one empty line between the job name and the date.
             aReport.AddRow(false, true);
 
-            aReport.AddCell(MIRITIA.Report.ReportCellDataType.OnlyText, SurveyActivity.PageTitles[5],//Name
+            aReport.AddCell(MIRITIA.Report.ReportCellDataType.String, SurveyActivity.PageTitles[5],//Name
                 RStyleResult, MIRITIA.Report.Common.TOPO_REPORT_FIXED_HEIGHT, (uint)1, (uint)1, MIRITIA.Report.ReportCellBorder.None);
 
 
@@ -194,7 +194,7 @@ namespace XPAD.Survey
 
             // DateTime.Now is read twice, once for the date and once for the time, so a build that
             // runs across midnight could print a date and time that do not belong together.
-            aReport.AddCell(MIRITIA.Report.ReportCellDataType.OnlyText, MIRITIA.Core.Common.DateToStringLong(System.DateTime.Now) + " " + MIRITIA.Core.Common.TimeToStringLong(System.DateTime.Now),
+            aReport.AddCell(MIRITIA.Report.ReportCellDataType.String, MIRITIA.Core.Common.DateToStringLong(System.DateTime.Now) + " " + MIRITIA.Core.Common.TimeToStringLong(System.DateTime.Now),
                 RStyleResult, MIRITIA.Report.Common.TOPO_REPORT_FIXED_HEIGHT, (uint)1, (uint)1, MIRITIA.Report.ReportCellBorder.None);
 
             aReport.AddRow(false, true);

@@ -102,7 +102,7 @@ namespace XPAD.Survey {
             report.AddRow(true,true);
             report.AddRow(true,true);
 
-            report.AddCell(MIRITIA.Report.ReportCellDataType.Text, SurveyActivity.PageTitles[2], styleTableHeader, false,               4,1,MIRITIA.Report.ReportCellBorder.BOTTOM_ALL);
+            report.AddCell(MIRITIA.Report.ReportCellDataType.String, SurveyActivity.PageTitles[2], styleTableHeader, false,               4,1,MIRITIA.Report.ReportCellBorder.BOTTOM_ALL);
         }
     }
 }

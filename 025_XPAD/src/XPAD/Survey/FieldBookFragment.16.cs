@@ -41,83 +41,83 @@ namespace XPAD.Survey
             // gives the target-type cell a standard border.
             if (surveyConfig.Formatting.CoordinateOptions.CoordOrderXY)
             {
-                Report.AddCell(ReportCellDataType.Text, TPSMeasure.PointName, boldStyle);
+                Report.AddCell(ReportCellDataType.String, TPSMeasure.PointName, boldStyle);
 
-                Report.AddCell(ReportCellDataType.Text, TPSMeasure.PointCode, boldStyle);
+                Report.AddCell(ReportCellDataType.String, TPSMeasure.PointCode, boldStyle);
 
 
-                Report.AddCell(ReportCellDataType.Text,
+                Report.AddCell(ReportCellDataType.String,
                     surveyConfig.Formatting.FormatHorizontalAngle(TPSMeasure.HorizAngle),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.Text, surveyConfig.Formatting.FormatVerticalAngle(TPSMeasure.VertAngle),
+                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatVerticalAngle(TPSMeasure.VertAngle),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.Text, surveyConfig.Formatting.FormatName(TPSMeasure.SlopeDist.Value),
+                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatName(TPSMeasure.SlopeDist.Value),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.Text, surveyConfig.Formatting.FormatAngle(TPSMeasure.PointPos.X),
+                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatAngle(TPSMeasure.PointPos.X),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.Text, surveyConfig.Formatting.FormatAngle(TPSMeasure.PointPos.Y),
+                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatAngle(TPSMeasure.PointPos.Y),
                     defaultStyle);
 
-                Report.AddCell(ReportCellDataType.Text,
+                Report.AddCell(ReportCellDataType.String,
                     surveyConfig.Formatting.FormatHeight(TPSMeasure.PointPos.Z.Value),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.Text,
+                Report.AddCell(ReportCellDataType.String,
                     surveyConfig.Formatting.FormatHeight(TPSMeasure.PrismHeight),
                     defaultStyle);
 
                 // The target type keeps the bold style and the shared cell alignment.
-                Report.AddCell(ReportCellDataType.Text, TargetType,
+                Report.AddCell(ReportCellDataType.String, TargetType,
                     boldStyle, cellAlignment, 9, 0);
-                Report.AddCell(ReportCellDataType.Text, TPSUtilities.GetPrismConstant(TPSMeasure.ReflectorType,
+                Report.AddCell(ReportCellDataType.String, TPSUtilities.GetPrismConstant(TPSMeasure.ReflectorType,
                     (TPSPrismType) (int) TPSMeasure.TargetModelID, TPSMeasure.PrismConstant),
                     defaultStyle);
             }
             else
             {
-                Report.AddCell(ReportCellDataType.Text, TPSMeasure.PointName, boldStyle);
+                Report.AddCell(ReportCellDataType.String, TPSMeasure.PointName, boldStyle);
 
-                Report.AddCell(ReportCellDataType.Text, TPSMeasure.PointCode, boldStyle);
+                Report.AddCell(ReportCellDataType.String, TPSMeasure.PointCode, boldStyle);
 
 
-                Report.AddCell(ReportCellDataType.Text,
+                Report.AddCell(ReportCellDataType.String,
                     surveyConfig.Formatting.FormatHorizontalAngle(TPSMeasure.HorizAngle),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.Text, surveyConfig.Formatting.FormatVerticalAngle(TPSMeasure.VertAngle),
+                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatVerticalAngle(TPSMeasure.VertAngle),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.Text, surveyConfig.Formatting.FormatName(TPSMeasure.SlopeDist.Value),
+                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatName(TPSMeasure.SlopeDist.Value),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.Text, surveyConfig.Formatting.FormatAngle(TPSMeasure.PointPos.Y),
+                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatAngle(TPSMeasure.PointPos.Y),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.Text, surveyConfig.Formatting.FormatAngle(TPSMeasure.PointPos.X),
+                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatAngle(TPSMeasure.PointPos.X),
                     defaultStyle);
 
-                Report.AddCell(ReportCellDataType.Text,
+                Report.AddCell(ReportCellDataType.String,
                     surveyConfig.Formatting.FormatHeight(TPSMeasure.PointPos.Z.Value),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.Text,
+                Report.AddCell(ReportCellDataType.String,
                     surveyConfig.Formatting.FormatHeight(TPSMeasure.PrismHeight),
                     defaultStyle);
 
-                Report.AddCell(ReportCellDataType.Text, TargetType,
+                Report.AddCell(ReportCellDataType.String, TargetType,
                     boldStyle, cellAlignment, 9, 0, ReportCellBorder.Standard);
-                Report.AddCell(ReportCellDataType.Text, TPSUtilities.GetPrismConstant(TPSMeasure.ReflectorType,
+                Report.AddCell(ReportCellDataType.String, TPSUtilities.GetPrismConstant(TPSMeasure.ReflectorType,
                     (TPSPrismType) (int) TPSMeasure.TargetModelID, TPSMeasure.PrismConstant), defaultStyle);
             }
 
             // Only backsight points carry offset values.
             if (TPSMeasure.MeasureMode == RMeasure.BS)
             {
-                Report.AddCell(ReportCellDataType.Text, FormatOffset(TPSMeasure.OffsetDistance), defaultStyle);
-                Report.AddCell(ReportCellDataType.Text, FormatOffset(TPSMeasure.OffsetOffset), defaultStyle);
-                Report.AddCell(ReportCellDataType.Text, FormatOffset(TPSMeasure.OffsetVertical), defaultStyle);
+                Report.AddCell(ReportCellDataType.String, FormatOffset(TPSMeasure.OffsetDistance), defaultStyle);
+                Report.AddCell(ReportCellDataType.String, FormatOffset(TPSMeasure.OffsetOffset), defaultStyle);
+                Report.AddCell(ReportCellDataType.String, FormatOffset(TPSMeasure.OffsetVertical), defaultStyle);
             }
             else
             {
                 // Three empty cells take the place of the offset columns, so non-backsight rows
                 // keep the same width as backsight rows.
-                Report.AddCell(ReportCellDataType.Text, "", defaultStyle);
-                Report.AddCell(ReportCellDataType.Text, "", defaultStyle);
-                Report.AddCell(ReportCellDataType.Text, "", defaultStyle);
+                Report.AddCell(ReportCellDataType.String, "", defaultStyle);
+                Report.AddCell(ReportCellDataType.String, "", defaultStyle);
+                Report.AddCell(ReportCellDataType.String, "", defaultStyle);
             }
         }
 

@@ -69,7 +69,7 @@ namespace XPAD.Survey
         /// </summary>
         private void HandleDialogButton(Messages.DialogButton button)
         {
-            if (button == Messages.DialogButton.YES)
+            if (button == Messages.DialogButton.Yes)
             {
                 // Both the argument count and the index come from ResourceIds, so the index must
                 // stay below the count or the assignment throws.

@@ -89,7 +89,7 @@ namespace XPAD.Survey
 
             SurveyActivity = activity;
             surveyConfig = MainActivity.AppActivity.Document;
-            ExportType = ReportExportType.CsvOnly;
+            ExportType = ReportExportType.CSV;
             report = null;
         }
 

@@ -59,7 +59,7 @@ namespace XPAD.Survey
     #region activity basis
 
     public FieldBookMeasActivity()
-			: base(AppBarOptions.NAVBACK_TITLE_TEXT) { }
+			: base(AppBarOptions.None) { }
 		 
 		protected override void OnCreate(Bundle bundle)
 		{
@@ -413,7 +413,7 @@ namespace XPAD.Survey
 
     void AlertDialogButton(MIRITIA.Messages.DialogButton a_DlgButton)
     {
-      if (a_DlgButton == MIRITIA.Messages.DialogButton.OK)
+      if (a_DlgButton == MIRITIA.Messages.DialogButton.Yes)
       {
         TTopoPoint pt = null;
         uint pointID = 100000;

@@ -295,8 +295,8 @@ namespace XPAD.Survey
         /// </summary>
         void controlPanelRadioBaseID()
         {
-            if ((Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.CMRP)
-                || (Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.CMRPlus)
+            if ((Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.CMRPLUS)
+                || (Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.CMRPLUS)
                 || (Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.CMRPlus2))
             {
                 BaseIdTextInput.Visibility = ViewStates.Visible;

@@ -549,7 +549,7 @@ namespace XPAD.Survey
 		/// </summary>
 		public void ContinueMeasure(MIRITIA.Messages.DialogButton button)
 		{
-			if (button == Messages.DialogButton.OK)
+			if (button == Messages.DialogButton.Yes)
 			{
 				TopoPointSearched = null;
 				PointsPage.ReloadPoints();

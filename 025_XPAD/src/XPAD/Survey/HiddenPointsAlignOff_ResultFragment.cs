@@ -268,8 +268,8 @@ namespace XPAD.Survey
 			MarkerList.Clear();
             if (fCAD.PointsPage.PointSelected.PointSelected != null){
                 if (fCAD.PointsPage.PointSelected2.PointSelected != null){
-                    fCAD.PointsPage.PointSelected.PointSelected.CAD2Map(fSettings, mapView, DrawingMode.Normal);
-                    fCAD.PointsPage.PointSelected2.PointSelected.CAD2Map(fSettings, mapView, DrawingMode.Normal);
+                    fCAD.PointsPage.PointSelected.PointSelected.CAD2Map(fSettings, mapView, DrawingMode.cdmNormal);
+                    fCAD.PointsPage.PointSelected2.PointSelected.CAD2Map(fSettings, mapView, DrawingMode.cdmNormal);
 
                     // Point1GPS and Point2GPS hold radians; GPSPosition takes degrees.
                     GPSPosition gpsPos = new GPSPosition(
@@ -445,24 +445,24 @@ namespace XPAD.Survey
                     bool result = cCAD.DrawLine(fCAD.Point1Position.X, fCAD.Point1Position.Y, 0, 
                         fCAD.Point2Position.X, fCAD.Point2Position.Y, 0, 
                         (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
-                        0, 5, 1f, DrawingMode.Normal);
+                        0, 5, 1f, DrawingMode.cdmNormal);
                     result = cCAD.DrawLine(fCAD.Point1Position.X, fCAD.Point1Position.Y, 0, 
                         fCAD.IntersectionPoint.X, fCAD.IntersectionPoint.Y, 0, 
                         (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
-                        0, 5, 1f, DrawingMode.Normal);
+                        0, 5, 1f, DrawingMode.cdmNormal);
                     if (fCAD.UseLaserPosition)
                     {
                         result = cCAD.DrawLine(fCAD.IntersectionPoint.X, fCAD.IntersectionPoint.Y, 0, 
                             fCAD.Point1Projected.X, fCAD.Point1Projected.Y, 0, 
                             (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
-                            0, 1, 1f, DrawingMode.Normal);
+                            0, 1, 1f, DrawingMode.cdmNormal);
                     }
                     else
                     {
                         result = cCAD.DrawLine(fCAD.IntersectionPoint.X, fCAD.IntersectionPoint.Y, 0, 
                             fCAD.Point2Projected.X, fCAD.Point2Projected.Y, 0, 
                             (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
-                            0, 1, 1f, DrawingMode.Normal);
+                            0, 1, 1f, DrawingMode.cdmNormal);
                     }
 
                     // lColor is passed by ref and may be changed by DrawTopoPoint, so it is reset
@@ -474,7 +474,7 @@ namespace XPAD.Survey
                         (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
                         0, 1, 
                         5, 
-                        DrawingMode.Normal, TopoPointType.Topographic, false, ref lColor, null);
+                        DrawingMode.cdmNormal, TopoPointType.Topographic, false, ref lColor, null);
                     lColor = 5;
                     bm = cCAD.DrawTopoPoint(
                         fCAD.Point2Position.X, fCAD.Point2Position.Y, (double)fCAD.Point2Position.Z, 
@@ -482,7 +482,7 @@ namespace XPAD.Survey
                         (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
                         0, 1, 
                         5, 
-                        DrawingMode.Normal, TopoPointType.Topographic, false, ref lColor, null);
+                        DrawingMode.cdmNormal, TopoPointType.Topographic, false, ref lColor, null);
                     lColor = 1;
                     bm = cCAD.DrawTopoPoint(
                         fCAD.Point1Projected.X, fCAD.Point1Projected.Y, (double)fCAD.Point1Projected.Z, 
@@ -490,7 +490,7 @@ namespace XPAD.Survey
                         (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
                         0, 1, 
                         1, 
-                        DrawingMode.Normal, TopoPointType.Topographic, fCAD.UseLaserPosition, ref lColor, null);
+                        DrawingMode.cdmNormal, TopoPointType.Topographic, fCAD.UseLaserPosition, ref lColor, null);
 
                     if (fCAD.ReferenceOption > 1)
                     {
@@ -501,7 +501,7 @@ namespace XPAD.Survey
                             (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
                             0, 1, 
                             1, 
-                            DrawingMode.Normal, TopoPointType.Topographic, fCAD.UseLaserPosition == false, ref lColor, null);
+                            DrawingMode.cdmNormal, TopoPointType.Topographic, fCAD.UseLaserPosition == false, ref lColor, null);
                     }
                 }
             }

@@ -337,7 +337,7 @@ namespace XPAD.Survey
             AppBar.Title = Strings[0];
 
             // Bottom Bar
-            BottomBar.AddButton(BottomBarButton.Done);
+            BottomBar.AddButton(BottomBarButton.OK);
             BottomBar.AddButton(BottomBarButton.GPS, "", ViewStates.Invisible);
             BottomBar.AddButtonWithImage((int)BottomBarButton.GPS, Strings[5], ViewStates.Visible, ToolBar.ImageTypes.GPS_IMAGE);
             BottomBar.AddButton(BottomBarButton.Storage, Strings[6], (int)ViewStates.Gone);
@@ -690,7 +690,7 @@ namespace XPAD.Survey
         /// <param name="button">n.a.</param>
         public void ContinueMeasure(Messages.DialogButton button)
         {
-            if (button == Messages.DialogButton.Button2)
+            if (button == Messages.DialogButton.Yes)
             {
                 // The user chose to measure another point. All inputs are cleared and the first
                 // page is shown, without leaving the activity.

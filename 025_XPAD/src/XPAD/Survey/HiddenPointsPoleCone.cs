@@ -65,7 +65,7 @@ namespace XPAD.Survey
         internal int pendingRequestCode = LanguageManager._getNextFormID();
         internal short mapRequestCode = (short)LanguageManager.LoadLastFormID();
 
-        public HiddenPointsPoleCone() : base(AppBarOptions.HelpBack) { }
+        public HiddenPointsPoleCone() : base(AppBarOptions.None) { }
         protected override void OnCreate(Android.OS.Bundle bundle)
         {
             base.OnCreate(bundle);

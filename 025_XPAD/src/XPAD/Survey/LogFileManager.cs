@@ -106,7 +106,7 @@ namespace XPAD.Survey
         /// Initializes a new instance of the <see cref="LogFileManager" /> class.
         /// </summary>
         public LogFileManager()
-            : base(AppBarOptions.Title | AppBarOptions.AppIcon)
+            : base(AppBarOptions.None)
         {
         }
 
@@ -134,7 +134,7 @@ namespace XPAD.Survey
             // Bottom Bar
             this.BottomBar.AddButton(BottomBarButton.Left);
             this.BottomBar.AddButton(BottomBarButton.Check);
-            this.BottomBar.AddButton(BottomBarButton.Trash);
+            this.BottomBar.AddButton(BottomBarButton.Delete);
             this.BottomBar.AddButton(BottomBarButton.Advanced);
             this.BottomBar.AddButton(BottomBarButton.PdfFile);
             this.BottomBar.AddButton(BottomBarButton.ZnInfo);

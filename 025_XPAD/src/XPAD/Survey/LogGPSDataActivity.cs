@@ -348,7 +348,7 @@ namespace XPAD.Survey
 			BottomBar.AddButtonWithImage(Resource.Id.ToolBarBottomButton2, FLangStrings[40], Android.Views.ViewStates.Visible, Resource.Drawable.load_cloud_button);
 			if (!InstrumentsProfiles.IsZenith25Series(FGPS.GPSProfile.IDInstrument))
 				BottomBar.SetButtonVisibility(Resource.Id.ToolBarBottomButton2, Android.Views.ViewStates.Invisible);
-			BottomBar.AddButton(BottomBarButton.Ok, FLangStrings[41]);
+			BottomBar.AddButton(BottomBarButton.OK, FLangStrings[41]);
 			BottomBar.RegisterBarListener(this);
 
 			UpdateFileInfo();

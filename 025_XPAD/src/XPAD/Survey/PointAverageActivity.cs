@@ -83,8 +83,8 @@ namespace XPAD.Survey
 		{
 			AppBar.Title = languageStrings [ResourceIds.GetInt (49560)] + " " + pt.PointName + " ";
 
-			BottomBar.AddButton (BottomBarButton.Discard);
-			BottomBar.AddButton (BottomBarButton.Ok);
+			BottomBar.AddButton (BottomBarButton.Cancel);
+			BottomBar.AddButton (BottomBarButton.OK);
 			BottomBar.AddButton (BottomBarButton.Menu);
 			BottomBar.RegisterBarListener (this);
 

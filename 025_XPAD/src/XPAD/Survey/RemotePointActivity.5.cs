@@ -57,7 +57,7 @@ namespace XPAD.Survey
             {
                 selectedItem = 1;
             }
-            MIRITIA.Messages.MessageSingleChoiceList(this, DialogButton.OK, Labels[14], items, selectedItem, new MessagePromptListProc(OnEdmModeChosen));
+            MIRITIA.Messages.MessageSingleChoiceList(this, DialogButton.Ok, Labels[14], items, selectedItem, new MessagePromptListProc(OnEdmModeChosen));
         }
         private void OnEdmModeChosen(DialogButton button, int selectedItem)
         {
@@ -225,7 +225,7 @@ namespace XPAD.Survey
         public void MeasureF2(DialogButton button)
         {
             bool ok = true;
-            if (button == DialogButton.OK)
+            if (button == DialogButton.Ok)
             {
                 // A motorized instrument turns to the opposite face before reading.
                 if (tpsInstrument.IsMotorized)

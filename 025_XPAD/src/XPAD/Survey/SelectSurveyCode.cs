@@ -82,7 +82,7 @@ namespace XPAD.Survey
         private const short OPEN_SOFT_KEYBOARD = 1;
         #endregion
 
-        public SelectSurveyCode() : base(AppBarOptions.Back)
+        public SelectSurveyCode() : base(AppBarOptions.None)
         {
 
         }
@@ -300,7 +300,7 @@ namespace XPAD.Survey
             // and sets the ones for the page.
             AppBar.Title = LocalizedStrings[8];
             BottomBar.AddButton(BottomBarButton.Back);
-            BottomBar.AddButton(BottomBarButton.Settings);
+            BottomBar.AddButton(BottomBarButton.Option);
             BottomBar.AddButton(BottomBarButton.Add);
             BottomBar.RegisterBarListener(this);
 

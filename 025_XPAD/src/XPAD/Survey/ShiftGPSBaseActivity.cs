@@ -93,7 +93,7 @@ namespace XPAD.Survey
 			CreatePageList ();
 			
 			BottomBar.AddButton (BottomBarButton.Back);
-			BottomBar.AddButton (BottomBarButton.Forward);
+			BottomBar.AddButton (BottomBarButton.Next);
 			
 			// With no base points only the Check button is added and a warning is shown, because
 			// there is nothing to shift.

@@ -197,7 +197,7 @@ namespace XPAD.Survey
         internal short ResultRequestCode = CODE_REQUESTCODELIST;
 
         public StorePoint()
-            : base(AppBarOptions.DefaineBehavior)
+            : base(AppBarOptions.None)
 		{
 		}
 		

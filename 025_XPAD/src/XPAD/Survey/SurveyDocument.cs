@@ -398,7 +398,7 @@ namespace XPAD.Survey
                         for (int n = 0; n < drawableItems.Count; n++)
                         {
                             item = drawableItems[n];
-                            item.DrawBase(cad, DrawingMode.dmNormal, 0, 0, 0, 0f);
+                            item.DrawBase(cad, DrawingMode.cdmNormal, 0, 0, 0, 0f);
                         }
                     }
                 }
@@ -440,7 +440,7 @@ namespace XPAD.Survey
                         for (int n = 0; n < drawableItems.Count; n++)
                         {
                             item = drawableItems[n];
-                            item.DrawBaseOsmMap(map, DrawingMode.dmNormal, 0, 0, 0, 0f);
+                            item.DrawBaseOsmMap(map, DrawingMode.cdmNormal, 0, 0, 0, 0f);
                         }
                     }
                 }

@@ -76,7 +76,7 @@ namespace XPAD.Survey
         public void ChangeStationSingle(MIRITIA.Messages.DialogButton button)
         {
             // Any answer other than YES leaves the list and the station unchanged.
-            if (button == DialogButton.YES)
+            if (button == DialogButton.Yes)
             {
                 OpenStationSetup(topoPoints[0]);
             }
@@ -93,14 +93,14 @@ namespace XPAD.Survey
             // The first station is preselected.
             int selPos = 0;
 
-            MessageSingleChoiceList(this, DialogButton.DEFAULT, messages[(int)FilesPath.TPS_SETUP_Choose_Station], nameStation, selPos, new MessagePromptListProc(OnStationChosen));
+            MessageSingleChoiceList(this, DialogButton.None, messages[(int)FilesPath.TPS_SETUP_Choose_Station], nameStation, selPos, new MessagePromptListProc(OnStationChosen));
 
         }
 
         private void OnStationChosen(DialogButton button, int selectedIndex)
         {
             // Any button other than CANCEL accepts the highlighted entry.
-            if (button != DialogButton.CANCEL)
+            if (button != DialogButton.Cancel)
             {
                 if ((selectedIndex >= 0) && (selectedIndex <= topoPoints.Count))
                 {
@@ -186,7 +186,7 @@ namespace XPAD.Survey
                 selPos = 6;
             else
                 selPos = 7;
-            MessageSingleChoiceList(this, DialogButton.DEFAULT, messages[(int)FilesPath.CHOOSE_MEASURE_TYPE], language, selPos, new MessagePromptListProc(OnMeasureModeChosen));
+            MessageSingleChoiceList(this, DialogButton.None, messages[(int)FilesPath.CHOOSE_MEASURE_TYPE], language, selPos, new MessagePromptListProc(OnMeasureModeChosen));
         }
 
         
@@ -196,7 +196,7 @@ namespace XPAD.Survey
         /// </summary>
         private void OnMeasureModeChosen(DialogButton button, int selectedIndex)
         {
-            if (button != DialogButton.CANCEL)
+            if (button != DialogButton.Cancel)
             {
                 switch (selectedIndex)
                 {
@@ -330,13 +330,13 @@ namespace XPAD.Survey
             else
                 selPos = 2;
 
-            MessageSingleChoiceList(this, DialogButton.DEFAULT, messages[(int)FilesPath.TPS_SETUP_Choose_EDM_mode], language, selPos, new MessagePromptListProc(OnEdmModeChosen));
+            MessageSingleChoiceList(this, DialogButton.None, messages[(int)FilesPath.TPS_SETUP_Choose_EDM_mode], language, selPos, new MessagePromptListProc(OnEdmModeChosen));
         }
 
         private void OnEdmModeChosen(DialogButton button, int selectedIndex)
         {
 
-            if (button != DialogButton.CANCEL)
+            if (button != DialogButton.Cancel)
             {
 
                 if (selectedIndex == 0)

@@ -238,11 +238,11 @@ namespace XPAD.Survey
             base.AppBar.Title = messages[Surveying.ResourceIds.GetInt(263941)];
 
             //Barra de menú de arriba
-            batteryButton = base.AppBar.AddNotifyButton(Resource.Drawable.levelsicon, 0, SeparatorType.SeparatorAfter, 0);
+            batteryButton = base.AppBar.AddNotifyButton(Resource.Drawable.levelsicon, 0, SeparatorType.After, 0);
             batteryButton.Click += OpenBatteryActivity;
             
             //Barra de menú de abajo
-            base.BottomBar.AddButton(BottomBarButton.Done, Resource.Drawable.doneicon);
+            base.BottomBar.AddButton(BottomBarButton.OK, Resource.Drawable.doneicon);
             base.BottomBar.AddButton((BottomBarButton)Surveying.ResourceIds.GetInt(263969), messages[Surveying.ResourceIds.GetInt(263973)], (ViewStates)Surveying.ResourceIds.GetInt(263977), Surveying.ResourceIds.GetInt(263981));
             base.BottomBar.AddButtonWithImage(CreateCircle.ThreeP, messages[Surveying.ResourceIds.GetInt(263989)], Android.Views.ViewStates.Gone, Resource.Drawable.circle3p);
             base.BottomBar.AddButtonWithImage(CreateCircle.CenterRadius, messages[Surveying.ResourceIds.GetInt(264005)], Android.Views.ViewStates.Gone, Resource.Drawable.circlecentradio);

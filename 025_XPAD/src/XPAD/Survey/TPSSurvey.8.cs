@@ -307,7 +307,7 @@ namespace XPAD.Survey
             // still in place.
             bool IgnoreMeasure = true;
 
-            if (DialogButton.BUTTON_POSITIVE == button)
+            if (DialogButton.Yes == button)
             {
                 //Ok, faz a segunda
                 if (this.tpsInstrument.ReadTPSData(false, true, out faceHorizontalAngle, out faceVerticalAngle, out faceDistance))

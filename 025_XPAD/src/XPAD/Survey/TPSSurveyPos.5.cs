@@ -191,7 +191,7 @@ namespace XPAD.Survey
             bool bSecondMeasurement = false;
             // Any button other than OK leaves bSecondMeasurement false, so the measurement is
             // stopped.
-            if (button == MIRITIA.Messages.DialogButton.OK)
+            if (button == MIRITIA.Messages.DialogButton.Ok)
             {
                 if (instrument.ReadTPSData(true, true, out horizontalAngle, out measuredVertical, out elevation))
                 {

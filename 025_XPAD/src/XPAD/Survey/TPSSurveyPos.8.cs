@@ -38,7 +38,7 @@ namespace XPAD.Survey
 		/// </summary>
 		private void OnDeletePoint( DialogButton AButton )
 		{
-			if ( AButton == DialogButton.OK )
+			if ( AButton == DialogButton.Yes )
 			{
 				TTopoPoint	lPoint;
 				// The index i is needed for RemoveAt, so the loop walks by position.
@@ -184,7 +184,7 @@ namespace XPAD.Survey
 				index = 5;
 			}
 									
-			MIRITIA.Messages.MessageSingleChoiceList ( this, DialogButton.OK, MessageTexts[(int)StringTPS.IDS_MEASURE_MODES],array, index,
+			MIRITIA.Messages.MessageSingleChoiceList ( this, DialogButton.Ok, MessageTexts[(int)StringTPS.IDS_MEASURE_MODES],array, index,
 			                                    OnMeasureModeSelected );
 			
 		}
@@ -272,7 +272,7 @@ namespace XPAD.Survey
 				index = 1;
 			}
 			
-			MIRITIA.Messages.MessageSingleChoiceList ( this, DialogButton.OK, MessageTexts[(int)StringTPS.IDS_EDM_MODE],
+			MIRITIA.Messages.MessageSingleChoiceList ( this, DialogButton.Ok, MessageTexts[(int)StringTPS.IDS_EDM_MODE],
 			                                      array, index, OnEdmModeSelected );
 		}
 		

@@ -160,7 +160,7 @@ namespace XPAD.Survey
 		/// <summary>
 		/// The app bar option is fixed by the base constructor here, not by any intent extra.
 		/// </summary>
-		public TPSSurveyPos() : base(AppBarOptions.OPCION_NINGUNA)
+		public TPSSurveyPos() : base(AppBarOptions.None)
 		{
 		}
 	}

@@ -83,7 +83,7 @@ namespace XPAD.Survey
             LabelPos = 0;
 
             TargetType = TPSReflectorType.TARGET;
-            PrismType = TPSPrismType.Circular;
+            PrismType = TPSPrismType.RoundPrism;
         }
         public override int EntityType()
         {
@@ -100,7 +100,7 @@ namespace XPAD.Survey
                 if (!Deleted)
                 {
                     if (mode == DrawingMode.PROPPERTIES_SELECTION && IsEnabled)
-                        mode = DrawingMode.SELECTION;
+                        mode = DrawingMode.cdmSelected;
                     // While the view extents are being calculated, tutor points are drawn but not
                     // made selectable.
                     if (cad.CalculatingExtension && PointType == TPointType.TUTOR)
@@ -396,9 +396,9 @@ namespace XPAD.Survey
             {
                 // Only point snapping applies. The closest-snap helper updates the shared best
                 // candidate, which is passed by ref.
-                if ((currOsnap & OsnapType.SNAP_TO_PT) > OsnapType.SNAP_OFF)
+                if ((currOsnap & OsnapType.otNode) > OsnapType.otNone)
                 {
-                    UpdateClosestSnap(dXtest, dYtest, dZtest, PointPosition.X, PointPosition.Y, PointPosition.Z, OsnapType.SNAP_TO_PT, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bSnapFound);
+                    UpdateClosestSnap(dXtest, dYtest, dZtest, PointPosition.X, PointPosition.Y, PointPosition.Z, OsnapType.otNode, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bSnapFound);
                 }
             }
             

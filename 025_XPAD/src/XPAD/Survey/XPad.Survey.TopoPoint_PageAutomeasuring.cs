@@ -330,11 +330,11 @@ namespace XPAD.Survey
 			}
 			else if (PrismTypeCombo.ComboComponent.SelectedItemPosition == 3)
 			{
-				return TPSPrismType.PT_CIRCULAR_DEFAULT;
+				return TPSPrismType.RoundPrism;
 			}
 			else if (PrismTypeCombo.ComboComponent.SelectedItemPosition == 4)
 			{
-				return TPSPrismType.PT_CIRCULAR_USER;
+				return TPSPrismType.Custom;
 			}
 			else if (PrismTypeCombo.ComboComponent.SelectedItemPosition == 5)
 			{

@@ -48,7 +48,7 @@ namespace XPAD.Survey
 		#endregion
 
 		public dlgAntennaHeight()
-            : base(AppBarOptions.Hide)
+            : base(AppBarOptions.None)
 		{
 
 		}
@@ -125,7 +125,7 @@ namespace XPAD.Survey
 
 			// bottom bar
 			BottomBar.AddButton(BottomBarButton.Cancel);
-			BottomBar.AddButton(BottomBarButton.Ok);
+			BottomBar.AddButton(BottomBarButton.OK);
 			BottomBar.AddButton(BottomBarButton.Hourglass);
 			BottomBar.RegisterBarListener(this);
 

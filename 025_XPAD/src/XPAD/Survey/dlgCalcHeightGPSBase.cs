@@ -77,7 +77,7 @@ namespace XPAD.Survey
                         
             BottomBar.AddButton(BottomBarButton.Reject);
             BottomBar.AddButton(BottomBarButton.Reset);
-            BottomBar.AddButton(BottomBarButton.Accept);
+            BottomBar.AddButton(BottomBarButton.OK);
             BottomBar.RegisterBarListener(this);
         }
 

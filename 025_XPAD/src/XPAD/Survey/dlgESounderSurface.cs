@@ -47,7 +47,7 @@ namespace XPAD.Survey
 		/// </summary>
 		internal ColorDialog colorDialog;
 
-		public dlgESounderSurface () : base(AppBarOptions.Title | AppBarOptions.Recent |AppBarOptions.Menu)
+		public dlgESounderSurface () : base(AppBarOptions.None)
 		{
 		}
 		protected override void  OnCreate(Android.OS.Bundle bundle)

@@ -52,7 +52,7 @@ namespace XPAD.Survey
         internal short ActionsButtonId = BTN_ADD_INDEX;              // Add survey code
         internal short SelectCodeButtonId = BTN_PAGE_2_INDEX;        // Carica codice
 
-        public dlgLineWork() : base(AppBarOptions.BackBtn) {}
+        public dlgLineWork() : base(AppBarOptions.None) {}
 
 
         protected override void OnCreate(Android.OS.Bundle bundle)

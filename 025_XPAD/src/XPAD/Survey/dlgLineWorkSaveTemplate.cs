@@ -52,7 +52,7 @@ namespace XPAD.Survey
 		//  Constructor.
 		//
 		public dlgLineWorkSaveTemplate()
-			:base(AppBarOptions.Menu)
+			:base(AppBarOptions.None)
 		{
 		}
 

@@ -85,7 +85,7 @@ namespace XPAD.Survey
 			// The free-line item is added first and hidden, but it still occupies position 0,
 			// which Gv1_ItemClick maps to DC_FREE.
 			var item12 = new ButtonGridItem();
-			item12.ButtonType = ButtonGridType.ILSToggleImage;
+			item12.ButtonType = ButtonGridType.CheckedButton;
 			item12.Text = CellLabels[LanguageManager.DialogLineworkTools.IdFreeLine];
 			item12.Visible = false;
 			item12.Image = Resource.Drawable.xpad_toolbox_linework_free_line;
@@ -96,7 +96,7 @@ namespace XPAD.Survey
 			data.Add(item12);
 
 			var itemA = new ButtonGridItem();
-			itemA.ButtonType = ButtonGridType.ILSToggleImage;
+			itemA.ButtonType = ButtonGridType.CheckedButton;
 			itemA.Text = CellLabels[LanguageManager.DialogLineworkTools.IdOrthogonalLine];
 			itemA.Image = Resource.Drawable.xpad_toolbox_linework_orthogonal_line;
 			itemA.ResourceColor = Resource.Color.tool_button_menu_orthogonal_line_checked_selector;
@@ -105,7 +105,7 @@ namespace XPAD.Survey
 			data.Add(itemA);
 
 			var item10 = new ButtonGridItem();
-			item10.ButtonType = ButtonGridType.ILSToggleImage;
+			item10.ButtonType = ButtonGridType.CheckedButton;
 			item10.Text = CellLabels[LanguageManager.DialogLineworkTools.IdAlignedLine];
 			item10.Image = Resource.Drawable.xpad_toolbox_linework_aligned_line;
 			item10.ResourceColor = Resource.Color.tool_button_menu_aligned_line_checked_selector;
@@ -114,7 +114,7 @@ namespace XPAD.Survey
 			data.Add(item10);
 
 			var item11 = new ButtonGridItem();
-			item11.ButtonType = ButtonGridType.ILSToggleImage;
+			item11.ButtonType = ButtonGridType.CheckedButton;
 			item11.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineByChainages];
 			item11.Image = Resource.Drawable.xpad_toolbox_linework_chainages;
 			item11.ResourceColor = Resource.Color.tool_button_menu_chaining_axis_checked_selector;
@@ -123,7 +123,7 @@ namespace XPAD.Survey
 			data.Add(item11);
 
 			var item13 = new ButtonGridItem();
-			item13.ButtonType = ButtonGridType.ILSToggleImage;
+			item13.ButtonType = ButtonGridType.CheckedButton;
 			item13.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineByOffsets];
 			item13.Image = Resource.Drawable.xpad_toolbox_linework_offsets;
 			item13.ResourceColor = Resource.Color.tool_button_menu_offsets_axis_checked_selector;
@@ -132,7 +132,7 @@ namespace XPAD.Survey
 			data.Add(item13);
 
 			var item14 = new ButtonGridItem();
-			item14.ButtonType = ButtonGridType.ILSToggleImage;
+			item14.ButtonType = ButtonGridType.CheckedButton;
 			item14.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineByDistances];
 			item14.Image = Resource.Drawable.xpad_toolbox_linework_distances;
 			item14.ResourceColor = Resource.Color.tool_button_menu_distances_axis_checked_selector;
@@ -141,7 +141,7 @@ namespace XPAD.Survey
 			data.Add(item14);
 
 			var item15 = new ButtonGridItem();
-			item15.ButtonType = ButtonGridType.ILSToggleImage;
+			item15.ButtonType = ButtonGridType.CheckedButton;
 			item15.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineByBearings];
 			item15.Image = Resource.Drawable.xpad_toolbox_linework_bearings;
 			item15.ResourceColor = Resource.Color.tool_button_menu_bearings_axis_checked_selector;
@@ -150,7 +150,7 @@ namespace XPAD.Survey
 			data.Add(item15);
 
 			var item16 = new ButtonGridItem();
-			item16.ButtonType = ButtonGridType.ILSToggleImage;
+			item16.ButtonType = ButtonGridType.CheckedButton;
 			item16.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineByCoordinates];
 			item16.Image = Resource.Drawable.xpad_toolbox_linework_coords;
 			item16.ResourceColor = Resource.Color.tool_button_menu_coords_axis_checked_selector;
@@ -159,7 +159,7 @@ namespace XPAD.Survey
 			data.Add(item16);
 
 			var item17 = new ButtonGridItem();
-			item17.ButtonType = ButtonGridType.ILSToggleImage;
+			item17.ButtonType = ButtonGridType.CheckedButton;
 			item17.Text = CellLabels[LanguageManager.DialogLineworkTools.IdRotatePolyline];
 			item17.Image = Resource.Drawable.xpad_toolbox_polyline_rotate;
 			item17.ResourceColor = Resource.Color.tool_button_menu_rotate_polyline_checked_selector;
@@ -168,7 +168,7 @@ namespace XPAD.Survey
 			data.Add(item17);
 
 			var item18 = new ButtonGridItem();
-			item18.ButtonType = ButtonGridType.ILSToggleImage;
+			item18.ButtonType = ButtonGridType.CheckedButton;
 			item18.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineFromPhoto];
 			item18.Image = Resource.Drawable.xpad_toolbox_polyline_image;
 			item18.ResourceColor = Resource.Color.tool_button_menu_photo_checked_selector;
@@ -176,7 +176,7 @@ namespace XPAD.Survey
 			data.Add(item18);
 
 			var item19 = new ButtonGridItem();
-			item19.ButtonType = ButtonGridType.ILSToggleImage;
+			item19.ButtonType = ButtonGridType.CheckedButton;
 			item19.Text = CellLabels[LanguageManager.DialogLineworkTools.IdPolylineByIntersections];
 			item19.Image = Resource.Drawable.xpad_toolbox_polyline_intersections;
 			item19.ResourceColor = Resource.Color.tool_button_menu_intersections_checked_selector;
@@ -189,7 +189,7 @@ namespace XPAD.Survey
 			if (_isGps)
 			{
 				var item1 = new ButtonGridItem();
-				item1.ButtonType = ButtonGridType.ILSToggleImage;
+				item1.ButtonType = ButtonGridType.CheckedButton;
 				item1.Text = CellLabels[LanguageManager.DialogLineworkTools.IdVertices];
 				item1.Image = Resource.Drawable.dlgcontrolpoints_vertex;
 				item1.ResourceColor = Resource.Color.tool_button_menu_selector_coords;
@@ -209,7 +209,7 @@ namespace XPAD.Survey
 			}
 
 			var item2 = new ButtonGridItem();
-			item2.ButtonType = ButtonGridType.ILSToggleImage;
+			item2.ButtonType = ButtonGridType.CheckedButton;
 			item2.Text = CellLabels[LanguageManager.DialogLineworkTools.IdArcs];
 			item2.Image = Resource.Drawable.dlgcontrolpoints_arc;
 			item2.Visible = true;
@@ -217,7 +217,7 @@ namespace XPAD.Survey
 			data.Add(item2);
 
 			var item3 = new ButtonGridItem();
-			item3.ButtonType = ButtonGridType.ILSToggleImage;
+			item3.ButtonType = ButtonGridType.CheckedButton;
 			item3.Text = CellLabels[LanguageManager.DialogLineworkTools.IdInflectionPoints];
 			item3.Image = Resource.Drawable.dlgcontrolpoints_inflection;
 			item3.Visible = true;

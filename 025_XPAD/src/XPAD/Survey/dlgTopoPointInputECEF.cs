@@ -59,8 +59,8 @@ namespace XPAD.Survey
             // The switch in OnBarItemClicked depends on this order: Cancel must stay at position 0
             // and Accept at position 1. The Empty button at position 2 matches no case, so it does
             // nothing.
-            this.BottomBar.AddButton(BottomBarButton.Accept);
-            this.BottomBar.AddButton(BottomBarButton.Empty);
+            this.BottomBar.AddButton(BottomBarButton.OK);
+            this.BottomBar.AddButton(BottomBarButton.Space);
 
             this.BottomBar.RegisterBarListener(this);
             

@@ -115,7 +115,7 @@ namespace XPAD.TPS
 		/*    private function    */
 		private void popUpMenuShow(Java.Lang.Object anchor, int selectedRow)
 		{
-		    popupMenu = new PopupMenu((MIRITIA.Components.UI.BaseActivity)Activity, PopupMenu.PopupAnchor.ANCHOR_VIEW);
+		    popupMenu = new PopupMenu((MIRITIA.Components.UI.BaseActivity)Activity, PopupMenu.PopupAnchor.Auto);
 			popupMenu.AddPopupItem(new PopupItem(0, activity.Labels[(int)STR.STR_DELETE], Resources.GetDrawable(Resource.Drawable.Content_download)));
 			
 			popupMenu.SetOnActionItemClickListener(this);
@@ -183,7 +183,7 @@ namespace XPAD.TPS
 		
 		void callbackProcess(MIRITIA.Messages.DialogButton button)
 		{
-			if (button == MIRITIA.Messages.DialogButton.BUTTON_POSITIVE)
+			if (button == MIRITIA.Messages.DialogButton.Yes)
 			{ 
 				int selectedRow;
 				// The row is read again from the Tag when the dialog answers, not carried over

@@ -69,7 +69,7 @@ namespace XPAD.TPS
             this.pointAdapter.NotifyDataSetChanged();
 
             // Create Popup Options
-            actionPopup = new MIRITIA.Components.UI.PopupMenu(this.Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.UNDEFINED);
+            actionPopup = new MIRITIA.Components.UI.PopupMenu(this.Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Auto);
 
             return view;
         }
@@ -122,10 +122,10 @@ namespace XPAD.TPS
         private void ShowPopup(Android.Views.View v, int position)
         {
             // Create Popup Options
-            actionPopup = new MIRITIA.Components.UI.PopupMenu(this.Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.UNDEFINED);
-            // The popup offers a single entry, delete, identified by DialogButton.ONE.
+            actionPopup = new MIRITIA.Components.UI.PopupMenu(this.Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Auto);
+            // The popup offers a single entry, delete, identified by DialogButton.Ok.
             // OnPopUpMenuItemClick reacts only to that id.
-            actionPopup.AddPopupItem(new MIRITIA.Components.UI.PopupItem((int)MIRITIA.Messages.DialogButton.ONE, activity.Labels[22], Resources.GetDrawable(Resource.Drawable.ic_clear_white_24dp)));
+            actionPopup.AddPopupItem(new MIRITIA.Components.UI.PopupItem((int)MIRITIA.Messages.DialogButton.Ok, activity.Labels[22], Resources.GetDrawable(Resource.Drawable.ic_clear_white_24dp)));
             actionPopup.SetOnActionItemClickListener(this);
             actionPopup.SetOnDismissListener(this);
             actionPopup.Tag = position;
@@ -142,7 +142,7 @@ namespace XPAD.TPS
             int position;
             switch (actionId)
             {
-                case (int)MIRITIA.Messages.DialogButton.ONE:
+                case (int)MIRITIA.Messages.DialogButton.Ok:
                     // The position comes from the Tag set in ShowPopup, not from the menu position
                     // argument.
                     position = (int)actionPopup.Tag;
@@ -172,7 +172,7 @@ namespace XPAD.TPS
         {
             switch (actionId)
             {
-                case MIRITIA.Messages.DialogButton.POSITIVE:
+                case MIRITIA.Messages.DialogButton.Yes:
                     // The position is read back from the popup's Tag, which was set when the row
                     // was tapped. It is checked again because the list may have changed while the
                     // confirmation dialog was open.

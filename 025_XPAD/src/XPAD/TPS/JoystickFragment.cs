@@ -164,7 +164,7 @@ namespace XPAD.TPS
             newItem.Visible = false;
             gridJoystickList.Add(newItem);
             newItem = new ButtonGridItem();
-            newItem.ButtonType = ButtonGridType.ResourceButton;
+            newItem.ButtonType = ButtonGridType.Button;
             newItem.Text = RoboticSetup.Strings[tpslabels.tpsIncreaseHZ];
             newItem.Image = Resource.Drawable.xdo_addstake;
             gridJoystickList.Add(newItem);
@@ -174,7 +174,7 @@ namespace XPAD.TPS
             newItem.Visible = false;
             gridJoystickList.Add(newItem);
             newItem = new ButtonGridItem();
-            newItem.ButtonType = ButtonGridType.ResourceButton;
+            newItem.ButtonType = ButtonGridType.Button;
             newItem.Text = RoboticSetup.Strings[tpslabels.tpsDecreaseHZ];
             newItem.Image = Resource.Drawable.xdo_minus;
             gridJoystickList.Add(newItem);
@@ -184,7 +184,7 @@ namespace XPAD.TPS
             newItem.Image = Resource.Drawable.xdo_stop96;
             gridJoystickList.Add(newItem);
             newItem = new ButtonGridItem();
-            newItem.ButtonType = ButtonGridType.ResourceButton;
+            newItem.ButtonType = ButtonGridType.Button;
             newItem.Text = RoboticSetup.Strings[tpslabels.tpsIncreaseHZ];
             newItem.Image = Resource.Drawable.xdo_addstake;
             gridJoystickList.Add(newItem);
@@ -194,7 +194,7 @@ namespace XPAD.TPS
             newItem.Visible = false;
             gridJoystickList.Add(newItem);
             newItem = new ButtonGridItem();
-            newItem.ButtonType = ButtonGridType.ResourceButton;
+            newItem.ButtonType = ButtonGridType.Button;
             newItem.Text = RoboticSetup.Strings[tpslabels.tpsIncreaseHZ];
             newItem.Image = Resource.Drawable.xdo_minus;
             gridJoystickList.Add(newItem);

@@ -36,14 +36,14 @@ namespace XPAD.TPS
 				                                 OnCwSetReflectorType);
 			}
 			else
-				OnCwSetReflectorType(Messages.DialogButton.YES);
+				OnCwSetReflectorType(Messages.DialogButton.Yes);
 		}
 		void OnCwSetReflectorType(Messages.DialogButton button)
 		{
 			// The GPS setting is copied from the smart pole manager on every run, including when
 			// the user answers No.
 			TpsInstrument.UseGPSforFindPrism = MainActivity.AppActivity.SmartPoleManager.UseGPSforFindPrism;
-			if (button == Messages.DialogButton.YES)
+			if (button == Messages.DialogButton.Yes)
 			{
 				string title; 
 				if (TpsInstrument.CurrentLockStatus == TPSLockStatus.LockedIn)

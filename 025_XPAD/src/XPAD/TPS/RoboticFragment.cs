@@ -259,7 +259,7 @@ namespace XPAD.TPS
 					}
 					else
 						SetPrismReflector(delegate(MIRITIA.Messages.DialogButton did) {
-						if (did == MIRITIA.Messages.DialogButton.YES) 
+						if (did == MIRITIA.Messages.DialogButton.Yes) 
 						{
 							WaitingDialogTask w = new WaitingDialogTask(RoboticSetup, RoboticSetup.Strings[MSG.WORKING], RoboticSetup.Strings[MSG.ATR],
 								delegate(WaitingDialogTaskUpdateMessage updater, Java.Lang.String[] s) {
@@ -286,7 +286,7 @@ namespace XPAD.TPS
 				if (click.Position == 4)
 				{
 					SetPrismReflector (delegate(MIRITIA.Messages.DialogButton did) {
-						if (did == MIRITIA.Messages.DialogButton.YES) 
+						if (did == MIRITIA.Messages.DialogButton.Yes) 
 						{
 							WaitingDialogTask w = new WaitingDialogTask(RoboticSetup, RoboticSetup.Strings[MSG.WORKING], RoboticSetup.Strings[MSG.POWER_SEARCH], true,
 								delegate(WaitingDialogTaskUpdateMessage updater, Java.Lang.String[] s) {
@@ -324,7 +324,7 @@ namespace XPAD.TPS
 					if (RoboticSetup.TpsInstrument.TPSProfile.TPSSettings.SearchArea)
 					{
 						SetPrismReflector (delegate(MIRITIA.Messages.DialogButton did) {
-							if (did == MIRITIA.Messages.DialogButton.YES) 
+							if (did == MIRITIA.Messages.DialogButton.Yes) 
 							{
 								WaitingDialogTask w = new WaitingDialogTask(RoboticSetup, RoboticSetup.Strings[MSG.WORKING], RoboticSetup.Strings[MSG.POWER_SEARCH], true,
 									delegate(WaitingDialogTaskUpdateMessage updater, Java.Lang.String[] s) {
@@ -358,7 +358,7 @@ namespace XPAD.TPS
 				if (click.Position == 6)
 				{
 					SetPrismReflector (delegate(MIRITIA.Messages.DialogButton did) {
-						if (did == MIRITIA.Messages.DialogButton.YES) 
+						if (did == MIRITIA.Messages.DialogButton.Yes) 
 						{
 							WaitingDialogTask w = new WaitingDialogTask(RoboticSetup, RoboticSetup.Strings[MSG.WORKING], RoboticSetup.Strings[MSG.POWER_SEARCH], true,
 								delegate(WaitingDialogTaskUpdateMessage updater, Java.Lang.String[] s) {
@@ -447,7 +447,7 @@ namespace XPAD.TPS
 
 		internal void OnOpenSearchWindowConfirmed(MIRITIA.Messages.DialogButton did)
 		{
-			if (did == MIRITIA.Messages.DialogButton.YES) 
+			if (did == MIRITIA.Messages.DialogButton.Yes) 
 			{
 				Intent newCfg = new Intent(RoboticSetup, typeof(TPSSearchWindow));
 				RoboticSetup.StartActivity(newCfg);
@@ -530,7 +530,7 @@ namespace XPAD.TPS
 					proc);
 			}
 			else
-				proc(MIRITIA.Messages.DialogButton.YES);
+				proc(MIRITIA.Messages.DialogButton.Yes);
 		}
 	}
 }

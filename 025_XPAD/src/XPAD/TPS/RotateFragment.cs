@@ -93,27 +93,27 @@ namespace XPAD.TPS
             ButtonGridItem aButtonGridItem;
             // Manual
             aButtonGridItem = new ButtonGridItem();
-            aButtonGridItem.ButtonType = ButtonGridType.ActionButton;
+            aButtonGridItem.ButtonType = ButtonGridType.Button;
             aButtonGridItem.Text = Activity.Strings[Resource.String.ID_TPS_MANUAL];
             aButtonGridItem.Enabled = true;
             aButtonGridItem.Image = Resource.Drawable.g_settings;
             GridItems.Add(aButtonGridItem);
             // Targets
             aButtonGridItem = new ButtonGridItem();
-            aButtonGridItem.ButtonType = ButtonGridType.ActionButton;
+            aButtonGridItem.ButtonType = ButtonGridType.Button;
             aButtonGridItem.Text = Activity.Strings[Resource.String.ID_TPS_TARGET];
             aButtonGridItem.Enabled = false;
             aButtonGridItem.Image = Resource.Drawable.g_survey;
             GridItems.Add(aButtonGridItem);
             // Rotation file
             aButtonGridItem = new ButtonGridItem();
-            aButtonGridItem.ButtonType = ButtonGridType.ActionButton;
+            aButtonGridItem.ButtonType = ButtonGridType.Button;
             aButtonGridItem.Text = Activity.Strings[Resource.String.ID_TPS_ROT_FILE];
             aButtonGridItem.Image = Resource.Drawable.g_sel_item;
             GridItems.Add(aButtonGridItem);
             // Rotation Angle
             aButtonGridItem = new ButtonGridItem();
-            aButtonGridItem.ButtonType = ButtonGridType.ActionButton;
+            aButtonGridItem.ButtonType = ButtonGridType.Button;
             // Clockwise rotation
             aButtonGridItem.Text = "<" + Activity.Strings[Resource.String.ID_TPS_ROT_ALFA] + "> " +
                                     Maths.AngleToString(
@@ -128,13 +128,13 @@ namespace XPAD.TPS
             GridItems.Add(aButtonGridItem);
             // Manual Orientation
             aButtonGridItem = new ButtonGridItem();
-            aButtonGridItem.ButtonType = ButtonGridType.ActionButton;
+            aButtonGridItem.ButtonType = ButtonGridType.Button;
             aButtonGridItem.Text = Activity.Strings[Resource.String.ID_TPS_AZIMUTH_MANUAL];
             aButtonGridItem.Image = Resource.Drawable.g_goto_cross;
             GridItems.Add(aButtonGridItem);
             // Counterclockwise rotation
             aButtonGridItem = new ButtonGridItem();
-            aButtonGridItem.ButtonType = ButtonGridType.ActionButton;
+            aButtonGridItem.ButtonType = ButtonGridType.Button;
             aButtonGridItem.Text = "<" + Activity.Strings[Resource.String.ID_TPS_ROT_ALFA] + "> " +
                                     Maths.AngleToString(
                                     (3 * Math.PI) / 2,
@@ -154,13 +154,13 @@ namespace XPAD.TPS
             GridItems.Add(aButtonGridItem);
             // Reference angle
             aButtonGridItem = new ButtonGridItem();
-            aButtonGridItem.ButtonType = ButtonGridType.ActionButton;
+            aButtonGridItem.ButtonType = ButtonGridType.Button;
             aButtonGridItem.Text = Activity.Strings[Resource.String.ID_TPS_SELECT_TARGET];
             aButtonGridItem.Image = Resource.Drawable.g_angdot;
             GridItems.Add(aButtonGridItem);
             // Inverted direction
             aButtonGridItem = new ButtonGridItem();
-            aButtonGridItem.ButtonType = ButtonGridType.ActionButton;
+            aButtonGridItem.ButtonType = ButtonGridType.Button;
             aButtonGridItem.Text = "<" + Activity.Strings[Resource.String.ID_TPS_ROT_ALFA] + "> " +
                                     Maths.AngleToString(
                                     Math.PI,

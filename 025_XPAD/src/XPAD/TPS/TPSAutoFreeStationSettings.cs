@@ -76,8 +76,8 @@ namespace XPAD.TPS
             this.AppBar.Title = CellLabels[(int)MainActivity.LABELS.labelAutoFSSettings];
             this.BottomBar.AddButton(BottomBarButton.Cancel, ACTION_EDIT_CANCEL);
             this.BottomBar.AddButton(BottomBarButton.OK, ACTION_EDIT_OK);
-            this.BottomBar.AddButton(BottomBarButton.Empty);
-            this.BottomBar.AddButton(BottomBarButton.Empty);
+            this.BottomBar.AddButton(BottomBarButton.Space);
+            this.BottomBar.AddButton(BottomBarButton.Space);
             this.BottomBar.RegisterBarListener(this);
             piTPSName = FindViewById<PanelLabelInput>(Resource.Id.tpssetPanelLabelInputName);
             picTargetType = FindViewById<PanelComboInput>(Resource.Id.tpssetPanelComboInputTargetType);
@@ -189,7 +189,7 @@ namespace XPAD.TPS
             }
             else
             {
-                tpsProfile.TargetIR.PrismType = TPSPrismType.OTHER;
+                tpsProfile.TargetIR.PrismType = TPSPrismType.Custom;
             }
 
             // The reflector type is always reset to generic on OK, whatever target type was

@@ -41,7 +41,7 @@ namespace XPAD.TPS
 
 		#region Activity Overrides
 
-		public TPSEBubble() : base(AppBarOptions.Default)
+		public TPSEBubble() : base(AppBarOptions.None)
 		{
 			Document = MainActivity.AppActivity.Document;
 		}

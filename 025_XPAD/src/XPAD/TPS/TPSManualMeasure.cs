@@ -50,7 +50,7 @@ namespace XPAD.TPS
             AppBar.Title = CellLabels[ResourceIds.GetInt(271057)];
 
             BottomBar.AddButton(BottomBarButton.Back, Resource.Drawable.ic_bar_back);
-            BottomBar.AddButton(BottomBarButton.Done, Resource.Drawable.ic_bar_done);
+            BottomBar.AddButton(BottomBarButton.OK, Resource.Drawable.ic_bar_done);
             BottomBar.AddButton((BottomBarButton)ResourceIds.GetInt(271077), ResourceIds.GetInt(271081));
 
             BottomBar.RegisterBarListener(this);

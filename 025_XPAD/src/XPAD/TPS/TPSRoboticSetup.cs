@@ -127,7 +127,7 @@ namespace XPAD.TPS
 
 		#endregion TabPageAdapter
 
-		public TPSRoboticSetup() : base(AppBarOptions.SIMPLE) 
+		public TPSRoboticSetup() : base(AppBarOptions.None) 
 		{
 
 		}
@@ -279,7 +279,7 @@ namespace XPAD.TPS
 						}
 					case CMD_LOCKPREDICT:
 						{
-						  RoboticTab.OnOpenSearchWindowConfirmed (Messages.DialogButton.OKCANCEL);
+						  RoboticTab.OnOpenSearchWindowConfirmed (Messages.DialogButton.Ok | Messages.DialogButton.Cancel);
 						  break;
 						}
 					default:
@@ -496,7 +496,7 @@ namespace XPAD.TPS
 
 		private void MsgResult(Messages.DialogButton result)
 		{
-			if (result == Messages.DialogButton.YES)
+			if (result == Messages.DialogButton.Yes)
 			{
 				// Points are cleared only after the user confirms with Yes, and the lock images
 				// are then refreshed to show the change.

@@ -58,7 +58,7 @@ namespace XPAD.TPS
 		///Constructor
 		///</summary>
 		public TPSSelectTarget()
-			: base(AppBarOptions.Action | AppBarOptions.Back)
+			: base(AppBarOptions.None)
 		{
 		}
 
@@ -324,7 +324,7 @@ namespace XPAD.TPS
 		{
 			if (prisma == TPSPrismType.Alrinor)
 				return Resource.Drawable.lst_prisma_alrinor;
-			if (prisma == TPSPrismType.Circular)
+			if (prisma == TPSPrismType.RoundPrism)
 				return Resource.Drawable.lst_prisma_circular;
 			if (prisma == TPSPrismType.BrankerSmartPole || prisma == TPSPrismType.MiniBrankerSmartPole)
 				return Resource.Drawable.lst_prisma_smartpole;
@@ -350,9 +350,9 @@ namespace XPAD.TPS
 				BottomBar.SetButtonVisibility(0, ViewStates.Visible);
 				// In config mode the favourites become check buttons and are all enabled, so even
 				// a None slot can be cycled to a type.
-				prismas[0].ButtonType = ButtonGridType.Check;
-				prismas[1].ButtonType = ButtonGridType.Check;
-				prismas[2].ButtonType = ButtonGridType.Check;
+				prismas[0].ButtonType = ButtonGridType.CheckedButton;
+				prismas[1].ButtonType = ButtonGridType.CheckedButton;
+				prismas[2].ButtonType = ButtonGridType.CheckedButton;
 				prismas[0].Checked = false;
 				prismas[1].Checked = false;
 				prismas[2].Checked = false;
@@ -371,13 +371,13 @@ namespace XPAD.TPS
 
 			AppBar.Title = strings[2];
 			BottomBar.SetButtonVisibility(0, ViewStates.Gone);
-			prismas[0].ButtonType = ButtonGridType.Radio;
+			prismas[0].ButtonType = ButtonGridType.CheckedButton;
 			// Back in select mode a slot holding None is disabled, since selecting it would not
 			// pick a prism.
 			prismas[0].Enabled = ((TPSPrismType)prismas[0].Tag != TPSPrismType.None);
-			prismas[1].ButtonType = ButtonGridType.Radio;
+			prismas[1].ButtonType = ButtonGridType.CheckedButton;
 			prismas[1].Enabled = ((TPSPrismType)prismas[1].Tag != TPSPrismType.None);
-			prismas[2].ButtonType = ButtonGridType.Radio;
+			prismas[2].ButtonType = ButtonGridType.CheckedButton;
 			prismas[2].Enabled = ((TPSPrismType)prismas[2].Tag != TPSPrismType.None);
 			for (int index = 3; index < 9; index++)
 			{
@@ -431,7 +431,7 @@ namespace XPAD.TPS
 		{
 			AppBar.Title = strings[0];
 			BottomBar.AddButton(BottomBarButton.Select, 0);
-			BottomBar.AddButton(BottomBarButton.Configure, 1);
+			BottomBar.AddButton(BottomBarButton.Option, 1);
 			BottomBar.AddButton(BottomBarButton.Help, 2);
 			// strings[4] is also the text of the height item at position 8.
 			BottomBar.AddButton(BottomBarButton.Others, strings[4], ViewStates.Visible, 3);
@@ -447,7 +447,7 @@ namespace XPAD.TPS
 			prismas = new ButtonGridList();
 
 			ButtonGridItem prizma = new ButtonGridItem();
-			prizma.ButtonType = ButtonGridType.Radio;
+			prizma.ButtonType = ButtonGridType.CheckedButton;
 			prizma.Text = TPSUtilities.GetPrismDesc(MainActivity.AppActivity.AppSettings.PrismType1, estacion.TPSProfile.TargetIR.PrismConstant, false, false);
 			prizma.Tag = MainActivity.AppActivity.AppSettings.PrismType1;
 			prizma.Image = GetResourcePrismType(MainActivity.AppActivity.AppSettings.PrismType1);
@@ -458,7 +458,7 @@ namespace XPAD.TPS
 			prismas.Add(prizma);
 
 			prizma = new ButtonGridItem();
-			prizma.ButtonType = ButtonGridType.Radio;
+			prizma.ButtonType = ButtonGridType.CheckedButton;
 			prizma.Text = TPSUtilities.GetPrismDesc(MainActivity.AppActivity.AppSettings.PrismType2, estacion.TPSProfile.TargetIR.PrismConstant, false, false);
 			prizma.Tag = MainActivity.AppActivity.AppSettings.PrismType2;
 			prizma.Image = GetResourcePrismType(MainActivity.AppActivity.AppSettings.PrismType2);
@@ -469,7 +469,7 @@ namespace XPAD.TPS
 			prismas.Add(prizma);
 
 			prizma = new ButtonGridItem();
-			prizma.ButtonType = ButtonGridType.Radio;
+			prizma.ButtonType = ButtonGridType.CheckedButton;
 			prizma.Text = TPSUtilities.GetPrismDesc(MainActivity.AppActivity.AppSettings.PrismType3, estacion.TPSProfile.TargetIR.PrismConstant, false, false);
 			prizma.Tag = MainActivity.AppActivity.AppSettings.PrismType3;
 			prizma.Image = GetResourcePrismType(MainActivity.AppActivity.AppSettings.PrismType3);
@@ -480,7 +480,7 @@ namespace XPAD.TPS
 			prismas.Add(prizma);
 
 			prizma = new ButtonGridItem();
-			prizma.ButtonType = ButtonGridType.Check;
+			prizma.ButtonType = ButtonGridType.CheckedButton;
 			// Items the station does not support are still added (disabled) to keep the fixed
 			// positions.
 			if (estacion.SupportRL())
@@ -497,7 +497,7 @@ namespace XPAD.TPS
 			prismas.Add(prizma);
 
 			prizma = new ButtonGridItem();
-			prizma.ButtonType = ButtonGridType.Check;
+			prizma.ButtonType = ButtonGridType.CheckedButton;
 			// The mini prism needs both RL and long range RL support.
 			if (estacion.SupportRL() && estacion.SupportRLLongRange())
 			{
@@ -513,7 +513,7 @@ namespace XPAD.TPS
 			prismas.Add(prizma);
 
 			prizma = new ButtonGridItem();
-			prizma.ButtonType = ButtonGridType.Check;
+			prizma.ButtonType = ButtonGridType.CheckedButton;
 			if (estacion.SupportRL())
 			{
 				prizma.Text = TPSUtilities.GetTargetDesc(TPSReflectorType.MA_20);
@@ -528,7 +528,7 @@ namespace XPAD.TPS
 			prismas.Add(prizma);
 
 			prizma = new ButtonGridItem();
-			prizma.ButtonType = ButtonGridType.Check;
+			prizma.ButtonType = ButtonGridType.CheckedButton;
 			if (estacion.SupportLaserPointer())
 			{
 				prizma.Text = strings[1];
@@ -543,7 +543,7 @@ namespace XPAD.TPS
 			prismas.Add(prizma);
 
 			prizma = new ButtonGridItem();
-			prizma.ButtonType = ButtonGridType.Check;
+			prizma.ButtonType = ButtonGridType.CheckedButton;
 			if (estacion.SupportCustomTargets())
 			{
 				prizma.Text = strings[5];
@@ -556,7 +556,7 @@ namespace XPAD.TPS
 			prismas.Add(prizma);
 
 			prizma = new ButtonGridItem();
-			prizma.ButtonType = ButtonGridType.Check;
+			prizma.ButtonType = ButtonGridType.CheckedButton;
 			// The height item is enabled only when the caller passed
 			// TPSAltSelectTarget.PARAM_ALTCONFIG as true.
 			if (modoSeleccion)

@@ -123,7 +123,7 @@ namespace XPAD.TPS
                 {
                     // Within tolerance, the confirm path runs directly so both paths reach the
                     // summary the same way.
-                    OnOrientationConfirmed(DialogButton.Button1);
+                    OnOrientationConfirmed(DialogButton.Yes);
                 }
             }
             else
@@ -134,7 +134,7 @@ namespace XPAD.TPS
 
         private void OnOrientationConfirmed(DialogButton a_Result)
         {
-            if (a_Result == DialogButton.Button1)
+            if (a_Result == DialogButton.Yes)
             {
                 BuildSummary();
                 RestorePage(1);
@@ -182,7 +182,7 @@ namespace XPAD.TPS
 
         private void OnStartSetupConfirmed(DialogButton a_Result)
         {
-            if (a_Result == DialogButton.Button1)
+            if (a_Result == DialogButton.Yes)
             {
                 WaitingDialogTask dialogTask = new WaitingDialogTask(this, AppBar.Title, Labels[4], ReadInstrumentSetup, OnReadSetupCompleted);
                 var result = dialogTask.Execute();

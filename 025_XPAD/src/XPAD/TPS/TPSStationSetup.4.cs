@@ -316,7 +316,7 @@ namespace XPAD.TPS
             else
             {
                 // set the TPS with the selected BS
-                onConfirm(DialogButton.Positive, newPointMeasured);
+                onConfirm(DialogButton.Yes, newPointMeasured);
             }
         }
 

@@ -41,7 +41,7 @@ namespace XPAD.TPS
                     return;
                 }
             }
-            AEventBack(DialogButton.OK, AFBM);
+            AEventBack(DialogButton.Ok, AFBM);
         }
 
         void CheckStationTolerance(FieldbookMeasureTPS AFBM, TTopoPoint APoint1, TTopoPoint APoint2, MessageWithParaProc AEventBack) {
@@ -94,13 +94,13 @@ namespace XPAD.TPS
 
                 MessageInformationYesNo(this, Labels[22], LMsgWarning, AEventBack, AFBM);
             } else {
-                AEventBack(DialogButton.OK, AFBM);
+                AEventBack(DialogButton.Ok, AFBM);
             }
         }
 
         void OnRemoveMeasureResult(DialogButton AButton, object Sender) {
 
-            if (AButton == DialogButton.OK) {
+            if (AButton == DialogButton.Ok) {
                 if (Sender is FieldbookMeasureTPS) {
                     FieldbookMeasureTPS LFBM = (FieldbookMeasureTPS)Sender;
                     
@@ -112,7 +112,7 @@ namespace XPAD.TPS
 
         void OnClearMeasuresConfirmed(DialogButton AButton, object Sender) {
 
-            if (AButton == DialogButton.OK) {
+            if (AButton == DialogButton.Ok) {
                 if (Sender is FieldbookMeasureTPS) {
                     FieldbookMeasureTPS LFBM = (FieldbookMeasureTPS)Sender;
                     // Temporary measures are cleared before the station point is added again with
@@ -149,7 +149,7 @@ namespace XPAD.TPS
         }
 
         void StartSurveyPos(DialogButton AButton) {
-            if (AButton == DialogButton.OK) {
+            if (AButton == DialogButton.Ok) {
                 // The default name counts from the next measure, e.g. two measures already taken
                 // give the suffix 3.
                 string LDefaultPoiName = Labels[ResourceIds.GetInt(287761)] + (Measures.Count + 1).ToString();

@@ -86,7 +86,7 @@ namespace XPAD.TPS
 
         #region Constructor
 
-        public TPSStatus() : base(AppBarOptions.MainTitle)
+        public TPSStatus() : base(AppBarOptions.None)
         {
 
         }
@@ -321,11 +321,11 @@ namespace XPAD.TPS
             AppBar.Title = c_StrLanguage[0];
 
             // Botones de Notificacion y Volver
-            c_BtnBattery = AppBar.AddNotifyButton(Resource.Drawable.notification_battery_40, Resource.Drawable.notification_battery_20, ToolBar.SeparatorType.SEPARATOR_NONE, false);
+            c_BtnBattery = AppBar.AddNotifyButton(Resource.Drawable.notification_battery_40, Resource.Drawable.notification_battery_20, ToolBar.SeparatorType.None, false);
             c_BtnBattery.Click += BatteryOnClick;
 
             // Botones de la barra de ToolBar de Abajo            
-            BottomBar.AddButton(BottomBarButton.Previous);
+            BottomBar.AddButton(BottomBarButton.Back);
             if (c_AuxTPS.IsRobotic)
             {
                 BottomBar.AddButtonWithImage(Resource.Drawable.config_tps_robotic, c_StrLanguage[1], ViewStates.Visible, false);

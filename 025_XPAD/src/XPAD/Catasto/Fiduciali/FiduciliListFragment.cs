@@ -218,7 +218,7 @@ namespace XPAD.Catasto.Fiduciali
         /// </summary>
         void showPopupPF(object shownFrom, int selectedIndex)
         {
-            pPopUpPF = new MIRITIA.Components.UI.PopupMenu(this.Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.TOP);
+            pPopUpPF = new MIRITIA.Components.UI.PopupMenu(this.Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Top);
             // The action ids 1 and 2 here must match the cases in OnPopUpMenuItemClick.
             pPopUpPF.AddPopupItem(new MIRITIA.Components.UI.PopupItem(1, MIRITIA.Languages.TranslateString(LanguageKeys.GotoPF), this.Resources.GetDrawable(Resource.Drawable.ic_distance_marker_48)));
             pPopUpPF.AddPopupItem(new MIRITIA.Components.UI.PopupItem(2, MIRITIA.Languages.TranslateString(LanguageKeys.DeletePF), this.Resources.GetDrawable(Resource.Drawable.ic_cancel_48)));
@@ -274,7 +274,7 @@ namespace XPAD.Catasto.Fiduciali
                     MIRITIA.Messages.MessageWarningYesNo(this.activity, MIRITIA.Languages.TranslateString(LanguageKeys.Err_Error_CAP), MIRITIA.Languages.TranslateString(LanguageKeys.AreYouSureYouWantToDeleteThePF),
                             delegate(MIRITIA.Messages.DialogButton button)
                             {
-                                if (button == MIRITIA.Messages.DialogButton.YES)
+                                if (button == MIRITIA.Messages.DialogButton.Yes)
                                 {
                                     if (this.activity.searchType == PF_LIST.FIDUCIALE_DISTANCE)
                                     {

@@ -33,7 +33,7 @@ namespace XPAD.Catasto.Misurate
         private PFAdapter mAdapter;
         private TypePFCalc mTypeCalc;
 
-        public DeletePFActivity() : base(AppBarOptions.TitleBar | AppBarOptions.BottomBar) { }
+        public DeletePFActivity() : base(AppBarOptions.None) { }
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -113,7 +113,7 @@ namespace XPAD.Catasto.Misurate
 
         private void OnMessageWarningYesNo(Messages.DialogButton clickedButton)
         {
-            if (clickedButton == Messages.DialogButton.YES)
+            if (clickedButton == Messages.DialogButton.Yes)
             {
                 int selItems = mAdapter.CheckedItems.Count;
 

@@ -121,7 +121,7 @@ namespace XPAD.Catasto.Misurate
           {
             // The prompt opens on the last chosen tolerance. The two-argument messageResult stores
             // the choice.
-            MIRITIA.Messages.MessagePrompt_List(this, MIRITIA.Messages.DialogButton.Yes_No_Cancel, Resources.GetString(Resource.String.msgMisurate_VerificheArchivikSelectTolle), Tollerance, AppMisurate.TypeTollerance, new MIRITIA.Messages.MessagePromptListProc(messageResult));
+            MIRITIA.Messages.MessagePrompt_List(this, MIRITIA.Messages.DialogButton.Yes | MIRITIA.Messages.DialogButton.Cancel, Resources.GetString(Resource.String.msgMisurate_VerificheArchivikSelectTolle), Tollerance, AppMisurate.TypeTollerance, new MIRITIA.Messages.MessagePromptListProc(messageResult));
           }
           else
           {
@@ -177,10 +177,10 @@ namespace XPAD.Catasto.Misurate
     {
       base.AppBar.Title = Resources.GetString(Resource.String.msgMisurate_Verifica);
            
-      base.BottomBar.AddButton(BottomBarButton.Empty);
+      base.BottomBar.AddButton(BottomBarButton.Space);
       base.BottomBar.AddButtonWithImage(0, "", ViewStates.Visible, Resource.Drawable.Add);
       base.BottomBar.AddButton(BottomBarButton.VroundedArrow_Left);
-      base.BottomBar.AddButton(BottomBarButton.Options);
+      base.BottomBar.AddButton(BottomBarButton.Option);
       base.BottomBar.RegisterBarListener(this);
       
       listView = FindViewById<ListView>(Resource.Id.lstMisurate);
@@ -190,9 +190,9 @@ namespace XPAD.Catasto.Misurate
       hBottomBar = FindViewById<BottomBar>(Resource.Id.hBottomBar);
       hBottomBar.SetBackgroundColor(this.Resources.GetColor(Resource.Color.Gray_BottomBar));
       hBottomBar.OneRow = true;
-      hBottomBar.AddButton(BottomBarButton.Empty);
+      hBottomBar.AddButton(BottomBarButton.Space);
       hBottomBar.AddButton(BottomBarButton.VerticalTextButton, Resources.GetString(Resource.String.defCheckOut));
-      hBottomBar.AddButton(BottomBarButton.Empty);
+      hBottomBar.AddButton(BottomBarButton.Space);
       hBottomBar.RegisterBarListener(this);
             
       AppMisurate.lstPFAuto = new PFList();

@@ -156,7 +156,7 @@ namespace XPAD.Catasto.Misurate
         /// <summary>
         /// Costruttore default
         /// </summary>
-        public MisurateAddActivity() : base(AppBarOptions.Default)
+        public MisurateAddActivity() : base(AppBarOptions.None)
         {
         }
 

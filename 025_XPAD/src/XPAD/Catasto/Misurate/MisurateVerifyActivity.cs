@@ -62,7 +62,7 @@ namespace XPAD.Catasto.Misurate
         ReportAdapter adapter;
 
         public MisurateVerifyActivity()
-            : base(MIRITIA.Components.UI.AppBarOptions.UseTopBar | MIRITIA.Components.UI.AppBarOptions.UseBottomBar)
+            : base(MIRITIA.Components.UI.AppBarOptions.None)
         {
 
         }

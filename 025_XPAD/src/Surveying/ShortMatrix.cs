@@ -1,0 +1,31 @@
+namespace Surveying
+{
+    /// <summary>
+    /// The job's decimal digits (MeasurementSettings.Precision) under the names the screens read
+    /// and set them by; the formatters of MeasurementSettings give each cell its use: distances M11,
+    /// heights M12, coordinates M13, angles M21, stations M22, slopes M23, areas M31, volumes M32.
+    /// </summary>
+    public partial struct ShortMatrix
+    {
+        public short Distance { get { return M11; } set { M11 = value; } }
+        public short DistanceDecimals { get { return M11; } set { M11 = value; } }
+        public short DistanceDigits { get { return M11; } set { M11 = value; } }
+        public short DecimalsForDistances { get { return M11; } set { M11 = value; } }
+        public short LinearDecimals { get { return M11; } set { M11 = value; } }
+        public short Height { get { return M12; } set { M12 = value; } }
+        public short HeightDecimals { get { return M12; } set { M12 = value; } }
+        public short HeightDigits { get { return M12; } set { M12 = value; } }
+        public short AltitudeDecimals { get { return M12; } set { M12 = value; } }
+        public short Elevation { get { return M12; } set { M12 = value; } }
+        public short CoordDecimals { get { return M13; } set { M13 = value; } }
+        public short CoordinateDecimals { get { return M13; } set { M13 = value; } }
+        public short Angle { get { return M21; } set { M21 = value; } }
+        public short AngleDecimals { get { return M21; } set { M21 = value; } }
+        public short Station { get { return M22; } set { M22 = value; } }
+        public short StationDecs { get { return M22; } set { M22 = value; } }
+        public short SlopeDecimals { get { return M23; } set { M23 = value; } }
+        public short SlopeDecs { get { return M23; } set { M23 = value; } }
+        public short AreaDecimals { get { return M31; } set { M31 = value; } }
+        public short VolumeDecs { get { return M32; } set { M32 = value; } }
+    }
+}

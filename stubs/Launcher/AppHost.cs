@@ -1,0 +1,271 @@
+// Stand-in for Android's host: what the system does to start the app and to let a person use it.
+// It loads the app assembly, gives the libraries' Resource fields the app's ids (as the Android
+// build's Resource.UpdateIdValues does), starts the activity marked MainLauncher (or one named, as
+// `am start` does) through the Android stand-in's ActivityHost, prints each screen it shows (the
+// activity's visible texts, dialogs with their buttons, toasts) and plays simple input on them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Runtime.Loader;
+using System.Text;
+using Android.App;
+using Android.Content;
+using Android.Content.Res;
+using Android.Views;
+using Android.Widget;
+
+namespace Launcher
+{
+    public sealed class AppHost
+    {
+        /// <summary>025_XPAD's AssemblyName.</summary>
+        public const string AppAssemblyName = "XPAD";
+
+        readonly TextWriter output;
+        readonly object printing = new object();
+        string lastScreen;
+
+        public Assembly App { get; private set; }
+
+        public AppHost(TextWriter output)
+        {
+            this.output = output;
+            var resolve = ActivityHost.Resolve;
+            ActivityHost.Resolve = intent =>
+            {
+                var type = resolve(intent);
+                if (type == null) Print("(no activity here answers intent " + (intent.Action ?? intent.Component?.ClassName) + ")");
+                else PrintIfChanged(); // the screen as it was before the next one covers it
+                return type;
+            };
+            ActivityHost.Shown += a => PrintIfChanged();
+            Toast.Shown += text => Print("== toast: " + text);
+        }
+
+        /// <summary>The app assembly: the path given (file or folder), else beside the launcher, else the newest build of 025_XPAD in the repo.</summary>
+        public static string FindApp(string given)
+        {
+            string file = AppAssemblyName + ".dll";
+            if (!string.IsNullOrEmpty(given))
+                return Directory.Exists(given) ? Path.Combine(given, file) : given;
+            var beside = Path.Combine(AppContext.BaseDirectory, file);
+            if (File.Exists(beside)) return beside;
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Surveying.sln"))) dir = dir.Parent;
+            if (dir == null) return beside;
+            var builds = new List<string>();
+            foreach (var root in new[] { Path.Combine(dir.FullName, "025_XPAD", "bin"), Path.Combine(dir.FullName, ".artifacts") })
+                if (Directory.Exists(root)) builds.AddRange(Directory.EnumerateFiles(root, file, SearchOption.AllDirectories).Where(p => p.Contains("025_XPAD")));
+            return builds.OrderByDescending(File.GetLastWriteTimeUtc).FirstOrDefault() ?? Path.Combine(dir.FullName, "025_XPAD", "bin", "Debug", "net10.0", file);
+        }
+
+        /// <summary>Loads the app and the libraries it references (from its folder, its deps.json or the NuGet cache).</summary>
+        public Assembly Load(string path)
+        {
+            path = Path.GetFullPath(path);
+            var folder = Path.GetDirectoryName(path);
+            var resolver = new AssemblyDependencyResolver(path);
+            var nuget = Environment.GetEnvironmentVariable("NUGET_PACKAGES") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".nuget", "packages");
+            AssemblyLoadContext.Default.Resolving += (context, name) =>
+            {
+                var p = resolver.ResolveAssemblyToPath(name);
+                if (p == null && File.Exists(Path.Combine(folder, name.Name + ".dll"))) p = Path.Combine(folder, name.Name + ".dll");
+                if (p == null && Directory.Exists(Path.Combine(nuget, name.Name.ToLowerInvariant())))
+                    p = Directory.EnumerateFiles(Path.Combine(nuget, name.Name.ToLowerInvariant()), name.Name + ".dll", SearchOption.AllDirectories)
+                        .Where(f => f.Contains(Path.DirectorySeparatorChar + "lib" + Path.DirectorySeparatorChar)).OrderByDescending(f => f).FirstOrDefault();
+                return p == null ? null : context.LoadFromAssemblyPath(p);
+            };
+            AssemblyLoadContext.Default.ResolvingUnmanagedDll += (asm, name) =>
+            {
+                var p = resolver.ResolveUnmanagedDllToPath(name);
+                return p == null ? IntPtr.Zero : NativeLibrary.Load(p);
+            };
+            App = AssemblyLoadContext.Default.LoadFromAssemblyPath(path);
+            var seen = new HashSet<string>();
+            LoadReferences(App, seen);
+            UpdateIdValues();
+            return App;
+        }
+
+        static void LoadReferences(Assembly asm, HashSet<string> seen)
+        {
+            foreach (var name in asm.GetReferencedAssemblies())
+            {
+                if (!seen.Add(name.Name)) continue;
+                try { LoadReferences(Assembly.Load(name), seen); } catch (Exception) { }
+            }
+        }
+
+        static IEnumerable<Type> Types(Assembly asm)
+        {
+            try { return asm.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
+        }
+
+        /// <summary>Each library's Resource field takes the value of the app's field of the same kind and name.</summary>
+        void UpdateIdValues()
+        {
+            var appResource = Types(App).FirstOrDefault(t => t.Name == "Resource" && t.DeclaringType == null);
+            if (appResource == null) return;
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies().Where(a => a != App && !a.IsDynamic))
+                foreach (var resource in Types(asm).Where(t => t.Name == "Resource" && t.DeclaringType == null))
+                    foreach (var nested in resource.GetNestedTypes())
+                    {
+                        var appNested = appResource.GetNestedType(nested.Name);
+                        if (appNested == null) continue;
+                        foreach (var f in nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int) && !f.IsLiteral && !f.IsInitOnly))
+                        {
+                            var source = appNested.GetField(f.Name, BindingFlags.Public | BindingFlags.Static);
+                            if (source != null && source.FieldType == typeof(int)) f.SetValue(null, source.GetValue(null));
+                        }
+                    }
+            ResourceTable.Reset();
+        }
+
+        public IEnumerable<Type> Activities => Types(App).Where(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract);
+
+        public Type MainLauncher => Activities.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+
+        /// <summary>The activity of this class name (simple or full), or of this Android name.</summary>
+        public Type ActivityNamed(string name) => Activities.FirstOrDefault(t => t.Name == name || t.FullName == name || t.GetCustomAttribute<ActivityAttribute>()?.Name == name);
+
+        public Activity Start(Type activity)
+        {
+            var a = ActivityHost.Start(Application.Context, new Intent(Application.Context, activity), -1);
+            Android.OS.Looper.RunPending();
+            PrintIfChanged();
+            return a;
+        }
+
+        /// <summary>Runs one input line; false when the line asks to quit.</summary>
+        public bool Do(string line)
+        {
+            var parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return true;
+            var dialog = TopDialog;
+            string arg = parts.Length > 1 ? parts[1] : null;
+            switch (parts[0])
+            {
+                case "quit": return false;
+                case "tap":
+                    var v = Find(arg);
+                    if (v == null) Print("(no view " + arg + " on this screen)");
+                    else if (!v.PerformClick()) Print("(" + arg + " takes no tap)");
+                    break;
+                case "type":
+                    var t = Find(arg);
+                    var edit = t as TextView ?? All(t).OfType<EditText>().FirstOrDefault();
+                    if (edit == null) Print("(no text view " + arg + " on this screen)");
+                    else edit.Text = parts.Length > 2 ? parts[2] : "";
+                    break;
+                case "press":
+                    if (dialog is AlertDialog alert && Enum.TryParse<DialogButtonType>(arg, true, out var which) && alert.Buttons.ContainsKey(which)) alert.Press(which);
+                    else Print("(no " + arg + " button showing)");
+                    break;
+                case "pick":
+                    if (dialog is AlertDialog list && list.Items != null && int.TryParse(arg, out int n) && n >= 0 && n < list.Items.Count) list.PickItem(n);
+                    else Print("(no item " + arg + " showing)");
+                    break;
+                case "back":
+                    if (dialog != null) { if (dialog.Cancelable) dialog.Cancel(); }
+                    else ActivityHost.Current?.OnBackPressed();
+                    break;
+                default:
+                    Print("(commands: tap <idName>, type <idName> <text>, press positive|negative|neutral, pick <n>, back, quit)");
+                    break;
+            }
+            Android.OS.Looper.RunPending();
+            PrintIfChanged();
+            return true;
+        }
+
+        static Dialog TopDialog { get { lock (Dialog.Showing) return Dialog.Showing.LastOrDefault(d => d.Context == ActivityHost.Current || !(d.Context is Activity)); } }
+
+        /// <summary>The view of this id name (or, where no id has the name, of this text): in the top dialog first, then in the activity.</summary>
+        static View Find(string name)
+        {
+            if (name == null) return null;
+            int id = ResourceTable.IdOf("id", name);
+            foreach (var root in new[] { TopDialog?.ContentView, ActivityHost.Current?.ContentView })
+            {
+                var v = id != 0 ? root?.FindViewById(id) : null;
+                v ??= All(root).FirstOrDefault(x => x.IsShown && x is TextView tv && tv.Text == name);
+                if (v != null) return v;
+            }
+            return null;
+        }
+
+        static IEnumerable<View> All(View v)
+        {
+            if (v == null) yield break;
+            yield return v;
+            if (v is ViewGroup g)
+                for (int i = 0; i < g.ChildCount; i++)
+                    foreach (var c in All(g.GetChildAt(i))) yield return c;
+        }
+
+        /// <summary>The top activity and the dialogs showing over it, as text.</summary>
+        public static string Screen()
+        {
+            var sb = new StringBuilder();
+            var a = ActivityHost.Current;
+            if (a == null) return "";
+            var title = a.Title ?? a.GetType().GetCustomAttribute<ActivityAttribute>()?.Label;
+            sb.Append("== ").Append(a.GetType().Name);
+            if (!string.IsNullOrEmpty(title)) sb.Append(" \"").Append(title).Append('"');
+            sb.AppendLine();
+            Walk(a.ContentView, sb);
+            Dialog[] dialogs;
+            lock (Dialog.Showing) dialogs = Dialog.Showing.Where(d => d.Context == a || !(d.Context is Activity)).ToArray();
+            foreach (var d in dialogs)
+            {
+                sb.Append("== dialog");
+                if (!string.IsNullOrEmpty(d.Title)) sb.Append(": ").Append(d.Title);
+                sb.AppendLine();
+                if (d is AlertDialog alert)
+                {
+                    if (!string.IsNullOrEmpty(alert.Message)) sb.AppendLine("  " + alert.Message.Replace("\n", "\n  "));
+                    if (alert.Items != null)
+                        for (int i = 0; i < alert.Items.Count; i++) sb.AppendLine("  " + i + ": " + alert.Items[i]);
+                    foreach (var b in alert.Buttons) sb.AppendLine("  [" + b.Key.ToString().ToLowerInvariant() + "] " + b.Value.text);
+                }
+                Walk(d.ContentView, sb);
+            }
+            return sb.ToString();
+        }
+
+        static void Walk(View v, StringBuilder sb)
+        {
+            if (v == null || v.Visibility != ViewStates.Visible) return;
+            if (v is ViewGroup g)
+            {
+                for (int i = 0; i < g.ChildCount; i++) Walk(g.GetChildAt(i), sb);
+                return;
+            }
+            var name = v.Id > 0 ? ResourceTable.NamesOf(v.Id).Where(n => n.type == "id").Select(n => n.name).FirstOrDefault() : null;
+            var text = (v as TextView)?.Text;
+            if (string.IsNullOrEmpty(text) && (name == null || !(v is Button || v is ImageButton || v is EditText))) return;
+            sb.Append("  ").Append(v.GetType().Name);
+            if (name != null) sb.Append(' ').Append(name);
+            if (v is CompoundButton cb) sb.Append(cb.Checked ? " [x]" : " [ ]");
+            if (!string.IsNullOrEmpty(text)) sb.Append(": ").Append(text.Replace("\n", " / "));
+            sb.AppendLine();
+        }
+
+        public void PrintIfChanged()
+        {
+            lock (printing)
+            {
+                var screen = Screen();
+                if (screen == lastScreen || screen.Length == 0) return;
+                lastScreen = screen;
+                output.Write(screen);
+                output.Flush();
+            }
+        }
+
+        void Print(string line) { lock (printing) { output.WriteLine(line); output.Flush(); } }
+    }
+}
