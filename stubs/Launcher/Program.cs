@@ -27,6 +27,9 @@ namespace Launcher
             }
             var host = new AppHost(Console.Out);
             host.Load(path);
+            // On a device the app's working folder is "/", which holds storage/emulated: the storage root plays it.
+            Directory.CreateDirectory(Path.Combine(Android.OS.Environment.Root, "storage", "emulated"));
+            Directory.SetCurrentDirectory(Android.OS.Environment.Root);
             var type = activity == null ? host.MainLauncher : host.ActivityNamed(activity);
             if (type == null)
             {

@@ -1,5 +1,5 @@
 // Stand-in for the Android platform: the system services of devices that every Android tablet
-// has a manager for, even when the device itself is absent or off (location, sensors, USB host).
+// has a manager for, even when the device itself is absent or off (location, sensors, USB host, connectivity).
 // Each manager reports no device; see its own file.
 using System.Runtime.CompilerServices;
 
@@ -15,6 +15,7 @@ namespace Android.Content
             SystemServices.Register(Context.LocationService, c => new Android.Locations.LocationManager());
             SystemServices.Register(Context.SensorService, c => new Android.Hardware.SensorManager());
             SystemServices.Register(Context.UsbService, c => new Android.Hardware.Usb.UsbManager());
+            SystemServices.Register(Context.ConnectivityService, c => new Android.Net.ConnectivityManager());
         }
     }
 }

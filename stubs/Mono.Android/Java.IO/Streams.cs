@@ -80,7 +80,8 @@ namespace Java.IO
     public partial class FileOutputStream : StreamOutputStream
     {
         public FileOutputStream(string name) : this(name, false) { }
-        public FileOutputStream(string name, bool append) : base(new FileStream(name, append ? FileMode.Append : FileMode.Create, FileAccess.Write)) { }
+        // Unbuffered, as Java's: each write reaches the file at once, closed or not.
+        public FileOutputStream(string name, bool append) : base(new FileStream(name, append ? FileMode.Append : FileMode.Create, FileAccess.Write, FileShare.Read, 1)) { }
         public FileOutputStream(File file) : this(file.AbsolutePath, false) { }
     }
 }
