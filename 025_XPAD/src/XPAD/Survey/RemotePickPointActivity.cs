@@ -11,6 +11,8 @@ using MIRITIA.Components.UI;
 using XPAD.CAD;
 using Android.Graphics;
 using Surveying;
+using IT.Syrotra.Rgls;
+using TriangleNet.IO;
 
 namespace XPAD.Survey
 {
