@@ -83,6 +83,9 @@ namespace MIRITIA.Report
             }
         }
 
+        /// <summary>The shared style list (Data.Styles) under the name the app's writers use.</summary>
+        public List <ReportStyle> StyleData { get { return m_ReportData.Styles; } }
+
         public ReportOrientation Orientation
         {
             get

@@ -64,6 +64,10 @@ namespace Surveying
         public MeasurementSettings Formatting { get { return LineStore; } }
         public MeasurementSettings Formatter { get { return LineStore; } }
         public MeasurementSettings Units { get { return LineStore; } }
+        public MeasurementSettings Settings { get { return LineStore; } }
+        /// <summary>The job's survey code library (codes, quick codes, symbols and layers of each code).</summary>
+        public XPAD.Survey.SurveyCodes CodeLibrary;
+        public XPAD.Survey.SurveyCodes mySurveyCodes { get { return CodeLibrary; } }
         public XPAD.Survey.SurveyDocument SurveyData { get { return Survey; } }
         public XPAD.Document.SubDocuments ExternalReferences { get { return ExternalDocuments; } }
         public XPAD.Survey.SurveySettings SurveySettings2 { get { return SurveyConfig; } }

@@ -8,6 +8,14 @@ namespace Surveying
         public ref SurveySettings2 UnitSettings { get { return ref Units; } }
         public ref SurveySettings2 Settings { get { return ref Units; } }
         public ref SurveySettings2 Configuration { get { return ref Units; } }
+        public ref SurveySettings2 DistanceUnits2 { get { return ref Units; } }
+        public ref SurveySettings2 DistanceSettings { get { return ref Units; } }
+        public ref SurveySettings2 distancesSettings { get { return ref Units; } }
+        public ref ShortMatrix PrecisionSettings { get { return ref Precision; } }
+        public ref ShortMatrix precisionSettings { get { return ref Precision; } }
+        public ref ShortMatrix DecimalSettings { get { return ref Precision; } }
+        public ref ShortMatrix Decimals { get { return ref Precision; } }
+        public ref ShortMatrix Digits { get { return ref Precision; } }
         public XPAD.Document.Coordinates Coordinates2 { get { return Coordinates; } }
         public XPAD.Document.Coordinates CoordFormat { get { return Coordinates; } }
 
@@ -16,6 +24,8 @@ namespace Surveying
         public string FormatName(double dist) { return FormatDistance(dist); }
         public string FormatName(double dist, bool hideExtDist) { return FormatDistance(dist, hideExtDist); }
         public string CoordToString(double coord) { return FormatDistanceAlt(coord); }
+        // The reports and exports pass coordinates (X, Y, Z and their differences) with the flag.
+        public string FormatAngle(double coord, bool hideExtDist) { return FormatDistanceAlt(coord, hideExtDist); }
         public string AltitudeToString(double height) { return FormatHeight(height); }
         public string LatLonToString(double latLong, bool signed) { return FormatLatLong(latLong, signed); }
         public string FormatCoordinate(double latLong, bool signed) { return FormatLatLong(latLong, signed); }

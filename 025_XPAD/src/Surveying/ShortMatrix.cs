@@ -27,5 +27,18 @@ namespace Surveying
         public short SlopeDecs { get { return M23; } set { M23 = value; } }
         public short AreaDecimals { get { return M31; } set { M31 = value; } }
         public short VolumeDecs { get { return M32; } set { M32 = value; } }
+        public short DecDigZ { get { return M12; } set { M12 = value; } }
+        public short ElevDecimals { get { return M12; } set { M12 = value; } }
+        public short DistancesDigits { get { return M11; } set { M11 = value; } }
+        public short DecimalDigits { get { return M13; } set { M13 = value; } }
+        public short DecDigEN { get { return M13; } set { M13 = value; } }
+        public short AngleDigits { get { return M21; } set { M21 = value; } }
+        public short AngularDigits { get { return M21; } set { M21 = value; } }
+        public short AngularDecimals { get { return M21; } set { M21 = value; } }
+        public short AngleDecimalDigits { get { return M21; } set { M21 = value; } }
+        public short DecDigAngle { get { return M21; } set { M21 = value; } }
+        public short SlopeDigits { get { return M23; } set { M23 = value; } }
+        public short SlopeDecimalDigits { get { return M23; } set { M23 = value; } }
+        public short AreaDigits { get { return M31; } set { M31 = value; } }
     }
 }

@@ -21,5 +21,17 @@ namespace Surveying
         public DistanceUnits DistanceFormat { get { return Units; } set { Units = value; } }
         public AngleType AngleFormat { get { return HorizontalAngleType; } set { HorizontalAngleType = value; } }
         public AngleDirection AngleCoded { get { return Direction; } set { Direction = value; } }
+        public DistanceUnits Unit { get { return Units; } set { Units = value; } }
+        public DistanceUnits Current { get { return Units; } set { Units = value; } }
+        public DistanceUnits DistanceType { get { return Units; } set { Units = value; } }
+        public DistanceUnits Distance { get { return Units; } set { Units = value; } }
+        public DistanceUnits Distances { get { return Units; } set { Units = value; } }
+        public DistanceUnits CoordinatesFormat { get { return Units; } set { Units = value; } }
+        public DistanceUnits UnitsDecimalDig { get { return Units; } set { Units = value; } }
+        public DistanceUnits LaserDistance { get { return Units; } set { Units = value; } }
+        public DistanceUnits UnitOfMeasure { get { return Units; } set { Units = value; } }
+        public DistanceUnits UnitDistance { get { return Units; } set { Units = value; } }
+        public AngleType AngleUnits { get { return HorizontalAngleType; } set { HorizontalAngleType = value; } }
+        public AngleType Angle { get { return HorizontalAngleType; } set { HorizontalAngleType = value; } }
     }
 }

@@ -19,7 +19,7 @@ namespace XPAD.Survey {
                 // Unlike the other styles, this one is built here with AddStyle rather than read
                 // from document.Data.Styles, so it is created again on every call. Its only use is
                 // the blank corner cell of the grid-coordinate table.
-                MIRITIA.Report.ReportStyle emptyStyle = ReportStyles.AddStyle((MIRITIA.Report.ReportStyle_HorizontalAlignment)ResourceIds.GetInt(174011), (MIRITIA.Report.ReportStyle_VerticalAlignment)ResourceIds.GetInt(174015), ResourceIds.GetInt(174019));
+                MIRITIA.Report.ReportStyle emptyStyle = document.AddStyle((MIRITIA.Report.ReportStyle_HorizontalAlignment)ResourceIds.GetInt(174011), (MIRITIA.Report.ReportStyle_VerticalAlignment)ResourceIds.GetInt(174015), ResourceIds.GetInt(174019));
                 MIRITIA.Report.ReportStyle labelStyle = document.Data.Styles[ResourceIds.GetInt(174023)];
                 MIRITIA.Report.ReportStyle valueStyle = document.Data.Styles[ResourceIds.GetInt(174027)];
                 MIRITIA.Report.ReportStyle columnStyle = document.Data.Styles[ResourceIds.GetInt(174031)];
