@@ -108,7 +108,6 @@ namespace Android.App
     {
         static readonly List<Activity> stack = new List<Activity>();
         public static event Action<Activity> Shown;
-        public static IReadOnlyList<Activity> Stack { get { lock (stack) return stack.ToArray(); } }
         public static Activity Current { get { lock (stack) return stack.Count == 0 ? null : stack[stack.Count - 1]; } }
         public static Func<Intent, Type> Resolve = intent => intent.Component?.Type;
 
@@ -141,7 +140,5 @@ namespace Android.App
             var next = Current;
             if (top && next != null) { next.HostRestart(); Shown?.Invoke(next); }
         }
-
-        public static void Clear() { lock (stack) stack.Clear(); }
     }
 }

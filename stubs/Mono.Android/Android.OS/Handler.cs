@@ -14,7 +14,6 @@ namespace Android.OS
         public static Looper MainLooper => main;
         public static Looper MyLooper() => main;
         public static void Prepare() { }
-        public static void Loop() => RunPending();
         public Java.Lang.Thread Thread => Java.Lang.Thread.CurrentThread();
 
         public static void Post(Action action) { lock (queue) queue.Enqueue(action); }

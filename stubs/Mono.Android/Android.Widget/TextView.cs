@@ -1,5 +1,5 @@
 // Stand-in for the Android platform: TextView, EditText, Button, CheckBox, ImageView, layouts, Toast.
-// Text, checked state and listeners work; nothing is drawn. Toasts are recorded for the host.
+// Text, checked state and listeners work; nothing is drawn. Shown toasts are told to the host.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -200,7 +200,6 @@ namespace Android.Widget
     {
         /// <summary>Every toast shown, for the host to print.</summary>
         public static event Action<string> Shown;
-        public static readonly List<string> History = new List<string>();
         public string Text { get; private set; }
         public ToastLength Duration { get; set; }
         public View View { get; set; }
@@ -211,7 +210,7 @@ namespace Android.Widget
         public static Toast MakeText(Context context, Java.Lang.ICharSequence text, ToastLength duration) => MakeText(context, text?.ToString(), duration);
         public void SetText(string s) => Text = s;
         public void SetGravity(GravityFlags gravity, int xOffset, int yOffset) { }
-        public virtual void Show() { lock (History) History.Add(Text); Shown?.Invoke(Text); }
+        public virtual void Show() => Shown?.Invoke(Text);
         public void Cancel() { }
     }
 }
