@@ -408,6 +408,12 @@ namespace MIRITIA.Components.UI
             NotifyDataSetChanged();
         }
 
+        /// <summary>Selects the one row at position.</summary>
+        public void SetSelectedItem(int position)
+        {
+            SetSelectedItem(position, true);
+        }
+
         /// <summary>
         /// Resets all three flag sets and returns to Normal. OnStateChange fires only if a multi
         /// mode has ever been enabled.
@@ -642,6 +648,9 @@ namespace MIRITIA.Components.UI
                 return ret;
             }
         }
+
+        /// <summary>The position that stands for no row (SelectedItemIndex with nothing selected).</summary>
+        public const int ITEM_NO_SELECTED = -1;
 
         /// <summary>
         /// Returns -1 when nothing is selected.

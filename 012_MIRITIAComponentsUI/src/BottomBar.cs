@@ -119,6 +119,16 @@ namespace MIRITIA.Components.UI
         }
 
         /// <summary>
+        /// Removes every button and space, so the bar can be built again for another mode.
+        /// </summary>
+        public void Clear()
+        {
+            m_Items.Clear();
+            m_ButtonBackIndex = -1;
+            this.RemoveAllViews();
+        }
+
+        /// <summary>
         /// Shared path for every AddButton overload; a zero weight is treated as 1, so buttons
         /// added without a weight share the bar equally.
         /// </summary>

@@ -99,6 +99,10 @@ namespace MIRITIA.Instruments {
 namespace MIRITIA.Instruments.TPS {
     public class InstrumentProfileTPS : InstrumentProfile {
 
+        /// <summary>Update periods (TPSSettings.UpdateFrequency, in ms) of 1 and 3 readings a second.</summary>
+        public const short UVALUE_1_HZ = 1000;
+        public const short UVALUE_3_HZ = 333;
+
         public TPSSettings TPSSettings;
         public TPSTarget TargetIR;
         public TPSTarget TargetRL;

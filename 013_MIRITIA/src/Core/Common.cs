@@ -14,6 +14,14 @@ namespace MIRITIA.Core
         /// </summary>
         public static string CR = ((char)13).ToString() + (char)10;
         public static string CRCR = CR + CR;
+        // The folder separator of paths the app builds, a space, a name quoted in a message, the
+        // gap between the parts of a list row, and the index of no selection.
+        public static readonly string DIRSEP = System.IO.Path.DirectorySeparatorChar.ToString();
+        public const string SP = " ";
+        public const string CODESTART = "\"";
+        public const string CODEEND = "\"";
+        public const string HTML_SPAN = " ";
+        public const int NO_VALUE = -1;
 
         public static NumberFormatSettings nfs = new NumberFormatSettings();
 

@@ -43,6 +43,9 @@ namespace MIRITIA.Core
                 return false;
             return true;
         }
+        /// <summary>The same point exactly (no tolerance): plan position and elevation alike.</summary>
+        public static bool SamePoint(XYZPoint pA, XYZPoint pB)
+        { return SamePoint(pA, pB, 0.0); }
         /// <summary>
         /// Points with and without an elevation never match. Elevations are compared only when both
         /// are present.

@@ -56,6 +56,13 @@ namespace MIRITIA.Geometry
             return new Vector3D(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
         }
 
+        /// <summary>The angle between a and b in radians (0 to pi).</summary>
+        public static double Angle(Vector3D a, Vector3D b)
+        {
+            double cos = Dot(a, b) / (a.Magnitude * b.Magnitude);
+            return Math.Acos(Math.Max(-1.0, Math.Min(1.0, cos)));
+        }
+
         public static double operator *(Vector3D a, Vector3D b)
         {
             return Dot(a, b);

@@ -121,7 +121,12 @@ namespace MIRITIA.Instruments.GPS
     {
         None = 0,
         EBubbleGPSReceiver,
-        TiltedPoleGPSReceiver
+        TiltedPoleGPSReceiver,
+        // The levels of the app's GNSS accuracy page: high, medium or low without the
+        // localization check.
+        sensHigh,
+        sensMediumNoLocal,
+        sensLowNoLocal
     }
 
     /// <summary>Sets the current position (latitude and longitude in radians, height in metres).</summary>
@@ -133,7 +138,7 @@ namespace MIRITIA.Instruments.GPS
     public delegate bool OnCalculateNEZEventHandler(GPSPosition pos, out XYZPoint xyz);
 
     /// <summary>A satellite in view, as the GSV sentences (or the receiver) report it.</summary>
-    public class Satellite
+    public class Satellite : Java.Lang.Object
     {
         public SatelliteType Type;
         public int SVNumber;
@@ -149,6 +154,41 @@ namespace MIRITIA.Instruments.GPS
         /// <summary>Set on every change, cleared by the sky plot once it has drawn it.</summary>
         public bool ChangedSkyPlot;
         internal bool Updated;
+
+        /// <summary>The constellation's name, as the satellite lists show it.</summary>
+        public static string GetSatType(SatelliteType type)
+        {
+            string name = type.ToString();
+            return name.StartsWith("st") ? name.Substring(2) : name;
+        }
+
+        /// <summary>An azimuth (radians) in whole degrees, with the degree sign when asked.</summary>
+        public static string GetAzimuthText(double azimut, bool withUnit)
+        {
+            return AngleText(azimut, withUnit);
+        }
+
+        /// <summary>An elevation (radians) in whole degrees, with the degree sign when asked.</summary>
+        public static string GetElevationText(double elevation, bool withUnit)
+        {
+            return AngleText(elevation, withUnit);
+        }
+
+        /// <summary>
+        /// The signal (dB-Hz) as a level for the lists' bars (the signal itself, 0 to 99) and as
+        /// text, with its unit when asked.
+        /// </summary>
+        public static void GetSignalLevelText(float signal, ref int level, ref string text, bool withUnit)
+        {
+            level = (int)System.Math.Max(0, System.Math.Min(99, System.Math.Round(signal)));
+            text = System.Math.Round(signal).ToString(System.Globalization.CultureInfo.InvariantCulture) + (withUnit ? " dB-Hz" : "");
+        }
+
+        static string AngleText(double radians, bool withUnit)
+        {
+            double degrees = radians * 180.0 / System.Math.PI;
+            return System.Math.Round(degrees).ToString(System.Globalization.CultureInfo.InvariantCulture) + (withUnit ? "\u00B0" : "");
+        }
     }
 
     /// <summary>

@@ -105,7 +105,13 @@ namespace MIRITIA.Instruments.TPS
         ReturnToLastLock = 0,
         Aim360Scout,
         ScoutOnly,
-        UseGPSPosition
+        UseGPSPosition,
+        // The app's settings page offers these: do nothing, stop the running task, search again,
+        // switch the station off.
+        Nothing,
+        Stop_Task,
+        Autosearch,
+        Power_off
     }
 
     /// <summary>Lock of a robotic station on its prism.</summary>
@@ -139,13 +145,19 @@ namespace MIRITIA.Instruments.TPS
     {
         None = 0,
         Horizontal,
-        VerticalAndHorizontal
+        VerticalAndHorizontal,
+        // The names the instrument profiles file gives them (its older "1" is Measured).
+        Measured = Horizontal,
+        Planned = VerticalAndHorizontal
     }
 
     /// <summary>Handling of the vertical angle while measuring.</summary>
     public enum TPSVerticalAngle
     {
-        HoldAfterDist = 0
+        HoldAfterDist = 0,
+        // The vertical angle shown as a zenith angle or as a height angle (the app's settings page).
+        Zenital,
+        Quota
     }
 
     public delegate void OnTPSEventHandler();

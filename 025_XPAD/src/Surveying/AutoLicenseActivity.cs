@@ -44,7 +44,7 @@ namespace Surveying
 		private string[] translations;
 
 		public AutoLicenseActivity()
-			: base(MIRITIA.Components.UI.AppBarOptions.SIMPLE)
+			: base(MIRITIA.Components.UI.AppBarOptions.None)
 		{
 		}
 
@@ -67,9 +67,9 @@ namespace Surveying
 			base.AppBar.SetDefaultAppIcon(Resource.Drawable.chiavi32, false);
 
 			// BOTTOM BAR
-			base.BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.IMAGE_RIGHT, Resource.Drawable.fwd);
-			base.BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.IMAGE_RIGHT, Resource.Drawable.fwd);
-			base.BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.TEXT_RIGHT, translations[1]);
+			base.BottomBar.AddButton(Resource.Drawable.fwd);
+			base.BottomBar.AddButton(Resource.Drawable.fwd);
+			base.BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.None, translations[1]);
 			base.BottomBar.RegisterBarListener(this);
 
 			// *********************
@@ -511,7 +511,7 @@ namespace Surveying
 		{
 			if (success)
 			{
-				ReturnToPrevious(MIRITIA.Messages.DialogButton.POSITIVE);
+				ReturnToPrevious(MIRITIA.Messages.DialogButton.Ok);
 			}
 			else if (activationStatus == 99)
 			{

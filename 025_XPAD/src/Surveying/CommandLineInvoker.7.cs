@@ -70,9 +70,9 @@ namespace Surveying {
         private void ImportSurfaces(long offset, ushort version, uint length, RecordFile source, RecordFile target, ref uint maxId) {
             // The call order matches the other stores: read from source, stamp, then write to
             // target.
-            this.SurfaceStore.c2c127f8919876f63746b6d2a2dfb27f3(source, offset, version);
-            this.SurfaceStore.ccf9abf4071083711fcbe26d8d437a863 = (ResourceIds.GetInt(103086));
-            this.SurfaceStore.c3f34f31b85b130153d37083b79fbb23c(target);
+            this.SurfaceStore.Load(source, offset, version);
+            this.SurfaceStore.StreamPosition = (ResourceIds.GetInt(103086));
+            this.SurfaceStore.Save(target);
         }
         
         private void ImportTSurface(long offset, ushort version, uint length, RecordFile source, RecordFile target, ref uint maxId) {

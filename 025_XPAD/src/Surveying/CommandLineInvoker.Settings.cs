@@ -80,6 +80,10 @@ namespace Surveying
         public XPAD.Document.TPSSetup Station { get { return TpsConfig; } }
         public CoordinateLocalizer LocalizationService { get { return GpsStore; } }
         public CoordinateLocalizer DocumentRefresher { get { return GpsStore; } }
+        /// <summary>The job's GPS base (record type 13), which the survey and stakeout screens check the receiver's base against.</summary>
+        public XPAD.Document.GPSBaseStore SurfaceStore = new XPAD.Document.GPSBaseStore();
+        /// <summary>The job's drawing: its CAD entities and the selection.</summary>
+        public EntityLayer Drawing;
 
         /// <summary>Raises maxId to the id of a record the import has written, when larger.</summary>
         private static void TrackRecordId(uint recordId, ref uint maxId)
@@ -105,6 +109,7 @@ namespace Surveying
             Surfaces = new XPAD.Surfaces.TSurfaces(this);
             ExternalDocuments = new XPAD.Document.SubDocuments(this);
             Axis = new XPAD.Roads.TAxisList(this);
+            Drawing = new EntityLayer(this, "");
         }
     }
 }

@@ -13,5 +13,7 @@ namespace Surveying
         public LocalizationHorizMode SurveyMode { get { return HorizontalMode; } set { HorizontalMode = value; } }
         public LocalizationHorizMode LocalizationOptionsHoriz { get { return HorizontalMode; } set { HorizontalMode = value; } }
         public LocalizationVertMode LocalizationOptionsVert { get { return VerticalMode; } set { VerticalMode = value; } }
+        public LocalizationVertMode ProjectionKind { get { return VerticalMode; } set { VerticalMode = value; } }
+        public string SourcePath { get { return GeoidFileName; } set { GeoidFileName = value; } }
     }
 }

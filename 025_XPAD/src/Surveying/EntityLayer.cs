@@ -20,6 +20,9 @@ namespace Surveying
         //* ***************
         public EntityCollection Entities;
         public List<CadEntity> TopoEntities;
+        /// <summary>The entities selected on the drawing screen (null until one is picked).</summary>
+        public List<CadEntity> SelectedEntities;
+        public EntityCollection DrawingData { get { return Entities; } }
 
         public EntityLayer(CommandLineInvoker doc, string name) : base(doc, name, (XPAD.Document.SubDocumentType)ResourceIds.GetInt(107022))
         {
@@ -155,6 +158,9 @@ namespace Surveying
         {
             return Entities.Count;
         }
+        // The exporters take these two as their drawing callbacks.
+        public int External_DrawingEntitiesCount() { return GetEntityCount(); }
+        public bool External_GetDrawingEntity(int index, out MIRITIA.Core.XYZPoint[] ptSrc, out Android.Graphics.Color clColor) { return TryGetEntityGeometry(index, out ptSrc, out clColor); }
 
 
         /// <summary>

@@ -40,9 +40,7 @@ namespace Surveying
 		#region constructor(s)
 
 		public LicenseActivity() : base(
-			AppBarOptions.MENU_ITEM_ID
-				+ AppBarOptions.APP_ICON_KEEP_DEFAULT
-				+ AppBarOptions.TITLE_BASE_APP_NAME
+			AppBarOptions.None
 		)
 		{
 		}
@@ -62,19 +60,11 @@ namespace Surveying
 			AppBar.SetDefaultAppIcon(	Resource.Drawable.upload,	false);
 
 			BottomBar.AddButton(
-				new BottomBarButton(
-					this,
 					Resource.Drawable.Cancel32x32,
-					null
-				),
 				1
 			);
 			BottomBar.AddButton(
-				new BottomBarButton(
-					this,
 					Resource.Drawable.OK32x32,
-					null
-				),
 				0
 			);
 			BottomBar.RegisterBarListener(this);
@@ -203,7 +193,7 @@ namespace Surveying
 						{
 							LicenseManager.ActivateLicense( this, str);
 							LicenseManager.SaveLicenseTier( this, TextSize.New);
-							_CallBack_DoContinue( Messages.DialogButton.YES);
+							_CallBack_DoContinue( Messages.DialogButton.Yes);
 							return;
 						}
 					}

@@ -6,6 +6,10 @@ namespace Surveying
     public class LicenseManager
     {
         const string SystemFileName = "system._ni";
+        // The shortest activation response that is tried, and the message shown before a refused
+        // one's details: neither is given in the source (the message is hidden like the others).
+        public const int MIN_SIZE_RSP = 0;
+        public static readonly string TXT_ACTIVATE = "";
 
         public static int FeatureOne = ResourceIds.GetInt(210131);
         public static int FeatureTwo = ResourceIds.GetInt(210135);

@@ -70,6 +70,11 @@ namespace Surveying
         Small = 1,
         Medium = 2,
         Large = 3,
+        // The licence tiers that LicenseManager.SaveLicenseTier stores (numbers of this build).
+        New = 4,
+        Activation = 5,
+        Unlock = 6,
+        LicOK = 7,
     }
 
     /// <summary>

@@ -33,6 +33,8 @@ namespace XPAD {
 
     // The about screen reopens the splash with this flag (read in OnCreate as "_backFromAbout").
     public const string PARAM_SKIPSPLASH = "_backFromAbout";
+    // The licence screen reopens the splash with this flag after an activation at startup; the splash runs its whole check again.
+    public const string EXTRA_CALLED_FROM_LICENSE = "_calledFromLicense";
     private bool _bReOpenedFromAbout = false;
     private bool _bProtectedApp = false;
     private String _sSerialNumber = "";
@@ -349,7 +351,7 @@ namespace XPAD {
       /// This starts the system enable-Bluetooth prompt and returns true whatever the user chooses.
       /// </summary>
       protected override bool RunInBackground(params Java.Lang.String[] @params) {
-        Intent discoverableIntent = new Intent(Intents.RequestEnableBt);
+        Intent discoverableIntent = new Intent(BluetoothAdapter.ActionRequestEnable);
         context.StartActivity(discoverableIntent);
         return true;
       }

@@ -113,7 +113,7 @@ namespace Android.Graphics
         public void Reset() => SetIdentity();
     }
 
-    public sealed partial class Bitmap : Java.Lang.Object
+    public sealed partial class Bitmap : Java.Lang.Object, Android.OS.IParcelable
     {
         public enum Config { Argb8888, Rgb565, Alpha8, Argb4444 }
         public enum CompressFormat { Jpeg, Png, Webp }

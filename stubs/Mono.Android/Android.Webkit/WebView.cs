@@ -18,6 +18,9 @@ namespace Android.Webkit
         public string Url { get; private set; }
         public string Title { get; private set; }
         public void SetWebViewClient(WebViewClient c) => client = c ?? new WebViewClient();
+        // No page is fetched, so no download ever starts; the listener is only kept.
+        public IDownloadListener DownloadListener { get; private set; }
+        public void SetDownloadListener(IDownloadListener listener) => DownloadListener = listener;
         public virtual void LoadUrl(string url)
         {
             Url = url;

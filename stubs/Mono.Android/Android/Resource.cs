@@ -9,6 +9,8 @@ namespace Android
             public const int BtnDefault = 17301508;
             public const int IcDialogAlert = 17301543;
             public const int IcDialogInfo = 17301659;
+            public const int IcMenuCloseClearCancel = 17301560;
+            public const int IcMenuSend = 17301584;
         }
 
         public sealed partial class Id

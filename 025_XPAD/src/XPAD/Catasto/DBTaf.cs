@@ -121,11 +121,11 @@ namespace XPAD.Catasto
     {
 
       // Converts the radius to an angle by dividing by the earth radius, so radius must be in the
-      // same unit as Constants.EARTH_RADIUS.
-      double dLatRadius = radius / Constants.EARTH_RADIUS;
+      // same unit as MathsTopo.EARTH_RADIUS.
+      double dLatRadius = radius / MIRITIA.Core.MathsTopo.EARTH_RADIUS;
       // The longitude span widens as the cosine of the latitude falls; a zero cosine divides by
       // zero and gives an unbounded span.
-      double dLonRadius = radius / (Math.Cos(position.Latitude) * Constants.EARTH_RADIUS);
+      double dLonRadius = radius / (Math.Cos(position.Latitude) * MIRITIA.Core.MathsTopo.EARTH_RADIUS);
 
       double dLatMin = position.Latitude - dLatRadius;
       double dLatMax = dLatRadius + position.Latitude;

@@ -1,3 +1,4 @@
+using Resources2 = Surveying;
 using System.Collections;
 using Android.Content;
 using MIRITIA.Components.UI;

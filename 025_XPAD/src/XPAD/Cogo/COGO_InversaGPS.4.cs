@@ -1,3 +1,4 @@
+using Resources2 = Surveying;
 using System;
 using Android.Support.V4.App;
 using Android.Support.V4.View;

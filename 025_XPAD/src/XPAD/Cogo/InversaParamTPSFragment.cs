@@ -142,7 +142,7 @@ namespace XPAD.Cogo
             radiusInput.EditComponent.OnAfterShowKeyboard += OnEditComponent_OnAfterShowKeyboard;
 
             bottomBar.OneRow = true;
-            bottomBar.AddButton(BottomBar.BTN_RIGHT1, m_activity.ItemNames[5]);
+            bottomBar.AddButton(BottomBarButton.None, m_activity.ItemNames[5]);
 
             bottomBar.RegisterBarListener(this);
             // UpdateInputs runs before the point handlers are attached, so setting PointSelected

@@ -133,10 +133,10 @@ namespace XPAD.CoordSystems
 
             // Every field is editable only when a new system is being created. In any other mode
             // the page is display only.
-            nameInput.EditComponent.Enabled = (mainActivity.Mode == CartographicSystemActivity.EditMode.CREATE);
-            projectionInput.ComboComponent.Enabled = (mainActivity.Mode == CartographicSystemActivity.EditMode.CREATE);
-            datumInput.EditComponent.Enabled = (mainActivity.Mode == CartographicSystemActivity.EditMode.CREATE);
-            ellipsoidInput.EditComponent.Enabled = (mainActivity.Mode == CartographicSystemActivity.EditMode.CREATE);
+            nameInput.EditComponent.Enabled = (mainActivity.Mode == CartographicSystemActivity.CartographicSystemMode.Edit);
+            projectionInput.ComboComponent.Enabled = (mainActivity.Mode == CartographicSystemActivity.CartographicSystemMode.Edit);
+            datumInput.EditComponent.Enabled = (mainActivity.Mode == CartographicSystemActivity.CartographicSystemMode.Edit);
+            ellipsoidInput.EditComponent.Enabled = (mainActivity.Mode == CartographicSystemActivity.CartographicSystemMode.Edit);
 
             (datumInput.EditComponent as TextEdit).ReadOnly = true;
             // The text can't be typed. It changes only through the selection screen opened by the
@@ -248,7 +248,7 @@ namespace XPAD.CoordSystems
             // projection change.
             if(mainActivity.ParametersPage != null)
             {
-                mainActivity.ParametersPage.OnProjectionChanged();
+                mainActivity.ParametersPage.ApplyProjectionVisibility();
             }
         }
 
@@ -264,11 +264,11 @@ namespace XPAD.CoordSystems
         void FnDatumDialog()
         {
             Intent intent = new Intent(mainActivity, typeof(DatumActivity));
-            Intent extra = intent.PutExtra("MODE", (short)DatumActivity.Mode.SELECT_BY_LIST);
-            Intent extra2 = intent.PutExtra("DATUM", mainActivity.EditedDatum);
+            Intent extra = intent.PutExtra(DatumActivity.PARAM_MODE, (short)DatumActivity.DatumActivityMode.Browse);
+            Intent extra2 = intent.PutExtra(DatumActivity.PARAM_DATUM, mainActivity.EditedDatum);
             // The selected datum comes back to the activity under this request code, not to this
             // fragment.
-            mainActivity.StartActivityForResult(intent, MainActivity.DATUM_ACTIVITY_FOR_RESULT);
+            mainActivity.StartActivityForResult(intent, CartographicSystemActivity.RequestDatumPick);
         }
 
         //-------------------------------------------------------------------------------------
@@ -293,9 +293,9 @@ namespace XPAD.CoordSystems
         void FnEllipsoidDialog()
         {
             Intent intent = new Intent(mainActivity, typeof(EllipsoidActivity));
-            Intent extra  = intent.PutExtra("MODE", (short)EllipsoidActivity.Mode.SELECT_BY_LIST);
-            Intent extra2 = intent.PutExtra("DATUM", mainActivity.EditedEllipsoid);
-            mainActivity.StartActivityForResult(intent, MainActivity.ELLIPSOID_ACTIVITY_FOR_RESULT);
+            Intent extra  = intent.PutExtra(EllipsoidActivity.PARAM_MODE, (short)EllipsoidActivity.EllipsoidActivityMode.Browse);
+            Intent extra2 = intent.PutExtra(EllipsoidActivity.PARAM_ELLIPSOID, mainActivity.EditedEllipsoid);
+            mainActivity.StartActivityForResult(intent, CartographicSystemActivity.RequestEllipsoidPick);
         }
 
         //-------------------------------------------------------------------------------------

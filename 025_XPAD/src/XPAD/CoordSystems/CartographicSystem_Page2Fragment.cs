@@ -9,6 +9,14 @@ namespace XPAD.CoordSystems
 {
     public class CartographicSystem_Page2Fragment : Android.Support.V4.App.Fragment
     {
+        // Positions of this page's captions in the screen's strings, after the four of the
+        // definition page.
+        static class Strings
+        {
+            internal const int OriginLatitude = 4, OriginLongitude = 5, OriginDistance = 6, TargetDistance = 7,
+                ScaleFactor = 8, TargetLatitude = 9, TargetLongitude = 10, TargetLongitudeProjected = 11,
+                TargetLongitudeGeographic = 12;
+        }
 
         CartographicSystemActivity ccAct;
 
@@ -82,13 +90,13 @@ namespace XPAD.CoordSystems
 
             // Every field can be edited only in New mode; in any other mode the values are shown
             // read-only.
-            OriginLatitudeInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.EditMode.New;
-            OriginLongitudeInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.EditMode.New;
-            OriginDistanceInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.EditMode.New;
-            TargetDistanceInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.EditMode.New;
-            ScaleInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.EditMode.New;
-            TargetLatitudeInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.EditMode.New;
-            TargetLongitudeInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.EditMode.New;
+            OriginLatitudeInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.CartographicSystemMode.Edit;
+            OriginLongitudeInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.CartographicSystemMode.Edit;
+            OriginDistanceInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.CartographicSystemMode.Edit;
+            TargetDistanceInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.CartographicSystemMode.Edit;
+            ScaleInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.CartographicSystemMode.Edit;
+            TargetLatitudeInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.CartographicSystemMode.Edit;
+            TargetLongitudeInput.EditComponent.Enabled = ccAct.Mode == CartographicSystemActivity.CartographicSystemMode.Edit;
 
 
             OriginLatitudeInput.EditComponent.LatitudeInput = false;

@@ -105,7 +105,7 @@ namespace XPAD.CoordSystems
 							case 1:
                             // Add
                             var intent = new Intent(this, typeof(CartographicSystemActivity));
-                            intent.PutExtra(PARAM_MODE, (short)CartographicSystemActivity.CartographicSystemActivityMode.Add);
+                            intent.PutExtra(PARAM_MODE, (short)CartographicSystemActivity.CartographicSystemMode.Edit);
                             // Request code 0x001 marks an add; OnActivityResult matches it to
                             // append the returned system.
                             StartActivityForResult(intent, 0x001);
@@ -155,7 +155,7 @@ namespace XPAD.CoordSystems
 				if (resultCode == Result.Ok)
 				{
 					CoordSystem cs = data.GetSerializableExtra(CartographicSystemActivity.PARAM_SYSTEM ) as CoordSystem;   
- 					int originalPosition = data.GetIntExtra(CartographicSystemActivity.PARAM_CS_POSITION_IN_LIST, -1);
+ 					int originalPosition = data.GetIntExtra(CartographicSystemActivity.PARAM_INDEX, -1);
 
 					// The position comes back from the child activity and is checked against the
 					// current list, since the list may have changed while the child was open; -1
@@ -210,7 +210,7 @@ namespace XPAD.CoordSystems
 			adapter.OnItemClick += OnListViewClicked;
 
 			// Prepare the popup menu
-			actionItemPopUpMenu = new PopupMenu(this, PopupMenu.PopupAnchor.LEFT_ABOVE_BELOW);
+			actionItemPopUpMenu = new PopupMenu(this, PopupMenu.PopupAnchor.Left);
 
 
             LoadComboCountries();
@@ -359,7 +359,7 @@ namespace XPAD.CoordSystems
 		private void Edit(CoordSystem cs)
 		{
 			var intent = new Intent(this, typeof(CartographicSystemActivity));
-            intent.PutExtra(CartographicSystemActivity.PARAM_MODE, (short)CartographicSystemActivity.CartographicSystemActivityMode.View);
+            intent.PutExtra(CartographicSystemActivity.PARAM_MODE, (short)CartographicSystemActivity.CartographicSystemMode.Browse);
 			intent.PutExtra(CartographicSystemActivity.PARAM_SYSTEM, cs);
             StartActivity(intent);
 		}
@@ -377,9 +377,9 @@ namespace XPAD.CoordSystems
 					var cs = adapter.GetItem(position) as CoordSystem;
 					var intent = new Intent(this, typeof(CartographicSystemActivity));
 
-					intent.PutExtra(CartographicSystemActivity.PARAM_MODE, (short)CartographicSystemActivity.CartographicSystemActivityMode.Edit);
+					intent.PutExtra(CartographicSystemActivity.PARAM_MODE, (short)CartographicSystemActivity.CartographicSystemMode.Edit);
 					intent.PutExtra(CartographicSystemActivity.PARAM_SYSTEM, cs);
-					intent.PutExtra(CartographicSystemActivity.PARAM_CS_POSITION_IN_LIST, position);
+					intent.PutExtra(CartographicSystemActivity.PARAM_INDEX, position);
 
 					// Request code 0x002 marks an edit in OnActivityResult.
 					StartActivityForResult(intent, 0x002);
@@ -477,7 +477,7 @@ namespace XPAD.CoordSystems
 			if (cs != null) 
 			{
 				// A new popup per tap, so its Tag always holds this row's position.
-				actionItemPopUpMenu = new PopupMenu(this, PopupMenu.PopupAnchor.LEFT_ABOVE_BELOW);
+				actionItemPopUpMenu = new PopupMenu(this, PopupMenu.PopupAnchor.Left);
 
 				if (cs.UserDefined == true)
 				{

@@ -143,7 +143,7 @@ namespace XPAD.CoordSystems
 				{
 					// An OK result without the serializable extra gives null from the "as" cast.
 					// The null check then skips the follow-up step.
-					CoordSystem coordSystem = data.GetSerializableExtra(CartographicSystemActivity.EXTRA_COORD_SYSTEM) as CoordSystem;
+					CoordSystem coordSystem = data.GetSerializableExtra(CartographicSystemActivity.PARAM_SYSTEM) as CoordSystem;
 					if (coordSystem != null) OnBtnSetCartographicItemClicked(coordSystem);
 				}
 			}
@@ -151,7 +151,7 @@ namespace XPAD.CoordSystems
 			{
 				if (resultCode == Result.Ok)
 				{
-					CoordSystem coordSystem = data.GetSerializableExtra(CartographicSystemActivity.EXTRA_COORD_SYSTEM) as CoordSystem;
+					CoordSystem coordSystem = data.GetSerializableExtra(CartographicSystemActivity.PARAM_SYSTEM) as CoordSystem;
 					if (coordSystem != null) OnBtnSetMenuCartographicItemClicked(coordSystem);
 				}
 			}
@@ -717,7 +717,7 @@ namespace XPAD.CoordSystems
 				return;
 			}
 			Intent cartographicSystemIntent = new Intent(this, typeof(CartographicSystemActivity));
-			cartographicSystemIntent.PutExtra(CartographicSystemActivity.EXTRA_CARTOGRAPHIC_MODE, (Int16)CartographicSystemMode.New);
+			cartographicSystemIntent.PutExtra(CartographicSystemActivity.PARAM_MODE, (Int16)CartographicSystemActivity.CartographicSystemMode.Edit);
 			StartActivityForResult(cartographicSystemIntent, BTN_PARAMETERS_CARTOGRAPHIC_PROC_ID);
 		}
 		#endregion
@@ -726,8 +726,8 @@ namespace XPAD.CoordSystems
 		void OnBtnSetCartographicItemClicked(CoordSystem coordSystem)
 		{
 			Intent cartographicSystemIntent = new Intent(this, typeof(CartographicSystemActivity));
-			Intent intentCartographicMode = cartographicSystemIntent.PutExtra(CartographicSystemActivity.EXTRA_CARTOGRAPHIC_MODE, (Int16)CartographicSystemMode.Edit);
-			cartographicSystemIntent.PutExtra(CartographicSystemActivity.EXTRA_COORD_SYSTEM, coordSystem);
+			Intent intentCartographicMode = cartographicSystemIntent.PutExtra(CartographicSystemActivity.PARAM_MODE, (Int16)CartographicSystemActivity.CartographicSystemMode.Edit);
+			cartographicSystemIntent.PutExtra(CartographicSystemActivity.PARAM_SYSTEM, coordSystem);
 			StartActivityForResult(cartographicSystemIntent, BTN_PARAMETERS_CARTOGRAPHIC_PROC_ID);
 		}
 		#endregion

@@ -161,7 +161,7 @@ namespace XPAD.CoordSystems
                 return;
             }
 
-            if ((requestCode == CartographicSystemActivity.CODE_COORDSYST_EDITOR) && (resultCode == Result.Ok))
+            if ((requestCode == CartographicSystemActivity.RequestSystemEdit) && (resultCode == Result.Ok))
             {
                 this.OpenNextActivity();
                 return;
@@ -328,9 +328,9 @@ namespace XPAD.CoordSystems
                         }
 
                         var cartographicModeActivity = new Intent(this, typeof(CartographicSystemActivity));
-                        cartographicModeActivity.PutExtra(CartographicSystemActivity.PARAM_COORDSYST_EDITOR_SYSTEM, m_Doc.GpsStore.Project)
-                                                .PutExtra(CartographicSystemActivity.PARAM_COORDSYST_EDITOR_VIEWTYPE, (short)CartographicSystemActivity.ViewType.NORMAL);
-                        StartActivityForResult(cartographicModeActivity, CartographicSystemActivity.CODE_COORDSYST_EDITOR);
+                        cartographicModeActivity.PutExtra(CartographicSystemActivity.PARAM_SYSTEM, m_Doc.GpsStore.Project)
+                                                .PutExtra(CartographicSystemActivity.PARAM_MODE, (short)CartographicSystemActivity.CartographicSystemMode.Edit);
+                        StartActivityForResult(cartographicModeActivity, CartographicSystemActivity.RequestSystemEdit);
                         break;
                 }
 

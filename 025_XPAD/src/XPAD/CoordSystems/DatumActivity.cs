@@ -88,7 +88,7 @@ namespace XPAD.CoordSystems
                         case BOTTOMBAR_RIGHT:
                             // Nuovo sistema definito dall'utente
                             intent = new Intent(this, typeof(EditDatumActivity));
-                            intent.PutExtra(PARAM_MODE, (Int16)EditDatumActivity.EditDatumMode.New);
+                            intent.PutExtra(PARAM_MODE, (Int16)EditDatumActivity.EditDatumActivityMode.Edit);
                             StartActivityForResult(intent, REQUEST_NEW);
                             break;
                     }
@@ -265,7 +265,7 @@ namespace XPAD.CoordSystems
             Intent intent;
 
             intent = new Intent(this, typeof(EditDatumActivity));
-            intent.PutExtra(PARAM_MODE, (Int16)EditDatumActivity.EditDatumMode.View);
+            intent.PutExtra(PARAM_MODE, (Int16)EditDatumActivity.EditDatumActivityMode.Browse);
             intent.PutExtra(PARAM_DATUM, usd);
             // View mode opens without a request code because nothing comes back to refresh.
             StartActivity(intent);
@@ -278,7 +278,7 @@ namespace XPAD.CoordSystems
             {
                 MIRITIA.CoordTransf.Datum usd = theAdapter.GetItem(position) as MIRITIA.CoordTransf.Datum;
                 Intent intent = new Intent(this, typeof(EditDatumActivity));
-                intent.PutExtra(PARAM_MODE, (Int16)EditDatumActivity.EditDatumMode.Edit);
+                intent.PutExtra(PARAM_MODE, (Int16)EditDatumActivity.EditDatumActivityMode.Edit);
                 intent.PutExtra(PARAM_DATUM, usd);
                 // Edit mode expects the changed datum back under PARAM_DATUM, handled by
                 // REQUEST_EDIT.

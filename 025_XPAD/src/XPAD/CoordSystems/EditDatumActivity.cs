@@ -88,7 +88,7 @@ namespace XPAD.CoordSystems
             if(Mode == EditDatumActivityMode.Browse)
                 BottomBar.AddButton(BottomBarButton.Edit);
             else
-                BottomBar.AddButton(BottomBarButton.View);
+                BottomBar.AddButton(BottomBarButton.Undo);
             BottomBar.RegisterBarListener(this);
 
             // Default two titles. The check below swaps them for three when the datum already uses

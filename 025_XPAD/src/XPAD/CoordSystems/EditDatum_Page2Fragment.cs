@@ -71,10 +71,10 @@ namespace XPAD.CoordSystems
 
             // Fields are editable only when the activity mode is Implicit2D; in every other mode
             // they only display values.
-            rotXInput.EditComponent.Enabled = (int)activity.Mode == (int)MIRITIA.Core.CoordSystems_Items.Datum.DatumOperations.Implicit2D;
-            rotYInput.EditComponent.Enabled = (int)activity.Mode == (int)MIRITIA.Core.CoordSystems_Items.Datum.DatumOperations.Implicit2D;
-            rotZInput.EditComponent.Enabled = (int)activity.Mode == (int)MIRITIA.Core.CoordSystems_Items.Datum.DatumOperations.Implicit2D;
-            scaleInput.EditComponent.Enabled = (int)activity.Mode == (int)MIRITIA.Core.CoordSystems_Items.Datum.DatumOperations.Implicit2D;
+            rotXInput.EditComponent.Enabled = activity.Mode == EditDatumActivity.EditDatumActivityMode.Edit;
+            rotYInput.EditComponent.Enabled = activity.Mode == EditDatumActivity.EditDatumActivityMode.Edit;
+            rotZInput.EditComponent.Enabled = activity.Mode == EditDatumActivity.EditDatumActivityMode.Edit;
+            scaleInput.EditComponent.Enabled = activity.Mode == EditDatumActivity.EditDatumActivityMode.Edit;
 
             // Must run after the inputs are found and configured, otherwise the stored values
             // would be written into null or unformatted controls.

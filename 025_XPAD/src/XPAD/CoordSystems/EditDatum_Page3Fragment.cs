@@ -58,9 +58,9 @@ namespace XPAD.CoordSystems
 
             // The unit is fixed to metres so the stored values are shown and read in metres
             // whatever unit the app uses elsewhere.
-            rotPointXInput.EditComponent.DistanceType = MIRITIA.Core.DistanceUnits.du_Meters;
-            rotPointYInput.EditComponent.DistanceType = MIRITIA.Core.DistanceUnits.du_Meters;
-            rotPointZInput.EditComponent.DistanceType = MIRITIA.Core.DistanceUnits.du_Meters;
+            rotPointXInput.EditComponent.DistanceType = MIRITIA.Core.DistanceUnits.duMeters;
+            rotPointYInput.EditComponent.DistanceType = MIRITIA.Core.DistanceUnits.duMeters;
+            rotPointZInput.EditComponent.DistanceType = MIRITIA.Core.DistanceUnits.duMeters;
 
             // Three decimals gives millimetre resolution, e.g. 1234.5678 shows as 1234.568.
             rotPointXInput.EditComponent.DecDigits = 3;
@@ -68,9 +68,9 @@ namespace XPAD.CoordSystems
             rotPointZInput.EditComponent.DecDigits = 3;
 
             // Same rule as the rotations page: editable only in Implicit2D mode.
-            rotPointXInput.EditComponent.Enabled = (int)activity.Mode == (int)MIRITIA.Core.CoordSystems_Items.Datum.DatumOperations.Implicit2D;
-            rotPointYInput.EditComponent.Enabled = (int)activity.Mode == (int)MIRITIA.Core.CoordSystems_Items.Datum.DatumOperations.Implicit2D;
-            rotPointZInput.EditComponent.Enabled = (int)activity.Mode == (int)MIRITIA.Core.CoordSystems_Items.Datum.DatumOperations.Implicit2D;
+            rotPointXInput.EditComponent.Enabled = activity.Mode == EditDatumActivity.EditDatumActivityMode.Edit;
+            rotPointYInput.EditComponent.Enabled = activity.Mode == EditDatumActivity.EditDatumActivityMode.Edit;
+            rotPointZInput.EditComponent.Enabled = activity.Mode == EditDatumActivity.EditDatumActivityMode.Edit;
 
             Set_Component_Value();
 

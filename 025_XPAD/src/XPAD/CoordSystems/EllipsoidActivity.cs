@@ -108,6 +108,10 @@ namespace XPAD.CoordSystems
 		const short DoView = 1;
 		const short DoDelete = 100;
 		const short DoEdit = 101;
+		// Request codes of the ellipsoid editor opened for a new, a viewed and an edited ellipsoid.
+		const int NewEllipsoidRequest = 1;
+		const int ViewEllipsoidRequest = 2;
+		const int EditEllipsoidRequest = 3;
 
 		string[] mStrings;
 
@@ -157,7 +161,7 @@ namespace XPAD.CoordSystems
 							break;
 						case DoView:
 							Intent intent = new Intent(this, typeof(EditEllipsoidActivity));
-							intent.PutExtra(EditEllipsoidActivity.PARAM_MODE, (short)EditEllipsoidActivity.EllipsoidActivityMode.View);
+							intent.PutExtra(EditEllipsoidActivity.PARAM_MODE, (short)EditEllipsoidActivity.EditEllipsoidActivityMode.Browse);
 							StartActivityForResult(intent, ViewEllipsoidRequest);
 							break;
 					}
@@ -204,10 +208,10 @@ namespace XPAD.CoordSystems
 			AppBar.Title = mStrings[0];
 
 			// BOTTOM BAR
-			BottomBar.AddButton(new BottomBarButton("EllipsoidActivityList_btnExit", Resource.Drawable.ic_exit_to_app_gray_48dp));
+			BottomBar.AddButton(Resource.Drawable.ic_exit_to_app_gray_48dp);
 			// These two buttons match the Browse layout that FillToolBars builds, since the screen
 			// starts in Browse.
-			BottomBar.AddButton(new BottomBarButton("EllipsoidActivityList_btnEdit", Resource.Drawable.ic_mode_edit_gray_48dp));
+			BottomBar.AddButton(Resource.Drawable.ic_mode_edit_gray_48dp);
 			BottomBar.RegisterBarListener(this);
 
 			// ITEMS
@@ -256,14 +260,14 @@ namespace XPAD.CoordSystems
 
 			if (mMode == EllipsoidActivityMode.Browse)
 			{
-				BottomBar.AddButton(new BottomBarButton("EllipsoidActivityList_btnExit", Resource.Drawable.ic_exit_to_app_gray_48dp));
-				BottomBar.AddButton(new BottomBarButton("EllipsoidActivityList_btnEdit", Resource.Drawable.ic_mode_edit_gray_48dp));
+				BottomBar.AddButton(Resource.Drawable.ic_exit_to_app_gray_48dp);
+				BottomBar.AddButton(Resource.Drawable.ic_mode_edit_gray_48dp);
 			}
 			else
 			{
-				BottomBar.AddButton(new BottomBarButton("EllipsoidActivityList_btnCopy", Resource.Drawable.ic_library_add_gray_48dp));
-				BottomBar.AddButton(new BottomBarButton("EllipsoidActivityList_btnView", Resource.Drawable.ic_find_in_page_gray_48dp));
-				BottomBar.AddButton(new BottomBarButton("EllipsoidActivityList_btnSearch", Resource.Drawable.ic_search_gray_48dp));
+				BottomBar.AddButton(Resource.Drawable.ic_library_add_gray_48dp);
+				BottomBar.AddButton(Resource.Drawable.ic_find_in_page_gray_48dp);
+				BottomBar.AddButton(Resource.Drawable.ic_search_gray_48dp);
 			}
 		}
 
@@ -316,7 +320,7 @@ namespace XPAD.CoordSystems
 		private void DoViewEllipsoid(Ellipsoid item)
 		{
 			Intent intent = new Intent(this, typeof(EditEllipsoidActivity));
-			intent.PutExtra(EditEllipsoidActivity.PARAM_MODE, (short)EditEllipsoidActivity.EllipsoidActivityMode.View);
+			intent.PutExtra(EditEllipsoidActivity.PARAM_MODE, (short)EditEllipsoidActivity.EditEllipsoidActivityMode.Browse);
 			intent.PutExtra(EditEllipsoidActivity.PARAM_ELLIPSOID, item);
 			StartActivity(intent);
 		}
@@ -330,7 +334,7 @@ namespace XPAD.CoordSystems
 					Ellipsoid eFile = mAdapter.GetItem(pos) as Ellipsoid;
 
 					Intent intent = new Intent(this, typeof(EditEllipsoidActivity));
-					intent.PutExtra(EditEllipsoidActivity.PARAM_MODE, (short)EditEllipsoidActivity.EllipsoidActivityMode.Edit);
+					intent.PutExtra(EditEllipsoidActivity.PARAM_MODE, (short)EditEllipsoidActivity.EditEllipsoidActivityMode.Edit);
 					intent.PutExtra(EditEllipsoidActivity.PARAM_ELLIPSOID, eFile);
 					StartActivityForResult(intent, EditEllipsoidRequest);
 				}

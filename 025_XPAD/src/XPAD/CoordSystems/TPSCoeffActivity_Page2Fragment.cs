@@ -1,3 +1,4 @@
+using Resources2 = Surveying;
 using System;
 
 using Android.App;

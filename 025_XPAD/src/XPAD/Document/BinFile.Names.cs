@@ -15,5 +15,10 @@ namespace Surveying
         public long RecordCode { get { return RecordOffset; } }
         public ushort RecordFields { get { return RecordFlags; } }
         public uint RecordLine { get { return RecordChecksum; } }
+
+        /// <summary>The position of a record never stored (a failed append gives no more); the
+        /// checksum a standard record is appended with.</summary>
+        public const long POS_NULL = -1;
+        public const uint MIN_STD_REC = 0;
     }
 }

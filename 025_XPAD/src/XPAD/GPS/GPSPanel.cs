@@ -11,6 +11,7 @@ namespace XPAD.GPS
 	using MIRITIA.Collaborative;
     using MIRITIA.Instruments.GPS;
 	using XPAD.Instruments;
+	using Resource = XPAD.Resource;
 
 	/// <summary>
 	/// GPS panel

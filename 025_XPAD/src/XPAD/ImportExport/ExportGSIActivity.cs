@@ -139,7 +139,7 @@ namespace XPAD.ImportExport
         void InizializeForm()
         {
             AppBar.Title = CellLabels[2];
-            BottomBar.AddButton(BottomBarButton.Close);
+            BottomBar.AddButton(BottomBarButton.Cancel);
             BottomBar.AddButton(BottomBarButton.OK);
             BottomBar.AddButton(BottomBarButton.Space);
             BottomBar.RegisterBarListener(this);

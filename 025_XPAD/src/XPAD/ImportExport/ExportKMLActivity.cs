@@ -64,9 +64,9 @@ namespace XPAD.ImportExport
 
           //Define Toolbars properties
           AppBar.Title = fLanguageStrings[ResourceIds.GetInt(8100)];
-          BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_Exit, fLanguageStrings[ResourceIds.GetInt(8104)]));
-          BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_Export, fLanguageStrings[ResourceIds.GetInt(8108)]));
-          BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_Help, MIRITIA.LanguageManager.LanguageStrings.BarHelp));
+          BottomBar.AddButtonWithImage(Resource.Drawable.ic_Exit, fLanguageStrings[ResourceIds.GetInt(8104)]);
+          BottomBar.AddButtonWithImage(Resource.Drawable.ic_Export, fLanguageStrings[ResourceIds.GetInt(8108)]);
+          BottomBar.AddButtonWithImage(Resource.Drawable.ic_Help, MIRITIA.LanguageManager.LanguageStrings.BarHelp);
 
           BottomBar.RegisterBarListener(this);
 

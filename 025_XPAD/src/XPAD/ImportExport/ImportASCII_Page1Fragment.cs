@@ -504,6 +504,67 @@ namespace XPAD.ImportExport
         }
 
         /// <summary>
+        /// Loads the scheme picked at position (as SaveSchemeData in ImportASCIIActivity stored it)
+        /// into the screen's values and controls. The entry after the schemes (a new scheme) and a
+        /// scheme that cannot be read leave them as they are.
+        /// </summary>
+        private void FillCtrlWithSchema(int position)
+        {
+            if (activity.HasSwitchOption || position < 0 || position >= schemaList.Count)
+                return;
+            char sep;
+            int headRow;
+            string extension;
+            bool invertSign, overwrite;
+            short dec1, dec2, dec3, dec4, dec5, format;
+            if (!activity.ImportExporter.LoadSchemeData(activity.DataMode, (string)schemaList[position], out sep, out headRow, out extension,
+                    out invertSign, out overwrite, activity.ColumnMappings, activity.IsImport, out dec1, out dec2, out dec3, out dec4, out dec5, out format))
+                return;
+            activity.Delimiter = sep;
+            activity.SchemeOption = headRow;
+            activity.SchemeName = extension;
+            activity.IncludeFirstRow = invertSign;
+            activity.HasHeaderRow = overwrite;
+            activity.SelectedFormatIndex = format;
+            trimSwitch.SwitchComponent.Checked = invertSign;
+            quoteSwitch.SwitchComponent.Checked = overwrite;
+            if (widthInput != null)
+                widthInput.EditComponent.Value = headRow;
+            if (format >= 0 && format < encodingList.Count)
+                headerCombo.ComboComponent.SetSelection(format);
+            // The separator's position, as saveUpdatedData turns a position into a separator.
+            if (sep == (char)ResourceIds.GetInt(198815))
+                cur_delimiter_pos = 0;
+            else if (sep == (char)ResourceIds.GetInt(198823))
+                cur_delimiter_pos = ResourceIds.GetInt(198819);
+            else if (sep == (char)ResourceIds.GetInt(198831))
+                cur_delimiter_pos = ResourceIds.GetInt(198827);
+            else if (sep == (char)ResourceIds.GetInt(198839))
+                cur_delimiter_pos = ResourceIds.GetInt(198835);
+            else
+            {
+                cur_delimiter_pos = ResourceIds.GetInt(198795);
+                customValueInput.EditComponent.Text = sep.ToString();
+            }
+            encodingCombo.ComboComponent.SetSelection(cur_delimiter_pos);
+            if (!activity.IsImport)
+            {
+                // Decimal counts of -1 are those the scheme does not set; the combos keep theirs.
+                activity.MappingIndex1 = dec1 >= 0 ? dec1 : activity.MappingIndex1;
+                activity.MappingIndex2 = dec2 >= 0 ? dec2 : activity.MappingIndex2;
+                activity.MappingIndex3 = dec3 >= 0 ? dec3 : activity.MappingIndex3;
+                activity.MappingIndex4 = dec4 >= 0 ? dec4 : activity.MappingIndex4;
+                activity.MappingIndex5 = dec5 >= 0 ? dec5 : activity.MappingIndex5;
+                delimiterInput.EditComponent.Text = extension;
+                thousandsCombo.ComboComponent.SetSelection(activity.MappingIndex1);
+                decimalCombo.ComboComponent.SetSelection(activity.MappingIndex2);
+                dateOrderCombo.ComboComponent.SetSelection(activity.MappingIndex3);
+                timeFormatCombo.ComboComponent.SetSelection(activity.MappingIndex4);
+                dateFormatCombo.ComboComponent.SetSelection(activity.MappingIndex5);
+            }
+        }
+
+        /// <summary>
         /// Checks the name against the scheme list as last loaded, so the answer follows the data
         /// type chosen most recently.
         /// </summary>

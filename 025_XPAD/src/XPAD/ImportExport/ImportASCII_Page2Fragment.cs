@@ -74,7 +74,7 @@ namespace XPAD.ImportExport
 		//**********************************************************************
 		public void FillData()
 		{
-			mypnlStileAcquisizione.Caption = Activity.TabTitles[(int)TImportASCII_Specs.profileMap];
+			mypnlStileAcquisizione.Caption = Activity.TabTitles[ImportASCIIActivity.FieldsPageIndex];
 			mydlaPunti.ClearSelection();
 			Activity.BottomBar.SetButtonVisibility(Resource.Id.btn2Punti, ViewStates.Gone);
 			Activity.BottomBar.SetButtonVisibility(Resource.Id.btnTutti, ViewStates.Visible);

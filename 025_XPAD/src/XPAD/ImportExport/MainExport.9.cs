@@ -68,7 +68,7 @@ namespace XPAD.ImportExport
             System.Collections.Generic.List<QuickAction> items = new System.Collections.Generic.List<QuickAction>();
             items.Add(new QuickAction(messages[0], 0));
             items.Add(new QuickAction(messages[1], 1));
-            Dialogs.DialogMenuList(this, "", items, false, true, this.Resources.GetDimensionPixelSize(MIRITIA.Components.UI.Resource.Dimension.DialogMenuListMinWidth), StartExportTask);
+            Dialogs.DialogMenuList(this, "", items, false, true, this.Resources.GetDimensionPixelSize(Resource.Dimension.DialogMenuListMinWidth), StartExportTask);
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace XPAD.ImportExport
             items.Add(new QuickAction(messages[1], 1));
             // Unlike ShowExportMenu, this menu has a title and hands the chosen index to
             // StartExport.
-            Dialogs.DialogMenuList(this, StringTable.GetString2(59163), items, false, true, this.Resources.GetDimensionPixelSize(MIRITIA.Components.UI.Resource.Dimension.DialogMenuListMinWidth), StartExport);
+            Dialogs.DialogMenuList(this, StringTable.GetString2(59163), items, false, true, this.Resources.GetDimensionPixelSize(Resource.Dimension.DialogMenuListMinWidth), StartExport);
         }
         #endregion
 

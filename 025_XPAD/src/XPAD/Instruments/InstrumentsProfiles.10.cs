@@ -365,17 +365,17 @@ namespace XPAD.Instruments
                             // PoleLength, NReflector, ReflectorDist, CalcTolerance that the writer
                             // below produces. Older poles with only four attributes get
                             // CalcTolerance appended.
-                            el.Attributes[1].Value = pAss.PoleLength.ToString(Common.EP);
+                            el.Attributes[1].Value = pAss.PoleLength.ToString(Common.nfs.nfi);
                             el.Attributes[2].Value = pAss.NReflector.ToString();
-                            el.Attributes[3].Value = pAss.ReflectorDist.ToString(Common.EP);
+                            el.Attributes[3].Value = pAss.ReflectorDist.ToString(Common.nfs.nfi);
                             if (el.Attributes.Count > 4)
                             {
-                                el.Attributes[4].Value = pAss.CalcTolerance.ToString(Common.EP);
+                                el.Attributes[4].Value = pAss.CalcTolerance.ToString(Common.nfs.nfi);
                             }
                             else
                             {
                                 attr = doc.CreateAttribute("CalcTolerance");
-                                attr.Value = pAss.CalcTolerance.ToString(Common.EP);
+                                attr.Value = pAss.CalcTolerance.ToString(Common.nfs.nfi);
                                 el.Attributes.Append(attr);
                             }
                             i++;
@@ -400,7 +400,7 @@ namespace XPAD.Instruments
 
 
                         attr = doc.CreateAttribute("PoleLength");
-                        attr.Value = p.PoleLength.ToString(Common.EP);
+                        attr.Value = p.PoleLength.ToString(Common.nfs.nfi);
                         el.Attributes.Append(attr);
 
                         attr = doc.CreateAttribute("NReflector");
@@ -408,11 +408,11 @@ namespace XPAD.Instruments
                         el.Attributes.Append(attr);
 
                         attr = doc.CreateAttribute("ReflectorDist");
-                        attr.Value = p.ReflectorDist.ToString(Common.EP);
+                        attr.Value = p.ReflectorDist.ToString(Common.nfs.nfi);
                         el.Attributes.Append(attr);
 
                         attr = doc.CreateAttribute("CalcTolerance");
-                        attr.Value = p.CalcTolerance.ToString(Common.EP);
+                        attr.Value = p.CalcTolerance.ToString(Common.nfs.nfi);
                         el.Attributes.Append(attr);
 
                         elem.AppendChild(el);

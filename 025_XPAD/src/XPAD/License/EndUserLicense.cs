@@ -52,9 +52,9 @@ namespace XPAD.License
             }
             AppBar.Title = lstrResources[0];
             AppBar.SetDefaultAppIcon(Resource.Drawable.icon, false);
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.home, iToolBarButtonSize));
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.apply, iToolBarButtonSize));
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.network_information, iToolBarButtonSize, lstrResources[4]));
+            BottomBar.AddButton(Resource.Drawable.home);
+            BottomBar.AddButton(Resource.Drawable.apply);
+            BottomBar.AddButtonWithImage(Resource.Drawable.network_information, lstrResources[4]);
 
             BottomBar.RegisterBarListener(this);
 			// Index 0 is English and index 1 Italian; ComboLanguageChange and the default

@@ -203,7 +203,7 @@ namespace XPAD.Roads
                             // selection below follows the edited item to its new sorted position.
                             SuperElevationPage.SortSuperelevations(ref i);
                             SuperElevationPage.ElevationAdapter.NotifyDataSetChanged();
-                            SuperElevationPage.ElevationAdapter.SetSelectedItem(i, true);
+                            SuperElevationPage.ElevationAdapter.SetItemChecked(i, true);
                             SuperElevationPage.UpdateViewVisibility();
                         }
                     }
@@ -218,7 +218,7 @@ namespace XPAD.Roads
                     {
                         SuperElevationPage.SortSuperelevations(ref i);
                         SuperElevationPage.ElevationAdapter.NotifyDataSetChanged();
-                        SuperElevationPage.ElevationAdapter.SetSelectedItem(i, true);
+                        SuperElevationPage.ElevationAdapter.SetItemChecked(i, true);
                         SuperElevationPage.UpdateViewVisibility();
                     }
                 }
@@ -234,7 +234,7 @@ namespace XPAD.Roads
                         {
                             TemplatePage.SortPositions(ref i);
                             TemplatePage.PositionAdapter.NotifyDataSetChanged();
-                            TemplatePage.PositionAdapter.SetSelectedItem(i, true);
+                            TemplatePage.PositionAdapter.SetItemChecked(i, true);
                             TemplatePage.UpdateVisibility();
                         }
                     }
@@ -249,7 +249,7 @@ namespace XPAD.Roads
                     {
                         TemplatePage.SortPositions(ref i);
                         TemplatePage.PositionAdapter.NotifyDataSetChanged();
-                        TemplatePage.PositionAdapter.SetSelectedItem(i, true);
+                        TemplatePage.PositionAdapter.SetItemChecked(i, true);
                         TemplatePage.UpdateVisibility();
                     }
                 }
@@ -265,7 +265,7 @@ namespace XPAD.Roads
                         {
                             WideningPage.SortWidenings(ref i);
                             WideningPage.adapter.NotifyDataSetChanged();
-                            WideningPage.adapter.SetSelectedItem(i, true);
+                            WideningPage.adapter.SetItemSelected(i, true);
                             WideningPage.UpdateEmptyState();
                         }
                     }
@@ -280,7 +280,7 @@ namespace XPAD.Roads
                     {
                         WideningPage.SortWidenings(ref i);
                         WideningPage.adapter.NotifyDataSetChanged();
-                        WideningPage.adapter.SetSelectedItem(i, true);
+                        WideningPage.adapter.SetItemSelected(i, true);
                         WideningPage.UpdateEmptyState();
                     }
                 }
@@ -294,7 +294,7 @@ namespace XPAD.Roads
                     if (m_Axis.PolylinesReference.Count > 0)
                     {
                         RoadEdgePage.Adapter.NotifyDataSetChanged();
-                        RoadEdgePage.Adapter.SetSelectedItem(0, false);
+                        RoadEdgePage.Adapter.SetItemSelected(0, false);
                         RoadEdgePage.UpdateEmptyState();
                     }
                 }
@@ -309,7 +309,7 @@ namespace XPAD.Roads
         }
         void Set_Tab()
         {
-            if ((WAxis.AxisTypeConstants)m_Axis.AxisType == WAxis.AxisTypeConstants.AT_Axis)
+            if (m_Axis.AxisType == TAxisType.Generic)
             {
                 // Eight titles, one per TAB_ constant from 0 to 7; the pager's page count is
                 // TabTitles.Length, so the order here must match the TAB_ values.
@@ -361,7 +361,7 @@ namespace XPAD.Roads
                 Drawing.ZoomAll(true);
                 if (m_Axis.HorizontalAlignment.Count > 0)
                 {
-                    HalFragment.alignmentAdapter.SetSelectedItem(0, false);
+                    HalFragment.alignmentAdapter.SetItemSelected(0, false);
                     HalFragment.ZoomToSelected();
                 }
             }
@@ -373,7 +373,7 @@ namespace XPAD.Roads
                 Drawing.ZoomAll(true);
                 if (m_Axis.VerticalAlignment.Count > 0)
                 {
-                    ValFragment.alignmentAdapter.SetSelectedItem(0, false);
+                    ValFragment.alignmentAdapter.SetItemChecked(0, false);
                     ValFragment.ZoomToSelected();
                 }
             }
@@ -385,7 +385,7 @@ namespace XPAD.Roads
                 Drawing.ZoomAll(true);
                 // This guard checks the vertical alignment count, not the number of cross
                 // sections, before selecting item 0.
-                if (m_Axis.VerticalAlignment.Count > 0) CrossSectionView.SectionAdapter.SetSelectedItem(0, false);
+                if (m_Axis.VerticalAlignment.Count > 0) CrossSectionView.SectionAdapter.SetItemChecked(0, false);
 
             }
             else if (iPage == TAB_TEMPLATE)
@@ -395,7 +395,7 @@ namespace XPAD.Roads
                 BottomBar.SetButtonVisibility(ToolBar.BUTTON_ACCEPT, ViewStates.Gone);
                 if (m_Axis.TemplatePositions.Count > 0)
                 {
-                    TemplatePage.PositionAdapter.SetSelectedItem(0, false);
+                    TemplatePage.PositionAdapter.SetItemChecked(0, false);
                     TemplatePage.ZoomToAll();
                 }
             }
@@ -406,7 +406,7 @@ namespace XPAD.Roads
                 BottomBar.SetButtonVisibility(ToolBar.BUTTON_ACCEPT, ViewStates.Gone);
                 if (m_Axis.Superelevations.Count > 0)
                 {
-                    SuperElevationPage.ElevationAdapter.SetSelectedItem(0, false);
+                    SuperElevationPage.ElevationAdapter.SetItemChecked(0, false);
                     SuperElevationPage.ZoomToFit();
                 }
             }
@@ -417,7 +417,7 @@ namespace XPAD.Roads
                 BottomBar.SetButtonVisibility(ToolBar.BUTTON_ACCEPT, ViewStates.Gone);
                 if (m_Axis.Widenings.Count > 0)
                 {
-                    WideningPage.adapter.SetSelectedItem(0, false);
+                    WideningPage.adapter.SetItemSelected(0, false);
                     WideningPage.ZoomToFit();
                 }
             }
@@ -425,7 +425,7 @@ namespace XPAD.Roads
             {
                 BottomBar.SetButtonVisibility(ToolBar.BUTTON_OPTIONS, ViewStates.Gone);
                 BottomBar.SetButtonVisibility(ToolBar.BUTTON_ACCEPT, ViewStates.Gone);
-                if (m_Axis.PolylinesReference.Count > 0) RoadEdgePage.Adapter.SetSelectedItem(0, false);
+                if (m_Axis.PolylinesReference.Count > 0) RoadEdgePage.Adapter.SetItemSelected(0, false);
                 Drawing.ZoomAll(true);
             }
             else if (iPage == TAB_NAME)
@@ -482,14 +482,14 @@ namespace XPAD.Roads
                         {
                             case TAB_TEMPLATE:
                                 Intent intentTemplate = new Intent(this, typeof(dlgAxisTemplate));
-                                intentTemplate.PutExtra("_templatePosition", TemplatePage.PositionAdapter.GetSelectedItemIndex());
+                                intentTemplate.PutExtra("_templatePosition", TemplatePage.PositionAdapter.FindFirstChecked());
                                 intentTemplate.PutExtra("_axisIndex", AxisIndex);
                                 intentTemplate.PutExtra("InitSection", false);
                                 StartActivityForResult(intentTemplate, REQUEST_TEMPLATE_OPION);
                                 break;
                             case TAB_SUPERELEVATIONS:
                                 Intent intentSuperelevation = new Intent(this, typeof(dlgSuperElevation));
-                                intentSuperelevation.PutExtra("_SuperelevationIndex", SuperElevationPage.ElevationAdapter.GetSelectedItemIndex());
+                                intentSuperelevation.PutExtra("_SuperelevationIndex", SuperElevationPage.ElevationAdapter.FindFirstChecked());
                                 intentSuperelevation.PutExtra("_axisIndex", AxisIndex);
                                 intentSuperelevation.PutExtra("InitSection", false);
                                 StartActivityForResult(intentSuperelevation, REQUEST_SUPERELEVATION_OPION);
@@ -497,7 +497,7 @@ namespace XPAD.Roads
                             case TAB_WIDENINGS:
 
                                 Intent intentWidening = new Intent(this, typeof(dlgWidening));
-                                intentWidening.PutExtra("_WideningIndex", WideningPage.adapter.GetSelectedItemIndex());
+                                intentWidening.PutExtra("_WideningIndex", WideningPage.adapter.FirstSelectedPosition());
                                 intentWidening.PutExtra("_axisIndex", AxisIndex);
                                 intentWidening.PutExtra("InitSection", false);
                                 StartActivityForResult(intentWidening, REQUEST_WIDENING_OPION);
@@ -520,7 +520,7 @@ namespace XPAD.Roads
             // The start point is read from the E and N fields in the order the sheet uses: with
             // CoordOrderXY, E is X and N is Y, otherwise they are swapped.
             MIRITIA.Core.XYPoint p1;
-            if (m_doc.LineStore.m_DocSheet.CoordOrderXY)
+            if (m_doc.LineStore.Coordinates.CoordOrderXY)
             {
                 p1.X = ((DoubleEdit)NameFragment.m_edtE.EditComponent).Value;
                 p1.Y = ((DoubleEdit)NameFragment.m_edtN.EditComponent).Value;
@@ -547,7 +547,7 @@ namespace XPAD.Roads
             m_Axis.StartPoint = p1;
             // Save runs before UpdateHAL/UpdateVAL, so the stored record gets the new label, start
             // station and start point while the alignments are rebuilt afterwards.
-            m_Axis.Save(m_doc.m_connection);
+            m_Axis.Save(m_doc.Database);
 
             if (recalcAxis)
             {
@@ -586,10 +586,10 @@ namespace XPAD.Roads
                     {
                         // The cross section is taken by the selected index in the section list;
                         // nothing is drawn when there is no selection.
-                        if (CrossSectionView.SectionAdapter.GetSelectedItemIndex() >= 0)
+                        if (CrossSectionView.SectionAdapter.FindFirstChecked() >= 0)
                         {
                             Drawing.RatioXY = 1;
-                            TCrossSection xs = m_Axis.CrossSections[CrossSectionView.SectionAdapter.GetSelectedItemIndex()];
+                            TCrossSection xs = m_Axis.CrossSections[CrossSectionView.SectionAdapter.FindFirstChecked()];
                             xs.DrawXSecView(Drawing, null, false);
                         }
                     }
@@ -602,15 +602,15 @@ namespace XPAD.Roads
                         // one template it is drawn twice.
                         for (int i = 0; i < m_SectionTemplateList.Count; i++)
                         {
-                            if (TemplatePage.PositionAdapter.GetSelectedItemIndex() >= 0)
+                            if (TemplatePage.PositionAdapter.FindFirstChecked() >= 0)
                                 {
-                                    if (m_SectionTemplateList[i].Name == TemplatePage.PositionAdapter[TemplatePage.PositionAdapter.GetSelectedItemIndex()].TemplateLeft)
+                                    if (m_SectionTemplateList[i].Name == TemplatePage.PositionAdapter[TemplatePage.PositionAdapter.FindFirstChecked()].TemplateLeft)
                                     {
-                                        m_SectionTemplateList[i].Draw(m_doc, Drawing, DrawingMode.drwMode_Null, null, 1);
+                                        m_SectionTemplateList[i].Draw(m_doc, Drawing, DrawingMode.cdmNormal, null, 1);
                                     }
-                                    if (m_SectionTemplateList[i].Name == TemplatePage.PositionAdapter[TemplatePage.PositionAdapter.GetSelectedItemIndex()].TemplateRight)
+                                    if (m_SectionTemplateList[i].Name == TemplatePage.PositionAdapter[TemplatePage.PositionAdapter.FindFirstChecked()].TemplateRight)
                                     {
-                                        m_SectionTemplateList[i].Draw(m_doc, Drawing, DrawingMode.drwMode_Null, null, 0);
+                                        m_SectionTemplateList[i].Draw(m_doc, Drawing, DrawingMode.cdmNormal, null, 0);
                                     }
                                 }
                         }
@@ -620,9 +620,9 @@ namespace XPAD.Roads
                         ArrayList colSections = new ArrayList();
 
                         Drawing.RatioXY = 1;
-                        if (SuperElevationPage.ElevationAdapter.GetSelectedItemIndex() > -1)
+                        if (SuperElevationPage.ElevationAdapter.FindFirstChecked() > -1)
                         {
-                            m_Axis.RegenSuperelevations(Drawing, colSections, m_Axis.Superelevations[SuperElevationPage.ElevationAdapter.GetSelectedItemIndex()]);
+                            m_Axis.RegenSuperelevations(Drawing, colSections, m_Axis.Superelevations[SuperElevationPage.ElevationAdapter.FindFirstChecked()]);
                         }
                     }
                     else if (iCurrentTemplate == TAB_WIDENINGS)
@@ -630,15 +630,15 @@ namespace XPAD.Roads
                         ArrayList colSections = new ArrayList();
 
                         Drawing.RatioXY = 1;
-                        if (WideningPage.adapter.GetSelectedItemIndex() > -1)
+                        if (WideningPage.adapter.FirstSelectedPosition() > -1)
                         {
-                            m_Axis.RegenWidenings(Drawing, colSections, m_Axis.Widenings[WideningPage.adapter.GetSelectedItemIndex()]);
+                            m_Axis.RegenWidenings(Drawing, colSections, m_Axis.Widenings[WideningPage.adapter.FirstSelectedPosition()]);
                         }
                     }
                     else if (iCurrentTemplate == TAB_ROADEDGES)
                     {
                         Drawing.RatioXY = 1;
-                        int i = RoadEdgePage.Adapter.GetSelectedItemIndex();
+                        int i = RoadEdgePage.Adapter.FirstSelectedPosition();
                         if (i >= 0)
                         {
                             // The road edge reference holds a polyline id that is looked up among

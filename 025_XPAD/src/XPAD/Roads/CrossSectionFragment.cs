@@ -62,8 +62,8 @@ namespace XPAD.Roads
                 if (this.selectedItem == e.Position)
                     ShowPopupMenu(e.View, e.Position);
                 else this.selectedItem = e.Position;
-                this.SectionAdapter.SetItemChecked(e.Position);
-                ParentActivity.Drawing.ZoomAll();
+                this.SectionAdapter.SetItemChecked(e.Position, true);
+                ParentActivity.Drawing.ZoomAll(true);
             };
 
             this.TitleLabel = (TextView)this.view.FindViewById(Resource.Id.cross_section_guide_overview_title);
@@ -72,7 +72,7 @@ namespace XPAD.Roads
             // Preselects the first row only when the list is non-empty.
             if (ParentActivity.m_Axis.CrossSections.Count > 0)
                 this.SectionAdapter.SetItemChecked(0, false);
-            ParentActivity.Drawing.ZoomAll();
+            ParentActivity.Drawing.ZoomAll(true);
 
             return view;
         }
@@ -94,7 +94,7 @@ namespace XPAD.Roads
 
         internal void ZoomToAll()
         {
-            ParentActivity.Drawing.ZoomAll();
+            ParentActivity.Drawing.ZoomAll(true);
         }
 
         public void UpdateList()

@@ -43,7 +43,7 @@ namespace XPAD.Roads
             // The adapter is built over the axis's own HorizontalAlignment collection.
             // UpdateVisibility reads that collection's count, so the list and the visibility check
             // both depend on it.
-            alignmentAdapter = new HorizontalAlignmentAdapter(ParentActivity, ParentActivity, ParentActivity.hist.DefAxis, ParentActivity.m_Axis.HorizontalAlignment);
+            alignmentAdapter = new HorizontalAlignmentAdapter(ParentActivity, ParentActivity, Resource.Layout.RoadManagerAxis_Page2Row, ParentActivity.m_Axis.HorizontalAlignment);
             alignmentList.Adapter = alignmentAdapter;
             alignmentList.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(onListItemClick);
 
@@ -80,7 +80,7 @@ namespace XPAD.Roads
 
         private void onListItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
-            alignmentAdapter.SetItemSelected(e.Position);
+            alignmentAdapter.SetItemSelected(e.Position, true);
             ZoomToSelected();
         }
 

@@ -146,7 +146,7 @@ namespace XPAD.Roads
                 _position = Convert.ToInt32(_params[0].ToString());
                 // _position comes from a tap or 0; an empty list makes this indexer throw, which
                 // the catch turns into false.
-                TAxis Axis = HostActivity.m_doc.Alignment.FindAxis(HostActivity.m_Axis.PolylinesReference[_position].IDPolyline);
+                TAxis Axis = HostActivity.m_doc.Axis.FindAxis(HostActivity.m_Axis.PolylinesReference[_position].IDPolyline);
 
                 if (Axis != null)
                 {
@@ -266,7 +266,7 @@ namespace XPAD.Roads
 
                         // The database record goes first, then the in-memory list, so a throw from
                         // Delete leaves the list intact.
-                        _prf.Delete(HostActivity.m_doc.DocDB);
+                        _prf.Delete(HostActivity.m_doc.Database);
                         HostActivity.m_Axis.PolylinesReference.Remove(_prf);
 
                         // Deleting the last row moves the selection to the new last row; with 3

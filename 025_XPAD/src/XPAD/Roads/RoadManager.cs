@@ -378,9 +378,9 @@ namespace XPAD.Roads
             {
                 // CAD selection returns its polylines on the shared document. Only the first one
                 // is imported (see doImportSelectedPolyline).
-                if (this.Document.adbLines.lstSelectedPolylines != null)
+                if (this.Document.Drawing.SelectedEntities != null)
                 {
-                    if (this.Document.adbLines.lstSelectedPolylines.Count >= 1)
+                    if (this.Document.Drawing.SelectedEntities.Count >= 1)
                     {
                         Java.Lang.String[] param = new Java.Lang.String[1];
                         // The string "False" is passed, so these polylines are imported as
@@ -389,7 +389,7 @@ namespace XPAD.Roads
 
                         new WaitingDialogTask(
                             this,
-                            this.Document.adbLines.lstSelectedPolylines.Count.ToString() + " " +
+                            this.Document.Drawing.SelectedEntities.Count.ToString() + " " +
                             this.strings[c.STRING_POINTS_ADDED],
                             this.strings[c.STRING_IMPORTING_BUT_CANT_CANCEL] + c.ELLIPSES,
                             new WaitingDialogTaskMainProc(doImportSelectedPolyline),
@@ -400,9 +400,9 @@ namespace XPAD.Roads
             }
             else if ((requestCode == MainActivity.INTENT_XML_IMPORT_MULTIPLE_PRE_SELECT_POLYLINE) && resultCode == Result.Ok)
             {
-                if (this.Document.adbLines.lstSelectedPolylines != null)
+                if (this.Document.Drawing.SelectedEntities != null)
                 {
-                    if (this.Document.adbLines.lstSelectedPolylines.Count >= 1)
+                    if (this.Document.Drawing.SelectedEntities.Count >= 1)
                     {
 
                         Java.Lang.String[] param = new Java.Lang.String[1];
@@ -410,7 +410,7 @@ namespace XPAD.Roads
 
                         new WaitingDialogTask(
                             this,
-                            this.Document.adbLines.lstSelectedPolylines.Count.ToString() + " " +
+                            this.Document.Drawing.SelectedEntities.Count.ToString() + " " +
                             this.strings[c.STRING_POINTS_ADDED],
                             this.strings[c.STRING_IMPORTING_BUT_CANT_CANCEL] + c.ELLIPSES,
                             new WaitingDialogTaskMainProc(doImportSelectedPolyline),
@@ -1015,11 +1015,11 @@ namespace XPAD.Roads
                 // Reads back the "True"/"False" string set by the caller.
                 bool _importAxisAsPolyline = System.Convert.ToBoolean(_params[0].ToString());
 
-                TAxis _newAxis = this.Document.Axis.ImportAxisFromPLine((PolylineEntity)this.Document.adbLines.lstSelectedPolylines[0], _importAxisAsPolyline);
+                TAxis _newAxis = this.Document.Axis.ImportAxisFromPLine((PolylineEntity)this.Document.Drawing.SelectedEntities[0], _importAxisAsPolyline);
 
                 // The selection is cleared so a later request does not import the same polyline
                 // again.
-                this.Document.adbLines.lstSelectedPolylines.Clear();
+                this.Document.Drawing.SelectedEntities.Clear();
 
                 return true;
             }

@@ -153,7 +153,7 @@ namespace XPAD.Roads
 							{
 								if (refpoly.Axis == null || refpoly.Axis.Loaded == false)
 								{
-									TAxis axis = OwnerDocument.XPADDocument.FindAxis(refpoly.IDPolyline);
+									TAxis axis = OwnerDocument.Axis.FindAxis(refpoly.IDPolyline);
 									// Only generic axes not loaded yet are loaded, so two axes
 									// that reference each other do not reload each other.
 									if (axis != null && axis.AxisType == TAxisType.Generic && !axis.Loaded)
@@ -715,7 +715,7 @@ namespace XPAD.Roads
 
 				// Each element is written back as its start point, station and azimuth are chained
 				// from the previous element's end.
-				velement.Save(OwnerDocument.axisDB);
+				velement.Save(OwnerDocument.Database);
 
 				startpoint = velement.EndPoint;
 				lastazimuth += velement.Deviation;
@@ -734,7 +734,7 @@ namespace XPAD.Roads
 				// station, using each element's length.
 				lastelement.StartPoint.X = stationini;
 				lastelement.EndPoint.X = stationini + lastelement.Length;
-				lastelement.Save(OwnerDocument.axisDB);
+				lastelement.Save(OwnerDocument.Database);
 				stationini += lastelement.Length;
 			}
 		}

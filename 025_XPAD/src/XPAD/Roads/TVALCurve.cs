@@ -184,7 +184,7 @@ namespace XPAD.Roads
         
         public override string GetLabel()
         {
-            return StringTable.GetString2(9160) + MainActivity.AppActivity.Document.DocumentSettings.FormattaMisura(Radius);
+            return StringTable.GetString2(9160) + MainActivity.AppActivity.Document.DocumentSettings.FormatDistance(Radius);
         }
 
         /// <summary>

@@ -83,7 +83,7 @@ namespace XPAD.Roads
 
         public override string GetLabel()
         {
-            return StringTable.GetString2(9155) + MainActivity.AppActivity.Document.DocumentSettings.FormattaMisura(Length);
+            return StringTable.GetString2(9155) + MainActivity.AppActivity.Document.DocumentSettings.FormatDistance(Length);
         }
 
         /// <summary>

@@ -115,7 +115,7 @@ namespace XPAD.Roads
 
         public override string GetLabel()
         {
-            return StringTable.GetString2(9155) + MainActivity.AppActivity.Document.DocumentSettings.SmartLength(Length);
+            return StringTable.GetString2(9155) + MainActivity.AppActivity.Document.DocumentSettings.FormatDistance(Length);
         }
 
         public override bool Station2Elevation(double dStation, out double dElev)

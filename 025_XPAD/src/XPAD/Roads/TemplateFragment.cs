@@ -55,7 +55,7 @@ namespace XPAD.Roads
                 if (this.selectedItem == e.Position)
                     ShowPopupMenu(e.View, e.Position);
                 else this.selectedItem = e.Position;
-                this.PositionAdapter.SetItemChecked(e.Position);
+                this.PositionAdapter.SetItemChecked(e.Position, true);
                 ZoomToAll();
             };
 
@@ -67,7 +67,7 @@ namespace XPAD.Roads
             // Called even when the list is empty; UpdateVisibility has hidden the list in that
             // case.
             this.PositionAdapter.SetItemChecked(0, false);
-            ParentActivity.Drawing.ZoomAll();
+            ParentActivity.Drawing.ZoomAll(true);
 
             return view;
         }
@@ -133,7 +133,7 @@ namespace XPAD.Roads
 
         internal void ZoomToAll()
         {
-            ParentActivity.Drawing.ZoomAll();
+            ParentActivity.Drawing.ZoomAll(true);
         }
 
         public void UpdateList()
@@ -234,7 +234,7 @@ namespace XPAD.Roads
                     // selected.
                     ActionPopup.Tag = pos;
 
-                    ParentActivity.Drawing.ZoomAll();
+                    ParentActivity.Drawing.ZoomAll(true);
                     PositionAdapter.NotifyDataSetChanged();
                     UpdateVisibility();
                 }

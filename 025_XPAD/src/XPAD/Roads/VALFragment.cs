@@ -38,7 +38,7 @@ namespace XPAD.Roads
             alignmentList = (ListView)view.FindViewById(Resource.Id.listViewAxisVal);
             // The adapter is built over the axis's VerticalAlignment collection, the same
             // collection UpdateVisibility counts.
-            alignmentAdapter = new ElementAdapter(ParentActivity, ParentActivity, ParentActivity.hist.DefAxis, ParentActivity.m_Axis.VerticalAlignment);
+            alignmentAdapter = new ElementAdapter(ParentActivity, ParentActivity, Resource.Layout.RoadManagerAxis_Page2Row, ParentActivity.m_Axis.VerticalAlignment);
             alignmentList.Adapter = alignmentAdapter;
             alignmentList.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(onListItemClick);
 
@@ -74,7 +74,7 @@ namespace XPAD.Roads
 
         private void onListItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
-            alignmentAdapter.SetItemChecked(e.Position);
+            alignmentAdapter.SetItemChecked(e.Position, true);
             ZoomToSelected();
         }
 

@@ -109,7 +109,7 @@ namespace XPAD.Roads
 
 			// AxisIndex comes from the intent and indexes the document's section list directly. It
 			// is also sent back to the stakeout screens.
-			m_Axis = ( TAxis ) m_doc.m_CrossSectionVect[AxisIndex];
+			m_Axis = ( TAxis ) m_doc.Axis[AxisIndex];
 			layerTitle = FindViewById<TextView> ( ResourceIds.GetInt ( 23124 ) );
 			layerTitle.Text = LocalizedStrings[ResourceIds.GetInt ( 23128 )];
 

@@ -52,7 +52,7 @@ namespace XPAD.Roads
 
             // The axis index comes from the DataExchange key, not PARAM_AXIS_INDEX, and must be
             // valid in the document's axis list.
-            m_Axis = (TAxis)m_doc.m_axes[m_axisIndex];
+            m_Axis = (TAxis)m_doc.Axis[m_axisIndex];
             m_intervalPanel = FindViewById<PanelDistanceInput>(Resource.Id.panelInterval);
             m_steps = FindViewById<PanelIntegerInput>(Resource.Id.panelIntervalSteps);
             m_panelInterval = FindViewById<PanelDistanceInput>(Resource.Id.panelStakedInterval);

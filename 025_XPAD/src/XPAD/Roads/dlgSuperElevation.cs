@@ -94,7 +94,7 @@ namespace XPAD.Roads
 			fProject = MainActivity.AppActivity.Document;
 			// The road index defaults to 0 when absent, so a caller that omits it edits the first
 			// alignment; an index outside Alignments fails here.
-			alignment = (TAxis)fProject.Alignments[roadIndex];
+			alignment = (TAxis)fProject.Axis[roadIndex];
 
 			// Obtenemos los paneles
 			fPanelStation = FindViewById<PanelStationInput>(Resource.Id.panelStation);
@@ -228,7 +228,7 @@ namespace XPAD.Roads
 				tmp.ValueLeft = fPanelValueLeft.EditComponent.Value;
 				tmp.ValueRight = fPanelValueRight.EditComponent.Value;
 				tmp.Station = fPanelStation.EditComponent.Value;
-				tmp.Save(fProject.MainDBConnection);
+				tmp.Save(fProject.Database);
 
 			}
 			else
@@ -240,7 +240,7 @@ namespace XPAD.Roads
 				tmp.ValueLeft = fPanelValueLeft.EditComponent.Value;
 				tmp.ValueRight = fPanelValueRight.EditComponent.Value;
 				tmp.Station = fPanelStation.EditComponent.Value;
-				tmp.Save(fProject.MainDBConnection);
+				tmp.Save(fProject.Database);
 				alignment.Superelevations.Add(tmp);
 
 				// A new entry is always appended, so its index is the last slot; this is the index

@@ -308,7 +308,7 @@ namespace XPAD.Roads
             if ((int)dialogState == 0)
             {
                 cadView.RatioXY = ResourceIds.GetInt(31808);
-                appSession.ZoomAll(cadView);
+                cadView.ZoomAll(true);
             }
             else if ((int)dialogState == ResourceIds.GetInt(31812))
             {

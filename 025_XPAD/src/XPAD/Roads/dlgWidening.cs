@@ -80,7 +80,7 @@ namespace XPAD.Roads
                 FProject = MainActivity.AppActivity.Document;
                 // The road index from the intent selects the axis, and every later read and write
                 // goes through it; the entry at that index must be a TAxis or the cast throws.
-                axis = (TAxis)FProject.Roads[WideningRoadIndex];
+                axis = (TAxis)FProject.Axis[WideningRoadIndex];
 
 
                 FPanelStation = FindViewById<PanelStationInput>(ResourceIds.GetInt(32744));

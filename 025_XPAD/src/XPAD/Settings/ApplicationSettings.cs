@@ -116,7 +116,7 @@ namespace XPAD.Settings
            // Enums are stored as their integer values and cast back without a range check.
            // Renumbering TPSPrismType or the other stored enums would change the meaning of values
            // already saved.
-           this.PrismType1 = (TPSPrismType)prefs.GetInt("PrismType1", (Int32)TPSPrismType.TPSPRISM_ROUNDMINI);
+           this.PrismType1 = (TPSPrismType)prefs.GetInt("PrismType1", (Int32)TPSPrismType.MiniPrism);
            this.PrismType2 = (TPSPrismType)prefs.GetInt("PrismType2", (Int32)TPSPrismType.RoundPrism);
            this.PrismType3 = (TPSPrismType)prefs.GetInt("PrismType3", (Int32)TPSPrismType.MiniPrism);
 
@@ -411,7 +411,7 @@ namespace XPAD.Settings
         {
             get
             {
-                if (DateFormat == (int)DateFormatType.DateFormat2)
+                if (DateFormat == (int)DateFormatType.DateFormat1)
                 {
                     return "dd/MM/yyyy [HH:mm:ss]";
                 }

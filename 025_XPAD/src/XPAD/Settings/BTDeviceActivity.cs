@@ -21,6 +21,10 @@ namespace XPAD.Settings {
 		public const string PARAM_DEVICE_PIN = "_pin";
 
 		public const string PARAM_DEVICE_INDEX = "_index";
+
+		/// <summary>The first position of the Bluetooth manager's device list, and the index it reads when none comes back.</summary>
+		public const int VALID_POSITION = 0;
+		public const int INVALID_POSITION = -1;
         
 
         PanelTextInput txtDevName, txtPIN;

@@ -73,9 +73,9 @@ namespace XPAD.Settings
             // Defaults to true when the caller passes no extra.
             confirmConnection = this.Intent.GetBooleanExtra(PARAM_USE_BTLRSLOT, true);
             this.AppBar.Title = Strings[4];
-            this.BottomBar.AddButton(new BottomBarButton(Resource.Drawable.btn_cancel_static_dialog, Strings[5]));
-            this.BottomBar.AddButton(new BottomBarButton(Resource.Drawable.reset, Strings[34]));
-            this.BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ok_static_dialog, Strings[0]));
+            this.BottomBar.AddButtonWithImage(Resource.Drawable.btn_cancel_static_dialog, Strings[5]);
+            this.BottomBar.AddButtonWithImage(Resource.Drawable.reset, Strings[34]);
+            this.BottomBar.AddButtonWithImage(Resource.Drawable.ok_static_dialog, Strings[0]);
             BottomBar.RegisterBarListener(this);
 
 

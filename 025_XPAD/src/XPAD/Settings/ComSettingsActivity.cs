@@ -110,7 +110,7 @@ namespace XPAD.Settings
             //Añadimos los botones de la barra inferior
             BottomBar.AddButton(BottomBarButton.Cancel);
             BottomBar.AddButton(BottomBarButton.OK);
-            BottomBar.AddButton(BottomBarButton.List);
+            BottomBar.AddButton(BottomBarButton.Option);
             BottomBar.RegisterBarListener(this);
 
             //Establecemos los valores del componente de entrada de datos

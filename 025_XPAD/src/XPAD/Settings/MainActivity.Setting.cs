@@ -122,7 +122,7 @@ namespace XPAD.Settings
             MainActivity.AppActivity.Document.GpsSettings.ScanningSettings.ScanPanelControl = panelSwitchInputControlPanel.SwitchComponent.Checked;
             // Settings are saved before the dialog is shown, so answering No keeps the new radius
             // and leaves existing circles unchanged.
-            MainActivity.AppActivity.Document.GpsSettings.Save(MainActivity.AppActivity.Document.ProjectPath);
+            MainActivity.AppActivity.Document.GpsSettings.Save(MainActivity.AppActivity.Document.Session);
 
 
             // No dialog is shown when the radius is unchanged or when there is no drawing data, so
@@ -160,7 +160,7 @@ namespace XPAD.Settings
                             es.Radius = panelDistanceInput4.EditComponent.Value;
                             // Each resized circle is saved on its own to the project path, and
                             // unmatched entities are not rewritten.
-                            es.Save(MainActivity.AppActivity.Document.ProjectPath);
+                            es.Save(MainActivity.AppActivity.Document.Session);
                         }
                     }
                 }

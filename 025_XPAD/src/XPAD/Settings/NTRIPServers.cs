@@ -75,10 +75,10 @@ namespace XPAD.Settings
 
 			AppBar.Title = strings [AppResource.SETTINGS_NTRIPSETTINGS];
 
-			BottomBar.AddButton (new BottomBarButton (strings[AppResource.COMMON_BACK], Resource.Drawable.back, AppResource.COMMON_BACK));
-			BottomBar.AddButton (new BottomBarButton (strings[AppResource.COMMON_MENU], Resource.Drawable.meatballs, AppResource.COMMON_MENU));
-			BottomBar.AddButton (new BottomBarButton (strings[AppResource.COMMON_DELETE], Resource.Drawable.icn_delete, AppResource.COMMON_DELETE));
-			BottomBar.AddButton (new BottomBarButton (strings[AppResource.COMMON_ADD], Resource.Drawable.icn_add, AppResource.COMMON_ADD));
+			BottomBar.AddButtonWithImage (Resource.Drawable.back, strings[AppResource.COMMON_BACK]);
+			BottomBar.AddButtonWithImage (Resource.Drawable.meatballs, strings[AppResource.COMMON_MENU]);
+			BottomBar.AddButtonWithImage (Resource.Drawable.icn_delete, strings[AppResource.COMMON_DELETE]);
+			BottomBar.AddButtonWithImage (Resource.Drawable.icn_add, strings[AppResource.COMMON_ADD]);
 			BottomBar.RegisterBarListener (this); 								
 			// Delete starts hidden; ConfigureViews shows it once the list is loaded and has at
 			// least one profile.

@@ -262,7 +262,7 @@ namespace XPAD.Settings
 				}
 			} else if (requestCode == RequestBtManager) {
 				if ((data != null) && (data.Extras != null)) {
-					BtDeviceChanged = data.GetBooleanExtra ("_not_connected", false);
+					BtDeviceChanged = data.GetBooleanExtra (BTManagerActivity.PARAM_BTMANAGER_CHANGED, false);
 					if (BtDeviceChanged) {
 						DevicePage.FillBTDevice ();
 					}
@@ -529,11 +529,11 @@ namespace XPAD.Settings
 				}
 
 				if (profile.IDInstrument == InstrumentsProfiles.ID_GPS_NMEA_SIMULATION) {
-					profile.ComSettings.PortType = PortType._SIMULATION;
+					profile.ComSettings.PortType = PortType.File;
 				} else if (profile.IDInstrument == InstrumentsProfiles.ID_GPS_NMEA_GPSHW) {
-					profile.ComSettings.PortType = PortType._ANDROID;
+					profile.ComSettings.PortType = PortType.GPSHardware;
 				} else {
-					profile.ComSettings.PortType = PortType._BT;
+					profile.ComSettings.PortType = PortType.BlueTooth;
 					profile.ComSettings.BTDevice = DevicePage.DeviceName;
 					profile.ComSettings.BTAddress = DevicePage.Address;
 				}

@@ -142,7 +142,7 @@ namespace XPAD.Settings
             // PARAM_DEVICE_SET is true; a cancel leaves BTDeviceSelected unchanged.
             if (data != null && data.Extras != null)
             {
-               BTDeviceSelected = data.GetBooleanExtra(BTManagerActivity.PARAM_DEVICE_SET, false);
+               BTDeviceSelected = data.GetBooleanExtra(BTManagerActivity.PARAM_BTMANAGER_CHANGED, false);
                if (BTDeviceSelected)
                {
 
@@ -409,9 +409,9 @@ namespace XPAD.Settings
             // Only the BLE model gets PortType.Bluetooth_BLE; every other instrument uses classic
             // Bluetooth.
             if (InstrumentId == XPAD.Instruments.InstrumentsProfiles.ID_LASERDISTO_ALRINOR_DISTO_BLE)
-               profile.ComSettings.PortType = PortType.Bluetooth_BLE;
+               profile.ComSettings.PortType = PortType.BlueToothLE;
             else
-               profile.ComSettings.PortType = PortType.Bluetooth;
+               profile.ComSettings.PortType = PortType.BlueTooth;
             profile.ComSettings.BTDevice = DeviceFragment.DeviceName;
             profile.ComSettings.BTAddress = DeviceFragment.Address;
             ((InstrumentProfileLaserDisto)profile).LaserDistoSettings.Height = ((DoubleEdit)this.ParamFragment.edtHLaser.EditComponent).Value;           

@@ -23,6 +23,12 @@ namespace XPAD.Settings {
 		public const string PARAM_PROFILE_INDEX = "_index";
 		public const string PARAM_PROFILE_OBJ = "_profile";
 
+		/// <summary>Positions of the pages' captions: the instrument name in TabTitles, the others in Strings.</summary>
+		internal enum CaptionsName { aInstrumentName = 0, device = 2, aCommunPortType = 6, mounting = 10 }
+
+		/// <summary>Positions of the device page's communication list (Bluetooth, serial/USB, camera), as CommunicationType reads them.</summary>
+		internal enum NewInstrumentCommunType { BLUETOOTH = 0, SERIALPORT = 1, CAMERA = 2 }
+
 		internal const short PageProfileIndex = 0;
 		internal const short PageDeviceIndex = 1;
 		internal const short PageParamIndex = 2;
@@ -263,7 +269,7 @@ namespace XPAD.Settings {
 				// The simulation instrument always overrides the communication type chosen on the
 				// device page, so a simulated profile never carries a real port type.
 				if (objInstrumentProfile.IDInstrument == XPAD.Instruments.InstrumentsProfiles.ID_ESOUNDER_SIMULATION) {
-					objInstrumentProfile.ComSettings.PortType = PortType.Simulation;
+					objInstrumentProfile.ComSettings.PortType = PortType.File;
 				}
 				objInstrumentProfile.ComSettings.BTDevice = DevicePage.DeviceName;
 				objInstrumentProfile.ComSettings.BTAddress = DevicePage.Address;

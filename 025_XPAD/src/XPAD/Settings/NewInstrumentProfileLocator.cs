@@ -104,7 +104,7 @@ namespace XPAD.Settings
             // extras. The device page is refilled only when that screen reports a new device.
             if (requestCode == BtManagerRequestCode) {
                 if (data != null && data.Extras != null){
-                    BtDeviceSelected = data.GetBooleanExtra(BTManagerActivity.PARAM_ISNEW,BTManagerActivity.PARAM_DEFAULT_ISNEW);
+                    BtDeviceSelected = data.GetBooleanExtra(BTManagerActivity.PARAM_BTMANAGER_CHANGED,false);
                     if(BtDeviceSelected){
                         DevicePageFragment.FillBTDevice();
                     }

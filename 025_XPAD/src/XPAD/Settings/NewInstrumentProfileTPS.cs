@@ -117,7 +117,7 @@ namespace XPAD.Settings
                         break;
                     case 1: //Bt_Manager
                         var btm = new Intent(this, typeof(BTManagerActivity));
-                        if (IsBluetooth) btm.PutExtra(ComponentConstants.PARAM_BT_TEMP, true);
+                        if (IsBluetooth) btm.PutExtra(BTManagerActivity.PARAM_USE_BTLRSLOT, true);
                         // BluetoothRequestCode and DeviceRequestCode are never assigned here, so
                         // both keep their default value. The request code alone therefore never
                         // tells the Bluetooth manager result apart from the device result;
@@ -159,7 +159,7 @@ namespace XPAD.Settings
                         // The device fragment is refreshed only when the manager reports a
                         // selection. Cancelling or returning with no extras leaves the current
                         // device in place.
-                        BtDeviceSelected = data.GetBooleanExtra(ComponentConstants.PARAM_BT_RETURN_FLAG, false);
+                        BtDeviceSelected = data.GetBooleanExtra(BTManagerActivity.PARAM_BTMANAGER_CHANGED, false);
 
                         if (BtDeviceSelected)
                         {
@@ -196,10 +196,10 @@ namespace XPAD.Settings
             }
 
             //Button bar        
-            this.BottomBar.AddButton(new CancelBarButton());
-            this.BottomBar.AddButton(new BluethootCustomBarButton(this));
-            this.BottomBar.AddButton(new NextBarButton());
-            this.BottomBar.AddButton(new FinishBarButton());
+            this.BottomBar.AddButton(BottomBarButton.Cancel);
+            this.BottomBar.AddButton(Resource.Drawable.Bluetooth);
+            this.BottomBar.AddButton(BottomBarButton.Next);
+            this.BottomBar.AddButton(BottomBarButton.OK);
             // The button positions are Cancel 0, Bluetooth 1, Next 2 and Finish 3. They match the
             // position switch in OnBarItemClicked, so the order in which buttons are added
             // matters.

@@ -67,8 +67,8 @@ namespace XPAD.Settings
          index = Intent.GetIntExtra(PARAM_NTRIP_INDEX, -1);
          profile = Intent.GetIntExtra(PARAM_PROFILE_ID, InstrumentsProfiles.ID_GPS_GENERIC_GNSS);
          BottomBar.AddButton (BottomBarButton.OK);
-         BottomBar.AddButton (BottomBarButton.Separator);
-         BottomBar.AddButton (BottomBarButton.VariantButton);
+         BottomBar.AddButton (BottomBarButton.Space);
+         BottomBar.AddButton (BottomBarButton.Save);
          BottomBar.RegisterBarListener(this);
          inputName           = FindViewById<PanelTextInput>(Resource.Id.input_server_name);	  inputName.Caption          = strings[0];
          inputNetMode        = FindViewById<PanelComboInput>(Resource.Id.input_server_netmode);	inputNetMode.Caption       = strings[1];

@@ -165,9 +165,9 @@ namespace XPAD.Settings
 
 			if (bFirst) {
 				// Any port type other than Bluetooth or serial port maps to the camera entry.
-				if (((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.PortType == MIRITIA.Communication.PortType.BLUETOOTH) {
+				if (((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.PortType == MIRITIA.Communication.PortType.BlueTooth) {
 					communicationType = (int)NewInstrumentProfileESounder.NewInstrumentCommunType.BLUETOOTH;
-				} else if (((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.PortType == MIRITIA.Communication.PortType.SERIALPORT) {
+				} else if (((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.PortType == MIRITIA.Communication.PortType.Serial) {
 					communicationType = (int)NewInstrumentProfileESounder.NewInstrumentCommunType.SERIALPORT;
 				} else {
 					communicationType = (int)NewInstrumentProfileESounder.NewInstrumentCommunType.CAMERA;
@@ -202,10 +202,10 @@ namespace XPAD.Settings
 			Intent intent = new Intent (Activity, typeof(ComSettingsActivity));
 			// Passes the profile's current serial parameters so the settings screen opens with
 			// them; ApplyComSettingsResult writes the returned values back.
-			intent.PutExtra (Instruments.Commun.BaudRate, ((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.BaudRate);
-			intent.PutExtra (Instruments.Commun.Parity, ((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.Parity);
-			intent.PutExtra (Instruments.Commun.DataBits, ((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.DataBits);
-			intent.PutExtra (Instruments.Commun.StopBits, ((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.StopBits);
+			intent.PutExtra (ComSettingsActivity.PARAM_COM_SETTINGS_BAUDRATE, ((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.BaudRate);
+			intent.PutExtra (ComSettingsActivity.PARAM_COM_SETTINGS_PARITY, ((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.Parity);
+			intent.PutExtra (ComSettingsActivity.PARAM_COM_SETTINGS_DATABITS, ((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.DataBits);
+			intent.PutExtra (ComSettingsActivity.PARAM_COM_SETTINGS_STOPBITS, ((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.StopBits);
 			activity.StartActivityForResult (intent, activity.DeviceRequestCode);
 		}
 
@@ -217,10 +217,10 @@ namespace XPAD.Settings
 		/// </summary>
 		internal void ApplyComSettingsResult (Intent data)
 		{
-			((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.BaudRate = data.GetIntExtra (Instruments.Commun.BaudRate, 0);
-			((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.Parity = data.GetShortExtra (Instruments.Commun.Parity, 0);
-			((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.DataBits = data.GetShortExtra (Instruments.Commun.DataBits, 0);
-			((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.StopBits = data.GetShortExtra (Instruments.Commun.StopBits, 0);
+			((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.BaudRate = data.GetIntExtra (ComSettingsActivity.PARAM_COM_SETTINGS_BAUDRATE, 0);
+			((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.Parity = data.GetShortExtra (ComSettingsActivity.PARAM_COM_SETTINGS_PARITY, 0);
+			((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.DataBits = data.GetShortExtra (ComSettingsActivity.PARAM_COM_SETTINGS_DATABITS, 0);
+			((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)activity.Profile).ComSettings.StopBits = data.GetShortExtra (ComSettingsActivity.PARAM_COM_SETTINGS_STOPBITS, 0);
 		}
 
 
@@ -260,17 +260,17 @@ namespace XPAD.Settings
 				if (MIRITIA.Communication.USBPort.AllowUSBConnection) {
 					if (cbCommType.ComboComponent.SelectedItemPosition >= 0) {
 						if (cbCommType.ComboComponent.SelectedItemPosition == 1) {
-							return PortType.USB;
+							return PortType.Usb_Serial;
 						} else if (cbCommType.ComboComponent.SelectedItemPosition == 2) { 
-							return PortType.CAMERA;
+							return PortType.Usb_Bluetooth;
 						} else {
-							return PortType.BLUETOOTH;
+							return PortType.BlueTooth;
 						}
 					} else {  
-						return PortType.BLUETOOTH;
+						return PortType.BlueTooth;
 					}
 				} else {
-					return PortType.BLUETOOTH;
+					return PortType.BlueTooth;
 				}
 			}
 		}

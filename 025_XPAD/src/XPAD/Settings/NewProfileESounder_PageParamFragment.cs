@@ -56,7 +56,7 @@ namespace XPAD.Settings
 
 			edtDepth = view.FindViewById<PanelAzimuthInput>(Resource.Id.edtDepth);
 			edtDepth.Caption = activity.Strings[(int)NewInstrumentProfileESounder.CaptionsName.mounting];
-			edtDepth.EditComponent.AngleDirection=AngleDirection._0to360;
+			edtDepth.EditComponent.AngleDirection=AngleDirection.adNorthClockwise;
 			edtDepth.EditComponent.AngleType = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.AngleType;
 			edtDepth.EditComponent.DecDigits= (int)MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.PositionDecimals;
 			// Reloads from the profile on every view creation, so an edit kept only by OnPause is

@@ -164,7 +164,7 @@ namespace XPAD.Settings{
 			// A filter flag is added only when the page is in Bluetooth mode. The chosen device
 			// comes back through BluetoothRequestCode.
 			if (this.newInstrumentProfileTPS.IsBluetooth == true) { 
-				Intent intent0 = intent.PutExtra(MIRITIA.ResString.BtFilterType, true);
+				Intent intent0 = intent.PutExtra(BTManagerActivity.PARAM_USE_BTLRSLOT, true);
 			}
 			((Activity)this.Activity).StartActivityForResult(intent, this.newInstrumentProfileTPS.BluetoothRequestCode);
 			
@@ -264,9 +264,9 @@ namespace XPAD.Settings{
 		/// </summary>
 		public void FillCommunicationType(){
 			if (isFirstInit) {
-				if ((int)this.newInstrumentProfileTPS.Profile.ComSettings.PortType == (int)PortType.USB_DEVICE) {
+				if ((int)this.newInstrumentProfileTPS.Profile.ComSettings.PortType == (int)PortType.Usb_Serial) {
 					mInitConnectionType = 0;
-				} else if ((int)this.newInstrumentProfileTPS.Profile.ComSettings.PortType == (int)PortType.BLUETOOTH_DEVICE) {
+				} else if ((int)this.newInstrumentProfileTPS.Profile.ComSettings.PortType == (int)PortType.BlueTooth) {
 					mInitConnectionType = 1;
 				} else { 
 					if (this.newInstrumentProfileTPS.IsBluetooth) { 
@@ -293,10 +293,10 @@ namespace XPAD.Settings{
 			// The current serial parameters are passed in so the settings screen opens with the
 			// profile's values. The result comes back through DeviceRequestCode to
 			// ReadComSettingsResult.
-			Intent intent0 = intent.PutExtra(ResString.BtBaudRate, this.newInstrumentProfileTPS.Profile.ComSettings.BaudRate);
-			Intent intent1 = intent.PutExtra(ResString.BtParity, this.newInstrumentProfileTPS.Profile.ComSettings.Parity);
-			Intent intent2 = intent.PutExtra(ResString.BtDataBits, this.newInstrumentProfileTPS.Profile.ComSettings.DataBits);
-			Intent intent3 = intent.PutExtra(ResString.BtStopBits, this.newInstrumentProfileTPS.Profile.ComSettings.StopBits);
+			Intent intent0 = intent.PutExtra(ComSettingsActivity.PARAM_COM_SETTINGS_BAUDRATE, this.newInstrumentProfileTPS.Profile.ComSettings.BaudRate);
+			Intent intent1 = intent.PutExtra(ComSettingsActivity.PARAM_COM_SETTINGS_PARITY, this.newInstrumentProfileTPS.Profile.ComSettings.Parity);
+			Intent intent2 = intent.PutExtra(ComSettingsActivity.PARAM_COM_SETTINGS_DATABITS, this.newInstrumentProfileTPS.Profile.ComSettings.DataBits);
+			Intent intent3 = intent.PutExtra(ComSettingsActivity.PARAM_COM_SETTINGS_STOPBITS, this.newInstrumentProfileTPS.Profile.ComSettings.StopBits);
 			((Activity)this.newInstrumentProfileTPS).StartActivityForResult(intent, this.newInstrumentProfileTPS.DeviceRequestCode);
 		}
 		
@@ -307,10 +307,10 @@ namespace XPAD.Settings{
 		/// </summary>
 		internal void ReadComSettingsResult(Intent data)
 		{
-			this.newInstrumentProfileTPS.Profile.ComSettings.BaudRate = data.GetIntExtra(ResString.BtBaudRate, 115200);
-			this.newInstrumentProfileTPS.Profile.ComSettings.Parity = data.GetShortExtra(ResString.BtParity, 0);
-			this.newInstrumentProfileTPS.Profile.ComSettings.DataBits = data.GetShortExtra(ResString.BtDataBits, 8);
-			this.newInstrumentProfileTPS.Profile.ComSettings.StopBits = data.GetShortExtra(ResString.BtStopBits, 0);			
+			this.newInstrumentProfileTPS.Profile.ComSettings.BaudRate = data.GetIntExtra(ComSettingsActivity.PARAM_COM_SETTINGS_BAUDRATE, 115200);
+			this.newInstrumentProfileTPS.Profile.ComSettings.Parity = data.GetShortExtra(ComSettingsActivity.PARAM_COM_SETTINGS_PARITY, 0);
+			this.newInstrumentProfileTPS.Profile.ComSettings.DataBits = data.GetShortExtra(ComSettingsActivity.PARAM_COM_SETTINGS_DATABITS, 8);
+			this.newInstrumentProfileTPS.Profile.ComSettings.StopBits = data.GetShortExtra(ComSettingsActivity.PARAM_COM_SETTINGS_STOPBITS, 0);			
 		}
 		
 		public string DeviceName {
@@ -342,15 +342,15 @@ namespace XPAD.Settings{
 				if (MIRITIA.Communication.USBPort.AllowUSBConnection) {
 					if (conectionType.ComboComponent.SelectedItemPosition >= 0 && panelUpdateFreq.ComboComponent.SelectedItemPosition < arrayStringUpdateUnits.Count) {
 						if (conectionType.ComboComponent.SelectedItemPosition == 0) {
-							return PortType.USB_DEVICE;
+							return PortType.Usb_Serial;
 						} else if (conectionType.ComboComponent.SelectedItemPosition == 1) {
-							return PortType.BLUETOOTH_DEVICE;
+							return PortType.BlueTooth;
 						} else {
-							return PortType.BLUETOOTH_INTERNAL;
+							return PortType.Usb_Bluetooth;
 						}
 					}
 				}
-				return PortType.NONE;
+				return PortType.None;
 
 			}
 		}

@@ -65,7 +65,7 @@ namespace XPAD.Settings
 
             cbBTDevices = view.FindViewById<PanelComboInput>(Resource.Id.cbBTDevices);
             cbBTDevices.Caption = mrc.Strings["DeviceBTDevices"];
-            cbBTDevices.ComboComponent.SetDialogStyle(MIRITIA.Components.UI.TextEdit_BoxStyle.MaterialDesign);
+            cbBTDevices.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
 
             btnBTSettings = view.FindViewById<TextView>(Resource.Id.btnBTSettings);
             btnBTSettings.Text = mrc.Strings["btnBTSettings"];

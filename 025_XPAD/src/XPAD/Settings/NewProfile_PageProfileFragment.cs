@@ -91,7 +91,7 @@ namespace XPAD.Settings
             #region Device Type
             cbType = view.FindViewById<PanelComboInput>(Resource.Id.cbType);
             cbType.Caption = mrc.Strings["DeviceType"];
-            cbType.ComboComponent.SetDialogStyle(MIRITIA.Components.UI.TextEdit_BoxStyle.MaterialDesign);
+            cbType.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
             // Changing type rebuilds the brands, and refreshBrands in turn rebuilds the models, so
             // the whole cascade follows.
             cbType.ComboComponent.ItemSelected += delegate
@@ -103,7 +103,7 @@ namespace XPAD.Settings
             #region Brand
             cbBrand = view.FindViewById<PanelComboInput>(Resource.Id.cbBrand);
             cbBrand.Caption = mrc.Strings["DeviceBrand"];
-            cbBrand.ComboComponent.SetDialogStyle(MIRITIA.Components.UI.TextEdit_BoxStyle.MaterialDesign);
+            cbBrand.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
             cbBrand.ComboComponent.ItemSelected += delegate
             {
                 refreshModels();
@@ -113,7 +113,7 @@ namespace XPAD.Settings
             #region Model
             cbModel = view.FindViewById<PanelComboInput>(Resource.Id.cbModel);
             cbModel.Caption = mrc.Strings["DeviceModel"];
-            cbModel.ComboComponent.SetDialogStyle(MIRITIA.Components.UI.TextEdit_BoxStyle.MaterialDesign);
+            cbModel.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
             #endregion
 
 

@@ -54,9 +54,9 @@ namespace XPAD.Settings {
             m_iIdx = Intent.GetIntExtra(PARAM_PROVIDER_INDEX, -1);
 
             // create bottom toolbar items
-            BottomBar.AddButton(new BottomBarButton(this, Resource.Drawable.tool_bar_item_select_provider, Resource.Drawable.tool_bar_item_norm));
-            BottomBar.AddButton(new BottomBarButton(this, Resource.Drawable.tool_bar_item_cancel, Resource.Drawable.tool_bar_item_norm));
-            BottomBar.AddButton(new BottomBarButton(this, Resource.Drawable.tool_bar_item_accept, Resource.Drawable.tool_bar_item_norm));
+            BottomBar.AddButtonWithImage(Resource.Drawable.tool_bar_item_select_provider);
+            BottomBar.AddButtonWithImage(Resource.Drawable.tool_bar_item_cancel);
+            BottomBar.AddButtonWithImage(Resource.Drawable.tool_bar_item_accept);
             BottomBar.RegisterBarListener(this);
 
             // find text-input fields and initialize them

@@ -80,10 +80,10 @@ namespace XPAD.Settings
 			AppBar.Title = strings[XPADStrings.INDEX_PROVIDERS];
 
 			// Buttons for toolbars
-			BottomBar.AddButton( new BottomBarButton( Resource.Drawable.done, strings[6] ) ); // 0
-			BottomBar.AddButton( new BottomBarButton( Resource.Drawable.menu, strings[7] ) ); // 1
-			BottomBar.AddButton( new BottomBarButton( Resource.Drawable.unselect_basket, strings[2] ) ); // 2
-			BottomBar.AddButton( new BottomBarButton( Resource.Drawable.share, strings[19] ) ); // 3
+			BottomBar.AddButtonWithImage( Resource.Drawable.done, strings[6] ); // 0
+			BottomBar.AddButtonWithImage( Resource.Drawable.menu, strings[7] ); // 1
+			BottomBar.AddButtonWithImage( Resource.Drawable.unselect_basket, strings[2] ); // 2
+			BottomBar.AddButtonWithImage( Resource.Drawable.share, strings[19] ); // 3
 
 			BottomBar.RegisterBarListener( this );
 			// Only Done is made visible here; the menu button follows the list count in

@@ -67,7 +67,7 @@ namespace XPAD.Settings
             // prepara barra botones
             BottomBar.AddButton(BottomBarButton.OK);
             BottomBar.AddButton(BottomBarButton.Cancel);
-            BottomBar.AddButton(BottomBarButton.Clear);
+            BottomBar.AddButton(BottomBarButton.Delete);
             BottomBar.RegisterBarListener(this);
             freqList = this.Intent.GetStringExtra(PARAM_FREQ_LIST);
 

@@ -43,9 +43,9 @@ namespace XPAD.Settings
 			this.AppBar.Title = strings[Resource.String.btmgr_toptitle];
 			
 			//Set up the bottom bar
-			BottomBar.AddButton(new BottomBarButton(this, Resource.Drawable.bottombar_close, Resource.String.close, BottomBarButton.ButtonType.End, Resource.Color.action_bar_text));
-			BottomBar.AddButton(new BottomBarButton(this, Resource.Drawable.bt_new, Resource.String.new_bt_connection, BottomBarButton.ButtonType.Center, Resource.Color.action_bar_text));
-			BottomBar.AddButton(new BottomBarButton(this, Resource.Drawable.bottombar_help, Resource.String.help, BottomBarButton.ButtonType.Start, Resource.Color.action_bar_text));
+			BottomBar.AddButtonWithImage(Resource.Drawable.bottombar_close, GetString(Resource.String.close));
+			BottomBar.AddButtonWithImage(Resource.Drawable.bt_new, GetString(Resource.String.new_bt_connection));
+			BottomBar.AddButtonWithImage(Resource.Drawable.bottombar_help, GetString(Resource.String.help));
 			BottomBar.RegisterBarListener(this);
 			
 			
@@ -126,9 +126,9 @@ namespace XPAD.Settings
 				   // to be out of range and nothing is edited.
 				   _BTManagerDataChanged = true;
 				    
-				   int pos =  data.GetIntExtra("position", BTDeviceActivity.INVALID_POSITION);
-				   string name = data.GetStringExtra("name");
-				   string address = data.GetStringExtra("address");
+				   int pos =  data.GetIntExtra(BTDeviceActivity.PARAM_DEVICE_INDEX, BTDeviceActivity.INVALID_POSITION);
+				   string name = data.GetStringExtra(BTDeviceActivity.PARAM_DEVICE_NAME);
+				   string address = data.GetStringExtra(BTDeviceActivity.PARAM_DEVICE_PIN);
 				   // The position travels out and back through the intent, so it is checked again
 				   // against the current count before use.
 				   if (pos >= BTDeviceActivity.VALID_POSITION)
@@ -235,9 +235,9 @@ namespace XPAD.Settings
 					if (profile != null)
 					{
 						Intent intent = new Intent(this, typeof(BTDeviceActivity));
-						Intent intent1 = intent.PutExtra("position", pos);
-						Intent intent2 = intent.PutExtra("name", profile.FirstValue);
-						Intent intent3 = intent.PutExtra("address", profile.SecondValue);
+						Intent intent1 = intent.PutExtra(BTDeviceActivity.PARAM_DEVICE_INDEX, pos);
+						Intent intent2 = intent.PutExtra(BTDeviceActivity.PARAM_DEVICE_NAME, profile.FirstValue);
+						Intent intent3 = intent.PutExtra(BTDeviceActivity.PARAM_DEVICE_PIN, profile.SecondValue);
 						StartActivityForResult(intent, Resource.Layout.btdevice_layout);
 					}
 				}

@@ -122,8 +122,8 @@ namespace XPAD.Settings
             /// BottomBar
             ///////////////////////////
             TitleBar.Visibility = ViewStates.Gone;
-            BottomBar.AddButton(BottomBarButton.DocumentLoad);
-            BottomBar.AddButton(BottomBarButton.DocumentSaveAs);
+            BottomBar.AddButton(BottomBarButton.Download);
+            BottomBar.AddButton(BottomBarButton.Save);
             BottomBar.AddButton(BottomBarButton.Add);
             BottomBar.AddButton(BottomBarButton.Edit);
             BottomBar.AddButton(BottomBarButton.Delete);
@@ -259,7 +259,7 @@ namespace XPAD.Settings
                 // without extension, then "Settings", joined with no separators. Each part must
                 // already end in a separator for this to form a valid path.
                 var path = string.Concat(new string[]{MainActivity.AppDataFolder, CommandLineInvoker.DataFolder, "Jobs",
-                    Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.Filename), "Settings"});
+                    Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.FileName), "Settings"});
 
                 var intent = new Intent (this, typeof(OpenFileActivity));
                 intent.PutExtra(OpenFileActivity.PARAM_PATH, path);
@@ -277,7 +277,7 @@ namespace XPAD.Settings
             else if (buttonID == Resource.Id.m_document_saveas)
             {
                 var path = string.Concat(new string[]{MainActivity.AppDataFolder, CommandLineInvoker.DataFolder, "Jobs",
-                    Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.Filename), "Settings"});
+                    Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.FileName), "Settings"});
 
                 var intent = new Intent (this, typeof(SaveFileActivity));
                 intent.PutExtra(SaveFileActivity.PARAM_PATH, path);

@@ -61,7 +61,7 @@ namespace XPAD.Settings
 			string[] enNe = new string[2] { parent.Strings[4], parent.Strings[5] };
 			cmbOrderXY = (PanelComboInput) view.FindViewById(Resource.Id.settings_coords_input_order);
 			cmbOrderXY.Caption = parent.Strings[6];
-			cmbOrderXY.ComboComponent.SetDialogStyle(ThemeManager.XSkinSet.XSkinName);
+			cmbOrderXY.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
 			// CoordOrderXY true maps to the second item (index 1) and false to the first. SaveData
 			// reverses this, so a load then save keeps the value unchanged.
 			int coordOrderXY_Selection;
@@ -75,7 +75,7 @@ namespace XPAD.Settings
 			string[] geoGrp = new string[2] { parent.Strings[7], parent.Strings[8] };
 			cmbOrientation = (PanelComboInput) view.FindViewById(Resource.Id.settings_coords_input_type);
 			cmbOrientation.Caption = parent.Strings[9];
-			cmbOrientation.ComboComponent.SetDialogStyle(ThemeManager.XSkinSet.XSkinName);
+			cmbOrientation.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
 			int coordOrientation_Selection;
 			// The stored orientation is compared by its integer value: 0 selects the second item,
 			// and any other value selects the first.
@@ -128,13 +128,13 @@ namespace XPAD.Settings
 			MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordOrderXY = cmbOrderXY.ComboComponent.SelectedItemPosition == 1;
 			// Item 0 saves Geographic and any other position saves Group.
 			if(cmbOrientation.ComboComponent.SelectedItemPosition == 0)
-				MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation = MIRITIA.Core.CoordinatesOrientation.Geographic;
+				MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation = MIRITIA.Core.CoordinatesOrientation.South;
 			else
-				MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation = MIRITIA.Core.CoordinatesOrientation.Group;
+				MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation = MIRITIA.Core.CoordinatesOrientation.North;
 			// The options are saved before the default instrument is updated. The update reads
 			// CoordsOrientation, which was written just above.
-			MainActivity.AppActivity.Document.DocumentSettings.SaveDocumentOptions(MainActivity.AppActivity.Document.ProjectOptions);
-			MainActivity.AppActivity.Document.DocumentRefresher.SetDefaultInstrument(MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation);
+			MainActivity.AppActivity.Document.DocumentSettings.Save(MainActivity.AppActivity.Document.Session);
+			MainActivity.AppActivity.Document.DocumentRefresher.SetOrientation(MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation);
 		}
 	}
 }

@@ -168,7 +168,7 @@ namespace XPAD.Settings
             {
                 itemSelected = 2;
             }
-            else if (MainActivity.AppActivity.Document.GpsSettings.SensorsMode == TCheckSensorsMode.sensNone)
+            else if (MainActivity.AppActivity.Document.GpsSettings.SensorsMode == TCheckSensorsMode.None)
             {
                 itemSelected = 3;
             }
@@ -273,7 +273,7 @@ namespace XPAD.Settings
             else
                         if (comboSensors.ComboComponent.SelectedItemPosition == 3)
             {
-                MainActivity.AppActivity.Document.GpsSettings.SensorsMode = TCheckSensorsMode.sensNone;
+                MainActivity.AppActivity.Document.GpsSettings.SensorsMode = TCheckSensorsMode.None;
             }
             //Localization
             MainActivity.AppActivity.Document.GpsSettings.EBubbleMaxErr = (float)editLocalization.EditComponent.Value;
@@ -293,7 +293,7 @@ namespace XPAD.Settings
 
             // Nothing reaches storage until this call. Setting the properties above only changes
             // the settings held in memory.
-            MainActivity.AppActivity.Document.GpsSettings.Save(MainActivity.AppActivity.Document.myPath);
+            MainActivity.AppActivity.Document.GpsSettings.Save(MainActivity.AppActivity.Document.Session);
         }
     }
 }

@@ -192,8 +192,8 @@ namespace XPAD.Settings
             
             // GPS settings and document settings are both stored under the project's
             // LastDataFilename, so the page saves into the currently open project.
-            MainActivity.AppActivity.Document.GpsSettings.Save(MainActivity.AppActivity.Document.LastDataFilename);
-            MainActivity.AppActivity.Document.DocumentSettings.SaveToStorage(MainActivity.AppActivity.Document.LastDataFilename);
+            MainActivity.AppActivity.Document.GpsSettings.Save(MainActivity.AppActivity.Document.Session);
+            MainActivity.AppActivity.Document.DocumentSettings.Save(MainActivity.AppActivity.Document.Session);
             // The static PanelCodesInput.NumericCodes is copied only after storing. Code-entry
             // panels that read the static value pick up the new switch state right away.
             PanelCodesInput.NumericCodes =MainActivity.AppActivity.Document.DocumentSettings.PanelCodesInputInfo.NumericCodes;

@@ -342,44 +342,44 @@ namespace XPAD.Settings
                 InstrumentProfile profile = profiles[index];
                 if (profile.IntrumentType == InstrumentType.itGPSRover)
                 {
-                    Intent intent = new Intent(Activity, typeof(NewInstrumentProfileTPS));
-                    Intent intent1 = intent.PutExtra(Common.EXTRA_MODIFY_PROFILE, false);
-                    Intent intent2 = intent.PutExtra(Common.EXTRA_POS_PROFILE, index);
-                    Intent intent3 = intent.PutExtra(Common.EXTRA_INSTRUMENT_PROFILE, profile);
-                    Activity.StartActivityForResult(intent, Common.REQUEST_SETTINGS_PROFILE);
+                    Intent intent = new Intent(Activity, typeof(NewInstrumentProfile));
+                    Intent intent1 = intent.PutExtra(NewInstrumentProfile.PARAM_PROFILE_NEW, false);
+                    Intent intent2 = intent.PutExtra(NewInstrumentProfile.PARAM_PROFILE_INDEX, index);
+                    Intent intent3 = intent.PutExtra(NewInstrumentProfile.PARAM_PROFILE_OBJ, profile);
+                    Activity.StartActivityForResult(intent, SettingsActivity.RC_EDIT_INSTRUMENT_PROFILE);
                 }
                 else if (profile.IntrumentType == InstrumentType.itLaserDisto)
                 {
                     Intent intent = new Intent(Activity, typeof(NewInstrumentProfileDISTO));
-                    Intent intent1 = intent.PutExtra(Common.EXTRA_MODIFY_PROFILE, false);
-                    Intent intent2 = intent.PutExtra(Common.EXTRA_POS_PROFILE, index);
-                    Intent intent3 = intent.PutExtra(Common.EXTRA_INSTRUMENT_PROFILE, profile);
-                    Activity.StartActivityForResult(intent, Common.REQUEST_SETTINGS_PROFILE);
+                    Intent intent1 = intent.PutExtra(NewInstrumentProfileDISTO.PARAM_PROFILE_NEW, false);
+                    Intent intent2 = intent.PutExtra(NewInstrumentProfileDISTO.PARAM_PROFILE_INDEX, index);
+                    Intent intent3 = intent.PutExtra(NewInstrumentProfileDISTO.PARAM_PROFILE_OBJ, profile);
+                    Activity.StartActivityForResult(intent, SettingsActivity.RC_EDIT_INSTRUMENT_PROFILE);
                 }
                 else if (profile.IntrumentType == InstrumentType.itESounder)
                 {
                     Intent intent = new Intent(Activity, typeof(NewInstrumentProfileESounder));
-                    Intent intent1 = intent.PutExtra(Common.EXTRA_MODIFY_PROFILE, false);
-                    Intent intent2 = intent.PutExtra(Common.EXTRA_POS_PROFILE, index);
-                    Intent intent3 = intent.PutExtra(Common.EXTRA_INSTRUMENT_PROFILE, profile);
-                    Activity.StartActivityForResult(intent, Common.REQUEST_SETTINGS_PROFILE);
+                    Intent intent1 = intent.PutExtra(NewInstrumentProfileESounder.PARAM_PROFILE_NEW, false);
+                    Intent intent2 = intent.PutExtra(NewInstrumentProfileESounder.PARAM_PROFILE_INDEX, index);
+                    Intent intent3 = intent.PutExtra(NewInstrumentProfileESounder.PARAM_PROFILE_OBJ, profile);
+                    Activity.StartActivityForResult(intent, SettingsActivity.RC_EDIT_INSTRUMENT_PROFILE);
                 }
                 else if (profile.IntrumentType == InstrumentType.itLocator)
                 {
                     Intent intent = new Intent(Activity, typeof(NewInstrumentProfileLocator));
-                    Intent intent1 = intent.PutExtra(Common.EXTRA_MODIFY_PROFILE, false);
-                    Intent intent2 = intent.PutExtra(Common.EXTRA_POS_PROFILE, index);
-                    Intent intent3 = intent.PutExtra(Common.EXTRA_INSTRUMENT_PROFILE, profile);
-                    Activity.StartActivityForResult(intent, Common.REQUEST_SETTINGS_PROFILE);
+                    Intent intent1 = intent.PutExtra(NewInstrumentProfileLocator.PARAM_PROFILE_NEW, false);
+                    Intent intent2 = intent.PutExtra(NewInstrumentProfileLocator.PARAM_PROFILE_INDEX, index);
+                    Intent intent3 = intent.PutExtra(NewInstrumentProfileLocator.PARAM_PROFILE_OBJ, profile);
+                    Activity.StartActivityForResult(intent, SettingsActivity.RC_EDIT_INSTRUMENT_PROFILE);
                 }
                 else if (profile.IntrumentType == InstrumentType.itTotalStation ||
                          profile.IntrumentType == InstrumentType.InstrumentTypeLaserEDM)
                 {
-                    Intent intent = new Intent(Activity, typeof(NewInstrumentProfile));
-                    Intent intent1 = intent.PutExtra(Common.EXTRA_MODIFY_PROFILE, false);
-                    Intent intent2 = intent.PutExtra(Common.EXTRA_POS_PROFILE, index);
-                    Intent intent3 = intent.PutExtra(Common.EXTRA_INSTRUMENT_PROFILE, profile);
-                    Activity.StartActivityForResult(intent, Common.REQUEST_SETTINGS_PROFILE);
+                    Intent intent = new Intent(Activity, typeof(NewInstrumentProfileTPS));
+                    Intent intent1 = intent.PutExtra(NewInstrumentProfileTPS.PARAM_PROFILE_NEW, false);
+                    Intent intent2 = intent.PutExtra(NewInstrumentProfileTPS.PARAM_PROFILE_INDEX, index);
+                    Intent intent3 = intent.PutExtra(NewInstrumentProfileTPS.PARAM_PROFILE_OBJ, profile);
+                    Activity.StartActivityForResult(intent, SettingsActivity.RC_EDIT_INSTRUMENT_PROFILE);
                 }
             }
         }

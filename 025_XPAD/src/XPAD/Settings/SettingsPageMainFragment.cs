@@ -77,7 +77,7 @@ namespace XPAD.Settings
             // the panel is hidden and no job items are built, so no job click can happen.
             if (MainActivity.AppActivity.Document != null)
             {
-                if (MainActivity.AppActivity.Document.CurrentStateSpace.Length > 0)
+                if (MainActivity.AppActivity.Document.FilePath.Length > 0)
                 {
                     if (this.m_SettingsActivity.Mode == AppModes.Full || this.m_SettingsActivity.Mode == AppModes.Collaborative || this.m_SettingsActivity.Mode == AppModes.Navigation || this.m_SettingsActivity.Mode == AppModes.Simple || this.m_SettingsActivity.Mode == AppModes.NoCollimation || this.m_SettingsActivity.Mode == AppModes.Demo)
                     {
@@ -183,7 +183,7 @@ namespace XPAD.Settings
                     //Separetor 
                     if ((i > 0) && (i < Items.Length - 1))
                     {
-                        MIRITIA.Components.UI.Separator sep = new MIRITIA.Components.UI.Separator(this.m_SettingsActivity, MIRITIA.Components.UI.Separator.SeparatorOriantation.Horizontal, Surveying.ResourceIds.GetInt(122082), Resources.GetColor(Resource.Color.Default_Separator_Color), Surveying.ResourceIds.GetInt(122090));
+                        MIRITIA.Components.UI.Separator sep = new MIRITIA.Components.UI.Separator(this.m_SettingsActivity, MIRITIA.Components.UI.Separator.SeparatorOriantation.orizontal, Surveying.ResourceIds.GetInt(122082), Resources.GetColor(Resource.Color.Default_Separator_Color), Surveying.ResourceIds.GetInt(122090));
                         sep.Tag = "end";
                         parent.AddView(sep);
 

@@ -239,9 +239,9 @@ namespace XPAD.Settings
             GpsSymbolList.Add(_settingsActivity.Strings[StringsResourcesIDs.STR_GPS_SYMBOL_DYNAMICCENTRE]);
             GpsSymbolList.Add(_settingsActivity.Strings[StringsResourcesIDs.STR_GPS_SYMBOL_STATIC]);
             GpsSymbolList.Add(_settingsActivity.Strings[StringsResourcesIDs.STR_GPS_SYMBOL_NONE]);
-            if (MainActivity.AppActivity.AppSettings.GPSSymbol == CurrentPositionDisplayMode.dynamiccenter)
+            if (MainActivity.AppActivity.AppSettings.GPSSymbol == CurrentPositionDisplayMode.GPSCircleDir)
                 SelGPSSymbol = 0;
-            else if (MainActivity.AppActivity.AppSettings.GPSSymbol == CurrentPositionDisplayMode.staticposition)
+            else if (MainActivity.AppActivity.AppSettings.GPSSymbol == CurrentPositionDisplayMode.GPSCircleSimple)
                 SelGPSSymbol = 1;
             PCIGPSSymbol.ComboComponent.SetSpinner(PCIGPSSymbol.Caption, GpsSymbolList, SelGPSSymbol);
 
@@ -384,11 +384,11 @@ namespace XPAD.Settings
 
             // Any position other than 0 or 1, including -1 for no selection, is saved as none.
             if (PCIGPSSymbol.ComboComponent.SelectedItemPosition == 0)
-                MainActivity.AppActivity.AppSettings.GPSSymbol = CurrentPositionDisplayMode.dynamiccenter;
+                MainActivity.AppActivity.AppSettings.GPSSymbol = CurrentPositionDisplayMode.GPSCircleDir;
             else if (PCIGPSSymbol.ComboComponent.SelectedItemPosition == 1)
-                MainActivity.AppActivity.AppSettings.GPSSymbol = CurrentPositionDisplayMode.staticposition;
+                MainActivity.AppActivity.AppSettings.GPSSymbol = CurrentPositionDisplayMode.GPSCircleSimple;
             else
-                MainActivity.AppActivity.AppSettings.GPSSymbol = CurrentPositionDisplayMode.none;
+                MainActivity.AppActivity.AppSettings.GPSSymbol = CurrentPositionDisplayMode.None;
 
             //--Data time format----------------------
             MainActivity.AppActivity.AppSettings.TimeFormat = PCITimeFormat.ComboComponent.SelectedItemPosition;

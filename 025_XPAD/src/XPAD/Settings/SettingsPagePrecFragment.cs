@@ -122,11 +122,11 @@ namespace XPAD.Settings
 			// An angle unit other than the three listed leaves the unit text empty, so the caption
 			// ends with " [" and nothing after it.
 			string sAngleUnit;
-			if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.AngleUnit == MIRITIA.Core.AngleType.DEGREES)
+			if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.AngleUnit == MIRITIA.Core.AngleType.atDegree)
 				sAngleUnit = ma.Strings[0];
-			else if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.AngleUnit == MIRITIA.Core.AngleType.GRADS)
+			else if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.AngleUnit == MIRITIA.Core.AngleType.atGrades)
 				sAngleUnit = ma.Strings[3];
-			else if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.AngleUnit == MIRITIA.Core.AngleType.MILLIRADIANS)
+			else if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.AngleUnit == MIRITIA.Core.AngleType.atRadians)
 				sAngleUnit = ma.Strings[4];
 			else
 				sAngleUnit = "";
@@ -139,17 +139,17 @@ namespace XPAD.Settings
 			string sAreaUnit;
 			// Height and the general digits combo show the same length unit as distance, and area
 			// uses the matching area label.
-			if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit == MIRITIA.Core.DistanceUnits.METERS)
+			if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit == MIRITIA.Core.DistanceUnits.duMeters)
 			{
 				sLengthUnit = ma.Strings[10];
 				sAreaUnit = ma.Strings[11];
 			}
-			else if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit == MIRITIA.Core.DistanceUnits.FEET || MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit == MIRITIA.Core.DistanceUnits.INTLINTS)
+			else if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit == MIRITIA.Core.DistanceUnits.duFeet || MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit == MIRITIA.Core.DistanceUnits.duFeetFractional)
 			{
 				sLengthUnit = ma.Strings[6];
 				sAreaUnit = ma.Strings[7];
 			}
-			else if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit == MIRITIA.Core.DistanceUnits.IUSFEET || MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit == MIRITIA.Core.DistanceUnits.IUSINTS)
+			else if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit == MIRITIA.Core.DistanceUnits.duUSFeet || MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit == MIRITIA.Core.DistanceUnits.duUSFeetFractional)
 			{
 				sLengthUnit = ma.Strings[8];
 				sAreaUnit = ma.Strings[9];
@@ -166,9 +166,9 @@ namespace XPAD.Settings
 			((MIRITIA.Components.UI.PanelInput)panelComboArea).Caption = ma.Strings[5] + " [" + sAreaUnit;
 			
 			string sSlope;
-			if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.SlopeType == MIRITIA.Core.SlopeType.PERCENTAGE)
+			if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.SlopeType == MIRITIA.Core.SlopeType.stPercent)
 				sSlope = ma.Strings[17];
-			else if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.SlopeType == MIRITIA.Core.SlopeType.PERMILLE)
+			else if(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.SlopeType == MIRITIA.Core.SlopeType.stRatio)
 				sSlope = ma.Strings[18];
 			else
 				sSlope = "";
@@ -205,7 +205,7 @@ namespace XPAD.Settings
 			MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.PointValueDigits = (short)panelComboPointValue.ComboComponent.SelectedItemPosition;
 			// The settings are written to the document's file right away, so every call to
 			// SaveData persists all eight digit values, even unchanged ones.
-			MainActivity.AppActivity.Document.DocumentSettings.Save(MainActivity.AppActivity.Document.Filename);
+			MainActivity.AppActivity.Document.DocumentSettings.Save(MainActivity.AppActivity.Document.Session);
 		}
 	}
 }

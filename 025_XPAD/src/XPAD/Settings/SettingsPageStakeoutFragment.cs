@@ -83,7 +83,7 @@ namespace XPAD.Settings
                 i = 1;
             referenceGPSCheckBox = (MIRITIA.Components.UI.PanelComboInput)view.FindViewById(Resource.Id.ReferenceGPSBoxAutoSave);
 			referenceGPSCheckBox.Caption = parentActivity.Strings[Resource.String.ReferenceGPS];
-			referenceGPSCheckBox.ComboComponent.SetDialogStyle(MIRITIA.Components.UI.ComboBoxStyle.CbStyleComboBox);
+			referenceGPSCheckBox.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
 			referenceGPSCheckBox.ComboComponent.SetSpinner(referenceGPSCheckBox.Caption, str, i);
 
             //TPS
@@ -99,7 +99,7 @@ namespace XPAD.Settings
                 j = 0;
             referenceTPSCheckBox = (MIRITIA.Components.UI.PanelComboInput)view.FindViewById(Resource.Id.ReferenceTPSBoxAutoSave);
 			referenceTPSCheckBox.Caption = parentActivity.Strings[Resource.String.ReferenceTPS];
-			referenceTPSCheckBox.ComboComponent.SetDialogStyle(MIRITIA.Components.UI.ComboBoxStyle.CbStyleComboBox);
+			referenceTPSCheckBox.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
 			referenceTPSCheckBox.ComboComponent.SetSpinner(referenceTPSCheckBox.Caption, str, j);
 
             // The compass limit edit uses the document's decimal digits and distance unit.
@@ -128,13 +128,13 @@ namespace XPAD.Settings
                 int k; 
                 // The options map as None to 0 and Accelerated to 2. Any other value, including
                 // Normal, shows as 1, which SaveData stores back as Normal.
-                if (MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.AutoPositionOnStakeout == MIRITIA.Instruments.TPS.TPSTurnToPoint.TTP_None)
+                if (MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.AutoPositionOnStakeout == MIRITIA.Instruments.TPS.TPSTurnToPoint.None)
                     k = 0;
-                else if (MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.AutoPositionOnStakeout == MIRITIA.Instruments.TPS.TPSTurnToPoint.TTP_Accelerated)
+                else if (MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.AutoPositionOnStakeout == MIRITIA.Instruments.TPS.TPSTurnToPoint.VerticalAndHorizontal)
                     k = 2;
                 else
                     k = 1;
-                autoPositionOnStakeoutBox.ComboComponent.SetDialogStyle(MIRITIA.Components.UI.ComboBoxStyle.CbStyleComboBox);
+                autoPositionOnStakeoutBox.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
                 autoPositionOnStakeoutBox.ComboComponent.SetSpinner(autoPositionOnStakeoutBox.Caption, str, k);
             }
             else
@@ -193,16 +193,16 @@ namespace XPAD.Settings
             if (MainActivity.AppActivity.TpsInstrument != null)
             {
                 if (autoPositionOnStakeoutBox.ComboComponent.SelectedItemPosition == 0)
-                    MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.AutoPositionOnStakeout = MIRITIA.Instruments.TPS.TPSTurnToPoint.TTP_None;
+                    MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.AutoPositionOnStakeout = MIRITIA.Instruments.TPS.TPSTurnToPoint.None;
                 else if (autoPositionOnStakeoutBox.ComboComponent.SelectedItemPosition == 1)
-                    MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.AutoPositionOnStakeout = MIRITIA.Instruments.TPS.TPSTurnToPoint.TTP_Normal;
+                    MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.AutoPositionOnStakeout = MIRITIA.Instruments.TPS.TPSTurnToPoint.Horizontal;
                 else
-                    MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.AutoPositionOnStakeout = MIRITIA.Instruments.TPS.TPSTurnToPoint.TTP_Accelerated;
+                    MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.AutoPositionOnStakeout = MIRITIA.Instruments.TPS.TPSTurnToPoint.VerticalAndHorizontal;
             }
 
 			// The document configuration is written under the document's name, whether or not an
 			// instrument is connected.
-			MainActivity.AppActivity.Document.DocumentSettings.SaveFileDocumentCfg(MainActivity.AppActivity.Document.Name);
+			MainActivity.AppActivity.Document.DocumentSettings.Save(MainActivity.AppActivity.Document.Session);
 			// Save Active Profile
 			if (MainActivity.AppActivity.TpsInstrument != null)
 			{

@@ -167,7 +167,7 @@ namespace XPAD.Settings
             }
             ActionOnLost = (MIRITIA.Components.UI.PanelComboInput)view.FindViewById(Resource.Id.ActionOnLost);
             ActionOnLost.Caption = activity.Strings[14];
-            ActionOnLost.ComboComponent.SetDialogStyle(MIRITIA.Components.UI.ListInputDialogStyle.Radiolist);
+            ActionOnLost.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
             ActionOnLost.ComboComponent.SetSpinner(ActionOnLost.Caption, options_2, position_2);
 
             // The stored value is in radians and the field shows thousandths of a gon, since pi
@@ -211,7 +211,7 @@ namespace XPAD.Settings
             if (position_1 >= Surveying.ResourceIds.GetInt(124322))
             {
                 VAngleType.Caption = activity.Strings[36];
-                VAngleType.ComboComponent.SetDialogStyle(MIRITIA.Components.UI.ListInputDialogStyle.Radiolist);
+                VAngleType.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
                 VAngleType.ComboComponent.SetSpinner(VAngleType.Caption, options_1, position_1);
             }
             else
@@ -235,9 +235,9 @@ namespace XPAD.Settings
             MainActivity.AppActivity.Document.GpsSettings.TPSVATolerance = VATolerance.EditComponent.Value / Surveying.ResourceIds.GetDouble(124366) * Surveying.ResourceIds.GetDouble(124374) / Surveying.ResourceIds.GetDouble(124382);
             MainActivity.AppActivity.Document.GpsSettings.TPSSDTolerance = SDTolerance.EditComponent.Value;
             if (CheckEBubble.SwitchComponent.Checked == true)
-                MainActivity.AppActivity.Document.GpsSettings.SensorsMode = MIRITIA.Instruments.GPS.TCheckSensorsMode.BUBBLE;
+                MainActivity.AppActivity.Document.GpsSettings.SensorsMode = MIRITIA.Instruments.GPS.TCheckSensorsMode.EBubbleGPSReceiver;
             else
-                MainActivity.AppActivity.Document.GpsSettings.SensorsMode = MIRITIA.Instruments.GPS.TCheckSensorsMode.TBA_INC;
+                MainActivity.AppActivity.Document.GpsSettings.SensorsMode = MIRITIA.Instruments.GPS.TCheckSensorsMode.TiltedPoleGPSReceiver;
             MainActivity.AppActivity.Document.GpsSettings.EBubbleMaxErr = (float)EBubbleMaxErr.EditComponent.Value;
             MainActivity.AppActivity.Document.DocumentSettings.ConfigFile.AllowWithoutGPS = AllowManualPtAtt.SwitchComponent.Checked;
             MainActivity.AppActivity.Document.GpsSettings.MeasureAfterQuickCode = MeasureAfterQuickCode.SwitchComponent.Checked;
@@ -274,8 +274,8 @@ namespace XPAD.Settings
 
             // Saving happens only after all fields are assigned, so a single write per file holds
             // the complete page.
-            MainActivity.AppActivity.Document.GpsSettings.Save(MainActivity.AppActivity.Document.ProjectName);
-            MainActivity.AppActivity.Document.DocumentSettings.Save(MainActivity.AppActivity.Document.ProjectName);
+            MainActivity.AppActivity.Document.GpsSettings.Save(MainActivity.AppActivity.Document.Session);
+            MainActivity.AppActivity.Document.DocumentSettings.Save(MainActivity.AppActivity.Document.Session);
 
             // The active instrument profile is updated from the profile object edited above. This
             // runs only when an instrument is present, matching the block that changed it.

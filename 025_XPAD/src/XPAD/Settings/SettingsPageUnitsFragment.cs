@@ -65,7 +65,7 @@ namespace XPAD.Settings
             switch (MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.UnitAngle)
             {
                 case AngleType.Degrees: index = 0; break;
-                case AngleType.Radians: index = 1; break;
+                case AngleType.atRadians: index = 1; break;
                 default:
                     index = 2;
                     break;
@@ -85,10 +85,10 @@ namespace XPAD.Settings
             // entry 4, which SaveData stores as Distomat.
             switch (MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit)
             {
-                case DistanceUnits.Meters: index1 = 0; break;
-                case DistanceUnits.Mils: index1 = 1; break;
-                case DistanceUnits.Feet: index1 = 2; break;
-                case DistanceUnits.Inches: index1 = 3; break;
+                case DistanceUnits.duMeters: index1 = 0; break;
+                case DistanceUnits.duMillimeters: index1 = 1; break;
+                case DistanceUnits.duFeet: index1 = 2; break;
+                case DistanceUnits.duInch: index1 = 3; break;
                 default:
                     index1 = 4;
                     break;
@@ -109,7 +109,7 @@ namespace XPAD.Settings
             // it back to Percentage.
             switch (MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.SlopeUnits)
             {
-                case SlopeType.Ratio: index2 = 0; break;
+                case SlopeType.stRatio: index2 = 0; break;
                 
                 default:
                     index2 = 1;
@@ -129,8 +129,8 @@ namespace XPAD.Settings
             // SaveData stores as Distomat.
             switch (MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.StationUnit)
             {
-                case StationType.Sessional: index3 = 0; break;
-                case StationType.Continuous: index3 = 1; break;
+                case StationType.stStandard: index3 = 0; break;
+                case StationType.stKm: index3 = 1; break;
 
                 default:
                     index3 = 2;
@@ -178,46 +178,46 @@ namespace XPAD.Settings
                 case 0:
                     MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.UnitAngle = AngleType.Degrees; break;
                 case 1:
-                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.UnitAngle = AngleType.Radians; break;
+                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.UnitAngle = AngleType.atRadians; break;
                 // The default covers position 2 and also any position outside 0 and 1.
                 default:
-                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.UnitAngle = AngleType.DegreeMinSec; break;
+                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.UnitAngle = AngleType.atDegreeDMS; break;
             }
 
             // Save distance units
             switch (PC_DistanceFormat.ComboComponent.SelectedItemPosition)
             {
                 case 0:
-                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit = DistanceUnits.Meters; break;
+                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit = DistanceUnits.duMeters; break;
                 case 1:
-                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit = DistanceUnits.Mils; break;
+                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit = DistanceUnits.duMillimeters; break;
                 case 2:
-                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit = DistanceUnits.Feet; break;
+                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit = DistanceUnits.duFeet; break;
                 case 3:
-                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit = DistanceUnits.Inches; break;
+                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit = DistanceUnits.duInch; break;
                 // The default covers position 4 and any other position above 3.
                 default:
-                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit = DistanceUnits.Distomat; break;
+                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit = DistanceUnits.duUSFeet; break;
             }
 
             // Save Slope units
             switch (PC_SlopeFormat.ComboComponent.SelectedItemPosition)
             {
                 case 0:
-                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.SlopeUnits = SlopeType.Ratio; break;
+                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.SlopeUnits = SlopeType.stRatio; break;
                 default:
-                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.SlopeUnits = SlopeType.Percentage; break;
+                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.SlopeUnits = SlopeType.stPercent; break;
             }
 
             // Save Station Format
             switch (PC_StationType.ComboComponent.SelectedItemPosition)
             {
                 case 0:
-                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.StationUnit = StationType.Sessional; break;
+                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.StationUnit = StationType.stStandard; break;
                 case 1:
-                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.StationUnit = StationType.Continuous; break;
+                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.StationUnit = StationType.stKm; break;
                 default:
-                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.StationUnit = StationType.Distomat; break;
+                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.StationUnit = StationType.st20; break;
             }
 
             // Save Angle in Sheet units
@@ -228,12 +228,12 @@ namespace XPAD.Settings
                 case 0:
                     MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.UnitAngleSheet = AngleType.Degrees; break;
                 default:
-                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.UnitAngleSheet = AngleType.Radians; break;
+                    MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.UnitAngleSheet = AngleType.atRadians; break;
             }
 
             // Settings are written only here, after all five values are assigned, so the file gets
             // one complete set of units.
-            MainActivity.AppActivity.Document.DocumentSettings.Save(MainActivity.AppActivity.Document.DocConfigFile);
+            MainActivity.AppActivity.Document.DocumentSettings.Save(MainActivity.AppActivity.Document.Session);
 
         }
 

@@ -116,7 +116,7 @@ namespace XPAD.Settings
 				// already has both, and wiring again would fire ButtonClick more than once.
 				if (convertView == null)
 				{
-					btControlMenu.Text	=	(context as SettingsActivity).InstrumentsPageFragment.Strings [(int)MlspLib.ID.Control];
+					btControlMenu.Text	=	(context as SettingsActivity).InstrumentsPageFragment.uiStrings [(int)MlspLib.ID.Control];
 					btControlMenu.Click+= OnBTControlItem_Click;
 				}
 
@@ -531,7 +531,7 @@ namespace XPAD.Settings
 				// The control page gets the list index, not an id, so the list must not change
 				// while that page is open.
 				Intent					xbctrlIntent			=	new Intent (context,typeof (XDoSettings));
-				xbctrlIntent.PutExtra (Consts.XDOINDEX,			selpos);
+				xbctrlIntent.PutExtra (XDoSettings.PARAM_BUTTON_INDEX,			selpos);
 				context.StartActivity (xbctrlIntent);
 			}
 		}

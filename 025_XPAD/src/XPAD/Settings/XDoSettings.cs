@@ -129,8 +129,8 @@ namespace XPAD.Settings
             AppBar.Title = labels[0];
 
             BottomBar.AddButton (BottomBarButton.Back);
-            BottomBar.AddButton (BottomBarButton.FINISH);
-            BottomBar.AddButton (BottomBarButton.ABORT);
+            BottomBar.AddButton (BottomBarButton.OK);
+            BottomBar.AddButton (BottomBarButton.Cancel);
             BottomBar.RegisterBarListener (this);
 
             FillTabPage ();

@@ -93,7 +93,7 @@ namespace XPAD.Stakeout
 		
             // In LT_AUTOM mode only the left/right offset stays visible. The hidden panels are
             // still wired below, so DistanceValue still reads the distance edit.
-            if ((int)parentActivity.StakeoutMode == (int)StakeoutActivity.StakeMode.LT_AUTOM)
+            if ((int)parentActivity.StakeoutMode == (int)ObjectStakeoutMode.StakeoutRefLine)
             {
                 DistanceInput.Visibility = ViewStates.Gone;
                 UpDownInput.Visibility = ViewStates.Gone;

@@ -173,9 +173,9 @@ namespace XPAD.Stakeout {
       // Pending alignment data is used once. The chosen item is taken, then the list is cleared so
       // that opening this screen again does not pick up the same alignment. The count check keeps
       // the indexed read inside the list.
-      if (session.PendingAlignment.Items != null && session.PendingAlignment.Items.Count >= ResourceIds.GetInt(242333)) {
-        alignmentData = session.PendingAlignment.Items[ResourceIds.GetInt(242337)];
-        session.PendingAlignment.Items.Clear();
+      if (session.Drawing.SelectedEntities != null && session.Drawing.SelectedEntities.Count >= ResourceIds.GetInt(242333)) {
+        alignmentData = session.Drawing.SelectedEntities[ResourceIds.GetInt(242337)];
+        session.Drawing.SelectedEntities.Clear();
       }
       else
         alignmentData = null;

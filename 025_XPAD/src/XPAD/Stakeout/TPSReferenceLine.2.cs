@@ -97,15 +97,15 @@ namespace XPAD.Stakeout
             northing = Intent.GetDoubleExtra(StringTable.GetString2(908), ResourceIds.GetDouble(5112));
 
             //Selected object
-            if (stakeoutContext.ObjectSelection.SelectedObjects != null && stakeoutContext.ObjectSelection.SelectedObjects.Count >= ResourceIds.GetInt(5120))
+            if (stakeoutContext.Drawing.SelectedEntities != null && stakeoutContext.Drawing.SelectedEntities.Count >= ResourceIds.GetInt(5120))
             {
                 // The index used here has to stay below the minimum count tested above, or the
                 // indexer throws.
-                objectDrawer = stakeoutContext.ObjectSelection.SelectedObjects[ResourceIds.GetInt(5124)];
+                objectDrawer = stakeoutContext.Drawing.SelectedEntities[ResourceIds.GetInt(5124)];
                 // Taking the object also empties the shared selection, so a later screen does not
                 // find it still selected. Anything that reads the selection after this point sees
                 // an empty list.
-                stakeoutContext.ObjectSelection.SelectedObjects.Clear();
+                stakeoutContext.Drawing.SelectedEntities.Clear();
             }
             else {
                 objectDrawer = null;

@@ -65,9 +65,9 @@ namespace XPAD.Stakeout
             // the same state, including a TargetHeight changed by a result screen.
             instrument.TPSProfile.UpdateProfile();
 
-            stakeoutContext.LineStore.ParamsFromLayout(stakeoutContext.cConfigFile);
+            stakeoutContext.LineStore.ParamsFromLayout(stakeoutContext.Database);
             stakeoutContext.SurveyConfig.StakeoutRefPoint = stakeoutRefPoint;
-            stakeoutContext.SurveyConfig.Save(stakeoutContext.cConfigFile);
+            stakeoutContext.SurveyConfig.Save(stakeoutContext.Database);
 
             base.OnDestroy();
         }

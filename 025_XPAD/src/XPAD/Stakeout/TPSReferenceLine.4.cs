@@ -67,7 +67,7 @@ namespace XPAD.Stakeout
 				// colour is put back so other drawings of it are unchanged.
 				short color = objectDrawer.ColorIndex;
 				objectDrawer.ColorIndex = 5;
-				bool j = objectDrawer.DrawWithLayer(stakeoutContext, cadView, DrawingMode.drwNotActive);
+				bool j = objectDrawer.DrawWithLayer(stakeoutContext, cadView, DrawingMode.cdmNormal);
 				objectDrawer.ColorIndex = color;
 			}
 			else if (stakeoutType == ObjectStakeoutType.ostLine)
@@ -81,24 +81,24 @@ namespace XPAD.Stakeout
 				{
 					// Perpendicular marker through the reference point, drawn only when staking a
 					// point on the line.
-					bool a = cadView.DrawLine(referencePoint.X - v1 * pixDim, referencePoint.Y - v2 * pixDim, 0.0, referencePoint.X + v1 * pixDim, referencePoint.Y + v2 * pixDim, 0.0,  0, 4, 0, 0.0f, DrawingMode.drwNotActive);
+					bool a = cadView.DrawLine(referencePoint.X - v1 * pixDim, referencePoint.Y - v2 * pixDim, 0.0, referencePoint.X + v1 * pixDim, referencePoint.Y + v2 * pixDim, 0.0,  0, 4, 0, 0.0f, DrawingMode.cdmNormal);
 				}
-				bool b = cadView.DrawLineWithDirection(firstPoint.X, firstPoint.Y, 0.0, endPoint.X, endPoint.Y, 0.0, 0, 5, 0, 0.0f, DrawingMode.drwNotActive);
+				bool b = cadView.DrawLineWithDirection(firstPoint.X, firstPoint.Y, 0.0, endPoint.X, endPoint.Y, 0.0, 0, 5, 0, 0.0f, DrawingMode.cdmNormal);
 			}
 			else if (stakeoutType == ObjectStakeoutType.ostArc)
 			{
 				// The same arc is drawn twice with opposite direction flags: first the plain arc
 				// running the other way, then the arc with its direction marks in the stakeout
 				// direction.
-				bool c = cadView.DrawArc(arcCenter.X, arcCenter.Y, 0.0, arcRadius, arcStartAngle, arcEndAngle, !isClockwiseArc, 0, 5, 1, 0.0f, DrawingMode.drwNotActive);
-				bool d = cadView.DrawArcWithDirection(arcCenter.X, arcCenter.Y, 0.0, arcRadius, arcStartAngle, arcEndAngle, isClockwiseArc, 0, 5, 1, 0.0f, DrawingMode.drwNotActive);
+				bool c = cadView.DrawArc(arcCenter.X, arcCenter.Y, 0.0, arcRadius, arcStartAngle, arcEndAngle, !isClockwiseArc, 0, 5, 1, 0.0f, DrawingMode.cdmNormal);
+				bool d = cadView.DrawArcWithDirection(arcCenter.X, arcCenter.Y, 0.0, arcRadius, arcStartAngle, arcEndAngle, isClockwiseArc, 0, 5, 1, 0.0f, DrawingMode.cdmNormal);
 			}
 			if (this.drawPoint)
 			{
 				short penId = 0;
 				// Z.Value is read without a check, so the reference point must carry an elevation
 				// whenever drawPoint is set.
-				bool b = cadView.DrawTopoPoint(referencePoint.X, referencePoint.Y, referencePoint.Z.Value, "", "", referencePoint.Z, 2, 0, 0, 0, DrawingMode.drwNotActive, TopoPointType.ptPoint, false, ref penId, null);
+				bool b = cadView.DrawTopoPoint(referencePoint.X, referencePoint.Y, referencePoint.Z.Value, "", "", referencePoint.Z, 2, 0, 0, 0, DrawingMode.cdmNormal, TopoPointType.ptPoint, false, ref penId, null);
 				// The target position is only drawn while distance measurement is active.
 				if (isEdmActive)
 					ShowTargetPosition(false);
@@ -118,7 +118,7 @@ namespace XPAD.Stakeout
 			// No station is drawn for the free-station setup that this mode names; every other
 			// setup mode draws StationPos, whose Z must then have a value.
 			if (stakeoutContext.TpsConfig.SetupMode != TPSCntSetupMode.StationSetupFreeStationNS)
-				cadView.DrawTopoPoint(stakeoutContext.TpsConfig.StationPos.X, stakeoutContext.TpsConfig.StationPos.Y, stakeoutContext.TpsConfig.StationPos.Z.Value, "", "", stakeoutContext.TpsConfig.StationPos.Z, 3, 0, 0, 0, DrawingMode.drwNotActive, TopoPointType.ptStation, false, ref penId, null);
+				cadView.DrawTopoPoint(stakeoutContext.TpsConfig.StationPos.X, stakeoutContext.TpsConfig.StationPos.Y, stakeoutContext.TpsConfig.StationPos.Z.Value, "", "", stakeoutContext.TpsConfig.StationPos.Z, 3, 0, 0, 0, DrawingMode.cdmNormal, TopoPointType.ptStation, false, ref penId, null);
 		}
 
 		// =========================== 

@@ -167,7 +167,7 @@ namespace XPAD.Stakeout
 				newTopoPoint.SymbolSize = pointSymbolSize;
 			}
 
-			newTopoPoint.SaveWithSound(session.filePath);
+			newTopoPoint.SaveWithSound(session.Database);
 			session.Survey.TopoPoints.Insert(ResourceIds.GetInt(308313), newTopoPoint);
 			// -------------------
 			// Fieldbook:
@@ -207,7 +207,7 @@ namespace XPAD.Stakeout
 			topoMeasure.PrismAimMode = TPSUtilities.PrismAimMode(instrument);
 			
 			topoMeasure.PPM = TraverseCalculator.ComputeGradeTerm(ResourceIds.GetInt(308321) != 0, instrument.TPSProfile.TPSSettings.RefractionSfericity, session.SurveyConfig.AverageElevation, session.SurveyConfig.ScaleFactor );
-			topoMeasure.Save(session.filePath);
+			topoMeasure.Save(session.Database);
 			session.Survey.Fieldbook.Insert(ResourceIds.GetInt(308325), topoMeasure);
 
 			// The report parameters keep the stored name so the next report entry refers to this
@@ -312,7 +312,7 @@ namespace XPAD.Stakeout
 				stakeOutData.TargetPosition = StakeoutPoint;
 			}
 			
-			stakeOutData.Save(session.filePath, axisID);
+			stakeOutData.Save(session.Database, axisID);
 			session.Survey.StakeoutReport.Insert(ResourceIds.GetInt(308421), stakeOutData);
 			
 			// Resets the panel and hides the marker once all three records are written.

@@ -155,12 +155,12 @@ namespace XPAD.Stakeout
             // Only one stored point is read here, and then the whole shared point list in the
             // session is emptied. The read must come before the Clear, and any other screen that
             // expects those points will find the list empty afterwards.
-            if (session.CoordStore.Points != null &&
-                session.CoordStore.Points.Count >= ResourceIds.GetInt(302701))
+            if (session.Drawing.SelectedEntities != null &&
+                session.Drawing.SelectedEntities.Count >= ResourceIds.GetInt(302701))
             {
-                SlopeCalculator = session.CoordStore.Points[ResourceIds.GetInt(302705)];
+                SlopeCalculator = session.Drawing.SelectedEntities[ResourceIds.GetInt(302705)];
 
-                session.CoordStore.Points.Clear();
+                session.Drawing.SelectedEntities.Clear();
             }
             else
             {

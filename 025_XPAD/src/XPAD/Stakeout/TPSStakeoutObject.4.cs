@@ -141,7 +141,7 @@ namespace XPAD.Stakeout
                 // it a side.
                 var dHz = (Maths.SolveTriangle(distance, distance, Math.Abs(dAzimut))) * Math.Sign(dAzimut);
 
-                stakeoutPanel.SetDirection(Maths.RadToTopoRad(dAzimut) + ResourceIds.GetDouble(303893), session.LineStore.RadianToString(dAzimut), session.LineStore.FormatName(dHz));
+                stakeoutPanel.SetDirection(Maths.RadToTopoRad(dAzimut) + ResourceIds.GetDouble(303893), session.LineStore.FormatAngle(dAzimut), session.LineStore.FormatName(dHz));
 
                 // Voice guidance plays only when the miss changes by more than the tolerance, not
                 // on every tick.

@@ -242,7 +242,7 @@ namespace XPAD.Stakeout
         //-------------------------------
         private void ShowLabels(double prefPlanimAngle, XDouble prefVertAngle, double globalDist)
         {
-            arrowFirst.SetTexts(labels[ResourceIds.GetInt(299169)], StationSetup.LineStore.FormatAzimuth(prefPlanimAngle));
+            arrowFirst.SetTexts(labels[ResourceIds.GetInt(299169)], StationSetup.LineStore.FormatAngle(prefPlanimAngle));
             if (prefVertAngle.IsValue)
                 arrowSecond.SetTexts(labels[ResourceIds.GetInt(299173)], StationSetup.LineStore.FormatZenithAngle(prefVertAngle.Value));
             else

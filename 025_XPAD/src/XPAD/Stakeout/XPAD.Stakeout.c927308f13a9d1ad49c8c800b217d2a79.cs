@@ -17,7 +17,7 @@ namespace XPAD.Stakeout
 					// from a previous shot is never left showing.
 					if (sd.IsValue)
 					{
-						RightArrow.SetTexts(VoiceMessages[Surveying.ResourceIds.GetInt(307589)], session.LineStore.FormatOffset(sd.Value));
+						RightArrow.SetTexts(VoiceMessages[Surveying.ResourceIds.GetInt(307589)], session.LineStore.FormatDistance(sd.Value));
 					}
 					else {
 						RightArrow.SetTexts("", "");

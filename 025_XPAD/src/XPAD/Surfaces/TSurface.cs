@@ -434,7 +434,7 @@ namespace XPAD.Surfaces
                 vol.FillFactor = 1.0f;
                 vol.SpecificWeight = dWeight;
                 vol.Save(doc.MyDocument);
-                doc.Surfaces.Add(vol);
+                doc.Volumes.Add(vol);
                 // A horizontal reference surface is described by three fixed non-collinear XY
                 // positions, all at dRefElev. Only their shared elevation affects the plane.
                 CalculateVolumeCutAndFill(doc, vol, new XYZPoint(200, 300, dRefElev, true),
@@ -892,7 +892,7 @@ namespace XPAD.Surfaces
                     volume.ReferenceElevation = 0.0f;
                     SetColorByCutFill(doc.MyDocument, volume);
                     volume.Save(doc.MyDocument);
-                    doc.Surfaces.Add(volume);
+                    doc.Volumes.Add(volume);
                     bRet = true;
                 }
             }
@@ -1314,7 +1314,7 @@ namespace XPAD.Surfaces
                 vol.SpecificWeight = dWeight;
                 vol.AutoAdjust = bAutoAdjust;
                 vol.Save(doc.MyDocument);
-                doc.Surfaces.Add(vol);
+                doc.Volumes.Add(vol);
                 // Only the points' positions are passed, so the reference plane goes through the
                 // three surveyed positions, optionally shifted by auto-adjust.
                 CalculateVolumeCutAndFill(doc, vol, p1.PointPosition, p2.PointPosition, p3.PointPosition, OnSetProgressBar);

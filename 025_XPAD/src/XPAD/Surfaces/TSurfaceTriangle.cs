@@ -381,14 +381,14 @@ namespace XPAD.Surfaces
         {
             bool success = false;
             //FindPoint
-            if ((currOsnap & (OsnapType.otNode | OsnapType.OSNAP_VERT)) > OsnapType.otNone)
+            if ((currOsnap & (OsnapType.otNode | OsnapType.otExtreme)) > OsnapType.otNone)
             {
-                UpdateClosestSnap(dXtest, dYtest, dZtest, Point1.X, Point1.Y, Point1.Z, OsnapType.OSNAP_VERT, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref success);
-                UpdateClosestSnap(dXtest, dYtest, dZtest, Point2.X, Point2.Y, Point2.Z, OsnapType.OSNAP_VERT, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref success);
-                UpdateClosestSnap(dXtest, dYtest, dZtest, Point3.X, Point3.Y, Point3.Z, OsnapType.OSNAP_VERT, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref success);
+                UpdateClosestSnap(dXtest, dYtest, dZtest, Point1.X, Point1.Y, Point1.Z, OsnapType.otExtreme, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref success);
+                UpdateClosestSnap(dXtest, dYtest, dZtest, Point2.X, Point2.Y, Point2.Z, OsnapType.otExtreme, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref success);
+                UpdateClosestSnap(dXtest, dYtest, dZtest, Point3.X, Point3.Y, Point3.Z, OsnapType.otExtreme, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref success);
                 if (UsePoint4)
                 {
-                    UpdateClosestSnap(dXtest, dYtest, dZtest, Point4.X, Point4.Y, Point4.Z, OsnapType.OSNAP_VERT, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref success);
+                    UpdateClosestSnap(dXtest, dYtest, dZtest, Point4.X, Point4.Y, Point4.Z, OsnapType.otExtreme, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref success);
                 }
             }
             return success;
@@ -415,7 +415,7 @@ namespace XPAD.Surfaces
         /// </summary>
         public override bool Select(SelectionType selType, RectangleD rect)
         {
-            if (selType == SelectionType.SELECTION_INSIDE)
+            if (selType == SelectionType.stWindowFull)
             {
                 if (UsePoint4)
                     return (Maths.PointInRectangle(Point1, rect) && Maths.PointInRectangle(Point2, rect) && Maths.PointInRectangle(Point3, rect) && Maths.PointInRectangle(Point4, rect));
@@ -640,7 +640,7 @@ namespace XPAD.Surfaces
                 v12.Normalize();
                 Vector3D v23 = new Vector3D(Point3.X - Point2.X, Point3.Y - Point2.Y, Point3.Z.Value - Point2.Z.Value);
                 v23.Normalize();
-                Vector3D vNorm = Vector3D.CrossProduct(v12, v23);
+                Vector3D vNorm = Vector3D.Cross(v12, v23);
                 Vector3D vElev = new Vector3D(0, 0, 1);
                 double teta = Vector3D.Angle(vNorm, vElev);
                 Intensity = (float)((Math.Cos(teta) + 1.0) / 2.0);

@@ -52,7 +52,7 @@ namespace XPAD.Surfaces
 				Unitario1.Normalize();
 				Vector3D Unitario2 = new Vector3D( Point3.X - Point2.X , Point3.Y - Point2.Y , Point3.Z.Value - Point2.Z.Value );
 				Unitario2.Normalize();
-				Vector3D Normal = Vector3D.CrossProduct(Unitario1 , Unitario2);
+				Vector3D Normal = Vector3D.Cross(Unitario1 , Unitario2);
 				Vector3D Luz = new Vector3D(1 , 1 , 0);
 				double Angle = Vector3D.Angle(Normal, Luz);
 				return (float)((Math.Cos(Angle) + 1) / 2);
@@ -68,7 +68,7 @@ namespace XPAD.Surfaces
 			// is drawn; hidden entities add nothing to the extents.
 			if(cad.CalculatingExtension)
 			{
-				if(mode != DrawingMode.MODE_HIDDEN)
+				if(mode != DrawingMode.cdmDelete)
 				{
 					cad.SetDrawingExtension(Point1.X, Point1.Y, Point1.Z);
 					cad.SetDrawingExtension(Point2.X, Point2.Y, Point2.Z);
@@ -229,7 +229,7 @@ namespace XPAD.Surfaces
 		{
 			// Fence selection needs all three vertices inside the rectangle; any other selection
 			// type accepts the triangle when any edge meets the rectangle.
-			if(selType == SelectionType.SEL_FENCE)
+			if(selType == SelectionType.stWindowFull)
 			{
 				if(Maths.PointInRectangle(Point1, rect))
 				{

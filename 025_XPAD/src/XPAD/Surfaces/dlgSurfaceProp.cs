@@ -38,12 +38,12 @@ namespace XPAD.Surfaces
             base.OnCreate(bundle);
 
             Document = MainActivity.AppActivity.Document;
-            if (Document.Surfaces != null)
+            if (Document.ListSurfaceProperties != null)
             {
-                if (Document.Surfaces.Count > 0)
+                if (Document.ListSurfaceProperties.Count > 0)
                 {
-                    // Only the first surface of the document is ever edited by this screen.
-                    EditedSurface = Document.Surfaces[0];
+                    // The surface that the surfaces list handed over is the one edited.
+                    EditedSurface = Document.ListSurfaceProperties[0];
 
                     Labels = LanguageManager.LoadStrings(2);
                     SetContentView(Resource.Layout.dlgSurfaceProp);

@@ -96,9 +96,9 @@ namespace XPAD.Surfaces
 
             _bProperties = ResourceIds.GetInt(271757) != 0;
 
-            if (_oDocument.Surfaces != null) {
-                if (_oDocument.Surfaces.Count > ResourceIds.GetInt(271761)) {
-                    _oActiveSurface = _oDocument.Surfaces[ResourceIds.GetInt(271765)];
+            if (_oDocument.ListSurfaceProperties != null) {
+                if (_oDocument.ListSurfaceProperties.Count > ResourceIds.GetInt(271761)) {
+                    _oActiveSurface = _oDocument.ListSurfaceProperties[ResourceIds.GetInt(271765)];
                     _oStrings = LanguageManager.LoadStrings(ResourceIds.GetInt(271769));
                     SetContentView(ResourceIds.GetInt(271773));
 

@@ -65,7 +65,7 @@ namespace XPAD.Survey
         // *  Costructor  *
         // ****************
         public BubbleCalibrate() :
-               base(new AppBarOptions(AppBarOptions.LeftButton.BackButton, "", AppBarOptions.RightButton.None))
+               base(AppBarOptions.None)
         {
             // Carica le stringhe localizzate
             CellLabels = LanguageManager.LoadStrings("Message.XPAD.GPS.Calibrate");
@@ -107,11 +107,11 @@ namespace XPAD.Survey
             _Tv = FindViewById<TextView>(Resource.Id.TextViewInformation);
             _Tv.Text = CellLabels[2];
             // Pulsanti
-            BottomBar.AddButton(BottomBarButton.Button1, "");
-            BottomBar.AddButton(BottomBarButton.Button2, "");
+            BottomBar.AddButton(BottomBarButton.Back, "");
+            BottomBar.AddButton(BottomBarButton.Space, "");
             // The first two slots are blank placeholders, so the visible button sits at index 2 in
             // OnBarItemClicked.
-            BottomBar.AddButtonWithImage(BottomBarButton.Button3, CellLabels[3], ViewStates.Visible, false);
+            BottomBar.AddButton(BottomBarButton.OK, CellLabels[3], ViewStates.Visible);
             // Registra il gestore degli eventi dei pulsanti
             BottomBar.RegisterBarListener(this);
 

@@ -100,9 +100,9 @@ namespace XPAD.Survey
         {
             m_SurveyInformation = MainActivity.AppActivity.Document;
             AppBar.Title = lstrResources[0];
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.back, iToolBarButtonSize));
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.apply, iToolBarButtonSize));
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.help, iToolBarButtonSize));
+            BottomBar.AddButton(Resource.Drawable.back);
+            BottomBar.AddButton(Resource.Drawable.apply);
+            BottomBar.AddButton(Resource.Drawable.help);
             BottomBar.RegisterBarListener(this);
 
             m_PanelResolution = (PanelLabelInput)FindViewById(Resource.Id.m_PanelResolution);
@@ -115,7 +115,7 @@ namespace XPAD.Survey
             m_PanelCameraSize.Caption = lstrResources[3];
             m_PanelCameraWizard.Caption = lstrResources[4];
             m_PanelCameraSize.ComboComponent.SetSpinner(m_PanelCameraSize.Caption, m_AvailableStillSize, m_iStillSize);
-            m_PanelCameraWizard.SwitchComponent.Checked = m_SurveyInformation.LineStore.CameraSpec.CameraWizard;
+            m_PanelCameraWizard.SwitchComponent.Checked = m_SurveyInformation.LineStore.PicPoints.CameraWizard;
         }
     }
 }

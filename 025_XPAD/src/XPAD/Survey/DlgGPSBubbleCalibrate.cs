@@ -37,7 +37,7 @@ namespace XPAD.Survey
             AppState = MainActivity.AppActivity.Document;
             GpsController = MainActivity.AppActivity.Gps;
 
-            BottomBar.AddButton(BottomBarButton.Reject, 0);
+            BottomBar.AddButton(BottomBarButton.Cancel, 0);
             BottomBar.AddButton(BottomBarButton.OK, 1);
             BottomBar.AddButtonWithImage(ConstantTable.GetInt(48252), CellLabels[ConstantTable.GetInt(48256)], ViewStates.Invisible, 2);
             BottomBar.RegisterBarListener(this);
@@ -146,7 +146,7 @@ namespace XPAD.Survey
             }
             else
             {
-                GpsController.StartPolling(GPSPollingRequest.BasicGeodetic);
+                GpsController.StartPolling(GPSPollingRequest.prStandard);
             }
 
             MainActivity.AppActivity.ActivateDirectionSensor();

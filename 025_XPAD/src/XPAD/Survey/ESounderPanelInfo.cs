@@ -61,7 +61,7 @@ namespace XPAD.Survey
             if(data.GetData(out depth)==true)
             {
                 // Depth is formatted by the document settings so units follow the project.
-                txtValue.Text = MainActivity.AppActivity.Document.DocumentSettings.DepthToString(depth);
+                txtValue.Text = MainActivity.AppActivity.Document.DocumentSettings.FormatHeight(depth);
             }
             else
             {

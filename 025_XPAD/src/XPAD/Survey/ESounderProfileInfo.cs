@@ -54,7 +54,7 @@ namespace XPAD.Survey
                 // Length comes from CurrentLength, the running sum passed to AddDistance, not from
                 // the vertex geometry; for example 12 points and 45.3 m give the points label, 12,
                 // two spaces and the formatted distance.
-                txtValue.Text = Resources.GetText(Resource.String.XPadPoints) + polyline.Vertices.Count.ToString() + "  " + MainActivity.AppActivity.Document.DocumentSettings.DistToString(polyline.CurrentLength);
+                txtValue.Text = Resources.GetText(Resource.String.XPadPoints) + polyline.Vertices.Count.ToString() + "  " + MainActivity.AppActivity.Document.DocumentSettings.FormatDistance(polyline.CurrentLength);
             }
             else
             {

@@ -219,9 +219,9 @@ namespace XPAD.Survey
 
 		private void SavePointWithPrompt()
 		{
-			// The local-system prompt is shown only when the time-clock flag is off and the
+			// The local-system prompt is shown only when no local system is defined and the
 			// question is still pending; saving then continues from the dialog callback.
-			if (!project.GpsStore.GetFlagTimeClockFromIni())
+			if (!project.GpsStore.HasHorizontalLocalization())
 			{
 				if (askCreateLocalSystem)
 				{
@@ -235,7 +235,7 @@ namespace XPAD.Survey
 
 		private void SavePointAfterDialog()
 		{
-			if (!project.GpsStore.GetFlagTimeClockFromIni())
+			if (!project.GpsStore.HasHorizontalLocalization())
 			{
 				if (askCreateLocalSystem)
 				{
@@ -299,11 +299,11 @@ namespace XPAD.Survey
 						if (currentPoint.PointName.Length == 0)
 							currentPoint.PointName = project.NextPointName();
 
-						project.GpsStore.AddPoint(project.ActiveFieldbook, currentPoint.PointName, position);
-						project.Survey.CalculateGPSPoints(project.ActiveFieldbook);
+						project.GpsStore.SetPosition(project.Database, currentPoint.PointName, position);
+						project.Survey.CalculateGPSPoints(project.Database);
 						// After the point is added and recalculated, local coordinates are derived
 						// again from the geographic position and replace any measured XYZ.
-						bXYZData = project.GpsStore.GeographicToLocal(position.Latitude, position.Longitude, position.Height, out xyz.X, out xyz.Y, out xyz.Z);
+						bXYZData = project.GpsStore.Forward(position.Latitude, position.Longitude, position.Height, out xyz.X, out xyz.Y, out xyz.Z);
 					}
 
 					currentPoint.PointGPSPosition = position;

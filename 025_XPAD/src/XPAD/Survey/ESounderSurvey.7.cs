@@ -200,9 +200,9 @@ namespace XPAD.Survey
                     bool hasBaseXYZ;
                     // Without a defined coordinate system, no grid position of the base can be
                     // computed, and hasBaseXYZ comes from the resource flag instead.
-                    if (project.GpsStore.IsDefined())
+                    if (project.GpsStore.HasHorizontalLocalization())
                     {
-                        hasBaseXYZ = project.GpsStore.GeoToGrid(basePosition.Latitude, basePosition.Longitude, basePosition.Height, out measure.BasePos.X, out measure.BasePos.Y, out measure.BasePos.Z);
+                        hasBaseXYZ = project.GpsStore.Forward(basePosition.Latitude, basePosition.Longitude, basePosition.Height, out measure.BasePos.X, out measure.BasePos.Y, out measure.BasePos.Z);
                     }
                     else
                     {

@@ -49,13 +49,13 @@ namespace XPAD.Survey
 
             // Table name
             report.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(173871),
-                           Path.GetFileNameWithoutExtension(surveyConfig.TableName),
+                           Path.GetFileNameWithoutExtension(surveyConfig.FilePath),
                            style_headerFooterRight, Surveying.ConstantTable.GetInt(173875),
                            (uint)Surveying.ConstantTable.GetInt(173879), (uint)Surveying.ConstantTable.GetInt(173883),
                            (ReportCellBorder)Surveying.ConstantTable.GetInt(173887));
 
             // Last edit date and time
-            DateTime dt = File.GetLastWriteTime(surveyConfig.TableName);
+            DateTime dt = File.GetLastWriteTime(surveyConfig.FilePath);
             // The date is read before this row is added. If the file does not exist,
             // File.GetLastWriteTime returns its fixed default time rather than throwing, so the
             // row is still written.
@@ -83,7 +83,7 @@ namespace XPAD.Survey
                            (uint)Surveying.ConstantTable.GetInt(173963), (uint)Surveying.ConstantTable.GetInt(173967),
                            (ReportCellBorder)Surveying.ConstantTable.GetInt(173971));
             report.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(173975),
-                           surveyConfig.VolumeStore.Text,
+                           surveyConfig.VolumeStore.Owner,
                            style_headerFooterRight, Surveying.ConstantTable.GetInt(173979),
                            (uint)Surveying.ConstantTable.GetInt(173983), (uint)Surveying.ConstantTable.GetInt(173987),
                            (ReportCellBorder)Surveying.ConstantTable.GetInt(173991));

@@ -459,7 +459,7 @@ namespace XPAD.Survey
 
                         // The setup row uses the label for its setup mode as the description. No
                         // date or time is written for it.
-                        loHolder.lbDescr2.Text = ColumnLabels.SetupTypeLabels.GetSetupModeLabel(((FieldbookTPSSetup)loEntity).SetupType);
+                        loHolder.lbDescr2.Text = Activity.FieldBookPage.GetSetupModeLabel(((FieldbookTPSSetup)loEntity).SetupType);
                     }
                 }
 

@@ -34,7 +34,7 @@ namespace XPAD.Survey
                 + PadRightFill(Common.DateToStringShort(lastWrite) + StringTable.GetString2(435) + Common.TimeToStringLong(lastWrite), ResourceIds.GetInt(170731)));
 
             WriteLine2(sw, PadRightFill(SurveyActivity.PageTitles[ResourceIds.GetInt(170735)] + StringTable.GetString2(5410), ResourceIds.GetInt(170739))
-                + PadRightFill(surveyConfig.VolumeStore.Name, ResourceIds.GetInt(170743)));
+                + PadRightFill(surveyConfig.VolumeStore.Owner, ResourceIds.GetInt(170743)));
 
             WriteLine2(sw, "");
         }

@@ -128,9 +128,9 @@ namespace XPAD.Survey
                 }
                 else if ((int)AppState.LocalizationService.SurveyMode == ResourceIds.GetInt(171207))
                 {
-                    // Station and Location2 are used without null checks. A missing station
+                    // The first localization point is used without null checks. A missing station
                     // throws, and the empty catch then leaves only the lines written so far.
-                    var location = AppState.LocalizationService.Station.Location2;
+                    var location = AppState.LocalizationService.FirstPoints.Points[0];
 
                     WriteLine2(writer, PadRightFill(ColumnLabels.Labels[ResourceIds.GetInt(171211)] + StringTable.GetString2(5410), ResourceIds.GetInt(171215)) + PadRightFill(ColumnLabels.Labels[ResourceIds.GetInt(171219)], ResourceIds.GetInt(171223)));
                     WriteLine2(writer, "");
@@ -139,14 +139,14 @@ namespace XPAD.Survey
                     // name column in the row below. The geographic values are left-padded so they
                     // align on the right.
                     WriteLine2(writer, PadRightFill("", ResourceIds.GetInt(171231)) + PadLeftFill(ColumnLabels.Labels[ResourceIds.GetInt(171235)], ResourceIds.GetInt(171239)) + PadLeftFill(ColumnLabels.Labels[ResourceIds.GetInt(171243)], ResourceIds.GetInt(171247)) + PadLeftFill(ColumnLabels.Labels[ResourceIds.GetInt(171251)], ResourceIds.GetInt(171255)));
-                    WriteLine2(writer, PadRightFill(location.Name, ResourceIds.GetInt(171259)) + PadLeftFill(AppState.Formatting.FormatCoordinate(location.GeoPoint2.Latitude, ResourceIds.GetInt(171263) != 0), ResourceIds.GetInt(171267)) + PadLeftFill(AppState.Formatting.FormatCoordinate(location.GeoPoint2.Longitude, ResourceIds.GetInt(171271) != 0), ResourceIds.GetInt(171275)) + PadLeftFill(AppState.Formatting.FormatHeight(location.GeoPoint2.Height), ResourceIds.GetInt(171279)));
+                    WriteLine2(writer, PadRightFill(location.Name, ResourceIds.GetInt(171259)) + PadLeftFill(AppState.Formatting.FormatCoordinate(location.GpsPosition.Latitude, ResourceIds.GetInt(171263) != 0), ResourceIds.GetInt(171267)) + PadLeftFill(AppState.Formatting.FormatCoordinate(location.GpsPosition.Longitude, ResourceIds.GetInt(171271) != 0), ResourceIds.GetInt(171275)) + PadLeftFill(AppState.Formatting.FormatHeight(location.GpsPosition.Height), ResourceIds.GetInt(171279)));
                     WriteLine2(writer, "");
                     WriteLine2(writer, ColumnLabels.Labels[ResourceIds.GetInt(171283)]);
                     WriteLine2(writer, PadRightFill("", ResourceIds.GetInt(171287)) + PadLeftFill(AppState.Formatting.CoordinateOptions.EastName, ResourceIds.GetInt(171291)) + PadLeftFill(AppState.Formatting.CoordinateOptions.NorthName, ResourceIds.GetInt(171295)) + PadLeftFill(AppState.Formatting.CoordinateOptions.ElevName, ResourceIds.GetInt(171299)));
                     // The grid row begins with location.Address, not Name. The grid easting and
                     // northing are passed through FormatAngle, and Z.Value throws if the nullable
                     // height has no value.
-                    WriteLine2(writer, PadRightFill(location.Address, ResourceIds.GetInt(171303)) + PadLeftFill(AppState.Formatting.FormatAngle(location.GridPoint.X), ResourceIds.GetInt(171307)) + PadLeftFill(AppState.Formatting.FormatAngle(location.GridPoint.Y), ResourceIds.GetInt(171311)) + PadLeftFill(AppState.Formatting.FormatHeight(location.GridPoint.Z.Value), ResourceIds.GetInt(171315)));
+                    WriteLine2(writer, PadRightFill(location.Address, ResourceIds.GetInt(171303)) + PadLeftFill(AppState.Formatting.FormatAngle(location.CartesianPosition.X), ResourceIds.GetInt(171307)) + PadLeftFill(AppState.Formatting.FormatAngle(location.CartesianPosition.Y), ResourceIds.GetInt(171311)) + PadLeftFill(AppState.Formatting.FormatHeight(location.CartesianPosition.Z.Value), ResourceIds.GetInt(171315)));
                     WriteLine2(writer, "");
                 }
                 else if ((int)AppState.LocalizationService.SurveyMode == ResourceIds.GetInt(171319))

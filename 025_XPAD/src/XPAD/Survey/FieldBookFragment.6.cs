@@ -26,7 +26,7 @@ namespace XPAD.Survey
             {
                 var fieldbookItem = surveyConfig.Survey.Fieldbook[i];
 
-                if (fieldbookItem.EntityType() == "FieldbookMeasureGPS")
+                if (fieldbookItem is FieldbookMeasureGPS)
                 {
                     measureGPS = (FieldbookMeasureGPS)surveyConfig.Survey.Fieldbook[i];
                     // Only the first GPS measurement after a setup gets a header. The GPS branch
@@ -39,7 +39,7 @@ namespace XPAD.Survey
                     }
                     WriteMeasureReport(sw, measureGPS);
                 }
-                else if(fieldbookItem.EntityType() == "FieldbookMeasureTPS")
+                else if(fieldbookItem is FieldbookMeasureTPS)
                 {
                     measureTPS = (FieldbookMeasureTPS)surveyConfig.Survey.Fieldbook[i];
                     // Measurements used to build a setup are left out of the report.
@@ -79,7 +79,7 @@ namespace XPAD.Survey
                         }
                     }
                 }
-                else if (fieldbookItem.EntityType() == "FieldbookTPSSetup")
+                else if (fieldbookItem is FieldbookTPSSetup)
                 {
                     tpsSetup = (FieldbookTPSSetup)fieldbookItem;
                     // Every setup turns the pending headers back on for the records after it.

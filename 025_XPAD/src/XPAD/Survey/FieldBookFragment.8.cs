@@ -18,6 +18,7 @@ using static MIRITIA.Components.UI.PopupWindows;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.TPS;
 using Surveying;
+using XPAD.Document;
 using Uri = Android.Net.Uri;
 
 namespace XPAD.Survey
@@ -158,7 +159,7 @@ namespace XPAD.Survey
                             WriteLine2(HWriter,
                                 PadRightFill(((FieldbookMeasureTPS)FBaseData).PointName, ResourceIds.GetInt(172311)) +
                                 PadLeftFill(AppState.Formatting.FormatHzAngle(((FieldbookMeasureTPS)FBaseData).HorizAngle), ResourceIds.GetInt(172319)) +
-                                PadLeftFill(AppState.Formatting.FormatVertAngle(((FieldbookMeasureTPS)FBaseData).VertAngle), ResourceIds.GetInt(172327)) +
+                                PadLeftFill(AppState.Formatting.FormatVerticalAngle(((FieldbookMeasureTPS)FBaseData).VertAngle), ResourceIds.GetInt(172327)) +
                                 PadLeftFill(AppState.Formatting.FormatName(((FieldbookMeasureTPS)FBaseData).SlopeDist.Value), ResourceIds.GetInt(172335)) +
                                 PadLeftFill(Rot, ResourceIds.GetInt(172343)) +
                                 PadLeftFill(AppState.Formatting.FormatName((double)((FieldbookMeasureTPS)FBaseData).PrismHeight), ResourceIds.GetInt(172351)) +
@@ -221,7 +222,7 @@ namespace XPAD.Survey
                             WriteLine2(HWriter,
                                 PadRightFill(((FieldbookMeasureTPS)FBaseData).PointName, ResourceIds.GetInt(172547)) +
                                 PadLeftFill(AppState.Formatting.FormatHzAngle(((FieldbookMeasureTPS)FBaseData).HorizAngle), ResourceIds.GetInt(172555)) +
-                                PadLeftFill(AppState.Formatting.FormatVertAngle(((FieldbookMeasureTPS)FBaseData).VertAngle), ResourceIds.GetInt(172563)) +
+                                PadLeftFill(AppState.Formatting.FormatVerticalAngle(((FieldbookMeasureTPS)FBaseData).VertAngle), ResourceIds.GetInt(172563)) +
                                 PadLeftFill(AppState.Formatting.FormatName(((FieldbookMeasureTPS)FBaseData).SlopeDist.Value), ResourceIds.GetInt(172571)) +
                                 PadLeftFill(AppState.Formatting.FormatName((double)((FieldbookMeasureTPS)FBaseData).PrismHeight), ResourceIds.GetInt(172579)) +
                                 StringTable.GetString2(435) +
@@ -294,7 +295,7 @@ namespace XPAD.Survey
                             WriteLine2(HWriter,
                                 PadRightFill(((FieldbookMeasureTPS)MeasureData).PointName, ResourceIds.GetInt(172771)) +
                                 PadLeftFill(AppState.Formatting.FormatHzAngle(((FieldbookMeasureTPS)MeasureData).HorizAngle), ResourceIds.GetInt(172779)) +
-                                PadLeftFill(AppState.Formatting.FormatVertAngle(((FieldbookMeasureTPS)MeasureData).VertAngle), ResourceIds.GetInt(172787)) +
+                                PadLeftFill(AppState.Formatting.FormatVerticalAngle(((FieldbookMeasureTPS)MeasureData).VertAngle), ResourceIds.GetInt(172787)) +
                                 PadLeftFill(AppState.Formatting.FormatName(((FieldbookMeasureTPS)MeasureData).SlopeDist.Value), ResourceIds.GetInt(172795)) +
                                 PadLeftFill(AppState.Formatting.FormatName((double)((FieldbookMeasureTPS)MeasureData).PrismHeight), ResourceIds.GetInt(172803)) +
                                 StringTable.GetString2(435) +
@@ -315,7 +316,7 @@ namespace XPAD.Survey
                                 // signed within ±200 gon. For example, 399.9950 gon becomes
                                 // -0.0050 gon, which shows a small negative misclosure instead of
                                 // almost a full circle.
-                                double dAz = MIRITIA.Core.Maths.AdjustAngle((SetupData.BSDirection - (((FieldbookMeasureTPS)MeasureData).HorizAngle + ((FieldbookMeasureTPS)MeasureData).AzimutCorr)), MIRITIA.Core.AngleType.AngleGONS);
+                                double dAz = MIRITIA.Core.Maths.AdjustAngle((SetupData.BSDirection - (((FieldbookMeasureTPS)MeasureData).HorizAngle + ((FieldbookMeasureTPS)MeasureData).AzimutCorr)), MIRITIA.Core.AngleType.atGrades);
                                 if (dAz > 200)
                                 {
                                     dAz = dAz - 400;

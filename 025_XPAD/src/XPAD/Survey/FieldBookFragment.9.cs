@@ -79,8 +79,8 @@ namespace XPAD.Survey
 				// choice in WriteStationRecord and WriteOffsetRecord.
 				WriteLine2(writer,
 					PadRightFill(tpsMeasure.PointName, ConstantTable.GetInt(173075)) +
-					PadLeftFill(surveyConfig.Formatting.Hz(tpsMeasure.HorizAngle), ConstantTable.GetInt(173083)) +
-					PadLeftFill(surveyConfig.Formatting.V(tpsMeasure.VertAngle), ConstantTable.GetInt(173091)) +
+					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.HorizAngle), ConstantTable.GetInt(173083)) +
+					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.VertAngle), ConstantTable.GetInt(173091)) +
 					PadLeftFill(surveyConfig.Formatting.FormatName(tpsMeasure.SlopeDist.Value), ConstantTable.GetInt(173099)) +
 					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.X), ConstantTable.GetInt(173107)) +
 					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.Y), ConstantTable.GetInt(173115)) +
@@ -97,8 +97,8 @@ namespace XPAD.Survey
 				// be changed in the other too.
 				WriteLine2(writer,
 					PadRightFill(tpsMeasure.PointName, ConstantTable.GetInt(173155)) +
-					PadLeftFill(surveyConfig.Formatting.Hz(tpsMeasure.HorizAngle), ConstantTable.GetInt(173163)) +
-					PadLeftFill(surveyConfig.Formatting.V(tpsMeasure.VertAngle), ConstantTable.GetInt(173171)) +
+					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.HorizAngle), ConstantTable.GetInt(173163)) +
+					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.VertAngle), ConstantTable.GetInt(173171)) +
 					PadLeftFill(surveyConfig.Formatting.FormatName(tpsMeasure.SlopeDist.Value), ConstantTable.GetInt(173179)) +
 					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.Y), ConstantTable.GetInt(173187)) +
 					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.X), ConstantTable.GetInt(173195)) +

@@ -61,16 +61,16 @@ namespace XPAD.Survey
             HorizOffsetInput = view.FindViewById<PanelDistanceInput>(Resource.Id.FieldbookMeas_GPSAlignOff_HorizOff);
             VertOffsetInput = view.FindViewById<PanelDistanceInput>(Resource.Id.FieldbookMeas_GPSAlignOff_VertOff);
 
-            DistanceInput.EditComponent.DistanceType = Activity.Document.Warehouse.ProgramData.DianeType;
-            DistanceInput.EditComponent.DecDigits = (int)Activity.Document.Warehouse.UnitsParameters.DianeDecimals;
-            HorizOffsetInput.EditComponent.DistanceType = Activity.Document.Warehouse.ProgramData.DianeType;
-            HorizOffsetInput.EditComponent.DecDigits = (int)Activity.Document.Warehouse.UnitsParameters.DianeDecimals;
+            DistanceInput.EditComponent.DistanceType = Activity.Document.LineStore.Units.DistanceType;
+            DistanceInput.EditComponent.DecDigits = (int)Activity.Document.LineStore.Precision.DistanceDecimals;
+            HorizOffsetInput.EditComponent.DistanceType = Activity.Document.LineStore.Units.DistanceType;
+            HorizOffsetInput.EditComponent.DecDigits = (int)Activity.Document.LineStore.Precision.DistanceDecimals;
             // The third distance and vertical offset use Batt1Decimals, while the distance and
             // horizontal offset use DianeDecimals.
-            ThirdDistanceInput.EditComponent.DistanceType = Activity.Document.Warehouse.ProgramData.DianeType;
-            ThirdDistanceInput.EditComponent.DecDigits = (int)Activity.Document.Warehouse.UnitsParameters.Batt1Decimals;
-            VertOffsetInput.EditComponent.DistanceType = Activity.Document.Warehouse.ProgramData.DianeType;
-            VertOffsetInput.EditComponent.DecDigits = (int)Activity.Document.Warehouse.UnitsParameters.Batt1Decimals;
+            ThirdDistanceInput.EditComponent.DistanceType = Activity.Document.LineStore.Units.DistanceType;
+            ThirdDistanceInput.EditComponent.DecDigits = (int)Activity.Document.LineStore.Precision.HeightDecimals;
+            VertOffsetInput.EditComponent.DistanceType = Activity.Document.LineStore.Units.DistanceType;
+            VertOffsetInput.EditComponent.DecDigits = (int)Activity.Document.LineStore.Precision.HeightDecimals;
 
             // These captions are provisional: displayGPSAlignOff sets both point captions again
             // from resource ids.

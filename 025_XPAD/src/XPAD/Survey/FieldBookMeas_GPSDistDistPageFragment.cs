@@ -63,16 +63,16 @@ namespace XPAD.Survey
 
             // Distance type and decimals are set before any value is shown so the first display
             // already uses the document's units.
-            HorizDistance1Input.EditComponent.DistanceType = Activity.Document.Warehouse.ProgramData.DianeType;
-            HorizDistance1Input.EditComponent.DecDigits = (int)Activity.Document.Warehouse.UnitsParameters.DianeDecimals;
-            HorizDistance2Input.EditComponent.DistanceType = Activity.Document.Warehouse.ProgramData.DianeType;
-            HorizDistance2Input.EditComponent.DecDigits = (int)Activity.Document.Warehouse.UnitsParameters.DianeDecimals;
+            HorizDistance1Input.EditComponent.DistanceType = Activity.Document.LineStore.Units.DistanceType;
+            HorizDistance1Input.EditComponent.DecDigits = (int)Activity.Document.LineStore.Precision.DistanceDecimals;
+            HorizDistance2Input.EditComponent.DistanceType = Activity.Document.LineStore.Units.DistanceType;
+            HorizDistance2Input.EditComponent.DecDigits = (int)Activity.Document.LineStore.Precision.DistanceDecimals;
             // The vertical fields share the horizontal distance type but take their decimal count
             // from Batt1Decimals instead of DianeDecimals.
-            VertDistance1Input.EditComponent.DistanceType = Activity.Document.Warehouse.ProgramData.DianeType;
-            VertDistance1Input.EditComponent.DecDigits = (int)Activity.Document.Warehouse.UnitsParameters.Batt1Decimals;
-            VertDistance2Input.EditComponent.DistanceType = Activity.Document.Warehouse.ProgramData.DianeType;
-            VertDistance2Input.EditComponent.DecDigits = (int)Activity.Document.Warehouse.UnitsParameters.Batt1Decimals;
+            VertDistance1Input.EditComponent.DistanceType = Activity.Document.LineStore.Units.DistanceType;
+            VertDistance1Input.EditComponent.DecDigits = (int)Activity.Document.LineStore.Precision.HeightDecimals;
+            VertDistance2Input.EditComponent.DistanceType = Activity.Document.LineStore.Units.DistanceType;
+            VertDistance2Input.EditComponent.DecDigits = (int)Activity.Document.LineStore.Precision.HeightDecimals;
 
             Point1NameInput.Caption = Activity.Strings[684];
             Point2NameInput.Caption = Activity.Strings[685];

@@ -133,19 +133,19 @@ namespace XPAD.Survey
 
         // Only these four measure types have a PointName; for any other type nothing is loaded,
         // but the current sketch is still saved.
-        if (Activity.CurrentMeasure.EntityType() == MIRITIA.Component.EntityFieldBookMeasureGPS)
+        if (Activity.CurrentMeasure is FieldbookMeasureGPS)
         {
           LoadPhotoOrSketch(((FieldbookMeasureGPS)Activity.CurrentMeasure).PointName);
         }
-        else if (Activity.CurrentMeasure.EntityType() == MIRITIA.Component.EntityFieldBookMeasureTPS)
+        else if (Activity.CurrentMeasure is FieldbookMeasureTPS)
         {
           LoadPhotoOrSketch(((FieldbookMeasureTPS)Activity.CurrentMeasure).PointName);
         }
-        else if (Activity.CurrentMeasure.EntityType() == MIRITIA.Component.EntityFieldBookMeasureGPSDistDist)
+        else if (Activity.CurrentMeasure is FieldbookMeasureGPSDistDist)
         {
           LoadPhotoOrSketch(((FieldbookMeasureGPSDistDist)Activity.CurrentMeasure).PointName);
         }
-        else if (Activity.CurrentMeasure.EntityType() == MIRITIA.Component.EntityFieldBookMeasureGPSAlignOffset)
+        else if (Activity.CurrentMeasure is FieldbookMeasureGPSAlignOffset)
         {
           LoadPhotoOrSketch(((FieldbookMeasureGPSAlignOffset)Activity.CurrentMeasure).PointName);
         }
@@ -180,7 +180,7 @@ namespace XPAD.Survey
 
     private void LoadPhotoOrSketch(string name)
     {
-      Activity.Sketch.LoadSketch(Activity.Document.CameraSketchExtension, name);
+      Activity.Sketch.LoadSketch(Activity.Document.FilePath, name);
     }
 
     #endregion

@@ -59,8 +59,8 @@ namespace XPAD.Survey
 			leftRightOffsetInput = view.FindViewById<PanelLeftRightDirectionInput>(Resource.Id.poOffsetIzqDer);
 			upDownInput = view.FindViewById<PanelUpDownDirectionInput>(Resource.Id.poOffsetUpDown);
 			
-			leftRightDistanceInput.EditComponent.DistanceType = Activity.ApplicationSettings.DistanceType;
-			leftRightDistanceInput.EditComponent.DecDigits = Activity.ApplicationSettings.DistanceDecimals;
+			leftRightDistanceInput.EditComponent.DistanceType = Activity.Document.LineStore.Units.DistanceType;
+			leftRightDistanceInput.EditComponent.DecDigits = Activity.Document.LineStore.Precision.DistanceDecimals;
 			// A minimum of 0 with CheckMinValue on matches the non-negative magnitudes
 			// LoadDataMeas writes; the sign lives in the toggle.
 			leftRightDistanceInput.EditComponent.MinValue = 0;
@@ -73,8 +73,8 @@ namespace XPAD.Survey
 				if (leftRightDistanceInput.LeftRightButton.RightDirection) ((PanelInput)leftRightDistanceInput).Caption = Activity.Resources.GetString(Resource.String.FieldBook_DistOffsetCaption_Ahead);
 				else ((PanelInput)leftRightDistanceInput).Caption = Activity.Resources.GetString(Resource.String.FieldBook_DistOffsetCaption_Back);
 			};
-			leftRightOffsetInput.EditComponent.DistanceType = Activity.ApplicationSettings.DistanceType;
-			leftRightOffsetInput.EditComponent.DecDigits = Activity.ApplicationSettings.DistanceDecimals;
+			leftRightOffsetInput.EditComponent.DistanceType = Activity.Document.LineStore.Units.DistanceType;
+			leftRightOffsetInput.EditComponent.DecDigits = Activity.Document.LineStore.Precision.DistanceDecimals;
 			leftRightOffsetInput.EditComponent.MinValue = 0;
 			leftRightOffsetInput.EditComponent.CheckMinValue = true;
 			leftRightOffsetInput.LeftRightButton.OnChangedValue += (sender, e) =>
@@ -83,8 +83,8 @@ namespace XPAD.Survey
 				if (leftRightOffsetInput.LeftRightButton.RightDirection) ((PanelInput)leftRightOffsetInput).Caption = Activity.Resources.GetString(Resource.String.FieldBook_DistOffsetCaption_Right);
 				else ((PanelInput)leftRightOffsetInput).Caption = Activity.Resources.GetString(Resource.String.FieldBook_DistOffsetCaption_Left);
 			};
-			upDownInput.EditComponent.DistanceType = Activity.ApplicationSettings.DistanceType;
-			upDownInput.EditComponent.DecDigits = Activity.ApplicationSettings.DistanceDecimals;
+			upDownInput.EditComponent.DistanceType = Activity.Document.LineStore.Units.DistanceType;
+			upDownInput.EditComponent.DecDigits = Activity.Document.LineStore.Precision.DistanceDecimals;
 			upDownInput.EditComponent.MinValue = 0;
 			upDownInput.EditComponent.CheckMinValue = true;
 			upDownInput.UpDownButton.OnChangedValue += (sender, e) =>

@@ -80,22 +80,22 @@ namespace XPAD.Survey
 			                
 			// Formatting goes on each edit component before Value is set in LoadDataMeas, so the
 			// first display already uses the configured units and precision.
-			firstAzimuthInput.EditComponent.AngleDirection = UnitConverter.Instance.AngleStringDirectionToAngleDirection(measureActivity.ApplicationSettings.AzimuthDirection);
-			firstAzimuthInput.EditComponent.AngleType = measureActivity.ApplicationSettings.AngleType;
-			firstAzimuthInput.EditComponent.DecDigits = measureActivity.ApplicationSettings.ANGDecimals;
-			secondAzimuthInput.EditComponent.AngleDirection = UnitConverter.Instance.AngleStringDirectionToAngleDirection (measureActivity.ApplicationSettings.AzimuthDirection);
-			secondAzimuthInput.EditComponent.AngleType = measureActivity.ApplicationSettings.AngleType;
-			secondAzimuthInput.EditComponent.DecDigits = measureActivity.ApplicationSettings.ANGDecimals;
-			firstDistanceInput.EditComponent.DistanceType = measureActivity.ApplicationSettings.DistanceType;
-			firstDistanceInput.EditComponent.DecDigits = measureActivity.ApplicationSettings.DistanceDecimals;
-			thirdAzimuthInput.EditComponent.AngleDirection = UnitConverter.Instance.AngleStringDirectionToAngleDirection (measureActivity.ApplicationSettings.AzimuthDirection);
-			thirdAzimuthInput.EditComponent.AngleType = measureActivity.ApplicationSettings.AngleType;
-			thirdAzimuthInput.EditComponent.DecDigits = measureActivity.ApplicationSettings.ANGDecimals;
-			fourthAzimuthInput.EditComponent.AngleDirection = UnitConverter.Instance.AngleStringDirectionToAngleDirection (measureActivity.ApplicationSettings.AzimuthDirection);
-			fourthAzimuthInput.EditComponent.AngleType = measureActivity.ApplicationSettings.AngleType;
-			fourthAzimuthInput.EditComponent.DecDigits = measureActivity.ApplicationSettings.ANGDecimals;
-			secondDistanceInput.EditComponent.DistanceType = measureActivity.ApplicationSettings.DistanceType;
-			secondDistanceInput.EditComponent.DecDigits = measureActivity.ApplicationSettings.DistanceDecimals;
+			firstAzimuthInput.EditComponent.AngleDirection = measureActivity.Document.LineStore.Units.Direction;
+			firstAzimuthInput.EditComponent.AngleType = measureActivity.Document.LineStore.Units.AngleType;
+			firstAzimuthInput.EditComponent.DecDigits = measureActivity.Document.LineStore.Precision.AngleDecimals;
+			secondAzimuthInput.EditComponent.AngleDirection = measureActivity.Document.LineStore.Units.Direction;
+			secondAzimuthInput.EditComponent.AngleType = measureActivity.Document.LineStore.Units.AngleType;
+			secondAzimuthInput.EditComponent.DecDigits = measureActivity.Document.LineStore.Precision.AngleDecimals;
+			firstDistanceInput.EditComponent.DistanceType = measureActivity.Document.LineStore.Units.DistanceType;
+			firstDistanceInput.EditComponent.DecDigits = measureActivity.Document.LineStore.Precision.DistanceDecimals;
+			thirdAzimuthInput.EditComponent.AngleDirection = measureActivity.Document.LineStore.Units.Direction;
+			thirdAzimuthInput.EditComponent.AngleType = measureActivity.Document.LineStore.Units.AngleType;
+			thirdAzimuthInput.EditComponent.DecDigits = measureActivity.Document.LineStore.Precision.AngleDecimals;
+			fourthAzimuthInput.EditComponent.AngleDirection = measureActivity.Document.LineStore.Units.Direction;
+			fourthAzimuthInput.EditComponent.AngleType = measureActivity.Document.LineStore.Units.AngleType;
+			fourthAzimuthInput.EditComponent.DecDigits = measureActivity.Document.LineStore.Precision.AngleDecimals;
+			secondDistanceInput.EditComponent.DistanceType = measureActivity.Document.LineStore.Units.DistanceType;
+			secondDistanceInput.EditComponent.DecDigits = measureActivity.Document.LineStore.Precision.DistanceDecimals;
 			
 			((PanelInput)m_poStation).Caption = measureActivity.m_stations[0] + ":" + measureActivity.m_stationsDesc[0];
 			((PanelInput)m_poBackSight).Caption = measureActivity.m_stations[2] + ":" + measureActivity.m_stationsDesc[2];

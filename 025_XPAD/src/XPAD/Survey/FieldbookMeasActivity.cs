@@ -143,22 +143,22 @@ namespace XPAD.Survey
       BottomBar.RegisterBarListener(this);
       // The tab titles are chosen per measurement type and TPS mode. Count follows the length of
       // this array.
-      if (CurrentMeasure.EntityType() == FieldbookMeasureGPS.etClassName)
+      if (CurrentMeasure is FieldbookMeasureGPS)
       {
         AppBar.Title = Strings[CConst.c_zxcvPointMeasure] + " " + (CurrentMeasure as FieldbookMeasureGPS).PointName + MIRITIA.Core.Common.CRCR; //GPS-Messung
         Pages = new string[5] { Strings[CConst.c_zxcvPoint], Strings[CConst.c_zxcvCode], Strings[CConst.c_zxcvSketch], Strings[CConst.c_zxcvGPSQuality], Strings[zxcvGPSSettingWithPara] };
       }
-      else if (CurrentMeasure.EntityType() == FieldbookMeasureGPSDistDist.etClassName)
+      else if (CurrentMeasure is FieldbookMeasureGPSDistDist)
       {
         AppBar.Title = Strings[CConst.c_zxcvDistDist] + " " + (CurrentMeasure as FieldbookMeasureGPSDistDist).PointName + MIRITIA.Core.Common.CRCR; //Distanz-Distanz-Einschnitt
         Pages = new string[4] { Strings[CConst.c_zxcvPoint], Strings[CConst.c_zxcvGPS], Strings[CConst.c_zxcvCode], Strings[CConst.c_zxcvSketch] };
       }
-      else if (CurrentMeasure.EntityType() == FieldbookMeasureGPSAlignOffset.etClassName)
+      else if (CurrentMeasure is FieldbookMeasureGPSAlignOffset)
       {
         AppBar.Title = Strings[CConst.c_zxcvAlignMeasure] + " " + (CurrentMeasure as FieldbookMeasureGPSAlignOffset).PointName + MIRITIA.Core.Common.CRCR; //Ausrichtungsmessung
         Pages = new string[4] { Strings[CConst.c_zxcvPoint], Strings[CConst.c_zxcvCode], Strings[CConst.c_zxcvSketch], Strings[zxcvGPSSettingLeft] };
       }
-      else if (CurrentMeasure.EntityType() == FieldbookMeasureTPS.etClassName)
+      else if (CurrentMeasure is FieldbookMeasureTPS)
       {
         AppBar.Title = Strings[CConst.c_zxcvTPSMeasure] + " " + (CurrentMeasure as FieldbookMeasureTPS).PointName + MIRITIA.Core.Common.CRCR; //TPS-Messung
         TPSMeasureMode tpsMode = (CurrentMeasure as FieldbookMeasureTPS).MeasureMode;
@@ -251,13 +251,13 @@ namespace XPAD.Survey
         {
           result = true;
           strPointName = PointPage.NameInput.EditComponent.Text;
-          if (CurrentMeasure.EntityType() == FieldbookMeasureGPS.etClassName)
+          if (CurrentMeasure is FieldbookMeasureGPS)
             pointID = (CurrentMeasure as FieldbookMeasureGPS).PointID;
-          else if (CurrentMeasure.EntityType() == FieldbookMeasureTPS.etClassName)
+          else if (CurrentMeasure is FieldbookMeasureTPS)
             pointID = (CurrentMeasure as FieldbookMeasureTPS).PointID;
-          else if (CurrentMeasure.EntityType() == FieldbookMeasureGPSDistDist.etClassName)
+          else if (CurrentMeasure is FieldbookMeasureGPSDistDist)
             pointID = (CurrentMeasure as FieldbookMeasureGPSDistDist).PointID;
-          else if (CurrentMeasure.EntityType() == FieldbookMeasureGPSAlignOffset.etClassName)
+          else if (CurrentMeasure is FieldbookMeasureGPSAlignOffset)
             pointID = (CurrentMeasure as FieldbookMeasureGPSAlignOffset).PointID;
         }
       }
@@ -299,7 +299,7 @@ namespace XPAD.Survey
 
       if (result)
 			{
-				if (CurrentMeasure.EntityType() == FieldbookMeasureGPS.etClassName)
+				if (CurrentMeasure is FieldbookMeasureGPS)
 				{	
 					// The old name is read before the new one is set, so a rename can be detected
 					// below.
@@ -322,7 +322,7 @@ namespace XPAD.Survey
             DefaultLayer, SymbolIndex, SymbolSize);
 					(CurrentMeasure as FieldbookMeasureGPS).Save(Document.DocumentPath);
 				}
-				else if (CurrentMeasure.EntityType() == FieldbookMeasureGPSDistDist.etClassName)
+				else if (CurrentMeasure is FieldbookMeasureGPSDistDist)
 				{
 					strName = (CurrentMeasure as FieldbookMeasureGPSDistDist).PointName;
 					pointID = (CurrentMeasure as FieldbookMeasureGPSDistDist).PointID;
@@ -334,7 +334,7 @@ namespace XPAD.Survey
             DefaultLayer, SymbolIndex, SymbolSize);
 					(CurrentMeasure as FieldbookMeasureGPSDistDist).Save(Document.DocumentPath);
 				}
-				else if (CurrentMeasure.EntityType() == FieldbookMeasureGPSAlignOffset.etClassName)
+				else if (CurrentMeasure is FieldbookMeasureGPSAlignOffset)
 				{
 					strName = (CurrentMeasure as FieldbookMeasureGPSAlignOffset).PointName;
 					pointID = (CurrentMeasure as FieldbookMeasureGPSAlignOffset).PointID;
@@ -346,7 +346,7 @@ namespace XPAD.Survey
             DefaultLayer, SymbolIndex, SymbolSize);
 					(CurrentMeasure as FieldbookMeasureGPSAlignOffset).Save(Document.DocumentPath);
 				}
-				else if (CurrentMeasure.EntityType() == FieldbookMeasureTPS.etClassName)
+				else if (CurrentMeasure is FieldbookMeasureTPS)
 				{
 					strName = (CurrentMeasure as FieldbookMeasureTPS).PointName;
 					pointID = (CurrentMeasure as FieldbookMeasureTPS).PointID;
@@ -422,22 +422,22 @@ namespace XPAD.Survey
         // was linked to before is removed.
         if (Document.Survey.FindPointByName(strName.Trim(), false, false, out pt) == true)
         {
-          if (CurrentMeasure.EntityType() == FieldbookMeasureGPS.etClassName)
+          if (CurrentMeasure is FieldbookMeasureGPS)
           {
             pointID = (CurrentMeasure as FieldbookMeasureGPS).PointID;
             (CurrentMeasure as FieldbookMeasureGPS).PointID = pt.DataFlags;
           }
-          else if (CurrentMeasure.EntityType() == FieldbookMeasureTPS.etClassName)
+          else if (CurrentMeasure is FieldbookMeasureTPS)
           {
             pointID = (CurrentMeasure as FieldbookMeasureTPS).PointID;
             (CurrentMeasure as FieldbookMeasureTPS).PointID = pt.DataFlags;
           }
-          else if (CurrentMeasure.EntityType() == FieldbookMeasureGPSDistDist.etClassName)
+          else if (CurrentMeasure is FieldbookMeasureGPSDistDist)
           {
             pointID = (CurrentMeasure as FieldbookMeasureGPSDistDist).PointID;
             (CurrentMeasure as FieldbookMeasureGPSDistDist).PointID = pt.DataFlags;
           }
-          else if (CurrentMeasure.EntityType() == FieldbookMeasureGPSAlignOffset.etClassName)
+          else if (CurrentMeasure is FieldbookMeasureGPSAlignOffset)
           {
             pointID = (CurrentMeasure as FieldbookMeasureGPSAlignOffset).PointID;
             (CurrentMeasure as FieldbookMeasureGPSAlignOffset).PointID = pt.DataFlags;
@@ -779,19 +779,19 @@ namespace XPAD.Survey
       {
         Fragment rsltFragment = null;
 
-        if (m_Activity.CurrentMeasure.EntityType() == FieldbookMeasureGPS.etClassName)
+        if (m_Activity.CurrentMeasure is FieldbookMeasureGPS)
         {
           rsltFragment = CreateGPSFragment(position);
         } 
-        else if (m_Activity.CurrentMeasure.EntityType() == FieldbookMeasureGPSDistDist.etClassName)
+        else if (m_Activity.CurrentMeasure is FieldbookMeasureGPSDistDist)
         {
           rsltFragment = CreateDistDistFragment(position);
         }
-        else if (m_Activity.CurrentMeasure.EntityType() == FieldbookMeasureGPSAlignOffset.etClassName)
+        else if (m_Activity.CurrentMeasure is FieldbookMeasureGPSAlignOffset)
         {
           rsltFragment = CreateAlignOffsetFragment(position);
         }
-        else if (m_Activity.CurrentMeasure.EntityType() == FieldbookMeasureTPS.etClassName)
+        else if (m_Activity.CurrentMeasure is FieldbookMeasureTPS)
         {
           if (((m_Activity.CurrentMeasure as FieldbookMeasureTPS).MeasureMode == TPSMeasureMode.Standard) ||
             ((m_Activity.CurrentMeasure as FieldbookMeasureTPS).MeasureMode == TPSMeasureMode.OnlyHA))

@@ -50,7 +50,7 @@ namespace XPAD.Survey
 			document = ParentActivity.Document;
 
 			// inizializzazione parametri in ingresso
-			switchChecked = (document.GpsStore.IsActive() ? 1 : 0) == ResourceIds.GetInt(260977);
+			switchChecked = (document.GpsStore.Enabled ? 1 : 0) == ResourceIds.GetInt(260977);
 			pointName = "";
 			position = new MIRITIA.Core.XYZPoint();
 

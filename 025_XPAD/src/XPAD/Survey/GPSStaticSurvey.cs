@@ -84,7 +84,7 @@ namespace XPAD.Survey
 			Document = MainActivity.AppActivity.Document;
 			this.tmpPoint = new TTopoPoint();
 			this.tmpPoint.LayerIndex = Document.CadConfig.LayerPoints;
-			this.tmpPoint.PointCode = Document.LineStore.LastPoint.Code;
+			this.tmpPoint.PointCode = Document.LineStore.LastPoint.PointCode;
 			this.tmpPoint.PointName = Document.NextPointName();
 			
 			// *********************************************************************************
@@ -166,7 +166,7 @@ namespace XPAD.Survey
 			this.gps.GPSData.OnMeasuredEpoch -= this.OnMeasuredEpoch;
 			this.gps.GPSData.OnMeasureCompleted -= this.OnMeasureCompleted;
 			// Salva il codice
-			Document.LineStore.LastPoint.Code = this.tmpPoint.PointCode;
+			Document.LineStore.LastPoint.PointCode = this.tmpPoint.PointCode;
 			Document.LineStore.Save(Document.Database);
 			//*******************************************
 			// Il profilo dello strumento raccoglie i parametri di
@@ -636,7 +636,7 @@ namespace XPAD.Survey
 				this.storePoint = ResourceIds.GetInt(10840) != 0;
 				// Without a localization the custom-point path is taken once; the flag is cleared
 				// so later points use the normal path.
-				if (!this.Document.GpsStore.HasLocalization() && this.logCustomPoint)
+				if (!this.Document.GpsStore.HasHorizontalLocalization() && this.logCustomPoint)
 					{
 					this.logCustomPoint = ResourceIds.GetInt(10844) != 0;
 					this.StopStaticMeasure(ResourceIds.GetInt(10848) != 0, ResourceIds.GetInt(10852) != 0);
@@ -842,9 +842,9 @@ namespace XPAD.Survey
 					if (recordMeasure)
 						{
 						// Inserimento del nuovo punto nell'apposita lista
-						Document.GpsStore.AddPoint(Document.Database, this.tmpPoint.PointName, position);
+						Document.GpsStore.SetPosition(Document.Database, this.tmpPoint.PointName, position);
 						Document.Survey.CalculateGPSPoints(Document.Database);
-						xyzValid = Document.GpsStore.ToLocal(position.Latitude, position.Longitude,
+						xyzValid = Document.GpsStore.Forward(position.Latitude, position.Longitude,
 																			position.Height, out point.X, out point.Y, out point.Z);
 						}
 					// Store the TopoPoint
@@ -1048,8 +1048,8 @@ namespace XPAD.Survey
 			if (tmpRifTopoPoint != null)
 				{
 				// Salvataggio del codice per agevolare misure ripetute...
-				this.Document.LineStore.LastPoint.Name = tmpRifTopoPoint.PointName;
-				this.Document.LineStore.LastPoint.Code = tmpRifTopoPoint.PointCode;
+				this.Document.LineStore.LastPoint.PointName = tmpRifTopoPoint.PointName;
+				this.Document.LineStore.LastPoint.PointCode = tmpRifTopoPoint.PointCode;
 				}
 			// An empty code clears the description so it does not carry over to the next point.
 			if (this.tmpPoint.PointCode.Length == 0)

@@ -213,7 +213,7 @@ namespace XPAD.Survey
       {
         // The shorter check interval applies only when the area check is enabled, a localization
         // exists and the store is in the matching survey mode.
-        if (surveyContext.GpsStore.HasLocalization() && (int)surveyContext.GpsStore.SurveyMode == ConstantTable.GetInt(146845))
+        if (surveyContext.GpsStore.HasHorizontalLocalization() && (int)surveyContext.GpsStore.SurveyMode == ConstantTable.GetInt(146845))
         {
           elapsedIntervalMs = ConstantTable.GetInt(146849);
           return;
@@ -314,9 +314,9 @@ namespace XPAD.Survey
 
             // Remote users are drawn only when a localization exists and their coordinates convert
             // successfully.
-            if (surveyContext.GpsStore.HasLocalization())
+            if (surveyContext.GpsStore.HasHorizontalLocalization())
             {
-              if (surveyContext.GpsStore.GetLatLonHeight(user.Value.Lat, user.Value.Lon, user.Value.Height, out double lat, out double lon, out XDouble localCoord))
+              if (surveyContext.GpsStore.Forward(user.Value.Lat, user.Value.Lon, user.Value.Height, out double lat, out double lon, out XDouble localCoord))
               {
                 //Draw point
                 position = (short)ConstantTable.GetInt(146889);

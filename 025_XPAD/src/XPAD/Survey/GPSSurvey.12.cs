@@ -225,7 +225,7 @@ namespace XPAD.Survey
 					return true;
 
 				}catch(Exception e){
-					int v = Android.Util.Log.Debug(MIRITIA.Messages.ErrorTitle, "SendReceive: " + e.Message);
+					int v = Android.Util.Log.Debug(nameof(GPSSurvey), "SendReceive: " + e.Message);
 					return false;
 				}
 			}
@@ -282,7 +282,7 @@ namespace XPAD.Survey
 					if(owner.Collaboration.IsChannelConnected(owner.Collaboration.SurveyChannel))
 					{
 						//Download history
-						historyPoints = owner.Collaboration.History(owner.Collaboration.SurveyChannel, MIRITIA.Collaborative.CollaborativeHistoryType.Last);
+						historyPoints = owner.Collaboration.History(owner.Collaboration.SurveyChannel, MIRITIA.Collaborative.CollaborativeHistoryType.Point);
 						
 						return true;
 					}else{
@@ -355,12 +355,12 @@ namespace XPAD.Survey
 	                            topoPoint.PointGPSPosition = new MIRITIA.Core.GPSPosition(history_Point.Message.Lat, history_Point.Message.Lon, history_Point.Message.Height);
 						
 								//Compute UTM coordinates
-								if(owner.surveyContext.GpsStore.ValidLocalSystem())
+								if(owner.surveyContext.GpsStore.HasHorizontalLocalization())
 								{
 									// XYZData is true only if a local system is valid and the
 									// transform succeeds. Otherwise the point keeps just its
 									// geographic position.
-									bool ok = owner.surveyContext.GpsStore.TransfLatLongToUTM(history_Point.Message.Lat, 
+									bool ok = owner.surveyContext.GpsStore.Forward(history_Point.Message.Lat, 
 										history_Point.Message.Lon, history_Point.Message.Height, out topoPoint.PointPosition.X, 
 										out topoPoint.PointPosition.Y, out topoPoint.PointPosition.Z);
 									topoPoint.XYZData = ok;
@@ -373,13 +373,13 @@ namespace XPAD.Survey
 							}
 	                        
 							//Save received point
-							topoPoint.Save(owner.surveyContext.Project);
+							topoPoint.Save(owner.surveyContext.Database);
 							
 							// Add the new topo point to the project list
 							owner.surveyContext.Survey.TopoPoints.Insert(0, topoPoint);
 							
 							// Paint the new point in the Cad
-							bool painted = topoPoint.DrawWithLayer(owner.surveyContext, owner.cadView, DrawingMode.GPSManualGrabbed);
+							bool painted = topoPoint.DrawWithLayer(owner.surveyContext, owner.cadView, DrawingMode.cdmNormal);
 							// One repaint per point, after drawing, so each received point shows
 							// up as it is added.
 							owner.cadView.Repaint();

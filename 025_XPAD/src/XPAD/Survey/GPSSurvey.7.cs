@@ -55,7 +55,7 @@ namespace XPAD.Survey
                 holdFix = ResourceIds.GetInt(145489) != 0;
                 // The question about a local system is asked at most once: the flag is cleared
                 // before saving.
-                if (!surveyContext.GpsStore.IsLocalSystem() && askLocalSystem)
+                if (!surveyContext.GpsStore.HasHorizontalLocalization() && askLocalSystem)
                 {
                     askLocalSystem = ResourceIds.GetInt(145493) != 0;
                     SavePoint(ResourceIds.GetInt(145497) != 0, ResourceIds.GetInt(145501) != 0);
@@ -295,7 +295,7 @@ namespace XPAD.Survey
         /// </summary>
         void ConfirmLocalSystem()
         {
-            if (!surveyContext.GpsStore.IsLocalSystem() && askLocalSystem)
+            if (!surveyContext.GpsStore.HasHorizontalLocalization() && askLocalSystem)
             {
                 MIRITIA.Messages.MessageInformationYesNo(this, "", labels[ResourceIds.GetInt(145713)], new MIRITIA.Messages.MessageProc(DoCreateLocalSystem));
             }
@@ -307,7 +307,7 @@ namespace XPAD.Survey
 
         void ResetPendingSystem()
         {
-            if (!surveyContext.GpsStore.IsLocalSystem() && askLocalSystem)
+            if (!surveyContext.GpsStore.HasHorizontalLocalization() && askLocalSystem)
             {
                 askLocalSystem = ResourceIds.GetInt(145725) != 0;
                 SavePoint(ResourceIds.GetInt(145729) != 0, ResourceIds.GetInt(145733) != 0);

@@ -238,13 +238,13 @@ namespace XPAD.Survey
                         // The position is registered under the current point name before the line
                         // processor recalculates, so the recalculation already includes this
                         // point.
-                        surveyContext.LocalizationService.AddCoordinates(surveyContext.DefaultTopoCadDescGroup, currentPoint.PointName, resultGet3DPointData_GPSPosition);
-                        surveyContext.LineProcessor.CalculateGPSPoints(surveyContext.DefaultTopoCadDescGroup);
+                        surveyContext.LocalizationService.SetPosition(surveyContext.Database, currentPoint.PointName, resultGet3DPointData_GPSPosition);
+                        surveyContext.LineProcessor.CalculateGPSPoints(surveyContext.Database);
 
                         // This recomputes the local coordinates from the geographic position just
                         // registered, replacing whatever the receiver returned and setting the XYZ
                         // flag from the conversion result.
-                        resultGet3DPointData_XYZ = surveyContext.LocalizationService.IdealXYZToGlobalXYZ(resultGet3DPointData_GPSPosition.Latitude, resultGet3DPointData_GPSPosition.Longitude, resultGet3DPointData_GPSPosition.Height, out resultGet3DPointData_XYZPoint.X, out resultGet3DPointData_XYZPoint.Y, out resultGet3DPointData_XYZPoint.Z);
+                        resultGet3DPointData_XYZ = surveyContext.LocalizationService.Forward(resultGet3DPointData_GPSPosition.Latitude, resultGet3DPointData_GPSPosition.Longitude, resultGet3DPointData_GPSPosition.Height, out resultGet3DPointData_XYZPoint.X, out resultGet3DPointData_XYZPoint.Y, out resultGet3DPointData_XYZPoint.Z);
                     }
 
                     currentPoint.PointGPSPosition = resultGet3DPointData_GPSPosition;

@@ -18,6 +18,7 @@ using Common = MIRITIA.Core.Common;
 using Android.Support.V4.App;
 using XPAD.GPS;
 using Surveying;
+using XPAD.CAD;
 using Utils = MIRITIA.Core.Utils;
 
 

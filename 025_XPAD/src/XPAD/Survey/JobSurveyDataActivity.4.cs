@@ -129,19 +129,19 @@ namespace XPAD.Survey
                 switch (iPage)
                 {
                     case 0:
-                        if (FirstPointsFragment.PointsAdapter.State == LEList.EditState.Edit)
+                        if (FirstPointsFragment.PointsAdapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete)
                             FirstPointsFragment.PointsAdapter.ClearSelection();
                         break;
                     case 1:
-                        if (FieldBookPage.BookAdapter.State == LEList.EditState.Edit)
+                        if (FieldBookPage.BookAdapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete)
                             FieldBookPage.BookAdapter.ClearSelection();
                         break;
                     case 2:
-                        if (SecondPointsFragment.PointsAdapter.State == LEList.EditState.Edit)
+                        if (SecondPointsFragment.PointsAdapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete)
                             SecondPointsFragment.PointsAdapter.ClearSelection();
                         break;
                     case 3:
-                        if (CodesPage.Adapter.State == LEList.EditState.Edit)
+                        if (CodesPage.Adapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete)
                             CodesPage.Adapter.ClearSelection();
                         break;
                 }
@@ -174,9 +174,9 @@ namespace XPAD.Survey
                 switch (iPage)
                 {
                     case 0:
-                        if (FirstPointsFragment.PointsAdapter.State == LEList.EditState.Edit)
+                        if (FirstPointsFragment.PointsAdapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete)
                             FirstPointsFragment.PointsAdapter.ClearSelection();
-                        else if (FirstPointsFragment.PointsAdapter.State == LEList.EditState.Select && SurveyDataFlags == JobSurveyDataType.AddBackSight)
+                        else if (FirstPointsFragment.PointsAdapter.State == AdvanceListViewAdapter.AdapterState.MultiSelect && SurveyDataFlags == JobSurveyDataType.AddBackSight)
                             FirstPointsFragment.PointsAdapter.ClearSelection();
                         else
                         {
@@ -186,7 +186,7 @@ namespace XPAD.Survey
 
                         break;
                     case 1:
-                        if (FieldBookPage.BookAdapter.State == LEList.EditState.Edit)
+                        if (FieldBookPage.BookAdapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete)
                             FieldBookPage.BookAdapter.ClearSelection();
                         else 
                         {
@@ -195,11 +195,11 @@ namespace XPAD.Survey
                         }
                         break;
                     case 2:
-                        if (SecondPointsFragment.PointsAdapter.State == LEList.EditState.Edit)
+                        if (SecondPointsFragment.PointsAdapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete)
                         {
                             SecondPointsFragment.PointsAdapter.ClearSelection();
                         }
-                        else if (SecondPointsFragment.PointsAdapter.State == LEList.EditState.Select && SurveyDataFlags == JobSurveyDataType.AddBackSight)
+                        else if (SecondPointsFragment.PointsAdapter.State == AdvanceListViewAdapter.AdapterState.MultiSelect && SurveyDataFlags == JobSurveyDataType.AddBackSight)
                         {
                             SecondPointsFragment.PointsAdapter.ClearSelection();
                         }
@@ -210,7 +210,7 @@ namespace XPAD.Survey
                         }
                         break;
                     case 3:
-                        if (CodesPage.Adapter.State == LEList.EditState.Edit)
+                        if (CodesPage.Adapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete)
                         {
                             CodesPage.Adapter.ClearSelection();
                         }

@@ -108,7 +108,7 @@ namespace XPAD.Survey
                                 // loaded line store uses a geodetic system. The same choice is
                                 // repeated for the short list below, so both lists stay
                                 // consistent.
-                                if (!SurveyData.LineStore.LoadResource.GeodeticSystem)
+                                if (!SurveyData.GpsStore.IsGeodeticMode())
                                 {
                                     items.Add(new QuickAction(PageTitles[ResourceIds.GetInt(166747)], ResourceIds.GetInt(166751)));
                                 }
@@ -145,7 +145,7 @@ namespace XPAD.Survey
                             }
                             else
                             {
-                                if (!SurveyData.LineStore.LoadResource.GeodeticSystem)
+                                if (!SurveyData.GpsStore.IsGeodeticMode())
                                 {
                                     items.Add(new QuickAction(PageTitles[ResourceIds.GetInt(166803)], ResourceIds.GetInt(166807)));
                                 }

@@ -72,11 +72,11 @@ namespace XPAD.Survey
         List<TLinework> copyTLineWork()
         {
             List<TLinework> tList = new List<TLinework>();
-            for (int i = 0; i < parentActivity.Document.drawing.SurveyDrawingData.Count; i += 1)
+            for (int i = 0; i < parentActivity.Document.Survey.SurveyDrawingData.Count; i += 1)
             {
-                if (parentActivity.Document.drawing.SurveyDrawingData[i] is Surveying.PolylineEntity)
+                if (parentActivity.Document.Survey.SurveyDrawingData[i] is Surveying.PolylineEntity)
                 {
-                    Surveying.PolylineEntity cp = (Surveying.PolylineEntity)parentActivity.Document.drawing.SurveyDrawingData[i];
+                    Surveying.PolylineEntity cp = (Surveying.PolylineEntity)parentActivity.Document.Survey.SurveyDrawingData[i];
                     if (!cp.SavesVerticesSeparately)
                     {
                         if (!cp.IsSplineFit)
@@ -657,12 +657,12 @@ namespace XPAD.Survey
 
                     if (lwp.PointCount == 0)
                     {
-                        lwp.Polyline.Delete(parentActivity.Document.job);
-                        bool result = parentActivity.Document.drawing.RemoveItem(lwp.Polyline);
+                        lwp.Polyline.Delete(parentActivity.Document.Database);
+                        bool result = parentActivity.Document.Survey.RemoveItem(lwp.Polyline);
                     }
                     else
                     {
-                        lwp.Polyline.Save(parentActivity.Document.job);
+                        lwp.Polyline.Save(parentActivity.Document.Database);
                     }
 
                     // The current line work is cleared in both the activity and the fieldbook
@@ -716,7 +716,7 @@ namespace XPAD.Survey
 				if(lwp != null && lwp.Polyline != null)
 				{
 					lwp.Active = true;
-					lwp.Polyline.Save(parentActivity.Document.job);
+					lwp.Polyline.Save(parentActivity.Document.Database);
 
 					bool b = lineWorkList.Remove(lwp);
 					TLinework restored = parentActivity.Document.fieldbook.AddLineWork(lwp.Polyline);
@@ -777,12 +777,12 @@ namespace XPAD.Survey
                     // and drawing.
                     if (lwp.PointCount == 0)
                     {
-                        lwp.Polyline.Delete(parentActivity.Document.job);
-                        parentActivity.Document.drawing.RemoveItem(lwp.Polyline);
+                        lwp.Polyline.Delete(parentActivity.Document.Database);
+                        parentActivity.Document.Survey.RemoveItem(lwp.Polyline);
                     }
                     else
                     {
-                        lwp.Polyline.Save(parentActivity.Document.job);
+                        lwp.Polyline.Save(parentActivity.Document.Database);
                     }
 
                     if (parentActivity.Document.fieldbook.CurrentLineWork == lwp)
@@ -830,7 +830,7 @@ namespace XPAD.Survey
 				if(lwp != null && lwp.Polyline != null && lwp.Polyline.Vertices.Count > 0)
 				{ 
 					lwp.Polyline.Reset2();
-					lwp.Polyline.Save(parentActivity.Document.job);
+					lwp.Polyline.Save(parentActivity.Document.Database);
 
                     parentActivity.Document.fieldbook.UpdateLastPoint(lwp);
 
@@ -868,7 +868,7 @@ namespace XPAD.Survey
 			{
                 if (lwp.Polyline != null)
                 {
-                    lwp.Polyline.Delete(parentActivity.Document.job);
+                    lwp.Polyline.Delete(parentActivity.Document.Database);
 
                     // delete points
                     if (deletePoints && (!lwp.Polyline.SavesVerticesSeparately))
@@ -881,40 +881,40 @@ namespace XPAD.Survey
 						// point are skipped.
 						foreach (Surveying.PointRecord fbitem in lwp.Polyline.Vertices)
 						{
-							int index = parentActivity.Document.drawing.FindPointByID(fbitem.Code, out p);
+							int index = parentActivity.Document.Survey.FindPointByID(fbitem.Code, out p);
                             if (p != null)
 							{
                                 // Before the point is deleted, the measure that produced it gets
                                 // Deleted set to false and is saved. Only the four external or
                                 // derived measure types listed are saved this way.
-                                if (parentActivity.Document.drawing.FindMeasureToPointByName(p.PointName, out measure))
+                                if (parentActivity.Document.Survey.FindMeasureToPointByName(p.PointName, out measure))
                                 {
                                     measure.Deleted = false;
                                     if (measure.EntityType() == FieldbookBase.EntytiType.GPSMeasureFromExternalCoords)
                                     {
-                                        ((FieldbookMeasureGPS)measure).Save(parentActivity.Document.job);
+                                        ((FieldbookMeasureGPS)measure).Save(parentActivity.Document.Database);
                                     }
                                     else if (measure.EntityType() == FieldbookBase.EntytiType.TPSMeasureFromExternalCoords)
                                     {
-                                        ((FieldbookMeasureTPS)measure).Save(parentActivity.Document.job);
+                                        ((FieldbookMeasureTPS)measure).Save(parentActivity.Document.Database);
                                     }
                                     else if (measure.EntityType() == FieldbookBase.EntytiType.GPSMeasureDist2D3DToCentralPoint)
                                     {
-                                        ((FieldbookMeasureGPSDistDist)measure).Save(parentActivity.Document.job);
+                                        ((FieldbookMeasureGPSDistDist)measure).Save(parentActivity.Document.Database);
                                     }
                                     else if (measure.EntityType() == FieldbookBase.EntytiType.GPSMeasureAlignOffset)
                                     {
-                                        ((FieldbookMeasureGPSAlignOffset)measure).Save(parentActivity.Document.job);
+                                        ((FieldbookMeasureGPSAlignOffset)measure).Save(parentActivity.Document.Database);
                                     }
                                 }
 
-                                p.Delete(parentActivity.Document.job);
-                                bool resultp = parentActivity.Document.drawing.TopoPoints.RemoveItem((Surveying.CadEntity)p);
+                                p.Delete(parentActivity.Document.Database);
+                                bool resultp = parentActivity.Document.Survey.TopoPoints.RemoveItem((Surveying.CadEntity)p);
                             }
 						}
 					}
 
-                    bool result= parentActivity.Document.drawing.RemoveItem(lwp.Polyline);
+                    bool result= parentActivity.Document.Survey.RemoveItem(lwp.Polyline);
 
                     // On the active tab the current line work moves to the first one left in the
                     // fieldbook. The wrapper itself is removed below, after this check.

@@ -724,7 +724,7 @@ namespace XPAD.Survey
             try
             {
                 // Get download directory
-                string sDirectory = Path.GetDirectoryName(MainActivity.AppActivity.Document.FullPath) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.FullPath) + @"_LOG\";
+                string sDirectory = Path.GetDirectoryName(MainActivity.AppActivity.Document.FilePath) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.FilePath) + @"_LOG\";
                 if (!Directory.Exists(sDirectory))
                 {
                     DirectoryInfo directoryInfo = Directory.CreateDirectory(sDirectory);

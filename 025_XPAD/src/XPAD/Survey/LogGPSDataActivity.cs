@@ -372,7 +372,7 @@ namespace XPAD.Survey
 		void OnHeightCalc(object sender, EventArgs e)
 		{
 			Intent intent = new Intent(this, typeof(XPAD.Survey.dlgCalcHeightGPSBase));
-			Intent resultIntent = intent.PutExtra(MIRITIA.Survey.SurveyParameters.PARAM_HEIGHT, FGPSHeight.EditComponent.Value);
+			Intent resultIntent = intent.PutExtra(XPAD.Survey.dlgCalcHeightGPSBase.PARAM_HANTENNA, FGPSHeight.EditComponent.Value);
 			this.StartActivityForResult(intent, XPAD.Survey.GPSPointSurveyFragment.RC_CALCHEIGHT);
 		}
 			
@@ -399,7 +399,7 @@ namespace XPAD.Survey
 				if (resultCode == Result.Ok)
 				{
 					// If the result has no height extra, the current value is kept.
-					FGPSHeight.EditComponent.Value = data.GetDoubleExtra(MIRITIA.Survey.SurveyParameters.PARAM_HEIGHT, FGPSHeight.EditComponent.Value);
+					FGPSHeight.EditComponent.Value = data.GetDoubleExtra(XPAD.Survey.dlgCalcHeightGPSBase.PARAM_HANTENNA, FGPSHeight.EditComponent.Value);
 					FGPS.GPSProfile.AntennaSettings.Height = FGPSHeight.EditComponent.Value;
 					FGPS.GPSData.AntennaHeight = FGPS.GPSProfile.AntennaSettings.Height;
 				}

@@ -18,6 +18,10 @@ namespace XPAD.Survey
     {
         public View view;
         internal FieldBookNoteActivity NoteActivity;
+        // The keys of the page's saved state, and of the read-only flag handed to the GIS editor.
+        private const string saveFromPAGE1_Memo = "saveFromPAGE1_Memo";
+        private const string saveFromPAGE1_Code = "saveFromPAGE1_Code";
+        private const string Intent_EditGIS_GISData_ReadOnly = "_readOnly";
 
         internal MIRITIA.Components.UI.PanelTextInput DateTimePanel; 
         internal PanelCodesInput CodePanel; 
@@ -111,8 +115,8 @@ namespace XPAD.Survey
 
         void SavePAGE1()
         {
-            saveInfo.PutString(XPAD.Survey.Resources.String.saveFromPAGE1_Memo, NotePanel.EditComponent.Text);
-            saveInfo.PutString(XPAD.Survey.Resources.String.saveFromPAGE1_Code, CodePanel.EditComponent.Text);
+            saveInfo.PutString(saveFromPAGE1_Memo, NotePanel.EditComponent.Text);
+            saveInfo.PutString(saveFromPAGE1_Code, CodePanel.EditComponent.Text);
         }
 
         /// <summary>
@@ -129,8 +133,8 @@ namespace XPAD.Survey
             }
             else
             {
-                NotePanel.EditComponent.Text = saveInfo.GetString(XPAD.Survey.Resources.String.saveFromPAGE1_Memo);
-                CodePanel.EditComponent.Text = saveInfo.GetString(XPAD.Survey.Resources.String.saveFromPAGE1_Code);
+                NotePanel.EditComponent.Text = saveInfo.GetString(saveFromPAGE1_Memo);
+                CodePanel.EditComponent.Text = saveInfo.GetString(saveFromPAGE1_Code);
             }
             // The date and time are converted to local time before formatting, with the short date
             // and long time joined by one space.
@@ -141,11 +145,11 @@ namespace XPAD.Survey
         {
             Intent editGIS = new Intent(NoteActivity, typeof(XPAD.GIS.dlgEditGISData));
             // The GIS editor is told the data is new when the note's GIS data is empty (length 0).
-            Intent tCode = editGIS.PutExtra(XPAD.Survey.Resources.String.Intent_EditGIS_GISData_isNew, NoteActivity.Note.GISData.Length == 0);
+            Intent tCode = editGIS.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_NEW, NoteActivity.Note.GISData.Length == 0);
             // The code currently typed in the panel is passed, not the note's stored code.
-            editGIS.PutExtra(XPAD.Survey.Resources.String.Intent_EditGIS_GISData_code, CodePanel.EditComponent.Text);
-            Intent tGISData = editGIS.PutExtra(XPAD.Survey.Resources.String.Intent_EditGIS_GISData_data, NoteActivity.Note.GISData);
-            Intent tReadOnly = editGIS.PutExtra(XPAD.Survey.Resources.String.Intent_EditGIS_GISData_ReadOnly, false);
+            editGIS.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_CODES, CodePanel.EditComponent.Text);
+            Intent tGISData = editGIS.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_GISDATA, NoteActivity.Note.GISData);
+            Intent tReadOnly = editGIS.PutExtra(Intent_EditGIS_GISData_ReadOnly, false);
             // The result comes back to the activity, not to this fragment.
             NoteActivity.StartActivityForResult(editGIS, (int)NoteActivity.FillDataRequestCode);
 

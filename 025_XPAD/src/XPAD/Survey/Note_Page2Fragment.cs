@@ -15,6 +15,8 @@ namespace XPAD.Survey
     {
         public View view;
         internal FieldBookNoteActivity NoteActivity;
+        // The key of the page's saved sketch.
+        private const string saveFromPAGE2_Bmp = "saveFromPAGE2_Bmp";
 
         private Bundle saveInfo;
         bool initialAddNote = false;
@@ -67,7 +69,7 @@ namespace XPAD.Survey
 
         void SavePAGE2Info()
         {
-            saveInfo.PutParcelable(XPAD.Survey.Resources.String.saveFromPAGE2_Bmp, NoteActivity.Sketch.CurrentSketch());
+            saveInfo.PutParcelable(saveFromPAGE2_Bmp, NoteActivity.Sketch.CurrentSketch());
         }
 
         public void FillData(bool loadCameraPhoto)
@@ -78,7 +80,7 @@ namespace XPAD.Survey
                 // The flag is cleared, so the sketch file is loaded from disk only once. After
                 // that the bitmap saved at pause is used.
                 initialAddNote = false;
-                NoteActivity.Sketch.LoadSketch(NoteActivity.SurveyDocument.SketchFolder, NoteActivity.Note.PathSketch);
+                NoteActivity.Sketch.LoadSketch(NoteActivity.SurveyDocument.FilePath, NoteActivity.Note.PathSketch);
                 SavePAGE2Info();
             }
             else if (loadCameraPhoto)
@@ -88,7 +90,7 @@ namespace XPAD.Survey
                 NoteActivity.Sketch.SetPhoto();
             }
             else {
-                Bitmap savSketch = (Bitmap)saveInfo.GetParcelable(XPAD.Survey.Resources.String.saveFromPAGE2_Bmp);
+                Bitmap savSketch = (Bitmap)saveInfo.GetParcelable(saveFromPAGE2_Bmp);
                 NoteActivity.Sketch.SetPhoto(savSketch);
             }
         }

@@ -106,18 +106,18 @@ namespace XPAD.Survey
 
                 firstDistancePanel = view.FindViewById<PanelDistanceInput>(Resource.Id.DistanceInput);
                 firstDistancePanel.Caption = hostActivity.Strings["TargetHeight"];
-                firstDistancePanel.EditComponent.DistanceType = hostActivity.Document.PreferenceData.UnitsTypeOfMeasure.LengthType;
-                firstDistancePanel.EditComponent.DecDigits = (int)hostActivity.Document.PreferenceData.DecimalFormat.Length_DecDigits;
+                firstDistancePanel.EditComponent.DistanceType = hostActivity.Document.LineStore.Units.Units;
+                firstDistancePanel.EditComponent.DecDigits = (int)hostActivity.Document.LineStore.Precision.Distance;
                 // With CheckMinValue on, a negative target height is rejected.
                 firstDistancePanel.EditComponent.MinValue = 0;
                 firstDistancePanel.EditComponent.CheckMinValue = true;
 
                 secondDistancePanel = view.FindViewById<PanelDistanceInput>(Resource.Id.DistoHeightInput);
                 secondDistancePanel.Caption = hostActivity.Strings["EquipmentHeight"];
-                secondDistancePanel.EditComponent.DistanceType = hostActivity.Document.PreferenceData.UnitsTypeOfMeasure.LengthType;
+                secondDistancePanel.EditComponent.DistanceType = hostActivity.Document.LineStore.Units.Units;
                 // Equipment and back-reading heights use the user-distance digit setting, while
                 // target height uses the length digit setting.
-                secondDistancePanel.EditComponent.DecDigits = (int)hostActivity.Document.PreferenceData.DecimalFormat.DistUser_DecDigits;
+                secondDistancePanel.EditComponent.DecDigits = (int)hostActivity.Document.LineStore.Precision.Distance;
                 // Blank means no equipment height was entered, so it starts empty rather than at
                 // 0.
                 secondDistancePanel.EditComponent.AcceptBlankField = true;
@@ -126,8 +126,8 @@ namespace XPAD.Survey
 
                 heightDistancePanel = view.FindViewById<PanelDistanceInput>(Resource.Id.BackInput);
                 heightDistancePanel.Caption = hostActivity.Strings["BackReading"];
-                heightDistancePanel.EditComponent.DistanceType = hostActivity.Document.PreferenceData.UnitsTypeOfMeasure.LengthType;
-                heightDistancePanel.EditComponent.DecDigits = (int)hostActivity.Document.PreferenceData.DecimalFormat.DistUser_DecDigits;
+                heightDistancePanel.EditComponent.DistanceType = hostActivity.Document.LineStore.Units.Units;
+                heightDistancePanel.EditComponent.DecDigits = (int)hostActivity.Document.LineStore.Precision.Distance;
                 heightDistancePanel.EditComponent.AcceptBlankField = true;
                 heightDistancePanel.EditComponent.Value = DistoHeight;
 

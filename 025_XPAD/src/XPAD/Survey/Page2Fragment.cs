@@ -79,8 +79,8 @@ namespace XPAD.Survey
 
 				this.firstDistanceInput = this.view.FindViewById<PanelDistanceInput>(Resource.Id.panel_updist);
 				this.firstDistanceInput.Caption = hostActivity.Strings[64];
-				this.firstDistanceInput.EditComponent.DistanceType = hostActivity.Document.Preferences.DistancesPreferences.UnitDist;
-				this.firstDistanceInput.EditComponent.DecDigits = (int)hostActivity.Document.Preferences.RoundingPreferences.RoundDist;
+				this.firstDistanceInput.EditComponent.DistanceType = hostActivity.Document.LineStore.Units.Units;
+				this.firstDistanceInput.EditComponent.DecDigits = (int)hostActivity.Document.LineStore.Precision.Distance;
 				// The upward distance may not go below zero; the second and third distances have
 				// no minimum but may be left blank.
 				this.firstDistanceInput.EditComponent.MinValue = 0;
@@ -88,20 +88,20 @@ namespace XPAD.Survey
 				
 				this.secondDistanceInput = this.view.FindViewById<PanelDistanceInput>(Resource.Id.panel_remdist);
 				this.secondDistanceInput.Caption = hostActivity.Strings[81];
-				this.secondDistanceInput.EditComponent.DistanceType = hostActivity.Document.Preferences.DistancesPreferences.UnitDist;
-				this.secondDistanceInput.EditComponent.DecDigits = (int)hostActivity.Document.Preferences.RoundingPreferences.RoundRADdist;
+				this.secondDistanceInput.EditComponent.DistanceType = hostActivity.Document.LineStore.Units.Units;
+				this.secondDistanceInput.EditComponent.DecDigits = (int)hostActivity.Document.LineStore.Precision.Distance;
 				this.secondDistanceInput.EditComponent.AcceptBlankField = true;
 				this.secondDistanceInput.EditComponent.Text = "";
 				
 				this.thirdDistanceInput = this.view.FindViewById<PanelDistanceInput>(Resource.Id.panel_remdist2);
 				this.thirdDistanceInput.Caption = hostActivity.Strings[82];
-				this.thirdDistanceInput.EditComponent.DistanceType = hostActivity.Document.Preferences.DistancesPreferences.UnitDist;
-				this.thirdDistanceInput.EditComponent.DecDigits = (int)hostActivity.Document.Preferences.RoundingPreferences.RoundRADdist;
+				this.thirdDistanceInput.EditComponent.DistanceType = hostActivity.Document.LineStore.Units.Units;
+				this.thirdDistanceInput.EditComponent.DecDigits = (int)hostActivity.Document.LineStore.Precision.Distance;
 				this.thirdDistanceInput.EditComponent.AcceptBlankField = true;
 				// Seeds the third distance from the first page's field of the same role, so a
 				// value entered there carries over when this page is first loaded; later edits on
 				// page one are not copied again.
-				this.thirdDistanceInput.EditComponent.Value = ((DoubleEdit)hostActivity.PageOne.thirdDistanceInput.EditComponent).Value;
+				this.thirdDistanceInput.EditComponent.Value = ((DoubleEdit)hostActivity.PageOne.heightDistancePanel.EditComponent).Value;
 				
                 // Icone para se mostrar quando não existe conexão bluetooth
                 this.img_panel_updistNoConn = new ImageView(hostActivity);

@@ -83,9 +83,9 @@ namespace XPAD.Survey {
 			if (!BaseDlgSurvCodeKeyboardActivity.Active) {
 				// A snapshot of the code strings is copied out of the document and handed to the
 				// keyboard dialog before it starts.
-				string[] codeList = new string[MainActivity.AppActivity.Document.SurveyDocument2.CodesList.Count];
-				for (int i = 0; i < MainActivity.AppActivity.Document.SurveyDocument2.CodesList.Count; i++)
-					codeList[i] = MainActivity.AppActivity.Document.SurveyDocument2.CodesList[i].Code;
+				string[] codeList = new string[MainActivity.AppActivity.Document.CodeLibrary.CodesList.Count];
+				for (int i = 0; i < MainActivity.AppActivity.Document.CodeLibrary.CodesList.Count; i++)
+					codeList[i] = MainActivity.AppActivity.Document.CodeLibrary.CodesList[i].Code;
 				// The dialog's parameters are set through static state before the activity is
 				// launched, because the intent carries none of them.
 				BaseDlgSurvCodeKeyboardActivity.SetDlgKeyboard(sKey, (EditText) sender, codeList);
@@ -131,7 +131,7 @@ namespace XPAD.Survey {
 						// The usage time is stamped on the document's own entry, found by code,
 						// because the returned object comes back deserialized from the intent and
 						// is a separate object.
-						if (MainActivity.AppActivity.Document.SurveyDocument2.FindCode(m_enteredSurveyCode.Code, null, out survCode))
+						if (MainActivity.AppActivity.Document.CodeLibrary.FindCode(m_enteredSurveyCode.Code, null, out survCode))
 							survCode.LastUsedDateTime = DateTime.Now.Ticks;
 						((TextEditButton) m_EditInput).AfterTextChanged -= new EventHandler<AfterTextChangedEventArgs>(OnCodesEditChanged);
 						// A separator that is the last character means the user typed a code
@@ -180,7 +180,7 @@ namespace XPAD.Survey {
 				m_enteredSurveyCode = null;
 			}
 			else if (m_enteredSurveyCode == null || cCode != m_enteredSurveyCode.Code) {
-				MainActivity.AppActivity.Document.SurveyDocument2.FindCode(cCode, null, out m_enteredSurveyCode);
+				MainActivity.AppActivity.Document.CodeLibrary.FindCode(cCode, null, out m_enteredSurveyCode);
 			}
 			// This is raised with null args, unlike the other raise sites, which pass
 			// EventArgs.Empty.

@@ -196,6 +196,13 @@ namespace XPAD.Survey
             set { m_StationSetup = value; }
         }
 
+        /// <summary>Offers the measure entries through the smart pole (GPS first, else TPS).</summary>
+        public bool SmartPoleMeasure
+        {
+            get { return m_UseSmartPole; }
+            set { m_UseSmartPole = value; }
+        }
+
         public MeasurePointType MeasureType
         {
             get { return mMeasurePointType; }
@@ -496,11 +503,11 @@ namespace XPAD.Survey
                     // depending on MeasureType.
                     if (mMeasurePointType == MeasurePointType.mpTopoPoint)
                     {
-                        Intent.PutExtra(XUtils.PARAM_TEXT, MainActivity.AppActivity.Document.TopoPointGetNextPointName());
+                        Intent.PutExtra(XUtils.PARAM_TEXT, MainActivity.AppActivity.Document.NextPointName());
                     }
                     else
                     {
-                        Intent.PutExtra(XUtils.PARAM_TEXT, MainActivity.AppActivity.Document.RoadGetNextPointName());
+                        Intent.PutExtra(XUtils.PARAM_TEXT, MainActivity.AppActivity.Document.NextPointName());
                     }
                     // Nothing is saved by the measuring screen here. The result comes back only
                     // through the temporary lists read in SelectTopoPointCompleteProc.
@@ -521,11 +528,11 @@ namespace XPAD.Survey
 
                     if (mMeasurePointType == MeasurePointType.mpTopoPoint)
                     {
-                        Intent.PutExtra(XUtils.PARAM_FROM_WHERE, MainActivity.AppActivity.Document.TopoPointGetNextPointName());
+                        Intent.PutExtra(XUtils.PARAM_FROM_WHERE, MainActivity.AppActivity.Document.NextPointName());
                     }
                     else
                     {
-                        Intent.PutExtra(XUtils.PARAM_FROM_WHERE, MainActivity.AppActivity.Document.RoadGetNextPointName());
+                        Intent.PutExtra(XUtils.PARAM_FROM_WHERE, MainActivity.AppActivity.Document.NextPointName());
                     }
 
                     Intent.PutExtra(MIRITIA.Components.UI.FragmentInstrument.PARAM_DOSAVE, false);
@@ -579,11 +586,11 @@ namespace XPAD.Survey
                 {
                     if (mMeasurePointType == MeasurePointType.mpTopoPoint)
                     {
-                        PointName = MainActivity.AppActivity.Document.TopoPointGetNextPointName();
+                        PointName = MainActivity.AppActivity.Document.NextPointName();
                     }
                     else
                     {
-                        PointName = MainActivity.AppActivity.Document.RoadGetNextPointName();
+                        PointName = MainActivity.AppActivity.Document.NextPointName();
                     }
                 }
                 Intent.PutExtra(XUtils.PARAM_TEXT, PointName);
@@ -604,11 +611,11 @@ namespace XPAD.Survey
                 {
                     if (mMeasurePointType == MeasurePointType.mpTopoPoint)
                     {
-                        PointName = MainActivity.AppActivity.Document.TopoPointGetNextPointName();
+                        PointName = MainActivity.AppActivity.Document.NextPointName();
                     }
                     else
                     {
-                        PointName = MainActivity.AppActivity.Document.RoadGetNextPointName();
+                        PointName = MainActivity.AppActivity.Document.NextPointName();
                     }
                 }
                 Intent.PutExtra(XUtils.PARAM_FROM_WHERE, PointName);

@@ -63,11 +63,11 @@ namespace XPAD.Survey
             // Only the first entry of ParcelManager is edited here; a null or empty list leaves
             // this null and the screen behaves as for a new parcel.
             theParcelManager = null;
-            if (AppState.DocumentSurveyData.ParcelManager != null)
+            if (AppState.Survey.ParcelManager != null)
             {
-                if (AppState.DocumentSurveyData.ParcelManager.Count > 0)
+                if (AppState.Survey.ParcelManager.Count > 0)
                 {
-                    theParcelManager = AppState.DocumentSurveyData.ParcelManager[0];
+                    theParcelManager = AppState.Survey.ParcelManager[0];
                 }
             }
 

@@ -63,7 +63,7 @@ namespace XPAD.Survey
             PSView_epilines.Caption = mStrings[ConstantTable.GetInt(22744)];
             string[] items;
             int num = 0;
-            if (doc.ItemForm.Settings.MeasureAutoMode == true)
+            if (doc.LineStore.PicPoints.MeasureAutoMode == true)
                 num = ConstantTable.GetInt(22752);
             else
                 num = ConstantTable.GetInt(22756);
@@ -78,11 +78,11 @@ namespace XPAD.Survey
             PCMisura.ComboComponent.ItemSelected += (sender, e) =>
              FillComponents(e.Position);
             PCMisura.ComboComponent.SetSpinner(PCMisura.Caption, items, num);
-            PSManual.SwitchComponent.Checked = doc.ItemForm.Settings.AutoMeasureManual;
-            PSFull.SwitchComponent.Checked = doc.ItemForm.Settings.UseAllPhoto;
-            PSView_TP.SwitchComponent.Checked = doc.ItemForm.Settings.ViewTopoPoint;
-            PSView_RP.SwitchComponent.Checked = doc.ItemForm.Settings.ViewRefPoint;
-            PSView_epilines.SwitchComponent.Checked = doc.ItemForm.Settings.ViewEpipolarLine;
+            PSManual.SwitchComponent.Checked = doc.LineStore.PicPoints.AutoMeasureManual;
+            PSFull.SwitchComponent.Checked = doc.LineStore.PicPoints.UseAllPhoto;
+            PSView_TP.SwitchComponent.Checked = doc.LineStore.PicPoints.ViewTopoPoint;
+            PSView_RP.SwitchComponent.Checked = doc.LineStore.PicPoints.ViewRefPoint;
+            PSView_epilines.SwitchComponent.Checked = doc.LineStore.PicPoints.ViewEpipolarLine;
 
         }
 
@@ -100,15 +100,15 @@ namespace XPAD.Survey
             {
                 // Automatic mode is stored only when the combo sits at this exact position; any
                 // other position is saved as normal mode.
-                doc.ItemForm.Settings.MeasureAutoMode = PCMisura.ComboComponent.SelectedItemPosition == ConstantTable.GetInt(22784);
-                doc.ItemForm.Settings.AutoMeasureManual = PSManual.SwitchComponent.Checked;
-                doc.ItemForm.Settings.UseAllPhoto = PSFull.SwitchComponent.Checked;
-                doc.ItemForm.Settings.ViewTopoPoint = PSView_TP.SwitchComponent.Checked;
-                doc.ItemForm.Settings.ViewRefPoint = PSView_RP.SwitchComponent.Checked;
-                doc.ItemForm.Settings.ViewEpipolarLine = PSView_epilines.SwitchComponent.Checked;
+                doc.LineStore.PicPoints.MeasureAutoMode = PCMisura.ComboComponent.SelectedItemPosition == ConstantTable.GetInt(22784);
+                doc.LineStore.PicPoints.AutoMeasureManual = PSManual.SwitchComponent.Checked;
+                doc.LineStore.PicPoints.UseAllPhoto = PSFull.SwitchComponent.Checked;
+                doc.LineStore.PicPoints.ViewTopoPoint = PSView_TP.SwitchComponent.Checked;
+                doc.LineStore.PicPoints.ViewRefPoint = PSView_RP.SwitchComponent.Checked;
+                doc.LineStore.PicPoints.ViewEpipolarLine = PSView_epilines.SwitchComponent.Checked;
                 // Saving happens only after every control has been copied into the settings, so
                 // the project file gets the full new set of choices before the screen closes.
-                doc.ItemForm.Save(doc.DocFileForm);
+                doc.LineStore.WriteTo(doc.Database);
                 SetResult((Result)ConstantTable.GetInt(22788));
                 Finish();
             }

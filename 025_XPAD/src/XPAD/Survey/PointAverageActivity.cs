@@ -85,7 +85,7 @@ namespace XPAD.Survey
 
 			BottomBar.AddButton (BottomBarButton.Cancel);
 			BottomBar.AddButton (BottomBarButton.OK);
-			BottomBar.AddButton (BottomBarButton.Menu);
+			BottomBar.AddButton (BottomBarButton.Option);
 			BottomBar.RegisterBarListener (this);
 
 			LoadPages ();
@@ -105,7 +105,7 @@ namespace XPAD.Survey
 
 			Indicator = FindViewById<TabPageIndicator> (Resource.Id.indicator);
 			Indicator.SetViewPager (PageControl);
-			Indicator.Visibility = Android.Views.ViewStates.Gone;
+			((TabPageIndicator)Indicator).Visibility = Android.Views.ViewStates.Gone;
 		}
 
 		protected override void OnActivityResult (int requestCode, Android.App.Result resultCode, Android.Content.Intent data)

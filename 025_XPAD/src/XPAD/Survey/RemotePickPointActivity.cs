@@ -332,7 +332,7 @@ namespace XPAD.Survey
                     // When storing is cancelled, the sketch saved in OnStoreMeasure under the
                     // point name is deleted, so no photo file remains for a point that was never
                     // stored. The path must match the one OnStoreMeasure builds.
-                    string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(_document.FileName), System.IO.Path.GetFileNameWithoutExtension(_document.FileName) + CommandLineInvoker.PhotoFolderSuffix);
+                    string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(_document.FileName), System.IO.Path.GetFileNameWithoutExtension(_document.FileName) + CommandLineInvoker.PHOTOS_FOLDER_EXTENSION);
                     string path = System.IO.Path.Combine(folder, _tmpTopoPoint.PointName + StringTable.GetString2(5664));
                     if (File.Exists(path))
                     {
@@ -1907,7 +1907,7 @@ namespace XPAD.Survey
                     // The photo folder sits next to the document and is named after it.
                     // OnActivityResult rebuilds the same path to delete the sketch when storing is
                     // cancelled.
-                    string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(_document.FileName), System.IO.Path.GetFileNameWithoutExtension(_document.FileName) + CommandLineInvoker.PhotoFolderSuffix);
+                    string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(_document.FileName), System.IO.Path.GetFileNameWithoutExtension(_document.FileName) + CommandLineInvoker.PHOTOS_FOLDER_EXTENSION);
                     if (!Directory.Exists(folder))
                     {
                         Directory.CreateDirectory(folder);

@@ -84,7 +84,7 @@ namespace XPAD.Survey
         {
           if (cameraManager.CameraDevice != null)
           {
-            if (cameraManager.CameraDevice.Status == CameraDeviceStatus.Connected)
+            if (cameraManager.CameraDevice.Status == CameraDeviceStatus.Ready)
             {
               if (gpsReceiver != null)
               {
@@ -104,7 +104,7 @@ namespace XPAD.Survey
       {
         if (cameraManager.CameraDevice != null)
         {
-          if (cameraManager.CameraDevice.Status == CameraDeviceStatus.Connected)
+          if (cameraManager.CameraDevice.Status == CameraDeviceStatus.Ready)
           {
             // The photo is downloaded into the folder of the current point, so the point path must
             // be resolvable before the download starts.

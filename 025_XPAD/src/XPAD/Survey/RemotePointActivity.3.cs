@@ -71,8 +71,8 @@ namespace XPAD.Survey
             pointEditor = (MeasureCallback)ResourceIds.GetInt(53564);
             AppHost = MainActivity.AppActivity.Document;
             // Photos sit in a folder beside the open document, named after it. For example, a
-            // document "Job1.ext" in "/data" gives "/data/Job1" plus the PicCfg extension.
-            PhotoFolder = Path.Combine(Path.GetDirectoryName(AppHost.Path), Path.GetFileNameWithoutExtension(AppHost.Path) + CommandLineInvoker.PicCfgExtension);
+            // document "Job1.ext" in "/data" gives "/data/Job1" plus the photos folder suffix.
+            PhotoFolder = Path.Combine(Path.GetDirectoryName(AppHost.FilePath), Path.GetFileNameWithoutExtension(AppHost.FilePath) + CommandLineInvoker.PHOTOS_FOLDER_EXTENSION);
             picPoints = new List<PicPoint>();
             // A satellite receiver wins when both instruments are connected. Only one of
             // gpsReceiver and tpsInstrument is set here, and the panel setup below branches on the
@@ -171,10 +171,10 @@ namespace XPAD.Survey
 
                 // This overwrites the saved progress value reset above. The epoch count depends on
                 // the receiver's update frequency.
-                savedProgress = AppHost.Project.EpochsCount(gpsReceiver.GPSProfile.GPSSettings.UpdateFrequency);
+                savedProgress = AppHost.SurveyConfig.EpochsCount(gpsReceiver.GPSProfile.GPSSettings.UpdateFrequency);
                 // The quality limits must be handed to the receiver data before the antenna height
                 // is refreshed, so the panel shows the fix checks for this project.
-                gpsReceiver.GPSData.SetControlQuality(AppHost.Project.CheckRMS, AppHost.Project.HRMSMax, AppHost.Project.VRMSMax, AppHost.Project.CheckDOP, AppHost.Project.DOPMax, AppHost.Project.CheckSatellites, (int)AppHost.Project.SatellitesMin, AppHost.Project.CheckEBubble, AppHost.Project.SensorsMode, AppHost.Project.EBubbleMaxErr, AppHost.Project.CheckFixedPosition);
+                gpsReceiver.GPSData.SetControlQuality(AppHost.SurveyConfig.CheckRMS, AppHost.SurveyConfig.HRMSMax, AppHost.SurveyConfig.VRMSMax, AppHost.SurveyConfig.CheckDOP, AppHost.SurveyConfig.DOPMax, AppHost.SurveyConfig.CheckSatellites, (int)AppHost.SurveyConfig.SatellitesMin, AppHost.SurveyConfig.CheckEBubble, AppHost.SurveyConfig.SensorsMode, AppHost.SurveyConfig.EBubbleMaxErr, AppHost.SurveyConfig.CheckFixedPosition);
                 gpsReceiver.GPSData.AntennaHeight = gpsReceiver.GPSProfile.AntennaSettings.Height;
                 UpdateAntennaHeight();
                 // The poll interval is the receiver update period divided by a fixed factor, so

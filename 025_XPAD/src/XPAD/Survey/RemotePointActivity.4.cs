@@ -364,7 +364,7 @@ namespace XPAD.Survey
         {
             // The local-system prompt appears only when no localisation is configured and a height
             // was changed; otherwise the point is saved directly.
-            if (AppState.LocalizationService.IsConfigured() == false)
+            if (AppState.LocalizationService.HasHorizontalLocalization() == false)
             {
                 if (isHeightChanged == true)
                 {

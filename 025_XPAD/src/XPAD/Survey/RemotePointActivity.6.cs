@@ -67,7 +67,7 @@ namespace XPAD.Survey
                 FirstPage.ScheduleLayoutUpdate();
                 }
 
-            if (State == PageRequest.OnPicPointAddedCause && AppHost.Settings.SettingsWizard.CameraWizard)
+            if (State == PageRequest.OnPicPointAddedCause && AppHost.Settings.PicPoints.CameraWizard)
                 {
                 // Only reached after a picture has been added, so the list is not empty here and
                 // the last entry is the newest capture.
@@ -91,7 +91,7 @@ namespace XPAD.Survey
         {
         if (State == PageRequest.OnEmptyPointCreationCause)
             {
-            if (AppHost.Settings.SettingsWizard.CameraWizard)
+            if (AppHost.Settings.PicPoints.CameraWizard)
                 {
                 // The number shown is the next picture to take. For example, with 2 captured the
                 // text ends in "3".
@@ -104,7 +104,7 @@ namespace XPAD.Survey
             }
         else if (State == PageRequest.OnInvalidPointNameCause || State == PageRequest.OnDuplicatedPointNameCause || State == PageRequest.OnPicPointAddedCause)
             {
-            if (AppHost.Settings.SettingsWizard.CameraWizard)
+            if (AppHost.Settings.PicPoints.CameraWizard)
                 {
                 SummaryText.Text = Labels[KeyLabels.KeyRemotePoint] + Common.CR + Labels[KeyLabels.KeyScanPic] + " " + (picPoints.Count + 1);
                 }

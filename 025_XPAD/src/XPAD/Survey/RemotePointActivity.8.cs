@@ -25,19 +25,17 @@ namespace XPAD.Survey
         void UpdateStatusDisplay()
         {
             // Falls through to the offline display when there is no camera device or its status is
-            // anything other than ConnOk; only a connected camera returns early.
+            // anything other than Ready; only a connected camera returns early.
             if (this.cameraManager.CameraDevice != null)
             {
-                if (this.cameraManager.CameraDevice.Status == SolriTra.CameraDeviceStatus.ConnOk)
+                if (this.cameraManager.CameraDevice.Status == SolriTra.CameraDeviceStatus.Ready)
                 {
                     if (this.PrismEnabled)
                     { this.cameraInfoLabel.SetCompoundDrawablesWithIntrinsicBounds(Surveying.ConstantTable.GetInt(55868), Surveying.ConstantTable.GetInt(55872), Surveying.ConstantTable.GetInt(55876), Surveying.ConstantTable.GetInt(55880)); }
                     else
                     { this.cameraInfoLabel.SetCompoundDrawablesWithIntrinsicBounds(Surveying.ConstantTable.GetInt(55884), Surveying.ConstantTable.GetInt(55888), Surveying.ConstantTable.GetInt(55892), Surveying.ConstantTable.GetInt(55896)); }
 
-                    // The resolution is queried with the prism flag, so the text can differ
-                    // between prism and non-prism mode for the same camera.
-                    string theResolution = this.cameraManager.CameraDevice.GetCurrentCameraResolution(this.PrismEnabled);
+                    string theResolution = this.cameraManager.CameraDevice.GetCurrentCameraResolution();
 
                     // A resolution string no longer than the threshold is treated as unusable, so
                     // a label text is shown instead of the SSID and resolution pair.

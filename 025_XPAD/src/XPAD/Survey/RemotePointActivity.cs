@@ -384,10 +384,10 @@ namespace XPAD.Survey
                     int stillSize = data.GetIntExtra(StringTable.GetString2(5122), ResourceIds.GetInt(53192));
                     bool WizardWasInUse = data.GetBooleanExtra(StringTable.GetString2(5143),
                                                                ResourceIds.GetInt(53196) != 0);
-                    // The wizard flag is stored before SetCameraWizard runs, so the line store
-                    // sees the new value.
-                    AppHost.LineStore.DigitalCamera.CameraWizard = WizardWasInUse;
-                    AppHost.LineStore.SetCameraWizard(AppHost.Camera);
+                    // The wizard flag is set before the settings are written, so the job file
+                    // keeps the new value.
+                    AppHost.LineStore.PicPoints.CameraWizard = WizardWasInUse;
+                    AppHost.LineStore.WriteTo(AppHost.Database);
 
                     // The still size is applied to the connected camera device. The result is kept
                     // in ok but never acted on.

@@ -94,7 +94,7 @@ namespace XPAD.Survey
 					// CreateAndSavePoint has just appended; if saving failed and returned null,
 					// the preview is of an earlier point.
 					TTopoPoint wTopoPoint = CreateAndSavePoint();
-					if (AppHost.LineStore.Options.CameraWizard)
+					if (AppHost.LineStore.PicPoints.CameraWizard)
 						FirstPage.ShowPreviewImage(picPoints[picPoints.Count - 1].PointName);
 				}
 				else if (State == PageRequest.Collimation_TPS ||
@@ -139,9 +139,9 @@ namespace XPAD.Survey
         /// </summary>
         private bool TryProjectPosition(GPSPosition newFrameGPSPos, out XYZPoint newFrameProjectedPoint)
         {
-            if (AppHost.GpsStore.Initialized())
-                return (AppHost.GpsStore.WGS84ToXYZ(newFrameGPSPos.Latitude, newFrameGPSPos.Longitude, newFrameGPSPos.Height,
-                    out newFrameProjectedPoint.X, out newFrameProjectedPoint.Y, out newFrameProjectedPoint.Z));
+            if (AppHost.GpsStore.HasHorizontalLocalization())
+                return (AppHost.GpsStore.TryConvertPoint(newFrameGPSPos.Latitude, newFrameGPSPos.Longitude, newFrameGPSPos.Height,
+                    out newFrameProjectedPoint.Y, out newFrameProjectedPoint.X, out newFrameProjectedPoint.Z));
             else
             {
                 newFrameProjectedPoint.X = 0.0;
@@ -199,7 +199,7 @@ namespace XPAD.Survey
 
                 // The point is saved before the fieldbook record, because that record copies the
                 // point's DataFlags as its PointID.
-                toRtn.SaveWithSound(AppHost.DataSet);
+                toRtn.SaveWithSound(AppHost.Database);
 
                 AppHost.Survey.TopoPoints.Insert(0, toRtn);
 
@@ -222,7 +222,7 @@ namespace XPAD.Survey
                 if (this.State == PageRequest.Absolute_TPS) this.PointPage.UpdateData();
 
                 AppHost.LineStore.PointNameEdit.Text = toRtn.PointName;
-                AppHost.LineStore.MoveBottomEditTextPointName(AppHost.DataSet);
+                AppHost.LineStore.MoveBottomEditTextPointName(AppHost.Database);
             }
             catch
             {
@@ -287,9 +287,9 @@ namespace XPAD.Survey
 
                 bool w_projOK;
 
-                if (AppHost.GpsStore.Initialized())
-                    w_projOK = AppHost.GpsStore.WGS84ToXYZ(w_gpsBaseGPSPosition.Latitude, w_gpsBaseGPSPosition.Longitude, w_gpsBaseGPSPosition.Height,
-                    out newFieldbookGPS.BasePos.X, out newFieldbookGPS.BasePos.Y, out newFieldbookGPS.BasePos.Z);
+                if (AppHost.GpsStore.HasHorizontalLocalization())
+                    w_projOK = AppHost.GpsStore.TryConvertPoint(w_gpsBaseGPSPosition.Latitude, w_gpsBaseGPSPosition.Longitude, w_gpsBaseGPSPosition.Height,
+                    out newFieldbookGPS.BasePos.Y, out newFieldbookGPS.BasePos.X, out newFieldbookGPS.BasePos.Z);
                 else
                     w_projOK = false;
 
@@ -318,7 +318,7 @@ namespace XPAD.Survey
                         w_gpsBaseTopoPoint.XYZData = w_projOK;                        
                         if (w_projOK) w_gpsBaseTopoPoint.PointPosition = newFieldbookGPS.BasePos;
                         w_gpsBaseTopoPoint.PointType = TPointType.GPS;
-                        w_gpsBaseTopoPoint.SaveWithSound(AppHost.DataSet);
+                        w_gpsBaseTopoPoint.SaveWithSound(AppHost.Database);
                         AppHost.Survey.TopoPoints.Insert(0, w_gpsBaseTopoPoint);
                     }
                     newFieldbookGPS.BaseID = w_gpsBaseTopoPoint.DataFlags;
@@ -369,7 +369,7 @@ namespace XPAD.Survey
             newFieldbookGPS.UTCDateTimeEnd = wUtcDateTimeEnd;
             newFieldbookGPS.GPSModelID = (short)gpsReceiver.GPSProfile.IDInstrument;
             newFieldbookGPS.AntennaModelID = 0;
-            newFieldbookGPS.Save(AppHost.DataSet);
+            newFieldbookGPS.Save(AppHost.Database);
             AppHost.Survey.Fieldbook.Insert(0, newFieldbookGPS);
         }
 
@@ -407,7 +407,7 @@ namespace XPAD.Survey
             newFieldbookTPS.PrismConstant = TPSUtilities.TargetConstant(tpsInstrument);
             newFieldbookTPS.PrismAimMode = TPSUtilities.PrismAimMode(tpsInstrument);
             newFieldbookTPS.PPM = TraverseCalculator.ComputeGradeTerm(ResourceIds.GetInt(55076) != 0, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity, AppHost.SurveyConfig.AverageElevation, AppHost.SurveyConfig.ScaleFactor);
-            newFieldbookTPS.Save(AppHost.DataSet);
+            newFieldbookTPS.Save(AppHost.Database);
 
             // Records are inserted at index 0, so the newest record comes first in the in-memory
             // fieldbook.

@@ -181,7 +181,7 @@ namespace XPAD.Survey
                 // other case falls through to the camera-only layout and pauses the live feed.
                 if ((activity.State == RemotePointActivity.PointStatus.ReadyForMeasurement) || (activity.State == RemotePointActivity.PointStatus.Acquisition) || (activity.State == RemotePointActivity.PointStatus.AcquisitionDone))
                 {
-                    if (activity.AppHost.mPolicy.XPADInterface.CameraWizard)
+                    if (activity.AppHost.LineStore.PicPoints.CameraWizard)
                     {
                         cameraAndPreview_Container.Visibility = ViewStates.Visible;
                         // Weight 1.0 lets the camera view share the row with the last-shot preview

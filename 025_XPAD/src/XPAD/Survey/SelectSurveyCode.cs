@@ -29,6 +29,10 @@ namespace XPAD.Survey
         #region atributos privados
         internal const short ResultSurveySelected = 100;
         internal const short ResultCodeUpdated = 101;
+        // The request of a quick-code page that picks the code for one of its slots.
+        internal const short EDIT_QCODE_ACTIVITY = 102;
+        // The ten quick-code slots spread over the three quick-code pages.
+        internal const int QCodesPerPage = 4;
         #endregion
 
         #region variables de instancia
@@ -104,7 +108,7 @@ namespace XPAD.Survey
             base.OnActivityResult(requestCode, resultCode, data);
             // Here the code is only placed into the current quick-code page; on panel 0 nothing
             // happens.
-            if (requestCode == SurveyCodesActivity.CALL_SURVEY && (int)resultCode == RESULT_OK)
+            if (requestCode == EDIT_QCODE_ACTIVITY && resultCode == Result.Ok)
             {
                 SurveyCode code = data.GetSerializableExtra(PARAM_SELECTED_SURVCODE) as SurveyCode;
                 SelectSurveyCode_SetSurveyCode(code);

@@ -249,7 +249,7 @@ namespace XPAD.Survey
 				GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointGPSPosition.Latitude = GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointGPSPosition.Latitude + CoordX;
 				GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointGPSPosition.Longitude = GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointGPSPosition.Longitude + CoordY;
 				GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointGPSPosition.Height = GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointGPSPosition.Height + CoordZ;
-				GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].Save (Document.ActiveMultiMeasure);
+				GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].Save (Document.Database);
 				
 				// Collects every topo point shifted during this run. The offset and
 				// distance-distance cases look names up in it, so it must start empty.
@@ -260,7 +260,7 @@ namespace XPAD.Survey
 				for (int iFieldbook = Document.Survey.Fieldbook.Count - 1; iFieldbook >= 0; iFieldbook--)
 				{
 					XPAD.FieldbookBase mf = Document.Survey.Fieldbook [iFieldbook];
-					if (mf.EntityType () == TEntityType.ENTFIELDBOOKMEASUREGPS)
+					if (mf is FieldbookMeasureGPS)
 					{
 						FieldbookMeasureGPS mFldBkMeaGps = (FieldbookMeasureGPS)mf;
 						// Only measures taken from the selected base, matched by name, are moved.
@@ -273,7 +273,7 @@ namespace XPAD.Survey
 							mFldBkMeaGps.PointGPSPos.Latitude = mFldBkMeaGps.PointGPSPos.Latitude + CoordX;
 							mFldBkMeaGps.PointGPSPos.Longitude = mFldBkMeaGps.PointGPSPos.Longitude + CoordY;
 							mFldBkMeaGps.PointGPSPos.Height = mFldBkMeaGps.PointGPSPos.Height + CoordZ;
-							mFldBkMeaGps.Save (Document.ActiveMultiMeasure);
+							mFldBkMeaGps.Save (Document.Database);
 							
 							TTopoPoint pTopo;
 							// The lookup neither returns observation points nor creates a missing
@@ -289,13 +289,13 @@ namespace XPAD.Survey
 									pTopo.PointGPSPosition.Latitude = pTopo.PointGPSPosition.Latitude + CoordX;
 									pTopo.PointGPSPosition.Longitude = pTopo.PointGPSPosition.Longitude + CoordY;
 									pTopo.PointGPSPosition.Height = pTopo.PointGPSPosition.Height + CoordZ;
-									pTopo.Save (Document.ActiveMultiMeasure);
+									pTopo.Save (Document.Database);
 									vBaseObsPointList.Add (pTopo); // add to the temp list for saving in NET
 								}
 							}
 						}
 					}
-					else if (mf.EntityType () == TEntityType.ENTFIELDBOOKMEASUREGPSALIGNOFFSET)
+					else if (mf is FieldbookMeasureGPSAlignOffset)
 					{
 						FieldbookMeasureGPSAlignOffset mFldBkMeaGpsOffs = (FieldbookMeasureGPSAlignOffset) mf;
 						//Se esistono entrambi gli allineamenti
@@ -313,7 +313,7 @@ namespace XPAD.Survey
 								mFldBkMeaGpsOffs.PointGPSPos.Longitude = mFldBkMeaGpsOffs.PointGPSPos.Longitude + CoordY;
 								mFldBkMeaGpsOffs.PointGPSPos.Height = mFldBkMeaGpsOffs.PointGPSPos.Height + CoordZ;
 								
-								mFldBkMeaGpsOffs.Save (Document.ActiveMultiMeasure);
+								mFldBkMeaGpsOffs.Save (Document.Database);
 								
 								TTopoPoint pTopo;
 								if (Document.Survey.FindPointByName (mFldBkMeaGpsOffs.PointName,
@@ -326,14 +326,14 @@ namespace XPAD.Survey
 											pTopo.PointGPSPosition.Latitude = pTopo.PointGPSPosition.Latitude + CoordX;
 											pTopo.PointGPSPosition.Longitude = pTopo.PointGPSPosition.Longitude + CoordY;
 											pTopo.PointGPSPosition.Height = pTopo.PointGPSPosition.Height + CoordZ;
-											pTopo.Save (Document.ActiveMultiMeasure);
+											pTopo.Save (Document.Database);
 											vBaseObsPointList.Add (pTopo); // add to the temp list for saving in NET				
 										}
 				                   }
 							}
 						}
 					}
-					else if (mf.EntityType () == TEntityType.ENTFIELDBOOKMEASUREGPSDISTDIST)
+					else if (mf is FieldbookMeasureGPSDistDist)
 					{
 						FieldbookMeasureGPSDistDist mFldBkMeaGpsDist = (FieldbookMeasureGPSDistDist) mf;
 						//Se esistono entrambi gli allineamenti
@@ -349,7 +349,7 @@ namespace XPAD.Survey
 							mFldBkMeaGpsDist.PointGPSPos.Longitude = mFldBkMeaGpsDist.PointGPSPos.Longitude + CoordY;
 							mFldBkMeaGpsDist.PointGPSPos.Height = mFldBkMeaGpsDist.PointGPSPos.Height + CoordZ;
 				
-							mFldBkMeaGpsDist.Save (Document.ActiveMultiMeasure);
+							mFldBkMeaGpsDist.Save (Document.Database);
 							
 							TTopoPoint pTopo;
 							if (Document.Survey.FindPointByName (mFldBkMeaGpsDist.PointName,
@@ -362,13 +362,13 @@ namespace XPAD.Survey
 									pTopo.PointGPSPosition.Latitude = pTopo.PointGPSPosition.Latitude + CoordX;
 									pTopo.PointGPSPosition.Longitude = pTopo.PointGPSPosition.Longitude + CoordY;
 									pTopo.PointGPSPosition.Height = pTopo.PointGPSPosition.Height + CoordZ;
-									pTopo.Save (Document.ActiveMultiMeasure);
+									pTopo.Save (Document.Database);
 									vBaseObsPointList.Add (pTopo); // add to the temp list for saving in NET				
 								}
 							}
 						}
 					}
-					else if (mf.EntityType () == TEntityType.ENTFIELDBOOKMEASURETPS)
+					else if (mf is FieldbookMeasureTPS)
 					{
 						// Total-station entries are not filtered by base name. Any GPS-derived
 						// point they name is shifted as well.
@@ -385,7 +385,7 @@ namespace XPAD.Survey
 								pTopo.PointGPSPosition.Latitude = pTopo.PointGPSPosition.Latitude + CoordX;
 								pTopo.PointGPSPosition.Longitude = pTopo.PointGPSPosition.Longitude + CoordY;
 								pTopo.PointGPSPosition.Height = pTopo.PointGPSPosition.Height + CoordZ;
-								pTopo.Save (Document.ActiveMultiMeasure);
+								pTopo.Save (Document.Database);
 								vBaseObsPointList.Add (pTopo); // add to the temp list for saving in NET				
 							}
 						}
@@ -417,7 +417,7 @@ namespace XPAD.Survey
 				}
 				     
 				//aggiorno i dati topografici in base alle trasformazioni dei punti GPS
-				Document.Survey.CalculateGPSPoints (Document.ActiveMultiMeasure);
+				Document.Survey.CalculateGPSPoints (Document.Database);
 				// calcoli Ok
 				Result = true;
 			}

@@ -71,26 +71,26 @@ namespace XPAD.Survey
             labelInput.Caption = hostActivity.Strings[Resources.GetString(Resource.String.MIRITIA_CODES)];
             // When CoordOrderXY is false the first field becomes the north axis;
             // RefreshPointValues relies on this same ordering to place X and Y.
-            if (hostActivity.Document.currentjob.CoordSettings.CoordOrderXY)
+            if (hostActivity.Document.LineStore.Coordinates.CoordOrderXY)
             {
-                firstDistanceInput.Caption = hostActivity.Document.currentjob.CoordSettings.EastName;
-                secondDistanceInput.Caption = hostActivity.Document.currentjob.CoordSettings.NorthName;
+                firstDistanceInput.Caption = hostActivity.Document.LineStore.Coordinates.EastName;
+                secondDistanceInput.Caption = hostActivity.Document.LineStore.Coordinates.NorthName;
             }
             else
             {
-                firstDistanceInput.Caption = hostActivity.Document.currentjob.CoordSettings.NorthName;
-                secondDistanceInput.Caption = hostActivity.Document.currentjob.CoordSettings.EastName;
+                firstDistanceInput.Caption = hostActivity.Document.LineStore.Coordinates.NorthName;
+                secondDistanceInput.Caption = hostActivity.Document.LineStore.Coordinates.EastName;
             }
             // All three fields share the job's distance unit, but elevation takes its own decimal
             // count (ElevDecimals) while both planar axes use CoordDecimals.
-            elevationInput.Caption = hostActivity.Document.currentjob.CoordSettings.ElevName;
+            elevationInput.Caption = hostActivity.Document.LineStore.Coordinates.ElevName;
             //set distance type
-            firstDistanceInput.EditComponent.DistanceType = hostActivity.Document.currentjob.UnitSettings.DistanceUnit;
-            ((DoubleEdit)firstDistanceInput.EditComponent).DecDigits = (int)hostActivity.Document.currentjob.PrecisionSettings.CoordDecimals;
-            secondDistanceInput.EditComponent.DistanceType = hostActivity.Document.currentjob.UnitSettings.DistanceUnit;
-            ((DoubleEdit)secondDistanceInput.EditComponent).DecDigits = (int)hostActivity.Document.currentjob.PrecisionSettings.CoordDecimals;
-            elevationInput.EditComponent.DistanceType = hostActivity.Document.currentjob.UnitSettings.DistanceUnit;
-            ((DoubleEdit)elevationInput.EditComponent).DecDigits = (int)hostActivity.Document.currentjob.PrecisionSettings.ElevDecimals;
+            firstDistanceInput.EditComponent.DistanceType = hostActivity.Document.LineStore.UnitSettings.DistanceUnit;
+            ((DoubleEdit)firstDistanceInput.EditComponent).DecDigits = (int)hostActivity.Document.LineStore.PrecisionSettings.CoordDecimals;
+            secondDistanceInput.EditComponent.DistanceType = hostActivity.Document.LineStore.UnitSettings.DistanceUnit;
+            ((DoubleEdit)secondDistanceInput.EditComponent).DecDigits = (int)hostActivity.Document.LineStore.PrecisionSettings.CoordDecimals;
+            elevationInput.EditComponent.DistanceType = hostActivity.Document.LineStore.UnitSettings.DistanceUnit;
+            ((DoubleEdit)elevationInput.EditComponent).DecDigits = (int)hostActivity.Document.LineStore.PrecisionSettings.ElevDecimals;
 
             
             // Filled only after the captions, units and decimals are set, so the first values
@@ -115,21 +115,21 @@ namespace XPAD.Survey
                         // The same axis-order flag decides the captions in OnCreateView, so the
                         // values must follow the same swap or the first field would show north
                         // under an east caption.
-                        if (hostActivity.Document.currentjob.CoordSettings.CoordOrderXY)
+                        if (hostActivity.Document.LineStore.Coordinates.CoordOrderXY)
                             {
-                                ((DoubleEdit)firstDistanceInput.EditComponent).Value = hostActivity.GpsPoints[hostActivity.ParamFragment.pp_Points.ComboComponent.SelectedItemPosition].PointPosition.X;
-                                ((DoubleEdit)secondDistanceInput.EditComponent).Value = hostActivity.GpsPoints[hostActivity.ParamFragment.pp_Points.ComboComponent.SelectedItemPosition].PointPosition.Y;
+                                ((DoubleEdit)firstDistanceInput.EditComponent).Value = hostActivity.GpsPoints[hostActivity.ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointPosition.X;
+                                ((DoubleEdit)secondDistanceInput.EditComponent).Value = hostActivity.GpsPoints[hostActivity.ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointPosition.Y;
                             }
                             else
                             {
-                                ((DoubleEdit)firstDistanceInput.EditComponent).Value = hostActivity.GpsPoints[hostActivity.ParamFragment.pp_Points.ComboComponent.SelectedItemPosition].PointPosition.Y;
-                                ((DoubleEdit)secondDistanceInput.EditComponent).Value = hostActivity.GpsPoints[hostActivity.ParamFragment.pp_Points.ComboComponent.SelectedItemPosition].PointPosition.X;
+                                ((DoubleEdit)firstDistanceInput.EditComponent).Value = hostActivity.GpsPoints[hostActivity.ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointPosition.Y;
+                                ((DoubleEdit)secondDistanceInput.EditComponent).Value = hostActivity.GpsPoints[hostActivity.ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointPosition.X;
                             }
                             // Elevation is optional on a point: a missing value blanks the field's
                             // text rather than writing zero, so an absent height is not mistaken
                             // for a real one.
-                            if (hostActivity.GpsPoints[hostActivity.ParamFragment.pp_Points.ComboComponent.SelectedItemPosition].PointPosition.Z.IsValue)
-                                ((DoubleEdit)elevationInput.EditComponent).Value = hostActivity.GpsPoints[hostActivity.ParamFragment.pp_Points.ComboComponent.SelectedItemPosition].PointPosition.Z.Value;
+                            if (hostActivity.GpsPoints[hostActivity.ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointPosition.Z.IsValue)
+                                ((DoubleEdit)elevationInput.EditComponent).Value = hostActivity.GpsPoints[hostActivity.ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointPosition.Z.Value;
                             else
                                 elevationInput.EditComponent.Text = "";
                         }

@@ -108,12 +108,12 @@ namespace XPAD.Survey
 			// configuration, so shown values follow the job's settings.
 			HeightPanel.EditComponent.DistanceType = 
 			  ParentActivity.Document.
-			     Configuration.Units.
+			     LineStore.Units.
 	         DistanceType;
 			HeightPanel.EditComponent.DecDigits = 
 		  (int)ParentActivity.Document.
-			  Configuration.Preferences.
-			       DisplayDecDigits;
+			  LineStore.Precision.
+			       Height;
 
 	    // callback changes
 			PointCombo.ComboComponent.ItemSelected += 
@@ -140,19 +140,19 @@ namespace XPAD.Survey
 			     > ResourceIds.GetInt (50400);
 			LatitudePanel.EditComponent.AngleType = 
        ParentActivity.Document.
-        Configuration.Units.AngleType;
+        LineStore.Units.AngleType;
 			LatitudePanel.EditComponent.DecDigits = 
          (int)ParentActivity.Document.
-		     Configuration.Preferences.
-				 AngleDecDigits;
+		     LineStore.Precision.
+				 AngleDecimals;
 			LongitudePanel.EditComponent.AngleType = 
 			  ParentActivity.Document.
-			     Configuration.Units.
+			     LineStore.Units.
 			       AngleType;
 			LongitudePanel.EditComponent.DecDigits = 
 			  (int)ParentActivity.Document.
-     Configuration.Preferences.
-     AngleDecDigits;
+     LineStore.Precision.
+     AngleDecimals;
 
 			FillSearchPointCombo ();
 			FillShiftTypeCombo ();

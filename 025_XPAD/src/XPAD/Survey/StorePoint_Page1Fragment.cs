@@ -63,8 +63,8 @@ namespace XPAD.Survey
 
 			this.panelAntennaGps = view.FindViewById<PanelHAntennaGpsInput>(Resource.Id.haat);
 			this.panelAntennaGps.UpdateProfile = true;
-			this.panelAntennaGps.EditComponent.DistanceType = Store.CurrentDocument.settings.staticSettings.unitsDistance;
-			this.panelAntennaGps.EditComponent.DecDigits = (int)Store.CurrentDocument.settings.formatDistance.decDigits;
+			this.panelAntennaGps.EditComponent.DistanceType = Store.CurrentDocument.LineStore.Units.Units;
+			this.panelAntennaGps.EditComponent.DecDigits = (int)Store.CurrentDocument.LineStore.Precision.Distance;
 			// In GPS mode the height panel is hidden but still gets a caption. GpsReceiver takes
 			// precedence over TotalStation.
 			if (Store.IsGpsMode)
@@ -150,7 +150,7 @@ namespace XPAD.Survey
 				// GetCodeData writes the symbol fields straight into Store. The code's description
 				// replaces the memo only when it returns true, and that text change also sets
 				// updateResults.
-				Store.WriteSymbolData = Store.CurrentDocument.baseMap.GetCodeData(this.panelSurveyCodes.EditComponent.Text, out description, out Store.SymbolLayer,
+				Store.WriteSymbolData = Store.CurrentDocument.CodeLibrary.GetCodeData(this.panelSurveyCodes.EditComponent.Text, out description, out Store.SymbolLayer,
 					out Store.SymbolIndex, out Store.SymbolColor, out codeType, out Store.SymbolScale);
 				if (Store.WriteSymbolData)
 				{

@@ -78,7 +78,7 @@ namespace XPAD.Survey
 			if (this.createControls)
 			{
 				this.createControls = false;
-				this.Store.Sketch.LoadSketch(this.Store.CurrentDocument.projectID, this.Store.PointNameValue);
+				this.Store.Sketch.LoadSketch(this.Store.CurrentDocument.FilePath, this.Store.PointNameValue);
 				SaveData();
 			}
 			else if(this.photoRequested)

@@ -374,7 +374,7 @@ namespace XPAD.Survey
                             // The layer is looked up by its typed name. If it is not found, the
                             // code gets the same base IDs and empty linetype name as the
                             // unchanged-layer case.
-                            int iPos = document.Layers.FindIndexByName(currentCode.LayerName);
+                            int iPos = document.Layers.IndexOfName(currentCode.LayerName);
                             if (iPos >= ResourceIds.GetInt(219967)) {
                                 PageEntry layer = document.Layers[iPos];
                                 currentCode.LayerID = layer.Order;
@@ -382,7 +382,7 @@ namespace XPAD.Survey
                                 currentCode.Color = layer.Layer;
                                 // The layer's ParentIndex is used as an index into
                                 // arrLinetypeData, so it must fall within that array.
-                                currentCode.LinetypeName = document.arrLinetypeData[(int)layer.ParentIndex].Name;
+                                currentCode.LinetypeName = document.LineTypes[(int)layer.ParentIndex].Name;
                             } else {
                                 currentCode.LayerID = ResourceIds.GetInt(219971);
                                 currentCode.LinetypeID = LayerList.BaseIndex;

@@ -269,12 +269,12 @@ namespace XPAD.Survey
             if (this.SwitchInput.SwitchComponent.Checked)
             {
                 string sDxfLayerName = this.LayerInput.EditComponent.Text;
-                int index = Activity.document.LayerTable.IndexOf(sDxfLayerName);
+                int index = Activity.document.Layers.IndexOfName(sDxfLayerName);
                 // The colour comes from the layer table only if the typed name is found; otherwise
                 // it is derived from the code's own colour.
                 if (index >= 0)
                 {
-                    PageEntry layer = Activity.document.LayerTable[index];
+                    PageEntry layer = Activity.document.Layers[index];
                     this.iDxfColor = layer.Layer;
                 }
                 else

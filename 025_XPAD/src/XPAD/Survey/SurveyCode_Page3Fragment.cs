@@ -113,7 +113,7 @@ namespace XPAD.Survey
         {
             // Clicks only change the selection while the adapter is in its None state; clearing
             // first keeps a single selected row.
-            if (adapter.State == AdvanceListViewAdapter.AdapterState.None)
+            if (adapter.State == AdvanceListViewAdapter.AdapterState.Normal)
             {
                 adapter.ClearSelection();
                 adapter.SetSelectedItem(e.Position, true);

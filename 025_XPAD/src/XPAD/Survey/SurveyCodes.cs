@@ -276,7 +276,7 @@ namespace XPAD.Survey
 					xa.Value = surCode.LayerName;
 					var xatrib5 = xe.Attributes.Append(xa);
 
-					int iDefaultCol = XCAD.CADColor2ARGB(XCadColor.ctBLACK);
+					int iDefaultCol = XCAD.CADColor2ARGB((int)XPAD.Roads.DrawingColors.White);
 					xa = safeXMLDoc.CreateAttribute("COLOR");
 					if (surCode.Color >= 0)
 					{
@@ -285,10 +285,10 @@ namespace XPAD.Survey
 					}
 					else //colore ByLayer
 					{
-						int iLaySurCode = xdoc.layers.IndexOfName(surCode.LayerName);
+						int iLaySurCode = xdoc.Layers.IndexOfName(surCode.LayerName);
 						if (iLaySurCode >= 0)
 						{
-							PageEntry xlay = xdoc.layers[iLaySurCode];
+							PageEntry xlay = xdoc.Layers[iLaySurCode];
 							// ByLayer colour is saved as the layer's value times three, not the
 							// layer's colour index; a reader of COLOR must divide by three to get
 							// the layer back.
@@ -304,7 +304,7 @@ namespace XPAD.Survey
 							}
 							else
 							{
-								iDefaultCol = XCAD.CADColor2ARGB(XCadColor.ctBLACK);
+								iDefaultCol = XCAD.CADColor2ARGB((int)XPAD.Roads.DrawingColors.White);
 							}
 						}
 					}
@@ -406,7 +406,7 @@ namespace XPAD.Survey
 			// default values
 			sDesc = "";
 			iLayer = xdoc.CadConfig.LayerPoints;
-			iSymbol = (Int16)SymbolType.omCross;
+			iSymbol = (Int16)ResourceIds.GetInt(155181);
 			iColor = EntityLayer.DefaultColor;
 			iCodeType = SurveyCodeType.ctNONE;
 			dSymbSize = 6;
@@ -463,16 +463,16 @@ namespace XPAD.Survey
 								{
 									sNewLay = surCode.Code;
 								}
-								int ilayer = xdoc.layers.IndexOfName(sNewLay);
+								int ilayer = xdoc.Layers.IndexOfName(sNewLay);
 								PageEntry layer;
 								if (ilayer >= 0)
 								{
-									layer = xdoc.layers[ilayer];
+									layer = xdoc.Layers[ilayer];
 								}
 								else
 								{
 									sNewLay = Utils.CorrectACADName(sNewLay);
-									layer = xdoc.layers.GetOrAdd(xdoc.filename, sNewLay, false, System.Math.Abs(surCode.Color), surCode.LinetypeID);
+									layer = xdoc.Layers.GetOrAdd(xdoc.Database, sNewLay, false, System.Math.Abs(surCode.Color), surCode.LinetypeID);
 									// A new layer becomes the current layer only when no current
 									// layer has been set yet.
 									if (xdoc.CadConfig.CurrentLayer <= 0)

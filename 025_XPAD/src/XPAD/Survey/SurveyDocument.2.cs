@@ -199,13 +199,13 @@ namespace XPAD.Survey
 			for (int i = Fieldbook.Count - 1; i >= 0; i--)
 			{
 				fbBase = Fieldbook[i];
-				if (fbBase.EntityType() != EntityTypeEnum.eEntityType_MeasureTPS)
+				if (!(fbBase is FieldbookMeasureTPS))
 				{
-					if (fbBase.EntityType() != EntityTypeEnum.eEntityType_MeasureGPS)
+					if (!(fbBase is FieldbookMeasureGPS))
 					{
-						if (fbBase.EntityType() != EntityTypeEnum.eEntityType_GPSAlignOffset)
+						if (!(fbBase is FieldbookMeasureGPSAlignOffset))
 						{
-							if (fbBase.EntityType() != EntityTypeEnum.eEntityType_GPSDistDist)
+							if (!(fbBase is FieldbookMeasureGPSDistDist))
 							{
 								continue;
 							}
@@ -233,7 +233,7 @@ namespace XPAD.Survey
 			for (int i = Fieldbook.Count - 1; i >= 0; i--)
 			{
 				fbBase = (FieldbookBase)Fieldbook[i];
-				if (fbBase.EntityType() == EntityTypeEnum.eEntityType_MeasureTPS)
+				if (fbBase is FieldbookMeasureTPS)
 				{
 					fbMeasureTPS = (FieldbookMeasureTPS)fbBase;
 					if (fbMeasureTPS.PointName == point.PointName)
@@ -242,7 +242,7 @@ namespace XPAD.Survey
 						fbMeasureTPS.Save(OwnerDocument.Database);
 					}
 				}
-				else if (fbBase.EntityType() == EntityTypeEnum.eEntityType_MeasureGPS)
+				else if (fbBase is FieldbookMeasureGPS)
 				{
 					fbMeasureGPS = (FieldbookMeasureGPS)fbBase;
 					if (fbMeasureGPS.PointName == point.PointName)
@@ -251,7 +251,7 @@ namespace XPAD.Survey
 						fbMeasureGPS.Save(OwnerDocument.Database);
 					}
 				}
-				else if (fbBase.EntityType() == EntityTypeEnum.eEntityType_GPSAlignOffset)
+				else if (fbBase is FieldbookMeasureGPSAlignOffset)
 				{
 					fbMeasureOffset = (FieldbookMeasureGPSAlignOffset)fbBase;
 					if (fbMeasureOffset.PointName == point.PointName)
@@ -260,7 +260,7 @@ namespace XPAD.Survey
 						fbMeasureOffset.Save(OwnerDocument.Database);
 					}
 				}
-				else if (fbBase.EntityType() == EntityTypeEnum.eEntityType_GPSDistDist)
+				else if (fbBase is FieldbookMeasureGPSDistDist)
 				{
 					fbMeasureDistDist = (FieldbookMeasureGPSDistDist)fbBase;
 					if (fbMeasureDistDist.PointName == point.PointName)
@@ -521,22 +521,22 @@ namespace XPAD.Survey
 				data = Fieldbook[i];
 				if (data.DataFlags == iID)
 				{
-					if (data.EntityType() == EntityTypeEnum.eEntityType_MeasureTPS)
+					if (data is FieldbookMeasureTPS)
 					{
 						measure = (FieldbookMeasureTPS)data;
 						break;
 					}
-					else if (data.EntityType() == EntityTypeEnum.eEntityType_MeasureGPS)
+					else if (data is FieldbookMeasureGPS)
 					{
 						measure = (FieldbookMeasureGPS)data;
 						break;
 					}
-					else if (data.EntityType() == EntityTypeEnum.eEntityType_GPSAlignOffset)
+					else if (data is FieldbookMeasureGPSAlignOffset)
 					{
 						measure = (FieldbookMeasureGPSAlignOffset)data;
 						break;
 					}
-					else if (data.EntityType() == EntityTypeEnum.eEntityType_GPSDistDist)
+					else if (data is FieldbookMeasureGPSDistDist)
 					{
 						measure = (FieldbookMeasureGPSDistDist)data;
 						break;

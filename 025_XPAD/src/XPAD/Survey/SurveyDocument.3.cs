@@ -24,7 +24,7 @@ namespace XPAD.Survey
 			for (int i = Fieldbook.Count -1; i>=0; i-- )
 			{
 				var entityBase = Fieldbook[i];			
-				if(entityBase.EntityType()==FieldbookMeasureTPS.EntityTypeTag)
+				if(entityBase is FieldbookMeasureTPS)
 				{
 					var tpsMeasure = (FieldbookMeasureTPS)entityBase;
 					if(tpsMeasure.PointName == sPointName)
@@ -33,7 +33,7 @@ namespace XPAD.Survey
 						break;
 					}
 				}
-				else if(entityBase.EntityType()==FieldbookMeasureGPS.EntityTypeTag)
+				else if(entityBase is FieldbookMeasureGPS)
 				{
 					var gpsMeasure = (FieldbookMeasureGPS)entityBase;
 					if(gpsMeasure.PointName == sPointName)
@@ -42,7 +42,7 @@ namespace XPAD.Survey
 						break;
 					}
 				}					
-				else if(entityBase.EntityType()==FieldbookMeasureGPSAlignOffset.EntityTypeTag)
+				else if(entityBase is FieldbookMeasureGPSAlignOffset)
 				{
 					var gpsMeasure = (FieldbookMeasureGPSAlignOffset)entityBase;
 					if(gpsMeasure.PointName == sPointName)
@@ -51,7 +51,7 @@ namespace XPAD.Survey
 						break;
 					}
 				}					
-				else if(entityBase.EntityType()==FieldbookMeasureGPSDistDist.EntityTypeTag)
+				else if(entityBase is FieldbookMeasureGPSDistDist)
 				{
 					var gpsMeasure = (FieldbookMeasureGPSDistDist)entityBase;
 					if(gpsMeasure.PointName == sPointName)
@@ -191,7 +191,7 @@ namespace XPAD.Survey
 							// oldpoint was taken from.
 							MIRITIA.Core.XYZPoint oldpoint = point.PointPosition;
 							// Calcolo XYZ del punto
-							if (ProjectContext.GeodeticConverter.GetXYZFromWGS84(point.PointGPSPosition.Latitude, point.PointGPSPosition.Longitude, point.PointGPSPosition.Height, out point.PointPosition.X, out point.PointPosition.Y, out point.PointPosition.Z))
+							if (ProjectContext.GpsStore.TryConvertPoint(point.PointGPSPosition.Latitude, point.PointGPSPosition.Longitude, point.PointGPSPosition.Height, out point.PointPosition.Y, out point.PointPosition.X, out point.PointPosition.Z))
 								point.XYZData = true;
 							else
 							{
@@ -223,7 +223,7 @@ namespace XPAD.Survey
 				{
 					CadEntity entityBase = this.Fieldbook[i];
 
-					if(entityBase.EntityType()==FieldbookBase.EntityTypeFieldbookMeasureTPS) 
+					if(entityBase is FieldbookMeasureTPS) 
 					{
 						FieldbookMeasureTPS entityBaseMeasureTPS = (FieldbookMeasureTPS)entityBase;
 						TTopoPoint pStation;
@@ -261,7 +261,7 @@ namespace XPAD.Survey
 						// unchanged.
 						entityBaseMeasureTPS.Save(db);
 					}
-					else if(entityBase.EntityType()==FieldbookBase.EntityTypeFieldbookMeasureGPS) 
+					else if(entityBase is FieldbookMeasureGPS) 
 					{
 						FieldbookMeasureGPS fieldbookMeasureGPS = (FieldbookMeasureGPS)entityBase;
 						// Questo punto può essere stato già corretto come RTCM sul controller
@@ -276,7 +276,7 @@ namespace XPAD.Survey
 							if ((fieldbookMeasureGPS.BaseGPSPos.Latitude != 0.0) && (fieldbookMeasureGPS.BaseGPSPos.Longitude != 0.0))
 							{
 								// Coordinate Stazione GPS di riferimento
-								ProjectContext.GeodeticConverter.GetXYZFromWGS84(fieldbookMeasureGPS.BaseGPSPos.Latitude, fieldbookMeasureGPS.BaseGPSPos.Longitude, fieldbookMeasureGPS.BaseGPSPos.Height, out fieldbookMeasureGPS.BasePos.X, out fieldbookMeasureGPS.BasePos.Y, out fieldbookMeasureGPS.BasePos.Z);
+								ProjectContext.GpsStore.TryConvertPoint(fieldbookMeasureGPS.BaseGPSPos.Latitude, fieldbookMeasureGPS.BaseGPSPos.Longitude, fieldbookMeasureGPS.BaseGPSPos.Height, out fieldbookMeasureGPS.BasePos.Y, out fieldbookMeasureGPS.BasePos.X, out fieldbookMeasureGPS.BasePos.Z);
 								// imposto su stati la corretta localizzazione del punto di riferimento
 								fieldbookMeasureGPS.State |= MeasureGPSState.StationOK;
 							}
@@ -289,55 +289,55 @@ namespace XPAD.Survey
 
 							// Unlike the point pass, the return value is ignored here, and PointOK
 							// is set even when the conversion fails.
-							ProjectContext.GeodeticConverter.GetXYZFromWGS84(fieldbookMeasureGPS.PointGPSPos.Latitude, fieldbookMeasureGPS.PointGPSPos.Longitude, fieldbookMeasureGPS.PointGPSPos.Height, out fieldbookMeasureGPS.PointPos.X, out fieldbookMeasureGPS.PointPos.Y, out fieldbookMeasureGPS.PointPos.Z);
+							ProjectContext.GpsStore.TryConvertPoint(fieldbookMeasureGPS.PointGPSPos.Latitude, fieldbookMeasureGPS.PointGPSPos.Longitude, fieldbookMeasureGPS.PointGPSPos.Height, out fieldbookMeasureGPS.PointPos.Y, out fieldbookMeasureGPS.PointPos.X, out fieldbookMeasureGPS.PointPos.Z);
 							// imposto su stati la corretta localizzazione del punto di rilevo
 							fieldbookMeasureGPS.State |= MeasureGPSState.PointOK;
 
 							fieldbookMeasureGPS.Save(db);
 						}
 					}
-					else if(entityBase.EntityType()==FieldbookBase.EntityTypeFieldbookMeasureGPSAlignOffset) 
+					else if(entityBase is FieldbookMeasureGPSAlignOffset) 
 					{
 						FieldbookMeasureGPSAlignOffset entityBaseMeasureGPSAlignOffset = (FieldbookMeasureGPSAlignOffset)entityBase;
 						// Questo punto può essere stato già corretto come RTCM sul controller
 						if (!entityBaseMeasureGPSAlignOffset.RTCM31Measure)
 						{
 							// primo punto di allineamento
-							ProjectContext.GeodeticConverter.GetXYZFromWGS84(entityBaseMeasureGPSAlignOffset.Point1GPSPos.Latitude, entityBaseMeasureGPSAlignOffset.Point1GPSPos.Longitude, entityBaseMeasureGPSAlignOffset.Point1GPSPos.Height, out entityBaseMeasureGPSAlignOffset.Point1Pos.X, out entityBaseMeasureGPSAlignOffset.Point1Pos.Y, out entityBaseMeasureGPSAlignOffset.Point1Pos.Z);
+							ProjectContext.GpsStore.TryConvertPoint(entityBaseMeasureGPSAlignOffset.Point1GPSPos.Latitude, entityBaseMeasureGPSAlignOffset.Point1GPSPos.Longitude, entityBaseMeasureGPSAlignOffset.Point1GPSPos.Height, out entityBaseMeasureGPSAlignOffset.Point1Pos.Y, out entityBaseMeasureGPSAlignOffset.Point1Pos.X, out entityBaseMeasureGPSAlignOffset.Point1Pos.Z);
 							// secondo punto di allineamento
-							ProjectContext.GeodeticConverter.GetXYZFromWGS84(entityBaseMeasureGPSAlignOffset.Point2GPSPos.Latitude, entityBaseMeasureGPSAlignOffset.Point2GPSPos.Longitude, entityBaseMeasureGPSAlignOffset.Point2GPSPos.Height, out entityBaseMeasureGPSAlignOffset.Point2Pos.X, out entityBaseMeasureGPSAlignOffset.Point2Pos.Y, out entityBaseMeasureGPSAlignOffset.Point2Pos.Z);
+							ProjectContext.GpsStore.TryConvertPoint(entityBaseMeasureGPSAlignOffset.Point2GPSPos.Latitude, entityBaseMeasureGPSAlignOffset.Point2GPSPos.Longitude, entityBaseMeasureGPSAlignOffset.Point2GPSPos.Height, out entityBaseMeasureGPSAlignOffset.Point2Pos.Y, out entityBaseMeasureGPSAlignOffset.Point2Pos.X, out entityBaseMeasureGPSAlignOffset.Point2Pos.Z);
 							// punto di rilevo
-							ProjectContext.GeodeticConverter.GetXYZFromWGS84(entityBaseMeasureGPSAlignOffset.PointGPSPos.Latitude, entityBaseMeasureGPSAlignOffset.PointGPSPos.Longitude, entityBaseMeasureGPSAlignOffset.PointGPSPos.Height, out entityBaseMeasureGPSAlignOffset.PointPos.X, out entityBaseMeasureGPSAlignOffset.PointPos.Y, out entityBaseMeasureGPSAlignOffset.PointPos.Z);
+							ProjectContext.GpsStore.TryConvertPoint(entityBaseMeasureGPSAlignOffset.PointGPSPos.Latitude, entityBaseMeasureGPSAlignOffset.PointGPSPos.Longitude, entityBaseMeasureGPSAlignOffset.PointGPSPos.Height, out entityBaseMeasureGPSAlignOffset.PointPos.Y, out entityBaseMeasureGPSAlignOffset.PointPos.X, out entityBaseMeasureGPSAlignOffset.PointPos.Z);
 							// imposto su stati la corretta localizzazione del punto di rilevo
 							entityBaseMeasureGPSAlignOffset.State |= MeasureGPSState.PointOK | MeasureGPSState.GPSAlign12OK;
 							entityBaseMeasureGPSAlignOffset.Save(db);
 						}
 					}
-					else if(entityBase.EntityType()==FieldbookBase.EntityTypeFieldbookMeasureGPSDistDist) 
+					else if(entityBase is FieldbookMeasureGPSDistDist) 
 					{
 						FieldbookMeasureGPSDistDist entityBaseMeasureGPSDistDist = (FieldbookMeasureGPSDistDist)entityBase;
 						// Questo punto può essere stato già corretto come RTCM sul controller
 						if (!entityBaseMeasureGPSDistDist.RTCM31Measure)
 						{
 							// primo punto di allineamento
-							ProjectContext.GeodeticConverter.GetXYZFromWGS84(entityBaseMeasureGPSDistDist.Point1GPSPos.Latitude, entityBaseMeasureGPSDistDist.Point1GPSPos.Longitude, entityBaseMeasureGPSDistDist.Point1GPSPos.Height, out entityBaseMeasureGPSDistDist.Point1Pos.X, out entityBaseMeasureGPSDistDist.Point1Pos.Y, out entityBaseMeasureGPSDistDist.Point1Pos.Z);
+							ProjectContext.GpsStore.TryConvertPoint(entityBaseMeasureGPSDistDist.Point1GPSPos.Latitude, entityBaseMeasureGPSDistDist.Point1GPSPos.Longitude, entityBaseMeasureGPSDistDist.Point1GPSPos.Height, out entityBaseMeasureGPSDistDist.Point1Pos.Y, out entityBaseMeasureGPSDistDist.Point1Pos.X, out entityBaseMeasureGPSDistDist.Point1Pos.Z);
 							// secondo punto di allineamento
-							ProjectContext.GeodeticConverter.GetXYZFromWGS84(entityBaseMeasureGPSDistDist.Point2GPSPos.Latitude, entityBaseMeasureGPSDistDist.Point2GPSPos.Longitude, entityBaseMeasureGPSDistDist.Point2GPSPos.Height, out entityBaseMeasureGPSDistDist.Point2Pos.X, out entityBaseMeasureGPSDistDist.Point2Pos.Y, out entityBaseMeasureGPSDistDist.Point2Pos.Z);
+							ProjectContext.GpsStore.TryConvertPoint(entityBaseMeasureGPSDistDist.Point2GPSPos.Latitude, entityBaseMeasureGPSDistDist.Point2GPSPos.Longitude, entityBaseMeasureGPSDistDist.Point2GPSPos.Height, out entityBaseMeasureGPSDistDist.Point2Pos.Y, out entityBaseMeasureGPSDistDist.Point2Pos.X, out entityBaseMeasureGPSDistDist.Point2Pos.Z);
 							// punto di rilevo
-							ProjectContext.GeodeticConverter.GetXYZFromWGS84(entityBaseMeasureGPSDistDist.PointGPSPos.Latitude, entityBaseMeasureGPSDistDist.PointGPSPos.Longitude, entityBaseMeasureGPSDistDist.PointGPSPos.Height, out entityBaseMeasureGPSDistDist.PointPos.X, out entityBaseMeasureGPSDistDist.PointPos.Y, out entityBaseMeasureGPSDistDist.PointPos.Z);
+							ProjectContext.GpsStore.TryConvertPoint(entityBaseMeasureGPSDistDist.PointGPSPos.Latitude, entityBaseMeasureGPSDistDist.PointGPSPos.Longitude, entityBaseMeasureGPSDistDist.PointGPSPos.Height, out entityBaseMeasureGPSDistDist.PointPos.Y, out entityBaseMeasureGPSDistDist.PointPos.X, out entityBaseMeasureGPSDistDist.PointPos.Z);
 							// imposto su stati la corretta localizzazione del punto di rilevo
 							entityBaseMeasureGPSDistDist.State |= MeasureGPSState.PointOK | MeasureGPSState.GPSAlign12OK;
 							entityBaseMeasureGPSDistDist.Save(db);
 						}
 					}
-					else if(entityBase.EntityType()==FieldbookBase.EntityTypeFieldbookMeasurePicPoint) 
+					else if(entityBase is FieldbookMeasurePicPoint) 
 					{
 						FieldbookMeasurePicPoint fieldbookMeasurePicPoint = (FieldbookMeasurePicPoint)entityBase;
 						// Picture points are converted with no RTCM check and no failure handling.
 						for (int j = 0; j < fieldbookMeasurePicPoint.Points.Count; j++)
 						{
 							// punto 
-							ProjectContext.GeodeticConverter.GetXYZFromWGS84(fieldbookMeasurePicPoint.Points[j].PointGPSPos.Latitude, fieldbookMeasurePicPoint.Points[j].PointGPSPos.Longitude, fieldbookMeasurePicPoint.Points[j].PointGPSPos.Height, out fieldbookMeasurePicPoint.Points[j].PointPos.X, out fieldbookMeasurePicPoint.Points[j].PointPos.Y, out fieldbookMeasurePicPoint.Points[j].PointPos.Z);
+							ProjectContext.GpsStore.TryConvertPoint(fieldbookMeasurePicPoint.Points[j].PointGPSPos.Latitude, fieldbookMeasurePicPoint.Points[j].PointGPSPos.Longitude, fieldbookMeasurePicPoint.Points[j].PointGPSPos.Height, out fieldbookMeasurePicPoint.Points[j].PointPos.Y, out fieldbookMeasurePicPoint.Points[j].PointPos.X, out fieldbookMeasurePicPoint.Points[j].PointPos.Z);
 						}
 						fieldbookMeasurePicPoint.Save(db);
 					}
@@ -345,13 +345,13 @@ namespace XPAD.Survey
 
 				for (int i = 0; i < this.SurveyDrawingData.Count; i++)
 				{
-					if (this.SurveyDrawingData[i].EntityType() == SerializationHelper.EntityTypeESounderLine)
+					if (this.SurveyDrawingData[i] is ESounderLine)
 					{
 						ESounderLine ps = (ESounderLine)this.SurveyDrawingData[i];
 						for (int j = 0; j < ps.Vertices.Count; j++)
 						{
 							ESounderLineVertex gv = (ESounderLineVertex)ps.Vertices[j];
-							if (!ProjectContext.GeodeticConverter.GetXYZFromWGS84(gv.GPSPos.Latitude, gv.GPSPos.Longitude, gv.GPSPos.Height, out gv.Location.X, out gv.Location.Y, out gv.Location.Z))
+							if (!ProjectContext.GpsStore.TryConvertPoint(gv.GPSPos.Latitude, gv.GPSPos.Longitude, gv.GPSPos.Height, out gv.Location.Y, out gv.Location.X, out gv.Location.Z))
 							{
 								gv.Location.X = double.NaN;
 								gv.Location.Y = double.NaN;
@@ -387,7 +387,7 @@ namespace XPAD.Survey
 						}
 
 						// Echo-sounder lines are saved to the current document, not to db.
-						ps.Save(ProjectContext.CurrentDocument);
+						ps.Save(ProjectContext.Database);
 					}
 				}
 			}
@@ -410,7 +410,7 @@ namespace XPAD.Survey
 			// Stored as UTC.
 			note.RecordDateTime = DateTime.Now.ToUniversalTime();
 
-			note.Save(ProjectContext.CurrentDocument);
+			note.Save(ProjectContext.Database);
 			// Inserted at index 0, where the backward scans in this class look last.
 			Fieldbook.Insert(0, note);
 		}
@@ -436,27 +436,27 @@ namespace XPAD.Survey
 			{
 				CadEntity entityBase = this.Fieldbook[i];
 
-				if (entityBase.EntityType() == FieldbookBase.EntityTypeFieldbookMeasureTPS)
+				if (entityBase is FieldbookMeasureTPS)
 				{
 					FieldbookMeasureTPS entityBaseMeasureTPS = (FieldbookMeasureTPS)entityBase;
 					if (entityBaseMeasureTPS.PointID == pPoint.DataFlags)
 						lstMeasures.Add(entityBaseMeasureTPS);
 				}
-				else if (entityBase.EntityType() == FieldbookBase.EntityTypeFieldbookMeasureGPS)
+				else if (entityBase is FieldbookMeasureGPS)
 				{
 					FieldbookMeasureGPS entityBaseMeasureGPS = (FieldbookMeasureGPS)entityBase;
 					if (entityBaseMeasureGPS.PointID == pPoint.DataFlags)
 						lstMeasures.Add(entityBaseMeasureGPS);
 				}
 
-				else if (entityBase.EntityType() == FieldbookBase.EntityTypeFieldbookMeasureGPSAlignOffset)
+				else if (entityBase is FieldbookMeasureGPSAlignOffset)
 				{
 					FieldbookMeasureGPSAlignOffset entityBaseMeasureGPSAlignOffset = (FieldbookMeasureGPSAlignOffset)entityBase;
 					if (entityBaseMeasureGPSAlignOffset.PointID == pPoint.DataFlags)
 						lstMeasures.Add(entityBaseMeasureGPSAlignOffset);
 				}
 
-				else if (entityBase.EntityType() == FieldbookBase.EntityTypeFieldbookMeasureGPSDistDist)
+				else if (entityBase is FieldbookMeasureGPSDistDist)
 				{
 					FieldbookMeasureGPSDistDist entityBaseMeasureGPSDistDist = (FieldbookMeasureGPSDistDist)entityBase;
 					if (entityBaseMeasureGPSDistDist.PointID == pPoint.DataFlags)

@@ -36,13 +36,13 @@ namespace XPAD.Survey
                             // entry in the Fieldbook, not from the list. Entity types not listed
                             // here leave PointType unchanged.
                             FieldbookBase measure = (FieldbookBase)Fieldbook[pPoint.IDMeasure];
-                            if (measure.EntityType() == "FieldbookMeasureTPS")
+                            if (measure is FieldbookMeasureTPS)
                                 pPoint.PointType = TPointType.TPS;
-                            else if (measure.EntityType() == "FieldbookMeasureGPS")
+                            else if (measure is FieldbookMeasureGPS)
                                 pPoint.PointType = TPointType.GPS;
-                            else if (measure.EntityType() == "FieldbookMeasureGPSAlignOffset")
+                            else if (measure is FieldbookMeasureGPSAlignOffset)
                                 pPoint.PointType = TPointType.Offset;
-                            else if (measure.EntityType() == "FieldbookMeasureGPSDistDist")
+                            else if (measure is FieldbookMeasureGPSDistDist)
                                 pPoint.PointType = TPointType.Offset;
                         }
                     }
@@ -80,7 +80,7 @@ namespace XPAD.Survey
                 refPoint.Z.IsValue = false; refPoint.Z.Value = 0.0;
                 
                 FieldbookBase measure = lstMeasures[i];
-                if (measure.EntityType() == "FieldbookMeasureTPS")  // TPS measure
+                if (measure is FieldbookMeasureTPS)  // TPS measure
                 {
                     FieldbookMeasureTPS measureTPS = (FieldbookMeasureTPS)measure;
                     // When bCheckDeleted is false, deleted measures are averaged as well.
@@ -90,7 +90,7 @@ namespace XPAD.Survey
                         refPoint = measureTPS.PointPos;
                     }
                 }
-                else if (measure.EntityType() == "FieldbookMeasureGPS")   // GPS measure
+                else if (measure is FieldbookMeasureGPS)   // GPS measure
                 {
                     FieldbookMeasureGPS measureGPS = (FieldbookMeasureGPS)measure;
                     if (!bCheckDeleted || !measureGPS.Deleted)
@@ -104,7 +104,7 @@ namespace XPAD.Survey
                         }
                     }
                 }
-                else if (measure.EntityType() == "FieldbookMeasureGPSAlignOffset")   // Align Offset measure
+                else if (measure is FieldbookMeasureGPSAlignOffset)   // Align Offset measure
                 {
                     FieldbookMeasureGPSAlignOffset measureGPS = (FieldbookMeasureGPSAlignOffset)measure;
                     if (!bCheckDeleted || !measureGPS.Deleted)
@@ -116,7 +116,7 @@ namespace XPAD.Survey
                         }
                     }
                 }
-                else if (measure.EntityType() == "FieldbookMeasureGPSDistDist")   // Distance distance measure
+                else if (measure is FieldbookMeasureGPSDistDist)   // Distance distance measure
                 {
                     FieldbookMeasureGPSDistDist measureGPS = (FieldbookMeasureGPSDistDist)measure;
                     if (!bCheckDeleted || !measureGPS.Deleted)
@@ -134,9 +134,9 @@ namespace XPAD.Survey
                     // Each measure is rounded to the project precision before it is summed, but
                     // the final average is not rounded again. With 2 decimals, X values of 100.123
                     // and 100.127 become 100.12 and 100.13, and the average is 100.125.
-                    refPoint.X = Math.Round(refPoint.X, (int)ProjectContext.NumericFormat.DecimalPlaces.Coordinates);
-                    refPoint.Y = Math.Round(refPoint.Y, (int)ProjectContext.NumericFormat.DecimalPlaces.Coordinates);
-                    refPoint.Z.Value = Math.Round(refPoint.Z.Value, (int)ProjectContext.NumericFormat.DecimalPlaces.Heights);
+                    refPoint.X = Math.Round(refPoint.X, (int)ProjectContext.LineStore.Precision.CoordDecimals);
+                    refPoint.Y = Math.Round(refPoint.Y, (int)ProjectContext.LineStore.Precision.CoordDecimals);
+                    refPoint.Z.Value = Math.Round(refPoint.Z.Value, (int)ProjectContext.LineStore.Precision.Elevation);
                     actualMeasures++;
                     pAverage.X += refPoint.X;
                     pAverage.Y += refPoint.Y;
@@ -162,8 +162,8 @@ namespace XPAD.Survey
 
                 // Geographic coordinates are produced only for projected systems. Otherwise
                 // bGPSData stays false and the geographic position stays at zero.
-                if (ProjectContext.GeodeticConverter.Projected())
-                    bGPSData = ProjectContext.GeodeticConverter.UTMToGeographic(pAverage.X, pAverage.Y, pAverage.Z, out pAverageGPS.Latitude, out pAverageGPS.Longitude, out pAverageGPS.Height);
+                if (ProjectContext.GpsStore.HasHorizontalLocalization())
+                    bGPSData = ProjectContext.GpsStore.TryInverse(pAverage.Y, pAverage.X, pAverage.Z, out pAverageGPS.Latitude, out pAverageGPS.Longitude, out pAverageGPS.Height);
             }
 
             // False means no measure passed the filters. No conversion was attempted and all
@@ -200,7 +200,7 @@ namespace XPAD.Survey
                 try { 
                     for (int i = 0; i < Fieldbook.Count; i++) {
                         CadEntity measure = Fieldbook[i];
-                        if (measure.EntityType() == "FieldbookMeasureTPS") {
+                        if (measure is FieldbookMeasureTPS) {
                             FieldbookMeasureTPS measureTPS = (FieldbookMeasureTPS)measure;
                             // One measure can refer to the same point both as the measured point
                             // and as the station. Both names are updated and the measure is saved
@@ -212,7 +212,7 @@ namespace XPAD.Survey
                                     measureTPS.StationName = sNewName;
                                 measureTPS.Save(ProjectContext.Database);
                             }
-                        } else if (measure.EntityType() == "FieldbookMeasureGPS") {
+                        } else if (measure is FieldbookMeasureGPS) {
                             FieldbookMeasureGPS measureGPS = (FieldbookMeasureGPS)measure;
                             // For GPS measures the point can also appear as the base.
                             if ((measureGPS.PointID == iIDPoint) || (measureGPS.BaseID == iIDPoint)) {
@@ -222,7 +222,7 @@ namespace XPAD.Survey
                                     measureGPS.BaseName = sNewName;
                                 measureGPS.Save(ProjectContext.Database);
                             }
-                        } else if (measure.EntityType() == "FieldbookMeasureGPSAlignOffset") {
+                        } else if (measure is FieldbookMeasureGPSAlignOffset) {
                             FieldbookMeasureGPSAlignOffset measureGPS = (FieldbookMeasureGPSAlignOffset)measure;
                             // Offset measures can refer to the point through any of three IDs, and
                             // each matching name is replaced.
@@ -235,7 +235,7 @@ namespace XPAD.Survey
                                     measureGPS.Point2Name = sNewName;
                                 measureGPS.Save(ProjectContext.Database);
                             }
-                        } else if (measure.EntityType() == "FieldbookMeasureGPSDistDist") {
+                        } else if (measure is FieldbookMeasureGPSDistDist) {
                             FieldbookMeasureGPSDistDist measureGPS = (FieldbookMeasureGPSDistDist)measure;
                             if ((measureGPS.PointID == iIDPoint) || (measureGPS.Point1ID == iIDPoint) || (measureGPS.Point2ID == iIDPoint)) {
                                 if (measureGPS.PointID == iIDPoint)

@@ -140,7 +140,7 @@ namespace XPAD.Survey
                                 sd.Polyline.UpdateClosedFlag();
                                 if (sd.Polyline.IsClosed == true)
                                 {
-                                    sd.Polyline.Save(ProjectContext.Current);
+                                    sd.Polyline.Save(ProjectContext.Database);
                                     SurveyDrawingData.Add((CadEntity)sd.Polyline);
 
                                     // Closed polylines are saved and taken out of the working list
@@ -191,7 +191,7 @@ namespace XPAD.Survey
                                 sd.Polyline.UpdateClosedFlag();
                                 if (sd.Polyline.IsClosed == true)
                                 {
-                                    sd.Polyline.Save(ProjectContext.Current);
+                                    sd.Polyline.Save(ProjectContext.Database);
                                     SurveyDrawingData.Add((CadEntity)sd.Polyline);
 
                                     PolyLines.RemoveAt(j);
@@ -251,10 +251,10 @@ namespace XPAD.Survey
                     }
 
                     if (sl != null)
-                        sl.Delete(ProjectContext.Current);
+                        sl.Delete(ProjectContext.Database);
 
                     if (sl1 != null)
-                        sl1.Delete(ProjectContext.Current);
+                        sl1.Delete(ProjectContext.Database);
 
                     SurveyDrawingData.RemoveAt(i);
                 }
@@ -319,7 +319,7 @@ namespace XPAD.Survey
 
                                 if (bMatch == true)
                                 {
-                                    TempPolyLine.Delete(ProjectContext.Current);
+                                    TempPolyLine.Delete(ProjectContext.Database);
                                     SurveyDrawingData.RemoveAt(i);
                                 }
                             }
@@ -387,7 +387,7 @@ namespace XPAD.Survey
             {
                 sd = PolyLines[j2];
                 sd.Polyline.UpdateClosedFlag();
-                sd.Polyline.Save(ProjectContext.Current);
+                sd.Polyline.Save(ProjectContext.Database);
                 SurveyDrawingData.Add((CadEntity)sd.Polyline);
             }
         }
@@ -403,7 +403,7 @@ namespace XPAD.Survey
 
             // Point updates are suppressed during the batch of deletions. The finally block clears
             // the flag even if an exception is thrown, and any exception is swallowed.
-            ProjectContext.AvoidPointsUpdating = true;
+            ProjectContext.IsImporting = true;
             try
             {
                 if (Points.Count > 0)
@@ -434,7 +434,7 @@ namespace XPAD.Survey
 
                         if (MIRITIA.Core.Maths.SamePoint(TempPoint1.PointPosition, TempPoint.PointPosition, ResourceIds.GetDouble(109390)) == true)
                         {
-                            TempPoint1.Delete(ProjectContext.Current);
+                            TempPoint1.Delete(ProjectContext.Database);
                             TempPoint1.Marked = true;
                             TempTopoPoints.RemoveAt(i);
                         }
@@ -463,7 +463,7 @@ namespace XPAD.Survey
             }
             finally
             {
-                ProjectContext.AvoidPointsUpdating = false;
+                ProjectContext.IsImporting = false;
             }
         }
 

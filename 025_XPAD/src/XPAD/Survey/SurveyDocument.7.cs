@@ -52,7 +52,7 @@ namespace XPAD.Survey
                     System.IO.Directory.Delete(sessionPath, true);
                 }
                 // delete point measurement   
-                meas.Delete(ProjectContext.Exchange);
+                meas.Delete(ProjectContext.Database);
                 // remove the measurement
                 Fieldbook.Remove(meas);
             }
@@ -102,7 +102,7 @@ namespace XPAD.Survey
                 // On a name match the existing point object is reused and edited in place, so it
                 // keeps its identity and stays in its list; pointRenamed reports true here too,
                 // marking that an existing point was touched.
-                if (ProjectContext.PointStore.FindPointByName(sPointName, datumPoint, datumPoint, out newPoint))
+                if (ProjectContext.Survey.FindPointByName(sPointName, datumPoint, datumPoint, out newPoint))
                 {
                     pointRenamed = true;
                 }
@@ -123,7 +123,7 @@ namespace XPAD.Survey
             }
             else
             {
-                newPoint.LayerIndex = ProjectContext.PointLoader.FindLayer(ProjectContext.Exchange, sLayer, true, Config.MG_Default_COLOR, Config.MG_Default_STYLE).DataFlags;
+                newPoint.LayerIndex = ProjectContext.PointLoader.FindLayer(ProjectContext.Database, sLayer, true, Config.MG_Default_COLOR, Config.MG_Default_STYLE).DataFlags;
             }
 
             // fill data            
@@ -143,7 +143,7 @@ namespace XPAD.Survey
             SurveyCodeType type;
             float size;
             //
-            if (ProjectContext.SurveyCodeTable.GetCodeData(newPoint.PointCode, out desc, out layer, out symbol, out color, out type, out size))
+            if (ProjectContext.CodeLibrary.GetCodeData(newPoint.PointCode, out desc, out layer, out symbol, out color, out type, out size))
             {
                 if (newPoint.PointDesc.Length == 0)
                 {
@@ -158,9 +158,9 @@ namespace XPAD.Survey
             // get position cartesian if is only gps
             if ((newPoint.GPSData == true) && (newPoint.XYZData == false))
             {
-                if (ProjectContext.GeodeticConverter.IsCoordTransfValid())
+                if (ProjectContext.GpsStore.HasHorizontalLocalization())
                 {
-                    newPoint.XYZData = ProjectContext.GeodeticConverter.ConvertWGS84ToLocalCartesian(newPoint.PointGPSPosition.Latitude, newPoint.PointGPSPosition.Longitude, newPoint.PointGPSPosition.Height, out newPoint.PointPosition.X, out newPoint.PointPosition.Y, out newPoint.PointPosition.Z);                    
+                    newPoint.XYZData = ProjectContext.GpsStore.TryConvertPoint(newPoint.PointGPSPosition.Latitude, newPoint.PointGPSPosition.Longitude, newPoint.PointGPSPosition.Height, out newPoint.PointPosition.Y, out newPoint.PointPosition.X, out newPoint.PointPosition.Z);                    
                 }
             }
 
@@ -177,7 +177,7 @@ namespace XPAD.Survey
                 // pointRenamed.
                 if (newPoint.PointName.Length == 0)
                 {
-                    newPoint.PointName = ProjectContext.GetNewPointName();
+                    newPoint.PointName = ProjectContext.NextPointName();
                 }
                 else
                 {
@@ -188,7 +188,7 @@ namespace XPAD.Survey
                     // Loops until a name is free in the same list (reference or survey) the point
                     // will join, so names stay unique per list; the original name is always the
                     // base, so suffixes never stack.
-                    while (ProjectContext.PointStore.FindPointByName(sPtName, datumPoint, datumPoint, out oldPoint))
+                    while (ProjectContext.Survey.FindPointByName(sPtName, datumPoint, datumPoint, out oldPoint))
                     {
                         sufix += 1;
                         // The retry name joins the original name, the same separator used for
@@ -206,7 +206,7 @@ namespace XPAD.Survey
             }
 
             // save the point in dbxml
-            newPoint.Save(ProjectContext.Exchange);
+            newPoint.Save(ProjectContext.Database);
 
             // insert the new point on the correct list
             if (!bOverwrite)
@@ -225,7 +225,7 @@ namespace XPAD.Survey
                         // this one.
                         DatumPoints.Insert(LastImportIndex_RefPoint, newPoint);
                     }
-                    ProjectContext.NumericFormat.ImportNames.lastPointInserted = newPoint.PointName;
+                    ProjectContext.LineStore.LastPoint.LastDatumPointName = newPoint.PointName;
                     LastImportIndex_RefPoint += 1;
                 }
                 else
@@ -239,7 +239,7 @@ namespace XPAD.Survey
                     {
                         TopoPoints.Insert(LastImportIndex_Point, newPoint);
                     }
-                    ProjectContext.NumericFormat.ImportNames.lastPointOfSurvey = newPoint.PointName;
+                    ProjectContext.LineStore.LastPoint.PointName = newPoint.PointName;
                     LastImportIndex_Point += 1;
                 }
             }
@@ -248,11 +248,11 @@ namespace XPAD.Survey
                 // if is an overwritten point then store the name for undo purposes
                 if (ptType == TPointType.PointType_IP)
                 {
-                    ProjectContext.NumericFormat.ImportNames.lastPointInserted = newPoint.PointName;
+                    ProjectContext.LineStore.LastPoint.LastDatumPointName = newPoint.PointName;
                 }
                 else
                 {
-                    ProjectContext.NumericFormat.ImportNames.lastPointOfSurvey = newPoint.PointName;
+                    ProjectContext.LineStore.LastPoint.PointName = newPoint.PointName;
                 }
             }
 
@@ -327,10 +327,10 @@ namespace XPAD.Survey
                 if (!GPSData)
                 {
                     // get GPS convertion from cartesian                
-                    if (XYZData && ProjectContext.GeodeticConverter.IsCoordTransfValid())
+                    if (XYZData && ProjectContext.GpsStore.HasHorizontalLocalization())
                     {
                         double lat = 0, lon = 0, hgt = 0;
-                        if (ProjectContext.GeodeticConverter.ConvertLocalCartesianToWGS84(point.PointPosition.X, point.PointPosition.Y, point.PointPosition.Z, out lat, out lon, out hgt))
+                        if (ProjectContext.GpsStore.TryInverse(point.PointPosition.Y, point.PointPosition.X, point.PointPosition.Z, out lat, out lon, out hgt))
                         {
                             gpsPosition.Latitude = lat;
                             gpsPosition.Longitude = lon;
@@ -501,7 +501,7 @@ namespace XPAD.Survey
                     PolylineEntity data = new PolylineEntity();
                     // Links the polyline to the point store record so its vertex codes refer to
                     // point IDs.
-                    data.SecondaryFlags = ProjectContext.PointStore.RecordId;
+                    data.SecondaryFlags = ProjectContext.Survey.RecordId;
                     // fill each point
                     for (int i = 0; i < lstPoints.Count; i++)
                     {
@@ -515,7 +515,7 @@ namespace XPAD.Survey
                     // are added and before saving.
                     data.UpdateClosedFlag();
                     // save the survey drawing
-                    data.Save(ProjectContext.Exchange);
+                    data.Save(ProjectContext.Database);
                     // insert on the list
                     SurveyDrawingData.Add(data);
                 }

@@ -382,7 +382,7 @@ namespace XPAD.Survey
         
          public void ReportStakeoutCountExternal(out int iCount)
         {
-            iCount = ProjectContext.PointStore.StakeoutReport.Count;
+            iCount = ProjectContext.Survey.StakeoutReport.Count;
         }
 
         /// <summary>
@@ -405,9 +405,9 @@ namespace XPAD.Survey
             pStakePos.Z.IsValue = false;
             pStakePos.Z.Value = 0.0;
 
-            if (iIndex >= 0 && iIndex < ProjectContext.PointStore.StakeoutReport.Count)
+            if (iIndex >= 0 && iIndex < ProjectContext.Survey.StakeoutReport.Count)
             {
-                StakeoutData Item = (StakeoutData)ProjectContext.PointStore.StakeoutReport[iIndex];
+                StakeoutData Item = (StakeoutData)ProjectContext.Survey.StakeoutReport[iIndex];
 
                 iType = (int)Item.ReportDataType;
                 sTargetPoint = Item.TargetPoint;

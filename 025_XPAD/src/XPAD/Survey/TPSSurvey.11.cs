@@ -33,11 +33,11 @@ namespace XPAD.Survey
 			// Default GPS flag. It is replaced below only when a valid GGA fix exists; otherwise
 			// the point keeps this configured value.
 			topoPoint.GPSData = (ResourceIds.GetInt(266749) != 0);
-			if (surveyContext.LocalizationService.IsGGAGPSValid())
+			if (surveyContext.LocalizationService.HasHorizontalLocalization())
 			{
 				// The flag becomes the result of the UTM conversion, so a failed conversion marks
 				// the point as having no GPS data even with a valid fix.
-				topoPoint.GPSData = surveyContext.LocalizationService.ComputeUTMCoordinates(topoPoint.PointPosition.X, topoPoint.PointPosition.Y, topoPoint.PointPosition.Z, out topoPoint.PointGPSPosition.Latitude, out topoPoint.PointGPSPosition.Longitude, out topoPoint.PointGPSPosition.Height);
+				topoPoint.GPSData = surveyContext.LocalizationService.TryInverse(topoPoint.PointPosition.Y, topoPoint.PointPosition.X, topoPoint.PointPosition.Z, out topoPoint.PointGPSPosition.Latitude, out topoPoint.PointGPSPosition.Longitude, out topoPoint.PointGPSPosition.Height);
 			}
 			topoPoint.ReferenceStation = surveyContext.StationSetup.StationName;
 			topoPoint.PointName = pointNameInput.EditComponent.Text.Trim().ToUpper();
@@ -57,7 +57,7 @@ namespace XPAD.Survey
 			MainActivity.AppActivity.SmartPoleManager.PointPosition = topoPoint.PointPosition;
 			if (isPointStored)
 			{
-				if (measureMode == TPSMeasurementMode.Standard && currentState == ResourceIds.GetInt(266765))
+				if (measureMode == TPSMeasureMode.tmmNone && currentState == ResourceIds.GetInt(266765))
 				{
 					FinishOnUiThread(ResourceIds.GetInt(266769));
 					return;
@@ -277,7 +277,7 @@ namespace XPAD.Survey
 					// line holds the configured point count.
 					observationNew.LineworkFirstPoint = (surveyContext.LineWorkManager.CurrentLineWork.PointCount == ResourceIds.GetInt(266901));
 				}
-				else if (surveyContext.LineWorkManager.Type != MeasurementType.Traditional)
+				else if (surveyContext.LineWorkManager.Type != LineworkType.None)
 				{
 					observationNew.LineworkFirstPoint = surveyContext.LineWorkManager.IsFirstDrawingPoint;
 				}
@@ -371,7 +371,7 @@ namespace XPAD.Survey
 			}
 			// The next name is generated only after the current name has been stored and logged.
 			// Moving this earlier would save points under the wrong name.
-			topoPoint.PointName = surveyContext.AutoIncPointName();
+			topoPoint.PointName = surveyContext.NextPointName();
 			pointNameInput.EditComponent.Text = topoPoint.PointName;
 			// The code panel is rewritten when it differs from the point code, or when bNoShowP3D
 			// is false. This is skipped while a linework command is active.

@@ -76,15 +76,15 @@ namespace XPAD.Survey
             fieldbookMeasTPS.PPM = TraverseCalculator.ComputeGradeTerm(ResourceIds.GetInt(267077) != 0, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity, surveyContext.SurveyConfig.AverageElevation, surveyContext.SurveyConfig.ScaleFactor);
             // The entry is saved through the check-point manager before it goes into the in-memory
             // fieldbook.
-            fieldbookMeasTPS.Save(surveyContext.checkPointManager);
+            fieldbookMeasTPS.Save(surveyContext.Database);
 
             surveyContext.Survey.Fieldbook.Insert(ResourceIds.GetInt(267081), fieldbookMeasTPS);
             if (this.topoPoint != null)
             {
                 // The last point name and code are stored before the name moves on below, so they
                 // describe the point just recorded.
-                surveyContext.LineStore.TPSLastSolution.LastPointName = this.topoPoint.PointName;
-                surveyContext.LineStore.TPSLastSolution.LastPointCode = this.topoPoint.PointCode;
+                surveyContext.LineStore.LastPoint.PointName = this.topoPoint.PointName;
+                surveyContext.LineStore.LastPoint.PointCode = this.topoPoint.PointCode;
             }
             // The next name is made only after the entry has copied the current one, so the saved
             // record keeps the name the user entered.
@@ -310,7 +310,7 @@ namespace XPAD.Survey
                     surveyContext.Survey.ProcessLines();
                     surveyContext.Survey.TopoPoints.Delete(index);
 
-                    ttp.Delete(surveyContext.checkPointManager);
+                    ttp.Delete(surveyContext.Database);
 
                     surveyContext.ProcessForDeletedPoint(ttp.DataFlags);
                     surveyContext.Survey.DeleteMeasure(ttp);

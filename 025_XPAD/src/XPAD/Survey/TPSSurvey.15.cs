@@ -241,16 +241,16 @@ namespace XPAD.Survey
                     // point is being produced.
                     if (!owner.tpsInstrument.IsMeasuring)
                     {
-                        if ((int)owner.surveyContext.CurrentSequence.Type != ResourceIds.GetInt(352195))
+                        if ((int)owner.surveyContext.LineWorkManager.Type != ResourceIds.GetInt(352195))
                         {
-                            owner.surveyContext.CurrentSequence.SetDrawingCommand(ResourceIds.GetInt(352199));
+                            owner.surveyContext.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(352199));
                         }
                         else
                         {
                             // For this sequence type, undo takes two drawing commands, and they
                             // are issued in this order.
-                            owner.surveyContext.CurrentSequence.SetDrawingCommand(ResourceIds.GetInt(352203));
-                            owner.surveyContext.CurrentSequence.SetDrawingCommand(ResourceIds.GetInt(352207));
+                            owner.surveyContext.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(352203));
+                            owner.surveyContext.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(352207));
                         }
                     }
                 }

@@ -65,8 +65,8 @@ namespace XPAD.Survey
 
             // The current point code becomes the default for the next session before the line
             // store is written to the project folder.
-            this.surveyContext.LineStore.LastValues.PointCode =  this.topoPoint.PointCode;
-            this.surveyContext.LineStore.Save (this.surveyContext.ProjectFolder);
+            this.surveyContext.LineStore.LastPoint.PointCode =  this.topoPoint.PointCode;
+            this.surveyContext.LineStore.Save (this.surveyContext.Database);
 
             //Guardar los datos del planimetrado
             if (cadView != null)
@@ -74,7 +74,7 @@ namespace XPAD.Survey
                 // The current drawing view is stored with the CAD config, so the project reopens
                 // at the same extent.
                 this.surveyContext.CadConfig.CurrentView = this.cadView.GetCurrentView();
-				this.surveyContext.CadConfig.Save (this.surveyContext.ProjectFolder);
+				this.surveyContext.CadConfig.Save (this.surveyContext.Database);
             }
             Bitmap bitmap;
             if (this.cadView != null)

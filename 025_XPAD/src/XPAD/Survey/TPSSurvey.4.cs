@@ -108,7 +108,7 @@ namespace XPAD.Survey
                     // into the fieldbook.
                     FieldbookNote nt = (FieldbookNote)surveyContext.LineProcessor.GetTmpMeasureObj(Surveying.ConstantTable.GetInt(264397));
                     surveyContext.LineProcessor.ClearTmpMeasureList();
-                    nt.Save(surveyContext.IOFileInfo);
+                    nt.Save(surveyContext.Database);
                     surveyContext.LineProcessor.Fieldbook.Insert(Surveying.ConstantTable.GetInt(264401), nt);
                 }
             }

@@ -52,7 +52,7 @@ namespace XPAD.Survey
                     cPolyline.IsSplineFit = ResourceIds.GetInt(265533) != 0;
                     // The polyline is saved before it is registered as linework, so the linework
                     // built from it refers to a stored entity.
-                    cPolyline.Save(surveyContext.MasterData);
+                    cPolyline.Save(surveyContext.Database);
                     // insert a line and add the control point
                     TLinework cLinework = surveyContext.LineWorkManager.AddLineWork(cPolyline);
                     // Order matters: the last point is updated, then the linework is made current,
@@ -91,8 +91,8 @@ namespace XPAD.Survey
                 // The map is told to reinitialize only when the stored map id is greater than the
                 // last id seen; the id is then remembered so repeated calls with the same map skip
                 // that work.
-                mapViewer.InitializeMap(this, surveyContext.MasterData.UniqueMapId > elapsedTicks);
-                elapsedTicks = surveyContext.MasterData.UniqueMapId;
+                mapViewer.InitializeMap(this, surveyContext.Database.LastWriteTicks > elapsedTicks);
+                elapsedTicks = surveyContext.Database.LastWriteTicks;
 
                 cadView.Visibility = (ViewStates)ResourceIds.GetInt(265545);
                 mapViewer.Visibility = (ViewStates)ResourceIds.GetInt(265549);
@@ -448,7 +448,7 @@ namespace XPAD.Survey
                             if (which == ResourceIds.GetInt(265809)) // Delete Value
                             {
                                 theMeasure.Deleted = ResourceIds.GetInt(265813) != 0;
-                                theMeasure.Save(surveyContext.MasterData);
+                                theMeasure.Save(surveyContext.Database);
 
                                 if (this.cadView != null)
                                 {

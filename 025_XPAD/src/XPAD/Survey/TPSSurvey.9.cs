@@ -31,7 +31,7 @@ namespace XPAD.Survey
 
             // Face 2 points the opposite way, so adding PI brings its horizontal angle onto face
             // 1's direction before comparing.
-            Correction = MIRITIA.Core.Maths.AdjustAngle(aHAF2 + Maths.PI, MIRITIA.Core.AngleType.Atacim360);
+            Correction = MIRITIA.Core.Maths.AdjustAngle(aHAF2 + Maths.PI, MIRITIA.Core.AngleType.atRadians);
             // If the two angles lie on either side of the 0/2PI seam, shift one down by 2PI so the
             // mean is not off by PI. Example: 359° and 1° become -1° and 1°, mean 0° instead of
             // 180°.
@@ -43,12 +43,12 @@ namespace XPAD.Survey
                     Correction -= 2 * Maths.PI;
             }
 
-            aExpHA = MIRITIA.Core.Maths.AdjustAngle((aHAF1 + Correction) / 2, MIRITIA.Core.AngleType.Atacim360);
-            double g1f1 = MIRITIA.Core.Maths.AdjustAngle(Math.Abs(Correction - aHAF1), MIRITIA.Core.AngleType.Atacim360);
+            aExpHA = MIRITIA.Core.Maths.AdjustAngle((aHAF1 + Correction) / 2, MIRITIA.Core.AngleType.atRadians);
+            double g1f1 = MIRITIA.Core.Maths.AdjustAngle(Math.Abs(Correction - aHAF1), MIRITIA.Core.AngleType.atRadians);
 
             // Face 2's vertical angle mirrors face 1 about the full circle, so 2PI minus it gives
             // the face-1 equivalent.
-            Correction = MIRITIA.Core.Maths.AdjustAngle(2 * Maths.PI - aVAF2, MIRITIA.Core.AngleType.Atacim360);
+            Correction = MIRITIA.Core.Maths.AdjustAngle(2 * Maths.PI - aVAF2, MIRITIA.Core.AngleType.atRadians);
             if (Math.Abs(aVAF1 - Correction) > Maths.PI)
             {
                 if (aVAF1 > Maths.PI)
@@ -57,7 +57,7 @@ namespace XPAD.Survey
                     Correction -= 2 * Maths.PI;
             }
 
-            aExpVA = MIRITIA.Core.Maths.AdjustAngle((aVAF1 + Correction) / 2, MIRITIA.Core.AngleType.Atacim360);
+            aExpVA = MIRITIA.Core.Maths.AdjustAngle((aVAF1 + Correction) / 2, MIRITIA.Core.AngleType.atRadians);
             // Unlike the horizontal difference, this one is not wrapped into 0..2PI.
             double g2f1 = Math.Abs(aVAF1 - Correction);
             aExpSD_f1 = (aSDF1 + aSDF2) / 2;
@@ -107,7 +107,7 @@ namespace XPAD.Survey
         {
             if (distance.IsValue)
             {
-                gpsFollowEnabled = TraverseCalculator.ComputeCurvePoint(TPSCalcMode.F1F2, surveyContext.TpsConfig.StationPos, surveyContext.TpsConfig.InstrumHeight,
+                gpsFollowEnabled = TraverseCalculator.ComputeCurvePoint(TPSCalcMode.Standard, surveyContext.TpsConfig.StationPos, surveyContext.TpsConfig.InstrumHeight,
                        GetTargetHeight(), horizontalAngle, surveyContext.TpsConfig.CorrectionAngle, verticalAngle, distance.Value, horizontalReading,
                        horizontalOffset, northOffset, eastOffset, angleOffset, true, surveyContext.SurveyConfig.AverageElevation,
                        surveyContext.SurveyConfig.ScaleFactor, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity,

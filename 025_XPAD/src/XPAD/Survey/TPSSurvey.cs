@@ -157,7 +157,7 @@ namespace XPAD.Survey
             // Switching to GNSS is allowed only when the GPS store is available, or when this
             // station is not the main instrument; a secondary station may switch even without the
             // store.
-            if (surveyContext.GpsStore.IsAvailable() || !tpsInstrument.MainInstrument)
+            if (surveyContext.GpsStore.Enabled || !tpsInstrument.MainInstrument)
             {
                 // Polling is ended before the smart-pole manager is touched, so the station is not
                 // polled while the pole is being reconfigured.

@@ -224,7 +224,7 @@ namespace XPAD.Survey
             AppBar.Title = MessageTexts[9];
 
             imageButton = AppBar.AddNotifyButton(Resource.Drawable.opciones, Surveying.ConstantTable.GetInt(283605),
-                MIRITIA.Components.UI.ToolBar.SeparatorType.FIRST_ELEMENT, Surveying.ConstantTable.GetInt(283613));
+                MIRITIA.Components.UI.ToolBar.SeparatorType.None, Surveying.ConstantTable.GetInt(283613));
             imageButton.Click += OpenBatteryActivity;
 
             BottomBar.AddButton((MIRITIA.Components.UI.BottomBarButton)Surveying.ConstantTable.GetInt(283617), Resource.String.app_button_point);
@@ -252,7 +252,7 @@ namespace XPAD.Survey
             RelativeLayout.LayoutParams bubbleParams = new RelativeLayout.LayoutParams(redLength, redLength);
             if (MIRITIA.Core.Utils.IsLandscape(this) == true)
             {
-                bubbleParams.AddRule(LayoutRules.Bottom, Resource.Id.panelEditCode);
+                bubbleParams.AddRule(LayoutRules.Below, Resource.Id.panelEditCode);
                 bubbleParams.AddRule(LayoutRules.AlignParentRight);
             } else
             {

@@ -250,7 +250,7 @@ namespace XPAD.Survey
                     FieldbookNote note = (FieldbookNote)AppState.LineProcessor.GetTmpMeasureObj(ResourceIds.GetInt(283969));
                     AppState.LineProcessor.ClearTmpMeasureList();
 
-                    note.Save(AppState.CPManager);
+                    note.Save(AppState.Database);
 
                     AppState.LineProcessor.Fieldbook.Insert(ResourceIds.GetInt(283973), note);
                 }

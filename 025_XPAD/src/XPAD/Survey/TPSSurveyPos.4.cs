@@ -363,7 +363,7 @@ namespace XPAD.Survey
 							// The point is flagged deleted and saved before its measure is
 							// removed, and the shot is then taken under the freed name.
 							_point.Deleted = ResourceIds.GetInt(284421) != 0;
-							_point.Save(SurveyContext.DBCommon);
+							_point.Save(SurveyContext.Database);
 
 							SurveyContext.Survey.DeleteMeasure(_point);
 							RunMeasureStep(ResourceIds.GetInt(284425) != 0);

@@ -85,8 +85,8 @@ namespace XPAD.Survey {
         /// </summary>
         private String[] BuildStoreRows() {
             ArrayList a_qualityList = new ArrayList();
-            a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285001)], StringTable.GetString2(540), SurveyContext.LineStore.FormatHorizontal(LastReadingA)));
-            a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285005)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVertical(verticalAngle)));
+            a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285001)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(LastReadingA)));
+            a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285005)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(verticalAngle)));
             // The distance row is listed only when northing holds a value.
             if (northing.IsValue)
                 a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285009)], StringTable.GetString2(540), SurveyContext.LineStore.FormatName(northing.Value)));
@@ -95,13 +95,13 @@ namespace XPAD.Survey {
             if ((int)measureMode == ResourceIds.GetInt(285013))
             {
                 int a_index3 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285017)], "", ""));
-                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285021)], StringTable.GetString2(540), SurveyContext.LineStore.FormatHorizontal(offsetHorizontal)));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285021)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(offsetHorizontal)));
             }
             else if ((int)measureMode == ResourceIds.GetInt(285025))
             {
                 int a_index1 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285029)], "", ""));
-                int a_index2 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285033)], StringTable.GetString2(540), SurveyContext.LineStore.FormatHorizontal(offsetHorizontal)));
-                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285037)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVertical(instrumentHeight)));
+                int a_index2 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285033)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(offsetHorizontal)));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285037)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(instrumentHeight)));
             }
             else if ((int)measureMode == ResourceIds.GetInt(285041))
             {
@@ -130,8 +130,8 @@ namespace XPAD.Survey {
             else if ((int)measureMode == ResourceIds.GetInt(285097))
             {
                 int a_index1 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285101)], "", ""));
-                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285105)], StringTable.GetString2(540), SurveyContext.LineStore.FormatHorizontal(angleValue)));
-                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285109)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVertical(savedVerticalAngle)));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285105)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(angleValue)));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285109)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(savedVerticalAngle)));
                 // Both of these rows are gated on northing, even though they show easting and
                 // elevation.
                 if (northing.IsValue)
@@ -139,8 +139,8 @@ namespace XPAD.Survey {
                     a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285113)], StringTable.GetString2(540), SurveyContext.LineStore.FormatName(easting.Value)));
                 }
                 int a_index4 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285117)], "", ""));
-                int a_index5 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285121)], StringTable.GetString2(540), SurveyContext.LineStore.FormatHorizontal(horizontalAngle)));
-                int a_index6 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285125)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVertical(measuredVertical)));
+                int a_index5 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285121)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(horizontalAngle)));
+                int a_index6 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285125)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(measuredVertical)));
                 if (northing.IsValue)
                 {
                     a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285129)], StringTable.GetString2(540), SurveyContext.LineStore.FormatName(elevation.Value)));
@@ -178,12 +178,12 @@ namespace XPAD.Survey {
                         // GPSData is reset first so a point computed with no GPS session started
                         // keeps the reset value, not a flag left over from the previous point.
                         topoPoint.GPSData = (ResourceIds.GetInt(285169) != 0);
-                        if (SurveyContext.GpsStore.IsSessionStarted())
+                        if (SurveyContext.GpsStore.Enabled)
                         {
                             // The flag takes the result of the conversion itself, so a failed
                             // conversion during an active session marks the point as having no GPS
                             // position.
-                            topoPoint.GPSData = SurveyContext.GpsStore.TPSPointToGPS(topoPoint.PointPosition.X, topoPoint.PointPosition.Y, topoPoint.PointPosition.Z, out topoPoint.PointGPSPosition.Latitude, out topoPoint.PointGPSPosition.Longitude, out topoPoint.PointGPSPosition.Height);
+                            topoPoint.GPSData = SurveyContext.GpsStore.TryInverse(topoPoint.PointPosition.Y, topoPoint.PointPosition.X, topoPoint.PointPosition.Z, out topoPoint.PointGPSPosition.Latitude, out topoPoint.PointGPSPosition.Longitude, out topoPoint.PointGPSPosition.Height);
                         }
                         topoPoint.ReferenceStation = SurveyContext.TpsConfig.StationName;
                         if (IsTextEntryMode) {

@@ -66,7 +66,7 @@ namespace XPAD.Survey
         // otherwise ttp1 exists only to supply DataFlags to the fieldbook record.
         if (isPointSaved)
         {
-          ttp1.SaveWithSound(SurveyContext.DevSubPath);
+          ttp1.SaveWithSound(SurveyContext.Database);
           // isSensorRegistered decides which list receives the point: DatumPoints or TopoPoints.
           // The same flag later decides which "last point name" is updated, so the two places must
           // stay in step.
@@ -167,11 +167,11 @@ namespace XPAD.Survey
         // Save the current tsp measure in the fieldbook
         if ((int)measureMode == ResourceIds.GetInt(285285))
         {
-          fieldbookMeasure.SaveWithSound(SurveyContext.DevSubPath);
+          fieldbookMeasure.SaveWithSound(SurveyContext.Database);
         }
         else
         {
-          fieldbookMeasure.Save(SurveyContext.DevSubPath);
+          fieldbookMeasure.Save(SurveyContext.Database);
         }
 
         SurveyContext.LineProcessor.Fieldbook.Insert(ResourceIds.GetInt(285289), fieldbookMeasure);
@@ -187,9 +187,9 @@ namespace XPAD.Survey
       if (ttp1 != null && isPointSaved)
       {
         if (isSensorRegistered)
-          SurveyContext.Formatting.Selection.LastDatumPointName = ttp1.PointName;
+          SurveyContext.Formatting.LastPoint.LastDatumPointName = ttp1.PointName;
         else
-          SurveyContext.Formatting.Selection.LastTopoPointName = ttp1.PointName;
+          SurveyContext.Formatting.LastPoint.PointName = ttp1.PointName;
       }
 
       ReportStatus(ResourceIds.GetInt(285297));
@@ -256,7 +256,7 @@ namespace XPAD.Survey
         if (isCancelled)
           tpsMeasure.UseForTPSSetup = ResourceIds.GetInt(285329) != 0;
 
-        tpsMeasure.Save(SurveyContext.DevSubPath);
+        tpsMeasure.Save(SurveyContext.Database);
 
         SurveyContext.LineProcessor.Fieldbook.Insert(ResourceIds.GetInt(285333), tpsMeasure);
       }
@@ -265,7 +265,7 @@ namespace XPAD.Survey
       // datum-point one.
       if (topoPoint != null && isPointSaved)
       {
-        SurveyContext.Formatting.Selection.LastTopoPointName = topoPoint.PointName;
+        SurveyContext.Formatting.LastPoint.PointName = topoPoint.PointName;
       }
 
       ReportStatus(ResourceIds.GetInt(285337));

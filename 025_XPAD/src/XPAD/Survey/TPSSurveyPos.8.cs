@@ -54,7 +54,7 @@ namespace XPAD.Survey
 						// lPoint still holds the removed point, so the cleanup calls below can use
 						// its data and folder.
 						SurveyContext.Survey.TopoPoints.RemoveAt ( i );
-						lPoint.Delete(SurveyContext.ApplicationContext);
+						lPoint.Delete(SurveyContext.Database);
 						SurveyContext.DeleteFolder ( lPoint.Folder );
 						SurveyContext.Survey.DeleteMeasure ( lPoint );
 						// The project is saved only after the point, its folder and its measure

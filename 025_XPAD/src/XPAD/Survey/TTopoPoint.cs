@@ -283,7 +283,7 @@ namespace XPAD.Survey
                 // without renaming the photo breaks this link here, in DXF export, in sharing and
                 // in the sketch check.
                 string sPathPhotos = Path.Combine(Path.GetDirectoryName(db.FilePath), Path.GetFileNameWithoutExtension(db.FilePath) + CommandLineInvoker.PHOTOS_FOLDER_EXTENSION);
-                string sFilePhoto = Path.Combine(sPathPhotos, this.PointName + PhotoUtils.PHOTO_EXTENSION);
+                string sFilePhoto = Path.Combine(sPathPhotos, this.PointName + CommandLineInvoker.ImageExtension);
 
                 if (File.Exists(sFilePhoto))
                 {
@@ -665,12 +665,12 @@ namespace XPAD.Survey
             if ((docMain.CadConfig.DXFOptions & DXFExportOptions.PHOTOS_AS_EXTERNAL_REFERENCES) == DXFExportOptions.PHOTOS_AS_EXTERNAL_REFERENCES)
             {
                 string sPathPhotos = Path.Combine(Path.GetDirectoryName(docMain.FileName), Path.GetFileNameWithoutExtension(docMain.FileName) + CommandLineInvoker.PHOTOS_FOLDER_EXTENSION);
-                string sFilePhoto = Path.Combine(sPathPhotos, this.PointName + PhotoUtils.PHOTO_EXTENSION);
+                string sFilePhoto = Path.Combine(sPathPhotos, this.PointName + CommandLineInvoker.ImageExtension);
 
                 if (File.Exists(sFilePhoto))
                 {
                     WriteDxfPair2(sw, StringTable.GetString2(16615), StringTable.GetString2(16624));
-                    WriteDxfPair2(sw, StringTable.GetString2(16637), Path.GetFileNameWithoutExtension(sDXFFile) + StringTable.GetString2(16646) + PointName + PhotoUtils.PHOTO_EXTENSION);
+                    WriteDxfPair2(sw, StringTable.GetString2(16637), Path.GetFileNameWithoutExtension(sDXFFile) + StringTable.GetString2(16646) + PointName + CommandLineInvoker.ImageExtension);
                     WriteDxfPair2(sw, StringTable.GetString2(16657), StringTable.GetString2(16666));
                     WriteDxfPair2(sw, StringTable.GetString2(16637), StringTable.GetString2(16669));
                     WriteDxfPair2(sw, StringTable.GetString2(16657), StringTable.GetString2(16682));
@@ -963,7 +963,7 @@ namespace XPAD.Survey
 		public bool GetImagePath (string sDocumentName, out string sFileName)
 		{
 			string sPathPhotos = Path.Combine (Path.GetDirectoryName (sDocumentName), Path.GetFileNameWithoutExtension (sDocumentName) + CommandLineInvoker.PHOTOS_FOLDER_EXTENSION);
-			sFileName = Path.Combine (sPathPhotos, this.PointName + PhotoUtils.PHOTO_EXTENSION);
+			sFileName = Path.Combine (sPathPhotos, this.PointName + CommandLineInvoker.ImageExtension);
 			
 			return File.Exists (sFileName);
 		}
@@ -1020,7 +1020,7 @@ namespace XPAD.Survey
             String filename = this.PointName.Replace('\\', '_');
             //check if exist photo with this Point and share
             String filepath = Path.Combine(Path.GetDirectoryName(doc.FileName), Path.GetFileNameWithoutExtension(doc.FileName) + CommandLineInvoker.PHOTOS_FOLDER_EXTENSION);
-            String file = Path.Combine(filepath, filename + PhotoUtils.PHOTO_EXTENSION);
+            String file = Path.Combine(filepath, filename + CommandLineInvoker.ImageExtension);
 
             if (System.IO.File.Exists(file))
             {
@@ -1036,7 +1036,7 @@ namespace XPAD.Survey
         public bool SketchExists(CommandLineInvoker doc)
         {
             string sPathOutput = Path.Combine(Path.GetDirectoryName(doc.FileName), Path.GetFileNameWithoutExtension(doc.FileName) + CommandLineInvoker.PHOTOS_FOLDER_EXTENSION);
-            String sFile = Path.Combine(sPathOutput, PointName + PhotoUtils.PHOTO_EXTENSION);
+            String sFile = Path.Combine(sPathOutput, PointName + CommandLineInvoker.ImageExtension);
 
             if (System.IO.File.Exists(sFile))
             {

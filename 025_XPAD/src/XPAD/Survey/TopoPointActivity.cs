@@ -399,9 +399,9 @@ namespace XPAD.Survey
                 if (Page1Fragment.latitudeInput.EditComponent.Text.Length == 0 || Page1Fragment.longitudeInput.EditComponent.Text.Length == 0 || Page1Fragment.heightInput.EditComponent.Text.Length == 0 || (((AzimuthEdit) Page1Fragment.latitudeInput.EditComponent).Value == ResourceIds.GetDouble(269269) && ((AzimuthEdit) Page1Fragment.longitudeInput.EditComponent).Value == ResourceIds.GetDouble(269277)))
                 {
                     if (CurrentPoint.XYZData) {
-                        if (Document.GpsStore.IsValidTransformation())
+                        if (Document.GpsStore.HasHorizontalLocalization())
                         {
-                            CurrentPoint.GPSData = Document.GpsStore.Convert_ECEF_WGS84(CurrentPoint.PointPosition.X, CurrentPoint.PointPosition.Y, CurrentPoint.PointPosition.Z,
+                            CurrentPoint.GPSData = Document.GpsStore.TryInverse(CurrentPoint.PointPosition.Y, CurrentPoint.PointPosition.X, CurrentPoint.PointPosition.Z,
                                 out CurrentPoint.PointGPSPosition.Latitude, out CurrentPoint.PointGPSPosition.Longitude, out CurrentPoint.PointGPSPosition.Height);
                         }
                         else
@@ -424,10 +424,10 @@ namespace XPAD.Survey
                     // only fill them when the point has none and a transformation is available.
                     if (!CurrentPoint.XYZData)
                     {
-                        if (Document.GpsStore.IsValidTransformation())
+                        if (Document.GpsStore.HasHorizontalLocalization())
                         {
-                            CurrentPoint.XYZData = Document.GpsStore.Convert_WGS84_ECEF(CurrentPoint.PointGPSPosition.Latitude, CurrentPoint.PointGPSPosition.Longitude, CurrentPoint.PointGPSPosition.Height,
-                                out CurrentPoint.PointPosition.X, out CurrentPoint.PointPosition.Y, out CurrentPoint.PointPosition.Z);
+                            CurrentPoint.XYZData = Document.GpsStore.TryConvertPoint(CurrentPoint.PointGPSPosition.Latitude, CurrentPoint.PointGPSPosition.Longitude, CurrentPoint.PointGPSPosition.Height,
+                                out CurrentPoint.PointPosition.Y, out CurrentPoint.PointPosition.X, out CurrentPoint.PointPosition.Z);
                         }
                     }
                 }

@@ -202,7 +202,7 @@ namespace XPAD.Survey
 
 				// The out arguments write layer, symbol, style and size straight into activity
 				// fields, so calling this replaces the activity's pending symbol state.
-				m_ActivityRef.SymbolPending = m_ActivityRef.Document.SurveyCodes.GetCodeData(codesPanel.EditComponent.Text, out PointDesc_Out, out m_ActivityRef.LayerIndex, out m_ActivityRef.PointSymbol, out m_ActivityRef.PointStyle, out codeType, out m_ActivityRef.SymbolSize);
+				m_ActivityRef.SymbolPending = m_ActivityRef.Document.CodeLibrary.GetCodeData(codesPanel.EditComponent.Text, out PointDesc_Out, out m_ActivityRef.LayerIndex, out m_ActivityRef.PointSymbol, out m_ActivityRef.PointStyle, out codeType, out m_ActivityRef.SymbolSize);
 
 				if (m_ActivityRef.SymbolPending)
 				{ 

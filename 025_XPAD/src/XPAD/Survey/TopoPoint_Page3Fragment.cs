@@ -127,7 +127,7 @@ namespace XPAD.Survey
 				m_TopoPointChanged = false;
 
 				// The sketch is loaded by point name from the document's overlay text.
-				m_ActivityRef.Sketch.LoadSketch(m_ActivityRef.Document.OverlayText, m_ActivityRef.CurrentPoint.PointName);
+				m_ActivityRef.Sketch.LoadSketch(m_ActivityRef.Document.FilePath, m_ActivityRef.CurrentPoint.PointName);
 
 				SaveData();
 			}

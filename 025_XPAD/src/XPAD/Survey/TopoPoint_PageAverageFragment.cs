@@ -32,6 +32,8 @@ namespace XPAD.Survey
         MIRITIA.Components.UI.PopupWindows.IPopupDismissListener
     {
         const short ml = 1;
+        // The extra that tells the caller whether the averaged point may stay a radial shot.
+        public const string PARAM_USERADIAL = "PARAM_USERADIAL";
 
         public View view;
         internal MIRITIA.Components.UI.BaseActivity HostActivity;
@@ -247,22 +249,22 @@ namespace XPAD.Survey
                 if (lData.EntityType() == (int)MainActivity.DBTable.FieldBookTPS)
                 {
                     FieldbookMeasureTPS tmpRow = (FieldbookMeasureTPS)lData;
-                    tmpRow.Save(AppDocument.LocalDataStore);
+                    tmpRow.Save(AppDocument.Database);
                 }
                 else if (lData.EntityType() == (int)MainActivity.DBTable.FieldBookGPS)
                 {
                     FieldbookMeasureGPS tmpRow = (FieldbookMeasureGPS)lData;
-                    tmpRow.Save(AppDocument.LocalDataStore);
+                    tmpRow.Save(AppDocument.Database);
                 }
                 else if (lData.EntityType() == (int)MainActivity.DBTable.FieldBookGPSAlignOffset)
                 {
                     FieldbookMeasureGPSAlignOffset tmpRow = (FieldbookMeasureGPSAlignOffset)lData;
-                    tmpRow.Save(AppDocument.LocalDataStore);
+                    tmpRow.Save(AppDocument.Database);
                 }
                 else if (lData.EntityType() == (int)MainActivity.DBTable.FieldBookGPSDistDist)
                 {
                     FieldbookMeasureGPSDistDist tmpRow = (FieldbookMeasureGPSDistDist)lData;
-                    tmpRow.Save(AppDocument.LocalDataStore);
+                    tmpRow.Save(AppDocument.Database);
                 }
             }
         }

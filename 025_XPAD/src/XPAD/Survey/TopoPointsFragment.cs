@@ -302,9 +302,9 @@ namespace XPAD.Survey
 				int count = PointsAdapter.CheckedItems.Count;
 				int done = ResourceIds.GetInt(168555);
 
-				// BatchMode is raised for the whole loop and lowered only after it. If an
+				// The busy flag is raised for the whole loop and lowered only after it. If an
 				// exception leaves the loop, the catch returns without lowering it again.
-				document.BatchMode = ResourceIds.GetInt(168559) != 0;
+				document.IsImporting = ResourceIds.GetInt(168559) != 0;
 				// Checked items are walked from the last one back to the first. Points removed
 				// from the document list during a move or delete then do not disturb the entries
 				// still to be visited.
@@ -378,7 +378,7 @@ namespace XPAD.Survey
 					// check, so skipped entries still advance the bar.
 					updateProgress((int)(ResourceIds.GetDouble(168599) * done / count));
 				}
-				document.BatchMode = ResourceIds.GetInt(168615) != 0;
+				document.IsImporting = ResourceIds.GetInt(168615) != 0;
 				document.LineStore.Save(document.FilePath);
 				return ResourceIds.GetInt(168619) != 0;
 			}
@@ -581,7 +581,7 @@ namespace XPAD.Survey
 				// The open document is never written to by this copy.
 				var target = new CommandLineInvoker();
 				target.Invoke(sTargetPath, bOpenFlag, "", "", "", "", "", ResourceIds.GetDouble(168887), ResourceIds.GetDouble(168895), "", "");
-				target.BatchMode = ResourceIds.GetInt(168903) != 0;
+				target.IsImporting = ResourceIds.GetInt(168903) != 0;
 
 				int count = PointsAdapter.CheckedItems.Count;
 				int done = ResourceIds.GetInt(168907);
@@ -628,7 +628,7 @@ namespace XPAD.Survey
 					updateProgress((int)(ResourceIds.GetDouble(168939) * done / count));
 				}
 				target.LineStore.Save(target.FilePath);
-				target.BatchMode = ResourceIds.GetInt(168955) != 0;
+				target.IsImporting = ResourceIds.GetInt(168955) != 0;
 				target.Close(ResourceIds.GetInt(168959) != 0);
 				return ResourceIds.GetInt(168963) != 0;
 			}
@@ -815,7 +815,7 @@ namespace XPAD.Survey
 		{
 			try
 			{
-				document.BatchMode = ResourceIds.GetInt(169111) != 0;
+				document.IsImporting = ResourceIds.GetInt(169111) != 0;
 				int count = PointsAdapter.CheckedItems.Count;
 				int done = ResourceIds.GetInt(169115);
 				for (int i = count - ResourceIds.GetInt(169119); i >= ResourceIds.GetInt(169139); i -= ResourceIds.GetInt(169135))
@@ -837,7 +837,7 @@ namespace XPAD.Survey
 					}
 					updateProgress((int)(ResourceIds.GetDouble(169127) * done / count));
 				}
-				document.BatchMode = ResourceIds.GetInt(169143) != 0;
+				document.IsImporting = ResourceIds.GetInt(169143) != 0;
 				return ResourceIds.GetInt(169147) != 0;
 			}
 			catch

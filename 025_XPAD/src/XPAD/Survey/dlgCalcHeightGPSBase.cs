@@ -32,7 +32,7 @@ namespace XPAD.Survey
             base.OnCreate(bundle);
             this.SetContentView(Resource.Layout.dlgCalcHeightGPSBase);
             // A missing extra yields a height of zero.
-            _hAntenna = this.Intent.GetDoubleExtra(gInterface.PARAM_HANTENNA, 0.0);
+            _hAntenna = this.Intent.GetDoubleExtra(PARAM_HANTENNA, 0.0);
    
             AppState = MainActivity.AppActivity.Document;
 
@@ -57,12 +57,12 @@ namespace XPAD.Survey
             _panelInputUfficio.Caption = CellLabels[ConstantTable.GetInt(48124)];
 
             _panelInputRilevato_V.EditComponent.DistanceType = AppState.Formatting.DistanceUnits2.DistanceType;
-            _panelInputRilevato_V.EditComponent.DecDigits = (int)AppState.Formatting.Precision.DistancePrecision;
+            _panelInputRilevato_V.EditComponent.DecDigits = (int)AppState.Formatting.Precision.Distance;
             _panelInputRilevato_V.EditComponent.Value = 0.0;
             _panelInputRilevato_V.EditComponent.AfterTextChanged += HAntenna_AfterTextChanged;
 
             _panelInputRilevato_S.EditComponent.DistanceType = AppState.Formatting.DistanceUnits2.DistanceType;
-            _panelInputRilevato_S.EditComponent.DecDigits = (int)AppState.Formatting.Precision.AreaPrecision;
+            _panelInputRilevato_S.EditComponent.DecDigits = (int)AppState.Formatting.Precision.AreaDecimals;
             // The initial slant is the hypotenuse of the incoming height and the vertical offset,
             // so with V = 0 it starts equal to the height; e.g. height 1.5 and V 0.9 would give
             // slant 1.749.
@@ -70,7 +70,7 @@ namespace XPAD.Survey
             _panelInputRilevato_S.EditComponent.AfterTextChanged += HAntenna_AfterTextChanged;
 
             _panelInputUfficio.EditComponent.DistanceType = AppState.Formatting.DistanceUnits2.DistanceType;
-            _panelInputUfficio.EditComponent.DecDigits = (int)AppState.Formatting.Precision.AreaPrecision;
+            _panelInputUfficio.EditComponent.DecDigits = (int)AppState.Formatting.Precision.AreaDecimals;
             // The height field is derived only, so it is disabled and never edited directly.
             _panelInputUfficio.EditComponent.Enabled = false;
             _panelInputUfficio.EditComponent.Value = _hAntenna;
@@ -119,7 +119,7 @@ namespace XPAD.Survey
 
                 // The returned height is whatever the derived field currently shows, in the units
                 // that field was configured with.
-                Intent result = resultIntent.PutExtra(gInterface.PARAM_HANTENNA, _panelInputUfficio.EditComponent.Value);
+                Intent result = resultIntent.PutExtra(PARAM_HANTENNA, _panelInputUfficio.EditComponent.Value);
                 
                 this.SetResult(Result.Ok, resultIntent);
                 this.Finish();

@@ -143,8 +143,8 @@ namespace XPAD.Survey
 			// off.
 			itemStep.EditComponent.Value = 0.05;
 			itemColor.ButtonColor.Click += new EventHandler(itemColor_Click);
-			itemColor.Color = XDocument.SurfacePropertiesDefaultColor;
-			colorDialog = new ColorDialog(this, this.Resources.GetDrawable(Resource.Drawable.colorbar), XDocument.SurfacePropertiesColorBarHeight);
+			itemColor.Color = Surveying.EntityLayer.DefaultColor;
+			colorDialog = new ColorDialog(this, this.Resources.GetDrawable(Resource.Drawable.colorbar), Surveying.EntityLayer.DefaultColor);
 			colorDialog.OnSelectedColor += new ColorDialog.EventHandler_SelectedColor(pColorDialog_OnSelectedColor);
 
 			// The cursor starts in the name field because a name is the only required input.

@@ -75,7 +75,7 @@ namespace XPAD.Survey
 		{
 			//  Get access to the document.
 			document			= MainActivity.AppActivity.Document;
-			SelectedLineWork	= document.SurveyWorkObj.CurrentLineWork;
+			SelectedLineWork	= document.LineWorkManager.CurrentLineWork;
 
 			//  Load the strings used on this form.
 			_Strings	=	MIRITIA.LanguageManager.LoadStrings(Resource.Array.dicDlgLineworkSaveTemplate);
@@ -184,13 +184,13 @@ namespace XPAD.Survey
 			// clearing or removing entries never touches the job's active line works.
 			_TempActiveLineworks = new List<TLinework>();
 
-			for (int i = 0; i < document.SurveyWorkObj.ActiveLineworks.Count; i += 1)
+			for (int i = 0; i < document.LineWorkManager.ActiveLineworks.Count; i += 1)
 			{
-				if (document.SurveyWorkObj.ActiveLineworks[i].Active)
+				if (document.LineWorkManager.ActiveLineworks[i].Active)
 				{
 					// Active entries without a polyline are skipped, since the copy reads layer,
 					// colour, label and number from it.
-					if (document.SurveyWorkObj.ActiveLineworks[i].Polyline != null)
+					if (document.LineWorkManager.ActiveLineworks[i].Polyline != null)
 					{
 						TLinework lnwData = new TLinework();
 
@@ -202,14 +202,14 @@ namespace XPAD.Survey
 						lne.SecondaryFlags = (uint)(1 + 2 + 0x3000);
 
 						lne.SavesVerticesSeparately = true;
-						lne.LayerIndex = document.SurveyWorkObj.ActiveLineworks[i].Polyline.LayerIndex;
-						lne.ColorIndex = document.SurveyWorkObj.ActiveLineworks[i].Polyline.ColorIndex;
-						lne.Label = document.SurveyWorkObj.ActiveLineworks[i].Polyline.Label;
+						lne.LayerIndex = document.LineWorkManager.ActiveLineworks[i].Polyline.LayerIndex;
+						lne.ColorIndex = document.LineWorkManager.ActiveLineworks[i].Polyline.ColorIndex;
+						lne.Label = document.LineWorkManager.ActiveLineworks[i].Polyline.Label;
 
 						lne.IsSplineFit = true;
 						// The copy keeps the number of the active line work, while entries added
 						// here are numbered by GetLineWorkNumber.
-						lne.ExtraValue = document.SurveyWorkObj.ActiveLineworks[i].Polyline.ExtraValue;
+						lne.ExtraValue = document.LineWorkManager.ActiveLineworks[i].Polyline.ExtraValue;
 
 						lnwData.Polyline = lne;
 
@@ -286,7 +286,7 @@ namespace XPAD.Survey
 				lne.IsSplineFit = true;
 				// The number comes from the working list, not the job, so a duplicate is numbered
 				// against the entries already shown here.
-				lne.ExtraValue = document.SurveyWorkObj.GetLineWorkNumber( _TempActiveLineworks, lne.Label );
+				lne.ExtraValue = document.LineWorkManager.GetLineWorkNumber( _TempActiveLineworks, lne.Label );
 
 				lineDataTemp.Polyline = lne;
 
@@ -331,7 +331,7 @@ namespace XPAD.Survey
 			lne.IsSplineFit = true;
 			// Numbered against the working list so that a second line work with the same code gets
 			// its own number within this template.
-			lne.ExtraValue = document.SurveyWorkObj.GetLineWorkNumber( _TempActiveLineworks, lne.Label );
+			lne.ExtraValue = document.LineWorkManager.GetLineWorkNumber( _TempActiveLineworks, lne.Label );
 
 			lineData.Polyline = lne;
 
@@ -427,7 +427,7 @@ namespace XPAD.Survey
 		void OnSaveTemplate()
 		{
 			Intent saveFile				= new Intent(this, typeof(SaveFileActivity));
-			Intent filenameIntent		= saveFile.PutExtra(SaveFileActivity.EXTRA_SAVE_FILENAME, Path.ChangeExtension( document.JobFileName, ".tpl") );
+			Intent filenameIntent		= saveFile.PutExtra(SaveFileActivity.EXTRA_SAVE_FILENAME, Path.ChangeExtension( document.FilePath, ".tpl") );
 			Intent typeIntent			= saveFile.PutExtra(SaveFileActivity.EXTRA_SAVE_TYPE, "tpl");
 			Intent directoryIntent		= saveFile.PutExtra(SaveFileActivity.EXTRA_SAVE_DIR, CommandLineInvoker.CloudClientId + "/" + CommandLineInvoker.AppFolder);
 			Intent quicksaveIntent		= saveFile.PutExtra(SaveFileActivity.EXTRA_QUICKSAVE_FILENAME, CommandLineInvoker.CloudClientId);
@@ -442,7 +442,7 @@ namespace XPAD.Survey
 		{
 			// The activity closes only when the save succeeds; on failure the list stays so the
 			// user can try again.
-			if( document.SurveyWorkObj.SaveLineworksTemplate( _TempActiveLineworks, pFileName ) )
+			if( document.LineWorkManager.SaveLineworksTemplate( _TempActiveLineworks, pFileName ) )
 			{
 				MIRITIA.Core.Toast.MakeText(this, _Strings[12], ToastLength.Short).Show();
 

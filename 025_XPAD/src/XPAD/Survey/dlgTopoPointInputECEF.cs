@@ -80,16 +80,16 @@ namespace XPAD.Survey
             YInput.Caption = strLanguage[8];
             ZInput.Caption = strLanguage[9];
 
-            XInput.EditComponent.DistanceType = Document.Formatting.DistanceUnits2.TopoPointCoordType;
-            XInput.EditComponent.DecDigits = Document.Formatting.Precision.XYPrecision;
+            XInput.EditComponent.DistanceType = Document.Formatting.DistanceUnits2.Units;
+            XInput.EditComponent.DecDigits = Document.Formatting.Precision.CoordDecimals;
 
-            YInput.EditComponent.DistanceType = Document.Formatting.DistanceUnits2.TopoPointCoordType;
-            YInput.EditComponent.DecDigits = Document.Formatting.Precision.XYPrecision;
+            YInput.EditComponent.DistanceType = Document.Formatting.DistanceUnits2.Units;
+            YInput.EditComponent.DecDigits = Document.Formatting.Precision.CoordDecimals;
                 
-            ZInput.EditComponent.DistanceType = Document.Formatting.DistanceUnits2.TopoPointCoordType;
+            ZInput.EditComponent.DistanceType = Document.Formatting.DistanceUnits2.Units;
             // Z takes the height precision rather than the XY one, even though in ECEF it is a
             // horizontal-scale axis like X and Y.
-            ZInput.EditComponent.DecDigits = Document.Formatting.Precision.ZPrecision;
+            ZInput.EditComponent.DecDigits = Document.Formatting.Precision.CoordDecimals;
 
             // Load Parameters
             GPSPosition geopos = new GPSPosition();

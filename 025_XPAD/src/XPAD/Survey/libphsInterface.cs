@@ -611,8 +611,8 @@ namespace XPAD.Survey
 						List<PicPoint> topoPoints = new List<PicPoint>();
 
 						String sSessionDocumentsPath = Path.Combine(
-							Path.GetDirectoryName(document.PathFile),
-							Path.GetFileNameWithoutExtension(document.PathFile) + CommandLineInvoker.RASTERS_PATH);
+							Path.GetDirectoryName(document.FilePath),
+							Path.GetFileNameWithoutExtension(document.FilePath) + CommandLineInvoker.RASTERS_PATH);
 						if (!Directory.Exists(sSessionDocumentsPath))
 						{
 							Directory.CreateDirectory(sSessionDocumentsPath);
@@ -656,7 +656,7 @@ namespace XPAD.Survey
 							// Each point is saved to the project and added to the survey before
 							// alignment runs. These additions are not rolled back if alignment
 							// fails later.
-							points[i].Save(document.DBProj);
+							points[i].Save(document.Database);
 							document.Survey.TopoPoints.Add(points[i]);
 
 							// photo
@@ -757,12 +757,12 @@ namespace XPAD.Survey
 									measurement.Dispose();
 								}
 
-								session.Save(document.DBProj);
+								session.Save(document.Database);
 								// Index -1 is passed to the fieldbook's Insert.
 								document.Survey.Fieldbook.Insert(-1, session);
 
 								document.LineStore.CurrentSessions.CurrentSessionName = sSessionName;
-								document.LineStore.ShowCurrentSessions(document.DBProj);
+								document.LineStore.ShowCurrentSessions(document.Database);
 
 								bResult = true;
 							}

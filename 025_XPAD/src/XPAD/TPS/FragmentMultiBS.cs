@@ -282,7 +282,7 @@ namespace XPAD.TPS
                     // computed only for points used for horizontal orientation; other rows show a
                     // fixed text instead.
                     double hA = MIRITIA.Core.Maths.SegmentAzimut(activity.StationContext.SelectedStationSetup.StationPos.X, activity.StationContext.SelectedStationSetup.StationPos.Y, item.PointAux1.X, item.PointAux1.Y) - item.HorizAngle;
-                    hA = MIRITIA.Core.Maths.AdjustAngle(hA, MIRITIA.Core.AngleType.AT_DEGREE);
+                    hA = MIRITIA.Core.Maths.AdjustAngle(hA, MIRITIA.Core.AngleType.atDegree);
                     // After AdjustAngle, any value still above 360 is folded back once, so 365.0
                     // becomes 5.0. A single subtraction covers values only up to 720.
                     if (hA > 360.0)

@@ -72,7 +72,7 @@ namespace XPAD.TPS
             DistanceInput = view.FindViewById<PanelDistanceInput>(Resource.Id.inTieDistance);
             DistanceInput.Caption = MyActivity.Labels[68];
             DistanceInput.EditComponent.DistanceType = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit;
-            DistanceInput.EditComponent.DecDigits = (int)MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.m_nPrecDistance;
+            DistanceInput.EditComponent.DecDigits = (int)MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.DistanceDecimals;
 
 
             txtTieDistanceType = view.FindViewById<TextView>(Resource.Id.txtTieDistanceType);

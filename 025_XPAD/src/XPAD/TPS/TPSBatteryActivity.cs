@@ -50,7 +50,7 @@ namespace XPAD.TPS
 
             this.BottomBar.AddButton(BottomBarButton.Back, ResourceIds.GetInt(280045));
             this.BottomBar.AddButton(BottomBarButton.Save, ResourceIds.GetInt(280053));
-            this.BottomBar.AddButton(BottomBarButton.Update, ResourceIds.GetInt(280061));
+            this.BottomBar.AddButton(BottomBarButton.Refresh, ResourceIds.GetInt(280061));
             this.BottomBar.RegisterBarListener(this);
             this.info = new List<string>();
 

@@ -219,7 +219,7 @@ namespace XPAD.TPS
             // In landscape the side is h / cos 30°, about h * 1.1547, so 414 becomes about 478. In
             // portrait the side equals h.
             if (Utils.IsLandscape(context))
-                imgS = h / Math.Cos(Maths.AngleTypeToRadians(30.0, AngleType.DEG360));
+                imgS = h / Math.Cos(Maths.AngleTypeToRadians(30.0, AngleType.atDegree));
             else
                 imgS = h;
 

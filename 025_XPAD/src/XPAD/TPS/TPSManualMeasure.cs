@@ -69,7 +69,7 @@ namespace XPAD.TPS
             agVisibHA.Caption = CellLabels[ResourceIds.GetInt(271109)];
             agVisibHA.EditComponent.AngleDirection = (MIRITIA.Core.AngleDirection)ResourceIds.GetInt(271113);
             agVisibHA.EditComponent.AngleType = AppState.Formatting.DistanceUnits2.AngleType;
-            agVisibHA.EditComponent.DecDigits = ((int)AppState.Formatting.Precision.AngularPrecision);
+            agVisibHA.EditComponent.DecDigits = ((int)AppState.Formatting.Precision.AngleDecimals);
             // A missing start value shows as 0.0 in the field.
             agVisibHA.EditComponent.Value = Intent.GetDoubleExtra(PARAM_HA, 0.0);
             // A hidden field keeps its start value, and that value is still returned on Done.
@@ -82,7 +82,7 @@ namespace XPAD.TPS
             agVisibVA.Caption = CellLabels[ResourceIds.GetInt(271133)];
             agVisibVA.EditComponent.AngleDirection = (MIRITIA.Core.AngleDirection)ResourceIds.GetInt(271137);
             agVisibVA.EditComponent.AngleType = AppState.Formatting.DistanceUnits2.AngleType;
-            agVisibVA.EditComponent.DecDigits = ((int)AppState.Formatting.Precision.AngularPrecision);
+            agVisibVA.EditComponent.DecDigits = ((int)AppState.Formatting.Precision.AngleDecimals);
             agVisibVA.EditComponent.Value = Intent.GetDoubleExtra(PARAM_VA, 0.0);
             if (!mAskVA)
             {
@@ -92,7 +92,7 @@ namespace XPAD.TPS
             igVisibSD = FindViewById<PanelDistanceInput>(Resource.Id.tpsmanualmeasure_pnl_sd);
             igVisibSD.Caption = CellLabels[ResourceIds.GetInt(271157)];
             igVisibSD.EditComponent.DistanceType = AppState.Formatting.DistanceUnits2.DistanceType;
-            igVisibSD.EditComponent.DecDigits = ((int)AppState.Formatting.Precision.DistancePrecision);
+            igVisibSD.EditComponent.DecDigits = ((int)AppState.Formatting.Precision.DistanceDecimals);
             igVisibSD.EditComponent.Value = Intent.GetDoubleExtra(PARAM_SD, 0.0);
             if (!mAskSD)
             {

@@ -209,7 +209,7 @@ namespace XPAD.TPS
             // The height goes through the document settings conversion so it appears in the
             // document's units; Common.CR puts the height on a second line.
             btSetup.Text = sTexts[Resource.String.out_station] + " " + sStationName +
-                                                MIRITIA.Core.Common.CR + sTexts[Resource.String.s_height] + " " + MainActivity.AppActivity.Document.DocumentSettings.Convert(dInstrumentHeight); 
+                                                MIRITIA.Core.Common.CR + sTexts[Resource.String.s_height] + " " + MainActivity.AppActivity.Document.DocumentSettings.FormatHeight(dInstrumentHeight); 
         }
 
         private void btMode_Click(object sender, EventArgs e)

@@ -63,7 +63,7 @@ namespace XPAD.TPS
             // The label and the file name are joined with a separator string, then split again, so
             // each piece can go into its own cell. If the file name itself contains the split
             // character, the pieces shift and the indexes read below pick up the wrong parts.
-            string buff = Labels[ResourceIds.GetInt(289537)]+StringTable.GetString2(5679)+System.IO.Path.GetFileName(AppState.CurrentFilePath);
+            string buff = Labels[ResourceIds.GetInt(289537)]+StringTable.GetString2(5679)+System.IO.Path.GetFileName(AppState.FilePath);
             char[] separators = new char[ResourceIds.GetInt(289541)];
             separators[ResourceIds.GetInt(289545)] = (char)ResourceIds.GetInt(289549);
             // strBuff is indexed directly below. The split must yield at least as many pieces as

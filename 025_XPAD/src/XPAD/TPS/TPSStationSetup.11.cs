@@ -291,7 +291,7 @@ namespace XPAD.TPS
                             }
                             fbpt.Backsight = ResourceIds.GetInt(291481) != 0;
                             fbpt.UseForTPSSetup = ResourceIds.GetInt(291485) != 0;
-                            fbpt.Save(StationContext.m_Catalog);
+                            fbpt.Save(StationContext.Database);
                             // Each saved backsight is inserted at a fixed position in the
                             // fieldbook rather than appended, so their order there depends on the
                             // loop order.

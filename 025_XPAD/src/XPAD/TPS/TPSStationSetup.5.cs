@@ -186,7 +186,7 @@ namespace XPAD.TPS
                         if (Instrument.TPSProfile.TPSSettings.RemoteControl) {
                             // With remote control active and the instrument locked on both axes,
                             // no turn is commanded so the lock is not disturbed.
-                            if (Instrument.CurrentLockStatus == MIRITIA.Instruments.TPS.EInstrumentLockState.Both) {
+                            if (Instrument.CurrentLockStatus == MIRITIA.Instruments.TPS.TPSLockStatus.LockedIn) {
                                 return;
                             }
                         }
@@ -215,13 +215,13 @@ namespace XPAD.TPS
                                 // Angles cross the task boundary as strings, so they are formatted
                                 // and later parsed with the app's coordinate format; both sides
                                 // must use matching formats.
-                                LTask.Execute(new Java.Lang.String(LAngleH.ToString("n", Common.PointCoordInfo.FormatProvider)),
-                                    new Java.Lang.String(LAngleV.Value.ToString("n", Common.PointCoordInfo.FormatProvider)));
+                                LTask.Execute(new Java.Lang.String(LAngleH.ToString("n", Common.nfs.nfi)),
+                                    new Java.Lang.String(LAngleV.Value.ToString("n", Common.nfs.nfi)));
                             } else {
                                 WaitingDialogTask LTask = new WaitingDialogTask(this, AppBar.Title, Labels[9],
                                     new WaitingDialogTaskMainProc(RunPositioningTask), null);
 
-                                LTask.Execute(new Java.Lang.String(LAngleH.ToString("n", Common.PointCoordInfo.FormatProvider)));
+                                LTask.Execute(new Java.Lang.String(LAngleH.ToString("n", Common.nfs.nfi)));
                             }
                         } finally {
                             if (LIsPolling) {

@@ -99,7 +99,7 @@ namespace XPAD.TPS
               {
                 // With AdjustAngle the correction is moved into the stored horizontal angle and
                 // the separate correction is set to zero, so it is not applied twice.
-                FItem.HorizAngle = MIRITIA.Core.Maths.AdjustAngle(FItem.HorizAngle + AzimuthCorrection, MIRITIA.Core.AngleType.atDegrees);
+                FItem.HorizAngle = MIRITIA.Core.Maths.AdjustAngle(FItem.HorizAngle + AzimuthCorrection, MIRITIA.Core.AngleType.atDegree);
                 FItem.AzimutCorr = 0;
               }
               FItem.PointAux1.Reset();
@@ -143,7 +143,7 @@ namespace XPAD.TPS
           FM2[1] = StringTable.GetString2(435);
           FM2[2] = StationContext.Formatting.CoordinateOptions.ElevName;
           FM2[3] = StringTable.GetString2(435);
-          FM2[4] = MIRITIA.Core.Maths.DistanceToString(ElevDelta.Value, StationContext.Formatting.DistanceUnits2.DistanceFormat, StationContext.Formatting.Precision.ElevationDecimals + ResourceIds.GetInt(288141), ResourceIds.GetInt(288145) != 0);
+          FM2[4] = MIRITIA.Core.Maths.DistanceToString(ElevDelta.Value, StationContext.Formatting.DistanceUnits2.DistanceFormat, StationContext.Formatting.Precision.ElevDecimals + ResourceIds.GetInt(288141), ResourceIds.GetInt(288145) != 0);
           FResultMessage = string.Concat(FM2);
         }
         else
@@ -161,7 +161,7 @@ namespace XPAD.TPS
           // angle cannot be set returns false.
           FResult = false;
           string FErrorMsg = string.Empty;
-          if (Instrument.CurrentLockStatus == TPSLockStatus.LockedIn)
+          if (Instrument.CurrentLockStatus == MIRITIA.Instruments.TPS.TPSLockStatus.LockedIn)
           {
             bool FR = Instrument.UnlockTarget();
           }

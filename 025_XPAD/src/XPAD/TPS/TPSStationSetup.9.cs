@@ -104,7 +104,7 @@ namespace XPAD.TPS
             if ((int)SetupMode == ResourceIds.GetInt(289409) || (int)SetupMode == ResourceIds.GetInt(289413))
             {
                 ReportLines.Add(new ConfigEntry());
-                ReportLines.Add(new ConfigEntry(Labels[ResourceIds.GetInt(289417)], ResourceIds.GetInt(289421) != 0, format.FormatCompass(AuxValue.Value)));
+                ReportLines.Add(new ConfigEntry(Labels[ResourceIds.GetInt(289417)], ResourceIds.GetInt(289421) != 0, format.FormatAngle(AuxValue.Value)));
             }
         }
 

@@ -155,9 +155,9 @@ namespace XPAD.TPS
       AngleSum = ResourceIds.GetDouble(286293);
       stationLabel = "";
       // Captured before the next lines change it; OnDestroy writes these saved values back.
-      datumLayerWasVisible = StationContext.Layers[StationContext.CadConfig.LayerDatumPoints].Selectable;
+      datumLayerWasVisible = StationContext.Layers[StationContext.CadConfig.LayerDatumPoints].IsOn;
       savedCadOptions = StationContext.CadConfig.CADOptions;
-      StationContext.Layers[StationContext.CadConfig.LayerDatumPoints].Selectable = ResourceIds.GetInt(286301) != 0;
+      StationContext.Layers[StationContext.CadConfig.LayerDatumPoints].IsOn = ResourceIds.GetInt(286301) != 0;
       // ORs extra flags into the existing CAD options rather than replacing them, so options
       // already set stay on while the screen is open.
       StationContext.CadConfig.CADOptions = (CADOptions)((int)StationContext.CadConfig.CADOptions | ResourceIds.GetInt(286305));
@@ -176,7 +176,7 @@ namespace XPAD.TPS
       base.OnDestroy();
       // Restores the datum layer's selectable state and the CAD options captured in OnCreate, so
       // the changes made for this screen do not outlive it.
-      StationContext.Layers[StationContext.CadConfig.LayerDatumPoints].Selectable = datumLayerWasVisible;
+      StationContext.Layers[StationContext.CadConfig.LayerDatumPoints].IsOn = datumLayerWasVisible;
       StationContext.CadConfig.CADOptions = savedCadOptions;
 
       // Manual instruments raise OnTPSReadMeasure; the handler is detached here as well as in
@@ -193,7 +193,7 @@ namespace XPAD.TPS
             if (StationContext.SurveyConfig.SetHorizAngleMode != setHorizAngleMode)
             {
                 StationContext.SurveyConfig.SetHorizAngleMode = setHorizAngleMode;
-                StationContext.SurveyConfig.Save(StationContext.SettingsPath);
+                StationContext.SurveyConfig.Save(StationContext.SettingsFile);
             }
         }
 

@@ -186,10 +186,10 @@ namespace XPAD.TPS
           {
             FieldbookBase baseMeasure1;
 
-            if (StationContext.Survey.FindMeasureByID(measure1.MeasureID, out baseMeasure1))
+            if (StationContext.Survey.FindMeasureByID(measure1.Id, out baseMeasure1))
             {
               (baseMeasure1 as FieldbookMeasureTPS).Backsight = ResourceIds.GetInt(286833) != 0;
-              (baseMeasure1 as FieldbookMeasureTPS).Save(StationContext.ActiveMatrix);
+              (baseMeasure1 as FieldbookMeasureTPS).Save(StationContext.Database);
 
               StationContext.LineStore.CurDatum.PointName = (baseMeasure1 as FieldbookMeasureTPS).PointName;                
             }

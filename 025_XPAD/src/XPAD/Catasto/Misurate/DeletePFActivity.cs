@@ -88,9 +88,9 @@ namespace XPAD.Catasto.Misurate
         private void InitForm()
         {
             AppBar.Title = Resources.GetString(Resource.String.activity_lbl_deletePFActivity);
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_keyboard, Resource.String.bbutton_back));
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_select, Resource.String.bbutton_select, AUtility.GetColor(Resource.Color.lightGreen)));
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_delete, Resource.String.bbutton_delete, AUtility.GetColor(Resource.Color.lightOrange)));
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_keyboard, GetString(Resource.String.bbutton_back));
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_select, GetString(Resource.String.bbutton_select));
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_delete, GetString(Resource.String.bbutton_delete));
             
             BottomBar.RegisterBarListener(this);
 

@@ -1,0 +1,70 @@
+using MIRITIA.Core;
+
+namespace Surveying
+{
+    /// <summary>
+    /// The job's conversions between geodetic positions (radians) and local grid coordinates
+    /// (X east, Y north) under the names the COGO, cadastral and import screens call them by:
+    /// TryConvertPoint forward and TryInverse back, which give northing before easting.
+    /// </summary>
+    public partial class CoordinateLocalizer
+    {
+        public bool Forward(double latitude, double longitude, double height, out double x, out double y, out XDouble z)
+        {
+            return TryConvertPoint(latitude, longitude, height, out y, out x, out z);
+        }
+
+        public bool GeographicToGrid(double latitude, double longitude, double height, out double east, out double north, out XDouble elevation)
+        {
+            return TryConvertPoint(latitude, longitude, height, out north, out east, out elevation);
+        }
+
+        public bool LLH2Local(double latitude, double longitude, double height, out double x, out double y, out XDouble z)
+        {
+            return TryConvertPoint(latitude, longitude, height, out y, out x, out z);
+        }
+
+        public bool Inverse(double x, double y, XDouble z, out double latitude, out double longitude, out double height)
+        {
+            return TryInverse(y, x, z, out latitude, out longitude, out height);
+        }
+
+        public bool LocalToGeographic(double x, double y, XDouble z, out double latitude, out double longitude, out double height)
+        {
+            return TryInverse(y, x, z, out latitude, out longitude, out height);
+        }
+
+        public bool ProjectedToGeodetic(double x, double y, XDouble z, out double latitude, out double longitude, out double height)
+        {
+            return TryInverse(y, x, z, out latitude, out longitude, out height);
+        }
+
+        public bool IsoLocal2Ellipsoid(double x, double y, XDouble z, out double latitude, out double longitude, out double height)
+        {
+            return TryInverse(y, x, z, out latitude, out longitude, out height);
+        }
+
+        public bool GeodeticConversion(double x, double y, XDouble z, out double latitude, out double longitude, out double height)
+        {
+            return TryInverse(y, x, z, out latitude, out longitude, out height);
+        }
+
+        public bool GetGPSDataPos(double x, double y, XDouble z, out double latitude, out double longitude, out double height)
+        {
+            return TryInverse(y, x, z, out latitude, out longitude, out height);
+        }
+
+        // Whether the job has a horizontal localization to convert with.
+        public bool IsGeoTransformationValid() { return HasHorizontalLocalization(); }
+        public bool HasTransformation() { return HasHorizontalLocalization(); }
+        public bool IsCoordinateSystemDefined() { return HasHorizontalLocalization(); }
+        public bool Initialized() { return HasHorizontalLocalization(); }
+        public bool IsConnectionOpen() { return HasHorizontalLocalization(); }
+        public bool HasXYZ() { return HasHorizontalLocalization(); }
+
+        // The angle between geodetic and grid north that a receiver's direction is turned by.
+        public double DirectionOffset { get { return ComputedValue; } }
+        public double NorthOffset { get { return ComputedValue; } }
+        public double RotationAngle { get { return ComputedValue; } }
+    }
+}

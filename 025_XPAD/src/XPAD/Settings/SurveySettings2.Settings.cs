@@ -1,0 +1,14 @@
+using MIRITIA.Core;
+
+namespace Surveying
+{
+    /// <summary>
+    /// The job's second angle unit (SurveySettings2.VerticalAngleType, the one MeasurementSettings
+    /// formats latitudes and longitudes with) under the names the settings pages use.
+    /// </summary>
+    public partial struct SurveySettings2
+    {
+        public AngleType UnitAngleSheet { get { return VerticalAngleType; } set { VerticalAngleType = value; } }
+        public AngleType AngleMeasure { get { return VerticalAngleType; } set { VerticalAngleType = value; } }
+    }
+}

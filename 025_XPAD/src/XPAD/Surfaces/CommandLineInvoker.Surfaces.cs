@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using XPAD.Surfaces;
+
+namespace Surveying
+{
+    /// <summary>
+    /// The job's surfaces and volumes as the surface and volume screens reach them: the record
+    /// file they save to, the list of surfaces (ListeDonnees), the job's volumes, and the lists
+    /// that hand the surface or volume in hand from one screen to the next.
+    /// </summary>
+    public partial class CommandLineInvoker
+    {
+        // The job's record file, under the names the surface and volume code saves through.
+        public RecordFile MyDocument { get { return reader; } }
+        public RecordFile SchemaActif { get { return reader; } }
+        public RecordFile SessionLabel { get { return reader; } }
+        public RecordFile FileName_ModelPath { get { return reader; } }
+        public RecordFile dbConnection { get { return reader; } }
+
+        /// <summary>Off while a volume is computed (the calculation handles its own failures).</summary>
+        public bool ManageException = true;
+
+        /// <summary>The surfaces list, as the external (import) surface builders walk it.</summary>
+        public TSurfaces ListeDonnees { get { return Surfaces; } }
+        public TSurfaces SurfaceRecords { get { return Surfaces; } }
+
+        /// <summary>The job's surfaces, as a list of surfaces in their order.</summary>
+        public List<TSurface> SurfacesList
+        {
+            get
+            {
+                List<TSurface> list = new List<TSurface>();
+                foreach (CadRecord record in Surfaces)
+                {
+                    TSurface surface = record as TSurface;
+                    if (surface != null)
+                        list.Add(surface);
+                }
+                return list;
+            }
+        }
+
+        /// <summary>No surface chosen (the reference surface setting and the surface choice start there).</summary>
+        public const int FIRST_SURFACE = 0;
+
+        private TVolumes volumes;
+        /// <summary>The job's computed volumes.</summary>
+        public TVolumes Volumes
+        {
+            get
+            {
+                if (volumes == null)
+                    volumes = new TVolumes(this);
+                return volumes;
+            }
+        }
+        public TVolumes mVolumeList { get { return Volumes; } }
+        public TVolumes Model { get { return Volumes; } }
+
+        /// <summary>The surface handed from the surfaces list to the screen it opens (properties,
+        /// view, or the volume screen that asked for a surface).</summary>
+        public List<TSurface> ListSurfaceProperties;
+        public List<TSurface> mActiveSurfaceList { get { return ListSurfaceProperties; } set { ListSurfaceProperties = value; } }
+        public List<TSurface> SelectedSurfaces { get { return ListSurfaceProperties; } set { ListSurfaceProperties = value; } }
+
+        /// <summary>The volume handed to the volume view (by the volumes list or a new volume).</summary>
+        public List<TVolume> VolumeEdited;
+        public List<TVolume> mSelectedVolumes { get { return VolumeEdited; } set { VolumeEdited = value; } }
+        public List<TVolume> VolumesList { get { return VolumeEdited; } set { VolumeEdited = value; } }
+
+        /// <summary>The job's busy flag (IsImporting), as the surface imports set it.</summary>
+        public bool SessionStarting { get { return IsImporting; } set { IsImporting = value; } }
+    }
+}

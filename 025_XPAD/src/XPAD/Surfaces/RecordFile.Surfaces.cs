@@ -1,0 +1,11 @@
+namespace Surveying
+{
+    public partial class RecordFile
+    {
+        /// <summary>The record type a surface face is stored under in the job file.</summary>
+        public enum xdb_objects : short
+        {
+            OT_SURF_TRIANGLE = 5
+        }
+    }
+}

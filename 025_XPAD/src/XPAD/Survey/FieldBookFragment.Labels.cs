@@ -1,0 +1,16 @@
+namespace XPAD.Survey
+{
+    public partial class FieldBookFragment
+    {
+        /// <summary>
+        /// The report writers read their column and row labels as ColumnLabels.Labels: the strings
+        /// of the hosting screen (JobSurveyDataActivity.PageTitles).
+        /// </summary>
+        private JobSurveyDataActivity ColumnLabels { get { return SurveyActivity; } }
+    }
+
+    public partial class JobSurveyDataActivity
+    {
+        internal string[] Labels { get { return PageTitles; } }
+    }
+}

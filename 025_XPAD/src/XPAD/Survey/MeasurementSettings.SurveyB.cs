@@ -1,0 +1,19 @@
+using MIRITIA.Core;
+
+namespace Surveying
+{
+    /// <summary>
+    /// The survey screens' formatters and the names of the last points they stored.
+    /// </summary>
+    public partial class MeasurementSettings
+    {
+        /// <summary>The names and code of the last points the survey screens stored.</summary>
+        public XPAD.Survey.LastPointNames LastPoint = new XPAD.Survey.LastPointNames();
+
+        /// <summary>A vertical (zenith) angle: the job's angle unit and precision, without the horizontal direction setting.</summary>
+        public string FormatVerticalAngle(double ang)
+        {
+            return FormatAngleByDirection(ang);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace XPAD.Survey
+{
+    /// <summary>The job file's record types of the stored stakeout and statistics data.</summary>
+    public static partial class XPWDefaultData
+    {
+        public enum DataType : short
+        {
+            // Past the record types 0-40 that the job's opening reads (ReadRecord00-40).
+            PADStkRep = 41,
+        }
+    }
+}
