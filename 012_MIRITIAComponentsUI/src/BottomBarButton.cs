@@ -29,6 +29,18 @@ namespace MIRITIA.Components.UI
         Download,
         Photo,
         // The help button (dlgCreateOfflineMap in 015 adds it).
-        Help
+        Help,
+        // The stakeout and road screens' buttons; they have no built-in icon, so they show
+        // their text (or the image they are given).
+        Location,
+        Cad,
+        Stakeout,
+        Point,
+        Print,
+        Load,
+        Reverse,
+        ButtonCollapse,
+        ButtonStakeout,
+        ButtonMobileCoord
     }
 }

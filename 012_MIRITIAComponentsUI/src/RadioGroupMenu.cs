@@ -102,6 +102,17 @@ namespace MIRITIA.Components.UI
 		}
 
 		/// <summary>
+		/// An item with no selection background, shown or hidden from the start; a hidden item
+		/// still takes its index, so the indexes of the items after it stay the same.
+		/// </summary>
+		public MenuItem AddItem(string caption, string subCaption, bool separator,  Color separatorColor, ViewStates visibility)
+		{
+			MenuItem item = DoAddItem (caption, subCaption, "", separator, separatorColor, 0);
+			item.Visibility = visibility;
+			return item;
+		}
+
+		/// <summary>
 		/// The row type is chosen from the captions: both sub-captions non-blank gives three lines,
 		/// only the first gives two lines, otherwise one line. A null subCaption throws on Trim.
 		/// </summary>

@@ -20,6 +20,15 @@ namespace MIRITIA.Components.UI
         [Flags]
         public enum SeparatorType { None = 0, Before = 1, After = 2 }
 
+        /// <summary>
+        /// The positions of a bar's back, next, options and accept buttons when they are added in
+        /// that order (the road axis screen's bar), as its bar listener receives them.
+        /// </summary>
+        public const int BUTTON_BACK = 0;
+        public const int BUTTON_NEXT = 1;
+        public const int BUTTON_OPTIONS = 2;
+        public const int BUTTON_ACCEPT = 3;
+
         public interface IOnBarListener
         {
             void OnBarItemClicked(ToolBar sender, int position);

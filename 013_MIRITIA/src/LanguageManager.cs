@@ -78,6 +78,20 @@ namespace MIRITIA
             forms = ReadFile(currentLanguage) ?? ReadFile(LANGUAGE_ENGLISH) ?? new Dictionary<string, string[]>();
         }
 
+        // The texts of the GPS profile wizard's RTK page (form profile_new_5), by their place in the form.
+        public static string profile_new_5_text_001 { get { return FormText("profile_new_5", 0); } }
+        public static string profile_new_5_text_002 { get { return FormText("profile_new_5", 1); } }
+        public static string profile_new_5_text_003 { get { return FormText("profile_new_5", 2); } }
+
+        /// <summary>One string of a form; empty when the language file does not hold it.</summary>
+        static string FormText(string form, int index)
+        {
+            string[] strings;
+            if (forms == null || !forms.TryGetValue(form, out strings) || index >= strings.Length)
+                return "";
+            return strings[index];
+        }
+
         /// <summary>The strings of a form; an empty array when the language file has no such form.</summary>
         public static string[] LoadStrings(string form)
         {

@@ -38,6 +38,8 @@ namespace MIRITIA.GMaps
 	}
 	public class TOsmMapOfflineManager
 	{
+		/// <summary>The extension of an offline map's tile archive.</summary>
+		public const string EXT_MAP = ".sqlite";
 		private string m_sPath;
 		private string m_sFileName;
 		public List<TOsmMapOffline> OffLineMaps;

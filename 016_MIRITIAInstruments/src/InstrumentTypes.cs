@@ -22,7 +22,11 @@ namespace MIRITIA.Instruments
         DistoX,
         Lite,
         All,
-        NONE
+        NONE,
+        // Laser rangefinders kept as profiles of their own: an EDM (edited as a total station)
+        // and a Disto on a serial line.
+        InstrumentTypeLaserEDM,
+        InstrumentTypeLaserDistoRS232
     }
 
     /// <summary>

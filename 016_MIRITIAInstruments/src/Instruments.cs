@@ -380,6 +380,17 @@ namespace MIRITIA.Instruments.GPS {
     }
 
     public class NTRIPServer : Java.Lang.Object, Java.IO.ISerializable, Android.Runtime.IJavaObject, System.IDisposable {
+        // The names of the dial-up choices a server's screen lists (Protocol, Speed and Connection
+        // hold positions in those lists).
+        public const string PROTOCOL_AUTO = "Auto";
+        public const string PROTOCOL_NTRIP = "NTRIP";
+        public const string SPEED_SLOW = "Slow";
+        public const string SPEED_MEDIUM = "Medium";
+        public const string SPEED_FAST = "Fast";
+        public const string SPEED_TURBO = "Turbo";
+        public const string CONNECTION_TYPE_UMTS_HSDPA = "UMTS/HSDPA";
+        public const string CONNECTION_TYPE_GPRS = "GPRS";
+
         public string Name;
         public string IP;
         public string Port;

@@ -162,6 +162,8 @@ namespace Android.Gms.Maps
         public event EventHandler<InfoWindowClickEventArgs> InfoWindowClick;
 
         public bool MyLocationEnabled { get; set; }
+        // No location provider gives a fix here, so the map has no location of its own.
+        public Android.Locations.Location MyLocation => null;
         public IList<Shape> Shapes => shapes.AsReadOnly();
 
         public void SetOnCameraChangeListener(IOnCameraChangeListener listener) { cameraChangeListener = listener; }

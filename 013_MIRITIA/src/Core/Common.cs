@@ -14,6 +14,21 @@ namespace MIRITIA.Core
         /// </summary>
         public static string CR = ((char)13).ToString() + (char)10;
         public static string CRCR = CR + CR;
+        // The marks that frame a line of the free station results (TPS): the start and the end.
+        public const string B_ARROW = "\u25BA ";
+        public const string E_ARROW = " \u25C4";
+        // The app's instrument files (beside the profiles, in the app's storage folder) and their
+        // elements: the NTRIP mount points are kept in the profiles file under their server, where
+        // the profiles' loader reads them; the NMEA output and the pole types have files of their own.
+        public const string NTRIPMOUNTPOINTSXMLFILE = "InstrumentsProfiles.xml";
+        public const string NTRIPMOUNTPOINTSXMLFILE_LIST = "mountpoints";
+        public const string NTRIPMOUNTPOINTSXMLFILE_MOUNTPOINT = "mountpoint";
+        public const string NMEAOUTPUTXMLFILE = "NMEAOutput.xml";
+        public const string NMEAOUTPUTXMLFILE_SECTIONPATH = "NMEAOutputs";
+        public const string NMEAOUTPUTXMLFILE_NMEAOUTPUTPATH = "NMEAOutput";
+        public const string POLETYPESXMLFILE = "PoleTypes.xml";
+        public const string POLETYPESXMLFILE_POLESPATH = "Poles";
+        public const string POLETYPESXMLFILE_POLEPATH = "Pole";
         // The folder separator of paths the app builds, a space, a name quoted in a message, the
         // gap between the parts of a list row, and the index of no selection.
         public static readonly string DIRSEP = System.IO.Path.DirectorySeparatorChar.ToString();
@@ -22,12 +37,19 @@ namespace MIRITIA.Core
         public const string CODEEND = "\"";
         public const string HTML_SPAN = " ";
         public const int NO_VALUE = -1;
+        // The separator between the items of a list kept in one string (the GIS attributes).
+        public const string LIST_SEPARATOR = ";";
 
         public static NumberFormatSettings nfs = new NumberFormatSettings();
 
         public static OnLanguageStringsEventHandler ProcLanguageLoadStrings; 
 
         public static string DecimalSeparator = ".";
+
+        // Flag and count values that the app's screens write as named constants.
+        public const int FALSE = 0, TRUE = 1, ZERO = 0, ONE = 1;
+        // Metres in an inch.
+        public const double INCH2METER = 0.0254;
 
         public static StyleManager StyleManager = new StyleManager();
 

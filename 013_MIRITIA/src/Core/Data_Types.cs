@@ -32,6 +32,12 @@ namespace MIRITIA.Core
       Value = 0;
       IsValue = false;
     }
+
+    /// <summary>The value alone, as the app's code casts it.</summary>
+    public static explicit operator double(XDouble value)
+    {
+      return value.Value;
+    }
   }
 
   public struct XYPoint

@@ -26,5 +26,12 @@ namespace MIRITIA.Core
         {
             return (int)(dp * context.Resources.DisplayMetrics.Density + 0.5f);
         }
+
+        /// <summary>The display's size in pixels (X the width, Y the height).</summary>
+        public static Android.Graphics.Point GetDeviceSize(Context context)
+        {
+            Android.Util.DisplayMetrics metrics = context.Resources.DisplayMetrics;
+            return new Android.Graphics.Point(metrics.WidthPixels, metrics.HeightPixels);
+        }
     }
 }

@@ -35,6 +35,9 @@ namespace MIRITIA.Core
         { return (Math.Abs(dA - dB) <= dEpsilon); }
         public static bool SamePoint2D(XYZPoint pA, XYZPoint pB, double dEpsilon)
         { return (SamePoint2D(pA.X, pA.Y, pB.X, pB.Y, dEpsilon)); }
+        /// <summary>The same plan position exactly (no tolerance).</summary>
+        public static bool SamePoint2D(double dX1, double dY1, double dX2, double dY2)
+        { return SamePoint2D(dX1, dY1, dX2, dY2, 0.0); }
         public static bool SamePoint2D(double dX1, double dY1, double dX2, double dY2, double dEpsilon)
         {
             if (!SameValue(dX1, dX2, dEpsilon))

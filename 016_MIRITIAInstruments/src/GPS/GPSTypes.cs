@@ -126,7 +126,13 @@ namespace MIRITIA.Instruments.GPS
         // localization check.
         sensHigh,
         sensMediumNoLocal,
-        sensLowNoLocal
+        sensLowNoLocal,
+        // The sensor check modes of the app's survey settings (SurveySettings.SensorsMode):
+        // none, automatic, or the pole held up or down.
+        CsModeNone = None,
+        CsModeAuto = sensLowNoLocal + 1,
+        CsModeUp,
+        CsModeDown
     }
 
     /// <summary>Sets the current position (latitude and longitude in radians, height in metres).</summary>

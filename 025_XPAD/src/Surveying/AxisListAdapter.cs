@@ -79,13 +79,13 @@ namespace Surveying {
       txtLunghezza.Text = act.strings[ResourceIds.GetInt (35620)] + StringTable.GetString2 (5410);
 
       TextView txtInizio = row.FindViewById<TextView> (ResourceIds.GetInt (35624));
-      txtInizio.Text = act.Document.UM.dStart_To (currentAxis.StartStation);
+      txtInizio.Text = act.Document.LineStore.FormatStation (currentAxis.StartStation);
 
       TextView txtT = row.FindViewById<TextView> (ResourceIds.GetInt (35628));
       txtT.Text = StringTable.GetString2 (6824);
 
       TextView txtFine = row.FindViewById<TextView> (ResourceIds.GetInt (35632));
-      txtFine.Text = act.Document.UM.dLength_To (currentAxis.Length);
+      txtFine.Text = act.Document.LineStore.FormatDistance (currentAxis.Length);
 
       // show rispective color for each marker rows
       if (myItemCheckedState != null && myItemCheckedState.Get (position)) {
@@ -121,7 +121,7 @@ namespace Surveying {
           // Reads the position in axes, so the selection must be reset if the list is reordered or
           // shrinks.
           var t = axes[i];
-          Id = act.Document.F_Axis.FindAxisById (t.RecordId);
+          Id = act.Document.Axis.FindAxisById (t.RecordId);
           break;
         }
       }

@@ -87,7 +87,7 @@ namespace Surveying
                                     out Radius))
             {
                 Maths.XY2DistSq(ptStart.X, ptStart.Y, ptMid.X, ptMid.Y, ptEnd.X, ptEnd.Y,
-                                ref dSqDist, ref x1, ref y1, ref dCross);
+                                out dSqDist, out x1, out y1, out dCross);
                 // The sign of the cross product tells which side of the start-to-mid chord the end
                 // point lies on. Near zero the three points are almost collinear, so no direction
                 // or angles are set and the arc keeps its default values.
@@ -911,7 +911,7 @@ namespace Surveying
                 {
                     //  Ricalcolo il centro a partire dai punti collegati:
                     bFound = Maths.XY2DistSq(pIni.X, pIni.Y, pEnd.X, pEnd.Y, Center.X,
-                                             Center.Y, ref dSqDist, ref dX1, ref dY1, ref dCross);
+                                             Center.Y, out dSqDist, out dX1, out dY1, out dCross);
                     // The centre has to be rebuilt before the angles, because both angles are
                     // measured from the new centre.
                     Maths.DistSq2XY(pInt1.X, pInt1.Y, pInt2.X, pInt2.Y, dY1, dCross, out Center.X,

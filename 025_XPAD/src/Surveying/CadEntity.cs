@@ -190,7 +190,7 @@ namespace Surveying {
         /// </summary>
         internal void WriteDxf(StreamWriter file, CommandLineInvoker doc) {
             if (LineTypeIndex >= ResourceIds.GetInt(41432)) {
-                LayerInfo layDXF = doc.Layers[LineTypeIndex];
+                LayerInfo layDXF = doc.LineTypes[LineTypeIndex];
                 if (layDXF != null) {
                     WriteDxfPair2(file, StringTable.GetString2(549), Utils.ACADNameToString(layDXF.Name));
                 }

@@ -56,7 +56,7 @@ namespace Surveying
 			bool bdrwOk;
 			// The Selected and Preview modes read Start.Z.Value directly, while the normal path
 			// passes the XDouble Z as it is.
-			if (mode == DrawingMode.Selected)
+			if (mode == DrawingMode.cdmSelected)
 			{
 				bdrwOk = cad.DrawLineSelected (Start.X, Start.Y, Start.Z.Value,
 					End.X, End.Y, End.Z.Value);
@@ -149,7 +149,7 @@ namespace Surveying
 
 		public override bool Select (SelectionType selType, RectangleD rect)
 		{
-			return Maths.CheckIntersectionLineRect (selType == SelectionType.Window
+			return Maths.CheckIntersectionLineRect (selType == SelectionType.stWindowFull
 				, Start, End, rect);
 		}
 
@@ -158,21 +158,21 @@ namespace Surveying
 			, ref double dXnewsnap, ref double dYnewsnap, ref XDouble dZnewsnap, ref OsnapType snapNew, ref double dNewDist)
 		{
 			bool bFound = false;
-			if ((currOsnap & OsnapType.End) > 0)
+			if ((currOsnap & OsnapType.otExtreme) > 0)
 			{
 				// Punti iniziale e finale
 				UpdateClosestSnap (dXtest, dYtest, dZtest, Start.X, Start.Y, Start.Z,
-					OsnapType.End, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bFound);
+					OsnapType.otExtreme, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bFound);
 				UpdateClosestSnap (dXtest, dYtest, dZtest, End.X, End.Y, End.Z,
-					OsnapType.End, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bFound);
+					OsnapType.otExtreme, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bFound);
 			}
-			if ((currOsnap & OsnapType.Middle) > 0)
+			if ((currOsnap & OsnapType.otMedium) > 0)
 			{
 				// Parte centrale
 				XYZPoint m = Maths.CalcMediumPoint (Start, End);
-				UpdateClosestSnap (dXtest, dYtest, dZtest, m.X, m.Y, m.Z, OsnapType.Middle, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bFound);
+				UpdateClosestSnap (dXtest, dYtest, dZtest, m.X, m.Y, m.Z, OsnapType.otMedium, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bFound);
 			}
-			if ((currOsnap & OsnapType.Perpendicular) > 0)
+			if ((currOsnap & OsnapType.otPerpendicular) > 0)
 			{
 				// Perpendicolare
 				if (bPrevPoint)
@@ -184,7 +184,7 @@ namespace Surveying
 					// dropped from the previous point onto this line.
 					Maths.XYZ2DistSq (Start.X, Start.Y, Start.Z, End.X, End.Y, End.Z, pPrevPoint.X,
 						pPrevPoint.Y, out dXperpInters, out dYperpInters, out dZperpInters, out dPerp, out dDist);
-					UpdateClosestSnap (dXtest, dYtest, dZtest, dXperpInters, dYperpInters, dZperpInters, OsnapType.Perpendicular, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bFound);
+					UpdateClosestSnap (dXtest, dYtest, dZtest, dXperpInters, dYperpInters, dZperpInters, OsnapType.otPerpendicular, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bFound);
 				}
 			}
 			if ((currOsnap & OsnapType.Nearest) > 0)

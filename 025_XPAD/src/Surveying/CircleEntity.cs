@@ -53,7 +53,7 @@ namespace Surveying
         {
             cad.ResetLinetypeParameters();
 
-            if (mode == DrawingMode.Selected)
+            if (mode == DrawingMode.cdmSelected)
             {
                 // The selected style is drawn without colour, linetype or fill, and uses
                 // Center.Z.Value directly.
@@ -148,15 +148,15 @@ namespace Surveying
         {
             bool bSticky = true; 
             // Se la modalità è End (estremità)
-            if ((currOsnap & OsnapType.End) > 0)
+            if ((currOsnap & OsnapType.otExtreme) > 0)
             {
                 // Test sul centro della circonferenza 
                 UpdateClosestSnap(dXtest, dYtest, dZtest,
                     Center.X, Center.Y, Center.Z,
-                    OsnapType.End, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bSticky);
+                    OsnapType.otExtreme, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bSticky);
             }
             // Se la modalità è Intersection (intersezioni)
-            if ((currOsnap & OsnapType.Intersection) > 0)
+            if ((currOsnap & OsnapType.otIntersection) > 0)
             {
                 CadEntity cE;
                 List<XYZPoint> lstIntPoints = new List<XYZPoint>();
@@ -180,13 +180,13 @@ namespace Surveying
                     XYZPoint pInt = lstIntPoints[j];
                     UpdateClosestSnap(dXtest, dYtest, dZtest,
                         pInt.X, pInt.Y, pInt.Z,
-                        OsnapType.Intersection, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bSticky);
+                        OsnapType.otIntersection, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bSticky);
                 }
 
             }
 
             // Se la modalità tiene conto della posizione precedente
-            if ((currOsnap & OsnapType.Tangent) > 0)
+            if ((currOsnap & OsnapType.otTangent) > 0)
             {
                 if (bPrevPoint)
                 {
@@ -211,7 +211,7 @@ namespace Surveying
                         XYZPoint pInt = lstTgPoints[i];
                         UpdateClosestSnap(dXtest, dYtest, dZtest,
                             pInt.X, pInt.Y, pInt.Z,
-                            OsnapType.Tangent, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bSticky);
+                            OsnapType.otTangent, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bSticky);
 
                     }
                 }
@@ -229,12 +229,12 @@ namespace Surveying
                     {
                         UpdateClosestSnap(dXtest, dYtest, dZtest,
                             p1.X, p1.Y, p1.Z,
-                            OsnapType.Tangent, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bSticky);
+                            OsnapType.otTangent, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bSticky);
                         if (res >= 2)
                         {
                             UpdateClosestSnap(dXtest, dYtest, dZtest,
                                 p2.X, p2.Y, p2.Z,
-                                OsnapType.Tangent, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bSticky);
+                                OsnapType.otTangent, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bSticky);
                         }
                     }
                 }
@@ -249,7 +249,7 @@ namespace Surveying
         public override bool Select(SelectionType selType, RectangleD rect)
         {
             // Nel caso di circonferenze basta testare che la circonferenza intersechi la selezione
-            return Maths.CheckIntersectionCircleRect(selType == SelectionType.Crossing, Center, Radius, rect);
+            return Maths.CheckIntersectionCircleRect(selType == SelectionType.stWindowCross, Center, Radius, rect);
         }
 
         public override int LineIntersection(XYZPoint p1, XYZPoint p2, bool bInternal, ref List<XYZPoint> lstIntPoints)

@@ -161,6 +161,7 @@ namespace Surveying
                         {
                             RefreshViews();
                             LoadResults(progress);
+                            RaiseAfterOpenDocument();
                         }
 
                         // The completion callback runs whether the import succeeded or not, as

@@ -38,6 +38,8 @@ namespace Surveying
         public string FileName { get { return FilePath; } }
         public string CurrentFile { get { return FilePath; } }
         public string Name { get { return FilePath; } }
+        public string Filename { get { return FilePath; } }
+        public string XPADFileName { get { return FilePath; } }
 
         /// <summary>The job's PositionRecord (subject, body, position, time): ImportVolumes copies it, ImportSurveyFile reads its Subject.</summary>
         public PositionRecord VolumeStore = new PositionRecord();
@@ -46,6 +48,7 @@ namespace Surveying
         public PageEntryList Pages { get { return Layers; } }
         public PageEntryList ColorTable { get { return Layers; } }
         public PageEntryList CADlayers { get { return Layers; } }
+        public PageEntryList LayerTable { get { return Layers; } }
         /// <summary>The job's map settings: online or offline map and the WMS servers.</summary>
         public XPAD.MAP.TMapsManager MapSettings = new XPAD.MAP.TMapsManager();
         public XPAD.MAP.TMapsManager m_MapsManager { get { return MapSettings; } }

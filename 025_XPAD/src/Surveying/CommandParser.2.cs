@@ -226,7 +226,7 @@ namespace Surveying {
                 }
                 context2.IsImporting =ResourceIds.GetInt(195155) != 0;
                 if (!completed) {
-                    context2.LineStore.Commit(context2.Drawing);
+                    context2.LineStore.Save(context2.Database);
                 }
             }
             return result;
@@ -249,7 +249,7 @@ namespace Surveying {
                     name=Utils.StringToACADName(name);
                 } else if(code == ResourceIds.GetInt(195179)) {
                     currentText=Utils.StringToACADName(currentText);
-                    layerIndex=context2.Layers.FindIndexByName(currentText);
+                    layerIndex=context2.LineTypes.FindIndexByName(currentText);
                     // A layer name that is not found falls back to the base layer, so an entry
                     // never gets an invalid index.
                     if(layerIndex<ResourceIds.GetInt(195191)) {
@@ -285,7 +285,7 @@ namespace Surveying {
                 } else if (visible || ignoreExcludedNames) {
                     // A null or empty allowed list lets every name through.
                     if (allowedNames==null || allowedNames.Count == 0 || allowedNames.Contains(name)) {
-                        context2.PointLoader.CreateEntry(context2.Drawing, name, visible, color, layerIndex);
+                        context2.Layers.GetOrAdd(context2.Database, name, visible, color, layerIndex);
                     }
                 } else {
                     if(excludedNames==null) {
@@ -344,7 +344,7 @@ namespace Surveying {
                 return;
             }
             if(!skip && name.Length>ResourceIds.GetInt(195279)) {
-                context2.Layers.AddLayer(context2.Drawing, name, description, values);
+                context2.LineTypes.AddLayer(context2.Database, name, description, values);
             }
         }
     }

@@ -380,7 +380,7 @@ entityList.Add(c);
 
 else {
 c.Save( context2.Document );
-context2.CurrentLayer.Entities.Add(c);
+context2.Drawing.Entities.Add(c);
 }
 
 }
@@ -401,7 +401,7 @@ entityList.Add(c);
 
 else {
 c.Save( context2.Document );
-context2.CurrentLayer.Entities.Add(c);
+context2.Drawing.Entities.Add(c);
 // Helper survey points are added only outside block import.
 if ( ExportAuxiliaryLines ) {
 AddTopoPoint( start, layer, color, lineType, lineTypeScale );
@@ -431,7 +431,7 @@ entityList.Add(c);
 
 else {
 c.Save( context2.Document );
-context2.CurrentLayer.Entities.Add(c);
+context2.Drawing.Entities.Add(c);
 if ( ExportAuxiliaryLines ) {
 AddTopoPoint( center, layer, color, lineType, lineTypeScale );
 }
@@ -461,7 +461,7 @@ entityList.Add(c);
 
 else {
 c.Save( context2.Document );
-context2.CurrentLayer.Entities.Add(c);
+context2.Drawing.Entities.Add(c);
 if ( ExportAuxiliaryLines ) {
 AddTopoPoint( center, layer, color, lineType, lineTypeScale );
 MIRITIA.Core.XYZPoint startPoint, endPoint;

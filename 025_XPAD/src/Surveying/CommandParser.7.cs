@@ -58,7 +58,7 @@ namespace Surveying {
                     if (SavePolylineHandler != null)
                         SavePolylineHandler(plHS);
                     else
-                        context2.ModelSpace.Entities.Add(plHS);
+                        context2.Drawing.Entities.Add(plHS);
                 }                
                 return;
             }
@@ -196,7 +196,7 @@ namespace Surveying {
                     }
                     else {
                         pl.Save(context2.Document);
-                        context2.ModelSpace.Entities.Add(pl);
+                        context2.Drawing.Entities.Add(pl);
                         nPoint.X = nPoint.X - Math.Sin(asp) * textHeight * ResourceIds.GetDouble(197239);
                         nPoint.Y = nPoint.Y + Math.Cos(asp) * textHeight * ResourceIds.GetDouble(197247);
                     }

@@ -204,7 +204,7 @@ namespace Surveying
 	        // Inserting at 0 keeps the most recent point first.
 	        this.context2.Survey.TopoPoints.Insert(0, point);
 
-	        this.context2.LineStore.Naming.LastPointName = point.PointName;
+	        this.context2.LineStore.Report.LastPointName = point.PointName;
 	    }
 
 	    private void AddSurfaceTriangles(bool hasFourthPoint, XYZPoint point1, XYZPoint point2, XYZPoint point3, XYZPoint point4, int layerIndex, short colorIndex, short lineTypeIndex, float lineTypeScale)
@@ -253,7 +253,7 @@ namespace Surveying
 	                    triangle.Save(this.context2.Database);
 	                    if (this.surface == null)
 	                    {
-	                        this.context2.DefaultLayer.Entities.Add(triangle);
+	                        this.context2.Drawing.Entities.Add(triangle);
 	                    }
 	                    else this.surface.Triangles.Add(triangle);
 
@@ -282,9 +282,9 @@ namespace Surveying
 	            // Adds 2 per line for the line terminator, so progress assumes CRLF line ends.
 	            this.charsRead += (this.currentLine.Length + 2);
 	            bool isNumber;
-	            this.groupCode = this.currentLine.StringToInt(out isNumber);
-	            // A line that does not parse as a number makes the next line the value text, and
-	            // only then is true returned.
+	            this.groupCode = Common.StringToInt(this.currentLine, out isNumber);
+	            // isNumber receives the parse's error flag: a line that parses as a number (a group
+	            // code) makes the next line the value text, and only then is true returned.
 	            if (!isNumber)
 	            {
 	                this.currentLine = this.reader.ReadLine();
@@ -315,9 +315,9 @@ namespace Surveying
 	    private short GetLayerIndex(string name)
 	    {
 	        // Recherche du layer associe au code si la recherche est possible ....
-	        name = name.StringToACADName();
+	        name = Utils.StringToACADName(name);
 	        // Recherche du layer associe
-	        short index = this.context2.Layers.FindIndexByName(name);
+	        short index = this.context2.LineTypes.FindIndexByName(name);
 	        // An unknown name falls back to a fixed index instead of failing.
 	        if (index < 0) index = EntityLayer.DefaultLineWeight;
 
@@ -333,10 +333,10 @@ namespace Surveying
 	        else
 	        {
 	            // Recherche du layer associe au code si la recherche est possible ....
-	            name = name.StringToACADName();
+	            name = Utils.StringToACADName(name);
 
 	            // Recherche du layer associe
-	            ID_Layout = this.context2.Pages.FindIndexByName(name);
+	            ID_Layout = this.context2.Pages.IndexOfName(name);
 	            // 3) Est-ce le layer a utiliser ?
 	            if (this.allowedNames != null)
 	            {
@@ -363,10 +363,10 @@ namespace Surveying
 	                        }
 	                    }
 	                }
-	                PageEntry entry = this.context2.Pages.FindOrAdd(this.context2.Database, name, false, (short)ResourceIds.GetInt(197543), LayerList.BaseIndex);
+	                PageEntry entry = this.context2.Pages.GetOrAdd(this.context2.Database, name, false, (short)ResourceIds.GetInt(197543), LayerList.BaseIndex);
 	                // The index is looked up again after the entry is added, so the returned value
 	                // is the page's real position.
-	                ID_Layout = this.context2.Pages.FindIndexByName(name);
+	                ID_Layout = this.context2.Pages.IndexOfName(name);
 	            }
 	        }
 	        return ID_Layout;
@@ -378,7 +378,7 @@ namespace Surveying
 	    /// </summary>
 	    private short ParseShortCode(string text)
 	    {
-	        short code = (short)text.StringToInt();
+	        short code = (short)Common.StringToInt(text);
 	        if (code > 255) code = 255;
 	        code--;
 	        if (code < 0 || code > 254) code = EntityLayer.DefaultColor;

@@ -271,7 +271,7 @@ namespace Surveying
 					// ResetArea runs before Save so the saved surface holds its recomputed area.
 					surface.ResetArea();
 					surface.Save(context2
-						.SurfacesPath);
+						.Database);
 				}
 				// The reader field is shared by all the read methods and is closed here even on
 				// error; a failure in the StreamReader constructor leaves it at its value from an

@@ -15,5 +15,15 @@ namespace Surveying
         public LocalizationVertMode LocalizationOptionsVert { get { return VerticalMode; } set { VerticalMode = value; } }
         public LocalizationVertMode ProjectionKind { get { return VerticalMode; } set { VerticalMode = value; } }
         public string SourcePath { get { return GeoidFileName; } set { GeoidFileName = value; } }
+        public CoordinateConverter2 Station { get { return HorizontalLocalizer; } }
+        public AdjustmentTable PointList { get { return Adjustments; } }
+
+        /// <summary>Rebuilds the coordinate system from the parameters just set and hands the job's
+        /// coordinate orientation on, as the job's opening does after its coordinate settings.</summary>
+        public void ApplyCoordinateSystem(MeasurementSettings settings)
+        {
+            ActiveCoordSystem.ApplyParameters(out string message);
+            SetOrientation(settings.Coordinates.CoordsOrientation);
+        }
     }
 }

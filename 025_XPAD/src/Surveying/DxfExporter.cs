@@ -125,7 +125,7 @@ namespace Surveying
                 for (int i = ResourceIds.GetInt(192651); i < project.Surfaces.Count; i += ResourceIds.GetInt(192663))
                 {
                     var surface = (XPAD.Surfaces.TSurface)project.Surfaces[i];
-                    if (surface.IsVisible)
+                    if (!surface.IsHidden)
                     {
                         for (int k = ResourceIds.GetInt(192655); k < surface.Triangles.Count; k += ResourceIds.GetInt(192659))
                         {
@@ -243,7 +243,7 @@ namespace Surveying
                 for (int i = ResourceIds.GetInt(192791); i < project.Surfaces.Count; i += ResourceIds.GetInt(192795))
                 {
                     var surface = (XPAD.Surfaces.TSurface)project.Surfaces[i];
-                    if (surface.IsVisible)
+                    if (!surface.IsHidden)
                     {
                         if (entityIndex - offset < surface.Triangles.Count)
                         {
@@ -629,7 +629,7 @@ namespace Surveying
                 for (int i = ResourceIds.GetInt(193303); i < project.Surfaces.Count; i += ResourceIds.GetInt(193315))
                 {
                     var surface = (XPAD.Surfaces.TSurface)project.Surfaces[i];
-                    if (surface.IsVisible)
+                    if (!surface.IsHidden)
                     {
                         for (int k = ResourceIds.GetInt(193307); k < surface.Triangles.Count; k += ResourceIds.GetInt(193311))
                         {
@@ -1788,19 +1788,52 @@ namespace Surveying
         /// Project coordinates are in metres and are converted to the display distance unit;
         /// unknown units stay in metres.
         /// </summary>
+        /// <summary>
+        /// Adds the arc that the previous vertex's bulge (its Distance) draws to the current vertex,
+        /// as vertices every ten degrees at most, ending on the current vertex; the height runs
+        /// evenly from one vertex to the other. Two vertices that make no arc give the current one.
+        /// </summary>
+        private void AddArcVertices(netDxf.Entities.Polyline polyline, PointRecord previous, PointRecord current, bool use3D)
+        {
+            double xc, yc, radius, angle1, angle2;
+            bool clockwise;
+            int count = 1;
+            if (MIRITIA.Core.Maths.BulgeToArc(previous.Location.X, previous.Location.Y, current.Location.X, current.Location.Y, previous.Distance,
+                    out xc, out yc, out radius, out angle1, out angle2, out clockwise))
+            {
+                count = Math.Max(1, (int)Math.Ceiling(Math.Abs(angle2 - angle1) / (Math.PI / 18)));
+            }
+            for (int k = 1; k <= count; k++)
+            {
+                MIRITIA.Core.XYZPoint point = current.Location;
+                if (k < count)
+                {
+                    double t = (double)k / count;
+                    double angle = angle1 + (angle2 - angle1) * t;
+                    point.X = xc + radius * Math.Cos(angle);
+                    point.Y = yc + radius * Math.Sin(angle);
+                    if (previous.Location.Z.IsValue && current.Location.Z.IsValue)
+                        point.Z.Value = previous.Location.Z.Value + (current.Location.Z.Value - previous.Location.Z.Value) * t;
+                }
+                var vertex = new netDxf.Entities.PolylineVertex();
+                vertex.Location = ToVector3(use3D, point);
+                polyline.Vertexes.Add(vertex);
+            }
+        }
+
         private double ConvertDistance(double meters)
         {
             switch (project.LineStore.DistanceUnits2.Units)
             {
-            case MIRITIA.Core.DistanceUnits.Meters:
+            case MIRITIA.Core.DistanceUnits.duMeters:
                 return meters;
-            case MIRITIA.Core.DistanceUnits.Feet:
-            case MIRITIA.Core.DistanceUnits.FeetDec:
+            case MIRITIA.Core.DistanceUnits.duFeet:
+            case MIRITIA.Core.DistanceUnits.duFeetFractional:
                 return MIRITIA.Core.Maths.MeterToFeet(meters);
-            case MIRITIA.Core.DistanceUnits.USFeet:
-            case MIRITIA.Core.DistanceUnits.USFeetDec:
+            case MIRITIA.Core.DistanceUnits.duUSFeet:
+            case MIRITIA.Core.DistanceUnits.duUSFeetFractional:
                 return MIRITIA.Core.Maths.MeterToUSFeet(meters);
-            case MIRITIA.Core.DistanceUnits.Inches:
+            case MIRITIA.Core.DistanceUnits.duInch:
                 return MIRITIA.Core.Maths.MeterToInch(meters);
             default:
                 return meters;

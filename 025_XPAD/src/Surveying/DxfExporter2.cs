@@ -128,7 +128,7 @@ namespace Surveying
 			int i = ResourceIds.GetInt(194471);
 			while (i < cm.LineTypes.Count)
 			{
-				cm.LineTypes[i].DxfOut(dxf);
+				cm.LineTypes[i].WriteDump(dxf);
 				i += ResourceIds.GetInt(194475);
 			}
 
@@ -310,7 +310,7 @@ namespace Surveying
 				while (i < cm.Surfaces.Count)
 				{
 					surface = (XPAD.Surfaces.TSurface) cm.Surfaces[i];
-					if (surface.IsVisible)
+					if (!surface.IsHidden)
 					{
 						int j = ResourceIds.GetInt(194615);
 						while (j < surface.Triangles.Count)
@@ -439,7 +439,7 @@ namespace Surveying
 				parts[ResourceIds.GetInt(194763)] = Path.GetDirectoryName(cm.FileName);
 				parts[ResourceIds.GetInt(194767)] = StringTable.GetString2(1687);
 				parts[ResourceIds.GetInt(194771)] = Path.GetFileNameWithoutExtension(cm.FileName);
-				parts[ResourceIds.GetInt(194775)] = CommandLineInvoker.AttachmentFolder;
+				parts[ResourceIds.GetInt(194775)] = CommandLineInvoker.FilesFolderSuffix;
 				parts[ResourceIds.GetInt(194779)] = StringTable.GetString2(1687);
 				sourceDir = string.Concat(parts);
 				// The target folder sits next to the exported file and is named after it, so

@@ -171,7 +171,7 @@ namespace Surveying
 				{
 					this.invoker.TpsConfig.AddFixedTargets(point.Measurement.HorizAngle, new MIRITIA.Core.XDouble(ResourceIds.GetDouble(229163), ResourceIds.GetInt(229171) != 0));
 				}
-				this.invoker.TpsConfig.Save(this.invoker.TpsConfigPath);
+				this.invoker.TpsConfig.Save(this.invoker.Database);
 				string title = this.labels[ResourceIds.GetInt(229175)];
 				string[] lines = new string[ResourceIds.GetInt(229179)];
 				lines[ResourceIds.GetInt(229183)] = this.labels[ResourceIds.GetInt(229187)];

@@ -4,7 +4,7 @@ using Surveying;
 namespace XPAD.Survey
 {
     /// <summary>The job's line works: the open lines, the current one, the drawing command and the line mode command.</summary>
-    public class LineWorkManager
+    public partial class LineWorkManager
     {
         public List<TLinework> ActiveLineworks = new List<TLinework>();
         public TLinework CurrentLineWork;

@@ -182,3 +182,49 @@ namespace Surveying
         public bool IsFixed { get { return IsEnabled; } set { IsEnabled = value; } }
     }
 }
+
+namespace Surveying
+{
+    /// <summary>
+    /// The one-point localization as the screens and exporters reach it (CoordinateLocalizer.Station):
+    /// its station under the names Location and Location2, and the coordinates' orientation that
+    /// CoordinateLocalizer.SetOrientation hands to it.
+    /// </summary>
+    public partial class CoordinateConverter2
+    {
+        private CoordinatesOrientation orientation;
+
+        public LocationRecord Location { get { return StationInfo; } }
+        public LocationRecord Location2 { get { return StationInfo; } set { StationInfo.CopyFrom(value); } }
+
+        public void SetOrientation(CoordinatesOrientation value) { orientation = value; }
+        public CoordinatesOrientation GetOrientation() { return orientation; }
+        public CoordinatesOrientation GetCoordsOrientation() { return orientation; }
+        public CoordinatesOrientation GetCoordinatesOrientation() { return orientation; }
+    }
+
+    /// <summary>
+    /// The localization's table of points as the import and report screens reach it
+    /// (CoordinateLocalizer.PointList): its points (Items), their count, emptying it (Initialize)
+    /// and whether the fit is current (IsComputed); and the coordinates' orientation.
+    /// </summary>
+    public partial class AdjustmentTable
+    {
+        public CoordinatesOrientation Orientation;
+
+        public LocationRecord[] Items { get { return Points; } }
+        public int DatumPointCount { get { return Count; } }
+        /// <summary>The fitted transformation's rotation, which the localizer keeps as its grid convergence.</summary>
+        public double ComputedValue { get { return RotationAzimuth; } }
+        public bool IsComputed { get { return isValid; } set { isValid = value; } }
+        public void Initialize() { Reset(); }
+        public void SetOrientation(CoordinatesOrientation value) { Orientation = value; }
+    }
+
+    /// <summary>A localization point's geodetic and grid positions under the names the field book report reads.</summary>
+    public partial class LocationRecord
+    {
+        public GPSPosition GeoPoint2 { get { return GpsPosition; } set { GpsPosition = value; } }
+        public XYZPoint GridPoint { get { return CartesianPosition; } set { CartesianPosition = value; } }
+    }
+}

@@ -11,6 +11,10 @@ namespace Surveying
         public ref SurveySettings2 DistanceUnits2 { get { return ref Units; } }
         public ref SurveySettings2 DistanceSettings { get { return ref Units; } }
         public ref SurveySettings2 distancesSettings { get { return ref Units; } }
+        // The last point names (Report.LastPointName) under the names the import and COGO screens set them by.
+        public ref ReportHeader PointCounter { get { return ref Report; } }
+        public ref ReportHeader PointNames { get { return ref Report; } }
+        public ref ReportHeader StoreSettings { get { return ref Report; } }
         public ref ShortMatrix PrecisionSettings { get { return ref Precision; } }
         public ref ShortMatrix precisionSettings { get { return ref Precision; } }
         public ref ShortMatrix DecimalSettings { get { return ref Precision; } }

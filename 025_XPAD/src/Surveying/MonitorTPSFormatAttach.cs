@@ -47,7 +47,7 @@ namespace XPAD.Monitor
 		public const string PARAM_DATAFORMAT = "_dataFormat";
 		public const string PARAM_DATAFORMAT_TEXT = "_dataFormatText";
 
-		public MonitorTPSFormatAttach() : base(new AppBarOptions("MonitorTPSFormatAttach", options: BarOptions.OptionHome, showHomeAsUp: true))
+		public MonitorTPSFormatAttach() : base(AppBarOptions.None)
 		{
 		}
 
@@ -94,9 +94,9 @@ namespace XPAD.Monitor
 		private void initializeComponent()
 		{
 			AppBar.Title = CellLabels[0];
-			BottomBar.AddButton(new BottomBarButton("MonitorTPSAtt", Resource.Drawable.TPS_Monitor_Attach));
-			BottomBar.AddButton(new BottomBarButton("FormatSaveAttach", Resource.Drawable.Save_Format_Attach));
-			BottomBar.AddButton(new BottomBarButton("Activate_Attachment_Format", Resource.Drawable.Activate_Attachment_Format));
+			BottomBar.AddButton(Resource.Drawable.TPS_Monitor_Attach);
+			BottomBar.AddButton(Resource.Drawable.Save_Format_Attach);
+			BottomBar.AddButton(Resource.Drawable.Activate_Attachment_Format);
 			BottomBar.RegisterBarListener(this);
 			FpiLevel = FindViewById<PanelLabelInput>(Resource.Id.Viewer);
 			FmiMenu = FindViewById<RadioGroupMenu>(Resource.Id.FormatAttachMenu);

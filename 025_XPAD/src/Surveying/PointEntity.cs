@@ -138,15 +138,15 @@ namespace Surveying
             // they must be written in this order.
             WriteDxf(sw, docMain);
 
-            WriteDxfPair2(sw, StringTable.GetString2(16425), FormatDistance(this.Location.X, docMain.LineStore.m_oGlobalData.decDim));
-            WriteDxfPair2(sw, StringTable.GetString2(16430), FormatDistance(this.Location.Y, docMain.LineStore.m_oGlobalData.decDim));
+            WriteDxfPair2(sw, StringTable.GetString2(16425), FormatDistance(this.Location.X, docMain.LineStore.Units.DistanceUnit));
+            WriteDxfPair2(sw, StringTable.GetString2(16430), FormatDistance(this.Location.Y, docMain.LineStore.Units.DistanceUnit));
             // Z is written only when it has a value and the file is 3D; otherwise the point is
             // exported with X and Y only.
             if (this.Location.Z.IsValue)
             {
                 if (bDXF3D)
                 {
-                    WriteDxfPair2(sw, StringTable.GetString2(16435), FormatDistance(this.Location.Z.Value, docMain.LineStore.m_oGlobalData.decDim));
+                    WriteDxfPair2(sw, StringTable.GetString2(16435), FormatDistance(this.Location.Z.Value, docMain.LineStore.Units.DistanceUnit));
                 }
             }
         }

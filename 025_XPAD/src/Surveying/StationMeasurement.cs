@@ -310,11 +310,11 @@ namespace Surveying
 			distance = (distFace1 + distFace2) / ResourceIds.GetDouble(295537);
 			double distDifference = Math.Abs (distFace1 - distFace2);
 			string toleranceMessage = "";
-			if (horizDifference > stationSetup.StationContext.Settings.TPSHATolerance)
+			if (horizDifference > stationSetup.StationContext.SurveyConfig.TPSHATolerance)
 				toleranceMessage += stationSetup.Labels[ResourceIds.GetInt(295557)] + StringTable.GetString2(435) + stationSetup.StationContext.Formatter.FormatHorizAngle(horizDifference) + Common.CR;
-			if (vertDifference > stationSetup.StationContext.Settings.TPSVATolerance)
-				toleranceMessage += stationSetup.Labels[ResourceIds.GetInt(295585)] + StringTable.GetString2(435) + stationSetup.StationContext.Formatter.FormatVertAngle(vertDifference) + Common.CR;
-			if (distDifference > stationSetup.StationContext.Settings.TPSSDTolerance)
+			if (vertDifference > stationSetup.StationContext.SurveyConfig.TPSVATolerance)
+				toleranceMessage += stationSetup.Labels[ResourceIds.GetInt(295585)] + StringTable.GetString2(435) + stationSetup.StationContext.Formatter.FormatVerticalAngle(vertDifference) + Common.CR;
+			if (distDifference > stationSetup.StationContext.SurveyConfig.TPSSDTolerance)
 				toleranceMessage += stationSetup.Labels[ResourceIds.GetInt(295613)] + StringTable.GetString2(435) + stationSetup.StationContext.Formatter.FormatDistance(distDifference) + Common.CR;
 			if (toleranceMessage.Length > ResourceIds.GetInt(295629))
 			{
@@ -615,7 +615,7 @@ namespace Surveying
 		bool ComputePoint (XYZPoint stationPosition, double correctionAngle, double horizAngle, double vertAngle, XDouble distance, out XYZPoint position, out XYZPoint auxPoint1, out XYZPoint auxPoint2)
 		{		
 			double param1 = ResourceIds.GetDouble(296049), param2 = ResourceIds.GetDouble(296057), param3 = ResourceIds.GetDouble(296065), param4 = ResourceIds.GetDouble(296073), param5 = ResourceIds.GetDouble(296081);		
-			return TraverseCalculator.ComputeCurvePoint ((TPSCalcMode)ResourceIds.GetInt(296089), stationPosition, stationSetup.StationContext.Station.InstrumHeight, prismHeight, horizAngle, correctionAngle, vertAngle, distance.Value, param1, param2, param3, param4, param5, ResourceIds.GetInt(296093) != 0, stationSetup.StationContext.Settings.AverageElevation, stationSetup.StationContext.Settings.ScaleFactor, stationSetup.Instrument.TPSProfile.TPSSettings.RefractionSfericity, out position, out auxPoint1, out auxPoint2);
+			return TraverseCalculator.ComputeCurvePoint ((TPSCalcMode)ResourceIds.GetInt(296089), stationPosition, stationSetup.StationContext.Station.InstrumHeight, prismHeight, horizAngle, correctionAngle, vertAngle, distance.Value, param1, param2, param3, param4, param5, ResourceIds.GetInt(296093) != 0, stationSetup.StationContext.SurveyConfig.AverageElevation, stationSetup.StationContext.SurveyConfig.ScaleFactor, stationSetup.Instrument.TPSProfile.TPSSettings.RefractionSfericity, out position, out auxPoint1, out auxPoint2);
 		}
 
 		/// <summary>
@@ -628,7 +628,7 @@ namespace Surveying
 			if (ComputePoint (stationSetup.StationContext.Station.StationPos, stationSetup.StationContext.Station.CorrectionAngle, horizAngle, vertAngle, distance, out position, out auxPoint1, out auxPoint2))
 			{
 				XPAD.FieldbookMeasureTPS measure = new XPAD.FieldbookMeasureTPS ();
-				measure.LayerIndex = stationSetup.StationContext.Layers.LayerMeasures;
+				measure.LayerIndex = stationSetup.StationContext.CadConfig.LayerMeasures;
 				measure.AzimutCorr = stationSetup.StationContext.Station.CorrectionAngle;
 				measure.Refraction = stationSetup.Instrument.TPSProfile.TPSSettings.RefractionSfericity;
 				measure.HorizAngle = horizAngle;
@@ -652,7 +652,7 @@ namespace Surveying
 				measure.TargetModelID = (short)(int)TPSUtilities.GetPrismType (stationSetup.Instrument.TPSProfile);
 				measure.PrismConstant = TPSUtilities.TargetConstant (stationSetup.Instrument);
 				measure.PrismAimMode = TPSUtilities.PrismAimMode (stationSetup.Instrument);
-				measure.PPM = TraverseCalculator.ComputeGradeTerm (ResourceIds.GetInt(296105) != 0, stationSetup.Instrument.TPSProfile.TPSSettings.RefractionSfericity, stationSetup.StationContext.Settings.AverageElevation, stationSetup.StationContext.Settings.ScaleFactor);
+				measure.PPM = TraverseCalculator.ComputeGradeTerm (ResourceIds.GetInt(296105) != 0, stationSetup.Instrument.TPSProfile.TPSSettings.RefractionSfericity, stationSetup.StationContext.SurveyConfig.AverageElevation, stationSetup.StationContext.SurveyConfig.ScaleFactor);
 				return measure;
 			}
 			return null;

@@ -50,7 +50,7 @@ internal partial class SurveyExporter
 			}
 			// The four results are filled by reference; only d7 is read afterwards, and it decides
 			// the flag written after the second distance pair.
-			MIRITIA.Core.Maths.XY2DistSq(data.Point1Pos.X, data.Point1Pos.Y, data.Point2Pos.X, data.Point2Pos.Y, data.PointPos.X, data.PointPos.Y, ref d4, ref d5, ref d6, ref d7);
+			MIRITIA.Core.Maths.XY2DistSq(data.Point1Pos.X, data.Point1Pos.Y, data.Point2Pos.X, data.Point2Pos.Y, data.PointPos.X, data.PointPos.Y, out d4, out d5, out d6, out d7);
 			c.Append(StringTable.GetString2(32074));
 			// The flag is chosen by comparing d7 against a configured threshold; a value equal to
 			// the threshold takes the second branch.

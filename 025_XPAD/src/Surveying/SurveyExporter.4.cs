@@ -275,7 +275,7 @@ namespace Surveying
             var point = (XPAD.Survey.TTopoPoint) project.Survey.TopoPoints[
                 ResourceIds.GetInt(161131)];
             // Any GIS data already on that point is replaced.
-            point.GISData = project.GisAttributes.Attributes_RAWIn(fields);
+            point.GISData = project.LibraryGIS.Attributes_RAWIn(fields);
         }
 
         /// <summary>

@@ -122,7 +122,7 @@ namespace Surveying {
             PolylineEntity polyline = new PolylineEntity();
             // The ID must be assigned before the loop, because each vertex copies it into
             // Revision.
-            polyline.DataFlags = project.Database.NextEntityId();
+            polyline.DataFlags = project.Database.IncrementCounter();
             polyline.SecondaryFlags = project.Survey.DefaultSecondaryFlags;
             polyline.SavesVerticesSeparately = ResourceIds.GetInt(162103) != 0;
             PointRecord vertex = new PointRecord();

@@ -101,7 +101,7 @@ namespace Surveying
             // Window selection needs both the insertion point and the far corner inside the
             // rectangle; any other selection type tests only the diagonal from Location to pEnd
             // against it.
-            if (selType == SelectionType.Window)
+            if (selType == SelectionType.stWindowFull)
             {
                 if (Maths.PointInRectangle(Location, rect))
                 {
@@ -110,7 +110,7 @@ namespace Surveying
                 return false;
             }
 
-            return Maths.CheckIntersectionLineRect(selType == SelectionType.Crossing, Location, pEnd, rect);
+            return Maths.CheckIntersectionLineRect(selType == SelectionType.stWindowCross, Location, pEnd, rect);
         }
 
         public override int LineIntersection(XYZPoint p1, XYZPoint p2, bool bInternal, ref List<XYZPoint> lstIntPoints)

@@ -86,10 +86,10 @@ namespace Surveying
             // then a slope.
             type.Text = vertex.Type.ToString();
 
-            if (vertex.Type == TemplateVertex.TypeVertex.PeakWithSlopeFill)
+            if (vertex.Type == TemplateVertexType.BaseCutFillSlope)
             {
-                data1.Text = Maths.SlopeToString(vertex.SlopeCut, XPAD.MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.AngleUnit, (int)XPAD.MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.AngleDecimalDigits, true);
-                data2.Text = Maths.SlopeToString(vertex.SlopeFill, XPAD.MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.AngleUnit, (int)XPAD.MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.AngleDecimalDigits, true);
+                data1.Text = Maths.SlopeToString(vertex.SlopeCut, XPAD.MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.SlopeUnit, (int)XPAD.MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.AngleDecimalDigits, true);
+                data2.Text = Maths.SlopeToString(vertex.SlopeFill, XPAD.MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.SlopeUnit, (int)XPAD.MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.AngleDecimalDigits, true);
                 data3.Text = "";
             }
             else
@@ -105,7 +105,7 @@ namespace Surveying
                 }
                 else
                 {
-                    data3.Text = Maths.SlopeToString(vertex.Slope, XPAD.MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.AngleUnit, (int)XPAD.MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.AngleDecimalDigits, true);
+                    data3.Text = Maths.SlopeToString(vertex.Slope, XPAD.MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.SlopeUnit, (int)XPAD.MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.AngleDecimalDigits, true);
                 }
             }
 

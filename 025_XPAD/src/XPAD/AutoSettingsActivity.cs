@@ -60,7 +60,7 @@ namespace XPAD
 
             BottomBar.AddButton (BottomBarButton.Cancel);
             BottomBar.AddButton (BottomBarButton.Save, Resource.String.DocumentPropertiesActivityStrings_apply);
-            BottomBar.AddButton (BottomBarButton.PRESETS, m_Strings [Resource.String.AutoMeasureActivityStrings_advanced]);
+            BottomBar.AddButton (BottomBarButton.Option, m_Strings [Resource.String.AutoMeasureActivityStrings_advanced]);
             BottomBar.RegisterBarListener (this);
 
             editDistance = (PanelDistanceInput)FindViewById (Resource.Id.panelDistance);
@@ -69,7 +69,7 @@ namespace XPAD
             labelScan = (PanelLabelInput)FindViewById (Resource.Id.inputScan);
             editDepth = (PanelDistanceInput)FindViewById (Resource.Id.panelMaxDepthMov);
             editAzimuth = (PanelAzimuthInput)FindViewById (Resource.Id.panelESAngleDepth);
-            editAzimuth.EditComponent.AngleDirection = AngleDirection.North;
+            editAzimuth.EditComponent.AngleDirection = AngleDirection.adNorthClockwise;
             editAzimuth.EditComponent.AngleType = MainActivity.AppActivity.Document.LineStore.UnitSettings.AngleUnit;
             editAzimuth.EditComponent.DecDigits = (int)(MainActivity.AppActivity.Document.LineStore.DecimalSettings.AngularDigits);
             editAzimuth.Visibility = ViewStates.Gone;
@@ -165,7 +165,7 @@ namespace XPAD
                             // The depth returned is the panel value, which was set in OnCreate and
                             // may have been edited by the user.
                             var data = new Intent ().PutExtra (PARAM_ESOUNDER_SETTINGS,
-                                                              ((PanelDoubleInput)editDepth).EditComponent.Value);
+                                                              editDepth.EditComponent.Value);
                             SetResult (Result.Ok, data);
                             this.Finish ();
                         } else {
@@ -271,7 +271,7 @@ namespace XPAD
                 }
             }
             // Runs for both variants, so Apply always rewrites the configuration file.
-            MainActivity.AppActivity.Document.SurveyConfig.Save(MainActivity.AppActivity.Document.ConfigFilename);
+            MainActivity.AppActivity.Document.SurveyConfig.Save(MainActivity.AppActivity.Document.Database);
 		}
 
         /// <summary>

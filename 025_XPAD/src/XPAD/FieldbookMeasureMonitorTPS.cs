@@ -64,7 +64,7 @@ namespace XPAD
             bool lockTaken = false;
             try
             {
-                Monitor.Enter(obLock, ref lockTaken);
+                System.Threading.Monitor.Enter(obLock, ref lockTaken);
                 // A zero DataFlags is given a fresh counter value only once, on the first save.
                 if (DataFlags == 0u)
                     DataFlags = db.IncrementCounter();
@@ -100,7 +100,7 @@ namespace XPAD
             {
                 // Exit runs only if Enter actually took the lock.
                 if (lockTaken)
-                    Monitor.Exit(obLock);
+                    System.Threading.Monitor.Exit(obLock);
             }
         }
 

@@ -194,7 +194,7 @@ namespace XPAD
                     XPAD.Instruments.InstrumentsProfiles.GetBrandAndModel(Gps.GPSProfile.IDInstrument, out string brand, out string model);
                     Document.Survey.AddNote(Gps.GPSProfile.ConnectionData(brand, model, Gps.SerialReceiver));
                 }
-            SmartPoleManager.LoadSmartLocalization(Document.mLocalizationSmartPole);
+            SmartPoleManager.LoadSmartLocalization(Document.Database);
         }
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace XPAD
         {
             // Saving comes before resetting; reversed, the reset state would be written over the
             // job's stored localization.
-            SmartPoleManager.SaveSmartLocalization( Document.mLocalizationSmartPole);
+            SmartPoleManager.SaveSmartLocalization( Document.Database);
             SmartPoleManager.ResetSmartLocalization();
         }
     }

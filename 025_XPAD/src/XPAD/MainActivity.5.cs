@@ -44,7 +44,7 @@ namespace XPAD
             // The RTCM 3.1 mode is pushed to the GPS store before every command, on every
             // fragment, so a settings change takes effect on the next menu action without a
             // separate refresh.
-            Document.GpsStore.SetRTCM31Mode(ResourceIds.GetInt(62124) != 0, (CoordTransf.RTCM31ProcessMode)ResourceIds.GetInt(62128));
+            Document.GpsStore.SetRtcm31Mode(ResourceIds.GetInt(62124) != 0, (CoordTransf.RTCM31ProcessMode)ResourceIds.GetInt(62128));
 
             if (fragment == JobsFragment)
             {
@@ -240,7 +240,7 @@ namespace XPAD
                     else if (cmd == ResourceIds.GetInt(62508))
                         RunTPSCommand(ResourceIds.GetInt(62512));
                     else if (cmd == ResourceIds.GetInt(62516))
-                        OpenMonitorData();
+                        OpenMonitorTpsResult();
                     else if (cmd == ResourceIds.GetInt(62520))
                         OpenMonitorReportWithFlag();
                     else if (cmd == ResourceIds.GetInt(62524))

@@ -9,6 +9,13 @@ namespace XPAD
     /// </summary>
     public partial class MainActivity
     {
+        /// <summary>Applies the menu commands that the user has enabled or disabled (saved by the
+        /// settings' menu commands page) to the menu manager just created.</summary>
+        private void SetMenuCommandsEnabling()
+        {
+            MenuCommandsManager.Load(this);
+        }
+
         internal class GpsStatusState
         {
             public string message;

@@ -44,6 +44,8 @@ namespace XPAD
     {
         public static bool IsRunning;
         public static string APP_NAME, APP_VERSION, APP_COPYRIGHT;
+        // The logo that the about page shows: the app's logo, as the splash shows it.
+        public static int APP_LOGO = Resource.Drawable.xpadlogobest;
         //Contiene il numero che configura la versione
         public static int VERSION_NUMBER;
 

@@ -214,6 +214,8 @@ namespace XPAD
 		}
 		public partial class Id
 		{
+			public const int NewJobPhotoImg = 2135949751;
+			public const int NewJobPhotoTxt = 2135949752;
 			public const int ActionOnLost = 2135949313;
 			public const int AllowManualPtAtt = 2135949314;
 			public const int AutoPositionOnStakeoutBoxAutoSave = 2135949315;

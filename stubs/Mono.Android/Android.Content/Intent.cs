@@ -14,6 +14,7 @@ namespace Android.Content
         public const string ExtraStream = "android.intent.extra.STREAM";
         public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
+        public const string ExtraHtmlText = "android.intent.extra.HTML_TEXT";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
         public const string CategoryOpenable = "android.intent.category.OPENABLE";

@@ -15,6 +15,11 @@ namespace Android.Graphics
             if (!System.IO.File.Exists(pathName)) throw new Java.IO.IOException(pathName);
             return new BitmapRegionDecoder();
         }
+        public static BitmapRegionDecoder NewInstance(System.IO.Stream stream, bool isShareable)
+        {
+            if (stream == null) throw new Java.IO.IOException("stream");
+            return new BitmapRegionDecoder();
+        }
         public Bitmap DecodeRegion(Rect rect, BitmapFactory.Options options)
         {
             int sample = Math.Max(1, options?.InSampleSize ?? 1);

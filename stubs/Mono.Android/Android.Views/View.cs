@@ -87,7 +87,14 @@ namespace Android.Views
             if (Touch != null) { var a = new TouchEventArgs(true, e); Touch(this, a); if (a.Handled) return true; }
             return OnTouchEvent(e);
         }
-        protected internal void RaiseFocusChange(bool hasFocus) => FocusChange?.Invoke(this, new FocusChangeEventArgs(hasFocus));
+        protected internal void RaiseFocusChange(bool hasFocus)
+        {
+            FocusChange?.Invoke(this, new FocusChangeEventArgs(hasFocus));
+            OnFocusChangeListener?.OnFocusChange(this, hasFocus);
+        }
+        /// <summary>The listener told of each focus change, after the FocusChange handlers.</summary>
+        public IOnFocusChangeListener OnFocusChangeListener { get; set; }
+        public void SetOnFocusChangeListener(IOnFocusChangeListener l) => OnFocusChangeListener = l;
         protected internal void RaiseKeyPress(KeyEvent e) => KeyPress?.Invoke(this, new KeyEventArgs(true, e.KeyCode, e));
 
         public virtual bool OnTouchEvent(MotionEvent e) => false;

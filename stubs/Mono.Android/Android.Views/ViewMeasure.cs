@@ -18,6 +18,10 @@ namespace Android.Views
         }
         public bool WillNotDraw { get; private set; }
         public void SetWillNotDraw(bool willNotDraw) => WillNotDraw = willNotDraw;
+        public int MinimumWidth { get; private set; }
+        public int MinimumHeight { get; private set; }
+        public void SetMinimumWidth(int minWidth) => MinimumWidth = minWidth;
+        public void SetMinimumHeight(int minHeight) => MinimumHeight = minHeight;
         public bool DrawingCacheEnabled { get; set; }
         public void RefreshDrawableState() { }
         public Android.OS.IBinder WindowToken => Host == null ? null : windowToken ??= new Android.OS.Binder();

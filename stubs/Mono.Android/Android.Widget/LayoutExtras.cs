@@ -2,7 +2,7 @@
 // and ImageView's image matrix (all kept as state; nothing is laid out).
 namespace Android.Widget
 {
-    public enum LayoutRules { LeftOf = 0, RightOf = 1, Above = 2, Below = 3, AlignBaseline = 4, AlignLeft = 5, AlignTop = 6, AlignRight = 7, AlignBottom = 8, AlignParentLeft = 9, AlignParentTop = 10, AlignParentRight = 11, AlignParentBottom = 12, CenterInParent = 13, CenterHorizontal = 14, CenterVertical = 15, AlignParentStart = 20, AlignParentEnd = 21 }
+    public enum LayoutRules { LeftOf = 0, RightOf = 1, Above = 2, Below = 3, AlignBaseline = 4, AlignLeft = 5, AlignTop = 6, AlignRight = 7, AlignBottom = 8, AlignParentLeft = 9, AlignParentTop = 10, AlignParentRight = 11, AlignParentBottom = 12, CenterInParent = 13, CenterHorizontal = 14, CenterVertical = 15, AlignStart = 18, AlignEnd = 19, AlignParentStart = 20, AlignParentEnd = 21, True = -1 }
 
     public partial class RelativeLayout
     {
@@ -29,5 +29,7 @@ namespace Android.Widget
     public partial class ImageView
     {
         public Android.Graphics.Matrix ImageMatrix { get; set; } = new Android.Graphics.Matrix();
+        public int ImageAlpha { get; set; } = 255;
+        public void SetAlpha(int alpha) => ImageAlpha = alpha;
     }
 }

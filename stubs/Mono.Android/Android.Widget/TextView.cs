@@ -58,6 +58,9 @@ namespace Android.Widget
         public void SetSingleLine() { }
         public void SetLines(int lines) { }
         public void SetMaxLines(int maxlines) { }
+        // The widest the view may be, in pixels; as on Android, no limit (int.MaxValue) until one is set.
+        public int MaxWidth { get; set; } = int.MaxValue;
+        public void SetMaxWidth(int maxPixels) => MaxWidth = maxPixels;
         public void SetHint(int resid) => Hint = Context?.GetString(resid);
         public void SetTextAppearance(Context context, int resId) { }
         public void SetTextAppearance(int resId) { }

@@ -12,5 +12,7 @@ namespace Java.Lang
         public static double Sqrt(double a) => System.Math.Sqrt(a);
         public static double Abs(double a) => System.Math.Abs(a);
         public static double Pow(double a, double b) => System.Math.Pow(a, b);
+        public static int Min(int a, int b) => System.Math.Min(a, b);
+        public static int Max(int a, int b) => System.Math.Max(a, b);
     }
 }

@@ -22,6 +22,8 @@ namespace Android.Support.V4.App
         public bool IsAdded => Activity != null;
         public bool IsResumed { get; private set; }
         public string Tag { get; internal set; }
+        // Kept as set; no configuration change recreates the activity here.
+        public bool RetainInstance { get; set; }
         public Android.Content.Res.Resources Resources => Activity?.Resources ?? Android.Content.Res.Resources.System;
         public FragmentManager FragmentManager => Activity?.SupportFragmentManager;
         public string GetString(int resId) => Resources.GetString(resId);

@@ -39,6 +39,14 @@ namespace Android.Support.V4.App
         }
 
         internal ViewGroup Container(int id) => activity.FindViewById(id) as ViewGroup;
+
+        /// <summary>The added fragment placed in the container of the given id.</summary>
+        public Fragment FindFragmentById(int id)
+        {
+            foreach (var pair in containers)
+                if (pair.Key.IsAdded && pair.Value != null && pair.Value.Id == id) return pair.Key;
+            return null;
+        }
     }
 
     public partial class FragmentTransaction : Java.Lang.Object

@@ -13,6 +13,12 @@ namespace MIRITIA.Core.Matrix
     private int m;
     private int n;
 
+    /// <summary>Releases the matrix's storage (the app's adjustments call it once a matrix is no longer needed).</summary>
+    public void Dispose()
+    {
+      A = null;
+    }
+
     public GeneralMatrix(int m, int n)
     {
       this.m = m;

@@ -229,6 +229,9 @@ namespace MIRITIA.Monitor
 
     public class ReportLogData : Java.Lang.Object
     {
+        /// <summary>What separates the fields of a line of the report log file (MonitorReport.AddReportMessage).</summary>
+        public const char TOKEN_SEPARATOR = '|';
+
         public ReportLogType Type;
         public DateTime LogTime;
         public string Message;
@@ -250,6 +253,9 @@ namespace MIRITIA.Monitor
 
 
     }
+
+    /// <summary>The fields of a line of the report log file, in the order MonitorReport.AddReportMessage writes them.</summary>
+    public enum ReportLogDataTokenPos { Time = 0, Type = 1, Message = 2 }
 
     public class MonitorReport
     {

@@ -63,9 +63,9 @@ namespace XPAD.CAD
 
             // Button order fixes the positions handled in OnBarItemClicked: 0 cancels, 1 opens the
             // select menu, 2 confirms.
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_abc_ab_back_mtrl_am_alpha, this.CellLabels[4]));
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.baseline_more_vert_24, this.CellLabels[5]));
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_done_all_white_24dp, this.CellLabels[6]));
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_abc_ab_back_mtrl_am_alpha, this.CellLabels[4]);
+            BottomBar.AddButtonWithImage(Resource.Drawable.baseline_more_vert_24, this.CellLabels[5]);
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_done_all_white_24dp, this.CellLabels[6]);
             BottomBar.RegisterBarListener(this);
 
             listView = FindViewById<ListView>(Resource.Id.activity_blocks_list_listView);

@@ -85,7 +85,7 @@ namespace XPAD.CAD
                 {
                     // Separators go only between cells, never after the last one: three entries
                     // give two separators.
-                    MIRITIA.Components.UI.Separator Divisore = new MIRITIA.Components.UI.Separator(Container, MIRITIA.Components.UI.Separator.SeparatorOriantation.Horizontal, Android.Widget.LinearLayout.LayoutParams.MatchParent, this.Resources.GetColor(Resource.Color.MainMenuSeparatorBackGroundColor), Resource.Color.MainMenuSeparatorColor);
+                    MIRITIA.Components.UI.Separator Divisore = new MIRITIA.Components.UI.Separator(Container, MIRITIA.Components.UI.Separator.SeparatorOriantation.orizontal, Android.Widget.LinearLayout.LayoutParams.MatchParent, this.Resources.GetColor(Resource.Color.MainMenuSeparatorBackGroundColor), Resource.Color.MainMenuSeparatorColor);
 
                     // AGGIUNGI IL SEPARATORE ALLA UI
                     mainMenuPanel.AddView(Divisore);

@@ -51,7 +51,7 @@ namespace XPAD.CAD
             ////Настраиваем нижнюю панель
             BottomBar.AddButton(BottomBarButton.Back);
             BottomBar.AddButton(BottomBarButton.Next);
-            BottomBar.AddButton(BottomBarButton.Close);
+            BottomBar.AddButton(BottomBarButton.Cancel);
             BottomBar.RegisterBarListener(this);
             
             // Line types come from the main activity's document, so that activity must already

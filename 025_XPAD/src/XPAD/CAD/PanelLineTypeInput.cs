@@ -66,7 +66,7 @@ namespace XPAD.CAD
             ((BaseActivity)_context).SetSelectTypeLineCompleteProc(SelectTypeLineCompleteProc);
 
             Intent intent = new Intent(_context, typeof(LineTypeActivity));
-            ((Activity)_context).StartActivityForResult(intent, (int)CurrentIntentCodes.REQUEST_LINETYPE);
+            ((Activity)_context).StartActivityForResult(intent, (int)BaseActivity.RC_TABLE_SELECTTYPELINE);
         }
 
         //Возвращаемся после выбора типа линии

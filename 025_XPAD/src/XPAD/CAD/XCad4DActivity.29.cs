@@ -136,7 +136,7 @@ namespace XPAD.CAD
 				// PI, and dh = hd gives 3PI/4.
 				line += MIRITIA.Core.Maths.AngleToString( System.Math.PI - System.Math.Atan2( heightDifference, horizontalDistance ),
 					document.LineStore.Units.AngleUnit,
-					MIRITIA.Core.AngleDirection.Clockwise, (int) document.LineStore.Precision.AngleDecimals , 0 != 0, 0 != 0 );
+					MIRITIA.Core.AngleDirection.adNorthClockwise, (int) document.LineStore.Precision.AngleDecimals , 0 != 0, 0 != 0 );
 				lines.Add( line );
 				line = activity.buttonLabels[56];
 				line += "     ";

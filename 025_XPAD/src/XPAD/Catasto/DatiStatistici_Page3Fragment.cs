@@ -77,10 +77,10 @@ namespace XPAD.Catasto
             // Decimals and unit are set before FillData writes the values, so the values show in
             // the document's default unit.
             QuotaInput.EditComponent.DecDigits = Resources2.ResourceIds.GetInt(119638);
-            QuotaInput.EditComponent.DistanceType = ParentActivity.Document.Mirino.DistanceFormat.defaultUnitMeasure;
+            QuotaInput.EditComponent.DistanceType = ParentActivity.Document.LineStore.DistanceUnits2.DistanceFormat;
 
             EstInput.EditComponent.DecDigits = Resources2.ResourceIds.GetInt(119642);
-            EstInput.EditComponent.DistanceType = ParentActivity.Document.Mirino.DistanceFormat.defaultUnitMeasure;
+            EstInput.EditComponent.DistanceType = ParentActivity.Document.LineStore.DistanceUnits2.DistanceFormat;
 
             buttonEstMedia.Click += buttonEstMedia_Click;
 

@@ -58,7 +58,7 @@ namespace XPAD.Catasto
             {
 				// Until the statistical data is saved, the user is sent to edit it. Cancelling
 				// that screen closes the wizard through RequestFinish.
-				MIRITIA.Messages.MessageWarningOK(this, Document.LanguageManager.GetString(20992), Document.LanguageManager.GetString(20993) + Common.CR + Document.LanguageManager.GetString(20994), (MIRITIA.Messages.DialogButton ca) =>
+				MIRITIA.Messages.MessageWarningOK(this, StringTable.GetString(20992), StringTable.GetString(20993) + Common.CR + StringTable.GetString(20994), (MIRITIA.Messages.DialogButton ca) =>
 				{
 					StartStatisticheDatiActivity(ca);
 				}, (Document.configuration.ShowMessageInfo));
@@ -148,9 +148,9 @@ namespace XPAD.Catasto
 
         private void init()
         {
-            AppBar.Title = Document.LanguageManager.GetString(20992);
+            AppBar.Title = StringTable.GetString(20992);
             BottomBar.AddButton((BottomBarButton)ToolBarButton.CreateOkButton(this, BottomBar));
-            BottomBar.AddButton((BottomBarButton)ToolBarButton.CreateEmptyButton(Resource.Drawable.icon48_complete, Document.LanguageManager.GetString(26996)));
+            BottomBar.AddButton((BottomBarButton)ToolBarButton.CreateEmptyButton(Resource.Drawable.icon48_complete, StringTable.GetString(26996)));
             BottomBar.AddButton((BottomBarButton)new ToolBarButton(this, Resource.Drawable.ico_mail_48x48));
             BottomBar.AddButton((BottomBarButton)ToolBarButton.CreateNextButton(this, BottomBar));
             ((ToolBar)BottomBar).SetButtonVisibility(BTN_REFRESH, ViewStates.Gone);
@@ -1057,7 +1057,7 @@ namespace XPAD.Catasto
 			{
 				// Any failure while writing or starting the share shows a toast and leaves the
 				// wizard open.
-				MIRITIA.Core.Toast.MakeText(this, Document.LanguageManager.GetString(25415), ToastLength.Long).Show();
+				MIRITIA.Core.Toast.MakeText(this, StringTable.GetString(25415), ToastLength.Long).Show();
 			}
 			finally
 			{
@@ -1080,7 +1080,7 @@ namespace XPAD.Catasto
                 if (!Document.Survey.DatiStatistici.IsSaved)
                 {
                     isValid = false;
-					MIRITIA.Messages.MessageWarningOK(this, Document.LanguageManager.GetString(20992), Document.LanguageManager.GetString(20993) + Common.CR + Document.LanguageManager.GetString(20994));
+					MIRITIA.Messages.MessageWarningOK(this, StringTable.GetString(20992), StringTable.GetString(20993) + Common.CR + StringTable.GetString(20994));
                 }
                 else
                 {
@@ -1099,7 +1099,7 @@ namespace XPAD.Catasto
 					if (!CheckForTheSamePointName())
 					{
 						isValid = false;
-						MIRITIA.Messages.MessageWarningOK(this, Document.LanguageManager.GetString(20992), Document.LanguageManager.GetString(25596) + Common.CRCR + Document.LanguageManager.GetString(25648));
+						MIRITIA.Messages.MessageWarningOK(this, StringTable.GetString(20992), StringTable.GetString(25596) + Common.CRCR + StringTable.GetString(25648));
 					}
 				}
 
@@ -1110,7 +1110,7 @@ namespace XPAD.Catasto
                     if (!AltitudeExistOnlyOnGPS())
                     {
                         isValid = false;
-						MIRITIA.Messages.MessageWarningOK(this, Document.LanguageManager.GetString(20992), Document.LanguageManager.GetString(25619) + Common.CRCR + Document.LanguageManager.GetString(25648));
+						MIRITIA.Messages.MessageWarningOK(this, StringTable.GetString(20992), StringTable.GetString(25619) + Common.CRCR + StringTable.GetString(25648));
 					}
 				}
 
@@ -1121,12 +1121,12 @@ namespace XPAD.Catasto
                     if (FragmentPage2.TopoPointInput.PointSelected == null)
                     {
 						isValid = false;
-						MIRITIA.Messages.MessageWarningOK(this, Document.LanguageManager.GetString(20992), Document.LanguageManager.GetString(25895));
+						MIRITIA.Messages.MessageWarningOK(this, StringTable.GetString(20992), StringTable.GetString(25895));
                     }
                     else if (!FragmentPage2.TopoPointInput.PointSelected.GPSData)
                     {
                         isValid = false;
-						MIRITIA.Messages.MessageWarningOK(this, Document.LanguageManager.GetString(20992), Document.LanguageManager.GetString(25907));
+						MIRITIA.Messages.MessageWarningOK(this, StringTable.GetString(20992), StringTable.GetString(25907));
                     }
                 }
             }

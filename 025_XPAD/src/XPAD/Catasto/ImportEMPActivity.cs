@@ -553,11 +553,11 @@ namespace XPAD.Catasto
             System.Collections.Generic.List<MIRITIA.GMaps.WMS.TWMSMap_Server> listWMS = null;
             if (bOnline)
             {
-                listWMS = doc.ProjectSettings.WMSOnlineList.ToList();
+                listWMS = doc.ProjectSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             else
             {
-                listWMS = doc.ProjectSettings.WMSOfflineList.ToList();
+                listWMS = doc.ProjectSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             if (listWMS != null)
             {

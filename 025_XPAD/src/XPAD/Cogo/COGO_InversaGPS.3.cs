@@ -295,7 +295,7 @@ namespace XPAD.Cogo
         Point.PointSymbol = aSymbIndex;
         Point.SymbolSize = aSymbSize;
       }
-      Point.SaveWithSound(CurrentDocument.ApplicationIsForeground);
+      Point.SaveWithSound(CurrentDocument.Database);
 		  // Inserting at index 0 keeps the newest point first in the survey list.
 		  CurrentDocument.Survey.TopoPoints.Insert(0, Point);
 

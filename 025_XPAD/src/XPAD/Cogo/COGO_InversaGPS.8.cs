@@ -207,11 +207,11 @@ namespace XPAD.Cogo
                 List<TWMSMap_Server> Rd = null;
                 if (OnlineMode == true)
                 {
-                    Rd = CurrentDocument.MapConfig.WMSOnlineList.ToList();
+                    Rd = CurrentDocument.MapConfig.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
                 }
                 else
                 {
-                    Rd = CurrentDocument.MapConfig.WMSOfflineList.ToList();
+                    Rd = CurrentDocument.MapConfig.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
                 }
                 if (Rd != null)
                 {

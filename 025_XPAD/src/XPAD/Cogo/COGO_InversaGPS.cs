@@ -118,7 +118,7 @@ namespace XPAD.Cogo
         private XPAD.Survey.EBubbleClick BubbleConnector;
         private bool ConnectPending;
 
-        public COGO_InversaGPS() : base((MIRITIA.Components.UI.AppBarOptions)MIRITIA.Core.LinearAppbar) { }
+        public COGO_InversaGPS() : base(MIRITIA.Components.UI.AppBarOptions.None) { }
 
         protected override void OnCreate(Android.OS.Bundle bundle)
 		{
@@ -132,7 +132,7 @@ namespace XPAD.Cogo
 			// calculation.
 			IntentMode = this.Intent.GetIntExtra(Survey.TASK_ACTION_TOPO.COGOTOPO, (int)ConstCOGOMode.COGO_INVERSA_GPS);
 
-            InitWidgets();
+            InitializeControls();
 		}
 		protected override void OnDestroy()
 		{

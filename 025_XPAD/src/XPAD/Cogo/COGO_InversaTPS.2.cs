@@ -222,7 +222,7 @@ namespace XPAD.Cogo
                 TP.SymbolSize = SymbolSize;
             }
 
-            TP.SaveWithSound(SurveyContext.GPSLocation);
+            TP.SaveWithSound(SurveyContext.Database);
 
             // The point goes in at index 0, so the newest point comes first in the list.
             SurveyContext.Survey.TopoPoints.Insert(0, TP);

@@ -145,8 +145,8 @@ namespace XPAD.Cogo
             if(HeightEdit == null)
             {
                 HeightEdit = new DistanceEdit(this);
-                HeightEdit.DecDigits = (int)SurveyContext.LineStore.LinearUnits.DecDigitsUnit;
-                HeightEdit.DistanceType = SurveyContext.LineStore.DistanceUnits.DistanceType;
+                HeightEdit.DecDigits = (int)SurveyContext.LineStore.Precision.HeightDecimals;
+                HeightEdit.DistanceType = SurveyContext.LineStore.DistanceUnits2.DistanceType;
                 HeightEdit.StepIncrease = ResourceIds.GetDouble(348998);
             }
             HeightEdit.Value = Instrument.TPSProfile.TargetHeight;

@@ -109,7 +109,7 @@ namespace XPAD.Cogo
             // The measure button names the current target and the confirm button shows its height,
             // so this must run again whenever the target or height changes.
             MeasureButton.Text = TPSUtilities.GetTargetDesc(this.Instrument.TPSProfile, ResourceIds.GetInt(349134) != 0);
-            ConfirmButton.Text = ItemNames[ResourceIds.GetInt(349138)] + "   " + AppState.Formatting.FormatHeight((double)GetTargetHeight());
+            ConfirmButton.Text = ItemNames[ResourceIds.GetInt(349138)] + "   " + SurveyContext.Formatting.FormatHeight((double)GetTargetHeight());
             //--------------------------------------------------------------
             int reflDrawable = ResourceIds.GetInt(349142);
             int reflectorType = (int)this.Instrument.TPSProfile.TPSSettings.ReflectorType;
@@ -175,7 +175,7 @@ namespace XPAD.Cogo
             {
                 // Both branches do the same call, so the measure state is set regardless of EDM
                 // mode.
-                if (activity.Instrument.TPSProfile.TPSSettings.EDMMode == TPSDeviceSettings.TPS_EDM_CONTINUOUSREAD)
+                if (activity.Instrument.TPSProfile.TPSSettings.EDMMode == MIRITIA.Instruments.TPS.TPSEDMMode.Continuous)
                     activity.UpdateMeasureState(true);
                 else
                     activity.UpdateMeasureState(true);
@@ -208,7 +208,7 @@ namespace XPAD.Cogo
 
                     // No follow-up when the screen is finishing, a window is active, or the EDM is
                     // in continuous read mode.
-                    if ((activity.IsFinishing) || (activity.IsWindowActive) || (activity.Instrument.TPSProfile.TPSSettings.EDMMode == TPSDeviceSettings.TPS_EDM_CONTINUOUSREAD))
+                    if ((activity.IsFinishing) || (activity.IsWindowActive) || (activity.Instrument.TPSProfile.TPSSettings.EDMMode == MIRITIA.Instruments.TPS.TPSEDMMode.Continuous))
                         return;
                     // A successful read goes on to measuring; a failed one only refreshes the
                     // measure state.

@@ -486,7 +486,7 @@ namespace XPAD.Cogo {
 						NewPoint.PointSymbol = SymbolFillColor;
 						NewPoint.SymbolSize = SymbolSize;
 					}
-					NewPoint.SaveWithSound (Document.SoundEnabled);
+					NewPoint.SaveWithSound (Document.Database);
 					// New points go to the front of the survey's point list.
 					Document.Survey.TopoPoints.Insert (0, NewPoint);
 					NewPoint.DrawWithLayer (Document, CadView, DrawingMode.Memory);
@@ -1059,9 +1059,9 @@ namespace XPAD.Cogo {
 		void MAP_OnLoadWMS (bool Online) {
 			List<MIRITIA.GMaps.WMS.TWMSMap_Server> WMSList = null;
 			if (Online) {
-				WMSList = Document.MapSettings.WMSOnlineList.ToList ();
+				WMSList = Document.MapSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server> ();
 			} else {
-				WMSList = Document.MapSettings.WMSOfflineList.ToList ();
+				WMSList = Document.MapSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server> ();
 			}
 			if (WMSList != null) {
 				MapViewer.LoadWMSLayer (WMSList, Online, true);

@@ -428,6 +428,9 @@ namespace XPAD
 			public const int Intersezione_Indicator = 2135998768;
 			public const int Intersezione_PointId = 2135998769;
 			public const int Intersezione_TabPager = 2135998770;
+			public const int EditEllipsoid_Name = 2135998771;
+			public const int EditEllipsoid_SemiMajorAxis = 2135998772;
+			public const int EditEllipsoid_InverseFlattening = 2135998773;
 		}
 		public partial class Layout
 		{

@@ -184,11 +184,11 @@ namespace XPAD.Cogo
                                             (int)MIRITIA.Components.UI.BottomBarButton.ManualReverse,
                                             (int)MIRITIA.Components.UI.BottomBarButton.Manual,
                                             (int)MIRITIA.Components.UI.BottomBarButton.Coordinates,
-                                            (int)MIRITIA.Components.UI.BottomBarButton.CAD
+                                            (int)MIRITIA.Components.UI.BottomBarButton.Cad
                                         };
                 Intent intent = new Intent(parentActivity, typeof(XPAD.CAD.XCad4DActivity));
                 // The drawing view opens in CAD mode.
-                intent.PutExtra(MIRITIA.Utils.Constants.QualifiedClassName(MIRITIA.Utils.Constants.MyClassNameSrc, "s"), (short)MIRITIA.Components.UI.BottomBarButton.CAD);
+                intent.PutExtra(MIRITIA.Utils.Constants.QualifiedClassName(MIRITIA.Utils.Constants.MyClassNameSrc, "s"), (short)MIRITIA.Components.UI.BottomBarButton.Cad);
                 intent.PutExtra(MIRITIA.Utils.Constants.QualifiedClassName(MIRITIA.Utils.Constants.MyClassNameSrc, "ssl"), codes);
                 // The result goes back to the parent activity under its point request code, not to
                 // this fragment.

@@ -23,5 +23,11 @@ namespace Surveying
         public short LengthDecimals { get { return M23; } set { M23 = value; } }
         public short fDefaultSlopeDecimals { get { return M23; } set { M23 = value; } }
         public short AreaDecimalDigits { get { return M31; } set { M31 = value; } }
+        // The ASCII export's decimals, as its parameters page captions them: angles, distances,
+        // heights and slopes (the coordinates' are DecimalDigits).
+        public short ThousandsSeparator { get { return M21; } set { M21 = value; } }
+        public short DecimalSeparator { get { return M11; } set { M11 = value; } }
+        public short DateOrder { get { return M12; } set { M12 = value; } }
+        public short DateFormat { get { return M23; } set { M23 = value; } }
     }
 }

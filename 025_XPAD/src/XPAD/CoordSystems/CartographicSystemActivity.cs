@@ -585,7 +585,7 @@ namespace XPAD.CoordSystems
                                                                             {
                                                                                 ProjectDocument.GpsStore.SurveyMode = (LocalizationHorizMode)ResourceIds.GetInt(218843);
                                                                             }
-                                                                            ProjectDocument.GpsStore.Save(ProjectDocument.FilePath);
+                                                                            ProjectDocument.GpsStore.WriteTo(ProjectDocument.Storage);
                                                                             SetResult((Result)ResourceIds.GetInt(218847));
                                                                             this.Finish();
                                                                             break;

@@ -340,7 +340,7 @@ namespace XPAD.CoordSystems
 
 			if (bHasSelector)
 			{
-				Separator separator1 = new Separator(this, Separator.SeparatorOriantation.Horizontal, 0, Resources.GetColor(Resource.Color.xplore_white), 1);
+				Separator separator1 = new Separator(this, Separator.SeparatorOriantation.orizontal, 0, Resources.GetColor(Resource.Color.xplore_white), 1);
 				separator1.Tag = "Separator1";
 				LayoutMenu.AddView(separator1);
 			}
@@ -580,7 +580,7 @@ namespace XPAD.CoordSystems
 			// The server type is read from the XLive settings. "none" shows a warning and returns
 			// without sharing.
 			CloudServerType Server = CloudService.GetCloudServerType(MainActivity.AppActivity.XLiveManager.Settings.CloudServer);
-			if (Server != CloudServerType.none)
+			if (Server != CloudServerType.None)
 			{
 				CloudServerType serverCloudType = CloudService.GetCloudServerType(MainActivity.AppActivity.XLiveManager.Settings.CloudServer);
 				// The cloud service is reinitialized only if it is not logged in or is set to a
@@ -588,17 +588,17 @@ namespace XPAD.CoordSystems
 				// through request code EXPORT_PARAMETERS_SWOREG_PROC_ID.
 				if (!CloudService.IsLogged || CloudService.Server != serverCloudType)
 				{
-					if (serverCloudType == CloudServerType.google)
+					if (serverCloudType == CloudServerType.GDrive)
 					{
-						CloudService.InitCloudService(CloudServerType.google, this, CommandLineInvoker.CloudClientId, null);
+						CloudService.InitCloudService(CloudServerType.GDrive, this, CommandLineInvoker.CloudClientId, null);
 					}
-					else if (serverCloudType == CloudServerType.dropbox)
+					else if (serverCloudType == CloudServerType.DropBox)
 					{
-						CloudService.InitCloudService(CloudServerType.dropbox, this, CommandLineInvoker.CloudClientId, null);
+						CloudService.InitCloudService(CloudServerType.DropBox, this, CommandLineInvoker.CloudClientId, null);
 					}
-					else if (serverCloudType == CloudServerType.oneDrive)
+					else if (serverCloudType == CloudServerType.SkyDrive)
 					{
-						CloudService.InitCloudService(CloudServerType.oneDrive, this, CommandLineInvoker.CloudClientId, null);
+						CloudService.InitCloudService(CloudServerType.SkyDrive, this, CommandLineInvoker.CloudClientId, null);
 					}
 					if (!CloudService.IsAvailableAccessToken())
 					{

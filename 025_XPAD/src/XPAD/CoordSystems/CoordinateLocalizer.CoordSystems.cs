@@ -19,6 +19,11 @@ namespace Surveying
             return TryConvertPoint(latitude, longitude, height, out north, out east, out elevation);
         }
 
+        public bool GeodeticToProjected(double latitude, double longitude, double height, out double x, out double y, out XDouble z)
+        {
+            return TryConvertPoint(latitude, longitude, height, out y, out x, out z);
+        }
+
         public bool LLH2Local(double latitude, double longitude, double height, out double x, out double y, out XDouble z)
         {
             return TryConvertPoint(latitude, longitude, height, out y, out x, out z);
@@ -53,6 +58,9 @@ namespace Surveying
         {
             return TryInverse(y, x, z, out latitude, out longitude, out height);
         }
+
+        /// <summary>Writes the localization's record to the job's file (Load writes it).</summary>
+        public void WriteTo(RecordFile file) { Load(file); }
 
         // Whether the job has a horizontal localization to convert with.
         public bool IsGeoTransformationValid() { return HasHorizontalLocalization(); }

@@ -81,6 +81,34 @@ namespace XPAD.CoordSystems
             }
         }
 
+        /// <summary>
+        /// Loads the screen's strings, finds the three inputs of its layout and fills them from the
+        /// ellipsoid; they can be changed only in Edit mode, where OK (position BUTTON_OK) follows
+        /// Close (BUTTON_CLOSE).
+        /// </summary>
+        void InitControls()
+        {
+            Strings = LanguageManager.LoadStrings("EditEllipsoidActivity");
+
+            BottomBar.AddButton(BottomBarButton.Cancel);
+            if (Mode == EditEllipsoidActivityMode.Edit)
+                BottomBar.AddButton(BottomBarButton.OK);
+            BottomBar.RegisterBarListener(this);
+
+            nameInput = FindViewById<PanelTextInput>(Resource.Id.EditEllipsoid_Name);
+            semiMajorAxisInput = FindViewById<PanelDistanceInput>(Resource.Id.EditEllipsoid_SemiMajorAxis);
+            inverseFlatteningInput = FindViewById<PanelDoubleInput>(Resource.Id.EditEllipsoid_InverseFlattening);
+
+            nameInput.EditComponent.Text = TargetEllipsoid.Name;
+            semiMajorAxisInput.EditComponent.Value = TargetEllipsoid.A;
+            inverseFlatteningInput.EditComponent.Value = TargetEllipsoid.InvF;
+
+            bool editable = Mode == EditEllipsoidActivityMode.Edit;
+            nameInput.EditComponent.Enabled = editable;
+            semiMajorAxisInput.EditComponent.Enabled = editable;
+            inverseFlatteningInput.EditComponent.Enabled = editable;
+        }
+
         bool ValidateInput()
         {
             bool r = true;

@@ -37,8 +37,8 @@ namespace XPAD.CoordSystems
         {
             LocalSystem1PointActivity = activity;
 
-            _NamePointRead = LocalSystem1PointActivity.PointData.PointNumber;
-            _OriginalPoint = LocalSystem1PointActivity.PointData.NewRef;
+            _NamePointRead = LocalSystem1PointActivity.PointData.Address;
+            _OriginalPoint = LocalSystem1PointActivity.PointData.CartesianPosition;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
@@ -59,27 +59,27 @@ namespace XPAD.CoordSystems
             NorthInput = view.FindViewById<PanelDistanceInput>(Resource.Id.PanelDistanceInput_localSystemycoord);
             ElevationInput = view.FindViewById<PanelDistanceInput>(Resource.Id.PanelDistanceInput_localSystemzcoord);
 
-            EastInput.EditComponent.DistanceType = LocalSystem1PointActivity.SurveyDocument.XPADData.Units.Distance;
-            EastInput.EditComponent.DecDigits = (int)LocalSystem1PointActivity.SurveyDocument.XPADData.Format.DecimalPlaces;
-            NorthInput.EditComponent.DistanceType = LocalSystem1PointActivity.SurveyDocument.XPADData.Units.Distance;
-            NorthInput.EditComponent.DecDigits = (int)LocalSystem1PointActivity.SurveyDocument.XPADData.Format.DecimalPlaces;
-            ElevationInput.EditComponent.DistanceType = LocalSystem1PointActivity.SurveyDocument.XPADData.Units.Distance;
+            EastInput.EditComponent.DistanceType = LocalSystem1PointActivity.SurveyDocument.LineStore.Units.Distance;
+            EastInput.EditComponent.DecDigits = (int)LocalSystem1PointActivity.SurveyDocument.LineStore.Precision.CoordDecimals;
+            NorthInput.EditComponent.DistanceType = LocalSystem1PointActivity.SurveyDocument.LineStore.Units.Distance;
+            NorthInput.EditComponent.DecDigits = (int)LocalSystem1PointActivity.SurveyDocument.LineStore.Precision.CoordDecimals;
+            ElevationInput.EditComponent.DistanceType = LocalSystem1PointActivity.SurveyDocument.LineStore.Units.Distance;
             // Elevation uses its own decimal places, separate from the plan coordinates.
-            ElevationInput.EditComponent.DecDigits = (int)LocalSystem1PointActivity.SurveyDocument.XPADData.Format.AltDecimalPlaces;
+            ElevationInput.EditComponent.DecDigits = (int)LocalSystem1PointActivity.SurveyDocument.LineStore.Precision.HeightDecimals;
 
             // Captions follow the project's axis order, so the first field may be captioned North.
             // Values are swapped the same way in FillData, OnPause and the selection handler.
-            if (LocalSystem1PointActivity.SurveyDocument.XPADData.VHCoordSystem.CoordOrderXY)
+            if (LocalSystem1PointActivity.SurveyDocument.LineStore.CoordinateOptions.CoordOrderXY)
             {
-                EastInput.Caption = LocalSystem1PointActivity.SurveyDocument.XPADData.VHCoordSystem.EastName;
-                NorthInput.Caption = LocalSystem1PointActivity.SurveyDocument.XPADData.VHCoordSystem.NorthName;
+                EastInput.Caption = LocalSystem1PointActivity.SurveyDocument.LineStore.CoordinateOptions.EastName;
+                NorthInput.Caption = LocalSystem1PointActivity.SurveyDocument.LineStore.CoordinateOptions.NorthName;
             }
             else
             {
-                EastInput.Caption = LocalSystem1PointActivity.SurveyDocument.XPADData.VHCoordSystem.NorthName;
-                NorthInput.Caption = LocalSystem1PointActivity.SurveyDocument.XPADData.VHCoordSystem.EastName;
+                EastInput.Caption = LocalSystem1PointActivity.SurveyDocument.LineStore.CoordinateOptions.NorthName;
+                NorthInput.Caption = LocalSystem1PointActivity.SurveyDocument.LineStore.CoordinateOptions.EastName;
             }
-            ElevationInput.Caption = LocalSystem1PointActivity.SurveyDocument.XPADData.VHCoordSystem.ElevName;
+            ElevationInput.Caption = LocalSystem1PointActivity.SurveyDocument.LineStore.CoordinateOptions.ElevName;
 
             FillData();
 
@@ -100,7 +100,7 @@ namespace XPAD.CoordSystems
             _NamePointRead = TopoPointInput.EditComponent.Text;
             // The field swap must mirror the one in FillData and OnCreateView. When the order is
             // not XY, the top field holds Y, so it writes back into Y.
-            if (LocalSystem1PointActivity.SurveyDocument.XPADData.VHCoordSystem.CoordOrderXY)
+            if (LocalSystem1PointActivity.SurveyDocument.LineStore.CoordinateOptions.CoordOrderXY)
             {
                 _OriginalPoint.X = EastInput.EditComponent.Value;
                 _OriginalPoint.Y = NorthInput.EditComponent.Value;
@@ -112,7 +112,7 @@ namespace XPAD.CoordSystems
             }
             // Whether Z counts as valid comes from the activity's point data, not from the
             // elevation field, so an empty elevation field does not clear the flag.
-            _OriginalPoint.Z.IsValue = LocalSystem1PointActivity.PointData.OriginalHasElevData;
+            _OriginalPoint.Z.IsValue = LocalSystem1PointActivity.PointData.CartesianPosition.Z.IsValue;
             _OriginalPoint.Z.Value = ElevationInput.EditComponent.Value;
 
         }
@@ -134,7 +134,7 @@ namespace XPAD.CoordSystems
 
             // Same axis swap as the captions. With the order not XY, the top field, captioned
             // North, shows Y and the second shows X.
-            if (LocalSystem1PointActivity.SurveyDocument.XPADData.VHCoordSystem.CoordOrderXY)
+            if (LocalSystem1PointActivity.SurveyDocument.LineStore.CoordinateOptions.CoordOrderXY)
             {
                 EastInput.EditComponent.Value = _OriginalPoint.X;
                 NorthInput.EditComponent.Value = _OriginalPoint.Y;
@@ -161,7 +161,7 @@ namespace XPAD.CoordSystems
         {
             if (TopoPointInput.PointSelected != null)
             {
-                if (LocalSystem1PointActivity.SurveyDocument.XPADData.VHCoordSystem.CoordOrderXY)
+                if (LocalSystem1PointActivity.SurveyDocument.LineStore.CoordinateOptions.CoordOrderXY)
                 {
                     EastInput.EditComponent.Value = TopoPointInput.PointSelected.PointPosition.X;
                     NorthInput.EditComponent.Value = TopoPointInput.PointSelected.PointPosition.Y;

@@ -1,3 +1,4 @@
+using AppConstants = Surveying;
 using XPAD.Survey;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
@@ -42,8 +43,8 @@ namespace XPAD.CoordSystems
         {
             this.activity = activity;
 
-            _pointID = this.activity.PointData.ID;
-            _gpsPosition = this.activity.PointData.GPSData;
+            _pointID = this.activity.PointData.Name;
+            _gpsPosition = this.activity.PointData.GpsPosition;
         }
         /// <summary>
         /// The captions and the angle and distance formats come from the survey settings. They are

@@ -20,7 +20,7 @@ namespace XPAD.CoordSystems
 	/// of project. </summary>
 	// ------------------------------------------------------------
 	[Activity(Label = "TPSCoeff")]
-	public class TPSCoeffActivity : BaseTabFormActivity, ToolBar.IOnBarListener
+	public partial class TPSCoeffActivity : BaseTabFormActivity, ToolBar.IOnBarListener
 	{
 		/// <summary>
 		/// Page positions used by the pager adapter and by ActionBack/ActionOK to decide whether to

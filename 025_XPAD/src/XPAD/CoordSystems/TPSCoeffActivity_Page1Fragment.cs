@@ -64,10 +64,10 @@ namespace XPAD.CoordSystems
             parent = activity;
             valueChanged = (Common.FALSE != 0);
 
-            m_CorrectCoordinateTPS = parent.Document.TPSGridData.AverageElevation.IsValue;
-            m_AverageElevation = parent.Document.TPSGridData.AverageElevation.Value;
-            m_UseScaleFactor = parent.Document.TPSGridData.ScaleFactor.IsValue;
-            m_ScaleFactor = parent.Document.TPSGridData.ScaleFactor.Value;
+            m_CorrectCoordinateTPS = parent.Document.SurveyConfig.AverageElevation.IsValue;
+            m_AverageElevation = parent.Document.SurveyConfig.AverageElevation.Value;
+            m_UseScaleFactor = parent.Document.SurveyConfig.ScaleFactor.IsValue;
+            m_ScaleFactor = parent.Document.SurveyConfig.ScaleFactor.Value;
         }
 
         //

@@ -40,7 +40,7 @@ namespace XPAD.CoordSystems
         public TPSCoeffActivity_Page2Fragment(TPSCoeffActivity activity)
         {
             this.activity = activity;
-            currentScaleFactor = this.activity.Document.activeProject.ScaleFactor.Value;
+            currentScaleFactor = this.activity.Document.SurveyConfig.ScaleFactor.Value;
         }
 
 
@@ -65,15 +65,15 @@ namespace XPAD.CoordSystems
             TopoPointInput.Caption = this.activity.LocalizedStrings[(int)TPSCoeffActivity.TPSParamIndexes.TopoPoint];
             // Captions follow the project's axis order, so the first field is east when
             // CoordOrderXY is true and north otherwise.
-            if (this.activity.Document.activeProject.CoordSystem.CoordOrderXY)
+            if (this.activity.Document.LineStore.CoordinateOptions.CoordOrderXY)
             {
-                FirstDistanceInput.Caption = this.activity.Document.activeProject.CoordSystem.EastName;
-                SecondDistanceInput.Caption = this.activity.Document.activeProject.CoordSystem.NorthName;
+                FirstDistanceInput.Caption = this.activity.Document.LineStore.CoordinateOptions.EastName;
+                SecondDistanceInput.Caption = this.activity.Document.LineStore.CoordinateOptions.NorthName;
             }
             else
             {
-                FirstDistanceInput.Caption = this.activity.Document.activeProject.CoordSystem.NorthName;
-                SecondDistanceInput.Caption = this.activity.Document.activeProject.CoordSystem.EastName;
+                FirstDistanceInput.Caption = this.activity.Document.LineStore.CoordinateOptions.NorthName;
+                SecondDistanceInput.Caption = this.activity.Document.LineStore.CoordinateOptions.EastName;
             }
             ScaleFactorInput.Caption = this.activity.LocalizedStrings[(int)TPSCoeffActivity.TPSParamIndexes.ScaleFactor];
             // The factor is computed, not typed, so the field is read-only and shows 12 decimals
@@ -81,13 +81,13 @@ namespace XPAD.CoordSystems
             ScaleFactorInput.EditComponent.DecDigits = 12;
             ScaleFactorInput.EditComponent.Enabled = false;
 
-            FirstDistanceInput.EditComponent.DistanceType = this.activity.Document.activeProject.CoordSystem.DistanceType;
-            FirstDistanceInput.EditComponent.DecDigits = (int)this.activity.Document.activeProject.CoordSystem.DigitsStyle.PointSize;
+            FirstDistanceInput.EditComponent.DistanceType = this.activity.Document.LineStore.DistanceUnits2.DistanceType;
+            FirstDistanceInput.EditComponent.DecDigits = (int)this.activity.Document.LineStore.Precision.CoordDecimals;
             // Blank coordinates are refused, so the scale factor is never computed from an empty
             // field.
             FirstDistanceInput.EditComponent.AcceptBlankField = false;
-            SecondDistanceInput.EditComponent.DistanceType = this.activity.Document.activeProject.CoordSystem.DistanceType;
-            SecondDistanceInput.EditComponent.DecDigits = (int)this.activity.Document.activeProject.CoordSystem.DigitsStyle.PointSize;
+            SecondDistanceInput.EditComponent.DistanceType = this.activity.Document.LineStore.DistanceUnits2.DistanceType;
+            SecondDistanceInput.EditComponent.DecDigits = (int)this.activity.Document.LineStore.Precision.CoordDecimals;
             SecondDistanceInput.EditComponent.AcceptBlankField = false;
 
             // Shown before the change handlers are attached, so filling the field here does not
@@ -118,7 +118,7 @@ namespace XPAD.CoordSystems
             // ef is always the east value and nf the north value, whichever field shows which; the
             // fields follow CoordOrderXY, the calculation does not.
             double ef, nf;
-            if (this.activity.Document.activeProject.CoordSystem.CoordOrderXY)
+            if (this.activity.Document.LineStore.CoordinateOptions.CoordOrderXY)
             {
                 ef = FirstDistanceInput.EditComponent.Value;
                 nf = SecondDistanceInput.EditComponent.Value;
@@ -130,7 +130,7 @@ namespace XPAD.CoordSystems
             }
 
             double fatt;
-            bool res = this.activity.Document.activeProject.ProjectDataModel.ProjectCoordSystem2.CalculateScaleFactor2(ef, nf, out fatt);
+            bool res = this.activity.Document.GpsStore.Project.CalculateScaleFactor2(ef, nf, out fatt);
             if (res)
                 ScaleFactorInput.EditComponent.Value = fatt;
             else
@@ -153,7 +153,7 @@ namespace XPAD.CoordSystems
             {
                 // X is treated as east and Y as north; the order here must match the captions set
                 // in OnCreateView and the east/north mapping in StartValues_TextChanged.
-                if (this.activity.Document.activeProject.CoordSystem.CoordOrderXY)
+                if (this.activity.Document.LineStore.CoordinateOptions.CoordOrderXY)
                 {
                     FirstDistanceInput.EditComponent.Value = TopoPointInput.PointSelected.PointPosition.X;
                     SecondDistanceInput.EditComponent.Value = TopoPointInput.PointSelected.PointPosition.Y;

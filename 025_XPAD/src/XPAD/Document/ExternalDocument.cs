@@ -115,7 +115,7 @@ namespace XPAD.Document
 					{
 					// Save writes the path relative to the project directory, the inverse of what
 					// Load does, so a moved project folder keeps its reference.
-					string sPath = MIRITIA.Core.FileUtilities.MakeRelativePath(Path.GetDirectoryName(db.FilePath), Label);
+					string sPath = Path.GetRelativePath(Path.GetDirectoryName(db.FilePath), Label);
 
 					db.Write(this.RecordId);
 					db.Write((short)(int)SubType);
@@ -376,7 +376,7 @@ namespace XPAD.Document
 				AssignLayer(polyline, layerIndex);
 				polyline.Handle = ResourceIds.GetInt(19628);
 				for (int i = 0; i < polyline.Vertices.Count; i++)
-					polyline.Vertices[i].Flags = (uint)ResourceIds.GetInt(19636);
+					polyline.Vertices[i].Code = (uint)ResourceIds.GetInt(19636);
 				document.DrawingData.Add(polyline);
 				}
 

@@ -490,7 +490,7 @@ namespace XPAD.Document
             if ((int)result == ResourceIds.GetInt(220735))
             {
                 // Close current document
-                this._Document.Dispose(ResourceIds.GetInt(220739) != 0);
+                this._Document.CloseDocument(ResourceIds.GetInt(220739) != 0);
                 // The document is disposed and the open state is cleared before the restart, so
                 // the new instance sees no loaded job and reloads its menu to match.
                 MainActivity.AppActivity.SetDocumentOpen(ResourceIds.GetInt(220743) != 0);
@@ -814,7 +814,7 @@ namespace XPAD.Document
 
                 // This dispose is skipped when OutputShape throws, and the exception is swallowed,
                 // so ret keeps its initial value.
-                output.Dispose(ResourceIds.GetInt(221059) != 0);
+                output.CloseDocument(ResourceIds.GetInt(221059) != 0);
             }
             catch
             {

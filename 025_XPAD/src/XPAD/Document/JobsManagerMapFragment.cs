@@ -358,7 +358,7 @@ namespace XPAD.Document
 
         void InfoWindowClickHandler2(object sender, GoogleMap.InfoWindowClickEventArgs e)
 		{
-			selectedMarker = e.P0;
+			selectedMarker = e.Marker;
 			if (selectedMarker != null)
 			{
 				// The title is the JobsList index; values out of range are skipped.
@@ -376,7 +376,7 @@ namespace XPAD.Document
 
         void MarkerClickHandler2(object sender, GoogleMap.MarkerClickEventArgs e)
         {
-            selectedMarker = e.P0;
+            selectedMarker = e.Marker;
             if (clusterizer != null)
             {
                 // A cluster pin lists its jobs instead of opening an info window.

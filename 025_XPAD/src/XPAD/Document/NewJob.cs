@@ -41,7 +41,7 @@ namespace XPAD.Document
 		internal NewJobPhotoFragment PhotoFragment = null;
 		internal NewJobCoordSysFragment CoordSysFragment = null;
 
-		public NewJob() : base(AppBarOptions.LEFT_ICON_BUTTON) { }
+		public NewJob() : base(AppBarOptions.None) { }
 
 		protected override void OnCreate(Bundle bundle)
 		{
@@ -59,9 +59,9 @@ namespace XPAD.Document
 			Indicator = FindViewById<TabPageIndicator>(Resource.Id.indicator);
 			Indicator.SetViewPager(PageControl);
 
-			BottomBar.AddButton(BottomBarButton.Backward);
+			BottomBar.AddButton(BottomBarButton.Back);
 			BottomBar.AddButton(BottomBarButton.Save);
-			BottomBar.AddButton(BottomBarButton.Forward);
+			BottomBar.AddButton(BottomBarButton.Next);
 			BottomBar.RegisterBarListener(this);
 
 			// The last known fix is where a new job is placed unless the user types a position.

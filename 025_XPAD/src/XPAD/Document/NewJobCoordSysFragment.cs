@@ -167,7 +167,7 @@ namespace XPAD.Document
             if (dataFile != null)
             {
                 int iIndex;
-                if (dataFile.HorizontalMode == LocalizationHorizMode.Projection)
+                if (dataFile.HorizontalMode == XPAD.CoordSystems.LocalizationHorizMode.Projection)
                 {
                     if (dataFile.ActiveCoordSystem != null)
                     {

@@ -38,7 +38,7 @@ namespace XPAD.Document
 		internal Android.Locations.Location lastLocation = null;
 		internal string[] Labels = null;
 
-		public NewSite() : base(AppBarOptions.LEFT_ICON_BUTTON) { }
+		public NewSite() : base(AppBarOptions.None) { }
 
 		protected override void OnCreate(Bundle bundle)
 		{
@@ -56,9 +56,9 @@ namespace XPAD.Document
 
 			#region ToolBar
 
-			BottomBar.AddButton(BottomBarButton.Backward);
+			BottomBar.AddButton(BottomBarButton.Back);
 			BottomBar.AddButton(BottomBarButton.Save);
-			BottomBar.AddButton(BottomBarButton.Forward);
+			BottomBar.AddButton(BottomBarButton.Next);
 
 			#endregion
 
@@ -171,15 +171,15 @@ namespace XPAD.Document
 					return;
 				}
 
-				AcceptSiteName(Messages.DialogButton.POSITIVE);
+				AcceptSiteName(Messages.DialogButton.Ok);
 			}
 		}
 
 		public void AcceptSitePosition(Messages.DialogButton button)
 		{
-			if (button == Messages.DialogButton.POSITIVE)
+			if (button == Messages.DialogButton.Ok)
 			{
-				AcceptSiteName(Messages.DialogButton.POSITIVE);
+				AcceptSiteName(Messages.DialogButton.Ok);
 				return;
 			}
 
@@ -190,7 +190,7 @@ namespace XPAD.Document
 		{
 			if (DataFragment != null)
 			{
-				if (button == Messages.DialogButton.POSITIVE)
+				if (button == Messages.DialogButton.Ok)
 				{
 					string siteName = DataFragment.SiteName;
 					string address1 = "";

@@ -343,7 +343,7 @@ namespace XPAD.Document
 
         private void OnInfoWindowClickEvent(object sender, GoogleMap.InfoWindowClickEventArgs e)
         {
-            prevClickedMaker = e.P0;
+            prevClickedMaker = e.Marker;
 
             if (prevClickedMaker != null)
             {
@@ -368,7 +368,7 @@ namespace XPAD.Document
         /// </summary>
         private void OnMarkerClickEvent(object sender, GoogleMap.MarkerClickEventArgs e)
         {
-            prevClickedMaker = e.P0;
+            prevClickedMaker = e.Marker;
 
             if (clustering != null)
             {

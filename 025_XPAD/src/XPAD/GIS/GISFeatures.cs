@@ -11,7 +11,7 @@ namespace XPAD.GIS {
    /// <summary>
    /// Contiene l'elenco delle features di un progetto e i codici a loro associati
    /// </summary>
-   public class GISFeatures {
+   public partial class GISFeatures {
       /// <summary>
       /// Lunghezza massima del file XML che contiene le features
       /// </summary>

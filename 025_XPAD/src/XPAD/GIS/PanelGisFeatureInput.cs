@@ -49,7 +49,7 @@ namespace XPAD.GIS
             m_onSelectedFeature = null;
 
             //Start Edit Input
-            m_EditInput = (IEditComponent)new TextEditButton(context);
+            m_EditInput = new TextEditButton(context);
             ((TextEditButton)m_EditInput).Tag = "StationInput";
             ((TextEditButton)m_EditInput).OnEditButtonClick += new EventHandler(this.OnEditSelectedButtonClick);
             ((TextEditButton)m_EditInput).AfterTextChanged += new EventHandler<AfterTextChangedEventArgs>(this.OnTextValueChanged);
@@ -59,7 +59,7 @@ namespace XPAD.GIS
         private void OnEditSelectedButtonClick(object sender, EventArgs e)
         {
             // Without an open drawing the button does nothing.
-            if (GIS.CurrentDrawing != null)
+            if (MainActivity.AppActivity.Document != null)
             {
                 var baseActivity = MainActivity.AppActivity;
                 // The callback is registered before the activity starts so the result can reach
@@ -67,7 +67,7 @@ namespace XPAD.GIS
                 baseActivity.SetSelectFeatureCompleteProc(new SelectCompleteProc(SelectFeatureCompleteProc));
                 var intent = new Intent(m_context, typeof(dlgGISFeatures));
                 intent.PutExtra("IsGISSelectMode", (short)1);
-                ((BaseActivity)m_context).StartActivityForResult(intent, MainActivity.RESULT_EXTSURVEYCODE);
+                ((BaseActivity)m_context).StartActivityForResult(intent, BaseActivity.RC_TABLE_SELECTFEATURE);
             }
         }
 

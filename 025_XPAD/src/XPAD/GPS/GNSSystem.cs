@@ -11,3 +11,12 @@ namespace XPAD.GPS
         GNSS_SYSTEM_GNSS,
     }
 }
+
+namespace XPAD.GPS
+{
+    /// <summary>Texts of the GPS quality page that are no label: what stands for Galileo until a sample counts it.</summary>
+    internal static class GnssSystems
+    {
+        public const string GNSS_SYSTEM_GALILEO_UNAVAILABLE = "-";
+    }
+}

@@ -66,8 +66,8 @@ namespace XPAD.GPS
         void UpdateBase()
         {
             mBaseNameTextView.Text = mGpsData.BaseName;
-            mBaseLatTextView.Text = Maths.LatLongToString(mGpsData.BasePosition.Latitude, AppState.LineStore.DistanceUnits2.CoordinateSystem, (int)AppState.LineStore.Precision.LatLongFormat, true, true);
-            mBaseLonTextView.Text = Maths.LatLongToString(mGpsData.BasePosition.Longitude, AppState.LineStore.DistanceUnits2.CoordinateSystem, (int)AppState.LineStore.Precision.LatLongFormat, false, true);
+            mBaseLatTextView.Text = Maths.LatLongToString(mGpsData.BasePosition.Latitude, AppState.LineStore.DistanceUnits2.VerticalAngleType, (int)AppState.LineStore.Precision.M33, true, true);
+            mBaseLonTextView.Text = Maths.LatLongToString(mGpsData.BasePosition.Longitude, AppState.LineStore.DistanceUnits2.VerticalAngleType, (int)AppState.LineStore.Precision.M33, false, true);
             mBaseHeightTextView.Text = AppState.LineStore.FormatHeight(mGpsData.BasePosition.Height);
             double x, y, xb, yb;
             if (mGpsData.BasePosition.ValidPosition())

@@ -161,13 +161,13 @@ namespace XPAD.GPS
                 // layout's own text.
                 if (ActualGPSData.HRMS != mLastHRMS)
                 {
-                    mTxtHRMS.Text = mLocalizedStrings[0] + " " + MainActivity.AppActivity.Document.DocumentSettings.ConvertToCurrentDistanceUMRounded(ActualGPSData.HRMS);
+                    mTxtHRMS.Text = mLocalizedStrings[0] + " " + MainActivity.AppActivity.Document.DocumentSettings.FormatDistance(ActualGPSData.HRMS);
                     mLastHRMS = ActualGPSData.HRMS;
                 }
 
                 if (ActualGPSData.VRMS != mLastVRMS)
                 {
-                    mTxtVRMS.Text = mLocalizedStrings[1] + " " + MainActivity.AppActivity.Document.DocumentSettings.ConvertToCurrentDistanceUMRounded(ActualGPSData.VRMS);
+                    mTxtVRMS.Text = mLocalizedStrings[1] + " " + MainActivity.AppActivity.Document.DocumentSettings.FormatDistance(ActualGPSData.VRMS);
                     mLastVRMS = ActualGPSData.VRMS;
                 }
 

@@ -70,15 +70,15 @@ namespace XPAD.GPS
                     MIRITIA.Core.XYZPoint enzPos;
                     if (gpsData.GetENZPosition(out enzPos))
                     {
-                        textCoords.Text = MainActivity.AppActivity.Document.DocumentSettings.CreateStringPoint(enzPos);
+                        textCoords.Text = MainActivity.AppActivity.Document.DocumentSettings.FormatCoordinates(enzPos);
                         return;
                     }
                 }
                 if (gpsData.GetPosition(out latLonH))
                 {
-                    textCoords.Text = MainActivity.AppActivity.Document.DocumentSettings.LatLonToChar(latLonH.Latitude, false) + "  " +
-                                      MainActivity.AppActivity.Document.DocumentSettings.LatLonToChar(latLonH.Longitude, true) + "  " +
-                                      MainActivity.AppActivity.Document.DocumentSettings.HeightToChar(latLonH.Height);
+                    textCoords.Text = MainActivity.AppActivity.Document.DocumentSettings.FormatLatLong(latLonH.Latitude, false) + "  " +
+                                      MainActivity.AppActivity.Document.DocumentSettings.FormatLatLong(latLonH.Longitude, true) + "  " +
+                                      MainActivity.AppActivity.Document.DocumentSettings.FormatHeight(latLonH.Height);
                 }
                 else
                 {
@@ -95,13 +95,13 @@ namespace XPAD.GPS
         {
             if (showLatLong || !bCoords)
             {
-                textCoords.Text = MainActivity.AppActivity.Document.DocumentSettings.LatLonToChar(posGPS.Latitude, false) + "  " +
-                                  MainActivity.AppActivity.Document.DocumentSettings.LatLonToChar(posGPS.Longitude, true) + "  " +
-                                  MainActivity.AppActivity.Document.DocumentSettings.HeightToChar(posGPS.Height);
+                textCoords.Text = MainActivity.AppActivity.Document.DocumentSettings.FormatLatLong(posGPS.Latitude, false) + "  " +
+                                  MainActivity.AppActivity.Document.DocumentSettings.FormatLatLong(posGPS.Longitude, true) + "  " +
+                                  MainActivity.AppActivity.Document.DocumentSettings.FormatHeight(posGPS.Height);
             }
             else
             {
-                textCoords.Text = MainActivity.AppActivity.Document.DocumentSettings.CreateStringPoint(posXYZ);
+                textCoords.Text = MainActivity.AppActivity.Document.DocumentSettings.FormatCoordinates(posXYZ);
             }
         }
 

@@ -241,11 +241,11 @@ namespace XPAD.GPS
 
             // Only a fixed solution gets the OK icon. Float has its own icon, and every other
             // quality shows the bad icon.
-            if (GpsData.Quality == FixQuality.QUAL_FIXED)
+            if (GpsData.Quality == GPSFixQuality.fqRTKFixed)
             {
                 lbQuality.SetCompoundDrawablesWithIntrinsicBounds(Resource.Drawable.Icon_point_quality_Ok, 0, 0, 0);
             }
-            else if (GpsData.Quality == FixQuality.QUAL_FLOAT)
+            else if (GpsData.Quality == GPSFixQuality.fqRTKFloat)
             {
                 lbQuality.SetCompoundDrawablesWithIntrinsicBounds(Resource.Drawable.Icon_point_quality_floating, 0, 0, 0);
             }
@@ -257,11 +257,11 @@ namespace XPAD.GPS
             
             // Horizontal and vertical precision use the same distance units but separate digit
             // settings.
-            lbHrms.Text = Maths.DistanceToString(GpsData.HRMS, ColumnLabels.AppContext.AppSettings.UtilsSettings.DistanceUnits,
-                (int)ColumnLabels.AppContext.AppSettings.DistanceUnitsDigits.DistanceUnits,
+            lbHrms.Text = Maths.DistanceToString(GpsData.HRMS, ColumnLabels.AppContext.Document.LineStore.Units.Units,
+                (int)ColumnLabels.AppContext.Document.LineStore.Precision.M11,
                 false);
-            lbVrms.Text = Maths.DistanceToString(GpsData.VRMS, ColumnLabels.AppContext.AppSettings.UtilsSettings.DistanceUnits,
-                (int)ColumnLabels.AppContext.AppSettings.DistanceUnitsDigits.VerticalDistanceUnits,
+            lbVrms.Text = Maths.DistanceToString(GpsData.VRMS, ColumnLabels.AppContext.Document.LineStore.Units.Units,
+                (int)ColumnLabels.AppContext.Document.LineStore.Precision.M12,
                 false);
 
             // The label text comes from Labels, indexed by the GNSSystem value cast to int. The
@@ -336,7 +336,7 @@ namespace XPAD.GPS
         
             // Modem signal is only shown for a Prexiso GNSS or Zenith35 series receiver with no
             // external RTK device. This matches the visibility rule in SetFieldVisibility.
-            if(MainActivity.AppActivity.Gps.RTKDevice==RTK_DEVICE.RTK_DEVICE_NONE)
+            if(MainActivity.AppActivity.Gps.RTKDevice==RTKDevice.rtkNone)
             {
                 if (MainActivity.AppActivity.Gps.GPSProfile.IDInstrument == InstrumentsProfiles.ID_GPS_PREXISO_GNSS
                     || InstrumentsProfiles.IsZenith35Series (MainActivity.AppActivity.Gps.GPSProfile.IDInstrument))
@@ -647,7 +647,7 @@ namespace XPAD.GPS
                 return;
             }
 
-            if (MainActivity.AppActivity.Gps.RTKDevice == RTK_DEVICE.RTK_DEVICE_NONE
+            if (MainActivity.AppActivity.Gps.RTKDevice == RTKDevice.rtkNone
                 && (MainActivity.AppActivity.Gps.GPSProfile.IDInstrument == InstrumentsProfiles.ID_GPS_PREXISO_GNSS
                     || InstrumentsProfiles.IsZenith35Series(MainActivity.AppActivity.Gps.GPSProfile.IDInstrument)))
             {
@@ -661,13 +661,13 @@ namespace XPAD.GPS
 
             // The NTRIP server name and mountpoint are only shown when corrections come through
             // the internal or controller RTK device.
-            if (MainActivity.AppActivity.Gps.RTKDevice == RTK_DEVICE.RTK_DEVICE_INTERNAL
-                || MainActivity.AppActivity.Gps.RTKDevice == RTK_DEVICE.RTK_DEVICE_CONTROLLER)
+            if (MainActivity.AppActivity.Gps.RTKDevice == RTKDevice.rtkGPRSInternal
+                || MainActivity.AppActivity.Gps.RTKDevice == RTKDevice.rtkGPRSExternal)
             {
                 rlRTKServer.Visibility = ViewStates.Visible;
                 lbServerName.Text = MainActivity.AppActivity.Gps.GPSProfile.RTKSettings.NTRIPServer.Name;
-                if (MainActivity.AppActivity.Gps.RTKDevice == RTK_DEVICE.RTK_DEVICE_INTERNAL
-                || MainActivity.AppActivity.Gps.RTKDevice == RTK_DEVICE.RTK_DEVICE_CONTROLLER)
+                if (MainActivity.AppActivity.Gps.RTKDevice == RTKDevice.rtkGPRSInternal
+                || MainActivity.AppActivity.Gps.RTKDevice == RTKDevice.rtkGPRSExternal)
                 {
                     rlMountpoint.Visibility = ViewStates.Visible;
                     lbMountPoint.Text = MainActivity.AppActivity.Gps.GPSProfile.RTKSettings.CurrentMountpoint;

@@ -161,7 +161,7 @@ namespace XPAD.ImportExport
 
             BottomBar.AddButton(BottomBarButton.OK);
             BottomBar.AddButton(BottomBarButton.Cancel);
-            BottomBar.AddButton(BottomBarButton.Info);
+            BottomBar.AddButton(BottomBarButton.Help);
 
             BottomBar.RegisterBarListener(this);
 

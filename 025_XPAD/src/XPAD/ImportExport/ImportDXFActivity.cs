@@ -34,6 +34,8 @@ namespace XPAD.ImportExport
         private const short RESULT_CANCEL = 1;
 
         private const int PST_PROGRESS_MESSAGE = 100;
+        // The request code of the block picker (BlocksListActivity).
+        private const int RequestBlocks = 101;
 
         #endregion
 
@@ -56,7 +58,7 @@ namespace XPAD.ImportExport
         private List<string> lBlocks;
 
         public ImportDXFActivity()
-            : base(new AppBarOptions((AppbarButtons.LeftIcon)))
+            : base(AppBarOptions.None)
         {
         }
 
@@ -80,9 +82,9 @@ namespace XPAD.ImportExport
 
             // load bottom bar icons and set onClick events
 
-            this.BottomBar.AddButton(BottomBarButton.ButtonsFactory.CancelButton());
-            this.BottomBar.AddButton(BottomBarButton.ButtonsFactory.OKButton());
-            this.BottomBar.AddButton(BottomBarButton.ButtonsFactory.InfoButton());
+            this.BottomBar.AddButton(BottomBarButton.Cancel);
+            this.BottomBar.AddButton(BottomBarButton.OK);
+            this.BottomBar.AddButton(BottomBarButton.Help);
             this.BottomBar.RegisterBarListener(this);
 
             InfoPathPanel = FindViewById<PanelLabelInput>(Resource.Id.InfoPathPanel);
@@ -133,7 +135,7 @@ namespace XPAD.ImportExport
 
             // The units combo is shown only when the project distance unit is not meters, and the
             // separator under the swap switch appears with it.
-            if (MainActivity.AppActivity.Document.LineStore.UnitSettings.DistanceUnit == DistanceUnits.dunMeters)
+            if (MainActivity.AppActivity.Document.LineStore.UnitSettings.DistanceUnit == DistanceUnits.duMeters)
             {
                 UnitsPanel.Visibility = ViewStates.Gone;
             }
@@ -150,14 +152,14 @@ namespace XPAD.ImportExport
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
-            if (requestCode == (int)MIRITIA.RequestCode.BlockActivity)
+            if (requestCode == RequestBlocks)
             {
                 // If the picker is cancelled, nothing is imported or saved and this screen stays
                 // open for another try.
                 if (resultCode == Result.Ok)
                 {
                     // list blocks for DXF Import
-                    lBlocks = data.GetStringArrayListExtra(P1505.CONST_PARAM).ToList<string>();
+                    lBlocks = data.GetStringArrayListExtra(BlocksListActivity.PARAM_SELECTED_BLOCKSLIST).ToList<string>();
                     ImportProceed();
                 }
             }
@@ -235,13 +237,13 @@ namespace XPAD.ImportExport
             if (CadImportPanel.SwitchComponent.Checked)
             {
                 // Names are sorted alphabetically before they go to the picker, which is opened
-                // with its list-hiding option set.
+                // as a list of blocks.
                 lBlocks = lBlocks.OrderBy(cb => cb).ToList<string>();
 
                 Intent i = new Intent(this, typeof(BlocksListActivity));
-                i.PutStringArrayListExtra(BlocksListActivity.PARAM_BLOCKS, lBlocks);
-                i.PutExtra(BlocksListActivity.PARAM_HIDE_LIST, true);
-                this.StartActivityForResult(i, (int)MIRITIA.RequestCode.BlockActivity);
+                i.PutStringArrayListExtra(BlocksListActivity.PARAM_BLOCKSLIST, lBlocks);
+                i.PutExtra(BlocksListActivity.PARAM_TYPE, (int)BlocksListActivity.ListActivityType.Block);
+                this.StartActivityForResult(i, RequestBlocks);
 
                 return;
             }
@@ -295,7 +297,7 @@ namespace XPAD.ImportExport
             else
                 doc.CadConfig.DXFOptions &= ~TImportExportDXFOptions.eropSwapXY;
 
-            doc.CadConfig.Save(doc.sFileNameCfg);
+            doc.CadConfig.Save(doc.ActiveDocumentFile);
         }
 
         private bool ImportPBFFileProc(ProgressDialogTaskUpdateProgressProc sender, params Java.Lang.String[] param)
@@ -317,7 +319,7 @@ namespace XPAD.ImportExport
                     // picked. Position 0 is res[366] in the list built in OnCreate. In every other
                     // case, including a hidden combo, the project's own distance unit is used.
                     if (UnitsPanel.Visibility == ViewStates.Visible && UnitsPanel.ComboComponent.SelectedItemPosition == 0)
-                        DXFUnits = DistanceUnits.dunMeters;
+                        DXFUnits = DistanceUnits.duMeters;
                     else
                         DXFUnits = MainActivity.AppActivity.Document.LineStore.UnitSettings.DistanceUnit;
 

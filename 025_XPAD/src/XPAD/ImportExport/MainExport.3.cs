@@ -75,9 +75,9 @@ namespace XPAD.ImportExport
           TImportExportASCIIData ExportData = (TImportExportASCIIData)MainActivity.AppActivity.AppSettings.ExportDataType;
           TImpExpASCII TImpExpASCIIInstance = new TImpExpASCII((Android.Content.Context)MainActivity.AppActivity,
                                                                MainActivity.AppDataFolder,
-                                                               Document.LineStore.CoordinateSystem.EastName,
-                                                               Document.LineStore.CoordinateSystem.NorthName,
-                                                               Document.LineStore.CoordinateSystem.ElevName);
+                                                               Document.LineStore.CoordinateOptions.EastName,
+                                                               Document.LineStore.CoordinateOptions.NorthName,
+                                                               Document.LineStore.CoordinateOptions.ElevName);
           // LoadSchemeData must run before any export below, because it fills Separator,
           // SchemeFieldCount and the coordinate positions through ref parameters. Without it the
           // exports would get the initial values, such as Separator '\0' and a field count of 0.
@@ -127,7 +127,7 @@ namespace XPAD.ImportExport
                                                    new TExternal_ExportPoint(Document.Survey.External_ExportTopoPoint),
                                                    new TExternal_ExportGetMeasBookGPSExtraData(Document.Survey.External_ExportMeasBookGPSExtraData),//pro vypocet MSE
                                                    FileName,
-                                                   Document.LineStore.CoordinateSystem.CoordOrderXY,
+                                                   Document.LineStore.CoordinateOptions.CoordOrderXY,
                                                    Document.LineStore.Options.SwapAxes,
                                                    Document.LineStore.Options.DrawingDecimalPoint,
                                                    Document.LineStore.Options.UseElevation,
@@ -147,7 +147,7 @@ namespace XPAD.ImportExport
                                                    new TExternal_FindPointByID(Document.Survey.External_FindPointByID),
                                                    new TExternal_ExportPoint(Document.Survey.External_ExportTopoPoint),
                                                    FileName,
-                                                   Document.LineStore.CoordinateSystem.CoordOrderXY,
+                                                   Document.LineStore.CoordinateOptions.CoordOrderXY,
                                                    Document.LineStore.Options.SwapAxes,
                                                    Document.LineStore.Options.DrawingDecimalPoint,
                                                    Document.LineStore.Options.UseElevation,
@@ -489,7 +489,7 @@ namespace XPAD.ImportExport
                                                                    new TExternal_PointType(Document.Survey.External_PointType),
                                                                    new TExternal_SurveyDrawingEntitiesCount(Document.Survey.External_SurveyDrawingEntitiesCount),
                                                                    new TExternal_GetSurveyDrawingEntity(Document.Survey.External_GetSurveyDrawingEntity),
-                                                                   Document.LineStore.CoordinateSystem.CoordOrderXY);
+                                                                   Document.LineStore.CoordinateOptions.CoordOrderXY);
           break;
         case 15:
           FileName = Path.ChangeExtension(FileName, StringTable.GetString2(59384));
@@ -520,10 +520,10 @@ namespace XPAD.ImportExport
           // This exporter takes the share-file callback and the report header and logo from the
           // settings, so it can offer the produced file for sharing.
           TRTKPolski RTKPolski = new TRTKPolski(FileName,
-                                                Document.LineStore.CoordinateSystem.CoordOrderXY,
-                                                Document.LineStore.CoordinateSystem.EastName,
-                                                Document.LineStore.CoordinateSystem.NorthName,
-                                                Document.LineStore.CoordinateSystem.ElevName,
+                                                Document.LineStore.CoordinateOptions.CoordOrderXY,
+                                                Document.LineStore.CoordinateOptions.EastName,
+                                                Document.LineStore.CoordinateOptions.NorthName,
+                                                Document.LineStore.CoordinateOptions.ElevName,
                                                 Document.FilePath,
                                                 ShareFileActivity2.ShowShareFile,
                                                 MainActivity.AppActivity.AppSettings.ReportSettings.Header,
@@ -548,10 +548,10 @@ namespace XPAD.ImportExport
           // The SUD exporter gets the same coordinate names, share callback and report settings as
           // case 16, but its constructor does not take a Context.
           TRTKPolskiSUD NewRTKPolskiSUD = new TRTKPolskiSUD(FileName,
-                                                            Document.LineStore.CoordinateSystem.CoordOrderXY,
-                                                            Document.LineStore.CoordinateSystem.EastName,
-                                                            Document.LineStore.CoordinateSystem.NorthName,
-                                                            Document.LineStore.CoordinateSystem.ElevName, 
+                                                            Document.LineStore.CoordinateOptions.CoordOrderXY,
+                                                            Document.LineStore.CoordinateOptions.EastName,
+                                                            Document.LineStore.CoordinateOptions.NorthName,
+                                                            Document.LineStore.CoordinateOptions.ElevName, 
                                                             Document.FilePath,
                                                             ShareFileActivity2.ShowShareFile,
                                                             MainActivity.AppActivity.AppSettings.ReportSettings.Header,   
@@ -567,7 +567,7 @@ namespace XPAD.ImportExport
           // Beyond points and measurement books, this export also pulls localization,
           // coordinate-system and stakeout data through the document's callbacks.
           bool DialogBoxSUDResult = NewRTKPolskiSUD.Export(Path.GetFileNameWithoutExtension(FileName),
-                                                            Document.VolumeStore.CreateDate,
+                                                            Document.VolumeStore.Timestamp,
                                                             Document.VolumeStore.Operator,
                                                             GNSSRedMapIDSUD,
                                                             RedModelIDSUD,
@@ -643,7 +643,7 @@ namespace XPAD.ImportExport
           // exporter can read them while writing.
           AlrinorIDXInstance.m_JobName = Path.GetFileNameWithoutExtension(FileName);
           AlrinorIDXInstance.m_operator = Document.VolumeStore.Operator;
-          AlrinorIDXInstance.m_JobDateCreateion = Document.VolumeStore.CreateDate;
+          AlrinorIDXInstance.m_JobDateCreateion = Document.VolumeStore.Timestamp;
 
           bool exportIDX = AlrinorIDXInstance.Export(new TExternal_MeasBookCount(Document.Survey.External_MeasBookCount),
                                                    new TExternal_MeasBookType(Document.Survey.External_MeasBookType),
@@ -765,7 +765,7 @@ namespace XPAD.ImportExport
 
           bool KofExportResult = ImpExpKOF.Export(new TExternal_PointCount(Document.Survey.External_PointCount),
                                                  new TExternal_ExportPoint(Document.Survey.External_ExportTopoPoint),
-                                                 Document.LineStore.CoordinateSystem.CoordOrderXY,
+                                                 Document.LineStore.CoordinateOptions.CoordOrderXY,
                                                  new TExternal_SurveyDrawingEntitiesCount(Document.Survey.External_SurveyDrawingEntitiesCount),
                                                  new TExternal_GetSurveyDrawingEntity(Document.Survey.External_GetSurveyDrawingEntity),
                                                  new TExternal_PointType(Document.Survey.External_PointType),
@@ -779,7 +779,7 @@ namespace XPAD.ImportExport
 
           Sbg.Export(new TExternal_PointCount(Document.Survey.External_PointCount),
                          new TExternal_ExportPoint(Document.Survey.External_ExportTopoPoint),
-                         Document.LineStore.CoordinateSystem.CoordOrderXY,
+                         Document.LineStore.CoordinateOptions.CoordOrderXY,
                          new TExternal_SurveyDrawingEntitiesCount(Document.Survey.External_SurveyDrawingEntitiesCount),
                          new TExternal_GetSurveyDrawingEntity(Document.Survey.External_GetSurveyDrawingEntity),
                          new TExternal_PointType(Document.Survey.External_PointType),
@@ -794,7 +794,7 @@ namespace XPAD.ImportExport
 
           KLIinstance.Export(new TExternal_PointCount(Document.Survey.External_PointCount),
                              new TExternal_ExportPoint(Document.Survey.External_ExportTopoPoint),
-                             Document.LineStore.CoordinateSystem.CoordOrderXY,
+                             Document.LineStore.CoordinateOptions.CoordOrderXY,
                              new TExternal_SurveyDrawingEntitiesCount(Document.Survey.External_SurveyDrawingEntitiesCount),
                              new TExternal_GetSurveyDrawingEntity(Document.Survey.External_GetSurveyDrawingEntity),
                              new TExternal_PointType(Document.Survey.External_PointType),
@@ -811,7 +811,7 @@ namespace XPAD.ImportExport
           TLSS TLSSInstance = new TLSS((Android.Content.Context)MainActivity.AppActivity, FileName, Path.GetFileNameWithoutExtension(FileName));
 
           TLSSInstance.Export(MainActivity.APP_VERSION,
-                              Document.VolumeStore.CreateDate,
+                              Document.VolumeStore.Timestamp,
                               ResourceIds.GetInt(250749) != 0,
                               Document.LineStore.Options.DrawingDecimalPoint,
                               new TExternal_PointCount(Document.Survey.External_PointCount),

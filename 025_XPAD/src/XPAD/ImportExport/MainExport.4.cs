@@ -177,9 +177,8 @@ namespace XPAD.ImportExport
                 // removal works because a new delegate for the same target and method compares
                 // equal.
                 tGSIImpExpASCII.OnSetProgressBar += new UpdateProgressProc(AUpdateProgress.Invoke);
-                // exportedCount is passed by reference so the exporter can update the shared
-                // counter while it runs.
-                bool ExportASCIIFile = tGSIImpExpASCII.ExportMeasureTPS(document.Survey.External_MeasBookCount, document.Survey.External_MeasBookType, document.Survey.External_ExportMeasBookTPS, document.Survey.External_ExportMeasBookNote, document.Survey.External_FindPointByID, document.Survey.External_ExportTopoPoint, document.Survey.External_SurveyDrawingEntitiesCount, document.Survey.External_GetSurveyDrawingEntity, document.Survey.External_GetLineNumberAndTestIfIsLastPoint, true, true, true, true, StringTable.GetString2(435), (TImportExportASCIIData)ResourceIds.GetInt(250857), document.LineStore.DistanceUnits2.Current, ref exportedCount);
+                // The exporter sets exportedCount to the number of records it wrote.
+                bool ExportASCIIFile = tGSIImpExpASCII.ExportMeasureTPS(document.Survey.External_MeasBookCount, document.Survey.External_MeasBookType, document.Survey.External_ExportMeasBookTPS, document.Survey.External_ExportMeasBookNote, document.Survey.External_FindPointByID, document.Survey.External_ExportTopoPoint, document.Survey.External_SurveyDrawingEntitiesCount, document.Survey.External_GetSurveyDrawingEntity, document.Survey.External_GetLineNumberAndTestIfIsLastPoint, true, true, true, true, StringTable.GetString2(435), (TImportExportASCIIData)ResourceIds.GetInt(250857), document.LineStore.DistanceUnits2.AngleType, out exportedCount);
                 tGSIImpExpASCII.OnSetProgressBar -= new UpdateProgressProc(AUpdateProgress.Invoke);
 
                 return ExportASCIIFile;
@@ -196,7 +195,7 @@ namespace XPAD.ImportExport
             // long toast.
             if (ATaskTerminatedOK)
             {
-                ShowMessage(messages[ResourceIds.GetInt(250865)], (ImportExportType)ResourceIds.GetInt(250869));
+                ShowExportedFiles(messages[ResourceIds.GetInt(250865)], (ImportExportType)ResourceIds.GetInt(250869));
             }
             else
             {
@@ -226,7 +225,7 @@ namespace XPAD.ImportExport
                 tGSIImpExpASCII.OnSetProgressBar += new UpdateProgressProc(AUpdateProgress.Invoke);
                 // All five option flags are true here, unlike the options variant where four of
                 // them come from the caller.
-                bool ExportASCIIFile = tGSIImpExpASCII.ExportPoints(document.Survey.External_PointCount, document.Survey.External_ExportTopoPoint, document.Survey.External_PointType, document.Survey.External_GetLineNumberAndTestIfIsLastPoint, true, true, true, true, true, StringTable.GetString2(435), (TImportExportASCIIData)ResourceIds.GetInt(250929), ref exportedCount);
+                bool ExportASCIIFile = tGSIImpExpASCII.ExportPoints(document.Survey.External_PointCount, document.Survey.External_ExportTopoPoint, document.Survey.External_PointType, document.Survey.External_GetLineNumberAndTestIfIsLastPoint, true, true, true, true, true, StringTable.GetString2(435), (TImportExportASCIIData)ResourceIds.GetInt(250929), out exportedCount);
                 tGSIImpExpASCII.OnSetProgressBar -= new UpdateProgressProc(AUpdateProgress.Invoke);
 
                 return ExportASCIIFile;
@@ -241,7 +240,7 @@ namespace XPAD.ImportExport
         {
             if (ATaskTerminatedOK)
             {
-                ShowMessage(messages[ResourceIds.GetInt(250937)], (ImportExportType)ResourceIds.GetInt(250941));
+                ShowExportedFiles(messages[ResourceIds.GetInt(250937)], (ImportExportType)ResourceIds.GetInt(250941));
             }
             else
             {
@@ -290,7 +289,7 @@ namespace XPAD.ImportExport
                 tGSIImpExpASCII.OnSetProgressBar += new UpdateProgressProc(AUpdateProgress.Invoke);
                 // The first flag stays fixed at true. The remaining four flags and the project
                 // name come from the caller's options.
-                bool ExportASCIIFile = tGSIImpExpASCII.ExportPoints(document.Survey.External_PointCount, document.Survey.External_ExportTopoPoint, document.Survey.External_PointType, document.Survey.External_GetLineNumberAndTestIfIsLastPoint, true, tExportPoints, tExportRemainingPoints, tExportMeasurements, tExportLines, tProjectName, (TImportExportASCIIData)ResourceIds.GetInt(251025), ref exportedCount);
+                bool ExportASCIIFile = tGSIImpExpASCII.ExportPoints(document.Survey.External_PointCount, document.Survey.External_ExportTopoPoint, document.Survey.External_PointType, document.Survey.External_GetLineNumberAndTestIfIsLastPoint, true, tExportPoints, tExportRemainingPoints, tExportMeasurements, tExportLines, tProjectName, (TImportExportASCIIData)ResourceIds.GetInt(251025), out exportedCount);
                 tGSIImpExpASCII.OnSetProgressBar -= new UpdateProgressProc(AUpdateProgress.Invoke);
 
                 return ExportASCIIFile;
@@ -305,7 +304,7 @@ namespace XPAD.ImportExport
         {
             if (ATaskTerminatedOK)
             {
-                ShowMessage(messages[ResourceIds.GetInt(251033)], (ImportExportType)ResourceIds.GetInt(251037));
+                ShowExportedFiles(messages[ResourceIds.GetInt(251033)], (ImportExportType)ResourceIds.GetInt(251037));
             }
             else
             {

@@ -40,10 +40,8 @@ namespace XPAD.ImportExport
                 // The handler is bound to UpdateProgress.Invoke so the exporter's progress reaches
                 // the progress dialog while the work runs in the background.
                 gsi.OnSetProgressBar += UpdateProgress.Invoke;
-                // exportedCount is passed by ref, so the count written into the field just above
-                // is the starting value the exporter works from, and the field holds the
-                // exporter's final count afterwards.
-                bool b = gsi.ExportPoints(new TExternal_PointCount(document.Survey.External_PointCount), new TExternal_ExportPoint(document.Survey.External_ExportRefPoint), new TExternal_PointType(document.Survey.External_PointType), new TExternal_GetLineNumberAndTestIfIsLastPoint(document.Survey.External_GetLineNumberAndTestIfIsLastPoint), ResourceIds.GetInt(251121) != 0, Attribute, MergeAttribute, CodeAsAttribute, AttributeBefore, Separator, (TImportExportASCIIData)ResourceIds.GetInt(251125), ref exportedCount);
+                // The exporter sets exportedCount to the number of points it wrote.
+                bool b = gsi.ExportPoints(new TExternal_PointCount(document.Survey.External_PointCount), new TExternal_ExportPoint(document.Survey.External_ExportRefPoint), new TExternal_PointType(document.Survey.External_PointType), new TExternal_GetLineNumberAndTestIfIsLastPoint(document.Survey.External_GetLineNumberAndTestIfIsLastPoint), ResourceIds.GetInt(251121) != 0, Attribute, MergeAttribute, CodeAsAttribute, AttributeBefore, Separator, (TImportExportASCIIData)ResourceIds.GetInt(251125), out exportedCount);
                 // The handler is removed again after the export returns, so this exporter instance
                 // keeps no reference to the dialog's update callback. If ExportPoints throws, this
                 // line is skipped and the handler stays attached.
@@ -69,7 +67,7 @@ namespace XPAD.ImportExport
         {
             if (p_successfull)
             {
-                OpenExternalProgram(messages[ResourceIds.GetInt(251133)], (ImportExportType)ResourceIds.GetInt(251137));
+                ShowExportedFiles(messages[ResourceIds.GetInt(251133)], (ImportExportType)ResourceIds.GetInt(251137));
             }
             else
             {
@@ -129,9 +127,9 @@ namespace XPAD.ImportExport
 
                 TImpExpGSI gsi = new TImpExpGSI(this, exportPath);
                 gsi.OnSetProgressBar += UpdateProgress.Invoke;
-                // The measurement unit is read from the document at export time, so a change to
-                // the distance units before the export starts is applied to the exported values.
-                bool b = gsi.ExportMeasureTPS(new TExternal_MeasBookCount(document.Survey.External_MeasBookCount), new TExternal_MeasBookType(document.Survey.External_MeasBookType), new TExternal_ExportMeasBookTPS(document.Survey.External_ExportMeasBookTPS), new TExternal_ExportMeasBookNote(document.Survey.External_ExportMeasBookNote), new TExternal_FindPointByID(document.Survey.External_FindPointByID), new TExternal_ExportPoint(document.Survey.External_ExportTopoPoint), new TExternal_SurveyDrawingEntitiesCount(document.Survey.External_SurveyDrawingEntitiesCount), new TExternal_GetSurveyDrawingEntity(document.Survey.External_GetSurveyDrawingEntity), new TExternal_GetLineNumberAndTestIfIsLastPoint(document.Survey.External_GetLineNumberAndTestIfIsLastPoint), Attribute, MergeAttribute, CodeAsAttribute, AttributeBefore, Separator, AsciiData, document.LineStore.DistanceUnits2.Unit, ref exportedCount);
+                // The angle unit is read from the document at export time, so a change to the
+                // angle units before the export starts is applied to the exported values.
+                bool b = gsi.ExportMeasureTPS(new TExternal_MeasBookCount(document.Survey.External_MeasBookCount), new TExternal_MeasBookType(document.Survey.External_MeasBookType), new TExternal_ExportMeasBookTPS(document.Survey.External_ExportMeasBookTPS), new TExternal_ExportMeasBookNote(document.Survey.External_ExportMeasBookNote), new TExternal_FindPointByID(document.Survey.External_FindPointByID), new TExternal_ExportPoint(document.Survey.External_ExportTopoPoint), new TExternal_SurveyDrawingEntitiesCount(document.Survey.External_SurveyDrawingEntitiesCount), new TExternal_GetSurveyDrawingEntity(document.Survey.External_GetSurveyDrawingEntity), new TExternal_GetLineNumberAndTestIfIsLastPoint(document.Survey.External_GetLineNumberAndTestIfIsLastPoint), Attribute, MergeAttribute, CodeAsAttribute, AttributeBefore, Separator, AsciiData, document.LineStore.DistanceUnits2.AngleType, out exportedCount);
                 gsi.OnSetProgressBar -= UpdateProgress.Invoke;
                 return b;
             }
@@ -145,7 +143,7 @@ namespace XPAD.ImportExport
         {
             if (p_successfull)
             {
-                OpenExternalProgram(messages[ResourceIds.GetInt(251229)], (ImportExportType)ResourceIds.GetInt(251233));
+                ShowExportedFiles(messages[ResourceIds.GetInt(251229)], (ImportExportType)ResourceIds.GetInt(251233));
             }
             else
             {
@@ -196,7 +194,7 @@ namespace XPAD.ImportExport
         {
             if (p_successfull)
             {
-                OpenExternalProgram(messages[ResourceIds.GetInt(251277)], (ImportExportType)ResourceIds.GetInt(251281));
+                ShowExportedFiles(messages[ResourceIds.GetInt(251277)], (ImportExportType)ResourceIds.GetInt(251281));
             }
             else
             {
@@ -250,7 +248,7 @@ namespace XPAD.ImportExport
         {
             if (p_successfull)
             {
-                OpenExternalProgram(messages[ResourceIds.GetInt(251325)], (ImportExportType)ResourceIds.GetInt(251329));
+                ShowExportedFiles(messages[ResourceIds.GetInt(251325)], (ImportExportType)ResourceIds.GetInt(251329));
             }
             else
             {

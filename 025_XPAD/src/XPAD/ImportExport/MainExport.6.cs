@@ -77,7 +77,7 @@ namespace XPAD.ImportExport
         private void OnTopkoExportCompleted(bool Success)
         {
             if (Success)
-                CopyFile_ShowDialog();
+                OK();
             else
                 MIRITIA.Core.Toast.MakeText(this, messages[ResourceIds.GetInt(251413)], (ToastLength)ResourceIds.GetInt(251417)).Show();
         }
@@ -144,7 +144,7 @@ namespace XPAD.ImportExport
         private void OnLgeExportCompleted(bool Success)
         {
             if (Success)
-                CopyFile_ShowDialog();
+                OK();
             else
                 MIRITIA.Core.Toast.MakeText(this, messages[ResourceIds.GetInt(251453)], (ToastLength)ResourceIds.GetInt(251457)).Show();
         }
@@ -195,7 +195,7 @@ namespace XPAD.ImportExport
         private void OnMeridianaExportCompleted(bool Success)
         {
             if (Success)
-                CopyFile_ShowDialog();
+                OK();
             else
                 MIRITIA.Core.Toast.MakeText(this, messages[ResourceIds.GetInt(251493)], (ToastLength)ResourceIds.GetInt(251497)).Show();
         }
@@ -248,7 +248,7 @@ namespace XPAD.ImportExport
         private void OnLeonardoExportCompleted(bool Success)
         {
             if (Success)
-                CopyFile_ShowDialog();
+                OK();
             else
                 MIRITIA.Core.Toast.MakeText(this, messages[ResourceIds.GetInt(251533)], (ToastLength)ResourceIds.GetInt(251537)).Show();
         }
@@ -281,21 +281,21 @@ namespace XPAD.ImportExport
                 exportFlags = ResourceIds.GetInt(251561);
                 exportMode = ResourceIds.GetInt(251565);
 
-                // Both names are passed by ref and filled in by TGeoMap.Export.
+                // Both names are filled in by TGeoMap.Export.
                 string FirstFile = "";
                 string SecondFile = "";
 
                 TGeoMap Exporter = new TGeoMap(this, exportPath);
                 Exporter.OnSetProgressBar += new UpdateProgressProc(UpdateProgress.Invoke);
                 // Only the base name of the document is passed, for example "site.xpad" becomes
-                // "site". The current distance units are read from the line store at this moment.
+                // "site". The current angle units are read from the line store at this moment.
                 bool ExportResult = Exporter.Export(System.IO.Path.GetFileNameWithoutExtension(document.FileName),
                                                     new TExternal_MeasBookCount(document.Survey.External_MeasBookCount),
                                                     new TExternal_MeasBookType(document.Survey.External_MeasBookType),
                                                     new TExternal_ExportMeasBookGPS(document.Survey.External_ExportMeasBookGPS),
                                                     new TExternal_ExportMeasBookTPS(document.Survey.External_ExportMeasBookTPS),
-                                                    document.LineStore.DistanceUnits2.Value,
-                                                    ref FirstFile, ref SecondFile);
+                                                    document.LineStore.DistanceUnits2.AngleType,
+                                                    out FirstFile, out SecondFile);
                 Exporter.OnSetProgressBar -= new UpdateProgressProc(UpdateProgress.Invoke);
 
                 // The two output names are stored in exportResults. Index and size come from
@@ -322,7 +322,7 @@ namespace XPAD.ImportExport
         private void OnGeoMapExportCompleted(bool Success)
         {
             if (Success)
-                CopyFile_ShowDialog();
+                OK();
             else
                 MIRITIA.Core.Toast.MakeText(this, messages[ResourceIds.GetInt(251585)], (ToastLength)ResourceIds.GetInt(251589)).Show();
         }
@@ -368,7 +368,7 @@ namespace XPAD.ImportExport
         private void OnRtkLatviaExportCompleted(bool Success)
         {
             if (Success)
-                CopyFile_ShowDialog();
+                OK();
             else
                 MIRITIA.Core.Toast.MakeText(this, messages[ResourceIds.GetInt(251625)], (ToastLength)ResourceIds.GetInt(251629)).Show();
         }

@@ -63,7 +63,7 @@ namespace XPAD.ImportExport
             // Each completion handler picks its own failure message from messages. On success it
             // shows either a summary or the list of written files.
             if (AWasSuccessful == true)
-                ShowExportSummary();
+                OK();
             else
                 Toast.MakeText(this, messages[6], ToastLength.Long).Show();
         }
@@ -140,7 +140,7 @@ namespace XPAD.ImportExport
         private void OnLatviaExportComplete(Boolean AWasSuccessful)
         {
             if (AWasSuccessful == true)
-                ShowExportSummary();
+                OK();
             else
                 Toast.MakeText(this, messages[3], ToastLength.Long).Show();
         }
@@ -157,11 +157,11 @@ namespace XPAD.ImportExport
             Boolean Ret;
             try
             {
-                // The seed-point origin values are truncated to int by the casts.
+                // The exporter takes the job's distance unit and its coordinate and elevation decimals.
                 TMicroStation ExportMicroStation = new TMicroStation(this, Path.GetFileNameWithoutExtension(document.FileName), 
-                    document.LineStore.DistanceUnits2.PointCoordDefinition,
-                    (int)document.LineStore.Precision.SeedPntOriginSourceX,
-                    (int)document.LineStore.Precision.SeedPntOriginSourceY);
+                    document.LineStore.DistanceUnits2.DistanceUnit,
+                    (int)document.LineStore.Precision.CoordDecimals,
+                    (int)document.LineStore.Precision.HeightDecimals);
                 ExportMicroStation.OnSetProgressBar += new UpdateProgressProc(UpdateProgressBarProc);
                 // Builds a second file name by inserting a suffix into exportPath a fixed number
                 // of characters before its end. If that count were 4 and the path ended in a
@@ -263,7 +263,7 @@ namespace XPAD.ImportExport
         private void OnNetCadExportComplete(Boolean AWasSuccessful)
         {
             if (AWasSuccessful == true)
-                ShowExportSummary();
+                OK();
             else
                 Toast.MakeText(this, messages[8], ToastLength.Long).Show();
         }
@@ -313,7 +313,7 @@ namespace XPAD.ImportExport
         private void On3DSystemExportComplete(Boolean AWasSuccessful)
         {
             if (AWasSuccessful == true)
-                ShowExportSummary();
+                OK();
             else
                 Toast.MakeText(this, messages[2], ToastLength.Long).Show();
         }

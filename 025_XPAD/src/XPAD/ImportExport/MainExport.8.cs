@@ -64,7 +64,7 @@ namespace XPAD.ImportExport
                                                      document.External_CalculateLLH,
                                                      document.Survey.External_SurveyDrawingEntitiesCount,
                                                      document.Survey.External_GetSurveyDrawingEntity,
-                                                     bApplyLocalTransf, ref exportedCount);
+                                                     bApplyLocalTransf, out exportedCount);
                 }
                 else
                 {
@@ -76,7 +76,7 @@ namespace XPAD.ImportExport
                                                      document.External_CalculateLLH,
                                                      document.Survey.External_SurveyDrawingEntitiesCount, 
                                                      document.Survey.External_GetSurveyDrawingEntity,
-                                                     bApplyLocalTransf, ref exportedCount);
+                                                     bApplyLocalTransf, out exportedCount);
                 }
 
                 // Unsubscribing after the export keeps a later run from pushing progress into a
@@ -103,7 +103,7 @@ namespace XPAD.ImportExport
                 // ESRI success hands on a name made from the document file name without extension
                 // plus a fixed suffix. For a document at ".../Job1.xyz" the base is "Job1". This
                 // uses MainActivity.AppActivity.Document, not the local document field.
-                Export(System.IO.Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.Path) + StringTable.GetString2(59525), ResourceIds.GetInt(251981) != 0);
+                OK(System.IO.Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.FilePath) + StringTable.GetString2(59525), ResourceIds.GetInt(251981) != 0);
             }
             else
             {
@@ -135,7 +135,7 @@ namespace XPAD.ImportExport
                 exportMode = ResourceIds.GetInt(252013);
                 // The SDR writer takes the document path as well as the export path, unlike the
                 // ESRI and NIS writers, which take this activity.
-                SokkiaSdr s33 = new SokkiaSdr(exportPath, document.Path);
+                SokkiaSdr s33 = new SokkiaSdr(exportPath, document.FilePath);
                 s33.OnSetProgressBar += updateDelegate.Invoke;
                 bool bExportResult = s33.Export(document.Survey.External_MeasBookCount,
                                     document.Survey.External_MeasBookType,
@@ -156,7 +156,7 @@ namespace XPAD.ImportExport
         {
             if (bResult)
             {
-                Export();
+                OK();
             }
             else
             {
@@ -184,9 +184,9 @@ namespace XPAD.ImportExport
                 TAlrinorIDX alrinorIDX = new TAlrinorIDX(exportPath);
                 // Job name, operator and creation date must be set before Export is called so that
                 // they are available when the IDX file is written.
-                alrinorIDX.m_JobName = System.IO.Path.GetFileNameWithoutExtension(document.Path);
-                alrinorIDX.m_operator = document.VolumeStore.OperatorName;
-                alrinorIDX.m_JobDateCreateion = document.VolumeStore.ActualDate;
+                alrinorIDX.m_JobName = System.IO.Path.GetFileNameWithoutExtension(document.FilePath);
+                alrinorIDX.m_operator = document.VolumeStore.Owner;
+                alrinorIDX.m_JobDateCreateion = document.VolumeStore.Timestamp;
                 alrinorIDX.OnSetProgressBar += updateDelegate.Invoke;
                 bool bExportResult = alrinorIDX.Export(document.Survey.External_MeasBookCount,
                                                     document.Survey.External_MeasBookType,
@@ -208,7 +208,7 @@ namespace XPAD.ImportExport
         {
             if (bResult)
             {
-                Export();
+                OK();
             }
             else
             {
@@ -249,7 +249,7 @@ namespace XPAD.ImportExport
         {
             if (bResult)
             {
-                Export();
+                OK();
             }
             else
             {
@@ -301,9 +301,9 @@ namespace XPAD.ImportExport
                 // drawing entity count, before handing the file on. Whatever count the worker left
                 // is replaced.
                 exportedCount = document.Survey.External_SurveyDrawingEntitiesCount();
-                // The NIS result goes through ExportAs with an explicit title and import/export
-                // type rather than the plain Export() used by the other formats.
-                ExportAs(StringTable.GetString2(59689),
+                // The NIS result goes through ShowExportedFiles with an explicit title and import/export
+                // type rather than the plain OK() used by the other formats.
+                ShowExportedFiles(StringTable.GetString2(59689),
                     (ImportExportType)ResourceIds.GetInt(252113));
             }
             else
@@ -349,7 +349,7 @@ namespace XPAD.ImportExport
         {
             if (bResult)
             {
-                Export();
+                OK();
             }
             else
             {

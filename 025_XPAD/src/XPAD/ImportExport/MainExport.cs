@@ -273,7 +273,7 @@ namespace XPAD.ImportExport
 
 			if (showSeperator)
 			{
-				var separator = new Separator(this, Separator.SeparatorOriantation.Horizontal, Resource.Dimension.underline_thick, Resources.GetColor(Resource.Color.theme_purple), 6);
+				var separator = new Separator(this, Separator.SeparatorOriantation.orizontal, Resource.Dimension.underline_thick, Resources.GetColor(Resource.Color.theme_purple), 6);
 				// The separator carries a string tag, so code that reads menu tags as format
 				// numbers must skip these views.
 				separator.Tag = "esparador";

@@ -286,9 +286,9 @@ namespace XPAD.ImportExport
 			AppBar.Title = rsrcStringsArray[0];
 			
 			//- Init. The Tool Bottom -			
-			BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Close);
+			BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Cancel);
 			BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Help);
-			BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Info);
+			BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Help);
 			BottomBar.RegisterBarListener(this);
 			
 			panelAppActivityName = FindViewById<PanelLabelInput>(Resource.Id.panelAppActivityName);
@@ -410,7 +410,7 @@ namespace XPAD.ImportExport
 			{
 				Separator liItem = 
 					new Separator(this, 
-						Separator.SeparatorOriantation.Horizontal, 
+						Separator.SeparatorOriantation.orizontal, 
 						ViewGroup.LayoutParams.MatchParent, 
 						Resources.GetColor(Android.Resource.Color.DarkerGray),
 						1);

@@ -142,7 +142,7 @@ namespace XPAD.ImportExport
                     bool isNewProject = data.GetBooleanExtra(SelectFileProjectActivity.PARAM_FILE_ISNEWPROJECT, false);
                     // The server type is read from a short extra. If the key is missing, it falls
                     // back to Undefined, which suppresses the upload for new projects.
-                    CloudServerType cloudServer = (CloudServerType)data.GetShortExtra(SelectFileProjectActivity.PARAM_FILE_ISIPROJECT, (short)CloudServerType.Undefined);
+                    CloudServerType cloudServer = (CloudServerType)data.GetShortExtra(SelectFileProjectActivity.PARAM_FILE_ISIPROJECT, (short)CloudServerType.None);
                     UploadFile(projectName, isNewProject, cloudServer);
                 }
             }
@@ -169,7 +169,7 @@ namespace XPAD.ImportExport
             itemDirect.SetPadding(Resources.GetDimensionPixelSize(Resource.Dimension.padding_border_width), 0, Resources.GetDimensionPixelSize(Resource.Dimension.padding_border_width), 0);
             itemDirect.Click += MenuActivatedItem;
             containerMenuShare.AddView(itemDirect);
-            Separator separator = new Separator(this, Separator.SeparatorOriantation.Horizontal, Resources.GetDimensionPixelSize(Resource.Dimension.imp_separator_height), Resources.GetColor(Resource.Color.imp_Separator_Color), Resources.GetDimensionPixelSize(Resource.Dimension.imp_separator_margin));
+            Separator separator = new Separator(this, Separator.SeparatorOriantation.orizontal, Resources.GetDimensionPixelSize(Resource.Dimension.imp_separator_height), Resources.GetColor(Resource.Color.imp_Separator_Color), Resources.GetDimensionPixelSize(Resource.Dimension.imp_separator_margin));
             separator.Tag = (int)Separator.SeparatorTag.MenuSeparator;
             containerMenuShare.AddView(separator);
 
@@ -192,7 +192,7 @@ namespace XPAD.ImportExport
                 // when another app follows it.
                 if ((i == 0) && (i < (resolveInfoShare.Count - 1)))
                 {
-                    separator = new Separator(this, Separator.SeparatorOriantation.Horizontal, Resources.GetDimensionPixelSize(Resource.Dimension.imp_separator_height), Resources.GetColor(Resource.Color.imp_Separator_Color), Resources.GetDimensionPixelSize(Resource.Dimension.imp_separator_margin));
+                    separator = new Separator(this, Separator.SeparatorOriantation.orizontal, Resources.GetDimensionPixelSize(Resource.Dimension.imp_separator_height), Resources.GetColor(Resource.Color.imp_Separator_Color), Resources.GetDimensionPixelSize(Resource.Dimension.imp_separator_margin));
                     separator.Tag = (int)Separator.SeparatorTag.MenuSeparator;
                     containerMenuShare.AddView(separator);
                 }
@@ -229,7 +229,7 @@ namespace XPAD.ImportExport
                     // but not after the last one.
                     if ((i >= 0) && (i < (resolveInfoOpen.Count - 1)))
                     {
-                        Separator separator = new Separator(this, Separator.SeparatorOriantation.Horizontal, Resources.GetDimensionPixelSize(Resource.Dimension.imp_separator_height), Resources.GetColor(Resource.Color.imp_Separator_Color), Resources.GetDimensionPixelSize(Resource.Dimension.imp_separator_margin));
+                        Separator separator = new Separator(this, Separator.SeparatorOriantation.orizontal, Resources.GetDimensionPixelSize(Resource.Dimension.imp_separator_height), Resources.GetColor(Resource.Color.imp_Separator_Color), Resources.GetDimensionPixelSize(Resource.Dimension.imp_separator_margin));
                         separator.Tag = (int)Separator.SeparatorTag.MenuSeparator;
                         containerMenuDwg.AddView(separator);
                     }
@@ -334,7 +334,7 @@ namespace XPAD.ImportExport
                 // the screen stays open.
                 if (isNewFile)
                 {
-                    if (cloudServer != CloudServerType.Undefined)
+                    if (cloudServer != CloudServerType.None)
                         new UploadTask(this, pathOut).Execute(new Java.Lang.String(""));
                 }
                 else

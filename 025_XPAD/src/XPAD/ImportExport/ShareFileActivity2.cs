@@ -180,9 +180,9 @@ namespace XPAD.ImportExport
                     string sFileName = data.GetStringExtra(SaveFileActivity.PARAM_OUT_FILENAME);
                     // The storage type defaults to Internal and the cloud server to MicrosoftLive
                     // when the picker omits those extras.
-                    OpenFileActivity.StorageType storageType = (OpenFileActivity.StorageType)data.GetShortExtra(SaveFileActivity.PARAM_OUT_STORAGE, (short)OpenFileActivity.StorageType.Internal);
+                    OpenFileActivity.StorageType storageType = (OpenFileActivity.StorageType)data.GetShortExtra(SaveFileActivity.PARAM_OUT_STORAGE, (short)OpenFileActivity.StorageType.DeviceStorage);
                     bool bCopy = data.GetBooleanExtra(SaveFileActivity.PARAM_OUT_COPY, false);
-                    CloudServerType cloudServerType = (CloudServerType)data.GetShortExtra(SaveFileActivity.PARAM_OUT_CLOUDSERVER, (short)CloudServerType.MicrosoftLive);
+                    CloudServerType cloudServerType = (CloudServerType)data.GetShortExtra(SaveFileActivity.PARAM_OUT_CLOUDSERVER, (short)CloudServerType.SkyDrive);
 
                     SaveFile(sFileName, bCopy, cloudServerType, storageType);
                 }
@@ -316,7 +316,7 @@ namespace XPAD.ImportExport
                     }
                 }
             }else{
-                CopyFiles(sNameZip, false, OpenFileActivity.StorageType.Internal);
+                CopyFiles(sNameZip, false, OpenFileActivity.StorageType.DeviceStorage);
             }
 
             if (!saveToDocument)
@@ -379,7 +379,7 @@ namespace XPAD.ImportExport
         {
             string sDestFile = Path.Combine(Path.GetDirectoryName(MainActivity.AppActivity.Document.DocumentPath), Path.ChangeExtension(txtTitle.EditComponent.Text, m_sExtension));
 
-            CopyFiles(sDestFile, false, OpenFileActivity.StorageType.Internal);
+            CopyFiles(sDestFile, false, OpenFileActivity.StorageType.DeviceStorage);
 
             if (m_sResultFiles.Count() > 0)
             {
@@ -714,13 +714,13 @@ namespace XPAD.ImportExport
                 CloudServerType cloudService = CloudService.GetCloudServerType(MainActivity.AppActivity.XLiveManager.Settings.CloudServer);
                 if (!CloudService.IsLogged || CloudService.Server != cloudService)
                 {
-                    if (cloudService == CloudServerType.GoogleDrive)
+                    if (cloudService == CloudServerType.GDrive)
                     {
-                        CloudService.InitCloudService(CloudServerType.GoogleDrive, this, CommandLineInvoker.CloudClientId, null);
+                        CloudService.InitCloudService(CloudServerType.GDrive, this, CommandLineInvoker.CloudClientId, null);
                     }
-                    else if (cloudService == CloudServerType.MicrosoftLive)
+                    else if (cloudService == CloudServerType.SkyDrive)
                     {
-                        CloudService.InitCloudService(CloudServerType.MicrosoftLive, this, CommandLineInvoker.CloudClientId, null);
+                        CloudService.InitCloudService(CloudServerType.SkyDrive, this, CommandLineInvoker.CloudClientId, null);
                     }
                     else if (cloudService == CloudServerType.DropBox)
                     {

@@ -114,9 +114,9 @@ namespace XPAD.ImportExport
             AppBar.Title = fLocStr[0];
             
             
-            BottomBar.AddButton(BottomBarButton.IMAGE_NAVBAR_CANCEL);
-            BottomBar.AddButton(BottomBarButton.IMAGE_NAVBAR_ACCEPT);
-            BottomBar.AddButton(BottomBarButton.IMAGE_NAVBAR_INFO);
+            BottomBar.AddButton(BottomBarButton.Cancel);
+            BottomBar.AddButton(BottomBarButton.OK);
+            BottomBar.AddButton(BottomBarButton.Help);
             
             BottomBar.RegisterBarListener(this);
             

@@ -62,22 +62,22 @@ namespace XPAD.Instruments
                             foreach (Mountpoint mp in lst)
                             {
                                 n = doc.CreateElement(Common.NTRIPMOUNTPOINTSXMLFILE_MOUNTPOINT);
-                                attrib = doc.CreateAttribute("Name");
+                                attrib = doc.CreateAttribute("name");
                                 attrib.Value = mp.Name;
                                 n.Attributes.Append(attrib);
 
-                                attrib = doc.CreateAttribute("Format");
+                                attrib = doc.CreateAttribute("format");
                                 attrib.Value = mp.DataFormat;
                                 n.Attributes.Append(attrib);
 
-                                attrib = doc.CreateAttribute("Navigation");
+                                attrib = doc.CreateAttribute("navSystem");
                                 attrib.Value = mp.NavSystem;
                                 n.Attributes.Append(attrib);
 
-                                attrib = doc.CreateAttribute("Carrier");
+                                attrib = doc.CreateAttribute("carrier");
                                 attrib.Value = mp.Carrier;
                                 n.Attributes.Append(attrib);
-                                attrib = doc.CreateAttribute("Solution");
+                                attrib = doc.CreateAttribute("solution");
                                 attrib.Value = mp.Solution;
                                 n.Attributes.Append(attrib);
 

@@ -224,7 +224,7 @@ namespace XPAD.MAP
                     holder.mapIcon.SetImageResource(XPAD.RESOURCE.ICON_MAPS);
                     holder.nameText.Text = map.Name.ToString();
 
-                    if (map.SourceProvider != TOsmMapSourceProvider.NoProvider)
+                    if (map.SourceProvider != TOsmMapSourceProvider.None)
                         holder.providerText.Text = map.SourceProvider.ToString();
                     else
                         holder.providerText.Text = "Aguas subterránes";

@@ -10,7 +10,7 @@ namespace XPAD.MAP
     /// <summary>
     /// Gestisce tutti i dati relativi alla configurazione WMS
     /// </summary>
-    public class TMapsManager
+    public partial class TMapsManager
     {
         public long iRecPos;
 

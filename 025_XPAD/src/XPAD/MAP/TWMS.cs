@@ -4,7 +4,7 @@ using Surveying;
 
 namespace XPAD.MAP
 {
-	public class TWMS : TWMSMap_Server
+	public partial class TWMS : TWMSMap_Server
 	{
 		public long iRecPos;
 		public int ID;

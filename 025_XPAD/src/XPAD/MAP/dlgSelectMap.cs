@@ -113,7 +113,7 @@ namespace XPAD.MAP
                 if ((doc != null) && ((bMapWMSOnlChanged) || (bMapSetted)))
                 {
                     bPermitChange = true;
-                    map.LoadWMSLayer(doc._Maps.WMSOnlineList.ToList(), false, false);
+                    map.LoadWMSLayer(doc._Maps.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>(), false, false);
                 }
             }
             else
@@ -130,7 +130,7 @@ namespace XPAD.MAP
                     if ((bMapWMSOnlChanged) || (bMapSetted))
                     {
                         bPermitChange = true;
-                        map.LoadWMSLayer(doc._Maps.WMSOfflineList.ToList(), true, false);
+                        map.LoadWMSLayer(doc._Maps.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>(), true, false);
                     }
                 }
             }
@@ -142,7 +142,7 @@ namespace XPAD.MAP
                 doc._Maps.OnlineMode = bMapMode;
                 doc._Maps.MapOnline = mapOnline;
                 doc._Maps.MapOnffline = mapOffline;
-                doc._Maps.Save(doc.FileName);
+                doc._Maps.Save(doc.Database);
             }
 
         }

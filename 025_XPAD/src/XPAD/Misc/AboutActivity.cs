@@ -93,11 +93,11 @@ namespace XPAD.Misc
 
             InitPageViews();
 
-            BottomBar.AddButton(BottomBarButton.Exit, BUTTON_EXIT);
-            BottomBar.AddButton(BottomBarButton.License, BUTTON_LICENSE);
+            BottomBar.AddButton(BottomBarButton.Back, BUTTON_EXIT);
+            BottomBar.AddButton(BottomBarButton.None, BUTTON_LICENSE);
             // Two buttons carry BUTTON_UPDATE's text; only the one added with id BUTTON_UPDATE is
             // reached by the visibility calls below, and it starts hidden.
-            BottomBar.AddButton(BottomBarButton.Update, LocalStrings[BUTTON_UPDATE], Resource.Drawable.download_exclamation);
+            BottomBar.AddButton(BottomBarButton.Download, LocalStrings[BUTTON_UPDATE], Resource.Drawable.download_exclamation);
             BottomBar.AddButtonWithImage(BUTTON_UPDATE, LocalStrings[BUTTON_UPDATE], ViewStates.Gone, Resource.Drawable.mystore);
             BottomBar.SetButtonVisibility(BUTTON_UPDATE, ViewStates.Invisible);
             BottomBar.RegisterBarListener(this);

@@ -71,10 +71,10 @@ namespace XPAD.Misc
                 string[] sounds = { "ding.ogg", "shoot.ogg" };
                 Sound.CopyDefaultSoundFiles(sounds);
 
-                updateProgress("25%..");
+                updateProgress(25);
                 MainActivity.AppActivity.CoordSystems.CopyDefaultAsset();
 
-                updateProgress("50%..");
+                updateProgress(50);
                 ISharedPreferences sharedPreferences = ((Context)MainActivity.AppActivity).GetSharedPreferences("Settings", FileCreationMode.Private);
                 ISharedPreferencesEditor sharedPreferencesEditor = sharedPreferences.Edit();
                 // The version is written only after both copies succeed, so an exception before
@@ -82,7 +82,7 @@ namespace XPAD.Misc
                 sharedPreferencesEditor.PutString("ReinstallVer", MainActivity.APP_VERSION);
                 sharedPreferencesEditor.Commit();
 
-                updateProgress("75%..");
+                updateProgress(75);
                 return true;
             }
             catch

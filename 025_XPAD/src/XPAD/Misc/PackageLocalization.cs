@@ -92,7 +92,7 @@ namespace XPAD.Misc
         public static void InstallPackageLocalization(Context context, string filePackage, DeletePackageLocalization deleteProc)
         {
            
-            strList = XPAD.Language.XPADStrings.LoadStrings("PackageLocalizationOptions");
+            strList = MIRITIA.LanguageManager.LoadStrings("PackageLocalizationOptions");
             PackageLocalization.packageFile = filePackage;
             PackageLocalization.deleteProc = deleteProc;
 

@@ -254,9 +254,9 @@ namespace XPAD.Monitor
 
             AppBar.Title = CellLabels[0];
 
-            BottomBar.AddButton(new BottomBarButton(Resource.Mipmap.BackIcon, "Back"));
-            BottomBar.AddButton(new BottomBarButton(Resource.Mipmap.HelpIconBottom, "Help"));
-            BottomBar.AddButton(new BottomBarButton(Resource.Mipmap.ExitIconBottom, "Exit"));
+            BottomBar.AddButtonWithImage(Resource.Mipmap.BackIcon, "Back");
+            BottomBar.AddButtonWithImage(Resource.Mipmap.HelpIconBottom, "Help");
+            BottomBar.AddButtonWithImage(Resource.Mipmap.ExitIconBottom, "Exit");
 
             BottomBar.RegisterBarListener(this);
 
@@ -581,11 +581,11 @@ namespace XPAD.Monitor
                 {
                     if (m_bMonitorGPS)
                     {
-                        MainActivity.AppActivity.MonitorGPS.AddReportMessage(MIRITIA.Monitor.ReportLogType.LOG_INFO, "End");
+                        MainActivity.AppActivity.MonitorGPS.AddReportMessage(MIRITIA.Monitor.ReportLogType.Information, "End");
                     }
                     else
                     {
-                        MainActivity.AppActivity.MonitorTPS.AddReportMessage(MIRITIA.Monitor.ReportLogType.LOG_INFO, "End");
+                        MainActivity.AppActivity.MonitorTPS.AddReportMessage(MIRITIA.Monitor.ReportLogType.Information, "End");
                     }
                 }
             }
@@ -593,11 +593,11 @@ namespace XPAD.Monitor
             {
                 if (m_bMonitorGPS)
                 {
-                    MainActivity.AppActivity.MonitorGPS.AddReportMessage(MIRITIA.Monitor.ReportLogType.LOG_ERROR, e1.Message);
+                    MainActivity.AppActivity.MonitorGPS.AddReportMessage(MIRITIA.Monitor.ReportLogType.Error, e1.Message);
                 }
                 else
                 {
-                    MainActivity.AppActivity.MonitorTPS.AddReportMessage(MIRITIA.Monitor.ReportLogType.LOG_ERROR, e1.Message);
+                    MainActivity.AppActivity.MonitorTPS.AddReportMessage(MIRITIA.Monitor.ReportLogType.Error, e1.Message);
                 }
             }
         }

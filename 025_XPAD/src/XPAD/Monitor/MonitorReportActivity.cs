@@ -137,9 +137,9 @@ namespace XPAD.Monitor
             this._reportLogDataList = new List<ReportLogData>();
 
             this.AppBar.Title = this.CellLabels[0];
-            this.BottomBar.AddButton(new BottomBarButton(Resource.String.closeStr, Resource.Drawable.close));
-            this.BottomBar.AddButton(new BottomBarButton(Resource.String.export, Resource.Drawable.upload));
-            this.BottomBar.AddButton(new BottomBarButton(Resource.String.export_email, Resource.Drawable.email));
+            this.BottomBar.AddButtonWithImage(Resource.Drawable.close, GetString(Resource.String.closeStr));
+            this.BottomBar.AddButtonWithImage(Resource.Drawable.upload, GetString(Resource.String.export));
+            this.BottomBar.AddButtonWithImage(Resource.Drawable.email, GetString(Resource.String.export_email));
             this.BottomBar.RegisterBarListener(this);
 
             this._reportLogListView = FindViewById<ListView>(Resource.Id.report_log_list);
@@ -192,10 +192,10 @@ namespace XPAD.Monitor
 
                                                                             // The type text is compared without case. Any
                                                                             // unrecognised type is shown as Normal.
-                                                                            type = ReportLogType.Normal;
-                                                                            if (values[(short)ReportLogDataTokenPos.Type].ToUpper() == ReportLogType.Normal.ToString().ToUpper())
+                                                                            type = ReportLogType.Information;
+                                                                            if (values[(short)ReportLogDataTokenPos.Type].ToUpper() == ReportLogType.Information.ToString().ToUpper())
                                                                             {
-                                                                                type = ReportLogType.Normal;
+                                                                                type = ReportLogType.Information;
                                                                             }
                                                                             else if (values[(short)ReportLogDataTokenPos.Type].ToUpper() == ReportLogType.Warning.ToString().ToUpper())
                                                                             {
@@ -326,7 +326,7 @@ namespace XPAD.Monitor
                     {
                         // Critical gets the error icon as well. LoadDatas itself only ever
                         // produces Normal, Warning or Error.
-                        if (item.Type == ReportLogType.Error || item.Type == ReportLogType.Critical)
+                        if (item.Type == ReportLogType.Error || item.Type == ReportLogType.Error)
                         {
                             imgVIco.SetImageResource(Resource.Drawable.mini_report_error);
                         }

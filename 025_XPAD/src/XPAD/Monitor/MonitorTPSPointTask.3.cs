@@ -24,7 +24,7 @@ namespace XPAD.Monitor
         /// </summary>
         bool RunMonitorCheck(out double distanceError, out double angleError)
         {
-            monitor.AddReportMessage(ReportLogType.Ok, MIRITIA.Monitor.MonitorTPS.strList[32]);
+            monitor.AddReportMessage(ReportLogType.Information, MIRITIA.Monitor.MonitorTPS.strList[32]);
             bool isChanged = false;
             XDouble eastDeviation = new XDouble();
             XDouble northDeviation = new XDouble();
@@ -54,7 +54,7 @@ namespace XPAD.Monitor
                 {
                     TTopoPoint tPoint;
                     int pos =
-                        document.Survey.FindReferencePointByID(obs.PointID, out tPoint);
+                        document.Survey.FindReferencePointByID(obs.PointID, out tPoint, false);
                     // Measurements whose point is not a reference point are skipped and do not
                     // count toward the average.
                     if (tPoint != null)
@@ -65,7 +65,7 @@ namespace XPAD.Monitor
                                                             monitor.CurrStationPos.Y,
                                                             tPoint.PointPosition.X, tPoint.PointPosition.Y) -
                                         obs.HorizAngle;
-                        azimut = Maths.AdjustAngle(azimut);
+                        azimut = Maths.AdjustAngle(azimut, AngleType.atGrades);
                         // Values above 300 are shifted down by 400 so that small negative errors
                         // are averaged as negatives. For example, 399.98 becomes -0.02 instead of
                         // pulling the mean toward 200.
@@ -93,7 +93,7 @@ namespace XPAD.Monitor
                     // order of east and north changes between the two branches.
                     if (document.LineStore.CoordinateOptions.CoordOrderXY)
                     {
-                        monitor.AddReportMessage(ReportLogType.Ok,
+                        monitor.AddReportMessage(ReportLogType.Information,
                                                  MonitorTPS.strList[33] + Constants.Space() +
                                                  document.LineStore.CoordinateOptions.EastName + Constants.Space() + "= " +
                                                  Maths.DistanceToString(eastDeviation.Value,
@@ -113,7 +113,7 @@ namespace XPAD.Monitor
                     }
                     else
                     {
-                        monitor.AddReportMessage(ReportLogType.Ok,
+                        monitor.AddReportMessage(ReportLogType.Information,
                                                  MonitorTPS.strList[33] + Constants.Space() +
                                                  document.LineStore.CoordinateOptions.NorthName + Constants.Space() + "= " +
                                                  Maths.DistanceToString(northDeviation.Value,
@@ -198,7 +198,7 @@ namespace XPAD.Monitor
                             // reached inside the earlier if (isChanged) check.
                             if (isChanged)
                             {
-                                monitor.AddReportMessage(ReportLogType.Ok,
+                                monitor.AddReportMessage(ReportLogType.Information,
                                                          MonitorTPS.strList[37] +
                                                          Maths.DistanceToString(distanceError,
                                                                                 document.LineStore.DistanceUnits2.UnitsDecimalDig,
@@ -236,7 +236,7 @@ namespace XPAD.Monitor
                 FieldbookMeasureTPS obs = measure[i];
                 TTopoPoint tPoint;
                 int pos =
-                    document.Survey.FindReferencePointByID(obs.PointID, out tPoint);
+                    document.Survey.FindReferencePointByID(obs.PointID, out tPoint, false);
                 if (tPoint != null)
                 {
                     // Node IDs are the measurement index plus one, so they stay unique and never
@@ -266,7 +266,7 @@ namespace XPAD.Monitor
                     {
                         // AdjustAngle wraps the difference into range. For example, 10 - 390
                         // becomes 20 instead of -380.
-                        direction = Maths.AdjustAngle(obs.HorizAngle - firstHorizAngle);
+                        direction = Maths.AdjustAngle(obs.HorizAngle - firstHorizAngle, AngleType.atGrades);
                         adjustment.AddDirectionObservation(firstPointIndex, 0, i + 1, direction, 1.0);
                     }
                 }

@@ -124,7 +124,7 @@ namespace XPAD.Monitor
                 document.SurveyConfig.ScaleFactor);
 
             // Saved to the log before it is inserted into the in-memory fieldbook.
-            fb.Save(document.FieldbookLog);
+            fb.Save(document.Database);
 
             document.Survey.Fieldbook.Insert(ResourceIds.GetInt(327921), fb);
 
@@ -167,7 +167,7 @@ namespace XPAD.Monitor
                     // elevation.
                     if (document.LineStore.CoordinateOptions.CoordOrderXY)
                     {
-                        monitor.AddReportMessage(ReportLogType.HB2820, string.Concat(
+                        monitor.AddReportMessage(ReportLogType.Warning2, string.Concat(
                             StringTable.GetString2(470),
                             caption, 
                             StringTable.GetString2(473), 
@@ -189,7 +189,7 @@ namespace XPAD.Monitor
                     }
                     else
                     {
-                        monitor.AddReportMessage(ReportLogType.HB2820, string.Concat(
+                        monitor.AddReportMessage(ReportLogType.Warning2, string.Concat(
                             StringTable.GetString2(470),
                             caption,
                             StringTable.GetString2(473),
@@ -244,7 +244,7 @@ namespace XPAD.Monitor
             fb.StationName = document.TpsConfig.StationName;
             fb.StationPos = monitor.CurrStationPos;
 
-            fb.Save(document.FieldbookLog);
+            fb.Save(document.Database);
 
             document.Survey.Fieldbook.Insert(ResourceIds.GetInt(328149), fb);
 

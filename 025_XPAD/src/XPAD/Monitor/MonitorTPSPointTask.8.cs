@@ -105,16 +105,16 @@ namespace XPAD.Monitor
                 }
                 if (result)
                 {
-                    monitor.AddReportMessage(ReportLogType.Info, MIRITIA.Monitor.MonitorTPS.strList[379] + StringTable.GetString2(435) + aPoint.PointName);
+                    monitor.AddReportMessage(ReportLogType.Information, MIRITIA.Monitor.MonitorTPS.strList[379] + StringTable.GetString2(435) + aPoint.PointName);
                 }
                 else
                 {
-                    monitor.AddReportMessage(ReportLogType.Alert, StringTable.GetString2(470) + caption + StringTable.GetString2(473) + monitor.CustomMessages.GetMessage(381) + StringTable.GetString2(435) + aPoint.PointName);
+                    monitor.AddReportMessage(ReportLogType.Warning, StringTable.GetString2(470) + caption + StringTable.GetString2(473) + monitor.CustomMessages.GetMessage(381) + StringTable.GetString2(435) + aPoint.PointName);
                 }
             }
             else
             {
-                monitor.AddReportMessage(ReportLogType.Alert, MIRITIA.Monitor.MonitorTPS.strList[381]);
+                monitor.AddReportMessage(ReportLogType.Warning, MIRITIA.Monitor.MonitorTPS.strList[381]);
             }
             return result;
         }
@@ -155,7 +155,7 @@ namespace XPAD.Monitor
             XYZPoint aPoint = previousPoint;
             // In 3D free-station mode the target is first mapped through the inverse model, so the
             // pointing uses the instrument's frame.
-            if (document.TpsConfig.SetupMode == TPSSetupMode.FreeStation3D)
+            if (document.TpsConfig.SetupMode == XPAD.Document.TPSSetupMode.FreeStation3D)
             {
                 PositionEstimator fs3d = new PositionEstimator();
                 fs3d.FreeStation3DParameters(monitor.FreeStation3DInvdelta.X, monitor.FreeStation3DInvdelta.Y, monitor.FreeStation3DInvdelta.Z.Value,
@@ -169,7 +169,7 @@ namespace XPAD.Monitor
             // The station correction angle is subtracted before wrapping, so the azimuth ends up
             // in the 0–360 range.
             Hz = Maths.Versore2Azimut(dx, dy)-monitor.CorrectionAngle;
-            Hz = Maths.AdjustAngle(Hz, AngleType.deg360);
+            Hz = Maths.AdjustAngle(Hz, AngleType.atDegree);
 
             if (monitor.CurrStationPos.Z.IsValue && aPoint.Z.IsValue)
             {
@@ -192,17 +192,17 @@ namespace XPAD.Monitor
         {
             // Absolute angle differences are folded so that, for example, a difference of 350
             // becomes 10 before the lateral offset is computed.
-            double thzg = Maths.AdjustAngle(Math.Abs(currHz - goalHz), AngleType.degNeg180_180);
-            double tvg  = Maths.AdjustAngle(Math.Abs(currV - goalV), AngleType.deg360);
+            double thzg = Maths.AdjustAngle(Math.Abs(currHz - goalHz), AngleType.atDegree);
+            double tvg  = Maths.AdjustAngle(Math.Abs(currV - goalV), AngleType.atDegree);
 
             if (thzg > 180)
             {
-                thzg = Maths.AdjustAngle(Math.Abs(thzg - 360.0), AngleType.deg360);
+                thzg = Maths.AdjustAngle(Math.Abs(thzg - 360.0), AngleType.atDegree);
             }
 
             if (tvg > 180)
             {
-                tvg = Maths.AdjustAngle(Math.Abs(tvg - 360.0), AngleType.deg360);
+                tvg = Maths.AdjustAngle(Math.Abs(tvg - 360.0), AngleType.atDegree);
             }
 
 

@@ -909,20 +909,20 @@ namespace XPAD.Monitor
             if (this.refPoints)
             {
                 this.document.Survey.DatumPoints.Insert(ResourceIds.GetInt(321861), (CadEntity)point);
-                this.document.LineStore.Settings.LastDatumPointName = point.PointName;
-                this.document.LineStore.Settings.LastPointCode = point.PointCode;
+                this.document.LineStore.LastPoint.LastDatumPointName = point.PointName;
+                this.document.LineStore.LastPoint.PointCode = point.PointCode;
             }
             else
             {
                 this.document.Survey.TopoPoints.Insert(ResourceIds.GetInt(321865), (CadEntity)point);
-                this.document.LineStore.Settings.LastPointName = point.PointName;
-                this.document.LineStore.Settings.LastPointCode = point.PointCode;
+                this.document.LineStore.Report.LastPointName = point.PointName;
+                this.document.LineStore.LastPoint.PointCode = point.PointCode;
             }
 
             // The point is inserted into both the survey collection and the displayed list, so
             // this list matches the survey without a reload.
             this.points.Insert(ResourceIds.GetInt(321869), (CadEntity)point);
-            this.document.LineStore.SaveSettings(this.document.Database);
+            this.document.LineStore.WriteTo(this.document.Database);
 
             this.adapter.ClearSelection();
             MIRITIA.Components.UI.Utils.EnsureVisible(this.listView, ResourceIds.GetInt(321873));

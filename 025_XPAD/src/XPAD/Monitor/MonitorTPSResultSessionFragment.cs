@@ -139,7 +139,7 @@ namespace XPAD.Monitor
                     lbName.Text = mGroup.Session;
                     // The session time is converted to the device's local time and shown as a
                     // short date followed by a long time.
-                    lbDate.Text = mGroup.Date.ToLocalTime().DateToStringShort() + " " + mGroup.Date.ToLocalTime().TimeToStringLong();
+                    lbDate.Text = MIRITIA.Core.Common.DateToStringShort(mGroup.Date.ToLocalTime()) + " " + MIRITIA.Core.Common.TimeToStringLong(mGroup.Date.ToLocalTime());
 
                 }
                 catch { }
@@ -249,18 +249,18 @@ namespace XPAD.Monitor
                         // The labels in the first two columns follow the coordinate system's axis
                         // order. With XY order the first column is east; otherwise it is north.
                         // The value block further down must use the same order.
-                        if (fMOnitorResult.Document.fMonitorCoordSys.fMonitorCoordSysItem.CoordOrderXY)
+                        if (fMOnitorResult.Document.LineStore.CoordinateOptions.CoordOrderXY)
                         {
-                            viewHolder.lbDX.Text = "d" + fMOnitorResult.Document.fMonitorCoordSys.fMonitorCoordSysItem.EastName;
-                            viewHolder.lbDY.Text = "d" + fMOnitorResult.Document.fMonitorCoordSys.fMonitorCoordSysItem.NorthName;
+                            viewHolder.lbDX.Text = "d" + fMOnitorResult.Document.LineStore.CoordinateOptions.EastName;
+                            viewHolder.lbDY.Text = "d" + fMOnitorResult.Document.LineStore.CoordinateOptions.NorthName;
                         }
                         else
                         {
-                            viewHolder.lbDX.Text = "d" + fMOnitorResult.Document.fMonitorCoordSys.fMonitorCoordSysItem.NorthName;
-                            viewHolder.lbDY.Text = "d" + fMOnitorResult.Document.fMonitorCoordSys.fMonitorCoordSysItem.EastName;
+                            viewHolder.lbDX.Text = "d" + fMOnitorResult.Document.LineStore.CoordinateOptions.NorthName;
+                            viewHolder.lbDY.Text = "d" + fMOnitorResult.Document.LineStore.CoordinateOptions.EastName;
                         }
 
-                        viewHolder.lbDZ.Text = "d" + fMOnitorResult.Document.fMonitorCoordSys.fMonitorCoordSysItem.ElevName;
+                        viewHolder.lbDZ.Text = "d" + fMOnitorResult.Document.LineStore.CoordinateOptions.ElevName;
 
                         // A point that was not calculated has no differences to show. Every value
                         // shows the "none" label and every icon is blank, including the overall
@@ -279,10 +279,10 @@ namespace XPAD.Monitor
                         else
                         {
 
-                            if (fMOnitorResult.Document.fMonitorCoordSys.fMonitorCoordSysItem.CoordOrderXY)
+                            if (fMOnitorResult.Document.LineStore.CoordinateOptions.CoordOrderXY)
                             {
-                                viewHolder.lbDXValue.Text = fMOnitorResult.Document.fMonitorCoordSys.NumberToCoordString(mChild.DX);
-                                viewHolder.lbDYValue.Text = fMOnitorResult.Document.fMonitorCoordSys.NumberToCoordString(mChild.DY);
+                                viewHolder.lbDXValue.Text = fMOnitorResult.Document.LineStore.FormatDistanceAlt(mChild.DX);
+                                viewHolder.lbDYValue.Text = fMOnitorResult.Document.LineStore.FormatDistanceAlt(mChild.DY);
                                 if (mChild.DXInTolerance)
                                 {
                                     viewHolder.icoStateDX.SetImageResource(Resource.Mipmap.tps_ok_square);
@@ -307,8 +307,8 @@ namespace XPAD.Monitor
                                 // The first column shows DY under the north label and the second
                                 // shows DX under the east label. The tolerance icons follow the
                                 // same swap, so each icon stays beside its own value.
-                                viewHolder.lbDXValue.Text = fMOnitorResult.Document.fMonitorCoordSys.NumberToCoordString(mChild.DY);
-                                viewHolder.lbDYValue.Text = fMOnitorResult.Document.fMonitorCoordSys.NumberToCoordString(mChild.DX);
+                                viewHolder.lbDXValue.Text = fMOnitorResult.Document.LineStore.FormatDistanceAlt(mChild.DY);
+                                viewHolder.lbDYValue.Text = fMOnitorResult.Document.LineStore.FormatDistanceAlt(mChild.DX);
                                 if (mChild.DYInTolerance)
                                 {
                                     viewHolder.icoStateDX.SetImageResource(Resource.Mipmap.tps_ok_square);
@@ -327,7 +327,7 @@ namespace XPAD.Monitor
                                 }
                             }
 
-                            viewHolder.lbDZValue.Text = fMOnitorResult.Document.fMonitorCoordSys.NumberToCoordString(mChild.DZ);
+                            viewHolder.lbDZValue.Text = fMOnitorResult.Document.LineStore.FormatDistanceAlt(mChild.DZ);
                             if (mChild.DZInTolerance)
                             {
                                 viewHolder.icoStateDZ.SetImageResource(Resource.Mipmap.tps_ok_square);

@@ -146,9 +146,9 @@ namespace XPAD.Monitor
             for (int i = XPADDocument.Survey.Fieldbook.Count - 1; i >= 0; i--)
             {
                 fieldBookItem = XPADDocument.Survey.Fieldbook[i];
-                if (fieldBookItem.EntityType() == (int)FIELDBOOK_ITEM_TYPE.fbNote)       
+                if (fieldBookItem is FieldbookNote)       
                 {
-                    if (((FieldbookNote)fieldBookItem).NoteType == WinTypes.monitor_note)
+                    if (((FieldbookNote)fieldBookItem).NoteType == FieldbookNoteType.GeneralNote)
                     {
                         fieldBookNoteFilter.Add(fieldBookItem);
                     }
@@ -245,7 +245,7 @@ namespace XPAD.Monitor
                 for (int i = XPADDocument.Survey.Fieldbook.Count - 1; i >= 0; i--)
                 {
                     item = XPADDocument.Survey.Fieldbook[i];
-                    if (item.EntityType() == (int)FIELDBOOK_ITEM_TYPE.fbMeasureMonitorTPS)        //misura di monitoraggio strutturale
+                    if (item is FieldbookMeasureMonitorTPS)        //misura di monitoraggio strutturale
                     {
                         fieldbookMeasure.Add((FieldbookMeasureMonitorTPS)item);
                     }
@@ -257,7 +257,7 @@ namespace XPAD.Monitor
                 for (int i = 0; i < XPADDocument.Survey.Fieldbook.Count; i++)
                 {
                     item = XPADDocument.Survey.Fieldbook[i];
-                    if (item.EntityType() == (int)FIELDBOOK_ITEM_TYPE.fbMeasureMonitorTPS)        //misura di monitoraggio strutturale
+                    if (item is FieldbookMeasureMonitorTPS)        //misura di monitoraggio strutturale
                     {
                         // When a session is requested, measures with an ID equal to or above it
                         // are taken from the first match onwards.
@@ -800,7 +800,7 @@ namespace XPAD.Monitor
 
                 // The file name is passed by reference because Save can change it; the caller
                 // receives the final name through the out parameter.
-                bOK = report.Save(exportType, ref fileName);      //salvo il report nel file richiesto
+                bOK = report.Save(exportType, out fileName);      //salvo il report nel file richiesto
             }
 
             return bOK;
@@ -1070,7 +1070,7 @@ namespace XPAD.Monitor
 
                 // The result of Save is the method's result; with no session results, false and an
                 // empty file name are returned.
-                bOK = report.Save(exportType, ref fileName);      //salvo il report nel file richiesto
+                bOK = report.Save(exportType, out fileName);      //salvo il report nel file richiesto
             }
 
             return bOK;

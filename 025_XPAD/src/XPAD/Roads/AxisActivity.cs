@@ -506,8 +506,8 @@ namespace XPAD.Roads
 
                                 Intent intentPolylineReference = new Intent(this, typeof(dlgRoadEdge));
                                 // The road edge dialog gets the axis's position in the collection
-                                // under the key _IdPolyline.
-                                intentPolylineReference.PutExtra("_IdPolyline", AxisIndex);
+                                // under its PARAM_ROAD_INDEX key.
+                                intentPolylineReference.PutExtra(dlgRoadEdge.PARAM_ROAD_INDEX, AxisIndex);
                                 StartActivityForResult(intentPolylineReference, RequestCodeRoadEdge);
                                 break;
                         }
@@ -667,8 +667,8 @@ namespace XPAD.Roads
                 case TAG_REFERENCES:
                     Intent intentPlay = new Intent(this, typeof(dlgAxisPlay));
                     // The play dialog also gets the axis's collection position, not an id, under
-                    // the key IDPolyline.
-                    intentPlay.PutExtra("IDPolyline", AxisIndex);
+                    // its PARAM_INDEX_PLAY key.
+                    intentPlay.PutExtra(dlgAxisPlay.PARAM_INDEX_PLAY, AxisIndex);
                     StartActivityForResult(intentPlay, RequestCodePlay);
                     break;
             }

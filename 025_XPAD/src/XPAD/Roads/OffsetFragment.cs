@@ -267,10 +267,10 @@ namespace XPAD.Roads
                 // The section is handed over through m_doc.Data, so it must be assigned before the
                 // activity starts.
                 Intent t = new Intent(Activity, typeof(dlgCrossSection));
-                t.PutExtra(MIRITIALanguageTags.FILENAME, Activity.AxisIndex);
-                t.PutExtra(MIRITIALanguageTags.ENTITYINDEX, survfacepos); // Posició superfície en secció transversal
-                t.PutExtra(MIRITIALanguageTags.ENTITYINDEX2, Activity.SelectedVertexIndex);
-                t.PutExtra(MIRITIALanguageTags.RESULTFROM_FORM, true);
+                t.PutExtra(dlgCrossSection.PARAM_ROAD_INDEX, Activity.AxisIndex);
+                t.PutExtra(dlgCrossSection.PARAM_SURFACE_INDEX, survfacepos); // Posició superfície en secció transversal
+                t.PutExtra(dlgCrossSection.PARAM_VERTEX_INDEX, Activity.SelectedVertexIndex);
+                t.PutExtra(dlgCrossSection.PARAM_BUTTON_OK, true);
 
                 //section base data 
                 Activity.StartActivityForResult(t, StaticValues.REQUEST_ACTIVITY_SHOW_CROSSSECTIONSCREEN);

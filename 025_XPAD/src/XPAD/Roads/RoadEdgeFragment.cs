@@ -221,7 +221,7 @@ namespace XPAD.Roads
         {
             try
             {
-                actionMenu = new MIRITIA.Components.UI.PopupMenu(HostActivity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.TopRightCorner);
+                actionMenu = new MIRITIA.Components.UI.PopupMenu(HostActivity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Top);
 
                 actionMenu.AddPopupItem(new PopupItem(1, HostActivity.strList[(int)strListIndexes.strCmdDel],
                         Resources.GetDrawable(Resource.Drawable.ico_delete)));

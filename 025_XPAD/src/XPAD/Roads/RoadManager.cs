@@ -735,7 +735,7 @@ namespace XPAD.Roads
             try
             {
                 // Set up the popup
-                axisPopupMenu = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.TopRight);
+                axisPopupMenu = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Top);
                 axisPopupMenu.AddPopupItem(new PopupItem(_POPUP_ROAD_EDIT, this.strings[c.STRING_SETTINGS_VIEW_PROFILE], this.Resources.GetDrawable(Resource.Drawable.ic_edit)));
                 axisPopupMenu.AddPopupItem(new PopupItem(_POPUP_ROAD_DELETE, this.strings[c.STRING_ROAD_DELETE_BUTTON], this.Resources.GetDrawable(Resource.Drawable.ic_trash)));
 

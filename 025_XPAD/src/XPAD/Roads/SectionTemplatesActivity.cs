@@ -76,17 +76,17 @@ namespace XPAD.Roads
 
             // Insert Buttons
             BottomBar.AddButton(BottomBarButton.OK, Resource.Drawable.accept);
-            BottomBar.AddButton(BottomBarButton.NEUTRAL, Resource.Drawable.add);
+            BottomBar.AddButton(BottomBarButton.Add, Resource.Drawable.add);
 
             if (isAddEdit)
             {
               // In add/edit mode the second bottom-bar slot returns the highlighted template name.
               // Otherwise the same slot opens the editor for a new template.
-              BottomBar.AddButton(BottomBarButton.USER1, Resource.Drawable.edit);
+              BottomBar.AddButton(BottomBarButton.Edit, Resource.Drawable.edit);
             }
             else
             {
-              BottomBar.AddButton(BottomBarButton.USER1, Resource.Drawable.delete);
+              BottomBar.AddButton(BottomBarButton.Delete, Resource.Drawable.delete);
             }
             
             BottomBar.RegisterBarListener(this);
@@ -101,7 +101,7 @@ namespace XPAD.Roads
                 int i = 0;
                 while (i < adapter.Count)
                 {
-                    adapter.ShowHigh(i, false);
+                    adapter.SetItemChecked(i, false);
                     i += 1;
                 }
 
@@ -193,13 +193,13 @@ namespace XPAD.Roads
                     {
                         if (sectionList[i].Name == TemplateName)
                         {
-                            adapter.ShowHigh(i, true);
+                            adapter.SetItemChecked(i, true);
                         }
                     }
                 }
                 else
                 {
-                    adapter.ShowHigh(0, false);
+                    adapter.SetItemChecked(0, false);
                 }
 
                 xCAD.ZoomAll(true);
@@ -249,7 +249,7 @@ namespace XPAD.Roads
                                 var returnIntent = new A.Content.Intent();
                                 // The active position is used as a list index without a bounds
                                 // check. An empty list or a missing highlight would throw here.
-                                returnIntent.PutExtra(PARAM_TEMPLATE_NAME, sectionList[adapter.GetActiveItemPosition()].Name);
+                                returnIntent.PutExtra(PARAM_TEMPLATE_NAME, sectionList[adapter.GetSelectedPosition()].Name);
 
                                 SetResult(A.App.Result.FirstUser, returnIntent);
                                 Finish();
@@ -285,7 +285,7 @@ namespace XPAD.Roads
                         adapter.NotifyDataSetChanged();
 
                         int last_ID = sectionList.Count - 1;
-                        adapter.ShowHigh(last_ID, true);                        
+                        adapter.SetItemChecked(last_ID, true);                        
                         MIRITIA.Components.UI.Utils.EnsureVisible(this.templateList, last_ID);
                         xCAD.ZoomAll(true);
                     }
@@ -321,7 +321,7 @@ namespace XPAD.Roads
                                 sectionList[position] = newtemplate;
                                 sectionTemplatesManager.SaveTemplate(newtemplate.Name, newtemplate);
 
-                                adapter.ShowHigh(position, true);
+                                adapter.SetItemChecked(position, true);
                                 MIRITIA.Components.UI.Utils.EnsureVisible(this.templateList, position);
 
                                 xCAD.ZoomAll(true);
@@ -353,7 +353,7 @@ namespace XPAD.Roads
                 }
             }
 
-            adapter.ShowHigh(e.Position, true);
+            adapter.SetItemChecked(e.Position, true);
             xCAD.ZoomAll(true);
         }
 
@@ -453,7 +453,7 @@ namespace XPAD.Roads
                         // only row gives -1.
                         if (i == sectionList.Count) i -= 1;
 
-                        adapter.ShowHigh(i, false);
+                        adapter.SetItemChecked(i, false);
                         contextMenu.Tag = i;
                         xCAD.ZoomAll(true);
 
@@ -507,7 +507,7 @@ namespace XPAD.Roads
 
                 SectionTemplate template = null;
 
-                int i = adapter.GetActiveItemPosition();
+                int i = adapter.GetSelectedPosition();
 
                 if (i >= 0)
                 {

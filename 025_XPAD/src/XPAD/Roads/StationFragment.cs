@@ -255,11 +255,11 @@ namespace XPAD.Roads
 					break;
 				case ACTION_STATIONS_LIST:
 					intent = new Intent(Activity, typeof(dlgStationsList));
-					intent.PutExtra (dlgStakeoutAxis.XDLG_PARAM_AXIS, Activity.AxisIndex);
+					intent.PutExtra (dlgStationsList.PARAM_AXIS_INDEX, Activity.AxisIndex);
 					// The stations list is opened for the current axis, interval and station so it
 					// can start from where the user is.
-					intent.PutExtra (dlgStakeoutInterval.XDLG_STAKEOUT_PARAM, m_edtInterval.EditComponent.Value);
-					intent.PutExtra (dlgStakeoutAxis.XDLG_AXIS_STATION, m_edtStation.EditComponent.Value);
+					intent.PutExtra (dlgStationsList.PARAM_ROAD_STAKEOUT_INTERVAL, m_edtInterval.EditComponent.Value);
+					intent.PutExtra (dlgStationsList.PARAM_ROAD_STAKEOUT_STATION, m_edtStation.EditComponent.Value);
 					Activity.StartActivityForResult (intent, dlgStakeoutAxis.XDLG_ELENCO_STATIONS_REQUEST_CODE);
 					break;
 			}

@@ -192,7 +192,7 @@ namespace XPAD.Roads
 		{
 			try
 			{
-				ActionMenu = new MIRITIA.Components.UI.PopupMenu(this.HostActivity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.BelowRight);
+				ActionMenu = new MIRITIA.Components.UI.PopupMenu(this.HostActivity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Bottom);
 				ActionMenu.AddPopupItem(new MIRITIA.Components.UI.PopupItem(Cmnd_Properties, this.HostActivity.strList[691], this.Resources.GetDrawable(Surveying.ResourceIds.GetInt(37112))));
 				ActionMenu.AddPopupItem(new MIRITIA.Components.UI.PopupItem(Cmnd_Delete, this.HostActivity.strList[115], this.Resources.GetDrawable(Surveying.ResourceIds.GetInt(37124))));
 				
@@ -216,7 +216,7 @@ namespace XPAD.Roads
 			// result returns to the host activity under SuperElevationEditRequest.
 			it.PutExtra(Surveying.StringTable.GetString2(8313), false);
 			it.PutExtra(Surveying.StringTable.GetString2(8358), this.HostActivity.AxisIndex);
-			this.HostActivity.StartActivityForResult(it, Constants.SuperElevationEditRequest);
+			this.HostActivity.StartActivityForResult(it, AxisActivity.RequestCodeSuperElevation);
 		}
 		
 		/// <summary>
@@ -243,7 +243,7 @@ namespace XPAD.Roads
 		{
 			switch ((short)iButton)
 			{
-				case Constants.msgBoxButtonYes:
+				case (short)MIRITIA.Messages.DialogButton.Yes:
 					// Index comes from the menu Tag, not from Delete's argument, so the Tag must
 					// still hold the tapped position when the confirmation returns.
 					int iIndex = (int)ActionMenu.Tag;

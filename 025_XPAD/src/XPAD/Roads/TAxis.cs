@@ -254,7 +254,7 @@ namespace XPAD.Roads
 				// DrawDimensionInfo is a static switch read while the alignment is regenerated; it
 				// is turned on only for generic axes and reset right after.
 				TAxis.DrawDimensionInfo = this.AxisType == TAxisType.Generic;
-				this.HorizontalAlignment.RegenAlignment(OwnerDocument, cad, lstDisplayList);
+				this.HorizontalAlignment.Regen(OwnerDocument, cad, lstDisplayList);
 				TAxis.DrawDimensionInfo = false;
 
 				bool screen = !cad.CalculatingExtension;
@@ -336,7 +336,7 @@ namespace XPAD.Roads
 
 				//DRAW VERTEX SYMBOL
 				TAxis.DrawDimensionInfo = this.AxisType == TAxisType.Generic;
-				this.VerticalAlignment.RegenAlignment(OwnerDocument, cad, lstDisplayList);
+				this.VerticalAlignment.Regen(OwnerDocument, cad, lstDisplayList);
 				TAxis.DrawDimensionInfo = false;
 
 				if (screen)

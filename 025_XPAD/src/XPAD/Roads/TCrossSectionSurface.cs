@@ -187,16 +187,16 @@ namespace XPAD.Roads
                     {
                         // Starts the label 5 pixels above the vertex, converted to drawing units
                         // so the gap stays constant at any zoom. Each label box is 20 pixels tall.
-                        dX = this.Vertexes[j].Y + cad.Pixel2Drawing(5.0);
+                        dX = this.Vertexes[j].Y + cad.Pixel2Drawing(5);
                         if (this.Vertexes[j].X >= 0.0)
                         {
-                            dX = this.ComputeMinY(lcRightRects, dX, cad.Pixel2Drawing(20.0));
-                            lcRightRects.Add(new TLabelPos(this.Vertexes[j].X, this.Vertexes[j].Y, dX, dX + cad.Pixel2Drawing(20.0), this.Vertexes[j].Code));
+                            dX = this.ComputeMinY(lcRightRects, dX, cad.Pixel2Drawing(20));
+                            lcRightRects.Add(new TLabelPos(this.Vertexes[j].X, this.Vertexes[j].Y, dX, dX + cad.Pixel2Drawing(20), this.Vertexes[j].Code));
                         }
                         else
                         {
-                            dX = this.ComputeMinY(lcLeftRects, dX, cad.Pixel2Drawing(20.0));
-                            lcLeftRects.Add(new TLabelPos(this.Vertexes[j].X, this.Vertexes[j].Y, dX, dX + cad.Pixel2Drawing(20.0), this.Vertexes[j].Code));
+                            dX = this.ComputeMinY(lcLeftRects, dX, cad.Pixel2Drawing(20));
+                            lcLeftRects.Add(new TLabelPos(this.Vertexes[j].X, this.Vertexes[j].Y, dX, dX + cad.Pixel2Drawing(20), this.Vertexes[j].Code));
                         }
                     }
                 }
@@ -206,13 +206,13 @@ namespace XPAD.Roads
                 foreach (TLabelPos pos in lcLeftRects)
                 {
                     cad.DrawLine(pos.X, pos.Y, 0.0, pos.X, pos.Ymin, 0.0, 150, 2, 1, ResourceIds.GetSingle(45780), DrawingMode.cdmNormal);
-                    double dHeight = cad.Pixel2Drawing(20.0);
+                    double dHeight = cad.Pixel2Drawing(20);
                     cad.DrawText(pos.Code, pos.X, pos.Ymin, 0.0, dHeight, dHeight, 0.0, 0x19, 2, 1, ResourceIds.GetSingle(45820), DrawingMode.cdmNormal);
                 }
                 foreach (TLabelPos pos2 in lcRightRects)
                 {
                     cad.DrawLine(pos2.X, pos2.Y, 0.0, pos2.X, pos2.Ymin, 0.0, 150, 2, 1, ResourceIds.GetSingle(45856), DrawingMode.cdmNormal);
-                    double dHeight = cad.Pixel2Drawing(20.0);
+                    double dHeight = cad.Pixel2Drawing(20);
                     cad.DrawText(pos2.Code, pos2.X, pos2.Ymin, 0.0, dHeight, dHeight, 0.0, 7, 2, 1, ResourceIds.GetSingle(45896), DrawingMode.cdmNormal);
                 }
             }

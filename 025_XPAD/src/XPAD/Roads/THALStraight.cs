@@ -50,7 +50,7 @@ namespace XPAD.Roads
                             pMiddle.Y = (this.StartPoint.Y + this.EndPoint.Y) / 2.0;
                             // The label is a fixed prefix followed by the length formatted through
                             // the document settings, placed at the midpoint.
-                            String sLength = StringTable.GetString2(9155) + MainActivity.AppActivity.Document.DocumentSettings.c25d83f660ca112dae91598969d9c91fc(this.Length);
+                            String sLength = StringTable.GetString2(9155) + MainActivity.AppActivity.Document.DocumentSettings.FormatDistance(this.Length);
                             bool bRet = cad.DrawTextTTFSmall(sLength, pMiddle.X, pMiddle.Y, 0, TTF.BottonCenter, mode);
 
                             cad.DrawMarkPoint(this.StartPoint.X, this.StartPoint.Y, 4);

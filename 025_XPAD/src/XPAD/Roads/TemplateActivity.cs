@@ -79,9 +79,9 @@ namespace XPAD.Roads
             this.SetContentView(Resource.Layout.activity_template);
             this.Strings = MIRITIA.LanguageManager.LoadStrings("PageControlADT");
             // add menu to base bar
-            BottomBar.AddButton(new UnChangeButton(), Strings[0]);
-            BottomBar.AddButton(new CloseSaveButton(), Strings[1]);
-            BottomBar.AddButton(new AddButton(), Strings[2]);
+            BottomBar.AddButton(BottomBarButton.Cancel, Strings[0]);
+            BottomBar.AddButton(BottomBarButton.Save, Strings[1]);
+            BottomBar.AddButton(BottomBarButton.Add, Strings[2]);
             BottomBar.RegisterBarListener(this) ;
             // Index 2 is the add-vertex button; it stays hidden until the vertices tab is shown
             // (see OnPageSelected).
@@ -192,7 +192,7 @@ namespace XPAD.Roads
                         if ((index < m_template.Vertexes.Count) && (null != v))
                         {
                             m_template.Vertexes[index] = v;
-                            this.Page2Fragment.adapter.CheckVertex(index, 0 != 0);
+                            this.Page2Fragment.adapter.SetSelection(index, 0 != 0);
                             MIRITIA.Components.UI.Utils.EnsureVisible(this.Page2Fragment.vertexList, index);
                             this.Page2Fragment.activity.m_cad.ZoomAll(1 != 0);  //If vertex is updated, red-raw vertexes.
                             this.Page2Fragment.adapter.NotifyDataSetChanged() ;           
@@ -213,7 +213,7 @@ namespace XPAD.Roads
                         // The list is refreshed before the check and scroll so the new last row,
                         // at Count - 1, already exists.
                         this.Page2Fragment.adapter.NotifyDataSetChanged();
-                        this.Page2Fragment.adapter.CheckVertex(m_template.Vertexes.Count - 1, 1 == 1);
+                        this.Page2Fragment.adapter.SetSelection(m_template.Vertexes.Count - 1, 1 == 1);
                         MIRITIA.Components.UI.Utils.EnsureVisible(this.Page2Fragment.vertexList, m_template.Vertexes.Count - 1);
                         this.m_cad.ZoomAll(1 == 1);
                         this.Page2Fragment.UpdateEmptyState();
@@ -275,7 +275,7 @@ namespace XPAD.Roads
             // Name is taken when a file with this prefix, name and extension exists in the app
             // data folder. That blocks only in creation mode (no template yet), so an existing
             // template can keep its own name.
-            if (System.IO.File.Exists(System.IO.Path.Combine(MainActivity.AppDataFolder, PageFragmentADT.C_FNPREFIX + this.Page1Fragment.m_edtName.EditComponent.Text + PageFragmentADT.C_FNEXTENSION)))
+            if (System.IO.File.Exists(System.IO.Path.Combine(MainActivity.AppDataFolder, SectionTemplates.FOLDER_TEMPLATES + this.Page1Fragment.m_edtName.EditComponent.Text + SectionTemplates.EXT_TEMPLATES)))
             {
                 if (m_doc.m_templates.Count == 0)
                 {
@@ -317,7 +317,7 @@ namespace XPAD.Roads
             // highlighted.
             if (m_template.Vertexes.Count > 0)
             {
-                int indexSelected = this.Page2Fragment.adapter.IndexSelected();
+                int indexSelected = this.Page2Fragment.adapter.GetFirstSelected();
                 if (indexSelected >= 0)
                 {
                     if (indexSelected < m_template.Vertexes.Count )
@@ -326,7 +326,7 @@ namespace XPAD.Roads
                     }
                 }
             }
-            m_template.Draw(m_doc, this.m_cad, MIRITIA.Cad.DrawingMode.Dinamic, vertex, 0);
+            m_template.Draw(m_doc, this.m_cad, MIRITIA.Cad.DrawingMode.cdmNormal, vertex, 0);
         }
 
 

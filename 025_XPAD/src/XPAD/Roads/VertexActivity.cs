@@ -115,7 +115,7 @@ namespace XPAD.Roads
             // componente distanza X
             m_edtOffsetX.EditComponent.Value = m_cuVertex.OffsetX;
             // Meter is set first and then overwritten below by the document's distance unit.
-            m_edtOffsetX.EditComponent.DistanceType = DistanceUnits.Meter;
+            m_edtOffsetX.EditComponent.DistanceType = DistanceUnits.duMeters;
             m_edtOffsetX.Caption = CellLabels[ResourceIds.GetInt(34040)];
 
             ((TextView)m_edtOffsetX.EditComponent).AfterTextChanged += OnOffsetXChanged;
@@ -129,7 +129,7 @@ namespace XPAD.Roads
 
             // componente distanza Y
             m_edtOffsetY.EditComponent.Value = m_cuVertex.OffsetY;
-            m_edtOffsetY.EditComponent.DistanceType = DistanceUnits.Meter;
+            m_edtOffsetY.EditComponent.DistanceType = DistanceUnits.duMeters;
             m_edtOffsetY.Caption = CellLabels[ResourceIds.GetInt(34060)];
             
 
@@ -140,7 +140,7 @@ namespace XPAD.Roads
 
             // Slope is shown as a percentage with four decimals, independent of the document's
             // decimal settings.
-            m_edtSlope.EditComponent.SlopeType = SlopeType.Percentage;
+            m_edtSlope.EditComponent.SlopeType = SlopeType.stPercent;
             m_edtSlope.EditComponent.DecDigits = 4;
             m_edtSlope.EditComponent.Value = m_cuVertex.Slope;
             m_edtSlope.Caption = CellLabels[ResourceIds.GetInt(34072)];

@@ -197,7 +197,7 @@ namespace XPAD.Roads
         {
             try
             {
-                actionMenu = new MIRITIA.Components.UI.PopupMenu(activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.ANCHOR_TOPLEFT);
+                actionMenu = new MIRITIA.Components.UI.PopupMenu(activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Top);
                 actionMenu.AddPopupItem(new MIRITIA.Components.UI.PopupItem(imiStop, activity.strList[XPADDeclares.msgInformationList], this.Resources.GetDrawable(Resource.Drawable.miritia_cameraremoteapi_file_info)));
                 actionMenu.AddPopupItem(new MIRITIA.Components.UI.PopupItem(imiDelete, activity.strList[XPADDeclares.msgOptionDelete], this.Resources.GetDrawable(Resource.Drawable.delete)));
                 actionMenu.SetOnActionItemClickListener(this);
@@ -215,10 +215,10 @@ namespace XPAD.Roads
         {
 
             Intent intent = new Intent(activity, typeof(dlgWidening));
-            intent = intent.PutExtra(XPADDeclares.sDialogPassPosition, row_id);
-            intent = intent.PutExtra(XPADDeclares.sDialogView, false);
-            intent = intent.PutExtra(XPADDeclares.sDialogDocument, activity.AxisIndex);
-            activity.StartActivityForResult(intent, XPADDeclares.idWeeningsWindow);
+            intent = intent.PutExtra(dlgWidening.PARAM_WIDENING_INDEX, row_id);
+            intent = intent.PutExtra(dlgWidening.PARAM_WIDENING_ADDEDIT, false);
+            intent = intent.PutExtra(dlgWidening.PARAM_ROAD_INDEX, activity.AxisIndex);
+            activity.StartActivityForResult(intent, AxisActivity.RequestCodeWidening);
         }
 
         void removeWidening(int row_id)

@@ -28,6 +28,13 @@ namespace XPAD.Roads
         const int BTN_BACK      = 0;
         const int BTN_PLAY      = 1;
         const int BTN_HALT      = 2;
+        const int BTN_OK        = 3;
+
+        // Indices of the screen's strings (_resources).
+        const int RS_APP_INDEX_TITLE = 0;
+        const int RS_INDEX_DESCR     = 1;
+        const int RS_INDEX_STA       = 2;
+        const int RS_INDEX_STEP      = 3;
 
         public const string PARAM_INDEX_PLAY = "_indexPlayAxis";
 
@@ -55,7 +62,7 @@ namespace XPAD.Roads
 
         #region Constructors
 
-        public dlgAxisPlay() : base(new AppBarOptions(Resource.String.strTitoloVistaAssi))
+        public dlgAxisPlay() : base(AppBarOptions.None)
         {
         }
 
@@ -74,7 +81,7 @@ namespace XPAD.Roads
             _document = AppActivity.Document;
 
             // The caller must pass a valid axis index. The -1 default would not index into Axes.
-            _indexAxis = this.Intent.GetIntExtra(dlgAxisDetails.PARAM_INDEX_AXIS, -1);
+            _indexAxis = this.Intent.GetIntExtra(PARAM_INDEX_PLAY, -1);
             _axis = (TAxis)_document.Axes[_indexAxis];
             _xsect = null;
 
@@ -86,7 +93,7 @@ namespace XPAD.Roads
             BottomBar.AddButton(BottomBarButton.Stop, Resource.Drawable.ic_stop_black_24dp);
             BottomBar.AddButton(BottomBarButton.OK, Resource.Drawable.ic_done_black_24dp);
 
-            BottomBar.SetButtonVisibility(BottomBarButton.OK, ViewStates.Gone);
+            BottomBar.SetButtonVisibility(BTN_OK, ViewStates.Gone);
 
             BottomBar.RegisterBarListener(this);
 

@@ -40,14 +40,14 @@ namespace XPAD.Roads
             base.OnCreate(bundle);
             SetContentView(Resource.Layout.dlg_road_calc_interval);           
             CellLabels = LanguageManager.LoadStrings("strings_road");
-            BottomBar.AddButton(BottomBarButton.Cancel, ApplicationStateExt.GetString(0x5381));
-            BottomBar.AddButton(BottomBarButton.OK, ApplicationStateExt.GetString(0x5500));
+            BottomBar.AddButton(BottomBarButton.Cancel, Surveying.StringTable.GetString(0x5381));
+            BottomBar.AddButton(BottomBarButton.OK, Surveying.StringTable.GetString(0x5500));
             BottomBar.AddButton((BottomBarButton) Resource.Id.btnTools, Resource.Drawable.tools_32x32);
             BottomBar.RegisterBarListener(this);
             AppBar.Title = CellLabels[0x5465];
             m_doc = MainActivity.AppActivity.Document;
 
-            m_axisIndex = this.Intent.GetIntExtra(DataExchange.PARAM_AXISINDEX, 0);
+            m_axisIndex = this.Intent.GetIntExtra(PARAM_AXIS_INDEX, 0);
             m_roadStakeoutInterval = Intent.GetDoubleExtra(PARAM_ROAD_STAKEOUT_INTERVAL, 10.0);
 
             // The axis index comes from the DataExchange key, not PARAM_AXIS_INDEX, and must be

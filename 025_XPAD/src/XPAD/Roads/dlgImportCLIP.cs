@@ -64,7 +64,7 @@ namespace XPAD.Roads {
 			//------------------------------------------------
 			fLanguage = LanguageManager.LoadStrings (Resource.Array.ImportCLIP);
 			//------------------------------------------------
-			BottomBar.AddButton (BottomBarButton.Revert, fLanguage[2]);
+			BottomBar.AddButton (BottomBarButton.Undo, fLanguage[2]);
 			BottomBar.AddButton (BottomBarButton.OK, fLanguage[3]);
 			BottomBar.AddButton (BottomBarButton.OK, fLanguage[4]);
 			//------------------------------------------------
@@ -307,7 +307,7 @@ namespace XPAD.Roads {
 						if ((fType == TType.ISTRAM) || (fType == TType.CLIP))
 							new ProgressDialogTask (this, c, fLanguage[16] + System.Environment.NewLine + 
 								Path.GetFileNameWithoutExtension (firstFilePath),
-								(updateProgress) => { return ProcessData (updateProgress); },
+								(updateProgress, args) => { return ProcessData (updateProgress, args); },
 								(success) => { ProcessEnd (success); }).Execute ();
 						break;
 				}
@@ -325,14 +325,14 @@ namespace XPAD.Roads {
 #pragma warning disable CS0612
                 new ProgressDialogTask (this, c, fLanguage[16] + System.Environment.NewLine + 
 				Path.GetFileNameWithoutExtension (firstFilePath),
-				(updateProgress) => { return ProcessData (updateProgress); },
+				(updateProgress, args) => { return ProcessData (updateProgress, args); },
 				(success) => { ProcessEnd (success); }).Execute (new Java.Lang.Object[] { StringTable.GetString2 (540) });
 #pragma warning restore CS0612
 			else
 #pragma warning disable CS0612
             new ProgressDialogTask (this, c, fLanguage[16] + System.Environment.NewLine + 
 				Path.GetFileNameWithoutExtension (firstFilePath),
-				(updateProgress) => { return ProcessData (updateProgress); },
+				(updateProgress, args) => { return ProcessData (updateProgress, args); },
 				(success) => { ProcessEnd (success); }).Execute (new Java.Lang.Object[] { StringTable.GetString2 (467) });
 #pragma warning restore CS0612
 		}
@@ -358,6 +358,34 @@ namespace XPAD.Roads {
 				SetResult (Result.Canceled);
 			}
 			this.Finish ();
+		}
+
+		/// <summary>
+		/// The import task: the alignments, then the profiles and the sections whose switches are
+		/// on, each from its own file, stopping at the first that fails. For ISTRAM sections the
+		/// task parameter is the choice made in MenuAction: its first item (string 540) imports
+		/// them as sections, the other as surfaces.
+		/// </summary>
+		bool ProcessData (ProgressDialogTaskUpdateProgressProc updateProgress, Java.Lang.String[] args) {
+			bool asSections = args == null || args.Length == 0 || args[0].ToString () == StringTable.GetString2 (540);
+			bool success = true;
+			if (fType == TType.ISTRAM) {
+				if (uxAlignments.SwitchComponent.Checked)
+					success = ProcessDataISTRAM (updateProgress);
+				if (success && uxProfiles.SwitchComponent.Checked)
+					success = ProcessDataISTRAMProfile (updateProgress);
+				if (success && uxSections.SwitchComponent.Checked)
+					success = asSections ? ProcessDataISTRAMSection (updateProgress) : ProcessDataISTRAMSurfaces (updateProgress);
+			}
+			else if (fType == TType.CLIP) {
+				if (uxAlignments.SwitchComponent.Checked)
+					success = ProcessDataCLIP (updateProgress);
+				if (success && uxProfiles.SwitchComponent.Checked)
+					success = ProcessDataCLIPProfile (updateProgress);
+				if (success && uxSections.SwitchComponent.Checked)
+					success = ProcessDataCLIPSection (updateProgress);
+			}
+			return success;
 		}
 
   		/// <summary>
@@ -435,7 +463,7 @@ namespace XPAD.Roads {
 										// apart.
 										if (Maths.IsZero (prevP, 0))
 											vR = prevR;
-										fDocument.ProjectAxisList.AddHALElementExt (XAlignment, new XDouble(0), prevPoint.X, prevPoint.Y, prevAzimuth, vLength, prevR, vR, prevP, out vDist);
+										fDocument.ProjectAxisList.AddHALElementExt (XAlignment, new XDouble(0, true), prevPoint.X, prevPoint.Y, prevAzimuth, vLength, prevR, vR, prevP, out vDist);
 									}
 									prevPoint = vXY;
 									prevX = vX;
@@ -958,7 +986,7 @@ namespace XPAD.Roads {
                                         // a constant curvature.
                                         if (Maths.IsZero(vl, 0))
                                             prevCurv = vcurv;
-                                        fDocument.ProjectAxisList.AddHALElementExt(XAlignment, new XDouble(0), prevPoint.X, prevPoint.Y, prevAzimuth, vnorth, prevCurv, vcurv, vl, out prevDist);
+                                        fDocument.ProjectAxisList.AddHALElementExt(XAlignment, new XDouble(0, true), prevPoint.X, prevPoint.Y, prevAzimuth, vnorth, prevCurv, vcurv, vl, out prevDist);
                                     }
                                     prevPoint = vXY; prevX = vX; prevCurv = vcurv; prevAzimuth = vrad;
                                 }

@@ -67,8 +67,8 @@ namespace XPAD.Roads
             lbls = LanguageManager.LoadStrings(ResourceIds.GetInt(32944));
 
             //Customize the bottom bar to include custom buttons
-            BottomBar.AddButton(BottomBarButton.Close, ResourceIds.GetInt(32952));
-            BottomBar.AddButton(BottomBarButton.ActionMenu, ResourceIds.GetInt(32960));
+            BottomBar.AddButton(BottomBarButton.Cancel, ResourceIds.GetInt(32952));
+            BottomBar.AddButton(BottomBarButton.Option, ResourceIds.GetInt(32960));
             BottomBar.AddButton(BottomBarButton.OK, ResourceIds.GetInt(32968));            
             
             //Subscribe to the events of the tool bar
@@ -78,7 +78,7 @@ namespace XPAD.Roads
             AppBar.Title = lbls[ResourceIds.GetInt(32972)];
 
             //Get the input parameters
-            indexRoad = Intent.GetIntExtra(CTERoads.PARAM_ROAD_INDEX, 0); 
+            indexRoad = Intent.GetIntExtra(PARAM_ROAD_INDEX, 0); 
             
             //Get the document locally
             Document = MainActivity.AppActivity.Document;
@@ -144,7 +144,7 @@ namespace XPAD.Roads
                 TAxis axisOut = (TAxis)Document.ltrAxes[i];
 
                 //Just edges
-                if (axisOut.AxisType == AxisType.Edge)
+                if (axisOut.AxisType == TAxisType.RoadEdge)
                 {
                     //Check if it is already associated
                     if (!isEdgeAssociated(axisOut)) { availableRoadEdges.Add(axisOut); }
@@ -234,7 +234,7 @@ namespace XPAD.Roads
                                 // added to the in-memory list, so both hold the same new
                                 // reference. Because of that list, the edge is no longer offered
                                 // the next time this screen opens.
-                                polyRoadEdge.Save(Document.dTdOLink);
+                                polyRoadEdge.Save(Document.Database);
 
                                 //Store the ref
                                 roadAxis.PolylinesReference.Add(polyRoadEdge);

@@ -86,7 +86,7 @@ namespace XPAD.Roads
             AppBar.Title = strParams[0];
             Document = MainActivity.AppActivity.Document;
 
-            axisIndex = Intent.GetIntExtra(XPAD.MainActivity.PARAM_AXIS_INDEX, -1);
+            axisIndex = Intent.GetIntExtra(PARAM_AXIS_INDEX, -1);
             interval = Intent.GetDoubleExtra(dlgStationsList.PARAM_ROAD_STAKEOUT_INTERVAL, 0);
             // The index comes from the calling screen; a missing extra gives -1, so callers must
             // always pass a valid axis index.

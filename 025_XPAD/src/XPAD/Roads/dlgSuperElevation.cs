@@ -171,7 +171,7 @@ namespace XPAD.Roads
 			cadView.DisplayPointElev = false;
 			cadView.DisplayPointSymbol = false;
 			cadView.DisplayPointDescription = false;
-			cadView.LineWidthFactor = 1f;
+			cadView.LineWidthFactor = 1;
 			cadView.HQDrawing = false;
 			cadView.ZoomAllRecalcExtView = false;
 			cadView.ZoomAll(false);

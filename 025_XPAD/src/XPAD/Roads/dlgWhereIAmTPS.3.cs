@@ -40,7 +40,7 @@ namespace XPAD.Roads
     {
         private bool TryGetLayerMetrics(short layerIndex, ref float[] metrics) {
             Surveying.LayerInfo layer;
-            layer = appSession.Layers[layerIndex];
+            layer = appSession.LineTypes[layerIndex];
             if (layer != null) {
                 metrics = layer.Metrics;
                 return Surveying.ResourceIds.GetInt(30852) != 0;

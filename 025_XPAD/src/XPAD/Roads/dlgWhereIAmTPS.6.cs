@@ -40,7 +40,7 @@ namespace XPAD.Roads
         /// </summary>
         bool TryGetSensorData(short ASensorType, ref float[] AValues)
         {
-            LayerInfo info = appSession.Layers[ASensorType];
+            LayerInfo info = appSession.LineTypes[ASensorType];
             if (info != null)
             {
                 AValues = info.Metrics;
@@ -282,11 +282,11 @@ namespace XPAD.Roads
             {
                 // A copy of the settings list is passed, so the map layer does not hold the live
                 // settings collection.
-                WMSLista = appSession.ConnectionSettings.WMSOnlineList.ToList();
+                WMSLista = appSession.ConnectionSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             else
             {
-                WMSLista = appSession.ConnectionSettings.WMSOfflineList.ToList();
+                WMSLista = appSession.ConnectionSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
 
             if (WMSLista != null)

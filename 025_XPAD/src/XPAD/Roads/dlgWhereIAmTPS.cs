@@ -153,8 +153,8 @@ namespace XPAD.Roads
     XDouble offsetValue;
     THALElement halElement;
     TVALElement valElement;
-    DialogState dialogState=null;
-    BubbleState bubbleState=null;
+    DialogState dialogState;
+    BubbleState bubbleState;
     RectangleD mainViewRect;
     RectangleD mapBounds;
     RectangleD thirdViewRect;

@@ -212,7 +212,7 @@ namespace XPAD.Roads
                 topBottomWidening.Station = FPanelStation.EditComponent.Value;
                 // Save is called before returning, so the edited station and widths are persisted
                 // to the project settings and are not only changed in memory.
-                topBottomWidening.Save(FProject.Settings);
+                topBottomWidening.Save(FProject.Database);
             } else {
                 // A new entry is tied to this axis through its record id, and it is added to the
                 // axis list only after it has been saved.
@@ -221,7 +221,7 @@ namespace XPAD.Roads
                 widening.ValueLeft = FPanelDistanceLeft.EditComponent.Value;
                 widening.ValueRight = FPanelDistanceRight.EditComponent.Value;
                 widening.Station = FPanelStation.EditComponent.Value;
-                widening.Save(FProject.Settings);
+                widening.Save(FProject.Database);
                 axis.Widenings.Add(widening);
                 // The new entry was appended last, so its index is derived from the list count;
                 // for example, with three widenings after the add and a looked-up value of 1, the

@@ -154,7 +154,7 @@ namespace XPAD.Settings
             // null. The serial-port scan is deferred to OnResume through scanLTE.
             if (confirmConnection)
             {
-                if (MIRITIA.Core.Utils.ControllerModel == MIRITIA.Core.Utils.ControllerModels.cmB)
+                if (MIRITIA.Core.Utils.ControllerModel == MIRITIA.Core.TControllerModel.NautizX8)
                 {
                     scanLTE = true;
                     return;
@@ -209,7 +209,7 @@ namespace XPAD.Settings
                     // PARAM_USE_BTLRSLOT says.
                     case 1:
                         // trova bt Move2
-                        if (MIRITIA.Core.Utils.ControllerModel == MIRITIA.Core.Utils.ControllerModels.cmB)
+                        if (MIRITIA.Core.Utils.ControllerModel == MIRITIA.Core.TControllerModel.NautizX8)
                         {
                             new MIRITIA.Dialogs.WaitingDialogTask(this,
                                                                   Title,
@@ -427,7 +427,7 @@ namespace XPAD.Settings
 
                 var me = new MIRITIA.Communication.SerialCOMPort(this);
 
-                if (me.Open("/dev/ttyMSM1"))
+                if (me.Open("/dev/ttyMSM1", 57600))
                 {
                     startProgressDialog();
 

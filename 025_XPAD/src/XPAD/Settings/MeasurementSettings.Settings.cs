@@ -10,6 +10,15 @@ namespace Surveying
         /// <summary>The same, under the name MainActivity reads it by when a job opens.</summary>
         public CodesInputInfo Collection { get { return PanelCodesInputInfo; } }
 
+        /// <summary>The job's options of the TPS survey page.</summary>
+        public ConfigOptions ConfigFile = new ConfigOptions();
+
+        public class ConfigOptions
+        {
+            /// <summary>Points may be given their attributes by hand without a GNSS position.</summary>
+            public bool AllowWithoutGPS;
+        }
+
         public class CodesInputInfo
         {
             /// <summary>Codes are numbers: the code panels show a numeric keyboard.</summary>

@@ -39,6 +39,14 @@ namespace XPAD.Settings
 		public const int RC_NTRIP_NEW 		= 1;	
 		public const int RC_NTRIP_EDIT 		= 2;	
 
+		// The ids of a row's popup items and of the menu's quick actions (the menu handler reads
+		// select all as 0 and deselect all as 1).
+		private const int EDIT = 1;
+		private const int DELETE = 2;
+		private const int CHECK_ALL = 0;
+		private const int UNCHECK_ALL = 1;
+		private const int ACTIVATE_SELECTION = 0;
+
 		private const int BB_BACK			= 0;
 		private const int BB_MENU			= 1;
 		private const int BB_DELELTE		= 2;
@@ -65,9 +73,9 @@ namespace XPAD.Settings
 		{
 			base.OnCreate (savedInstanceState);
 
-			// The stream type falls back to Stream when the caller sends none, and it is passed on
-			// unchanged to every add and edit screen.
-			mNTRIPServerType = Intent.GetIntExtra (MIRITIA.Core.Common.NTRIP_SERVER_TYPE, (int)GPS.NTRIPStreamType.Stream);
+			// The instrument profile id falls back to the generic receiver when the caller sends none,
+			// and it is passed on unchanged to every add and edit screen.
+			mNTRIPServerType = Intent.GetIntExtra (PARAM_PROFILE_ID, InstrumentsProfiles.ID_GPS_NMEA_GENERIC);
 
 			SetContentView (Resource.Layout.NTRIPServers);
 
@@ -102,7 +110,7 @@ namespace XPAD.Settings
 			mListAdapter.OnItemClick += EditConfiguration;
 			mListView.Adapter = mListAdapter;
 
-			mPopupMenu = new MIRITIA.Components.UI.PopupMenu (this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.TopCenter);			// Set up a popup dialog box for the context button of the listview above: an alternative to the conventional pop-up menu. Tag is assigned to a popup, by which every instance of this menu knows which data row is clicked on
+			mPopupMenu = new MIRITIA.Components.UI.PopupMenu (this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Top);			// Set up a popup dialog box for the context button of the listview above: an alternative to the conventional pop-up menu. Tag is assigned to a popup, by which every instance of this menu knows which data row is clicked on
 			mPopupMenu.AddPopupItem (new PopupItem( EDIT, strings [AppResource.COMMON_EDIT], Resources.GetDrawable( Resource.Drawable.icn_edit )));
 			mPopupMenu.AddPopupItem (new PopupItem( DELETE, strings [AppResource.COMMON_DELETE], Resources.GetDrawable( Resource.Drawable.icn_delete )));
 			mPopupMenu.SetOnActionItemClickListener (this);
@@ -121,7 +129,7 @@ namespace XPAD.Settings
 					case BB_BACK: 
 						// While rows are being selected, Back only leaves selection mode; a second
 						// Back is needed to close the screen.
-						if ( mListAdapter.State == AdvanceListViewAdapter.AdapterState.Selecting ) {
+						if ( mListAdapter.State == AdvanceListViewAdapter.AdapterState.MultiSelect ) {
 							mListAdapter.ClearSelection();
 						} else {
 							// The result is set and Finish is called before the save, but the save
@@ -136,15 +144,15 @@ namespace XPAD.Settings
 						break;
 
 					case BB_MENU:
-						if ( mListAdapter.State == AdvanceListViewAdapter.AdapterState.Selecting ) {
+						if ( mListAdapter.State == AdvanceListViewAdapter.AdapterState.MultiSelect ) {
 							List<QuickAction> quickActions = new List<QuickAction> ();
-							quickActions.Add (new QuickAction (Resources.GetDrawable (Resource.Drawable.checked_all), strings [AppResource.COMMON_SELECTALL_DOTTED], QuickAction.CHECK_ALL));
-							quickActions.Add (new QuickAction (Resources.GetDrawable (Resource.Drawable.unchecked_all), strings [AppResource.COMMON_DESELECTALL_DOTTED], QuickAction.UNCHECK_ALL));
+							quickActions.Add (new QuickAction (Resources.GetDrawable (Resource.Drawable.checked_all), strings [AppResource.COMMON_SELECTALL_DOTTED], CHECK_ALL));
+							quickActions.Add (new QuickAction (Resources.GetDrawable (Resource.Drawable.unchecked_all), strings [AppResource.COMMON_DESELECTALL_DOTTED], UNCHECK_ALL));
 							Dialogs.DialogMenuList (this, strings [AppResource.SETTINGS_ACTIONS], quickActions, true, true, Resources.GetDimensionPixelSize (Resource.Dimension.listAppBarIconSize), MenuListItemOnTouch);
 
 						} else {
 							List<QuickAction> quickActions = new List<QuickAction> ();
-							quickActions.Add (new QuickAction (Resources.GetDrawable (Resource.Drawable.checked_box), strings [AppResource.COMMON_SELECT_DOTTED], QuickAction.ACTIVATE_SELECTION));
+							quickActions.Add (new QuickAction (Resources.GetDrawable (Resource.Drawable.checked_box), strings [AppResource.COMMON_SELECT_DOTTED], ACTIVATE_SELECTION));
 							Dialogs.DialogMenuList (this, strings [AppResource.SETTINGS_ACTIONS], quickActions, true, true, Resources.GetDimensionPixelSize (Resource.Dimension.listAppBarIconSize), MenuListItemOnTouch);
 						}
 						break;
@@ -159,8 +167,8 @@ namespace XPAD.Settings
 
 					case BB_ADD: 											// New configuration, typing '+'
 						Intent	intent = new Intent (this, typeof( NewNTRIPServer ));
-						intent.PutExtra (Common.PARAM_NEW, true);
-						intent.PutExtra (Common.NTRIP_SERVER_TYPE, mNTRIPServerType);
+						intent.PutExtra (NewNTRIPServer.PARAM_NTRIP_NEW, true);
+						intent.PutExtra (NewNTRIPServer.PARAM_PROFILE_ID, mNTRIPServerType);
 						StartActivityForResult (intent, RC_NTRIP_NEW);
 						break;
 				}
@@ -175,7 +183,7 @@ namespace XPAD.Settings
 			if (requestCode == RC_NTRIP_NEW) {
 				if (resultCode == Result.Ok) {
 					mListChanged = true;
-					GPS.NTRIPServer profile = data.GetSerializableExtra( Common.PARAM_NTRIPSERVER) as GPS.NTRIPServer;
+					GPS.NTRIPServer profile = data.GetSerializableExtra( NewNTRIPServer.PARAM_NTRIP_OBJ) as GPS.NTRIPServer;
 					if (profile != null) {
 						// A new profile is always appended, so the last row is the one scrolled
 						// into view.
@@ -187,10 +195,10 @@ namespace XPAD.Settings
 				}
 			} else if (requestCode == RC_NTRIP_EDIT) {
 				if (resultCode == Result.Ok) {
-					// The edit screen returns the row index it was given under "_id"; a missing
-					// extra gives the invalid hash id, so the result is then ignored.
-					int position = data.GetIntExtra( "_id", HashIdentifier.InvalidHashId);
-					GPS.NTRIPServer profile = data.GetSerializableExtra( Common.PARAM_NTRIPSERVER) as GPS.NTRIPServer;
+					// The edit screen returns the row index it was given; a missing extra gives -1,
+					// so the result is then ignored.
+					int position = data.GetIntExtra( NewNTRIPServer.PARAM_NTRIP_INDEX, -1);
+					GPS.NTRIPServer profile = data.GetSerializableExtra( NewNTRIPServer.PARAM_NTRIP_OBJ) as GPS.NTRIPServer;
 					if (position >= 0 ) {
 						// The index is checked against the current count because the list may have
 						// changed while the edit screen was open; a null profile leaves the row as
@@ -242,7 +250,7 @@ namespace XPAD.Settings
 		{
 			// The menu entries differ by state: in selection mode index 0 selects all and 1
 			// deselects all; otherwise the single entry turns on multi-delete mode.
-			if (mListAdapter.State == AdvanceListViewAdapter.AdapterState.Selecting) {
+			if (mListAdapter.State == AdvanceListViewAdapter.AdapterState.MultiSelect) {
 				switch (position) {
 				case 0:
 					mListAdapter.SelectAll ();
@@ -292,10 +300,10 @@ namespace XPAD.Settings
 				if (position < mListProfiles.Count) {
 					GPS.NTRIPServer config = mListProfiles [position] as GPS.NTRIPServer;
 					Intent intent = new Intent (this, typeof( NewNTRIPServer ));
-					intent.PutExtra( Common.PARAM_NEW, false);
-					intent.PutExtra("_id", position);
-					intent.PutExtra(Common.PARAM_NTRIPSERVER, config);
-					intent.PutExtra(Common.NTRIP_SERVER_TYPE, mNTRIPServerType);
+					intent.PutExtra( NewNTRIPServer.PARAM_NTRIP_NEW, false);
+					intent.PutExtra(NewNTRIPServer.PARAM_NTRIP_INDEX, position);
+					intent.PutExtra(NewNTRIPServer.PARAM_NTRIP_OBJ, config);
+					intent.PutExtra(NewNTRIPServer.PARAM_PROFILE_ID, mNTRIPServerType);
 					StartActivityForResult (intent, RC_NTRIP_EDIT);
 				}
 			}
@@ -363,7 +371,7 @@ namespace XPAD.Settings
 			if (state == AdvanceListViewAdapter.AdapterState.Normal) {
 				BottomBar.SetButtonVisibility (BB_BACK, ViewStates.Visible);
 				BottomBar.SetButtonVisibility (BB_MENU, ViewStates.Visible);
-			} else if (state == AdvanceListViewAdapter.AdapterState.Selecting) {
+			} else if (state == AdvanceListViewAdapter.AdapterState.MultiSelect) {
 				BottomBar.SetButtonVisibility (BB_BACK, ViewStates.Gone);
 				BottomBar.SetButtonVisibility (BB_MENU, ViewStates.Gone);
 			}
@@ -396,7 +404,7 @@ namespace XPAD.Settings
 			private NTRIPServers			mParent;
 
 			public NTRIPServerListAdapter( NTRIPServers parent, Context context, ListView listView, System.Collections.ArrayList aList, int layoutId )
-				: base( (Activity)parent, context, listView, aList, layoutId, AdvanceListViewAdapter.ShowRightMarker) { 
+				: base( (Activity)parent, context, listView, aList, layoutId) { 
 				mParent = parent;
 			}
 
@@ -412,9 +420,9 @@ namespace XPAD.Settings
 					name.Text = ntrip.Name;
 					// Each network mode builds its own description line; modes other than IP and
 					// DNS use the IP plus port form.
-					if (ntrip.NetworkMode == GPS.NTRIPNetworkMode.IP_IP) {
+					if (ntrip.NetworkMode == GPS.NetworkMode.IP) {
 						value.Text = mParent.strings[AppResource.SETTINGS_IP] + ntrip.IP;
-					} else if (ntrip.NetworkMode == GPS.NTRIPNetworkMode.IP_DNS) {
+					} else if (ntrip.NetworkMode == GPS.NetworkMode.NTRIP) {
 						// In DNS mode the line shows the provider and then the address, followed
 						// by the port.
 						value.Text = mParent.strings[AppResource.SETTINGS_IP] + ntrip.ServiceProvider + Common.HTML_SPAN + mParent.strings[AppResource.SETTINGS_PORT] + ntrip.IP + Common.HTML_SPAN + mParent.strings[AppResource.SETTINGS_PORT] + Common.HTML_SPAN + ntrip.Port;

@@ -109,6 +109,8 @@ namespace XPAD.Settings
 		public const string PARAM_PROFILE_NEW = "_newprofile";
 		public const string PARAM_PROFILE_INDEX = "_index";
 		public const string PARAM_PROFILE_OBJ = "_profile";
+		/// <summary>Whether the editor starts from a copy of a profile; the settings screen passes false for a new profile.</summary>
+		public const string PARAM_CREATECOPY_PROFILE = "_createcopy";
 
 		private const short STEP_PROFILE = 0;
 		private const short STEP_DEVICE = 1;

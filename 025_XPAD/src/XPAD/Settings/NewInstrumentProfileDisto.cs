@@ -139,7 +139,7 @@ namespace XPAD.Settings
          if (requestCode == BTManagerRequestCode)
          {
             // The pairing result counts only when the returned intent carries extras and
-            // PARAM_DEVICE_SET is true; a cancel leaves BTDeviceSelected unchanged.
+            // PARAM_BTMANAGER_CHANGED is true; a cancel leaves BTDeviceSelected unchanged.
             if (data != null && data.Extras != null)
             {
                BTDeviceSelected = data.GetBooleanExtra(BTManagerActivity.PARAM_BTMANAGER_CHANGED, false);

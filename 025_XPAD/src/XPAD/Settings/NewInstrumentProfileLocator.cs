@@ -180,7 +180,7 @@ namespace XPAD.Settings
             PageAdapter = new TabPageAdapter(SupportFragmentManager, this);
             PageControl = FindViewById<AdvanceViewPager>(Resource.Id.patternTabPager);
             PageControl.Adapter = PageAdapter;
-            PageControl.PagerEnabled = true;
+            ((AdvanceViewPager)PageControl).PagerEnabled = true;
             // Five offscreen pages keep both tab fragments alive, so DevicePageFragment and
             // ProfilePageFragment stay non-null when a Bluetooth result arrives or when the form
             // is copied into the profile.
@@ -190,7 +190,7 @@ namespace XPAD.Settings
 
             // The tab strip is hidden, so moving between pages happens only through the bottom bar
             // buttons.
-            Indicator.Visibility = ViewStates.Gone;
+            ((TabPageIndicator)Indicator).Visibility = ViewStates.Gone;
         }
         #region Events
         void ProcessBarCancelButton()
@@ -285,7 +285,7 @@ namespace XPAD.Settings
                 // page.
                 if (profile.Name.Trim().Length == 0)
                     profile.Name = ProfilePageFragment.Brand + "-" + ProfilePageFragment.Model;
-                profile.ComSettings.PortType = (Communication.PortType)ResourceIds.GetInt(350395);
+                profile.ComSettings.PortType = (MIRITIA.Communication.PortType)ResourceIds.GetInt(350395);
                 profile.ComSettings.BTDevice = DevicePageFragment.DeviceName;
                 profile.ComSettings.BTAddress = DevicePageFragment.Address;
             }

@@ -65,14 +65,14 @@ namespace XPAD.Settings
          //
          isNew = Intent.GetBooleanExtra(PARAM_NTRIP_NEW, false);
          index = Intent.GetIntExtra(PARAM_NTRIP_INDEX, -1);
-         profile = Intent.GetIntExtra(PARAM_PROFILE_ID, InstrumentsProfiles.ID_GPS_GENERIC_GNSS);
+         profile = Intent.GetIntExtra(PARAM_PROFILE_ID, InstrumentsProfiles.ID_GPS_NMEA_GENERIC);
          BottomBar.AddButton (BottomBarButton.OK);
          BottomBar.AddButton (BottomBarButton.Space);
          BottomBar.AddButton (BottomBarButton.Save);
          BottomBar.RegisterBarListener(this);
          inputName           = FindViewById<PanelTextInput>(Resource.Id.input_server_name);	  inputName.Caption          = strings[0];
          inputNetMode        = FindViewById<PanelComboInput>(Resource.Id.input_server_netmode);	inputNetMode.Caption       = strings[1];
-         inputNetMode.ComboComponent.SetDialogStyle(Resources2.ResourceIds.GetInt(129334));
+         inputNetMode.ComboComponent.SetDialogStyle(Surveying.ResourceIds.GetInt(129334));
          inputIP             = FindViewById<PanelTextInput>(Resource.Id.input_server_IP_input);	  inputIP.Caption            = strings[2];
          inputUser	         = FindViewById<PanelTextInput>(Resource.Id.input_server_User);	    inputUser.Caption          = strings[3];
          inputKey	           = FindViewById<PanelTextInput>(Resource.Id.input_server_Key);		  inputKey.Caption           = strings[4];
@@ -114,7 +114,7 @@ namespace XPAD.Settings
          // This entry takes position 1, so SPEED_MEDIUM, SPEED_FAST and SPEED_TURBO sit one
          // position later than they would without it. Stored Speed values are positions in this
          // list.
-         s     = speedList.Add(Resources2.StringTable.GetString2(2550));
+         s     = speedList.Add(Surveying.StringTable.GetString2(2550));
          speedList.Add(NTRIPServer.SPEED_MEDIUM);
          s     = speedList.Add(NTRIPServer.SPEED_FAST);
          speedList.Add(NTRIPServer.SPEED_TURBO);
@@ -133,7 +133,7 @@ namespace XPAD.Settings
          //
 
          if(isNew) {
-            inputNetMode.ComboComponent.SetSpinner(inputNetMode.Caption, netModes, (int) NetworkMode.Internet_NTRIP);
+            inputNetMode.ComboComponent.SetSpinner(inputNetMode.Caption, netModes, (int) NetworkMode.CSD);
             ntrip = new NTRIPServer();
          }
          else {
@@ -160,7 +160,7 @@ namespace XPAD.Settings
          inputUser.EditComponent.Text       = ntrip.UserID;
          inputKey.EditComponent.Text        = ntrip.Password;
          // Port is kept as a string on the profile but edited as an integer.
-         inputPort.EditComponent.Value      = Core.Common.StringToInt(ntrip.Port);
+         inputPort.EditComponent.Value      = MIRITIA.Core.Common.StringToInt(ntrip.Port);
          // The phone number shares the IP field of the profile; Done writes back whichever input
          // matches the selected net mode.
          inputPhone.EditComponent.Text      = ntrip.IP;
@@ -198,7 +198,7 @@ namespace XPAD.Settings
       {
          // Net mode positions are compared against NetworkMode values directly, so the netModes
          // list order in LoadData must match the enum order.
-         if(e.Position == (int) NetworkMode.Internet_NTRIP) {
+         if(e.Position == (int) NetworkMode.CSD) {
              // In this mode the phone input is shown in place of the IP/credential/port fields.
              // Protocol, speed and connection remain only for Prexiso GNSS and Zenith35 series
              // profiles.
@@ -235,7 +235,7 @@ namespace XPAD.Settings
 
          // VRS reuses the IP input as the caster address and is the only mode that shows the
          // service provider.
-         if(e.Position == (int) NetworkMode.NTRIP_VRS) {
+         if(e.Position == (int) NetworkMode.NTRIP) {
              inputIP.Caption                  = "NTRIP Caster";
              inputServiceProvider.Visibility  = ViewStates.Visible;
          }
@@ -258,7 +258,7 @@ namespace XPAD.Settings
          // The provider is required only in VRS mode. A stale value left over from another mode is
          // still saved, because ServiceProvider is always written.
          if(inputServiceProvider.EditComponent.Text.Trim().Length==0) {
-             if(inputNetMode.ComboComponent.SelectedItemPosition == (int) NetworkMode.NTRIP_VRS) {
+             if(inputNetMode.ComboComponent.SelectedItemPosition == (int) NetworkMode.NTRIP) {
                  Messages.MessageWarningOK(this, strings[18], strings[19]);
                  inputIP.EditComponent.RequestFocus();
                  return;
@@ -267,8 +267,8 @@ namespace XPAD.Settings
          // An empty address is accepted only in Internet_NTRIP mode, where the phone number is
          // checked instead.
          if(inputIP.EditComponent.Text.Trim().Length==0) {
-             if(inputNetMode.ComboComponent.SelectedItemPosition != (int) NetworkMode.Internet_NTRIP) {
-                if(inputNetMode.ComboComponent.SelectedItemPosition ==  (int) NetworkMode.NTRIP_VRS) {
+             if(inputNetMode.ComboComponent.SelectedItemPosition != (int) NetworkMode.CSD) {
+                if(inputNetMode.ComboComponent.SelectedItemPosition ==  (int) NetworkMode.NTRIP) {
                    Messages.MessageWarningOK(this, strings[20], strings[21]);
                 }
                 else {
@@ -279,7 +279,7 @@ namespace XPAD.Settings
              }
          }
          if(inputPhone.EditComponent.Text.Trim().Length==0) {
-             if(inputNetMode.ComboComponent.SelectedItemPosition ==  (int) NetworkMode.Internet_NTRIP) {
+             if(inputNetMode.ComboComponent.SelectedItemPosition ==  (int) NetworkMode.CSD) {
                  Messages.MessageWarningOK(this, strings[24], strings[25]);
                  inputPhone.EditComponent.RequestFocus();
                  return;
@@ -297,7 +297,7 @@ namespace XPAD.Settings
          ntrip.Name  		   = inputName.EditComponent.Text;
          ntrip.NetworkMode = (NetworkMode) inputNetMode.ComboComponent.SelectedItemPosition;
          // In Internet_NTRIP mode the IP property holds the phone number.
-         if(ntrip.NetworkMode == NetworkMode.Internet_NTRIP)  {
+         if(ntrip.NetworkMode == NetworkMode.CSD)  {
             ntrip.IP  		 = inputPhone.EditComponent.Text;
          }
          else {

@@ -73,14 +73,14 @@ namespace XPAD.Settings
 
             // ------------------------------------------------------- User inteface
             this.vRTK = this.view.FindViewById<PanelLabelInput>(Resource.Id.vRTK);
-            this.vRTK.Caption = LanguageManager.profile_new_5_text_001;
+            this.vRTK.Caption = MIRITIA.LanguageManager.profile_new_5_text_001;
 
             this.cbRTKDevice = this.view.FindViewById<PanelComboInput>(Resource.Id.cbRTKDevice);
-            this.cbRTKDevice.Caption = LanguageManager.profile_new_5_text_002;
-            this.cbRTKDevice.ComboComponent.SetDialogStyle(Resource.Style.DialogAnimLeft);
+            this.cbRTKDevice.Caption = MIRITIA.LanguageManager.profile_new_5_text_002;
+            this.cbRTKDevice.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
 
             this.swUseRTKExtraSafe = this.view.FindViewById<PanelSwitchInput>(Resource.Id.swUseRTKExtraSafe);
-            this.swUseRTKExtraSafe.Caption = LanguageManager.profile_new_5_text_003;
+            this.swUseRTKExtraSafe.Caption = MIRITIA.LanguageManager.profile_new_5_text_003;
 
             // ------------------------------------------------------- Events
             this.cbRTKDevice.ComboComponent.ItemSelected += (sender, e) =>
@@ -156,19 +156,19 @@ namespace XPAD.Settings
                         this.lastPosSelRTKDeviceAntenna = 0;
                         break;
 
-                    case RTKDevice.Bluetooth:
+                    case RTKDevice.rtkGPRSExternal:
                         this.lastPosSelRTKDeviceAntenna = 1;
                         break;
 
-                    case RTKDevice.Wireless:
+                    case RTKDevice.rtkRadioInternal:
                         this.lastPosSelRTKDeviceAntenna = 2;
                         break;
 
-                    case RTKDevice.Serial:
+                    case RTKDevice.rtkRadioExternal:
                         this.lastPosSelRTKDeviceAntenna = 3;
                         break;
 
-                    case RTKDevice.IP:
+                    case RTKDevice.rtkGPRSInternal:
                         this.lastPosSelRTKDeviceAntenna = 4;
                         break;
                 }
@@ -229,19 +229,19 @@ namespace XPAD.Settings
             {
                 if (this.cbRTKDevice.ComboComponent.SelectedItemPosition == 1)
                 {
-                    return RTKDevice.Bluetooth;
+                    return RTKDevice.rtkGPRSExternal;
                 }
                 else if (this.cbRTKDevice.ComboComponent.SelectedItemPosition == 2)
                 {
-                    return RTKDevice.Wireless;
+                    return RTKDevice.rtkRadioInternal;
                 }
                 else if (this.cbRTKDevice.ComboComponent.SelectedItemPosition == 3)
                 {
-                    return RTKDevice.Serial;
+                    return RTKDevice.rtkRadioExternal;
                 }
                 else if (this.cbRTKDevice.ComboComponent.SelectedItemPosition == 4)
                 {
-                    return RTKDevice.IP;
+                    return RTKDevice.rtkGPRSInternal;
                 }
                 return RTKDevice.rtkNone;
             }
@@ -249,19 +249,19 @@ namespace XPAD.Settings
             {
                 if (this.cbRTKDevice.ComboComponent.SelectedItemPosition == 1)
                 {
-                    return RTKDevice.Bluetooth;
+                    return RTKDevice.rtkGPRSExternal;
                 }
                 else if (this.cbRTKDevice.ComboComponent.SelectedItemPosition == 2)
                 {
-                    return RTKDevice.Wireless;
+                    return RTKDevice.rtkRadioInternal;
                 }
                 else if (this.cbRTKDevice.ComboComponent.SelectedItemPosition == 3)
                 {
-                    return RTKDevice.Serial;
+                    return RTKDevice.rtkRadioExternal;
                 }
                 else if (this.cbRTKDevice.ComboComponent.SelectedItemPosition == 4)
                 {
-                    return RTKDevice.IP;
+                    return RTKDevice.rtkGPRSInternal;
                 }
                 return RTKDevice.rtkNone;
             }
@@ -275,7 +275,7 @@ namespace XPAD.Settings
                 }
                 else
                 {
-                    return RTKDevice.IP;
+                    return RTKDevice.rtkGPRSInternal;
                 }
             }
 

@@ -429,7 +429,7 @@ namespace XPAD.Settings
 			if (e.Position == this.m_CastsList.Count - 1)
 			{
 				var i = new Intent(this.Activity, typeof(Settings.NTRIPServers));
-				i.PutExtra(Settings.NTRIPServers.PARAM_INSTRUMENT_TYPE, m_Profile.InstrumentId);
+				i.PutExtra(Settings.NTRIPServers.PARAM_PROFILE_ID, m_Profile.InstrumentId);
 				this.Activity.StartActivityForResult(i, m_Profile.RequestNtripServers);
 			}
 			else

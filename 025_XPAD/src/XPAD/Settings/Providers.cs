@@ -39,6 +39,20 @@ namespace XPAD.Settings
 		private const int BUTTON_DELETE = 2;
 		private const int BUTTON_NEW = 3;
 
+		/// <summary>The screen's section of the language files and the positions of its title and empty-list texts.</summary>
+		static class XPADStrings
+		{
+			public const string FORM_PROVIDERS = "Providers";
+			public const int INDEX_PROVIDERS = 4;
+			public const int INDEX_NO_PROVIDERS = 10;
+		}
+
+		/// <summary>The ids of the quick actions of the menu button.</summary>
+		enum Operations { SELECT_ALL = 1, SELECT_NONE, SELECT }
+
+		/// <summary>The ids of a row's popup items: edit and delete the provider.</summary>
+		enum ActionItems { CONFIG = 1, DELETE }
+
 		/**********************
 		 * Controls
 		 *********************/
@@ -127,12 +141,12 @@ namespace XPAD.Settings
 			{
 				// Buttons 2 and 3 (delete and new) are shown only while the list is in multi
 				// delete mode and hidden again when it returns to idle.
-				if ( state == AdvanceListViewAdapter.AdapterState.IDLE )
+				if ( state == AdvanceListViewAdapter.AdapterState.Normal )
 				{
 					BottomBar.SetButtonVisibility( 2, ViewStates.Gone );
 					BottomBar.SetButtonVisibility( 3, ViewStates.Gone );
 				}
-				else if ( state == AdvanceListViewAdapter.AdapterState.MULTIDELETE )
+				else if ( state == AdvanceListViewAdapter.AdapterState.MultiDelete )
 				{
 					BottomBar.SetButtonVisibility( 2, ViewStates.Visible );
 					BottomBar.SetButtonVisibility( 3, ViewStates.Visible );
@@ -142,7 +156,7 @@ namespace XPAD.Settings
 			{
 				// A tap opens the editor only in idle mode. In multi delete mode the adapter uses
 				// the tap to select rows instead.
-				if ( Adapter.State == AdvanceListViewAdapter.AdapterState.IDLE )
+				if ( Adapter.State == AdvanceListViewAdapter.AdapterState.Normal )
 				{
 					EditProvider( e.Position );
 				}
@@ -151,8 +165,8 @@ namespace XPAD.Settings
 
 			// Set up menu
 			Menu = new PopupMenu( this, PopupMenu.PopupAnchor.Right );
-			Menu.AddPopupItem( new PopupItem( PopupMenu.ITEM_1, strings[1], Resources.GetDrawable( Resource.Drawable.edit ) ) );
-			Menu.AddPopupItem( new PopupItem( PopupMenu.ITEM_2, strings[0], Resources.GetDrawable( Resource.Drawable.delete ) ) );
+			Menu.AddPopupItem( new PopupItem( (int)ActionItems.CONFIG, strings[1], Resources.GetDrawable( Resource.Drawable.edit ) ) );
+			Menu.AddPopupItem( new PopupItem( (int)ActionItems.DELETE, strings[0], Resources.GetDrawable( Resource.Drawable.delete ) ) );
 			Menu.SetOnActionItemClickListener( this );
 			Menu.SetOnDismissListener( this );
 
@@ -170,7 +184,7 @@ namespace XPAD.Settings
 					{
 						// In multi delete mode Done leaves selection mode instead of closing the
 						// screen.
-						if ( Adapter.State == AdvanceListViewAdapter.AdapterState.MULTIDELETE )
+						if ( Adapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete )
 							Adapter.ClearSelection( );
 						else
 						{
@@ -190,7 +204,7 @@ namespace XPAD.Settings
 					}
 					case BUTTON_MENU:
 					{
-						if ( Adapter.State == AdvanceListViewAdapter.AdapterState.MULTIDELETE )
+						if ( Adapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete )
 						{
 							// Multidelete mode, display only options for selection
 							List< QuickAction > actions = new List< QuickAction >( );
@@ -231,7 +245,7 @@ namespace XPAD.Settings
 		/// </summary>
 		private void OnMenuOperationSelected( int index )
 		{
-			if ( Adapter.State == AdvanceListViewAdapter.AdapterState.MULTIDELETE )
+			if ( Adapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete )
 			{
 				switch (index)
 				{

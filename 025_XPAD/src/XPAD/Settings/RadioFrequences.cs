@@ -28,6 +28,12 @@ namespace XPAD.Settings
     {
         public const string PARAM_FREQ_LIST = "_freq";
 
+        // The screen's language section and the positions of its texts: title, radio, frequency.
+        const string LANG_RADIOFREQUENCIES = "RadioFrequences";
+        const int RADIOFREQ_TITLE = 0;
+        const int RADIOFREQ_RADIO = 1;
+        const int RADIOFREQ_FREQ = 2;
+
         PanelComboInput radioFreq;
         PanelDoubleInput textFreq;
         
@@ -62,7 +68,7 @@ namespace XPAD.Settings
             
             // prepara página
             SetContentView(Resource.Layout.radiofreq);
-            AppBar.Title = labels[BaseDialog.BUTTON_ACCEPT];
+            AppBar.Title = labels[RADIOFREQ_TITLE];
             
             // prepara barra botones
             BottomBar.AddButton(BottomBarButton.OK);

@@ -61,6 +61,29 @@ namespace XPAD.Settings
 		/// Prepinani target
 		/// </summary>
 		SwitchTarget = 10,
+
+		// The actions the XDo settings screen offers for the survey and stakeout screens.
+		Nothing = None,
+		Image = 11,
+		Point = 12,
+		Line = 13,
+		Area = 14,
+		StakeSearch = 15,
+		StakePoints = 16,
+		StakeLines = 17,
+		TPS_Measure = 18,
+		TPS_MeasureAutomatically = 19,
+		TPS_Point = 20,
+		TPS_Line = 21,
+		TPS_Area = 22,
+		TPS_Backsight = 23,
+		TPS_Record = 24,
+		TPS_StakeSearch = 25,
+		TPS_StakePoints = 26,
+		TPS_StakeLines = 27,
+		TPS_StakeMeasure = 28,
+		TPS_StakeMeasureAutomatically = 29,
+		TPS_StakeRecord = 30,
 	}
 }
 

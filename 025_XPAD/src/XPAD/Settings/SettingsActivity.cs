@@ -101,6 +101,12 @@ namespace XPAD.Settings
         public const int RC_SETTINGS_SAVEAS = 103;
         public const int RC_INSTALL_PACKAGELOC = 200;
 
+        static class Constants
+        {
+            /// <summary>The request code the misc page opens the language package choice with.</summary>
+            public const int RC_OTHERLOCALE = 1;
+        }
+
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
@@ -262,14 +268,14 @@ namespace XPAD.Settings
                     Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.FileName), "Settings"});
 
                 var intent = new Intent (this, typeof(OpenFileActivity));
-                intent.PutExtra(OpenFileActivity.PARAM_PATH, path);
+                intent.PutExtra(OpenFileActivity.PARAM_SELECTED_FILE, path);
                 // Only ".set" files are listed, the same extension Save As writes.
-                intent.PutExtra(OpenFileActivity.PARAM_FILTER_EXT, ".set");
-                intent.PutExtra(OpenFileActivity.PARAM_DEFAULT_PATH, string.Concat(CommandLineInvoker.CloudClientId, "Jobs", CommandLineInvoker.AppFolder));
+                intent.PutExtra(OpenFileActivity.PARAM_FILTER, ".set");
+                intent.PutExtra(OpenFileActivity.PARAM_CLOUD_APPFOLDER, string.Concat(CommandLineInvoker.CloudClientId, "Jobs", CommandLineInvoker.AppFolder));
                 intent.PutExtra(OpenFileActivity.PARAM_WORKING_PATH, CommandLineInvoker.CloudClientId);
                 // Loading only reads existing files, so the dialog may not create folders; Save As
                 // allows it.
-                intent.PutExtra(OpenFileActivity.PARAM_ALLOW_CREATEFOLDER, false);
+                intent.PutExtra(OpenFileActivity.PARAM_CHANGEFOLDER, false);
                 intent.PutExtra(OpenFileActivity.PARAM_PATH_HISTORY_ENABLE, true);
 
                 StartActivityForResult (intent, RC_SETTINGS_LOAD);
@@ -280,11 +286,11 @@ namespace XPAD.Settings
                     Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.FileName), "Settings"});
 
                 var intent = new Intent (this, typeof(SaveFileActivity));
-                intent.PutExtra(SaveFileActivity.PARAM_PATH, path);
-                intent.PutExtra(SaveFileActivity.PARAM_FILTER_EXT, ".set");
-                intent.PutExtra(SaveFileActivity.PARAM_DEFAULT_PATH, string.Concat(CommandLineInvoker.CloudClientId, "Jobs", CommandLineInvoker.AppFolder));
+                intent.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, path);
+                intent.PutExtra(SaveFileActivity.PARAM_FILTER, ".set");
+                intent.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, string.Concat(CommandLineInvoker.CloudClientId, "Jobs", CommandLineInvoker.AppFolder));
                 intent.PutExtra(SaveFileActivity.PARAM_WORKING_PATH, CommandLineInvoker.CloudClientId);
-                intent.PutExtra(SaveFileActivity.PARAM_ALLOW_CREATEFOLDER, true);
+                intent.PutExtra(SaveFileActivity.PARAM_CHANGEFOLDER, true);
                 // The save dialog asks before replacing an existing settings file.
                 intent.PutExtra(SaveFileActivity.PARAM_CONFIRM_OVERWRITE, true);
 
@@ -294,7 +300,7 @@ namespace XPAD.Settings
             {
                 // This runs only when a job file is open; then a message tells the user the device
                 // parameters changed and a file is needed before connecting.
-                if (MainActivity.AppActivity.Document.IsDocument())
+                if (!string.IsNullOrEmpty(MainActivity.AppActivity.Document.FilePath))
                 {
                     Toast.MakeText(this, Strings[(int)SettingsMessages.DEVICESPARAMETERSMODIFIEDNEEDFILEBEFORECONNECT], ToastLength.Short).Show();
                 }
@@ -370,7 +376,7 @@ namespace XPAD.Settings
             {
                 if (resultCode == Result.Ok)
                 {
-                    string fileName = data.GetStringExtra(OpenFileActivity.PARAM_PATH);
+                    string fileName = data.GetStringExtra(OpenFileActivity.PARAM_SELECTED_FILE);
                     DialogSettingsLoad(fileName);
                     return;
                 }
@@ -379,7 +385,7 @@ namespace XPAD.Settings
             {
                 if (resultCode == Result.Ok)
                 {
-                    string fileName = data.GetStringExtra(SaveFileActivity.PARAM_PATH);
+                    string fileName = data.GetStringExtra(SaveFileActivity.PARAM_SELECTED_FILE);
                     DialogSettingsSaveAs(fileName);
                     return;
                 }
@@ -391,7 +397,7 @@ namespace XPAD.Settings
                 MiscPageFragment.InstallPackageButton.Button.Enabled = true;
                 if (resultCode == Result.Ok)
                 {
-                    var sDownload = data.GetStringExtra(InstallPackageLocalizationFilesActivity.PARAM_FILENAME);
+                    var sDownload = data.GetStringExtra(XPAD.Misc.SelectInstallPackageLocalizationActivity.PARAM_PACKAGEFILE);
                     if (sDownload == null)
                     {
                         // A null file name is turned into an empty string before it is passed on.
@@ -556,7 +562,7 @@ namespace XPAD.Settings
         private void DialogSettingsLoad(string sFile)
         {
             // The outcome reported here depends only on the bool returned by LoadSettings.
-            if (MainActivity.AppActivity.Document.LoadSettings(sFile))
+            if (MainActivity.AppActivity.Document.ImportArchive(sFile))
             {
                 Toast.MakeText(this, Strings[(int)SettingsMessages.SETTINGSLOADED], ToastLength.Long).Show();
             }
@@ -569,7 +575,7 @@ namespace XPAD.Settings
         private void DialogSettingsSaveAs(string sFile)
         {
             // WithFile is passed as true with the chosen path.
-            if (MainActivity.AppActivity.Document.SaveSettings(sFile, WithFile: true))
+            if (MainActivity.AppActivity.Document.LoadBackup(sFile, true))
             {
                 Toast.MakeText(this, Strings[(int)SettingsMessages.SETTINGSSAVED], ToastLength.Long).Show();
             }

@@ -98,7 +98,7 @@ namespace XPAD.Settings
             onSwipeTouchListener.OnChanged += OnChanged;
             listView.SetOnTouchListener(onSwipeTouchListener);
 
-            popupMenu = new PopupMenu(Activity, PopupMenu.PopupAnchor.PopupAnchorArrowLeftBottom);
+            popupMenu = new PopupMenu(Activity, PopupMenu.PopupAnchor.Bottom);
 
             return view;
 		}
@@ -585,7 +585,7 @@ namespace XPAD.Settings
         /// </summary>
         private void OnCreateProfilePopupMenu (object sender, int index)
         {
-            popupMenu = new PopupMenu(Activity, PopupMenu.PopupAnchor.PopupAnchorArrowLeftBottom);
+            popupMenu = new PopupMenu(Activity, PopupMenu.PopupAnchor.Bottom);
             popupMenu.AddPopupItem(new PopupItem(POS_ENABLE, uiStrings[1], Resources.GetDrawable(Resource.Drawable.ic_popup_ok)));
             popupMenu.AddPopupItem(new PopupItem(POS_CONFIGURE, uiStrings[2], Resources.GetDrawable(Resource.Drawable.ic_popup_configurar)));            
             popupMenu.AddPopupItem(new PopupItem(POS_RESET, uiStrings[3], Resources.GetDrawable(Resource.Drawable.ic_popup_reset)));
@@ -717,10 +717,10 @@ namespace XPAD.Settings
                     if (p1 != null)
                     {
                         Intent intent = new Intent(mdiParent, typeof(WebServerControlPanel));
-                        Intent intent1 = intent.PutExtra(Common.EXTRA_TITLE, uiStrings[14]);
+                        Intent intent1 = intent.PutExtra(WebServerControlPanel.PARAM_TITLE, uiStrings[14]);
                         // The control panel finds the receiver through the profile's Bluetooth
                         // device setting.
-                        Intent intent2 = intent.PutExtra(Common.EXTRA_BLUETOOTH_DEVICE, p1.ComSettings.BTDevice);
+                        Intent intent2 = intent.PutExtra(WebServerControlPanel.PARAM_WIFI_NAME, p1.ComSettings.BTDevice);
                         Intent intent3 = intent.PutExtra(Common.EXTRA_PUBNUB_CHANNEL, "");
                         intent3 = intent.PutExtra(Common.EXTRA_PUBNUB_CLIENTE, "");
                         Intent intent4 = intent.PutExtra(Common.EXTRA_PUBNUB_GROUP, MelnobexApplication.USER_GROUP);
@@ -803,13 +803,13 @@ namespace XPAD.Settings
                     case InstrumentType.itGPSRover:
                         // This assumes every GPS-type item is an InstrumentProfileGPS. A plain
                         // profile of that type would throw here.
-                        if ((profileItem as InstrumentProfileGPS).RTKSettings.RTKDevice == RTKDeviceType.RTKDeviceTypeBluetuth ||
-                            (profileItem as InstrumentProfileGPS).RTKSettings.RTKDevice == RTKDeviceType.RTKDeviceTypeTTY)
+                        if ((profileItem as InstrumentProfileGPS).RTKSettings.RTKDevice == RTKDevice.rtkGPRSExternal ||
+                            (profileItem as InstrumentProfileGPS).RTKSettings.RTKDevice == RTKDevice.rtkRadioExternal)
                         {
                             iv.SetImageResource(Resource.Drawable.ic_BGPS);
                         }
-                        else if ((profileItem as InstrumentProfileGPS).RTKSettings.RTKDevice == RTKDeviceType.RTKDeviceTypeLocal ||
-                                (profileItem as InstrumentProfileGPS).RTKSettings.RTKDevice == RTKDeviceType.RTKDeviceTypeRealityMax)
+                        else if ((profileItem as InstrumentProfileGPS).RTKSettings.RTKDevice == RTKDevice.rtkRadioInternal ||
+                                (profileItem as InstrumentProfileGPS).RTKSettings.RTKDevice == RTKDevice.rtkGPRSInternal)
                         {
                             iv.SetImageResource(Resource.Drawable.ic_CamGPS);
                         }

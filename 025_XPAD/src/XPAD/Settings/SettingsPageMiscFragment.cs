@@ -306,7 +306,7 @@ namespace XPAD.Settings
             else if (PCILanguage.ComboComponent.Text == LanguageManager.LanguageLatvian)
                 MainActivity.AppActivity.AppSettings.LanguageSuffix = LanguageManager.LANGUAGE_LATVIAN;
             else if (PCILanguage.ComboComponent.Text == LanguageManager.LanguagePortuguese)
-                MainActivity.AppActivity.AppSettings.LanguageSuffix = LanguageManager.LANGUAGE_PORTUGUESE_BR;
+                MainActivity.AppActivity.AppSettings.LanguageSuffix = LanguageManager.LANGUAGE_PORTUGUESE;
             else if (PCILanguage.ComboComponent.Text == LanguageManager.LanguageSpanish)
                 MainActivity.AppActivity.AppSettings.LanguageSuffix = LanguageManager.LANGUAGE_SPANISH;
             else if (PCILanguage.ComboComponent.Text == LanguageManager.LanguagePolish)

@@ -173,8 +173,8 @@ namespace XPAD.Settings
             // The stored value is in radians and the field shows thousandths of a gon, since pi
             // rad equals 200 gon. For example, 0.0001 rad / 3.14159 * 200 * 1000 is about 6.37,
             // and the cast truncates it to 6.
-            HATolerance.EditComponent.Value = (int)(MainActivity.AppActivity.Document.GpsSettings.TPSHATolerance / Utils.math.M_PI * 200 * 1000);
-            VATolerance.EditComponent.Value = (int)(MainActivity.AppActivity.Document.GpsSettings.TPSVATolerance / Utils.math.M_PI * 200 * 1000);
+            HATolerance.EditComponent.Value = (int)(MainActivity.AppActivity.Document.GpsSettings.TPSHATolerance / System.Math.PI * 200 * 1000);
+            VATolerance.EditComponent.Value = (int)(MainActivity.AppActivity.Document.GpsSettings.TPSVATolerance / System.Math.PI * 200 * 1000);
             SDTolerance.EditComponent.Value = MainActivity.AppActivity.Document.GpsSettings.TPSSDTolerance;
             CheckEBubble.SwitchComponent.Checked = MainActivity.AppActivity.Document.GpsSettings.CheckEBubble;
             EBubbleMaxErr.EditComponent.Value = MainActivity.AppActivity.Document.GpsSettings.EBubbleMaxErr;

@@ -27,6 +27,12 @@ namespace XPAD.Settings
         public const string PARAM_WEBSERVER_USERID = "_userid";
         public const string PARAM_WEBSERVER_PSW    = "_psw";
 
+        /// <summary>The screen's section of the language files.</summary>
+        static class Constants
+        {
+            public const string SECTION = "WebServerControlPanel";
+        }
+
         WifiManager          wifiManager = null;
         WebView              browser = null;
         ProgressBar          progressBar = null;

@@ -21,7 +21,22 @@ namespace Surveying
         public RecordFile CurrentJob { get { return reader; } }
         public RecordFile CurrentService { get { return reader; } }
         public RecordFile WorkFolder { get { return reader; } }
+        public RecordFile StorageManager { get { return reader; } }
         public XPAD.Roads.TAxisList ltrAxes { get { return Axis; } }
+        /// <summary>The job's map settings (online or offline map, WMS servers) under the names the stakeout screens read them by.</summary>
+        public XPAD.MAP.TMapsManager GeoReference { get { return MapSettings; } }
+        public XPAD.MAP.TMapsManager LayersManager { get { return MapSettings; } }
+        public XPAD.MAP.TMapsManager CurrentShowMapOnline { get { return MapSettings; } }
+        public XPAD.MAP.TMapsManager ReferenceGrid { get { return MapSettings; } }
+        public XPAD.MAP.TMapsManager ViewSettings { get { return MapSettings; } }
+        public XPAD.MAP.TMapsManager ConnectionSettings { get { return MapSettings; } }
+        /// <summary>The job's line types under the name the road and surface stakeout screens read them by.</summary>
+        public LayerList Linetypes { get { return LineTypes; } }
+        /// <summary>The section templates handed between the templates list and the template screen (the first is the one edited).</summary>
+        public System.Collections.Generic.List<XPAD.Roads.SectionTemplate> TempSectionTemplates;
+        public System.Collections.Generic.List<XPAD.Roads.SectionTemplate> m_templates { get { return TempSectionTemplates; } set { TempSectionTemplates = value; } }
+        /// <summary>The surfaces picked on the surfaces screen; the surface stakeout stakes the first.</summary>
+        public System.Collections.Generic.List<XPAD.Surfaces.TSurface> SurfaceCatalog { get { return ListSurfaceProperties; } set { ListSurfaceProperties = value; } }
 
         /// <summary>
         /// The road's cross section in hand: the one being staked out (set by the axis stakeout),
@@ -33,5 +48,41 @@ namespace Surveying
         public XPAD.Roads.TCrossSection ActiveStakeoutSurface { get { return CurrentCrossSection; } set { CurrentCrossSection = value; } }
         public XPAD.Roads.TCrossSection CurrentSection { get { return CurrentCrossSection; } set { CurrentCrossSection = value; } }
         public XPAD.Roads.TCrossSection CrossSection { get { return CurrentCrossSection; } set { CurrentCrossSection = value; } }
+        /// <summary>
+        /// Draws the job's survey (its drawing data and points) on a stakeout screen's plan view,
+        /// under the screen's redraw; the screens call it under several names.
+        /// </summary>
+        public void DrawSurveyDrawing(MIRITIA.Cad.XCAD cad)
+        {
+            Survey.Regen(cad, new System.Collections.Generic.List<CadEntity>());
+        }
+        public void DisplayDrawing(MIRITIA.Cad.XCAD cad) { DrawSurveyDrawing(cad); }
+        public void DrawDrawing(MIRITIA.Cad.XCAD cad) { DrawSurveyDrawing(cad); }
+        public void DrawDrawingList(MIRITIA.Cad.XCAD cad) { DrawSurveyDrawing(cad); }
+        public void DrawPointList(MIRITIA.Cad.XCAD cad) { DrawSurveyDrawing(cad); }
+
+        /// <summary>Draws the survey's reference surface, when one is loaded, under the stakeout markup.</summary>
+        public void DrawReferenceSurface(MIRITIA.Cad.XCAD cad, XPAD.Surfaces.TSurface surface)
+        {
+            if (surface != null)
+                surface.Regen(cad, new System.Collections.Generic.List<CadEntity>());
+        }
+        public void DisplayReferenceSurvey(MIRITIA.Cad.XCAD cad, XPAD.Surfaces.TSurface surface) { DrawReferenceSurface(cad, surface); }
+        public void AddReferenceSurface(MIRITIA.Cad.XCAD cad, XPAD.Surfaces.TSurface surface) { DrawReferenceSurface(cad, surface); }
+
+        /// <summary>Gives a plan view the job's CAD display options, as the reference line stakeout sets them.</summary>
+        public void LoadCADSettings(MIRITIA.Cad.XCAD cad)
+        {
+            XPAD.CAD.CADOptions options = CadConfig.CADOptions;
+            cad.UseUniqueColor = (options & XPAD.CAD.CADOptions.UniqueColor) == XPAD.CAD.CADOptions.UniqueColor;
+            if (cad.UseUniqueColor) cad.UniqueColor = CadConfig.MonoColor;
+            cad.UseLinetypes = (options & XPAD.CAD.CADOptions.LineTypes) == XPAD.CAD.CADOptions.LineTypes;
+            cad.DisplayPointName = (options & XPAD.CAD.CADOptions.ShowPointName) == XPAD.CAD.CADOptions.ShowPointName;
+            cad.DisplayPointCode = (options & XPAD.CAD.CADOptions.ShowCode) == XPAD.CAD.CADOptions.ShowCode;
+            cad.DisplayPointElev = (options & XPAD.CAD.CADOptions.ShowHeight) == XPAD.CAD.CADOptions.ShowHeight;
+            cad.DisplayPointSymbol = (options & XPAD.CAD.CADOptions.ShowSymbol) == XPAD.CAD.CADOptions.ShowSymbol;
+            cad.DisplayPointDescription = (options & XPAD.CAD.CADOptions.ShowDescription) == XPAD.CAD.CADOptions.ShowDescription;
+            cad.HQDrawing = (options & XPAD.CAD.CADOptions.QualityMode) == XPAD.CAD.CADOptions.QualityMode;
+        }
     }
 }

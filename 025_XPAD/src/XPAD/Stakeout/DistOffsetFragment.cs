@@ -215,7 +215,7 @@ namespace XPAD.Stakeout
 		void StakeoutIntervalChanged(object sender, EventArgs e)
 		{
 			Intent stakeoutIntervalDialog = new Intent(parentActivity, typeof(dlgStakeoutInterval));
-			Intent intervalDialog = stakeoutIntervalDialog.PutExtra("Stakeout.Interval", parentActivity.GetLength());
+			Intent intervalDialog = stakeoutIntervalDialog.PutExtra("distance", parentActivity.GetLength());
 			parentActivity.StartActivityForResult(stakeoutIntervalDialog, (int)parentActivity.RequestOffsetValue);
 		}
 

@@ -237,7 +237,7 @@ namespace XPAD.Stakeout
                 double lat, lon, alt;
                 // Turns the local target coordinates into latitude, longitude and altitude. If the
                 // conversion fails, no target point is drawn.
-                if (mapState.GpsStore.XYZToGeographic(targetPoint.X, targetPoint.Y, targetPoint.Z,
+                if (mapState.GpsStore.Inverse(targetPoint.X, targetPoint.Y, targetPoint.Z,
                     out lat, out lon, out alt))
                 {
                     // The conversion returns radians; the map takes degrees.
@@ -259,9 +259,9 @@ namespace XPAD.Stakeout
 
             //Cargo los datos
             if (isGps)
-                list = mapState.MapOptions.WMSOnlineList.ToList();
+                list = mapState.MapOptions.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             else
-                list = mapState.MapOptions.WMSOfflineList.ToList();
+                list = mapState.MapOptions.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 
             if (list != null)
             {

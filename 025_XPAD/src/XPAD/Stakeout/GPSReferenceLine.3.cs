@@ -179,11 +179,11 @@ namespace XPAD.Stakeout
                 // takes it at the full length.
                 if (heightOutput == 0)
                 {
-                    lineOffset.GetHDirection(ResourceIds.GetDouble(4304), ResourceIds.GetDouble(4312), out _, out _, out targetPoint.Z, out _, out _, out _);
+                    lineOffset.EvaluatePoint(ResourceIds.GetDouble(4304), ResourceIds.GetDouble(4312), out _, out _, out targetPoint.Z, out _, out _, out _);
                 }
                 else if ((int)heightOutput == ResourceIds.GetInt(4320))
                 {
-                    lineOffset.GetHDirection(dist, ResourceIds.GetDouble(4324), out _, out _, out targetPoint.Z, out _, out _, out _);
+                    lineOffset.EvaluatePoint(dist, ResourceIds.GetDouble(4324), out _, out _, out targetPoint.Z, out _, out _, out _);
                 }
             }
             else if ((int)stakeoutType == ResourceIds.GetInt(4332))

@@ -119,10 +119,10 @@ namespace XPAD.Stakeout
             // The first layout left in the calc area becomes the line offset, and the list is then
             // cleared, so the hand-over happens once. Reopening the screen without a fresh layout
             // leaves lineOffset null.
-            if ((mapState.CalcArea.Layouts != null) && (mapState.CalcArea.Layouts.Count >= 1))
+            if ((mapState.Drawing.SelectedEntities != null) && (mapState.Drawing.SelectedEntities.Count >= 1))
             {
-                lineOffset = mapState.CalcArea.Layouts[0];
-                mapState.CalcArea.Layouts.Clear();
+                lineOffset = mapState.Drawing.SelectedEntities[0];
+                mapState.Drawing.SelectedEntities.Clear();
             }
             else
                 lineOffset = null;

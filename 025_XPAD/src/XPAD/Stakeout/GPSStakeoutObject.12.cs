@@ -95,25 +95,25 @@ namespace XPAD.Stakeout
             TTopoPoint lBasePoint;
             if (aIsRTK)
             {
-                if (gpsReceiver.GPSProfile.RTKSettings.IsRadio() && session.ReferenceCollector.GpsData.ValidPosition())
+                if (gpsReceiver.GPSProfile.RTKSettings.IsRadio() && session.SurfaceStore.ProfilePosition.ValidPosition())
                 {
                     // When a radio base is used and the reference collector holds a valid position
                     // at the same 2D place as the broadcast base, its height and antenna height
                     // replace the broadcast values.
-                    if (session.ReferenceCollector.GpsData.SamePosition2D(aBaseGPSPosition))
+                    if (session.SurfaceStore.ProfilePosition.SamePosition2D(aBaseGPSPosition))
                     {
-                        aBaseGPSPosition.Height = session.ReferenceCollector.GpsData.Height;
-                        measure.BaseAntennaHeight = session.ReferenceCollector.AntennaHeight;
+                        aBaseGPSPosition.Height = session.SurfaceStore.ProfilePosition.Height;
+                        measure.BaseAntennaHeight = session.SurfaceStore.AntennaHeight;
                         // The collector's antenna height is kept in bearingDelta so that later
                         // saves against the same base can reuse it without re-checking the
                         // collector.
-                        bearingDelta = session.ReferenceCollector.AntennaHeight;
+                        bearingDelta = session.SurfaceStore.AntennaHeight;
                     }
                 }
                 measure.BaseGPSPos = aBaseGPSPosition;
                 if (session.LocalizationService.IsAssigned())
                 {
-                    lBaseXYZData = session.LocalizationService.Object3D(aBaseGPSPosition.Latitude, aBaseGPSPosition.Longitude, aBaseGPSPosition.Height, out measure.BasePos.X, out measure.BasePos.Y, out measure.BasePos.Z);
+                    lBaseXYZData = session.LocalizationService.Forward(aBaseGPSPosition.Latitude, aBaseGPSPosition.Longitude, aBaseGPSPosition.Height, out measure.BasePos.X, out measure.BasePos.Y, out measure.BasePos.Z);
                 }
                 else
                 {

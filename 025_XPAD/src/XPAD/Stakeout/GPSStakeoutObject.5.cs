@@ -72,7 +72,7 @@ namespace XPAD.Stakeout
 							// temporary width in later draws.
 							index = alignmentData.LineWidthIndex;
 							alignmentData.LineWidthIndex = (short)ResourceIds.GetInt(243465);
-							alignmentData.Draw(session, cadView, (DrawingMode)ResourceIds.GetInt(243469));
+							alignmentData.DrawWithLayer(session, cadView, (DrawingMode)ResourceIds.GetInt(243469));
 							alignmentData.LineWidthIndex = index;
 						}
 					}

@@ -90,7 +90,7 @@ namespace XPAD.Stakeout
 				}
 				else
 				{
-					_actions.Add(new QuickAction(menuStrings[ResourceIds.GetInt(244137)] + StringTable.GetString2(435) + session.SurfaceCatalog.GetSurfaceName(session.SurveyConfig.ReferenceSurfaceID), (long)ResourceIds.GetInt(244141)));
+					_actions.Add(new QuickAction(menuStrings[ResourceIds.GetInt(244137)] + StringTable.GetString2(435) + session.Surfaces.GetSurfaceName(session.SurveyConfig.ReferenceSurfaceID), (long)ResourceIds.GetInt(244141)));
 
 				}
 			}

@@ -116,11 +116,11 @@ namespace XPAD.Stakeout
 			List<TWMSMap_Server> wmsLayerOnline = null;
 			if (isOnlineLayer)
 			{
-				wmsLayerOnline = session.MapSettings.WMSOnlineList.ToList();
+				wmsLayerOnline = session.MapSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 			}
 			else
 			{
-				wmsLayerOnline = session.MapSettings.WMSOfflineList.ToList();
+				wmsLayerOnline = session.MapSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 			}
 
 			// ToList already returns a list, so this check only matters if the call returns null.
@@ -257,7 +257,7 @@ namespace XPAD.Stakeout
 		{
 			bool controlQuality = gpsReceiver.GPSData.ControlQualityStatus;
 
-			if (session.SurveyConfig.ReferenceGPS == (GPSReference)ResourceIds.GetInt(245481))
+			if (session.SurveyConfig.ReferenceGPS == (XPAD.Survey.TGPSStakeoutReference)ResourceIds.GetInt(245481))
 			{
 				if (referencePoint != null)
 				{
@@ -278,7 +278,7 @@ namespace XPAD.Stakeout
 			{
 				// The sun azimuth is computed only while azimuthValue has no value yet, so after
 				// the first fix it is reused and not recomputed on every update.
-				if (!azimuthValue.IsValue && (session.SurveyConfig.ReferenceGPS == (GPSReference)ResourceIds.GetInt(245493)))
+				if (!azimuthValue.IsValue && (session.SurveyConfig.ReferenceGPS == (XPAD.Survey.TGPSStakeoutReference)ResourceIds.GetInt(245493)))
 				{
 					MIRITIA.Instruments.GPS.Sun.SunPosition(gpsReceiver.GPSData.UTCTime, latitude, longitude, out azimuthValue.Value, out double CurrentAzimut);
 					azimuthValue.IsValue = ResourceIds.GetInt(245497) != 0;
@@ -302,7 +302,7 @@ namespace XPAD.Stakeout
 							horizontalVersoreN *= mapScale;
 
 							double orientation;
-							if (session.SurveyConfig.ReferenceGPS == default(GPSReference))
+							if (session.SurveyConfig.ReferenceGPS == default(XPAD.Survey.TGPSStakeoutReference))
 							{
 								// The default reference uses only the store rotation and the
 								// device north rotation. Every other reference adds azimuthValue,

@@ -132,7 +132,7 @@ namespace XPAD.Stakeout
                 // the flag is taken from the resource value and BasePos stays unset.
                 if (localizationSettings.GpsStore.IsProjected())
                 {
-                    bGetBasePosition = localizationSettings.GpsStore.LtoGTransf(basePosition.Latitude, basePosition.Longitude, basePosition.Height, out fbGPS.BasePos.X, out fbGPS.BasePos.Y, out fbGPS.BasePos.Z);
+                    bGetBasePosition = localizationSettings.GpsStore.Forward(basePosition.Latitude, basePosition.Longitude, basePosition.Height, out fbGPS.BasePos.X, out fbGPS.BasePos.Y, out fbGPS.BasePos.Z);
                 }
                 else
                 {
@@ -282,7 +282,7 @@ namespace XPAD.Stakeout
             // Staked and target positions are recomputed from geodetic data when grid conversion
             // is on and the system is projected. Otherwise the stored grid values are used.
             if (convertToGrid && localizationSettings.GpsStore.IsProjected())
-                localizationSettings.GpsStore.LtoGTransf(tp.PointGPSPosition.Latitude, tp.PointGPSPosition.Longitude, 
+                localizationSettings.GpsStore.Forward(tp.PointGPSPosition.Latitude, tp.PointGPSPosition.Longitude, 
                     tp.PointGPSPosition.Height, out sd.StakedPosition.X, out sd.StakedPosition.Y, out sd.StakedPosition.Z);
             else
                 sd.StakedPosition = tp.PointPosition;
@@ -290,7 +290,7 @@ namespace XPAD.Stakeout
             sd.TargetPoint      = pointName;
 
             if (convertToGrid && localizationSettings.GpsStore.IsProjected())
-                localizationSettings.GpsStore.LtoGTransf(lastGpsPosition.Latitude, lastGpsPosition.Longitude, 
+                localizationSettings.GpsStore.Forward(lastGpsPosition.Latitude, lastGpsPosition.Longitude, 
                     lastGpsPosition.Height, out sd.TargetPosition.X, out sd.TargetPosition.Y, out sd.TargetPosition.Z);
             else
                 sd.TargetPosition   = targetPoint;
@@ -380,7 +380,7 @@ namespace XPAD.Stakeout
                 // converter succeed. A missing converter is treated as no coordinates.
                 if (convertToGrid)
                 {
-                    if (gpsReceiver.GPSData.GetPosition(out gpsPos) && coordinateConverter != null && coordinateConverter.GeoToGrid(gpsPos.Latitude, gpsPos.Longitude, gpsPos.Height, out gsiPos.X, out gsiPos.Y, out gsiPos.Z.Value))
+                    if (gpsReceiver.GPSData.GetPosition(out gpsPos) && coordinateConverter != null && coordinateConverter.ToProjected(gpsPos.Latitude, gpsPos.Longitude, gpsPos.Height, out gsiPos.X, out gsiPos.Y, out gsiPos.Z.Value))
                     {
                         gsiPos.Z.IsValue = ResourceIds.GetInt(159451) != 0;
                         bCoordinatesOk = ResourceIds.GetInt(159455) != 0;

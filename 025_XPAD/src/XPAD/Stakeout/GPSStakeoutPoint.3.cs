@@ -80,9 +80,9 @@ namespace XPAD.Stakeout
 
             gpsReceiver.GPSProfile.UpdateProfile();
 
-            // Preferences are reloaded before the survey settings are written, and only the
+            // The formats are written before the survey settings, and only the
             // lat/long display flag and the reference point are changed before Save.
-            AppState.Formatting.GetPreferences(AppState.Context);
+            AppState.Formatting.Save(AppState.Context);
             AppState.SurveySettings2.ShowGPSLatLong = coordsPanel.ShowLatLong;
             AppState.SurveySettings2.StakeoutRefPoint = referencePoint;
             AppState.SurveySettings2.Save(AppState.Context);

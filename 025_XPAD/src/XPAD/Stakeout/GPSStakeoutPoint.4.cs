@@ -240,7 +240,7 @@ namespace XPAD.Stakeout
         /// </summary>
         bool TryGetFloatValues(short id, ref float[] calibrationMatrix)
         {
-            LayerInfo vForm = localizationSettings.viewPoints[id];
+            LayerInfo vForm = localizationSettings.LineTypes[id];
             if (vForm != null)
             {
                 calibrationMatrix = vForm.Metrics;
@@ -300,7 +300,7 @@ namespace XPAD.Stakeout
                 else
                 {
                     actions.Add(new QuickAction(string.Concat(menuLabels[ResourceIds.GetInt(157719)], StringTable.GetString2(435),
-                        localizationSettings.ReferenceSurfaces.GetSurfaceName(localizationSettings.SurveyConfig.ReferenceSurfaceID)), ResourceIds.GetInt(157723)));
+                        localizationSettings.Surfaces.GetSurfaceName(localizationSettings.SurveyConfig.ReferenceSurfaceID)), ResourceIds.GetInt(157723)));
                 }
             }
             MIRITIA.Components.UI.Dialogs.DialogMenuList(this, menuLabels[ResourceIds.GetInt(157727)], actions,

@@ -155,7 +155,7 @@ namespace XPAD.Stakeout
          _aa[ResourceIds.GetInt(157923)] = menuLabels[ResourceIds.GetInt(157927)];
          // The third entry names the reference point only when it is usable. Otherwise it shows a
          // placeholder label, and choosing it opens the source menu.
-         if ((referencePoint != null) && ((selectedTopoPoint == null) || (referencePoint.PointId != selectedTopoPoint.PointId)))
+         if ((referencePoint != null) && ((selectedTopoPoint == null) || (referencePoint.Id != selectedTopoPoint.Id)))
          {
             _aa[ResourceIds.GetInt(157931)] = menuLabels[ResourceIds.GetInt(157935)] + StringTable.GetString2(435) + referencePoint.PointName;
          }
@@ -199,7 +199,7 @@ namespace XPAD.Stakeout
                localizationSettings.SurveyConfig.ReferenceGPS = (TGPSStakeoutReference)ResourceIds.GetInt(157991);
                break;
             case 2:
-               if ((referencePoint != null) && ((selectedTopoPoint == null) || (referencePoint.PointId != selectedTopoPoint.PointId)))
+               if ((referencePoint != null) && ((selectedTopoPoint == null) || (referencePoint.Id != selectedTopoPoint.Id)))
                {
                   localizationSettings.SurveyConfig.ReferenceGPS = (TGPSStakeoutReference)ResourceIds.GetInt(157995);
                }
@@ -290,7 +290,7 @@ namespace XPAD.Stakeout
                localizationSettings.Survey.ClearTmpTopoPointList();
                if (referencePoint != null)
                {
-                  if ((selectedTopoPoint != null) && (referencePoint.PointId == selectedTopoPoint.PointId))
+                  if ((selectedTopoPoint != null) && (referencePoint.Id == selectedTopoPoint.Id))
                   {
                      // Using the staked point as its own reference is refused. ReferenceGPS and
                      // the panel stay as they were.

@@ -247,7 +247,7 @@ namespace XPAD.Stakeout
 			else
 			{
 				//Conversione geografica della posizione attesa.
-				IsConverted = this.localizationSettings.GpsStore.LocalToGeographical(this.targetPoint.X, this.targetPoint.Y, this.targetPoint.Z,
+				IsConverted = this.localizationSettings.GpsStore.Inverse(this.targetPoint.X, this.targetPoint.Y, this.targetPoint.Z,
 																					 out Origin_Lat,
 																					 out Origin_Long,
 																					 out Height);
@@ -268,11 +268,11 @@ namespace XPAD.Stakeout
 			List<MIRITIA.GMaps.WMS.TWMSMap_Server> ListWMS = null;
 			if (OnlineMap)
 			{
-				ListWMS = this.localizationSettings.MapSettings.WMSOnlineList.ToList();
+				ListWMS = this.localizationSettings.MapSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 			}
 			else
 			{
-				ListWMS = this.localizationSettings.MapSettings.WMSOfflineList.ToList();
+				ListWMS = this.localizationSettings.MapSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 			}
 			// ToList above never returns null, so this check only matters for the initial null
 			// value.

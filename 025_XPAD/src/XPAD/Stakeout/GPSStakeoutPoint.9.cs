@@ -35,7 +35,7 @@ namespace XPAD.Stakeout
             {
                 // The converter writes straight into gridPoint's coordinates. gridConverted then
                 // holds the conversion result, not the receiver's.
-                gridConverted = coordinateConverter.DoTransformGPSToLocal(gpsPosition.Latitude, gpsPosition.Longitude, gpsPosition.Height,
+                gridConverted = coordinateConverter.ToProjected(gpsPosition.Latitude, gpsPosition.Longitude, gpsPosition.Height,
                     out gridPoint.X, out gridPoint.Y, out gridPoint.Z.Value);
                 // The converter's Z validity is not used. Only the setting decides whether the
                 // height counts.
@@ -50,7 +50,7 @@ namespace XPAD.Stakeout
             {
                 if (Math.Abs(elevationDifference.Value) > localizationSettings.SurveyConfig.ElevTolerance)
                 {
-                    Messages.MessageInformationYesNo(this, UserMessages.CONFIRMSAVEPOINT, 
+                    Messages.MessageInformationYesNo(this, "", 
                         string.Concat(new string[] {
                             menuLabels[ResourceIds.GetInt(159059)], Common.CRCR,
                             localizationSettings.LineStore.FormatName(headingDegrees), StringTable.GetString2(2669),
@@ -68,7 +68,7 @@ namespace XPAD.Stakeout
             // inside tolerance or it is not valid. The distance is then checked on its own.
             if (headingDegrees > localizationSettings.SurveyConfig.DistanceTolerance)
             {
-                Messages.MessageInformationYesNo(this, UserMessages.CONFIRMSAVEPOINT, 
+                Messages.MessageInformationYesNo(this, "", 
                     string.Concat(new string[] {
                         menuLabels[ResourceIds.GetInt(159123)], Common.CRCR,
                         localizationSettings.LineStore.FormatName(headingDegrees), StringTable.GetString2(2669),
@@ -82,7 +82,7 @@ namespace XPAD.Stakeout
             {
                 if (Math.Abs(elevationDifference.Value) > localizationSettings.SurveyConfig.ElevTolerance)
                 {
-                    Messages.MessageInformationYesNo(this, UserMessages.CONFIRMSAVEPOINT, 
+                    Messages.MessageInformationYesNo(this, "", 
                         string.Concat(new string[] {
                             menuLabels[ResourceIds.GetInt(159167)], Common.CRCR,
                             localizationSettings.LineStore.FormatHeight(elevationDifference.Value), StringTable.GetString2(2669),
@@ -174,11 +174,11 @@ namespace XPAD.Stakeout
                 // A template that is empty or lacks the point-name variable is reset to the
                 // default, so the staked point's name always carries the design name.
                 if (MainActivity.AppActivity.AppSettings.StakeoutPointName.Length == 0 || 
-                    MainActivity.AppActivity.AppSettings.StakeoutPointName.IndexOf(SurveyRoutines.VARPOINTNAME) < 0)
+                    MainActivity.AppActivity.AppSettings.StakeoutPointName.IndexOf(StringTable.GetString2(28970)) < 0)
                 {
-                    MainActivity.AppActivity.AppSettings.StakeoutPointName = SurveyRoutines.POINTNAME;
+                    MainActivity.AppActivity.AppSettings.StakeoutPointName = StringTable.GetString2(28973);
                 }
-                pointName = MainActivity.AppActivity.AppSettings.StakeoutPointName.Replace(SurveyRoutines.VARPOINTNAME, this.pointName);
+                pointName = MainActivity.AppActivity.AppSettings.StakeoutPointName.Replace(StringTable.GetString2(28970), this.pointName);
                 // The description links the stored point back to the design point it was staked
                 // from.
                 pointDesc = menuLabels[ResourceIds.GetInt(159259)] + "#" + this.pointName;

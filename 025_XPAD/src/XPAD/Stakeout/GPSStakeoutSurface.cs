@@ -1046,11 +1046,11 @@ namespace XPAD.Stakeout
             List<MIRITIA.GMaps.WMS.TWMSMap_Server> WMSServers = null;
             if (online)
             {
-                WMSServers = appDocument.ViewSettings.WMSOnlineList.ToList();
+                WMSServers = appDocument.ViewSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             else
             {
-                WMSServers = appDocument.ViewSettings.WMSOfflineList.ToList();
+                WMSServers = appDocument.ViewSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
 
             if (WMSServers != null)

@@ -55,16 +55,16 @@ namespace XPAD.Stakeout
             heightInput.Caption = ma.Strings[178];
             // Height uses the linear units and linear input digits, while latitude and longitude
             // share the lat/long units and digits.
-            heightInput.EditComponent.DistanceType = ma.SurveyDocument.cuMeasureSystem.cuCurMeasureUnits.iLinearUnits;
-            heightInput.EditComponent.DecDigits = (int)ma.SurveyDocument.cuMeasureSystem.cuCurInputFormats.iLinearInputDigits;
+            heightInput.EditComponent.DistanceType = ma.SurveyDocument.LineStore.Units.Units;
+            heightInput.EditComponent.DecDigits = (int)ma.SurveyDocument.LineStore.Precision.M11;
 
             latitudeInput.EditComponent.LatitudeInput = true;
-            latitudeInput.EditComponent.AngleType = ma.SurveyDocument.cuMeasureSystem.cuCurMeasureUnits.iLatLongUnits;
-            latitudeInput.EditComponent.DecDigits = (int)ma.SurveyDocument.cuMeasureSystem.cuCurInputFormats.iLatLongInputDigits;
+            latitudeInput.EditComponent.AngleType = ma.SurveyDocument.LineStore.Units.VerticalAngleType;
+            latitudeInput.EditComponent.DecDigits = (int)ma.SurveyDocument.LineStore.Precision.M33;
 
             longitudeInput.EditComponent.LongitudeInput = true;
-            longitudeInput.EditComponent.AngleType = ma.SurveyDocument.cuMeasureSystem.cuCurMeasureUnits.iLatLongUnits;
-            longitudeInput.EditComponent.DecDigits = (int)ma.SurveyDocument.cuMeasureSystem.cuCurInputFormats.iLatLongInputDigits;
+            longitudeInput.EditComponent.AngleType = ma.SurveyDocument.LineStore.Units.VerticalAngleType;
+            longitudeInput.EditComponent.DecDigits = (int)ma.SurveyDocument.LineStore.Precision.M33;
 
             return view;
         }

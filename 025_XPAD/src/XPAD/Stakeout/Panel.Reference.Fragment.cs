@@ -76,7 +76,7 @@ namespace XPAD.Stakeout
             while (index < document.Survey.TopoPoints.Count)
             {
                 XPAD.Survey.TTopoPoint p = document.Survey.TopoPoints[index] as XPAD.Survey.TTopoPoint;
-                if ((p.PointType != XPAD.Survey.TTopoPointType.ttRefPoint) && (p.PointType != XPAD.Survey.TTopoPointType.ttGenericPoint))
+                if ((p.PointType != XPAD.Survey.TPointType.REFPOINT) && (p.PointType != XPAD.Survey.TPointType.TOPOPOINT))
                 {
                     if (point1 == null)
                         point1 = p;
@@ -195,7 +195,7 @@ namespace XPAD.Stakeout
 
             DistancePanel.SetEditWidthFromDrawable(Resources.GetDrawable(Resource.Drawable.panelinput_edit_bg_white));
             DistancePanel.EditComponent.DistanceType = document.LineStore.DistanceUnits2.DistanceType;
-            (DistancePanel.EditComponent as H::Components.UI.DoubleEdit).DecDigits = (int)document.LineStore.Precision.Length;
+            (DistancePanel.EditComponent as H::Components.UI.DoubleEdit).DecDigits = (int)document.LineStore.Precision.Distance;
             (DistancePanel.EditComponent as H::Components.UI.DoubleEdit).MinValue = 0.01;
             (DistancePanel.EditComponent as H::Components.UI.DoubleEdit).CheckMinValue = true;
             (DistancePanel.EditComponent as H::Components.UI.TextEdit).OnBeforeShowKeyboard += delegate (object o, EventArgs ea) {

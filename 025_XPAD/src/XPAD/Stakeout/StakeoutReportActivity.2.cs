@@ -38,7 +38,7 @@ namespace XPAD.Stakeout
 
                 XPAD.Survey.StakeoutData StakeOut = m_lstReportData[index_data];
 
-                if (StakeOut.ReportDataType == ReportDataType.RdtStaking)
+                if (StakeOut.ReportDataType == XPAD.Survey.StakeoutDataType.PointStake)
                 {
                     if (is_staked_empty)
                     {

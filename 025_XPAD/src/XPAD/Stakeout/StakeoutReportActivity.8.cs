@@ -62,7 +62,7 @@ namespace XPAD.Stakeout
 
                 // Point stakeout: the row shows the staked and target point names and the plan
                 // distance between their positions.
-                if (item.ReportDataType == STAKEOUT_DATA_TYPE.STAKING_2D)
+                if (item.ReportDataType == StakeoutDataType.PointStake)
                 {
                     // Distance2D uses only the plan coordinates, so a height difference does not
                     // change the radial distance.

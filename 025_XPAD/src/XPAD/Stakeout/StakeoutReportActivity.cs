@@ -81,7 +81,7 @@ namespace XPAD.Stakeout
 
             BottomBar.AddButton(BottomBarButton.Print);
             BottomBar.AddButton(BottomBarButton.Share, ModeSecond);
-            BottomBar.AddButton(BottomBarButton.Close, Labels[1]);
+            BottomBar.AddButton(BottomBarButton.Cancel, Labels[1]);
 
             BottomBar.RegisterBarListener(this as ToolBar.IOnBarListener);
 
@@ -174,7 +174,7 @@ namespace XPAD.Stakeout
         {
             // The report file is written next to the current document under a fixed name, so each
             // build replaces any earlier report in that folder.
-            string folder = Path.GetDirectoryName(Formatter.m_strFilePath);
+            string folder = Path.GetDirectoryName(Formatter.FilePath);
             reportPath = Path.Combine(folder, ReportFileName);
             // Allocazione classe report
             report = new XPADReport(reportPath, GetString(Resource.String.app_title), XPAD.ImportExport.ShareFileActivity2.ShowShareFile);
@@ -204,7 +204,7 @@ namespace XPAD.Stakeout
             report.AddCell(ReportCellDataType.String, Labels[0], basicStyle2, 0, 1, 2, ReportCellBorder.All);
 
             //Aggiungo cartella e nome file
-            string fileName = Labels[2]+Path.GetFileName(Formatter.m_strFilePath);
+            string fileName = Labels[2]+Path.GetFileName(Formatter.FilePath);
             // The label and file name are split on '/' and the first two pieces fill the two
             // cells, so the text must contain at least one slash or indexing cellText[1] throws.
             string[] cellText = fileName.Split('/');

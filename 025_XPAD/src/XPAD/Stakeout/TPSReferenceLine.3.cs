@@ -65,7 +65,7 @@ namespace XPAD.Stakeout
             // the same state, including a TargetHeight changed by a result screen.
             instrument.TPSProfile.UpdateProfile();
 
-            stakeoutContext.LineStore.ParamsFromLayout(stakeoutContext.Database);
+            stakeoutContext.LineStore.Save(stakeoutContext.Database);
             stakeoutContext.SurveyConfig.StakeoutRefPoint = stakeoutRefPoint;
             stakeoutContext.SurveyConfig.Save(stakeoutContext.Database);
 

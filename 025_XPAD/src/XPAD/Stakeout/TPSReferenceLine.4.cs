@@ -31,20 +31,20 @@ namespace XPAD.Stakeout
 		// =========================== 
 		public void SetCADParameters()
 		{
-			cadView.UseUniqueColor		= (stakeoutContext.CadConfig.CADOptions & TPSCntCadOptions.UseUniqueColor) == TPSCntCadOptions.UseUniqueColor;
+			cadView.UseUniqueColor		= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.UniqueColor) == XPAD.CAD.CADOptions.UniqueColor;
 			if (cadView.UseUniqueColor) cadView.UniqueColor = stakeoutContext.CadConfig.MonoColor;
-			cadView.UseLinetypes		= (stakeoutContext.CadConfig.CADOptions & TPSCntCadOptions.DisplayLinetype) == TPSCntCadOptions.DisplayLinetype;
-			cadView.DisplayPointName	= (stakeoutContext.CadConfig.CADOptions & TPSCntCadOptions.DisplayPointName) == TPSCntCadOptions.DisplayPointName;
-			cadView.DisplayPointCode	= (stakeoutContext.CadConfig.CADOptions & TPSCntCadOptions.DisplayPointCode) == TPSCntCadOptions.DisplayPointCode;
-			cadView.DisplayPointElev	= (stakeoutContext.CadConfig.CADOptions & TPSCntCadOptions.DisplayPointElev) == TPSCntCadOptions.DisplayPointElev;
-			cadView.DisplayPointSymbol = (stakeoutContext.CadConfig.CADOptions & TPSCntCadOptions.DisplayPointSymbol) == TPSCntCadOptions.DisplayPointSymbol;
-			cadView.DisplayPointDescription= (stakeoutContext.CadConfig.CADOptions & TPSCntCadOptions.DisplayPointDesc) == TPSCntCadOptions.DisplayPointDesc;
+			cadView.UseLinetypes		= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.LineTypes) == XPAD.CAD.CADOptions.LineTypes;
+			cadView.DisplayPointName	= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowPointName) == XPAD.CAD.CADOptions.ShowPointName;
+			cadView.DisplayPointCode	= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowCode) == XPAD.CAD.CADOptions.ShowCode;
+			cadView.DisplayPointElev	= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowHeight) == XPAD.CAD.CADOptions.ShowHeight;
+			cadView.DisplayPointSymbol = (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowSymbol) == XPAD.CAD.CADOptions.ShowSymbol;
+			cadView.DisplayPointDescription= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowDescription) == XPAD.CAD.CADOptions.ShowDescription;
 			// The thin-line option picks a line width factor of 3; otherwise it is 20.
-			if ((stakeoutContext.CadConfig.CADOptions & TPSCntCadOptions.DisplayThinLine) == TPSCntCadOptions.DisplayThinLine)
+			if ((stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.AllLinesOneWidth) == XPAD.CAD.CADOptions.AllLinesOneWidth)
 				cadView.LineWidthFactor= 3.0;
 			else
 				cadView.LineWidthFactor= 20.0;
-			cadView.HQDrawing		= (stakeoutContext.CadConfig.CADOptions & TPSCntCadOptions.HighDrawingQuality) == TPSCntCadOptions.HighDrawingQuality;
+			cadView.HQDrawing		= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.QualityMode) == XPAD.CAD.CADOptions.QualityMode;
 			// The next zoom-all recomputes the extent view, so the new display options are taken
 			// into account.
 			cadView.ZoomAllRecalcExtView = true;

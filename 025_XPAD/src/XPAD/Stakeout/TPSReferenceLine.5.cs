@@ -252,7 +252,7 @@ namespace XPAD.Stakeout
 				double l_Lat, l_Lng, l_Alt;
 				// The marker is drawn only when the metric-to-geographic conversion succeeds. The
 				// results are in radians, converted to degrees with longitude first.
-				if (stakeoutContext.GpsStore.conversion_METRIQUE_Vers_GEOREFERENCE(referencePoint.X, referencePoint.Y, referencePoint.Z, out l_Lng, out l_Lat, out l_Alt))
+				if (stakeoutContext.GpsStore.Inverse(referencePoint.X, referencePoint.Y, referencePoint.Z, out l_Lng, out l_Lat, out l_Alt))
 				{
 					GPSPosition gpsPosCentre = new GPSPosition(MIRITIA.Core.Maths.RadiansToDegrees(l_Lng, ResourceIds.GetInt(6936) != 0), MIRITIA.Core.Maths.RadiansToDegrees(l_Lat, ResourceIds.GetInt(6940) != 0), l_Alt);
 					mapViewer.DrawPoint("", gpsPosCentre, MIRITIACad.Resource.Drawable.ic_topopoint_r);
@@ -266,11 +266,11 @@ namespace XPAD.Stakeout
 			List<TWMSMap_Server> l_ListWMSMaps = null;
 			if (p_InternetOnLineWMSLayer)
 			{
-				l_ListWMSMaps = stakeoutContext.GeoReference.WMSOnlineList.ToList();
+				l_ListWMSMaps = stakeoutContext.GeoReference.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 			}
 			else
 			{
-				l_ListWMSMaps = stakeoutContext.GeoReference.WMSOfflineList.ToList();
+				l_ListWMSMaps = stakeoutContext.GeoReference.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 			}
 			// The online or offline WMS list is chosen by the flag and passed on as a copy.
 			if (l_ListWMSMaps != null)

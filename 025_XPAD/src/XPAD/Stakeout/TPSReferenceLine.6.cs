@@ -55,10 +55,10 @@ namespace XPAD.Stakeout
 						northingDelta.Value = lineLength - northingDelta.Value;
 					}
 					if ((int)endReference == 0) {
-						objectDrawer.StationOffset2XYZ(ResourceIds.GetDouble(7048), ResourceIds.GetDouble(7056), out pointX, out pointY, out referencePoint.Z, out aux1, out aux2, out auxValue);
+						objectDrawer.EvaluatePoint(ResourceIds.GetDouble(7048), ResourceIds.GetDouble(7056), out pointX, out pointY, out referencePoint.Z, out aux1, out aux2, out auxValue);
 					}
 					else if ((int)endReference == ResourceIds.GetInt(7064)) {
-						objectDrawer.StationOffset2XYZ(lineLength, ResourceIds.GetDouble(7068), out pointX, out pointY, out referencePoint.Z, out aux1, out aux2, out auxValue);
+						objectDrawer.EvaluatePoint(lineLength, ResourceIds.GetDouble(7068), out pointX, out pointY, out referencePoint.Z, out aux1, out aux2, out auxValue);
 					}
 				}
 				else if ((int)stakeoutType == ResourceIds.GetInt(7076)) {

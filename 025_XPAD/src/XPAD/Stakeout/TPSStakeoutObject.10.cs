@@ -334,7 +334,7 @@ namespace XPAD.Stakeout
 					}
 					else
 					{
-						Maths.XY2DistSq( this.OffsetPoint.X, this.OffsetPoint.Y, AppState.StationSetup.StationPos.X, AppState.StationSetup.StationPos.Y, this.StakeoutPoint.X, this.StakeoutPoint.Y, ref a, ref b, ref this.DistanceTolerance, ref this.HeightTolerance ) ;
+						Maths.XY2DistSq( this.OffsetPoint.X, this.OffsetPoint.Y, AppState.StationSetup.StationPos.X, AppState.StationSetup.StationPos.Y, this.StakeoutPoint.X, this.StakeoutPoint.Y, out a, out b, out this.DistanceTolerance, out this.HeightTolerance ) ;
 					}
 					// A reference surface height takes priority, and the design height is the
 					// fallback.

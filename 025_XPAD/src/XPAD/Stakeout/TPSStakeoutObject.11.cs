@@ -168,7 +168,7 @@ namespace XPAD.Stakeout
                     if (slopeValue.IsValue)
                     {
                         if ((int)SlopeView == ResourceIds.GetInt(307409) ||
-                            SlopeView == StakeoutSlope.Distance)
+                            SlopeView == StakeoutSlope.Horizontal)
                         {
                             // The sign of the slope value picks the arrow direction. Within each
                             // branch, IsAxisLocked selects the locked or free variant of that
@@ -184,7 +184,7 @@ namespace XPAD.Stakeout
                                 {
                                     TargetArrow.SetMode((StakeoutArrowMode)ResourceIds.GetInt(307425));
                                 }
-                                if (SlopeView == StakeoutSlope.Distance)
+                                if (SlopeView == StakeoutSlope.Horizontal)
                                 {
                                     // On one side of the threshold, the arrow is placed relative
                                     // to StationStart. On the other side, it is placed relative to
@@ -211,7 +211,7 @@ namespace XPAD.Stakeout
                                 {
                                     TargetArrow.SetMode((StakeoutArrowMode)ResourceIds.GetInt(307433));
                                 }
-                                if (SlopeView == StakeoutSlope.Distance)
+                                if (SlopeView == StakeoutSlope.Horizontal)
                                 {
                                     TargetArrow.SetValue(slopeValue.Value - arrowSpreadY,
                                         AppState.Formatting.FormatChainage(Math.Abs(slopeValue.Value)));

@@ -115,7 +115,7 @@ namespace XPAD.Stakeout
         /// </summary>
         private bool TryGetPointData(short layerType, ref float[] styleStr)
         {
-            LayerInfo pLayer = session.Layers[layerType];
+            LayerInfo pLayer = session.LineTypes[layerType];
 
             // On false, styleStr is left as the caller passed it.
             if (pLayer != null)
@@ -203,7 +203,7 @@ namespace XPAD.Stakeout
             {
                 DistanceInput = new DistanceEdit(this);
                 DistanceInput.DecDigits = (int)session.LineStore.Precision.DecDigits;
-                DistanceInput.DistanceType = session.LineStore.DistanceUnits.DistType;
+                DistanceInput.DistanceType = session.LineStore.Units.Units;
                 DistanceInput.StepIncrease = ResourceIds.GetDouble(305013);
             }
             // The value is reloaded on every open so the dialog always starts from the current
@@ -369,7 +369,7 @@ namespace XPAD.Stakeout
                 }
                 else
                 {
-                    actions.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(305185)] + StringTable.GetString2(435) + session.SurfaceMap.GetSurfaceName(session.SurveyConfig.ReferenceSurfaceID), ResourceIds.GetInt(305189)));
+                    actions.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(305185)] + StringTable.GetString2(435) + session.Surfaces.GetSurfaceName(session.SurveyConfig.ReferenceSurfaceID), ResourceIds.GetInt(305189)));
                 }
             }
 

@@ -24,7 +24,7 @@ namespace XPAD.Stakeout
             // Normal case is compared with a named value; the other cases compare against
             // looked-up integers, and the first match wins and returns.
             var settings = session.SurveyConfig;
-            if (settings.ReferenceTPS == ReferenceTPS.Normal) {
+            if (settings.ReferenceTPS == XPAD.Survey.TTPSStakeoutReference.RefTPS) {
                 ZoomOutButton.SetImageResource(ResourceIds.GetInt(305617));
                 return;
             }

@@ -31,7 +31,7 @@ namespace XPAD.Stakeout
 			if( (int)StakeoutCalculator == ResourceIds.GetInt(306549)){
 				// Phones, and the two modes listed here, use the first icon; tablets in other
 				// modes use the second.
-				if( Core.Utils.IsTablet(this) == false || (int)stakeoutMode == ResourceIds.GetInt(306553) || (int)stakeoutMode == ResourceIds.GetInt(306557)){
+				if( MIRITIA.Core.Utils.IsTablet(this) == false || (int)stakeoutMode == ResourceIds.GetInt(306553) || (int)stakeoutMode == ResourceIds.GetInt(306557)){
 					CenterButton.SetImageResource(ResourceIds.GetInt(306561));	
 				}else{
 					CenterButton.SetImageResource(ResourceIds.GetInt(306565));
@@ -97,7 +97,7 @@ namespace XPAD.Stakeout
          double LAT_RAD, LON_RAD, H;
          // The marker is drawn only if the coordinate conversion succeeds; otherwise this method
          // leaves the map unchanged.
-         if( session.GpsStore.XYZ_TO_RAD_LAT_RAD_LON_H( StakeoutPoint.X, StakeoutPoint.Y, StakeoutPoint.Z, out LAT_RAD, out LON_RAD, out H)){
+         if( session.GpsStore.Inverse( StakeoutPoint.X, StakeoutPoint.Y, StakeoutPoint.Z, out LAT_RAD, out LON_RAD, out H)){
                 MIRITIA.Core.GPSPosition TSPoint = new GPSPosition(Maths.RadiansToDegrees(LAT_RAD, ResourceIds.GetInt(306609) != 0), Maths.RadiansToDegrees(LON_RAD, ResourceIds.GetInt(306613) != 0), H);
                 Marker marker = MapViewer.DrawPoint("", TSPoint, Resource.Drawable.ic_topopoint_r);
          }
@@ -110,9 +110,9 @@ namespace XPAD.Stakeout
             if( Online){
                 // ToList takes a snapshot, so later changes to the session list do not affect the
                 // layers loaded here.
-                WMSList = session.CurrentShowMapOnline.WMSOnlineList.ToList();
+                WMSList = session.CurrentShowMapOnline.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }else{
-                WMSList = session.CurrentShowMapOnline.WMSOfflineList.ToList();
+                WMSList = session.CurrentShowMapOnline.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             if (WMSList != null)
             {

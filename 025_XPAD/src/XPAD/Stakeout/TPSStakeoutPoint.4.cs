@@ -372,7 +372,7 @@ namespace XPAD.Stakeout
 		{
 			// Returns the layer's metrics through pnts when a LayerInfo exists for pCode;
 			// otherwise pnts is left unchanged.
-			LayerInfo objLayerInfo = StationSetup.LayerInfos[pCode];
+			LayerInfo objLayerInfo = StationSetup.LineTypes[pCode];
 			if (objLayerInfo != null)
 			{
 				pnts = objLayerInfo.Metrics;

@@ -164,7 +164,7 @@ namespace XPAD.Stakeout
                 else
                 {
                     buttons.Add(new QuickAction(labels[ResourceIds.GetInt(297901)] 
-                        + StringTable.GetString2(435) + StationSetup.Survey.GetSurfaceName(StationSetup.SurveyConfig.ReferenceSurfaceID), ResourceIds.GetInt(297905)));
+                        + StringTable.GetString2(435) + StationSetup.Surfaces.GetSurfaceName(StationSetup.SurveyConfig.ReferenceSurfaceID), ResourceIds.GetInt(297905)));
                 }
             }
             MIRITIA.Components.UI.Dialogs.DialogMenuList(this, labels[ResourceIds.GetInt(297909)], buttons, ResourceIds.GetInt(297913) != 0, ResourceIds.GetInt(297917) != 0, 

@@ -296,7 +296,7 @@ namespace XPAD.Stakeout
             double lat, lon, alt;
             // The target's NEH coordinates are converted to latitude, longitude and altitude. If
             // the conversion fails, the point is not plotted and no error is reported.
-            bool successConvert = StationSetup.GpsStore.ConvertNEHToLatLonAlt(targetPoint.X, targetPoint.Y, targetPoint.Z, out lat, out lon, out alt);
+            bool successConvert = StationSetup.GpsStore.Inverse(targetPoint.X, targetPoint.Y, targetPoint.Z, out lat, out lon, out alt);
             if (successConvert)
             {
                 // The conversion returns latitude and longitude in radians, and the map marker
@@ -313,11 +313,11 @@ namespace XPAD.Stakeout
             {
                 // ToList copies the manager's list, so later changes to the manager's list do not
                 // alter the set passed to the map.
-                lWMSServers = StationSetup.LayersManager.WMSOnlineList.ToList();
+                lWMSServers = StationSetup.LayersManager.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             else
             {
-                lWMSServers = StationSetup.LayersManager.WMSOfflineList.ToList();
+                lWMSServers = StationSetup.LayersManager.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             if (lWMSServers != null)
             {

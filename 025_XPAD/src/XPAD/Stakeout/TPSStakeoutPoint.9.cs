@@ -164,7 +164,7 @@ namespace XPAD.Stakeout
                 // can be traced back to the point it staked.
                 hDescription = labels[ResourceIds.GetInt(299745)] + StringTable.GetString2(435) + pointName;
                 //..se è tra i punti topografici
-                if (StationSetup.Survey.FindPointByName(hName, true, true, out _))
+                if (StationSetup.Survey.FindPointByName(hName, true, true, out uint _))
                 {
                     //scelgo nome alternativo che non sta tra i punti.. 
                     hName = StationSetup.NextPointNameAfter(hName);

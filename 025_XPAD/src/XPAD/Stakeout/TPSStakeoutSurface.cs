@@ -206,7 +206,7 @@ namespace XPAD.Stakeout
 
             // BottomBar
             BottomBar.AddButton(BottomBarButton.Back, 145);
-            BottomBar.AddButton(BottomBarButton.Menu, CellLabels[57], ViewStates.Visible, Resource.Drawable.XPAD_Menu);
+            BottomBar.AddButton(BottomBarButton.Option, CellLabels[57], ViewStates.Visible, Resource.Drawable.XPAD_Menu);
             BottomBar.AddButtonWithImage(2, CellLabels[58], ViewStates.Visible, Resource.Drawable.XPAD_Measure);
             BottomBar.AddButtonWithImage(3, CellLabels[59], ViewStates.Gone, Resource.Drawable.XPAD_Stop);
             BottomBar.AddButtonWithImage(4, CellLabels[60], ViewStates.Gone, Resource.Drawable.XPAD_Store);
@@ -388,7 +388,7 @@ namespace XPAD.Stakeout
             viewParams.AddRule(LayoutRules.AlignParentTop);
             _txtSurfaceDescription.LayoutParameters = viewParams;
 
-            _txtSurfaceDescription.Text = _oSurfaceToStake._sName;
+            _txtSurfaceDescription.Text = _oSurfaceToStake.SurfaceName;
             _txtSurfaceDescription.Id = Resource.Id.txtSurfaceDescription;
             oNotifierSurface.AddView(_txtSurfaceDescription);
 
@@ -1359,11 +1359,11 @@ namespace XPAD.Stakeout
             List<TWMSMap_Server> wmsServerList = null;
             if (bOnlineMode)
             {
-                wmsServerList = AppState.ReferenceGrid.WMSOnlineList.ToList();
+                wmsServerList = AppState.ReferenceGrid.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             else
             {
-                wmsServerList = AppState.ReferenceGrid.WMSOfflineList.ToList();
+                wmsServerList = AppState.ReferenceGrid.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
 
             if (wmsServerList != null)
@@ -1804,7 +1804,7 @@ namespace XPAD.Stakeout
         private void ShowStakeoutResult()
         {
             Intent openForm = new Intent(this, typeof(StakeoutResult));
-            openForm.PutExtra(StringTable.GetString2(28944), _oSurfaceToStake._sName);
+            openForm.PutExtra(StringTable.GetString2(28944), _oSurfaceToStake.SurfaceName);
             openForm.PutExtra(StringTable.GetString2(28957), 0);
             openForm.PutExtra(StringTable.GetString2(1091), _oStakeOutElev.IsValue);
             openForm.PutExtra(StringTable.GetString2(1108), _oStakeOutElev.Value);
@@ -1873,7 +1873,7 @@ namespace XPAD.Stakeout
 
             StakeoutData pStakeoutSurveyData = new StakeoutData();
             pStakeoutSurveyData.ReportDataType = StakeoutDataType.StakoutPointData;
-            pStakeoutSurveyData.StakedPoint = _oSurfaceToStake._sName;
+            pStakeoutSurveyData.StakedPoint = _oSurfaceToStake.SurfaceName;
             pStakeoutSurveyData.StakedPosition = _oCurrentPoint;
             // The target keeps only the surface elevation under the point. X and Y are left at
             // zero.
@@ -1888,9 +1888,9 @@ namespace XPAD.Stakeout
         /// </summary>
         private void CalculatePointName(out string strName, out string strDesc)
         {
-            if (_oSurfaceToStake._sName.Length > 0)
+            if (_oSurfaceToStake.SurfaceName.Length > 0)
             {
-                strName = _oSurfaceToStake._sName + "-1";
+                strName = _oSurfaceToStake.SurfaceName + "-1";
                 strDesc = "";
 
                 TTopoPoint pFoundPoint;

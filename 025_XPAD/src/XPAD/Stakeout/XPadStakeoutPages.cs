@@ -169,12 +169,12 @@ namespace XPAD.Stakeout
 
             // Unit type and decimal places come from the survey document; elevation uses its own
             // elevation digits setting.
-            eastInput.EditComponent.DistanceType = MainActivity.SurveyDocument.Config.GeneralParam.DistType;
-            ((DoubleEdit)eastInput.EditComponent).DecDigits = (int)MainActivity.SurveyDocument.Config.DigitsParam.DecimDigits;
-            northInput.EditComponent.DistanceType = MainActivity.SurveyDocument.Config.GeneralParam.DistType;
-            ((DoubleEdit)northInput.EditComponent).DecDigits = (int)MainActivity.SurveyDocument.Config.DigitsParam.DecimDigits;
-            elevationInput.EditComponent.DistanceType = MainActivity.SurveyDocument.Config.GeneralParam.DistType;
-            ((DoubleEdit)elevationInput.EditComponent).DecDigits = (int)MainActivity.SurveyDocument.Config.DigitsParam.DecimElevDigits;
+            eastInput.EditComponent.DistanceType = MainActivity.SurveyDocument.LineStore.Units.Units;
+            ((DoubleEdit)eastInput.EditComponent).DecDigits = (int)MainActivity.SurveyDocument.LineStore.Precision.M13;
+            northInput.EditComponent.DistanceType = MainActivity.SurveyDocument.LineStore.Units.Units;
+            ((DoubleEdit)northInput.EditComponent).DecDigits = (int)MainActivity.SurveyDocument.LineStore.Precision.M13;
+            elevationInput.EditComponent.DistanceType = MainActivity.SurveyDocument.LineStore.Units.Units;
+            ((DoubleEdit)elevationInput.EditComponent).DecDigits = (int)MainActivity.SurveyDocument.LineStore.Precision.M12;
             ((DoubleEdit)eastInput.EditComponent).Value=0;
             ((DoubleEdit)northInput.EditComponent).Value = 0;
             ((DoubleEdit)elevationInput.EditComponent).Value = 0;
@@ -223,7 +223,7 @@ namespace XPAD.Stakeout
                 // When the document's coordinate order is not XY, the first field on screen holds
                 // north and the second holds east, so the reads are swapped back here; SetValues
                 // and SetCoordinateMode apply the same swap and all three must agree.
-                if (MainActivity.SurveyDocument.Config.PointDesc.CoordOrderXY)
+                if (MainActivity.SurveyDocument.LineStore.Coordinates.CoordOrderXY)
                 {
                     dE = ((DoubleEdit)eastInput.EditComponent).Value;
                     dN = ((DoubleEdit)northInput.EditComponent).Value;
@@ -255,7 +255,7 @@ namespace XPAD.Stakeout
         /// </summary>
         public void SetValues(double dX, double dY, MIRITIA.Core.XDouble dZ)
         {
-            if (MainActivity.SurveyDocument.Config.PointDesc.CoordOrderXY)
+            if (MainActivity.SurveyDocument.LineStore.Coordinates.CoordOrderXY)
             {
                 ((DoubleEdit)eastInput.EditComponent).Value = dX;
                 ((DoubleEdit)northInput.EditComponent).Value = dY;
@@ -292,17 +292,17 @@ namespace XPAD.Stakeout
             else
             {
                 labelInput.Caption = MainActivity.Strings[(int)TPageMenus.CoordBD];
-                if (MainActivity.SurveyDocument.Config.PointDesc.CoordOrderXY)
+                if (MainActivity.SurveyDocument.LineStore.Coordinates.CoordOrderXY)
                 {
-                    eastInput.Caption = MainActivity.SurveyDocument.Config.PointDesc.EastName;
-                    northInput.Caption = MainActivity.SurveyDocument.Config.PointDesc.NorthName;
+                    eastInput.Caption = MainActivity.SurveyDocument.LineStore.Coordinates.EastName;
+                    northInput.Caption = MainActivity.SurveyDocument.LineStore.Coordinates.NorthName;
                 }
                 else
                 {
-                    eastInput.Caption = MainActivity.SurveyDocument.Config.PointDesc.NorthName;
-                    northInput.Caption = MainActivity.SurveyDocument.Config.PointDesc.EastName;
+                    eastInput.Caption = MainActivity.SurveyDocument.LineStore.Coordinates.NorthName;
+                    northInput.Caption = MainActivity.SurveyDocument.LineStore.Coordinates.EastName;
                 }
-                elevationInput.Caption = MainActivity.SurveyDocument.Config.PointDesc.ElevName;
+                elevationInput.Caption = MainActivity.SurveyDocument.LineStore.Coordinates.ElevName;
                 elevationInput.EditComponent.AcceptBlankField = true;
             }
         }

@@ -4,10 +4,28 @@ namespace Surveying
     {
         /// <summary>The units the drawing is written in (the job's units), as the DXF output reads them.</summary>
         public ref SurveySettings2 drwSettings { get { return ref Units; } }
+        /// <summary>The job's distance unit and decimals, as the volume pages set their distance fields.</summary>
+        public ref SurveySettings2 DistanceDefaultLabel { get { return ref Units; } }
+        public ref ShortMatrix RoundingDefaultLabel { get { return ref Precision; } }
+
+        /// <summary>A length in the job's distance unit and decimals.</summary>
+        public string FormatLength(double length) { return FormatDistance(length); }
     }
 
     public partial struct SurveySettings2
     {
         public MIRITIA.Core.DistanceUnits dDecUnits { get { return Units; } }
+        public MIRITIA.Core.DistanceUnits LengthUnits { get { return Units; } }
+    }
+
+    public partial struct ShortMatrix
+    {
+        public short RoundDistanceLabels { get { return M11; } set { M11 = value; } }
+    }
+
+    public partial class CommandLineInvoker
+    {
+        /// <summary>The job's units and formats, as the volume pages read them.</summary>
+        public MeasurementSettings Options { get { return LineStore; } }
     }
 }

@@ -7,5 +7,11 @@ namespace Surveying
         {
             OT_SURF_TRIANGLE = 5
         }
+
+        /// <summary>A new id from the file's counter, as new points and GIS features take it.</summary>
+        public uint GetUniqueID()
+        {
+            return IncrementCounter();
+        }
     }
 }

@@ -17,7 +17,7 @@ namespace XPAD.Surfaces
     /// <summary>
     /// Classe pour superfície del terreny
     /// </summary>
-    public class TSurface : CadRecord
+    public partial class TSurface : CadRecord
     {
         /// <summary>
         /// Triangulos que se usan para corte y terraplen

@@ -368,9 +368,7 @@ namespace XPAD.Surfaces {
         private void OnBuildCompleted(bool success) {
             if (success) {
                 Surface.Save(Project.Database);
-                // The cast relies on TSurface being convertible to SurfaceList. An invalid cast
-                // would throw after Save has already written the surface.
-                Project.SurfaceRecords.Add(((Surveying.SurfaceList)(Surface)));
+                Project.SurfaceRecords.Add(Surface);
                 // SelectedSurfaces may be null before any surface has been selected. It is created
                 // on demand, then cleared so that it holds exactly one entry, the new surface.
                 if ((Project.SelectedSurfaces == null)) {

@@ -108,7 +108,7 @@ namespace XPAD.Surfaces {
             // Runs before RefreshInputs so that calculated_on already holds the text for the
             // current mode when the inputs are refreshed.
             if (activity.typeFragment != null) {
-                ApplyCalculationMode(activity.typeFragment.CalculationMode);
+                ApplyCalculationMode(activity.typeFragment.SelectedCalculationMode);
             }
 
             RefreshInputs();

@@ -234,7 +234,7 @@ namespace XPAD.Survey
 
                 if (LicenseManager.IsFeatureTen())
                 {
-                    fieldJob.GIS.SaveGISFeatures();
+                    fieldJob.LibraryGIS.SaveGISFeatures();
 
                     Adapter.ClearSelection();
                 }
@@ -455,11 +455,11 @@ namespace XPAD.Survey
                 }//end if
 
                 //reiniciamos la biblioteca actual
-                fieldJob.ResetCodesLibrary();
+                fieldJob.CodeLibrary.ClearAll();
                 //actualizamos el nombre de la biblioteca
                 fieldJob.LineStore.CurrentLibrary.Name = libraryNameToSave;
                 //actualizamos la biblioteca actual
-                fieldJob.LineStore.Update(fieldJob.LibraryInfo);
+                fieldJob.LineStore.Save(fieldJob.Database);
                 //mostramos el nombre de la biblioteca
                 lbLibraryName.Text = fieldJob.LineStore.CurrentLibrary.Name;
                 //refrescamos el lístado de códigos topográficos
@@ -493,7 +493,7 @@ namespace XPAD.Survey
             }//end if
             else if (requestCode == JobActivity.CodeLabelRequest || requestCode == JobActivity.CodeFilterRequest || requestCode == JobActivity.CodeSearchRequest || requestCode == JobActivity.CodeNameRequest)
             {
-                intent.PutExtra(StringTable.GetString2(245), JobActivity.SurveyData.JobFolder);
+                intent.PutExtra(StringTable.GetString2(245), System.IO.Path.GetDirectoryName(JobActivity.SurveyData.FilePath));
             }//end else if
             intent.PutExtra(StringTable.GetString2(1894), filter);
             intent.PutExtra(StringTable.GetString2(2107), CommandLineInvoker.CloudClientId + StringTable.GetString2(966) + CommandLineInvoker.AppFolder);
@@ -525,12 +525,12 @@ namespace XPAD.Survey
                 // being left and not to the one being opened.
                 SaveChanges();
 
-                fieldJob.ResetCodesLibrary();
+                fieldJob.CodeLibrary.ClearAll();
                 // Only the bare file name becomes the library name. For example,
                 // "/data/libs/Roads.txt" gives "Roads".
                 filePath = System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetFileName(filePath));
                 fieldJob.LineStore.CurrentLibrary.Name = filePath;
-                fieldJob.LineStore.Update(fieldJob.LibraryInfo);
+                fieldJob.LineStore.Save(fieldJob.Database);
                 lbLibraryName.Text = fieldJob.LineStore.CurrentLibrary.Name;
                 InitCodesAdapter();
                 UpdateEmptyState();
@@ -598,7 +598,7 @@ namespace XPAD.Survey
                 //actualizamos el nombre de la biblioteca
                 fieldJob.LineStore.CurrentLibrary.Name = libraryNameToSave;
                 //actualizamos la biblioteca actual
-                fieldJob.LineStore.Update(fieldJob.LibraryInfo);
+                fieldJob.LineStore.Save(fieldJob.Database);
                 //mostramos el nombre de la biblioteca
                 lbLibraryName.Text = fieldJob.LineStore.CurrentLibrary.Name;
             }//end if
@@ -871,12 +871,12 @@ namespace XPAD.Survey
                                     {
                                         surveyCode.FeatureName = nameGISFeature;
                                         GISFeature GISFeature;
-                                        if (!fieldJob.GIS.FindFeature(nameGISFeature, out GISFeature))
+                                        if (!fieldJob.LibraryGIS.FindFeature(nameGISFeature, out GISFeature))
                                         {
                                             GISFeature = new GISFeature();
-                                            GISFeature.ID = fieldJob.LibraryInfo.GetUniqID();
+                                            GISFeature.ID = fieldJob.Database.IncrementCounter();
                                             GISFeature.Name = nameGISFeature;
-                                            fieldJob.GIS.Features.Add(GISFeature);
+                                            fieldJob.LibraryGIS.Features.Add(GISFeature);
                                             HasChanges = ResourceIds.GetInt(185399) != 0;
                                         }//end if
                                         if (null != GISFeature)
@@ -885,7 +885,7 @@ namespace XPAD.Survey
                                             if (!GISFeature.FindAttribute(res[ResourceIds.GetInt(185403)], out GISAttribute))
                                             {
                                                 GISAttribute = new GISAttribute();
-                                                GISAttribute.ID = fieldJob.LibraryInfo.GetUniqID();
+                                                GISAttribute.ID = fieldJob.Database.IncrementCounter();
                                                 GISAttribute.Name = res[ResourceIds.GetInt(185407)];
                                                 GISAttribute.Prompt = res[ResourceIds.GetInt(185411)];
                                                 GISAttribute.Type = (GISAttributeType)ResourceIds.GetInt(185415);
@@ -1059,12 +1059,12 @@ namespace XPAD.Survey
                                 // separate field as in the text import.
                                 surveyCode.FeatureName = surveyCode.Code;
                                 GISFeature GISFeature;
-                                if (!fieldJob.GIS.FindFeature(surveyCode.FeatureName, out GISFeature))
+                                if (!fieldJob.LibraryGIS.FindFeature(surveyCode.FeatureName, out GISFeature))
                                 {
                                     GISFeature = new GISFeature();
-                                    GISFeature.ID = fieldJob.LibraryInfo.GetUniqID();
+                                    GISFeature.ID = fieldJob.Database.IncrementCounter();
                                     GISFeature.Name = surveyCode.FeatureName;
-                                    fieldJob.GIS.Features.Add(GISFeature);
+                                    fieldJob.LibraryGIS.Features.Add(GISFeature);
                                     HasChanges = ResourceIds.GetInt(185575) != 0;
                                 }//end if
                                 if (null != GISFeature)
@@ -1073,7 +1073,7 @@ namespace XPAD.Survey
                                     if (!GISFeature.FindAttribute(res[ResourceIds.GetInt(185579)], out GISAttribute))
                                     {
                                         GISAttribute = new GISAttribute();
-                                        GISAttribute.ID = fieldJob.LibraryInfo.GetUniqID();
+                                        GISAttribute.ID = fieldJob.Database.IncrementCounter();
                                         GISAttribute.Name = res[ResourceIds.GetInt(185583)];
                                         GISAttribute.Prompt = res[ResourceIds.GetInt(185587)];
                                         GISAttribute.Require = res[ResourceIds.GetInt(185591)].ToUpper() == StringTable.GetString2(33817);
@@ -1258,7 +1258,7 @@ namespace XPAD.Survey
                 string name = MainActivity.AppDataFolder + StringTable.GetString2(15278) + fieldJob.LineStore.CurrentLibrary.Name + StringTable.GetString2(33845);
                 // The GIS store reference in the settings changes only when the export succeeds,
                 // so a failed export leaves the previous path.
-                if (fieldJob.GIS.Export(name))
+                if (fieldJob.LibraryGIS.Export(name))
                 {
                     //modificamos la ruta actual de un almacenamiento GIS
                     MainActivity.AppActivity.AppSettings.RefLibGIS = name;

@@ -10,5 +10,8 @@ namespace Surveying
         /// one the sketch panel (012's PanelSketch) keeps them in.
         /// </summary>
         public const string PHOTOS_FOLDER_EXTENSION = "_Img";
+
+        /// <summary>The file in the app's data folder that the points list writes the points to share into.</summary>
+        public const string ShareFileName = "SharedPoints.txt";
     }
 }

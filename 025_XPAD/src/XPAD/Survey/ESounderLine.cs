@@ -8,7 +8,7 @@ using Surveying;
 
 namespace XPAD.Survey
 {
-    public class ESounderLine : PolylineEntity
+    public partial class ESounderLine : PolylineEntity
     {
         public String Name = "";
         private double currentLength = 0.0;
@@ -17,7 +17,7 @@ namespace XPAD.Survey
         public double Z_Min = 0;
         public double Z_Max = 0;
         public Boolean Visible = false;
-        private XYZPoint Centroid = new XYZPoint(0.0, 0.0, 0.0);
+        private XYZPoint Centroid = new XYZPoint(0.0, 0.0, 0.0, true);
 
         public override int EntityType()
         {
@@ -52,16 +52,16 @@ namespace XPAD.Survey
         {
             // The base export may change the saved colour index, so it is kept and put back
             // afterwards.
-            short iTemp = this.savedColorIndex;
+            short iTemp = this.ColorIndex;
             base.DxfOut(sw, docMain, sDXFFile, bDXF3D);
-            this.savedColorIndex = iTemp;
+            this.ColorIndex = iTemp;
         }
 
         public override void Load(RecordFile db, Int64 iPos, ushort iVersion)
         {
             long iPos2 = iPos;
 
-            filePosition = iPos2;
+            Handle = iPos2;
             base.ReadFrom(db);
             // Field order here must match SaveAndRecalcHeader exactly: count, name, two tick
             // values, depth range, visibility, then vertices.
@@ -101,20 +101,20 @@ namespace XPAD.Survey
             {
                 bNew = false;
 
-                // A zero checksum means none was assigned yet; a new one is taken from the file
+                // A zero DataFlags means none was assigned yet; a new one is taken from the file
                 // counter once and reused on later saves.
-                if (checksum == 0)
-                    checksum = db.IncrementCounter();
+                if (DataFlags == 0)
+                    DataFlags = db.IncrementCounter();
 
                 // Int64.MaxValue marks a line never written; it gets a new record, otherwise the
                 // existing record is opened for editing.
-                if (filePosition == Int64.MaxValue)
+                if (Handle == Int64.MaxValue)
                 {
-                    filePosition = db.AppendRecord((Int16)APP_ENTITIES.TYPE_ESOU_LINE, (ushort)CommandLineInvoker.SURVEY_VERSION_2017_11_05, (uint)checksum);
-                    bNew = (filePosition > 0);
+                    Handle = db.AppendRecord((Int16)APP_ENTITIES.TYPE_ESOU_LINE, (ushort)CommandLineInvoker.SURVEY_VERSION_2017_11_05, (uint)DataFlags);
+                    bNew = (Handle > 0);
                 }
                 else
-                    bNew = db.TryBeginEdit(filePosition);
+                    bNew = db.TryBeginEdit(Handle);
 
 
 

@@ -44,6 +44,8 @@ namespace XPAD.Survey
 
 		private dlgESounderSessionType mvESounderSessionType;
 		private Boolean mvMultiSelectMode = false;
+		// The request code of the echo view (dlgESounderView) that this screen opens.
+		private const int ViewRequestCode = 1;
 
 		internal CommandLineInvoker Document;
 		private EntityCollection mvESounderLines;
@@ -111,14 +113,14 @@ namespace XPAD.Survey
 		{
 			base.OnActivityResult(requestCode, resultCode, data);
 
-			// The viewer was fed through Document.SelectedSessions, so the list is emptied on
+			// The viewer was fed through Document.ESounderLines, so the list is emptied on
 			// return. Otherwise that session would still look selected to later users of the
 			// shared document.
-			if (requestCode == dlgESounderView.REQUEST_CODE)
+			if (requestCode == ViewRequestCode)
 			{
-				if (Document.SelectedSessions != null)
+				if (Document.ESounderLines != null)
 				{
-					Document.SelectedSessions.Clear();
+					Document.ESounderLines.Clear();
 				}
 			}
 		}
@@ -213,7 +215,7 @@ namespace XPAD.Survey
 		{
 			// Taps are handled only while the adapter is idle (state NONE), so taps during another
 			// adapter state are ignored.
-			if (mvAdapter.State == AdvanceListViewAdapter.AdapterState.NONE)
+			if (mvAdapter.State == AdvanceListViewAdapter.AdapterState.Normal)
 			{
 				if (((Int32)mvESounderSessionType & (Int32)dlgESounderSessionType.MODE_INFO) == (Int32)dlgESounderSessionType.MODE_INFO ||
 					((Int32)mvESounderSessionType & (Int32)dlgESounderSessionType.MODE_PARAM) == (Int32)dlgESounderSessionType.MODE_PARAM)
@@ -229,13 +231,13 @@ namespace XPAD.Survey
 
 					if (select != null)
 					{
-						// Document.SelectedSessions is created on demand and cleared before use,
+						// Document.ESounderLines is created on demand and cleared before use,
 						// so it only ever holds this screen's latest choice.
-						if (Document.SelectedSessions == null)
-							Document.SelectedSessions = new List<ESounderLine>();
+						if (Document.ESounderLines == null)
+							Document.ESounderLines = new List<ESounderLine>();
 
-						Document.SelectedSessions.Clear();
-						Document.SelectedSessions.Add(select);
+						Document.ESounderLines.Clear();
+						Document.ESounderLines.Add(select);
 
 						SetResult(Result.Ok);
 						Finish();
@@ -276,17 +278,17 @@ namespace XPAD.Survey
 				// Applying with nothing checked returns Canceled rather than an empty Ok result.
 				if (mvAdapter.CheckedItems.Count > 0)
 				{
-					if (Document.SelectedSessions == null)
-						Document.SelectedSessions = new List<ESounderLine>();
+					if (Document.ESounderLines == null)
+						Document.ESounderLines = new List<ESounderLine>();
 
-					Document.SelectedSessions.Clear();
+					Document.ESounderLines.Clear();
 
 					foreach (Object item in mvAdapter.CheckedItems)
 					{
 						ESounderLine select = item as ESounderLine;
 
 						if (select != null)
-							Document.SelectedSessions.Add(select);
+							Document.ESounderLines.Add(select);
 					}
 
 					SetResult(Result.Ok);
@@ -301,7 +303,7 @@ namespace XPAD.Survey
 
 		private void CreatePopUpWindows()
 		{
-			mvPopupActions = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.AboveRight);
+			mvPopupActions = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Top);
 
 			if (((Int32)mvESounderSessionType & (Int32)dlgESounderSessionType.MODE_PARAM) == (Int32)dlgESounderSessionType.MODE_PARAM ||
 				((Int32)mvESounderSessionType & (Int32)dlgESounderSessionType.MODE_INFO) == (Int32)dlgESounderSessionType.MODE_INFO)
@@ -356,15 +358,15 @@ namespace XPAD.Survey
 
 					if (voESounderLine != null)
 					{
-						if (Document.SelectedSessions == null)
-							Document.SelectedSessions = new List<ESounderLine>();
+						if (Document.ESounderLines == null)
+							Document.ESounderLines = new List<ESounderLine>();
 
-						Document.SelectedSessions.Clear();
-						Document.SelectedSessions.Add(voESounderLine);
+						Document.ESounderLines.Clear();
+						Document.ESounderLines.Add(voESounderLine);
 
 						Intent viewIntent = new Intent(this, typeof(dlgESounderView));
 
-						StartActivityForResult(viewIntent, dlgESounderView.REQUEST_CODE);
+						StartActivityForResult(viewIntent, ViewRequestCode);
 					}
 				}
 			}
@@ -397,7 +399,7 @@ namespace XPAD.Survey
 									//DELETE
 									//
 
-									selectItem.Delete(Document.ConnectionString);
+									selectItem.Delete(Document.Database);
 
 									Boolean rMediaDrawingDataRemove = Document.Survey.SurveyDrawingData.Remove(selectItem);
 									Boolean rESounderLinesRemove = mvESounderLines.Remove(selectItem);
@@ -493,7 +495,7 @@ namespace XPAD.Survey
 						textEnd.Text = MIRITIA.Core.Common.DateToStringShort(line.dtEnd.ToLocalTime()) + StringTable.GetString2(435) + MIRITIA.Core.Common.TimeToStringLong(line.dtEnd.ToLocalTime());
 
 						textPoints.Text = textPoints.Text + line.Vertices.Count.ToString();
-						textLength.Text = textLength.Text + mvActivity.Document.LineStore.FormatLength(line.Length());
+						textLength.Text = textLength.Text + mvActivity.Document.LineStore.FormatDistance(line.Length());
 					}
 
 					if (((Int32)mvActivity.mvESounderSessionType & ResourceIds.GetInt(342765)) == ResourceIds.GetInt(342769) ||
@@ -525,7 +527,7 @@ namespace XPAD.Survey
 					line.Visible = (line.Visible ? 1 : 0) == ResourceIds.GetInt(342789);
 					// The toggled visibility is saved straight away, so it persists even if the
 					// screen is left through the back key.
-					line.Save(mvActivity.Document.ConnectionString);
+					line.Save(mvActivity.Document.Database);
 
 					// Redraws the rows so the visibility icon reflects the new state.
 					NotifyDataSetChanged();

@@ -41,7 +41,7 @@ namespace XPAD.Survey
 			// overwrite currentldata layer
 			currentPoint = new TTopoPoint();
 			currentPoint.LayerIndex = project.CadConfig.LayerPoints;
-			currentPoint.PointCode = project.DocumentSettings.PointCodes.LastSurveyedCode;
+			currentPoint.PointCode = project.DocumentSettings.LastPoint.PointCode;
 			currentPoint.PointName = project.NextPointName();
 			// ----------------------------
 			surfaceName = "";
@@ -167,9 +167,9 @@ namespace XPAD.Survey
 			// A saved view with X1 equal to X2 has no width and cannot be restored, so the whole
 			// drawing is shown instead.
 			if (project.CadConfig.CurrentView.X1 == project.CadConfig.CurrentView.X2)
-				cadView.ZoomAll();
+				cadView.ZoomAll(true);
 			else
-				cadView.SetCurrentView(project.CadConfig.CurrentView);
+				cadView.SetCurrentView(project.CadConfig.CurrentView, false, true);
 			MainContentLayout = FindViewById<LinearLayout>(Resource.Id.mapWrapper);
 			chartLayout = FindViewById<LinearLayout>(Resource.Id.coord_input_wrapper);
 			InitializeChart();
@@ -235,7 +235,7 @@ namespace XPAD.Survey
 			NameInput = FindViewById<MIRITIA.Components.UI.PanelTextButtonInput>(Resource.Id.pinputcode);
 			NameInput.Caption = messages[ResourceIds.GetInt(340157)];
 			NameInput.EditComponent.SetUpperCaseEdit();
-			NameInput.EditComponent.Text = project.GetNextPointCode();
+			NameInput.EditComponent.Text = project.NextPointName();
 			NameInput.EditComponent.OnEditButtonClick += new EventHandler(OpenSessions);
 			// mostro codici dalla lista
 			SurveyCodeEdit = FindViewById<PanelCodesInput>(Resource.Id.pcodes);
@@ -269,7 +269,7 @@ namespace XPAD.Survey
 			gpsBatteryButton = AppBar.AddNotifyButton(ResourceIds.GetInt(340209), ResourceIds.GetInt(340213), ToolBar.SeparatorType.None, ResourceIds.GetInt(340221));
 			gpsBatteryButton.Click += new EventHandler(OpenGpsBattery);
 			BottomBar.AddButton(BottomBarButton.Back, ResourceIds.GetInt(340229));
-			BottomBar.AddButton(BottomBarButton.Right, messages[ResourceIds.GetInt(340237)], ViewStates.Visible, ResourceIds.GetInt(340245));
+			BottomBar.AddButton(BottomBarButton.Next, messages[ResourceIds.GetInt(340237)], ViewStates.Visible, ResourceIds.GetInt(340245));
 			BottomBar.AddButtonWithImage(ResourceIds.GetInt(340249), messages[ResourceIds.GetInt(340253)], ViewStates.Visible, ResourceIds.GetInt(340261));
 			BottomBar.AddButtonWithImage(ResourceIds.GetInt(340265), messages[ResourceIds.GetInt(340269)], ViewStates.Visible, ResourceIds.GetInt(340277));
 			BottomBar.RegisterBarListener(this);
@@ -298,7 +298,7 @@ namespace XPAD.Survey
 			LastHeight = new XDouble();
 			LastOffset = ResourceIds.GetDouble(340333);
 			StakeoutView = FindViewById<StakeoutPanel>(Resource.Id.StakeoutPanel1);
-			StakeoutView.StakeoutMode = MIRITIA.Components.UI.StakeoutPanelMode.Vertical;
+			StakeoutView.StakeoutMode = MIRITIA.Components.UI.StakeoutPanelMode.ESounderRoute;
 			StakeoutView.ReferenceDirection = MIRITIA.Components.UI.StakeoutReference.North;
 			StakeoutView.ExternalLimit = 250000;
 			// The stakeout panel uses the project's distance tolerance but stays hidden until
@@ -315,7 +315,7 @@ namespace XPAD.Survey
 			// example, a factor of -0.9996 gives 1 for Normal orientation and -1 otherwise.
 			if ((project.GpsStore.SurveyMode == GeodeticReferenceSystem.ITRF) && (Math.Abs(project.GpsStore.Project.ScaleFactor) > 0.000005))
 			{
-				if (project.GpsStore.Station.GetCoordsOrientation() == CoordinatesOrientation.Normal)
+				if (project.GpsStore.Station.GetCoordsOrientation() == CoordinatesOrientation.North)
 					DirectionScale = Math.Abs(Math.Sign(project.GpsStore.Project.ScaleFactor));
 				else
 					DirectionScale = Math.Sign(project.GpsStore.Project.ScaleFactor);
@@ -327,7 +327,7 @@ namespace XPAD.Survey
 				// Every remaining mode uses 1.
 				if ((project.GpsStore.SurveyMode == GeodeticReferenceSystem.ETRF) || (project.GpsStore.SurveyMode == GeodeticReferenceSystem.INTERNATIONAL))
 				{
-					if (project.GpsStore.Station.GetCoordsOrientation() == CoordinatesOrientation.Normal)
+					if (project.GpsStore.Station.GetCoordsOrientation() == CoordinatesOrientation.North)
 						DirectionScale = Math.Abs(Math.Sign(-1));
 					else
 						DirectionScale = Math.Sign(-1);
@@ -342,7 +342,7 @@ namespace XPAD.Survey
 			speedView.Text = StringTable.GetString2(6750);
 			lastsolutionwasdmgps = null;
 			ReferenceAzimuth = ResourceIds.GetDouble(340421);
-			CurrentMethod = ButtonState.None;
+			CurrentMethod = ESounderMethod.None;
 			// The tolerance comes from the launching intent and falls back to a default when the
 			// extra is absent.
 			Tolerance = Intent.GetDoubleExtra(StringTable.GetString2(12493), ResourceIds.GetDouble(340433));

@@ -43,20 +43,20 @@ namespace XPAD.Survey
 			{
 				surface.DestroyIndex();
 			}
-			project.Formatting.SaveMap(project.MapActivity);
+			project.Formatting.Save(project.Database);
 			if (cadView != null)
 			{
 				// The drawing view is read before it is disposed further down; moving the dispose
 				// above this would lose the current view.
 				project.ProjectFile.CurrentView = cadView.GetCurrentView();
-				project.ProjectFile.Save(project.MapActivity);
+				project.ProjectFile.Save(project.Database);
 			}
 			// Settings are written only when the coordinate display mode was changed on this
 			// screen, which avoids a save on every close.
 			if (GpsPanelCoords.ShowLatLong != project.SurveySettings2.ShowGPSLatLong)
 			{
 				project.SurveySettings2.ShowGPSLatLong = GpsPanelCoords.ShowLatLong;
-				project.SurveySettings2.Save(project.MapActivity);
+				project.SurveySettings2.Save(project.Database);
 			}
 			cadView?.Dispose();
 			MapViewer.Dispose();
@@ -178,9 +178,9 @@ namespace XPAD.Survey
 			{
 				// The profile chart is refreshed only when enough lines exist, so an empty line
 				// list never reaches the index below.
-				if (project.Lines.Count > Surveying.ResourceIds.GetInt(340489))
+				if (project.ESounderLines.Count > Surveying.ResourceIds.GetInt(340489))
 				{
-					UpdateProfileChart(project.Lines[Surveying.ResourceIds.GetInt(340493)]);
+					UpdateProfileChart(project.ESounderLines[Surveying.ResourceIds.GetInt(340493)]);
 				}
 			}
 			else if (requestCode == ChangeSessionRequestCode)
@@ -198,7 +198,7 @@ namespace XPAD.Survey
 			else if (requestCode == this.requestCode && (int)resultCode == Surveying.ResourceIds.GetInt(340517))
 			{
 				// A surface is built only when the line list exists and has enough lines.
-				if (project.Lines != null && project.Lines.Count > Surveying.ResourceIds.GetInt(340521))
+				if (project.ESounderLines != null && project.ESounderLines.Count > Surveying.ResourceIds.GetInt(340521))
 				{
 					BuildSurface();
 				}
@@ -319,19 +319,19 @@ namespace XPAD.Survey
 			if (ix == 0)
 			{
 				StakeoutView.Visibility = (ViewStates)Surveying.ResourceIds.GetInt(340685);
-				CurrentMethod = (Surveying.ButtonState)Surveying.ResourceIds.GetInt(340689);
+				CurrentMethod = (ESounderMethod)Surveying.ResourceIds.GetInt(340689);
 				ShowAzimuthEditor();
 			}
 			else if (ix == Surveying.ResourceIds.GetInt(340693))
 			{
 				StakeoutView.Visibility = (ViewStates)Surveying.ResourceIds.GetInt(340697);
-				CurrentMethod = (Surveying.ButtonState)Surveying.ResourceIds.GetInt(340701);
+				CurrentMethod = (ESounderMethod)Surveying.ResourceIds.GetInt(340701);
 				MIRITIA.Messages.MessageInformationOK(this, messages[Surveying.ResourceIds.GetInt(340705)], messages[Surveying.ResourceIds.GetInt(340709)]);
 			}
 			else if (ix == Surveying.ResourceIds.GetInt(340713))
 			{
 				StakeoutView.Visibility = (ViewStates)Surveying.ResourceIds.GetInt(340717);
-				CurrentMethod = (Surveying.ButtonState)Surveying.ResourceIds.GetInt(340721);
+				CurrentMethod = (ESounderMethod)Surveying.ResourceIds.GetInt(340721);
 			}
 			ResetStakeoutPanel();
 		}
@@ -345,7 +345,7 @@ namespace XPAD.Survey
 				azimuthEdit = new AzimuthEdit(this);
 				azimuthEdit.AngleDirection = (MIRITIA.Core.AngleDirection)Surveying.ResourceIds.GetInt(340725);
 				azimuthEdit.AngleType = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.AngleType;
-				azimuthEdit.DecDigits = (int)MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.UnitsDecimalDigits;
+				azimuthEdit.DecDigits = (int)MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.AngleDecimals;
 			}
 			azimuthEdit.Value = ReferenceAzimuth;
 			// The editor is handed to the keyboard dialog before it starts, and its value is read

@@ -32,7 +32,7 @@ namespace XPAD.Survey {
 				if (cadView.Visibility == ViewStates.Visible) {
 					bool isMeasuring = gpsReceiver.GPSData.Measuring;
 					if (IsInRange &&
-					    CurrentMethod == ButtonState.TowBoat) {
+					    CurrentMethod == ESounderMethod.TowBoat) {
 						// In tow-boat mode within range, the view shows the antenna against
 						// LastPoint; DistanceTolerance is scaled by 0.01 before display (e.g. 50
 						// becomes 0.5).
@@ -43,7 +43,7 @@ namespace XPAD.Survey {
 					// active measurement; it uses the last vertex as the reference.
 					if (CurrentLine != null && CurrentLine.Vertices.Count > 1) {
 						if (gpsReceiver.GPSData.Measuring) { // si ya se han medido al menos dos puntos, se muestra la referencia
-							cadView.ShowCurrentPositionFromReference(antennaPosition.X, antennaPosition.Y, heading, isMeasuring, gps.GMAModule, CurrentLine.Vertices[CurrentLine.Vertices.Count - 1].Position.X, CurrentLine.Vertices[CurrentLine.Vertices.Count - 1].Position.Y);
+							cadView.ShowCurrentPositionFromReference(antennaPosition.X, antennaPosition.Y, heading, isMeasuring, gps.GMAModule, CurrentLine.Vertices[CurrentLine.Vertices.Count - 1].Location.X, CurrentLine.Vertices[CurrentLine.Vertices.Count - 1].Location.Y);
 							return; // salimos en este punto
 						}
 					}
@@ -63,18 +63,18 @@ namespace XPAD.Survey {
 
 		public void SetCADParameters() {
 			// Each display flag is on only when all bits of its enum value are set in CADOptions.
-			cadView.UseUniqueColor = (project.CadConfig.CADOptions & ESounderSurveyPrjData.ESounderCADOptionsEnum.UseUniqueColor) == ESounderSurveyPrjData.ESounderCADOptionsEnum.UseUniqueColor;
+			cadView.UseUniqueColor = (project.CadConfig.CADOptions & CADOptions.UniqueColor) == CADOptions.UniqueColor;
 			// UniqueColor is assigned only when the single-colour option is on, otherwise the
 			// previous value is kept.
 			if (cadView.UseUniqueColor) {
 				cadView.UniqueColor = project.CadConfig.MonoColor;
 			}
-			cadView.UseLinetypes = (project.CadConfig.CADOptions & ESounderSurveyPrjData.ESounderCADOptionsEnum.UseLinetypes) == ESounderSurveyPrjData.ESounderCADOptionsEnum.UseLinetypes;
-			cadView.DisplayPointName = (project.CadConfig.CADOptions & ESounderSurveyPrjData.ESounderCADOptionsEnum.DisplayPointName) == ESounderSurveyPrjData.ESounderCADOptionsEnum.DisplayPointName;
-			cadView.DisplayPointCode = (project.CadConfig.CADOptions & ESounderSurveyPrjData.ESounderCADOptionsEnum.DisplayPointCode) == ESounderSurveyPrjData.ESounderCADOptionsEnum.DisplayPointCode;
-			cadView.DisplayPointElev = (project.CadConfig.CADOptions & ESounderSurveyPrjData.ESounderCADOptionsEnum.DisplayPointElevation) == ESounderSurveyPrjData.ESounderCADOptionsEnum.DisplayPointElevation;
-			cadView.DisplayPointSymbol = (project.CadConfig.CADOptions & ESounderSurveyPrjData.ESounderCADOptionsEnum.DisplayPointImage) == ESounderSurveyPrjData.ESounderCADOptionsEnum.DisplayPointImage;
-			cadView.DisplayPointDescription = (project.CadConfig.CADOptions & ESounderSurveyPrjData.ESounderCADOptionsEnum.DisplayPointDescription) == ESounderSurveyPrjData.ESounderCADOptionsEnum.DisplayPointDescription;
+			cadView.UseLinetypes = (project.CadConfig.CADOptions & CADOptions.LineTypes) == CADOptions.LineTypes;
+			cadView.DisplayPointName = (project.CadConfig.CADOptions & CADOptions.ShowPointName) == CADOptions.ShowPointName;
+			cadView.DisplayPointCode = (project.CadConfig.CADOptions & CADOptions.ShowCode) == CADOptions.ShowCode;
+			cadView.DisplayPointElev = (project.CadConfig.CADOptions & CADOptions.ShowHeight) == CADOptions.ShowHeight;
+			cadView.DisplayPointSymbol = (project.CadConfig.CADOptions & CADOptions.ShowSymbol) == CADOptions.ShowSymbol;
+			cadView.DisplayPointDescription = (project.CadConfig.CADOptions & CADOptions.ShowDescription) == CADOptions.ShowDescription;
 			// Thick lines triple the line width factor; otherwise it is 1.
 			if ((project.CadConfig.CADOptions & ESounderSurveyPrjData.ESounderCADOptionsEnum.ThickLine) ==
 			    ESounderSurveyPrjData.ESounderCADOptionsEnum.ThickLine) {
@@ -82,7 +82,7 @@ namespace XPAD.Survey {
 			} else {
                 cadView.LineWidthFactor = 1;
 			}
-			cadView.HQDrawing = (project.CadConfig.CADOptions & ESounderSurveyPrjData.ESounderCADOptionsEnum.HighQDrawing) == ESounderSurveyPrjData.ESounderCADOptionsEnum.HighQDrawing;
+			cadView.HQDrawing = (project.CadConfig.CADOptions & CADOptions.QualityMode) == CADOptions.QualityMode;
 			// Any non-zero RecalcExtView turns the recalculation on.
 			cadView.ZoomAllRecalcExtView = project.CadConfig.RecalcExtView != 0;
 		}
@@ -169,7 +169,7 @@ namespace XPAD.Survey {
 			project.LoadShapesInView(cadView);
 			project.ApplyCadParameters(cadView);
 			if (surface != null) project.LoadExternalLayers(cadView, surface);
-			if (CurrentMethod == ButtonState.BoatSoundingModule && Converter != null) {
+			if (CurrentMethod == ESounderMethod.BoatSoundingModule && Converter != null) {
 				short previousColorIndex = Converter.ColorIndex;
 				Converter.ColorIndex = 1;
 				Converter.DrawWithLayer(project, cadView, DrawingMode.cdmNormal);
@@ -211,7 +211,7 @@ namespace XPAD.Survey {
 		}
 
 		private void SelectEntityAt(double X1, double Y1) {
-			if (CurrentMethod == ButtonState.BoatSoundingModule) {
+			if (CurrentMethod == ESounderMethod.BoatSoundingModule) {
 				// The selection distance is in dp, converted to pixels and then to drawing units,
 				// so the pick box keeps its screen size at any zoom.
 				double fillSel = cadView.Pixel2Drawing(cadView.DpToPixel(project.SurveyConfig.DistanceSelection));

@@ -152,7 +152,7 @@ namespace XPAD.Survey
 				RunOnUiThread(StartGpsPolling);
 				return;
 			}
-			gpsReceiver.StartPolling(GPSPollingRequest.GGA);
+			gpsReceiver.StartPolling(GPSPollingRequest.prStandard);
 		}
 		
 		private void ApplyDirectionSpeedPolling(bool startPolling)
@@ -176,12 +176,12 @@ namespace XPAD.Survey
 		{
 			//restituisce true se le coordinate di occupazione sono buone
 
-			if (CurrentMethod == ButtonState.None)
+			if (CurrentMethod == ESounderMethod.None)
 			{ 
 				IsInRange = false;
 
 			} 
-			else if (CurrentMethod == ButtonState.Online) {
+			else if (CurrentMethod == ESounderMethod.Online) {
 				if (Converter != null && HasStationData) {
 					double lOffset;
 					// The station offset conversion also decides whether the position falls within
@@ -214,14 +214,14 @@ namespace XPAD.Survey
 				if (TryComputeStakeout (posX, posY, dist3D)) {
 					double l_SignedDistance;
 					double l_Offset;
-					if (CurrentMethod == ButtonState.Miri)
+					if (CurrentMethod == ESounderMethod.Miri)
 					{
-						azimut -= AppState.LocalizationService.Value;
-						l_Offset = AppState.LocalizationService.Value - azimut;
+						azimut -= AppState.LocalizationService.ComputedValue;
+						l_Offset = AppState.LocalizationService.ComputedValue - azimut;
 						l_SignedDistance = azimut - ReferenceAzimuth;
 						// After folding into a half circle, values over 100 are shifted down by
 						// 200 so the deviation is signed around zero, e.g. 150 becomes -50.
-						l_SignedDistance = Maths.AdjustAngle (l_SignedDistance, AngleType.HalfCircle);
+						l_SignedDistance = Maths.AdjustAngle (l_SignedDistance, AngleType.atGrades);
 
 						if (l_SignedDistance > 100)
 							l_SignedDistance -= 200;
@@ -239,7 +239,7 @@ namespace XPAD.Survey
 						l_dirX *= DirectionScale;
 						l_dirY *= DirectionScale;
 
-						double l_VertDist = AppState.LocalizationService.Value - azimut;
+						double l_VertDist = AppState.LocalizationService.ComputedValue - azimut;
 						// Beyond the tolerance the panel shows a direction to follow; within it,
 						// it shows the position relative to the line.
 						bool l_longDist = Math.Abs(LastOffset) > Tolerance ? true : false;
@@ -247,7 +247,7 @@ namespace XPAD.Survey
 						if (l_longDist) {
 							double lFinalAzimuth = azimut - Maths.Versore2Azimut(l_DirLenXY, l_DirLenXYZ);
 
-							lFinalAzimuth = Maths.AdjustAngle(lFinalAzimuth, AngleType.HalfCircle);
+							lFinalAzimuth = Maths.AdjustAngle(lFinalAzimuth, AngleType.atGrades);
 							if (lFinalAzimuth > 100)
 								lFinalAzimuth -= 200;
 
@@ -287,7 +287,7 @@ namespace XPAD.Survey
 		{
 			// The pole type is set to vertical before the height dialog opens, so the dialog edits
 			// a vertical height.
-			gpsReceiver.GPSProfile.AntennaSettings.PoleType = TPoleType.Vertical;
+			gpsReceiver.GPSProfile.AntennaSettings.PoleType = TPoleType.Default;
 			Intent aDlg = new Intent(this, typeof(dlgAntennaHeight));
 			StartActivityForResult(aDlg, ActivityRequestCode);
 		}
@@ -357,7 +357,7 @@ namespace XPAD.Survey
 			{
 				// The line is saved before its name is recorded, so the next suggested name
 				// follows the saved line.
-				CurrentLine.SaveAndRecalcHeader(AppState.Traverse, IsReversed);
+				CurrentLine.SaveAndRecalcHeader(AppState.Database, IsReversed);
 				AppState.Formatting.Naming.LineName = CurrentLine.Name;
 				NameInput.EditComponent.Text = AppState.NextLineName();
 			}

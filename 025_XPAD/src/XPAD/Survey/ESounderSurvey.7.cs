@@ -227,7 +227,7 @@ namespace XPAD.Survey
                             basePoint = new TTopoPoint();
                             basePoint.GPSData = ResourceIds.GetInt(341949) != 0;
                             basePoint.PointGPSPosition = basePosition;
-                            basePoint.RTCM31Point = project.GpsStore.CurrentRTCM31Point;
+                            basePoint.RTCM31Point = project.GpsStore.Rtcm31Enabled;
                             basePoint.PointName = lastBaseName;
                             basePoint.XYZData = hasBaseXYZ;
                             if (hasBaseXYZ)
@@ -300,7 +300,7 @@ namespace XPAD.Survey
                 project.Survey.Fieldbook.Insert(ResourceIds.GetInt(342005), measure);
                 if (newPoint != null)
                 {
-                    project.LineStore.Session.LastPointName = newPoint.PointName;
+                    project.LineStore.LastPoint.PointName = newPoint.PointName;
                 }
                 // A description is cleared for the next point only when no point code is set. A
                 // coded point keeps its description.

@@ -42,8 +42,8 @@ namespace XPAD.Survey
                 // The map is re-initialized with a full reload only when the session has changed
                 // since the last time the map was shown; mapRevision then records that session
                 // time stamp.
-                MapViewer.InitializeMap(this, (project.CurrentSession.TimeStamp > mapRevision)) ;
-				mapRevision = project.CurrentSession.TimeStamp;
+                MapViewer.InitializeMap(this, (project.Database.LastWriteTicks > mapRevision)) ;
+				mapRevision = project.Database.LastWriteTicks;
 				cadView.Visibility = ViewStates.Gone ;
 				MapViewer.Visibility = ViewStates.Visible ;
 				gpsPositionHandler = new GpsPositionHandler(OnGpsPositionReceived);
@@ -78,9 +78,9 @@ namespace XPAD.Survey
 			List<TWMSMap_Server> ws = null;
 
 			if (bOnLine) {
-				ws = project.MapSettings.WMSOnlineList.ToList() ;
+				ws = project.MapSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>() ;
 			} else {
-				ws = project.MapSettings.WMSOfflineList.ToList() ;
+				ws = project.MapSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>() ;
 			}
 			if (ws != null) {
 				MapViewer.LoadWMSLayer(ws, bOnLine, ResourceIds.GetInt(342081) != 0) ;
@@ -138,7 +138,7 @@ namespace XPAD.Survey
 			// An empty or invalid name is replaced with the next free line name and the check
 			// fails, letting the user confirm the suggestion.
 			if (sName.Length == 0 || !Common.ValidNameExt(sName)) {
-				NameInput.EditComponent.Text = project.NextLineESounderName();
+				NameInput.EditComponent.Text = project.NextLineName();
 				NameInput.EditComponent.RequestFocus();
 				bRes = ResourceIds.GetInt(342097) != 0;
 				MIRITIA.Messages.MessageWarningOK(this, MainActivity.APP_NAME, messages[ResourceIds.GetInt(342101)]);
@@ -156,7 +156,7 @@ namespace XPAD.Survey
 		{
 			if (project.SurveyConfig.CheckLocalizationArea)
 			{
-				if (project.GpsStore.HasCorrectCoordinates() &&
+				if (project.GpsStore.HasHorizontalLocalization() &&
 				    (int) project.GpsStore.SurveyMode == ResourceIds.GetInt(342117))  {
 					intervalCounter = ResourceIds.GetInt(342121);
 				} else {
@@ -188,12 +188,12 @@ namespace XPAD.Survey
 			try { 
 				surfacePoints = new List<XYZPoint>();
 				
-                foreach (ESounderLine esl in project.ESounderLinesInSession)
+                foreach (ESounderLine esl in project.ESounderLines)
                 {
                     int iIndx = 0 ;
-                    while (iIndx < esl.ESounderPositions.Count)
+                    while (iIndx < esl.Vertices.Count)
                     {
-                        surfacePoints.Add(esl.ESounderPositions[iIndx].GetXYZPoint);
+                        surfacePoints.Add(esl.Vertices[iIndx].Location);
                         iIndx += 1 ;
                     }
                 }
@@ -230,7 +230,7 @@ namespace XPAD.Survey
 		/// BuildSurface before the task started.
 		/// </summary>
 		private bool BuildSurfaceStep(ProgressDialogTaskUpdateProgressProc updateProg, params Java.Lang.String[] args) {
-			return surface.BuildESounderSurface(project.CurrentSession,
+			return surface.BuildESounderSurface(project.Database,
 			                                            surfacePoints, updateProg) ;
 		}
 
@@ -243,8 +243,8 @@ namespace XPAD.Survey
 
 			if (bResult) {
 				surface.DestroyIndex() ;
-				surface.Save(project.CurrentSession) ;
-				project.MultiSurfaces.Add(surface) ;
+				surface.Save(project.Database) ;
+				project.Surfaces.Add(surface) ;
 
                 surface.CreateIndex();
 
@@ -252,7 +252,7 @@ namespace XPAD.Survey
 			}
             // This runs even on failure, so the soundings of a failed build are not carried into
             // the next one.
-            project.ESounderLinesInSession.Clear() ;
+            project.ESounderLines.Clear() ;
         }
 
         private void PollSensors()
@@ -296,7 +296,7 @@ namespace XPAD.Survey
 					GpsPanelCoords.Update(gpsPos, bCoords, pos) ;
 
 					directionView.Text = Maths.AngleToString(gpsReceiver.GPSData.Direction, 
-					                                    project.LineStore.DistanceUnits2.DecimalSeparator, 
+					                                    project.LineStore.DistanceUnits2.AngleType, 
 					                                    (AngleDirection) ResourceIds.GetInt(342185),
 					                                    ResourceIds.GetInt(342189),
 					                                    ResourceIds.GetInt(342193) != 0,

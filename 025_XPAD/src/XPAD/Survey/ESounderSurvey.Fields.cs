@@ -15,6 +15,8 @@ namespace XPAD.Survey
         private Separator sep;
         private ImageButton gpsBatteryButton;
         private bool eBubbleWasUsed;
+        // Whether the last position was a differential solution; unknown (null) until one comes.
+        private bool? lastsolutionwasdmgps;
 
         private short SettingsRequestCode => extraRequestCode1;
         private short SessionsRequestCode => extraRequestCode2;

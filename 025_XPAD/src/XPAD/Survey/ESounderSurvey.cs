@@ -133,7 +133,7 @@ namespace XPAD.Survey {
         private AzimuthEdit azimuthEdit;
         private double ReferenceAzimuth;
 
-        private Surveying.ButtonState CurrentMethod;
+        private ESounderMethod CurrentMethod;
         private double Tolerance;
         private string lastBaseName;
         private GPSPosition lastBasePosition;

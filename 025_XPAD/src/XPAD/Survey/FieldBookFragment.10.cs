@@ -66,16 +66,16 @@ namespace XPAD.Survey
                     WriteLine2(SWriter, PadRightFill(aMeasH.PointName, Surveying.ConstantTable.GetInt(173367)) +
                         PadLeftFill(surveyConfig.LineStore.FormatAngle(xe), Surveying.ConstantTable.GetInt(173375)) +
                         PadLeftFill(surveyConfig.LineStore.FormatAngle(ye), Surveying.ConstantTable.GetInt(173383)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatHeight((double)aMeasH.PointPos.Z), Surveying.ConstantTable.GetInt(173391)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatHeight(aMeasH.PointPos.Z.Value), Surveying.ConstantTable.GetInt(173391)) +
                         "  " +
                         PadRightFill(aTM.PointName, Surveying.ConstantTable.GetInt(173403)) +
                         PadLeftFill(surveyConfig.LineStore.FormatAngle(xp), Surveying.ConstantTable.GetInt(173411)) +
                         PadLeftFill(surveyConfig.LineStore.FormatAngle(yp), Surveying.ConstantTable.GetInt(173419)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatHeight((double)aTM.PointPosition.Z), Surveying.ConstantTable.GetInt(173427)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatHeight(aTM.PointPosition.Z.Value), Surveying.ConstantTable.GetInt(173427)) +
                         "  " +
                         PadLeftFill(surveyConfig.LineStore.FormatName(xp - xe), Surveying.ConstantTable.GetInt(173439)) +
                         PadLeftFill(surveyConfig.LineStore.FormatName(yp - ye), Surveying.ConstantTable.GetInt(173447)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatHeight((double)(aTM.PointPosition.Z - aMeasH.PointPos.Z)), Surveying.ConstantTable.GetInt(173455))
+                        PadLeftFill(surveyConfig.LineStore.FormatHeight(aTM.PointPosition.Z.Value - aMeasH.PointPos.Z.Value), Surveying.ConstantTable.GetInt(173455))
                         );
                 }
             }
@@ -90,9 +90,9 @@ namespace XPAD.Survey
         {
             // The report is written into the same folder as the job file, so it stays next to the
             // job it describes.
-            string XPADReportsPath = System.IO.Path.GetDirectoryName(this.SurveyActivity.JHFilename);
+            string XPADReportsPath = System.IO.Path.GetDirectoryName(surveyConfig.FilePath);
             string ReportFilename = System.IO.Path.Combine(XPADReportsPath, SurveyActivity.SurveyMeasureReportFileName);
-            report = new MIRITIA.Report.XPADReport(ReportFilename, Application.Context.GetString(Resource.String.MeasureCadastral), MainActivity.ExternalShowShareFile);
+            report = new MIRITIA.Report.XPADReport(ReportFilename, Application.Context.GetString(Resource.String.MeasureCadastral), XPAD.ImportExport.ShareFileActivity2.ShowShareFile);
             report.Orientation = MIRITIA.Report.ReportOrientation.Landscape;
             report.UseCellMargin = (MIRITIA.Report.Common.UseCellMarginInReport) ? true : false;
             // BuildReportStyles runs in the background behind a waiting dialog, and OnReportBuilt
@@ -175,7 +175,7 @@ namespace XPAD.Survey
         {
             // The style is looked up by its index in the style list, which depends on the order in
             // which BuildReportStyles added its styles.
-            MIRITIA.Report.ReportStyle RStyleResult = aReport.Data.Styles[(int)Common._eStyles.LeftStyle];
+            MIRITIA.Report.ReportStyle RStyleResult = aReport.Data.Styles[(int)StyleNames.ROW_WHITE];
 
             aReport.SetReportHeader(MainActivity.AppActivity.AppSettings.ReportSettings.Header, MainActivity.AppActivity.AppSettings.ReportSettings.LogoFileName);
 

@@ -37,26 +37,26 @@ namespace XPAD.Survey {
 
             // The start offset, lower bound and step all come from ConstantTable. The list is
             // indexed directly, so the start must stay below Count.
-            for (int n = surveyConfig.EntityDataList.Fieldbook.Count - ConstantTable.GetInt(176999); n >= ConstantTable.GetInt(177063); n -= ConstantTable.GetInt(177059)) {
-                if (surveyConfig.EntityDataList.Fieldbook[n].EntityType() == ConstantTable.GetInt(177003)) {
+            for (int n = surveyConfig.Survey.Fieldbook.Count - ConstantTable.GetInt(176999); n >= ConstantTable.GetInt(177063); n -= ConstantTable.GetInt(177059)) {
+                if (surveyConfig.Survey.Fieldbook[n].EntityType() == ConstantTable.GetInt(177003)) {
                     // The cast relies on EntityType matching the concrete class; a mismatch throws
                     // InvalidCastException.
-                    gpsEntry = (FieldbookMeasureGPS)surveyConfig.EntityDataList.Fieldbook[n];
+                    gpsEntry = (FieldbookMeasureGPS)surveyConfig.Survey.Fieldbook[n];
                     if (logGPS) {
                         logGPS = ConstantTable.GetInt(177007) != 0;
                         logGPSRaw = ConstantTable.GetInt(177011) != 0;
                         AddSummaryRows(report);
                     }
                     WriteGpsReportSection(report, gpsEntry);
-                } else if (surveyConfig.EntityDataList.Fieldbook[n].EntityType() == ConstantTable.GetInt(177015)) {
-                    tpsEntry = (FieldbookMeasureTPS)surveyConfig.EntityDataList.Fieldbook[n];
+                } else if (surveyConfig.Survey.Fieldbook[n].EntityType() == ConstantTable.GetInt(177015)) {
+                    tpsEntry = (FieldbookMeasureTPS)surveyConfig.Survey.Fieldbook[n];
                     // Measurements used for a setup are skipped entirely, so none of the inner
                     // output applies to them.
                     if (!tpsEntry.UseForTPSSetup) { //-- do not print the TPS setup results
                         if (logTPSRaw) {
                             if (tpsEntry.StkPointID > ConstantTable.GetInt(177019)) {
                                 TTopoPoint stkPoint;
-                                int index = surveyConfig.EntityDataList.FindPointByID(tpsEntry.StkPointID, out stkPoint);
+                                int index = surveyConfig.Survey.FindPointByID(tpsEntry.StkPointID, out stkPoint);
                                 // When the point lookup yields null, nothing is written for this
                                 // entry and the header flag stays set.
                                 if (stkPoint != null) {
@@ -66,9 +66,9 @@ namespace XPAD.Survey {
                                         // the else branch below, so the two branches share header
                                         // state.
                                         logGPSRaw = ConstantTable.GetInt(177027) != 0;
-                                        AddFieldbookTPSTableHeader(report);
+                                        HtmlPrintHeaderPoints(report);
                                     }
-                                    AddFieldbookTPS(report, tpsEntry, stkPoint);
+                                    HTMLPrintPoint(report, tpsEntry, stkPoint);
                                 }
                             } else {
                                 if (logGPSRaw) {
@@ -80,8 +80,8 @@ namespace XPAD.Survey {
                             }
                         }
                     }
-                } else if (surveyConfig.EntityDataList.Fieldbook[n].EntityType() == ConstantTable.GetInt(177039)) {
-                    tpsSetup = (FieldbookTPSSetup)surveyConfig.EntityDataList.Fieldbook[n];
+                } else if (surveyConfig.Survey.Fieldbook[n].EntityType() == ConstantTable.GetInt(177039)) {
+                    tpsSetup = (FieldbookTPSSetup)surveyConfig.Survey.Fieldbook[n];
                     // A setup rereads all four flags, so section headers after it can be written
                     // again for the entries that follow.
                     logGPS    = ConstantTable.GetInt(177047) != 0;
@@ -94,15 +94,15 @@ namespace XPAD.Survey {
         }
 
         private void AddSummaryRows(MIRITIA.Report.XPADReport report) {
-            MIRITIA.Report.ReportStyle styleTableHeader   = report.Data.Styles[MIRITIA.Report.ReportCellStyles.TABLE_HEADER];
-            MIRITIA.Report.ReportStyle styleLabel         = report.Data.Styles[MIRITIA.Report.ReportCellStyles.LABEL];
-            MIRITIA.Report.ReportStyle styleTableDataText = report.Data.Styles[MIRITIA.Report.ReportCellStyles.TABLE_DATA_TEXT];
+            MIRITIA.Report.ReportStyle styleTableHeader   = report.Data.Styles[(int)StyleNames.H1];
+            MIRITIA.Report.ReportStyle styleLabel         = report.Data.Styles[(int)StyleNames.ROW_TOTAL];
+            MIRITIA.Report.ReportStyle styleTableDataText = report.Data.Styles[(int)StyleNames.ROW_WHITE];
 
             // Two rows are added before the title cell, which spans four columns.
             report.AddRow(true,true);
             report.AddRow(true,true);
 
-            report.AddCell(MIRITIA.Report.ReportCellDataType.String, SurveyActivity.PageTitles[2], styleTableHeader, false,               4,1,MIRITIA.Report.ReportCellBorder.BOTTOM_ALL);
+            report.AddCell(MIRITIA.Report.ReportCellDataType.String, SurveyActivity.PageTitles[2], styleTableHeader, 0,               4,1,MIRITIA.Report.ReportCellBorder.Bottom);
         }
     }
 }

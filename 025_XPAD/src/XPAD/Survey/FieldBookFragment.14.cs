@@ -155,8 +155,8 @@ namespace XPAD.Survey
                             report.AddRow(report.StyleData[ReportStyles.Row11], report.StyleData[ReportStyles.Cell4]);
                             report.AddCell(ReportCellDataType.String, ((FieldbookMeasureTPS)aSetObject).PointName, report.StyleData[ReportStyles.Data7], ReportCellTextAlignment.Left);
                             report.AddCell(ReportCellDataType.String, aPointCode, report.StyleData[ReportStyles.Data6]);
-                            report.AddCell(ReportCellDataType.String, AppState.Formatting.ToDisplayAngle(((FieldbookMeasureTPS)aSetObject).HorizAngle), report.StyleData[ReportStyles.Data10]);
-                            report.AddCell(ReportCellDataType.String, AppState.Formatting.ToDisplayZenithAngle(((FieldbookMeasureTPS)aSetObject).VertAngle), report.StyleData[ReportStyles.Data10]);
+                            report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(((FieldbookMeasureTPS)aSetObject).HorizAngle), report.StyleData[ReportStyles.Data10]);
+                            report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatVerticalAngle(((FieldbookMeasureTPS)aSetObject).VertAngle), report.StyleData[ReportStyles.Data10]);
                             report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatName(((FieldbookMeasureTPS)aSetObject).SlopeDist.Value), report.StyleData[ReportStyles.Data10]);
                             report.AddCell(ReportCellDataType.String, anFSStatus, report.StyleData[ReportStyles.Data12]);
                             report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatName(((FieldbookMeasureTPS)aSetObject).PrismHeight), report.StyleData[ReportStyles.Data10]);
@@ -188,22 +188,22 @@ namespace XPAD.Survey
                     report.AddCell(ReportCellDataType.String, TPSMessagesLanguageGlobal.GetWord(TPSMessagesLanguage.EastStandardDeviation) + " " + AppState.Formatting.CoordinateOptions.EastName + ":", report.StyleData[ReportStyles.Header7], ReportCellTextAlignment.Left);
                     // X and Y deviations are read with .Value unconditionally. Only the elevation
                     // deviation is guarded, because a solution may be made without heights.
-                    report.AddCell(ReportCellDataType.String, MIRITIA.Core.Maths.CoordinateToString(setup.dFreeStationDevStdX.Value) + " " + AppState.Formatting.DistanceUnits2.UnitName, report.StyleData[ReportStyles.Data10]);
+                    report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatDistanceAlt(setup.dFreeStationDevStdX.Value, true) + " " + MIRITIA.Core.Maths.DistanceUnitToString(AppState.Formatting.DistanceUnits2.DistanceType), report.StyleData[ReportStyles.Data10]);
                     report.AddRow(report.StyleData[ReportStyles.Row10], report.StyleData[ReportStyles.Cell6]);
                     report.AddCell(ReportCellDataType.String, TPSMessagesLanguageGlobal.GetWord(TPSMessagesLanguage.NorthStandardDeviation) + " " + AppState.Formatting.CoordinateOptions.NorthName + ":", report.StyleData[ReportStyles.Header7], ReportCellTextAlignment.Left);
-                    report.AddCell(ReportCellDataType.String, MIRITIA.Core.Maths.CoordinateToString(setup.dFreeStationDevStdY.Value) + " " + AppState.Formatting.DistanceUnits2.UnitName, report.StyleData[ReportStyles.Data10]);
+                    report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatDistanceAlt(setup.dFreeStationDevStdY.Value, true) + " " + MIRITIA.Core.Maths.DistanceUnitToString(AppState.Formatting.DistanceUnits2.DistanceType), report.StyleData[ReportStyles.Data10]);
                     // The elevation deviation row is omitted when no height was solved.
                     if (setup.dFreeStationDevStdZ.IsValue)
                     {
                         report.AddRow(report.StyleData[ReportStyles.Row10], report.StyleData[ReportStyles.Cell6]);
                         report.AddCell(ReportCellDataType.String, TPSMessagesLanguageGlobal.GetWord(TPSMessagesLanguage.ElevationStandardDeviation) + " " + AppState.Formatting.CoordinateOptions.ElevName + ":", report.StyleData[ReportStyles.Header7], ReportCellTextAlignment.Left);
-                        report.AddCell(ReportCellDataType.String, MIRITIA.Core.Maths.CoordinateToString(setup.dFreeStationDevStdZ.Value) + " " + AppState.Formatting.DistanceUnits2.UnitName, report.StyleData[ReportStyles.Data10]);
+                        report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatDistanceAlt(setup.dFreeStationDevStdZ.Value, true) + " " + MIRITIA.Core.Maths.DistanceUnitToString(AppState.Formatting.DistanceUnits2.DistanceType), report.StyleData[ReportStyles.Data10]);
                     }
                     report.AddRow(report.StyleData[ReportStyles.Row10], report.StyleData[ReportStyles.Cell6]);           
                     report.AddCell(ReportCellDataType.String, TPSMessagesLanguageGlobal.GetWord(TPSMessagesLanguage.CorrectionAzimuta).ToUpper(), report.StyleData[ReportStyles.Header5]);
                     // The azimuth correction is stored in the same field that the free-station
                     // branch prints as the instrument orientation.
-                    report.AddCell(ReportCellDataType.String, AppState.Formatting.ToDisplayAngle(setup.dFreeStationDevStdCorrAz.Value), report.StyleData[ReportStyles.Data10]);
+                    report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(setup.dFreeStationDevStdCorrAz.Value), report.StyleData[ReportStyles.Data10]);
                 }
                 else if ((TPSSetupType)setup.SetupType == TPSSetupType.FreeStation)
                 {
@@ -238,8 +238,8 @@ namespace XPAD.Survey
                             report.AddRow(report.StyleData[ReportStyles.Row11], report.StyleData[ReportStyles.Cell4]);
                             report.AddCell(ReportCellDataType.String, ((FieldbookMeasureTPS)aSetObject).PointName, report.StyleData[ReportStyles.Data7], ReportCellTextAlignment.Left);
                             report.AddCell(ReportCellDataType.String, ((FieldbookMeasureTPS)aSetObject).PointCode, report.StyleData[ReportStyles.Data6]);
-                            report.AddCell(ReportCellDataType.String, AppState.Formatting.ToDisplayAngle(((FieldbookMeasureTPS)aSetObject).HorizAngle), report.StyleData[ReportStyles.Data10]);
-                            report.AddCell(ReportCellDataType.String, AppState.Formatting.ToDisplayZenithAngle(((FieldbookMeasureTPS)aSetObject).VertAngle), report.StyleData[ReportStyles.Data10]);
+                            report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(((FieldbookMeasureTPS)aSetObject).HorizAngle), report.StyleData[ReportStyles.Data10]);
+                            report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatVerticalAngle(((FieldbookMeasureTPS)aSetObject).VertAngle), report.StyleData[ReportStyles.Data10]);
                             report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatName(((FieldbookMeasureTPS)aSetObject).SlopeDist.Value), report.StyleData[ReportStyles.Data10]);
                             report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatName(((FieldbookMeasureTPS)aSetObject).PrismHeight), report.StyleData[ReportStyles.Data10]);
                             report.AddCell(ReportCellDataType.String, aTargetTypeStr, report.StyleData[ReportStyles.Data12], cellAlignment);
@@ -265,7 +265,7 @@ namespace XPAD.Survey
                     report.AddRow(report.StyleData[ReportStyles.Row12], report.StyleData[ReportStyles.Cell8]);
                     report.AddRow(report.StyleData[ReportStyles.Row10], report.StyleData[ReportStyles.Cell6]);     
                     report.AddCell(ReportCellDataType.String, Tools.CoordinatesLanguageGlobal.GetWord(CoordinatesLanguage.InstrumentOrientation), report.StyleData[ReportStyles.Header5]);
-                    report.AddCell(ReportCellDataType.String, AppState.Formatting.ToDisplayAngle(setup.dFreeStationDevStdCorrAz.Value), report.StyleData[ReportStyles.Data10]);
+                    report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(setup.dFreeStationDevStdCorrAz.Value), report.StyleData[ReportStyles.Data10]);
                 }
                 else if ((TPSSetupType)setup.SetupType == TPSSetupType.BackSight)
                 {
@@ -320,8 +320,8 @@ namespace XPAD.Survey
                             string aTargetTypeStr = ((FieldbookMeasureTPS)aSetObject).GetTargetType(false);
 
                             report.AddCell(ReportCellDataType.String, ((FieldbookMeasureTPS)aSetObject).PointCode, report.StyleData[ReportStyles.Data6]);
-                            report.AddCell(ReportCellDataType.String, AppState.Formatting.ToDisplayAngle(((FieldbookMeasureTPS)aSetObject).HorizAngle), report.StyleData[ReportStyles.Data10]);
-                            report.AddCell(ReportCellDataType.String, AppState.Formatting.ToDisplayZenithAngle(((FieldbookMeasureTPS)aSetObject).VertAngle), report.StyleData[ReportStyles.Data10]);
+                            report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(((FieldbookMeasureTPS)aSetObject).HorizAngle), report.StyleData[ReportStyles.Data10]);
+                            report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatVerticalAngle(((FieldbookMeasureTPS)aSetObject).VertAngle), report.StyleData[ReportStyles.Data10]);
                             report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatName(((FieldbookMeasureTPS)aSetObject).SlopeDist.Value), report.StyleData[ReportStyles.Data10]);
                             report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatName(((FieldbookMeasureTPS)aSetObject).PrismHeight), report.StyleData[ReportStyles.Data10]);
                             report.AddCell(ReportCellDataType.String, aTargetTypeStr, report.StyleData[ReportStyles.Data12], cellAlignment);
@@ -355,7 +355,7 @@ namespace XPAD.Survey
                                 // correction), normalised by AdjustAngle for the configured angle
                                 // type. For example, with a direction of 45, Hz 30 and a
                                 // correction of 5, the result is 10.
-                                double anObservedAngle = MIRITIA.Core.Maths.AdjustAngle(setup.BSDirection - (((FieldbookMeasureTPS)aSetObject).HorizAngle + ((FieldbookMeasureTPS)aSetObject).AzimutCorr), (AngleType)AppState.Formatting.CoordinateOptions.AngleType);
+                                double anObservedAngle = MIRITIA.Core.Maths.AdjustAngle(setup.BSDirection - (((FieldbookMeasureTPS)aSetObject).HorizAngle + ((FieldbookMeasureTPS)aSetObject).AzimutCorr), AppState.Formatting.DistanceUnits2.AngleType);
                                 // This folds a value above 360 back by one turn, after AdjustAngle
                                 // has already normalised it. Exactly 360 is left unchanged. The
                                 // threshold is the degree full circle and is applied whatever the
@@ -367,7 +367,7 @@ namespace XPAD.Survey
 
                                 report.AddRow(report.StyleData[ReportStyles.Row10], report.StyleData[ReportStyles.Cell6]);
                                 report.AddCell(ReportCellDataType.String, TPSMessagesLanguageGlobal.GetWord(TPSMessagesLanguage.ObservedAngle), report.StyleData[ReportStyles.Header5]);
-                                report.AddCell(ReportCellDataType.String, AppState.Formatting.ToDisplayAngle(anObservedAngle), report.StyleData[ReportStyles.Data10]);
+                                report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(anObservedAngle), report.StyleData[ReportStyles.Data10]);
                                 report.AddRow(report.StyleData[ReportStyles.Row10], report.StyleData[ReportStyles.Cell6]);
                                 report.AddCell(ReportCellDataType.String, TPSMessagesLanguageGlobal.GetWord(TPSMessagesLanguage.ObservedDistance), report.StyleData[ReportStyles.Header5]);
                                 // This is the horizontal distance between the backsight point's
@@ -397,7 +397,7 @@ namespace XPAD.Survey
                     report.AddCell(ReportCellDataType.String, Tools.BearingGroundLanguageGlobal.GetWord(BearingGroundLanguage.Bearing), report.StyleData[ReportStyles.Header5]);            
                     // The bearing is printed from BSDirection, the same field the backsight branch
                     // uses as its reference direction.
-                    report.AddCell(ReportCellDataType.String, AppState.Formatting.ToDisplayAngle(setup.BSDirection), report.StyleData[ReportStyles.Data12]);
+                    report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(setup.BSDirection), report.StyleData[ReportStyles.Data12]);
                 }
                 // The station coordinate table is repeated at the end of the setup-specific
                 // section, using the same caption order and the same X/Y swap rule as the first

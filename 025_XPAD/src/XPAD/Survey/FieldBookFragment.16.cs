@@ -26,8 +26,8 @@ namespace XPAD.Survey
         {
             // Styles are picked by casting the DefaultStyle value to an int index, so this depends
             // on the Styles list keeping the same order as that enum.
-            ReportStyle defaultStyle = Report.Data.Styles[(int) XPADReport.DefaultStyle.Standard];
-            ReportStyle boldStyle = Report.Data.Styles[(int) XPADReport.DefaultStyle.Bold];
+            ReportStyle defaultStyle = Report.Data.Styles[(int) StyleNames.ROW_WHITE];
+            ReportStyle boldStyle = Report.Data.Styles[(int) StyleNames.ROW_TOTAL];
 
 
             // The target type is worked out once, before the branch, so both column orders show
@@ -99,13 +99,13 @@ namespace XPAD.Survey
                     defaultStyle);
 
                 Report.AddCell(ReportCellDataType.String, TargetType,
-                    boldStyle, cellAlignment, 9, 0, ReportCellBorder.Standard);
+                    boldStyle, cellAlignment, 9, 0, ReportCellBorder.None);
                 Report.AddCell(ReportCellDataType.String, TPSUtilities.GetPrismConstant(TPSMeasure.ReflectorType,
                     (TPSPrismType) (int) TPSMeasure.TargetModelID, TPSMeasure.PrismConstant), defaultStyle);
             }
 
             // Only backsight points carry offset values.
-            if (TPSMeasure.MeasureMode == RMeasure.BS)
+            if (TPSMeasure.MeasureMode == TPSMeasureMode.ORIENTATION)
             {
                 Report.AddCell(ReportCellDataType.String, FormatOffset(TPSMeasure.OffsetDistance), defaultStyle);
                 Report.AddCell(ReportCellDataType.String, FormatOffset(TPSMeasure.OffsetOffset), defaultStyle);
@@ -125,9 +125,9 @@ namespace XPAD.Survey
         {
             // A zero or positive offset gets the right-side prefix, and a negative one gets none.
             // For example, 0.0 counts as right, while -0.25 is written with no prefix.
-            string PrefixStr = Distance_ >= 0 ? Strings.ts_Right : "";
+            string PrefixStr = Distance_ >= 0 ? SurveyActivity.PageTitles[IDB.IDB_OFFSET_RIGHT] : "";
             return (PrefixStr +
-                    Maths.DistanceToString(Distance_, surveyConfig.Formatting.DistanceUnits2.CurrDist, 3, true));
+                    Maths.DistanceToString(Distance_, surveyConfig.Formatting.DistanceUnits2.DistanceType, 3, true));
         }
     }
 }

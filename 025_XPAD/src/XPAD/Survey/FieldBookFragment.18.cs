@@ -30,7 +30,7 @@ namespace XPAD.Survey
 		/// </summary>
 		internal void ExportReport(bool _withMeasurementTab)
 		{
-			string parent = Path.GetDirectoryName(surveyConfig.FieldbookFileName);
+			string parent = Path.GetDirectoryName(surveyConfig.FilePath);
 			string fileName = Path.Combine(parent, Surveying.CommandLineInvoker.ReportFileName);
 			report = new XPADReport(fileName, Resources.GetString(Resource.String.Report_Title_RTK), new XPADReport.TExternal_ShowShareFile(ShareFileActivity2.ShowShareFile));
 			report.Orientation = (ReportOrientation)MainActivity.AppActivity.AppSettings.ReportSettings.PageOrientation;
@@ -49,7 +49,7 @@ namespace XPAD.Survey
 			// parsed back here.
 			bool _withMeasurementTab = Convert.ToBoolean(_params[0].ToString());
 			bool cancelled = false;
-			XPADImpExp.RTKExport _export = new XPADImpExp.RTKExport(surveyConfig.FieldbookFileName, report, _withMeasurementTab);
+			XPADImpExp.RTKExport _export = new XPADImpExp.RTKExport(surveyConfig.FilePath, report, _withMeasurementTab);
 			_export.Export(
 										new TExternal_MeasBookCount(surveyConfig.Survey.External_MeasBookCount),
 										new TExternal_MeasBookType(surveyConfig.Survey.External_MeasBookType),
@@ -105,7 +105,7 @@ namespace XPAD.Survey
 
 		internal void LoadPointFile()
 		{
-			string rgbInfoFullpath = Path.Combine(Path.GetDirectoryName(surveyConfig.FieldbookFileName), AppBase.RGB_INFO_FILENAME);
+			string rgbInfoFullpath = Path.Combine(Path.GetDirectoryName(surveyConfig.FilePath), AppBase.RGB_INFO_FILENAME);
 
 			if (File.Exists(rgbInfoFullpath))
 			{
@@ -157,7 +157,7 @@ namespace XPAD.Survey
 							_point.PointType = TPointType.tptControlPoint;
 							_point.XYZData = true;
 							TopoPoints.Add(_point);
-							Names.Add(Path.Combine(Path.GetDirectoryName(surveyConfig.FieldbookFileName), words[5]));	//filename
+							Names.Add(Path.Combine(Path.GetDirectoryName(surveyConfig.FilePath), words[5]));	//filename
 						}
 
 						line = sr.ReadLine();
@@ -236,7 +236,7 @@ namespace XPAD.Survey
 		{
 			if (_termination)
 			{
-				BookAdapter.ShowNotes(MainActivity.AppActivity.Document.DocumentSettings.TopoSettings.FBNotes);
+				BookAdapter.ShowNotes(MainActivity.AppActivity.Document.DocumentSettings.ShowNotes);
 				UpdateEmptyState();
 				MIRITIA.Messages.MessageInformationOK(this.SurveyActivity, SurveyActivity.PageTitles[159], SurveyActivity.PageTitles[160]);
 			}
@@ -251,7 +251,7 @@ namespace XPAD.Survey
 			const int _totalPoints = 4;
 			int index = (int)popupMenu.Tag;
 			FieldbookMeasurePicPoint _fieldbookPoint = BookAdapter.Items[index] as FieldbookMeasurePicPoint;
-			string sessionNameFullPath = Path.Combine(surveyConfig.SurveySessionsUsedPath, _fieldbookPoint.SessionName);
+			string sessionNameFullPath = Path.Combine(surveyConfig.SessionPathUrl, _fieldbookPoint.SessionName);
 			PinholeCameraModel camera = new PinholeCameraModel();
 			double[] distortion = new double[17];
 			double absAlt = 66.66;
@@ -336,7 +336,7 @@ namespace XPAD.Survey
 					// Dispose runs after the loop whether or not a frustum call threw, because the
 					// catch above swallows the exception.
 					measurement.Dispose();
-					_fieldbookPoint.Save(surveyConfig.TopoFieldbookFullpath);
+					_fieldbookPoint.Save(surveyConfig.Database);
 				}
 			}
 

@@ -53,14 +53,14 @@ namespace XPAD.Survey
                         ESounderLine line = this.BookAdapter.Items[index] as ESounderLine;
                         this.BookAdapter.ClearSelection();
                         if(line != null) {
-                            if(this.surveyConfig.EchoSounderLines == null) {
-                                this.surveyConfig.EchoSounderLines = new List<ESounderLine>();
+                            if(this.surveyConfig.ESounderLines == null) {
+                                this.surveyConfig.ESounderLines = new List<ESounderLine>();
                             }
-                            // The echo view reads the shared surveyConfig.EchoSounderLines list,
+                            // The echo view reads the shared surveyConfig.ESounderLines list,
                             // so it is emptied and given only this line before the activity
                             // starts.
-                            this.surveyConfig.EchoSounderLines.Clear();
-                            this.surveyConfig.EchoSounderLines.Add(line);
+                            this.surveyConfig.ESounderLines.Clear();
+                            this.surveyConfig.ESounderLines.Add(line);
                             Intent intent = new Intent(this.SurveyActivity, typeof(dlgESounderView));
                             this.SurveyActivity.StartActivity(intent);
                         }
@@ -76,7 +76,7 @@ namespace XPAD.Survey
                             FieldbookMeasurePicPoint picPoint = this.BookAdapter.Items[index] as FieldbookMeasurePicPoint;
                             this.BookAdapter.ClearSelection();
                             if(picPoint != null) {
-                                string sessionDir = Path.Combine(this.surveyConfig.JobDirectory, picPoint.SessionName);
+                                string sessionDir = Path.Combine(this.surveyConfig.SessionPathUrl, picPoint.SessionName);
                                 // The calibration file is copied into the session directory before
                                 // the existence check, so the check below sees the file for this
                                 // camera.
@@ -129,7 +129,7 @@ namespace XPAD.Survey
                             FieldbookMeasurePicPoint RemoteResultPoint = this.BookAdapter.Items[remoteIndex] as FieldbookMeasurePicPoint;
                             this.BookAdapter.ClearSelection();
                             if(RemoteResultPoint != null) {
-                                string remoteSessionDir = Path.Combine(this.surveyConfig.JobDirectory, RemoteResultPoint.SessionName);
+                                string remoteSessionDir = Path.Combine(this.surveyConfig.SessionPathUrl, RemoteResultPoint.SessionName);
                                 // Remote picking opens only when the photo point holds enough
                                 // points; the session directory and session name go to the picker
                                 // as extras.
@@ -262,7 +262,7 @@ namespace XPAD.Survey
                             // adapter list.
                             ESounderLine line = (ESounderLine)((object)item);
                             item.Delete(this.surveyConfig.Connection);
-                            bool removedFromDrawing = this.surveyConfig.Survey.SurveyDrawingData.RemoveEntity(item);
+                            bool removedFromDrawing = this.surveyConfig.Survey.SurveyDrawingData.RemoveItem(item);
                             bool removedFromList = this.BookAdapter.Items.Remove(item);
                         }
                     }
@@ -310,7 +310,7 @@ namespace XPAD.Survey
                 if(position < ((Android.Widget.BaseAdapter)this.BookAdapter).Count) {
                     // Only the confirmation is shown here. The chosen handler reads the position
                     // again from popupMenu.Tag once the user answers.
-                    XPAD.FieldbookBase item = this.BookAdapter.Items[position];
+                    XPAD.FieldbookBase item = (XPAD.FieldbookBase)this.BookAdapter.Items[position];
                     if(item.EntityType() == Surveying.ConstantTable.GetInt(170303)) {
                         MessageWarningYesNo((Context)base.Activity, this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170307)],
                             this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170311)],

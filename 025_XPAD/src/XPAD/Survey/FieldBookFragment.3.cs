@@ -52,9 +52,9 @@ namespace XPAD.Survey
                     FieldbookBase Item = BookAdapter.Items[Position] as FieldbookBase;
                     // Rows of other types are ignored, but the selection is still cleared and the
                     // list refreshed.
-                    if (Item.EntityType() == EntityType.FieldbookNote)
+                    if (Item is FieldbookNote)
                     {
-                        (Item as FieldbookNote).Delete(surveyConfig.SQLiteDataBase);
+                        (Item as FieldbookNote).Delete(surveyConfig.Database);
                         // The note is deleted from the database first and then removed from the
                         // in-memory fieldbook, so the two stay in step.
                         surveyConfig.Survey.Fieldbook.Remove(Item);
@@ -74,9 +74,9 @@ namespace XPAD.Survey
                 if ((Position >= 0) && (Position < BookAdapter.Count))
                 {
                     CadEntity Item = BookAdapter.Items[Position];
-                    if (Item.EntityType() == EntityType.ESounderLine)
+                    if (Item is ESounderLine)
                     {
-                        (Item as ESounderLine).Delete(surveyConfig.SQLiteDataBase);
+                        (Item as ESounderLine).Delete(surveyConfig.Database);
                         // The line's depth image is also dropped from the quick surfaces so the
                         // map stops drawing data that is no longer stored.
                         bool Removed = surveyConfig.Survey.SurveyDrawingData.RemoveESounderDepthImageFromQuickSurfaces(Item as ESounderLine);
@@ -105,7 +105,7 @@ namespace XPAD.Survey
                 if ((Position >= 0) && (Position < BookAdapter.Count))
                 {
                     FieldbookBase Item = BookAdapter.Items[Position] as FieldbookBase;
-                    if (Item.EntityType() == EntityType.FieldbookMeasureRemotePoint)
+                    if (Item is FieldbookMeasurePicPoint)
                     {
                         surveyConfig.Survey.DeleteMeasureRemotePoint(Item as FieldbookMeasurePicPoint);
                     }
@@ -128,24 +128,24 @@ namespace XPAD.Survey
                 // position marks the measurement deleted, so the row index doubles as the
                 // restore/delete switch.
                 Item.Deleted = (Position > 0);
-                if (Item.EntityType() == EntityType.FieldbookMeasureGPS)
+                if (Item is FieldbookMeasureGPS)
                 {
-                    (Item as FieldbookMeasureGPS).Save(surveyConfig.SQLiteDataBase);
+                    (Item as FieldbookMeasureGPS).Save(surveyConfig.Database);
                     LinkID = (Item as FieldbookMeasureGPS).PointID;
                 }
-                else if (Item.EntityType() == EntityType.FieldbookMeasureGPSDistDist)
+                else if (Item is FieldbookMeasureGPSDistDist)
                 {
-                    (Item as FieldbookMeasureGPSDistDist).Save(surveyConfig.SQLiteDataBase);
+                    (Item as FieldbookMeasureGPSDistDist).Save(surveyConfig.Database);
                     LinkID = (Item as FieldbookMeasureGPSDistDist).PointID;
                 }
-                else if (Item.EntityType() == EntityType.FieldbookMeasureGPSAlignOffset)
+                else if (Item is FieldbookMeasureGPSAlignOffset)
                 {
-                    (Item as FieldbookMeasureGPSAlignOffset).Save(surveyConfig.SQLiteDataBase);
+                    (Item as FieldbookMeasureGPSAlignOffset).Save(surveyConfig.Database);
                     LinkID = (Item as FieldbookMeasureGPSAlignOffset).PointID;
                 }
-                else if (Item.EntityType() == EntityType.FieldbookMeasureTPS)
+                else if (Item is FieldbookMeasureTPS)
                 {
-                    (Item as FieldbookMeasureTPS).Save(surveyConfig.SQLiteDataBase);
+                    (Item as FieldbookMeasureTPS).Save(surveyConfig.Database);
                     LinkID = (Item as FieldbookMeasureTPS).PointID;
                 }
                 // Runs after the measurement row is saved, so the re-average in SavePoint sees the
@@ -179,13 +179,13 @@ namespace XPAD.Survey
                     {
                         // Only plain topo points are re-averaged; other point types keep SaveIt
                         // false and are never saved here.
-                        if (MyTopoPoint.PointType == TTopoPointType.ptTopoPoint)
+                        if (MyTopoPoint.PointType == TPointType.ptTopo)
                         {
                             if (surveyConfig.Survey.CalcPointAverage(MyTopoPoint, true))
                             {
                                 SaveIt = true;
                                 MyTopoPoint.XYZData = true;
-                                MyTopoPoint.Save(surveyConfig.SQLiteDataBase);
+                                MyTopoPoint.Save(surveyConfig.Database);
                             }
                             else
                             {
@@ -204,7 +204,7 @@ namespace XPAD.Survey
                         if (SaveIt)
                         {
                             MyTopoPoint.Deleted = Remove;
-                            MyTopoPoint.Save(surveyConfig.SQLiteDataBase);
+                            MyTopoPoint.Save(surveyConfig.Database);
                         }
                     }
                     else
@@ -218,12 +218,12 @@ namespace XPAD.Survey
                                 if (!surveyConfig.Survey.FindPointByName(MyTopoPoint.PointName, true, true, out FoundTopoPoint))
                                 {
                                     MyTopoPoint.Deleted = Remove;
-                                    MyTopoPoint.Save(surveyConfig.SQLiteDataBase);
+                                    MyTopoPoint.Save(surveyConfig.Database);
                                     // Return here skips the ConfirmDeleteItem call below.
                                     return;
                                 }
                             }
-                            if (MyTopoPoint.PointType != TTopoPointType.ptCad)
+                            if (MyTopoPoint.PointType != TPointType.ptCalculated)
                             {
                                 // popupMenu.Tag holds the adapter index of the row the menu was
                                 // opened on; the Confirm handlers here read it the same way.
@@ -273,7 +273,7 @@ namespace XPAD.Survey
         internal void OpenSessions()
         {
             Intent MyIntent = new Intent(SurveyActivity, typeof(ESounderSessions));
-            Intent PutIntent = MyIntent.PutExtra(MyApplication.MODE_STR, (short)ESounderSessions.iModeNoiseMap);
+            Intent PutIntent = MyIntent.PutExtra(ESounderSessions.PARAM_MODE_TYPE, (short)(dlgESounderSessionType.MODE_GET | dlgESounderSessionType.MULTI_SELECT));
             ((Activity)SurveyActivity).StartActivityForResult(MyIntent, (int)SurveyActivity.FieldbookRefreshRequest);
         }
 
@@ -285,9 +285,9 @@ namespace XPAD.Survey
                 // the input for the surface build.
                 Points = new List<XYZPoint>();
                 ESounderLine MyESounderLine;
-                for (int I = 0; I < surveyConfig.MyESounderLineArr.Count; I++)
+                for (int I = 0; I < surveyConfig.ESounderLines.Count; I++)
                 {
-                    MyESounderLine = surveyConfig.MyESounderLineArr[I];
+                    MyESounderLine = surveyConfig.ESounderLines[I];
                     for (int J = 0; J < MyESounderLine.Vertices.Count; J++)
                     {
                         Points.Add(MyESounderLine.Vertices[J].Location);
@@ -321,7 +321,7 @@ namespace XPAD.Survey
         private bool BuildSurfaceWork(ProgressDialogTaskUpdateProgressProc Sender, params Java.Lang.String[] Params)
         {
             // Runs inside the progress task; Sender lets the build report progress to the dialog.
-            return Surface.BuildESounderSurface(surveyConfig.SQLiteDataBase, Points, Sender);
+            return Surface.BuildESounderSurface(surveyConfig.Database, Points, Sender);
         }
 
         private void OnSurfaceBuilt(bool Sender)
@@ -330,12 +330,12 @@ namespace XPAD.Survey
             {
                 // The surface is saved and added to SurveyData only when the build succeeded.
                 Surface.DestroyIndex();
-                Surface.Save(surveyConfig.SQLiteDataBase);
-                surveyConfig.SurveyData.Add(Surface);
+                Surface.Save(surveyConfig.Database);
+                surveyConfig.Surfaces.Add(Surface);
             }
             // The line list is cleared whether or not the build succeeded, so the next build
             // starts from a fresh selection.
-            surveyConfig.MyESounderLineArr.Clear();
+            surveyConfig.ESounderLines.Clear();
         }
 
         internal string GetSetupModeLabel(TPSSetupMode Value)

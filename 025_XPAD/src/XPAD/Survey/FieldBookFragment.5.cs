@@ -151,9 +151,9 @@ namespace XPAD.Survey
                 }
                 else if ((int)AppState.LocalizationService.SurveyMode == ResourceIds.GetInt(171319))
                 {
-                    var points = AppState.LocalizationService.PointList;
+                    var points = AppState.LocalizationService.Adjustments;
 
-                    WriteLine2(writer, PadRightFill(ColumnLabels.Labels[ResourceIds.GetInt(171323)] + StringTable.GetString2(5410), ResourceIds.GetInt(171327)) + PadRightFill(points.GetName(), ResourceIds.GetInt(171331)));
+                    WriteLine2(writer, PadRightFill(ColumnLabels.Labels[ResourceIds.GetInt(171323)] + StringTable.GetString2(5410), ResourceIds.GetInt(171327)) + PadRightFill(AppState.LocalizationService.Project.Name, ResourceIds.GetInt(171331)));
                     WriteLine2(writer, ColumnLabels.Labels[ResourceIds.GetInt(171335)]);
 
                     // The header array size and each index come from lookups. The indices must be
@@ -172,7 +172,7 @@ namespace XPAD.Survey
                     // advance i and the loop would not end. A step above one skips points.
                     for (int i = ResourceIds.GetInt(171399); i < points.Count; i += ResourceIds.GetInt(171467))
                     {
-                        LocationRecord record = points.Items[i];
+                        LocationRecord record = points.Points[i];
                         // The status is reset for each record. A record that is neither valid nor
                         // active keeps this default, and the other three cases each get their own
                         // label.
@@ -217,7 +217,7 @@ namespace XPAD.Survey
                     // loop, so the two tables can show different wording for the same record.
                     for (int i = ResourceIds.GetInt(171523); i < points.Count; i += ResourceIds.GetInt(171583))
                     {
-                        LocationRecord record = points.Items[i];
+                        LocationRecord record = points.Points[i];
                         status = StringTable.GetString2(2689);
                         if (record.IsValid && record.IsActive)
                         {
@@ -253,7 +253,7 @@ namespace XPAD.Survey
                     // carries no status column, so its header has three cells rather than five.
                     for (int i = ResourceIds.GetInt(171611); i < points.Count; i += ResourceIds.GetInt(171627))
                     {
-                        LocationRecord record = points.Items[i];
+                        LocationRecord record = points.Points[i];
                         WriteLine2(writer, PadRightFill(record.Address, ResourceIds.GetInt(171615)) + PadRightFill(AppState.Formatting.FormatName(record.Accuracy), ResourceIds.GetInt(171619)) + PadRightFill(AppState.Formatting.FormatHeight(record.Uncertainty), ResourceIds.GetInt(171623)));
                     }
 

@@ -207,7 +207,7 @@ namespace XPAD.Survey
                     this.SurveyActivity.BottomBar.SetButtonVisibility(ToolBar.ID_Menu_Edit, ViewStates.Visible);
                     this.SurveyActivity.BottomBar.SetButtonVisibility(ToolBar.ID_Menu_Delete, ViewStates.Invisible);
                     break;
-                case AdvanceListViewAdapter.AdapterState.MULTI_SELECT:
+                case AdvanceListViewAdapter.AdapterState.MultiSelect:
                     this.SurveyActivity.BottomBar.SetButtonVisibility(ToolBar.ID_Menu_Edit, ViewStates.Gone);
                     this.SurveyActivity.BottomBar.SetButtonVisibility(ToolBar.ID_Menu_Delete, ViewStates.Visible);
                     break;

@@ -105,19 +105,19 @@ namespace XPAD.Survey
 				this.dataInitialized = false;
 				// Only these four measure types carry a point code and description; for any other
 				// type the fields stay as inflated, and the empty state is still saved below.
-				if (this.parentActivity.CurrentMeasure.EntityType() == (uint)TFieldEntityType.fetFieldbookMeasureGPS)
+				if (this.parentActivity.CurrentMeasure is FieldbookMeasureGPS)
 				{
 					this.refreshDialog(((FieldbookMeasureGPS)this.parentActivity.CurrentMeasure).PointCode, ((FieldbookMeasureGPS)this.parentActivity.CurrentMeasure).PointDesc);
 				}
-				else if (this.parentActivity.CurrentMeasure.EntityType() == (uint)TFieldEntityType.fetFieldbookMeasureGPSDistDist)
+				else if (this.parentActivity.CurrentMeasure is FieldbookMeasureGPSDistDist)
 				{
 					this.refreshDialog(((FieldbookMeasureGPSDistDist)this.parentActivity.CurrentMeasure).PointCode, ((FieldbookMeasureGPSDistDist)this.parentActivity.CurrentMeasure).PointDesc);
 				}
-				else if (this.parentActivity.CurrentMeasure.EntityType() == (uint)TFieldEntityType.fetFieldbookMeasureGPSAlignOffset)
+				else if (this.parentActivity.CurrentMeasure is FieldbookMeasureGPSAlignOffset)
 				{
 					this.refreshDialog(((FieldbookMeasureGPSAlignOffset)this.parentActivity.CurrentMeasure).PointCode, ((FieldbookMeasureGPSAlignOffset)this.parentActivity.CurrentMeasure).PointDesc);
 				}
-				else if (this.parentActivity.CurrentMeasure.EntityType() == (uint)TFieldEntityType.fetFieldbookMeasureTPS)
+				else if (this.parentActivity.CurrentMeasure is FieldbookMeasureTPS)
 				{
 					this.refreshDialog(((FieldbookMeasureTPS)this.parentActivity.CurrentMeasure).PointCode, ((FieldbookMeasureTPS)this.parentActivity.CurrentMeasure).PointDesc);
 				}
@@ -165,25 +165,25 @@ namespace XPAD.Survey
 			// Stays 0 for measure types not listed below; the editor opens only if FindPointByID
 			// reports a match for that ID.
 			uint pointID = 0;
-			if (this.parentActivity.CurrentMeasure.EntityType() == (uint)TFieldEntityType.fetFieldbookMeasureGPS)
+			if (this.parentActivity.CurrentMeasure is FieldbookMeasureGPS)
 			{
 				pointID = ((FieldbookMeasureGPS)this.parentActivity.CurrentMeasure).PointID;
 			}
-			else if (this.parentActivity.CurrentMeasure.EntityType() == (uint)TFieldEntityType.fetFieldbookMeasureGPSDistDist)
+			else if (this.parentActivity.CurrentMeasure is FieldbookMeasureGPSDistDist)
 			{
 				pointID = ((FieldbookMeasureGPSDistDist)this.parentActivity.CurrentMeasure).PointID;
 			}
-			else if (this.parentActivity.CurrentMeasure.EntityType() == (uint)TFieldEntityType.fetFieldbookMeasureGPSAlignOffset)
+			else if (this.parentActivity.CurrentMeasure is FieldbookMeasureGPSAlignOffset)
 			{
 				pointID = ((FieldbookMeasureGPSAlignOffset)this.parentActivity.CurrentMeasure).PointID;
 			}
-			else if (this.parentActivity.CurrentMeasure.EntityType() == (uint)TFieldEntityType.fetFieldbookMeasureTPS)
+			else if (this.parentActivity.CurrentMeasure is FieldbookMeasureTPS)
 			{
 				pointID = ((FieldbookMeasureTPS)this.parentActivity.CurrentMeasure).PointID;
 			}
 
 			TTopoPoint point;
-			if (this.parentActivity.Document.myEntityMgrTopo.FindPointByID(pointID, out point) >= 0) 
+			if (this.parentActivity.Document.Survey.FindPointByID(pointID, out point) >= 0) 
 			{
 				Intent graphicalEditor = new Intent(this.parentActivity, typeof(XPAD.GIS.dlgEditGISData));
 				// A point with no stored GIS data opens the editor read only.
@@ -204,28 +204,28 @@ namespace XPAD.Survey
 		internal void SaveGisData(string geoJSON) 
 		{
 			uint pointID = 0;
-			if (this.parentActivity.CurrentMeasure.EntityType() == (uint)TFieldEntityType.fetFieldbookMeasureGPS)
+			if (this.parentActivity.CurrentMeasure is FieldbookMeasureGPS)
 			{
 				pointID = ((FieldbookMeasureGPS)this.parentActivity.CurrentMeasure).PointID;
 			}
-			else if (this.parentActivity.CurrentMeasure.EntityType() == (uint)TFieldEntityType.fetFieldbookMeasureGPSDistDist)
+			else if (this.parentActivity.CurrentMeasure is FieldbookMeasureGPSDistDist)
 			{
 				pointID = ((FieldbookMeasureGPSDistDist)this.parentActivity.CurrentMeasure).PointID;
 			}
-			else if (this.parentActivity.CurrentMeasure.EntityType() == (uint)TFieldEntityType.fetFieldbookMeasureGPSAlignOffset)
+			else if (this.parentActivity.CurrentMeasure is FieldbookMeasureGPSAlignOffset)
 			{
 				pointID = ((FieldbookMeasureGPSAlignOffset)this.parentActivity.CurrentMeasure).PointID;
 			}
-			else if (this.parentActivity.CurrentMeasure.EntityType() == (uint)TFieldEntityType.fetFieldbookMeasureTPS)
+			else if (this.parentActivity.CurrentMeasure is FieldbookMeasureTPS)
 			{
 				pointID = ((FieldbookMeasureTPS)this.parentActivity.CurrentMeasure).PointID;
 			}
 
 			TTopoPoint point;
-			if (this.parentActivity.Document.myEntityMgrTopo.FindPointByID(pointID, out point) >= 0) 
+			if (this.parentActivity.Document.Survey.FindPointByID(pointID, out point) >= 0) 
 			{
 				point.GISData = geoJSON;
-				point.Save(this.parentActivity.Document.ourWorkingPackage);
+				point.Save(this.parentActivity.Document.Database);
 			}
 		}
 	}

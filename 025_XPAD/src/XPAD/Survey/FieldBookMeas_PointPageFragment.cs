@@ -119,23 +119,23 @@ namespace XPAD.Survey
             this.DateTimeInput.Caption = this.Activity.Strings[(int)StringTable.Indices.STR_SHARE_DATE];
 
             this.LatitudeInput.EditComponent.LatitudeInput = true;
-            this.LatitudeInput.EditComponent.AngleType = this.Activity.Document.ProjectSettings.Units.AngularType;
+            this.LatitudeInput.EditComponent.AngleType = this.Activity.Document.LineStore.Units.AngleType;
             // Angular precision comes from project settings. The cast drops any fraction of the
             // accuracy value.
-            this.LatitudeInput.EditComponent.DecDigits = (int)this.Activity.Document.ProjectSettings.Accuracy.AngularAccuracy;
+            this.LatitudeInput.EditComponent.DecDigits = (int)this.Activity.Document.LineStore.Precision.AngleDecimals;
             this.LongitudeInput.EditComponent.LongitudeInput = true;
-            this.LongitudeInput.EditComponent.AngleType = this.Activity.Document.ProjectSettings.Units.AngularType;
-            this.LongitudeInput.EditComponent.DecDigits = (int)this.Activity.Document.ProjectSettings.Accuracy.AngularAccuracy;
-            this.FirstCoordInput.EditComponent.DistanceType = this.Activity.Document.ProjectSettings.Units.DistanceType;
-            this.FirstCoordInput.EditComponent.DecDigits = (int)this.Activity.Document.ProjectSettings.Accuracy.DistanceAccuracy;
-            this.SecondCoordInput.EditComponent.DistanceType = this.Activity.Document.ProjectSettings.Units.DistanceType;
-            this.SecondCoordInput.EditComponent.DecDigits = (int)this.Activity.Document.ProjectSettings.Accuracy.DistanceAccuracy;
-            this.ElevationInput.EditComponent.DistanceType = this.Activity.Document.ProjectSettings.Units.DistanceType;
+            this.LongitudeInput.EditComponent.AngleType = this.Activity.Document.LineStore.Units.AngleType;
+            this.LongitudeInput.EditComponent.DecDigits = (int)this.Activity.Document.LineStore.Precision.AngleDecimals;
+            this.FirstCoordInput.EditComponent.DistanceType = this.Activity.Document.LineStore.Units.DistanceType;
+            this.FirstCoordInput.EditComponent.DecDigits = (int)this.Activity.Document.LineStore.Precision.DistanceDecimals;
+            this.SecondCoordInput.EditComponent.DistanceType = this.Activity.Document.LineStore.Units.DistanceType;
+            this.SecondCoordInput.EditComponent.DecDigits = (int)this.Activity.Document.LineStore.Precision.DistanceDecimals;
+            this.ElevationInput.EditComponent.DistanceType = this.Activity.Document.LineStore.Units.DistanceType;
             // Elevation and ellipsoid height use ElevationAccuracy, while the two grid coordinates
             // use DistanceAccuracy.
-            this.ElevationInput.EditComponent.DecDigits = (int)this.Activity.Document.ProjectSettings.Accuracy.ElevationAccuracy;
-            this.GpsHeightInput.EditComponent.DistanceType = this.Activity.Document.ProjectSettings.Units.DistanceType;
-            this.GpsHeightInput.EditComponent.DecDigits = (int)this.Activity.Document.ProjectSettings.Accuracy.ElevationAccuracy;
+            this.ElevationInput.EditComponent.DecDigits = (int)this.Activity.Document.LineStore.Precision.HeightDecimals;
+            this.GpsHeightInput.EditComponent.DistanceType = this.Activity.Document.LineStore.Units.DistanceType;
+            this.GpsHeightInput.EditComponent.DecDigits = (int)this.Activity.Document.LineStore.Precision.HeightDecimals;
 
             // Coordinates, geodetic values and time are display-only. They are both disabled and
             // marked read-only. Only name and height can be made editable later.
@@ -157,17 +157,17 @@ namespace XPAD.Survey
             // CoordOrderXY decides which grid axis goes in the first row. The value assignments in
             // every Display method follow the same flag, so captions and numbers stay matched.
             // Changing one without the other would label northings as eastings.
-            if (this.Activity.Document.ProjectSettings.Datum.CoordOrderXY == true)
+            if (this.Activity.Document.LineStore.Coordinates.CoordOrderXY == true)
             {
-                this.FirstCoordInput.Caption = this.Activity.Document.ProjectSettings.Datum.EastName;
-                this.SecondCoordInput.Caption = this.Activity.Document.ProjectSettings.Datum.NorthName;
+                this.FirstCoordInput.Caption = this.Activity.Document.LineStore.Coordinates.EastName;
+                this.SecondCoordInput.Caption = this.Activity.Document.LineStore.Coordinates.NorthName;
             }
             else
             {
-                this.FirstCoordInput.Caption = this.Activity.Document.ProjectSettings.Datum.NorthName;
-                this.SecondCoordInput.Caption = this.Activity.Document.ProjectSettings.Datum.EastName;
+                this.FirstCoordInput.Caption = this.Activity.Document.LineStore.Coordinates.NorthName;
+                this.SecondCoordInput.Caption = this.Activity.Document.LineStore.Coordinates.EastName;
             }
-            this.ElevationInput.Caption = this.Activity.Document.ProjectSettings.Datum.ElevName;
+            this.ElevationInput.Caption = this.Activity.Document.LineStore.Coordinates.ElevName;
 
             // Each tap flips the fold state and repaints at once. The state lives only in
             // ShowMore, so it is not kept in savedInstanceState.
@@ -216,25 +216,25 @@ namespace XPAD.Survey
         /// </summary>
         private void DisplayDialog()
         {
-            if (this.Activity.CurrentMeasure.EntityType() == (int)FieldBookMeasNS.FieldbookMeasureType.GNSSPOINT)
+            if (this.Activity.CurrentMeasure is FieldbookMeasureGPS)
             {
                 // GPS
                 FieldbookMeasureGPS fb = (FieldbookMeasureGPS)Activity.CurrentMeasure;
                 DisplayGPSPoint(fb);
             }
-            else if (this.Activity.CurrentMeasure.EntityType() == (int)FieldBookMeasNS.FieldbookMeasureType.GNSSDISTDIST)
+            else if (this.Activity.CurrentMeasure is FieldbookMeasureGPSDistDist)
             {
                 // GPS
                 FieldbookMeasureGPSDistDist fb = (FieldbookMeasureGPSDistDist)Activity.CurrentMeasure;
                 DisplayGPSDistDist(fb);
             }
-            else if (this.Activity.CurrentMeasure.EntityType() == (int)FieldBookMeasNS.FieldbookMeasureType.GNSSOFFSET)
+            else if (this.Activity.CurrentMeasure is FieldbookMeasureGPSAlignOffset)
             {
                 // GPS Alignment
                 FieldbookMeasureGPSAlignOffset fb = (FieldbookMeasureGPSAlignOffset)Activity.CurrentMeasure;
                 DisplayGPSAlign(fb);
             }
-            else if (this.Activity.CurrentMeasure.EntityType() == (int)FieldBookMeasNS.FieldbookMeasureType.TOTALSTATION)
+            else if (this.Activity.CurrentMeasure is FieldbookMeasureTPS)
             {
                 // TPS
                 FieldbookMeasureTPS fb = (FieldbookMeasureTPS)Activity.CurrentMeasure;
@@ -245,7 +245,7 @@ namespace XPAD.Survey
             if (this.WasDataModified == true)
             {
                 this.WasDataModified = false;
-                this.ShowMore = this.Activity.Document.ProjectSettings.Display.ShowMore;
+                this.ShowMore = this.Activity.Document.LineStore.ShowMore;
                 ShowHideMore();
                 SaveData();
             }
@@ -284,9 +284,9 @@ namespace XPAD.Survey
                 // Here the state must equal VALID exactly. The other GNSS types only test the
                 // VALID bit, so a state with extra flags shows coordinates there but blanks them
                 // here.
-                if ((int)point.State == (int)PointState.VALID)
+                if ((int)point.State == (int)MeasureGPSState.Valid)
                 {
-                    if (this.Activity.Document.ProjectSettings.Datum.CoordOrderXY == true)
+                    if (this.Activity.Document.LineStore.Coordinates.CoordOrderXY == true)
                     {
                         this.FirstCoordInput.EditComponent.Value = point.BasePos.X;
                         this.SecondCoordInput.EditComponent.Value = point.BasePos.Y;
@@ -325,9 +325,9 @@ namespace XPAD.Survey
                 this.NameInput.EditComponent.Text = point.PointName;
                 this.HeightInput.EditComponent.Value = (double)point.RoverAntennaHeight;
 
-                if ((int)point.State == (int)PointState.VALID)
+                if ((int)point.State == (int)MeasureGPSState.Valid)
                 {
-                    if (this.Activity.Document.ProjectSettings.Datum.CoordOrderXY == true)
+                    if (this.Activity.Document.LineStore.Coordinates.CoordOrderXY == true)
                     {
                         this.FirstCoordInput.EditComponent.Value = point.PointPos.X;
                         this.SecondCoordInput.EditComponent.Value = point.PointPos.Y;
@@ -367,9 +367,9 @@ namespace XPAD.Survey
             this.HeightInput.Visibility = ViewStates.Invisible;
             // Bit test: any state that includes the VALID flag counts as valid, even with other
             // flags set.
-            if (((int)point.State & (int)PointState.VALID) == (int)PointState.VALID)
+            if (((int)point.State & (int)MeasureGPSState.Valid) == (int)MeasureGPSState.Valid)
             {
-                if (this.Activity.Document.ProjectSettings.Datum.CoordOrderXY == true)
+                if (this.Activity.Document.LineStore.Coordinates.CoordOrderXY == true)
                 {
                     this.FirstCoordInput.EditComponent.Value = point.PointPos.X;
                     this.SecondCoordInput.EditComponent.Value = point.PointPos.Y;
@@ -405,9 +405,9 @@ namespace XPAD.Survey
             this.HeightInput.Visibility = ViewStates.Invisible;
             // Same bit test as the distance-distance case, so flagged-but-valid offsets still show
             // coordinates.
-            if (((int)point.State & (int)PointState.VALID) == (int)PointState.VALID)
+            if (((int)point.State & (int)MeasureGPSState.Valid) == (int)MeasureGPSState.Valid)
             {
-                if (this.Activity.Document.ProjectSettings.Datum.CoordOrderXY == true)
+                if (this.Activity.Document.LineStore.Coordinates.CoordOrderXY == true)
                 {
                     this.FirstCoordInput.EditComponent.Value = point.PointPos.X;
                     this.SecondCoordInput.EditComponent.Value = point.PointPos.Y;
@@ -459,7 +459,7 @@ namespace XPAD.Survey
                 this.HeightInput.EditComponent.Enabled = true;
                 this.NameInput.EditComponent.ReadOnly = false;
                 this.HeightInput.EditComponent.ReadOnly = false;
-                if (this.Activity.Document.ProjectSettings.Datum.CoordOrderXY == true)
+                if (this.Activity.Document.LineStore.Coordinates.CoordOrderXY == true)
                 {
                     this.FirstCoordInput.EditComponent.Value = point.StationPos.X;
                     this.SecondCoordInput.EditComponent.Value = point.StationPos.Y;
@@ -488,9 +488,9 @@ namespace XPAD.Survey
                 this.HeightInput.Caption = this.Activity.Strings[(int)StringTable.Indices.STR_FBM_POINT_PANEL_HP];
                 // A manual reading has no computed position, so its grid coordinates are blanked.
                 // Any other measure mode shows PointPos.
-                if (point.MeasureMode != FieldbookMeasPointTPSNS.PointTPSMeasureMode.MANUAL_READING)
+                if (point.MeasureMode != TPSMeasureMode.Manual)
                 {
-                    if (this.Activity.Document.ProjectSettings.Datum.CoordOrderXY == true)
+                    if (this.Activity.Document.LineStore.Coordinates.CoordOrderXY == true)
                     {
                         this.FirstCoordInput.EditComponent.Value = point.PointPos.X;
                         this.SecondCoordInput.EditComponent.Value = point.PointPos.Y;

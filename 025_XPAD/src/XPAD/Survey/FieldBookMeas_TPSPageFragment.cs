@@ -92,24 +92,24 @@ namespace XPAD.Survey
 
       // The horizontal angle takes its direction from DefaultDirection, the vertical angle from
       // VAngleRef; both share the project angle type and decimal digits.
-      horizAzimuthInput.EditComponent.AngleDirection = (MIRITIA.Core.AngleDirection)OwnerActivity.Document.ProjectConfigData.DefaultDirection;
-      horizAzimuthInput.EditComponent.AngleType = OwnerActivity.Document.ProjectMeasurementDefinition.TPS.AngleType;
-      horizAzimuthInput.EditComponent.DecDigits = (int)OwnerActivity.Document.ProjectMeasurementDefinition.Instruments.NumOfDecDigits;
+      horizAzimuthInput.EditComponent.AngleDirection = OwnerActivity.Document.LineStore.Units.Direction;
+      horizAzimuthInput.EditComponent.AngleType = OwnerActivity.Document.LineStore.Units.AngleType;
+      horizAzimuthInput.EditComponent.DecDigits = (int)OwnerActivity.Document.LineStore.Precision.AngleDecimals;
 
-      vertAngleInput.EditComponent.AngleDirection = (MIRITIA.Core.AngleDirection)OwnerActivity.Document.ProjectConfigData.VAngleRef;
-      vertAngleInput.EditComponent.AngleType = OwnerActivity.Document.ProjectMeasurementDefinition.TPS.AngleType;
-      vertAngleInput.EditComponent.DecDigits = (int)OwnerActivity.Document.ProjectMeasurementDefinition.Instruments.NumOfDecDigits;
+      vertAngleInput.EditComponent.AngleDirection = OwnerActivity.Document.LineStore.Units.Direction;
+      vertAngleInput.EditComponent.AngleType = OwnerActivity.Document.LineStore.Units.VerticalAngleType;
+      vertAngleInput.EditComponent.DecDigits = (int)OwnerActivity.Document.LineStore.Precision.AngleDecimals;
 
       // All three distance panels use the slope distance type, so they show their values in one
       // unit.
-      slopeDistanceInput.EditComponent.DistanceType = OwnerActivity.Document.ProjectMeasurementDefinition.TPS.SlopeDistanceType;
-      ((MIRITIA.Components.UI.DoubleEdit)slopeDistanceInput.EditComponent).DecDigits = (int)OwnerActivity.Document.ProjectMeasurementDefinition.Instruments.NumOfDistanceDecDigits;
+      slopeDistanceInput.EditComponent.DistanceType = OwnerActivity.Document.LineStore.Units.DistanceType;
+      ((MIRITIA.Components.UI.DoubleEdit)slopeDistanceInput.EditComponent).DecDigits = (int)OwnerActivity.Document.LineStore.Precision.DistanceDecimals;
 
-      horizDistanceInput.EditComponent.DistanceType = OwnerActivity.Document.ProjectMeasurementDefinition.TPS.SlopeDistanceType;
-      ((MIRITIA.Components.UI.DoubleEdit)horizDistanceInput.EditComponent).DecDigits = (int)OwnerActivity.Document.ProjectMeasurementDefinition.Instruments.NumOfDistanceDecDigits;
+      horizDistanceInput.EditComponent.DistanceType = OwnerActivity.Document.LineStore.Units.DistanceType;
+      ((MIRITIA.Components.UI.DoubleEdit)horizDistanceInput.EditComponent).DecDigits = (int)OwnerActivity.Document.LineStore.Precision.DistanceDecimals;
 
-      reducedDistanceInput.EditComponent.DistanceType = OwnerActivity.Document.ProjectMeasurementDefinition.TPS.SlopeDistanceType;
-      ((MIRITIA.Components.UI.DoubleEdit)reducedDistanceInput.EditComponent).DecDigits = (int)OwnerActivity.Document.ProjectMeasurementDefinition.Instruments.NumOfHeightDecDigits;
+      reducedDistanceInput.EditComponent.DistanceType = OwnerActivity.Document.LineStore.Units.DistanceType;
+      ((MIRITIA.Components.UI.DoubleEdit)reducedDistanceInput.EditComponent).DecDigits = (int)OwnerActivity.Document.LineStore.Precision.HeightDecimals;
 
       horizAzimuthInput.Caption = OwnerActivity.Strings[Resource.String.FieldBookMeas_Observed_HorzAngle];
       vertAngleInput.Caption = OwnerActivity.Strings[Resource.String.FieldBookMeas_Observed_VertAngle];
@@ -190,8 +190,8 @@ namespace XPAD.Survey
       if (m_meas.SlopeDist.IsValue)
       {
         ((MIRITIA.Components.UI.DoubleEdit)slopeDistanceInput.EditComponent).Value = m_meas.SlopeDist.Value;
-        ((MIRITIA.Components.UI.DoubleEdit)horizDistanceInput.EditComponent).Value = Surveying.TraverseCalculator.ComputeOffsetDistance((m_meas.SlopeDist.IsValue ? m_meas.SlopeDist.Value : 0), m_meas.VertAngle, m_meas.DistanceMode == MIRITIA.Instruments.TPS.TPSDistanceMode.Prism, m_meas.Refraction, OwnerActivity.Document.Pressure_Temperature_Humidity.AverageElevation, OwnerActivity.Document.Pressure_Temperature_Humidity.ScaleFactor);
-        ((MIRITIA.Components.UI.DoubleEdit)reducedDistanceInput.EditComponent).Value = Surveying.TraverseCalculator.ComputeVerticalOffset((m_meas.SlopeDist.IsValue ? m_meas.SlopeDist.Value : 0), m_meas.VertAngle, m_meas.DistanceMode == MIRITIA.Instruments.TPS.TPSDistanceMode.Prism, m_meas.Refraction);
+        ((MIRITIA.Components.UI.DoubleEdit)horizDistanceInput.EditComponent).Value = Surveying.TraverseCalculator.ComputeOffsetDistance((m_meas.SlopeDist.IsValue ? m_meas.SlopeDist.Value : 0), m_meas.VertAngle, m_meas.ReflectorType == MIRITIA.Instruments.TPS.TPSReflectorType.Prism, m_meas.Refraction, OwnerActivity.Document.SurveyConfig.AverageElevation, OwnerActivity.Document.SurveyConfig.ScaleFactor);
+        ((MIRITIA.Components.UI.DoubleEdit)reducedDistanceInput.EditComponent).Value = Surveying.TraverseCalculator.ComputeVerticalOffset((m_meas.SlopeDist.IsValue ? m_meas.SlopeDist.Value : 0), m_meas.VertAngle, m_meas.ReflectorType == MIRITIA.Instruments.TPS.TPSReflectorType.Prism, m_meas.Refraction);
       }
       else
       {

@@ -15,7 +15,7 @@ using MIRITIA.Components.UI;
 namespace XPAD.Survey
 {
     [Activity(Label = "dlgFieldBookNote")]
-    public class FieldBookNoteActivity : BaseTabFormActivity, ToolBar.IOnBarListener
+    public partial class FieldBookNoteActivity : BaseTabFormActivity, ToolBar.IOnBarListener
     {
         private const Int16 TAB_PAGE_NOTE1 = 0,
                             TAB_PAGE_NOTE2 = 1;
@@ -158,7 +158,7 @@ namespace XPAD.Survey
 
             Indicator.SetViewPager(PageControl);
 
-            Indicator.Visibility = Android.Views.ViewStates.Gone;
+            ((Android.Views.View)Indicator).Visibility = Android.Views.ViewStates.Gone;
         }
 
         public void OnBarItemClicked(ToolBar sender, Int32 position)
@@ -191,10 +191,10 @@ namespace XPAD.Survey
                                 Intent t = new Intent(this, typeof(XPAD.GIS.dlgEditGISData));
                                 // The new-note flag is passed so the GIS screen knows the note is
                                 // being created.
-                                t.PutExtra(tmGIS.PARAM_SKETCH_MOD, IsEditing);
-                                t.PutExtra(tmGIS.PARAM_CODE, Note.Code);
-                                t.PutExtra(tmGIS.PARAM_GISDATA, Note.GISData);
-                                t.PutExtra(tmGIS.PARAM_GPS, false);
+                                t.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_NEW, IsEditing);
+                                t.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_CODES, Note.Code);
+                                t.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_GISDATA, Note.GISData);
+                                t.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_CHANGE_HANTENNA, false);
                                 StartActivityForResult(t, REQ_GET_GISDATA_NEW);
                             }
                         }
@@ -227,7 +227,7 @@ namespace XPAD.Survey
                 {
                     if (data != null)
                     {
-                        String gisData = data.GetStringExtra(tmGIS.PARAM_GISDATA);
+                        String gisData = data.GetStringExtra(XPAD.GIS.dlgEditGISData.PARAM_GISDATA);
 
 						Note.GISData = gisData;
 
@@ -244,7 +244,7 @@ namespace XPAD.Survey
                 {
                     if (data != null)
                     {
-                        String gisData = data.GetStringExtra(tmGIS.PARAM_GISDATA);
+                        String gisData = data.GetStringExtra(XPAD.GIS.dlgEditGISData.PARAM_GISDATA);
 						Note.GISData = gisData;
                     }
                 }
@@ -286,7 +286,7 @@ namespace XPAD.Survey
 
                 // This saves even when only text was entered, so a note with no drawing still gets
                 // a sketch path.
-                Sketch.SaveSketch(SurveyDocument.WorkFolder, "", Note.PathSketch);
+                Sketch.SaveSketch(SurveyDocument.FilePath, "", Note.PathSketch);
 
                 Note.NoteType = FieldbookNoteType.TEXT_SKETCH;
 

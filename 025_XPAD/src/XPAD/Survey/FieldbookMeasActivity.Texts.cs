@@ -20,8 +20,50 @@ namespace XPAD.Survey
             public const int cm_PointnamesAllways = 12;
             public const int c_zxcvWarningPointname = 13;
             public const int c_zxcvActivatePointAverage = 14;
-            public const int c_zxcvUnitNone = 15;
+            // The separator between the point's values as GetPointData joins them.
+            public const string c_zxcvUnitNone = ";";
             public const int c_zxcvOverwritePoint = 16;
         }
+
+        /// <summary>
+        /// The extras of this screen's intent and result: the index of the field book entry and
+        /// whether the screen stays open. The callers' keys are hidden (StringTable), so these are
+        /// plain names of this build.
+        /// </summary>
+        private static class AConst
+        {
+            public const string PARAM_LAYER = "_layer";
+            public const string PARAM_FINISHED = "_finished";
+        }
+
+        /// <summary>The entry index taken when the intent gives none: the first.</summary>
+        private static class TLayer
+        {
+            public const int DefaultLayer = 0;
+        }
+
+        /// <summary>The request code of the keyboard that names a sketch's text.</summary>
+        private const int REQUEST_FIELDCODE_SETTINGS = 4;
+
+        // The page titles that the screen reads by name, after the positions above.
+        private const int zxcvGPSSettingWithPara = 17;
+        private const int zxcvGPSSettingLeft = 18;
+        private const int zxcvTPSOffsetPoint1H_A = 19;
+        private const int zxcvSurveyPointH_A = 20;
+        private const int zxcvTPSOffsetPointV_A = 21;
+        private const int zxcvSurveyPointV_A = 22;
+        private const int zxcvF1 = 23;
+        private const int zxcvF2 = 24;
+        private const int zxcvSurveyPointH_V = 25;
+        private const int zxcvTPSOffset = 26;
+    }
+
+    /// <summary>The positions of the code page's texts in the measure screen's strings, after the screen's own.</summary>
+    internal enum TSurveyCodeStr
+    {
+        scsFieldEntityPt = 27,
+        scsFieldEntityPtDescription = 28,
+        scs3DArtwork = 29,
+        scsEnterText = 30
     }
 }

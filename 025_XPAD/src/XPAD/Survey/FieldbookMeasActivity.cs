@@ -71,7 +71,7 @@ namespace XPAD.Survey
 			FieldbookIndex = Intent.GetIntExtra(AConst.PARAM_LAYER, TLayer.DefaultLayer);
 			// The temporary measurement is read first and the list is cleared afterwards. In the
 			// other order the measurement would be lost.
-			CurrentMeasure = Document.Survey.GetTmpMeasureObj("FieldBookObj");
+			CurrentMeasure = Document.Survey.GetTmpMeasureObj(0);
 			Document.Survey.ClearTmpMeasureList();
 			KeepOpen = Intent.GetBooleanExtra(AConst.PARAM_FINISHED, false);
 			// PanelView für Skizzenverwendung generieren
@@ -136,9 +136,9 @@ namespace XPAD.Survey
 
     void CreateBottomBar()
     {
-      BottomBar.AddButton(BottomBarButton.zxcvSpeichern);
-      BottomBar.AddButton(BottomBarButton.zxcvReiter1);
-      BottomBar.AddButton(BottomBarButton.zxcvDruckVerwerfen);
+      BottomBar.AddButton(BottomBarButton.Back);
+      BottomBar.AddButton(BottomBarButton.OK);
+      BottomBar.AddButton(BottomBarButton.Space);
 
       BottomBar.RegisterBarListener(this);
       // The tab titles are chosen per measurement type and TPS mode. Count follows the length of
@@ -198,7 +198,7 @@ namespace XPAD.Survey
         TTopoPoint pt;
         if (Document.Survey.FindPointByID(a_PointID, out pt) >= 0)
         {
-          if (a_EntityType == FieldbookMeasureGPS.etClassName)
+          if (a_EntityType == new FieldbookMeasureGPS().EntityType())
           {
             // The same correction is applied to the linked topo point, so the point and the
             // fieldbook entry keep matching heights.
@@ -206,7 +206,7 @@ namespace XPAD.Survey
             if (pt.PointPosition.Z.IsValue)
               pt.PointPosition.Z.Value = pt.PointPosition.Z.Value + a_CorVal;
           }
-          else if (a_EntityType == FieldbookMeasureTPS.etClassName)
+          else if (a_EntityType == new FieldbookMeasureTPS().EntityType())
           {
             // The GPS height of a TPS point is only corrected when the point carries GPS data.
             if (pt.GPSData)
@@ -227,7 +227,7 @@ namespace XPAD.Survey
             pt.PointSymbol = a_PointSymbol1;
             pt.SymbolSize = a_SymbolSize1;
           }
-          pt.Save(Document.DocumentPath);
+          pt.Save(Document.Database);
         }
       }
     }
@@ -320,7 +320,7 @@ namespace XPAD.Survey
 					FinishBottomButton(CurrentMeasure.EntityType(), pointID, strPointName, (CurrentMeasure as FieldbookMeasureGPS).PointCode,
 						(CurrentMeasure as FieldbookMeasureGPS).PointDesc, (CurrentMeasure as FieldbookMeasureGPS).PointPos, dCorrVal, ApplySymbolStyle, SymbolCode, 
             DefaultLayer, SymbolIndex, SymbolSize);
-					(CurrentMeasure as FieldbookMeasureGPS).Save(Document.DocumentPath);
+					(CurrentMeasure as FieldbookMeasureGPS).Save(Document.Database);
 				}
 				else if (CurrentMeasure is FieldbookMeasureGPSDistDist)
 				{
@@ -332,7 +332,7 @@ namespace XPAD.Survey
 					FinishBottomButton(CurrentMeasure.EntityType(), pointID, strPointName, (CurrentMeasure as FieldbookMeasureGPSDistDist).PointCode,
 						(CurrentMeasure as FieldbookMeasureGPSDistDist).PointDesc, (CurrentMeasure as FieldbookMeasureGPSDistDist).PointPos, dCorrVal, ApplySymbolStyle, SymbolCode, 
             DefaultLayer, SymbolIndex, SymbolSize);
-					(CurrentMeasure as FieldbookMeasureGPSDistDist).Save(Document.DocumentPath);
+					(CurrentMeasure as FieldbookMeasureGPSDistDist).Save(Document.Database);
 				}
 				else if (CurrentMeasure is FieldbookMeasureGPSAlignOffset)
 				{
@@ -344,7 +344,7 @@ namespace XPAD.Survey
 					FinishBottomButton(CurrentMeasure.EntityType(), pointID, strPointName, (CurrentMeasure as FieldbookMeasureGPSAlignOffset).PointCode,
 						(CurrentMeasure as FieldbookMeasureGPSAlignOffset).PointDesc, (CurrentMeasure as FieldbookMeasureGPSAlignOffset).PointPos, dCorrVal, ApplySymbolStyle, SymbolCode, 
             DefaultLayer, SymbolIndex, SymbolSize);
-					(CurrentMeasure as FieldbookMeasureGPSAlignOffset).Save(Document.DocumentPath);
+					(CurrentMeasure as FieldbookMeasureGPSAlignOffset).Save(Document.Database);
 				}
 				else if (CurrentMeasure is FieldbookMeasureTPS)
 				{
@@ -386,7 +386,7 @@ namespace XPAD.Survey
 					FinishBottomButton(CurrentMeasure.EntityType(), pointID, strPointName, (CurrentMeasure as FieldbookMeasureTPS).PointCode,
 						(CurrentMeasure as FieldbookMeasureTPS).PointDesc, (CurrentMeasure as FieldbookMeasureTPS).PointPos, dCorrVal, ApplySymbolStyle, SymbolCode, 
             DefaultLayer, SymbolIndex, SymbolSize);
-					(CurrentMeasure as FieldbookMeasureTPS).Save(Document.DocumentPath);
+					(CurrentMeasure as FieldbookMeasureTPS).Save(Document.Database);
 				}
 				// A changed name is passed on to the other fieldbook entries with the same point
 				// ID.
@@ -397,7 +397,7 @@ namespace XPAD.Survey
         if (pt != null)
         {
           // Only standpoints are averaged again right after they are saved.
-          if (pt.PointType == PointType.Standpoint)
+          if (pt.PointType == TPointType.Station)
           {
             bool bResult = Document.Survey.CalcPointAverage(pt, false);
           }
@@ -405,7 +405,7 @@ namespace XPAD.Survey
 
         // The sketch is stored under the new name and the old name is handed in as well, so an
         // existing sketch can follow the rename.
-        Sketch.SaveSketch(Document.DocumentSketchPath, strName, strPointName);
+        Sketch.SaveSketch(Document.FilePath, strName, strPointName);
 			}
       return result;
 		}
@@ -446,13 +446,13 @@ namespace XPAD.Survey
           // edited object before it is saved.
           int nIndex = Document.Survey.GetMeasureIndex(CurrentMeasure.DataFlags);
           Document.Survey.Fieldbook[nIndex] = (CadEntity)CurrentMeasure;
-          Document.Survey.Fieldbook[nIndex].Save(Document.DocumentPath);
+          Document.Survey.Fieldbook[nIndex].Save(Document.Database);
           TTopoPoint ttSearch;
           int nPosSearch = Document.Survey.FindPointByID(pointID, out ttSearch);
           // The old point is deleted from the file and then from the list, in that order.
           if (ttSearch != null)
           {
-            ttSearch.Delete(Document.DocumentPath);
+            ttSearch.Delete(Document.Database);
             bool bRes1 = Document.Survey.TopoPoints.Remove(ttSearch);
           }
           if (pt != null)
@@ -489,7 +489,7 @@ namespace XPAD.Survey
           tt.PointPosition = a_Pt.PointPosition;
           tt.GPSData = a_Pt.GPSData;
           tt.PointGPSPosition = a_Pt.PointGPSPosition;
-          tt.Save(Document.DocumentPath);
+          tt.Save(Document.Database);
         }
       }
     }
@@ -541,17 +541,17 @@ namespace XPAD.Survey
 		{
       // The name order follows the project's XY setting, so the sketch labels match the displayed
       // coordinates.
-      if (Document.LineStore.ProjectSettings.CoordOrderXY)
+      if (Document.LineStore.Coordinates.CoordOrderXY)
 			{
-				r_SPName = Document.LineStore.ProjectSettings.EastName;
-				r_EName = Document.LineStore.ProjectSettings.NorthName;
+				r_SPName = Document.LineStore.Coordinates.EastName;
+				r_EName = Document.LineStore.Coordinates.NorthName;
 			}
 			else
 			{
-				r_SPName = Document.LineStore.ProjectSettings.NorthName;
-				r_EName = Document.LineStore.ProjectSettings.EastName;
+				r_SPName = Document.LineStore.Coordinates.NorthName;
+				r_EName = Document.LineStore.Coordinates.EastName;
 			}
-      r_ZName = Document.LineStore.ProjectSettings.ElevName;
+      r_ZName = Document.LineStore.Coordinates.ElevName;
 		}
     #endregion activity basis
 
@@ -890,7 +890,7 @@ namespace XPAD.Survey
         {
           if (data != null)
           {
-            string strResult = data.GetStringExtra(BaseDlgKeyboardActivity.PARAM_TEXT);
+            string strResult = data.GetStringExtra(XPAD.GIS.dlgEditGISData.PARAM_GISDATA);
             if (CodePage != null)
               CodePage.SaveGisData(strResult);
           }
@@ -900,7 +900,7 @@ namespace XPAD.Survey
       {
         // This result is handled whatever the result code is. The averaged point is written back,
         // and then the activity closes with Ok.
-        TTopoPoint pt = Document.Survey.GetTmpTopoPointObj("TTopoPoint_PointAverage");
+        TTopoPoint pt = Document.Survey.GetTmpTopoPointObj(0);
         Document.Survey.ClearTmpTopoPointList();
         PointAveragePosition(pt);
         Intent returnIntent = new Intent();

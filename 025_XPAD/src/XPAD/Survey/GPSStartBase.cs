@@ -813,9 +813,9 @@ namespace XPAD.Survey
 			xdElevation.IsValue = Surveying.ConstantTable.GetInt(259029) != 0;
 			xdElevation.Value = Surveying.ConstantTable.GetDouble(259033);
 
-			if (Document.GpsStore.IsTransformationActive())
+			if (Document.GpsStore.HasHorizontalLocalization())
 			{
-				return Document.GpsStore.GeodeticToLocal(dLatitude, dLongitude, dHeight, out dFirst, out dSecond, out xdElevation);
+				return Document.GpsStore.Forward(dLatitude, dLongitude, dHeight, out dFirst, out dSecond, out xdElevation);
 			}
 			return Surveying.ConstantTable.GetInt(259041) != 0;
 		}
@@ -880,7 +880,7 @@ namespace XPAD.Survey
 				// transformation is active is the position projected and looked up in grid
 				// coordinates.
 				TTopoPoint ttPoint = Document.Survey.FindPointByGPSPosition(m_WorkingPosition.Latitude, m_WorkingPosition.Longitude, Surveying.ConstantTable.GetInt(259113) != 0, Surveying.ConstantTable.GetInt(259117) != 0, out dDistance);
-				if (ttPoint == null && Document.GpsStore.IsTransformationActive())
+				if (ttPoint == null && Document.GpsStore.HasHorizontalLocalization())
 				{
 					double dFirst, dSecond;
 					MIRITIA.Core.XDouble xdElevation;
@@ -1077,12 +1077,12 @@ namespace XPAD.Survey
 					
 					MIRITIA.Core.GPSPosition GPSBasePosition = Document.GpsStore.BasePosition;
 					GPSBasePosition.Reset();
-					Document.GpsStore.AddBaseControl(Document.FieldbookPath);
+					Document.GpsStore.AddBaseControl(Document.Database);
 					
 					Document.SurfaceStore.AntennaHeight = (float)dAntHeight;
 					Document.SurfaceStore.AntennaID = Receiver.GPSProfile.RTKSettings.BaseID;
 					Document.SurfaceStore.ProfilePosition = GPSPositionOfBase;
-					Document.SurfaceStore.AddBaseControl(Document.FieldbookPath);
+					Document.SurfaceStore.AddBaseControl(Document.Database);
 					
 					// The grid fields follow the same axis-order rule as the position page.
 					if (Document.LineStore.CoordinateOptions.CoordOrderXY)
@@ -1111,7 +1111,7 @@ namespace XPAD.Survey
 							Document.LineStore.FormatHeight(((DoubleEdit)PositionPanel.heightPanel.EditComponent).Value) + MIRITIA.Core.Common.CR +
 							Surveying.StringLookup.GetString2(60514) + 
 							Document.LineStore.FormatHeight(dAntHeight);
-	                FBaseNote.Save(Document.FieldbookPath);
+	                FBaseNote.Save(Document.Database);
 
 	                // The note is saved to the fieldbook file and also inserted into the in-memory
 	                // fieldbook, so the list matches the file without a reload.
@@ -1142,14 +1142,14 @@ namespace XPAD.Survey
 							            ttPoint.PointSymbol = symbol;
 					                	ttPoint.SymbolSize = symSize;
 					            }
-				                ttPoint.SaveWithSound(Document.FieldbookPath);
+				                ttPoint.SaveWithSound(Document.Database);
 				                Document.Survey.TopoPoints.Insert(Surveying.ConstantTable.GetInt(259441), ttPoint);
 							}
 						}
 						
-						Document.GpsStore.SaveTopographicPoint(Document.FieldbookPath, ((TextView)SystemPanel.topoPointPanel.EditComponent).Text, GPSPositionOfBase, xyBase);
+						Document.GpsStore.SetPositionXyz(Document.Database, ((TextView)SystemPanel.topoPointPanel.EditComponent).Text, GPSPositionOfBase, xyBase);
 						
-						Document.Survey.CalculateGPSPoints(Document.FieldbookPath);
+						Document.Survey.CalculateGPSPoints(Document.Database);
 					}
 
                     var luTask = new InstrumentsProfiles();

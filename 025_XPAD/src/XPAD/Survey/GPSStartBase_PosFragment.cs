@@ -22,7 +22,7 @@ namespace XPAD.Survey
 {
     /// <summary>
     /// Fragment holding the base station's start position: geographic fields (latitude, longitude,
-    /// height) and, when GpsStore.ExistGPS() holds, projected fields (first, second, elevation)
+    /// height) and, when GpsStore.HasHorizontalLocalization() holds, projected fields (first, second, elevation)
     /// that are kept in step with them by conversion in both directions.
     /// </summary>
     public class GPSStartBase_PosFragment : Android.Support.V4.App.Fragment
@@ -98,23 +98,23 @@ namespace XPAD.Survey
             namePanel.Caption = ParentActivity.LocalizedStrings[ResourceIds.GetInt(260517)];
             // Each distance panel takes its unit type and decimal count from the document, so
             // displayed values follow the project's settings rather than fixed formatting.
-            firstCoordPanel.EditComponent.DistanceType = _XPADManagerConfig.LineStore.DistanceUnits2._CoordUserType;
-            (firstCoordPanel.EditComponent as DoubleEdit).DecDigits = (int)_XPADManagerConfig.LineStore.Precision._Coor_Num_Dec_Lineals;
-            secondCoordPanel.EditComponent.DistanceType = _XPADManagerConfig.LineStore.DistanceUnits2._CoordUserType;
-            (secondCoordPanel.EditComponent as DoubleEdit).DecDigits = (int)_XPADManagerConfig.LineStore.Precision._Coor_Num_Dec_Lineals;
-            elevationPanel.EditComponent.DistanceType = _XPADManagerConfig.LineStore.DistanceUnits2._CoordUserType;
-            (elevationPanel.EditComponent as DoubleEdit).DecDigits = (int)_XPADManagerConfig.LineStore.Precision._Coor_Num_Dec_Elev;
-            heightPanel.EditComponent.DistanceType = _XPADManagerConfig.LineStore.DistanceUnits2._CoordUserType;
-            (heightPanel.EditComponent as DoubleEdit).DecDigits = (int)_XPADManagerConfig.LineStore.Precision._Coor_Num_Dec_Elev;
+            firstCoordPanel.EditComponent.DistanceType = _XPADManagerConfig.LineStore.DistanceUnits2.DistanceType;
+            (firstCoordPanel.EditComponent as DoubleEdit).DecDigits = (int)_XPADManagerConfig.LineStore.Precision.CoordinateDecimals;
+            secondCoordPanel.EditComponent.DistanceType = _XPADManagerConfig.LineStore.DistanceUnits2.DistanceType;
+            (secondCoordPanel.EditComponent as DoubleEdit).DecDigits = (int)_XPADManagerConfig.LineStore.Precision.CoordinateDecimals;
+            elevationPanel.EditComponent.DistanceType = _XPADManagerConfig.LineStore.DistanceUnits2.DistanceType;
+            (elevationPanel.EditComponent as DoubleEdit).DecDigits = (int)_XPADManagerConfig.LineStore.Precision.HeightDecimals;
+            heightPanel.EditComponent.DistanceType = _XPADManagerConfig.LineStore.DistanceUnits2.DistanceType;
+            (heightPanel.EditComponent as DoubleEdit).DecDigits = (int)_XPADManagerConfig.LineStore.Precision.HeightDecimals;
             firstCoordPanel.EditComponent.AcceptBlankField = ResourceIds.GetInt(260521) != 0;
             secondCoordPanel.EditComponent.AcceptBlankField = ResourceIds.GetInt(260525) != 0;
             elevationPanel.EditComponent.AcceptBlankField = ResourceIds.GetInt(260529) != 0;
             latitudePanel.EditComponent.LatitudeInput = ResourceIds.GetInt(260533) != 0;
-            (latitudePanel.EditComponent as AzimuthEdit).AngleType = ParentActivity.Document.LineStore.DistanceUnits2._CoordsGeoType;
-            (latitudePanel.EditComponent as AzimuthEdit).DecDigits = (int)ParentActivity.Document.LineStore.Precision._Coor_Num_Dec_Geo;
+            (latitudePanel.EditComponent as AzimuthEdit).AngleType = ParentActivity.Document.LineStore.DistanceUnits2.AngleType;
+            (latitudePanel.EditComponent as AzimuthEdit).DecDigits = (int)ParentActivity.Document.LineStore.Precision.SecondDec;
             longitudePanel.EditComponent.LongitudeInput = ResourceIds.GetInt(260537) != 0;
-            (longitudePanel.EditComponent as AzimuthEdit).AngleType = ParentActivity.Document.LineStore.DistanceUnits2._CoordsGeoType;
-            (longitudePanel.EditComponent as AzimuthEdit).DecDigits = (int)ParentActivity.Document.LineStore.Precision._Coor_Num_Dec_Geo;
+            (longitudePanel.EditComponent as AzimuthEdit).AngleType = ParentActivity.Document.LineStore.DistanceUnits2.AngleType;
+            (longitudePanel.EditComponent as AzimuthEdit).DecDigits = (int)ParentActivity.Document.LineStore.Precision.SecondDec;
             pointPanel.Caption = ParentActivity.LocalizedStrings[ResourceIds.GetInt(260541)];
             // CoordOrderXY decides which panel shows East and which shows North.
             // UpdateDerivedCoordinates, updateValuesCartesianEnterSave and the point picker use
@@ -186,7 +186,7 @@ namespace XPAD.Survey
             }
             // The lock toggle is only offered when the geographic and projected fields can both be
             // edited, which needs Mode 0 and an existing coordinate system.
-            if (ParentActivity.Mode == 0 && _XPADManagerConfig.GpsStore.ExistGPS() == true)
+            if (ParentActivity.Mode == 0 && _XPADManagerConfig.GpsStore.HasHorizontalLocalization() == true)
             {
                 _imageGPS_Settings.Visibility = (ViewStates)ResourceIds.GetInt(260601);
             }
@@ -196,7 +196,7 @@ namespace XPAD.Survey
             }
             // Without a coordinate system the projected panels have nothing to convert to, so
             // their visibility and the height separator are set apart from the Mode checks.
-            if (_XPADManagerConfig.GpsStore.ExistGPS() == true)
+            if (_XPADManagerConfig.GpsStore.HasHorizontalLocalization() == true)
             {
                 if (MIRITIA.Core.Utils.IsLandscape(ParentActivity))
                 {//Landscape
@@ -229,7 +229,7 @@ namespace XPAD.Survey
         {
             if (ParentActivity.Mode == 0)
             {
-                if (_XPADManagerConfig.GpsStore.ExistGPS() == true)
+                if (_XPADManagerConfig.GpsStore.HasHorizontalLocalization() == true)
                 {
                     latitudePanel.EditComponent.Enabled = IsPointPickerActive;
                     longitudePanel.EditComponent.Enabled = IsPointPickerActive;
@@ -251,7 +251,7 @@ namespace XPAD.Survey
                 latitudePanel.EditComponent.Enabled = ResourceIds.GetInt(260681) != 0;
                 longitudePanel.EditComponent.Enabled = ResourceIds.GetInt(260685) != 0;
                 heightPanel.EditComponent.Enabled = ResourceIds.GetInt(260689) != 0;
-                if (_XPADManagerConfig.GpsStore.ExistGPS() == true)
+                if (_XPADManagerConfig.GpsStore.HasHorizontalLocalization() == true)
                 {
                     firstCoordPanel.EditComponent.Enabled = ResourceIds.GetInt(260693) != 0;
                     secondCoordPanel.EditComponent.Enabled = ResourceIds.GetInt(260697) != 0;
@@ -273,7 +273,7 @@ namespace XPAD.Survey
             (heightPanel.EditComponent as DoubleEdit).Value = ResourceIds.GetDouble(260725);
             // The projected values are written and then their text is blanked, so the fields start
             // empty instead of showing a number.
-            if (_XPADManagerConfig.GpsStore.ExistGPS() == true)
+            if (_XPADManagerConfig.GpsStore.HasHorizontalLocalization() == true)
             {
                 (firstCoordPanel.EditComponent as DoubleEdit).Value = ResourceIds.GetDouble(260733);
                 (secondCoordPanel.EditComponent as DoubleEdit).Value = ResourceIds.GetDouble(260741);
@@ -305,7 +305,7 @@ namespace XPAD.Survey
         /// </summary>
         internal void UpdateDerivedCoordinates()
         {
-            if (_XPADManagerConfig.GpsStore.ExistGPS() == true)
+            if (_XPADManagerConfig.GpsStore.HasHorizontalLocalization() == true)
             {
                 firstCoordPanel.EditComponent.AfterTextChanged -= TextChangedHandlerCartesianCoordinatesEnterSave;
                 secondCoordPanel.EditComponent.AfterTextChanged -= TextChangedHandlerCartesianCoordinatesEnterSave;
@@ -317,7 +317,7 @@ namespace XPAD.Survey
                     XDouble pNElevation;
                     // On a failed conversion all three projected fields are blanked, so no stale
                     // numbers stay next to new geographic input.
-                    if (_XPADManagerConfig.GpsStore.ConvertGeographicToProjected(
+                    if (_XPADManagerConfig.GpsStore.GeographicToGrid(
                       (latitudePanel.EditComponent as AzimuthEdit).Value,
                       (longitudePanel.EditComponent as AzimuthEdit).Value,
                       (heightPanel.EditComponent as DoubleEdit).Value,
@@ -372,9 +372,9 @@ namespace XPAD.Survey
             pNorth = ResourceIds.GetDouble(260777);
             pElevation.IsValue = ResourceIds.GetInt(260785) != 0;
             pElevation.Value = ResourceIds.GetDouble(260789);
-            if (_XPADManagerConfig.GpsStore.ExistGPS())
+            if (_XPADManagerConfig.GpsStore.HasHorizontalLocalization())
             {
-                return _XPADManagerConfig.GpsStore.ConvertGeographicToProjected(
+                return _XPADManagerConfig.GpsStore.GeographicToGrid(
                     pLatitude,
                     pLongitude,
                     pHeight,
@@ -402,7 +402,7 @@ namespace XPAD.Survey
                 (latitudePanel.EditComponent as AzimuthEdit).Value = ResourceIds.GetDouble(260801);
                 (longitudePanel.EditComponent as AzimuthEdit).Value = ResourceIds.GetDouble(260809);
                 (heightPanel.EditComponent as DoubleEdit).Value = ResourceIds.GetDouble(260817);
-                if (_XPADManagerConfig.GpsStore.ExistGPS() == true)
+                if (_XPADManagerConfig.GpsStore.HasHorizontalLocalization() == true)
                 {
                     double pLatitude;
                     double pLongitude;
@@ -427,7 +427,7 @@ namespace XPAD.Survey
                     XDouble pNZ;
                     pNZ.Value = (elevationPanel.EditComponent as DoubleEdit).Value;
                     pNZ.IsValue = ResourceIds.GetInt(260825) != 0;
-                    if (_XPADManagerConfig.GpsStore.ConvertProjectedToGeographic(
+                    if (_XPADManagerConfig.GpsStore.LocalToGeographic(
                       pEast,
                       pNorth,
                       pNZ,
@@ -490,7 +490,7 @@ namespace XPAD.Survey
                 }
                 else
                 {
-                    if (_XPADManagerConfig.GpsStore.ExistGPS())
+                    if (_XPADManagerConfig.GpsStore.HasHorizontalLocalization())
                     {
                         if (pointPanel.PointSelected.XYZData)
                         {

@@ -52,7 +52,7 @@ namespace XPAD.Survey
             p.Filled = ResourceIds.GetInt(146341) != 0;
             p.Radius = surveyContext.SurveyConfig.ScanningSettings.ScanRadius;
 
-            p.Save(surveyContext.DataContext);
+            p.Save(surveyContext.Database);
 
             surveyContext.Survey.SurveyDrawingData.Add(p);
 
@@ -215,7 +215,7 @@ namespace XPAD.Survey
                 }
                 else if (Number == ResourceIds.GetInt(146521))
                 {
-                    var intent = new Intent(this, typeof(dlgXLiveSurvey));
+                    var intent = new Intent(this, typeof(dlgXLive));
                     StartActivityForResult(intent, deleteTextId);
                 }
             }
@@ -270,9 +270,9 @@ namespace XPAD.Survey
                 // The pole-cone tool also gets the survey mode, line-work type and icon, and the
                 // action button text, so it can continue the current line work.
                 intent.PutExtra(StringTable.GetString2(696), (int)surveyMode);
-                intent.PutExtra(StringTable.GetString2(10847), (short)surveyContext.LineWork.Type);
+                intent.PutExtra(StringTable.GetString2(10847), (short)surveyContext.LineWorkManager.Type);
                 intent.PutExtra(StringTable.GetString2(10874), ActionButton.Text);
-                intent.PutExtra(StringTable.GetString2(10909), surveyContext.LineWork.LineWorkIcon);
+                intent.PutExtra(StringTable.GetString2(10909), surveyContext.LineWorkManager.LineWorkIcon);
                 StartActivityForResult(intent, exportTextId);
             }
         }
@@ -439,7 +439,7 @@ namespace XPAD.Survey
                     // survey no longer lists; index comes from the same FindTopoPoint pass, so the
                     // position matches swp.
                     surveyContext.Survey.TopoPoints.RemoveAt(index);
-                    swp.Delete(surveyContext.DataContext);
+                    swp.Delete(surveyContext.Database);
 
                     surveyContext.DeleteVectorsFromPoint(swp.DataFlags);
 
@@ -451,7 +451,7 @@ namespace XPAD.Survey
 
                     // Line work is told about the removed point only after the database has been
                     // saved, and it receives the deleted entity itself.
-                    surveyContext.LineWork.AfterDeleteLastPoint(swp);
+                    surveyContext.LineWorkManager.AfterDeleteLastPoint(swp);
 
                     currentPoint.XYZData = ResourceIds.GetInt(146681) != 0;
 

@@ -63,9 +63,9 @@ namespace XPAD.Survey
                                     // transform is defined. XYZData is set from GeoToLocal's
                                     // result, so a failed conversion leaves the point flagged as
                                     // having no local position.
-                                    if (Owner.surveyContext.CoordTransform.IsDefined())
+                                    if (Owner.surveyContext.GpsStore.HasHorizontalLocalization())
                                     {
-                                        converted = Owner.surveyContext.CoordTransform.GeoToLocal(TopoMessage.Lat, TopoMessage.Lon, TopoMessage.Height, out point.PointPosition.X, out point.PointPosition.Y, out point.PointPosition.Z);
+                                        converted = Owner.surveyContext.GpsStore.Forward(TopoMessage.Lat, TopoMessage.Lon, TopoMessage.Height, out point.PointPosition.X, out point.PointPosition.Y, out point.PointPosition.Z);
                                         point.XYZData = converted;
                                     }
                                 }
@@ -78,7 +78,7 @@ namespace XPAD.Survey
                                 // the drawing and drawn, so the drawing never holds a point that
                                 // was not saved first.
                                 point.Save(Owner.surveyContext.Database);
-                                Owner.surveyContext.Drawing.TopoPoints.Insert(ResourceIds.GetInt(351867), point);
+                                Owner.surveyContext.Survey.TopoPoints.Insert(ResourceIds.GetInt(351867), point);
                                 point.DrawWithLayer(Owner.surveyContext, Owner.cadView, (DrawingMode)ResourceIds.GetInt(351871));
                                 Owner.cadView.Repaint();
 
@@ -169,13 +169,13 @@ namespace XPAD.Survey
                     {
                         // If the current CAD command already has this type, two commands are set
                         // in this order instead of one.
-                        if ((int)Owner.surveyContext.CadCommand.Type != ResourceIds.GetInt(351899))
+                        if ((int)Owner.surveyContext.LineWorkManager.Type != ResourceIds.GetInt(351899))
                         {
-                            Owner.surveyContext.CadCommand.SetDrawingCommand(ResourceIds.GetInt(351903));
+                            Owner.surveyContext.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(351903));
                             return;
                         }
-                        Owner.surveyContext.CadCommand.SetDrawingCommand(ResourceIds.GetInt(351907));
-                        Owner.surveyContext.CadCommand.SetDrawingCommand(ResourceIds.GetInt(351911));
+                        Owner.surveyContext.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(351907));
+                        Owner.surveyContext.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(351911));
                         return;
                     }
                 }

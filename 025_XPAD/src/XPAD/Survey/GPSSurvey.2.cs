@@ -160,7 +160,7 @@ namespace XPAD.Survey
                     // The note is saved with the antenna from the survey context before it goes
                     // into the fieldbook. It is inserted at index 0, so the newest note is shown
                     // first.
-                    LastSurveyPoint.Save(surveyContext.BrimetoAntenna);
+                    LastSurveyPoint.Save(surveyContext.Database);
                     surveyContext.LineProcessor.Fieldbook.Insert(0, LastSurveyPoint);
                 }
             }
@@ -200,7 +200,7 @@ namespace XPAD.Survey
 
                 // The name field moves on to the next free point name because the sub-screen may
                 // have stored points.
-                pointNameInput.EditComponent.Text = surveyContext.GetNextPointName();
+                pointNameInput.EditComponent.Text = surveyContext.NextPointName();
             }
             else if (requestCode == alignOffRequestCode)
             {
@@ -220,7 +220,7 @@ namespace XPAD.Survey
                     lstHiddePoints.Clear();
                 }
 
-                pointNameInput.EditComponent.Text = surveyContext.GetNextPointName();
+                pointNameInput.EditComponent.Text = surveyContext.NextPointName();
             }
             else if (requestCode == cancelTextId && (int)resultCode == ResourceIds.GetInt(143953))
             {

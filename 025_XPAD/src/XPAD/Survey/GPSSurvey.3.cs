@@ -265,7 +265,7 @@ namespace XPAD.Survey
                         }
                         else if (codeType == SurveyCodeType.None)
                         {
-                            if (AppState.LineWorkManager.Type != Commands.Point)
+                            if (AppState.LineWorkManager.Type != LineworkType.None)
                             {
                                 AppState.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(144253));
                                 break;

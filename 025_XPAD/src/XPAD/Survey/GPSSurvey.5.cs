@@ -59,7 +59,7 @@ namespace XPAD.Survey
                 glViewer.Visibility = (ViewStates)ResourceIds.GetInt(144869);
                 glViewer.GLView.SetDisplayGrid(((int)surveyContext.CadConfig.CADOptions & ResourceIds.GetInt(144873)) == ResourceIds.GetInt(144877), ResourceIds.GetInt(144881) != 0);
                 glViewer.GLView.SetPointsStyle(((int)surveyContext.CadConfig.CADOptions & ResourceIds.GetInt(144885)) == ResourceIds.GetInt(144889), ((int)surveyContext.CadConfig.CADOptions & ResourceIds.GetInt(144893)) == ResourceIds.GetInt(144897), ResourceIds.GetInt(144901) != 0);
-                surveyContext.Actions.Set3DViewer(glViewer);
+                surveyContext.LineWorkManager.Set3DViewer(glViewer);
             }
         }
 
@@ -132,7 +132,7 @@ namespace XPAD.Survey
                 // The incoming angle is ignored when the position is solved; the heading comes
                 // from the device azimuth plus the stored offset.
                 p_Angle = MainActivity.AppActivity.GetAzimuth() + surveyContext.GpsStore.AzimuthOffset;
-                glViewer.ShowCurrentPosition(p_Position.X, p_Position.Y, p_Position.Z, p_Angle, gpsPanel.ControlQuality, (surveyContext.Actions.PrevDrawingPoint == null ? 1 : 0) == ResourceIds.GetInt(144941));
+                glViewer.ShowCurrentPosition(p_Position.X, p_Position.Y, p_Position.Z, p_Angle, gpsPanel.ControlQuality, (surveyContext.LineWorkManager.PrevDrawingPoint == null ? 1 : 0) == ResourceIds.GetInt(144941));
             }
             else
             {
@@ -164,7 +164,7 @@ namespace XPAD.Survey
             // drawing point so the current-point mark survives a reload.
             surveyContext.LoadSurveyPoints(p_Renderer, p_Entities);
             entitiesLoaded = ResourceIds.GetInt(144965) != 0;
-            cadState(surveyContext.Actions.PrevDrawingPoint);
+            cadState(surveyContext.LineWorkManager.PrevDrawingPoint);
         }
 
         void OnTopoPointSelected(TTopoPoint p_Point)
@@ -256,11 +256,11 @@ namespace XPAD.Survey
             {
                 // ToList takes a copy of the configured list, so the layer load works on a
                 // snapshot.
-                m_WMSMaps = surveyContext.MapOptions.WMSOnlineList.ToList();
+                m_WMSMaps = surveyContext.MapOptions.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             else
             {
-                m_WMSMaps = surveyContext.MapOptions.WMSOfflineList.ToList();
+                m_WMSMaps = surveyContext.MapOptions.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             if (m_WMSMaps != null)
             {
@@ -309,7 +309,7 @@ namespace XPAD.Survey
             {
                 TTopoPoint p_Point;
                 // The marker's title is used as the point name to look up the survey point.
-                if (surveyContext.Survey.FindPointByName(((OverlayWithIW)p_Marker).Title, ResourceIds.GetInt(145013) != 0, ResourceIds.GetInt(145017) != 0, out p_Point))
+                if (surveyContext.Survey.FindPointByName(p_Marker.Title, ResourceIds.GetInt(145013) != 0, ResourceIds.GetInt(145017) != 0, out p_Point))
                 {
                     HandlePointSelected(p_Point);
                 }
@@ -398,11 +398,11 @@ namespace XPAD.Survey
         void OnLineWorkClick(object sender, EventArgs e)
         {
             // The chosen start point is cleared before either line-work dialog opens.
-            surveyContext.Actions.ResetSelectStartPoint();
+            surveyContext.LineWorkManager.ResetSelectStartPoint();
             Intent SelectPointIntent;
             // Action types other than the one tested open the line-work tools dialog; that type
             // opens the line-work dialog, each with its own request code.
-            if ((int)surveyContext.Actions.Type != ResourceIds.GetInt(145057))
+            if ((int)surveyContext.LineWorkManager.Type != ResourceIds.GetInt(145057))
             {
                 SelectPointIntent = new Intent(this, typeof(dlgLineWorkTools));
                 Intent DialogoCM = SelectPointIntent.PutExtra(StringTable.GetString2(2195), ResourceIds.GetInt(145061) != 0);

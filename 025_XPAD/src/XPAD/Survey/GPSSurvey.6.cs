@@ -212,7 +212,7 @@ namespace XPAD.Survey
 			{
 				// This blocks starting when RTCM 3.1 is configured over a cellular listener but
 				// the project lacks RTCM 3.1 data.
-				if (!gpsReceiver.GPSData.Measuring && gpsReceiver.GPSProfile.RTKSettings.RTCM31 && surveyContext.GpsStore.HasCellularListener && !surveyContext.GpsStore.Project.RTCM31Data)
+				if (!gpsReceiver.GPSData.Measuring && gpsReceiver.GPSProfile.RTKSettings.RTCM31 && surveyContext.GpsStore.Rtcm31Enabled && !surveyContext.GpsStore.Project.RTCM31Data)
 				{
 					Messages.MessageWarningOK(this, MainActivity.APP_NAME, labels[ResourceIds.GetInt(145309)] + Common.CRCR + labels[ResourceIds.GetInt(145313)]);
 					result = (ResourceIds.GetInt(145317) != 0);
@@ -239,7 +239,7 @@ namespace XPAD.Survey
 							// view is updated only when it exists, and then the measure is removed
 							// before the new one starts.
 							PuntoMR.Deleted = (ResourceIds.GetInt(145341) != 0);
-							PuntoMR.Save(surveyContext.SurveyDatabase);
+							PuntoMR.Save(surveyContext.Database);
 							if (cadView != null)
 							{
 								PuntoMR.SetStaticMeasureAsDelete(surveyContext, cadView, (DrawingMode)ResourceIds.GetInt(145345));

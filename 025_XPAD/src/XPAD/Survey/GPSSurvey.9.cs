@@ -237,7 +237,7 @@ namespace XPAD.Survey
                         tmpBaseTopoPoint = new TTopoPoint();
                         tmpBaseTopoPoint.GPSData = true;
                         tmpBaseTopoPoint.PointGPSPosition = basePos;
-                        tmpBaseTopoPoint.RTCM31Point = surveyContext.GpsStore.RTCM3ObservationData;
+                        tmpBaseTopoPoint.RTCM31Point = surveyContext.GpsStore.Rtcm31Enabled;
 
                         tmpBaseTopoPoint.PointName = lastBaseName;
 

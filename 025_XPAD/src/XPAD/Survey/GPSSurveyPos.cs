@@ -86,6 +86,9 @@ namespace XPAD.Survey
 
         private const int ACTIVITY_BUBBLE_CALIBRATE = 2;
         private const int ACTIVITY_CALIBRATE = 3;
+        // The tilted pole's calibration screens that EBubbleClick opens.
+        private const int REQUEST_BUBBLE_CALIBRATE_TILTED_POLE = 4;
+        private const int REQUEST_BUBBLE_CALIBRATE_TILTED_POLE_EXECUTE = 5;
 
         private Boolean initializeMeasure;
         private Boolean savePointRead;
@@ -135,11 +138,11 @@ namespace XPAD.Survey
             // Toolbar
             AppBar.Title = strings[StringsId.LEVELING_TITLE];
 
-            btnElevation = AppBar.AddNotifyButton(Resource.Drawable.BatteryicoIdentifier, Resource.Drawable.BatterybgIdentifier, ToolBar.SeparatorType.Before, 25.0f);
+            btnElevation = AppBar.AddNotifyButton(Resource.Drawable.BatteryicoIdentifier, Resource.Drawable.BatterybgIdentifier, ToolBar.SeparatorType.Before, 25);
 			btnElevation.Click += OnBatteryButtonClick;
 
-			BottomBar.AddButton(BottomBarButton._9090PIECE);
-            BottomBar.AddButton(BottomBarButton._10101PIECE);
+			BottomBar.AddButton(BottomBarButton.Space);
+            BottomBar.AddButton(BottomBarButton.Space);
             BottomBar.AddButtonWithImage(0, strings[StringsId.SETPOS_CANCEL], ViewStates.Visible, Resource.Drawable.cancel);
             BottomBar.AddButtonWithImage(1, strings[StringsId.GPS_BOTTOMBAR_ACTION_ONE],
 								ViewStates.Visible, Resource.Drawable.data_record);
@@ -314,9 +317,9 @@ namespace XPAD.Survey
             if (gpsPanelCoords.ShowLatLong != gui.SurveyConfig.ShowGPSLatLong)
             {
                 gui.SurveyConfig.ShowGPSLatLong = gpsPanelCoords.ShowLatLong;
-                gui.SurveyConfig.Save(gui.ConfigFileName);
+                gui.SurveyConfig.Save(gui.Database);
             }
-            gui.SurveyConfig.Save(gui.ConfigFileName);
+            gui.SurveyConfig.Save(gui.Database);
             base.OnDestroy();
         }
 
@@ -331,7 +334,7 @@ namespace XPAD.Survey
             bSensorsRegistered = false;
             if (gui.SurveyConfig.CheckEBubble)
             {
-                if (gui.SurveyConfig.SensorsMode == SensorsMode.Electronic)
+                if (gui.SurveyConfig.SensorsMode == TCheckSensorsMode.EBubbleGPSReceiver)
                 {
                     bSensorsRegistered = true;
                     mSensorManager.RegisterListener(this, mAccelerometer, SensorDelay.Ui);
@@ -360,7 +363,7 @@ namespace XPAD.Survey
             // Unregisters whenever the current config would have registered, as well as when
             // registration was recorded, so a config change between resume and pause still leaves
             // no listener behind.
-            if (bSensorsRegistered || (gui.SurveyConfig.CheckEBubble && gui.SurveyConfig.SensorsMode == SensorsMode.Electronic))
+            if (bSensorsRegistered || (gui.SurveyConfig.CheckEBubble && gui.SurveyConfig.SensorsMode == TCheckSensorsMode.EBubbleGPSReceiver))
             {
                 mSensorManager.UnregisterListener(this, mAccelerometer);
                 mSensorManager.UnregisterListener(this, mMagnetometer);
@@ -388,14 +391,14 @@ namespace XPAD.Survey
             }
             // After the tilted-pole calibration screen closes, the flow goes on to launch the
             // calibration app.
-            if (requestCode == Constants.REQUEST_BUBBLE_CALIBRATE_TILTED_POLE)
+            if (requestCode == REQUEST_BUBBLE_CALIBRATE_TILTED_POLE)
             {
                 GoTilt(clickBubble);
                 return;
             }
             // The device was disconnected in GoTilt; reconnection runs in a waiting dialog and
             // polling restarts when it completes.
-            if (requestCode == Constants.REQUEST_BUBBLE_CALIBRATE_TILTED_POLE_EXECUTE)
+            if (requestCode == REQUEST_BUBBLE_CALIBRATE_TILTED_POLE_EXECUTE)
             {
                 clickBubble.ConnectDevice(this, new WaitingDialogTaskMainProc(StartCalibration), new ProgressDialogTaskCompleteProc(StartCalibrationProcComplete));
             }
@@ -427,7 +430,7 @@ namespace XPAD.Survey
             }
             else
             {
-                gps.StartPolling(GPSPollingRequest.CoordinatesPoleHeight);
+                gps.StartPolling(GPSPollingRequest.prStandard);
             }
 
             gps.PollingCovarianceFactors(true);
@@ -541,7 +544,7 @@ namespace XPAD.Survey
                 // OnActivityResult.
                 if (gui.SurveyConfig.CheckEBubble && (bCompassOn == false))
                 {
-                    if (gui.SurveyConfig.SensorsMode == SensorsMode.Electronic)
+                    if (gui.SurveyConfig.SensorsMode == TCheckSensorsMode.EBubbleGPSReceiver)
                     {
                         bCompassOn = true;
 
@@ -627,7 +630,7 @@ namespace XPAD.Survey
             // handled.
             clickBubble.OnCalibrate += delegate {
                 bCompassOn = true;
-                if (gui.SurveyConfig.SensorsMode == SensorsMode.Electronic)
+                if (gui.SurveyConfig.SensorsMode == TCheckSensorsMode.EBubbleGPSReceiver)
                 {
                     Intent i = new Intent(this, typeof(DlgGPSBubbleCalibrate));
                     StartActivityForResult(i, requestBubbleCalibrate);
@@ -640,7 +643,7 @@ namespace XPAD.Survey
             // These two handlers are attached after DoClick returns, so they only take effect for
             // events raised after that point.
             clickBubble.OnCalibrateTiltedPole += delegate (EBubbleClick eClick) {
-                eClick.CalibrateTiltedPole(this, Constants.REQUEST_BUBBLE_CALIBRATE_TILTED_POLE);
+                eClick.CalibrateTiltedPole(this, REQUEST_BUBBLE_CALIBRATE_TILTED_POLE);
             };
 
             clickBubble.OnExecuteAPK += delegate (EBubbleClick eClick) {
@@ -654,7 +657,7 @@ namespace XPAD.Survey
             pollingStop();
             MainActivity.AppActivity.DisconnectDevice(true);
 
-            eClick.ExecuteCalibration(this, gps.GPSProfile.ComSettings.BTAddress, Convert.ToInt32(gui.LineStore.DistanceUnits2.DistanceType), Constants.REQUEST_BUBBLE_CALIBRATE_TILTED_POLE_EXECUTE);
+            eClick.ExecuteCalibration(this, gps.GPSProfile.ComSettings.BTAddress, Convert.ToInt32(gui.LineStore.DistanceUnits2.DistanceType), REQUEST_BUBBLE_CALIBRATE_TILTED_POLE_EXECUTE);
         }
 
         /// <summary>
@@ -857,11 +860,11 @@ namespace XPAD.Survey
 
             // With RTCM 3.1 corrections on an RTK device, measuring is refused while the geodetic
             // in use lacks project RTCM 3.1 data.
-            if (gps.RTKDevice == RTKDeviceType.InternalRTK || gps.RTKDevice == RTKDeviceType.ExternalRTK)
+            if (gps.RTKDevice == RTKDevice.rtkRadioInternal || gps.RTKDevice == RTKDevice.rtkRadioExternal)
             {
                 if (gps.GPSProfile.RTKSettings.RTCM31 == true)
                 {
-                    if (gui.GpsStore.GeodInUse != null)
+                    if (gui.GpsStore.Project != null)
                     {
                         if (gui.GpsStore.Project.RTCM31Data == false)
                         {
@@ -916,9 +919,9 @@ namespace XPAD.Survey
             String descr = "";
             String codeInput = inputCodePoint.EditComponent.Text.ToUpper();
             int l = gui.CadConfig.LayerPoints;
-            short u2 = (short)Constants._SYMBOL_CAPTION;
+            short u2 = (short)MainActivity.AppActivity.TPointSymbol.Default;
             short u1 = Surveying.EntityLayer.DefaultColor;
-            Single size = (Single)Constants._SIZESYMBOL_CAPTION;
+            Single size = MainActivity.AppActivity.TPointSymbol.Size;
 
             SurveyCodeType tipo;
             // The defaults above are overwritten through the out parameters; the point takes them
@@ -939,12 +942,12 @@ namespace XPAD.Survey
             Double qualityValue1, qualityValue2;
             Single hDOP, pDOP;
             Single vDOP, gDOP;
-            Single posCovVar_XX;
-            Single posCovVar_XY;
-            Single posCovVar_XZ;
-            Single posCovVar_YY;
-            Single posCovVar_YZ;
-            Single posCovVar_ZZ; //variancia e covariancia
+            double posCovVar_XX;
+            double posCovVar_XY;
+            double posCovVar_XZ;
+            double posCovVar_YY;
+            double posCovVar_YZ;
+            double posCovVar_ZZ; //variancia e covariancia
             DateTime utcTimeB, utcTimeE;
 
             // The epoch count returned here is overwritten by MeasureQuality below.
@@ -983,7 +986,7 @@ namespace XPAD.Survey
             // back only through the temporary list.
             if (savePointRead == true)
             {
-                cTopoPointPoint.SaveWithSound(gui.ConfigFileName);
+                cTopoPointPoint.SaveWithSound(gui.Database);
 
                 // Newest entries are inserted at the front of the survey lists.
                 gui.Survey.TopoPoints.Insert(0, cTopoPointPoint);
@@ -1020,9 +1023,9 @@ namespace XPAD.Survey
                     cMSObject.BaseGPSPos = gpsPosBase;
 
                     Boolean okGeo;
-                    if (gui.GpsStore.CheckProjectionAndGeoidModel())
+                    if (gui.GpsStore.HasHorizontalLocalization())
                     {
-                        okGeo = gui.GpsStore.GeoToGridTransf(gpsPosBase.Latitude, gpsPosBase.Longitude, gpsPosBase.Height,
+                        okGeo = gui.GpsStore.GeographicToGrid(gpsPosBase.Latitude, gpsPosBase.Longitude, gpsPosBase.Height,
                                                                     out cMSObject.BasePos.X, out cMSObject.BasePos.Y, out cMSObject.BasePos.Z);
                     }
                     else
@@ -1040,7 +1043,7 @@ namespace XPAD.Survey
                         basePointPoint = new TTopoPoint();
                         basePointPoint.GPSData = true;
                         basePointPoint.PointGPSPosition = gpsPosBase;
-                        basePointPoint.RTCM31Point = gui.GpsStore.GeodInUse;
+                        basePointPoint.RTCM31Point = gui.GpsStore.Rtcm31Enabled;
                         basePointPoint.PointName = baseName;
                         basePointPoint.XYZData = okGeo;
 
@@ -1049,7 +1052,7 @@ namespace XPAD.Survey
                             basePointPoint.PointPosition = cMSObject.BasePos;
                         }
                         basePointPoint.PointType = TPointType.Topographic;
-                        basePointPoint.SaveWithSound(gui.ConfigFileName);
+                        basePointPoint.SaveWithSound(gui.Database);
 
                         gui.Survey.TopoPoints.Insert(0, basePointPoint);
                     }
@@ -1118,7 +1121,7 @@ namespace XPAD.Survey
                 cMSObject.GPSModelID = (short)gps.GPSProfile.IDInstrument;
                 cMSObject.AntennaModelID = 0;
 
-                cMSObject.Save(gui.ConfigFileName);
+                cMSObject.Save(gui.Database);
 
                 gui.Survey.Fieldbook.Insert(0, cMSObject);
             }

@@ -321,11 +321,11 @@ namespace XPAD.Survey
 			List<TWMSMap_Server> wms = null;
 			if (bOnLine) 
 			{
-				wms = fSettings.MapSettings.WMSOnlineList.ToList();
+				wms = fSettings.MapSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 			}
 			else
 			{
-				wms = fSettings.MapSettings.WMSOfflineList.ToList();
+				wms = fSettings.MapSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 			}
 
 			// Both branches call ToList, so wms is never null here.

@@ -223,7 +223,7 @@ namespace XPAD.Survey
             mapa.SetSymbolsPath(MainActivity.AppDataFolder + CommandLineInvoker.DataFolder);
             mapa.CurrentPositionDisplayMode = MainActivity.AppActivity.AppSettings.GPSSymbol;
             mapa.MapOrientation = ac.LineStore.CoordinateOptions.CoordsOrientation;
-            mapa.DistanceUnits = ac.LineStore.DistanceUnits2.CurrentUnit;
+            mapa.DistanceUnits = ac.LineStore.DistanceUnits2.DistanceType;
             // This overrides the GPS symbol mode set from AppSettings three lines above, so the
             // position is always drawn centred.
             mapa.CurrentPositionDisplayMode = MIRITIA.Cad.CurrentPositionDisplayMode.Center;
@@ -442,7 +442,7 @@ namespace XPAD.Survey
                     double direction;
                     if (Gps.GPSData.GetPosition(out position, out inLocal, out xyzPosition))
                     {
-                        direction = Gps.GPSData.Direction + ac.GpsStore.DirectionCorrection;
+                        direction = Gps.GPSData.Direction + ac.GpsStore.DirectionOffset;
                         OnMoveTMLRDelegate(position, inLocal, xyzPosition, direction);
                         gpsPanelCoords.Update(position, inLocal, xyzPosition);
                     }
@@ -477,7 +477,7 @@ namespace XPAD.Survey
 
         internal void StartPollingGps()
         {
-            Gps.StartPolling(GPSPollingRequest.Short);
+            Gps.StartPolling(GPSPollingRequest.prStandard);
             Gps.PollingCovarianceFactors(true);
             measuring = true;
         }
@@ -592,12 +592,12 @@ namespace XPAD.Survey
             ac.ProcessXCAD(mapa);
             if (measureMode == FragmentPage.Cone)
             {
-                mapa.DrawCircle(point1.PointPosition.X, point1.PointPosition.Y, point1.PointPosition.Z.Value, radius1, 7, 1, 1, 1, 0.75f, MIRITIA.Cad.DrawingMode.Over);
+                mapa.DrawCircle(point1.PointPosition.X, point1.PointPosition.Y, point1.PointPosition.Z.Value, radius1, 7, 1, 1, 1, 0.75f, MIRITIA.Cad.DrawingMode.cdmNormal);
             }
             else if (measureMode == FragmentPage.ShowPoints)
             {
-                var ok = mapa.DrawCircle(point1.PointPosition.X, point1.PointPosition.Y, point1.PointPosition.Z.Value, radius1, 7, 1, 1, 1, 0.75f, MIRITIA.Cad.DrawingMode.Over);
-                ok = mapa.DrawCircle(point2.PointPosition.X, point2.PointPosition.Y, point2.PointPosition.Z.Value, radius2, 7, 1, 1, 1, 0.75f, MIRITIA.Cad.DrawingMode.Over);
+                var ok = mapa.DrawCircle(point1.PointPosition.X, point1.PointPosition.Y, point1.PointPosition.Z.Value, radius1, 7, 1, 1, 1, 0.75f, MIRITIA.Cad.DrawingMode.cdmNormal);
+                ok = mapa.DrawCircle(point2.PointPosition.X, point2.PointPosition.Y, point2.PointPosition.Z.Value, radius2, 7, 1, 1, 1, 0.75f, MIRITIA.Cad.DrawingMode.cdmNormal);
             }
         }
         // -------------------------- MAP ---------------------------------
@@ -733,7 +733,7 @@ namespace XPAD.Survey
         /// </summary>
         void AddCoordsToTransformation()
         {
-            if (!ac.GpsStore.TransformationIsComplete() && FromResume)
+            if (!ac.GpsStore.HasHorizontalLocalization() && FromResume)
             {
                 MessageInformationYesNo(ParentActivity, "", ParentActivity.localizedStrings[26], DoCreateLocalSystem);
                 return;
@@ -781,9 +781,9 @@ namespace XPAD.Survey
                 {
                     if (createLocalSystem)
                     {
-                        ac.GpsStore.AddTransformationPoint(ac.ActiveTransformation, ac.NextPointName(), GPSPoint);
-                        ac.Survey.CalculateGPSPoints(ac.ActiveTransformation);
-                        inLocal = ac.GpsStore.ConvertGPSToXYZ(GPSPoint.Latitude, GPSPoint.Longitude, GPSPoint.Height, out XYZPoint.X, out XYZPoint.Y, out XYZPoint.Z);
+                        ac.GpsStore.SetPosition(ac.Database, ac.NextPointName(), GPSPoint);
+                        ac.Survey.CalculateGPSPoints(ac.Database);
+                        inLocal = ac.GpsStore.Forward(GPSPoint.Latitude, GPSPoint.Longitude, GPSPoint.Height, out XYZPoint.X, out XYZPoint.Y, out XYZPoint.Z);
                     }
 
                     if (inLocal)

@@ -215,7 +215,7 @@ namespace XPAD.Survey
             // left behind for the next caller.
             if (requestCode == storePointRequestCode && (int)resultCode == C_RESULT_OK)
             {
-                m_MeasuredPoint = Document.Survey.GetTmpTopoPointObj();
+                m_MeasuredPoint = Document.Survey.GetTmpTopoPointObj(0);
                 Document.Survey.ClearTmpTopoPointList();
                 if (m_MeasuredPoint != null)
                 {
@@ -439,7 +439,7 @@ namespace XPAD.Survey
                         TopoPoint = new TTopoPoint();
                         TopoPoint.GPSData = true;
                         TopoPoint.PointGPSPosition = sBaseLLH;
-                        TopoPoint.RTCM31Point = Document.GpsStore.RTCM31Point;
+                        TopoPoint.RTCM31Point = Document.GpsStore.Rtcm31Enabled;
                         TopoPoint.PointName = m_sLastBaseName;
                         TopoPoint.XYZData = BaseDataXYZ;
                         if (BaseDataXYZ)

@@ -118,7 +118,7 @@ namespace XPAD.Survey {
             {
                 // The heading shown is the GPS direction plus the document's map rotation
                 // correction, so the arrow matches the rotated drawing.
-                double dAzimutGPS = gps.GPSData.Direction + doc.GpsStore.MapRotationCorrection;
+                double dAzimutGPS = gps.GPSData.Direction + doc.GpsStore.DirectionOffset;
 
                 // gpsPositionHandler is swapped between the drawing and map handlers. Calling it
                 // through the field sends the position to whichever view is visible.
@@ -498,9 +498,9 @@ namespace XPAD.Survey {
         void mapViewer_OnLoadWMS(bool online) {
             System.Collections.Generic.List<MIRITIA.GMaps.WMS.TWMSMap_Server> wmslist = null;
             if (online) {
-                wmslist = doc.MapSettings.WMSOnlineList.ToList();
+                wmslist = doc.MapSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             } else {
-                wmslist = doc.MapSettings.WMSOfflineList.ToList();
+                wmslist = doc.MapSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             if (wmslist != null) {
                 MapViewer.LoadWMSLayer(wmslist, online, ResourceIds.GetInt(59172) != 0);//Add Views to the map
@@ -542,7 +542,7 @@ namespace XPAD.Survey {
         /// </summary>
         public bool CalcOsmMapPosition(MIRITIA.Core.XYZPoint pos, out MIRITIA.Core.GPSPosition GPSPos) {
             double Lat, Lon, Hag;
-            if (MainActivity.AppActivity.Document.DocumentRefresher.Core2Map(pos.X, pos.Y, pos.Z, out Lat, out Lon, out Hag)) {
+            if (MainActivity.AppActivity.Document.DocumentRefresher.Inverse(pos.X, pos.Y, pos.Z, out Lat, out Lon, out Hag)) {
                 GPSPos = new MIRITIA.Core.GPSPosition(MIRITIA.Core.Maths.RadiansToDegrees(Lat, ResourceIds.GetInt(59216) != 0),
                                                   MIRITIA.Core.Maths.RadiansToDegrees(Lon, ResourceIds.GetInt(59220) != 0), Hag);
                 return ResourceIds.GetInt(59224) != 0;

@@ -37,8 +37,8 @@ namespace XPAD.Survey
 					// The helper screen leaves its point in the document's temporary point list;
 					// the list is cleared right after reading, so each returned point is taken
 					// once and not seen by the next request.
-					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (Surveying.ResourceIds.GetInt (165903));
-					SurveyData.Document.ClearTmpTopoPointList ();
+					TTopoPoint TmpPt = SurveyData.Survey.GetTmpTopoPointObj (Surveying.ResourceIds.GetInt (165903));
+					SurveyData.Survey.ClearTmpTopoPointList ();
 					FirstPointsFragment.AddNewPoint (TmpPt);
 				}
 			}
@@ -51,15 +51,15 @@ namespace XPAD.Survey
 					// the document's temporary list, so both must be read before the list is
 					// cleared.
 					int PtId = data.GetIntExtra (Surveying.StringTable.GetString (14007), Surveying.ResourceIds.GetInt (165911));
-					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (Surveying.ResourceIds.GetInt (165915));
-					SurveyData.Document.ClearTmpTopoPointList ();
+					TTopoPoint TmpPt = SurveyData.Survey.GetTmpTopoPointObj (Surveying.ResourceIds.GetInt (165915));
+					SurveyData.Survey.ClearTmpTopoPointList ();
 					FirstPointsFragment.ReplacePointAt (PtId, TmpPt);
 				}
 				// The fieldbook notes are shown again for this request whatever the result code,
 				// even when no point was replaced.
 				if	(FieldBookPage	!=	null)
 				{
-					FieldBookPage.BookAdapter.ShowNotes (MainActivity.AppActivity.Document.DocumentSettings.MeasureSet.Notes);
+					FieldBookPage.BookAdapter.ShowNotes (MainActivity.AppActivity.Document.DocumentSettings.ShowNotes);
 				}
 			}
 			else if	((requestCode == FourthCountCode)
@@ -67,8 +67,8 @@ namespace XPAD.Survey
 			{
 				if	(data != null)
 				{
-					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (Surveying.ResourceIds.GetInt (165923));
-					SurveyData.Document.ClearTmpTopoPointList ();
+					TTopoPoint TmpPt = SurveyData.Survey.GetTmpTopoPointObj (Surveying.ResourceIds.GetInt (165923));
+					SurveyData.Survey.ClearTmpTopoPointList ();
 					SecondPointsFragment.AddNewPoint (TmpPt);
 				}
 			}
@@ -78,8 +78,8 @@ namespace XPAD.Survey
 				if	(data != null)
 				{
 					int PtId = data.GetIntExtra (Surveying.StringTable.GetString (14007), Surveying.ResourceIds.GetInt (165931));
-					TTopoPoint TmpPt = SurveyData.Document.GetTmpTopoPointObj (Surveying.ResourceIds.GetInt (165935));
-					SurveyData.Document.ClearTmpTopoPointList ();
+					TTopoPoint TmpPt = SurveyData.Survey.GetTmpTopoPointObj (Surveying.ResourceIds.GetInt (165935));
+					SurveyData.Survey.ClearTmpTopoPointList ();
 					SecondPointsFragment.ReplacePointAt (PtId, TmpPt);
 				}
 			}
@@ -90,8 +90,8 @@ namespace XPAD.Survey
 				{
 					// The temporary measure list is shared between notes, entries and measures, so
 					// it is cleared straight after each read.
-					FieldbookNote	Note	= (FieldbookNote)SurveyData.Document.GetTmpMeasureObj (Surveying.ResourceIds.GetInt (165943));
-					SurveyData.Document.ClearTmpMeasureList ();
+					FieldbookNote	Note	= (FieldbookNote)SurveyData.Survey.GetTmpMeasureObj (Surveying.ResourceIds.GetInt (165943));
+					SurveyData.Survey.ClearTmpMeasureList ();
 					FieldBookPage.AddNote (Note);
 				}
 			}
@@ -101,8 +101,8 @@ namespace XPAD.Survey
 				if	(data != null)
 				{
 					int PtId = data.GetIntExtra (Surveying.StringTable.GetString (14007), Surveying.ResourceIds.GetInt (165951));
-					FieldbookNote	Note	= (FieldbookNote)SurveyData.Document.GetTmpMeasureObj (Surveying.ResourceIds.GetInt (165955));
-					SurveyData.Document.ClearTmpMeasureList ();
+					FieldbookNote	Note	= (FieldbookNote)SurveyData.Survey.GetTmpMeasureObj (Surveying.ResourceIds.GetInt (165955));
+					SurveyData.Survey.ClearTmpMeasureList ();
 					FieldBookPage.ReplaceNote (PtId, Note);
 				}
 			}
@@ -118,8 +118,8 @@ namespace XPAD.Survey
 						FirstPointsFragment.PointsAdapter.NotifyDataSetChanged ();
 					}
 					int	Index	= data.GetIntExtra (Surveying.StringTable.GetString (14007), Surveying.ResourceIds.GetInt (165963));
-					FieldbookBase Note	= SurveyData.Document.GetTmpMeasureObj (Surveying.ResourceIds.GetInt (165967));
-					SurveyData.Document.ClearTmpMeasureList ();
+					FieldbookBase Note	= SurveyData.Survey.GetTmpMeasureObj (Surveying.ResourceIds.GetInt (165967));
+					SurveyData.Survey.ClearTmpMeasureList ();
 					FieldBookPage.ReplaceEntry (Index, Note);
 				}
 			}
@@ -275,8 +275,8 @@ namespace XPAD.Survey
 					// The surface is built only when there are more raw measure points than the
 					// table minimum.
 					if	((FieldBookPage	!=	null)
-					&&	(SurveyData.RawMeasurePointList	!=	null)
-					&&	(SurveyData.RawMeasurePointList.Count	> Surveying.ResourceIds.GetInt (166055)))
+					&&	(SurveyData.ESounderLines	!=	null)
+					&&	(SurveyData.ESounderLines.Count	> Surveying.ResourceIds.GetInt (166055)))
 					{
 						FieldBookPage.BuildSurface ();
 					}
@@ -297,8 +297,8 @@ namespace XPAD.Survey
 					// as it is.
 					if	(MainActivity.AppActivity.TpsInstrument	!=	null)
 					{
-						FieldbookMeasureTPS	Measure	= (FieldbookMeasureTPS)SurveyData.Document.GetTmpMeasureObj (Surveying.ResourceIds.GetInt (166067));
-						SurveyData.Document.ClearTmpMeasureList ();
+						FieldbookMeasureTPS	Measure	= (FieldbookMeasureTPS)SurveyData.Survey.GetTmpMeasureObj (Surveying.ResourceIds.GetInt (166067));
+						SurveyData.Survey.ClearTmpMeasureList ();
 						SecondPointsFragment.UpdateElevation (Measure.PointPos.Z);
 					}
 				}

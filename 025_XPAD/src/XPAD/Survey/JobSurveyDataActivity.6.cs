@@ -122,12 +122,12 @@ namespace XPAD.Survey
 					{
 						// The shared list is created on first use and then reused, so it is
 						// cleared before refilling rather than replaced.
-						if (SurveyData.Controls.TempPointsList == null)
+						if (SurveyData.Survey.TempPointsList == null)
 						{
-							SurveyData.Controls.TempPointsList = new List<TTopoPoint>();
+							SurveyData.Survey.TempPointsList = new List<TTopoPoint>();
 						}
 
-						SurveyData.Controls.TempPointsList.Clear();
+						SurveyData.Survey.TempPointsList.Clear();
 
 						for (int i = 0, size = _control.CheckedItems.Count; i < size; i++)
 						{
@@ -136,25 +136,25 @@ namespace XPAD.Survey
 							TTopoPoint point = _control.CheckedItems[i] as TTopoPoint;
 							if (point != null)
 							{
-								SurveyData.Controls.TempPointsList.Add(point);
+								SurveyData.Survey.TempPointsList.Add(point);
 							}
 						}
 					}
 					else
 					{
-						if (SurveyData.Controls.TempMeasList == null)
+						if (SurveyData.Survey.TempMeasList == null)
 						{
-							SurveyData.Controls.TempMeasList = new List<Surveying.CadEntity>();
+							SurveyData.Survey.TempMeasList = new List<Surveying.CadEntity>();
 						}
 
-						SurveyData.Controls.TempMeasList.Clear();
+						SurveyData.Survey.TempMeasList.Clear();
 
 						for (int i = 0, size = _control.CheckedItems.Count; i < size; i++)
 						{
 							FieldbookBase item = _control.CheckedItems[i] as FieldbookBase;
 							if (item != null)
 							{
-								SurveyData.Controls.TempMeasList.Add((XPAD.FieldbookBase)item);
+								SurveyData.Survey.TempMeasList.Add((XPAD.FieldbookBase)item);
 							}
 						}
 					}
@@ -176,7 +176,7 @@ namespace XPAD.Survey
 			// Each tab gives the same item numbers different meanings, so the tab and its adapter
 			// state are resolved first and the number is read only within that branch.
 			int currentpage = MapPageIndex(((TabPageIndicator)(object)this.Indicator).CurrentPage);
-			AdvanceListViewAdapter.AdapterState State = AdvanceListViewAdapter.AdapterState.STATE_NORMAL;
+			AdvanceListViewAdapter.AdapterState State = AdvanceListViewAdapter.AdapterState.Normal;
 
 			switch (currentpage)
 			{
@@ -196,8 +196,8 @@ namespace XPAD.Survey
 					// In multi-select or multi-delete mode, items 0 to 2 mean select all, deselect
 					// all and delete. Delete only acts in multi-delete mode. The break ends the
 					// outer case, so the normal menu below never runs.
-					if (State == AdvanceListViewAdapter.AdapterState.STATE_MULTISELECT
-						|| State == AdvanceListViewAdapter.AdapterState.STATE_MULTIDELETE)
+					if (State == AdvanceListViewAdapter.AdapterState.MultiSelect
+						|| State == AdvanceListViewAdapter.AdapterState.MultiDelete)
 					{
 						switch (itemSelected)
 						{
@@ -222,7 +222,7 @@ namespace XPAD.Survey
 								}
 								break;
 							case 2:
-								if (State == AdvanceListViewAdapter.AdapterState.STATE_MULTIDELETE)
+								if (State == AdvanceListViewAdapter.AdapterState.MultiDelete)
 								{
 									if (currentpage == 0)
 									{
@@ -277,7 +277,7 @@ namespace XPAD.Survey
 				case 1:
 					// On the field book tab only multi-delete mode redirects the items; any other
 					// state gets the normal menu.
-					if (this.FieldBookPage.BookAdapter.State == AdvanceListViewAdapter.AdapterState.STATE_MULTIDELETE)
+					if (this.FieldBookPage.BookAdapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete)
 					{
 						switch (itemSelected)
 						{
@@ -305,8 +305,8 @@ namespace XPAD.Survey
 						case 2:
 							// The global flag is flipped first so the adapter and the empty-state
 							// view both read the new value.
-							SurveyData.App.AppGlobalVars.ShowNotes = !SurveyData.App.AppGlobalVars.ShowNotes;
-							this.FieldBookPage.BookAdapter.ShowNotes(SurveyData.App.AppGlobalVars.ShowNotes);
+							SurveyData.LineStore.ShowNotes = !SurveyData.LineStore.ShowNotes;
+							this.FieldBookPage.BookAdapter.ShowNotes(SurveyData.LineStore.ShowNotes);
 							this.FieldBookPage.UpdateEmptyState();
 							break;
 						case 3:
@@ -340,7 +340,7 @@ namespace XPAD.Survey
 				case 3:
 					// On the codes tab only multi-select mode redirects the items. Multi-delete
 					// mode, set by item 4, still falls through to the normal menu below.
-					if (this.CodesPage.Adapter.State == AdvanceListViewAdapter.AdapterState.STATE_MULTISELECT)
+					if (this.CodesPage.Adapter.State == AdvanceListViewAdapter.AdapterState.MultiSelect)
 					{
 						switch (itemSelected)
 						{
@@ -387,10 +387,10 @@ namespace XPAD.Survey
 								// The app settings keep a reference to the current code list.
 								// After that, the user is asked about exporting to GIS only if the
 								// field book already has GIS features.
-								MainActivity.AppActivity.AppSettings.RefSurveyCodeList = SurveyData.App.AppGlobalVars.SurveyCodeList;
+								MainActivity.AppActivity.AppSettings.RefSurveyCodeList = SurveyData.LineStore.CurrentLibrary.Name;
 
 								MIRITIA.Core.Toast.MakeText(this, PageTitles[(int)FieldLabels.MSG_CODELIST_ASSIGNED], ToastLength.Short).Show();
-								if (SurveyData.FBTopoPointCollection.ExistsGISFeature())
+								if (SurveyData.CodeLibrary.ExistsGISFeature())
 								{
 									Messages.MessageInformationYesNo(this, PageTitles[(int)FieldLabels.INFO], PageTitles[(int)FieldLabels.INF_GIS_FEATURES_EXISTING], this.CodesPage.OnExportLibraryGis);
 								}

@@ -34,7 +34,7 @@ namespace XPAD.Survey
                     // and true for descending. The date and name orders share this flag.
                     ShouldSortTopoPoints = false;
 					TTopoPointsSortClassDate sortDate = new TTopoPointsSortClassDate();
-					this.SurveyData.myPicPoints.TopoPoints.Sort(sortDate);
+					this.SurveyData.Survey.TopoPoints.Sort(sortDate);
 					((TextView)FirstPointsFragment.ActionButton).SetCompoundDrawablesWithIntrinsicBounds(this.Resources.GetDrawable(Resource.Drawable.mnu_list_arrow_up), null, null, null);
 					break;
 					
@@ -44,14 +44,14 @@ namespace XPAD.Survey
 					// The same comparer class handles both directions, and bDesc set to true
 					// reverses its order.
 					sortDateDesc.bDesc = true;
-					this.SurveyData.myPicPoints.TopoPoints.Sort(sortDateDesc);
+					this.SurveyData.Survey.TopoPoints.Sort(sortDateDesc);
 					((TextView)FirstPointsFragment.ActionButton).SetCompoundDrawablesWithIntrinsicBounds(this.Resources.GetDrawable(Resource.Drawable.mnu_list_arrow_down), null, null, null);
 					break;
 					
 				case SortType.NameAsc:
                     ShouldSortTopoPoints = false;
 					TTopoPointsSortClassName sortName = new TTopoPointsSortClassName();
-					this.SurveyData.myPicPoints.TopoPoints.Sort(sortName);
+					this.SurveyData.Survey.TopoPoints.Sort(sortName);
 					((TextView)FirstPointsFragment.ActionButton).SetCompoundDrawablesWithIntrinsicBounds(this.Resources.GetDrawable(Resource.Drawable.mnu_list_arrow_up), null, null, null);
 					break;
 					
@@ -59,7 +59,7 @@ namespace XPAD.Survey
                     ShouldSortTopoPoints = true; 
                     TTopoPointsSortClassName sortNameDesc = new TTopoPointsSortClassName();
 					sortNameDesc.bDesc = true;
-					this.SurveyData.myPicPoints.TopoPoints.Sort(sortNameDesc);
+					this.SurveyData.Survey.TopoPoints.Sort(sortNameDesc);
 					((TextView)FirstPointsFragment.ActionButton).SetCompoundDrawablesWithIntrinsicBounds(this.Resources.GetDrawable(Resource.Drawable.mnu_list_arrow_down), null, null, null);
 					break;
 					
@@ -87,15 +87,15 @@ namespace XPAD.Survey
 			// When the coordinate order is not XY, the northing label comes first and is paired
 			// with InvertX. The menu position keeps the same option value, and only the label
 			// changes.
-			if(SurveyData.SurveyParams.XYOrder.CoordOrderXY)
+			if(SurveyData.LineStore.Coordinates.CoordOrderXY)
 			{
-				DialogOptions.Add(new QuickAction(PageTitles[0] + Sizes.coordinateSeparator + SurveyData.SurveyParams.XYOrder.EastName, (long)SearchOptions.Horizontal));
-				DialogOptions.Add(new QuickAction(PageTitles[1] + Sizes.coordinateSeparator + SurveyData.SurveyParams.XYOrder.NorthName, (long)SearchOptions.Vertical));
+				DialogOptions.Add(new QuickAction(PageTitles[0] + Sizes.coordinateSeparator + SurveyData.LineStore.Coordinates.EastName, (long)SearchOptions.Horizontal));
+				DialogOptions.Add(new QuickAction(PageTitles[1] + Sizes.coordinateSeparator + SurveyData.LineStore.Coordinates.NorthName, (long)SearchOptions.Vertical));
 			}
 			else
 			{
-				DialogOptions.Add(new QuickAction(PageTitles[1] + Sizes.coordinateSeparator + SurveyData.SurveyParams.XYOrder.NorthName, (long)SearchOptions.Horizontal));
-				DialogOptions.Add(new QuickAction(PageTitles[0] + Sizes.coordinateSeparator + SurveyData.SurveyParams.XYOrder.EastName, (long)SearchOptions.Vertical));
+				DialogOptions.Add(new QuickAction(PageTitles[1] + Sizes.coordinateSeparator + SurveyData.LineStore.Coordinates.NorthName, (long)SearchOptions.Horizontal));
+				DialogOptions.Add(new QuickAction(PageTitles[0] + Sizes.coordinateSeparator + SurveyData.LineStore.Coordinates.EastName, (long)SearchOptions.Vertical));
 			}
 			MIRITIA.Components.UI.OptionDialog.DialogOptionMenuList(this, this.Resources.GetString(MIRITIA.Core.Resource.String.InvertCoordinate), DialogOptions,
 			                                                    Resource.Layout.action_list_item, false, false, (int)this.Resources.GetDimension(Resource.Dimension.actionitemwidth),
@@ -110,18 +110,18 @@ namespace XPAD.Survey
 			// nothing.
 			if(ChangesXCoordinate(epsg) || ChangesYCoordinate(epsg))
 			{
-				for(int i = 0; i < this.SurveyData.myPicPoints.TopoPoints.Count; i++)
+				for(int i = 0; i < this.SurveyData.Survey.TopoPoints.Count; i++)
 				{
 					if(ChangesXCoordinate(epsg))
 					{
-						((TTopoPoint)this.SurveyData.myPicPoints.TopoPoints[i]).PointPosition.X *= -1;
+						((TTopoPoint)this.SurveyData.Survey.TopoPoints[i]).PointPosition.X *= -1;
 					}
 					if(ChangesYCoordinate(epsg))
 					{
-						((TTopoPoint)this.SurveyData.myPicPoints.TopoPoints[i]).PointPosition.Y *= -1;
+						((TTopoPoint)this.SurveyData.Survey.TopoPoints[i]).PointPosition.Y *= -1;
 					}
 					
-					((TTopoPoint)this.SurveyData.myPicPoints.TopoPoints[i]).Save(SurveyData.currentSurveyPath);
+					((TTopoPoint)this.SurveyData.Survey.TopoPoints[i]).Save(SurveyData.Database);
 				}
 				FirstPointsFragment.RefreshListState();
 				((BaseAdapter)FirstPointsFragment.PointsAdapter).NotifyDataSetChanged();
@@ -140,10 +140,10 @@ namespace XPAD.Survey
 		
 		private void ResetZCoordinates()
 		{
-			for(int i = 0; i < this.SurveyData.myPicPoints.TopoPoints.Count; i++)
+			for(int i = 0; i < this.SurveyData.Survey.TopoPoints.Count; i++)
 			{
-				((TTopoPoint)this.SurveyData.myPicPoints.TopoPoints[i]).PointPosition.Z.Value = 0;
-				((TTopoPoint)this.SurveyData.myPicPoints.TopoPoints[i]).Save(SurveyData.currentSurveyPath);
+				((TTopoPoint)this.SurveyData.Survey.TopoPoints[i]).PointPosition.Z.Value = 0;
+				((TTopoPoint)this.SurveyData.Survey.TopoPoints[i]).Save(SurveyData.Database);
 			}
 			
 			FirstPointsFragment.RefreshListState();
@@ -152,11 +152,11 @@ namespace XPAD.Survey
 		
 		private void ClearPointFlags()
 		{
-			for(int i = 0; i < this.SurveyData.myPicPoints.TopoPoints.Count; i++)
+			for(int i = 0; i < this.SurveyData.Survey.TopoPoints.Count; i++)
 			{
-				((TTopoPoint)this.SurveyData.myPicPoints.TopoPoints[i]).PointFlags &= 0;
+				((TTopoPoint)this.SurveyData.Survey.TopoPoints[i]).PointFlags &= 0;
 				
-				((TTopoPoint)this.SurveyData.myPicPoints.TopoPoints[i]).Save(SurveyData.currentSurveyPath);
+				((TTopoPoint)this.SurveyData.Survey.TopoPoints[i]).Save(SurveyData.Database);
 			}
 		}
 		

@@ -19,5 +19,11 @@ namespace XPAD.Survey
             EXPORT_CONTROLS_TO_XDO_AS_OBSERVATIONS_AUTOSAVE = 11,
             EXPORT_CONTROLS_TO_XDO_AS_OBSERVATIONS_ONLY = 12,
         }
+
+        /// <summary>The separator between an axis' title and the coordinate's name in the invert menu.</summary>
+        private static class Sizes
+        {
+            public const string coordinateSeparator = ": ";
+        }
     }
 }

@@ -116,7 +116,7 @@ namespace XPAD.Survey
 
 			SurveyDataFlags = 
 				(JobSurveyDataType)Intent.GetShortExtra(
-					StringConstants.PARAM_SURFACEDATA_TYPE,
+					PARAM_JOBSURVEYDATA_TYPE,
 					(short)JobSurveyDataType.Points);
 
 			// ViewOnly is a flag bit tested on its own, so it combines with any import mode below
@@ -129,11 +129,11 @@ namespace XPAD.Survey
 			if ((SurveyDataFlags & JobSurveyDataType.ImportModeNew) == JobSurveyDataType.ImportModeNew)
 			{
 				AppBar.Title = PageTitles[Resource.String.MIRITIA_JSDA_TITOBRIMPORT];
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.back20_h, BottomBarButtonState.ImageOnly)); //0
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.options20_h, BottomBarButtonState.ImageOnly)); //1
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.del20_h, BottomBarButtonState.ImageOnly));//2
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.add20_h, BottomBarButtonState.ImageOnly));//3
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.ok20_h, BottomBarButtonState.ImageOnly)); //4
+				BottomBar.AddButton(Resource.Drawable.back20_h); //0
+				BottomBar.AddButton(Resource.Drawable.options20_h); //1
+				BottomBar.AddButton(Resource.Drawable.del20_h);//2
+				BottomBar.AddButton(Resource.Drawable.add20_h);//3
+				BottomBar.AddButton(Resource.Drawable.ok20_h); //4
 
 				// Slot 1 holds the Options button here, so hiding "search" hides Options, and
 				// hiding "ok" hides slot 2, which is Delete in this mode.
@@ -143,58 +143,58 @@ namespace XPAD.Survey
 			else if ((SurveyDataFlags & JobSurveyDataType.ImportModeNo) == JobSurveyDataType.ImportModeNo)
 			{
 				AppBar.Title = PageTitles[Resource.String.MIRITIA_JSDA_TITOBR];
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.back20_h, BottomBarButtonState.ImageOnly)); //0
+				BottomBar.AddButton(Resource.Drawable.back20_h); //0
 				// Options and OK are mutually exclusive, so in these modes the bar always has
 				// three buttons: Back, then Options or Add, then Add or OK, depending on the
 				// view-only flag.
-				if (!IsViewOnly) BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.options20_h, BottomBarButtonState.ImageOnly)); //1
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.add20_h, BottomBarButtonState.ImageOnly));//2
-				if (IsViewOnly) BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.ok20_h, BottomBarButtonState.ImageOnly)); //4
+				if (!IsViewOnly) BottomBar.AddButton(Resource.Drawable.options20_h); //1
+				BottomBar.AddButton(Resource.Drawable.add20_h);//2
+				if (IsViewOnly) BottomBar.AddButton(Resource.Drawable.ok20_h); //4
 			}
 			else if ((SurveyDataFlags & JobSurveyDataType.ImportModeReplace) == JobSurveyDataType.ImportModeReplace)
 			{
 				AppBar.Title = PageTitles[Resource.String.MIRITIA_JSDA_TITOBR];
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.back20_h, BottomBarButtonState.ImageOnly)); //0
-				if (!IsViewOnly) BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.options20_h, BottomBarButtonState.ImageOnly)); //1
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.add20_h, BottomBarButtonState.ImageOnly));//2
-				if (IsViewOnly) BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.ok20_h, BottomBarButtonState.ImageOnly)); //4
+				BottomBar.AddButton(Resource.Drawable.back20_h); //0
+				if (!IsViewOnly) BottomBar.AddButton(Resource.Drawable.options20_h); //1
+				BottomBar.AddButton(Resource.Drawable.add20_h);//2
+				if (IsViewOnly) BottomBar.AddButton(Resource.Drawable.ok20_h); //4
 			}
 			else if (((SurveyDataFlags & JobSurveyDataType.ImportModePoints) == JobSurveyDataType.ImportModePoints) ||
 					 ((SurveyDataFlags & JobSurveyDataType.ImportModePointsApp) == JobSurveyDataType.ImportModePointsApp))
 			{
 				AppBar.Title = PageTitles[Resource.String.MIRITIA_JSDA_TITPTOSAPP];
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.back20_h, BottomBarButtonState.ImageOnly)); //0
-				if (!IsViewOnly) BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.options20_h, BottomBarButtonState.ImageOnly)); //1
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.add20_h, BottomBarButtonState.ImageOnly));//2
-				if (IsViewOnly) BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.ok20_h, BottomBarButtonState.ImageOnly)); //4
+				BottomBar.AddButton(Resource.Drawable.back20_h); //0
+				if (!IsViewOnly) BottomBar.AddButton(Resource.Drawable.options20_h); //1
+				BottomBar.AddButton(Resource.Drawable.add20_h);//2
+				if (IsViewOnly) BottomBar.AddButton(Resource.Drawable.ok20_h); //4
 			}
 			else if (((SurveyDataFlags & JobSurveyDataType.ImportModeLines) == JobSurveyDataType.ImportModeLines) ||
 					 ((SurveyDataFlags & JobSurveyDataType.ImportModeLinesApp) == JobSurveyDataType.ImportModeLinesApp))
 			{
 				AppBar.Title = PageTitles[Resource.String.MIRITIA_JSDA_TITLTOSAPP];
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.back20_h, BottomBarButtonState.ImageOnly)); //0
-				if (!IsViewOnly) BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.options20_h, BottomBarButtonState.ImageOnly)); //1
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.add20_h, BottomBarButtonState.ImageOnly));//2
-				if (IsViewOnly) BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.ok20_h, BottomBarButtonState.ImageOnly)); //4
+				BottomBar.AddButton(Resource.Drawable.back20_h); //0
+				if (!IsViewOnly) BottomBar.AddButton(Resource.Drawable.options20_h); //1
+				BottomBar.AddButton(Resource.Drawable.add20_h);//2
+				if (IsViewOnly) BottomBar.AddButton(Resource.Drawable.ok20_h); //4
 			}
 			else if (((SurveyDataFlags & JobSurveyDataType.ImportModeNetworks) == JobSurveyDataType.ImportModeNetworks) ||
 					 ((SurveyDataFlags & JobSurveyDataType.ImportModePolygonTopoLines) == JobSurveyDataType.ImportModePolygonTopoLines) ||
 					 ((SurveyDataFlags & JobSurveyDataType.ImportModeNetworksApp) == JobSurveyDataType.ImportModeNetworksApp))
 			{
 				AppBar.Title = PageTitles[Resource.String.MIRITIA_JSDA_TITPTORTOSAPP];
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.back20_h, BottomBarButtonState.ImageOnly)); //0
-				if (!IsViewOnly) BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.options20_h, BottomBarButtonState.ImageOnly)); //1
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.add20_h, BottomBarButtonState.ImageOnly));//2
-				if (IsViewOnly) BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.ok20_h, BottomBarButtonState.ImageOnly)); //4
+				BottomBar.AddButton(Resource.Drawable.back20_h); //0
+				if (!IsViewOnly) BottomBar.AddButton(Resource.Drawable.options20_h); //1
+				BottomBar.AddButton(Resource.Drawable.add20_h);//2
+				if (IsViewOnly) BottomBar.AddButton(Resource.Drawable.ok20_h); //4
 			}
 			else if ((SurveyDataFlags & JobSurveyDataType.ImportModeAlphaNum) == JobSurveyDataType.ImportModeAlphaNum)
 			{
 				AppBar.Title = PageTitles[Resource.String.MIRITIA_JSDA_TITALPHA];
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.back20_h, BottomBarButtonState.ImageOnly)); //0
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.options20_h, BottomBarButtonState.ImageOnly)); //1
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.del20_h, BottomBarButtonState.ImageOnly));//2
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.add20_h, BottomBarButtonState.ImageOnly));//3
-				BottomBar.AddButton(BottomBar.NewBottomBarButton(Resource.Drawable.ok20_h, BottomBarButtonState.ImageOnly)); //4
+				BottomBar.AddButton(Resource.Drawable.back20_h); //0
+				BottomBar.AddButton(Resource.Drawable.options20_h); //1
+				BottomBar.AddButton(Resource.Drawable.del20_h);//2
+				BottomBar.AddButton(Resource.Drawable.add20_h);//3
+				BottomBar.AddButton(Resource.Drawable.ok20_h); //4
 
 				// In alpha-numeric mode all five buttons stay visible except slot 1, which is
 				// Options here.
@@ -282,7 +282,7 @@ namespace XPAD.Survey
 
 			// The active document is cleared last, after all fragments that use it have been
 			// disposed.
-			MIRITIAActiveDocumentManager.Instance.SetNullActiveDocument();
+			SurveyData = null;
 		}
 	}
 }

@@ -227,7 +227,7 @@ namespace XPAD.Survey
 
 
             // Setup popup
-            popup = new MIRITIA.Components.UI.PopupMenu(parentActivity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.PopupBottomRight);
+            popup = new MIRITIA.Components.UI.PopupMenu(parentActivity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Bottom);
 			// The active tab offers undo-last-point, close and delete. The finished tab offers
 			// reactivate and delete. Both share ID_DELETE_POLYLINE, which is handled the same way.
 			if(this.active == true)
@@ -890,19 +890,19 @@ namespace XPAD.Survey
                                 if (parentActivity.Document.Survey.FindMeasureToPointByName(p.PointName, out measure))
                                 {
                                     measure.Deleted = false;
-                                    if (measure.EntityType() == FieldbookBase.EntytiType.GPSMeasureFromExternalCoords)
+                                    if (measure is FieldbookMeasureGPS)
                                     {
                                         ((FieldbookMeasureGPS)measure).Save(parentActivity.Document.Database);
                                     }
-                                    else if (measure.EntityType() == FieldbookBase.EntytiType.TPSMeasureFromExternalCoords)
+                                    else if (measure is FieldbookMeasureTPS)
                                     {
                                         ((FieldbookMeasureTPS)measure).Save(parentActivity.Document.Database);
                                     }
-                                    else if (measure.EntityType() == FieldbookBase.EntytiType.GPSMeasureDist2D3DToCentralPoint)
+                                    else if (measure is FieldbookMeasureGPSDistDist)
                                     {
                                         ((FieldbookMeasureGPSDistDist)measure).Save(parentActivity.Document.Database);
                                     }
-                                    else if (measure.EntityType() == FieldbookBase.EntytiType.GPSMeasureAlignOffset)
+                                    else if (measure is FieldbookMeasureGPSAlignOffset)
                                     {
                                         ((FieldbookMeasureGPSAlignOffset)measure).Save(parentActivity.Document.Database);
                                     }

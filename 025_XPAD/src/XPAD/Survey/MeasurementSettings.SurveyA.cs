@@ -15,5 +15,30 @@ namespace Surveying
         {
             public bool m_StationsVisible;
         }
+
+        /// <summary>
+        /// The job's code library: its name, which the codes page shows, saves and loads under and
+        /// the app's settings keep as the library of new jobs.
+        /// </summary>
+        public CodeLibraryInfo CurrentLibrary = new CodeLibraryInfo();
+
+        public class CodeLibraryInfo
+        {
+            public string Name = "";
+        }
+
+        /// <summary>Whether the field book lists the notes among its records (the survey data screen's menu turns it on and off).</summary>
+        public bool ShowNotes;
+
+        /// <summary>Whether the field book's measure screen opens with its further values shown.</summary>
+        public bool ShowMore;
+
+        /// <summary>The name of the last echo-sounder line saved, which the next line's name follows.</summary>
+        public LineNaming Naming = new LineNaming();
+
+        public class LineNaming
+        {
+            public string LineName = "";
+        }
     }
 }

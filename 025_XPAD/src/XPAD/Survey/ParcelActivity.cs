@@ -56,9 +56,9 @@ namespace XPAD.Survey
             CellLabels = LanguageManager.LoadStrings( Resource.Array.strings_ParcelActivity );
             AppBar.Title = CellLabels[ (int)Strings.ABAR_PARCEL_TITLE ];
 
-            BottomBar.AddButton(new BottomBarButton(Resource.String.bbar_item_close, Resource.Drawable.ic_close_white_48dp ));
-            BottomBar.AddButton(new BottomBarButton(Resource.String.bbar_item_save, Resource.Drawable.ic_done_white_48dp ));
-            BottomBar.AddButton(new BottomBarButton(Resource.String.bbar_item_help,  Resource.Drawable.ic_help_white_48dp  ));
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_close_white_48dp, GetString(Resource.String.bbar_item_close));
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_done_white_48dp, GetString(Resource.String.bbar_item_save));
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_help_white_48dp, GetString(Resource.String.bbar_item_help));
             BottomBar.RegisterBarListener(this);
             // Only the first entry of ParcelManager is edited here; a null or empty list leaves
             // this null and the screen behaves as for a new parcel.

@@ -106,8 +106,8 @@ namespace XPAD.Survey
             this.LockOrientation();
             _projectPoint = ResourceIds.GetInt(50528);
             _projectPointID = ResourceIds.GetInt(50532);
-            _photoFolderPath = Intent.GetStringExtra(StringTable.GetString2(10340));
-            _sessionName = Intent.GetStringExtra(StringTable.GetString2(10361));
+            _photoFolderPath = Intent.GetStringExtra(PARAM_PICPOINT_PATH);
+            _sessionName = Intent.GetStringExtra(PARAM_PICPOINT_SESSION);
             // FindRemotePointSessionByName fills _picPointSessionData. Every later use of the
             // session depends on this succeeding.
             if (_document.Survey.FindRemotePointSessionByName(_sessionName, out _picPointSessionData))
@@ -256,7 +256,7 @@ namespace XPAD.Survey
                     {
                         if (_pickTool.IsDatumSelected)
                         {
-                            ClearPickState();
+                            _pickTool.ResetState();
                             UpdateInfo();
                             return;
                         }
@@ -451,7 +451,7 @@ namespace XPAD.Survey
             }
             if (position == ResourceIds.GetInt(50884))
             {
-                ClearPickState();
+                _pickTool.ResetState();
                 _pickMode = (PickMode)ResourceIds.GetInt(50888);
                 UpdateInfo();
                 return;
@@ -771,6 +771,13 @@ namespace XPAD.Survey
             progress.Execute(args);
         }
 
+        /// <summary>The waiting dialog's work of LoadTopoPoints: the forced flag comes back as text.</summary>
+        private bool LoadTopoPointsMainProc(MIRITIA.Dialogs.WaitingDialogTaskUpdateMessage messageHandle, params Java.Lang.String[] messages)
+        {
+            LoadTopoPointList(messages.Length > 0 && messages[0] != null && bool.Parse(messages[0].ToString()));
+            return true;
+        }
+
         /// <summary>
         /// Errors are swallowed, so a failure leaves the list empty or partial without telling the
         /// user. Without force, an existing list is reused.
@@ -912,6 +919,13 @@ namespace XPAD.Survey
             Java.Lang.Object[] args = new Java.Lang.Object[ResourceIds.GetInt(51292)];
             args[ResourceIds.GetInt(51296)] = forced.ToString();
             progress.Execute(args);
+        }
+
+        /// <summary>The waiting dialog's work of LoadPlaneAlignData: the forced flag comes back as text.</summary>
+        private bool LoadPlaneAlignMainProc(MIRITIA.Dialogs.WaitingDialogTaskUpdateMessage messageHandle, params Java.Lang.String[] messages)
+        {
+            LoadPlaneAlignParams(messages.Length > 0 && messages[0] != null && bool.Parse(messages[0].ToString()));
+            return true;
         }
 
         /// <summary>

@@ -267,8 +267,8 @@ namespace XPAD.Survey
         /// </summary>
         private bool ValidateAngles(double ClosedHz, double ClosedVz, double ReadHz, double ReadVz)
         {
-            double hz2 = Maths.AdjustAngle(Math.Abs(ReadHz - ClosedHz), AngleType.AT_360);
-            double v2 = Maths.AdjustAngle(Math.Abs(ReadVz - ClosedVz), AngleType.AT_360);
+            double hz2 = Maths.AdjustAngle(Math.Abs(ReadHz - ClosedHz), AngleType.atDegree);
+            double v2 = Maths.AdjustAngle(Math.Abs(ReadVz - ClosedVz), AngleType.atDegree);
             bool result;
             if (hz2 <= 0 || v2 <= 0)
             {

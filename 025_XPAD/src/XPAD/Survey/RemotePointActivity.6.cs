@@ -136,7 +136,7 @@ namespace XPAD.Survey
         private string BuildPointPath()
             {
             // Each point is stored under the session folder, keyed by the point name as typed.
-            return System.IO.Path.Combine(AppHost._sessionFolder, this.PointName);
+            return System.IO.Path.Combine(PhotoFolder, this.PointName);
             }
 
         private void CheckPointExists()
@@ -145,7 +145,7 @@ namespace XPAD.Survey
 
             // If a session with this name is already stored, the user is asked before the save
             // replaces it. Answering Yes runs the same save as the no-conflict path.
-            if (AppHost.AppDB.FindRemotePointSessionByName(this.PointName, out pointSession))
+            if (AppHost.Survey.FindRemotePointSessionByName(this.PointName, out pointSession))
                 {
                 MIRITIA.Messages.MessageInformationYesNo(this, this.AppBar.Title, Labels[KeyLabels.KeyPointAlreadyExists] + Common.CR + Labels[KeyLabels.KeyOverwriteQuestion],
                     this.OnCancelDialog);
@@ -164,7 +164,7 @@ namespace XPAD.Survey
 
                 // The lookup is repeated after the first Yes, so the second prompt appears only if
                 // the name is still taken.
-                if (AppHost.AppDB.FindRemotePointSessionByName(this.PointName, out pointSession))
+                if (AppHost.Survey.FindRemotePointSessionByName(this.PointName, out pointSession))
                     {
                     MIRITIA.Messages.MessageInformationYesNo(this, this.AppBar.Title, Labels[KeyLabels.KeyBorrarPuntoIntentadoYaExisteSingularAPI] + Common.CR + Labels[KeyLabels.KeyOverwriteQuestion],
                         this.OnRetryDialog);

@@ -17,7 +17,7 @@ using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
 using SolriTra;
-
+using IT.Syrotra.Rgls;
 
 using XPAD.GPS;
 using XPAD.TPS;
@@ -76,7 +76,7 @@ namespace XPAD.Survey {
 					// Colons are replaced because the point name becomes a file name.
 					strImageName = strImageName.Replace(':', '_');
 
-					strSourceFile = Path.Combine(PhotoFolder, strImageName + Common.JPEGEXT);
+					strSourceFile = Path.Combine(PhotoFolder, strImageName + Surveying.CommandLineInvoker.ImageExtension);
 
 					if (File.Exists(strSourceFile)) {
 						// Camera parameters are read only from the first photo, so every photo in
@@ -150,13 +150,13 @@ namespace XPAD.Survey {
 						pFieldbookPicPoint.Points.Add(picPoints[i]);
 					}
 
-					pFieldbookPicPoint.Save(AppHost.SCHEMA_NAME);
+					pFieldbookPicPoint.Save(AppHost.Database);
 
 					AppHost.Survey.Fieldbook.Insert(-1, pFieldbookPicPoint);
 
 					// The current session name must be set before AddSession, which uses it.
-					AppHost.LineStore.Session.CurrentSessionName = PointName;
-					AppHost.LineStore.AddSession(AppHost.SCHEMA_NAME);
+					AppHost.LineStore.PicPoints.CurrentSessionName = PointName;
+					AppHost.LineStore.WriteTo(AppHost.Database);
 
 					if (pMeasure != null)
 						pMeasure.Dispose();
@@ -207,12 +207,12 @@ namespace XPAD.Survey {
 			//call 'Pickpoint' form
 			Intent oIntent = new Intent(this, typeof(RemotePickPointActivity));
 
-			oIntent.PutExtra(IEXTRA_RP_FOLDER, FolderName);
-			oIntent.PutExtra(IEXTRA_RP_SESSION, PointName);
+			oIntent.PutExtra(RemotePickPointActivity.PARAM_PICPOINT_PATH, FolderName);
+			oIntent.PutExtra(RemotePickPointActivity.PARAM_PICPOINT_SESSION, PointName);
 
 			StartActivityForResult(oIntent, pointSelectRequestCode);
 
-			(PointPage.textInput.EditComponent as TextView).Text = AppHost.GetCurrentSessionName();
+			(PointPage.textInput.EditComponent as TextView).Text = AppHost.LineStore.PicPoints.CurrentSessionName;
 		}
 
 		void FinishWithResult(bool bOk) {
@@ -253,7 +253,7 @@ namespace XPAD.Survey {
 					((heightPrecision >= tpsInstrument.TPSProfile.TPSSettings.UpdateFrequency) || !Panel.IsInitialized)) {
 					heightPrecision = 0;
 
-					Panel.Update();
+					Panel.Update(false);
 
 					if (progressBar.Visibility == ViewStates.Visible) {
 						// The progress bar wraps at 60 so it cycles while a measurement runs.

@@ -15,7 +15,7 @@ namespace XPAD.Survey
     public partial class RemotePointActivity : BaseTabFormActivity, IOnBarListener, ViewPager.IOnPageChangeListener
     {
         #region ................................................ Enumerations ......
-        internal enum MeasureCallback { Idle = 0, Connecting = 1, Connected = 2, Failed = 3 }
+        internal enum MeasureCallback { Idle = 0, Connecting = 1, Connected = 2, Failed = 3, NoPoint = 4, CameraWait = 5, Cancel = 6, Error = 7 }
 
         internal enum PageRequest { First = 0, Second = 1, Third = 2, Fourth = 3, Fifth = 4,
             Level = 5, Level_TPS = 6, Absolute_TPS = 7, Collimation_TPS = 8, HorizontalRemotePoint = 9, VerticalRemotePoint = 10,

@@ -16,5 +16,13 @@ namespace XPAD.Survey
             public const int KeyCalculating = 8;
             public const int KeySaving = 9;
         }
+
+        /// <summary>The positions of the screen's messages in the same strings.</summary>
+        private enum msgIdx
+        {
+            RefPointPositionTooClose = 10,
+            MsgFile = 11,
+            MsgCameraCalibFile = 12,
+        }
     }
 }

@@ -35,7 +35,7 @@ namespace XPAD.Survey
             // A face-two horizontal reading differs from face one by half a turn, so 200 gons is
             // added before comparing. Example: face one 50, face two 250 gives 450, adjusted to
             // 50.
-            dGonsD = Maths.AdjustAngle(dGonsD + 200, AngleType.Gons);
+            dGonsD = Maths.AdjustAngle(dGonsD + 200, AngleType.atGrades);
             // When the two readings lie on either side of zero, the larger one is moved down by a
             // full turn so the plain average is right. Example: 399 and 1 become -1 and 1,
             // averaging 0 instead of 200.
@@ -50,14 +50,14 @@ namespace XPAD.Survey
                     dGonsD -= 400;
                 }
             }            
-            dCAzimutPromedioF1F2 = Maths.AdjustAngle((dRadiantesF1 + dGonsD) / 2, AngleType.Gons);
+            dCAzimutPromedioF1F2 = Maths.AdjustAngle((dRadiantesF1 + dGonsD) / 2, AngleType.atGrades);
             // The horizontal difference is adjusted after the wrap correction, so it is measured
             // on the same side of zero as the average.
-            double dADif = Maths.AdjustAngle(Math.Abs(dGonsD - dRadiantesF1), AngleType.Gons);
+            double dADif = Maths.AdjustAngle(Math.Abs(dGonsD - dRadiantesF1), AngleType.atGrades);
 
             // The face-two vertical reading is mirrored, 400 minus the value, to bring it onto the
             // face-one scale. Example: 300 becomes 100.
-            dGonsC = Maths.AdjustAngle(400 - dGonsC, AngleType.Gons);
+            dGonsC = Maths.AdjustAngle(400 - dGonsC, AngleType.atGrades);
             if (Math.Abs(dSeptenarios1 - dGonsC) > 200) 
             {
                 if (dSeptenarios1 > 200)
@@ -69,7 +69,7 @@ namespace XPAD.Survey
                     dGonsC -= 400;
                 }
             }
-            dSeptenariosPromedioF1F2 = Maths.AdjustAngle((dSeptenarios1 + dGonsC) / 2, AngleType.Gons);
+            dSeptenariosPromedioF1F2 = Maths.AdjustAngle((dSeptenarios1 + dGonsC) / 2, AngleType.atGrades);
             // Unlike the horizontal difference, this one is not passed through AdjustAngle.
             double dSDif = Math.Abs(dSeptenarios1 - dGonsC);
 
@@ -147,7 +147,7 @@ namespace XPAD.Survey
                 {
                     FirstPage.loadingIndicator.Visibility = ViewStates.Gone;
                 }
-                Dialogs.WaitingDialogTask oTask = new Dialogs.WaitingDialogTask(this, AppBar.Title, Labels[Surveying.ConstantTable.GetInt(54720)], ConnectWifiInBackground, OnCameraConnectFinished);
+                MIRITIA.Dialogs.WaitingDialogTask oTask = new MIRITIA.Dialogs.WaitingDialogTask(this, AppBar.Title, Labels[Surveying.ConstantTable.GetInt(54720)], ConnectWifiInBackground, OnCameraConnectFinished);
                 oTask.Execute("");
             }
             else
@@ -275,7 +275,7 @@ namespace XPAD.Survey
         {
             // With no camera, or one that is not connected, the setup screen is not opened. Live
             // view is stopped and a fresh Wi-Fi connection begins instead.
-            if (cameraManager.CameraDevice == null || (cameraManager.CameraDevice != null && cameraManager.CameraDevice.Status != SolriTra.CameraDeviceStatus.CONNECTED))
+            if (cameraManager.CameraDevice == null || (cameraManager.CameraDevice != null && cameraManager.CameraDevice.Status != SolriTra.CameraDeviceStatus.Ready))
             {
                 StopLiveViewEvents();
                 EnsureWifiConnected(false);
@@ -304,7 +304,7 @@ namespace XPAD.Survey
             sDirectory = sDirectory.Replace('-', '-');
             // The path ends with the folder separator, so a file name can be added straight onto
             // it.
-            string sPath = System.IO.Path.Combine(PhotoFolder, sDirectory + Common.SLASH + Common.SLASH);
+            string sPath = System.IO.Path.Combine(PhotoFolder, sDirectory + Common.DIRSEP + Common.DIRSEP);
             return sPath;
         }
 

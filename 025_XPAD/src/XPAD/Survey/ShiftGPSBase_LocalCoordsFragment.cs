@@ -68,7 +68,7 @@ namespace XPAD.Survey
             secondDistanceInput  = view.FindViewById<MIRITIA.Components.UI.PanelDistanceInput>(Resource.Id.Survey_S_PP_YUp);
             elevationInput = view.FindViewById<MIRITIA.Components.UI.PanelDistanceInput>(Resource.Id.Survey_S_PP_ZDown); // PanelElevation
 
-            labelInput.Caption = hostActivity.Strings[Resources.GetString(Resource.String.MIRITIA_CODES)];
+            labelInput.Caption = Resources.GetString(Resource.String.MIRITIA_CODES);
             // When CoordOrderXY is false the first field becomes the north axis;
             // RefreshPointValues relies on this same ordering to place X and Y.
             if (hostActivity.Document.LineStore.Coordinates.CoordOrderXY)

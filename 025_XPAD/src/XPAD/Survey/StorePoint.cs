@@ -338,9 +338,9 @@ namespace XPAD.Survey
             /// 置标题
 			AppBar.Title = Strings[0];
 			//置底部按钮
-            BottomBar.AddButton(new BottomBarButton(MIRITIA.Resource.Mipmap.validate));
-            BottomBar.AddButton(new BottomBarButton(MIRITIA.Resource.Mipmap.back));
-            BottomBar.AddButton(new BottomBarButton(MIRITIA.Resource.Mipmap.ic_menu_options));
+            BottomBar.AddButton(BottomBarButton.OK);
+            BottomBar.AddButton(BottomBarButton.Back);
+            BottomBar.AddButton(BottomBarButton.Option);
             BottomBar.RegisterBarListener(this);
         }
 

@@ -87,7 +87,7 @@ namespace XPAD.Survey
                     bool br = Maths.XY2DistSq(startPoint.X, startPoint.Y, medPoint.X, medPoint.Y, endPoint.X, endPoint.Y, out distX, out distY, out distSq, out cross);
 
                     // A degenerate arc leaves bOK false and the defaults set above.
-                    if (Math.Abs(cross) > Maths.C_EPSILON)
+                    if (Math.Abs(cross) > 1e-9)
                     {
                         var clockwise = cross > 0.0;
 
@@ -183,7 +183,7 @@ namespace XPAD.Survey
             Boolean bClockWise;
             double dStAngle;
             double dEndAngle;
-            XYZPoint center = new XYZPoint(0, 0, 0);
+            XYZPoint center = new XYZPoint(0, 0, 0, true);
 
             if (iLine >= 0 && iLine < SurveyDrawingData.Count)
             {
@@ -277,7 +277,7 @@ namespace XPAD.Survey
                                         // The arc starts here when the incoming segment is
                                         // straight.
                                         dBulge = bulges[c - 1];
-                                        if (MIRITIA.Core.Maths.IsZero(dBulge))
+                                        if (MIRITIA.Core.Maths.IsZero(dBulge, 1e-9))
                                         {
                                             bIsFirstArcPoint = true;
                                         }
@@ -297,7 +297,7 @@ namespace XPAD.Survey
                                                 // A different centre or radius means a new arc
                                                 // begins at this point even though the previous
                                                 // segment also bends.
-                                                if (!MIRITIA.Core.Maths.IsZero(cx1 - cx2) || !MIRITIA.Core.Maths.IsZero(cy1 - cy2) || !MIRITIA.Core.Maths.IsZero(r1 - r2))
+                                                if (!MIRITIA.Core.Maths.IsZero(cx1 - cx2, 1e-9) || !MIRITIA.Core.Maths.IsZero(cy1 - cy2, 1e-9) || !MIRITIA.Core.Maths.IsZero(r1 - r2, 1e-9))
                                                 {
                                                     bIsFirstArcPoint = true;
                                                 }
@@ -315,7 +315,7 @@ namespace XPAD.Survey
                                         // points count as arc points.
                                         dBulge = bulges[c - 1];
 
-                                        if (MIRITIA.Core.Maths.IsZero(dBulge) == false)
+                                        if (MIRITIA.Core.Maths.IsZero(dBulge, 1e-9) == false)
                                         {
                                             bIsArcPoint = true;
                                         }
@@ -417,7 +417,7 @@ namespace XPAD.Survey
             {
                 if ((TempMeasList.Count > 0) && (index >= 0) && (index < TempMeasList.Count))
                 {
-                    measure = TempMeasList[index];
+                    measure = (FieldbookBase)TempMeasList[index];
                 }
             }
 

@@ -143,11 +143,11 @@ namespace XPAD.Survey
 			iCountTopoPoints = 0;
 
 			// Each list counts only when its layer option is switched on.
-			if ((OwnerDocument.LayerSettings.CADOptions & CADOptionsEnum.eCADOptionsDatumPoints) == CADOptionsEnum.eCADOptionsDatumPoints)
+			if ((OwnerDocument.CadConfig.CADOptions & CADOptionsEnum.eCADOptionsDatumPoints) == CADOptionsEnum.eCADOptionsDatumPoints)
 			{
 				iCountTopoPoints += DatumPoints.CountInRectangle(OwnerDocument, rectView);
 			}
-			if ((OwnerDocument.LayerSettings.CADOptions & CADOptionsEnum.eCADOptionsTopoPoints) == CADOptionsEnum.eCADOptionsTopoPoints)
+			if ((OwnerDocument.CadConfig.CADOptions & CADOptionsEnum.eCADOptionsTopoPoints) == CADOptionsEnum.eCADOptionsTopoPoints)
 			{
 				iCountTopoPoints += TopoPoints.CountInRectangle(OwnerDocument, rectView);
 			}
@@ -157,11 +157,11 @@ namespace XPAD.Survey
 		{
 			iCountTopoPoints = 0;
 
-			if ((OwnerDocument.LayerSettings.CADOptions & CADOptionsEnum.eCADOptionsDatumPoints) == CADOptionsEnum.eCADOptionsDatumPoints)
+			if ((OwnerDocument.CadConfig.CADOptions & CADOptionsEnum.eCADOptionsDatumPoints) == CADOptionsEnum.eCADOptionsDatumPoints)
 			{
 				iCountTopoPoints += DatumPoints.Count;
 			}
-			if ((OwnerDocument.LayerSettings.CADOptions & CADOptionsEnum.eCADOptionsTopoPoints) == CADOptionsEnum.eCADOptionsTopoPoints)
+			if ((OwnerDocument.CadConfig.CADOptions & CADOptionsEnum.eCADOptionsTopoPoints) == CADOptionsEnum.eCADOptionsTopoPoints)
 			{
 				iCountTopoPoints += TopoPoints.Count;
 			}

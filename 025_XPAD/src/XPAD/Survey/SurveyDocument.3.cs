@@ -181,7 +181,7 @@ namespace XPAD.Survey
 					{
 						// Topo points that already have XYZ keep their coordinates; other GPS
 						// points are recomputed every time.
-						if (point.PointType == PointXYZType.TopoPoint && point.XYZData)
+						if (point.PointType == TPointType.TOPOPOINT && point.XYZData)
 							continue;
 						// RTCM 3.1 points are left as they are.
 						if (!point.RTCM31Point)
@@ -235,9 +235,9 @@ namespace XPAD.Survey
 								// Calcolo la differenza angolare tra l'azimut nel punto misurato e
 								// l'azimut nel punto ricalcolato, se è diversa da zero ricalcolo le coordinate del punto
 								double dv1, dv2, dv3, da1, da2, da3; 
-								Maths.Versore(entityBaseMeasureTPS.StationPos, entityBaseMeasureTPS.PointPos, out dv1, out dv2, out dv3, out da1, out da2, out da3);
+								Maths.Versore(entityBaseMeasureTPS.StationPos, entityBaseMeasureTPS.PointPos, out dv1, out dv2, out dv3, out da1, out da2);
 								double d_azim_measure = Maths.Versore2Azimut(dv1,dv2);
-								Maths.Versore(pStation.PointPosition, pPoint.PointPosition, out dv1, out dv2, out dv3, out da1, out da2, out da3);
+								Maths.Versore(pStation.PointPosition, pPoint.PointPosition, out dv1, out dv2, out dv3, out da1, out da2);
 								double d_azim_elab = Maths.Versore2Azimut(dv1,dv2);
 								// The azimuth correction gathers the rotation between the stored
 								// measure geometry and the current points; for example, stored 45°
@@ -245,7 +245,7 @@ namespace XPAD.Survey
 								entityBaseMeasureTPS.AzimutCorr = entityBaseMeasureTPS.AzimutCorr + (d_azim_elab - d_azim_measure);
 								entityBaseMeasureTPS.StationPos = pStation.PointPosition;
 								entityBaseMeasureTPS.PointPos = pPoint.PointPosition;
-								entityBaseMeasureTPS.CalcCoordinate(ProjectContext.CurrentDataProvider.AverageElevation, ProjectContext.CurrentDataProvider.ScaleFactor);
+								entityBaseMeasureTPS.CalcCoordinate(ProjectContext.SurveyConfig.AverageElevation, ProjectContext.SurveyConfig.ScaleFactor);
 								// salvo i dati nel punto da aggiornare
 								pPoint.PointPosition = entityBaseMeasureTPS.PointPos;
 								pPoint.Save(db);

@@ -97,7 +97,7 @@ namespace XPAD.Survey
                     {
                         // GPS-based measures are accepted only when their Valid state bit is set.
                         // TPS measures only need to pass the deleted check.
-                        if ((measureGPS.State & FieldbookMeasureGPS.MeasureState.Valid) == FieldbookMeasureGPS.MeasureState.Valid)
+                        if ((measureGPS.State & MeasureGPSState.Valid) == MeasureGPSState.Valid)
                         {
                             bOk = true;
                             refPoint = measureGPS.PointPos;
@@ -109,7 +109,7 @@ namespace XPAD.Survey
                     FieldbookMeasureGPSAlignOffset measureGPS = (FieldbookMeasureGPSAlignOffset)measure;
                     if (!bCheckDeleted || !measureGPS.Deleted)
                     {
-                        if ((measureGPS.State & FieldbookMeasureGPSAlignOffset.MeasureState.Valid) == FieldbookMeasureGPSAlignOffset.MeasureState.Valid)
+                        if ((measureGPS.State & MeasureGPSState.Valid) == MeasureGPSState.Valid)
                         {
                             bOk = true;
                             refPoint = measureGPS.PointPos;
@@ -121,7 +121,7 @@ namespace XPAD.Survey
                     FieldbookMeasureGPSDistDist measureGPS = (FieldbookMeasureGPSDistDist)measure;
                     if (!bCheckDeleted || !measureGPS.Deleted)
                     {
-                        if ((measureGPS.State & FieldbookMeasureGPSDistDist.MeasureState.Valid) == FieldbookMeasureGPSDistDist.MeasureState.Valid)
+                        if ((measureGPS.State & MeasureGPSState.Valid) == MeasureGPSState.Valid)
                         {
                             bOk = true;
                             refPoint = measureGPS.PointPos;

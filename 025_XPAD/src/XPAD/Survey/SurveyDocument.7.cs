@@ -19,7 +19,7 @@ namespace XPAD.Survey
             bool result = false;
             for (int i = 0; i < Fieldbook.Count; i++)
             {
-                if (Fieldbook[i].EntityType() == FieldbookMeasure.FieldbookMeasure_Picpoints)
+                if (Fieldbook[i] is FieldbookMeasurePicPoint)
                 {
                     FieldbookMeasurePicPoint measf = (FieldbookMeasurePicPoint)Fieldbook[i];
 
@@ -40,10 +40,9 @@ namespace XPAD.Survey
         {
             if (meas != null)
             {
-                // The session folder sits beside the project file and is named after the project
-                // file without extension, followed by the picture-points separator and the session
-                // name.
-                String sessionPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(ProjectContext.FilePath), System.IO.Path.GetFileNameWithoutExtension(ProjectContext.FilePath) + ProjectContext.EXTENSION_IMAGES_PICPOINTS_ID + meas.SessionName);
+                // The session folder is the session's subfolder of the job's picture-point sessions
+                // folder.
+                String sessionPath = System.IO.Path.Combine(ProjectContext.SessionPathUrl, meas.SessionName);
                 if (System.IO.Directory.Exists(sessionPath))
                 {
                     // The image folder is removed recursively before the measurement record is
@@ -119,7 +118,7 @@ namespace XPAD.Survey
             // get the layer who should hold the point                
             if (sLayer.Length == 0)
             {
-                newPoint.LayerIndex = ProjectContext.LayerSettings.LayerPoints;
+                newPoint.LayerIndex = ProjectContext.CadConfig.LayerPoints;
             }
             else
             {
@@ -292,7 +291,7 @@ namespace XPAD.Survey
             {
                 if (indexPoint >= 0 && indexPoint < DatumPoints.Count)
                 {
-                    point = DatumPoints[indexPoint];
+                    point = (TTopoPoint)DatumPoints[indexPoint];
                 }
                 else
                 {
@@ -303,7 +302,7 @@ namespace XPAD.Survey
             {
                 if (indexPoint >= 0 && indexPoint < TopoPoints.Count)
                 {
-                    point = TopoPoints[indexPoint];
+                    point = (TTopoPoint)TopoPoints[indexPoint];
                 }
                 else
                 {
@@ -382,7 +381,7 @@ namespace XPAD.Survey
             // if the point is in range
             if (indexPoint >= 0 && indexPoint < TopoPoints.Count)
             {
-                TTopoPoint point = TopoPoints[indexPoint];
+                TTopoPoint point = (TTopoPoint)TopoPoints[indexPoint];
                 if (point.PointType != TPointType.PointType_IP)
                 {
                     if (LicenseManager.IsFeatureTen())
@@ -432,7 +431,7 @@ namespace XPAD.Survey
             // if the point is in range
             if (indexPoint >= 0 && indexPoint < TopoPoints.Count)
             {
-                TTopoPoint point = TopoPoints[indexPoint];
+                TTopoPoint point = (TTopoPoint)TopoPoints[indexPoint];
                 if (point.PointType != TPointType.PointType_IP)
                 {
                     if (LicenseManager.IsFeatureTen())
@@ -461,7 +460,7 @@ namespace XPAD.Survey
             {
                 if (indexPoint >= 0 && indexPoint < DatumPoints.Count)
                 {
-                    point = DatumPoints[indexPoint];
+                    point = (TTopoPoint)DatumPoints[indexPoint];
                 }
                 else
                 {
@@ -472,7 +471,7 @@ namespace XPAD.Survey
             {
                 if (indexPoint >= 0 && indexPoint < TopoPoints.Count)
                 {
-                    point = TopoPoints[indexPoint];
+                    point = (TTopoPoint)TopoPoints[indexPoint];
                 }
                 else
                 {

@@ -105,7 +105,7 @@ namespace XPAD.Survey
             {
                 if (m != null)
                 {
-                    if (m.EntityType() == CadEntity.ENTITY_GPS)
+                    if (m is FieldbookMeasureGPS)
                     {
                         FieldbookMeasureGPS f = (FieldbookMeasureGPS) m;
                         bDeleted = f.Deleted;
@@ -210,7 +210,7 @@ namespace XPAD.Survey
             {
                 if (m != null)
                 {
-                    if (m.EntityType() == CadEntity.ENTITY_GPSDISTDIST)
+                    if (m is FieldbookMeasureGPSDistDist)
                     {
                         FieldbookMeasureGPSDistDist f = (FieldbookMeasureGPSDistDist) m;
                         bDeleted = f.Deleted;
@@ -279,7 +279,7 @@ namespace XPAD.Survey
             {
                 if (m != null)
                 {
-                    if (m.EntityType() == CadEntity.ENTITY_GPSALIGNOFFSET)
+                    if (m is FieldbookMeasureGPSAlignOffset)
                     {
                         FieldbookMeasureGPSAlignOffset f = (FieldbookMeasureGPSAlignOffset) m;
                         bDeleted = f.Deleted;
@@ -341,7 +341,7 @@ namespace XPAD.Survey
             {
                 if (m != null)
                 {
-                    if (m.EntityType() == CadEntity.ENTITY_GPS)
+                    if (m is FieldbookMeasureGPS)
                     {
                         FieldbookMeasureGPS f = (FieldbookMeasureGPS) m;
                         if (!f.Deleted)
@@ -420,14 +420,14 @@ namespace XPAD.Survey
             {
                 if (m != null)
                 {
-                    if (m.EntityType() == CadEntity.ENTITY_TPS)
+                    if (m is FieldbookMeasureTPS)
                     {
                         FieldbookMeasureTPS f = (FieldbookMeasureTPS) m;
                         bDeleted = f.Deleted;
                         if (!f.Deleted)
                         {
                             iPointID = f.PointID;
-                            iStationID = f.StationID;
+                            iStationID = f.Id;
                             sStationName = f.StationName;
                             sPointName = f.PointName;
                             sPointCode = f.PointCode;
@@ -435,7 +435,7 @@ namespace XPAD.Survey
                             // Offset measures are always turned into an equivalent direct reading;
                             // bAdjustMeasureOffset forces the same conversion for normal measures
                             // too.
-                            if ((f.MeasureMode != FieldbookMeasureTPS.MsrModeType.NORMAL) || bAdjustMeasureOffset)
+                            if ((f.MeasureMode != TPSMeasureMode.tmmNone) || bAdjustMeasureOffset)
                                 f.CalcNewMeasureFromOffset(out dHA, out dVA, out dSD, out dHP);
                             else
                             {
@@ -499,7 +499,7 @@ namespace XPAD.Survey
             dIH = 0.0;
             dtaMeas = DateTime.Now;
             // The mode starts as unknown so a failed or mismatched read can be recognised from it.
-            mode = FieldbookTPSSetup.SETUP_NOTKNOWN;
+            mode = (int)XPAD.Document.TPSSetupMode.None;
             // lstIDs stays null unless a setup record is read; callers must check it before use.
             lstIDs = null;
 
@@ -524,16 +524,16 @@ namespace XPAD.Survey
             {
                 // Setup records have no deleted flag in this export, so a setup is returned
                 // whatever its state.
-                if (m.EntityType() == CadEntity.ENTITY_TPSSETUP)
+                if (m is FieldbookTPSSetup)
                 {
                     FieldbookTPSSetup f = (FieldbookTPSSetup) m;
-                    iStationID = f.StationID;
+                    iStationID = f.Id;
                     sStationName = f.StationName;
                     StationPos = f.StationPos;
                     dIH = f.InstrumHeight;
                     dtaMeas = f.RecordDateTime;
                     sBSPointName = f.BSPointName;
-                    mode = f.SetupType;
+                    mode = (int)f.SetupType;
                     // The list is handed out as held by the setup record, so changes made through
                     // it reach the record.
                     lstIDs = f.Measures;
@@ -573,7 +573,7 @@ namespace XPAD.Survey
             // default.
             if ((!bError) && (m != null))
             {
-                if (m.EntityType() == CadEntity.ENTITY_MONITOR_TPS)
+                if (m is FieldbookMeasureMonitorTPS)
                 {
                     FieldbookMeasureMonitorTPS f = (FieldbookMeasureMonitorTPS) m;
                     bDeleted = f.Deleted;

@@ -98,7 +98,7 @@ namespace XPAD.Survey
 				// Entries of any other type leave all outputs at their defaults with bError false.
 				// A caller can only tell such an entry apart from a real measure by its default
 				// values.
-				if (mb.EntityType() == (int)TMeasureBookEntities.FieldbookMeasureTPS)
+				if (mb is FieldbookMeasureTPS)
 				{
 					FieldbookMeasureTPS m_mea = (FieldbookMeasureTPS)mb;
 					
@@ -217,7 +217,7 @@ namespace XPAD.Survey
 			// types leave bError false.
 			if (!bError && mb != null)
 			{
-				if(mb.EntityType() == (int)TMeasureBookEntities.FieldbookMeasureGPSDistDist)
+				if(mb is FieldbookMeasureGPSDistDist)
 				{
 					FieldbookMeasureGPSDistDist m_mea = (FieldbookMeasureGPSDistDist)mb;
 					
@@ -255,7 +255,7 @@ namespace XPAD.Survey
 						dHeightDiffFromB = m_mea.VertDistanceFrom2.Value; 
 					}
 				}
-				else if (mb.EntityType() == (int)TMeasureBookEntities.FieldbookMeasureGPSAlignOffset)
+				else if (mb is FieldbookMeasureGPSAlignOffset)
 				{
 					FieldbookMeasureGPSAlignOffset m_mea = (FieldbookMeasureGPSAlignOffset)mb;
 					
@@ -305,7 +305,7 @@ namespace XPAD.Survey
             if (MeasIdx >= 0 && MeasIdx < Fieldbook.Count) mb = Fieldbook[MeasIdx]; else bError = true;
             if (!bError && mb != null)
             {
-                if (mb.EntityType() == (int)TMeasureBookEntities.FieldbookNote)
+                if (mb is FieldbookNote)
                 {
                     FieldbookNote m_mea = (FieldbookNote)mb;
 					dtaNota = m_mea.RecordDateTime;
@@ -332,7 +332,7 @@ namespace XPAD.Survey
             for (int idx = Fieldbook.Count - 1; idx >= 0; idx--)
             {
                 CadEntity m = Fieldbook[idx];
-                if (m.EntityType() == (int)TMeasureBookEntities.FieldbookMeasureTPS)
+                if (m is FieldbookMeasureTPS)
                 {
                     FieldbookMeasureTPS mTPS = (FieldbookMeasureTPS)m;
                     // When bCheckDeleted is false, deleted measures are included as well.
@@ -341,7 +341,7 @@ namespace XPAD.Survey
                         mList.Add(idx);
                     }
                 }
-                else if (m.EntityType() == (int)TMeasureBookEntities.FieldbookMeasureGPS)
+                else if (m is FieldbookMeasureGPS)
                 {
                     FieldbookMeasureGPS mGPS = (FieldbookMeasureGPS)m;
                     if (mGPS.PointID == PointID)
@@ -352,7 +352,7 @@ namespace XPAD.Survey
                         }
                     }
                 }
-                else if (m.EntityType() == (int)TMeasureBookEntities.FieldbookMeasureGPSAlignOffset)
+                else if (m is FieldbookMeasureGPSAlignOffset)
                 {
                     FieldbookMeasureGPSAlignOffset mGPS = (FieldbookMeasureGPSAlignOffset)m;
                     if (mGPS.PointID == PointID)
@@ -363,7 +363,7 @@ namespace XPAD.Survey
                         }
                     }
                 }
-                else if (m.EntityType() == (int)TMeasureBookEntities.FieldbookMeasureGPSDistDist)
+                else if (m is FieldbookMeasureGPSDistDist)
                 {
                     FieldbookMeasureGPSDistDist mGPS = (FieldbookMeasureGPSDistDist)m;
                     if (mGPS.PointID == PointID)
@@ -429,7 +429,7 @@ namespace XPAD.Survey
                 // This counts only echo-sounder lines among the drawing entities.
                 // External_ExportESounderLine takes an index into all of SurveyDrawingData, not
                 // into this count.
-                if (SurveyDrawingData[i].EntityType() == (int)EXpadEntity.EntityCode_ESounderLine)
+                if (SurveyDrawingData[i] is ESounderLine)
                 {
                     ++res;
                 }
@@ -454,7 +454,7 @@ namespace XPAD.Survey
 
             if (!bError && mb != null)
             {
-                if (mb.EntityType() == (int)EXpadEntity.EntityCode_ESounderLine)
+                if (mb is ESounderLine)
                 {
                     sName = ((ESounderLine)mb).Name;
                     vertexCount = ((ESounderLine)mb).Vertices.Count;
@@ -477,7 +477,7 @@ namespace XPAD.Survey
 
             if (!bError && mb != null)
             {
-                if (mb.EntityType() == (int)EXpadEntity.EntityCode_ESounderLine)
+                if (mb is ESounderLine)
                 {
                     ESounderLine pLine = (ESounderLine)mb;
                     // Each vertex reports the line's start time, because no per-vertex time is

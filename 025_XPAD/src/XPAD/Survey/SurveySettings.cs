@@ -915,7 +915,7 @@ namespace XPAD.Survey
 			{
 				// The POS_NULL position is cast to uint to compare with the stored id. Any id
 				// above it counts as set, even before the surface has been found or loaded.
-				return m_ReferenceSurfaceId > (uint)RecordFile.POS_NULL;
+				return m_ReferenceSurfaceId > unchecked((uint)RecordFile.POS_NULL);
 			}
 		}
 
@@ -950,19 +950,19 @@ namespace XPAD.Survey
 		/// </summary>
 		public void LoadReferenceSurface()
 		{
-			if (m_ReferenceSurfaceId > (uint)RecordFile.POS_NULL)
+			if (m_ReferenceSurfaceId > unchecked((uint)RecordFile.POS_NULL))
 			{
 				// An already indexed surface is reused, so repeated calls do not rebuild the
 				// index.
 				if (m_ReferenceSurface == null || !m_ReferenceSurface.IsIndexCreated)
 				{
-					for (int iSurveyPos = 0; iSurveyPos < m_Doc.Account.Count; iSurveyPos += 1)
+					for (int iSurveyPos = 0; iSurveyPos < m_Doc.Surfaces.Count; iSurveyPos += 1)
 					{
-						// The surface is matched by its database position in the owner's account
+						// The surface is matched by its database position in the owner's surface
 						// list. The first match is taken and indexed.
-						if (m_Doc.Account[iSurveyPos].DBPos == m_ReferenceSurfaceId)
+						if (m_Doc.Surfaces[iSurveyPos].RecordId == m_ReferenceSurfaceId)
 						{
-							m_ReferenceSurface = (TSurface)m_Doc.Account[iSurveyPos];
+							m_ReferenceSurface = (TSurface)m_Doc.Surfaces[iSurveyPos];
 							m_ReferenceSurface.CreateIndex();
 							break;
 						}
@@ -971,7 +971,7 @@ namespace XPAD.Survey
 					// surface.
 					if (m_ReferenceSurface == null)
 					{
-						m_ReferenceSurfaceId = (uint)RecordFile.POS_NULL;
+						m_ReferenceSurfaceId = unchecked((uint)RecordFile.POS_NULL);
 					}
 				}
 			}
@@ -983,7 +983,7 @@ namespace XPAD.Survey
 		public void UnloadReferenceSurface()
 		{
 			// The id is cleared even when no surface object was loaded.
-			m_ReferenceSurfaceId = (uint)RecordFile.POS_NULL;
+			m_ReferenceSurfaceId = unchecked((uint)RecordFile.POS_NULL);
 			if (m_ReferenceSurface != null)
 			{
 				// The index is destroyed before the reference is dropped so the surface does not

@@ -76,7 +76,7 @@ namespace XPAD.Survey
             gpsFollowEnabled = Surveying.ResourceIds.GetInt(263773) != 0;
 
             topoPoint = new TTopoPoint();
-            topoPoint.LayerPoints = surveyContext.ProjectFile.LayerPoints;
+            topoPoint.LayerIndex = surveyContext.ProjectFile.LayerPoints;
             topoPoint.PointCode = MainActivity.AppActivity.SmartPoleManager.PointCode;
             topoPoint.PointName = MainActivity.AppActivity.SmartPoleManager.PointName;
 
@@ -141,7 +141,7 @@ namespace XPAD.Survey
 
             cadView = FindViewById<XCAD>(Resource.Id.cadView_TPSSurvey);
             cadView.SetSymbolsPath(MainActivity.AppDataFolder + Surveying.CommandLineInvoker.DataFolder);
-            cadView.CurrentPositionDisplayMode = CurrentPositionDisplayMode.TPSPosition;
+            cadView.CurrentPositionDisplayMode = CurrentPositionDisplayMode.TPS;
             cadView.MapOrientation = MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation;
             cadView.DistanceUnits = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit;
 
@@ -242,8 +242,8 @@ namespace XPAD.Survey
             batteryButton.Click += OpenBatteryActivity;
             
             //Barra de menú de abajo
-            base.BottomBar.AddButton(BottomBarButton.OK, Resource.Drawable.doneicon);
-            base.BottomBar.AddButton((BottomBarButton)Surveying.ResourceIds.GetInt(263969), messages[Surveying.ResourceIds.GetInt(263973)], (ViewStates)Surveying.ResourceIds.GetInt(263977), Surveying.ResourceIds.GetInt(263981));
+            base.BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.OK, Resource.Drawable.doneicon);
+            base.BottomBar.AddButton((MIRITIA.Components.UI.BottomBarButton)Surveying.ResourceIds.GetInt(263969), messages[Surveying.ResourceIds.GetInt(263973)], (ViewStates)Surveying.ResourceIds.GetInt(263977), Surveying.ResourceIds.GetInt(263981));
             base.BottomBar.AddButtonWithImage(CreateCircle.ThreeP, messages[Surveying.ResourceIds.GetInt(263989)], Android.Views.ViewStates.Gone, Resource.Drawable.circle3p);
             base.BottomBar.AddButtonWithImage(CreateCircle.CenterRadius, messages[Surveying.ResourceIds.GetInt(264005)], Android.Views.ViewStates.Gone, Resource.Drawable.circlecentradio);
             base.BottomBar.AddButtonWithImage(0, messages[Surveying.ResourceIds.GetInt(264021)], Android.Views.ViewStates.Gone, Resource.Drawable.cancelicon);

@@ -83,7 +83,7 @@ namespace XPAD.Survey
                 // disposed below.
                 bitmap = this.cadView.GetCurrentViewAsBitmap(false);
 
-                this.surveyContext.SaveThumbnail(bitmap);
+                this.surveyContext.SavePreviewImage(bitmap);
 
                 this.cadView.Dispose();
 
@@ -189,7 +189,7 @@ namespace XPAD.Survey
 				{
 					// The notify button is added once; later resumes reuse it, so the click
 					// handler is never attached twice.
-					this.notifyButton = (ImageButton)this.AppBar.AddNotifyButton (Resource.Drawable.ic_smartpole, "SmartPole", SeparatorType.SameSeparator, Tag: 1);
+					this.notifyButton = (ImageButton)this.AppBar.AddNotifyButton (Resource.Drawable.ic_smartpole, 1, SeparatorType.Before);
 					this.notifyButton.Click += this.OnSurveyClick;
 				}
 			}
@@ -197,7 +197,7 @@ namespace XPAD.Survey
 
             // Uso del sensor de inclinación: begin
             this.isSensorActive = false;
-            if (this.surveyContext.SurveyConfig.CheckEBubble && this.surveyContext.SurveyConfig.SensorsMode == SensorMode.EBubble)
+            if (this.surveyContext.SurveyConfig.CheckEBubble && this.surveyContext.SurveyConfig.SensorsMode == MIRITIA.Instruments.GPS.TCheckSensorsMode.EBubbleGPSReceiver)
             {
                 this.isSensorActive = true;
                 // The accelerometer and the magnetic sensor are registered together for the
@@ -251,7 +251,7 @@ namespace XPAD.Survey
             this.tpsInstrument.OnTPSPassiveMeasureData -= new MIRITIA.Instruments.TPS.OnTPSPassiveMeasureDataEventHandler(this.QueueAngleUpdate);
 
             // Borrado de eventos de sensores de orientación
-            if (this.isSensorActive || (this.surveyContext.SurveyConfig.CheckEBubble && this.surveyContext.SurveyConfig.SensorsMode == SensorMode.EBubble))
+            if (this.isSensorActive || (this.surveyContext.SurveyConfig.CheckEBubble && this.surveyContext.SurveyConfig.SensorsMode == MIRITIA.Instruments.GPS.TCheckSensorsMode.EBubbleGPSReceiver))
             {
                 this.sensorManager.UnregisterListener(this, this.accelerometer);
                 this.sensorManager.UnregisterListener(this, this.magneticSensor);

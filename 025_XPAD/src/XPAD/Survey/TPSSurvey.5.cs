@@ -116,7 +116,7 @@ namespace XPAD.Survey
         {
             // Any drawing command is reset and empty linework is removed before the screen closes,
             // so unfinished lines are not kept.
-            surveyContext.LineWorkManager.SetDrawingCommand((DrawingCommand)ResourceIds.GetInt(264809));
+            surveyContext.LineWorkManager.SetDrawingCommand((LineworkType)ResourceIds.GetInt(264809));
             surveyContext.LineWorkManager.RemoveEmptyLinework();
 
             if (MainActivity.AppActivity.SmartPoleManager.Enabled == true)
@@ -258,9 +258,9 @@ namespace XPAD.Survey
                         // Point-type codes, and the other code types below, only switch the
                         // drawing command when the linework is not already of the matching measure
                         // type, so an active command is not restarted.
-                        if (surveyContext.LineWorkManager.Type != MeasureType.Point)
+                        if (surveyContext.LineWorkManager.Type != LineworkType.None)
                         {
-                            surveyContext.LineWorkManager.SetDrawingCommand((DrawingCommand)ResourceIds.GetInt(264885));
+                            surveyContext.LineWorkManager.SetDrawingCommand((LineworkType)ResourceIds.GetInt(264885));
                         }
 
                         break;
@@ -268,9 +268,9 @@ namespace XPAD.Survey
 
                     if (code_type == (SurveyCodeType)ResourceIds.GetInt(264889))
                     {
-                        if (surveyContext.LineWorkManager.Type != (MeasureType)ResourceIds.GetInt(264893))
+                        if (surveyContext.LineWorkManager.Type != (LineworkType)ResourceIds.GetInt(264893))
                         {
-                            surveyContext.LineWorkManager.SetDrawingCommand((DrawingCommand)ResourceIds.GetInt(264897));
+                            surveyContext.LineWorkManager.SetDrawingCommand((LineworkType)ResourceIds.GetInt(264897));
                         }
 
                         break;
@@ -278,9 +278,9 @@ namespace XPAD.Survey
 
                     if (code_type == (SurveyCodeType)ResourceIds.GetInt(264901))
                     {
-                        if (surveyContext.LineWorkManager.Type != (MeasureType)ResourceIds.GetInt(264905))
+                        if (surveyContext.LineWorkManager.Type != (LineworkType)ResourceIds.GetInt(264905))
                         {
-                            surveyContext.LineWorkManager.SetDrawingCommand((DrawingCommand)ResourceIds.GetInt(264909));
+                            surveyContext.LineWorkManager.SetDrawingCommand((LineworkType)ResourceIds.GetInt(264909));
                         }
 
                         break;
@@ -288,9 +288,9 @@ namespace XPAD.Survey
 
                     if (code_type == (SurveyCodeType)ResourceIds.GetInt(264913))
                     {
-                        if (surveyContext.LineWorkManager.Type != (MeasureType)ResourceIds.GetInt(264917))
+                        if (surveyContext.LineWorkManager.Type != (LineworkType)ResourceIds.GetInt(264917))
                         {
-                            surveyContext.LineWorkManager.SetDrawingCommand((DrawingCommand)ResourceIds.GetInt(264921));
+                            surveyContext.LineWorkManager.SetDrawingCommand((LineworkType)ResourceIds.GetInt(264921));
                         }
 
                         break;
@@ -298,9 +298,9 @@ namespace XPAD.Survey
 
                     if (code_type == (SurveyCodeType)ResourceIds.GetInt(264925))
                     {
-                        if (surveyContext.LineWorkManager.Type != (MeasureType)ResourceIds.GetInt(264929))
+                        if (surveyContext.LineWorkManager.Type != (LineworkType)ResourceIds.GetInt(264929))
                         {
-                            surveyContext.LineWorkManager.SetDrawingCommand((DrawingCommand)ResourceIds.GetInt(264933));
+                            surveyContext.LineWorkManager.SetDrawingCommand((LineworkType)ResourceIds.GetInt(264933));
                         }
 
                         break;
@@ -308,9 +308,9 @@ namespace XPAD.Survey
 
                     if (code_type == (SurveyCodeType)ResourceIds.GetInt(264937))
                     {
-                        if (surveyContext.LineWorkManager.Type != (MeasureType)ResourceIds.GetInt(264941))
+                        if (surveyContext.LineWorkManager.Type != (LineworkType)ResourceIds.GetInt(264941))
                         {
-                            surveyContext.LineWorkManager.SetDrawingCommand((DrawingCommand)ResourceIds.GetInt(264945));
+                            surveyContext.LineWorkManager.SetDrawingCommand((LineworkType)ResourceIds.GetInt(264945));
                         }
 
                         break;
@@ -318,9 +318,9 @@ namespace XPAD.Survey
 
                     if (code_type == (SurveyCodeType)ResourceIds.GetInt(264949))
                     {
-                        if (surveyContext.LineWorkManager.Type != (MeasureType)ResourceIds.GetInt(264953))
+                        if (surveyContext.LineWorkManager.Type != (LineworkType)ResourceIds.GetInt(264953))
                         {
-                            surveyContext.LineWorkManager.SetDrawingCommand((DrawingCommand)ResourceIds.GetInt(264957));
+                            surveyContext.LineWorkManager.SetDrawingCommand((LineworkType)ResourceIds.GetInt(264957));
                         }
 
                         break;

@@ -142,7 +142,7 @@ namespace XPAD.Survey
                 }
             }
 
-            surveyContext.Survey.TopoPoints.UpdatePointsToMap(surveyContext, sender);
+            surveyContext.Survey.RegenOsmMap(sender);
 
 
         }
@@ -154,11 +154,11 @@ namespace XPAD.Survey
             List<TWMSMap_Server> WMSList = null;
             if (bOnlineMode)
             {
-                WMSList = surveyContext.MapsConfig.WMSOnlineList.ToList();
+                WMSList = surveyContext.MapsConfig.WMSOnlineList.ToList<TWMSMap_Server>();
             }
             else
             {
-                WMSList = surveyContext.MapsConfig.WMSOfflineList.ToList();
+                WMSList = surveyContext.MapsConfig.WMSOfflineList.ToList<TWMSMap_Server>();
             }
             // ToList never returns null here, so this check cannot skip loading; an empty list
             // still reaches LoadWMSLayer.
@@ -172,7 +172,7 @@ namespace XPAD.Survey
 
         private void RefreshTopoPoints(MIRITIA.GMaps.OsmMapViewer sender)
         {
-            surveyContext.UpdatePointsToMap(sender);
+            surveyContext.Survey.RegenOsmMap(sender);
         }
 
 

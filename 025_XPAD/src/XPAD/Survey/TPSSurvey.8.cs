@@ -355,8 +355,8 @@ namespace XPAD.Survey
         /// </summary>
         private bool CheckAngleDifference(double AnterHA, double AnterVA, double a, double b)
         {
-            double AbsMesmaFaceD = Maths.AdjustAngle(Math.Abs(a - AnterHA), AngleType.DMS);
-            double AbsMesmaFaceE = Maths.AdjustAngle(Math.Abs(b - AnterVA), AngleType.DMS);
+            double AbsMesmaFaceD = Maths.AdjustAngle(Math.Abs(a - AnterHA), AngleType.atDegreeDMS);
+            double AbsMesmaFaceE = Maths.AdjustAngle(Math.Abs(b - AnterVA), AngleType.atDegreeDMS);
 
             if ((AbsMesmaFaceD <= TPSConstants.TOLERANCE) || (AbsMesmaFaceE <= TPSConstants.TOLERANCE))
             {

@@ -235,8 +235,8 @@ namespace XPAD.Survey
 
         private bool CheckAngleTolerance(double HAFace1, double VAFace1, double HAFace2, double VAFace2)
         {
-            double HADifference = MIRITIA.Core.Maths.AdjustAngle(Math.Abs(HAFace2 - HAFace1), MIRITIA.Core.AngleType.AT_ANGLE_SEXAGECIMAL);
-            double VADifference = MIRITIA.Core.Maths.AdjustAngle(Math.Abs(VAFace2 - VAFace1), MIRITIA.Core.AngleType.AT_ANGLE_SEXAGECIMAL);
+            double HADifference = MIRITIA.Core.Maths.AdjustAngle(Math.Abs(HAFace2 - HAFace1), MIRITIA.Core.AngleType.atDegree);
+            double VADifference = MIRITIA.Core.Maths.AdjustAngle(Math.Abs(VAFace2 - VAFace1), MIRITIA.Core.AngleType.atDegree);
             // The warning is shown and false returned when either difference is within its
             // threshold. Averaging is then skipped and the measurement stops.
             if (HADifference <= ResourceIds.GetDouble(284661) || VADifference <= ResourceIds.GetDouble(284669))
@@ -259,7 +259,7 @@ namespace XPAD.Survey
             out double averageSD)
         {
             //test that HAFace2 = HAFace1+/-180
-            HAFace2 = MIRITIA.Core.Maths.AdjustAngle(HAFace2 + MIRITIA.Core.Common.DEG_180, MIRITIA.Core.AngleType.AT_ANGLE_SEXAGECIMAL);
+            HAFace2 = MIRITIA.Core.Maths.AdjustAngle(HAFace2 + MIRITIA.Core.Common.DEG_180, MIRITIA.Core.AngleType.atDegree);
             // Face two's horizontal angle has already been turned by 180 degrees. A gap above 180
             // means the two readings sit on either side of north, so the one above 180 is moved
             // down by 360 before averaging. For example, 359.99 and a turned 0.01 differ by
@@ -278,13 +278,13 @@ namespace XPAD.Survey
             }
             // The mean is wrapped back into the angle range, because one input may have been
             // shifted negative.
-            averageHA = MIRITIA.Core.Maths.AdjustAngle(((HAFace1 + HAFace2) / MIRITIA.Core.Common.DEG_2), MIRITIA.Core.AngleType.AT_ANGLE_SEXAGECIMAL);
+            averageHA = MIRITIA.Core.Maths.AdjustAngle(((HAFace1 + HAFace2) / MIRITIA.Core.Common.DEG_2), MIRITIA.Core.AngleType.atDegree);
             // The horizontal gap is wrapped by AdjustAngle, while the vertical gap below is a
             // plain absolute difference.
-            double HA = MIRITIA.Core.Maths.AdjustAngle(Math.Abs(HAFace2 - HAFace1), MIRITIA.Core.AngleType.AT_ANGLE_SEXAGECIMAL);
+            double HA = MIRITIA.Core.Maths.AdjustAngle(Math.Abs(HAFace2 - HAFace1), MIRITIA.Core.AngleType.atDegree);
 
             //test that VAFace2 = 360-VAFace1
-            VAFace2 = MIRITIA.Core.Maths.AdjustAngle(Convert.ToDouble(360) - VAFace2, MIRITIA.Core.AngleType.AT_ANGLE_SEXAGECIMAL);
+            VAFace2 = MIRITIA.Core.Maths.AdjustAngle(Convert.ToDouble(360) - VAFace2, MIRITIA.Core.AngleType.atDegree);
             // The same wrap handling as the horizontal angle, applied to the reflected vertical
             // angles.
             if (Math.Abs(VAFace1 - VAFace2) > MIRITIA.Core.Common.DEG_180)
@@ -299,7 +299,7 @@ namespace XPAD.Survey
                     VAFace2 = VAFace2 - MIRITIA.Core.Common.DEG_360;
                 }
             }
-            averageVA = MIRITIA.Core.Maths.AdjustAngle(((VAFace1 + VAFace2) / MIRITIA.Core.Common.DEG_2), MIRITIA.Core.AngleType.AT_ANGLE_SEXAGECIMAL);
+            averageVA = MIRITIA.Core.Maths.AdjustAngle(((VAFace1 + VAFace2) / MIRITIA.Core.Common.DEG_2), MIRITIA.Core.AngleType.atDegree);
 
             double VA = Math.Abs(VAFace1 - VAFace2);
             // The averaged values are written to the out parameters even when the tolerance

@@ -36,7 +36,7 @@ namespace XPAD.Survey {
 
             // The calculator result is kept in UseAutoFace, so this call overwrites that flag each
             // time a position is computed.
-            UseAutoFace = TraverseCalculator.ComputePoint(oTPSCalcMode, SurveyContext.TpsConfig.StationPos, (double)SurveyContext.TpsConfig.InstrumHeight, (double)GetTargetHeight(), LastReadingA,
+            UseAutoFace = TraverseCalculator.ComputeCurvePoint(oTPSCalcMode, SurveyContext.TpsConfig.StationPos, (double)SurveyContext.TpsConfig.InstrumHeight, (double)GetTargetHeight(), LastReadingA,
                 SurveyContext.TpsConfig.CorrectionAngle, verticalAngle,
                 northing.Value, offsetHorizontal, instrumentHeight, deltaX, deltaY, deltaZ, (ResourceIds.GetInt(284965) != 0),
                 SurveyContext.SurveyConfig.AverageElevation, SurveyContext.SurveyConfig.ScaleFactor, instrument.TPSProfile.TPSSettings.RefractionSfericity,
@@ -169,7 +169,7 @@ namespace XPAD.Survey {
                     // so stored coordinates follow the current mode rather than whatever
                     // ComputePointPosition last produced; if the calculation fails nothing is
                     // stored and no screen opens.
-                    if (TraverseCalculator.ComputePoint(oTPSCalcMode, SurveyContext.TpsConfig.StationPos, (double)SurveyContext.TpsConfig.InstrumHeight, (double)GetTargetHeight(), LastReadingA,
+                    if (TraverseCalculator.ComputeCurvePoint(oTPSCalcMode, SurveyContext.TpsConfig.StationPos, (double)SurveyContext.TpsConfig.InstrumHeight, (double)GetTargetHeight(), LastReadingA,
                     SurveyContext.TpsConfig.CorrectionAngle, verticalAngle,
                     northing.Value, offsetHorizontal, instrumentHeight, deltaX, deltaY, deltaZ, (ResourceIds.GetInt(285165) != 0),
                     SurveyContext.SurveyConfig.AverageElevation, SurveyContext.SurveyConfig.ScaleFactor, instrument.TPSProfile.TPSSettings.RefractionSfericity,

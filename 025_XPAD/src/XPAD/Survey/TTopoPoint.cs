@@ -491,7 +491,7 @@ namespace XPAD.Survey
                         // keeps a fixed attribute set.
                         if (PointPosition.Z.IsValue)
                         {
-                            WriteDxfPair2(sw, StringTable.GetString2(540), docMain.LineStore.FormatNumber((double)PointPosition.Z));
+                            WriteDxfPair2(sw, StringTable.GetString2(540), docMain.LineStore.FormatElevation((double)PointPosition.Z));
                         }
                         else
                         {
@@ -633,7 +633,7 @@ namespace XPAD.Survey
                             sDXFTemp.Location.X = PointPosition.X;
                             sDXFTemp.Location.Y = PointPosition.Y + sDXFTemp.Height * 2.5;
                             sDXFTemp.Location.Z = PointPosition.Z;
-                            sDXFTemp.Text = docMain.LineStore.FormatNumber((double)PointPosition.Z);
+                            sDXFTemp.Text = docMain.LineStore.FormatElevation((double)PointPosition.Z);
                             sDXFTemp.DxfOut(sw, docMain, "", bDXF3D);
                         }
 
@@ -741,9 +741,9 @@ namespace XPAD.Survey
                 // A point with no record yet is appended. A point that already has one is
                 // rewritten only if TryBeginEdit allows it. When neither succeeds, nothing is
                 // written and no commit happens.
-                if (Handle == RecordFile.POSITION_NOT_SET)
+                if (Handle == RecordFile.POS_NULL)
                 {
-                    Handle = db.AppendRecord((short)TEntType.EntTopoPoint, (ushort)XPADApplicationConfig.DATABASE_VERSION, (uint)RecordFile.USER_NOT_SET);
+                    Handle = db.AppendRecord((short)TEntType.EntTopoPoint, CommandLineInvoker.ReaderFormat, RecordFile.MIN_STD_REC);
                     
                     // The timestamp is filled in only on the first append, and only when it is
                     // still zero. A point that already has a time keeps it.
@@ -752,7 +752,7 @@ namespace XPAD.Survey
                         PointDateTime = DateTime.Now.ToUniversalTime();
                     }
 
-                    bDoSave = (Handle > RecordFile.POSITION_NOT_SET);
+                    bDoSave = (Handle > RecordFile.POS_NULL);
                 }
                 else
                 {
@@ -989,23 +989,23 @@ namespace XPAD.Survey
             }
             if (GPSData)
             {
-                mediaCuerpo.Append(sStrings[CommandLineInvoker.Lat] + ": " + doc.LineStore.FormatLatLon(PointGPSPosition.Latitude, ResourceIds.GetInt(112054) != 0) + Common.CR);
-                mediaCuerpo.Append(sStrings[CommandLineInvoker.Lon] + ": " + doc.LineStore.FormatLatLon(PointGPSPosition.Longitude, ResourceIds.GetInt(112062) != 0) + Common.CR);
-                mediaCuerpo.Append(sStrings[CommandLineInvoker.Height] + ": " + doc.LineStore.FormatCoordinate(PointGPSPosition.Height) + Common.CR);
+                mediaCuerpo.Append(sStrings[CommandLineInvoker.Lat] + ": " + doc.LineStore.FormatLatLong(PointGPSPosition.Latitude, ResourceIds.GetInt(112054) != 0) + Common.CR);
+                mediaCuerpo.Append(sStrings[CommandLineInvoker.Lon] + ": " + doc.LineStore.FormatLatLong(PointGPSPosition.Longitude, ResourceIds.GetInt(112062) != 0) + Common.CR);
+                mediaCuerpo.Append(sStrings[CommandLineInvoker.Height] + ": " + doc.LineStore.CoordToString(PointGPSPosition.Height) + Common.CR);
             }
-            if (doc.LineStore.Projection.CoordOrderXY)
+            if (doc.LineStore.Coordinates.CoordOrderXY)
             {
-                mediaCuerpo.Append(doc.LineStore.Projection.EastName + ": " + doc.LineStore.FormatCoordinate(PointPosition.X) + Common.CR);
-                mediaCuerpo.Append(doc.LineStore.Projection.NorthName + ": " + doc.LineStore.FormatCoordinate(PointPosition.Y) + Common.CR);
+                mediaCuerpo.Append(doc.LineStore.Coordinates.EastName + ": " + doc.LineStore.CoordToString(PointPosition.X) + Common.CR);
+                mediaCuerpo.Append(doc.LineStore.Coordinates.NorthName + ": " + doc.LineStore.CoordToString(PointPosition.Y) + Common.CR);
             }
             else
             {
-                mediaCuerpo.Append(doc.LineStore.Projection.NorthName + ": " + doc.LineStore.FormatCoordinate(PointPosition.Y) + Common.CR);
-                mediaCuerpo.Append(doc.LineStore.Projection.EastName + ": " + doc.LineStore.FormatCoordinate(PointPosition.X) + Common.CR);                
+                mediaCuerpo.Append(doc.LineStore.Coordinates.NorthName + ": " + doc.LineStore.CoordToString(PointPosition.Y) + Common.CR);
+                mediaCuerpo.Append(doc.LineStore.Coordinates.EastName + ": " + doc.LineStore.CoordToString(PointPosition.X) + Common.CR);                
             }
             if (PointPosition.Z.IsValue)
             {
-                mediaCuerpo.Append(doc.LineStore.Projection.ElevName + ": " + doc.LineStore.FormatCoordinate((double)PointPosition.Z) + Common.CR);
+                mediaCuerpo.Append(doc.LineStore.Coordinates.ElevName + ": " + doc.LineStore.CoordToString((double)PointPosition.Z) + Common.CR);
             }
  
             // The geo URI is always appended. A point without GPS data sends its stored or default

@@ -244,12 +244,12 @@ namespace XPAD.Survey
 			this.pointNameInput.EditComponent.RequestFocus();
 			// Coordinates are editable only for OnlyGPS points; for any other point type they are
 			// shown read-only.
-			this.eastingInput.EditComponent.Enabled = this.ParentActivity.CurrentPoint.PointType == TopoPointType.OnlyGPS;
-			this.northingInput.EditComponent.Enabled = this.ParentActivity.CurrentPoint.PointType == TopoPointType.OnlyGPS;
-			this.elevationInput.EditComponent.Enabled = this.ParentActivity.CurrentPoint.PointType == TopoPointType.OnlyGPS;
-			this.latitudeInput.EditComponent.Enabled = this.ParentActivity.CurrentPoint.PointType == TopoPointType.OnlyGPS;
-			this.longitudeInput.EditComponent.Enabled = this.ParentActivity.CurrentPoint.PointType == TopoPointType.OnlyGPS;
-			this.heightInput.EditComponent.Enabled = this.ParentActivity.CurrentPoint.PointType == TopoPointType.OnlyGPS;
+			this.eastingInput.EditComponent.Enabled = this.ParentActivity.CurrentPoint.PointType == TPointType.GPS;
+			this.northingInput.EditComponent.Enabled = this.ParentActivity.CurrentPoint.PointType == TPointType.GPS;
+			this.elevationInput.EditComponent.Enabled = this.ParentActivity.CurrentPoint.PointType == TPointType.GPS;
+			this.latitudeInput.EditComponent.Enabled = this.ParentActivity.CurrentPoint.PointType == TPointType.GPS;
+			this.longitudeInput.EditComponent.Enabled = this.ParentActivity.CurrentPoint.PointType == TPointType.GPS;
+			this.heightInput.EditComponent.Enabled = this.ParentActivity.CurrentPoint.PointType == TPointType.GPS;
 
 
 			// This must come after all inputs are found and configured, because FillData writes to
@@ -304,7 +304,7 @@ namespace XPAD.Survey
 				SetENZValue(ParentActivity.CurrentPoint.PointPosition);
 				SetLLHValue(ParentActivity.CurrentPoint.GPSData, ParentActivity.CurrentPoint.PointGPSPosition);
 
-				modeLatLong = this.ParentActivity.Document.Settings.InstrumentUse.DetailedMode;
+				modeLatLong = this.ParentActivity.Document.SurveyConfig.ShowGPSLatLong;
 
 				this.MenuPositionNE();
 				// Without this snapshot, a second FillData before any pause would read a bundle
@@ -473,7 +473,7 @@ namespace XPAD.Survey
 
 			if (bRes == true)
 			{
-				if (this.ParentActivity.Document.StoreManager.OpenStore() == true)
+				if (this.ParentActivity.Document.GpsStore.HasHorizontalLocalization() == true)
 				{
 					if (this.ParentActivity.Document.Settings.Coordinates.CoordOrderXY == true)
 					{
@@ -496,9 +496,9 @@ namespace XPAD.Survey
 					// The conversion writes straight into pointLLH. If it fails, SetLLHValue
 					// blanks the geographic fields, but pointLLH still keeps whatever the call
 					// left in it.
-					Boolean bRes2 = this.ParentActivity.Document.StoreManager.ENZToLLH(
-					this.pointENZ.X,
-					this.pointENZ.Y, 
+					Boolean bRes2 = this.ParentActivity.Document.GpsStore.TryInverse(
+					this.pointENZ.Y,
+					this.pointENZ.X, 
 					this.pointENZ.Z,
 					out this.pointLLH.Latitude,
 					out this.pointLLH.Longitude,
@@ -542,18 +542,18 @@ namespace XPAD.Survey
 
 			if (bRes == true)
 			{
-				if (this.ParentActivity.Document.StoreManager.OpenStore() == true)
+				if (this.ParentActivity.Document.GpsStore.HasHorizontalLocalization() == true)
 				{
 					this.pointLLH.Latitude = this.latitudeInput.EditComponent.Value;
 					this.pointLLH.Longitude = this.longitudeInput.EditComponent.Value;
 					this.pointLLH.Height = this.heightInput.EditComponent.Value;
 
-					Boolean bRes2 = this.ParentActivity.Document.StoreManager.LLHToENZ(
+					Boolean bRes2 = this.ParentActivity.Document.GpsStore.TryConvertPoint(
 					this.pointLLH.Latitude,
 					this.pointLLH.Longitude,
 					this.pointLLH.Height,
-					out this.pointENZ.X,
 					out this.pointENZ.Y,
+					out this.pointENZ.X,
 					out this.pointENZ.Z);
 
 					SetENZValue(this.pointENZ);

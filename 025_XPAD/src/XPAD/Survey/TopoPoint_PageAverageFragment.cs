@@ -246,22 +246,22 @@ namespace XPAD.Survey
                 }
                 // Each record type is cast to its concrete class to save it. A record of any other
                 // type gets its Deleted flag changed in memory but is not written to the store.
-                if (lData.EntityType() == (int)MainActivity.DBTable.FieldBookTPS)
+                if (lData is FieldbookMeasureTPS)
                 {
                     FieldbookMeasureTPS tmpRow = (FieldbookMeasureTPS)lData;
                     tmpRow.Save(AppDocument.Database);
                 }
-                else if (lData.EntityType() == (int)MainActivity.DBTable.FieldBookGPS)
+                else if (lData is FieldbookMeasureGPS)
                 {
                     FieldbookMeasureGPS tmpRow = (FieldbookMeasureGPS)lData;
                     tmpRow.Save(AppDocument.Database);
                 }
-                else if (lData.EntityType() == (int)MainActivity.DBTable.FieldBookGPSAlignOffset)
+                else if (lData is FieldbookMeasureGPSAlignOffset)
                 {
                     FieldbookMeasureGPSAlignOffset tmpRow = (FieldbookMeasureGPSAlignOffset)lData;
                     tmpRow.Save(AppDocument.Database);
                 }
-                else if (lData.EntityType() == (int)MainActivity.DBTable.FieldBookGPSDistDist)
+                else if (lData is FieldbookMeasureGPSDistDist)
                 {
                     FieldbookMeasureGPSDistDist tmpRow = (FieldbookMeasureGPSDistDist)lData;
                     tmpRow.Save(AppDocument.Database);
@@ -297,7 +297,7 @@ namespace XPAD.Survey
                     AppDocument.Survey.ClearTmpMeasureList();
                     AppDocument.Survey.AddTmpMeasureObj(mMeasureList[v_int]);
                     Intent intent = new Intent(Activity, typeof(FieldBookMeasActivity));
-                    intent.PutExtra("pointcode", (String)this.TargetPoint.Name);
+                    intent.PutExtra("pointcode", (String)this.TargetPoint.PointName);
                     intent.PutExtra("readonly", true);
                     ((Activity)HostActivity).StartActivityForResult(intent, 3);
                     break;
@@ -401,22 +401,22 @@ namespace XPAD.Survey
 
                         // Calcola scarto H e V
                         MIRITIA.Core.XYZPoint p2 = default(MIRITIA.Core.XYZPoint);
-                        if (tmp_r.EntityType() == (int)MIRITIA.Core.Common.FBEntityType.TPS)
+                        if (tmp_r is FieldbookMeasureTPS)
                         {
                             FieldbookMeasureTPS tps_r = (FieldbookMeasureTPS)tmp_r;
                             p2 = tps_r.PointPos;
                         }
-                        else if (tmp_r.EntityType() == (int)MIRITIA.Core.Common.FBEntityType.GPS)
+                        else if (tmp_r is FieldbookMeasureGPS)
                         {
                             FieldbookMeasureGPS tps_r = (FieldbookMeasureGPS)tmp_r;
                             p2 = tps_r.PointPos;
                         }
-                        else if (tmp_r.EntityType() == (int)MIRITIA.Core.Common.FBEntityType.GPSDIST)
+                        else if (tmp_r is FieldbookMeasureGPSDistDist)
                         {
                             FieldbookMeasureGPSAlignOffset tps_r = (FieldbookMeasureGPSAlignOffset)tmp_r;
                             p2 = tps_r.PointPos;
                         }
-                        else if (tmp_r.EntityType() == (int)MIRITIA.Core.Common.FBEntityType.GPSOFFSET)
+                        else if (tmp_r is FieldbookMeasureGPSAlignOffset)
                         {
                             FieldbookMeasureGPSDistDist tps_r = (FieldbookMeasureGPSDistDist)tmp_r;
                             p2 = tps_r.PointPos;

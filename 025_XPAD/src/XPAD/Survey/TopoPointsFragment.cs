@@ -339,7 +339,7 @@ namespace XPAD.Survey
 							newPoint.PointType = (TPointType)ResourceIds.GetInt(168587);
 						}
 						newPoint.PointName = sName;
-						newPoint.Save(document.FilePath);
+						newPoint.Save(document.Database);
 
 						if (ReferencePointsMode)
 						{
@@ -354,7 +354,7 @@ namespace XPAD.Survey
 						// been saved and inserted.
 						if (bMove)
 						{
-							point.Delete(document.FilePath);
+							point.Delete(document.Database);
 							if (ReferencePointsMode)
 							{
 								document.Survey.DatumPoints.Remove(point);
@@ -367,11 +367,11 @@ namespace XPAD.Survey
 
 						if (ReferencePointsMode)
 						{
-							document.LineStore.Settings.LastTopoName = newPoint.PointName;
+							document.LineStore.LastPoint.PointName = newPoint.PointName;
 						}
 						else
 						{
-							document.LineStore.Settings.LastDatumName = newPoint.PointName;
+							document.LineStore.LastPoint.LastDatumPointName = newPoint.PointName;
 						}
 					}
 					// Progress is done/count times a scale factor. done is counted before the null
@@ -379,7 +379,7 @@ namespace XPAD.Survey
 					updateProgress((int)(ResourceIds.GetDouble(168599) * done / count));
 				}
 				document.IsImporting = ResourceIds.GetInt(168615) != 0;
-				document.LineStore.Save(document.FilePath);
+				document.LineStore.Save(document.Database);
 				return ResourceIds.GetInt(168619) != 0;
 			}
 			catch
@@ -474,7 +474,7 @@ namespace XPAD.Survey
 						// The column list above fixes which fields go into each line, and in what
 						// order. Unit and decimal settings come from the project.
 						sLine = impExp.FillStringPointData(point.PointName, point.PointCode, point.PointDesc, point.PointPosition, point.PointGPSPosition, "", point.XYZData, point.GPSData, point.PointDateTime,
-							document.LineStore.DistanceUnits2.LinearUnit, document.LineStore.DistanceUnits2.AngularUnit,
+							document.LineStore.DistanceUnits2.Units, document.LineStore.DistanceUnits2.AngleUnit,
 							(int)document.LineStore.Precision.CoordDecimals, (int)document.LineStore.Precision.AngleDecimals, (int)document.LineStore.Precision.HeightDecimals,
 							(char)ResourceIds.GetInt(168739), columns, ResourceIds.GetInt(168743) != 0);
 					}
@@ -551,7 +551,7 @@ namespace XPAD.Survey
 		{
 			// A case-insensitive path comparison stops points from being copied into the project
 			// that is already open.
-			if (sTargetPath.ToUpper() == document.ProjectPath.ToUpper())
+			if (sTargetPath.ToUpper() == document.FilePath.ToUpper())
 			{
 				MIRITIA.Messages.MessageWarningOK(SurveyActivity, SurveyActivity.PageTitles[ResourceIds.GetInt(168843)], string.Concat(SurveyActivity.PageTitles[ResourceIds.GetInt(168847)], MIRITIA.Core.Common.CR, SurveyActivity.PageTitles[ResourceIds.GetInt(168851)]));
 				PointsAdapter.ClearSelection();
@@ -605,7 +605,7 @@ namespace XPAD.Survey
 						TTopoPoint newPoint = new TTopoPoint();
 						point.CopyTo(newPoint);
 						newPoint.PointName = sName;
-						newPoint.Save(target.FilePath);
+						newPoint.Save(target.Database);
 
 						if (ReferencePointsMode)
 						{
@@ -618,16 +618,16 @@ namespace XPAD.Survey
 
 						if (ReferencePointsMode)
 						{
-							target.LineStore.Settings.LastDatumName = newPoint.PointName;
+							target.LineStore.LastPoint.LastDatumPointName = newPoint.PointName;
 						}
 						else
 						{
-							target.LineStore.Settings.LastTopoName = newPoint.PointName;
+							target.LineStore.LastPoint.PointName = newPoint.PointName;
 						}
 					}
 					updateProgress((int)(ResourceIds.GetDouble(168939) * done / count));
 				}
-				target.LineStore.Save(target.FilePath);
+				target.LineStore.Save(target.Database);
 				target.IsImporting = ResourceIds.GetInt(168955) != 0;
 				target.Close(ResourceIds.GetInt(168959) != 0);
 				return ResourceIds.GetInt(168963) != 0;
@@ -647,7 +647,7 @@ namespace XPAD.Survey
 		{
 			// Importing from the open project is refused with a warning before the import dialog
 			// is launched.
-			if (sSourcePath.ToUpper() == document.ProjectPath.ToUpper())
+			if (sSourcePath.ToUpper() == document.FilePath.ToUpper())
 			{
 				MIRITIA.Messages.MessageWarningOK(SurveyActivity, MainActivity.APP_NAME, SurveyActivity.PageTitles[ResourceIds.GetInt(168971)] + MIRITIA.Core.Common.CR + SurveyActivity.PageTitles[ResourceIds.GetInt(168975)]);
 				return;
@@ -735,20 +735,20 @@ namespace XPAD.Survey
 		{
 			if (point != null)
 			{
-				point.Save(document.FilePath);
+				point.Save(document.Database);
 				if (ReferencePointsMode)
 				{
 					document.Survey.DatumPoints.Insert(ResourceIds.GetInt(169059), point);
-					document.LineStore.Settings.LastDatumName = point.PointName;
-					document.LineStore.Settings.LastCode = point.PointCode;
+					document.LineStore.LastPoint.LastDatumPointName = point.PointName;
+					document.LineStore.LastPoint.PointCode = point.PointCode;
 				}
 				else
 				{
 					document.Survey.TopoPoints.Insert(ResourceIds.GetInt(169063), point);
-					document.LineStore.Settings.LastTopoName = point.PointName;
-					document.LineStore.Settings.LastCode = point.PointCode;
+					document.LineStore.LastPoint.PointName = point.PointName;
+					document.LineStore.LastPoint.PointCode = point.PointCode;
 				}
-				document.LineStore.Save(document.FilePath);
+				document.LineStore.Save(document.Database);
 
 				PointsAdapter.ClearSelection();
 				MIRITIA.Components.UI.Utils.EnsureVisible(PointsList, ResourceIds.GetInt(169067));
@@ -767,12 +767,12 @@ namespace XPAD.Survey
 						if (ReferencePointsMode)
 						{
 							document.Survey.DatumPoints[iPointIndex] = point;
-							((TTopoPoint)document.Survey.DatumPoints[iPointIndex]).Save(document.FilePath);
+							((TTopoPoint)document.Survey.DatumPoints[iPointIndex]).Save(document.Database);
 						}
 						else
 						{
 							document.Survey.TopoPoints[iPointIndex] = point;
-							((TTopoPoint)document.Survey.TopoPoints[iPointIndex]).Save(document.FilePath);
+							((TTopoPoint)document.Survey.TopoPoints[iPointIndex]).Save(document.Database);
 						}
 
 						PointsAdapter.ClearSelection();
@@ -824,7 +824,7 @@ namespace XPAD.Survey
 					TTopoPoint point = PointsAdapter.CheckedItems[i] as TTopoPoint;
 					if (point != null)
 					{
-						point.Delete(document.FilePath);
+						point.Delete(document.Database);
 						document.RemovePointReferences(point.DataFlags);
 						if (ReferencePointsMode)
 						{
@@ -1057,7 +1057,7 @@ namespace XPAD.Survey
 						var po = PointsAdapter.Items[iPointIndex] as TTopoPoint;
 						// The file record is deleted and references to the point are removed
 						// before the point is taken out of the list, while po is still valid.
-						po.Delete(MainActivity.AppActivity.Document.FilePath);
+						po.Delete(MainActivity.AppActivity.Document.Database);
 						document.RemovePointReferences(po.DataFlags);
 						if (ReferencePointsMode)
 						{
@@ -1154,7 +1154,7 @@ namespace XPAD.Survey
 					var po = PointsAdapter.Items[tempIndex] as TTopoPoint;
 
 					po.PointPosition.Z = elev;
-					po.Save(document.FilePath);
+					po.Save(document.Database);
 
 					PointsAdapter.NotifyDataSetChanged();
 				}
@@ -1577,7 +1577,7 @@ namespace XPAD.Survey
 							dBearing = MIRITIA.Core.Maths.RadiansToDegrees(dBearing - surveyActivity.SurveyData.GpsStore.Convergence);
 							dBearing -= dHeading;
 
-							holder.lbDist.Text = MIRITIA.Core.Maths.GetDistance(surveyActivity.SurveyData.LineStore.DistanceUnits2.LinearUnit, dDistance);
+							holder.lbDist.Text = MIRITIA.Core.Maths.GetDistance(surveyActivity.SurveyData.LineStore.DistanceUnits2.Units, dDistance);
 							holder.Compass.Visibility = (A.Views.ViewStates)ResourceIds.GetInt(169807);
 							holder.Compass.Direction = (float)(-dBearing);
 							// The compass is marked as in place once the horizontal distance falls
@@ -1593,7 +1593,7 @@ namespace XPAD.Survey
 
 						// Geographic mode uses the GPS position only. Points without GPS data show
 						// empty values under the labels.
-						if (document.LineStore.Settings.ShowGeographic)
+						if (document.SurveyConfig.ShowGPSLatLong)
 						{
 							string sLat = "";
 							string sLon = "";

@@ -5,8 +5,8 @@ namespace XPAD.Survey
     {
         public enum DataType : short
         {
-            // Past the record types 0-40 that the job's opening reads (ReadRecord00-40).
-            PADStkRep = 41,
+            // Past the record types 0-40 that the job's opening reads (ReadRecord00-40) and the echo-sounder line's 41.
+            PADStkRep = 42,
         }
     }
 }

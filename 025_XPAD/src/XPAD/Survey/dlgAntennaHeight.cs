@@ -204,10 +204,10 @@ namespace XPAD.Survey
         {
             switch (poleType)
             {
-                case TPoleType.pt_Basic:
+                case TPoleType.Default:
                     comboMaterial.ComboComponent.SetSelection(0);
                     break;
-                case TPoleType.pt_Plumb:
+                case TPoleType.SmartPole:
                     comboMaterial.ComboComponent.SetSelection(1);
                     break;
                 default:
@@ -219,10 +219,10 @@ namespace XPAD.Survey
         {
             switch (poleType)
             {
-                case TPoleType.pt_Basic:
+                case TPoleType.Default:
                     imgPole.SetImageResource(Surveying.ConstantTable.GetInt(48056));
                     break;
-                case TPoleType.pt_Plumb:
+                case TPoleType.SmartPole:
                     imgPole.SetImageResource(Surveying.ConstantTable.GetInt(48060));
                     break;
                 default:
@@ -234,18 +234,18 @@ namespace XPAD.Survey
 		{
             // The spinner position is compared with the numeric TPoleType value, so the order of
             // items added in InitializeComboPoleType must follow that enum.
-            if (e.Position == (short)TPoleType.pt_Basic)
+            if (e.Position == (short)TPoleType.Default)
             {
-                poleType = TPoleType.pt_Basic;
+                poleType = TPoleType.Default;
                 distEditterPoleOffset.EditComponent.Value = InstrumentProfile.GetPoleOffseByType(poleType);
                 distEditterPoleOffset.Visibility = ViewStates.Gone;
                 distEditPoleHeight.Visibility = ViewStates.Gone;
                 distEditGPSHeight.Separator_Visibility = ViewStates.Gone;
                         
             }
-            else if (e.Position == (byte)TPoleType.pt_Plumb)
+            else if (e.Position == (byte)TPoleType.SmartPole)
             {
-                poleType = TPoleType.pt_Plumb;
+                poleType = TPoleType.SmartPole;
                 distEditterPoleOffset.EditComponent.Value = InstrumentProfile.GetPoleOffseByType(poleType);
                 distEditterPoleOffset.Visibility = ViewStates.Gone;
                 distEditPoleHeight.Visibility = ViewStates.Gone;

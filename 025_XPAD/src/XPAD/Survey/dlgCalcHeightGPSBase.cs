@@ -75,8 +75,8 @@ namespace XPAD.Survey
             _panelInputUfficio.EditComponent.Enabled = false;
             _panelInputUfficio.EditComponent.Value = _hAntenna;
                         
-            BottomBar.AddButton(BottomBarButton.Reject);
-            BottomBar.AddButton(BottomBarButton.Reset);
+            BottomBar.AddButton(BottomBarButton.Cancel);
+            BottomBar.AddButton(BottomBarButton.Undo);
             BottomBar.AddButton(BottomBarButton.OK);
             BottomBar.RegisterBarListener(this);
         }

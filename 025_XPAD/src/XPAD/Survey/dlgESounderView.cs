@@ -92,7 +92,7 @@ namespace XPAD.Survey
             this.AppBar.Title = _labels[0];
 
             // The id 0 passed here matches _toolbar_close.
-            this.BottomBar.AddButton(new BottomBarButton(Resource.Drawable.icn_close, "Close", 0));
+            this.BottomBar.AddButtonWithImage(Resource.Drawable.icn_close, "Close", ViewStates.Visible, 0);
             this.BottomBar.RegisterBarListener(this);
 
             _pl_Line = FindViewById<PanelLabelInput>(Resource.Id.eSounderViewLine);
@@ -132,8 +132,8 @@ namespace XPAD.Survey
             _pt_Date.EditComponent.Text = _esl_Line.Name;
             // Times are converted to local time before formatting, and both the start and end
             // fields are shown as "date - time".
-            _pt_dtStart.EditComponent.Text = _esl_Line.dtStart.ToLocalTime().DateToStringShort() + " - " + _esl_Line.dtStart.ToLocalTime().TimeToStringLong();
-            _pt_dtEnd.EditComponent.Text = _esl_Line.dtEnd.ToLocalTime().DateToStringShort() + " - " + _esl_Line.dtEnd.ToLocalTime().TimeToStringLong();
+            _pt_dtStart.EditComponent.Text = Common.DateToStringShort(_esl_Line.dtStart.ToLocalTime()) + " - " + Common.TimeToStringLong(_esl_Line.dtStart.ToLocalTime());
+            _pt_dtEnd.EditComponent.Text = Common.DateToStringShort(_esl_Line.dtEnd.ToLocalTime()) + " - " + Common.TimeToStringLong(_esl_Line.dtEnd.ToLocalTime());
             _pi_Vertices.EditComponent.Value = _esl_Line.Vertices.Count;
             _pd_Length.EditComponent.Value = _esl_Line.Length();
 

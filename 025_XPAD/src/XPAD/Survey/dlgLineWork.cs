@@ -91,9 +91,9 @@ namespace XPAD.Survey
             // AppBar
             AppBar.Title = Labels[(int)cStrSurveyLineWork.DlgTitle];
             // BottomBar
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_check, true, MIRITIA.Components.UI.ColorAlpha.Accent100, true));       // Conferma
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_add, false, ColorAlpha.Accent100, false));                         // Aggiungi commento
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_download, false, ColorAlpha.Accent100, false));                    // Carica codice
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_check);       // Conferma
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_add);                         // Aggiungi commento
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_download);                    // Carica codice
              
             BottomBar.RegisterBarListener(this);
 

@@ -761,8 +761,8 @@ namespace XPAD.Survey
 								// Index -1 is passed to the fieldbook's Insert.
 								document.Survey.Fieldbook.Insert(-1, session);
 
-								document.LineStore.CurrentSessions.CurrentSessionName = sSessionName;
-								document.LineStore.ShowCurrentSessions(document.Database);
+								document.LineStore.PicPoints.CurrentSessionName = sSessionName;
+								document.LineStore.WriteTo(document.Database);
 
 								bResult = true;
 							}

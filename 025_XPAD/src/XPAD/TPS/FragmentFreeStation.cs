@@ -76,7 +76,7 @@ namespace XPAD.TPS
 			
 			// -----------------------------------
 			
-			popupMenu = new PopupMenu((MIRITIA.Components.UI.BaseActivity)Activity, PopupMenu.PopupAnchor.ANCHOR_BOTTOM_RIGHT);			
+			popupMenu = new PopupMenu((MIRITIA.Components.UI.BaseActivity)Activity, PopupMenu.PopupAnchor.Bottom);			
 			
 			return view;		
 		}
@@ -346,12 +346,12 @@ namespace XPAD.TPS
 							break;
 							
 						case DisplayMode.Coordinates:
-							string szX = MIRITIA.Core.Common.B_ARROW + activity.StationContext.Project.CoordinateSystemInfo.EastName + MIRITIA.Core.Common.E_ARROW;
-							string szY = MIRITIA.Core.Common.B_ARROW + activity.StationContext.Project.CoordinateSystemInfo.NorthName + MIRITIA.Core.Common.E_ARROW;
+							string szX = MIRITIA.Core.Common.B_ARROW + activity.StationContext.LineStore.CoordinateOptions.EastName + MIRITIA.Core.Common.E_ARROW;
+							string szY = MIRITIA.Core.Common.B_ARROW + activity.StationContext.LineStore.CoordinateOptions.NorthName + MIRITIA.Core.Common.E_ARROW;
 							// CoordOrderXY decides which of East or North is shown in the first
 							// column. The same rule applies in the error branch below, so both
 							// branches must stay in step.
-							if (activity.StationContext.Project.CoordinateSystemInfo.CoordOrderXY)
+							if (activity.StationContext.LineStore.CoordinateOptions.CoordOrderXY)
 							{
 								m_TextViewFreeStationH.Text = szX;
 								m_TextViewFreeStationV.Text = szY;
@@ -374,12 +374,12 @@ namespace XPAD.TPS
 					{
 						case DisplayMode.Distance:
 							m_TextViewFreeStationV.Visibility = ViewStates.Visible;
-							m_TextViewFreeStationH.Text = MIRITIA.Core.Common.B_ARROW + activity.Labels[(int)STR.STR_HD] + ' ' + activity.StationContext.Project.FormatDistance(MIRITIA.Core.Maths.Distance2D(mis.PointPos, mis.PointAux1));
+							m_TextViewFreeStationH.Text = MIRITIA.Core.Common.B_ARROW + activity.Labels[(int)STR.STR_HD] + ' ' + activity.StationContext.LineStore.FormatDistance(MIRITIA.Core.Maths.Distance2D(mis.PointPos, mis.PointAux1));
 							// The vertical difference is shown only when both heights are valid.
 							// Otherwise an empty label is shown instead of a number built from an
 							// invalid value.
 							if (mis.PointPos.Z.IsValue && mis.PointAux1.Z.IsValue)
-								m_TextViewFreeStationV.Text = MIRITIA.Core.Common.B_ARROW + activity.Labels[(int)STR.STR_VD] + ' ' + activity.StationContext.Project.FormatHeight(Math.Abs(mis.PointPos.Z.Value - mis.PointAux1.Z.Value));
+								m_TextViewFreeStationV.Text = MIRITIA.Core.Common.B_ARROW + activity.Labels[(int)STR.STR_VD] + ' ' + activity.StationContext.LineStore.FormatHeight(Math.Abs(mis.PointPos.Z.Value - mis.PointAux1.Z.Value));
 							else
 								m_TextViewFreeStationV.Text = MIRITIA.Core.Common.B_ARROW + activity.Labels[(int)STR.STR_VD] + MIRITIA.Core.Common.E_ARROW;
 							break;
@@ -388,9 +388,9 @@ namespace XPAD.TPS
 							m_TextViewFreeStationV.Visibility = ViewStates.Visible;
 							// These differences are signed, point minus measured, unlike the
 							// absolute height difference shown in Distance mode.
-							string szX = MIRITIA.Core.Common.B_ARROW + activity.StationContext.Project.CoordinateSystemInfo.EastName + ' ' + activity.StationContext.Project.FormatDistance(mis.PointPos.X - mis.PointAux1.X);
-							string szY = MIRITIA.Core.Common.B_ARROW + activity.StationContext.Project.CoordinateSystemInfo.NorthName + ' ' + activity.StationContext.Project.FormatDistance(mis.PointPos.Y - mis.PointAux1.Y);
-							if (activity.StationContext.Project.CoordinateSystemInfo.CoordOrderXY)
+							string szX = MIRITIA.Core.Common.B_ARROW + activity.StationContext.LineStore.CoordinateOptions.EastName + ' ' + activity.StationContext.LineStore.FormatDistance(mis.PointPos.X - mis.PointAux1.X);
+							string szY = MIRITIA.Core.Common.B_ARROW + activity.StationContext.LineStore.CoordinateOptions.NorthName + ' ' + activity.StationContext.LineStore.FormatDistance(mis.PointPos.Y - mis.PointAux1.Y);
+							if (activity.StationContext.LineStore.CoordinateOptions.CoordOrderXY)
 							{
 								m_TextViewFreeStationH.Text = szX;
 								m_TextViewFreeStationV.Text = szY;
@@ -410,10 +410,10 @@ namespace XPAD.TPS
 							// 360 above 180 gives a signed angle in (-180, 180]. For example, 350
 							// becomes -10, so a small deviation on either side of the target reads
 							// as a small number.
-							double alpha = MIRITIA.Core.Maths.AdjustAngle(messimAngle - pointAngle, MIRITIA.Core.AngleType.ANGLE_TYPE_DEG_DEC);
+							double alpha = MIRITIA.Core.Maths.AdjustAngle(messimAngle - pointAngle, MIRITIA.Core.AngleType.atDegree);
 							if (alpha > 180)
 								alpha -= 360;
-							m_TextViewFreeStationH.Text = MIRITIA.Core.Common.B_ARROW + activity.Labels[(int)STR.STR_ANGLE_TO_MERIDIAN] + ' ' + activity.StationContext.Project.FormatAngle(alpha);
+							m_TextViewFreeStationH.Text = MIRITIA.Core.Common.B_ARROW + activity.Labels[(int)STR.STR_ANGLE_TO_MERIDIAN] + ' ' + activity.StationContext.LineStore.FormatAngle(alpha);
 							break;
 					}						
 				}						

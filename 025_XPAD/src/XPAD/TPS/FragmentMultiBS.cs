@@ -281,7 +281,7 @@ namespace XPAD.TPS
                     // PointAux1, minus the measured horizontal angle, brought into degrees. It is
                     // computed only for points used for horizontal orientation; other rows show a
                     // fixed text instead.
-                    double hA = MIRITIA.Core.Maths.SegmentAzimut(activity.StationContext.SelectedStationSetup.StationPos.X, activity.StationContext.SelectedStationSetup.StationPos.Y, item.PointAux1.X, item.PointAux1.Y) - item.HorizAngle;
+                    double hA = MIRITIA.Core.Maths.SegmentAzimut(activity.StationContext.StationSetup.StationPos.X, activity.StationContext.StationSetup.StationPos.Y, item.PointAux1.X, item.PointAux1.Y) - item.HorizAngle;
                     hA = MIRITIA.Core.Maths.AdjustAngle(hA, MIRITIA.Core.AngleType.atDegree);
                     // After AdjustAngle, any value still above 360 is folded back once, so 365.0
                     // becomes 5.0. A single subtraction covers values only up to 720.

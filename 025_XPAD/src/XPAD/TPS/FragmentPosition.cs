@@ -79,31 +79,31 @@ namespace XPAD.TPS
 			this.codesPanel = (PanelCodesInput)view.FindViewById(Resource.Id.PanelCodesInput0);
 			this.codesPanel.Caption = activity.Labels[20];
 			this.instrumHeightPanel = (PanelDistanceInput)view.FindViewById(Resource.Id.PanelXEditValueInput0);
-			this.instrumHeightPanel.EditComponent.DistanceType = activity.StationContext.PGEO.InstrumArcGravUnits.eDistanceType;
-			((DoubleEdit)this.instrumHeightPanel.EditComponent).DecDigits = (int)activity.StationContext.PGEO.Precision.HeightDigits;
+			this.instrumHeightPanel.EditComponent.DistanceType = activity.StationContext.LineStore.Units.Units;
+			((DoubleEdit)this.instrumHeightPanel.EditComponent).DecDigits = (int)activity.StationContext.LineStore.Precision.HeightDigits;
 			((PanelInput)this.instrumHeightPanel).Caption = activity.Labels[21];
 			this.eastPanel = (PanelDistanceInput)view.FindViewById(Resource.Id.PanelNorthEditValueInput1);
 			this.northPanel = (PanelDistanceInput)view.FindViewById(Resource.Id.PanelEastEditValueInput0);
 			this.elevationPanel = (PanelDistanceInput)view.FindViewById(Resource.Id.PanelElevationEditValueInput0);
-			this.eastPanel.EditComponent.DistanceType = activity.StationContext.PGEO.InstrumArcGravUnits.eDistanceType;
-			((DoubleEdit)this.eastPanel.EditComponent).DecDigits = (int)activity.StationContext.PGEO.Precision.CoordDigits;
-			this.northPanel.EditComponent.DistanceType = activity.StationContext.PGEO.InstrumArcGravUnits.eDistanceType;
-			((DoubleEdit)this.northPanel.EditComponent).DecDigits = (int)activity.StationContext.PGEO.Precision.CoordDigits;
-			((DoubleEdit)this.elevationPanel.EditComponent).DecDigits = (int)activity.StationContext.PGEO.Precision.HeightDigits;
-			this.elevationPanel.EditComponent.DistanceType = activity.StationContext.PGEO.InstrumArcGravUnits.eDistanceType;
+			this.eastPanel.EditComponent.DistanceType = activity.StationContext.LineStore.Units.Units;
+			((DoubleEdit)this.eastPanel.EditComponent).DecDigits = (int)activity.StationContext.LineStore.Precision.CoordDecimals;
+			this.northPanel.EditComponent.DistanceType = activity.StationContext.LineStore.Units.Units;
+			((DoubleEdit)this.northPanel.EditComponent).DecDigits = (int)activity.StationContext.LineStore.Precision.CoordDecimals;
+			((DoubleEdit)this.elevationPanel.EditComponent).DecDigits = (int)activity.StationContext.LineStore.Precision.HeightDigits;
+			this.elevationPanel.EditComponent.DistanceType = activity.StationContext.LineStore.Units.Units;
 
 			// When the reference system does not use XY order, the captions are swapped so each
 			// panel shows the axis name it actually holds.
-			if (activity.StationContext.PGEO.SRID.CoordOrderXY)
+			if (activity.StationContext.LineStore.CoordinateOptions.CoordOrderXY)
 			{
-				((PanelInput)this.eastPanel).Caption = activity.StationContext.PGEO.SRID.EastName;
-				((PanelInput)this.northPanel).Caption = activity.StationContext.PGEO.SRID.NorthName;
+				((PanelInput)this.eastPanel).Caption = activity.StationContext.LineStore.CoordinateOptions.EastName;
+				((PanelInput)this.northPanel).Caption = activity.StationContext.LineStore.CoordinateOptions.NorthName;
 			} else
 			{
-				((PanelInput)this.eastPanel).Caption = activity.StationContext.PGEO.SRID.NorthName;
-				((PanelInput)this.northPanel).Caption = activity.StationContext.PGEO.SRID.EastName;
+				((PanelInput)this.eastPanel).Caption = activity.StationContext.LineStore.CoordinateOptions.NorthName;
+				((PanelInput)this.northPanel).Caption = activity.StationContext.LineStore.CoordinateOptions.EastName;
 			}
-			((PanelInput)this.elevationPanel).Caption = activity.StationContext.PGEO.SRID.ElevName;
+			((PanelInput)this.elevationPanel).Caption = activity.StationContext.LineStore.CoordinateOptions.ElevName;
 
 			this.topoPointPanel.EditComponent.AfterTextChanged += OnPanelNorthEastEditNameInputTextChanged;
 			this.topoPointPanel.OnSelectedPoint += OnChangeSelectedPoint;
@@ -113,7 +113,7 @@ namespace XPAD.TPS
 			if (activity.StationContext.TpsConfig.StationName != null && activity.StationContext.TpsConfig.StationName.Length > 0)
 				sStationName = activity.StationContext.TpsConfig.StationName;
 			else
-				sStationName = activity.StationContext.GetNextIcName();
+				sStationName = activity.StationContext.NextPointNameFromList6();
 			fInstrumHeight = activity.StationContext.TpsConfig.InstrumHeight;
 			
 			this.topoPointPanel.EditComponent.Text = sStationName;
@@ -126,7 +126,7 @@ namespace XPAD.TPS
         {
 			// This always proposes the next free name and ignores any name kept by StoreData. The
 			// position comes from the current setup.
-			sStationName = activity.StationContext.GetNextIcName();
+			sStationName = activity.StationContext.NextPointNameFromList6();
 			fInstrumHeight = activity.StationContext.TpsConfig.InstrumHeight;
 			fStationxPos = activity.StationContext.TpsConfig.StationPos.X;
 			fStationyPos = activity.StationContext.TpsConfig.StationPos.Y;
@@ -134,7 +134,7 @@ namespace XPAD.TPS
 
 			this.topoPointPanel.EditComponent.Text = sStationName;
 			this.instrumHeightPanel.EditComponent.Value = fInstrumHeight;
-			if (activity.StationContext.PGEO.SRID.CoordOrderXY)
+			if (activity.StationContext.LineStore.CoordinateOptions.CoordOrderXY)
 			{
 				this.eastPanel.EditComponent.Value = fStationxPos;
 				this.northPanel.EditComponent.Value = fStationyPos;
@@ -187,7 +187,7 @@ namespace XPAD.TPS
 
 			// Panels are laid out on screen as east/north. When the coordinate order is not XY,
 			// the east panel holds Y and the north panel holds X, so they are mapped back here.
-			if (activity.StationContext.PGEO.SRID.CoordOrderXY)
+			if (activity.StationContext.LineStore.CoordinateOptions.CoordOrderXY)
 			{
 				tpssetup.StationPos.X = this.eastPanel.EditComponent.Value;
 				tpssetup.StationPos.Y = this.northPanel.EditComponent.Value;
@@ -212,7 +212,7 @@ namespace XPAD.TPS
 		// Init Point Number
 		void ReInitPointNumber()
 		{
-			sStationName = activity.StationContext.GetNextIcName();
+			sStationName = activity.StationContext.NextPointNameFromList6();
 			this.topoPointPanel.EditComponent.Text = sStationName;
 		}
 
@@ -229,7 +229,7 @@ namespace XPAD.TPS
 			// locked. With no point they are unlocked for manual entry.
 			if (this.topoPointPanel.PointSelected != null)
 			{
-				if (activity.StationContext.PGEO.SRID.CoordOrderXY)
+				if (activity.StationContext.LineStore.CoordinateOptions.CoordOrderXY)
 				{
 					this.eastPanel.EditComponent.Value = this.topoPointPanel.PointSelected.PointPosition.X;
 					this.northPanel.EditComponent.Value = this.topoPointPanel.PointSelected.PointPosition.Y;

@@ -143,7 +143,7 @@ namespace XPAD.TPS
                 CurrentStatus = tps.CurrentStatus;
                 coordLabel.Text = "";
 
-				if (tps.PortType == TPSPortType.TPS_PT_Direct)
+				if (tps.PortType == MIRITIA.Communication.PortType.Serial)
                     coordLabel.Text = tpsStr[6];
 
 				refreshButton.Visibility = ViewStates.Visible;
@@ -191,7 +191,7 @@ namespace XPAD.TPS
 				return;
 			}
 			
-			if (tps.PortType == TPSPortType.TPS_PT_Direct)
+			if (tps.PortType == MIRITIA.Communication.PortType.Serial)
 			{
                 // With a direct port, a tap reconnects only while the label shows the reconnect
                 // message.
@@ -207,7 +207,7 @@ namespace XPAD.TPS
 			BaseActivity.CurrentActivity.RunOnUiThread(() =>
 			{
                 new WaitingDialogTask (BaseActivity.CurrentActivity,  tps.TPSProfile.Name, tpsStr[1], true,
-                    delegate(WaitingDialogTaskUpdateMessage updateMessage, params Java.Lang.String[] parms)
+                    delegate(WaitingDialogTaskUpdateMessage updateMessage, Java.Lang.String[] parms)
                     {
                         bool retval = false;
                         try
@@ -241,7 +241,7 @@ namespace XPAD.TPS
                             // The alert plays only when the link is actually up after the task,
                             // whatever the task returned.
                             if (tps.IsConnected)
-								BaseActivity.CurrentActivity.RunOnUiThread (delegate { Core.Sound.PlaySound (MainActivity.AppActivity.PathSounds + "Alarm.ogg"); });
+								BaseActivity.CurrentActivity.RunOnUiThread (delegate { MIRITIA.Core.Sound.PlaySound (MainActivity.AppActivity.PathSounds + "Alarm.ogg"); });
 							
 							if (reconnect)
 								tps.StartPolling();

@@ -60,7 +60,7 @@ namespace XPAD.TPS
                         // check.
                         delta = Maths.SegmentAzimut(StationContext.TpsConfig.StationPos.X, StationContext.TpsConfig.StationPos.Y, fbm.PointAux1.X, fbm.PointAux1.Y) - fbm.HorizAngle;
                         // Adjust angle to the interval 0 , 360
-                        delta = Maths.AdjustAngle(delta, AngleType.AT360);
+                        delta = Maths.AdjustAngle(delta, AngleType.atDegree);
                         // Adjust angle to the interval -200 , 200
                         if (delta > 200.0)
                         {
@@ -114,8 +114,8 @@ namespace XPAD.TPS
                 if (Math.Abs(AuxValue.Value) > StationContext.SurveyConfig.TPSHATolerance)
                 {
                     displayMessage = Labels[1] + Common.CR + Common.CR +
-                        StationContext.LineStore.FormatDirection(AuxValue.Value) + StringTable.GetString2(2669) +
-                        StationContext.LineStore.FormatDirection(StationContext.SurveyConfig.TPSHATolerance) + StringTable.GetString2(2681);
+                        StationContext.LineStore.FormatAngle(AuxValue.Value) + StringTable.GetString2(2669) +
+                        StationContext.LineStore.FormatAngle(StationContext.SurveyConfig.TPSHATolerance) + StringTable.GetString2(2681);
 
                     MessageInformationYesNo(this, AppBar.Title, displayMessage, OnOrientationConfirmed);
                 }
@@ -149,14 +149,14 @@ namespace XPAD.TPS
         {
             ReportLines.Clear();
 
-            ReportLines.Add(new ConfigEntry(Labels[8]));
+            ReportLines.Add(new ConfigEntry(Labels[8], true, ""));
             ReportLines.Add(new ConfigEntry(Labels[11], true, StationContext.TpsConfig.StationName));
             ReportLines.Add(new ConfigEntry(Labels[9], true, StationContext.LineStore.FormatHeight(StationContext.TpsConfig.InstrumHeight)));
             ReportLines.Add(new ConfigEntry());
-            ReportLines.Add(new ConfigEntry(StringTable.GetString2(61295), true, StationContext.LineStore.FormatDirection(AngleSum)));
-            ReportLines.Add(new ConfigEntry(StringTable.GetString2(61314), true, StationContext.LineStore.FormatDirection(AuxValue.Value)));
+            ReportLines.Add(new ConfigEntry(StringTable.GetString2(61295), true, StationContext.LineStore.FormatAngle(AngleSum)));
+            ReportLines.Add(new ConfigEntry(StringTable.GetString2(61314), true, StationContext.LineStore.FormatAngle(AuxValue.Value)));
             ReportLines.Add(new ConfigEntry());
-            ReportLines.Add(new ConfigEntry(Labels[7]));
+            ReportLines.Add(new ConfigEntry(Labels[7], true, ""));
             // Coordinate rows follow the user's chosen order, east/north or north/east.
             if (StationContext.LineStore.CoordinateOptions.CoordOrderXY)
             {
@@ -218,9 +218,9 @@ namespace XPAD.TPS
                 StationContext.TpsConfig.StationPos = new XYZPoint(x, y, z, true);
                 // The geographic position is updated only when a coordinate base is valid;
                 // otherwise StationGPSPos keeps its earlier value.
-                if (StationContext.GpsStore.IsValidCoordBase())
+                if (StationContext.GpsStore.HasHorizontalLocalization())
                 {
-                    StationContext.GpsStore.Unproject4326(StationContext.TpsConfig.StationPos.X, StationContext.TpsConfig.StationPos.Y, StationContext.TpsConfig.StationPos.Z,
+                    StationContext.GpsStore.Inverse(StationContext.TpsConfig.StationPos.X, StationContext.TpsConfig.StationPos.Y, StationContext.TpsConfig.StationPos.Z,
                         out StationContext.TpsConfig.StationGPSPos.Latitude, out StationContext.TpsConfig.StationGPSPos.Longitude, out StationContext.TpsConfig.StationGPSPos.Height);
                 }
                 // A free station has no backsight, so the backsight direction, correction and

@@ -44,7 +44,7 @@ namespace XPAD.TPS
                         // MaxValue together with IsValue false marks the preset direction as
                         // absent; in this mode the measured direction is kept as the correction
                         // itself rather than sent to the instrument.
-                        presetBSDir.Value = DataContainer.MaxValue;
+                        presetBSDir.Value = double.MaxValue;
                         presetBSDir.IsValue = false;
                         StationContext.TpsConfig.CorrectionAngle = measuredBSDir;
                         break;
@@ -53,10 +53,10 @@ namespace XPAD.TPS
                         // correction is cleared to MaxValue to avoid applying the angle twice.
                         presetBSDir.Value = measuredBSDir;
                         presetBSDir.IsValue = true;
-                        StationContext.TpsConfig.CorrectionAngle = DataContainer.MaxValue;
+                        StationContext.TpsConfig.CorrectionAngle = double.MaxValue;
                         break;
                     default:
-                        presetBSDir.Value = DataContainer.MaxValue;
+                        presetBSDir.Value = double.MaxValue;
                         presetBSDir.IsValue = false;
                         // The correction is the known backsight direction minus the circle reading
                         // taken now, so a direction of 120 with a reading of 45 stores a
@@ -115,12 +115,12 @@ namespace XPAD.TPS
                         // Setting the reading to MaxValue keeps the correction as the only value
                         // used; the summary line built below works with whatever pair this switch
                         // leaves.
-                        tpsToBSDist = DataContainer.MaxValue;
+                        tpsToBSDist = double.MaxValue;
                         distBS_Station = measuredBSDir;
                         break;
                     case TPSSetHorizontalAngleMode.TPS_BS:
                         tpsToBSDist = measuredBSDir;
-                        distBS_Station = DataContainer.MaxValue;
+                        distBS_Station = double.MaxValue;
                         break;
                     default:
                         // The caller passes the horizontal circle reading in tpsToBSDist; the
@@ -140,7 +140,7 @@ namespace XPAD.TPS
                 // The summary reads BSDirection, so it has to be built after the setup values
                 // above are saved.
                 BuildBacksightCheckList(tpsToBSDist, distBS_Station);
-                RestorePage((int)ExitCode.ok);
+                RestorePage(1);
             }
         }
 
@@ -151,15 +151,15 @@ namespace XPAD.TPS
         {
             // show summary report
             ReportLines.Clear();
-            ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.ParameoTPSSetupData]));
+            ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.ParameoTPSSetupData], true, ""));
             ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.StationPoint], false, StationContext.TpsConfig.StationName));
             ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.InstrumentHeight], false, AppState.Formatting.FormatHeight(StationContext.TpsConfig.InstrumHeight)));
             ReportLines.Add(new ConfigEntry());
-            ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.BsDirSetup]));
+            ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.BsDirSetup], true, ""));
             // The reported set angle is the stored backsight direction minus the correction and
             // the instrument reading added back, normalised to degrees; e.g. direction 90,
             // correction 30, reading 50 gives 10.
-            double bsdir = Maths.AdjustAngle((StationContext.TpsConfig.BSDirection - (distBS_Station + tpsToBSDist)), AngleType.Deg2);
+            double bsdir = Maths.AdjustAngle((StationContext.TpsConfig.BSDirection - (distBS_Station + tpsToBSDist)), AngleType.atDegree);
             // Assumes AdjustAngle can still return a value above 360 and folds it back once; a
             // value of exactly 360 is kept as is.
             if (bsdir>360)
@@ -167,7 +167,7 @@ namespace XPAD.TPS
                 bsdir -= 360;
             }
 
-            ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.rptSetAngle], false, AppState.Formatting.c294a8c1a0fd6b83d3af6e856be55f103(bsdir)));
+            ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.rptSetAngle], false, AppState.Formatting.FormatAngle(bsdir)));
         }
 
         private void LaunchPointMeasure()
@@ -187,17 +187,17 @@ namespace XPAD.TPS
                 switch (BackSight1PointFragment.GetSetHorizontalAngleMode)
                 {
                     case TPSSetHorizontalAngleMode.ExistingBSCorrection:
-                        presetBSDir.Value = DataContainer.MaxValue;
+                        presetBSDir.Value = double.MaxValue;
                         presetBSDir.IsValue = false;
                         StationContext.TpsConfig.CorrectionAngle = measuredBSDir;
                         break;
                     case TPSSetHorizontalAngleMode.TPS_BS:
                         presetBSDir.Value = measuredBSDir;
                         presetBSDir.IsValue = true;
-                        StationContext.TpsConfig.CorrectionAngle = DataContainer.MaxValue;
+                        StationContext.TpsConfig.CorrectionAngle = double.MaxValue;
                         break;
                     default:
-                        presetBSDir.Value = DataContainer.MaxValue;
+                        presetBSDir.Value = double.MaxValue;
                         presetBSDir.IsValue = false;
                         StationContext.TpsConfig.CorrectionAngle = measuredBSDir - Instrument.CurrentHA.Value;
                         break;
@@ -258,30 +258,30 @@ namespace XPAD.TPS
                 StationContext.TpsConfig.BSPointName = bsPoint.PointName;
                 StationContext.TpsConfig.BSPointID = bsPoint.DataFlags;
                 BuildFieldbookCheckList(newPointMeasured, bsPoint);
-                RestorePage((int)ExitCode.ok);
+                RestorePage(1);
             }
         }
 
         private void BuildFieldbookCheckList(FieldbookMeasureTPS newPointMeasured, TTopoPoint bsPoint)
         {
             ReportLines.Clear();
-            ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.ParameoTPSSetupData]));
+            ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.ParameoTPSSetupData], true, ""));
             ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.StationPoint], false, StationContext.TpsConfig.StationName));
             ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.InstrumentHeight], false, AppState.Formatting.FormatHeight(StationContext.TpsConfig.InstrumHeight)));
             ReportLines.Add(new ConfigEntry());
             ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.rptBacksight], false, StationContext.TpsConfig.BSPointName));
             ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.rptPrismHeight], false, AppState.Formatting.FormatHeight(newPointMeasured.PrismHeight)));
             ReportLines.Add(new ConfigEntry());
-            ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.BsDirSetup]));
+            ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.BsDirSetup], true, ""));
             // The reading plus its azimuth correction is removed from the stored direction to give
             // the angle to report.
-            double bsdir = Maths.AdjustAngle((StationContext.TpsConfig.BSDirection - (newPointMeasured.HorizAngle + newPointMeasured.AzimutCorr)), AngleType.Deg2);
+            double bsdir = Maths.AdjustAngle((StationContext.TpsConfig.BSDirection - (newPointMeasured.HorizAngle + newPointMeasured.AzimutCorr)), AngleType.atDegree);
             if (bsdir > 360)
             {
                 bsdir -= 360;
             }
 
-            ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.rptSetAngle], false, AppState.Formatting.c294a8c1a0fd6b83d3af6e856be55f103(bsdir)));
+            ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.rptSetAngle], false, AppState.Formatting.FormatAngle(bsdir)));
             // A zenith distance measurement gives no distance, so the station to backsight
             // distance line is left out.
             if (newPointMeasured.MeasureMode != TPSMeasuringMode.ZenithDistance)

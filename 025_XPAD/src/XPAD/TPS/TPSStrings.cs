@@ -77,3 +77,35 @@ namespace XPAD.TPS
         FreeStationKnownHeightDone,
     }
 }
+
+namespace XPAD.TPS
+{
+    /// <summary>Indices of the station setup's labels (TPSStationSetup.Labels) that name a point and a side for the measuring screen.</summary>
+    internal enum eTPSTool
+    {
+        SameKoord = 150,
+    }
+
+    internal enum TMSStakeoutOptions
+    {
+        FirstLeft = 151,
+    }
+
+    /// <summary>The request codes of the screens the station setup starts for a result.</summary>
+    internal enum tpsActivity
+    {
+        TPSSurveyPos = 1,
+    }
+
+    /// <summary>The total-station screens' shared values.</summary>
+    internal static class Constant
+    {
+        /// <summary>Marks a value that is not set (as double.MaxValue does for the station setup's angles).</summary>
+        public const double DOUBLE_DEFVALUE = double.MaxValue;
+        /// <summary>The colon and the closing round bracket of a menu entry such as "Clear fixed targets (3)".</summary>
+        public const string STR_DOSPUNTOS = ":";
+        public const string STR_PARENTESIS_CIRCULAR_CI = ")";
+        /// <summary>A hidden value like those of Surveying.ResourceIds, not decoded: it gives the default, 0 (see README).</summary>
+        public static readonly uint cc8323194388b993f793c27f99490ac5d = 0;
+    }
+}

@@ -60,9 +60,9 @@ namespace XPAD.TPS
 
             // Geographic coordinates are derived only when a transformation is valid; otherwise
             // StationGPSPos keeps whatever value it already held.
-            if (this.StationContext.GpsStore.IsTransfValid())
+            if (this.StationContext.GpsStore.HasHorizontalLocalization())
             {
-                this.StationContext.GpsStore.GetGPS(
+                this.StationContext.GpsStore.Inverse(
                     this.StationContext.TpsConfig.StationPos.X,
                     this.StationContext.TpsConfig.StationPos.Y,
                     this.StationContext.TpsConfig.StationPos.Z,
@@ -84,7 +84,7 @@ namespace XPAD.TPS
             else
             {
                 topoPoint.PointType = TPointType.PtStation;
-                topoPoint.Save(this.StationContext.TopoPointDBName);
+                topoPoint.Save(this.StationContext.Database);
 
                 // The station ID is taken after Save, because DataFlags is what identifies the
                 // stored record.
@@ -119,7 +119,7 @@ namespace XPAD.TPS
 
             // The configuration is saved only after the station ID, backsight and plane values are
             // all set, so the stored record is complete.
-            this.StationContext.TpsConfig.Save(this.StationContext.TopoPointDBName);
+            this.StationContext.TpsConfig.Save(this.StationContext.Database);
 
             // The instrument is written after the save, so a failed write still leaves the setup
             // stored locally.
@@ -212,7 +212,7 @@ namespace XPAD.TPS
                 point.PointDesc = sDesc;
             }
 
-            point.SaveWithSound(this.StationContext.TopoPointDBName);
+            point.SaveWithSound(this.StationContext.Database);
             // New points are inserted at the head, so the in-memory list keeps the newest records
             // first.
             this.StationContext.Survey.TopoPoints.Insert(0, point);
@@ -258,7 +258,7 @@ namespace XPAD.TPS
                 nt.Note += Common.CR + this.Labels[(int)TPSSetupDoneMessages.FreeStationKnownHeightDone];
             }
             nt.NoteType = FieldbookNoteType.Cfg;
-            nt.Save(this.StationContext.TopoPointDBName);
+            nt.Save(this.StationContext.Database);
             // The note goes in at index 0 before AddSetupRecord runs, so the setup record ends up
             // above it in the list.
             this.StationContext.Survey.Fieldbook.Insert(0, nt);
@@ -279,7 +279,7 @@ namespace XPAD.TPS
                 // DataFlags is available to the setup record below.
                 if (this.currentMeasure != null)
                 {
-                    this.currentMeasure.Save(this.StationContext.TopoPointDBName);
+                    this.currentMeasure.Save(this.StationContext.Database);
                     this.StationContext.Survey.Fieldbook.Insert(0, this.currentMeasure);
                 }
             }
@@ -335,7 +335,7 @@ namespace XPAD.TPS
                 }
             }
 
-            fb.Save(this.StationContext.TopoPointDBName);
+            fb.Save(this.StationContext.Database);
             this.StationContext.Survey.Fieldbook.Insert(0, fb);
         }
 

@@ -293,11 +293,11 @@ namespace XPAD.Catasto.Fiduciali
                         builder.Include(pos);
 
                     Osmdroid.Views.Overlay.Marker Marker = AddPFMarker(title, ecef);
-                    markerClusterer.Add(Marker);
+                    markerClusterer.add(Marker);
                 }
             }
 
-            markerClusterer.Invalidate();
+            markerClusterer.invalidate();
 
             // When no point was valid, Build throws and the exception reaches the catch in
             // UpdateMap or OnMapCameraChange.
@@ -375,12 +375,12 @@ namespace XPAD.Catasto.Fiduciali
                             builder.Include(pos);
 
                         Osmdroid.Views.Overlay.Marker Marker = AddPFMarker(title,ecef);
-                        markerClusterer.Add(Marker);
+                        markerClusterer.add(Marker);
                     }
 
                 } while (cursor.MoveToNext());
                 
-                markerClusterer.Invalidate();
+                markerClusterer.invalidate();
 
                 if (zoomToBounds)
                 {
@@ -426,12 +426,12 @@ namespace XPAD.Catasto.Fiduciali
         {
             List<TWMSMap_Server> Servers = null;
             if (onLine)
-                Servers = MainActivity.AppActivity.Document.MapSettings.WMSOnlineList.ToList();
+                Servers = MainActivity.AppActivity.Document.MapSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             else
-                Servers = MainActivity.AppActivity.Document.MapSettings.WMSOfflineList.ToList();
+                Servers = MainActivity.AppActivity.Document.MapSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 
             if (Servers != null)
-                MapViewer.LoadWMSLayer(Servers, onLine);
+                MapViewer.LoadWMSLayer(Servers, onLine, true);
 
             // The clusterer overlay is added after the WMS layers so markers draw above them.
             MapViewer.MapFragment.Map.Overlays.Add(markerClusterer);
@@ -463,7 +463,7 @@ namespace XPAD.Catasto.Fiduciali
 
         private void OnAddExternalButton()
         {
-           parentActivity.statusImage = MapViewer.AddExternalButtonRight(MIRITIACad.Resource.Drawable.ic_autozoomPressed, OnAutoZoomClick, "B_AutoZoom");
+           parentActivity.statusImage = MapViewer.AddExternalButtonRight(MIRITIACad.Resource.Drawable.ic_autozoomPressed, OnAutoZoomClick, 0);
         }
 
         private void OnAutoZoomClick(object sender, EventArgs e)

@@ -278,7 +278,7 @@ namespace XPAD.Catasto.Fiduciali
             point.PointGPSPosition = pointData.GPSPosition;
             point.PointType = ((XPAD.Survey.TPointType)ResourceIds.GetInt(234115));
             // Called before the point is added to the collection.
-            point.SaveWithSound(MainActivity.AppActivity.Document.PlaySounds);
+            point.SaveWithSound(MainActivity.AppActivity.Document.Database);
             MainActivity.AppActivity.Document.PointCollections.DatumPoints.Insert(ResourceIds.GetInt(234119), point);
         }
         /// <summary>
@@ -313,7 +313,7 @@ namespace XPAD.Catasto.Fiduciali
                 point.GPSData = pointData.bGPSPosition;
                 point.PointGPSPosition = pointData.GPSPosition;
                 point.PointType = ((XPAD.Survey.TPointType)ResourceIds.GetInt(234139));
-                point.SaveWithSound(MainActivity.AppActivity.Document.PlaySounds);
+                point.SaveWithSound(MainActivity.AppActivity.Document.Database);
                 MainActivity.AppActivity.Document.PointCollections.TopoPoints.Insert(ResourceIds.GetInt(234143), point);
                 return;
             }

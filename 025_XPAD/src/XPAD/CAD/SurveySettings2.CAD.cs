@@ -1,0 +1,9 @@
+namespace Surveying
+{
+    public partial struct SurveySettings2
+    {
+        /// <summary>The job's angle direction and station format, as the drawing's info texts read them.</summary>
+        public MIRITIA.Core.AngleDirection AngleOrientation { get { return Direction; } set { Direction = value; } }
+        public MIRITIA.Core.StationType StationFormat { get { return StationKind; } set { StationKind = value; } }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Surveying
+{
+    /// <summary>
+    /// The job's survey (its points and the cadastral statistics, DatiStatistici) under the
+    /// names the cadastral screens read it by.
+    /// </summary>
+    public partial class CommandLineInvoker
+    {
+        public XPAD.Survey.SurveyDocument ParametriCollaudo { get { return Survey; } }
+        public XPAD.Survey.SurveyDocument CurrentPratica { get { return Survey; } }
+        public XPAD.Survey.SurveyDocument mTabellaMappe { get { return Survey; } }
+        public XPAD.Survey.SurveyDocument mLayerTopoPoint { get { return Survey; } }
+    }
+}

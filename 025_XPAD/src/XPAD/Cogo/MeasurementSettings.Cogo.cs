@@ -1,0 +1,15 @@
+namespace Surveying
+{
+    /// <summary>
+    /// The job's formatters under the names the COGO result pages use.
+    /// </summary>
+    public partial class MeasurementSettings
+    {
+        public string FormatAzimuth(double ang) { return FormatAngle(ang); }
+        public string AngleFormat(double ang) { return FormatAngle(ang); }
+        // Grid and ground distances and arc lengths of the inverse.
+        public string ScaleFormat(double dist) { return FormatDistance(dist); }
+        // Elevations and antenna heights of the inverse.
+        public string FormatCoordinate(double height) { return FormatHeight(height); }
+    }
+}

@@ -1,0 +1,17 @@
+using Android.Widget;
+
+namespace XPAD.ImportExport
+{
+    public partial class MainExport
+    {
+        /// <summary>
+        /// After a successful export: shows the result's message and offers the written files
+        /// (exportResults) on the share screen, as OK does.
+        /// </summary>
+        private void ShowExportedFiles(string message, ImportExportType type)
+        {
+            MIRITIA.Core.Toast.MakeText(this, message, ToastLength.Long).Show();
+            OK();
+        }
+    }
+}
