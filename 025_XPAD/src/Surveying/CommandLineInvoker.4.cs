@@ -18,7 +18,7 @@ namespace Surveying {
             // Every entity is drawn once in a common mode, then a second time in a mode chosen by
             // whether it is a point.
             entity.DrawWithLayer(this, cad, (DrawingMode)ResourceIds.GetInt(102550));
-            if (entity.EntityType() == TopoEntityTypes.Point) {
+            if (entity.EntityType() == (int)XPAD.Survey.TEntType.EntTopoPoint) {
                 bool drawn = entity.DrawWithLayer(this, cad, (DrawingMode)ResourceIds.GetInt(102558));
             } else {
                 bool drawnOther = entity.DrawWithLayer(this, cad, (DrawingMode)ResourceIds.GetInt(102562));
@@ -51,7 +51,7 @@ namespace Surveying {
                             } 
                             if (removed) {
                                 entity.Delete(reader);
-                                if (trackTopoIds && entity.EntityType() == TopoEntityTypes.Point) {
+                                if (trackTopoIds && entity.EntityType() == (int)XPAD.Survey.TEntType.EntTopoPoint) {
                                     // For points, DataFlags is queued as the deleted topo id;
                                     // FlushTopoChanges applies the queue later.
                                     AddDeletedTopoId(entity.DataFlags);

@@ -35,5 +35,6 @@ namespace Surveying
         public string FormatCoordinate(double latLong, bool signed) { return FormatLatLong(latLong, signed); }
         public string FormatHorizontalAngle(double ang) { return FormatAngle(ang); }
         public string FormatHzAngle(double ang) { return FormatAngle(ang); }
+        public string FormatHorizAngle(double ang) { return FormatAngle(ang); }
     }
 }

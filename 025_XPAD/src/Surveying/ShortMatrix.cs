@@ -18,6 +18,9 @@ namespace Surveying
         public short AltitudeDecimals { get { return M12; } set { M12 = value; } }
         public short Elevation { get { return M12; } set { M12 = value; } }
         public short CoordDecimals { get { return M13; } set { M13 = value; } }
+        // Latitude and longitude (FormatLatLong) use M33.
+        public short LatLongOutDec { get { return M33; } set { M33 = value; } }
+        public short DegDecPlaces { get { return M33; } set { M33 = value; } }
         public short CoordinateDecimals { get { return M13; } set { M13 = value; } }
         public short Angle { get { return M21; } set { M21 = value; } }
         public short AngleDecimals { get { return M21; } set { M21 = value; } }

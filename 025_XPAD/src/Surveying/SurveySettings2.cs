@@ -10,6 +10,8 @@ namespace Surveying
         public DistanceUnits DistanceUnit { get { return Units; } set { Units = value; } }
         public DistanceUnits DistanceUnits { get { return Units; } set { Units = value; } }
         public AngleType AngleUnit { get { return HorizontalAngleType; } set { HorizontalAngleType = value; } }
+        // Latitude and longitude are shown and edited in the vertical angle type (FormatLatLong).
+        public AngleType EditAngleType { get { return VerticalAngleType; } set { VerticalAngleType = value; } }
         public AngleType AngleType { get { return HorizontalAngleType; } set { HorizontalAngleType = value; } }
         public AngleType UnitAngle { get { return HorizontalAngleType; } set { HorizontalAngleType = value; } }
         public AngleDirection AngleDirection { get { return Direction; } set { Direction = value; } }

@@ -177,18 +177,18 @@ namespace XPAD
                     {
                         WriteDxfPair2(sw, "LINE", "Point_Offset");
                         WriteDxf(sw, docMain);
-                        WriteDxfPair2(sw, "10", FormatDistance(Point1Pos.X, docMain.LineStore.UnitConstants.CoordDistPrecision));
-                        WriteDxfPair2(sw, "20", FormatDistance(Point1Pos.Y, docMain.LineStore.UnitConstants.CoordDistPrecision));
+                        WriteDxfPair2(sw, "10", FormatDistance(Point1Pos.X, docMain.LineStore.Units.DistanceUnit));
+                        WriteDxfPair2(sw, "20", FormatDistance(Point1Pos.Y, docMain.LineStore.Units.DistanceUnit));
                         // Z group codes are written only when the height exists and 3D output is
                         // requested. Otherwise the LINE stays 2D.
                         if (Point1Pos.Z.IsValue == true)
                             if (bDXF3D == true)
-                                WriteDxfPair2(sw, "30", FormatDistance(Point1Pos.Z.Value, docMain.LineStore.UnitConstants.CoordDistPrecision));
-                        WriteDxfPair2(sw, "11", FormatDistance(Point2Pos.X, docMain.LineStore.UnitConstants.CoordDistPrecision));
-                        WriteDxfPair2(sw, "21", FormatDistance(Point2Pos.Y, docMain.LineStore.UnitConstants.CoordDistPrecision));
+                                WriteDxfPair2(sw, "30", FormatDistance(Point1Pos.Z.Value, docMain.LineStore.Units.DistanceUnit));
+                        WriteDxfPair2(sw, "11", FormatDistance(Point2Pos.X, docMain.LineStore.Units.DistanceUnit));
+                        WriteDxfPair2(sw, "21", FormatDistance(Point2Pos.Y, docMain.LineStore.Units.DistanceUnit));
                         if (Point2Pos.Z.IsValue == true)
                             if (bDXF3D == true)
-                                WriteDxfPair2(sw, "31", FormatDistance(Point2Pos.Z.Value, docMain.LineStore.UnitConstants.CoordDistPrecision));
+                                WriteDxfPair2(sw, "31", FormatDistance(Point2Pos.Z.Value, docMain.LineStore.Units.DistanceUnit));
 
                         double dOffsetX;
                         double dOffsetY;
@@ -204,29 +204,29 @@ namespace XPAD
 
                         WriteDxfPair2(sw, "LINE", "Point_Offset");
                         WriteDxf(sw, docMain);
-                        WriteDxfPair2(sw, "10", FormatDistance(dOffsetX, docMain.LineStore.UnitConstants.CoordDistPrecision));
-                        WriteDxfPair2(sw, "20", FormatDistance(dOffsetY, docMain.LineStore.UnitConstants.CoordDistPrecision));
+                        WriteDxfPair2(sw, "10", FormatDistance(dOffsetX, docMain.LineStore.Units.DistanceUnit));
+                        WriteDxfPair2(sw, "20", FormatDistance(dOffsetY, docMain.LineStore.Units.DistanceUnit));
                         if (dOffsetZ.IsValue == true)
                             if (bDXF3D == true)
-                                WriteDxfPair2(sw, "30", FormatDistance(dOffsetZ.Value, docMain.LineStore.UnitConstants.CoordDistPrecision));
-                        WriteDxfPair2(sw, "11", FormatDistance(Point1Pos.X, docMain.LineStore.UnitConstants.CoordDistPrecision));
-                        WriteDxfPair2(sw, "21", FormatDistance(Point1Pos.Y, docMain.LineStore.UnitConstants.CoordDistPrecision));
+                                WriteDxfPair2(sw, "30", FormatDistance(dOffsetZ.Value, docMain.LineStore.Units.DistanceUnit));
+                        WriteDxfPair2(sw, "11", FormatDistance(Point1Pos.X, docMain.LineStore.Units.DistanceUnit));
+                        WriteDxfPair2(sw, "21", FormatDistance(Point1Pos.Y, docMain.LineStore.Units.DistanceUnit));
                         if (Point1Pos.Z.IsValue == true)
                             if (bDXF3D == true)
-                                WriteDxfPair2(sw, "31", FormatDistance(Point1Pos.Z.Value, docMain.LineStore.UnitConstants.CoordDistPrecision));
+                                WriteDxfPair2(sw, "31", FormatDistance(Point1Pos.Z.Value, docMain.LineStore.Units.DistanceUnit));
 
                         WriteDxfPair2(sw, "LINE", "Point_Offset");
                         WriteDxf(sw, docMain);
-                        WriteDxfPair2(sw, "10", FormatDistance(dOffsetX, docMain.LineStore.UnitConstants.CoordDistPrecision));
-                        WriteDxfPair2(sw, "20", FormatDistance(dOffsetY, docMain.LineStore.UnitConstants.CoordDistPrecision));
+                        WriteDxfPair2(sw, "10", FormatDistance(dOffsetX, docMain.LineStore.Units.DistanceUnit));
+                        WriteDxfPair2(sw, "20", FormatDistance(dOffsetY, docMain.LineStore.Units.DistanceUnit));
                         if (dOffsetZ.IsValue == true)
                             if (bDXF3D == true)
-                                WriteDxfPair2(sw, "30", FormatDistance(dOffsetZ.Value, docMain.LineStore.UnitConstants.CoordDistPrecision));
-                        WriteDxfPair2(sw, "11", FormatDistance(PointPos.X, docMain.LineStore.UnitConstants.CoordDistPrecision));
-                        WriteDxfPair2(sw, "21", FormatDistance(PointPos.Y, docMain.LineStore.UnitConstants.CoordDistPrecision));
+                                WriteDxfPair2(sw, "30", FormatDistance(dOffsetZ.Value, docMain.LineStore.Units.DistanceUnit));
+                        WriteDxfPair2(sw, "11", FormatDistance(PointPos.X, docMain.LineStore.Units.DistanceUnit));
+                        WriteDxfPair2(sw, "21", FormatDistance(PointPos.Y, docMain.LineStore.Units.DistanceUnit));
                         if (PointPos.Z.IsValue == true)
                             if (bDXF3D == true)
-                                WriteDxfPair2(sw, "31", FormatDistance(PointPos.Z.Value, docMain.LineStore.UnitConstants.CoordDistPrecision));
+                                WriteDxfPair2(sw, "31", FormatDistance(PointPos.Z.Value, docMain.LineStore.Units.DistanceUnit));
                     }
                 }
             }

@@ -185,26 +185,26 @@ namespace XPAD
 					WriteDxf(sw, docMain);
 
 					// 10/20/30 = X/Y/Z of the first end of the line
-                	WriteDxfPair2(sw, StringTable.GetString2(16425), FormatDistance(Point1Pos.X, docMain.LineStore.CoordSys.SRefMetricFactor));
-                	WriteDxfPair2(sw, StringTable.GetString2(16430), FormatDistance(Point1Pos.Y, docMain.LineStore.CoordSys.SRefMetricFactor));
+                	WriteDxfPair2(sw, StringTable.GetString2(16425), FormatDistance(Point1Pos.X, docMain.LineStore.Units.DistanceUnit));
+                	WriteDxfPair2(sw, StringTable.GetString2(16430), FormatDistance(Point1Pos.Y, docMain.LineStore.Units.DistanceUnit));
                 	// Z is written only when it is known and a 3D export was requested. Otherwise
                 	// the line carries X and Y only.
                 	if(Point1Pos.Z.IsValue)
                 	{
                 		if(bDXF3D)
                 		{
-                			WriteDxfPair2(sw, StringTable.GetString2(16435), FormatDistance(Point1Pos.Z.Value, docMain.LineStore.CoordSys.SRefMetricFactor));
+                			WriteDxfPair2(sw, StringTable.GetString2(16435), FormatDistance(Point1Pos.Z.Value, docMain.LineStore.Units.DistanceUnit));
                 		}
                 	}
                 
 					// 11/21/31 = X/Y/Z of the second end of the line
-                	WriteDxfPair2(sw, StringTable.GetString2(17098), FormatDistance(PointPos.X, docMain.LineStore.CoordSys.SRefMetricFactor));
-					WriteDxfPair2(sw, StringTable.GetString2(17103), FormatDistance(PointPos.Y, docMain.LineStore.CoordSys.SRefMetricFactor));
+                	WriteDxfPair2(sw, StringTable.GetString2(17098), FormatDistance(PointPos.X, docMain.LineStore.Units.DistanceUnit));
+					WriteDxfPair2(sw, StringTable.GetString2(17103), FormatDistance(PointPos.Y, docMain.LineStore.Units.DistanceUnit));
                 	if(PointPos.Z.IsValue)
                 	{
                 		if(bDXF3D)
                 		{
-                			WriteDxfPair2(sw, StringTable.GetString2(17108), FormatDistance(PointPos.Z.Value, docMain.LineStore.CoordSys.SRefMetricFactor));
+                			WriteDxfPair2(sw, StringTable.GetString2(17108), FormatDistance(PointPos.Z.Value, docMain.LineStore.Units.DistanceUnit));
                 		}
                 	}
 					
@@ -215,24 +215,24 @@ namespace XPAD
 					WriteDxf(sw, docMain);
 
 					// 10/20/30 = X/Y/Z of the first end of the line
-                	WriteDxfPair2(sw, StringTable.GetString2(16425), FormatDistance(Point2Pos.X, docMain.LineStore.CoordSys.SRefMetricFactor));
-                	WriteDxfPair2(sw, StringTable.GetString2(16430), FormatDistance(Point2Pos.Y, docMain.LineStore.CoordSys.SRefMetricFactor));
+                	WriteDxfPair2(sw, StringTable.GetString2(16425), FormatDistance(Point2Pos.X, docMain.LineStore.Units.DistanceUnit));
+                	WriteDxfPair2(sw, StringTable.GetString2(16430), FormatDistance(Point2Pos.Y, docMain.LineStore.Units.DistanceUnit));
                 	if(Point2Pos.Z.IsValue)
                 	{
                 		if(bDXF3D)
                 		{
-                			WriteDxfPair2(sw, StringTable.GetString2(16435), FormatDistance(Point2Pos.Z.Value, docMain.LineStore.CoordSys.SRefMetricFactor));
+                			WriteDxfPair2(sw, StringTable.GetString2(16435), FormatDistance(Point2Pos.Z.Value, docMain.LineStore.Units.DistanceUnit));
                 		}
                 	}
                 
 					// 11/21/31 = X/Y/Z of the second end of the line
-                	WriteDxfPair2(sw, StringTable.GetString2(17098), FormatDistance(PointPos.X, docMain.LineStore.CoordSys.SRefMetricFactor));
-					WriteDxfPair2(sw, StringTable.GetString2(17103), FormatDistance(PointPos.Y, docMain.LineStore.CoordSys.SRefMetricFactor));
+                	WriteDxfPair2(sw, StringTable.GetString2(17098), FormatDistance(PointPos.X, docMain.LineStore.Units.DistanceUnit));
+					WriteDxfPair2(sw, StringTable.GetString2(17103), FormatDistance(PointPos.Y, docMain.LineStore.Units.DistanceUnit));
                 	if(PointPos.Z.IsValue)
                 	{
                 		if(bDXF3D)
                 		{
-                			WriteDxfPair2(sw, StringTable.GetString2(17108), FormatDistance(PointPos.Z.Value, docMain.LineStore.CoordSys.SRefMetricFactor));
+                			WriteDxfPair2(sw, StringTable.GetString2(17108), FormatDistance(PointPos.Z.Value, docMain.LineStore.Units.DistanceUnit));
                 		}
                 	}
 				}

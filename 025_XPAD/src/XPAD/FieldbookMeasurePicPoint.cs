@@ -230,7 +230,7 @@ namespace XPAD
                         picPLast = picP;
                         picP = Points[i];
                         pPos2 = picP.PointPos;
-                        blRes = Maths.CheckIntersectionLineRect(selType == SelectionType.Crossing, pPos1, pPos2, rect);
+                        blRes = Maths.CheckIntersectionLineRect(selType == SelectionType.stWindowCross, pPos1, pPos2, rect);
                         if (blRes == true)
                         {
                             break;

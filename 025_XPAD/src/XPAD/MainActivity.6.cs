@@ -461,13 +461,13 @@ namespace XPAD
             {
                 // Assign would overwrite the recording time, so it is saved first and put back
                 // before the config is persisted.
-                long tRecordingTime = Document.TpsConfig.RecordingTime;
+                System.DateTime tRecordingTime = Document.TpsConfig.RecordingTime;
                 Document.TpsConfig.Assign(Document.TPSCurrentSetup);
                 Document.TpsConfig.RecordingTime = tRecordingTime;
                 // Saving to the active project before localization is reused means the copied
                 // setup and the SmartPole localization refer to the same project.
-                Document.TpsConfig.Save(Document.ProjectActive);
-                SmartPoleManager.UsePreviousSmartLocalization(Document.ProjectActive);
+                Document.TpsConfig.Save(Document.Database);
+                SmartPoleManager.UsePreviousSmartLocalization(Document.Database);
             }
             // Setup opens whatever the answer; a No keeps the old config and only skips the copy.
             StartTPSStationSetupActivity();
@@ -595,7 +595,7 @@ namespace XPAD
                 {
                     // The warning is shown on the given activity, while the post to the UI thread
                     // goes through this one.
-                    Messages.MessageWarningOKIcon(activity,
+                    Messages.MessageWarningOK(activity,
                         connectionNames[3],
                         connectionNames[10]);
                 };

@@ -293,7 +293,7 @@ namespace XPAD
                 Document.TpsConfig.FirstPointCode = oldPointCode;
                 // The configuration is saved under the document root before the setup screen
                 // opens, so a cancelled setup still keeps the applied session.
-                Document.TpsConfig.Save(Document.Root);
+                Document.TpsConfig.Save(Document.Database);
             }
 
             // Runs whatever the answer, so declining only skips the save step.
@@ -640,7 +640,7 @@ namespace XPAD
             // leave the store unchanged.
             if (Document.GpsStore.PreAddCheck(Rtcm1025))
             {
-                Document.GpsStore.AddData(Document.Root);
+                Document.GpsStore.AddData(Document.Database);
 
                 if (Gps != null)
                 {

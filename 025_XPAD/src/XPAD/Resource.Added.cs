@@ -216,6 +216,11 @@ namespace XPAD
 		{
 			public const int NewJobPhotoImg = 2135949751;
 			public const int NewJobPhotoTxt = 2135949752;
+			public const int NewJobPosBtGetGPSPos = 2135949753;
+			public const int NewJobPosEditLat = 2135949754;
+			public const int NewJobPosEditLon = 2135949755;
+			public const int NewJobPosEditAddr1 = 2135949756;
+			public const int NewJobPosEditAddr2 = 2135949757;
 			public const int ActionOnLost = 2135949313;
 			public const int AllowManualPtAtt = 2135949314;
 			public const int AutoPositionOnStakeoutBoxAutoSave = 2135949315;

@@ -312,6 +312,9 @@ namespace XPAD
 			public const int text_view_selected_count = 2136002725;
 			public const int txtAngle = 2136002726;
 			public const int txtField = 2136002727;
+			public const int GISAttributeTypeImg = 2136002728;
+			public const int GISAttributeText = 2136002729;
+			public const int GISAttributeEditButton = 2136002730;
 		}
 		public partial class Layout
 		{

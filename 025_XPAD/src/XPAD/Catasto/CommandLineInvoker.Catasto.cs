@@ -10,5 +10,6 @@ namespace Surveying
         public XPAD.Survey.SurveyDocument CurrentPratica { get { return Survey; } }
         public XPAD.Survey.SurveyDocument mTabellaMappe { get { return Survey; } }
         public XPAD.Survey.SurveyDocument mLayerTopoPoint { get { return Survey; } }
+        public XPAD.Survey.SurveyDocument LoadSaveController { get { return Survey; } }
     }
 }

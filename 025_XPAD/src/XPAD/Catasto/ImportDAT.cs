@@ -157,7 +157,7 @@ namespace XPAD.Catasto
                         obj.GPSData = ResourceIds.GetInt(1992) != 0;
                         obj.XYZData = m_Doc.GpsStore.HasXYZ();
                         obj.PointType = (TPointType)ResourceIds.GetInt(1996);
-                        obj.Save(m_Doc.DocProvider);
+                        obj.Save(m_Doc.Database);
                         m_Doc.Survey.TopoPoints.Insert(ResourceIds.GetInt(2000), obj);
                         // Measure lines that follow refer to this base through m_BaseID, so a base
                         // line must come before its measures.
@@ -258,12 +258,12 @@ namespace XPAD.Catasto
                         obj2.GPSData = ResourceIds.GetInt(2160) != 0;
                         obj2.XYZData = m_Doc.GpsStore.HasXYZ();
                         obj2.PointType = (TPointType)ResourceIds.GetInt(2164);
-                        obj2.Save(m_Doc.DocProvider);
+                        obj2.Save(m_Doc.Database);
                         m_Doc.Survey.TopoPoints.Insert(ResourceIds.GetInt(2168), obj2);
                         // The logbook measure takes the flags of the point saved just before it,
                         // so the point must be saved first.
                         obj.DataFlags = obj2.DataFlags;
-                        obj.Save(m_Doc.DocProvider);
+                        obj.Save(m_Doc.Database);
                         m_Doc.Survey.Fieldbook.Insert(ResourceIds.GetInt(2172), obj);
                         // Add topo point to the list of topo points of the survey
                         if (obj2.PointName.StartsWith(StringTable.GetString2(552)))
@@ -339,12 +339,12 @@ namespace XPAD.Catasto
                     TTopoPoint obj = new TTopoPoint();
                     // XYZPoint takes E before N, so dE is the first coordinate and dN the second.
                     obj.PointPosition = new XYZPoint(dE, dN, dH, bValidCotaForced);
-                    obj.DataFlags = m_Doc.DocProvider.CreateNewPointID();
+                    obj.DataFlags = m_Doc.Database.IncrementCounter();
                     obj.PointType = (TPointType)ResourceIds.GetInt(2296);
                     obj.PointName = MakeUniqueName(sName, ResourceIds.GetInt(2300) != 0, ResourceIds.GetInt(2304) != 0);
                     obj.PointDesc = string.Concat(sObs, StringTable.GetString2(435), sPhys);
                     obj.XYZData = ResourceIds.GetInt(2308) != 0;
-                    obj.Save(m_Doc.DocProvider);
+                    obj.Save(m_Doc.Database);
                     m_Doc.Survey.DatumPoints.Insert(ResourceIds.GetInt(2312), obj);
                     // The point is also kept locally so that SearchPointByName can later find it
                     // among this file's reference points only.
@@ -463,8 +463,8 @@ namespace XPAD.Catasto
                     m_Doc.GpsStore.PointList.UseHardConstraintsHoriz = ResourceIds.GetInt(2432) != 0;
                     m_Doc.GpsStore.SurveyMode = (LocalizationHorizMode)ResourceIds.GetInt(2436);
                     m_Doc.GpsStore.ProjectionKind = (LocalizationVertMode)ResourceIds.GetInt(2440);
-                    m_Doc.GpsStore.DoSurvey(m_Doc.DocProvider);
-                    m_Doc.Survey.CalculateGPSPoints(m_Doc.DocProvider);
+                    m_Doc.GpsStore.DoSurvey(m_Doc.Database);
+                    m_Doc.Survey.CalculateGPSPoints(m_Doc.Database);
                 }
             }
         }

@@ -59,6 +59,16 @@ namespace Surveying
             return TryInverse(y, x, z, out latitude, out longitude, out height);
         }
 
+        /// <summary>
+        /// Fits the multi-point localization to the points of its table (PointList) in the job's
+        /// coordinate system and writes the localization's record to the job's file.
+        /// </summary>
+        public void DoSurvey(RecordFile file)
+        {
+            Adjustments.Compute(Adjustments.Points, ActiveCoordSystem);
+            Load(file);
+        }
+
         /// <summary>Writes the localization's record to the job's file (Load writes it).</summary>
         public void WriteTo(RecordFile file) { Load(file); }
 
@@ -74,5 +84,14 @@ namespace Surveying
         public double DirectionOffset { get { return ComputedValue; } }
         public double NorthOffset { get { return ComputedValue; } }
         public double RotationAngle { get { return ComputedValue; } }
+    }
+}
+
+namespace Surveying
+{
+    public partial class AdjustmentTable
+    {
+        /// <summary>Whether the table changed since the fit, so the fit must be redone (not IsComputed).</summary>
+        public bool IsModified { get { return !isValid; } set { isValid = !value; } }
     }
 }

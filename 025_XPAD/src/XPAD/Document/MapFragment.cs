@@ -224,7 +224,7 @@ namespace XPAD.Document
 
         private void MapFragment_MarkerClick(object sender, GoogleMap.MarkerClickEventArgs e)
         {
-            clickedMarker = e.P0;
+            clickedMarker = e.Marker;
 
             if (clusterMarkers != null)
             {

@@ -141,7 +141,7 @@ namespace XPAD.Document
 	/// coordinates.
 	/// </summary>
 	void messageReturnProc(Messages.DialogButton buttonReturn){
-		if (buttonReturn == Messages.DialogButton.POSITIVE) {
+		if (buttonReturn == Messages.DialogButton.Ok) {
 			bRef2Topo = true;
 		}
 		doConvertNow ();

@@ -27,8 +27,9 @@ namespace Surveying
         public XPAD.Survey.SurveyCodes Codes { get { return CodeLibrary; } }
         public XPAD.Survey.SurveyCodes m_CodeTable { get { return CodeLibrary; } }
 
-        /// <summary>The record file's id counter, which gives a new feature its id.</summary>
+        /// <summary>The record file's id counter, which gives a new feature or attribute its id.</summary>
         public RecordFile Counters { get { return reader; } }
+        public RecordFile Configuration { get { return reader; } }
 
         /// <summary>The feature chosen in the features list, handed to the screen that asked for it.</summary>
         public List<GISFeature> SelectedGISFeatures;

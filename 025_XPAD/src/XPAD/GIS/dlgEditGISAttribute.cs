@@ -222,9 +222,9 @@ namespace XPAD.GIS
                 AppBar.Title = resources[1];
             }
 
-            BottomBar.AddButton(new BottomBarButton(resources[3], Android.Resource.Drawable.IcMenuClose));
-            BottomBar.AddButton(new BottomBarButton(resources[4], Android.Resource.Drawable.IcMenuCamera));
-            BottomBar.AddButton(new BottomBarButton(resources[5], Android.Resource.Drawable.IcMenuGallery));
+            BottomBar.AddButtonWithImage(Android.Resource.Drawable.IcMenuCloseClearCancel, resources[3]);
+            BottomBar.AddButtonWithImage(Android.Resource.Drawable.IcMenuCamera, resources[4]);
+            BottomBar.AddButtonWithImage(Android.Resource.Drawable.IcMenuGallery, resources[5]);
 
 
             BottomBar.RegisterBarListener(this);

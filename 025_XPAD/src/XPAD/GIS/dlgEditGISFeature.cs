@@ -18,7 +18,7 @@ namespace XPAD.GIS {
     /// Activity dlgEditGISFeature.
     /// </summary>
     [Activity(Label = "dlgGISFeature")]
-    public class dlgEditGISFeature : BaseActivity, ToolBar.IOnBarListener, PopupWindows.IActionItemClickListener, PopupWindows.IPopupDismissListener {
+    public partial class dlgEditGISFeature : BaseActivity, ToolBar.IOnBarListener, PopupWindows.IActionItemClickListener, PopupWindows.IPopupDismissListener {
         #region Static Fields
         public const String PARAM_GISFEATURE_NEW = "_new";
         public const String PARAM_GISFEATURE_INDEX = "_index";
@@ -151,9 +151,9 @@ namespace XPAD.GIS {
                 base.AppBar.Title = _SS[123] + Constants.C_CHAR_SPACE + _Feature.Name + Constants.C_CHAR_SPACE;
             }
             // Menú base
-            base.BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_action_feature_cancel, _SS[131]));
-            base.BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_action_feature_save, _SS[130]));
-            base.BottomBar.AddButton(new BottomBarButton(Resource.Drawable.ic_memu_3, "Edit"));
+            base.BottomBar.AddButtonWithImage(Resource.Drawable.ic_action_feature_cancel, _SS[131]);
+            base.BottomBar.AddButtonWithImage(Resource.Drawable.ic_action_feature_save, _SS[130]);
+            base.BottomBar.AddButtonWithImage(Resource.Drawable.ic_memu_3, "Edit");
 
             // Register to the bar actions
             base.BottomBar.RegisterBarListener(this);
@@ -163,9 +163,9 @@ namespace XPAD.GIS {
             _BottomBarEdit = base.FindViewById<BottomBar>(Resource.Id.GISFeaturesEditBar);
 
             // Botones de la lista
-            _BottomBarEdit.AddButton(new BottomBarButton(Resource.Drawable.ic_bar_edit_attribute, _SS[220]));
-            _BottomBarEdit.AddButton(new BottomBarButton(Resource.Drawable.ic_action_arrow_up, _SS[221]));
-            _BottomBarEdit.AddButton(new BottomBarButton(Resource.Drawable.ic_action_arrow_down, _SS[222]));
+            _BottomBarEdit.AddButtonWithImage(Resource.Drawable.ic_bar_edit_attribute, _SS[220]);
+            _BottomBarEdit.AddButtonWithImage(Resource.Drawable.ic_action_arrow_up, _SS[221]);
+            _BottomBarEdit.AddButtonWithImage(Resource.Drawable.ic_action_arrow_down, _SS[222]);
 
             // The move buttons stay hidden until a row is selected.
             _BottomBarEdit.SetButtonVisibility(1, ViewStates.Gone);
@@ -509,12 +509,12 @@ namespace XPAD.GIS {
 
                 // This inflates a row if the base adapter returns no view.
                 if (view == null) {
-                    view = activity.LayoutInflater.Inflate(MIRITIA.Resource.Layout.GISAttributeRow, null);
+                    view = activity.LayoutInflater.Inflate(Resource.Layout.GISAttributeRow, null);
                 }
 
-                icon = view.FindViewById<ImageView>(MIRITIA.Resource.Id.GISAttributeTypeImg);
-                head = view.FindViewById<TextView>(MIRITIA.Resource.Id.GISAttributeText);
-                optEditButton = view.FindViewById<ImageButton>(MIRITIA.Resource.Id.GISAttributeEditButton);
+                icon = view.FindViewById<ImageView>(Resource.Id.GISAttributeTypeImg);
+                head = view.FindViewById<TextView>(Resource.Id.GISAttributeText);
+                optEditButton = view.FindViewById<ImageButton>(Resource.Id.GISAttributeEditButton);
 
                 GISAttribute attribute = this.GetItem(position) as GISAttribute;
 

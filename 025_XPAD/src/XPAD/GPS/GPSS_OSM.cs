@@ -135,18 +135,18 @@ namespace XPAD.GPS
 
 				// Axis labels follow the metric transform's coordinate order, so when CoordOrderXY
 				// is false the first label shows the north name and the second the east name.
-				if (_Document.LineStore.pMetricTHelmert.CoordOrderXY)
+				if (_Document.LineStore.CoordinateOptions.CoordOrderXY)
 				{
-					lblCoordEst.Text = _Document.LineStore.pMetricTHelmert.EastName;
-					lblCoordNort.Text = _Document.LineStore.pMetricTHelmert.NorthName;
+					lblCoordEst.Text = _Document.LineStore.CoordinateOptions.EastName;
+					lblCoordNort.Text = _Document.LineStore.CoordinateOptions.NorthName;
 				}
 				else
 				{
-					lblCoordEst.Text = _Document.LineStore.pMetricTHelmert.NorthName;
-					lblCoordNort.Text = _Document.LineStore.pMetricTHelmert.EastName;
+					lblCoordEst.Text = _Document.LineStore.CoordinateOptions.NorthName;
+					lblCoordNort.Text = _Document.LineStore.CoordinateOptions.EastName;
 				}
 
-				lblHeight.Text = _Document.LineStore.pMetricTHelmert.ElevName;
+				lblHeight.Text = _Document.LineStore.CoordinateOptions.ElevName;
 
 				lblVDop = view.FindViewById<TextView>(Resource.Id.lblVDop);
 				lblPDop = view.FindViewById<TextView>(Resource.Id.lblPDop);
@@ -175,18 +175,18 @@ namespace XPAD.GPS
 				TextView lblHeightPanelHAngl = view.FindViewById<TextView>(Resource.Id.lblHeightPanelHAngl);
 				// The tilt labels swap with the same coordinate order as the axis labels above,
 				// keeping each tilt prefix beside the axis name it is paired with.
-				if (_Document.LineStore.pMetricTHelmert.CoordOrderXY)
+				if (_Document.LineStore.CoordinateOptions.CoordOrderXY)
 				{
-					lblCoordEstPanelHAngl.Text = "Cabeceo:" + _Document.LineStore.pMetricTHelmert.EastName;
-					lblCoordNortPanelHAngl.Text = "Alabeo:" + _Document.LineStore.pMetricTHelmert.NorthName;
+					lblCoordEstPanelHAngl.Text = "Cabeceo:" + _Document.LineStore.CoordinateOptions.EastName;
+					lblCoordNortPanelHAngl.Text = "Alabeo:" + _Document.LineStore.CoordinateOptions.NorthName;
 				}
 				else
 				{
-					lblCoordEstPanelHAngl.Text = "Alabeo:" + _Document.LineStore.pMetricTHelmert.NorthName;
-					lblCoordNortPanelHAngl.Text = "Cabeceo:" + _Document.LineStore.pMetricTHelmert.EastName;
+					lblCoordEstPanelHAngl.Text = "Alabeo:" + _Document.LineStore.CoordinateOptions.NorthName;
+					lblCoordNortPanelHAngl.Text = "Cabeceo:" + _Document.LineStore.CoordinateOptions.EastName;
 				}
 
-				lblHeightPanelHAngl.Text = "Guiñada:" + _Document.LineStore.pMetricTHelmert.ElevName;
+				lblHeightPanelHAngl.Text = "Guiñada:" + _Document.LineStore.CoordinateOptions.ElevName;
 
 				lblTipoFix = view.FindViewById<TextView>(Resource.Id.lblTipoFix);
 				lblEstatsSatelitsVisibles = view.FindViewById<TextView>(Resource.Id.lblEstatsSatelitsVisibles);
@@ -305,8 +305,8 @@ namespace XPAD.GPS
 			{
 				// LatLng takes degrees while the position is stored in radians, so both values are
 				// converted before building it.
-				var latitude = Maths.RadiansToAngleType(pos.Latitude, AngleType.Grades);
-				var longitude = Maths.RadiansToAngleType(pos.Longitude, AngleType.Grades);
+				var latitude = Maths.RadiansToAngleType(pos.Latitude, AngleType.Degrees);
+				var longitude = Maths.RadiansToAngleType(pos.Longitude, AngleType.Degrees);
 
 				LatLng position = new LatLng(latitude, longitude);
 				if (marker == null)

@@ -24,7 +24,7 @@ namespace XPAD.ImportExport
 
         public TBrimetoDC(Context context, Surveying.CommandLineInvoker doc, string sNcnFile)
         {
-            BrimetoDC_HSystem = (MIRITIA.Core.AngleType)MIRITIA.Core.Angles.cAngleTypeGr; //gons
+            BrimetoDC_HSystem = (MIRITIA.Core.AngleType)MIRITIA.Core.AngleType.atGrades; //gons
             BrimetoDC_ShowNEZ = false;
             BrimetoDC_Baseline = 0.0;
             BrimetoDC_Antenna = 0.0;
@@ -238,10 +238,10 @@ namespace XPAD.ImportExport
             switch (iH)
             {
                 case 0:
-                    HSystem = (MIRITIA.Core.AngleType)MIRITIA.Core.Angles.cAngleTypeGr; //gons
+                    HSystem = (MIRITIA.Core.AngleType)MIRITIA.Core.AngleType.atGrades; //gons
                     break;
                 case 1:
-                    HSystem = (MIRITIA.Core.AngleType)MIRITIA.Core.Angles.cAngleTypeDMS; //dms
+                    HSystem = (MIRITIA.Core.AngleType)MIRITIA.Core.AngleType.atDegreeDMS; //dms
                     break;
                 //other cases not defined
             }
@@ -251,10 +251,10 @@ namespace XPAD.ImportExport
             switch (iC)
             {
                 case 0:
-                    HUnit = (MIRITIA.Core.AngleDirection)MIRITIA.Core.Angles.cAngleDirectionClockWise;
+                    HUnit = (MIRITIA.Core.AngleDirection)MIRITIA.Core.AngleDirection.adNorthClockwise;
                     break;
                 case 1:
-                    HUnit = (MIRITIA.Core.AngleDirection)MIRITIA.Core.Angles.cAngleDirectionCounterClockWise;
+                    HUnit = (MIRITIA.Core.AngleDirection)MIRITIA.Core.AngleDirection.adNorthCounterclockwise;
                     break;
             }
             // Column 129 is read without a length check, so a 63PN line shorter than 130
@@ -331,7 +331,7 @@ namespace XPAD.ImportExport
             aPt.PointCode = sPtCode;
             aPt.XYZData = true;
             aPt.PointType = PointType;
-            aPt.Save(aDoc.projj);
+            aPt.Save(aDoc.Database);
             if (IsNew)
             {
                 // New control points go at the head of the datum list, and all others at the head
@@ -359,8 +359,8 @@ namespace XPAD.ImportExport
             sPtName = szLine.Substring(4, 15).TrimStart().TrimEnd().ToUpper();
             // Latitude and longitude are always read as DMS whatever the header's angle system,
             // but they use the header's direction.
-            dLat = MIRITIA.Core.Maths.StringToAngle(szLine.Substring(19, 15), (MIRITIA.Core.AngleType)MIRITIA.Core.Angles.cAngleTypeDMS, BrimetoDC_HUnit, false, out bOk);
-            dLon = MIRITIA.Core.Maths.StringToAngle(szLine.Substring(34, 15), (MIRITIA.Core.AngleType)MIRITIA.Core.Angles.cAngleTypeDMS, BrimetoDC_HUnit, false, out bOk);
+            dLat = MIRITIA.Core.Maths.StringToAngle(szLine.Substring(19, 15), (MIRITIA.Core.AngleType)MIRITIA.Core.AngleType.atDegreeDMS, BrimetoDC_HUnit, false, out bOk);
+            dLon = MIRITIA.Core.Maths.StringToAngle(szLine.Substring(34, 15), (MIRITIA.Core.AngleType)MIRITIA.Core.AngleType.atDegreeDMS, BrimetoDC_HUnit, false, out bOk);
             dHeight = MIRITIA.Core.Maths.StringToDistance(szLine.Substring(49, 15), aDoc.LineStore.DistanceUnits2.DistanceUnit, out bOk);
             // Target height and antenna height are the latest values read from 82TH and 63HA
             // lines, so a record takes the heights of the lines before it in the file; both start
@@ -384,7 +384,7 @@ namespace XPAD.ImportExport
             aPt.XYZData = false;
             aPt.GPSData = true;
             aPt.PointType = XPAD.Survey.TPointType.ptTopo;
-            aPt.Save(aDoc.projj);
+            aPt.Save(aDoc.Database);
             if (IsNew)
             {
                 aDoc.Survey.TopoPoints.Insert(0, aPt);
@@ -452,7 +452,7 @@ namespace XPAD.ImportExport
                 aTopoPt.XYZData = false;
                 aTopoPt.GPSData = true;
                 aTopoPt.PointType = XPAD.Survey.TPointType.ptTopo;
-                aTopoPt.Save(aDoc.projj);
+                aTopoPt.Save(aDoc.Database);
                 // Points from vectors are saved but not added to the added count, unlike reference
                 // and station points.
                 if (bNewPoint)
@@ -527,7 +527,7 @@ namespace XPAD.ImportExport
                             aDoc.GpsStore.ProjectionKind = XPAD.CoordSystems.LocalizationVertMode.InclinedPlane;
                             aDoc.GpsStore.PointList.IsModified = true;
                             aDoc.GpsStore.PointList.IsComputed = false;
-                            aDoc.GpsStore.Compute(aDoc.projj);
+                            aDoc.GpsStore.DoSurvey(aDoc.Database);
                         }
                     }
                 }

@@ -29,3 +29,12 @@ namespace XPAD.Monitor
         }
     }
 }
+
+namespace XPAD.Monitor
+{
+    /// <summary>The line break between the parts of a monitoring report message.</summary>
+    internal static class MASConstants
+    {
+        internal static readonly string nl = MIRITIA.Core.Common.CR;
+    }
+}

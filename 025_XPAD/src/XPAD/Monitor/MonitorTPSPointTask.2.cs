@@ -24,7 +24,7 @@ namespace XPAD.Monitor
 
             bool res = false;
 
-            var rep_log_type = ReportLogType.Debug;
+            var rep_log_type = ReportLogType.Information;
 
             monitor.AddReportMessage(rep_log_type, MIRITIA.Monitor.MonitorTPS.strList[(int)MIRITIA.Monitor.MonitorTPS.Fields.GET_TPS_COORD_E00]);
 
@@ -49,13 +49,13 @@ namespace XPAD.Monitor
             rms_y.Reset();
             rms_z.Reset();
 
-            double scaleFactor = document.SurveyConfig.ScaleFactor;
-            double avgHeigth = document.SurveyConfig.AverageElevation;
+            XDouble scaleFactor = document.SurveyConfig.ScaleFactor;
+            XDouble avgHeigth = document.SurveyConfig.AverageElevation;
 
             PositionEstimator transInv = new PositionEstimator();
-            transInv.ResetData();
+            transInv.Init2();
             PositionEstimator transSt = new PositionEstimator();
-            transSt.ResetData();
+            transSt.Init2();
 
 
             MIRITIA.Core.XYZPoint destpt;
@@ -90,8 +90,8 @@ namespace XPAD.Monitor
                     // The two estimators get the same point pairs with source and target swapped,
                     // and k + 1 keeps the equation index one-based. Rows whose CalcCoordinate
                     // fails add no equation to either fit.
-                    transInv.SetEquation(k + 1, MRow.PointPos.X, MRow.PointPos.Y, MRow.PointPos.Z.Value, destpt.X, destpt.Y, destpt.Z.Value);
-                    transSt.SetEquation(k + 1, destpt.X, destpt.Y, destpt.Z.Value, MRow.PointPos.X, MRow.PointPos.Y, MRow.PointPos.Z.Value);
+                    transInv.AddObservation(k + 1, MRow.PointPos.X, MRow.PointPos.Y, MRow.PointPos.Z.Value, destpt.X, destpt.Y, destpt.Z.Value);
+                    transSt.AddObservation(k + 1, destpt.X, destpt.Y, destpt.Z.Value, MRow.PointPos.X, MRow.PointPos.Y, MRow.PointPos.Z.Value);
 
                 }
                 MRow.PointAux2 = destpt;
@@ -102,16 +102,16 @@ namespace XPAD.Monitor
             // The inverse fit maps measured positions onto reference positions; only when it
             // solves (returns 0) are deviations, report lines and tolerance checks produced,
             // otherwise the method returns false with deltaZ and tpCoord_Z left at zero.
-            if (transInv.C02XYZ(ResourceIds.GetInt(325941) != 0, out kk) == 0)
+            if (transInv.Solve(ResourceIds.GetInt(325941) != 0, out kk) == 0)
             {
-                transInv.D03XYZ(out monitor.FreeStation3Ddelta.X, out monitor.FreeStation3Ddelta.Y, out monitor.FreeStation3Ddelta.Z.Value, out monitor.FreeStation3Drot.X, out monitor.FreeStation3Drot.Y, out monitor.FreeStation3Drot.Z.Value, out monitor.FreeStation3Dscale);
+                transInv.GetTransform(out monitor.FreeStation3Ddelta.X, out monitor.FreeStation3Ddelta.Y, out monitor.FreeStation3Ddelta.Z.Value, out monitor.FreeStation3Drot.X, out monitor.FreeStation3Drot.Y, out monitor.FreeStation3Drot.Z.Value, out monitor.FreeStation3Dscale);
 
                 // The second fit runs in the opposite direction; if it fails, the reverse
                 // parameters on the monitor keep their previous values and the method can still
                 // return true.
-                if (transSt.C02XYZ(ResourceIds.GetInt(325945) != 0, out kk) == 0)
+                if (transSt.Solve(ResourceIds.GetInt(325945) != 0, out kk) == 0)
                 {
-                    transSt.D03XYZ(out monitor.FreeStation3DInvdelta.X, out monitor.FreeStation3DInvdelta.Y, out monitor.FreeStation3DInvdelta.Z.Value,
+                    transSt.GetTransform(out monitor.FreeStation3DInvdelta.X, out monitor.FreeStation3DInvdelta.Y, out monitor.FreeStation3DInvdelta.Z.Value,
                         out monitor.FreeStation3DInvrot.X, out monitor.FreeStation3DInvrot.Y, out monitor.FreeStation3DInvrot.Z.Value, out monitor.FreeStation3DInvscale);
 
                 }
@@ -129,7 +129,7 @@ namespace XPAD.Monitor
                     actualptPerp = row.PointPos;
                     // The forward fit is applied in place to actualptPerp, which is taken from
                     // row.PointPos, so the transformed values may reach the row's own position.
-                    transInv.D04XYZ(ref actualptPerp.X, ref actualptPerp.Y, ref actualptPerp.Z.Value);
+                    transInv.ApplyTransform(ref actualptPerp.X, ref actualptPerp.Y, ref actualptPerp.Z.Value);
                     // Residuals are taken against PointAux1, not against PointAux2, the reference
                     // position the fit was built on.
                     difX.Add(actualptPerp.X - row.PointAux1.X);

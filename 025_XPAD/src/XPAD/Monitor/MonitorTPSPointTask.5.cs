@@ -38,14 +38,14 @@ namespace XPAD.Monitor
                 monitor.MonitorSettings.TPSSettings.GetReportType(out bReportByPoint, out bReportBySession);
 
                 //Se inclusa opzione esportazione aggingi oppure solo il lotto scaricato
-                if (monitor.MonitorSettings.TPSSettings.SessionExportType == SessionExportType.AccumuledSessions)
+                if (monitor.MonitorSettings.TPSSettings.SessionExportType == SessionExportType.AllSessions)
                 {
                     // With accumulated sessions, 0 is passed on as the session number to the
                     // report calculation and to every export below, in place of a starting
                     // session.
                     pLastSessionNumber = 0;
                 }
-                else if (monitor.MonitorSettings.TPSSettings.SessionExportType == SessionExportType.DownloadedSessions)
+                else if (monitor.MonitorSettings.TPSSettings.SessionExportType == SessionExportType.LastSession)
                 {
                     // This keeps only the last LastSessionNumberToExport sessions, counting back
                     // from the last one downloaded. For example, a last session of 10 with 3 to
@@ -100,7 +100,7 @@ namespace XPAD.Monitor
                                         //Esportazione punti per elenco'
                                         if (Commands[1] == ((Int16)UMonitorFormatType.TXTCSVPoints).ToString())
                                         {
-                                            if (ResultTPSReport.Export_ReportByPoint(MIRITIA.Report.ReportExportType.ptxt, out sFile))
+                                            if (ResultTPSReport.Export_ReportByPoint(MIRITIA.Report.ReportExportType.ASCII, out sFile))
                                             {
                                                 sFileTemp = Path.GetDirectoryName(sFile);
                                                 // The new name holds only the local time as HHmmss.
@@ -150,7 +150,7 @@ namespace XPAD.Monitor
                                         //Esportazione sessioni per elenco
                                         else if (Commands[1] == ((Int16)UMonitorFormatType.TXTCSVSessions).ToString())
                                         {
-                                            if (ResultTPSReport.Export_ReportBySession(MIRITIA.Report.ReportExportType.ctxt, pLastSessionNumber, out sFile))
+                                            if (ResultTPSReport.Export_ReportBySession(MIRITIA.Report.ReportExportType.ASCII, pLastSessionNumber, out sFile))
                                             {
                                                 sFileTemp = Path.GetDirectoryName(sFile);
                                                 // Session files use the prefix MPSessions_, so they
@@ -266,7 +266,7 @@ namespace XPAD.Monitor
                                                 // without its extension, under the type chosen
                                                 // above. If it fails to load, nothing is exported
                                                 // for this command and no error is raised.
-                                                if (ImportExportData.LoadSchemeData(eType, Path.GetFileNameWithoutExtension(Commands[1]), ref chFieldSeparator, ref iMaxASCIIStringLenght, ref sDecimalPointString, ref bUseCodeAttribute, ref bCodeBeforeName, pEntityAttributesList, false, ref iColumnCode, ref iColumnName, ref iColumnX, ref iColumnY, ref iColumnZ, ref iColumnDescription))
+                                                if (ImportExportData.LoadSchemeData(eType, Path.GetFileNameWithoutExtension(Commands[1]), out chFieldSeparator, out iMaxASCIIStringLenght, out sDecimalPointString, out bUseCodeAttribute, out bCodeBeforeName, pEntityAttributesList, false, out iColumnCode, out iColumnName, out iColumnX, out iColumnY, out iColumnZ, out iColumnDescription))
                                                 {
                                                     //Caricamento dati PC da importare in XPAD
                                                     //Export Monitoring punti per sessione...
@@ -384,7 +384,7 @@ namespace XPAD.Monitor
                 {
                     // Without a usable FI format, the default output is a points text report and a
                     // session text report, each renamed with a time stamp.
-                    if (ResultTPSReport.Export_ReportByPoint(MIRITIA.Report.ReportExportType.ptxt, out sFile))
+                    if (ResultTPSReport.Export_ReportByPoint(MIRITIA.Report.ReportExportType.ASCII, out sFile))
                     {
                         sFileTemp = Path.GetDirectoryName(sFile);
                         sFileTemp = Path.Combine(sFileTemp, "MPPoints_" + System.DateTime.Now.Hour.ToString().PadLeft(2, '0') + System.DateTime.Now.Minute.ToString().PadLeft(2, '0') + System.DateTime.Now.Second.ToString().PadLeft(2, '0') + ".txt");
@@ -401,7 +401,7 @@ namespace XPAD.Monitor
 
                     // The session report covers the sessions from the adjusted start number
                     // onward.
-                    if (ResultTPSReport.Export_ReportBySession(MIRITIA.Report.ReportExportType.ctxt, pLastSessionNumber, out sFile))
+                    if (ResultTPSReport.Export_ReportBySession(MIRITIA.Report.ReportExportType.ASCII, pLastSessionNumber, out sFile))
                     {
                         sFileTemp = Path.GetDirectoryName(sFile);
                         sFileTemp = Path.Combine(sFileTemp, "MPSessions_" + System.DateTime.Now.Hour.ToString().PadLeft(2, '0') + System.DateTime.Now.Minute.ToString().PadLeft(2, '0') + System.DateTime.Now.Second.ToString().PadLeft(2, '0') + ".txt");

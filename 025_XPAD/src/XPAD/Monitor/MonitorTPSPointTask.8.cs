@@ -158,10 +158,10 @@ namespace XPAD.Monitor
             if (document.TpsConfig.SetupMode == XPAD.Document.TPSSetupMode.FreeStation3D)
             {
                 PositionEstimator fs3d = new PositionEstimator();
-                fs3d.FreeStation3DParameters(monitor.FreeStation3DInvdelta.X, monitor.FreeStation3DInvdelta.Y, monitor.FreeStation3DInvdelta.Z.Value,
+                fs3d.cbe1bad41ea0115a79b6668362cfcdad1(monitor.FreeStation3DInvdelta.X, monitor.FreeStation3DInvdelta.Y, monitor.FreeStation3DInvdelta.Z.Value,
                     monitor.FreeStation3DInvrot.X, monitor.FreeStation3DInvrot.Y, monitor.FreeStation3DInvrot.Z.Value, monitor.FreeStation3DInvscale);
                 aPoint = previousPoint;
-                fs3d.ApplyFreeStation_3DWithInverseModel(ref aPoint.X, ref aPoint.Y, ref aPoint.Z.Value);
+                fs3d.ApplyTransform(ref aPoint.X, ref aPoint.Y, ref aPoint.Z.Value);
             }
 
             double dx, dy, dz, dl;

@@ -139,7 +139,7 @@ namespace XPAD.Monitor
             // menu text all index into it.
             Labels = MIRITIA.LanguageManager.LoadStrings(Constants.LNG_MonitorTPSResultActivity);
 
-            SetContentView(XPad.Resource.Layout.Monitor_TPS_Result);
+            SetContentView(XPAD.Resource.Layout.Monitor_TPS_Result);
 
             InitializeControl();
         }
@@ -209,10 +209,10 @@ namespace XPAD.Monitor
 
             PageAdapter = new TabPageAdapter(SupportFragmentManager, this);
 
-            PageControl = FindViewById<AdvanceViewPager>(XPad.Resource.Id.viewpagerControl);
+            PageControl = FindViewById<AdvanceViewPager>(XPAD.Resource.Id.viewpagerControl);
             PageControl.Adapter = PageAdapter;
 
-            Indicator = FindViewById<MIRITIA.Components.UI.TabPageIndicator>(XPad.Resource.Id.indicatorTPS);
+            Indicator = FindViewById<MIRITIA.Components.UI.TabPageIndicator>(XPAD.Resource.Id.indicatorTPS);
             Indicator.SetViewPager(PageControl);
         }
 
@@ -232,7 +232,7 @@ namespace XPAD.Monitor
                 menuList.Add(new QuickAction(Labels[XPAD.LanguageStrings.MonitorTPSResult_Menu_ExportSpatial], (long)2));      // 1
                 menuList.Add(new QuickAction(Labels[XPAD.LanguageStrings.MonitorTPSResult_Menu_ExportCustom], (long)3));       // 2
 
-                Dialogs.DialogMenuList(this, Labels[XPAD.LanguageStrings.MonitorTPSResult_Menu_Title], menuList, true, true, (int)Resources.GetDimension(XPad.Resource.Dimension.medium_size_quickaction), MenuListItemClick);
+                Dialogs.DialogMenuList(this, Labels[XPAD.LanguageStrings.MonitorTPSResult_Menu_Title], menuList, true, true, (int)Resources.GetDimension(XPAD.Resource.Dimension.medium_size_quickaction), MenuListItemClick);
             }
         }
 
@@ -243,7 +243,7 @@ namespace XPAD.Monitor
             {
                 String FileName = "";
 
-                Boolean ExportSuccessful = TRUE;
+                Boolean ExportSuccessful = true;
 
                 // The export follows whichever tab is showing when the menu item is picked.
                 if (PageControl.CurrentItem == TAB_POINT_DATA)
@@ -255,7 +255,7 @@ namespace XPAD.Monitor
                     ExportSuccessful = Report.Export_ReportBySession(ReportExportType.ASCII, out FileName);
                 }
 
-                if (ExportSuccessful == TRUE)
+                if (ExportSuccessful == true)
                 {
                     Intent i = new Intent(this, typeof(XPAD.ImportExport.ShareFileActivity2));
                     // The path is passed as a one-element array, because this extra carries a list
@@ -272,7 +272,7 @@ namespace XPAD.Monitor
             {
                 String FileName = "";
 
-                Boolean ExportSuccessful = TRUE;
+                Boolean ExportSuccessful = true;
 
                 if (PageControl.CurrentItem == TAB_POINT_DATA)
                 {
@@ -283,7 +283,7 @@ namespace XPAD.Monitor
                     ExportSuccessful = Report.Export_ReportBySession(ReportExportType.Spatial, out FileName);
                 }
 
-                if (ExportSuccessful == TRUE)
+                if (ExportSuccessful == true)
                 {
                     Intent i = new Intent(this, typeof(XPAD.ImportExport.ShareFileActivity2));
                     i.PutExtra(ExportConstants.EXTRA_FILES_PATH, new String[] { FileName });

@@ -669,7 +669,7 @@ namespace XPAD.Roads
 
                 TAxis _axisDelete = this.lstAxis[_axisDeleteIndex];
 
-                _axisDelete.Delete(this.Document.Path);
+                _axisDelete.Delete(this.Document.Database);
 
                 bool _rem = this.Document.Axis.Remove(_axisDelete);
 

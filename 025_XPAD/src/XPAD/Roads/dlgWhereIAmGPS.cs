@@ -1606,7 +1606,7 @@ namespace XPAD.Roads
                     bool test;
                     if (this.myCad.GpsStore.HasValidLocalization())
                     {
-                        test = this.myCad.GpsStore.PositionGPS2Cart(pBGPS.Latitude, pBGPS.Longitude, pBGPS.Height, out gpss.BasePos.X, out gpss.BasePos.Y, out gpss.BasePos.Z);
+                        test = this.myCad.GpsStore.Forward(pBGPS.Latitude, pBGPS.Longitude, pBGPS.Height, out gpss.BasePos.X, out gpss.BasePos.Y, out gpss.BasePos.Z);
                     }
                     else
                     {

@@ -252,7 +252,7 @@ namespace XPAD.Roads
             // refreshCount comes from the "m_nPoint" extra, which defaults to -1 when absent; the
             // caller must always pass a valid index into Places, and that entry must be a TAxis or
             // the cast throws.
-            alignmentAxis = (TAxis)appSession.Places[refreshCount];
+            alignmentAxis = (TAxis)appSession.Axis[refreshCount];
 
             crossSection = null;
 

@@ -76,7 +76,7 @@ namespace XPAD.SmartPole
         {
             // Residuals are only computed when the local system is Setted. Otherwise a fixed
             // message replaces the figures.
-            if (MainActivity.AppActivity.SmartPoleManager.SmartLocalSystemStatus == SmartPoleManager.SmartLocalizationStatus.Setted)
+            if (MainActivity.AppActivity.SmartPoleManager.SmartLocalSystemStatus == SmartLocalSystemStatus.Calculated)
             {
                 double average;
                 double max;
@@ -206,7 +206,7 @@ namespace XPAD.SmartPole
 
                 // Without a Setted status, both value columns show a placeholder string instead of
                 // distances.
-                if (MainActivity.AppActivity.SmartPoleManager.SmartLocalSystemStatus == SmartPoleManager.SmartLocalizationStatus.Setted)
+                if (MainActivity.AppActivity.SmartPoleManager.SmartLocalSystemStatus == SmartLocalSystemStatus.Calculated)
                 {
                     textView_estimationLevell.Text = textView_estimationLevell.Text + 
                         Maths.DistanceToString(stationheader.Accuracy, _mUI.Document.LineStore.distancesSettings.DistanceType, (int)_mUI.Document.LineStore.precisionSettings.DistancesDigits, true);

@@ -87,7 +87,7 @@ namespace XPAD.SmartPole
 			m_activitySurveyGPS			= null;
 			m_smartLocalization			= null;
 			m_smartLocalizationTemp		= null;
-			m_eSystemStatus				= SmartLocalSystemStatus.NOT_DEFINED;
+			m_eSystemStatus				= SmartLocalSystemStatus.Unknown;
 
 			m_fNotActivateLocalizationButton	= null;
 			m_activityCheckGPS					= null;
@@ -200,7 +200,7 @@ namespace XPAD.SmartPole
 					}
 				}
 
-				return MainActivity.AppActivity.Document.OpenedSurvey();
+				return MainActivity.AppActivity.Document.NextPointName();
 			}
 			set
 			{
@@ -226,7 +226,7 @@ namespace XPAD.SmartPole
 					}
 				}
 
-				return MainActivity.AppActivity.Document.DocumentSettings.WorkingLayer.Code;
+				return MainActivity.AppActivity.Document.DocumentSettings.LastPoint.PointCode;
 			}
 			set
 			{
@@ -1018,7 +1018,7 @@ namespace XPAD.SmartPole
 
             // Reached when there is no stored data or no record was found; any existing
             // m_smartLocalization is kept as it is.
-            m_eSystemStatus = SmartLocalSystemStatus.NOT_DEFINED;
+            m_eSystemStatus = SmartLocalSystemStatus.Unknown;
         } // Label_LoadSmartLocalization
 
 
@@ -1029,18 +1029,18 @@ namespace XPAD.SmartPole
 			// On load, every point is marked valid. A stored valid flag is turned into one of two
 			// Quality values, so the IsValid-from-Quality rule in SaveSmartLocalization recovers
 			// it on the next save.
-			for( int i = 0;  i < m_smartLocalization.Adjustments.usCount;  i += 1 )
+			for( int i = 0;  i < m_smartLocalization.Adjustments.Count;  i += 1 )
 			{
-				if( m_smartLocalization.Adjustments.LocalizationPos[i].IsValid == true )
+				if( m_smartLocalization.Adjustments.Points[i].IsValid == true )
 				{
-					m_smartLocalization.Adjustments.LocalizationPos[i].Quality = ResourceIds.GetInt( 47328 );
+					m_smartLocalization.Adjustments.Points[i].Quality = ResourceIds.GetInt( 47328 );
 				}
 				else
 				{
-					m_smartLocalization.Adjustments.LocalizationPos[i].Quality = ResourceIds.GetInt( 47332 );
+					m_smartLocalization.Adjustments.Points[i].Quality = ResourceIds.GetInt( 47332 );
 				}
 
-				m_smartLocalization.Adjustments.LocalizationPos[i].IsValid = true;
+				m_smartLocalization.Adjustments.Points[i].IsValid = true;
 			}
 		}
 
@@ -1057,15 +1057,15 @@ namespace XPAD.SmartPole
 				// Before writing, IsValid is rebuilt from Quality: above 20 means invalid,
 				// otherwise valid. This undoes the encoding done by
 				// _SmartLocalizationSetOldPositionsToTrue.
-				for( int i = 0; i < m_smartLocalization.Adjustments.usCount; i += 1 )
+				for( int i = 0; i < m_smartLocalization.Adjustments.Count; i += 1 )
 				{
-					if( m_smartLocalization.Adjustments.LocalizationPos[i].Quality > 20 )
+					if( m_smartLocalization.Adjustments.Points[i].Quality > 20 )
 					{
-						m_smartLocalization.Adjustments.LocalizationPos[i].IsValid = false;
+						m_smartLocalization.Adjustments.Points[i].IsValid = false;
 					}
 					else
 					{
-						m_smartLocalization.Adjustments.LocalizationPos[i].IsValid = true;
+						m_smartLocalization.Adjustments.Points[i].IsValid = true;
 					}
 				}
 
@@ -1084,9 +1084,9 @@ namespace XPAD.SmartPole
         {
             if( m_smartLocalization != null )
             {
-                m_smartLocalization.Adjustments.ClearArrayLocalizationPos();
+                m_smartLocalization.Adjustments.Reset();
 			    m_CheckPointFilter();
-				m_eSystemStatus				= SmartLocalSystemStatus.NOT_DEFINED;
+				m_eSystemStatus				= SmartLocalSystemStatus.Unknown;
             }
         } // Label_ClearSmartLocalization
 
@@ -1289,7 +1289,7 @@ namespace XPAD.SmartPole
 			get
 			{
 				if( m_smartLocalization != null )
-					return ( m_smartLocalization.Adjustments.usCount > 0 );
+					return ( m_smartLocalization.Adjustments.Count > 0 );
 
 				return false;
 			}
@@ -1319,7 +1319,7 @@ namespace XPAD.SmartPole
         {
             get
             {
-				return ( m_eSystemStatus == SmartLocalSystemStatus.GOOD );
+				return ( m_eSystemStatus == SmartLocalSystemStatus.Calculated );
             }
         }
 
@@ -1335,7 +1335,7 @@ namespace XPAD.SmartPole
             m_smartLocalization.VerticalMode						= LocalizationVertMode.VTX;
             m_smartLocalization.Adjustments.EnabledModifiers		= true;
             m_smartLocalization.Adjustments.AbleToEdit				= true;
-			m_eSystemStatus											= SmartLocalSystemStatus.NOT_DEFINED;
+			m_eSystemStatus											= SmartLocalSystemStatus.Unknown;
         } // Label_CreateLocalization
 
 
@@ -1366,11 +1366,11 @@ namespace XPAD.SmartPole
             // The computed vertex and its return value are not checked; the point is stored as
             // soon as a GPS single position is obtained.
             bool ret = TraverseCalculator.ComputeCurvePoint(
-					                                         MainActivity.AppActivity.Document.StationOrient.StationPos,
-                                                             MainActivity.AppActivity.Document.StationOrient.InstrumHeight,
+					                                         MainActivity.AppActivity.Document.TpsConfig.StationPos,
+                                                             MainActivity.AppActivity.Document.TpsConfig.InstrumHeight,
                                                              MainActivity.AppActivity.TpsInstrument.TPSProfile.TargetHeight,
                                                              dHA,
-                                                             MainActivity.AppActivity.Document.StationOrient.CorrectionAngle,
+                                                             MainActivity.AppActivity.Document.TpsConfig.CorrectionAngle,
                                                              dVA,
                                                              dSD,
                                                              ResourceIds.GetInt( 47456 ) != 0,
@@ -1387,12 +1387,12 @@ namespace XPAD.SmartPole
                 if( m_smartLocalization == null )
                     m_CreateLocalization();
 
-				LocationRecord localizationPoint = m_smartLocalization.Adjustments.Add();
+				LocationRecord localizationPoint = m_smartLocalization.Adjustments.AddNew();
 				if( localizationPoint != null )
 				{
 					// The name is the new count, so with two points stored the third one is called
 					// "3". Names can repeat after points are deleted.
-					localizationPoint.Name				= m_smartLocalization.Adjustments.usCount.ToString();
+					localizationPoint.Name				= m_smartLocalization.Adjustments.Count.ToString();
 					localizationPoint.GpsPosition		= gps;
 					localizationPoint.Address			= localizationPoint.Name;
 					localizationPoint.CartesianPosition	= vertex;
@@ -1406,7 +1406,7 @@ namespace XPAD.SmartPole
 					// The closeness check runs only after a resource-defined count is passed.
 					// Because usCount already includes the point just added, the count compared
 					// here counts that new point.
-					if( m_smartLocalization.Adjustments.usCount > ResourceIds.GetInt( 47472 ) )
+					if( m_smartLocalization.Adjustments.Count > ResourceIds.GetInt( 47472 ) )
 					{
 						if( _IsTooClosePosition( vertex ) ) // We compare the last position with the rest
 						{
@@ -1451,9 +1451,9 @@ namespace XPAD.SmartPole
         {
 			// Filtering starts only once the point count passes a resource threshold; below it the
 			// new point is kept and only the status is recomputed.
-			if( m_smartLocalization.Adjustments.usCount > ResourceIds.GetInt( 47536 ) )
+			if( m_smartLocalization.Adjustments.Count > ResourceIds.GetInt( 47536 ) )
             {
-				if( m_smartLocalization.Adjustments.PrecomputeCoefsPrepareData( m_smartLocalization.Adjustments.LocalizationPos, null ) != false  )
+				if( m_smartLocalization.Adjustments.PrecomputeCoefsPrepareData( m_smartLocalization.Adjustments.Points, null ) != false  )
                 {
 					LocationRecord maxResidualPoint;
 
@@ -1466,9 +1466,9 @@ namespace XPAD.SmartPole
 					// Only points with Quality 0 are considered. Index 0 is never chosen as the
 					// worst point, because maxResidualPos == 0 means "nothing chosen yet" and is
 					// also the test below, so the first point is never deleted by this filter.
-					for (int i = 0; i < m_smartLocalization.Adjustments.usCount; i++)
+					for (int i = 0; i < m_smartLocalization.Adjustments.Count; i++)
                     {
-						maxResidualPoint = m_smartLocalization.Adjustments.LocalizationPos[i];
+						maxResidualPoint = m_smartLocalization.Adjustments.Points[i];
                         if (maxResidualPoint.Quality == 0)       // The point is active
                         {
                             if (maxResidualPos == 0)
@@ -1489,7 +1489,7 @@ namespace XPAD.SmartPole
                     // that computation.
                     if(maxResidualPos != 0)
                     {
-                        m_smartLocalization.Adjustments.Delete(m_smartLocalization.Adjustments.LocalizationPos[maxResidualPos]);
+                        m_smartLocalization.Adjustments.Delete(m_smartLocalization.Adjustments.Points[maxResidualPos]);
                     }
                 }
             }
@@ -1507,20 +1507,20 @@ namespace XPAD.SmartPole
         {
 			// Too few points gives POINT_TOO_FEW without trying a solution; otherwise the status
 			// is GOOD or BAD_SOLUTION depending on whether the coefficients could be precomputed.
-			if( m_smartLocalization.Adjustments.usCount >= ResourceIds.GetInt( 47568 ) )
+			if( m_smartLocalization.Adjustments.Count >= ResourceIds.GetInt( 47568 ) )
             {
-				if( m_smartLocalization.Adjustments.PrecomputeCoefsPrepareData( m_smartLocalization.Adjustments.LocalizationPos, null ) )
+				if( m_smartLocalization.Adjustments.PrecomputeCoefsPrepareData( m_smartLocalization.Adjustments.Points, null ) )
                 {
-                    m_eSystemStatus = SmartLocalSystemStatus.GOOD;
+                    m_eSystemStatus = SmartLocalSystemStatus.Calculated;
                 }
                 else
                 {
-                    m_eSystemStatus = SmartLocalSystemStatus.BAD_SOLUTION;
+                    m_eSystemStatus = SmartLocalSystemStatus.Unknown;
                 }
             }
             else
             {
-                m_eSystemStatus = SmartLocalSystemStatus.POINT_TOO_FEW;
+                m_eSystemStatus = SmartLocalSystemStatus.None;
             }
         } // Label_CalculateSystemStatus
 
@@ -1540,7 +1540,7 @@ namespace XPAD.SmartPole
 
 			if( m_smartLocalization != null )
 			{
-				if( m_smartLocalization.Adjustments.usCount <= 0 )
+				if( m_smartLocalization.Adjustments.Count <= 0 )
 	                return;
 			}
 			else
@@ -1549,9 +1549,9 @@ namespace XPAD.SmartPole
 			}
 
             LocationRecord localizationLine;
-            for( int i = 0;  i < m_smartLocalization.Adjustments.usCount;  i += 1 )
+            for( int i = 0;  i < m_smartLocalization.Adjustments.Count;  i += 1 )
             {
-				localizationLine = m_smartLocalization.Adjustments.LocalizationPos[i];
+				localizationLine = m_smartLocalization.Adjustments.Points[i];
                 dResH += Math.Abs( localizationLine.Accuracy );
 				if( localizationLine.IsActive == true )
 				{
@@ -1562,8 +1562,8 @@ namespace XPAD.SmartPole
 			// Both sums are divided by the full count, so inactive points pull the vertical
 			// average down: for example residuals 0.02 and 0.04 with one active point give a
 			// vertical average of 0.01.
-			dResH = dResH / m_smartLocalization.Adjustments.usCount;
-			dResV = dResV / m_smartLocalization.Adjustments.usCount;
+			dResH = dResH / m_smartLocalization.Adjustments.Count;
+			dResV = dResV / m_smartLocalization.Adjustments.Count;
         } // CalcAverageResidualDist
 
 
@@ -1577,7 +1577,7 @@ namespace XPAD.SmartPole
         {
             if( EnabledGPSHardware == true )
             {
-                return ( m_eSystemStatus == SmartLocalSystemStatus.GOOD );
+                return ( m_eSystemStatus == SmartLocalSystemStatus.Calculated );
             }
 
             return MainActivity.AppActivity.Document.DocumentRefresher.HasHorizontalLocalization();

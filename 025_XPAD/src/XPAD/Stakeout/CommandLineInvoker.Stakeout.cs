@@ -32,6 +32,8 @@ namespace Surveying
         public XPAD.MAP.TMapsManager ConnectionSettings { get { return MapSettings; } }
         /// <summary>The job's line types under the name the road and surface stakeout screens read them by.</summary>
         public LayerList Linetypes { get { return LineTypes; } }
+        /// <summary>Off while the road manager runs an import that cannot be cancelled, on again after it.</summary>
+        public bool bAcceptCancel = true;
         /// <summary>The section templates handed between the templates list and the template screen (the first is the one edited).</summary>
         public System.Collections.Generic.List<XPAD.Roads.SectionTemplate> TempSectionTemplates;
         public System.Collections.Generic.List<XPAD.Roads.SectionTemplate> m_templates { get { return TempSectionTemplates; } set { TempSectionTemplates = value; } }

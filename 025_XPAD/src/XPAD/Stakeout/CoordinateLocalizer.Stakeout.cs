@@ -13,10 +13,12 @@ namespace Surveying
         public double MapViewNorthDirection { get { return DirectionOffset; } }
         public double RotationDegree { get { return DirectionOffset; } }
         public double GyroVerticalOffsetAngle { get { return DirectionOffset; } }
+        public double Declination { get { return DirectionOffset; } }
 
         public bool IsProjectable() { return HasHorizontalLocalization(); }
         public bool IsPositionAvailable() { return HasHorizontalLocalization(); }
         public bool IsProjected() { return HasHorizontalLocalization(); }
         public bool IsAssigned() { return HasHorizontalLocalization(); }
+        public bool HasValidLocalization() { return HasHorizontalLocalization(); }
     }
 }

@@ -133,7 +133,7 @@ namespace XPAD.Stakeout
 			items[2] = labels[17];
 			// The stored reference point is offered by name only when it differs from the point
 			// being staked out; otherwise the generic label is shown instead.
-			if (referencePoint != null && (topoPoint == null || referencePoint.Point != topoPoint.Point))
+			if (referencePoint != null && (topoPoint == null || referencePoint.Id != topoPoint.Id))
 			{
 				items[3] = labels[18] + StringTable.GetString2(435) + referencePoint.PointName;
 			}
@@ -189,7 +189,7 @@ namespace XPAD.Stakeout
 						// Row 3 applies the stored reference point only when it is valid and
 						// distinct from the target; otherwise the user is sent to pick one, and
 						// index becomes -1 so the refresh below is skipped.
-						if (referencePoint != null && (topoPoint == null || referencePoint.Point != topoPoint.Point))
+						if (referencePoint != null && (topoPoint == null || referencePoint.Id != topoPoint.Id))
 						{
 							StationSetup.SurveyConfig.ReferenceTPS = TTPSStakeoutReference.ReferenceTPS_TopPoint;
 							message = labels[25];
@@ -289,7 +289,7 @@ namespace XPAD.Stakeout
 				{
                     // A reference equal to the target cannot define a direction, so it is rejected
                     // with a warning and the reference setting is kept.
-                    if (topoPoint != null && referencePoint.Point == topoPoint.Point)
+                    if (topoPoint != null && referencePoint.Id == topoPoint.Id)
                     {
                         MIRITIA.Messages.MessageWarningOK(this, AppBar.Title, labels[14]);
                     }

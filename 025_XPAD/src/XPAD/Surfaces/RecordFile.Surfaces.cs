@@ -8,8 +8,13 @@ namespace Surveying
             OT_SURF_TRIANGLE = 5
         }
 
-        /// <summary>A new id from the file's counter, as new points and GIS features take it.</summary>
+        /// <summary>A new id from the file's counter, as new points, GIS features and attributes take it.</summary>
         public uint GetUniqueID()
+        {
+            return IncrementCounter();
+        }
+
+        public uint GetAttributesID()
         {
             return IncrementCounter();
         }

@@ -348,7 +348,7 @@ namespace XPAD.Survey
 				if (cc != null)
 				{
 					cc.IsSplineFit = surveyContext.CadConfig.EditGisPointsAsLocale;
-					cc.Save(surveyContext.DbManager);
+					cc.Save(surveyContext.Database);
 
 					// The new linework is made current and drawn only after the line is saved to
 					// the database.

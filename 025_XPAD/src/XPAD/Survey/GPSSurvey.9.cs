@@ -94,7 +94,7 @@ namespace XPAD.Survey
 
                 tmpTopoPoint.SetRTCM31(surveyContext.GpsStore);
 
-                tmpTopoPoint.SaveWithSound(surveyContext.MapContext);//Save
+                tmpTopoPoint.SaveWithSound(surveyContext.Database);//Save
 
                 // The point goes to the front of the list so the newest points come first.
                 surveyContext.Survey.TopoPoints.Insert(0, tmpTopoPoint);
@@ -124,7 +124,7 @@ namespace XPAD.Survey
                 {
                     cadView.HideCurrentPosition(true);
 
-                    bool bNeedReload = tmpTopoPoint.DrawWithLayer(surveyContext, cadView, MIRITIA.Cad.DrawingMode.DRAWINGMODE_MANUAL);
+                    bool bNeedReload = tmpTopoPoint.DrawWithLayer(surveyContext, cadView, MIRITIA.Cad.DrawingMode.cdmNormal);
 
                     // The drawing is repainted only in normal mode. Other modes leave the repaint
                     // to later steps.
@@ -138,7 +138,7 @@ namespace XPAD.Survey
                 {
                     if (mapViewer.Visibility == ViewStates.Visible)
                     {
-                        bool bDone = tmpTopoPoint.DrawOnOsmMap(surveyContext, mapViewer, MIRITIA.Cad.DrawingMode.DRAWINGMODE_MANUAL);
+                        bool bDone = tmpTopoPoint.DrawOnOsmMap(surveyContext, mapViewer, MIRITIA.Cad.DrawingMode.cdmNormal);
                         mapViewer.MapFragment.Map.Invalidate();
                     }
                 }
@@ -202,12 +202,12 @@ namespace XPAD.Survey
 
                 measure.BaseGPSPos = basePos;
 
-                if (surveyContext.GpsStore.IsLoaded())
+                if (surveyContext.GpsStore.HasHorizontalLocalization())
                 {
                     // The UTM base coordinates are written straight into measure.BasePos. With no
                     // GPS store loaded they stay unset, and the base point is saved without XYZ
                     // data.
-                    bBaseRelativeResult = surveyContext.GpsStore.TransformGeoToUTM(basePos.Latitude, basePos.Longitude, basePos.Height, out measure.BasePos.X, out measure.BasePos.Y, out measure.BasePos.Z);
+                    bBaseRelativeResult = surveyContext.GpsStore.Forward(basePos.Latitude, basePos.Longitude, basePos.Height, out measure.BasePos.X, out measure.BasePos.Y, out measure.BasePos.Z);
                 }
                 else
                 {
@@ -222,7 +222,7 @@ namespace XPAD.Survey
                     // When the base is unchanged, the antenna height comes from the value cached
                     // in accuracy on an earlier radio measurement. This replaces the 0.0 set
                     // above.
-                    measure.BaseAntennaHeight = accuracy;
+                    measure.BaseAntennaHeight = (float)accuracy;
                 }
                 else
                 {
@@ -254,9 +254,9 @@ namespace XPAD.Survey
                         {
                             cadView.HideCurrentPosition(true);
 
-                            bool bNeedReload = tmpBaseTopoPoint.DrawWithLayer(surveyContext, cadView, MIRITIA.Cad.DrawingMode.DRAWINGMODE_MANUAL);
+                            bool bNeedReload = tmpBaseTopoPoint.DrawWithLayer(surveyContext, cadView, MIRITIA.Cad.DrawingMode.cdmNormal);
                         }
-                        tmpBaseTopoPoint.SaveWithSound(surveyContext.MapContext);//Save
+                        tmpBaseTopoPoint.SaveWithSound(surveyContext.Database);//Save
 
                         // Index 0 keeps the newest entries first, the same order used for survey
                         // points and fieldbook records.
@@ -349,14 +349,14 @@ namespace XPAD.Survey
             measure.LineworkFirstPoint = bFirstDrawPoint;
             measure.LineworkPoint = bDrawPoint;
 
-            measure.Save(surveyContext.MapContext);
+            measure.Save(surveyContext.Database);
             surveyContext.Survey.Fieldbook.Insert(0, measure);
 
             // A fixed measurement does not create a new point. It only adds a fieldbook record to
             // previousPoint, so the average is recalculated when averaging is enabled.
             if (hasFix && previousPoint != null)
             {
-                if ((surveyContext.SurveyConfig.Options & XPADOptions.OPTION_AVERAGE_POINT) == XPADOptions.OPTION_AVERAGE_POINT)
+                if ((surveyContext.SurveyConfig.Options & TSurveyOptions.soAreaAveraging) == TSurveyOptions.soAreaAveraging)
                 {
                     bool bDone = surveyContext.Survey.CalcPointAverage(previousPoint, false);
                 }
@@ -449,7 +449,7 @@ namespace XPAD.Survey
                         if (sGISData.Length > 0)
                         {
                             Intent i = new Intent(this, typeof(XPAD.GIS.dlgEditGISData));
-                            i.PutExtra(XPAD.GIS.dlgEditGISData.GIS_DATA, sGISData);
+                            i.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_GISDATA, sGISData);
                             i.PutExtra(XPAD.GIS.dlgEditGISData.GIS_LOADED, true);
                             i.PutExtra(XPAD.GIS.dlgEditGISData.GIS_VIEWABLE, false);
                             i.PutExtra(XPAD.GIS.dlgEditGISData.SELECT_SURVEY_CODE, bSelectCode);

@@ -63,7 +63,7 @@ namespace XPAD.Survey
         private TTopoPoint currentPoint;
         private TTopoPoint previousPoint;
         private TTopoPoint endPoint;
-        private List<TTopoPoint> lstHiddePoints = new List<TTopoPoint>();
+        internal static List<TTopoPoint> lstHiddePoints = new List<TTopoPoint>();
         private XYZPoint averagePoint;
         private GPSPosition averagePosition;
         private GPSPosition previousPosition;

@@ -21,7 +21,7 @@ using Surveying;
 namespace XPAD.Survey
 {
     [Activity (Label = "HiddenPointsAlignOff" )]
-    public class HiddenPointsAlignOff : BaseTabFormActivity,  ToolBar.IOnBarListener, ViewPager.IOnPageChangeListener
+    public partial class HiddenPointsAlignOff : BaseTabFormActivity,  ToolBar.IOnBarListener, ViewPager.IOnPageChangeListener
     {
     	public const string PARAM_CALIBRATE = "_calib";
 		public const string PARAM_MEASUREPF = "_measurePF";
@@ -344,11 +344,11 @@ namespace XPAD.Survey
 				PointsPage.secondPointInput.EditComponent.RequestFocus();
 				Messages.MessageWarningOK(this, PointsPage.secondPointInput.Caption, LocalizedStrings[Const.HIDDEN_POINTS_ALIGN_SCOPE_ID_ERR_POINTWITHOUTGPS]);
 			}
-			else if (PointsPage.firstPointInput.PointSelected.XYZData && Document.GpsStore.IsGlobalTransformDefined() && !Gps.GPSProfile.RTKSettings.RTCM31)
+			else if (PointsPage.firstPointInput.PointSelected.XYZData && Document.GpsStore.HasHorizontalLocalization() && !Gps.GPSProfile.RTKSettings.RTCM31)
 			{
 				double Lat, Lon, Height;
 
-				Document.GpsStore.GlbTransf3D(PointsPage.firstPointInput.PointSelected.PointPosition.X, PointsPage.firstPointInput.PointSelected.PointPosition.Y, PointsPage.firstPointInput.PointSelected.PointPosition.Z, out Lat, out Lon, out Height);
+				Document.GpsStore.LocalToGeographic(PointsPage.firstPointInput.PointSelected.PointPosition.X, PointsPage.firstPointInput.PointSelected.PointPosition.Y, PointsPage.firstPointInput.PointSelected.PointPosition.Z, out Lat, out Lon, out Height);
 				if (!Maths.SameValue(PointsPage.firstPointInput.PointSelected.PointGPSPosition.Latitude, Lat, Const.DOUBLE_MIN_PREC) || !Maths.SameValue(PointsPage.firstPointInput.PointSelected.PointGPSPosition.Longitude, Lon, Const.DOUBLE_MIN_PREC) || !Maths.SameValue(PointsPage.firstPointInput.PointSelected.PointGPSPosition.Height, Height, Const.DOUBLE_MIN_PREC))
 				{		// La trasformazione ha un errore superiore alla soglia di sicurezza
 					validateok = false;
@@ -358,10 +358,10 @@ namespace XPAD.Survey
 			}
 			else if (PointsPage.secondPointInput.PointSelected.XYZData)
 			{
-				if (Document.GpsStore.IsGlobalTransformDefined() && !Gps.GPSProfile.RTKSettings.RTCM31)
+				if (Document.GpsStore.HasHorizontalLocalization() && !Gps.GPSProfile.RTKSettings.RTCM31)
 				{
 					double Lat, Lon, Height;
-					Document.GpsStore.GlbTransf3D(PointsPage.secondPointInput.PointSelected.PointPosition.X, PointsPage.secondPointInput.PointSelected.PointPosition.Y, PointsPage.secondPointInput.PointSelected.PointPosition.Z, out Lat, out Lon, out Height);
+					Document.GpsStore.LocalToGeographic(PointsPage.secondPointInput.PointSelected.PointPosition.X, PointsPage.secondPointInput.PointSelected.PointPosition.Y, PointsPage.secondPointInput.PointSelected.PointPosition.Z, out Lat, out Lon, out Height);
 					
 					if (!Maths.SameValue(PointsPage.secondPointInput.PointSelected.PointGPSPosition.Latitude, Lat, Const.DOUBLE_MIN_PREC) || !Maths.SameValue(PointsPage.secondPointInput.PointSelected.PointGPSPosition.Longitude, Lon, Const.DOUBLE_MIN_PREC) || !Maths.SameValue(PointsPage.secondPointInput.PointSelected.PointGPSPosition.Height, Height, Const.DOUBLE_MIN_PREC))
 					{		// La trasformazione ha un errore superiore alla soglia di sicurezza
@@ -387,7 +387,7 @@ namespace XPAD.Survey
 			// with the first point's GPS position as a source at X=0, Y=0 and no Z. Both points
 			// are then projected into that local frame, so the results are local and
 			// UseXYZPositions is false.
-			if (!PointsPage.firstPointInput.PointSelected.XYZData || !PointsPage.secondPointInput.PointSelected.XYZData || !Document.GpsStore.IsGlobalTransformDefined())
+			if (!PointsPage.firstPointInput.PointSelected.XYZData || !PointsPage.secondPointInput.PointSelected.XYZData || !Document.GpsStore.HasHorizontalLocalization())
 			{
 				myTransfPoint = new CoordinateConverter2();
 				myTransfPoint.Source.PointName = PointsPage.firstPointInput.PointSelected.PointName;
@@ -503,12 +503,12 @@ namespace XPAD.Survey
 					// reset above.
 					if (Point1Projected.Z.IsValue)
 					{
-						Point1HasGps = Document.GpsStore.GlbTransf3D(Point1Projected.X, Point1Projected.Y, Point1Projected.Z, out Point1GPS.Latitude, out Point1GPS.Longitude, out Point1GPS.Height);
+						Point1HasGps = Document.GpsStore.LocalToGeographic(Point1Projected.X, Point1Projected.Y, Point1Projected.Z, out Point1GPS.Latitude, out Point1GPS.Longitude, out Point1GPS.Height);
 					}
 					
 					if (Point2Projected.Z.IsValue)
 					{
-						Point2HasGps = Document.GpsStore.GlbTransf3D(Point2Projected.X, Point2Projected.Y, Point2Projected.Z, out Point2GPS.Latitude, out Point2GPS.Longitude, out Point2GPS.Height);
+						Point2HasGps = Document.GpsStore.LocalToGeographic(Point2Projected.X, Point2Projected.Y, Point2Projected.Z, out Point2GPS.Latitude, out Point2GPS.Longitude, out Point2GPS.Height);
 					}
 				}
 			}

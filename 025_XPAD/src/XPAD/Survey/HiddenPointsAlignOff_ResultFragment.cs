@@ -266,10 +266,10 @@ namespace XPAD.Survey
 			// Markers are rebuilt on every load; clearing first keeps MarkerList at most two
 			// entries so indices 0 and 1 in MapClickCallback stay tied to the two solutions.
 			MarkerList.Clear();
-            if (fCAD.PointsPage.PointSelected.PointSelected != null){
-                if (fCAD.PointsPage.PointSelected2.PointSelected != null){
-                    fCAD.PointsPage.PointSelected.PointSelected.CAD2Map(fSettings, mapView, DrawingMode.cdmNormal);
-                    fCAD.PointsPage.PointSelected2.PointSelected.CAD2Map(fSettings, mapView, DrawingMode.cdmNormal);
+            if (fCAD.PointsPage.firstPointInput.PointSelected != null){
+                if (fCAD.PointsPage.secondPointInput.PointSelected != null){
+                    fCAD.PointsPage.firstPointInput.PointSelected.CAD2Map(fSettings, mapView, DrawingMode.cdmNormal);
+                    fCAD.PointsPage.secondPointInput.PointSelected.CAD2Map(fSettings, mapView, DrawingMode.cdmNormal);
 
                     // Point1GPS and Point2GPS hold radians; GPSPosition takes degrees.
                     GPSPosition gpsPos = new GPSPosition(
@@ -341,9 +341,9 @@ namespace XPAD.Survey
 		{
 			fSettings.AddMeasures2Map(views);
 
-            if (fCAD.PointsPage.PointSelected.PointSelected != null)
+            if (fCAD.PointsPage.firstPointInput.PointSelected != null)
             {
-                if (fCAD.PointsPage.PointSelected2.PointSelected != null)
+                if (fCAD.PointsPage.secondPointInput.PointSelected != null)
                 {
                     DrawLine(fCAD.Point1Position, fCAD.Point2Position, 5, 0);
                     // The intersection is drawn at height 0, matching the 2D drawing.
@@ -440,8 +440,8 @@ namespace XPAD.Survey
 
 		void CommandOptV_Click()
 		{
-			if (fCAD.PointsPage.PointSelected.PointSelected != null){
-                if (fCAD.PointsPage.PointSelected2.PointSelected != null){
+			if (fCAD.PointsPage.firstPointInput.PointSelected != null){
+                if (fCAD.PointsPage.secondPointInput.PointSelected != null){
                     bool result = cCAD.DrawLine(fCAD.Point1Position.X, fCAD.Point1Position.Y, 0, 
                         fCAD.Point2Position.X, fCAD.Point2Position.Y, 0, 
                         (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
@@ -470,7 +470,7 @@ namespace XPAD.Survey
                     short lColor = 5;
                     bool bm = cCAD.DrawTopoPoint(
                         fCAD.Point1Position.X, fCAD.Point1Position.Y, (double)fCAD.Point1Position.Z, 
-                        fCAD.LocalizedStrings[0], fCAD.PointsPage.PointSelected.PointSelected.PointName, fCAD.Point1Position.Z,
+                        fCAD.LocalizedStrings[0], fCAD.PointsPage.firstPointInput.PointSelected.PointName, fCAD.Point1Position.Z,
                         (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
                         0, 1, 
                         5, 
@@ -478,7 +478,7 @@ namespace XPAD.Survey
                     lColor = 5;
                     bm = cCAD.DrawTopoPoint(
                         fCAD.Point2Position.X, fCAD.Point2Position.Y, (double)fCAD.Point2Position.Z, 
-                        fCAD.LocalizedStrings[1], fCAD.PointsPage.PointSelected2.PointSelected.PointName, fCAD.Point2Position.Z,
+                        fCAD.LocalizedStrings[1], fCAD.PointsPage.secondPointInput.PointSelected.PointName, fCAD.Point2Position.Z,
                         (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
                         0, 1, 
                         5, 

@@ -740,7 +740,7 @@ namespace XPAD.Survey
                 Messages.MessageWarningOK(this, this.AppBar.Title, this.Strings[1]);
                 control.RequestFocus();
             }
-            else if ((point.GPSData == false) && (!Document.GpsStore.IsRefreshOk()))
+            else if ((point.GPSData == false) && (!Document.GpsStore.HasHorizontalLocalization()))
             {
                 Messages.MessageWarningOK(this, this.AppBar.Title, this.Strings[2]);
                 control.RequestFocus();
@@ -750,7 +750,7 @@ namespace XPAD.Survey
                 Messages.MessageWarningOK(this, this.AppBar.Title, this.Strings[3]);
                 distControl.RequestFocus();
             }
-            else if (point.XYZData && Document.GpsStore.IsRefreshOk())
+            else if (point.XYZData && Document.GpsStore.HasHorizontalLocalization())
             {
                 if (gps.GPSProfile.RTKSettings.RTCM31)
                 {
@@ -763,7 +763,7 @@ namespace XPAD.Survey
                     double dhgt;
 
                     //trasforma x,y,z in metri dal centro dell'ellissoide scelto in coordinate geografiche
-                    Document.GpsStore.XYZ2LatLon(
+                    Document.GpsStore.LocalToGeographic(
                         point.PointPosition.X,
                         point.PointPosition.Y,
                         point.PointPosition.Z,
@@ -832,7 +832,7 @@ namespace XPAD.Survey
             // point one comes out near (0,0) and point two is relative to it. In the else branch
             // the measured coordinates are used directly, and converter stays null, which the
             // later code uses to pick the conversion path.
-            if (point1.XYZData == false || point2.XYZData == false || !this.Document.GpsStore.IsRefreshOk())
+            if (point1.XYZData == false || point2.XYZData == false || !this.Document.GpsStore.HasHorizontalLocalization())
             {
                 //**************************** GPS
                 converter = new Surveying.CoordinateConverter2();
@@ -959,7 +959,7 @@ namespace XPAD.Survey
                     {
                         if (!gps.GPSProfile.RTKSettings.RTCM31)
                         {
-                            this.SolutionAGpsData = Document.GpsStore.XYZ2LatLon(
+                            this.SolutionAGpsData = Document.GpsStore.LocalToGeographic(
                                 IntersectionA.X, IntersectionA.Y, IntersectionA.Z,
                                 out this.SolutionAGps.Latitude, out this.SolutionAGps.Longitude,
                                 out this.SolutionAGps.Height);
@@ -987,7 +987,7 @@ namespace XPAD.Survey
                         {
                             if (!gps.GPSProfile.RTKSettings.RTCM31)
                             {
-                                SolutionBGpsData = Document.GpsStore.XYZ2LatLon(
+                                SolutionBGpsData = Document.GpsStore.LocalToGeographic(
                                     IntersectionB.X, IntersectionB.Y, IntersectionB.Z,
                                     out this.SolutionBGps.Latitude, out this.SolutionBGps.Longitude,
                                     out this.SolutionBGps.Height);
@@ -1047,7 +1047,7 @@ namespace XPAD.Survey
         {
             //Salvo il campo
             this.pointToStore.GISData = sGISCode;
-            this.pointToStore.SaveWithSound(Document.UseSound);
+            this.pointToStore.SaveWithSound(Document.Database);
 
             //Aggiungo il punto alla lista dei punti
             this.Document.Survey.TopoPoints.Insert(0, this.pointToStore);
@@ -1155,7 +1155,7 @@ namespace XPAD.Survey
             FB.RTKExtraSafe = gps.GPSProfile.RTKSettings.UseRTKExtraSafe;
 
             //Salvo il primo punto
-            FB.Save(Document.UseSound);
+            FB.Save(Document.Database);
 
             //Aggiungo elemento al Fieldbook
             Document.Survey.Fieldbook.Insert(0, FB);

@@ -232,7 +232,7 @@ namespace XPAD.Survey
             else if (requestCode == gisRequestCode && data != null)
             {
                 // A GIS result with no feature data is stored as an empty string, not null.
-                string sGISData = data.GetStringExtra(dlgEditGISData.C_featureData) ?? "";
+                string sGISData = data.GetStringExtra(dlgEditGISData.PARAM_GISDATA) ?? "";
                 SaveMeasurePoint(sGISData);
             }
             else if (requestCode == fragmentRequestCode && (int)resultCode == C_RESULT_OK)
@@ -298,10 +298,10 @@ namespace XPAD.Survey
             // Geographic coordinates are derived only for a geocentric store without RTCM 3.1. In
             // any other case, or when the conversion fails, the point's GPS data is left as it
             // was.
-            if (Document.GpsStore.IsGeocentric()
+            if (Document.GpsStore.HasHorizontalLocalization()
                 && MainActivity.AppActivity.Gps.GPSProfile.RTKSettings.RTCM31 == false)
             {
-                if (Document.GpsStore.RectangularToGeographic(m_MeasuredPoint.PointPosition.X, m_MeasuredPoint.PointPosition.Y, m_MeasuredPoint.PointPosition.Z,
+                if (Document.GpsStore.LocalToGeographic(m_MeasuredPoint.PointPosition.X, m_MeasuredPoint.PointPosition.Y, m_MeasuredPoint.PointPosition.Z,
                                                                 out LLH.Latitude, out LLH.Longitude, out LLH.Height))
                 {
                     m_MeasuredPoint.GPSData = true;
@@ -319,13 +319,13 @@ namespace XPAD.Survey
             // recorded.
             Document.Survey.ClearTmpTopoPointList();
             Document.Survey.AddTmpTopoPointObj(m_MeasuredPoint);
-            intent = intent.PutExtra(StorePoint.PointShowMessages, true);
-            intent = intent.PutExtra(StorePoint.PointARFactor, false);
-            intent = intent.PutExtra(StorePoint.PointName, m_MeasuredPoint.PointName);
-            intent = intent.PutExtra(StorePoint.PointCode, m_MeasuredPoint.PointCode);
-            intent = intent.PutExtra(StorePoint.PointDesc, m_MeasuredPoint.PointDesc);
+            intent = intent.PutExtra(StorePoint.PARAM_SHOWRESULTS, true);
+            intent = intent.PutExtra(StorePoint.PARAM_ADVCHECK, false);
+            intent = intent.PutExtra(StorePoint.PARAM_POINTNAME, m_MeasuredPoint.PointName);
+            intent = intent.PutExtra(StorePoint.PARAM_POINTCODE, m_MeasuredPoint.PointCode);
+            intent = intent.PutExtra(StorePoint.PARAM_POINTDESC, m_MeasuredPoint.PointDesc);
             // The point is handed over as not being a first-time store.
-            intent = intent.PutExtra(StorePoint.PointFirstTimeStore, false);
+            intent = intent.PutExtra(StorePoint.PARAM_NEWMEASURE, false);
             StartActivityForResult(intent, storePointRequestCode);
         }
 
@@ -339,9 +339,9 @@ namespace XPAD.Survey
                 if (Document.Options.InputGISData && sPointCode.Length > Constant.C_MIN_LENGTH_GISDATA)
                 {
                     Android.Content.Intent intent = new Android.Content.Intent(this, typeof(dlgEditGISData));
-                    intent = intent.PutExtra(dlgEditGISData.C_codeFea, sPointCode);
+                    intent = intent.PutExtra(dlgEditGISData.PARAM_CODES, sPointCode);
                     intent = intent.PutExtra(dlgEditGISData.C_only_read, false);
-                    intent = intent.PutExtra(dlgEditGISData.C_isPoint, false);
+                    intent = intent.PutExtra(dlgEditGISData.PARAM_NEWPOINT, false);
                     StartActivityForResult(intent, gisRequestCode);
                     // Returning here leaves the save to OnActivityResult once the editor closes.
                     return;
@@ -355,14 +355,14 @@ namespace XPAD.Survey
             m_MeasuredPoint.GISData = sGISData;
             // The point is saved before the fieldbook record is built, because
             // StorePointNativeFieldbookGPS reads its DataFlags as PointID.
-            m_MeasuredPoint.SaveWithSound(Document.SoundsPath);
+            m_MeasuredPoint.SaveWithSound(Document.Database);
             Document.Survey.TopoPoints.Insert(-1, m_MeasuredPoint);
             StorePointNativeFieldbookGPS();
             GPSSurvey.lstHiddePoints.Add(m_MeasuredPoint);
             if (m_MeasuredPoint != null)
             {
-                Document.LineStore.ProjectData.LastPointName = m_MeasuredPoint.PointName;
-                Document.LineStore.ProjectData.LastPointCode = m_MeasuredPoint.PointCode;
+                Document.LineStore.LastPoint.PointName = m_MeasuredPoint.PointName;
+                Document.LineStore.LastPoint.PointCode = m_MeasuredPoint.PointCode;
             }
         }
         /// <summary>
@@ -412,9 +412,9 @@ namespace XPAD.Survey
                 }
                 GPSMesure.BaseGPSPos = sBaseLLH;
                 bool BaseDataXYZ;
-                if (Document.GpsStore.IsGeocentric())
+                if (Document.GpsStore.HasHorizontalLocalization())
                 {
-                    BaseDataXYZ = Document.GpsStore.GeographicToRectangular(sBaseLLH.Latitude, sBaseLLH.Longitude, sBaseLLH.Height, out GPSMesure.BasePos.X, out GPSMesure.BasePos.Y, out GPSMesure.BasePos.Z);
+                    BaseDataXYZ = Document.GpsStore.Forward(sBaseLLH.Latitude, sBaseLLH.Longitude, sBaseLLH.Height, out GPSMesure.BasePos.X, out GPSMesure.BasePos.Y, out GPSMesure.BasePos.Z);
                 }
                 else
                 {
@@ -447,7 +447,7 @@ namespace XPAD.Survey
                             TopoPoint.PointPosition = GPSMesure.BasePos;
                         }
                         TopoPoint.PointType = TPointType.pntPuntoEstacion;
-                        TopoPoint.SaveWithSound(Document.SoundsPath);
+                        TopoPoint.SaveWithSound(Document.Database);
                         Document.Survey.TopoPoints.Insert(-1, TopoPoint);
                     }
                     GPSMesure.BaseID = TopoPoint.DataFlags;
@@ -500,7 +500,7 @@ namespace XPAD.Survey
             GPSMesure.UTCDateTimeEnd = EndDateTime;
             GPSMesure.GPSModelID = (short)MainActivity.AppActivity.Gps.GPSProfile.IDInstrument;
             GPSMesure.AntennaModelID = 0;
-            GPSMesure.Save(Document.SoundsPath);
+            GPSMesure.Save(Document.Database);
             Document.Survey.Fieldbook.Insert(-1, GPSMesure);
         }
 

@@ -37,7 +37,7 @@ namespace XPAD.Survey
 
         string[] CellLabels;
 
-        public ParcelActivity() : base(new AppBarOptions (Resource.String.abar_parcel_title, AppBarOptions.Home | AppBarOptions.NavigationBack ) )
+        public ParcelActivity() : base(AppBarOptions.None)
         {
         }
 
@@ -63,11 +63,11 @@ namespace XPAD.Survey
             // Only the first entry of ParcelManager is edited here; a null or empty list leaves
             // this null and the screen behaves as for a new parcel.
             theParcelManager = null;
-            if (AppState.Survey.ParcelManager != null)
+            if (AppState.Survey.Parcels != null)
             {
-                if (AppState.Survey.ParcelManager.Count > 0)
+                if (AppState.Survey.Parcels.Count > 0)
                 {
-                    theParcelManager = AppState.Survey.ParcelManager[0];
+                    theParcelManager = AppState.Survey.Parcels[0];
                 }
             }
 
@@ -108,11 +108,11 @@ namespace XPAD.Survey
                     // empty.
                     if (theParcelLine.TryGetArea(out area, out perimter, out latoV, out locationPoint))
                     {
-                        AreaInput.EditComponent.Text = Maths.AreaToString(area, AppState.Formatting.DistanceUnits2.ProjSysId, (int)AppState.Formatting.Precision.MapDecimal, false);
-                        DistanceInput.EditComponent.Text = Maths.DistanceToString(perimter, AppState.Formatting.DistanceUnits2.ProjSysId, (int)AppState.Formatting.Precision.MapDisplayUnitType, false);
+                        AreaInput.EditComponent.Text = Maths.AreaToString(area, AppState.Formatting.DistanceUnits2.Units, (int)AppState.Formatting.Precision.AreaDecimals, false);
+                        DistanceInput.EditComponent.Text = Maths.DistanceToString(perimter, AppState.Formatting.DistanceUnits2.Units, (int)AppState.Formatting.Precision.Distance, false);
                         // A missing side length hides its field and moves the separator up to the
                         // perimeter field so the panel still has a closing line.
-                        if (latoV.IsValue) ElevationInput.EditComponent.Text = Maths.DistanceToString(latoV.Value, AppState.Formatting.DistanceUnits2.ProjSysId, (int)AppState.Formatting.Precision.MapDisplayUnitType, false);
+                        if (latoV.IsValue) ElevationInput.EditComponent.Text = Maths.DistanceToString(latoV.Value, AppState.Formatting.DistanceUnits2.Units, (int)AppState.Formatting.Precision.Distance, false);
                         else
                         {
                             ElevationInput.Visibility = ViewStates.Gone;

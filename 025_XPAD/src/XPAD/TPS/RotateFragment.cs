@@ -34,7 +34,7 @@ namespace XPAD.TPS
         /// running onPositionTargetProcess starts, because that task reads it and does not take the
         /// point as a parameter.
         /// </summary>
-        private XYZPoint mResultTopoPointPos = null;
+        private XYZPoint mResultTopoPointPos = default(XYZPoint);
 
         // Grid options
         private const int OptManual = 0;
@@ -116,13 +116,7 @@ namespace XPAD.TPS
             aButtonGridItem.ButtonType = ButtonGridType.Button;
             // Clockwise rotation
             aButtonGridItem.Text = "<" + Activity.Strings[Resource.String.ID_TPS_ROT_ALFA] + "> " +
-                                    Maths.AngleToString(
-                                    Math.PI / 2,
-                                    XPAD.Glb.AngleUnit.AngleType,
-                                    XPAD.Glb.AngleDirection.CentesimalDegree,
-                                    MainActivity.AppActivity.Document.DocumentCfg.Angle.Format.Dec,
-                                    MainActivity.AppActivity.Document.DocumentCfg.Angle.Format.DMS,
-                                    MainActivity.AppActivity.Document.DocumentCfg.Angle.Format.Sign)
+                                    MainActivity.AppActivity.Document.LineStore.FormatAngle(Math.PI / 2)
                                     ;
             aButtonGridItem.Image = Resource.Drawable.g_angdot;
             GridItems.Add(aButtonGridItem);
@@ -136,13 +130,7 @@ namespace XPAD.TPS
             aButtonGridItem = new ButtonGridItem();
             aButtonGridItem.ButtonType = ButtonGridType.Button;
             aButtonGridItem.Text = "<" + Activity.Strings[Resource.String.ID_TPS_ROT_ALFA] + "> " +
-                                    Maths.AngleToString(
-                                    (3 * Math.PI) / 2,
-                                    XPAD.Glb.AngleUnit.AngleType,
-                                    XPAD.Glb.AngleDirection.CentesimalDegree,
-                                    MainActivity.AppActivity.Document.DocumentCfg.Angle.Format.Dec,
-                                    MainActivity.AppActivity.Document.DocumentCfg.Angle.Format.DMS,
-                                    MainActivity.AppActivity.Document.DocumentCfg.Angle.Format.Sign)
+                                    MainActivity.AppActivity.Document.LineStore.FormatAngle((3 * Math.PI) / 2)
                                     ;
             aButtonGridItem.Image = Resource.Drawable.g_angdot;
             GridItems.Add(aButtonGridItem);
@@ -162,13 +150,7 @@ namespace XPAD.TPS
             aButtonGridItem = new ButtonGridItem();
             aButtonGridItem.ButtonType = ButtonGridType.Button;
             aButtonGridItem.Text = "<" + Activity.Strings[Resource.String.ID_TPS_ROT_ALFA] + "> " +
-                                    Maths.AngleToString(
-                                    Math.PI,
-                                    XPAD.Glb.AngleUnit.AngleType,
-                                    XPAD.Glb.AngleDirection.CentesimalDegree,
-                                    MainActivity.AppActivity.Document.DocumentCfg.Angle.Format.Dec,
-                                    MainActivity.AppActivity.Document.DocumentCfg.Angle.Format.DMS,
-                                    MainActivity.AppActivity.Document.DocumentCfg.Angle.Format.Sign)
+                                    MainActivity.AppActivity.Document.LineStore.FormatAngle(Math.PI)
                                     ;
             aButtonGridItem.Image = Resource.Drawable.g_angdot;
             GridItems.Add(aButtonGridItem);
@@ -309,16 +291,16 @@ namespace XPAD.TPS
                 double X, Y, Z, HA, HV, DS;
                 // Only X and Y go in, so HA, Z and DS come from the plan position alone. DS here
                 // is the horizontal distance used below.
-                Maths.Versore(Activity.Document.ResultTopomericStation.StationPos.X,
-                    Activity.Document.ResultTopomericStation.StationPos.Y,
+                Maths.Versore(Activity.Document.TpsConfig.StationPos.X,
+                    Activity.Document.TpsConfig.StationPos.Y,
                     mResultTopoPointPos.X,
                     mResultTopoPointPos.Y,
                     out X, out Y, out Z, out HA, out DS);
                 // The direction from the station to the point is a map azimuth. Subtracting the
                 // station's correction angle turns it into the instrument's own horizontal circle
                 // reading before it is normalised.
-                double angle = (Maths.Versore2Azimut(X, Y) - Activity.Document.ResultTopomericStation.CorrectionAngle);
-                double srot = Maths.AdjustAngle(angle, MainActivity.AppActivity.Document.DocumentCfg.Angle.AngleType);
+                double angle = (Maths.Versore2Azimut(X, Y) - Activity.Document.TpsConfig.CorrectionAngle);
+                double srot = Maths.AdjustAngle(angle, MainActivity.AppActivity.Document.LineStore.Units.HorizontalAngleType);
 
 
                 // ------------------------------------------------------------------------------
@@ -327,7 +309,7 @@ namespace XPAD.TPS
                 // The vertical aim is computed only when both the station and the target have a
                 // height. Otherwise svg stays at the instrument's current vertical reading, so
                 // only the horizontal angle changes.
-                if (Activity.Document.ResultTopomericStation.StationPos.Z.IsValue && mResultTopoPointPos.Z.IsValue)
+                if (Activity.Document.TpsConfig.StationPos.Z.IsValue && mResultTopoPointPos.Z.IsValue)
                 {
                     // DS is the horizontal distance from station to point. When it is 0 the point
                     // is directly over or under the station and there is no slope to compute, so
@@ -335,7 +317,7 @@ namespace XPAD.TPS
                     if (DS > 0)
                     {
                         // vert distance
-                        double vdist = (mResultTopoPointPos.Z.Value + Activity.InitialAngle - Activity.Document.ResultTopomericStation.StationPos.Z.Value - Activity.Document.ResultTopomericStation.InstrumHeight);
+                        double vdist = (mResultTopoPointPos.Z.Value + Activity.InitialAngle - Activity.Document.TpsConfig.StationPos.Z.Value - Activity.Document.TpsConfig.InstrumHeight);
                         // The result is a zenith angle: 0 points straight up and π/2 is level.
                         // atan2 gives the elevation above the horizontal, so subtracting it from
                         // π/2 converts it. Example: with vdist = 10 and DS = 10, atan2 gives π/4,
@@ -466,9 +448,9 @@ namespace XPAD.TPS
             {
                 Activity.AngleInput = new AngleEdit(Activity);
 
-                Activity.AngleInput.DecDigits = MainActivity.AppActivity.Document.DocumentCfg.Angle.Format.Dec;
-                Activity.AngleInput.AngleType = MainActivity.AppActivity.Document.DocumentCfg.Angle.AngleType;
-                Activity.AngleInput.AngleDirection = MainActivity.AppActivity.Document.DocumentCfg.Angle.AngleDirection;
+                Activity.AngleInput.DecDigits = MainActivity.AppActivity.Document.LineStore.Precision.AngleDecimals;
+                Activity.AngleInput.AngleType = MainActivity.AppActivity.Document.LineStore.Units.HorizontalAngleType;
+                Activity.AngleInput.AngleDirection = MainActivity.AppActivity.Document.LineStore.Units.Direction;
             }
 
             if (bShow)

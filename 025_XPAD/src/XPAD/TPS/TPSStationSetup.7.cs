@@ -70,9 +70,9 @@ namespace XPAD.TPS
                 {
                     int i;
                     PositionEstimator n_CalcSigns = new PositionEstimator();
-                    n_CalcSigns.Reset();
+                    n_CalcSigns.Init2();
                     PositionEstimator n_CalcSignsYESC = new PositionEstimator();
-                    n_CalcSignsYESC.Reset();
+                    n_CalcSignsYESC.Init2();
 
                     XYZPoint st13Point;
 
@@ -106,17 +106,17 @@ namespace XPAD.TPS
                             {
                                 // Both estimators get the same pairs, in opposite order. This one
                                 // maps measured positions onto control positions.
-                                n_CalcSigns.AddPoints(i + ResourceIds.GetInt(288445), fb.PointPos.X, fb.PointPos.Y, fb.PointPos.Z.Value, st13Point.X, st13Point.Y, st13Point.Z.Value);
+                                n_CalcSigns.AddObservation(i + ResourceIds.GetInt(288445), fb.PointPos.X, fb.PointPos.Y, fb.PointPos.Z.Value, st13Point.X, st13Point.Y, st13Point.Z.Value);
                                 // This one maps control positions onto measured positions, giving
                                 // the inverse transformation from the same data.
-                                n_CalcSignsYESC.AddPoints(i + ResourceIds.GetInt(288449), st13Point.X, st13Point.Y, st13Point.Z.Value, fb.PointPos.X, fb.PointPos.Y, fb.PointPos.Z.Value);
+                                n_CalcSignsYESC.AddObservation(i + ResourceIds.GetInt(288449), st13Point.X, st13Point.Y, st13Point.Z.Value, fb.PointPos.X, fb.PointPos.Y, fb.PointPos.Z.Value);
                             }
                             fb.PointAux1 = st13Point;
                         }
                     }
 
                     int signsYESCResultCode;
-                    if (n_CalcSigns.CalculaUmaEstacaoLivre(ResourceIds.GetInt(288457) != 0, out signsYESCResultCode) == 0)
+                    if (n_CalcSigns.Solve(ResourceIds.GetInt(288457) != 0, out signsYESCResultCode) == 0)
                     {
                         List<double> SDx = new List<double>();
                         List<double> SDy = new List<double>();
@@ -129,7 +129,7 @@ namespace XPAD.TPS
                                 // RotatePoints overwrites PointPos in place. The residuals below
                                 // are therefore transformed position minus control position, and
                                 // PointPos no longer holds the raw computed coordinate.
-                                n_CalcSigns.RotatePoints(ref fb.PointPos.X, ref fb.PointPos.Y, ref fb.PointPos.Z.Value);
+                                n_CalcSigns.ApplyTransform(ref fb.PointPos.X, ref fb.PointPos.Y, ref fb.PointPos.Z.Value);
 
                                 SDx.Add(fb.PointPos.X - fb.PointAux1.X);
                                 SDy.Add(fb.PointPos.Y - fb.PointAux1.Y);
@@ -148,16 +148,16 @@ namespace XPAD.TPS
 
                         // The outputs of the forward solution are read straight into FromPoint,
                         // ToPoint and Tolerance.
-                        n_CalcSigns.DoRotationGetResults(out FromPoint.X, out FromPoint.Y,
+                        n_CalcSigns.GetTransform(out FromPoint.X, out FromPoint.Y,
                             out FromPoint.Z.Value, out ToPoint.X, out ToPoint.Y,
                             out ToPoint.Z.Value, out Tolerance);
 
                         // Success here does not depend on the inverse solution. If it fails,
                         // refPlaneDestPointOne, firstPoint and lastAngle keep the values loaded at
                         // the top.
-                        if (n_CalcSignsYESC.CalculaUmaEstacaoLivre(ResourceIds.GetInt(288481) != 0, out signsYESCResultCode) == 0)
+                        if (n_CalcSignsYESC.Solve(ResourceIds.GetInt(288481) != 0, out signsYESCResultCode) == 0)
                         {
-                            n_CalcSignsYESC.DoRotationGetResults(out refPlaneDestPointOne.X, out refPlaneDestPointOne.Y,
+                            n_CalcSignsYESC.GetTransform(out refPlaneDestPointOne.X, out refPlaneDestPointOne.Y,
                                 out refPlaneDestPointOne.Z.Value, out firstPoint.X, out firstPoint.Y,
                                 out firstPoint.Z.Value, out lastAngle);
                         }

@@ -173,8 +173,8 @@ namespace XPAD.TPS
 			_eName.Enabled = true;
 			_eName.Caption = _activity.Labels[8];
 			_eiHeight = view.FindViewById<PanelDistanceInput>(Resource.Id.edTxInstHeight);
-			_eiHeight.EditComponent.DistanceType = _activity.StationContext.CoordSystem.DistanceUnit.UnitType;;
-			_eiHeight.EditComponent.DecDigits = (int)_activity.StationContext.CoordSystem.Units.DistancePrecision;
+			_eiHeight.EditComponent.DistanceType = _activity.StationContext.LineStore.Units.Units;;
+			_eiHeight.EditComponent.DecDigits = (int)_activity.StationContext.LineStore.Precision.DistanceDecimals;
 			_eiHeight.EditComponent.ReadOnly = true;
 			_eiHeight.Enabled = true;
 			_eiHeight.Caption = _activity.Labels[7];
@@ -186,34 +186,34 @@ namespace XPAD.TPS
 			_eY = view.FindViewById<PanelDistanceInput>(Resource.Id.edTxCoordN);
 			_eX = view.FindViewById<PanelDistanceInput>(Resource.Id.edTxCoordE);
 			_eZ = view.FindViewById<PanelDistanceInput>(Resource.Id.edTxCoordH);
-			_eY.EditComponent.DistanceType = _activity.StationContext.CoordSystem.DistanceUnit.UnitType;
+			_eY.EditComponent.DistanceType = _activity.StationContext.LineStore.Units.Units;
 			// The two plan coordinates take their decimal digits from the angular precision. The
 			// elevation and instrument height use the distance precision.
-			_eY.EditComponent.DecDigits = (int)_activity.StationContext.CoordSystem.Units.AngularPrecision;
+			_eY.EditComponent.DecDigits = (int)_activity.StationContext.LineStore.Precision.AngleDecimals;
 			_eY.Enabled = true;
 			
-			_eX.EditComponent.DistanceType = _activity.StationContext.CoordSystem.DistanceUnit.UnitType;
-			_eX.EditComponent.DecDigits = (int)_activity.StationContext.CoordSystem.Units.AngularPrecision;
+			_eX.EditComponent.DistanceType = _activity.StationContext.LineStore.Units.Units;
+			_eX.EditComponent.DecDigits = (int)_activity.StationContext.LineStore.Precision.AngleDecimals;
 			_eX.Enabled = true;
 			
-			_eZ.EditComponent.DistanceType = _activity.StationContext.CoordSystem.DistanceUnit.UnitType;;
-			_eZ.EditComponent.DecDigits = (int)_activity.StationContext.CoordSystem.Units.DistancePrecision;
+			_eZ.EditComponent.DistanceType = _activity.StationContext.LineStore.Units.Units;;
+			_eZ.EditComponent.DecDigits = (int)_activity.StationContext.LineStore.Precision.DistanceDecimals;
 			_eZ.Enabled = true;
 			
 			// With CoordOrderXY, the first field (_eY) shows the east axis. UpdateData must fill
 			// the fields in the same order, or values appear under the wrong captions.
-			if(_activity.StationContext.CoordSystem.Axes.CoordOrderXY)
+			if(_activity.StationContext.LineStore.CoordinateOptions.CoordOrderXY)
 			{
-				_eY.Caption = _activity.StationContext.CoordSystem.Axes.EastName;
-				_eX.Caption = _activity.StationContext.CoordSystem.Axes.NorthName;
+				_eY.Caption = _activity.StationContext.LineStore.CoordinateOptions.EastName;
+				_eX.Caption = _activity.StationContext.LineStore.CoordinateOptions.NorthName;
 			}
 			else
 			{
-				_eY.Caption = _activity.StationContext.CoordSystem.Axes.NorthName;
-				_eX.Caption = _activity.StationContext.CoordSystem.Axes.EastName;
+				_eY.Caption = _activity.StationContext.LineStore.CoordinateOptions.NorthName;
+				_eX.Caption = _activity.StationContext.LineStore.CoordinateOptions.EastName;
 			}
 			
-			_eZ.Caption = _activity.StationContext.CoordSystem.Axes.ElevName;
+			_eZ.Caption = _activity.StationContext.LineStore.CoordinateOptions.ElevName;
 			
 			// UpdateData needs every field above to be found and configured first.
 			UpdateData();
@@ -222,7 +222,7 @@ namespace XPAD.TPS
 			_toolBar.OneRow = true;
 			// The elevation axis name goes on its own line under the button text.
 			_toolBar.AddButton((BottomBarButton)Resource.Drawable.icoCalibz, _activity.Labels[47] +
-			                   StrPack.CrLf + _activity.StationContext.CoordSystem.Axes.ElevName);
+			                   StrPack.CrLf + _activity.StationContext.LineStore.CoordinateOptions.ElevName);
 			_toolBar.AddSeparator(Resource.Drawable.FileSep, Color.White);
 			_toolBar.AddButton((BottomBarButton)Resource.Drawable.icoForward, _activity.Labels[48]);
 			
@@ -309,7 +309,7 @@ namespace XPAD.TPS
 			
 			_eName.EditComponent.Text = _activity.StationContext.TpsConfig.StationName;
 			_eiHeight.EditComponent.Value = _activity.StationContext.TpsConfig.InstrumHeight;
-			if(_activity.StationContext.CoordSystem.Axes.CoordOrderXY)
+			if(_activity.StationContext.LineStore.CoordinateOptions.CoordOrderXY)
 			{
 				// The plan fields follow the same axis order as the captions set in OnCreateView.
 				_eY.EditComponent.Value = _activity.StationContext.TpsConfig.StationPos.X;

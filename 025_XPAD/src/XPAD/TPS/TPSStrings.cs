@@ -109,3 +109,14 @@ namespace XPAD.TPS
         public static readonly uint cc8323194388b993f793c27f99490ac5d = 0;
     }
 }
+
+namespace XPAD.TPS
+{
+    /// <summary>Pieces of text the station setup's pages put between their values.</summary>
+    internal static class StrPack
+    {
+        internal static readonly string CrLf = MIRITIA.Core.Common.CR;
+        internal const string EMPTY = "";
+        internal const string CLOSEPAR = ")";
+    }
+}
