@@ -13,5 +13,11 @@ namespace MIRITIA.Cad
         cdmNormalRemoveSel,
         cdmNormalNoCalcExt,
         cdmDirection,
+        // The app's entities ask for these: snap markers while snapping and on the point found,
+        // a point drawn but not selectable, and a point selected from its properties screen.
+        Snapping,
+        SnapFound,
+        DRAW_ONLY,
+        PROPPERTIES_SELECTION,
     }
 }

@@ -23,7 +23,11 @@ namespace MIRITIA.Components.UI
             Normal,
             Delete,
             MultiDelete,
-            MultiSelect
+            MultiSelect,
+            // The app's lists add these: rows being dragged to a new place, and rows picked for
+            // download (the log files' check boxes).
+            DRAG,
+            DownloadMode
         }
 
         // Events

@@ -172,6 +172,7 @@ namespace Android.Gms.Maps
         public Polygon AddPolygon(PolygonOptions options) { var p = new Polygon(this, options); shapes.Add(p); return p; }
         public Polyline AddPolyline(PolylineOptions options) { var p = new Polyline(this, options); shapes.Add(p); return p; }
         public Circle AddCircle(CircleOptions options) { var c = new Circle(this, options); shapes.Add(c); return c; }
+        public GroundOverlay AddGroundOverlay(GroundOverlayOptions options) { var g = new GroundOverlay(this, options); shapes.Add(g); return g; }
         internal void RemoveShape(Shape shape) { shapes.Remove(shape); }
 
         /// <summary>A tap on a marker's open info window.</summary>

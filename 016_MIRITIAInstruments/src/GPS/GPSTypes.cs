@@ -48,7 +48,15 @@ namespace MIRITIA.Instruments.GPS
         rtkRadioInternal,
         rtkRadioExternal,
         rtkGPRSInternal,
-        rtkGPRSExternal
+        rtkGPRSExternal,
+        // The app's profiles add: corrections over the receiver's internal Ethernet, a receiver
+        // set up as a base, and the smart poles (with or without robot, full or mini).
+        _INTERNALETHERNET,
+        Base,
+        Robot,
+        NoRobot,
+        Robot_mini,
+        NoRobot_Mini
     }
 
     /// <summary>Model of the radio or modem of the RTK link.</summary>
@@ -77,7 +85,22 @@ namespace MIRITIA.Instruments.GPS
         DGPS,
         NovatelX,
         ZalnoLixX,
-        AlrinorProprietary
+        AlrinorProprietary,
+        // No message type set (a profile being reset, or a choice the receiver does not offer).
+        None,
+        // The data formats that the PREXISO and Zenith receivers' GPRS page offers: positions in
+        // high precision, in seconds, whole, or with geoid height; code or phase DOP; VTG.
+        LatLong_HP,
+        LatLong_Sec,
+        LatLong_Whole,
+        LatLong_GeoidHP,
+        DOP_Code,
+        DOP_Phase,
+        VTG,
+        // Corrections that their radio page offers beside the ones above: RTCM 2 with message 22,
+        // and RTCM 3 for GPS, GLONASS, SBAS and QZSS.
+        rtcm2_st22,
+        rtcm3_GPS_GLO_SBAS_QZS
     }
 
     /// <summary>Kind of correction network solution.</summary>
@@ -132,7 +155,16 @@ namespace MIRITIA.Instruments.GPS
         CsModeNone = None,
         CsModeAuto = sensLowNoLocal + 1,
         CsModeUp,
-        CsModeDown
+        CsModeDown,
+        // The sources of the tilted pole's angles that the survey's e-bubble menu switches
+        // between: the receiver's sensors, the tablet's compass alone, or the tablet's
+        // inclinometer towards magnetic or true north.
+        TR_GPS = EBubbleGPSReceiver,
+        TR_COMPASS_ONLY = CsModeDown + 1,
+        TR_INCLINOMETER_MAGNETIC,
+        TR_INCLINOMETER_TRUE,
+        // The tablet's own sensors check the pole (the stakeout's and monitor's e-bubble).
+        cmInternalSensors
     }
 
     /// <summary>Sets the current position (latitude and longitude in radians, height in metres).</summary>
@@ -146,6 +178,9 @@ namespace MIRITIA.Instruments.GPS
     /// <summary>A satellite in view, as the GSV sentences (or the receiver) report it.</summary>
     public class Satellite : Java.Lang.Object
     {
+        /// <summary>The app's hook for the satellite views' texts, set with the other parts' hooks.</summary>
+        public static OnLanguageStringsEventHandlerGPS ProcLanguageLoadStrings;
+
         public SatelliteType Type;
         public int SVNumber;
         /// <summary>Used for the solution (tracked with a signal).</summary>

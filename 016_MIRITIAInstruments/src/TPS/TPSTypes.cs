@@ -9,7 +9,14 @@ namespace MIRITIA.Instruments.TPS
         Prism = 0,
         ReflectorLess,
         Tape,
-        ReflectorLongRange
+        ReflectorLongRange,
+        // The targets that the app's target lists, robotic searches and status icons tell apart:
+        // the prisms by model (360 degrees, mini, the makers' named ones, custom),
+        // the reflectorless lasers and the cylinder, the stakeout's reflector types,
+        // the auto-measuring page's built-in and generic targets, and the field book's kinds.
+        Standard360, MiniPrism, MA_20, Sigma, Custom, PRISMA_360_SWAP, TPSPRISM_CORNER_CUBE, TPSPRISM_OPEN_AREA, TPSPRISM_NULL,
+        ReflectorlessInfrared, ReflectorlessGreen, Cylinder, StandardIR, SurveyReflex, FineRangeNT,
+        TT_BUILTIN_REFLECTOR, TT_BUILTIN_CONTROLLER, TT_BUILTIN_SPY, TT_GENERIC_REFLECTOR, rtPrismFree, rtSmartTarget, rtReflectorCompact
     }
 
     /// <summary>Outcome of a command or a measure sent to a total station.</summary>
@@ -66,7 +73,11 @@ namespace MIRITIA.Instruments.TPS
         REFLECT_TARGET_ROUND,
         EDM_SILENT,
         TPSEDMModeMeasuringCoarse,
-        TPSEDMModeDoNothing
+        TPSEDMModeDoNothing,
+        // The modes that the survey and stakeout screens' EDM lists offer besides: the reference
+        // line's linear, averaged and precise modes, the API modes, the remote point's front and
+        // average readings.
+        linear, linearAVG, linearPREC, API, APITBL, DELANTE, MEDIA
     }
 
     /// <summary>Prism model of a target; each model but Custom has its own constant.</summary>
@@ -78,7 +89,12 @@ namespace MIRITIA.Instruments.TPS
         Prism360,
         MiniPrism360,
         MiniPrism344,
-        Custom
+        Custom,
+        // The models that the app's target lists, icons and stakeout tell apart: the tape, the
+        // minis with and without cap and with zero constant, the makers' named prisms and poles.
+        Tape, MiniwithCap, MiniwithoutCap, MiniZero, PT_CIRCULAR_GMP111_0, PT_CIRCULAR_MINI_ROUND,
+        REFLECTIVE, HDS, RECKLESS, Feinbar, Avegant, Alrinor, BrankerSmartPole, MiniBrankerSmartPole,
+        Brimeto_CompacPrism
     }
 
     /// <summary>ATR sensitivity to the visibility of the prism.</summary>

@@ -61,11 +61,11 @@ namespace Surveying
 				bdrwOk = cad.DrawLineSelected (Start.X, Start.Y, Start.Z.Value,
 					End.X, End.Y, End.Z.Value);
 			}
-			else if (mode == DrawingMode.Preview)
+			else if (mode == DrawingMode.cdmDirection)
 			{
 				bdrwOk = cad.DrawLineWithDirection (Start.X, Start.Y, Start.Z.Value,
 					End.X, End.Y, End.Z.Value,
-					iColor, iLType, iWidth, LineTypeScale2 * dGlobalLTScale, DrawingMode.New);
+					iColor, iLType, iWidth, LineTypeScale2 * dGlobalLTScale, DrawingMode.cdmNormal);
 			}
 			else
 			{

@@ -48,9 +48,9 @@ namespace Surveying
 			if ( this.deferInsertion )
 			{
 				index = ResourceIds.GetInt( 197587 );
-				while ( index < this.context2.cc63de4e82a958ae5aed7a2b3484516c9.c970b0e91ddcee8650570703c9dae068f.Count )
+				while ( index < this.context2.Drawing.Entities.Count )
 				{
-					entity = this.context2.cc63de4e82a958ae5aed7a2b3484516c9.c970b0e91ddcee8650570703c9dae068f[index];
+					entity = this.context2.Drawing.Entities[index];
 					if ( entity.EntityType() == ResourceIds.GetInt( 197591 ) )
 					{
 						text = (TextEntity)entity;
@@ -74,8 +74,8 @@ namespace Surveying
 							point.PointName = text.Text.ToUpper().Trim();
 							// After a label names a point it is removed from the drawing and the
 							// index stays put, because the next entity has moved into this slot.
-							this.context2.cc63de4e82a958ae5aed7a2b3484516c9.c970b0e91ddcee8650570703c9dae068f.c6e63279ee0ea0aa29490b905b76b9a6d( index );
-							entity.Delete( this.context2.cf16071ff8433830e63e34aa66f04d3cc );
+							this.context2.Drawing.Entities.RemoveAt( index );
+							entity.Delete( this.context2.Database );
 						}
 						else
 							index += ResourceIds.GetInt( 197619 );
@@ -102,9 +102,9 @@ namespace Surveying
 						point.PointName = this.context2.NextPointName();
 					}
 					// Each assigned name is recorded in the line store as well.
-					this.context2.LineStore.c928e5d5c59f5460837ac9fd8efff14fd.cfd2fcbce98d253b7fcaeee4b6b0770b0 = point.PointName;
+					this.context2.LineStore.Report.LastPointName = point.PointName;
 				}
-				point.Save( this.context2.cf16071ff8433830e63e34aa66f04d3cc );
+				point.Save( this.context2.Database );
 				this.context2.Survey.TopoPoints.Insert( ResourceIds.GetInt( 197639 ), point );
 			}
 		}

@@ -129,7 +129,7 @@ namespace Surveying
                 report.AddRow(ResourceIds.GetInt(149769) != 0, ResourceIds.GetInt(149773) != 0);
                 report.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(149777), errorMessages[ResourceIds.GetInt(149781)], StyleLabel, ResourceIds.GetInt(149785), (uint)ResourceIds.GetInt(149789), (uint)ResourceIds.GetInt(149793), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(149797));
                 // Only the file name of the project path is printed, without its directory.
-                report.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(149801), System.IO.Path.GetFileName(invoker.ProjectPath), StyleText, ResourceIds.GetInt(149805), (uint)ResourceIds.GetInt(149809), (uint)ResourceIds.GetInt(149813), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(149817));
+                report.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(149801), System.IO.Path.GetFileName(invoker.FilePath), StyleText, ResourceIds.GetInt(149805), (uint)ResourceIds.GetInt(149809), (uint)ResourceIds.GetInt(149813), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(149817));
 
                 // date
                 report.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(149821), errorMessages[ResourceIds.GetInt(149825)], StyleLabel, ResourceIds.GetInt(149829), (uint)ResourceIds.GetInt(149833), (uint)ResourceIds.GetInt(149837), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(149841));

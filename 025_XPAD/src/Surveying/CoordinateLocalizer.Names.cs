@@ -17,6 +17,8 @@ namespace Surveying
         public string SourcePath { get { return GeoidFileName; } set { GeoidFileName = value; } }
         public CoordinateConverter2 Station { get { return HorizontalLocalizer; } }
         public AdjustmentTable PointList { get { return Adjustments; } }
+        /// <summary>Stores the localization in the job file (Load writes the record).</summary>
+        public void Save(RecordFile file) { Load(file); }
 
         /// <summary>Rebuilds the coordinate system from the parameters just set and hands the job's
         /// coordinate orientation on, as the job's opening does after its coordinate settings.</summary>

@@ -102,11 +102,11 @@ namespace Surveying
                 rec.Location.Y = (double)arY[i];
                 list.AddVertex(rec);
             }
-            // The entity is saved to the data engine before it is added to the surfaces
-            // collection, so the collection only receives an entity that has already been saved.
-            list.Save(OwnerDocument.DataEngine);
-            // New entities go to OwnerDocument.Surfaces.Entities, not to this layer's Entities.
-            OwnerDocument.Surfaces.Entities.Add(list);
+            // The entity is saved to the job file before it is added to the job's drawing, so the
+            // drawing only receives an entity that has already been saved.
+            list.Save(OwnerDocument.Database);
+            // New entities go to OwnerDocument.Drawing.Entities, not to this layer's Entities.
+            OwnerDocument.Drawing.Entities.Add(list);
         }
 
         public void AddPolylineWithZ(ArrayList arX, ArrayList arY, ArrayList arZ, bool bClosed)
@@ -133,25 +133,25 @@ namespace Surveying
                 rec.Location.Z.IsValue = true;
                 list.AddVertex(rec);
             }
-            list.Save(OwnerDocument.DataEngine);
-            OwnerDocument.Surfaces.Entities.Add(list);
+            list.Save(OwnerDocument.Database);
+            OwnerDocument.Drawing.Entities.Add(list);
         }
 
         public void AddLine(MIRITIA.Core.XYZPoint ptP1, MIRITIA.Core.XYZPoint ptP2, string strLayer)
         {
             CadLine data = new CadLine();
-            // The secondary flags record the id of the surfaces record that owns the line.
-            data.SecondaryFlags = OwnerDocument.Surfaces.RecordId;
-            // The layer is looked up by name and its DataFlags are used as the layer index. The
-            // resource values supply the boolean and colour and style arguments of the lookup.
-            data.LayerIndex = OwnerDocument.Layers.GetEntryFromName(OwnerDocument.DataEngine, strLayer, ResourceIds.GetInt(106958) != 0, (short)ResourceIds.GetInt(106962), (short)ResourceIds.GetInt(106966)).DataFlags;
+            // The secondary flags record the id of the drawing record that owns the line.
+            data.SecondaryFlags = OwnerDocument.Drawing.RecordId;
+            // The layer is looked up by name (added when missing) and its position is used as the
+            // layer index. The resource values supply the boolean and colour and style arguments of the lookup.
+            data.LayerIndex = OwnerDocument.Layers.GetOrAdd(OwnerDocument.Database, strLayer, ResourceIds.GetInt(106958) != 0, (short)ResourceIds.GetInt(106962), (short)ResourceIds.GetInt(106966)).Order;
             data.ColorIndex = DefaultColor;
             data.LineTypeIndex = DefaultLineWeight;
             data.LineTypeScale2 = 1.4F;
             data.Start = ptP1;
             data.End = ptP2;
-            data.Save(OwnerDocument.DataEngine);
-            OwnerDocument.Surfaces.Entities.Add(data);
+            data.Save(OwnerDocument.Database);
+            OwnerDocument.Drawing.Entities.Add(data);
         }
 
         public int GetEntityCount()

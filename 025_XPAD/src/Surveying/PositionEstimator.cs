@@ -524,6 +524,18 @@ namespace Surveying
 			r33 = Math.Cos(dOmega) * Math.Cos(dPhi);
 		}
 
+		// The traverse adjustment (TraverseCalculator) uses the estimator under these names.
+		public void Reset() { Init2(); }
+		public void SetPointPair(int iPID, double dSourceX, double dSourceY, double dSourceZ, double dTargetX, double dTargetY, double dTargetZ)
+		{
+			AddObservation(iPID, dSourceX, dSourceY, dSourceZ, dTargetX, dTargetY, dTargetZ);
+		}
+		public void Transform(ref double dX, ref double dY, ref double dZ) { ApplyTransform(ref dX, ref dY, ref dZ); }
+		public void SetPreset(double dTranslationX, double dTranslationY, double dTranslationZ, double dOmega, double dPhi, double dKappa, double dScale)
+		{
+			cbe1bad41ea0115a79b6668362cfcdad1(dTranslationX, dTranslationY, dTranslationZ, dOmega, dPhi, dKappa, dScale);
+		}
+
 		/// <summary>
 		/// Get the parameters of the transformation
 		/// </summary>

@@ -87,7 +87,7 @@ namespace Surveying
 				{
 					// The path is made relative to the project file's folder so the drawing and
 					// its images can be moved together; Load joins it back the same way.
-					string path = FileUtilities.MakeRelativePath(System.IO.Path.GetDirectoryName(db.FilePath), this.Label);
+					string path = System.IO.Path.GetRelativePath(System.IO.Path.GetDirectoryName(db.FilePath), this.Label);
 					// The write order must match what CadRecord.Load and this Load read back,
 					// field for field, or every later field is read from the wrong offset.
 					db.Write(this.RecordId);
@@ -251,7 +251,7 @@ namespace Surveying
 			double dLatitude_;
 			double dLongitude_;
 			double dAltitude_;
-			if (XPAD.MainActivity.AppActivity.Document.GpsStore.GridToGeodetic(p.X, p.Y, p.Z, out dLatitude_, out dLongitude_, out dAltitude_))
+			if (XPAD.MainActivity.AppActivity.Document.GpsStore.TryInverse(p.X, p.Y, p.Z, out dLatitude_, out dLongitude_, out dAltitude_))
 			{
 				return new LatLng(Maths.RadiansToDegrees(dLatitude_, ResourceIds.GetInt(301085) != 0), Maths.RadiansToDegrees(dLongitude_, ResourceIds.GetInt(301089) != 0));
 			}

@@ -18,6 +18,7 @@ namespace Surveying
         public short AltitudeDecimals { get { return M12; } set { M12 = value; } }
         public short Elevation { get { return M12; } set { M12 = value; } }
         public short CoordDecimals { get { return M13; } set { M13 = value; } }
+        public short CoordinateDigits { get { return M13; } set { M13 = value; } }
         // Latitude and longitude (FormatLatLong) use M33.
         public short LatLongOutDec { get { return M33; } set { M33 = value; } }
         public short DegDecPlaces { get { return M33; } set { M33 = value; } }
@@ -30,6 +31,7 @@ namespace Surveying
         public short SlopeDecs { get { return M23; } set { M23 = value; } }
         public short AreaDecimals { get { return M31; } set { M31 = value; } }
         public short VolumeDecs { get { return M32; } set { M32 = value; } }
+        public short VolumeDigits { get { return M32; } set { M32 = value; } }
         public short DecDigZ { get { return M12; } set { M12 = value; } }
         public short ElevDecimals { get { return M12; } set { M12 = value; } }
         public short DistancesDigits { get { return M11; } set { M11 = value; } }

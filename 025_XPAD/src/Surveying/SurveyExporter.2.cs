@@ -217,7 +217,7 @@ namespace Surveying {
             // A new record is appended before any field is read, so every call adds exactly one
             // station even when no field matches; unmatched fields leave that record at the
             // defaults AddNew gives it.
-            LocationRecord record = project.GpsStore.Points.AddNew();
+            LocationRecord record = project.GpsStore.PointList.AddNew();
             for (int i = 0; i < arfields.Length; i++)
             {
                 if (arfields[i].Length >= XPADConstants.SectionMarkSubLength)

@@ -261,7 +261,7 @@ namespace Surveying
                             // Here the layer comes from the layer list by name, not from the code
                             // library; an index below the resource threshold falls back to a fixed
                             // layer.
-                            pNewSdd.LayerIndex = project.Layers.FindLayerIndex(sParameter);
+                            pNewSdd.LayerIndex = project.Layers.IndexOfName(sParameter);
                             if (pNewSdd.LayerIndex < ResourceIds.GetInt(162751))
                                 pNewSdd.LayerIndex = ResourceIds.GetInt(162755);
                             break;

@@ -27,8 +27,8 @@ namespace Surveying {
                     value = lines[index].Substring(ResourceIds.GetInt(162795));
                     if(code != null) {
                         if(code == StringTable.GetString2(29902)) {
-                            circle.LayerIndex = project.Layers.GetIndex(value);
-                            // A layer name that GetIndex cannot resolve falls back to a fixed
+                            circle.LayerIndex = project.Layers.IndexOfName(value);
+                            // A layer name that IndexOfName cannot resolve falls back to a fixed
                             // layer index, so the circle always gets a layer.
                             if(circle.LayerIndex < ResourceIds.GetInt(162799))
                                 circle.LayerIndex = ResourceIds.GetInt(162803);

@@ -57,19 +57,19 @@ namespace XPAD
 			Point1Name = "";
 			Point1Pos.Reset();
 			Point1GPSPos.Reset();
-        	Point1ID = (UInt32)IndexUndefinedPoint;
+        	Point1ID = (UInt32)0;
         	
 			Point2Name = "";
 			Point2Pos.Reset();
 			Point2GPSPos.Reset();
-        	Point2ID = (UInt32)IndexUndefinedPoint;
+        	Point2ID = (UInt32)0;
         	
 			PointName = "";
 			PointCode = "";
 			PointDesc = "";
 			PointPos.Reset();
 			PointGPSPos.Reset();
-        	PointID = (UInt32)IndexUndefinedPoint;
+        	PointID = (UInt32)0;
         	
         	HorizDistanceFrom1 = 0.0;
         	// With IsValue false, a vertical distance counts as not specified, whatever Value
@@ -98,15 +98,15 @@ namespace XPAD
 		public void Assign(FieldbookMeasureGPSDistDist fm)
 		{
 			// Every persisted field and every base field used by Save is copied, including
-			// FilePosition and EntityHandle. A later Save of the copy therefore targets the
+			// Handle and DataFlags. A later Save of the copy therefore targets the
 			// source's record.
 			ColorIndex = fm.ColorIndex;
 			Deleted = fm.Deleted;
 			HorizDistanceFrom1 = fm.HorizDistanceFrom1;
 			HorizDistanceFrom2 = fm.HorizDistanceFrom2;
-			EntityHandle = fm.EntityHandle;
+			DataFlags = fm.DataFlags;
 			SecondaryFlags = fm.SecondaryFlags;
-			FilePosition = fm.FilePosition;
+			Handle = fm.Handle;
 			LayerIndex = fm.LayerIndex;
 			LineTypeIndex = fm.LineTypeIndex;
 			LineTypeScale2 = fm.LineTypeScale2;
@@ -242,9 +242,9 @@ namespace XPAD
 		// read (to) file
 		public void Load(RecordFile db, Int64 iPos)
 		{
-			// FilePosition is set before reading so that a later Save rewrites this same record
+			// Handle is set before reading so that a later Save rewrites this same record
 			// rather than appending a new one.
-			FilePosition = iPos;
+			Handle = iPos;
         	// Reads the base header written by WriteTo. The remaining reads must follow the same
         	// order as Save.
         	ReadFrom(db);
@@ -291,23 +291,23 @@ namespace XPAD
         	{
 				// The handle is taken from the file counter only once; after that it stays fixed
 				// across saves.
-				if (EntityHandle == 0)
-					EntityHandle = db.IncrementCounter();
+				if (DataFlags == 0)
+					DataFlags = db.IncrementCounter();
 				
         		// A record still at the new-record position is appended. Any other record is
         		// rewritten in place at its stored position.
-        		if (FilePosition == FBDPersistence.NewRecord)
+        		if (Handle == -1)
         		{
-        			FilePosition = db.AppendRecord((short)ResourceIds.GetInt(117506), (ushort)ResourceIds.GetInt(117510), (uint)ResourceIds.GetInt(117514));
+        			Handle = db.AppendRecord((short)ResourceIds.GetInt(117506), (ushort)ResourceIds.GetInt(117510), (uint)ResourceIds.GetInt(117514));
         			// the first time the record is saved: the timestamp
         			// is set here 
         			if(RecordDateTime.Ticks == 0)
         				RecordDateTime = DateTime.Now.ToUniversalTime();
         			// A position of zero or less means the append failed, so nothing is written.
-        			bMakeNew = (FilePosition > 0);
+        			bMakeNew = (Handle > 0);
         		}
         		else
-        			bMakeNew = db.TryBeginEdit(FilePosition);
+        			bMakeNew = db.TryBeginEdit(Handle);
         		
         		if (bMakeNew)
         		{

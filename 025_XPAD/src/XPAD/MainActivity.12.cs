@@ -80,10 +80,9 @@ namespace XPAD
                 switch (position)
                 {
                     case 0:
-                        // Recreated when missing or when it was built for another document than
-                        // the one now open, so the jobs page always reflects the current document
-                        // path.
-                        if (this.mainActivity.JobsFragment == null || this.mainActivity.JobsFragment.OpenedDocument != this.mainActivity.Document.DocumentPath)
+                        // Recreated when missing or when it was built while the job was in
+                        // another state (open or closed) than now.
+                        if (this.mainActivity.JobsFragment == null || this.mainActivity.JobsFragment.OpenedDocument != this.mainActivity.Document.IsJobOpen)
                         {
                             this.mainActivity.JobsFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listOne, true);
                         }
@@ -92,56 +91,56 @@ namespace XPAD
                     case 1:
                         if (this.mainActivity.GpsFragment == null)
                         {
-                            this.mainActivity.GpsFragment = new MainPageFragment(this.mainActivity, this.mainActivity.documentPageItems, this.mainActivity.Document.DocumentPath);
+                            this.mainActivity.GpsFragment = new MainPageFragment(this.mainActivity, this.mainActivity.documentPageItems, this.mainActivity.Document.IsJobOpen);
                         }
                         fragment = this.mainActivity.GpsFragment;
                         break;
                     case 2:
                         if (this.mainActivity.GpsTpsFragment == null)
                         {
-                            this.mainActivity.GpsTpsFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listThree, this.mainActivity.Document.DocumentPath);
+                            this.mainActivity.GpsTpsFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listThree, this.mainActivity.Document.IsJobOpen);
                         }
                         fragment = this.mainActivity.GpsTpsFragment;
                         break;
                     case 3:
                         if (this.mainActivity.ChartFragment == null)
                         {
-                            this.mainActivity.ChartFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listFour, this.mainActivity.Document.DocumentPath);
+                            this.mainActivity.ChartFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listFour, this.mainActivity.Document.IsJobOpen);
                         }
                         fragment = this.mainActivity.ChartFragment;
                         break;
                     case 4:
                         if (this.mainActivity.FileFragment == null)
                         {
-                            this.mainActivity.FileFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listFive, this.mainActivity.Document.DocumentPath);
+                            this.mainActivity.FileFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listFive, this.mainActivity.Document.IsJobOpen);
                         }
                         fragment = this.mainActivity.FileFragment;
                         break;
                     case 5:
                         if (this.mainActivity.LicensedFragment == null)
                         {
-                            this.mainActivity.LicensedFragment = new MainPageFragment(this.mainActivity, this.mainActivity.extraMenuItems, this.mainActivity.Document.DocumentPath);
+                            this.mainActivity.LicensedFragment = new MainPageFragment(this.mainActivity, this.mainActivity.extraMenuItems, this.mainActivity.Document.IsJobOpen);
                         }
                         fragment = this.mainActivity.LicensedFragment;
                         break;
                     case 6:
                         if (this.mainActivity.AlarmsFragment == null)
                         {
-                            this.mainActivity.AlarmsFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listEight, this.mainActivity.Document.DocumentPath);
+                            this.mainActivity.AlarmsFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listEight, this.mainActivity.Document.IsJobOpen);
                         }
                         fragment = this.mainActivity.AlarmsFragment;
                         break;
                     case 7:
                         if (this.mainActivity.GpsSurveyFragment == null)
                         {
-                            this.mainActivity.GpsSurveyFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listSix, this.mainActivity.Document.DocumentPath);
+                            this.mainActivity.GpsSurveyFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listSix, this.mainActivity.Document.IsJobOpen);
                         }
                         fragment = this.mainActivity.GpsSurveyFragment;
                         break;
                     case 8:
                         if (this.mainActivity.CoordinatesFragment == null)
                         {
-                            this.mainActivity.CoordinatesFragment = new MainPageFragment(this.mainActivity, this.mainActivity.extraPageItems, this.mainActivity.Document.DocumentPath);
+                            this.mainActivity.CoordinatesFragment = new MainPageFragment(this.mainActivity, this.mainActivity.extraPageItems, this.mainActivity.Document.IsJobOpen);
                         }
                         fragment = this.mainActivity.CoordinatesFragment;
                         break;

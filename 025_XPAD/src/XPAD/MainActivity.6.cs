@@ -85,9 +85,9 @@ namespace XPAD
             InstrumentProfileGPS profileGPS = (InstrumentProfileGPS)instrumentProfile;
             if ((profileGPS != null) && (profileGPS.RTKSettings.RTCM31))
             {       
-                // The warnings only apply when corrections come over internet or radio; other RTK
-                // devices skip every check.
-                if ((profileGPS.RTKSettings.RTKDevice == RTKDevices.internet)||(profileGPS.RTKSettings.RTKDevice == RTKDevices.radio))
+                // The warnings only apply when corrections come over internet or radio (internal or
+                // external); without an RTK device every check is skipped.
+                if (profileGPS.RTKSettings.RTKDevice != RTKDevice.rtkNone)
                 {           
                     // With RTCM 1025 enabled the mount point is not checked; only the
                     // bubble-driven warning can appear.
@@ -152,9 +152,9 @@ namespace XPAD
         /// <param name="e">E.</param>
         public void GPSStatus(object sender, EventArgs e)
         {
-            // CommonChecks runs before the connection test, so it can create or connect Gps;
+            // ConnectInstrument runs before the connection test, so it can create or connect Gps;
             // reading Gps first would miss an instrument it sets up.
-            CommonChecks(null, true);
+            ConnectInstrument(null, true);
             if (Gps != null)
             {
                 if (Gps.IsConnected)
@@ -172,7 +172,7 @@ namespace XPAD
         /// <param name="e">E.</param>
         public void TPSStatus(object sender, EventArgs e)
         {
-            CommonChecks(null, true);
+            ConnectInstrument(null, true);
             if (TpsInstrument != null)
             {
                 if (TpsInstrument.IsConnected)
@@ -222,7 +222,7 @@ namespace XPAD
         /// </summary>
         public void GPSSurveyAuto()
         {
-            CommonChecks(null, true);
+            ConnectInstrument(null, true);
             if (Gps != null)
             {
                 if (Gps.IsConnected)
@@ -248,11 +248,11 @@ namespace XPAD
         /// <param name="bMasterSurveyForm">True if master survey form.</param>
         public void GPSSurvey(GPSSurveyMode mode, bool bMasterSurveyForm)
         {
-            // The current instrument is chosen before CommonChecks so that the checks apply to the
+            // The current instrument is chosen before ConnectInstrument so that the checks apply to the
             // instrument this form will drive.
             SmartPoleManager.SetCurrentInstrument(bMasterSurveyForm);
 
-            CommonChecks(null, true);
+            ConnectInstrument(null, true);
             if (Gps != null)
             {
                 // With SmartPole enabled, the master form opens even when the GPS reports no
@@ -285,7 +285,7 @@ namespace XPAD
         public void GPSSurveyStatic(bool bRunStatic)
         {
             // Running static logging opens the static survey screen directly, skipping
-            // CommonChecks and the connection tests.
+            // ConnectInstrument and the connection tests.
             if (bRunStatic)
             {
                 Intent activityGPSSurvey = new Intent(this, typeof(XPAD.Survey.GPSStaticSurvey));
@@ -293,7 +293,7 @@ namespace XPAD
             }
             else
             {
-                CommonChecks(null, true);
+                ConnectInstrument(null, true);
 
                 Action runable = null;
                 if (Gps != null)
@@ -315,7 +315,7 @@ namespace XPAD
                                 runable = delegate
                                 {
                                     Messages.MessageWarningOK(this,
-                                        Gps.GetNameResource(),
+                                        Gps.GPSProfile.Name,
                                         connectionNames[8]);
                                 };
                             }
@@ -332,11 +332,11 @@ namespace XPAD
         /// </summary>
         public void GPSSurveyESounderSettings()
         {
-            // Without the licensed feature the method does nothing, not even CommonChecks or the
+            // Without the licensed feature the method does nothing, not even ConnectInstrument or the
             // sounder connection.
             if (LicenseManager.IsFeatureEleven())
             {
-                CommonChecks(null, true);
+                ConnectInstrument(null, true);
 
                 // The sounder is connected before the checks below, so ESounder may only become
                 // non-null or connected after this call.
@@ -386,7 +386,7 @@ namespace XPAD
         {
             SmartPoleManager.SetCurrentInstrument(bMasterSurveyForm);
 
-            CommonChecks(null, true);
+            ConnectInstrument(null, true);
             if (TpsInstrument != null)
             {
                 if ((SmartPoleManager.Enabled && bMasterSurveyForm) || TpsInstrument.IsConnected)
@@ -419,7 +419,7 @@ namespace XPAD
         {
             Action runable = null;
 
-            CommonChecks(null, true);
+            ConnectInstrument(null, true);
             if (TpsInstrument != null)
             {
                 if (TpsInstrument.IsConnected)
@@ -428,7 +428,7 @@ namespace XPAD
                     // setup has a mode and is complete for both flags. Otherwise station setup
                     // opens directly.
                     if (!Document.TpsConfig.SessionSetupDone &&
-                         (Document.TPSCurrentSetup.SetupMode != XPAD.TPS.TPSStationSetup.TPSSetupMode.none) &&
+                         (Document.TPSCurrentSetup.SetupMode != XPAD.Document.TPSSetupMode.None) &&
                          Document.TPSCurrentSetup.SetupDone && Document.TPSCurrentSetup.SessionSetupDone)
                     {
                         if (runable == null)

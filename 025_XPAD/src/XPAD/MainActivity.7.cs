@@ -53,7 +53,7 @@ namespace XPAD
         #region Simulation
         private void StartTpsSimulation()
         {
-            ResetCommandState(null, ResourceIds.GetInt(63036) != 0);
+            ConnectInstrument(null, ResourceIds.GetInt(63036) != 0);
             if (TpsInstrument == null) return;
             if (TpsInstrument.IsConnected)
             {
@@ -202,9 +202,8 @@ namespace XPAD
         /// </summary>
         public void StakeoutPoint(Activity activity, MIRITIA.Core.XYZPoint pointPos, string sName, TTopoPoint point, bool bFirstCall)
         {
-            // Both the static command state on AppActivity and the receiver's own state are reset
-            // here; the single-point entry points below reset only this instance's state.
-            AppActivity.ResetCommandState(null, ResourceIds.GetInt(63084) != 0);
+            // The main instrument is connected through AppActivity, as the instruments read below are.
+            AppActivity.ConnectInstrument(null, ResourceIds.GetInt(63084) != 0);
             if (AppActivity.Gps != null)
             {
                 if (AppActivity.StakeoutGPS_PointEnabled())
@@ -279,8 +278,7 @@ namespace XPAD
                     newIntent.PutExtra(StringTable.GetString2(12598), ResourceIds.GetInt(63136) != 0);
                     StartActivity(newIntent);
                 }
-                else RunOnUiThread(() => new AlertDlg(activity, MIRITIA.Core.Locale.GetString("message19"),
-                    MIRITIA.Core.Locale.GetString("tpsSetupSessionNotDone"), false).show());
+                else WarnTPSSetup(activity);
             }
         }
         
@@ -290,7 +288,7 @@ namespace XPAD
         /// </summary>
         public void GPSStakeoutPoint()
         {
-            ResetCommandState(null, ResourceIds.GetInt(63140) != 0);
+            ConnectInstrument(null, ResourceIds.GetInt(63140) != 0);
             if (Gps != null)
             {
                 if (Gps.IsConnected)
@@ -303,7 +301,7 @@ namespace XPAD
 
         public void TPSStakeoutPoint()
         {
-            ResetCommandState(null, ResourceIds.GetInt(63144) != 0);
+            ConnectInstrument(null, ResourceIds.GetInt(63144) != 0);
             if (TpsInstrument != null)
             {
                 if (TpsInstrument.IsConnected)
@@ -321,7 +319,7 @@ namespace XPAD
         #region Stakeout Objects
         public void GPSStakeoutObjects(ObjectStakeoutMode mode)
         {
-            ResetCommandState(null, ResourceIds.GetInt(63148) != 0);
+            ConnectInstrument(null, ResourceIds.GetInt(63148) != 0);
             if (Gps != null)
             {
                 if (Gps.IsConnected)
@@ -337,7 +335,7 @@ namespace XPAD
 
         public void TPSStakeoutObjects(ObjectStakeoutMode mode)
         {
-            ResetCommandState(null, ResourceIds.GetInt(63152) != 0);
+            ConnectInstrument(null, ResourceIds.GetInt(63152) != 0);
             if (TpsInstrument != null)
             {
                 if (TpsInstrument.IsConnected)
@@ -378,7 +376,7 @@ namespace XPAD
         #region Stakeout Surface
         public void GPSStakeoutSurface()
         {
-            ResetCommandState(null, ResourceIds.GetInt(63160) != 0);
+            ConnectInstrument(null, ResourceIds.GetInt(63160) != 0);
             if (Gps != null)
             {
                 if (Gps.IsConnected)
@@ -397,7 +395,7 @@ namespace XPAD
 
         public void TPSStakeoutSurface()
         {
-            ResetCommandState(null, ResourceIds.GetInt(63172) != 0);
+            ConnectInstrument(null, ResourceIds.GetInt(63172) != 0);
             if (TpsInstrument != null)
             {
                 if (TpsInstrument.IsConnected)
@@ -495,7 +493,7 @@ namespace XPAD
         {
             // The object kind and the extra flag are fixed values here, unlike the public object
             // stakeout methods, which take the mode from the caller.
-            ResetCommandState(null, ResourceIds.GetInt(63192) != 0);
+            ConnectInstrument(null, ResourceIds.GetInt(63192) != 0);
             if (Gps != null)
             {
                 if (Gps.IsConnected)
@@ -510,7 +508,7 @@ namespace XPAD
 
         private void SelectTpsStakeoutObject()
         {
-            ResetCommandState(null, ResourceIds.GetInt(63204) != 0);
+            ConnectInstrument(null, ResourceIds.GetInt(63204) != 0);
             if (TpsInstrument != null)
             {
                 if (TpsInstrument.IsConnected)

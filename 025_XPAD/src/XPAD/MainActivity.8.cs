@@ -93,9 +93,8 @@ namespace XPAD
                 }
             }
 
-            // Running tasks are stopped before the base dialog opens so that polling does not
-            // compete with the setup for the receiver.
-            StopRunningTasks(null, Surveying.ResourceIds.GetInt(63260) != 0);
+            // The main instrument is connected (when it is not yet) before the base dialog opens.
+            ConnectInstrument(null, Surveying.ResourceIds.GetInt(63260) != 0);
 
             // The dialog opens only with a connected GPS; with no GPS or a closed link the call
             // ends after the tasks have been stopped.
@@ -229,12 +228,12 @@ namespace XPAD
         public void MonitorTPSStationSetup()
         {
             System.Action myAction = null;
-            StopRunningTasks(null, Surveying.ResourceIds.GetInt(63308) != 0);
+            ConnectInstrument(null, Surveying.ResourceIds.GetInt(63308) != 0);
             if (TpsInstrument != null){//If TPS is setted and is connected
                 if (TpsInstrument.IsConnected){
                     // When a complete session setup already exists, the user is asked to confirm
                     // before it is replaced; otherwise the setup screen opens directly.
-                    if (Document.TPSStationInfo.SetupMode != MonitorTPSSetupMode.kNone && 
+                    if (Document.TPSStationInfo.SetupMode != XPAD.Document.TPSSetupMode.None && 
                         Document.TPSStationInfo.SetupDone && 
                         Document.TPSStationInfo.SessionSetupDone){
                         if (myAction == null) myAction = new System.Action(AskConfirmation);
@@ -251,7 +250,7 @@ namespace XPAD
         /// </summary>
         private void StartTpsStationSetup(){
             if (Surveying.LicenseManager.IsFeatureNine()) {
-                StopRunningTasks(null, Surveying.ResourceIds.GetInt(63312) != 0);
+                ConnectInstrument(null, Surveying.ResourceIds.GetInt(63312) != 0);
                 if (TpsInstrument != null)
                 {
                     if (TpsInstrument.IsConnected)
@@ -341,7 +340,7 @@ namespace XPAD
             if (Surveying.LicenseManager.IsFeatureNine()){
                 // Tasks are stopped before the connection check, so they end even when no total
                 // station is connected.
-                StopRunningTasks(null, Surveying.ResourceIds.GetInt(63352) != 0);
+                ConnectInstrument(null, Surveying.ResourceIds.GetInt(63352) != 0);
                 if (TpsInstrument != null){
                     if (TpsInstrument.IsConnected){
                         // This call may open dialogs on its own, and the manual screen opens only
@@ -618,7 +617,7 @@ namespace XPAD
         /// <param name="Rtcm1021">The rtcm1021.</param>
         private void ForwardRtcm1021(MIRITIA.Core.RTCM1021 Rtcm1021)
         {
-            this.Document.GpsStore.AddRtcm1021(Rtcm1021);
+            this.Document.GpsStore.SetRtcm1021Parameters(Rtcm1021);
         }
         
         /// <summary>
@@ -627,7 +626,7 @@ namespace XPAD
         /// <param name="Rtcm1023">The rtcm1023.</param>
         private void ForwardRtcm1023(MIRITIA.Core.RTCM1023 Rtcm1023)
         {
-            this.Document.GpsStore.AddRtcm1023(Rtcm1023);
+            this.Document.GpsStore.SetRtcm1023(Rtcm1023);
         }
 
         /// <summary>
@@ -636,17 +635,17 @@ namespace XPAD
         /// <param name="Rtcm1025">The rtcm1025.</param>
         private void ForwardRtcm1025(MIRITIA.Core.RTCM1025 Rtcm1025)
         {
-            // Data is added only when the pre-check accepts the 1025 message; rejected messages
-            // leave the store unchanged.
-            if (Document.GpsStore.PreAddCheck(Rtcm1025))
+            // The localization is stored only when its coordinate system accepts the 1025
+            // message; rejected messages leave the store unchanged.
+            if (Document.GpsStore.SetRtcm1025(Rtcm1025))
             {
-                Document.GpsStore.AddData(Document.Database);
+                Document.GpsStore.Save(Document.Database);
 
                 if (Gps != null)
                 {
                     // The store is first updated with a fixed flag and mode, then again with the
                     // receiver's own RTK settings below.
-                    Document.GpsStore.AddDataFromGps(Surveying.ResourceIds.GetInt(63544) != 0, (MIRITIA.CoordTransf.RTCM31ProcessMode)Surveying.ResourceIds.GetInt(63548));
+                    Document.GpsStore.SetRtcm31Mode(Surveying.ResourceIds.GetInt(63544) != 0, (MIRITIA.CoordTransf.RTCM31ProcessMode)Surveying.ResourceIds.GetInt(63548));
                     MIRITIA.CoordTransf.RTCM31ProcessMode mode;
                     // Known profile processing modes are mapped one by one to the transform modes;
                     // any other value falls back to a default mode.
@@ -659,7 +658,7 @@ namespace XPAD
                     }else {
                         mode = (MIRITIA.CoordTransf.RTCM31ProcessMode)Surveying.ResourceIds.GetInt(63576);
                     }
-                    Document.GpsStore.AddDataFromGps(Gps.GPSProfile.RTKSettings.RTCM31, mode);
+                    Document.GpsStore.SetRtcm31Mode(Gps.GPSProfile.RTKSettings.RTCM31, mode);
                 }
 
 

@@ -117,7 +117,7 @@ namespace XPAD
         /// </summary>
         public bool gpsOnCalculateNEZ(GPSPosition posGPS, out XYZPoint posXYZ)
         {
-            return Document.GpsStore.CalcCoordFromDeg(posGPS.Latitude, posGPS.Longitude, posGPS.Height, out posXYZ.X, out posXYZ.Y, out posXYZ.Z);
+            return Document.GpsStore.Forward(posGPS.Latitude, posGPS.Longitude, posGPS.Height, out posXYZ.X, out posXYZ.Y, out posXYZ.Z);
         }
 
         void HandleRefreshRequest(object sender, EventArgs e)
@@ -644,12 +644,12 @@ namespace XPAD
         }
 
         /// <summary>
-        /// Open axes are closed before anything else, even when no instrument qualifies and no
-        /// dialog opens. A total station only qualifies after CheckTPSSetup passes.
+        /// The main instrument is connected before anything else, even when no instrument qualifies
+        /// and no dialog opens. A total station only qualifies after CheckTPSSetup passes.
         /// </summary>
         private void LaunchAxisSelection()
         {
-            AppActivity.CloseAxes(null, true);
+            AppActivity.ConnectInstrument(null, true);
 
             if ((AppActivity.Gps != null) || ((AppActivity.TpsInstrument != null) && (CheckTPSSetup())))
             {
@@ -661,7 +661,7 @@ namespace XPAD
 
         private void LaunchAxisSelectionByInstrument()
         {
-            AppActivity.CloseAxes(null, true);
+            AppActivity.ConnectInstrument(null, true);
 
             // GPS is preferred. With no GPS, the dialog opens in create mode only for a total
             // station whose setup check passes.
@@ -687,7 +687,7 @@ namespace XPAD
 
         private void LaunchAxisSelectionPreferGps()
         {
-            AppActivity.CloseAxes(null, true);
+            AppActivity.ConnectInstrument(null, true);
 
             // Uses the same instrument precedence as LaunchAxisSelectionByInstrument, but opens
             // the dialog in import mode.

@@ -223,7 +223,7 @@ namespace XPAD.Settings
                     {
                         // for prexiso, the main cannot been connected to the instrument,
                         // so only conected for requesting the mountpoints
-                        MainActivity.AppActivity.TryConnect(nInstrumProfile, false);
+                        MainActivity.AppActivity.ConnectInstrument(nInstrumProfile, false);
                         connectionRequested = true;
                     }                    
                 }

@@ -124,7 +124,7 @@ namespace XPAD.CAD
             surveyContext.AddTopoPoint(topoPoint);
 
             // Draws only the new point over the current drawing, without a full redraw.
-            bool bAux = topoPoint.DrawWithLayer(surveyContext, cadView, MIRITIA.Cad.DrawingMode.Over);
+            bool bAux = topoPoint.DrawWithLayer(surveyContext, cadView, MIRITIA.Cad.DrawingMode.cdmNormal);
         }
 
         /// <summary>

@@ -182,12 +182,12 @@ namespace XPAD.CAD
 
                 string label = activity.buttonLabels[ResourceIds.GetInt(141557)];
                 label += StringTable.GetString2(26649);
-                label += Maths.AngleToString(dAngle, AppState.Formatting.DistanceUnits2.AngleUnit, AppState.Formatting.DistanceUnits2.AngleDecimals, (int)AppState.Formatting.Precision.Angle, ResourceIds.GetInt(141561) != 0, ResourceIds.GetInt(141565) != 0);
+                label += Maths.AngleToString(dAngle, AppState.Formatting.DistanceUnits2.AngleUnit, AppState.Formatting.DistanceUnits2.AngleDirection, (int)AppState.Formatting.Precision.Angle, ResourceIds.GetInt(141561) != 0, ResourceIds.GetInt(141565) != 0);
                 parameters.Add(label);
 
                 label = activity.buttonLabels[ResourceIds.GetInt(141569)];
                 label += StringTable.GetString2(26649);
-                label += Maths.AngleToString(ResourceIds.GetDouble(141573) - dAngle, AppState.Formatting.DistanceUnits2.AngleUnit, AppState.Formatting.DistanceUnits2.AngleDecimals, (int)AppState.Formatting.Precision.Angle, ResourceIds.GetInt(141581) != 0, ResourceIds.GetInt(141585) != 0);
+                label += Maths.AngleToString(ResourceIds.GetDouble(141573) - dAngle, AppState.Formatting.DistanceUnits2.AngleUnit, AppState.Formatting.DistanceUnits2.AngleDirection, (int)AppState.Formatting.Precision.Angle, ResourceIds.GetInt(141581) != 0, ResourceIds.GetInt(141585) != 0);
                 parameters.Add(label);
 
                 parameters.Add("");

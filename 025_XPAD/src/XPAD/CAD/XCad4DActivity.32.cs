@@ -206,7 +206,7 @@ namespace XPAD.CAD
                 {
                     if (DrawEnabled)
                     {
-                        TopoPoint.HiddingTopoPoints(Activity.surveyContext, Activity.cadView, (DrawingMode)Surveying.ResourceIds.GetInt(351507));
+                        TopoPoint.DrawWithLayer(Activity.surveyContext, Activity.cadView, (DrawingMode)Surveying.ResourceIds.GetInt(351507));
                     }
                 }
                 // Point must be set and must carry a Z value, because the symbol is drawn with its
@@ -222,7 +222,7 @@ namespace XPAD.CAD
             {
                 if (DrawEnabled)
                 {
-                    TopoPoint.HiddingTopoPoints(Activity.surveyContext, Activity.cadView, (DrawingMode)Surveying.ResourceIds.GetInt(351519));
+                    TopoPoint.DrawWithLayer(Activity.surveyContext, Activity.cadView, (DrawingMode)Surveying.ResourceIds.GetInt(351519));
                 }
                 // The snap type comes from the resource table, not from the Osnap field, so this
                 // marker ignores the state's own snap type.
@@ -284,7 +284,7 @@ namespace XPAD.CAD
                 // TopoPoint is only used when DrawEnabled is true, so it may stay null otherwise.
                 if (DrawEnabled)
                 {
-                    TopoPoint.HiddingTopoPoints(Activity.surveyContext, Activity.cadView, (DrawingMode)Surveying.ResourceIds.GetInt(351567));
+                    TopoPoint.DrawWithLayer(Activity.surveyContext, Activity.cadView, (DrawingMode)Surveying.ResourceIds.GetInt(351567));
                 }
                 // Draws with this instance's Osnap field, the same call as DrawOsnapOnCurrentView.
                 Activity.cadView.DrawOsnapSymbol(Osnap, Point.X, Point.Y, Point.Z.Value, Surveying.ResourceIds.GetInt(351571), Surveying.ResourceIds.GetInt(351575) != 0);
@@ -294,7 +294,7 @@ namespace XPAD.CAD
             {
                 if (DrawEnabled)
                 {
-                    TopoPoint.HiddingTopoPoints(Activity.surveyContext, Activity.cadView, (DrawingMode)Surveying.ResourceIds.GetInt(351579));
+                    TopoPoint.DrawWithLayer(Activity.surveyContext, Activity.cadView, (DrawingMode)Surveying.ResourceIds.GetInt(351579));
                 }
                 Activity.cadView.DrawOsnapSymbol(Osnap, Point.X, Point.Y, Point.Z.Value, Surveying.ResourceIds.GetInt(351583), Surveying.ResourceIds.GetInt(351587) != 0);
             }

@@ -377,7 +377,7 @@ namespace XPAD.CAD
 
 			parcel.AddVertex(parcelvertex);
 			parcel.UpdateExtent();
-			parcel.DrawWithLayer(surveyContext, cadView, DrawingMode.AllColor);
+			parcel.DrawWithLayer(surveyContext, cadView, DrawingMode.cdmNormal);
 			// Repaint is sent to the UI thread because these helpers may run from a background
 			// task.
 			RunOnUiThread(() => cadView.Repaint());
@@ -389,7 +389,7 @@ namespace XPAD.CAD
 			parcel.UpdateValues = true;
 			parcel.Save(surveyContext.ProjectDb);
 
-			bool bRet = parcel.DrawWithLayer(surveyContext, cadView, DrawingMode.AllColor);
+			bool bRet = parcel.DrawWithLayer(surveyContext, cadView, DrawingMode.cdmNormal);
 			RunOnUiThread(() => cadView.Repaint());
 		}
 
@@ -411,7 +411,7 @@ namespace XPAD.CAD
 
 			// After deletion the entity is drawn again and the view repainted so the screen
 			// reflects the removal.
-			bool bRet1 = ent.DrawWithLayer(surveyContext, cadView, DrawingMode.AllColor);
+			bool bRet1 = ent.DrawWithLayer(surveyContext, cadView, DrawingMode.cdmNormal);
 			RunOnUiThread(() => cadView.Repaint());
 		}
 

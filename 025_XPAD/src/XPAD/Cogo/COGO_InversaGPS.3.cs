@@ -301,7 +301,7 @@ namespace XPAD.Cogo
 
 		  // The point is drawn into the CAD view only after it is in the survey, so the drawing
 		  // matches the stored data.
-		  Point.DrawWithLayer(CurrentDocument, CadView, DrawingMode.dmInsert);
+		  Point.DrawWithLayer(CurrentDocument, CadView, DrawingMode.cdmNormal);
       ActiveLabel = Point.PointName;
       // The saved point becomes the active label used by stakeout and the starting point for the
       // vertical line store.

@@ -227,7 +227,7 @@ namespace XPAD.Cogo
             // The point goes in at index 0, so the newest point comes first in the list.
             SurveyContext.Survey.TopoPoints.Insert(0, TP);
 
-            bool r = TP.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.AddAlways);
+            bool r = TP.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmNormal);
 
             // ProjectName takes the stored name, and StakeoutCurrentPoint later uses it as the
             // name of the point to stake out.

@@ -58,14 +58,14 @@ namespace	XPAD.Cogo
 									//Se facciamo calcolo	abbiamo	 il punto intersezione
 									if	(Preview)
 									{
-										CadView.DrawLine(CurrentPoint.X - Ne*pixel2Drw,CurrentPoint.Y - Nv*pixel2Drw,Drw.LineType.Normal,CurrentPoint.X + Ne*pixel2Drw,CurrentPoint.Y + Nv*pixel2Drw,Drw.ColorType.White,6,2,3,Drw.LineType.Normal,DrawingMode.Preview);
+										CadView.DrawLine(CurrentPoint.X - Ne*pixel2Drw,CurrentPoint.Y - Nv*pixel2Drw,Drw.LineType.Normal,CurrentPoint.X + Ne*pixel2Drw,CurrentPoint.Y + Nv*pixel2Drw,Drw.ColorType.White,6,2,3,Drw.LineType.Normal,DrawingMode.cdmDirection);
 									}
 								}
 								if	(Preview)
 								{
-									CadView.DrawLine(ParamFragment.firstPointInput.PointSelected.PointPosition.X,ParamFragment.firstPointInput.PointSelected.PointPosition.Y,Drw.LineType.Normal,ParamFragment.secondPointInput.PointSelected.PointPosition.X,ParamFragment.secondPointInput.PointSelected.PointPosition.Y,Drw.ColorType.White,6,2,3,Drw.LineType.Normal,DrawingMode.Preview);
-									ParamFragment.firstPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.Preview);
-									ParamFragment.secondPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.Preview);
+									CadView.DrawLine(ParamFragment.firstPointInput.PointSelected.PointPosition.X,ParamFragment.firstPointInput.PointSelected.PointPosition.Y,Drw.LineType.Normal,ParamFragment.secondPointInput.PointSelected.PointPosition.X,ParamFragment.secondPointInput.PointSelected.PointPosition.Y,Drw.ColorType.White,6,2,3,Drw.LineType.Normal,DrawingMode.cdmDirection);
+									ParamFragment.firstPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
+									ParamFragment.secondPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
 								}
 							}
 						}
@@ -80,11 +80,11 @@ namespace	XPAD.Cogo
 								{
 									// The same arc goes on both preview layers, so it stays
 									// visible whichever layer is redrawn.
-									CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,ProbeY,ProbeZ,IsFirstMeasure==true,6,2,3,Drw.LineType.Normal,DrawingMode.PreviewSecondLayer);
-									CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,ProbeY,ProbeZ,IsFirstMeasure==true,6,2,3,Drw.LineType.Normal,DrawingMode.Preview);
-									ParamFragment.firstPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.Preview);
-									ParamFragment.secondPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.Preview);
-									ParamFragment.thirdPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.Preview);
+									CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,ProbeY,ProbeZ,IsFirstMeasure==true,6,2,3,Drw.LineType.Normal,DrawingMode.cdmNormal2);
+									CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,ProbeY,ProbeZ,IsFirstMeasure==true,6,2,3,Drw.LineType.Normal,DrawingMode.cdmDirection);
+									ParamFragment.firstPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
+									ParamFragment.secondPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
+									ParamFragment.thirdPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
 								}
 							}
 						}
@@ -95,10 +95,10 @@ namespace	XPAD.Cogo
 						{
 							if	(Preview)
 							{
-								CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,ProbeY,ProbeZ,IsFirstMeasure==true,6,2,3,Drw.LineType.Normal,DrawingMode.PreviewSecondLayer);
-								CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,ProbeY,ProbeZ,IsFirstMeasure==true,6,2,3,Drw.LineType.Normal,DrawingMode.Preview);
-								ParamFragment.firstPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.Preview);
-								ParamFragment.secondPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.Preview);
+								CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,ProbeY,ProbeZ,IsFirstMeasure==true,6,2,3,Drw.LineType.Normal,DrawingMode.cdmNormal2);
+								CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,ProbeY,ProbeZ,IsFirstMeasure==true,6,2,3,Drw.LineType.Normal,DrawingMode.cdmDirection);
+								ParamFragment.firstPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
+								ParamFragment.secondPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
 							}							
 						}	
 					}
@@ -111,7 +111,7 @@ namespace	XPAD.Cogo
 							CurrentMeasure.ColorIndex = 0;
 							if	(Preview)
 							{
-								CurrentMeasure.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.Preview);
+								CurrentMeasure.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
 							}
 						}
 					}
@@ -142,15 +142,15 @@ namespace	XPAD.Cogo
 									// A dashed red line from the current position to the target,
 									// on the second preview layer so it sits apart from the
 									// reference geometry.
-									CadView.DrawLine(CurrentPoint.X, CurrentPoint.Y, Drw.LineType.Normal, testaP1.X, testaP1.Y, Drw.ColorType.Red, 1, 5, 3, Drw.LineType.Dash6, DrawingMode.PreviewSecondLayer);
+									CadView.DrawLine(CurrentPoint.X, CurrentPoint.Y, Drw.LineType.Normal, testaP1.X, testaP1.Y, Drw.ColorType.Red, 1, 5, 3, Drw.LineType.Dash6, DrawingMode.cdmNormal2);
 									if	(HasPoint)
 									{
 										short	layer = 0;
-										CadView.DrawTopoPoint(CurrentPoint2.X, CurrentPoint2.Y, Drw.ColorType.White, "Pr", "", CurrentPoint2.Z, 6, 2, 0, 9, DrawingMode.Preview, TopoPointType.Centro, true, ref layer, null);
+										CadView.DrawTopoPoint(CurrentPoint2.X, CurrentPoint2.Y, Drw.ColorType.White, "Pr", "", CurrentPoint2.Z, 6, 2, 0, 9, DrawingMode.cdmDirection, TopoPointType.Centro, true, ref layer, null);
 									}
 									else	if	(PosFragment.SwitchInput.SwitchComponent.Checked	==	false	&& PosFragment.TopoPointInput.PointSelected != null)
 									{
-										PosFragment.TopoPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.Preview);
+										PosFragment.TopoPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
 									}
 								}
 							}						
@@ -237,7 +237,7 @@ namespace	XPAD.Cogo
 			// The GPS receiver is polled only when GPS hardware is enabled in the smart pole
 			// manager.
 			if (MainActivity.AppActivity.SmartPoleManager.EnabledGPSHardware)
-				MainActivity.AppActivity.SmartPoleManager.GPSReceiverInUse.StartPolling(GPSPollingRequest.DEFAULT);
+				MainActivity.AppActivity.SmartPoleManager.GPSReceiverInUse.StartPolling(GPSPollingRequest.prStandard);
 		}
 		void StopAcquisition(bool stopGPS)
 		{

@@ -489,7 +489,7 @@ namespace XPAD.Cogo {
 					NewPoint.SaveWithSound (Document.Database);
 					// New points go to the front of the survey's point list.
 					Document.Survey.TopoPoints.Insert (0, NewPoint);
-					NewPoint.DrawWithLayer (Document, CadView, DrawingMode.Memory);
+					NewPoint.DrawWithLayer (Document, CadView, DrawingMode.cdmNormal);
 					Document.LineStore.PointNames.LastPointName = NewPoint.PointName;
 				}
 			}
@@ -642,7 +642,7 @@ namespace XPAD.Cogo {
 			if (CurrentPath != null) {
 				if (idx == 0) {
 					CurrentPath.ColorIndex = (short)MIRITIA.Cad.CADColor.CAD_BLUE;
-					bool Ok = CurrentPath.DrawWithLayer (Document, CadView, DrawingMode.Temporary);
+					bool Ok = CurrentPath.DrawWithLayer (Document, CadView, DrawingMode.cdmNormal);
 				} else if (idx == TAB_ZONA) {
 					if (ZonaFragment.FirstPointPanel.PointSelected != null) {
 						if (ZonaFragment.SecondPointPanel.PointSelected != null) {
@@ -662,16 +662,16 @@ namespace XPAD.Cogo {
 					CadView.FillArea (Pol2, true, (short)MIRITIA.Cad.CADColor.CAD_YELLOW, (short)MIRITIA.Cad.CADColor.CAD_BLACK, (short)CADAux.LT_CONTINUOUS, (short)MIRITIA.Cad.CADLineWidth.CAD_LT_05);
 				}
 				CurrentPath.ColorIndex = (short)MIRITIA.Cad.CADColor.CAD_MAGENTA;
-				bool Ok = CurrentPath.DrawWithLayer (Document, CadView, DrawingMode.Temporary);
+				bool Ok = CurrentPath.DrawWithLayer (Document, CadView, DrawingMode.cdmNormal);
 				short Color = (short)MIRITIA.Cad.CADColor.CAD_GREEN;
-				Ok = CadView.DrawLine (P0.X, P0.Y, P0.Z.Value, P1.X, P1.Y, P1.Z.Value, Color, (short)CADAux.LT_CONTINUOUS, (short)MIRITIA.Cad.CADLineWidth.CAD_LT_0, CADAux.POINT_DEF_SIZE, DrawingMode.Temporary);
+				Ok = CadView.DrawLine (P0.X, P0.Y, P0.Z.Value, P1.X, P1.Y, P1.Z.Value, Color, (short)CADAux.LT_CONTINUOUS, (short)MIRITIA.Cad.CADLineWidth.CAD_LT_0, CADAux.POINT_DEF_SIZE, DrawingMode.cdmNormal);
 					
 				// The zone points are drawn only before the result tab. The result tab draws the
 				// crossings instead, labelled from 1.
 				if (idx < TAB_RESULT) {
-					Ok = CadView.DrawTopoPoint (ZonaFragment.FirstPointPanel.PointSelected.PointPosition.X, ZonaFragment.FirstPointPanel.PointSelected.PointPosition.Y, ZonaFragment.FirstPointPanel.PointSelected.PointPosition.Z.Value, ZonaFragment.FirstPointPanel.PointSelected.PointName, "", ZonaFragment.FirstPointPanel.PointSelected.PointPosition.Z, (short)MIRITIA.Cad.CADColor.CAD_DARKGREEN, (short)MIRITIA.Cad.CADColor.CAD_YELLOW, (short)CADAux.LT_CONTINUOUS, (short)MIRITIA.Cad.CADLineWidth.CAD_LT_05, DrawingMode.Temporary, TopoPointType.CAD_TP_CROSS, false, ref Color, null);
+					Ok = CadView.DrawTopoPoint (ZonaFragment.FirstPointPanel.PointSelected.PointPosition.X, ZonaFragment.FirstPointPanel.PointSelected.PointPosition.Y, ZonaFragment.FirstPointPanel.PointSelected.PointPosition.Z.Value, ZonaFragment.FirstPointPanel.PointSelected.PointName, "", ZonaFragment.FirstPointPanel.PointSelected.PointPosition.Z, (short)MIRITIA.Cad.CADColor.CAD_DARKGREEN, (short)MIRITIA.Cad.CADColor.CAD_YELLOW, (short)CADAux.LT_CONTINUOUS, (short)MIRITIA.Cad.CADLineWidth.CAD_LT_05, DrawingMode.cdmNormal, TopoPointType.CAD_TP_CROSS, false, ref Color, null);
 					Color = (short)MIRITIA.Cad.CADColor.CAD_RED;
-					Ok = CadView.DrawTopoPoint (ZonaFragment.SecondPointPanel.PointSelected.PointPosition.X, ZonaFragment.SecondPointPanel.PointSelected.PointPosition.Y, ZonaFragment.SecondPointPanel.PointSelected.PointPosition.Z.Value, ZonaFragment.SecondPointPanel.PointSelected.PointName, "", ZonaFragment.SecondPointPanel.PointSelected.PointPosition.Z, (short)MIRITIA.Cad.CADColor.CAD_DARKGREEN, (short)MIRITIA.Cad.CADColor.CAD_YELLOW, (short)CADAux.LT_CONTINUOUS, (short)MIRITIA.Cad.CADLineWidth.CAD_LT_05, DrawingMode.Temporary, TopoPointType.CAD_TP_CROSS, false, ref Color, null);
+					Ok = CadView.DrawTopoPoint (ZonaFragment.SecondPointPanel.PointSelected.PointPosition.X, ZonaFragment.SecondPointPanel.PointSelected.PointPosition.Y, ZonaFragment.SecondPointPanel.PointSelected.PointPosition.Z.Value, ZonaFragment.SecondPointPanel.PointSelected.PointName, "", ZonaFragment.SecondPointPanel.PointSelected.PointPosition.Z, (short)MIRITIA.Cad.CADColor.CAD_DARKGREEN, (short)MIRITIA.Cad.CADColor.CAD_YELLOW, (short)CADAux.LT_CONTINUOUS, (short)MIRITIA.Cad.CADLineWidth.CAD_LT_05, DrawingMode.cdmNormal, TopoPointType.CAD_TP_CROSS, false, ref Color, null);
 				}
 				
 				if (idx == TAB_RESULT) {
@@ -679,9 +679,9 @@ namespace XPAD.Cogo {
 						XYZPoint CurrPos = Points[i];
 						Color = (short)MIRITIA.Cad.CADColor.CAD_GREEN;
 						if (SelectedPointIndex == i) {
-							Ok = CadView.DrawTopoPoint (CurrPos.X, CurrPos.Y, CurrPos.Z.Value, Strings[27] + (i + 1).ToString(), "", CurrPos.Z, (short)MIRITIA.Cad.CADColor.CAD_DARKGREEN, (short)MIRITIA.Cad.CADColor.CAD_YELLOW, (short)CADAux.LT_CONTINUOUS, (short)MIRITIA.Cad.CADLineWidth.CAD_LT_05, DrawingMode.Temporary, TopoPointType.CAD_TP_CROSS, false, ref Color, null);
+							Ok = CadView.DrawTopoPoint (CurrPos.X, CurrPos.Y, CurrPos.Z.Value, Strings[27] + (i + 1).ToString(), "", CurrPos.Z, (short)MIRITIA.Cad.CADColor.CAD_DARKGREEN, (short)MIRITIA.Cad.CADColor.CAD_YELLOW, (short)CADAux.LT_CONTINUOUS, (short)MIRITIA.Cad.CADLineWidth.CAD_LT_05, DrawingMode.cdmNormal, TopoPointType.CAD_TP_CROSS, false, ref Color, null);
 						} else {
-							Ok = CadView.DrawTopoPoint (CurrPos.X, CurrPos.Y, CurrPos.Z.Value, Strings[27] + (i + 1).ToString(), "", CurrPos.Z, (short)MIRITIA.Cad.CADColor.CAD_DARKGRAY, (short)MIRITIA.Cad.CADColor.CAD_YELLOW, (short)CADAux.LT_CONTINUOUS, (short)MIRITIA.Cad.CADLineWidth.CAD_LT_05, DrawingMode.Temporary, TopoPointType.CAD_TP_CROSS, false, ref Color, null);
+							Ok = CadView.DrawTopoPoint (CurrPos.X, CurrPos.Y, CurrPos.Z.Value, Strings[27] + (i + 1).ToString(), "", CurrPos.Z, (short)MIRITIA.Cad.CADColor.CAD_DARKGRAY, (short)MIRITIA.Cad.CADColor.CAD_YELLOW, (short)CADAux.LT_CONTINUOUS, (short)MIRITIA.Cad.CADLineWidth.CAD_LT_05, DrawingMode.cdmNormal, TopoPointType.CAD_TP_CROSS, false, ref Color, null);
 	
 						}
 					}
@@ -1038,8 +1038,8 @@ namespace XPAD.Cogo {
 				if (idx < TAB_RESULT) {
 					if (ZonaFragment.FirstPointPanel.PointSelected != null) {
 						if (ZonaFragment.SecondPointPanel.PointSelected != null) {
-							bool ok1 = ZonaFragment.FirstPointPanel.PointSelected.DrawOnOsmMap (Document, MapViewer, DrawingMode.Memory);
-							bool ok2 = ZonaFragment.SecondPointPanel.PointSelected.DrawOnOsmMap (Document, MapViewer, DrawingMode.Memory);
+							bool ok1 = ZonaFragment.FirstPointPanel.PointSelected.DrawOnOsmMap (Document, MapViewer, DrawingMode.cdmNormal);
+							bool ok2 = ZonaFragment.SecondPointPanel.PointSelected.DrawOnOsmMap (Document, MapViewer, DrawingMode.cdmNormal);
 						}
 					}
 				}
@@ -1076,7 +1076,7 @@ namespace XPAD.Cogo {
 			if (CurrentPath != null) {
 				if (idx == 0) {
 					CurrentPath.ColorIndex = (short)MIRITIA.Cad.CADColor.CAD_BLUE;
-					bool ok = CurrentPath.DrawOnOsmMap (Document, MapViewer, DrawingMode.Temporary);
+					bool ok = CurrentPath.DrawOnOsmMap (Document, MapViewer, DrawingMode.cdmNormal);
 				}
 				
 				if (idx >= TAB_ZONA) {
@@ -1086,7 +1086,7 @@ namespace XPAD.Cogo {
 						OSM_DrawPolygon (Pol2, (short)MIRITIA.Cad.CADColor.CAD_YELLOW, (short)CADAux.LT_CONTINUOUS);
 					}
 					CurrentPath.ColorIndex = (short)MIRITIA.Cad.CADColor.CAD_MAGENTA;
-					bool ok = CurrentPath.DrawOnOsmMap (Document, MapViewer, DrawingMode.Temporary);
+					bool ok = CurrentPath.DrawOnOsmMap (Document, MapViewer, DrawingMode.cdmNormal);
 					OSM_DrawLine (P0, P1, (short)MIRITIA.Cad.CADColor.CAD_GREEN, (short)CADAux.LT_CONTINUOUS);
 				}
 

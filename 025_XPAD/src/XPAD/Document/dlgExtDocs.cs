@@ -694,7 +694,7 @@ namespace XPAD.Document
         {
             // Taps open the popup only while the adapter is browsing, not in other states such as
             // a delete mode.
-            if (m_Adp.State == AdvanceListViewAdapter.AdapterState.browsing)
+            if (m_Adp.State == AdvanceListViewAdapter.AdapterState.Normal)
             {
                 m_Adp.ClearSelection();
                 m_Adp.SetSelectedItem(e.Position);

@@ -220,12 +220,12 @@ namespace XPAD.GIS
 
                 if (item.FixedList)
                 {
-                    // Entries longer than 19 characters use the Secondary layout, which gives the
+                    // Entries longer than 19 characters use the vertical layout, which gives the
                     // field more room.
                     if (maxLength > 19)
                     {
                         // Primer Componentes de tipo lista desplegable
-                        enteredItem = new MIRITIA.Components.UI.PanelComboInput(view.Context, MIRITIA.Components.UI.PanelInputLayout.Secondary);
+                        enteredItem = new MIRITIA.Components.UI.PanelComboInput(view.Context, MIRITIA.Components.UI.PanelInputLayout.vertical);
                     }
                     else
                     {
@@ -251,7 +251,7 @@ namespace XPAD.GIS
                         // Componente de tipo texto con botón de edición
                         if (maxLength > 19)
                         {
-                            enteredItem = new MIRITIA.Components.UI.PanelTextButtonInput(view.Context, MIRITIA.Components.UI.PanelInputLayout.Secondary);
+                            enteredItem = new MIRITIA.Components.UI.PanelTextButtonInput(view.Context, MIRITIA.Components.UI.PanelInputLayout.vertical);
                         }
                         else
                         {
@@ -298,7 +298,7 @@ namespace XPAD.GIS
                 if (item.Type == GISAttribute.AttributeType.TEXT)
                 {
                     // Componentes de tipo texto
-                    enteredItem = new MIRITIA.Components.UI.PanelTextInput(view.Context, MIRITIA.Components.UI.PanelInputLayout.Secondary);
+                    enteredItem = new MIRITIA.Components.UI.PanelTextInput(view.Context, MIRITIA.Components.UI.PanelInputLayout.vertical);
                     ((MIRITIA.Components.UI.PanelTextInput)enteredItem).EditComponent.Tag = index;
                     configPanelTextInput(((MIRITIA.Components.UI.PanelTextInput)enteredItem).EditComponent, item);
                     // Añadimos los controles editables a la lista

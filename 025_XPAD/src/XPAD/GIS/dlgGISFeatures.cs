@@ -108,7 +108,7 @@ namespace XPAD.GIS
                                     {
                                         // In Edit mode, Back with items checked clears them.
                                         // Otherwise it returns to Browse instead of closing.
-                                        if (mGISFeaturesAdapter.State == GISFeaturesAdapter.AdapterState.Checked)
+                                        if (mGISFeaturesAdapter.State == GISFeaturesAdapter.AdapterState.MultiSelect)
                                             mGISFeaturesAdapter.ClearSelection();
                                         else
                                             SwitchMode();
@@ -120,7 +120,7 @@ namespace XPAD.GIS
                                 case 2:
                                     {
                                         Intent intent = new Intent(this, typeof(dlgEditGISFeature));
-                                        intent.PutExtra(dlgEditGISFeature.PARAM_EDIT, false);
+                                        intent.PutExtra(dlgEditGISFeature.PARAM_GISFEATURE_NEW, true);
                                         StartActivityForResult(intent, dlgEditGISFeature.REQUEST_ADD_GIS_FEATURE);
                                     }
                                     break;
@@ -139,7 +139,7 @@ namespace XPAD.GIS
                                         // While items are checked, Back first clears the
                                         // selection. Only a Back with nothing checked saves and
                                         // closes the screen.
-                                        if (mGISFeaturesAdapter.State != GISFeaturesAdapter.AdapterState.Checked)
+                                        if (mGISFeaturesAdapter.State != GISFeaturesAdapter.AdapterState.MultiSelect)
                                         {
                                             if (this.mOldChanged == true)
                                                 mDocument.LibraryGIS.SaveGISFeatures();
@@ -160,7 +160,7 @@ namespace XPAD.GIS
                                 case 2:
                                     {
                                         Intent intent = new Intent(this, typeof(dlgEditGISFeature));
-                                        intent.PutExtra(dlgEditGISFeature.PARAM_EDIT, false);
+                                        intent.PutExtra(dlgEditGISFeature.PARAM_GISFEATURE_NEW, true);
                                         StartActivityForResult(intent, dlgEditGISFeature.REQUEST_ADD_GIS_FEATURE);
                                     }
                                     break;
@@ -425,7 +425,7 @@ namespace XPAD.GIS
         /// </summary>
         private void GISFeaturesAdapter_OnStateChange(GISFeaturesAdapter.AdapterState state)
         {
-            if (state == GISFeaturesAdapter.AdapterState.Checked)
+            if (state == GISFeaturesAdapter.AdapterState.MultiSelect)
             {
                 BottomBar.SetButtonVisibility(3, ViewStates.Visible);
                 BottomBar.SetButtonVisibility(4, ViewStates.Visible);
@@ -443,13 +443,13 @@ namespace XPAD.GIS
 
             // In None state the menu offers import, export and multi-select. In Checked state it
             // offers select all and deselect all.
-            if (mGISFeaturesAdapter.State == GISFeaturesAdapter.AdapterState.None)
+            if (mGISFeaturesAdapter.State == GISFeaturesAdapter.AdapterState.Normal)
             {
                 actions.Add(new QuickAction(mStrings[11], 6));
                 actions.Add(new QuickAction(mStrings[12], 7));
                 actions.Add(new QuickAction(mStrings[13], 1));
             }
-            else if(this.mGISFeaturesAdapter.State==GISFeaturesAdapter.AdapterState.Checked)
+            else if(this.mGISFeaturesAdapter.State==GISFeaturesAdapter.AdapterState.MultiSelect)
             {
                 actions.Add(new QuickAction(mStrings[15], 3));
                 actions.Add(new QuickAction(mStrings[16], 4));
@@ -638,8 +638,8 @@ namespace XPAD.GIS
                 return;
 
             Intent intent = new Intent(this, typeof(dlgEditGISFeature));
-            intent.PutExtra(dlgEditGISFeature.PARAM_EDIT, true);
-            intent.PutExtra(dlgEditGISFeature.PARAM_POSITION, position);
+            intent.PutExtra(dlgEditGISFeature.PARAM_GISFEATURE_NEW, false);
+            intent.PutExtra(dlgEditGISFeature.PARAM_GISFEATURE_INDEX, position);
             StartActivityForResult(intent, dlgEditGISFeature.REQUEST_EDIT_GIS_FEATURE);
         }
         private void DeleteGISFeature(int position)
@@ -731,7 +731,7 @@ namespace XPAD.GIS
                 // It is hidden, but still takes up space, whenever items are checked.
                 if (context.mActivityMode == GISFeaturesActivityMode.Edit || context.mActivityMode == GISFeaturesActivityMode.Manager)
                 {
-                    if (this.State == GISFeaturesAdapter.AdapterState.None)
+                    if (this.State == GISFeaturesAdapter.AdapterState.Normal)
                         mImageButtonMenu.Visibility = ViewStates.Visible;
                     else
                         mImageButtonMenu.Visibility = ViewStates.Invisible;

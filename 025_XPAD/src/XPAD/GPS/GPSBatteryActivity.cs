@@ -150,7 +150,7 @@ namespace XPAD.GPS
                     _GPSInfoAdapter.NotifyDataSetChanged();
 
                 // Ripristina il polling
-                if (_PollingBatteryActive) GpsController.StartPolling(GPSPollingRequest.CoordinateXYZ);
+                if (_PollingBatteryActive) GpsController.StartPolling(GPSPollingRequest.prStandard);
             }
         }
 

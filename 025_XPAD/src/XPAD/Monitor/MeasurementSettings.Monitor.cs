@@ -2,15 +2,16 @@ namespace Surveying
 {
     /// <summary>
     /// The job's monitoring session counters that the Monitor screens keep in its settings: the
-    /// number of the last session (Header.Version, which each session of reference points raises)
-    /// and the counter the next session's point names start from (mIniSession.CounterStartPoint,
-    /// 0-based; the settings screen shows it 1-based through ExchangeMeasures.PointsCount).
+    /// number of the last session (Header.Version: the settings' header, Report, whose version the
+    /// job file keeps; each session of reference points raises it) and the counter the next
+    /// session's point names start from (mIniSession.CounterStartPoint, 0-based; the settings
+    /// screen shows it 1-based through ExchangeMeasures.PointsCount).
     /// </summary>
     public partial class MeasurementSettings
     {
-        public MonitorSessionHeader Header = new MonitorSessionHeader();
-        public MonitorSessionHeader mIniSession { get { return Header; } }
-        public MonitorSessionHeader ExchangeMeasures { get { return Header; } }
+        public ref ReportHeader Header { get { return ref Report; } }
+        public MonitorSessionStart mIniSession = new MonitorSessionStart();
+        public MonitorSessionStart ExchangeMeasures { get { return mIniSession; } }
 
         /// <summary>The document instance (CommandLineInvoker.mCurrentInstanceID) that last changed these settings.</summary>
         public int EditingInstance;
@@ -20,16 +21,15 @@ namespace Surveying
             EditingInstance = instanceID;
         }
 
-        /// <summary>Writes the settings to the job's file (the session counters are not part of its record).</summary>
+        /// <summary>Writes the settings, the session number with them, to the job's file.</summary>
         public void SaveDataLogger(RecordFile file)
         {
             WriteTo(file);
         }
     }
 
-    public class MonitorSessionHeader
+    public class MonitorSessionStart
     {
-        public ushort Version;
         public ushort CounterStartPoint;
         public int PointsCount { get { return CounterStartPoint; } }
     }

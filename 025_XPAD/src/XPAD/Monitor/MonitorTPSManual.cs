@@ -830,7 +830,7 @@ namespace XPAD.Monitor
             {
                 if (m_MonitorTask.TargetPoint != null)
                 {
-                    bool bDrawn = m_MonitorTask.TargetPoint.DrawWithLayer(m_Document, m_XCAD, DrawingMode.ModeTPS | DrawingMode.ModePoint);
+                    bool bDrawn = m_MonitorTask.TargetPoint.DrawWithLayer(m_Document, m_XCAD, DrawingMode.cdmNormal);
                 }
             }
 
@@ -857,7 +857,7 @@ namespace XPAD.Monitor
             if (m_Document.TpsConfig.SetupMode != SetupModeActive.ModeSetupNone)
             {
                 m_XCAD.DrawTopoPoint(m_Document.TpsConfig.StationPos.X, m_Document.TpsConfig.StationPos.Y, m_Document.TpsConfig.StationPos.Z.Value, "", "",
-                    m_Document.TpsConfig.StationPos.Z, -1, -1, -1, -1, DrawingMode.ModeSetup, TopoPointType.PointStatic, false, ref nPointType, null);
+                    m_Document.TpsConfig.StationPos.Z, -1, -1, -1, -1, DrawingMode.cdmNormal, TopoPointType.PointStatic, false, ref nPointType, null);
             }
         }
 

@@ -1054,7 +1054,7 @@ namespace XPAD.Monitor
                     // collect extra handlers.
                     viewHolder.btnCurrent.Click += new EventHandler(this.OnCurrentClick);
 
-                    if (this.State == AdvanceListViewAdapter.AdapterState.MultiselectDelete)
+                    if (this.State == AdvanceListViewAdapter.AdapterState.MultiDelete)
                     {
                         viewHolder.chDelete.Visibility = ViewStates.Visible;
                     }

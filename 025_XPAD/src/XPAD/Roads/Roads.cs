@@ -47,7 +47,7 @@ namespace XPAD.Roads
                     // Only the selected vertex uses the caller's mode and the larger value 5; the
                     // others always use the fixed mode and 1.
                     if (vertex != selvertex) 
-                        cad.DrawLine(dx, dy, cad.Layer7, dx + (vertex.OffsetX * iDir), dy + vertex.OffsetY, cad.Layer2, 1, 2, 1, DrawingMode.ProfileAnalysis);
+                        cad.DrawLine(dx, dy, cad.Layer7, dx + (vertex.OffsetX * iDir), dy + vertex.OffsetY, cad.Layer2, 1, 2, 1, DrawingMode.cdmNormal);
                     else
                         cad.DrawLine(dx, dy, cad.Layer7, dx + (vertex.OffsetX * iDir), dy + vertex.OffsetY, cad.Layer2, siElabOriz, 2, 1, mode); 
 
@@ -57,7 +57,7 @@ namespace XPAD.Roads
                 else if (vertex.Type == TemplateVertexType.OffsetSlope) //xOffset, Slope
                 {
                     if (vertex != selvertex)
-                        cad.DrawLine(dx, dy, cad.Layer7, dx + (vertex.OffsetX * iDir), dy + (vertex.OffsetX * vertex.Slope), cad.Layer2, 1, 2, 1, DrawingMode.ProfileAnalysis);
+                        cad.DrawLine(dx, dy, cad.Layer7, dx + (vertex.OffsetX * iDir), dy + (vertex.OffsetX * vertex.Slope), cad.Layer2, 1, 2, 1, DrawingMode.cdmNormal);
                     else
                         cad.DrawLine(dx, dy, cad.Layer7, dx + (vertex.OffsetX * iDir), dy + (vertex.OffsetX * vertex.Slope), cad.Layer2, siElabOriz, 2, 1, mode);
 

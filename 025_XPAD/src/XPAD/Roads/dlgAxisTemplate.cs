@@ -281,11 +281,11 @@ namespace XPAD.Roads
 				for (int index = 0; index < templates.Count; index++) {
 					//Dibujamos la derecha
 					if (templates [index].Name == edSectionLeft.EditComponent.Text) {
-						templates [index].Draw (document, drawingView, DrawingMode.Right, null, 1.0);
+						templates [index].Draw (document, drawingView, DrawingMode.cdmNormal, null, 1.0);
 					}
 					//Dibujamos la izquierda
 					if (templates [index].Name == edSectionRight.EditComponent.Text) {
-						templates [index].Draw (document, drawingView, DrawingMode.Left, null, 1.0);
+						templates [index].Draw (document, drawingView, DrawingMode.cdmNormal, null, 1.0);
 					}
 				}
 			}

@@ -1855,7 +1855,7 @@ namespace XPAD.Roads
                     // The warning is raised when the position lies outside the area.
                     if (this.StepCriterionGPS == 0)
                     {
-                        this.GPSpanelCoords.CoordinatesWarning = (this.myCad.IsInsideLocalizationArea(this.currentPosition) ? 1 : 0) == ResourceIds.GetInt(30396);
+                        this.GPSpanelCoords.CoordinatesWarning = (this.myCad.IsInZone(this.currentPosition) ? 1 : 0) == ResourceIds.GetInt(30396);
                     }
                     // StepCriterionGPS adds up elapsed milliseconds using the timer interval. With
                     // a 500 ms interval it grows by 500 per tick until it reaches the limit and is

@@ -545,7 +545,7 @@ namespace XPAD.Settings
 				((InstrumentProfileGPS)profile).RTKSettings.Provider.Reset ();
 				((InstrumentProfileGPS)profile).RTKSettings.NTRIPServer.Reset ();
 				((InstrumentProfileGPS)profile).RTKSettings.CurrentMountpoint = "";
-				((InstrumentProfileGPS)profile).RTKSettings.MessageType = RTKMessageType._NONE;
+				((InstrumentProfileGPS)profile).RTKSettings.MessageType = RTKMessageType.None;
 				((InstrumentProfileGPS)profile).RTKSettings.NetworkType = RTKNetworkType._NONE;
 				((InstrumentProfileGPS)profile).RTKSettings.RadioChannel = 0;
 				((InstrumentProfileGPS)profile).RTKSettings.RadioMode = 0;
@@ -636,8 +636,8 @@ namespace XPAD.Settings
 								} else {
 									((InstrumentProfileGPS)profile).RTKSettings.BaseID = RtkRadioPage.edtBaseID.EditComponent.Value.ToString ();
 								}
-							} else if (_devicel == RTKDevice._INTERNALRTKEXTERNAL1) {
-								((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice._INTERNALRTKEXTERNAL1;
+							} else if (_devicel == RTKDevice.rtkRadioExternal) {
+								((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice.rtkRadioExternal;
 								((InstrumentProfileGPS)profile).RTKSettings.RadioExtBaudRate = RtkRadioPage.RadioExtBaudRate;
 								((InstrumentProfileGPS)profile).RTKSettings.MessageType = RtkRadioPage.RTKMessageType;
 								((InstrumentProfileGPS)profile).RTKSettings.UseBaseID = RtkRadioPage.swSetBaseID.SwitchComponent.Checked;
@@ -767,8 +767,8 @@ namespace XPAD.Settings
 									} else {
 										((InstrumentProfileGPS)profile).RTKSettings.BaseID = RtkRadioPage.edtBaseID.EditComponent.Value.ToString ();
 									}
-								} else if (_device2 == RTKDevice._INTERNALRTKEXTERNAL0) {
-									((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice._INTERNALRTKEXTERNAL0;
+								} else if (_device2 == RTKDevice.rtkRadioExternal) {
+									((InstrumentProfileGPS)profile).RTKSettings.RTKDevice = RTKDevice.rtkRadioExternal;
 									((InstrumentProfileGPS)profile).RTKSettings.RadioChannel = (short)RtkRadioPage.cbChannels.ComboComponent.SelectedItemPosition;
 									((InstrumentProfileGPS)profile).RTKSettings.MessageType = RtkRadioPage.RTKMessageType;
 									((InstrumentProfileGPS)profile).RTKSettings.UseBaseID = RtkRadioPage.swSetBaseID.SwitchComponent.Checked;

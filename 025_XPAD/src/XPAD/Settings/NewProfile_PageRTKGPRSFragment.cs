@@ -819,7 +819,7 @@ namespace XPAD.Settings
 						case 5:
 							return RTKMessageType.VTG;
 						default:
-							return RTKMessageType.Unknown;
+							return RTKMessageType.None;
 					}
 				}
 				else
@@ -837,7 +837,7 @@ namespace XPAD.Settings
 						case 3:
 							return RTKMessageType.DOP_Code;
 						default:
-							return RTKMessageType.Unknown;
+							return RTKMessageType.None;
 					}
 				}
 				else
@@ -859,7 +859,7 @@ namespace XPAD.Settings
 				}
 				else
 				{
-					return RTKMessageType.Unknown;
+					return RTKMessageType.None;
 				}
 			}
 		}

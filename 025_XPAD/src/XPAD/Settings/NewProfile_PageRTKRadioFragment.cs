@@ -633,20 +633,20 @@ namespace XPAD.Settings
                     switch (msgTypeIndex)
                     {
                         case 0:
-                            return RTKMessageType.Prexiso;
+                            return RTKMessageType.AlrinorProprietary;
                         case 1:
                             return RTKMessageType.CMR;
                         case 2:
-                            return RTKMessageType.rtcm3_gps_glot;
+                            return RTKMessageType.RTCM3;
                         case 3:
-                            return RTKMessageType.rtcm3_gps_glot_glot_gal_qzs;
+                            return RTKMessageType.RTCM3MSM;
                         case 4:
                             return RTKMessageType.RTCM2;
                         case 5:
                             return RTKMessageType.rtcm2_st22;
                         default:
                             {
-                                return RTKMessageType.Prexiso;
+                                return RTKMessageType.AlrinorProprietary;
                             }
                     }
                 }
@@ -657,16 +657,16 @@ namespace XPAD.Settings
                     switch (msgTypeIndex)
                     {
                         case 0:
-                            return RTKMessageType.Prexiso;
+                            return RTKMessageType.AlrinorProprietary;
                         case 1:
                             return RTKMessageType.CMR;
                         case 2:
-                            return RTKMessageType.rtcm3_gps_glot_glot_gal_qzs;
+                            return RTKMessageType.RTCM3MSM;
                         case 3:
                             return RTKMessageType.rtcm3_GPS_GLO_SBAS_QZS;
                         default:
                             {
-                                return RTKMessageType.Prexiso;
+                                return RTKMessageType.AlrinorProprietary;
                             }
                     }
                 }
@@ -679,20 +679,20 @@ namespace XPAD.Settings
                         case 0:
                             return RTKMessageType.CMR;
                         case 1:
-                            return RTKMessageType.rtcm3_gps_glot_glot_gal_qzs;
+                            return RTKMessageType.RTCM3MSM;
                         case 2:
                             return RTKMessageType.RTCM2;
                         case 3:
                             return RTKMessageType.rtcm2_st22;
                         default:
                             {
-                                return RTKMessageType.Prexiso;
+                                return RTKMessageType.AlrinorProprietary;
                             }
                     }
                 }
                 else
                 {
-                    return RTKMessageType.Prexiso;
+                    return RTKMessageType.AlrinorProprietary;
                 }
             }
         }
@@ -708,13 +708,13 @@ namespace XPAD.Settings
             {
                 switch (rtkMessageType)
                 {
-                    case RTKMessageType.Prexiso:
+                    case RTKMessageType.AlrinorProprietary:
                         return 0;
                     case RTKMessageType.CMR:
                         return 1;
-                    case RTKMessageType.rtcm3_gps_glot:
+                    case RTKMessageType.RTCM3:
                         return 2;
-                    case RTKMessageType.rtcm3_gps_glot_glot_gal_qzs:
+                    case RTKMessageType.RTCM3MSM:
                         return 3;
                     case RTKMessageType.RTCM2:
                         return 4;
@@ -728,11 +728,11 @@ namespace XPAD.Settings
             {
                 switch (rtkMessageType)
                 {
-                    case RTKMessageType.Prexiso:
+                    case RTKMessageType.AlrinorProprietary:
                         return 0;
                     case RTKMessageType.CMR:
                         return 1;
-                    case RTKMessageType.rtcm3_gps_glot_glot_gal_qzs:
+                    case RTKMessageType.RTCM3MSM:
                         return 2;
                     case RTKMessageType.rtcm3_GPS_GLO_SBAS_QZS:
                         return 3;
@@ -744,9 +744,9 @@ namespace XPAD.Settings
             {
                 switch (rtkMessageType)
                 {
-                    case RTKMessageType.Prexiso:
+                    case RTKMessageType.AlrinorProprietary:
                         return 0;
-                    case RTKMessageType.rtcm3_gps_glot_glot_gal_qzs:
+                    case RTKMessageType.RTCM3MSM:
                         return 1;
                     case RTKMessageType.RTCM2:
                         return 2;

@@ -30,6 +30,9 @@ namespace Surveying
         public XPAD.MAP.TMapsManager ReferenceGrid { get { return MapSettings; } }
         public XPAD.MAP.TMapsManager ViewSettings { get { return MapSettings; } }
         public XPAD.MAP.TMapsManager ConnectionSettings { get { return MapSettings; } }
+        public XPAD.MAP.TMapsManager MapData { get { return MapSettings; } }
+        public XPAD.MAP.TMapsManager ObjectData { get { return MapSettings; } }
+        public XPAD.MAP.TMapsManager ProjectManager { get { return MapSettings; } }
         /// <summary>The job's line types under the name the road and surface stakeout screens read them by.</summary>
         public LayerList Linetypes { get { return LineTypes; } }
         /// <summary>Off while the road manager runs an import that cannot be cancelled, on again after it.</summary>
@@ -63,6 +66,13 @@ namespace Surveying
         public void DrawDrawingList(MIRITIA.Cad.XCAD cad) { DrawSurveyDrawing(cad); }
         public void DrawPointList(MIRITIA.Cad.XCAD cad) { DrawSurveyDrawing(cad); }
 
+        /// <summary>Hands the job's survey to a stakeout screen's 3D view when the view loads its entities.</summary>
+        public void AddSurveyToView3D(MIRITIA.Cad.GL3DRenderer renderer, System.Collections.Generic.List<MIRITIA.Cad.GLBasicEntity> entities)
+        {
+            Survey.RegenGL3DViewer(renderer, entities);
+        }
+        public void LoadGLEntities(MIRITIA.Cad.GL3DRenderer renderer, System.Collections.Generic.List<MIRITIA.Cad.GLBasicEntity> entities) { AddSurveyToView3D(renderer, entities); }
+
         /// <summary>Draws the survey's reference surface, when one is loaded, under the stakeout markup.</summary>
         public void DrawReferenceSurface(MIRITIA.Cad.XCAD cad, XPAD.Surfaces.TSurface surface)
         {
@@ -86,5 +96,48 @@ namespace Surveying
             cad.DisplayPointDescription = (options & XPAD.CAD.CADOptions.ShowDescription) == XPAD.CAD.CADOptions.ShowDescription;
             cad.HQDrawing = (options & XPAD.CAD.CADOptions.QualityMode) == XPAD.CAD.CADOptions.QualityMode;
         }
+
+        /// <summary>
+        /// The number of the survey's topo points inside a plan view's visible area, which the
+        /// plan views ask for (XCAD.OnCountTopoPoints) to choose how detailed to draw points; the
+        /// stakeout screens' handlers ask under several names.
+        /// </summary>
+        public void CountTopoPointsInView(MIRITIA.Core.RectangleD view, out int count)
+        {
+            count = 0;
+            foreach (CadEntity entity in Survey.TopoPoints)
+            {
+                if (!entity.Deleted && entity.IsInCurrentView(view))
+                    count++;
+            }
+        }
+
+        /// <summary>The number of the survey's topo points, wherever they lie.</summary>
+        public void CountTopoPoints(out int count)
+        {
+            count = 0;
+            foreach (CadEntity entity in Survey.TopoPoints)
+            {
+                if (!entity.Deleted)
+                    count++;
+            }
+        }
+
+        public void GetCurrentViewTopoPointsCount(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
+        public void GetGeoLayerFromCurrentView(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
+        public void GetPathViewValue(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
+        public void GetXsecViewScale(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
+        public void GetViewMode(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
+        public void initGetGPSZoomModes(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
+        public void DataPointsCountOtherView(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
+        public void GetNumTopoPointsView(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
+        public void GetTopoPointsCount(out int count) { CountTopoPoints(out count); }
+        public void GetTopoLayerFromCurrentView(out int count) { CountTopoPoints(out count); }
+        public void GetDefaultPathViewValue(out int count) { CountTopoPoints(out count); }
+        public void GetScale(out int count) { CountTopoPoints(out count); }
+        public void GetDefaultMode(out int count) { CountTopoPoints(out count); }
+        public void initGetGPSZoomModes(out int count) { CountTopoPoints(out count); }
+        public void DataPointsCount(out int count) { CountTopoPoints(out count); }
+        public void GetNumTopoPoints(out int count) { CountTopoPoints(out count); }
     }
 }

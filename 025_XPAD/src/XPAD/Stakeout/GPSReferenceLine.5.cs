@@ -119,7 +119,7 @@ namespace XPAD.Stakeout
                 // Base coordinates are projected only when the GPS store has a valid precise
                 // setup; otherwise bBasePos falls back to a resource flag.
                 if (mapState.GpsStore.ValidPrecise())
-                    bBasePos = mapState.GpsStore.ProjectFromLatLong(aBaseGPSPos.Latitude, aBaseGPSPos.Longitude, aBaseGPSPos.Height, out aFMG.BasePos.X, out aFMG.BasePos.Y, out aFMG.BasePos.Z);
+                    bBasePos = mapState.GpsStore.Forward(aBaseGPSPos.Latitude, aBaseGPSPos.Longitude, aBaseGPSPos.Height, out aFMG.BasePos.X, out aFMG.BasePos.Y, out aFMG.BasePos.Z);
                 else
                     bBasePos = ResourceIds.GetInt(4660) != 0;
 
@@ -332,7 +332,7 @@ namespace XPAD.Stakeout
                 {
                     // The coordinate bounds warning is checked only while elapsedTime is zero.
                     if (elapsedTime == 0)
-                        coordsPanel.CoordinatesWarning = (mapState.IsOutOfCoordBounds(aPos) ? 1 : 0) == ResourceIds.GetInt(4816);
+                        coordsPanel.CoordinatesWarning = (mapState.IsOutsideArea(aPos) ? 1 : 0) == ResourceIds.GetInt(4816);
 
                     // elapsedTime counts up by the timer interval and is reset to a resource value
                     // once it reaches the limit, which reopens the bounds check when that value is

@@ -431,7 +431,7 @@ namespace XPAD.Stakeout
                     {
                         // The project extent check runs only when offsetIndex is zero, so the
                         // warning is not re-evaluated on every tick.
-                        coordsPanel.CoordinatesWarning = (session.CheckProjectExtent(lXYZPosition) ? 1 : 0) == ResourceIds.GetInt(246841);
+                        coordsPanel.CoordinatesWarning = (session.IsInZone(lXYZPosition) ? 1 : 0) == ResourceIds.GetInt(246841);
                     }
                     // Once offsetIndex passes the start value it grows by the timer interval each
                     // tick and is reset to a fixed value when it reaches the limit.

@@ -200,7 +200,7 @@ namespace XPAD.Stakeout
 		/// </summary>
 		private bool TryGetPolylineVertices(short sLevel, ref float[] arrSymbInfo)
 		{
-			LayerInfo clsCurLevel = session.GeoLevels[sLevel];
+			LayerInfo clsCurLevel = session.LineTypes[sLevel];
 			if (clsCurLevel != null)
 			{
 				arrSymbInfo = clsCurLevel.Metrics;

@@ -403,7 +403,7 @@ namespace XPAD.Stakeout
                     // The zone warning is evaluated only while elapsedInterval is zero, not on
                     // every tick.
                     if (elapsedInterval == 0)
-                        coordsPanel.CoordinatesWarning = (localizationSettings.SameZone(gsiPos) ? 1 : 0) == ResourceIds.GetInt(159471);
+                        coordsPanel.CoordinatesWarning = (localizationSettings.IsInZone(gsiPos) ? 1 : 0) == ResourceIds.GetInt(159471);
                     
                     // elapsedInterval advances by the timer interval and is reset once it reaches
                     // the resource limit, which produces a periodic cycle.

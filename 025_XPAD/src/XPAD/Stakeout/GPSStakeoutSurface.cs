@@ -736,7 +736,7 @@ namespace XPAD.Stakeout
             }
             else
             {
-                gpsReceiver.StartPolling(GPSPollingRequest.GET_POSITION);
+                gpsReceiver.StartPolling(GPSPollingRequest.prStandard);
             }
         }
 
@@ -998,8 +998,8 @@ namespace XPAD.Stakeout
             {
                 // The map data is reloaded only when the service map changed after the last load.
                 // The first load always reloads, since lastMapChanged starts at 0.
-                osmMapViewer.InitializeMap(this, appDocument.CurrentService.MapChangedTime > lastMapChanged);
-                lastMapChanged = appDocument.CurrentService.MapChangedTime;
+                osmMapViewer.InitializeMap(this, appDocument.MapSettings.ChangedTicks > lastMapChanged);
+                lastMapChanged = appDocument.MapSettings.ChangedTicks;
                 xCAD.Visibility = ViewStates.Gone;
                 osmMapViewer.Visibility = ViewStates.Visible;
                 positionUpdater = new PositionUpdateHandler(UpdateMapPosition);

@@ -579,7 +579,7 @@ namespace XPAD.Stakeout
 		{
 			if (gpsReceiver != null)
 				if (gpsReceiver.IsConnected)
-					gpsReceiver.StartPolling(GPSPollingRequest.All);
+					gpsReceiver.StartPolling(GPSPollingRequest.prStandard);
 
 			// The timer starts even when the receiver is not connected. Polling itself is
 			// requested only from a connected receiver.

@@ -173,9 +173,9 @@ namespace XPAD.Stakeout
 						MIRITIA.Messages.MessageInformationYesNo(this, 
 							"",
 						    VoiceMessages[0] + MIRITIA.Core.Common.CRCR + 
-							session.LineStore.FormatPDifForPrint(Math.Abs(slopeValue.Value)) + 
-							" [m]" + XPAD.LS(868) + MIRITIA.Core.Common.CRCR +
-							session.LineStore.FormatPDifForPrint(check) + " [m]" + XPAD.LS(855) + MIRITIA.Core.Common.CRCR +
+							session.LineStore.FormatDistance(Math.Abs(slopeValue.Value)) + 
+							" [m]" + Surveying.StringTable.GetString2(868) + MIRITIA.Core.Common.CRCR +
+							session.LineStore.FormatDistance(check) + " [m]" + Surveying.StringTable.GetString2(855) + MIRITIA.Core.Common.CRCR +
 							VoiceMessages[1], ForceStore);
 					}
 					else
@@ -193,13 +193,13 @@ namespace XPAD.Stakeout
 							"",
 						    VoiceMessages[2] + MIRITIA.Core.Common.CRCR + 
 							session.LineStore.FormatName(Math.Abs(StartChainage)) + 
-							" [m]" + XPAD.LS(869) + MIRITIA.Core.Common.CRCR +
+							" [m]" + Surveying.StringTable.GetString2(869) + MIRITIA.Core.Common.CRCR +
 							session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance) + 
-							" [m]" + XPAD.LS(855) + MIRITIA.Core.Common.CRCR +
+							" [m]" + Surveying.StringTable.GetString2(855) + MIRITIA.Core.Common.CRCR +
 							session.LineStore.FormatHeight(RightSlope.Value) + 
-							" [m]" + XPAD.LS(869) + MIRITIA.Core.Common.CRCR +
+							" [m]" + Surveying.StringTable.GetString2(869) + MIRITIA.Core.Common.CRCR +
 							session.LineStore.FormatHeight(session.SurveyConfig.ElevTolerance) + 
-							" [m]" + XPAD.LS(855) + MIRITIA.Core.Common.CRCR +
+							" [m]" + Surveying.StringTable.GetString2(855) + MIRITIA.Core.Common.CRCR +
 							VoiceMessages[5], ForceStore);
 					}
 					else if (Math.Abs(StartChainage) > session.SurveyConfig.DistanceTolerance)
@@ -208,9 +208,9 @@ namespace XPAD.Stakeout
 							"",
 						    VoiceMessages[3] + MIRITIA.Core.Common.CRCR + 
 							session.LineStore.FormatName(Math.Abs(StartChainage)) + 
-							" [m]" + XPAD.LS(869) + MIRITIA.Core.Common.CRCR +
+							" [m]" + Surveying.StringTable.GetString2(869) + MIRITIA.Core.Common.CRCR +
 							session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance) + 
-							" [m]" + XPAD.LS(855) + MIRITIA.Core.Common.CRCR +
+							" [m]" + Surveying.StringTable.GetString2(855) + MIRITIA.Core.Common.CRCR +
 							VoiceMessages[4], ForceStore);
 					}
 					else
@@ -225,9 +225,9 @@ namespace XPAD.Stakeout
 							        "",
 							        VoiceMessages[5] + MIRITIA.Core.Common.CRCR +
 									session.LineStore.FormatHeight(RightSlope.Value) + 
-									" [m]" + XPAD.LS(869) + MIRITIA.Core.Common.CRCR +
+									" [m]" + Surveying.StringTable.GetString2(869) + MIRITIA.Core.Common.CRCR +
 									session.LineStore.FormatHeight(session.SurveyConfig.ElevTolerance) + 
-									" [m]" + XPAD.LS(855) + MIRITIA.Core.Common.CRCR +
+									" [m]" + Surveying.StringTable.GetString2(855) + MIRITIA.Core.Common.CRCR +
 									VoiceMessages[0], ForceStore);
 							}
 							else

@@ -228,7 +228,7 @@ namespace XPAD.Stakeout
 					{
 						// With EDM off, no retry is made and the panel state is left as
 						// OnPreExecute set it.
-						if ((m_localRef.instrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Off))
+						if ((m_localRef.instrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.TPSEDMModeDoNothing))
 							return;
 
 						if (result)

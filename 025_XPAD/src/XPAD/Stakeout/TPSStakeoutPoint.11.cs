@@ -61,7 +61,7 @@ namespace XPAD.Stakeout
                 else
                     RightDrawable = Resource.Drawable.prism_special;
             }
-            else if (tpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Prism360Degress)
+            else if (tpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Standard360)
                 RightDrawable = Resource.Drawable.prism360;
             else if (tpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.MiniPrism)
                 RightDrawable = Resource.Drawable.miniprism;
@@ -219,7 +219,7 @@ namespace XPAD.Stakeout
                         // Prism.
                         if (owner.tpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Prism)
                         {
-                            owner.tpsInstrument.SetReflectorType(TPSReflectorType.Prism360Degress);
+                            owner.tpsInstrument.SetReflectorType(TPSReflectorType.Standard360);
                             owner.RefreshScreen();
                         }
                         else

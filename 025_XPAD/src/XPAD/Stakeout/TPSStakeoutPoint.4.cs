@@ -312,7 +312,7 @@ namespace XPAD.Stakeout
 			}
 			if (topoPoint != null)
 			{
-				bool ok = topoPoint.DrawIn(StationSetup, cadView, (DrawingMode)ResourceIds.GetInt(297653));
+				bool ok = topoPoint.DrawWithLayer(StationSetup, cadView, (DrawingMode)ResourceIds.GetInt(297653));
 			}
 			if (IsEdmReady)
 			{

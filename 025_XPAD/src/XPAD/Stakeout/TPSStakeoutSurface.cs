@@ -417,19 +417,19 @@ namespace XPAD.Stakeout
             _mpNivelPerfecto.SetDataSource(MainActivity.AppActivity.RootSounds + "NivelPerfecto.mp3");
             _mpNivelPerfecto.Prepare();
             // Each sound loops only in tracking mode. Every Play call sets this again.
-            _mpNivelPerfecto.Looping = TpsInstrument.GetEDMMode() == TPSEDMMode.TR;
+            _mpNivelPerfecto.Looping = TpsInstrument.GetEDMMode() == TPSEDMMode.Continuous;
 
             _mpNivelInferior = new MediaPlayer();
             _mpNivelInferior.Reset();
             _mpNivelInferior.SetDataSource(MainActivity.AppActivity.RootSounds + "NivelInferior.mp3");
             _mpNivelInferior.Prepare();
-            _mpNivelInferior.Looping = TpsInstrument.GetEDMMode() == TPSEDMMode.TR;
+            _mpNivelInferior.Looping = TpsInstrument.GetEDMMode() == TPSEDMMode.Continuous;
 
             _mpNivelSuperior = new MediaPlayer();
             _mpNivelSuperior.Reset();
             _mpNivelSuperior.SetDataSource(MainActivity.AppActivity.RootSounds + "NivelSuperior.mp3");
             _mpNivelSuperior.Prepare();
-            _mpNivelSuperior.Looping = TpsInstrument.GetEDMMode() == TPSEDMMode.TR;
+            _mpNivelSuperior.Looping = TpsInstrument.GetEDMMode() == TPSEDMMode.Continuous;
 
             string strPath = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath
                             + "/" + CommandLineInvoker.CloudClientId
@@ -521,7 +521,7 @@ namespace XPAD.Stakeout
             TpsInstrument.OnTPSSearchingPrism += new OnTPSSearchPrismHandler(OnTpsSearchingPrism);
 
             _bUseSensor = false;
-            if (AppState.SurveySettings2.CheckEBubble && AppState.SurveySettings2.SensorsMode == TCheckSensorsMode.USE_SENSORS)
+            if (AppState.SurveySettings2.CheckEBubble && AppState.SurveySettings2.SensorsMode == TCheckSensorsMode.cmInternalSensors)
             {
                 _bUseSensor = true;
 
@@ -553,7 +553,7 @@ namespace XPAD.Stakeout
 
             // The listeners are removed either when they were registered or when the settings now
             // ask for sensors. _bUseSensor is then cleared so the next resume decides again.
-            if (_bUseSensor || (AppState.SurveySettings2.CheckEBubble && AppState.SurveySettings2.SensorsMode == TCheckSensorsMode.USE_SENSORS))
+            if (_bUseSensor || (AppState.SurveySettings2.CheckEBubble && AppState.SurveySettings2.SensorsMode == TCheckSensorsMode.cmInternalSensors))
             {
                 SensorRegistry.UnregisterListener(this, _mAccelerometer);
                 SensorRegistry.UnregisterListener(this, _mMagnetic);
@@ -800,7 +800,7 @@ namespace XPAD.Stakeout
             TpsInstrument.StartPolling();
 
             if (MainActivity.AppActivity.SmartPoleManager.EnabledGPSHardware)
-                MainActivity.AppActivity.SmartPoleManager.GPSReceiverInUse.StartPolling(GPSPollingRequest.Position);
+                MainActivity.AppActivity.SmartPoleManager.GPSReceiverInUse.StartPolling(GPSPollingRequest.prStandard);
         }
 
         /// <summary>
@@ -859,7 +859,7 @@ namespace XPAD.Stakeout
         private void OnEBubbleViewClick(object sender, EventArgs e)
         {
             List<QuickAction> items = new List<QuickAction>();
-            if (AppState.SurveySettings2.SensorsMode == TCheckSensorsMode.USE_SENSORS)
+            if (AppState.SurveySettings2.SensorsMode == TCheckSensorsMode.cmInternalSensors)
                 items.Add(new QuickAction(CellLabels[71], (long)Resource.Drawable.XPAD_Sensor));
             items.Add(new QuickAction(CellLabels[63], (long)Resource.Drawable.XPAD_EBubble));
 
@@ -886,7 +886,7 @@ namespace XPAD.Stakeout
             }
             if (id == 1)
             {
-                AppState.SurveySettings2.SensorsMode = TCheckSensorsMode.NONE;
+                AppState.SurveySettings2.SensorsMode = TCheckSensorsMode.None;
                 BubbleView.Visibility = ViewStates.Invisible;
             }
         }
@@ -908,7 +908,7 @@ namespace XPAD.Stakeout
         {
             if (DrawingView.Visibility == ViewStates.Visible)
             {
-                if (TpsInstrument.GetEDMMode() == TPSEDMMode.TR && TpsInstrument.IsMeasuring && _bGraphicsStakeOutCalculated)
+                if (TpsInstrument.GetEDMMode() == TPSEDMMode.Continuous && TpsInstrument.IsMeasuring && _bGraphicsStakeOutCalculated)
                 {
                     DrawCurrentPosition(true);
                     return;
@@ -1027,7 +1027,7 @@ namespace XPAD.Stakeout
                     1,
                     15,
                     15,
-                    DrawingMode.ByPointGraphicsDef, TopoPointType.TYPE_CURRENT_POSITION,
+                    DrawingMode.cdmNormal, TopoPointType.TYPE_CURRENT_POSITION,
                     true,
                     ref SisIndexElev, null);
             }
@@ -1147,8 +1147,8 @@ namespace XPAD.Stakeout
             sa[2] = CellLabels[22];
 
             int iSelected;
-            if (TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.PRP) iSelected = 0;
-            else if (TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.SA) iSelected = 1;
+            if (TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Standard) iSelected = 0;
+            else if (TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Fast) iSelected = 1;
             else iSelected = 2;
 
             // The list order (PRP, SA, TR) must match the ids handled in OnTargetSetProcCallBack.
@@ -1159,9 +1159,9 @@ namespace XPAD.Stakeout
         {
             if (button != Messages.DialogButton.Cancel)
             {
-                if (iIdCode == 0) TpsInstrument.SetEDMMode(TPSEDMMode.PRP);
-                else if (iIdCode == 1) TpsInstrument.SetEDMMode(TPSEDMMode.SA);
-                else if (iIdCode == 2) TpsInstrument.SetEDMMode(TPSEDMMode.TR);
+                if (iIdCode == 0) TpsInstrument.SetEDMMode(TPSEDMMode.Standard);
+                else if (iIdCode == 1) TpsInstrument.SetEDMMode(TPSEDMMode.Fast);
+                else if (iIdCode == 2) TpsInstrument.SetEDMMode(TPSEDMMode.Continuous);
 
                 CalculateNewDesc();
             }
@@ -1313,8 +1313,8 @@ namespace XPAD.Stakeout
             _evClearCAD.Invoke();
             try
             {
-                MapHost.InitializeMap(this, AppState.WorkFolder.MapUpdateTicks > _tmMarkerLastUpdate);
-                _tmMarkerLastUpdate = AppState.WorkFolder.MapUpdateTicks;
+                MapHost.InitializeMap(this, AppState.MapSettings.ChangedTicks > _tmMarkerLastUpdate);
+                _tmMarkerLastUpdate = AppState.MapSettings.ChangedTicks;
 
                 DrawingView.Visibility = ViewStates.Invisible;
                 MapHost.Visibility = ViewStates.Visible;
@@ -1542,21 +1542,21 @@ namespace XPAD.Stakeout
             // Only one of the three sounds is ever audible, because each Play first pauses the
             // others.
             StopSounds();
-            _mpNivelPerfecto.Looping = TpsInstrument.GetEDMMode() == TPSEDMMode.TR;
+            _mpNivelPerfecto.Looping = TpsInstrument.GetEDMMode() == TPSEDMMode.Continuous;
             _mpNivelPerfecto.Start();
         }
 
         private void PlayNivelSuperior()
         {
             StopSounds();
-            _mpNivelSuperior.Looping = TpsInstrument.GetEDMMode() == TPSEDMMode.TR;
+            _mpNivelSuperior.Looping = TpsInstrument.GetEDMMode() == TPSEDMMode.Continuous;
             _mpNivelSuperior.Start();
         }
 
         private void PlayNivelInferior()
         {
             StopSounds();
-            _mpNivelInferior.Looping = TpsInstrument.GetEDMMode() == TPSEDMMode.TR;
+            _mpNivelInferior.Looping = TpsInstrument.GetEDMMode() == TPSEDMMode.Continuous;
             _mpNivelInferior.Start();
         }
 
@@ -1584,7 +1584,7 @@ namespace XPAD.Stakeout
             {
                 _TPSDetener();
 
-                if (TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.TR)
+                if (TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Continuous)
                 {
                     StopSounds();
                 }
@@ -1630,7 +1630,7 @@ namespace XPAD.Stakeout
             {
                 // A remote-controlled 360° prism that is not locked is locked first. OnPrismLocked
                 // then starts the read, so the measurement never starts unlocked.
-                if (TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.PRISMA360 &&
+                if (TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Standard360 &&
                     TpsInstrument.CurrentLockStatus == TPSLockStatus.UNLOCKED)
                 {
                     if (TpsInstrument.TPSProfile.TPSSettings.RemoteControl)
@@ -1701,7 +1701,7 @@ namespace XPAD.Stakeout
 
             _cambiarModo(TPS_START_MEASURE);
 
-            if (TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.TR)
+            if (TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Continuous)
             {
                 if (_bGraphicsStakeOutCalculated)
                 {
@@ -1956,7 +1956,7 @@ namespace XPAD.Stakeout
                     // This mirrors Medir: locking is only offered for an unlocked,
                     // remote-controlled 360° prism, and not while measuring.
                     if (!TpsInstrument.IsMeasuring &&
-                        TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.PRISMA360 &&
+                        TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Standard360 &&
                         TpsInstrument.CurrentLockStatus == TPSLockStatus.UNLOCKED &&
                         TpsInstrument.TPSProfile.TPSSettings.RemoteControl)
                     {
@@ -2156,7 +2156,7 @@ namespace XPAD.Stakeout
                 {
                     iIcon = Resource.Drawable.XPAD_Prism360;
                 }
-                else if (TpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.TAPE)
+                else if (TpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.Tape)
                 {
                     iIcon = Resource.Drawable.XPAD_PrismTape;
                 }
@@ -2165,7 +2165,7 @@ namespace XPAD.Stakeout
                     iIcon = Resource.Drawable.XPAD_PrismUser;
                 }
             }
-            else if (TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.PRISMA360)
+            else if (TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Standard360)
             {
                 iIcon = Resource.Drawable.XPAD_Prism360;
             }
@@ -2236,7 +2236,7 @@ namespace XPAD.Stakeout
                     {
                         // In tracking mode the task result is ignored. Positions come from the
                         // timer while IsMeasuring stays true, and the stop button ends it.
-                        if (ColumnLabels.TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.TR)
+                        if (ColumnLabels.TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Continuous)
                         {
                             return;
                         }

@@ -10,6 +10,12 @@ namespace Surveying
 
         /// <summary>A length in the job's distance unit and decimals.</summary>
         public string FormatLength(double length) { return FormatDistance(length); }
+
+        /// <summary>A number with the given decimals and no unit (a volume's cut or fill in the volumes list).</summary>
+        public string DistanceToStringNoUnits(double value, int DecimalPlaces)
+        {
+            return value.ToString("F" + DecimalPlaces, MIRITIA.Core.Common.nfs.nfi);
+        }
     }
 
     public partial struct SurveySettings2

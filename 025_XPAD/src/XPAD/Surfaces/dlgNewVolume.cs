@@ -15,7 +15,7 @@ using MIRITIA.Dialogs;
 namespace XPAD.Surfaces
 {
     [Activity(Label = "dlgNewVolume")]
-    public class dlgNewVolume : BaseTabFormActivity, ToolBar.IOnBarListener, ViewPager.IOnPageChangeListener
+    public partial class dlgNewVolume : BaseTabFormActivity, ToolBar.IOnBarListener, ViewPager.IOnPageChangeListener
     {
         private const short INDEX_FRAG_TYPE = 0;
         private const short INDEX_FRAG_RIF = 1;
@@ -112,9 +112,9 @@ namespace XPAD.Surfaces
             mSelectedSurface = null;
             AppBar.Title = localStrings[0];
             BottomBar.AddButton(BottomBarButton.Back);
-            BottomBar.AddButton(BottomBarButton.IC_ARROW_FORWARD);
-            BottomBar.AddButton(BottomBarButton.IC_CHECK);
-            BottomBar.AddButton(BottomBarButton.IC_VIEW_STREAM);
+            BottomBar.AddButton(BottomBarButton.Next);
+            BottomBar.AddButton(BottomBarButton.OK);
+            BottomBar.AddButton(BottomBarButton.Option);
             // The check button (index 2) starts hidden; index 2 of the bar callback opens the
             // surface list.
             BottomBar.SetButtonVisibility(2, ViewStates.Gone);

@@ -118,7 +118,7 @@ namespace XPAD.Surfaces
             // change the project document.
             mXPSurface = MainActivity.AppActivity.Document;
             base.AppBar.Title = mStrings[SEC_TITULO];
-            base.BottomBar.AddButton(BottomBarButton.Close);
+            base.BottomBar.AddButton(BottomBarButton.Cancel);
             base.BottomBar.AddButton(BottomBarButton.Add);
             base.BottomBar.AddButton(BottomBarButton.Space);
 
@@ -139,7 +139,7 @@ namespace XPAD.Surfaces
 
             lvItems.Adapter = mAdapter;
 
-            mPopupMenu = new PopupMenu(this, PopupMenu.PopupAnchor.TopLeft);
+            mPopupMenu = new PopupMenu(this, PopupMenu.PopupAnchor.Top);
             mPopupMenu.AddPopupItem(new PopupItem(pmViewItem, mStrings[STR_VIEW], Resources.GetDrawable(Resource.Drawable.pencil_edit)));
             mPopupMenu.AddPopupItem(new PopupItem(pmDeleteItem, mStrings[STR_DELETE], Resources.GetDrawable(Resource.Drawable.rubbish_bin)));
 
@@ -242,9 +242,9 @@ namespace XPAD.Surfaces
 
         void lstItem_Click(Object sender, AdapterView.ItemClickEventArgs e)
         {
-            // Taps are only handled when the adapter state is remNone. In any other state the tap
+            // Taps are only handled when the adapter state is Normal. In any other state the tap
             // is ignored, and the selection is left as it is.
-            if (mAdapter.State == MIRITIA.Components.UI.AdvanceListViewAdapter.AdapterState.remNone)
+            if (mAdapter.State == MIRITIA.Components.UI.AdvanceListViewAdapter.AdapterState.Normal)
             {
                 mAdapter.ClearSelection();
                 mAdapter.SetSelectedItem(e.Position, true);
@@ -357,7 +357,7 @@ namespace XPAD.Surfaces
                         // in-memory list, so the row still exists if Delete throws.
                         item.Delete(mXPSurface.dbConnection);
                         mXPSurface.Volumes.Remove(item);
-                        Utils.EnsureVisible(lvItems, position);
+                        MIRITIA.Components.UI.Utils.EnsureVisible(lvItems, position);
                     }
                 }
             }

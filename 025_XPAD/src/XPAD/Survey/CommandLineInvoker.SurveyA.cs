@@ -23,6 +23,16 @@ namespace Surveying
         public System.Collections.Generic.List<MIRITIA.Core.XYZPoint> LiveVertices = new System.Collections.Generic.List<MIRITIA.Core.XYZPoint>();
 
         /// <summary>
+        /// Draws the job's echo-sounder lines on the map again (the echo-sounder survey calls it
+        /// after its surface when the map is regenerated).
+        /// </summary>
+        public void RegenCurrentLineMap(MIRITIA.GMaps.OsmMapViewer map)
+        {
+            foreach (CadEntity line in Survey.GetESounderLine())
+                line.DrawOnOsmMap(this, map, MIRITIA.Cad.DrawingMode.cdmNormal);
+        }
+
+        /// <summary>
         /// The name for the next echo-sounder line: the one after the last line's name
         /// (LineStore.Naming.LineName, which the echo-sounder survey sets on saving a line),
         /// stepped on while a line of the job has it; with no line saved yet, "1".

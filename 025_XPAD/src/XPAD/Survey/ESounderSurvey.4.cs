@@ -194,7 +194,7 @@ namespace XPAD.Survey {
 		/// Returns false and leaves aRGBManual unchanged when the layer entry is null.
 		/// </summary>
 		private bool TryGetLineData(short ilayer, ref float[] aRGBManual) {
-			LayerInfo vLayer = project.Layers[ilayer];
+			LayerInfo vLayer = project.LineTypes[ilayer];
 			if (vLayer != null) {
 				aRGBManual = vLayer.Metrics;
 				return true;

@@ -78,7 +78,7 @@ namespace XPAD.Survey
 
                 // A null entry falls through to the return, so its row shows the recycled view
                 // unchanged.
-                FieldbookBase loEntity = Books[position];
+                Surveying.CadEntity loEntity = Books[position];
 
                 if (loEntity != null)
                 {
@@ -86,7 +86,7 @@ namespace XPAD.Survey
                     FieldbookBase loFieldBook = null;
                     // Station setups are read through their own type further down. For them
                     // loFieldBook stays null, and the date and time block below is skipped.
-                    if (loEntity.EntityType() != FieldBookEntityType.Survey_Setup)
+                    if (!(loEntity is FieldbookTPSSetup))
                     {
                         loFieldBook = Books[position] as FieldbookBase;
                     }
@@ -124,7 +124,7 @@ namespace XPAD.Survey
                     // icon, rather than the icon of the row this view last showed.
                     loHolder.ico.SetImageDrawable(null);
 
-                    if (loEntity.EntityType() == FieldBookEntityType.Measure_GPS)
+                    if (loEntity is FieldbookMeasureGPS)
                     {
                         if (loFieldBook.Deleted)
                         {
@@ -142,10 +142,10 @@ namespace XPAD.Survey
                         // The second description line shows the horizontal RMS, then the vertical
                         // RMS, both in meters and in the shared number format. The leading line
                         // break puts it under the point code.
-                        loHolder.lbDescr2.Text = Common.VBCrLf + Common.sVS4 + ((FieldbookMeasureGPS)loFieldBook).HRMS.ToString(Common.nfs.format, Common.nfs.nfi) + Common.cMETER
+                        loHolder.lbDescr2.Text = Common.CR + Common.sVS4 + ((FieldbookMeasureGPS)loFieldBook).HRMS.ToString(Common.nfs.format, Common.nfs.nfi) + Common.cMETER
                             + Utility.getVS3() + ((FieldbookMeasureGPS)loFieldBook).VRMS.ToString(Common.nfs.format, Common.nfs.nfi) + Common.cMETER;
 
-                        loHolder.lbInfo1.Text = Common.sVS4 + Common.sROU + AppState.Formatting.FormatHeight(((FieldbookMeasureGPS)loFieldBook).RoverAntennaHeight);
+                        loHolder.lbInfo1.Text = Common.sVS4 + Common.sROU + Document.Formatting.FormatHeight(((FieldbookMeasureGPS)loFieldBook).RoverAntennaHeight);
 
                         loHolder.lbInfo3.Text = GPS_Data.GetFixQualityText(((FieldbookMeasureGPS)loFieldBook).Quality);
 
@@ -162,7 +162,7 @@ namespace XPAD.Survey
 
 
                     }
-                    else if (loEntity.EntityType() == FieldBookEntityType.Measure_GPS_DistDist)
+                    else if (loEntity is FieldbookMeasureGPSDistDist)
                     {
                         if (loFieldBook.Deleted)
                         {
@@ -179,7 +179,7 @@ namespace XPAD.Survey
 
                         // Distance-distance and alignment-offset points list their two reference
                         // points here. These are the point names, not coordinates.
-                        loHolder.lbDescr2.Text = Common.VBCrLf + Common.sVS4 + ((FieldbookMeasureGPSDistDist)loFieldBook).Point1Name
+                        loHolder.lbDescr2.Text = Common.CR + Common.sVS4 + ((FieldbookMeasureGPSDistDist)loFieldBook).Point1Name
                             + Utility.getVS3() + ((FieldbookMeasureGPSDistDist)loFieldBook).Point2Name;
 
                         loHolder.lbInfo1.Text = "";
@@ -188,7 +188,7 @@ namespace XPAD.Survey
                         ShowSketchIcon(((FieldbookMeasureGPSDistDist)loFieldBook).PointID, loHolder.icoFlag);
 
                     }
-                    else if (loEntity.EntityType() == FieldBookEntityType.Measure_GPS_AlignOffset)
+                    else if (loEntity is FieldbookMeasureGPSAlignOffset)
                     {
                         if (loFieldBook.Deleted)
                         {
@@ -203,7 +203,7 @@ namespace XPAD.Survey
 
                         loHolder.lbDescr1.Text = ((FieldbookMeasureGPSAlignOffset)loFieldBook).PointCode;
 
-                        loHolder.lbDescr2.Text = Common.VBCrLf + Common.sVS4 + ((FieldbookMeasureGPSAlignOffset)loFieldBook).Point1Name
+                        loHolder.lbDescr2.Text = Common.CR + Common.sVS4 + ((FieldbookMeasureGPSAlignOffset)loFieldBook).Point1Name
                             + Utility.getVS3() + ((FieldbookMeasureGPSAlignOffset)loFieldBook).Point2Name;
 
                         loHolder.lbInfo1.Text = "";
@@ -213,7 +213,7 @@ namespace XPAD.Survey
                         ShowSketchIcon(((FieldbookMeasureGPSAlignOffset)loFieldBook).PointID, loHolder.icoFlag);
 
                     }
-                    else if (loEntity.EntityType() == FieldBookEntityType.Measure_TPS)
+                    else if (loEntity is FieldbookMeasureTPS)
                     {
                         string sData;
                         string sData2;
@@ -258,11 +258,11 @@ namespace XPAD.Survey
                         }
                         else
                         {
-                            if (((FieldbookMeasureTPS)loFieldBook).ReflectorType == Common.TRF_PRISM)
+                            if (((FieldbookMeasureTPS)loFieldBook).ReflectorType == MIRITIA.Instruments.TPS.TPSReflectorType.Prism)
                             {
                                 loHolder.ico.SetImageResource(Resource.Drawable.icofieldbook_measuretps_24);
                             }
-                            else if (((FieldbookMeasureTPS)loFieldBook).ReflectorType == Common.TRF_REFSTICK)
+                            else if (((FieldbookMeasureTPS)loFieldBook).ReflectorType == MIRITIA.Instruments.TPS.TPSReflectorType.Tape)
                             {
                                 loHolder.ico.SetImageResource(Resource.Drawable.icofieldbook_measuretps_refstick_24);
                             }
@@ -284,17 +284,17 @@ namespace XPAD.Survey
                         // empty rather than showing a zero.
                         if (((FieldbookMeasureTPS)loFieldBook).SlopeDist.IsValue)
                         {
-                            sData2 = Common.sVS4 + AppState.Formatting.FormatName(((FieldbookMeasureTPS)loFieldBook).SlopeDist.Value);
+                            sData2 = Common.sVS4 + Document.Formatting.FormatName(((FieldbookMeasureTPS)loFieldBook).SlopeDist.Value);
                         }
 
-                        loHolder.lbInfo1.Text = Common.sVS4 + AppState.Formatting.FormatHeight(((FieldbookMeasureTPS)loFieldBook).PrismHeight);
+                        loHolder.lbInfo1.Text = Common.sVS4 + Document.Formatting.FormatHeight(((FieldbookMeasureTPS)loFieldBook).PrismHeight);
 
                         loHolder.lbInfo3.Text = sData2;
 
                         ShowSketchIcon(((FieldbookMeasureTPS)loFieldBook).PointID, loHolder.icoFlag);
 
                     }
-                    else if (loEntity.EntityType() == FieldBookEntityType.Note)
+                    else if (loEntity is FieldbookNote)
                     {
                         loHolder.ico.SetImageResource(Resource.Drawable.icofieldbook_code_24);
 
@@ -335,8 +335,8 @@ namespace XPAD.Survey
                         // Sketch images are kept in a folder beside the survey file, named after
                         // the file without its extension plus the picture extension. The image
                         // file is the sketch name plus the JPG extension.
-                        string pathPictDir = Path.Combine(Path.GetDirectoryName(AppState.PATHNAME), Path.GetFileNameWithoutExtension(AppState.PATHNAME) + CommandLineInvoker.PICTEXTENSION);
-                        string pathImage = Path.Combine(pathPictDir, ((FieldbookNote)loFieldBook).PathSketch + Common.JPGEXTENSION);
+                        string pathPictDir = Path.Combine(Path.GetDirectoryName(Document.FilePath), Path.GetFileNameWithoutExtension(Document.FilePath) + Surveying.CommandLineInvoker.FilesFolderSuffix);
+                        string pathImage = Path.Combine(pathPictDir, ((FieldbookNote)loFieldBook).PathSketch + Surveying.CommandLineInvoker.ImageExtension);
                         // The flag icon is shown only when the note names a sketch and that file
                         // is still on disk. A sketch name whose file is gone leaves the flag
                         // hidden.
@@ -351,7 +351,7 @@ namespace XPAD.Survey
 
 
                     }
-                    else if (loEntity.EntityType() == FieldBookEntityType.MeasureMonitorTPS)
+                    else if (loEntity is FieldbookMeasureMonitorTPS)
                     {
                         if (loFieldBook.Deleted)
                         {
@@ -366,7 +366,7 @@ namespace XPAD.Survey
                         // Monitor measurements do not carry a name or code of their own. These are
                         // read from the point store by ID, and only the out parameter is used
                         // here.
-                        int liPoint = AppState.LineProcessor.FindPointByID(((FieldbookMeasureMonitorTPS)loFieldBook).PointID, out loPoint);
+                        int liPoint = Document.LineProcessor.FindPointByID(((FieldbookMeasureMonitorTPS)loFieldBook).PointID, out loPoint);
 
                         // If the point is no longer found, the row keeps an empty title and code
                         // instead of failing.
@@ -386,7 +386,7 @@ namespace XPAD.Survey
                         ShowSketchIcon(((FieldbookMeasureMonitorTPS)loFieldBook).PointID, loHolder.icoFlag);
 
                     }
-                    else if (loEntity.EntityType() == FieldBookEntityType.Survey)
+                    else if (loEntity is ESounderLine)
                     {
                         // A sounder line is a span of time, so the single date and time columns
                         // are cleared. The start time goes into lbDescr1 and the end time into
@@ -406,15 +406,15 @@ namespace XPAD.Survey
 
                         // lbInfo2 holds the vertex count and lbInfo3 the formatted line length.
                         // Each starts on a new line.
-                        loHolder.lbInfo2.Text = Common.VBCrLf + Common.sVS4 + loAcquisition.Vertices.Count.ToString();
+                        loHolder.lbInfo2.Text = Common.CR + Common.sVS4 + loAcquisition.Vertices.Count.ToString();
 
-                        loHolder.lbInfo3.Text = Common.VBCrLf + Common.sVS4 + AppState.Formatting.FormatName(loAcquisition.Length());
+                        loHolder.lbInfo3.Text = Common.CR + Common.sVS4 + Document.Formatting.FormatName(loAcquisition.Length());
 
                         // lbInfo3 is made visible here because the reset above hides it, and this
                         // is the only entry type that needs it shown.
                         loHolder.lbInfo3.Visibility = ViewStates.Visible;
                     }
-                    else if (loEntity.EntityType() == FieldBookEntityType.PicPoint)
+                    else if (loEntity is FieldbookMeasurePicPoint)
                     {
                         if (loFieldBook.Deleted)
                         {
@@ -451,7 +451,7 @@ namespace XPAD.Survey
                         loHolder.lbInfo3.Text = "";
 
                     }
-                    else if (loEntity.EntityType() == FieldBookEntityType.Survey_Setup)
+                    else if (loEntity is FieldbookTPSSetup)
                     {
                         loHolder.ico.SetImageResource(Resource.Drawable.icofieldbook_tpssetup_24);
 

@@ -123,7 +123,7 @@ namespace XPAD.Survey
             // The two are exclusive.
             if ((SurveyActivity.SurveyDataFlags & TSurface.SurveyStepInfo.คะแนนเทียบพิกัด) == TSurface.SurveyStepInfo.คะแนนเทียบพิกัด)
             {
-                BookAdapter.ShowNotes(MainActivity.AppActivity.Document.DocumentSettings.LookupTableXYZ.เกณฑ์การแก้ไขค่าพิกัด);
+                BookAdapter.ShowNotes(MainActivity.AppActivity.Document.DocumentSettings.ShowNotes);
             }
             else
             {
@@ -147,7 +147,7 @@ namespace XPAD.Survey
             
             // Created once here so popupMenu is never null before the first tap. ShowItemPopup
             // replaces it per tap.
-            popupMenu = new MIRITIA.Components.UI.PopupMenu(Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.ANCHOR_TOPRIGHT);
+            popupMenu = new MIRITIA.Components.UI.PopupMenu(Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Top);
 
 
             return view;
@@ -181,7 +181,7 @@ namespace XPAD.Survey
         {
             // Taps open a menu only in the default state. In multi-select or drag state this
             // handler ignores them.
-            if (BookAdapter.State == MIRITIA.Components.UI.AdvanceListViewAdapter.AdapterState.DEFAULT)
+            if (BookAdapter.State == MIRITIA.Components.UI.AdvanceListViewAdapter.AdapterState.Normal)
             {
                 // Bitwise test: the menu appears only when this flag bit is set in
                 // SurveyDataFlags, whatever other bits are set.
@@ -203,7 +203,7 @@ namespace XPAD.Survey
         {
             switch (state)
             {
-                case AdvanceListViewAdapter.AdapterState.DEFAULT:
+                case AdvanceListViewAdapter.AdapterState.Normal:
                     this.SurveyActivity.BottomBar.SetButtonVisibility(ToolBar.ID_Menu_Edit, ViewStates.Visible);
                     this.SurveyActivity.BottomBar.SetButtonVisibility(ToolBar.ID_Menu_Delete, ViewStates.Invisible);
                     break;
@@ -226,7 +226,7 @@ namespace XPAD.Survey
 
             // The row's entry decides which actions the menu offers. Each branch that shows a menu
             // builds a new PopupMenu, so items from an earlier tap never carry over.
-            XPAD.FieldbookBase item = BookAdapter.Items[position];
+            XPAD.FieldbookBase item = (XPAD.FieldbookBase)BookAdapter.Items[position];
             bool show = true;
 
             // Total points get a menu only when feature eleven is licensed. Otherwise show stays
@@ -237,7 +237,7 @@ namespace XPAD.Survey
                 if (Surveying.LicenseManager.IsFeatureEleven())
                 {
                     show = true;
-                    popupMenu = new MIRITIA.Components.UI.PopupMenu(Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.ANCHOR_TOPRIGHT);
+                    popupMenu = new MIRITIA.Components.UI.PopupMenu(Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Top);
                     popupMenu.AddPopupItem(new PopupItem(47, this.SurveyActivity.PageTitles[16], Resources.GetDrawable(Resource.Drawable.ic_edit)));
                     popupMenu.AddPopupItem(new PopupItem(49, this.SurveyActivity.PageTitles[19], Resources.GetDrawable(Resource.Drawable.ic_delete)));
                 }
@@ -252,7 +252,7 @@ namespace XPAD.Survey
                     if (pmember != null)
                     {
                         show = true;
-                        popupMenu = new MIRITIA.Components.UI.PopupMenu(Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.ANCHOR_TOPRIGHT);
+                        popupMenu = new MIRITIA.Components.UI.PopupMenu(Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Top);
                         // Move is offered only for aligned entries. Zoom, info and delete are
                         // always offered for this type.
                         if (pmember.Aligned)
@@ -282,7 +282,7 @@ namespace XPAD.Survey
                 FieldbookBase cpt = (object)BookAdapter.Items[position] as FieldbookBase;
                 if (cpt != null)
                 {
-                    popupMenu = new MIRITIA.Components.UI.PopupMenu(Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.ANCHOR_TOPRIGHT);
+                    popupMenu = new MIRITIA.Components.UI.PopupMenu(Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Top);
                     popupMenu.AddPopupItem(new PopupItem(FieldbookBase.JOB_POINT_INFO, this.SurveyActivity.PageTitles[30], Resources.GetDrawable(Resource.Drawable.ic_info)));
                     if (cpt.Deleted)
                     {

@@ -4,5 +4,7 @@ namespace XPAD.Survey
     public enum GPSStartBaseMode
     {
         gbmROVER = 0,
+        // Opened from a running survey.
+        ACTIVE_SURVEY = 1,
     }
 }

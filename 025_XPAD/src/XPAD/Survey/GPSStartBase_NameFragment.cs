@@ -63,7 +63,7 @@ namespace XPAD.Survey
             // During an active survey the base ID comes from the document's store and may be
             // empty. LoadValues then leaves the inputs untouched. Otherwise the receiver's RTK
             // profile supplies it.
-            if (Activity.Mode == INIT_MODE_METHOD.ACTIVE_SURVEY)
+            if (Activity.Mode == GPSStartBaseMode.ACTIVE_SURVEY)
             {
                 baseId = pDocument.SurfaceStore.DefaultBaseId;
             }
@@ -199,8 +199,8 @@ namespace XPAD.Survey
             ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).CheckMinValue = true;
             ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).CheckMaxValue = true;
 			BaseIdTextInput.EditComponent.SetLenght(XPAD.Constants.GPS.BASE_ID_LENGHT);
-			((MIRITIA.Components.UI.DistanceEdit)AntennaHeightInput.EditComponent).DistanceType = pDocument.LineStore.DistanceUnits2.UnitDistanceType;
-			((MIRITIA.Components.UI.DoubleEdit)AntennaHeightInput.EditComponent).DecDigits = (int)pDocument.LineStore.Precision.DecimalPlaces;
+			((MIRITIA.Components.UI.DistanceEdit)AntennaHeightInput.EditComponent).DistanceType = pDocument.LineStore.DistanceUnits2.DistanceType;
+			((MIRITIA.Components.UI.DoubleEdit)AntennaHeightInput.EditComponent).DecDigits = (int)pDocument.LineStore.Precision.HeightDecimals;
             AntennaHeightInput.EditComponent.OnEditButtonClick += panelUpDownDoubleInput_AntennaHeight_OnEditButtonClick;
             ((TextView)BaseIdTextInput.EditComponent).AfterTextChanged += panelTextInput_RadioBaseID_AfterTextChanged;
             ((MIRITIA.Components.UI.SwitchButtonBase)LogDataSwitch.SwitchComponent).OnChangedValue += switchInput_LogData_OnChangedValue;
@@ -231,7 +231,7 @@ namespace XPAD.Survey
             // reads the ID from the visible input.
             controlPanelRadioBaseID();
 
-            if (Activity.Mode == INIT_MODE_METHOD.ACTIVE_SURVEY)
+            if (Activity.Mode == GPSStartBaseMode.ACTIVE_SURVEY)
             {
                 if (baseId.Length > 0)
                 {
@@ -297,7 +297,7 @@ namespace XPAD.Survey
         {
             if ((Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.CMRPLUS)
                 || (Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.CMRPLUS)
-                || (Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.CMRPlus2))
+                || (Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.CMRPLUS))
             {
                 BaseIdTextInput.Visibility = ViewStates.Visible;
                 BaseIdNumberInput.Visibility = ViewStates.Gone;
@@ -316,7 +316,7 @@ namespace XPAD.Survey
                 textViewNote_BaseID.Text = "0...1024";
             }
             else if ((Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.RTCM3)
-                || (Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.RTCM32))
+                || (Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.RTCM3MSM))
             {
                 BaseIdTextInput.Visibility = ViewStates.Visible;
                 BaseIdNumberInput.Visibility = ViewStates.Gone;
@@ -325,7 +325,7 @@ namespace XPAD.Survey
                 textViewNote_BaseID.Text = "0...4095";
             }
             else if ((Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.None)
-                || (Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.Proprietary))
+                || (Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.AlrinorProprietary))
             {
                 BaseIdTextInput.Visibility = ViewStates.Gone;
                 BaseIdNumberInput.Visibility = ViewStates.Gone;

@@ -174,7 +174,7 @@ namespace XPAD.Survey
             {
                 // data is read without a null check here and in the alignment branch, so these
                 // screens must always return an intent.
-                calibrationPending = data.GetBooleanExtra(ExtNames.dlgRapidTopoPoint_ScanArea, false);
+                calibrationPending = data.GetBooleanExtra(HiddenPointsDistDist.PARAM_CALIBRATE, false);
 
                 bool retCode = data.GetBooleanExtra(StringTable.GetString2(11606), false);
 
@@ -270,7 +270,7 @@ namespace XPAD.Survey
                 surveyContext.GpsSettings.EBubbleMaxErr,
                 surveyContext.GpsSettings.CheckFixedPosition
                 );
-                calibrationPending = data.GetBooleanExtra(ExtNames.dlgRapidTopoPoint_ScanArea, false);
+                calibrationPending = data.GetBooleanExtra(HiddenPointsPoleCone.PARAM_CALIBRATE, false);
 
                 bubbleView.Visibility = surveyContext.GpsSettings.GetEBubbleVisibility(gpsReceiver.TiltOnBoard);
 
@@ -469,7 +469,7 @@ namespace XPAD.Survey
                 string pointCode = data.GetStringExtra("PointCode");
 
                 // When the intent has no height, the receiver keeps its current antenna height.
-                gpsReceiver.GPSData.AntennaHeight = data.GetDoubleExtra(ExtNames.TakeMeasure_AntennaHeight, gpsReceiver.GPSData.AntennaHeight);
+                gpsReceiver.GPSData.AntennaHeight = data.GetDoubleExtra(GPSSurveyPos.PARAM_HANTENNA, gpsReceiver.GPSData.AntennaHeight);
 
                 RefreshAntennaHeightButton();
 

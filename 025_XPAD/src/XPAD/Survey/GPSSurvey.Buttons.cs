@@ -38,5 +38,18 @@ namespace XPAD.Survey
             else
                 cadView.HideCurrentPosition(true);
         }
+
+        /// <summary>Which view the survey showed when it was left (LastViewMode), so it reopens on it.</summary>
+        enum GPSStates : short
+        {
+            CadContainer = 1,
+            MapContainer = 2
+        }
+
+        /// <summary>The device's sensor service, which the electronic bubble's sensors are registered with.</summary>
+        Android.Hardware.SensorManager SensorManager
+        {
+            get { return (Android.Hardware.SensorManager)GetSystemService(SensorService); }
+        }
     }
 }

@@ -56,7 +56,7 @@ namespace XPAD.Survey
             {
                 if (IsScanCenterName(e.Text.ToString()))
                 {
-                    cadView.CurrentPositionDisplayMode = CurrentPositionDisplayMode.ScanArea;
+                    cadView.CurrentPositionDisplayMode = CurrentPositionDisplayMode.GPSScanZone;
                     cadView.ScanZoneRadius = surveyContext.SurveyConfig.ScanningSettings.ScanRadius;
                     return;
                 }
@@ -126,16 +126,16 @@ namespace XPAD.Survey
 
 
             // The code of the current point is kept so the next survey can start with it.
-            surveyContext.LineStore.LastCodes.GPSPointsCode = currentPoint.PointCode;
+            surveyContext.LineStore.LastPoint.PointCode = currentPoint.PointCode;
 
-            surveyContext.LineStore.SaveLastCodes(surveyContext.DataFolder);
+            surveyContext.LineStore.Save(surveyContext.Database);
 
             if (cadView != null)
             {
                 // The CAD view is saved only when it exists; the same null check guards the bitmap
                 // capture below.
                 surveyContext.CadConfig.CurrentView = cadView.GetCurrentView();
-                surveyContext.CadConfig.Save(surveyContext.DataFolder);
+                surveyContext.CadConfig.Save(surveyContext.Database);
             }
 
             // The survey configuration is written only when the lat/long display choice has
@@ -143,7 +143,7 @@ namespace XPAD.Survey
             if (coordsPanel.ShowLatLong != surveyContext.SurveyConfig.ShowGPSLatLong)
             {
                 surveyContext.SurveyConfig.ShowGPSLatLong = coordsPanel.ShowLatLong;
-                surveyContext.SurveyConfig.Save(surveyContext.DataFolder);
+                surveyContext.SurveyConfig.Save(surveyContext.Database);
             }
 
             if (cadView != null)
@@ -151,7 +151,7 @@ namespace XPAD.Survey
                 // The snapshot is taken before the view is disposed, because a disposed view
                 // cannot be drawn.
                 Bitmap bmp = cadView.GetCurrentViewAsBitmap(true);
-                surveyContext.SetBitmap(bmp);
+                surveyContext.SavePreviewImage(bmp);
                 cadView.Dispose();
             }
 
@@ -201,7 +201,7 @@ namespace XPAD.Survey
         {
             // The activity is reused, so the current point is reloaded from the shared pole
             // manager.
-            currentPoint.IdxGraphicObject = surveyContext.CadConfig.LayerPoints;
+            currentPoint.LayerIndex = surveyContext.CadConfig.LayerPoints;
             currentPoint.PointCode = MainActivity.AppActivity.SmartPoleManager.PointCode;
             currentPoint.PointName = MainActivity.AppActivity.SmartPoleManager.PointName;
 
@@ -270,7 +270,7 @@ namespace XPAD.Survey
             // resume.
             if (MainActivity.AppActivity.SmartPoleManager.Activable && SmartPoleButton == null)
             {
-                SmartPoleButton = AppBar.AddNotifyButton(Resource.Drawable.PoleSend, Resource.Drawable.PoleOn, SeparatorType.Before, AppBar.AppBarAlignment.Right);
+                SmartPoleButton = AppBar.AddNotifyButton(Resource.Drawable.PoleSend, Resource.Drawable.PoleOn, SeparatorType.Before, int.MaxValue);
                 SmartPoleButton.Click += OnSurveyTimerTick;
             }
 
@@ -292,7 +292,7 @@ namespace XPAD.Survey
             {
                 // Tilt sensors are used only when bubble checking is on and the sensor mode is
                 // eGPSSE102.
-                if ((int)surveyContext.SurveyConfig.SensorsMode == (int)EGPSSensorsMode.eGPSSE102)
+                if ((int)surveyContext.SurveyConfig.SensorsMode == (int)TCheckSensorsMode.EBubbleGPSReceiver)
                 {
                     SensorsActive = true;
                     SensorManager.RegisterListener(this, PrimarySensor,
@@ -317,9 +317,9 @@ namespace XPAD.Survey
                 if (MessageButton == null)
                 {
                     if (Collaboration.ExistsNewMessage == true)
-                        MessageButton = AppBar.AddNotifyButton(Resource.Drawable.collab_new_msgs, Resource.Drawable.collab_new_msgs_check, SeparatorType.Before, AppBar.AppBarAlignment.Right);
+                        MessageButton = AppBar.AddNotifyButton(Resource.Drawable.collab_new_msgs, Resource.Drawable.collab_new_msgs_check, SeparatorType.Before, int.MaxValue);
                     else
-                        MessageButton = AppBar.AddNotifyButton(Resource.Drawable.collab_connected, Resource.Drawable.collab_connected_check, SeparatorType.Before, AppBar.AppBarAlignment.Right);
+                        MessageButton = AppBar.AddNotifyButton(Resource.Drawable.collab_connected, Resource.Drawable.collab_connected_check, SeparatorType.Before, int.MaxValue);
                     MessageButton.Click += OpenLiveView;
                 }
 
@@ -381,7 +381,7 @@ namespace XPAD.Survey
             gpsReceiver.GPSData.OnMeasureCompleted -= HandleStopRequest;
 
             // Because of operator precedence this reads (CheckEBubble and mode) or SensorsActive.
-            if ((surveyContext.SurveyConfig.CheckEBubble == true) && ((int)surveyContext.SurveyConfig.SensorsMode == (int)EGPSSensorsMode.eGPSSE102) || SensorsActive == true)
+            if ((surveyContext.SurveyConfig.CheckEBubble == true) && ((int)surveyContext.SurveyConfig.SensorsMode == (int)TCheckSensorsMode.EBubbleGPSReceiver) || SensorsActive == true)
             {
                 SensorManager.UnregisterListener(this, PrimarySensor);
                 SensorManager.UnregisterListener(this, SecondarySensor);

@@ -1160,7 +1160,7 @@ namespace XPAD.Survey
 			{
 				// The heading shown is the receiver direction corrected by the stored magnetic
 				// variation.
-				this.ResultPage.positionUpdateHandler(GPSPos, GPSFlag, Pos, Gps.GPSData.Direction + Document.GpsStore.CMagnVariation);
+				this.ResultPage.positionUpdateHandler(GPSPos, GPSFlag, Pos, Gps.GPSData.Direction + Document.GpsStore.DirectionOffset);
 			}
 			else
 			{

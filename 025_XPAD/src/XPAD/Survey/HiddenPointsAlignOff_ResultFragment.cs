@@ -509,17 +509,17 @@ namespace XPAD.Survey
 
 		public void SetCADParameters()
 		{
-			cCAD.UseUniqueColor = (fCAD.Document.CadConfig.CADOptions & Settings.UOPT_USE_UNIQUE_COLOR) == Settings.UOPT_USE_UNIQUE_COLOR;
+			cCAD.UseUniqueColor = (fCAD.Document.CadConfig.CADOptions & XPAD.CAD.CADOptions.UniqueColor) == XPAD.CAD.CADOptions.UniqueColor;
 			if (cCAD.UseUniqueColor)
 			{
 				cCAD.UniqueColor = fCAD.Document.CadConfig.MonoColor;
 			}
-			cCAD.UseLinetypes = (fCAD.Document.CadConfig.CADOptions & Settings.UOPT_USE_LINE_TYPE) == Settings.UOPT_USE_LINE_TYPE;
-			cCAD.DisplayPointName = (fCAD.Document.CadConfig.CADOptions & Settings.UOPT_SHOW_POINT_ID) == Settings.UOPT_SHOW_POINT_ID;
-			cCAD.DisplayPointCode = (fCAD.Document.CadConfig.CADOptions & Settings.UOPT_SHOW_CODE) == Settings.UOPT_SHOW_CODE;
-			cCAD.DisplayPointElev = (fCAD.Document.CadConfig.CADOptions & Settings.UOPT_SHOW_HEIGHT) == Settings.UOPT_SHOW_HEIGHT;
-			cCAD.DisplayPointSymbol = (fCAD.Document.CadConfig.CADOptions & Settings.UOPT_SHOW_SYMBOL) == Settings.UOPT_SHOW_SYMBOL;
-			cCAD.DisplayPointDescription = (fCAD.Document.CadConfig.CADOptions & Settings.UOPT_SHOW_DESCRIPTION) == Settings.UOPT_SHOW_DESCRIPTION;
+			cCAD.UseLinetypes = (fCAD.Document.CadConfig.CADOptions & XPAD.CAD.CADOptions.LineTypes) == XPAD.CAD.CADOptions.LineTypes;
+			cCAD.DisplayPointName = (fCAD.Document.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowPointName) == XPAD.CAD.CADOptions.ShowPointName;
+			cCAD.DisplayPointCode = (fCAD.Document.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowCode) == XPAD.CAD.CADOptions.ShowCode;
+			cCAD.DisplayPointElev = (fCAD.Document.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowHeight) == XPAD.CAD.CADOptions.ShowHeight;
+			cCAD.DisplayPointSymbol = (fCAD.Document.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowSymbol) == XPAD.CAD.CADOptions.ShowSymbol;
+			cCAD.DisplayPointDescription = (fCAD.Document.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowDescription) == XPAD.CAD.CADOptions.ShowDescription;
 
 			// The alternate symbol option scales line widths by LINE_WIDTH_FACTOR; otherwise
 			// widths are unscaled.
@@ -531,7 +531,7 @@ namespace XPAD.Survey
 			{
 				cCAD.LineWidthFactor = (double)1;
 			}
-			cCAD.HQDrawing = (fCAD.Document.CadConfig.CADOptions & Settings.UOPT_HQ_DRAWING) == Settings.UOPT_HQ_DRAWING;
+			cCAD.HQDrawing = (fCAD.Document.CadConfig.CADOptions & XPAD.CAD.CADOptions.QualityMode) == XPAD.CAD.CADOptions.QualityMode;
 			cCAD.ZoomAllRecalcExtView = true;
 		}
 

@@ -1258,7 +1258,7 @@ namespace XPAD.Survey
             }
             else
             {
-                gps.StartPolling(GPSPollingRequest.Position);
+                gps.StartPolling(GPSPollingRequest.prStandard);
             }
         }
 

@@ -85,7 +85,7 @@ namespace XPAD.Survey
             // screen is open. ExitActivity puts both values back, so every exit path should go
             // through it.
             m_ProfileSensorsMode = Document.SurveyConfig.SensorsMode;
-            Document.SurveyConfig.SensorsMode = TCheckSensorsMode.csNever;
+            Document.SurveyConfig.SensorsMode = TCheckSensorsMode.None;
             m_ProfileUseCompass = MainActivity.AppActivity.Gps.UseCompass;
             MainActivity.AppActivity.Gps.UseCompass = false;
             InitActivity();

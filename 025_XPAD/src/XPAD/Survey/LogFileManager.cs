@@ -280,7 +280,7 @@ namespace XPAD.Survey
                     // other state it closes the screen with a Canceled result.
                     case 0:
                         // Check if we are in View or Download mode so we move to View Mode
-                        if (this.m_Adapter.State == LogFileListAdapter.AdapterState.ViewMode
+                        if (this.m_Adapter.State == LogFileListAdapter.AdapterState.Normal
                             || this.m_Adapter.State == LogFileListAdapter.AdapterState.DownloadMode)
                         {
                             this.m_sMode = (short)MODE_VIEW;
@@ -298,7 +298,7 @@ namespace XPAD.Survey
                         break;
                     case 1:
                         // Create context menu options according to inner state
-                        if (this.m_Adapter.State == LogFileListAdapter.AdapterState.ViewMode
+                        if (this.m_Adapter.State == LogFileListAdapter.AdapterState.Normal
                             || this.m_Adapter.State == LogFileListAdapter.AdapterState.DownloadMode)
                         {
                             // Create selection menu
@@ -342,7 +342,7 @@ namespace XPAD.Survey
                         break;
                     case 2:
                         // Check if we are not in View Or Download mode so we move to View Mode
-                        if (this.m_Adapter.State != LogFileListAdapter.AdapterState.ViewMode
+                        if (this.m_Adapter.State != LogFileListAdapter.AdapterState.Normal
                             && this.m_Adapter.State != LogFileListAdapter.AdapterState.DownloadMode)
                         {
                             // Nothing happens when no item is checked, so no empty confirmation is
@@ -361,7 +361,7 @@ namespace XPAD.Survey
                         break;
 
                     case 3:
-                        if (this.m_Adapter.State != LogFileListAdapter.AdapterState.ViewMode
+                        if (this.m_Adapter.State != LogFileListAdapter.AdapterState.Normal
                             && this.m_Adapter.State != LogFileListAdapter.AdapterState.DownloadMode)
                         {
                             if (this.m_Adapter.CheckedItems.Count > 0)
@@ -412,7 +412,7 @@ namespace XPAD.Survey
         private void OnSelectionMenu(int position)
         {
             // Check if we are in View or Download mode so we move to View Mode
-            if (this.m_Adapter.State == LogFileListAdapter.AdapterState.ViewMode
+            if (this.m_Adapter.State == LogFileListAdapter.AdapterState.Normal
                 || this.m_Adapter.State == LogFileListAdapter.AdapterState.DownloadMode)
             {
                 // In view and download states the menu has only select and deselect entries, at
@@ -794,7 +794,7 @@ namespace XPAD.Survey
                 {
                     // This flag set is passed whenever polling is restarted after a download;
                     // requests that are left out here are not polled again after the transfer.
-                    this.m_GPSReceiver.StartPolling(MIRITIA.Instruments.GPS.GPSPollingRequest.LatLon | MIRITIA.Instruments.GPS.GPSPollingRequest.LatLonRMS | MIRITIA.Instruments.GPS.GPSPollingRequest.Coordinates | MIRITIA.Instruments.GPS.GPSPollingRequest.Altitude | MIRITIA.Instruments.GPS.GPSPollingRequest.ID | MIRITIA.Instruments.GPS.GPSPollingRequest.Solution | MIRITIA.Instruments.GPS.GPSPollingRequest.LogNames | MIRITIA.Instruments.GPS.GPSPollingRequest.BatteryStatus | MIRITIA.Instruments.GPS.GPSPollingRequest.StorageSize | MIRITIA.Instruments.GPS.GPSPollingRequest.AvailableSpace | MIRITIA.Instruments.GPS.GPSPollingRequest.BaseStationCorrections | MIRITIA.Instruments.GPS.GPSPollingRequest.RoverGPSDataLink | MIRITIA.Instruments.GPS.GPSPollingRequest.RadioProtocol | MIRITIA.Instruments.GPS.GPSPollingRequest.BaseToRoverDistance | MIRITIA.Instruments.GPS.GPSPollingRequest.RMS | MIRITIA.Instruments.GPS.GPSPollingRequest.NumGloSatsUsed);
+                    this.m_GPSReceiver.StartPolling(MIRITIA.Instruments.GPS.GPSPollingRequest.prStandard);
                 }
 
                 // Reaching here means every file was downloaded; the result is then replaced by
@@ -896,7 +896,7 @@ namespace XPAD.Survey
 
         private void OnStateChange(LogFileListAdapter.AdapterState state)
         {
-            if (state == LogFileListAdapter.AdapterState.ViewMode)
+            if (state == LogFileListAdapter.AdapterState.Normal)
             {
                 this.BottomBar.SetSpaceVisibility(ViewStates.Invisible);
                 this.BottomBar.SetButtonVisibility(1, ViewStates.Visible);
@@ -908,7 +908,7 @@ namespace XPAD.Survey
                 this.BottomBar.SetSpaceVisibility(ViewStates.Invisible);
                 this.BottomBar.SetButtonVisibility(3, ViewStates.Visible);
             }
-            else if (state == LogFileListAdapter.AdapterState.MultiSelectMode)
+            else if (state == LogFileListAdapter.AdapterState.MultiSelect)
             {
                 // m_sMode holds the last menu position that was chosen, so the buttons shown
                 // depend on which menu entry led into multi-select.

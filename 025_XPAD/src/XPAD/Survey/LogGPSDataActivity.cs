@@ -281,10 +281,10 @@ namespace XPAD.Survey
 				// The memory type spinner position is the enum value cast to int.
 				// OnMemoryTypeChange and CheckDataInputs cast the position back, so itemsMemType
 				// must list its entries in enum order.
-				if (FGPS.GPSProfile.GPSSettings.PPMemoryType == PPMemoryType.IMFF_File)
-					niIndexMemType = (int)PPMemoryType.IMFF_File;
+				if (FGPS.GPSProfile.GPSSettings.PPMemoryType == PPMemoryType.SDCard)
+					niIndexMemType = (int)PPMemoryType.SDCard;
 				else
-					niIndexMemType = (int)PPMemoryType.IMFF_Receiver;
+					niIndexMemType = (int)PPMemoryType.InternalReceiverMemory;
 
 				itemsMemType = new string[2];
 				itemsMemType[0] = FLangStrings[33];
@@ -601,7 +601,7 @@ namespace XPAD.Survey
 					if (InstrumentsProfiles.IsZenith35Series(FGPS.GPSProfile.IDInstrument))
 						FGPS.GPSProfile.GPSSettings.PPMemoryType = (MIRITIA.Instruments.GPS.PPMemoryType)FMemoryType.ComboComponent.SelectedItemPosition;
 					else
-						FGPS.GPSProfile.GPSSettings.PPMemoryType = MIRITIA.Instruments.GPS.PPMemoryType.IMFF_Receiver;
+						FGPS.GPSProfile.GPSSettings.PPMemoryType = MIRITIA.Instruments.GPS.PPMemoryType.InternalReceiverMemory;
 
 					// The profile receives the new rate and is stored as the active profile before
 					// the rate is sent to the receiver.

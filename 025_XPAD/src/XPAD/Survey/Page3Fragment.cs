@@ -550,18 +550,18 @@ namespace XPAD.Survey
         /// </summary>
         public void SetCADParameters()
         {
-            xcad.UseUniqueColor = ((XCAD.OptionsDrawing)(activity.Document.CadConfig.CADOptions) & XCAD.OptionsDrawing.UniqueColor) == XCAD.OptionsDrawing.UniqueColor;
+            xcad.UseUniqueColor = (activity.Document.CadConfig.CADOptions & CAD_OPTIONS.UniqueColor) == CAD_OPTIONS.UniqueColor;
             if (xcad.UseUniqueColor == true)
             {
                 xcad.UniqueColor = activity.Document.CadConfig.MonoColor;
             }
-            xcad.UseLinetypes = ((XCAD.OptionsDrawing)(activity.Document.CadConfig.CADOptions) & XCAD.OptionsDrawing.LineTypes) == XCAD.OptionsDrawing.LineTypes;
-            xcad.DisplayPointName = ((XCAD.OptionsDrawing)(activity.Document.CadConfig.CADOptions) & XCAD.OptionsDrawing.DisplayPointName) == XCAD.OptionsDrawing.DisplayPointName;
-            xcad.DisplayPointCode = ((XCAD.OptionsDrawing)(activity.Document.CadConfig.CADOptions) & XCAD.OptionsDrawing.DisplayPointCode) == XCAD.OptionsDrawing.DisplayPointCode;
-            xcad.DisplayPointElev = ((XCAD.OptionsDrawing)(activity.Document.CadConfig.CADOptions) & XCAD.OptionsDrawing.DisplayPointElev) == XCAD.OptionsDrawing.DisplayPointElev;
-            xcad.DisplayPointSymbol = ((XCAD.OptionsDrawing)(activity.Document.CadConfig.CADOptions) & XCAD.OptionsDrawing.DisplayPointSymbol) == XCAD.OptionsDrawing.DisplayPointSymbol;
-            xcad.DisplayPointDescription = ((XCAD.OptionsDrawing)(activity.Document.CadConfig.CADOptions) & XCAD.OptionsDrawing.DisplayPointDescription) == XCAD.OptionsDrawing.DisplayPointDescription;
-            if (((XCAD.OptionsDrawing)(activity.Document.CadConfig.CADOptions) & XCAD.OptionsDrawing.Pen2) == XCAD.OptionsDrawing.Pen2)
+            xcad.UseLinetypes = (activity.Document.CadConfig.CADOptions & CAD_OPTIONS.LineTypes) == CAD_OPTIONS.LineTypes;
+            xcad.DisplayPointName = (activity.Document.CadConfig.CADOptions & CAD_OPTIONS.ShowPointName) == CAD_OPTIONS.ShowPointName;
+            xcad.DisplayPointCode = (activity.Document.CadConfig.CADOptions & CAD_OPTIONS.ShowCode) == CAD_OPTIONS.ShowCode;
+            xcad.DisplayPointElev = (activity.Document.CadConfig.CADOptions & CAD_OPTIONS.ShowHeight) == CAD_OPTIONS.ShowHeight;
+            xcad.DisplayPointSymbol = (activity.Document.CadConfig.CADOptions & CAD_OPTIONS.ShowSymbol) == CAD_OPTIONS.ShowSymbol;
+            xcad.DisplayPointDescription = (activity.Document.CadConfig.CADOptions & CAD_OPTIONS.ShowDescription) == CAD_OPTIONS.ShowDescription;
+            if ((activity.Document.CadConfig.CADOptions & CAD_OPTIONS.AllLinesOneWidth) == CAD_OPTIONS.AllLinesOneWidth)
             {
                 // The Pen2 option doubles the line width.
                 xcad.LineWidthFactor = 2;
@@ -570,7 +570,7 @@ namespace XPAD.Survey
             {
                 xcad.LineWidthFactor = 1;
             }
-            xcad.HQDrawing = ((XCAD.OptionsDrawing)(activity.Document.CadConfig.CADOptions) & XCAD.OptionsDrawing.HQDrawing) == XCAD.OptionsDrawing.HQDrawing;
+            xcad.HQDrawing = (activity.Document.CadConfig.CADOptions & CAD_OPTIONS.QualityMode) == CAD_OPTIONS.QualityMode;
             xcad.ZoomAllRecalcExtView = true;
         }
 
@@ -614,7 +614,7 @@ namespace XPAD.Survey
                                  (short)DxfLinetype.LTypeByLayer,
                                  (short)LineTypes.Default,
                                  1,
-                                DrawingMode.ModeReplace);
+                                DrawingMode.cdmNormal);
 
                     bool r = xcad.DrawCircle(activity.PointTwoXyz.X,
                                  activity.PointTwoXyz.Y,
@@ -625,7 +625,7 @@ namespace XPAD.Survey
                                  (short)DxfLinetype.LTypeByLayer,
                                  (short)LineTypes.Default,
                                  1,
-                                 DrawingMode.ModeReplace);
+                                 DrawingMode.cdmNormal);
 
                     if (activity.intersectionCount >= 1)
                     {
@@ -646,7 +646,7 @@ namespace XPAD.Survey
                             (short)DxfWidth.WidthByLayer,
                             (short)DxfLinetype.LTypeByLayer,
                             1,
-                            DrawingMode.ModeReplace);
+                            DrawingMode.cdmNormal);
                         bool h = xcad.DrawLine(activity.PointTwoXyz.X,
                             activity.PointTwoXyz.Y,
                             0,
@@ -657,7 +657,7 @@ namespace XPAD.Survey
                             (short)DxfWidth.WidthByLayer,
                             (short)DxfLinetype.LTypeByLayer,
                             1,
-                            DrawingMode.ModeReplace);
+                            DrawingMode.cdmNormal);
                         if (activity.intersectionCount == 1)
                         {
                             if (activity.UseSolutionA == false)
@@ -674,7 +674,7 @@ namespace XPAD.Survey
                                 (short)DxfWidth.WidthByLayer,
                                 (short)DxfLinetype.LTypeByLayer,
                                 1,
-                                DrawingMode.ModeReplace);
+                                DrawingMode.cdmNormal);
                             bool j = xcad.DrawLine(activity.PointTwoXyz.X,
                                 activity.PointTwoXyz.Y,
                                 0,
@@ -685,7 +685,7 @@ namespace XPAD.Survey
                                 (short)DxfWidth.WidthByLayer,
                                 (short)DxfLinetype.LTypeByLayer,
                                 1,
-                                DrawingMode.ModeReplace);
+                                DrawingMode.cdmNormal);
                         }
                     }
 
@@ -703,7 +703,7 @@ namespace XPAD.Survey
                                  (short)DxfWidth.WidthByLayer,
                                  (short)DxfLinetype.LTypeByLayer,
                                  (short)LineTypes.Default,
-                                 DrawingMode.ModeReplace,
+                                 DrawingMode.cdmNormal,
                                 TopoPointType.png,
                                 false,
                                  ref sIcon);
@@ -720,7 +720,7 @@ namespace XPAD.Survey
                         (short)DxfWidth.WidthByLayer,
                         (short)DxfLinetype.LTypeByLayer,
                         (short)LineTypes.Default,
-                        DrawingMode.ModeReplace,
+                        DrawingMode.cdmNormal,
                         TopoPointType.png,
                         false,
                         ref sIcon);
@@ -743,7 +743,7 @@ namespace XPAD.Survey
                                 (short)DxfWidth.WidthByLayer,
                                 (short)DxfLinetype.LTypeByLayer,
                                 (short)LineTypes.Default,
-                                DrawingMode.ModeReplace,
+                                DrawingMode.cdmNormal,
                                 TopoPointType.pngSelected,
                                 activity.UseSolutionA,
                                 ref sIcon);
@@ -760,7 +760,7 @@ namespace XPAD.Survey
                                 (short)DxfWidth.WidthByLayer,
                                 (short)DxfLinetype.LTypeByLayer,
                                 (short)LineTypes.Default,
-                                DrawingMode.ModeReplace,
+                                DrawingMode.cdmNormal,
                                 TopoPointType.pngUnselected,
                                 activity.UseSolutionA,
                                 ref sIcon);
@@ -781,7 +781,7 @@ namespace XPAD.Survey
                                    (short)DxfWidth.WidthByLayer,
                                    (short)DxfLinetype.LTypeByLayer,
                                    (short)LineTypes.Default,
-                                   DrawingMode.ModeReplace,
+                                   DrawingMode.cdmNormal,
                                   TopoPointType.pngUnselected,
                                   activity.UseSolutionA ? true : false,
                                    ref sIcon);
@@ -798,7 +798,7 @@ namespace XPAD.Survey
                                     (short)DxfWidth.WidthByLayer,
                                     (short)DxfLinetype.LTypeByLayer,
                                     (short)LineTypes.Default,
-                                    DrawingMode.ModeReplace,
+                                    DrawingMode.cdmNormal,
                                     TopoPointType.pngSelected,
                                     activity.UseSolutionA ? true : false,
                                     ref sIcon);

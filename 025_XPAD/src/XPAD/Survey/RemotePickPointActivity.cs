@@ -1907,11 +1907,11 @@ namespace XPAD.Survey
                     // 3.1 transformation data. Otherwise GPSData keeps its earlier value.
                     _tmpTopoPoint.SetRTCM31(_document.GpsStore);
 
-                    if (_document.GpsStore.HasRTCM31())
+                    if (_document.GpsStore.Rtcm31Enabled)
                     {
-                        _tmpTopoPoint.GPSData = _document.GpsStore.RTCM31_GetGPSPoint(
-                            _tmpTopoPoint.PointPosition.X,
+                        _tmpTopoPoint.GPSData = _document.GpsStore.TryInverse(
                             _tmpTopoPoint.PointPosition.Y,
+                            _tmpTopoPoint.PointPosition.X,
                             _tmpTopoPoint.PointPosition.Z,
                             out _tmpTopoPoint.PointGPSPosition.Latitude,
                             out _tmpTopoPoint.PointGPSPosition.Longitude,
@@ -1982,7 +1982,7 @@ namespace XPAD.Survey
         {
             if (LicenseManager.IsFeatureTen())
             {
-                if (_document.ProjectOptions.InputGISData && code.Length > ResourceIds.GetInt(53036))
+                if (_document.LibraryGIS.InputGISData && code.Length > ResourceIds.GetInt(53036))
                 {
                     Intent intent = new Intent(this, typeof(XPAD.GIS.dlgEditGISData));
                     intent.PutExtra(StringTable.GetString2(10426), code);

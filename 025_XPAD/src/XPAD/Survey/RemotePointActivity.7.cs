@@ -305,7 +305,7 @@ namespace XPAD.Survey {
 				}
 			} else if (tpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Tape) {
 				HiResID = Resource.Drawable.HiTape;
-			} else if (tpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.MiniReflector) {
+			} else if (tpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.MiniPrism) {
 				HiResID = Resource.Drawable.HiMini;
 			} else if (tpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.ReflectorLess) {
 				HiResID = Resource.Drawable.HiReflectorless;

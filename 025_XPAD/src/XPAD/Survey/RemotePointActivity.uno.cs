@@ -311,7 +311,7 @@ namespace XPAD.Survey
                         w_gpsBaseTopoPoint = new TTopoPoint();
                         w_gpsBaseTopoPoint.GPSData = true;
                         w_gpsBaseTopoPoint.PointGPSPosition = w_gpsBaseGPSPosition;
-                        w_gpsBaseTopoPoint.RTCM31Point = AppHost.GpsStore.RTCM31Point;
+                        w_gpsBaseTopoPoint.RTCM31Point = AppHost.GpsStore.Rtcm31Enabled;
                         w_gpsBaseTopoPoint.PointName = lastBaseName;
                         // The base point is given local XYZ only when projection succeeded;
                         // otherwise it keeps only the geodetic position.

@@ -210,7 +210,7 @@ namespace XPAD.Survey
 								// Dependencies are recalculated only when the point moved by more
 								// than the 1.0 tolerance.
 								if (Maths.SamePoint(oldpoint, point.PointPosition, 1.0) == false)
-									ProjectContext.RecalculateDependencies(point.DataFlags, point.PointPosition);
+									ProjectContext.AddTopoPoint(point.DataFlags, point.PointPosition);
 							}
 						}
 					}
@@ -398,7 +398,7 @@ namespace XPAD.Survey
 			{
 				// Runs even after a failure, so point display is refreshed and AutoReopen goes
 				// back to false.
-				ProjectContext.InvalidatePoints(true);
+				ProjectContext.FlushTopoChanges();
 				db.AutoReopen = false;
 			}
 		}

@@ -67,11 +67,11 @@ namespace XPAD.Survey
                             // coordinates has no distance to compare. Stepping by index does not
                             // need this check.
                             if (((pTopoPoint.XYZData) &&
-                                ((pTopoPoint.PointFlags & PointFlagsConst.ptfNoComputed) == 0) &&
-                                (pTopoPoint.PointType != MIRITIA.Point.TopoPointType.TPYStakeOut) &&
-                                (pTopoPoint.PointType != MIRITIA.Point.TopoPointType.TPYPolyLineStakeOutStart) &&
-                                (pTopoPoint.PointType != MIRITIA.Point.TopoPointType.TPYPolyLineStakeOutEnd) &&
-                                (pTopoPoint.PointType != MIRITIA.Point.TopoPointType.TPYStart)))
+                                ((pTopoPoint.PointFlags & TTopoPointFlags.ptfNoComputed) == 0) &&
+                                (pTopoPoint.PointType != TPointType.TPYStakeOut) &&
+                                (pTopoPoint.PointType != TPointType.TPYPolyLineStakeOutStart) &&
+                                (pTopoPoint.PointType != TPointType.TPYPolyLineStakeOutEnd) &&
+                                (pTopoPoint.PointType != TPointType.TPYStart)))
                             {
                                 Distance = Maths.Distance2D(pTopoPoint.PointPosition, pCurrPos);
                                 
@@ -200,11 +200,11 @@ namespace XPAD.Survey
                                 else
                                     pTopoPoint = (TTopoPoint)TopoPoints[ires];
 
-                                bPointOk = ((((pTopoPoint.PointFlags & PointFlagsConst.ptfNoComputed) == 0) &&
-                                            (pTopoPoint.PointType != MIRITIA.Point.TopoPointType.TPYStakeOut) &&
-                                            (pTopoPoint.PointType != MIRITIA.Point.TopoPointType.TPYPolyLineStakeOutStart) &&
-                                            (pTopoPoint.PointType != MIRITIA.Point.TopoPointType.TPYPolyLineStakeOutEnd) &&
-                                            (pTopoPoint.PointType != MIRITIA.Point.TopoPointType.TPYStart)) ?
+                                bPointOk = ((((pTopoPoint.PointFlags & TTopoPointFlags.ptfNoComputed) == 0) &&
+                                            (pTopoPoint.PointType != TPointType.TPYStakeOut) &&
+                                            (pTopoPoint.PointType != TPointType.TPYPolyLineStakeOutStart) &&
+                                            (pTopoPoint.PointType != TPointType.TPYPolyLineStakeOutEnd) &&
+                                            (pTopoPoint.PointType != TPointType.TPYStart)) ?
                                              true : false);
 
                             }
@@ -245,11 +245,11 @@ namespace XPAD.Survey
                                 if (pTopoPoint.DataFlags != pCurrPoint.DataFlags)
                                 {
                                     if (((pTopoPoint.XYZData) &&
-                                        ((pTopoPoint.PointFlags & PointFlagsConst.ptfNoComputed) == 0) &&
-                                        (pTopoPoint.PointType != MIRITIA.Point.TopoPointType.TPYStakeOut) &&
-                                        (pTopoPoint.PointType != MIRITIA.Point.TopoPointType.TPYPolyLineStakeOutStart) &&
-                                        (pTopoPoint.PointType != MIRITIA.Point.TopoPointType.TPYPolyLineStakeOutEnd) &&
-                                        (pTopoPoint.PointType != MIRITIA.Point.TopoPointType.TPYStart)))
+                                        ((pTopoPoint.PointFlags & TTopoPointFlags.ptfNoComputed) == 0) &&
+                                        (pTopoPoint.PointType != TPointType.TPYStakeOut) &&
+                                        (pTopoPoint.PointType != TPointType.TPYPolyLineStakeOutStart) &&
+                                        (pTopoPoint.PointType != TPointType.TPYPolyLineStakeOutEnd) &&
+                                        (pTopoPoint.PointType != TPointType.TPYStart)))
                                     {
                                         Distance = Maths.Distance2D(pTopoPoint.PointPosition, pCurrPos);
                                         
@@ -371,11 +371,11 @@ namespace XPAD.Survey
 
                                     // The deleted flag is not tested here. A deleted entry can
                                     // still be returned if it passes the flag and type tests.
-                                    bPointOk = ((((pTopoPoint.PointFlags & PointFlagsConst.ptfNoComputed) == 0) &&
-                                                ((pTopoPoint.PointType) != TopoPointType.TPYStakeOut) &&
-                                                ((pTopoPoint.PointType) != TopoPointType.TPYPolyLineStakeOutStart) &&
-                                                ((pTopoPoint.PointType) != TopoPointType.TPYPolyLineStakeOutEnd) &&
-                                                ((pTopoPoint.PointType) != TopoPointType.TPYStart)) ?
+                                    bPointOk = ((((pTopoPoint.PointFlags & TTopoPointFlags.ptfNoComputed) == 0) &&
+                                                ((pTopoPoint.PointType) != TPointType.TPYStakeOut) &&
+                                                ((pTopoPoint.PointType) != TPointType.TPYPolyLineStakeOutStart) &&
+                                                ((pTopoPoint.PointType) != TPointType.TPYPolyLineStakeOutEnd) &&
+                                                ((pTopoPoint.PointType) != TPointType.TPYStart)) ?
                                                  true : false);
 
                                 }

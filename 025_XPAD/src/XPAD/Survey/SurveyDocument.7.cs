@@ -344,7 +344,7 @@ namespace XPAD.Survey
                 {
                     if (LicenseManager.IsFeatureTen())
                     {
-                        GISData = ProjectContext.GisAttributeFormatter.Attributes_ASCIIOut(point.GISData);
+                        GISData = ProjectContext.LibraryGIS.Attributes_ASCIIOut(point.GISData);
                     }
                 }
             }
@@ -386,7 +386,7 @@ namespace XPAD.Survey
                 {
                     if (LicenseManager.IsFeatureTen())
                     {
-                        List<GISFeature> listf = ProjectContext.GisAttributeFormatter.GetGISFeatures(point.GISData);
+                        List<GISFeature> listf = ProjectContext.LibraryGIS.GetGISFeatures(point.GISData);
                         if (listf != null)
                         {
                             if (result == null)
@@ -413,7 +413,7 @@ namespace XPAD.Survey
             ArrayList result = null;
             if (LicenseManager.IsFeatureTen())
             {
-                result = ProjectContext.GisAttributeFormatter.GetGISAttributesHeader(idGISFeature);
+                result = ProjectContext.LibraryGIS.GetGISAttributesHeader(idGISFeature);
             }
             return result;
         }
@@ -436,7 +436,7 @@ namespace XPAD.Survey
                 {
                     if (LicenseManager.IsFeatureTen())
                     {
-                        result = ProjectContext.GisAttributeFormatter.GetGISAttributes(point.GISData, idFeature);                    
+                        result = ProjectContext.LibraryGIS.GetGISAttributes(point.GISData, idFeature);                    
                     }
                 }
             }

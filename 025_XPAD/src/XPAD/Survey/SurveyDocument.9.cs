@@ -314,7 +314,7 @@ namespace XPAD.Survey
 					// GIS attributes are exported only when this license feature is on. Otherwise
 					// sGISData stays empty.
 					if(LicenseManager.IsFeatureTen())
-					sGISData = ProjectContext.GisAttributeFormatter.Attributes_ASCIIOut(m_mea.GISData); 
+					sGISData = ProjectContext.LibraryGIS.Attributes_ASCIIOut(m_mea.GISData); 
 					iNoteType = (short)m_mea.NoteType;					
 				}
 			}

@@ -307,7 +307,7 @@ namespace XPAD.Survey
             if (nCount > 0)
             {
                 MIRITIA.Cad.GLPoints pt_data = new MIRITIA.Cad.GLPoints();
-                pt_data.SpriteMode = MIRITIA.Cad.PointSpriteMode.Never;
+                pt_data.SpriteMode = MIRITIA.Cad.PointSpriteMode.SimplePoint;
 
                 // Verticies + Tags
                 double dX;
@@ -374,8 +374,8 @@ namespace XPAD.Survey
         {
             // Only the drawing data and parcels refresh their associated stakeout lists; the other
             // collections are left untouched.
-            SurveyDrawingData.UpdateAssociatedStakeoutList(db, doc);
-            Parcels.UpdateAssociatedStakeoutList(db, doc);
+            SurveyDrawingData.UpdateTopoEntities(db, doc);
+            Parcels.UpdateTopoEntities(db, doc);
         }
 
         // ---------------------------------------- CartographiDocDL ----------------------------------------

@@ -111,7 +111,7 @@ namespace XPAD.Survey
             // The GIS entry screen opens only when every condition holds, including that the
             // prompt has not already been shown. In every other case the point is saved at once
             // with empty GIS data.
-            if (!isRecording && !gisPromptDone && surveyContext.GISManager.CheckIfAskForGIS() && LicenseManager.IsFeatureTen() && surveyContext.optEnvironmentSettings.InputGISData && sInfo.Length > ResourceIds.GetInt(267085))
+            if (!isRecording && !gisPromptDone && surveyContext.LibraryGIS.CheckIfAskForGIS() && LicenseManager.IsFeatureTen() && surveyContext.LibraryGIS.InputGISData && sInfo.Length > ResourceIds.GetInt(267085))
             {
                 Intent i = new Intent(this, typeof(XPAD.GIS.dlgEditGISData));
                 Intent intent = i.PutExtra(StringTable.GetString2(10426), sInfo);
@@ -308,15 +308,15 @@ namespace XPAD.Survey
                     // DB update and the GIS cleanup. Later steps use ttp, which is still held
                     // after it is removed from the list.
                     surveyContext.Survey.ProcessLines();
-                    surveyContext.Survey.TopoPoints.Delete(index);
+                    surveyContext.Survey.TopoPoints.RemoveItemAt(index);
 
                     ttp.Delete(surveyContext.Database);
 
-                    surveyContext.ProcessForDeletedPoint(ttp.DataFlags);
+                    surveyContext.AddDeletedTopoId(ttp.DataFlags);
                     surveyContext.Survey.DeleteMeasure(ttp);
                     
-                    surveyContext.DBFileUsedInPointManagement();
-                    surveyContext.GISManager.AfterDeleteLastPoint(ttp);
+                    surveyContext.FlushTopoChanges();
+                    surveyContext.LibraryGIS.AfterDeleteLastPoint(ttp);
 
                     // After a deletion the current point is reset and GPS follow is switched off,
                     // then the view is redrawn.
@@ -381,8 +381,8 @@ namespace XPAD.Survey
             if (distanceEdit == null)
             {
                 distanceEdit = new MIRITIA.Components.UI.DistanceEdit(this);
-                distanceEdit.DecDigits = (int)surveyContext.LineStore.Precision.DistDecDigits;
-                distanceEdit.DistanceType = surveyContext.LineStore.DistanceUnits.DistanceType;
+                distanceEdit.DecDigits = (int)surveyContext.LineStore.Precision.Distance;
+                distanceEdit.DistanceType = surveyContext.LineStore.Units.DistanceType;
                 distanceEdit.StepIncrease = ResourceIds.GetDouble(267313);
             }
             distanceEdit.Value = tpsInstrument.TPSProfile.TargetHeight;

@@ -265,7 +265,7 @@ namespace XPAD.Survey
 			
 			int index ;
 			// Any EDM mode other than Internal preselects the reflectorless entry.
-			if ( instrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Internal )
+			if ( instrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Standard )
 			{
 				index = 0;
 			}else{
@@ -283,10 +283,10 @@ namespace XPAD.Survey
 				// An index other than 0 or 1 sets no mode, but the panel is still refreshed.
 				if ( i == 0 )
 				{
-					instrument.SetEDMMode ( TPSEDMMode.Internal );
+					instrument.SetEDMMode ( TPSEDMMode.Standard );
 				}else if ( i == 1 )
 				{
-					instrument.SetEDMMode ( TPSEDMMode.Reflectorless);
+					instrument.SetEDMMode ( TPSEDMMode.REFLECT_TARGET);
 				}
 				RefreshEdmMode ( );
 			}

@@ -87,5 +87,10 @@ namespace XPAD.Survey
         TPointDatumPrj = 81,
         TPointDatumGen = 82,
         QGPSFixedPoint = 83,
+        // The stakeout points that the nearest-point search of the stakeout skips.
+        TPYStakeOut = 84,
+        TPYPolyLineStakeOutStart = 85,
+        TPYPolyLineStakeOutEnd = 86,
+        TPYStart = 87,
     }
 }

@@ -82,7 +82,7 @@ namespace XPAD.Survey
             SymbolSize = 0;
             LabelPos = 0;
 
-            TargetType = TPSReflectorType.TARGET;
+            TargetType = TPSReflectorType.Prism;
             PrismType = TPSPrismType.RoundPrism;
         }
         public override int EntityType()
@@ -191,7 +191,7 @@ namespace XPAD.Survey
                 if (!Deleted)
                 {
                     GLPoint glpoint = new GLPoint();
-                    glpoint.SpriteMode = PointSpriteMode.ALPHA;
+                    glpoint.SpriteMode = PointSpriteMode.TopoPoint;
                     glpoint.SetColor(System.Drawing.Color.Black.ToArgb());
                     // A point without elevation is placed at Z = 0, and its label is drawn with
                     // size 0.
@@ -563,7 +563,7 @@ namespace XPAD.Survey
                         // label position.
                         if (LicenseManager.IsFeatureTen() && (GISData.Length>XADCollection.MIN_ACAD_ATTRIBUTES))
                         {
-                            string strSIG = docMain.ActiveCollection.Attributes_ASCIIOut(GISData);
+                            string strSIG = docMain.LibraryGIS.Attributes_ASCIIOut(GISData);
                             string[] strParsGIS = strSIG.Split((char)XADCollection.NOJABA_SEP);
                             for (int i = 0; i < strParsGIS.Length; i+=2)
                             {

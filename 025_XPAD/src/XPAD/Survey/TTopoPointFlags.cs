@@ -19,5 +19,7 @@ namespace XPAD.Survey
         RTCM31 = 0x800,
         AUTOMEASURING_USE_TARGET_TYPE = 0x1000,
         AUTOMEASURING_USE_TOLERANCE = 0x2000,
+        // A point whose coordinates were not computed, which the stakeout's point search skips.
+        ptfNoComputed = 0x4000,
     }
 }

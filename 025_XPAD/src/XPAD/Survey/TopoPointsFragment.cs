@@ -782,7 +782,7 @@ namespace XPAD.Survey
 						// tolerance, or when the name changed.
 						if (!MIRITIA.Core.Maths.SamePoint(pointPosition, point.PointPosition, ResourceIds.GetDouble(169075)))
 						{
-							document.UpdatePointPosition(point.DataFlags, point.PointPosition);
+							document.AddTopoPoint(point.DataFlags, point.PointPosition);
 						}
 
 						if (sOldPointName != point.PointName)
@@ -825,7 +825,7 @@ namespace XPAD.Survey
 					if (point != null)
 					{
 						point.Delete(document.Database);
-						document.RemovePointReferences(point.DataFlags);
+						document.AddDeletedTopoId(point.DataFlags);
 						if (ReferencePointsMode)
 						{
 							document.Survey.DatumPoints.Remove(point);
@@ -1058,7 +1058,7 @@ namespace XPAD.Survey
 						// The file record is deleted and references to the point are removed
 						// before the point is taken out of the list, while po is still valid.
 						po.Delete(MainActivity.AppActivity.Document.Database);
-						document.RemovePointReferences(po.DataFlags);
+						document.AddDeletedTopoId(po.DataFlags);
 						if (ReferencePointsMode)
 						{
 							MainActivity.AppActivity.Document.Survey.DatumPoints.RemoveAt(iPointIndex);

@@ -196,7 +196,7 @@ namespace XPAD.Survey
 
 			ElevationToleranceInput.Caption = HostActivity.Strings[Surveying.ConstantTable.GetInt(270481)];
 			ElevationToleranceInput.EditComponent.DistanceType = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit;
-			ElevationToleranceInput.EditComponent.DecDigits = (int)MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.ElevationDigits;
+			ElevationToleranceInput.EditComponent.DecDigits = (int)MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.Elevation;
 
 			DistanceToleranceInput.EditComponent.Value = DistanceTolerance;
 			ElevationToleranceInput.EditComponent.Value = ElevationTolerance;
@@ -326,7 +326,7 @@ namespace XPAD.Survey
 			}
 			else if (PrismTypeCombo.ComboComponent.SelectedItemPosition == 2)
 			{
-				return TPSPrismType.PT_CIRCULAR_MINI_ZERO;
+				return TPSPrismType.MiniZero;
 			}
 			else if (PrismTypeCombo.ComboComponent.SelectedItemPosition == 3)
 			{
@@ -338,7 +338,7 @@ namespace XPAD.Survey
 			}
 			else if (PrismTypeCombo.ComboComponent.SelectedItemPosition == 5)
 			{
-				return TPSPrismType.PT_TAPE_TARGET;
+				return TPSPrismType.Tape;
 			}
 			else
 			{

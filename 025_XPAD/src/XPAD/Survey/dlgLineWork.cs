@@ -248,7 +248,7 @@ namespace XPAD.Survey
                         Document.CodeLibrary.SaveSurveyCodes();
 
                         if (LicenseManager.IsFeatureTen())
-                            Document.GisMgr.SaveGISFeatures();
+                            Document.LibraryGIS.SaveGISFeatures();
 
                         CurrentLineWork = Document.LineWorkManager.AddLineWork(oNewSC);
 

@@ -201,7 +201,7 @@ namespace XPAD.Survey
 			else
 			{
 				var item1 = new ButtonGridItem();
-				item1.ButtonType = ButtonGridType.ILSEmpty;
+				item1.ButtonType = ButtonGridType.Button;
 				item1.Text = "";
 				item1.Visible = false;
 				item1.Enabled = true;
@@ -230,14 +230,14 @@ namespace XPAD.Survey
 			if (Core.Utils.IsLandscape(this))
 			{
 				var itemEmpty1 = new ButtonGridItem();
-				itemEmpty1.ButtonType = ButtonGridType.ILSEmpty;
+				itemEmpty1.ButtonType = ButtonGridType.Button;
 				itemEmpty1.Text = "";
 				itemEmpty1.Visible = false;
 				itemEmpty1.Enabled = true;
 				data.Add(itemEmpty1);
 
 				var itemEmpty2 = new ButtonGridItem();
-				itemEmpty2.ButtonType = ButtonGridType.ILSEmpty;
+				itemEmpty2.ButtonType = ButtonGridType.Button;
 				itemEmpty2.Text = "";
 				itemEmpty2.Visible = false;
 				itemEmpty2.Enabled = true;
@@ -246,7 +246,7 @@ namespace XPAD.Survey
 			else
 			{
 				var itemEmpty1 = new ButtonGridItem();
-				itemEmpty1.ButtonType = ButtonGridType.ILSEmpty;
+				itemEmpty1.ButtonType = ButtonGridType.Button;
 				itemEmpty1.Text = "";
 				itemEmpty1.Visible = false;
 				itemEmpty1.Enabled = true;

@@ -49,7 +49,7 @@ namespace XPAD.TPS
             this.gridJoystick = view.FindViewById<GridButtonView>(Resource.Id.grid_joystick);
             this.gridJoystick.SetVerticalSpacing(Surveying.ResourceIds.GetInt(228663));
             this.gridJoystick.SetHorizontalSpacing(Surveying.ResourceIds.GetInt(228667));
-            this.gridJoystick.StretchMode = StretchMode.StretchUniform;
+            this.gridJoystick.StretchMode = StretchMode.StretchSpacingUniform;
             this.gridJoystick.SetNumColumns(3);
             this.gridJoystick.AutoSize = true;
 
@@ -66,7 +66,7 @@ namespace XPAD.TPS
                     // motion do not both drive the motors.
                     if(RoboticSetup.TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSTargetType.Tracking)
                     {
-                        if(RoboticSetup.TpsInstrument.CurrentLockStatus == TPSLockType.Locked)
+                        if(RoboticSetup.TpsInstrument.CurrentLockStatus == MIRITIA.Instruments.TPS.TPSLockStatus.LockedIn)
                         {
                             RoboticSetup.TpsInstrument.UnlockTarget();
                         }
@@ -159,7 +159,7 @@ namespace XPAD.TPS
             // current speed. Position 8 is hidden and disabled.
             gridJoystickList = new ButtonGridList();
             ButtonGridItem newItem = new ButtonGridItem();
-            newItem.ButtonType = ButtonGridType.Label;
+            newItem.ButtonType = ButtonGridType.Button;
             newItem.Text = "";
             newItem.Visible = false;
             gridJoystickList.Add(newItem);
@@ -169,7 +169,7 @@ namespace XPAD.TPS
             newItem.Image = Resource.Drawable.xdo_addstake;
             gridJoystickList.Add(newItem);
             newItem = new ButtonGridItem();
-            newItem.ButtonType = ButtonGridType.Label;
+            newItem.ButtonType = ButtonGridType.Button;
             newItem.Text = "";
             newItem.Visible = false;
             gridJoystickList.Add(newItem);
@@ -179,7 +179,7 @@ namespace XPAD.TPS
             newItem.Image = Resource.Drawable.xdo_minus;
             gridJoystickList.Add(newItem);
             newItem = new ButtonGridItem();
-            newItem.ButtonType = ButtonGridType.LabelResource;
+            newItem.ButtonType = ButtonGridType.Button;
             newItem.Text = "";
             newItem.Image = Resource.Drawable.xdo_stop96;
             gridJoystickList.Add(newItem);
@@ -189,7 +189,7 @@ namespace XPAD.TPS
             newItem.Image = Resource.Drawable.xdo_addstake;
             gridJoystickList.Add(newItem);
             newItem = new ButtonGridItem();
-            newItem.ButtonType = ButtonGridType.Label;
+            newItem.ButtonType = ButtonGridType.Button;
             newItem.Text = "";
             newItem.Visible = false;
             gridJoystickList.Add(newItem);
@@ -200,7 +200,7 @@ namespace XPAD.TPS
             gridJoystickList.Add(newItem);
 
             newItem = new ButtonGridItem();
-            newItem.ButtonType = ButtonGridType.LabelResource;
+            newItem.ButtonType = ButtonGridType.Button;
             newItem.Text = "";
             newItem.Image = Resource.Drawable.tps_nav096;
             newItem.Visible = false;

@@ -27,7 +27,7 @@ namespace XPAD.TPS
 		public void Execute()
 		{
 			// Atomic tape skips the confirmation and goes straight on as if Yes was pressed.
-			if (TpsInstrument.TPSProfile.TPSSettings.ReflectorType != TPSReflectorType.AtomicTape)
+			if (TpsInstrument.TPSProfile.TPSSettings.ReflectorType != TPSReflectorType.Tape)
 			{
 				Messages.MessageInformationYesNo(context, 
 				                                 CellLabels["OPERATION_MEASURE_DISTANCE"],
@@ -65,7 +65,7 @@ namespace XPAD.TPS
 			TpsInstrument.StopPolling(); 
 			// The reflector is always switched to the mini round prism before locking or
 			// unlocking, whatever the profile held.
-			TpsInstrument.SetReflectorType(TPSReflectorType.PrismRoundMini); 
+			TpsInstrument.SetReflectorType(TPSReflectorType.MiniPrism); 
 			if (TpsInstrument.CurrentLockStatus == TPSLockStatus.LockedIn)
 			{
 				if (TpsInstrument.UnlockTarget()) 

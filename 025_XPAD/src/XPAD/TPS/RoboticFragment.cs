@@ -108,7 +108,7 @@ namespace XPAD.TPS
 			buttonList = new ButtonGridList ();
 
 			ButtonGridItem item1 = new ButtonGridItem ();
-			item1.ButtonType = ButtonGridType.LOCKUNLOCK;
+			item1.ButtonType = ButtonGridType.Button;
 			item1.Enabled = RoboticSetup.TpsInstrument.IsRobotic;
 			buttonList.Add (item1);
 			// Lock icon state comes from the instrument's current status and is refreshed later
@@ -116,12 +116,12 @@ namespace XPAD.TPS
 			UpdateLockStatusImages (RoboticSetup.TpsInstrument.CurrentLockStatus);
 
 			ButtonGridItem item2 = new ButtonGridItem ();
-			item2.ButtonType = ButtonGridType.PLAYPAUSE;
+			item2.ButtonType = ButtonGridType.Button;
 			buttonList.Add (item2);
 			SetupPlayPauseButton ();
 
 			ButtonGridItem itemEDMMode = new ButtonGridItem ();
-			itemEDMMode.ButtonType = ButtonGridType.EDM;
+			itemEDMMode.ButtonType = ButtonGridType.CheckedButton;
 			// These Zalnolix Zoom models get a two-line label with the prism type on its own line.
 			if (RoboticSetup.TpsInstrument.TPSProfile.IDInstrument == XPAD.Instruments.InstrumentsProfiles.ID_TPS_ZALNOLIX_ZOOM80 || RoboticSetup.TpsInstrument.TPSProfile.IDInstrument == XPAD.Instruments.InstrumentsProfiles.ID_TPS_ZALNOLIX_ZOOM90 ||
 				RoboticSetup.TpsInstrument.TPSProfile.IDInstrument == XPAD.Instruments.InstrumentsProfiles.ID_TPS_ZALNOLIX_ZOOM80_BTLR || RoboticSetup.TpsInstrument.TPSProfile.IDInstrument == XPAD.Instruments.InstrumentsProfiles.ID_TPS_ZALNOLIX_ZOOM90_BTLR)
@@ -136,7 +136,7 @@ namespace XPAD.TPS
 			buttonList.Add (itemEDMMode);
 
 			var item3 = new ButtonGridItem ();
-			item3.ButtonType = ButtonGridType.POWER_FIND;
+			item3.ButtonType = ButtonGridType.Button;
 			if (RoboticSetup.TpsInstrument.IsPowerSearch)
 			{
 				item3.Text = RoboticSetup.Strings [MSG.POWER_SEARCH];
@@ -146,7 +146,7 @@ namespace XPAD.TPS
 			buttonList.Add (item3);
 
 			var item4 = new ButtonGridItem ();
-			item4.ButtonType = ButtonGridType.POWER_FIND_AREA;
+			item4.ButtonType = ButtonGridType.Button;
 			if (RoboticSetup.TpsInstrument.IsPowerSearch)
 			{
 				item4.Text = RoboticSetup.Strings [MSG.POWER_SEARCH_AREA];
@@ -156,7 +156,7 @@ namespace XPAD.TPS
 			buttonList.Add (item4);
 
 			var item5 = new ButtonGridItem ();
-			item5.ButtonType = ButtonGridType.POWER_FIND_DEFAULT;
+			item5.ButtonType = ButtonGridType.Button;
 			if (RoboticSetup.TpsInstrument.IsPowerSearch)
 			{
 				item5.Text = RoboticSetup.Strings [MSG.POWER_SEARCH_DEFAULT];
@@ -166,7 +166,7 @@ namespace XPAD.TPS
 			buttonList.Add (item5);
 
 			var itemRotations = new ButtonGridItem ();
-			itemRotations.ButtonType = ButtonGridType.ROTATE_TPS;
+			itemRotations.ButtonType = ButtonGridType.Button;
 			itemRotations.Text = RoboticSetup.Strings [MSG.ROTATE_TPS];
 			itemRotations.Enabled = MainActivity.AppActivity.SmartPoleManager.UseGPSPositionForRotateTPS;
 			itemRotations.Image = Resource.Drawable.ic_smartpole_rotations_160x160;
@@ -178,7 +178,7 @@ namespace XPAD.TPS
 			if (RoboticSetup.TpsInstrument.SupportNavLight)
 			{
 				ButtonGridItem item7 = new ButtonGridItem ();
-				item7.ButtonType = ButtonGridType.NAVLIGHT;
+				item7.ButtonType = ButtonGridType.CheckedButton;
 				item7.Text = RoboticSetup.Strings [MSG.NAVLIGHT];
 				item7.Image = Resource.Drawable.nav_light;
 				item7.Checked = RoboticSetup.TpsInstrument.TPSProfile.TPSSettings.NavLight;
@@ -188,14 +188,14 @@ namespace XPAD.TPS
 			else 
 			{
 				ButtonGridItem item7 = new ButtonGridItem ();
-				item7.ButtonType = ButtonGridType.EMPTY;
+				item7.ButtonType = ButtonGridType.Button;
 				item7.Enabled = false;
 				buttonList.Add (item7);
 
 			}
 
 			ButtonGridItem item8 = new ButtonGridItem ();
-			item8.ButtonType = ButtonGridType.RETICLE;
+			item8.ButtonType = ButtonGridType.CheckedButton;
 			item8.Text = RoboticSetup.Strings [MSG.RETICLE];
 			item8.Image = Resource.Drawable.reticle;
 			item8.Checked = RoboticSetup.TpsInstrument.TPSProfile.TPSSettings.Reticle;
@@ -364,7 +364,7 @@ namespace XPAD.TPS
 								delegate(WaitingDialogTaskUpdateMessage updater, Java.Lang.String[] s) {
 									bool old_ = RoboticSetup.TpsInstrument.PollingActive();
 									RoboticSetup.TpsInstrument.StopPolling();
-									RoboticSetup.TpsInstrument.SetReflectorType (TPSReflectorType.TPSPRISM_MINI);
+									RoboticSetup.TpsInstrument.SetReflectorType (TPSReflectorType.MiniPrism);
 									if (RoboticSetup.TpsInstrument.PowerSearchRight())
 									{
 										return true;

@@ -136,7 +136,7 @@ namespace XPAD.TPS
             GridItems.Add(aButtonGridItem);
             // Topo Orientation
             aButtonGridItem = new ButtonGridItem();
-            aButtonGridItem.ButtonType = ButtonGridType.SmallOptionButton;
+            aButtonGridItem.ButtonType = ButtonGridType.Button;
             aButtonGridItem.Text = Activity.Strings[Resource.String.ID_TPS_AZIMUTH_TOPO];
             aButtonGridItem.Image = Resource.Drawable.g_topo_direct;
             GridItems.Add(aButtonGridItem);

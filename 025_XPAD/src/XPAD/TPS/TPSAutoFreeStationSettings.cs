@@ -107,7 +107,7 @@ namespace XPAD.TPS
             // The spinner order must match the arTargetType list above and the position mapping in
             // actionPanelEditOK; any prism type without its own entry is shown as the last item.
             int iCurrentItem = 0;
-            if (tpsProfile.TargetIR.PrismType == TPSPrismType.CATADIOPTRIC)
+            if (tpsProfile.TargetIR.PrismType == TPSPrismType.RoundPrism)
             {
                 iCurrentItem = 0;
             }
@@ -165,7 +165,7 @@ namespace XPAD.TPS
         {
             if (picTargetType.ComboComponent.SelectedItemPosition == 0)
             {
-                tpsProfile.TargetIR.PrismType = TPSPrismType.CATADIOPTRIC;
+                tpsProfile.TargetIR.PrismType = TPSPrismType.RoundPrism;
             }
             else if (picTargetType.ComboComponent.SelectedItemPosition == 1)
             {
@@ -194,7 +194,7 @@ namespace XPAD.TPS
 
             // The reflector type is always reset to generic on OK, whatever target type was
             // chosen.
-            MainActivity.AppActivity.TpsInstrument.SetReflectorType(TPSReflectorType.GENERIC);
+            MainActivity.AppActivity.TpsInstrument.SetReflectorType(TPSReflectorType.TT_GENERIC_REFLECTOR);
 
             Intent result = new Intent();
             result.PutExtra(PARAM_TARGETH, pdiTargetH.EditComponent.Value);

@@ -407,7 +407,7 @@ namespace XPAD.TPS
 
             if (MainActivity.AppActivity.SmartPoleManager.EnabledGPSHardware)
             {
-                MainActivity.AppActivity.SmartPoleManager.GPSReceiverInUse.StartPolling(GPSPollingRequest.SBAS_Status_updating);
+                MainActivity.AppActivity.SmartPoleManager.GPSReceiverInUse.StartPolling(GPSPollingRequest.prStandard);
             }
         }
 
@@ -483,11 +483,11 @@ namespace XPAD.TPS
             {
                 newMode = TPSEDMMode.TPSEDMModeMeasuringCoarse;
             }
-            else if ((int) c_AuxTPS.TPSProfile.TPSSettings.EDMMode == TPSEDMModeUtils.TPS_EDM_MODE_COARSE)
+            else if ((int) c_AuxTPS.TPSProfile.TPSSettings.EDMMode == (int)TPSEDMMode.TPSEDMModeMeasuringCoarse)
             {
-                newMode = (TPSEDMMode) TPSEDMModeUtils.TPS_EDM_MODE_TRACK;
+                newMode = TPSEDMMode.Continuous;
             }
-            else if ((int) c_AuxTPS.TPSProfile.TPSSettings.EDMMode == TPSEDMModeUtils.TPS_EDM_MODE_TRACK)
+            else if ((int) c_AuxTPS.TPSProfile.TPSSettings.EDMMode == (int)TPSEDMMode.Continuous)
             {
                 newMode = TPSEDMMode.TPSEDMModeMeasuringCoarse;
             }
@@ -790,11 +790,11 @@ namespace XPAD.TPS
             {
                 c_BtnEDM.SetImageResource(Resource.Drawable.tps_measure_off);
             }
-            else if ((int) c_AuxTPS.TPSProfile.TPSSettings.EDMMode == TPSEDMModeUtils.TPS_EDM_MODE_COARSE)
+            else if ((int) c_AuxTPS.TPSProfile.TPSSettings.EDMMode == (int)TPSEDMMode.TPSEDMModeMeasuringCoarse)
             {
                 c_BtnEDM.SetImageResource(Resource.Drawable.target_fast);
             }
-            else if ((int) c_AuxTPS.TPSProfile.TPSSettings.EDMMode == TPSEDMModeUtils.TPS_EDM_MODE_TRACK)
+            else if ((int) c_AuxTPS.TPSProfile.TPSSettings.EDMMode == (int)TPSEDMMode.Continuous)
             {
                 c_BtnEDM.SetImageResource(Resource.Drawable.target_precise);
             }
@@ -808,15 +808,15 @@ namespace XPAD.TPS
             {
                 // Mini, 360 mini, pole mini and reflective-tape prisms all share the mini-prism
                 // icon. Unlisted prism types get the generic prism icon.
-                if (c_AuxTPS.TPSProfile.TargetIR.PrismType == TPS_PrismTypes.Prism360)
+                if (c_AuxTPS.TPSProfile.TargetIR.PrismType == TPSPrismType.Prism360)
                 {
                     c_BtnTarget.SetCompoundDrawablesWithIntrinsicBounds(Resource.Drawable.ref_pris_360, 0, 0, 0);
                 }
-                else if (c_AuxTPS.TPSProfile.TargetIR.PrismType == TPS_PrismTypes.MiniPrism)
+                else if (c_AuxTPS.TPSProfile.TargetIR.PrismType == TPSPrismType.MiniPrism)
                 {
                     c_BtnTarget.SetCompoundDrawablesWithIntrinsicBounds(Resource.Drawable.ref_tipo_prisma_mini, 0, 0, 0);
                 }
-                else if (c_AuxTPS.TPSProfile.TargetIR.PrismType == TPS_PrismTypes.MiniPrism360 ||
+                else if (c_AuxTPS.TPSProfile.TargetIR.PrismType == TPSPrismType.MiniPrism360 ||
                          c_AuxTPS.TPSProfile.TargetIR.PrismType == TPS_PrismTypes.MiniPrismPole)
                 {
                     c_BtnTarget.SetCompoundDrawablesWithIntrinsicBounds(Resource.Drawable.ref_tipo_prisma_mini, 0, 0, 0);
@@ -830,7 +830,7 @@ namespace XPAD.TPS
                     c_BtnTarget.SetCompoundDrawablesWithIntrinsicBounds(Resource.Drawable.ref_tipo_prisma, 0, 0, 0);
                 }
             }
-            else if (c_AuxTPS.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.ReflectorlessRed)
+            else if (c_AuxTPS.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.ReflectorLess)
             {
                 c_BtnTarget.SetCompoundDrawablesWithIntrinsicBounds(Resource.Drawable.ref_libre_rojo, 0, 0, 0);
             }

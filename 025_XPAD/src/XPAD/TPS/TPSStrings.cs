@@ -27,6 +27,13 @@ namespace XPAD.TPS
         internal const int CONFIRM = 24;
     }
 
+    /// <summary>Indices of the same strings (TPSRoboticSetup.Strings) for the joystick page's turn buttons.</summary>
+    internal static class tpslabels
+    {
+        internal const int tpsIncreaseHZ = 25;
+        internal const int tpsDecreaseHZ = 26;
+    }
+
     /// <summary>Indices of the station setup's labels (TPSStationSetup.Labels) for the free station page.</summary>
     internal enum STR
     {
@@ -118,5 +125,20 @@ namespace XPAD.TPS
         internal static readonly string CrLf = MIRITIA.Core.Common.CR;
         internal const string EMPTY = "";
         internal const string CLOSEPAR = ")";
+    }
+}
+
+namespace XPAD.TPS
+{
+    /// <summary>The request codes of the screens the total-station status screen starts for a result.</summary>
+    internal enum IntentsAndResults
+    {
+        CodeSelectTPSMeasure = 1,
+    }
+
+    /// <summary>How often the status screens ask the instrument for its state, in milliseconds.</summary>
+    internal static class FrequencyDefaults
+    {
+        internal const int FrequencyTPS = 1000;
     }
 }
