@@ -61,6 +61,23 @@ namespace MIRITIA.Collaborative
         public long LastDownloadMessageTimeToken { get; set; }
         public long LastDownloadPointMessageTimeToken { get; set; }
 
+        /// <summary>
+        /// Whether the message channel's history holds a message newer than the last one
+        /// downloaded (LastDownloadMessageTimeToken), which the survey screens flag on their bar.
+        /// </summary>
+        public bool ExistsNewMessage
+        {
+            get
+            {
+                foreach (object item in History(MessageChannel, CollaborativeHistoryType.Message))
+                {
+                    if (item is Collaborative_HistoryMessage message && message.timetoken > LastDownloadMessageTimeToken)
+                        return true;
+                }
+                return false;
+            }
+        }
+
         public CollaborativeSettings Settings
         {
             get { return m_Settings; }

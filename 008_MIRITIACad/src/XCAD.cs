@@ -22,6 +22,8 @@ namespace MIRITIA.Cad
 
         private int m_iBorderPixels = 10;
         public const Int32 MAX_COLORS = 256;
+        // The fill colour of a shape drawn unfilled (DrawCircle fills only with a colour >= 0).
+        public const short CAD_COLORTRASPARENT = -1;
         private Context m_context;
         private MIRITIA.Core.DistanceUnits m_distType;
         private XCADViewer m_CADViewer;

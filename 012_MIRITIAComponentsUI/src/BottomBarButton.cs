@@ -41,6 +41,14 @@ namespace MIRITIA.Components.UI
         Reverse,
         ButtonCollapse,
         ButtonStakeout,
-        ButtonMobileCoord
+        ButtonMobileCoord,
+        // The other screens' buttons (files, lists, GPS, TPS targets, COGO), also shown by their
+        // text; the COGO point screen hands its input modes on under these names too.
+        GPS, Import, Export, ImportExport, Upload, Storage, Sort, Survey, Hourglass, List, Rename,
+        Province, PdfFile, ZnInfo, Custom, NewTarget, TPSTargets, TargetInfo, TargetContinuouLock,
+        Others, WORK_GO, PARAM_DISABLE, COMPASS_DISABLE, CLOSE_DEACTIVATE, EXTENDEDBUTTON,
+        LEFT_BUTTON, RIGHT_BUTTON, VerticalTextButton, VroundedArrow_Left, BARBUTTON_TEXTVIEW,
+        BARBUTTON_OK_CANCEL_HELP, MENU_MAP_LEFT,
+        MagneticReverse, Magnetic, Laser, ManualReverse, Manual, Coordinates
     }
 }

@@ -67,6 +67,11 @@ namespace MIRITIA.Core
       Z.IsValue = bZ;
     }
 
+    /// <summary>A point with an elevation.</summary>
+    public XYZPoint(double dX, double dY, double dZ) : this(dX, dY, dZ, true)
+    {
+    }
+
     public void Reset()
     {
       X = 0;

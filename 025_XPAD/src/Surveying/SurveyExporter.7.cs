@@ -123,7 +123,7 @@ namespace Surveying {
             // The ID must be assigned before the loop, because each vertex copies it into
             // Revision.
             polyline.DataFlags = project.Database.IncrementCounter();
-            polyline.SecondaryFlags = project.Survey.DefaultSecondaryFlags;
+            polyline.SecondaryFlags = project.Survey.RecordId;
             polyline.SavesVerticesSeparately = ResourceIds.GetInt(162103) != 0;
             PointRecord vertex = new PointRecord();
             XPAD.Survey.TTopoPoint point = null;
@@ -200,7 +200,7 @@ namespace Surveying {
             string key, value;
             PolylineEntity polyline = new PolylineEntity();
             XPAD.Survey.TTopoPoint firstPoint = null, secondPoint = null;
-            polyline.SecondaryFlags = project.Survey.DefaultSecondaryFlags;
+            polyline.SecondaryFlags = project.Survey.RecordId;
             polyline.CurveType = (XPAD.Drawing.PolylineType)ResourceIds.GetInt(162191);
             MIRITIA.Core.XYZPoint[] corners;
             for (int i = ResourceIds.GetInt(162195); i < lines.Length; i += ResourceIds.GetInt(162235)) {

@@ -17,7 +17,7 @@ namespace Surveying
             TTopoPoint p2 = null;
             bool bChanged;
 
-            pNewSdd.SecondaryFlags = project.Survey.ActiveFlags;
+            pNewSdd.SecondaryFlags = project.Survey.RecordId;
             pNewSdd.CurveType = (PolylineType)ResourceIds.GetInt(162319);
             for (int i = 0; i < CaveList.Length; i++)
             {
@@ -113,7 +113,7 @@ namespace Surveying
             TTopoPoint pOvest = null;
             bool bChanged;
 
-            pNewSdd.SecondaryFlags = project.Survey.ActiveFlags;
+            pNewSdd.SecondaryFlags = project.Survey.RecordId;
             pNewSdd.CurveType = (PolylineType)ResourceIds.GetInt(162455);
             for (int i = 0; i < CaveList.Length; i++)
             {
@@ -184,7 +184,7 @@ namespace Surveying
             TTopoPoint pOvest = null;
             bool bChanged;
 
-            pNewSdd.SecondaryFlags = project.Survey.ActiveFlags;
+            pNewSdd.SecondaryFlags = project.Survey.RecordId;
             pNewSdd.CurveType = (PolylineType)ResourceIds.GetInt(162587);
             for (int i = 0; i < CaveList.Length; i++)
             {
@@ -248,7 +248,7 @@ namespace Surveying
             TTopoPoint pNord = null;
             TTopoPoint pEst = null;
 
-            pNewSdd.SecondaryFlags = project.Survey.ActiveFlags;
+            pNewSdd.SecondaryFlags = project.Survey.RecordId;
             for (int i = 0; i < CaveList.Length; i++)
             {
                 if (CaveList[i].Length > 5)

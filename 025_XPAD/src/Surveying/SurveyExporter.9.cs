@@ -13,7 +13,7 @@ namespace Surveying {
             XPAD.Survey.TTopoPoint third = null;
             // The drawing flags are copied before parsing, so every imported circle carries the
             // survey's current flags whatever the lines contain.
-            circle.SecondaryFlags = project.Survey.DrawingFlags;
+            circle.SecondaryFlags = project.Survey.RecordId;
             int index;
             double radius;
             XYZPoint center;

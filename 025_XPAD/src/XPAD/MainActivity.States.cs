@@ -21,6 +21,18 @@ namespace XPAD
             }
         }
 
+        /// <summary>A collaborative message received: the notice icon of the app bar is shown.</summary>
+        internal class CollaborativeMessageHelper
+        {
+            public MIRITIA.Collaborative.Collaborative_TextMessage message;
+            public MainActivity mainActivity;
+
+            public void UpdateUserImage()
+            {
+                mainActivity.ShowAppBarNotifyFirst();
+            }
+        }
+
         internal class BrandModelNoteState
         {
             public string detail;

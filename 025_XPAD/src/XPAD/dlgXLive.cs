@@ -43,6 +43,13 @@ namespace XPAD
 		internal dlgXLiveMode	Mode;
 		internal short			StartPage;
 
+		/// <summary>What MainActivity opens the dialog for: the terminal's kind (tipoXLive) and its
+		/// session mode (modoXLive), sent under these members' names.</summary>
+		public enum tipoXLive : short { tpvCC, tpvPoleWithSurvey, tpvPoleNormal }
+		public enum modoXLive : short { tmvRestClient, tmvCollaborativeSurvey }
+		internal tipoXLive		pTipo;
+		internal modoXLive		pModo;
+
 		internal XLiveFragment_Setup			SetupFragment;
 		internal XLiveFragment_Connected		ConnectedFragment;
 		internal XLiveFragment_Chat			ChatFragment;
@@ -64,6 +71,8 @@ namespace XPAD
 			//Read the input parameters
 			Mode = (dlgXLiveMode)Intent.GetShortExtra(PARAM_MODE, (short)dlgXLiveMode.New);
 			StartPage = (short)Intent.GetShortExtra (PARAM_PAGE, (short)0);
+			pTipo = (tipoXLive)Intent.GetShortExtra(nameof(pTipo), (short)tipoXLive.tpvCC);
+			pModo = (modoXLive)Intent.GetShortExtra(nameof(pModo), (short)modoXLive.tmvRestClient);
 
 			CollabManager = MainActivity.AppActivity.XLiveManager;
 
@@ -118,16 +127,16 @@ namespace XPAD
 			if (CollabManager.Connected) {
 				CollabManager.OnReceiveMessage += new MIRITIA.Collaborative.EventHandler_ReceiveMessage (mgrCollaborative_OnReceiveMessage);
 
-				BottomBar.AddButton (BottomBarButton.COLUMN_ONE);
+				BottomBar.AddButton (BottomBarButton.None);
 				BottomBar.AddButtonWithImage (Resource.Drawable.settings, Strings [Resouces.SETTINGS], Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);
 				BottomBar.AddButtonWithImage (Resource.Drawable.quit, Strings [Resouces.DISCONNECT], Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);
 
 				((ToolBar)BottomBar).RegisterBarListener (this);
 
 			} else {
-				BottomBar.AddButton (BottomBarButton.COLUMN_ONE);
-				BottomBar.AddButton (BottomBarButton.COLUMN_ONE);
-				BottomBar.AddButton (BottomBarButton.COLUMN_ONE);
+				BottomBar.AddButton (BottomBarButton.None);
+				BottomBar.AddButton (BottomBarButton.None);
+				BottomBar.AddButton (BottomBarButton.None);
 
 				((ToolBar)BottomBar).RegisterBarListener (this);
 			}
@@ -196,7 +205,7 @@ namespace XPAD
 
 				((ToolBar)BottomBar).Clear ();
 
-				BottomBar.AddButton (BottomBarButton.COLUMN_ONE);
+				BottomBar.AddButton (BottomBarButton.None);
 				BottomBar.AddButtonWithImage (Resource.Drawable.save, Strings [Resouces.ACTION_SAVE], Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);
 				BottomBar.AddButtonWithImage (Resource.Drawable.connect, Strings [Resouces.CONNECT], Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);
 				BottomBar.AddButtonWithImage (Resource.Drawable.settings, Strings [Resouces.SETTINGS], Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);
@@ -205,10 +214,10 @@ namespace XPAD
 			{
 				((ToolBar)BottomBar).Clear ();
 
-				BottomBar.AddButton (BottomBarButton.COLUMN_ONE);
+				BottomBar.AddButton (BottomBarButton.None);
 				BottomBar.AddButtonWithImage (Resource.Drawable.settings, Strings [Resouces.SETTINGS], Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);
 				BottomBar.AddButtonWithImage (Resource.Drawable.chat, Strings [Resouces.CHAT], Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);
-				BottomBar.AddButton (BottomBarButton.COLUMN_ONE, Strings[Resouces.CONNECT]);
+				BottomBar.AddButton (BottomBarButton.None, Strings[Resouces.CONNECT]);
 			}
 		}
 

@@ -63,6 +63,9 @@ namespace MIRITIA.FileDialogs
         //Returns the type of file(friendly: USB or DeviceStorage)
         public const string PARAM_STORAGETYPE = "_storageType";
 
+        //Request code under which the app's screens start the dialog and know its result
+        public const int PICK_FILE_RESULT_CODE = 1;
+
 
         #endregion
         internal enum OrderType { DateAsc, DateDesc, FileNameAsc, FileNameDesc}

@@ -58,14 +58,14 @@ namespace XPAD.CAD
             SetContentView(Resource.Layout.CADInfo);
 
             AppBar.Title = this.Intent.GetStringExtra(PARAM_TITLE);
-            BottomBar.AddButton(BottomBarButton.LEFT_TEXT, Resource.String.Ok);
-            BottomBar.AddButton(BottomBarButton.RIGHT_IMAGE, Resource.Drawable.XPAD_CheckIcon);
+            BottomBar.AddButton(BottomBarButton.OK, GetString(Resource.String.Ok));
+            BottomBar.AddButton(Resource.Drawable.XPAD_CheckIcon);
             // The add button is always created and only hidden when adding is not allowed, so the
             // bar holds the same buttons whatever the caller passed.
             if (this.mAdd)
-                BottomBar.AddButton(BottomBarButton.LEFT_IMAGE, Resource.Drawable.add_icon, ViewStates.Visible);
+                BottomBar.AddButtonWithImage(Resource.Drawable.add_icon, "", ViewStates.Visible);
             else
-                BottomBar.AddButton(BottomBarButton.LEFT_IMAGE, Resource.Drawable.add_icon, ViewStates.Gone);
+                BottomBar.AddButtonWithImage(Resource.Drawable.add_icon, "", ViewStates.Gone);
             BottomBar.RegisterBarListener(this);
 
             PanelLabelInput mPanelPoint = FindViewById<PanelLabelInput>(Resource.Id.pnlPointTitle);

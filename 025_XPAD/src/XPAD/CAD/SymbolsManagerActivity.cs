@@ -70,9 +70,9 @@ namespace XPAD.CAD
         private void Initialize()
         {
             base.AppBar.Title = strings[Resource.String.symbolsmanager_title];
-            base.BottomBar.AddButton(BottomBarButton.CLOSE);
-            base.BottomBar.AddButton(BottomBarButton.LOAD);
-            base.BottomBar.AddButton(BottomBarButton.IMPORT);
+            base.BottomBar.AddButton(BottomBarButton.Back);
+            base.BottomBar.AddButton(BottomBarButton.Load);
+            base.BottomBar.AddButton(BottomBarButton.Import);
             base.BottomBar.RegisterBarListener(this);
 
             listView = FindViewById<ListView>(Resource.Id.symbolsmanager_list);

@@ -164,7 +164,7 @@ namespace XPAD.CoordSystems
 			{
 				if (resultCode == Result.Ok)
 				{
-					string strFilePath = data.GetStringExtra(OpenFileActivity.EXTRA_OPEN_FILE_FILE_PATH);
+					string strFilePath = data.GetStringExtra(OpenFileActivity.PARAM_SELECTED_FILE);
 					OnImportParametersCartographic(strFilePath);
 				}
 			}
@@ -172,7 +172,7 @@ namespace XPAD.CoordSystems
 			{
 				if (resultCode == Result.Ok)
 				{
-					string strFilePath = data.GetStringExtra(SaveFileActivity.EXTRA_SAVE_FILE_FILE_PATH);
+					string strFilePath = data.GetStringExtra(SaveFileActivity.PARAM_SELECTED_FILE);
 					OnExportParametersCartographic(strFilePath);
 				}
 			}
@@ -478,9 +478,9 @@ namespace XPAD.CoordSystems
 					Intent openFileIntent = new Intent(this, typeof(OpenFileActivity));
 					// Only the intent returned by PutExtra is kept. It is the same openFileIntent,
 					// so every extra ends up on the intent that is started.
-					Intent intentOpenFilePath = openFileIntent.PutExtra(OpenFileActivity.EXTRA_OPEN_FILE_FILE_PATH, Document.FilePath);
-					Intent intentOpenFileFilter = openFileIntent.PutExtra(OpenFileActivity.EXTRA_OPEN_FILE_USE_FILTER, CoordSystemsActivity.SYSTEMCOORD_FILTER);
-					Intent intentOpenFileInitDir = openFileIntent.PutExtra(OpenFileActivity.EXTRA_OPEN_FILE_INIT_DIR, CommandLineInvoker.CloudClientId + Common.PATH_SEPARATOR + CommandLineInvoker.AppFolder);
+					Intent intentOpenFilePath = openFileIntent.PutExtra(OpenFileActivity.PARAM_SELECTED_FILE, Document.FilePath);
+					Intent intentOpenFileFilter = openFileIntent.PutExtra(OpenFileActivity.PARAM_FILTER, CoordSystemsActivity.SYSTEMCOORD_FILTER);
+					Intent intentOpenFileInitDir = openFileIntent.PutExtra(OpenFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId + Common.PATH_SEPARATOR + CommandLineInvoker.AppFolder);
 					openFileIntent.PutExtra(OpenFileActivity.EXTRA_OPEN_FILE_INIT_FILE, CommandLineInvoker.CloudClientId);
 					Intent intentOpenFileInitShowDeleteButton = openFileIntent.PutExtra(OpenFileActivity.EXTRA_OPEN_FILE_SHOW_DELETE_BUTTON, AppUsesFiles.ACTAPPUSESFILE_DELETE);
 					StartActivityForResult(openFileIntent, IMPORT_PARAMETERS_CARTOGRAPHIC_PROC_ID);
@@ -489,9 +489,9 @@ namespace XPAD.CoordSystems
 					Intent saveFileIntent = new Intent(this, typeof(SaveFileActivity));
 					// The suggested export name is the project path with its extension replaced by
 					// SYSCOOR2_EXT.
-					saveFileIntent.PutExtra(SaveFileActivity.EXTRA_SAVE_FILE_FILE_PATH, System.IO.Path.ChangeExtension(Document.FilePath, CommandLineInvoker.SYSCOOR2_EXT));
-					saveFileIntent.PutExtra(SaveFileActivity.EXTRA_SAVE_FILE_USE_FILTER, CoordSystemsActivity.SYSTEMCOORD_FILTER);
-					saveFileIntent.PutExtra(SaveFileActivity.EXTRA_SAVE_FILE_INIT_DIR, CommandLineInvoker.CloudClientId + Common.PATH_SEPARATOR + CommandLineInvoker.AppFolder);
+					saveFileIntent.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, System.IO.Path.ChangeExtension(Document.FilePath, CommandLineInvoker.SYSCOOR2_EXT));
+					saveFileIntent.PutExtra(SaveFileActivity.PARAM_FILTER, CoordSystemsActivity.SYSTEMCOORD_FILTER);
+					saveFileIntent.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId + Common.PATH_SEPARATOR + CommandLineInvoker.AppFolder);
 					Intent intentSaveFileInitFile = saveFileIntent.PutExtra(SaveFileActivity.EXTRA_SAVE_FILE_INIT_FILE, CommandLineInvoker.CloudClientId);
 					Intent intentSaveFileInitShowDeleteButton = saveFileIntent.PutExtra(SaveFileActivity.EXTRA_SAVE_FILE_SHOW_DELETE_BUTTON, AppUsesFiles.ACTAPPUSESFILE_DELETE);
 					StartActivityForResult(saveFileIntent, EXPORT_PARAMETERS_CARTOGRAPHIC_PROC_ID);

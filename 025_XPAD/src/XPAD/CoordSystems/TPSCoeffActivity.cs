@@ -112,13 +112,13 @@ namespace XPAD.CoordSystems
 			// Preset the title with the page name
 			AppBar.Title = LocalizedStrings[M.INTESTAZIONE];
 
-			BottomBar.AddButton(BottomBarButton.SAVE_LEFT);
+			BottomBar.AddButton(BottomBarButton.Save);
 
-			BottomBar.AddButton(BottomBarButton.SAVE_RIGHT);
+			BottomBar.AddButton(BottomBarButton.Save);
 
 			BottomBar.AddButton(BottomBarButton.MENU_MAP_LEFT);
 
-			BottomBar.AddButton(BottomBarButton.MENU_EDIT_RIGHT);
+			BottomBar.AddButton(BottomBarButton.Edit);
 
 			BottomBar.RegisterBarListener(this);
 

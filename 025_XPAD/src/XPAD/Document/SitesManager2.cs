@@ -119,10 +119,10 @@ namespace XPAD.Document
             Pages[0] = LocalStrings[7];
             Pages[1] = LocalStrings[2];
 
-            BottomBar.AddButton(BottomBarButton.Close);
+            BottomBar.AddButton(BottomBarButton.Back);
             BottomBar.AddButton(TalnoNo.Resource.Drawable.ic_SortNameAsc);
             if (enableAdd)
-                BottomBar.AddButton(BottomBarButton.AddNew);
+                BottomBar.AddButton(BottomBarButton.Add);
             base.BottomBar.RegisterBarListener(this);
 
             SitesList = new List<SiteEntry>();

@@ -230,14 +230,14 @@ namespace XPAD.GIS
             {
                 // This code expects a successful file pick to always carry an Intent with
                 // PARAM_PATH.
-                string path = data.GetStringExtra(OpenFileActivity.PARAM_PATH);
+                string path = data.GetStringExtra(OpenFileActivity.PARAM_SELECTED_FILE);
                 ImportGISFeatures(path);
                 return;
             }
             if (requestCode == MIRITIA.FileDialogs.SaveFileActivity.PICK_FILE_RESULT_CODE
                 && resultCode == Android.App.Result.Ok)
             {
-                string path = data.GetStringExtra(SaveFileActivity.PARAM_PATH);
+                string path = data.GetStringExtra(SaveFileActivity.PARAM_SELECTED_FILE);
                 ExportGISFeatures(path);
                 return;
             }
@@ -262,7 +262,7 @@ namespace XPAD.GIS
                     {
                         BottomBar.AddButton(BottomBarButton.Back);
                         BottomBar.AddButton(BottomBarButton.Select);
-                        BottomBar.AddButton(BottomBarButton.AddButton2);
+                        BottomBar.AddButton(BottomBarButton.Add);
                         BottomBar.AddButton(BottomBarButton.Space);
                         BottomBar.RegisterBarListener(this);
                         // Index 3 is the EmptyButton placeholder added just above. It stays hidden
@@ -273,7 +273,7 @@ namespace XPAD.GIS
                 default:
                     {
                         BottomBar.AddButton(BottomBarButton.Back);
-                        BottomBar.AddButton(BottomBarButton.MenuButton);
+                        BottomBar.AddButton(BottomBarButton.Option);
                         BottomBar.AddButton(BottomBarButton.Space, mStrings[76]);
                         BottomBar.RegisterBarListener(this);
                     }
@@ -366,8 +366,8 @@ namespace XPAD.GIS
             else
             {
                 BottomBar.AddButton(BottomBarButton.Back);
-                BottomBar.AddButton(BottomBarButton.MenuButton);
-                BottomBar.AddButton(BottomBarButton.AddButton2);
+                BottomBar.AddButton(BottomBarButton.Option);
+                BottomBar.AddButton(BottomBarButton.Add);
                 BottomBar.AddButton(BottomBarButton.Space);
                 // Index 3 is the EmptyButton. GISFeaturesAdapter_OnStateChange shows it once items
                 // are checked.
@@ -465,9 +465,9 @@ namespace XPAD.GIS
                     // extension, placed in the app data folder.
                     string sPath = MainActivity.AppDataFolder + "/" + System.IO.Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.LibraryConfigPath) + Constants.EXTENSION_IMPORT_EXPORT_CNF;
                     Intent intent = new Intent(this, typeof(OpenFileActivity));
-                    intent.PutExtra(OpenFileActivity.PARAM_PATH, sPath);
-                    intent.PutExtra(OpenFileActivity.PARAM_EXTENSION, ".gisvalues");
-                    intent.PutExtra(OpenFileActivity.PARAM_EXTENSIONS, Constants.OPEN_IMPORT_EXPORT_CNF_EXTENSIONS);
+                    intent.PutExtra(OpenFileActivity.PARAM_SELECTED_FILE, sPath);
+                    intent.PutExtra(OpenFileActivity.PARAM_FILTER, ".gisvalues");
+                    intent.PutExtra(OpenFileActivity.PARAM_FILTER, Constants.OPEN_IMPORT_EXPORT_CNF_EXTENSIONS);
                     intent.PutExtra(OpenFileActivity.PARAM_EXTENSIONS_DESCR, CommandLineInvoker.CloudClientId);
                     intent.PutExtra(OpenFileActivity.PARAM_ONLY_EXTERNAL, false);
                     intent.PutExtra(OpenFileActivity.PARAM_SHOW_HIDDEN_FILE, false);
@@ -484,9 +484,9 @@ namespace XPAD.GIS
                         this.mExportPath = "";
                         string sPath = MainActivity.AppDataFolder + "/" + System.IO.Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.LibraryConfigPath) + Constants.EXTENSION_IMPORT_EXPORT_CNF;
                         Intent intent = new Intent(this, typeof(SaveFileActivity));
-                        intent.PutExtra(SaveFileActivity.PARAM_PATH, sPath);
-                        intent.PutExtra(SaveFileActivity.PARAM_EXTENSION, ".gisvalues");
-                        intent.PutExtra(SaveFileActivity.PARAM_EXTENSIONS, Constants.OPEN_IMPORT_EXPORT_CNF_EXTENSIONS);
+                        intent.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, sPath);
+                        intent.PutExtra(SaveFileActivity.PARAM_FILTER, ".gisvalues");
+                        intent.PutExtra(SaveFileActivity.PARAM_FILTER, Constants.OPEN_IMPORT_EXPORT_CNF_EXTENSIONS);
                         intent.PutExtra(SaveFileActivity.PARAM_EXTENSIONS_DESCR, CommandLineInvoker.CloudClientId);
                         intent.PutExtra(SaveFileActivity.PARAM_ONLY_EXTERNAL, false);
                         intent.PutExtra(SaveFileActivity.PARAM_SHOW_HIDDEN_FILE, false);                        

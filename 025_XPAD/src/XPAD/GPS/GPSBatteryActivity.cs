@@ -67,11 +67,11 @@ namespace XPAD.GPS
             // Impsota il titolo
             AppBar.Title = CellLabels[0];
             // Aggiunge tutti i pulsanti della barra dei pulsanti
-            BottomBar.AddButton(BottomBarButton.Button1, ""); // Basso - sinistra
+            BottomBar.AddButton(BottomBarButton.None, ""); // Basso - sinistra
             // Buttons 1 and 2 are blank placeholders. Only the third, at position 2, responds to
             // clicks.
-            BottomBar.AddButton(BottomBarButton.Button2, ""); // Basso - destra
-            BottomBar.AddButton(BottomBarButton.Button3, ""); // Banda - destra
+            BottomBar.AddButton(BottomBarButton.None, ""); // Basso - destra
+            BottomBar.AddButton(BottomBarButton.None, ""); // Banda - destra
             // Registra il gestore degli eventi dei pulsanti
             BottomBar.RegisterBarListener(this);
 

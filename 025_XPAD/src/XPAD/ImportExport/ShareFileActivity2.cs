@@ -177,12 +177,12 @@ namespace XPAD.ImportExport
             {
                 if (resultCode == Result.Ok && data != null)
                 {
-                    string sFileName = data.GetStringExtra(SaveFileActivity.PARAM_OUT_FILENAME);
+                    string sFileName = data.GetStringExtra(SaveFileActivity.PARAM_SELECTED_FILE);
                     // The storage type defaults to Internal and the cloud server to MicrosoftLive
                     // when the picker omits those extras.
-                    OpenFileActivity.StorageType storageType = (OpenFileActivity.StorageType)data.GetShortExtra(SaveFileActivity.PARAM_OUT_STORAGE, (short)OpenFileActivity.StorageType.DeviceStorage);
-                    bool bCopy = data.GetBooleanExtra(SaveFileActivity.PARAM_OUT_COPY, false);
-                    CloudServerType cloudServerType = (CloudServerType)data.GetShortExtra(SaveFileActivity.PARAM_OUT_CLOUDSERVER, (short)CloudServerType.SkyDrive);
+                    OpenFileActivity.StorageType storageType = (OpenFileActivity.StorageType)data.GetShortExtra(SaveFileActivity.PARAM_STORAGETYPE, (short)OpenFileActivity.StorageType.DeviceStorage);
+                    bool bCopy = data.GetBooleanExtra(SaveFileActivity.PARAM_CLOUD_USE, false);
+                    CloudServerType cloudServerType = (CloudServerType)data.GetShortExtra(SaveFileActivity.PARAM_CLOUD_SERVER, (short)CloudServerType.SkyDrive);
 
                     SaveFile(sFileName, bCopy, cloudServerType, storageType);
                 }
@@ -257,11 +257,11 @@ namespace XPAD.ImportExport
                 }
             }
 
-            intent.PutExtra(SaveFileActivity.PARAM_OUT_FILENAME, exportituluString);
-            intent.PutExtra(SaveFileActivity.PARAM_FILTER_PATTERNS, "*" + m_sExtension);
+            intent.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, exportituluString);
+            intent.PutExtra(SaveFileActivity.PARAM_FILTER, "*" + m_sExtension);
             intent.PutExtra(StringTable.GetString2(2107), CommandLineInvoker.CloudClientId + StringTable.GetString2(966) + CommandLineInvoker.AppFolder);
             intent.PutExtra(StringTable.GetString2(2136), CommandLineInvoker.CloudClientId);
-            intent.PutExtra(SaveFileActivity.PARAM_OUT_COPY, false);
+            intent.PutExtra(SaveFileActivity.PARAM_CLOUD_USE, false);
 
             StartActivityForResult(intent, RC_EXPORT);
         }

@@ -30,6 +30,12 @@ namespace XPAD.Monitor
         private const short MONITOR_ID_GPS = 0;
         private const short MONITOR_ID_TPS = 1;
 
+        // The refresh cycle of the screen and of the reflector watchdog, in milliseconds, and the
+        // EDM mode the sessions measure in. No file gives their values; these are plain choices.
+        private const double CYCLE_INTERVAL_MONITOR = 1000;
+        private const double CYCLE_INTERVAL_REFL_MONITOR = 5000;
+        private const TPSEDMMode MAIN_EDM_MODE = TPSEDMMode.Standard;
+
         private Button m_foStartMonitor;
         private PanelTextInput m_foTargetFile;
         private TextView m_foNextSessionTime;
@@ -61,7 +67,7 @@ namespace XPAD.Monitor
         {
             base.OnCreate(bundle);
 
-            CellLabels = LanguageManager.LoadStrings("MonitorActivity");
+            CellLabels = MIRITIA.LanguageManager.LoadStrings("MonitorActivity");
 
             string p_sMonitorGPS = CellLabels[1];
 
@@ -640,7 +646,7 @@ namespace XPAD.Monitor
             // more than a bare extension-sized text.
             if (m_foTargetFile.EditComponent.Text.Length <= 4)
             {
-                Messages.MessageWarningOK(this, CellLabels[21], CellLabels[23]);
+                MIRITIA.Messages.MessageWarningOK(this, CellLabels[21], CellLabels[23]);
 
                 m_foTargetFile.EditComponent.RequestFocus();
             }
@@ -663,7 +669,7 @@ namespace XPAD.Monitor
 
                     if (exist)
                     {
-                        Messages.MessageWarningOK(this, CellLabels[19], CellLabels[20] + MIRITIA.Core.Common.CR + CellLabels[22]);
+                        MIRITIA.Messages.MessageWarningOK(this, CellLabels[19], CellLabels[20] + MIRITIA.Core.Common.CR + CellLabels[22]);
 
                         m_foTargetFile.EditComponent.RequestFocus();
 
@@ -680,7 +686,7 @@ namespace XPAD.Monitor
             var fileExist = false;
             var fileLog = new System.Collections.ArrayList();
 
-            MainActivity.AppActivity.Gps.GetLogFilesList(fileLog);
+            MainActivity.AppActivity.Gps.GetLogFilesList(fileLog, false);
 
             for (var c = 0; c < fileLog.Count; c++)
             {

@@ -250,18 +250,18 @@ namespace XPAD.Monitor
             {
               // The axis row labels (lbDX, lbDY, lbDZ) are set only in this branch. A recycled
               // view shown for an uncomputed session keeps whatever labels it had before.
-              Coords c = activity.Document.CoordTransf;
+              Surveying.MeasurementSettings c = activity.Document.LineStore;
 
               // DX is the east difference and DY the north difference. CoordOrderXY decides only
               // which one goes in the first row, so the first-row labels, values and icons must be
               // swapped together.
-              if (c.UserCoordSystem.CoordOrderXY)
+              if (c.CoordinateOptions.CoordOrderXY)
               {
-                holder.lbDX.Text = "∆ " + c.UserCoordSystem.EastName;
-                holder.lbDY.Text = "∆ " + c.UserCoordSystem.NorthName;
+                holder.lbDX.Text = "∆ " + c.CoordinateOptions.EastName;
+                holder.lbDY.Text = "∆ " + c.CoordinateOptions.NorthName;
 
-                holder.lbDXValue.Text = c.FormatCoord(session.DX);
-                holder.lbDYValue.Text = c.FormatCoord(session.DY);
+                holder.lbDXValue.Text = c.FormatDistanceAlt(session.DX);
+                holder.lbDYValue.Text = c.FormatDistanceAlt(session.DY);
 
                 if (session.DXInTolerance)
                 {
@@ -285,11 +285,11 @@ namespace XPAD.Monitor
               {
                 // Axes are swapped in this branch: the first row shows north using DY and the
                 // second shows east using DX, so each row's value and icon still match its label.
-                holder.lbDX.Text = "∆ " + c.UserCoordSystem.NorthName;
-                holder.lbDY.Text = "∆ " + c.UserCoordSystem.EastName;
+                holder.lbDX.Text = "∆ " + c.CoordinateOptions.NorthName;
+                holder.lbDY.Text = "∆ " + c.CoordinateOptions.EastName;
 
-                holder.lbDXValue.Text = c.FormatCoord(session.DY);
-                holder.lbDYValue.Text = c.FormatCoord(session.DX);
+                holder.lbDXValue.Text = c.FormatDistanceAlt(session.DY);
+                holder.lbDYValue.Text = c.FormatDistanceAlt(session.DX);
 
                 // The first row's icon follows DYInTolerance here because that row now shows DY;
                 // pairing it with DXInTolerance would show the wrong axis status.
@@ -312,8 +312,8 @@ namespace XPAD.Monitor
                 }
               }
 
-              holder.lbDZ.Text = "∆ " + c.UserCoordSystem.ElevName;
-              holder.lbDZValue.Text = c.FormatCoord(session.DZ);
+              holder.lbDZ.Text = "∆ " + c.CoordinateOptions.ElevName;
+              holder.lbDZValue.Text = c.FormatDistanceAlt(session.DZ);
 
               if (session.DZInTolerance)
               {

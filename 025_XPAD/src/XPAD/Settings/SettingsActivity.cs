@@ -272,7 +272,7 @@ namespace XPAD.Settings
                 // Only ".set" files are listed, the same extension Save As writes.
                 intent.PutExtra(OpenFileActivity.PARAM_FILTER, ".set");
                 intent.PutExtra(OpenFileActivity.PARAM_CLOUD_APPFOLDER, string.Concat(CommandLineInvoker.CloudClientId, "Jobs", CommandLineInvoker.AppFolder));
-                intent.PutExtra(OpenFileActivity.PARAM_WORKING_PATH, CommandLineInvoker.CloudClientId);
+                intent.PutExtra(OpenFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId);
                 // Loading only reads existing files, so the dialog may not create folders; Save As
                 // allows it.
                 intent.PutExtra(OpenFileActivity.PARAM_CHANGEFOLDER, false);
@@ -289,7 +289,7 @@ namespace XPAD.Settings
                 intent.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, path);
                 intent.PutExtra(SaveFileActivity.PARAM_FILTER, ".set");
                 intent.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, string.Concat(CommandLineInvoker.CloudClientId, "Jobs", CommandLineInvoker.AppFolder));
-                intent.PutExtra(SaveFileActivity.PARAM_WORKING_PATH, CommandLineInvoker.CloudClientId);
+                intent.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId);
                 intent.PutExtra(SaveFileActivity.PARAM_CHANGEFOLDER, true);
                 // The save dialog asks before replacing an existing settings file.
                 intent.PutExtra(SaveFileActivity.PARAM_CONFIRM_OVERWRITE, true);

@@ -338,11 +338,11 @@ namespace XPAD.Stakeout
 			{
 				//load points list
 				Intent intent = new Intent(activity, typeof(MIRITIA.FileDialogs.OpenFileActivity));
-				Intent tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.ParInitialFile, activity.SurveyDocument.JobFile);
-				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.ParFilter,
+				Intent tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE, activity.SurveyDocument.JobFile);
+				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILTER,
 							  activity.Strings[1] + ";*.txt");
 
-				tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.ParInitialDir,
+				tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_CLOUD_APPFOLDER,
 							  CommandLineInvoker.CloudClientId + Common.Slash + CommandLineInvoker.AppFolder);
 				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.ParTitle, CommandLineInvoker.CloudClientId);
 
@@ -354,13 +354,13 @@ namespace XPAD.Stakeout
 			{
 				//save points list
 				Intent intent = new Intent(activity, typeof(MIRITIA.FileDialogs.SaveFileActivity));
-				Intent tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.ParInitialFile,
+				Intent tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE,
 					Path.ChangeExtension(activity.SurveyDocument.JobFile,".txt"));
-				Intent tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.ParFilter,
+				Intent tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILTER,
 							  activity.Strings[1] + ";*.txt");
 
 
-				tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.ParInitialDir,
+				tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_CLOUD_APPFOLDER,
 							  CommandLineInvoker.CloudClientId + Common.Slash + CommandLineInvoker.AppFolder);
 				tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.ParTitle, CommandLineInvoker.CloudClientId);
 				activity.StartActivityForResult(intent, 988);

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using MIRITIA.Cad;
+using MIRITIA.Core;
 using XPAD.Surfaces;
 
 namespace Surveying
@@ -67,6 +69,29 @@ namespace Surveying
         public List<TVolume> VolumeEdited;
         public List<TVolume> mSelectedVolumes { get { return VolumeEdited; } set { VolumeEdited = value; } }
         public List<TVolume> VolumesList { get { return VolumeEdited; } set { VolumeEdited = value; } }
+
+        /// <summary>Draws a surface or a volume alone in a CAD view (the surface and volume views).</summary>
+        public void RegenSurface(XCAD cad, CadRecord record)
+        {
+            record.Regen(cad, new List<CadEntity>());
+        }
+
+        public void CADFillWithEntities(XCAD cad, CadRecord record)
+        {
+            RegenSurface(cad, record);
+        }
+
+        /// <summary>The survey's points, all or those in the view (CountTopoPoints,
+        /// CountTopoPointsInView), under the names the volume view asks by.</summary>
+        public void CountAllTopoPoints(out int iCount)
+        {
+            CountTopoPoints(out iCount);
+        }
+
+        public void CountVisibleTopoPoints(RectangleD rectView, out int iCount)
+        {
+            CountTopoPointsInView(rectView, out iCount);
+        }
 
         /// <summary>The job's busy flag (IsImporting), as the surface imports set it.</summary>
         public bool SessionStarting { get { return IsImporting; } set { IsImporting = value; } }

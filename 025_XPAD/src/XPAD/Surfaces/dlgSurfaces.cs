@@ -217,13 +217,13 @@ namespace XPAD.Surfaces
             if (m_Type == dlgSurfacesType.PROPERTIES)
             {
                 BottomBar.AddButton(BottomBarButton.Save);
-                BottomBar.AddButton(BottomBarButton.Open);
+                BottomBar.AddButton(BottomBarButton.Load);
                 BottomBar.AddButton(BottomBarButton.Add);
             }
             else
             {       
                 BottomBar.AddButton(BottomBarButton.Cancel);
-                BottomBar.AddButton(BottomBarButton.Open);
+                BottomBar.AddButton(BottomBarButton.Load);
                 BottomBar.AddButton(BottomBarButton.Add);
             }
             //

@@ -27,7 +27,7 @@ namespace XPAD.Surfaces
     /// export it as a report.
     /// </summary>
     [Activity(Label = "dlgVolumeView")]
-    public class dlgVolumeView : BaseTabFormActivity, ToolBar.IOnBarListener, ViewPager.IOnPageChangeListener
+    public partial class dlgVolumeView : BaseTabFormActivity, ToolBar.IOnBarListener, ViewPager.IOnPageChangeListener
     {
         const short CADISO35MM = 0;
         const short CADISOA3 = 1;

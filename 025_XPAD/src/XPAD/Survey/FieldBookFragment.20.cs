@@ -59,7 +59,7 @@ namespace XPAD.Survey
                     // The delete checkbox is made visible only when the view is first inflated in
                     // multi-selection mode. A recycled view keeps the visibility it had when it
                     // was created.
-                    if (State == AdvanceListViewItemState.multiSelection)
+                    if (State == AdvanceListViewAdapter.AdapterState.MultiSelect)
                     {
                         loHolder.chDelete.Visibility = ViewStates.Visible;
                     }

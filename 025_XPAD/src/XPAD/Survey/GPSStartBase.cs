@@ -1077,7 +1077,7 @@ namespace XPAD.Survey
 					
 					MIRITIA.Core.GPSPosition GPSBasePosition = Document.GpsStore.BasePosition;
 					GPSBasePosition.Reset();
-					Document.GpsStore.AddBaseControl(Document.Database);
+					Document.GpsStore.Save(Document.Database);
 					
 					Document.SurfaceStore.AntennaHeight = (float)dAntHeight;
 					Document.SurfaceStore.AntennaID = Receiver.GPSProfile.RTKSettings.BaseID;

@@ -558,9 +558,9 @@ namespace XPAD.Survey
                             param.PutExtra(Gps.NO_USE_GIS_PARAM, false);
                             param.PutExtra(Gps.NO_USE_CODE_PARAM, false);
 
-                            param.PutExtra(Gps.NAME_PARAM, this.pointToStore.PointName);
-                            param.PutExtra(Gps.CODE_PARAM, this.pointToStore.PointCode);
-                            param.PutExtra(Gps.DESC_PARAM, this.pointToStore.PointDesc);
+                            param.PutExtra(StorePoint.PARAM_POINTNAME, this.pointToStore.PointName);
+                            param.PutExtra(StorePoint.PARAM_POINTCODE, this.pointToStore.PointCode);
+                            param.PutExtra(StorePoint.PARAM_POINTDESC, this.pointToStore.PointDesc);
                             param.PutExtra("_Draw", true);
 
                             this.StartActivityForResult(param, this.requestStorePointResultCode);

@@ -132,10 +132,10 @@ namespace XPAD.Survey
             this.AppBar.Title = this.m_sLanguageData[0];
 
             // Bottom Bar
-            this.BottomBar.AddButton(BottomBarButton.Left);
-            this.BottomBar.AddButton(BottomBarButton.Check);
+            this.BottomBar.AddButton(BottomBarButton.Back);
+            this.BottomBar.AddButton(BottomBarButton.OK);
             this.BottomBar.AddButton(BottomBarButton.Delete);
-            this.BottomBar.AddButton(BottomBarButton.Advanced);
+            this.BottomBar.AddButton(BottomBarButton.Option);
             this.BottomBar.AddButton(BottomBarButton.PdfFile);
             this.BottomBar.AddButton(BottomBarButton.ZnInfo);
             this.BottomBar.RegisterBarListener(this);

@@ -141,7 +141,7 @@ namespace XPAD.Survey
 
                 // The external close button on the CAD view switches to the street map rather than
                 // leaving the screen.
-                ImageView closeBtn = xcad.AddExternalButton(XCAD.ExternalButtonType.Close, BtnCloseOsmMap_OnClickHandler);
+                ImageView closeBtn = xcad.AddExternalButton(Resource.Drawable.ic_cadClose, BtnCloseOsmMap_OnClickHandler);
 
                 RelativeLayout.LayoutParams btnLayout = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.WrapContent, RelativeLayout.LayoutParams.WrapContent);
                 btnLayout.AddRule(LayoutRules.AlignParentTop, RelativeLayout.True);

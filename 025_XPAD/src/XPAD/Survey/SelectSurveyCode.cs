@@ -318,7 +318,7 @@ namespace XPAD.Survey
             {
                 BottomBar.AddButton(BottomBarButton.Back);
                 BottomBar.AddButton(BottomBarButton.Sort);
-                BottomBar.AddButton(BottomBarButton.Gps);
+                BottomBar.AddButton(BottomBarButton.GPS);
             }
             else // Menus para los otros POSICIONES
             {

@@ -99,7 +99,7 @@ namespace XPAD.Survey
 			// there is nothing to shift.
 			if (GpsPoints.Count > 0)
 			{
-				BottomBar.AddButton (BottomBarButton.Check);
+				BottomBar.AddButton (BottomBarButton.OK);
 				BottomBar.AddButton (BottomBarButton.Cancel);
 				
 				BottomBar.SetButtonVisibility (ShowPointIndexOnGraph, Android.Views.ViewStates.Visible);
@@ -117,7 +117,7 @@ namespace XPAD.Survey
 			}
 			else 
 			{
-				BottomBar.AddButton (BottomBarButton.Check);
+				BottomBar.AddButton (BottomBarButton.OK);
 			}
 			BottomBar.RegisterBarListener (this);
 			

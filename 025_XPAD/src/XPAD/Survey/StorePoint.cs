@@ -283,8 +283,8 @@ namespace XPAD.Survey
 
             // In GPS mode the receiver's pole type and antenna height are used, falling back to
             // the total station's target height. If neither instrument exists, PoleType and
-            // AntennaHeight keep their defaults. Outside GPS mode the cone pole with zero height
-            // is used.
+            // AntennaHeight keep their defaults. Outside GPS mode a plain pole (the instrument
+            // profiles' default type) with zero height is used.
             if(IsGpsMode)
             {
                 if(GpsReceiver != null)
@@ -295,14 +295,14 @@ namespace XPAD.Survey
                 }
                 else if(TotalStation != null)
                 {
-                    PoleType = MIRITIA.Instruments.TPoleType.TProtherPoleType;
+                    PoleType = MIRITIA.Instruments.TPoleType.Default;
             	
 				    AntennaHeight = TotalStation.TPSProfile.TargetHeight;
                 }
             }
             else
             {
-                PoleType = MIRITIA.Instruments.TPoleType.TPConePoleType;
+                PoleType = MIRITIA.Instruments.TPoleType.Default;
 		
 				AntennaHeight = 0.0d;
             }

@@ -122,7 +122,7 @@ namespace XPAD.Survey
             }
             else
             {
-                newPoint.LayerIndex = ProjectContext.PointLoader.FindLayer(ProjectContext.Database, sLayer, true, Config.MG_Default_COLOR, Config.MG_Default_STYLE).DataFlags;
+                newPoint.LayerIndex = ProjectContext.Layers.GetOrAdd(ProjectContext.Database, sLayer, true, EntityLayer.DefaultColor, LayerList.BaseIndex).Order;
             }
 
             // fill data            

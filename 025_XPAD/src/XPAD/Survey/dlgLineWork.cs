@@ -298,9 +298,9 @@ namespace XPAD.Survey
             {
                 Intent oIntent = new Intent(this, typeof(MIRITIA.FileDialogs.OpenFileActivity));
                 // The target is the comments file in the same folder as the survey file.
-                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_TARGET, System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Document.FileName), SurveyCommon.FILE_COMMENTS));
-                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILE_FILTER, Common.FILE_ALL_EXT);
-                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_DIRECTORY, string.Concat(CommandLineInvoker.CloudClientId, System.IO.Path.DirectorySeparatorChar, CommandLineInvoker.AppFolder));
+                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE, System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Document.FileName), SurveyCommon.FILE_COMMENTS));
+                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILTER, Common.FILE_ALL_EXT);
+                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_CLOUD_APPFOLDER, string.Concat(CommandLineInvoker.CloudClientId, System.IO.Path.DirectorySeparatorChar, CommandLineInvoker.AppFolder));
 
                 oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILE_MASK, CommandLineInvoker.CloudClientId);
                 // The chooser is opened read-only.

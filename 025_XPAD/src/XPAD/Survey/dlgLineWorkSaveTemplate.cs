@@ -85,11 +85,11 @@ namespace XPAD.Survey
 			AppBar.Title		=	_Strings[0];
 
 			//  Set up the toolbar.
-			BottomBar.AddButton( BottomBarButton.eButton1, Resource.Drawable.ic_close );
-			BottomBar.AddButton( BottomBarButton.eButton2, Resource.Drawable.ic_cheklist );
-			BottomBar.AddButton( BottomBarButton.eButton3, Resource.Drawable.ic_arrow_up );
-			BottomBar.AddButton( BottomBarButton.eButton4, Resource.Drawable.ic_arrow_down );
-			BottomBar.AddButton( BottomBarButton.eButton5, Resource.Drawable.save );
+			BottomBar.AddButton( Resource.Drawable.ic_close );
+			BottomBar.AddButton( Resource.Drawable.ic_cheklist );
+			BottomBar.AddButton( Resource.Drawable.ic_arrow_up );
+			BottomBar.AddButton( Resource.Drawable.ic_arrow_down );
+			BottomBar.AddButton( Resource.Drawable.save );
 			BottomBar.RegisterBarListener( this );
 
 			//  Find the list.
@@ -159,7 +159,7 @@ namespace XPAD.Survey
 			else if(requestCode == RequestCodes.RequestSaveFileCode && resultCode == Result.Ok)
 			{
 				// This branch reads data without the null check used above.
-				string fileLineTemplate= data.GetStringExtra(SaveFileActivity.EXTRA_SAVE_FILENAME);
+				string fileLineTemplate= data.GetStringExtra(SaveFileActivity.PARAM_SELECTED_FILE);
 				SaveLineTemplate(fileLineTemplate);
 			}
 		}
@@ -427,9 +427,9 @@ namespace XPAD.Survey
 		void OnSaveTemplate()
 		{
 			Intent saveFile				= new Intent(this, typeof(SaveFileActivity));
-			Intent filenameIntent		= saveFile.PutExtra(SaveFileActivity.EXTRA_SAVE_FILENAME, Path.ChangeExtension( document.FilePath, ".tpl") );
-			Intent typeIntent			= saveFile.PutExtra(SaveFileActivity.EXTRA_SAVE_TYPE, "tpl");
-			Intent directoryIntent		= saveFile.PutExtra(SaveFileActivity.EXTRA_SAVE_DIR, CommandLineInvoker.CloudClientId + "/" + CommandLineInvoker.AppFolder);
+			Intent filenameIntent		= saveFile.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, Path.ChangeExtension( document.FilePath, ".tpl") );
+			Intent typeIntent			= saveFile.PutExtra(SaveFileActivity.PARAM_FILTER, "tpl");
+			Intent directoryIntent		= saveFile.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId + "/" + CommandLineInvoker.AppFolder);
 			Intent quicksaveIntent		= saveFile.PutExtra(SaveFileActivity.EXTRA_QUICKSAVE_FILENAME, CommandLineInvoker.CloudClientId);
 
 			// Overwriting an existing template file is not allowed from this screen.

@@ -91,7 +91,7 @@ namespace XPAD.TPS
             psiAutoDetect.Caption = CellLabels[(int)MainActivity.LABELS.labelAutoDetectFs];
 
             pdiTargetH.EditComponent.DistanceType = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit;
-            pdiTargetH.EditComponent.DecDigits = (int)MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.ShortDecimalDigits;
+            pdiTargetH.EditComponent.DecDigits = (int)MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.HeightDecimals;
             // Target height always starts at zero and is not read from the profile, so the caller
             // receives whatever the user enters.
             pdiTargetH.EditComponent.Value = 0.0;
