@@ -40,7 +40,7 @@ namespace MIRITIA.Cad
         private Boolean m_bPrevZoomAll;				// il precedente zoom era zoom estensione
         private bool m_bDEMO;
         private Paint m_paintDEMO;
-        private Int32 m_iRatioXY;			// rapporto tra x e y (es. 2 = coord. x  doppie rispetto a quelle di y)
+        private double m_iRatioXY;			// rapporto tra x e y (es. 2 = coord. x  doppie rispetto a quelle di y)
         private bool m_bPanned;
 
         private ClickedPoint[] m_clickedPoints;
@@ -3881,7 +3881,7 @@ namespace MIRITIA.Cad
                 }
             }
         }
-        public Int32 RatioXY
+        public double RatioXY
         {
             set { this.m_iRatioXY = value; }
         }

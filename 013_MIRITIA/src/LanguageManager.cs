@@ -12,7 +12,7 @@ namespace MIRITIA
     /// form (named, or numbered by its form id), and each following line is one string, "\n"
     /// standing for a line break. The section [Language] holds the language's own name.
     /// </summary>
-    public static class LanguageManager
+    public static partial class LanguageManager
     {
         public const string LANGUAGE_ENGLISH = "en";
         public const string LANGUAGE_ITALIAN = "it";
@@ -125,6 +125,22 @@ namespace MIRITIA
         {
             return lastStrings;
         }
+
+        /// <summary>
+        /// A number of its own for one more form that a screen opens, which the screen takes as the
+        /// request code of that form; LoadLastFormID gives the last number handed out.
+        /// </summary>
+        public static int _getNextFormID()
+        {
+            return System.Threading.Interlocked.Increment(ref lastFormId);
+        }
+
+        public static int LoadLastFormID()
+        {
+            return lastFormId;
+        }
+
+        private static int lastFormId;
 
         /// <summary>
         /// Lists the languages that have a file: their names and suffixes, and the index of the

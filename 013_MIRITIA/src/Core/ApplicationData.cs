@@ -18,7 +18,11 @@ namespace MIRITIA.Core
 		Standard=0,
 		OffsetHA=1,
 		OffsetVA=2,
-		OffsetDistance=3
+		OffsetDistance=3,
+		// The app's further modes: a target given by its deviation, by azimuth and angle or by
+		// azimuth and zenith angle, and the field book's offset line, offset-offset and offset
+		// measure.
+		TargetDev, TargetAzAng, TargetAzZa, CalcOffsetLine, CalcOffsetOffset, CalcOffsetMeas
 	}
 
     public enum ApplicationStyle : int

@@ -85,6 +85,9 @@ namespace MIRITIA.Core
   /// </summary>
   public struct GPSPosition
   {
+    // The value of a coordinate not known: the one Reset leaves, which ValidPosition refuses.
+    public const double UNKNOW_POSITION = 0;
+
     public double Latitude;
     public double Longitude;
     public double Height;
@@ -186,6 +189,9 @@ namespace MIRITIA.Core
   {
     public NumberFormatInfo nfi;
     public DateTimeFormatInfo dtfi;
+    // Number patterns the app's reports and lists write with nfi: metres to the millimetre, three
+    // and six decimals, and decimal degrees to eight decimals.
+    public string format = "0.000", Dcml3 = "0.000", Dcml6 = "0.000000", Angle = "0.00000000";
 
     /// <summary>
     /// Passing false ignores the device's user overrides, so formatting does not depend on the

@@ -136,7 +136,12 @@ namespace MIRITIA.Instruments.GPS
     {
         Default = 0,
         Rinex2,
-        Rinex3
+        Rinex3,
+        // How the raw data log is recorded (the app's GPS data logging screen): continuously,
+        // on a trigger, or always while moving.
+        IPPFT_Continuous,
+        IPPFT_Triggered,
+        IPPFT_DynamicAlwaysRecording
     }
 
     /// <summary>Which sensors check the pole (electronic bubble, tilt).</summary>

@@ -153,7 +153,7 @@ namespace Surveying
                                 VolumeStore.SecondText = text3;
                                 VolumeStore.FirstText = text2;
                                 VolumeStore.LastText = text10;
-                                VolumeStore.Save(Interpreter);
+                                VolumeStore.Write(Interpreter);
                             }
                         }
 

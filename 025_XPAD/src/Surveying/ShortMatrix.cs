@@ -29,6 +29,7 @@ namespace Surveying
         public short StationDecs { get { return M22; } set { M22 = value; } }
         public short SlopeDecimals { get { return M23; } set { M23 = value; } }
         public short SlopeDecs { get { return M23; } set { M23 = value; } }
+        public short SlopeAngleDecimals { get { return M23; } set { M23 = value; } }
         public short AreaDecimals { get { return M31; } set { M31 = value; } }
         public short VolumeDecs { get { return M32; } set { M32 = value; } }
         public short VolumeDigits { get { return M32; } set { M32 = value; } }

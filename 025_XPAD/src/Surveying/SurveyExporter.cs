@@ -139,7 +139,7 @@ namespace Surveying
 
 			// The settings are applied once after all fields are read, not per field, and this
 			// happens even when no field matched.
-			project.VolumeStore.Apply(project.BaseContext);
+			project.VolumeStore.Write(project.Database);
 		}
 
 		private void ReadGeometry(string[] fields)
@@ -200,7 +200,7 @@ namespace Surveying
 			}
 
 			// Unit changes take effect only through this call. It runs once per geometry line.
-			project.LineStore.Apply(project.BaseContext);
+			project.LineStore.Save(project.Database);
 		}
 
 		private void ReadDimensions(string[] fields)
@@ -233,7 +233,7 @@ namespace Surveying
 			}
 
 			// Precision changes, like unit changes, reach the store only through this final call.
-			project.LineStore.Apply(project.BaseContext);
+			project.LineStore.Save(project.Database);
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace Surveying
             XYZPoint measured, offset;
             // This overload uses SitePointsDev, so all target offset and azimuth arguments are
             // passed as zero and ignored.
-            return ComputeCurvePoint(TPSCalcMode.SitePointsDev, station, instrumentHeight, targetHeight, orientation, horizontalAngle, zenithAngle, slopeDistance
+            return ComputeCurvePoint(TPSCalcMode.Standard, station, instrumentHeight, targetHeight, orientation, horizontalAngle, zenithAngle, slopeDistance
 , 0D, 0D, 0D, 0D, 0D, applyCorrections, atmosphere, scaleFactor, refraction, out result, out measured, out offset);
         }
         public static bool ComputeCurvePoint(TPSCalcMode mode, XYZPoint station, double instrumentHeight, double targetHeight, double orientation, double horizontalAngle, double zenithAngle, double slopeDistance

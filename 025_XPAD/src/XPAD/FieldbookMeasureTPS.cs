@@ -708,7 +708,7 @@ namespace XPAD
             if (MeasureMode == TPSMeasureMode.tmmOffsetLine) iMode = TPSCalcMode.CalcOffsetLine;
             else if (MeasureMode == TPSMeasureMode.tmmOffsetOffset) iMode = TPSCalcMode.CalcOffsetOffset;
             else if (MeasureMode == TPSMeasureMode.tmmOffsetMeasSegment) iMode = TPSCalcMode.CalcOffsetMeas;
-            else iMode = TPSCalcMode.CalcNormal;
+            else iMode = TPSCalcMode.Standard;
             // OffsetDistance is passed for all three offset-distance parameters. PointPos,
             // PointAux1 and PointAux2 are always overwritten, even when the call returns false.
             bool bRet = TraverseCalculator.ComputeCurvePoint(iMode, StationPos, InstrumentHeight, PrismHeight, HorizAngle, AzimutCorr, VertAngle, SlopeDist.Value,

@@ -28,8 +28,19 @@ namespace XPAD.Settings
         public const String PARAM_CAST_CODE = PARAM_MPOINT_NTRIP;
         public const String PARAM_PROFILE = "_profile";
         public const String PARAM_FROMSETUP = "_fromSetup";
+        // The task parameter that asks the receiver for a refreshed list.
+        public const String PARAM_REFRESH_DATA = "_refreshData";
 
-        public MountPoints() : base(XPad.Components.BaseActivity.DefaultBackButtonAppBarOptions)
+        /// <summary>How the screen closes: a mount point chosen (Ok), or cancelled from the
+        /// connection or from the setup.</summary>
+        public enum ToolbarResult
+        {
+            OKFromConnect = (int)Result.Ok,
+            CancelFromConnect = (int)Result.Canceled,
+            CancelFromSetup = (int)Result.FirstUser
+        }
+
+        public MountPoints() : base(AppBarOptions.None)
         {
         }
 
@@ -63,18 +74,18 @@ namespace XPAD.Settings
             AppBar.Title = LocalizedStrings[0];
             // Buttons are handled by index in OnBarItemClicked (0 check, 1 search, 2 download), so
             // the order set up below must agree with that switch.
-            BottomBar.AddButton(new BottomBarButton(Resource.Drawable.check));
+            BottomBar.AddButton(Resource.Drawable.check);
             // When opened from setup the search button is added before download, matching indexes
             // 1 and 2; in the other order the two icons and their actions do not line up.
             if ( nParamFromSetup )
             {
-                BottomBar.AddButton(new BottomBarButton(Resource.Drawable.search));
-                BottomBar.AddButton(new BottomBarButton(Resource.Drawable.download));
+                BottomBar.AddButton(Resource.Drawable.search);
+                BottomBar.AddButton(Resource.Drawable.download);
             }
             else
             {
-                BottomBar.AddButton(new BottomBarButton(Resource.Drawable.download));
-                BottomBar.AddButton(new BottomBarButton(Resource.Drawable.search));
+                BottomBar.AddButton(Resource.Drawable.download);
+                BottomBar.AddButton(Resource.Drawable.search);
             }
             BottomBar.RegisterBarListener(this);
 
@@ -174,7 +185,7 @@ namespace XPAD.Settings
                     {
                         ProgressDialogTask task = new ProgressDialogTask(this, LocalizedStrings[5], LocalizedStrings[6],
                                         new ProgressDialogTaskMainProc(TaskRequestMountpoints), new ProgressDialogTaskCompleteProc(TaskRequestMountpointsComplete), true, null);
-                        task.Execute(XPad.Components.BaseActivity.PARAM_REFRESH_DATA);
+                        task.Execute(PARAM_REFRESH_DATA);
                     })
                     .SetNegativeButton(LocalizedStrings[9], (c, ev) =>
                     {
@@ -204,7 +215,7 @@ namespace XPAD.Settings
             // The first task argument picks the fetch mode: PARAM_REFRESH_DATA (from the dialog's
             // neutral button) asks the receiver for refreshed data, while any other value such as
             // "Pars1" reads the list without that request.
-            bool refreshData = (parameters[0]).ToString() == XPad.Components.BaseActivity.PARAM_REFRESH_DATA;
+            bool refreshData = (parameters[0]).ToString() == PARAM_REFRESH_DATA;
             List<Mountpoint> mpointList = new List<Mountpoint>();
 
             ((MainActivity)(MainActivity.AppActivity)).SetGPSProgressProc(updateProgress);

@@ -203,7 +203,7 @@ namespace XPAD
 			if (iPage == 0) 
 			{//SETUP
 
-				((ToolBar)BottomBar).Clear ();
+				BottomBar.Clear ();
 
 				BottomBar.AddButton (BottomBarButton.None);
 				BottomBar.AddButtonWithImage (Resource.Drawable.save, Strings [Resouces.ACTION_SAVE], Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);

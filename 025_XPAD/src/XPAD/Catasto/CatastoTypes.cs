@@ -30,9 +30,25 @@ namespace XPAD.Catasto
         dbRilievo = 2,
     }
 
-    /// <summary>The fiducial points search in use on FiducialiActivity; the map plots the loaded items only for Normale.</summary>
+    /// <summary>
+    /// The fiducial points search in use on FiducialiActivity; the map plots the loaded items only
+    /// for Normale. FIDUCIALE_DISTANCE (also named PF_LIST) lists the points round the receiver's
+    /// position with their distance and direction.
+    /// </summary>
     public enum TypeSearchPF
     {
         Normale = 0,
+        FIDUCIALE_DISTANCE = 1,
+    }
+
+    /// <summary>The texts of the fiducial points list, by their place in the language form "LanguageKeys" (CatastoUtils.TranslateString).</summary>
+    public enum LanguageKeys
+    {
+        GoToNearestPFAllUF = 0,
+        EmptyListPFFiduciali = 1,
+        GotoPF = 2,
+        DeletePF = 3,
+        Err_Error_CAP = 4,
+        AreYouSureYouWantToDeleteThePF = 5,
     }
 }

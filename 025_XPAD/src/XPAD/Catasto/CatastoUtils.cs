@@ -13,6 +13,13 @@ namespace XPAD.Catasto
     /// </summary>
     public static class CatastoUtils
     {
+        /// <summary>A text of the cadastral screens by its key: the entry at the key's place in the language form "LanguageKeys", empty when the language file does not hold it.</summary>
+        public static string TranslateString(LanguageKeys key)
+        {
+            string[] strings = MIRITIA.LanguageManager.LoadStrings("LanguageKeys");
+            return (int)key < strings.Length ? strings[(int)key] : "";
+        }
+
         /// <summary>Fills names with the provinces' names; only those with a downloaded archive when onlyDownloaded.</summary>
         public static void LoadProvince(Context context, ArrayList names, bool onlyDownloaded)
         {

@@ -36,6 +36,18 @@ namespace XPAD.Catasto
     public const string TAF_FIELD_QLM = "QLM";
     public const string TAF_FIELD_LAT = "LAT";
     public const string TAF_FIELD_LNG = "LNG";
+    // The names dlgSavePF saves a fiducial point's row under: the columns above, as the readers of
+    // the table read them (GetPF finds the saved row by its PF code; the sheet code's parts as
+    // CatastoUtils.GetPFData gives them: municipality, sheet, section). PALI and NATURA have no
+    // column in the table.
+    public const string CV_TAFDB_TABLEPF = TABLE_TAF, CV_TAFDB_COLUMN__ID = TAF_FIELD_ID,
+        CV_TAFDB_PF_CODTAF = TAF_FIELD_PF, CV_TAFDB_PF_REGION = TAF_FIELD_CODCOMUNE,
+        CV_TAFDB_PF_PROVINCE = TAF_FIELD_FOGLIO, CV_TAFDB_PF_COMUNE = TAF_FIELD_CODSEZ,
+        CV_TAFDB_PF_PART = TAF_FIELD_PARTICELLA, CV_TAFDB_PF_DEFCATANTICO = TAF_FIELD_DESC_MONOGRAFIA_PLAN,
+        CV_TAFDB_PF_ATTCATANTICO = TAF_FIELD_ATTENDIBILITA_PLAN, CV_TAFDB_PF_DEFCATUAT = TAF_FIELD_DESC_MONOGRAFIA_ALT,
+        CV_TAFDB_PF_ATTCATUAT = TAF_FIELD_ATTENDIBILITA_ALT, CV_TAFDB_PF_LAT = TAF_FIELD_LAT,
+        CV_TAFDB_PF_LON = TAF_FIELD_LNG, CV_TAFDB_PF_HEIGHT = TAF_FIELD_QLM,
+        CV_TAFDB_PF_PALI = "PALI", CV_TAFDB_PF_NATURA = "NATURA";
 
     private Context mContext;
 

@@ -13,7 +13,7 @@ namespace XPAD.Catasto
 
     /// <summary>
     /// For external storage, creates the folder `path` if needed and returns it; for internal
-    /// storage, returns the app's database path for databaseName.
+    /// storage, returns the app's database folder.
     /// </summary>
     public static string GetDataBasePath(Android.Content.Context context, bool externalStorage, string path, string databaseName)
     {
@@ -32,9 +32,8 @@ namespace XPAD.Catasto
       }
       else
       {
-        // Internal storage returns the full file path, while external storage returns only the
-        // folder, so callers that then combine it with databaseName get different kinds of path.
-        path = context.GetDatabasePath(databaseName).AbsolutePath;
+        // The app's database folder: callers combine it with databaseName, as for external storage.
+        path = Path.GetDirectoryName(context.GetDatabasePath(databaseName).AbsolutePath);
       }
       return path;
     }

@@ -334,7 +334,7 @@ namespace XPAD.Catasto
                 pln.VertexName = ptName;
                 pln.Location.X = ((ImportEMPActivity.VertexRecord)prfList[rt]).CoordX;
                 pln.Location.Y = ((ImportEMPActivity.VertexRecord)prfList[rt]).CoordY;
-                pln.Distance = MIRITIA.Core.Common.MISSED_VALUE;
+                pln.Distance = MIRITIA.Core.Common.UNDEFINED_DOUBLE;
                 pln.Code = 0;
                 pln.VertexType = "E";
                 prf.AddVertex(pln);

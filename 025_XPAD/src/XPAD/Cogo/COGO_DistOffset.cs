@@ -724,7 +724,7 @@ namespace XPAD.Cogo
                     trashcolor, //Colore
                     PointStyle.Symbol,
                     DrawingMode.cdmNormal,
-                    TopoPointType.Survey,
+                    TopoPointType.cptSquare,
                     false,
                     ref trashcolor);               
             }

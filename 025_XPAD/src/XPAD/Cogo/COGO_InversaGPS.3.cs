@@ -21,6 +21,7 @@ using MIRITIA.Components.UI;
 using XPAD.Survey;
 using XPAD.Cogo;
 using XPAD.GPS;
+using AndroidApplication = Android.App.Application;
 using Utils = MIRITIA.Core.Utils; // also the name of a class in MIRITIA.Components.UI
 
 

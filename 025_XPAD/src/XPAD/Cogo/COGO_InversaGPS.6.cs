@@ -199,7 +199,7 @@ namespace XPAD.Cogo
       if (GpsReceiver != null)
         btAddress = ((InstrumentProfile)GpsReceiver.GPSProfile).ComSettings.BTAddress;
       GpsReceiver = null;
-      bubbleClick.ExecuteCalibration(this, btAddress, Convert.ToInt32(CurrentDocument.LineStore.StationOffsetParameters.GPSReceiverProfile), ResourceIds.GetInt(344957));
+      bubbleClick.ExecuteCalibration(this, btAddress, Convert.ToInt32(CurrentDocument.LineStore.UnitSettings.DistanceUnit), ResourceIds.GetInt(344957));
     }
 
     /// <summary>

@@ -130,7 +130,7 @@ namespace XPAD.Cogo
 			this.SetContentView(Resource.Layout.TaskSurveyCOGO);
 			// When the launching intent carries no mode extra, the screen opens as a GPS inverse
 			// calculation.
-			IntentMode = this.Intent.GetIntExtra(Survey.TASK_ACTION_TOPO.COGOTOPO, (int)ConstCOGOMode.COGO_INVERSA_GPS);
+			IntentMode = this.Intent.GetIntExtra(PARAM_MENUITEMINDEX, 0);
 
             InitializeControls();
 		}
@@ -215,7 +215,7 @@ namespace XPAD.Cogo
 			// magnetic listeners are removed whenever they were registered or the survey still
 			// asks for a compass-driven bubble. The flag is then cleared so the next resume starts
 			// from a known state.
-			if (SensorsRegistered || (CurrentDocument.SurveyConfig.CheckEBubble && CurrentDocument.SurveyConfig.SensorsMode == MIRITIA.Survey.TSensorsForEBubble.Compass))
+			if (SensorsRegistered || (CurrentDocument.SurveyConfig.CheckEBubble && CurrentDocument.SurveyConfig.SensorsMode == MIRITIA.Instruments.GPS.TCheckSensorsMode.TR_COMPASS_ONLY))
 			{
 				SensorService.UnregisterListener(this, this.AccelerometerSensor);
 				SensorService.UnregisterListener(this, this.MagneticSensor);
@@ -230,7 +230,7 @@ namespace XPAD.Cogo
 			// The flag is reset on every resume. It becomes true only after both sensors are
 			// registered for compass bubble mode, at the normal sensor rate.
 			SensorsRegistered = false;
-            if(CurrentDocument.SurveyConfig.CheckEBubble && CurrentDocument.SurveyConfig.SensorsMode == MIRITIA.Survey.TSensorsForEBubble.Compass)
+            if(CurrentDocument.SurveyConfig.CheckEBubble && CurrentDocument.SurveyConfig.SensorsMode == MIRITIA.Instruments.GPS.TCheckSensorsMode.TR_COMPASS_ONLY)
 			{
 				SensorsRegistered = true;
 				var sensorSlowDelay = SensorDelay.Normal;

@@ -78,10 +78,10 @@ namespace XPAD.Cogo
 						// The index passed on is the menu position: 0 receiver fix, 1 instrument
 						// measurement, 2 existing job points. Reordering the AddItem calls changes
 						// what the next screen receives.
-						intent.PutExtra (COGO_InversaGPS.PARAM_METHOD, OptionMenu.SelectedItemIndex);
+						intent.PutExtra (COGO_InversaGPS.PARAM_MENUITEMINDEX, OptionMenu.SelectedItemIndex);
 					} else {
 						intent = new Intent (this, typeof(COGO_InversaTPS));
-						intent.PutExtra (COGO_InversaTPS.PARAM_METHOD, OptionMenu.SelectedItemIndex);
+						intent.PutExtra (COGO_InversaTPS.PARAM_MENUITEMINDEX, OptionMenu.SelectedItemIndex);
 					}
 					if (intent != null) {
 						// The next screen is started without waiting for a result, and this screen
@@ -123,11 +123,11 @@ namespace XPAD.Cogo
 			OptionMenu.Clear ();
 			// The second argument enables the option, so each source can only be chosen while its
 			// receiver, instrument or job points are available.
-			OptionMenu.AddItem (Labels [Resource.String.MSG_TAKE_POINTS], mXPADDoc.gpsService.isConected,
+			OptionMenu.AddItem (Labels [Resource.String.MSG_TAKE_POINTS], MainActivity.AppActivity.Gps != null && MainActivity.AppActivity.Gps.IsConnected,
 				Resources.GetColor (Resource.Color.gps_med), Resource.Drawable.call_made);
-			OptionMenu.AddItem (Labels [Resource.String.MSG_MEASURE_POINTS], mXPADDoc.totalService.Conected,
+			OptionMenu.AddItem (Labels [Resource.String.MSG_MEASURE_POINTS], MainActivity.AppActivity.TpsInstrument != null && MainActivity.AppActivity.TpsInstrument.IsConnected,
 				Resources.GetColor (Resource.Color.tps_med), Resource.Drawable.edit);
-			OptionMenu.AddItem (Labels [Resource.String.MSG_IN_DOCUMENT_POINTS], mXPADDoc.Points.Length > 0,
+			OptionMenu.AddItem (Labels [Resource.String.MSG_IN_DOCUMENT_POINTS], mXPADDoc.Survey.TopoPoints.Count > 0,
 				Resources.GetColor (Resource.Color.green_miritia_b), Resource.Drawable.map);
 
 			// The first option is selected even when the receiver is not connected.

@@ -233,7 +233,7 @@ namespace XPAD.Cogo
             // name of the point to stake out.
             ProjectName = TP.PointName;
 
-            SurveyContext.LineStore.Header.PointCurrent = TP.PointName;
+            SurveyContext.LineStore.Header.LastPointName = TP.PointName;
         }
 
         private void StakeoutCurrentPoint()

@@ -146,7 +146,7 @@ namespace	XPAD.Cogo
 									if	(HasPoint)
 									{
 										short	layer = 0;
-										CadView.DrawTopoPoint(CurrentPoint2.X, CurrentPoint2.Y, Drw.ColorType.White, "Pr", "", CurrentPoint2.Z, 6, 2, 0, 9, DrawingMode.cdmDirection, TopoPointType.Centro, true, ref layer, null);
+										CadView.DrawTopoPoint(CurrentPoint2.X, CurrentPoint2.Y, Drw.ColorType.White, "Pr", "", CurrentPoint2.Z, 6, 2, 0, 9, DrawingMode.cdmDirection, TopoPointType.cptSquare, true, ref layer, null);
 									}
 									else	if	(PosFragment.SwitchInput.SwitchComponent.Checked	==	false	&& PosFragment.TopoPointInput.PointSelected != null)
 									{
@@ -186,7 +186,7 @@ namespace	XPAD.Cogo
 
 			// The line to the target is shown only in stake-out EDM mode, during a measurement,
 			// with a computed point.
-			if( Instrument.GetEDMMode() == TPSEdmMode.MODE_STAKE_OUT )
+			if( Instrument.GetEDMMode() == TPSEDMMode.Continuous )
 				if (Instrument.IsMeasuring && HasPoint && IsInitialized)
 				{
 					// Twice the distance tolerance is passed as the on-target threshold; with a

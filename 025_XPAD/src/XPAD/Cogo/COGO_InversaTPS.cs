@@ -140,7 +140,7 @@ namespace XPAD.Cogo
             CadView = new XCAD(this);
             CadView.SetSymbolsPath(MainActivity.AppDataFolder + CommandLineInvoker.DataFolder);
             CadView.MapOrientation = MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation;
-            CadView.CurrentPositionDisplayMode = CurrentPositionDisplayMode.ALWAYS_VISIBLE;
+            CadView.CurrentPositionDisplayMode = CurrentPositionDisplayMode.TPS;
             CadView.OnRegenDrawing += OnDrawRequested;
             CadView.DistanceUnits = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit;
             CadView.CloseButton = true;

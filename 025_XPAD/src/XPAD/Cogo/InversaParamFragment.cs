@@ -188,8 +188,8 @@ namespace XPAD.Cogo
                                         };
                 Intent intent = new Intent(parentActivity, typeof(XPAD.CAD.XCad4DActivity));
                 // The drawing view opens in CAD mode.
-                intent.PutExtra(MIRITIA.Utils.Constants.QualifiedClassName(MIRITIA.Utils.Constants.MyClassNameSrc, "s"), (short)MIRITIA.Components.UI.BottomBarButton.Cad);
-                intent.PutExtra(MIRITIA.Utils.Constants.QualifiedClassName(MIRITIA.Utils.Constants.MyClassNameSrc, "ssl"), codes);
+                intent.PutExtra("TAB_SELECTED", (short)MIRITIA.Components.UI.BottomBarButton.Cad);
+                intent.PutExtra("FOCUS_EDIT_TEXTS", codes);
                 // The result goes back to the parent activity under its point request code, not to
                 // this fragment.
                 parentActivity.StartActivityForResult(intent, (int)parentActivity.PointRequestCode);

@@ -11,5 +11,8 @@ namespace Surveying
         public string ScaleFormat(double dist) { return FormatDistance(dist); }
         // Elevations and antenna heights of the inverse.
         public string FormatCoordinate(double height) { return FormatHeight(height); }
+        // The vertical line store's settings: its starting point is the point the GPS inverse saved last.
+        public VerticalStoreSettings pdsVert = new VerticalStoreSettings();
+        public class VerticalStoreSettings { public string pdsFromPointId1 = ""; }
     }
 }

@@ -298,14 +298,14 @@ namespace XPAD.Cogo
 					return;
 				}
 			} else if (requestCode == TopoRequestCode && (int)resultCode == ResourceIds.GetInt(346802)) {
-				if (SurveyContext.Measurements.TmpMeasures != null) {
+				if (SurveyContext.Survey.TempMeasList != null) {
 					// Only a temporary measure list holding enough entries is used; its selected
 					// entry becomes the current measure, and the list is cleared after zooming so
 					// it is not reused.
-					if (SurveyContext.Measurements.TmpMeasures.Count >= ResourceIds.GetInt(346806)) {
-						CurrentMeasure = SurveyContext.Measurements.TmpMeasures[ResourceIds.GetInt(346810)];
+					if (SurveyContext.Survey.TempMeasList.Count >= ResourceIds.GetInt(346806)) {
+						CurrentMeasure = SurveyContext.Survey.TempMeasList[ResourceIds.GetInt(346810)];
 						ZoomToAll();
-						SurveyContext.Measurements.TmpMeasures.Clear();
+						SurveyContext.Survey.TempMeasList.Clear();
 						return;
 					}
 				}

@@ -480,7 +480,7 @@ namespace XPAD.CoordSystems
 					// so every extra ends up on the intent that is started.
 					Intent intentOpenFilePath = openFileIntent.PutExtra(OpenFileActivity.PARAM_SELECTED_FILE, Document.FilePath);
 					Intent intentOpenFileFilter = openFileIntent.PutExtra(OpenFileActivity.PARAM_FILTER, CoordSystemsActivity.SYSTEMCOORD_FILTER);
-					Intent intentOpenFileInitDir = openFileIntent.PutExtra(OpenFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId + Common.PATH_SEPARATOR + CommandLineInvoker.AppFolder);
+					Intent intentOpenFileInitDir = openFileIntent.PutExtra(OpenFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId + Common.DIRSEP + CommandLineInvoker.AppFolder);
 					openFileIntent.PutExtra(OpenFileActivity.EXTRA_OPEN_FILE_INIT_FILE, CommandLineInvoker.CloudClientId);
 					Intent intentOpenFileInitShowDeleteButton = openFileIntent.PutExtra(OpenFileActivity.EXTRA_OPEN_FILE_SHOW_DELETE_BUTTON, AppUsesFiles.ACTAPPUSESFILE_DELETE);
 					StartActivityForResult(openFileIntent, IMPORT_PARAMETERS_CARTOGRAPHIC_PROC_ID);
@@ -491,7 +491,7 @@ namespace XPAD.CoordSystems
 					// SYSCOOR2_EXT.
 					saveFileIntent.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, System.IO.Path.ChangeExtension(Document.FilePath, CommandLineInvoker.SYSCOOR2_EXT));
 					saveFileIntent.PutExtra(SaveFileActivity.PARAM_FILTER, CoordSystemsActivity.SYSTEMCOORD_FILTER);
-					saveFileIntent.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId + Common.PATH_SEPARATOR + CommandLineInvoker.AppFolder);
+					saveFileIntent.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId + Common.DIRSEP + CommandLineInvoker.AppFolder);
 					Intent intentSaveFileInitFile = saveFileIntent.PutExtra(SaveFileActivity.EXTRA_SAVE_FILE_INIT_FILE, CommandLineInvoker.CloudClientId);
 					Intent intentSaveFileInitShowDeleteButton = saveFileIntent.PutExtra(SaveFileActivity.EXTRA_SAVE_FILE_SHOW_DELETE_BUTTON, AppUsesFiles.ACTAPPUSESFILE_DELETE);
 					StartActivityForResult(saveFileIntent, EXPORT_PARAMETERS_CARTOGRAPHIC_PROC_ID);

@@ -851,13 +851,13 @@ namespace XPAD.Monitor
         {
             // Passed by reference, the value goes in as the default point type and DrawTopoPoint
             // may change it.
-            short nPointType = (short)TopoPointType.PointDefault;
+            short nPointType = (short)TopoPointType.cptSquare;
 
             // The station symbol is drawn only after some setup has been done.
             if (m_Document.TpsConfig.SetupMode != SetupModeActive.ModeSetupNone)
             {
                 m_XCAD.DrawTopoPoint(m_Document.TpsConfig.StationPos.X, m_Document.TpsConfig.StationPos.Y, m_Document.TpsConfig.StationPos.Z.Value, "", "",
-                    m_Document.TpsConfig.StationPos.Z, -1, -1, -1, -1, DrawingMode.cdmNormal, TopoPointType.PointStatic, false, ref nPointType, null);
+                    m_Document.TpsConfig.StationPos.Z, -1, -1, -1, -1, DrawingMode.cdmNormal, TopoPointType.cptTPSStation, false, ref nPointType, null);
             }
         }
 

@@ -182,10 +182,10 @@ namespace XPAD.Monitor
 
             AppBar.Title = Labels[XPAD.LanguageStrings.Monitor_TPSResult_Title];
 
-            BottomBar.AddButton((BottomBarButton)BottomBar.ButtonBack);
+            BottomBar.AddButton(BottomBarButton.Back);
             // Placeholder that fills the middle slot between the back and option buttons.
-            BottomBar.AddButton((BottomBarButton)BottomBar.ButtonEmpty);
-            BottomBar.AddButton((BottomBarButton)BottomBar.ButtonOption);
+            BottomBar.AddButton(BottomBarButton.Space);
+            BottomBar.AddButton(BottomBarButton.Option);
             BottomBar.RegisterBarListener(this);
 
             // Tolerances are taken from the current monitor settings when the screen opens. The

@@ -11,3 +11,30 @@ namespace MIRITIA
         public const double INFINITO = double.PositiveInfinity;
     }
 }
+
+namespace XPAD.Roads
+{
+    /// <summary>
+    /// The smallest step in X between two vertices of a cross-section surface that tells which way
+    /// the surface runs (TAxisList); shorter steps are passed over.
+    /// </summary>
+    public static class XKeyData
+    {
+        public const double NORD_OVEST_TOLLERANCE = 0.001;
+    }
+}
+
+namespace XPAD.Roads
+{
+    /// <summary>The bottom padding (pixels) of the offset page's "+" labels (OffsetFragment).</summary>
+    public static class NXPad
+    {
+        public const int iFDP = 0;
+    }
+
+    /// <summary>The request code under which the offset page opens the cross-section screen.</summary>
+    public static class StaticValues
+    {
+        public const int REQUEST_ACTIVITY_SHOW_CROSSSECTIONSCREEN = 7010;
+    }
+}

@@ -140,7 +140,7 @@ namespace XPAD.Roads
 				}
 				else
 				{
-					OwnerDocument.LoadEntity(iAlignment, this.Offset);
+					OwnerDocument.ReadRecords(iAlignment, this.Offset);
 					Loaded = true;
 
 					//LOAD POLYLINKES CROSSING THE AXIS
@@ -159,7 +159,7 @@ namespace XPAD.Roads
 									if (axis != null && axis.AxisType == TAxisType.Generic && !axis.Loaded)
 									{
 										refpoly.Axis = axis;
-										OwnerDocument.LoadEntity(axis.RecordId, axis.Offset);
+										OwnerDocument.ReadRecords(axis.RecordId, axis.Offset);
 										axis.Loaded = true;
 									}
 								}

@@ -35,7 +35,7 @@ namespace XPAD.Roads
 
         public override ushort EntityVersion()
         {
-            return (ushort)ADYN.dynLibraryLongsVersion;
+            return (ushort)ResourceIds.GetInt(0xA4D8);
         }
 
         public override bool DrawBase(XCAD cad, MIRITIA.Cad.DrawingMode mode, short iColor, short iLType, short iWidth,
@@ -111,7 +111,7 @@ namespace XPAD.Roads
                     {
                         point1 = StationRadius2Position(Length / 2, centerPos, dAzimuth, dOriginLength, dRadius2 > 0);
                         string sInfo = "A = " + AParameter.ToString("F2");
-                        cad.DrawTextTTFSmall(sInfo, point1.X, point1.Y, 0, (short)DXF3D.DxfTextAlignment.BottomLeft, mode);
+                        cad.DrawTextTTFSmall(sInfo, point1.X, point1.Y, 0, (short)DrawingColors.White, mode);
                         cad.DrawMarkPoint(StartPoint.X, StartPoint.Y, 8);
                     }
                 }
@@ -194,7 +194,7 @@ namespace XPAD.Roads
                         {
                             // Turns the azimuth by half a circle so the direction follows the
                             // stored running direction.
-                            dAzimuth=MIRITIA.Core.Maths.AdjustAngle(dAzimuth+Math.PI, (MIRITIA.Core.AngleType)MIRITIA.Core.AngleType.RadAzimut);
+                            dAzimuth=MIRITIA.Core.Maths.AdjustAngle(dAzimuth+Math.PI, MIRITIA.Core.AngleType.atRadians);
                         }
                         if (dOffset != 0)
                         {// Offest
@@ -369,13 +369,13 @@ namespace XPAD.Roads
         {
             bool bRet = false;
             // Offers only the two end points, and only when end-node or linear snapping is on.
-            if ((currOsnap & (OsnapType.AxisEndNode | OsnapType.Lynear)) > 0)
+            if ((currOsnap & OsnapType.otExtreme) > 0)
             {
                 UpdateClosestSnap(dXtest, dYtest, dZtest, StartPoint.X, StartPoint.Y,
-                                  default(XDouble), OsnapType.AxisEndNode,
+                                  default(XDouble), OsnapType.otExtreme,
                                   ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bRet);
                 UpdateClosestSnap(dXtest, dYtest, dZtest, EndPoint.X, EndPoint.Y,
-                                  default(XDouble), OsnapType.AxisEndNode,
+                                  default(XDouble), OsnapType.otExtreme,
                                   ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bRet);
             }
             return bRet;

@@ -21,7 +21,7 @@ namespace XPAD.Roads
 
         public override ushort EntityVersion()
         {
-            return (ushort)MIRITIA.Core.VersionOfFeature.Base;
+            return (ushort)ResourceIds.GetInt(0xA4D8);
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace XPAD.Roads
                             // The label is a fixed prefix followed by the length formatted through
                             // the document settings, placed at the midpoint.
                             String sLength = StringTable.GetString2(9155) + MainActivity.AppActivity.Document.DocumentSettings.FormatDistance(this.Length);
-                            bool bRet = cad.DrawTextTTFSmall(sLength, pMiddle.X, pMiddle.Y, 0, TTF.BottonCenter, mode);
+                            bool bRet = cad.DrawTextTTFSmall(sLength, pMiddle.X, pMiddle.Y, 0, (short)DrawingColors.White, mode);
 
                             cad.DrawMarkPoint(this.StartPoint.X, this.StartPoint.Y, 4);
                         }

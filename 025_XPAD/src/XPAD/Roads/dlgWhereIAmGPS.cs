@@ -997,7 +997,7 @@ namespace XPAD.Roads
         private bool WaitingTaskMain(WaitingDialogTaskUpdateMessage updateMessage, params Java.Lang.String[] parameters)
         {
             Thread.Sleep(ResourceIds.GetInt(29664));
-            MainActivity.AppActivity.ConnectGPS(null, ResourceIds.GetInt(29668) != 0);
+            MainActivity.AppActivity.ConnectInstrument(null, ResourceIds.GetInt(29668) != 0);
             this.internalGPS = MainActivity.AppActivity.Gps;
             return ResourceIds.GetInt(29672) != 0;
         }
@@ -1130,11 +1130,11 @@ namespace XPAD.Roads
         private void OnCadRegenDrawing(object sender, EventArgs e)
         {
             // Regenerates the common drawing first, then adds the content specific to the mode.
-            this.myCad.RegenCad(this.cad);
+            this.myCad.DrawSurveyDrawing(this.cad);
             if (this.operationMode == ZoomSlot.Slot1)
             {
                 this.cad.RatioXY = ResourceIds.GetInt(29904);
-                this.myCad.UpdateCadEntities(this.cad);
+                this.myCad.DrawSurveyDrawing(this.cad);
             }
             else if ((int)this.operationMode == ResourceIds.GetInt(29908))
             {
@@ -1368,7 +1368,7 @@ namespace XPAD.Roads
             }
             if (this.operationMode == ZoomSlot.Slot1)
             {
-                this.myCad.Survey.TopoPoints.DisplayPointsOnMap(this.myCad, sender);
+                this.myCad.Survey.TopoPoints.RegenOsmMap(this.myCad, sender);
             }
         }
 
@@ -1393,7 +1393,7 @@ namespace XPAD.Roads
         {
             if (this.operationMode == ZoomSlot.Slot1)
             {
-                this.myCad.DisplayPointsOnMap(sender);
+                this.myCad.Survey.TopoPoints.RegenOsmMap(this.myCad, sender);
             }
         }
 

@@ -139,5 +139,9 @@ namespace Surveying
         public void initGetGPSZoomModes(out int count) { CountTopoPoints(out count); }
         public void DataPointsCount(out int count) { CountTopoPoints(out count); }
         public void GetNumTopoPoints(out int count) { CountTopoPoints(out count); }
-    }
+        /// <summary>The job's formatters under the name the road axis drawing reads the superelevation and widening values with.</summary>
+        public MeasurementSettings NumericFormat { get { return LineStore; } }
+        /// <summary>The road profile drawing that the axis screen drops when the axis's elevation source is chosen again.</summary>
+        public object m_2DModel;
+}
 }

@@ -337,21 +337,21 @@ namespace XPAD.Stakeout
             primaryArrow = FindViewById<MIRITIA.Components.UI.StakeoutArrow>(Resource.Id.StakeoutArrowBearingView);
             primaryArrow.Tolerance = 0;
 
-            primaryArrow.SetMode(MIRITIA.Components.UI.StakeoutArrowMode.SAM_PLANIMETRY);
+            primaryArrow.SetMode(MIRITIA.Components.UI.StakeoutArrowMode.RefLineOffset);
             primaryArrow.SetLabelStyle(this, Resource.Style.StakeoutPanelDistValue);
 
             // Init Distance View
             secondaryArrow = FindViewById<MIRITIA.Components.UI.StakeoutArrow>(Resource.Id.StakeoutArrowDistView);
             secondaryArrow.Tolerance = (double)mapState.SurveySettings2.DistanceTolerance;
 
-            secondaryArrow.SetMode(MIRITIA.Components.UI.StakeoutArrowMode.SAM_DISTANCE);
+            secondaryArrow.SetMode(MIRITIA.Components.UI.StakeoutArrowMode.RefLineStationFromStart);
             secondaryArrow.SetLabelStyle(this, Resource.Style.StakeoutPanelValue);
 
             // Init Elevation View
             stakeoutArrowElevView = FindViewById<MIRITIA.Components.UI.StakeoutArrow>(Resource.Id.StakeoutArrowElevView);
             stakeoutArrowElevView.Tolerance = (double)mapState.SurveySettings2.ElevTolerance;
 
-            stakeoutArrowElevView.SetMode(MIRITIA.Components.UI.StakeoutArrowMode.SAM_ELEVATION);
+            stakeoutArrowElevView.SetMode(MIRITIA.Components.UI.StakeoutArrowMode.RefLineElevation);
             stakeoutArrowElevView.SetLabelStyle(this, Resource.Style.StakeoutPanelValue);
 
             // Init Settings View

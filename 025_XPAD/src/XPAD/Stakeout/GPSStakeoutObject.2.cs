@@ -395,12 +395,12 @@ namespace XPAD.Stakeout {
 
       arrowNorth = FindViewById<StakeoutArrow>(Resource.Id.stkStackeoutArrow);
       arrowNorth.Tolerance = session.SurveySettings2.DistanceTolerance;
-      arrowNorth.SetMode(StakeoutArrowMode.Plana);
+      arrowNorth.SetMode(StakeoutArrowMode.ForwardBackward);
       arrowNorth.SetLabelStyle(this, Resource.Style.StakeoutSmallText);
        
       arrowEast = FindViewById<StakeoutArrow>(Resource.Id.stkStackeoutArrow2);
       arrowEast.Tolerance = session.SurveySettings2.DistanceTolerance;
-      arrowEast.SetMode(StakeoutArrowMode.Plana);
+      arrowEast.SetMode(StakeoutArrowMode.LeftRight);
       arrowEast.SetLabelStyle(this, Resource.Style.StakeoutSmallText);
 
       arrowHeight = FindViewById<StakeoutArrow>(Resource.Id.stkStackeoutArrow3);
@@ -411,9 +411,9 @@ namespace XPAD.Stakeout {
       // changes the slope mode.
       if (stakeoutMode == ObjectStakeoutMode.SlopeObject || stakeoutMode == ObjectStakeoutMode.BanquetObject) {
         if (isClosed) 
-          arrowHeight.SetMode(StakeoutArrowMode.Pendiente);
+          arrowHeight.SetMode(StakeoutArrowMode.UpDown);
         else 
-          arrowHeight.SetMode(StakeoutArrowMode.PendienteRelativa);
+          arrowHeight.SetMode(StakeoutArrowMode.UpDown);
 
         slopeMode = StakeoutSlope.LeftBoundarySlopePercent;
         arrowHeight.SetStateValue(slopeMode);

@@ -22,7 +22,7 @@ namespace XPAD.Stakeout
 		private bool InitializeGps(WaitingDialogTaskUpdateMessage message, params Java.Lang.String[] args)
 		{
 			Thread.Sleep(200);
-			MainActivity.AppActivity.SetGPSProtocol(null, true);
+			MainActivity.AppActivity.ConnectInstrument(null, true);
 			gpsReceiver = MainActivity.AppActivity.Gps;
 			return true;
 		}

@@ -30,7 +30,7 @@ namespace XPAD.Stakeout
 			short index;
 			
 			// Drawn first and in every status, so everything drawn after it paints on top.
-			session.DrawCompensatedTopoPoints(cadView);
+			session.DrawSurveyDrawing(cadView);
 			
 			// Map statuses. The early return at the end keeps the section drawing below from
 			// running on top of the map.

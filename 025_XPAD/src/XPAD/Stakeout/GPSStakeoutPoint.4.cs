@@ -80,7 +80,7 @@ namespace XPAD.Stakeout
     	bool ConnectGpsInBackground(WaitingDialogTaskUpdateMessage updateMessage, params Java.Lang.String[] args)
     	{
     	    Thread.Sleep(ResourceIds.GetInt(157491));
-    		MainActivity.AppActivity.initGPSReceiver(null, ResourceIds.GetInt(157495) != 0);
+    		MainActivity.AppActivity.ConnectInstrument(null, ResourceIds.GetInt(157495) != 0);
     		gpsReceiver = MainActivity.AppActivity.Gps;
     		return ResourceIds.GetInt(157499) != 0;
     	}

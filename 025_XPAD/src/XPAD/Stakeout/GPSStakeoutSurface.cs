@@ -275,7 +275,7 @@ namespace XPAD.Stakeout
 
             stakeoutArrow = this.FindViewById<StakeoutArrow>(Resource.Id.stakeoutArrow);
             stakeoutArrow.Tolerance = appDocument.SurveyConfig.ElevTolerance;
-            stakeoutArrow.SetMode(StakeoutArrowMode.MODE_ELEVATION);
+            stakeoutArrow.SetMode(StakeoutArrowMode.UpDown);
             stakeoutArrow.SetLabelStyle(this, 0);
 
             // Bottom data

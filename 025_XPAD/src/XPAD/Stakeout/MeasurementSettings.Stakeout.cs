@@ -11,6 +11,9 @@ namespace Surveying
         public string FormatHeight(double height, bool hideExtDist) { return FormatElevation(height, hideExtDist); }
         public string FormatChainage(double dist) { return FormatStation(dist); }
         public string FormatGrade(double slope) { return FormatSlope(slope); }
+        /// <summary>The text of a road value by station (superelevation, widening) as the axis drawing labels it.</summary>
+        public string Value2Text(double value) { return FormatDistance(value); }
+        public string AddTopoText(double value) { return Value2Text(value); }
 
         /// <summary>
         /// The name of the point last staked out or stored by a stakeout screen, which each of

@@ -343,7 +343,7 @@ namespace XPAD.Stakeout
 							  activity.Strings[1] + ";*.txt");
 
 				tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_CLOUD_APPFOLDER,
-							  CommandLineInvoker.CloudClientId + Common.Slash + CommandLineInvoker.AppFolder);
+							  CommandLineInvoker.CloudClientId + Common.DIRSEP + CommandLineInvoker.AppFolder);
 				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.ParTitle, CommandLineInvoker.CloudClientId);
 
 				// Request codes 987 (load) and 988 (save) must match what the activity's result
@@ -361,7 +361,7 @@ namespace XPAD.Stakeout
 
 
 				tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_CLOUD_APPFOLDER,
-							  CommandLineInvoker.CloudClientId + Common.Slash + CommandLineInvoker.AppFolder);
+							  CommandLineInvoker.CloudClientId + Common.DIRSEP + CommandLineInvoker.AppFolder);
 				tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.ParTitle, CommandLineInvoker.CloudClientId);
 				activity.StartActivityForResult(intent, 988);
 			}

@@ -733,7 +733,7 @@ namespace XPAD.Stakeout
                     CadView.DrawLine(m_refPoint.X, m_refPoint.Y, 0.0, OffsetPointA.X, OffsetPointA.Y, 0.0, 3, 0, 1, 1.0f, DrawingMode.cdmNormal);
                     short auxId = MIRITIACad.Constants.GRAPH_ID_NONE;
                     CadView.DrawTopoPoint(OffsetPointA.X, OffsetPointA.Y, OffsetPointA.Z.Value, Strings[(int)ConstantData.STAKEOUTOBJECT_BASEOFSLOPE], "",
-                        OffsetPointA.Z, 3, 1, 1, 1, DrawingMode.cdmNormal, TopoPointType.Backsight, true, ref auxId, null);
+                        OffsetPointA.Z, 3, 1, 1, 1, DrawingMode.cdmNormal, TopoPointType.cptTriangle, true, ref auxId, null);
                 }
             }
             else if (page == 2 && StakeoutMode == ObjectStakeoutMode.StakeoutSideSlopes)

@@ -41,9 +41,9 @@ namespace XPAD.Stakeout
 			cadView.DisplayPointDescription= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowDescription) == XPAD.CAD.CADOptions.ShowDescription;
 			// The thin-line option picks a line width factor of 3; otherwise it is 20.
 			if ((stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.AllLinesOneWidth) == XPAD.CAD.CADOptions.AllLinesOneWidth)
-				cadView.LineWidthFactor= 3.0;
+				cadView.LineWidthFactor= 3;
 			else
-				cadView.LineWidthFactor= 20.0;
+				cadView.LineWidthFactor= 20;
 			cadView.HQDrawing		= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.QualityMode) == XPAD.CAD.CADOptions.QualityMode;
 			// The next zoom-all recomputes the extent view, so the new display options are taken
 			// into account.
@@ -98,7 +98,7 @@ namespace XPAD.Stakeout
 				short penId = 0;
 				// Z.Value is read without a check, so the reference point must carry an elevation
 				// whenever drawPoint is set.
-				bool b = cadView.DrawTopoPoint(referencePoint.X, referencePoint.Y, referencePoint.Z.Value, "", "", referencePoint.Z, 2, 0, 0, 0, DrawingMode.cdmNormal, TopoPointType.ptPoint, false, ref penId, null);
+				bool b = cadView.DrawTopoPoint(referencePoint.X, referencePoint.Y, referencePoint.Z.Value, "", "", referencePoint.Z, 2, 0, 0, 0, DrawingMode.cdmNormal, TopoPointType.cptSquare, false, ref penId, null);
 				// The target position is only drawn while distance measurement is active.
 				if (isEdmActive)
 					ShowTargetPosition(false);
@@ -117,8 +117,8 @@ namespace XPAD.Stakeout
 			short penId = 0;
 			// No station is drawn for the free-station setup that this mode names; every other
 			// setup mode draws StationPos, whose Z must then have a value.
-			if (stakeoutContext.TpsConfig.SetupMode != TPSCntSetupMode.StationSetupFreeStationNS)
-				cadView.DrawTopoPoint(stakeoutContext.TpsConfig.StationPos.X, stakeoutContext.TpsConfig.StationPos.Y, stakeoutContext.TpsConfig.StationPos.Z.Value, "", "", stakeoutContext.TpsConfig.StationPos.Z, 3, 0, 0, 0, DrawingMode.cdmNormal, TopoPointType.ptStation, false, ref penId, null);
+			if (stakeoutContext.TpsConfig.SetupMode != XPAD.Document.TPSSetupMode.FreeStation)
+				cadView.DrawTopoPoint(stakeoutContext.TpsConfig.StationPos.X, stakeoutContext.TpsConfig.StationPos.Y, stakeoutContext.TpsConfig.StationPos.Z.Value, "", "", stakeoutContext.TpsConfig.StationPos.Z, 3, 0, 0, 0, DrawingMode.cdmNormal, TopoPointType.cptTPSStation, false, ref penId, null);
 		}
 
 		// =========================== 
@@ -132,9 +132,9 @@ namespace XPAD.Stakeout
 		private void GetViewIndex(bool byCAD, out int currViewId)
 		{
 			if (byCAD)
-				stakeoutContext.FindCurrentView(cadView.GetCurrentView(), out currViewId);
+				stakeoutContext.CountTopoPointsInView(cadView.GetCurrentView(), out currViewId);
 			else
-				stakeoutContext.GetCurrentView(out currViewId);
+				stakeoutContext.CountTopoPoints(out currViewId);
 		}
 
 		/// <summary>
@@ -143,7 +143,7 @@ namespace XPAD.Stakeout
 		/// </summary>
 		private bool TryGetPointValues(short LayerCodeOrMinusOne, ref float[] Color)
 		{
-			LayerInfo Layer = stakeoutContext.CodeLayers[LayerCodeOrMinusOne];
+			LayerInfo Layer = stakeoutContext.Linetypes[LayerCodeOrMinusOne];
 			if (Layer != null)
 			{
 				Color = Layer.Metrics;

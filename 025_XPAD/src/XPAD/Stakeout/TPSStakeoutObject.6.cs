@@ -66,7 +66,7 @@ private void DispatchCommand(int itemCode)
 
             Intent settings = new Intent(this, typeof(Settings.SettingsActivity));
             // PutExtra returns the same intent, so settings and intent refer to one object.
-            Intent intent =  settings.PutExtra(ParameterName.FEATURE, (int)Settings.SettingFeature.TpsPreferencesSettings);
+            Intent intent =  settings.PutExtra(ParameterName.FEATURE, (int)SettingFeature.TpsPreferencesSettings);
             StartActivityForResult(intent, (int)BackActivityResults.Settings);
         }
         else if (itemCode == Resource.Id.button_change_stakeout)
@@ -82,7 +82,7 @@ private void DispatchCommand(int itemCode)
             // again.
             Intent result = new Intent();
             result.PutExtra(ParameterName.TAKE_OBJECT_VISIBLE, true);
-            SetResult(Result.Ok, result);
+            SetResult(Android.App.Result.Ok, result);
             Finish();
         }
     }
@@ -234,25 +234,25 @@ private void DispatchCommand(int itemCode)
             btnManage[3] = VoiceMessages[(int)StakeoutStrings.Button_StakeOut_Point] + ": " + VoiceMessages[(int)StakeoutStrings.Select_Point_StakeOut];
         }
 
-        btnManage[4] = VoiceMessages[Resources2.ResourceIds.GetInt(305377)];
+        btnManage[4] = VoiceMessages[Surveying.ResourceIds.GetInt(305377)];
  
         int ty_s = -1;
 
         if (session.SurveyConfig.ReferenceTPS == Survey.TTPSStakeoutReference.HorizontalAngleZero)
         {
-            ty_s = (int)StakeoutReference.HorizontalAngleZero;
+            ty_s = (int)ReferenceMenuItem.HorizontalAngleZero;
         }
         else if (session.SurveyConfig.ReferenceTPS == Survey.TTPSStakeoutReference.SurfaceAxresLinearDeflection)
         {
-            ty_s = (int)StakeoutReference.SurfaceAxesLinearDeflection;
+            ty_s = (int)ReferenceMenuItem.SurfaceAxesLinearDeflection;
         }
         else if (session.SurveyConfig.ReferenceTPS == Survey.TTPSStakeoutReference.SurfaceAxresAngularDeflection)
         {
-            ty_s = (int)StakeoutReference.SurfaceAxesAngularDeflection;
+            ty_s = (int)ReferenceMenuItem.SurfaceAxesAngularDeflection;
         }
         else
         {
-            ty_s = (int)StakeoutReference.Point;
+            ty_s = (int)ReferenceMenuItem.Point;
         }
 
         Messages.MessageSingleChoiceList(
@@ -277,19 +277,19 @@ private void DispatchCommand(int itemCode)
 
             switch (whichButton)
             {
-                case (int)StakeoutReference.HorizontalAngleZero:
+                case (int)ReferenceMenuItem.HorizontalAngleZero:
                     session.SurveyConfig.ReferenceTPS = Survey.TTPSStakeoutReference.HorizontalAngleZero;
                     Message = VoiceMessages[(int)StakeoutStrings.Menu_Stake_Reference_Azimuth];
                     break;
-                case (int)StakeoutReference.SurfaceAxesLinearDeflection:
+                case (int)ReferenceMenuItem.SurfaceAxesLinearDeflection:
                     session.SurveyConfig.ReferenceTPS = Survey.TTPSStakeoutReference.SurfaceAxresLinearDeflection;
                     Message = VoiceMessages[(int)StakeoutStrings.Menu_Stake_Reference_Linear];
                     break;
-                case (int)StakeoutReference.SurfaceAxesAngularDeflection:
+                case (int)ReferenceMenuItem.SurfaceAxesAngularDeflection:
                     session.SurveyConfig.ReferenceTPS = Survey.TTPSStakeoutReference.SurfaceAxresAngularDeflection;
                     Message = VoiceMessages[(int)StakeoutStrings.Menu_Stake_Reference_Angular];
                     break;
-                case (int)StakeoutReference.Point:
+                case (int)ReferenceMenuItem.Point:
                     if (TopoPoint != null)
                     {
                         session.SurveyConfig.ReferenceTPS = Survey.TTPSStakeoutReference.StakeOutPt;
@@ -308,10 +308,10 @@ private void DispatchCommand(int itemCode)
                     break;
             }
 
-            if ((whichButton == (int)StakeoutReference.HorizontalAngleZero) || 
-                (whichButton == (int)StakeoutReference.SurfaceAxesLinearDeflection) ||
-                (whichButton == (int)StakeoutReference.SurfaceAxesAngularDeflection) || 
-                (whichButton == (int)StakeoutReference.Point))
+            if ((whichButton == (int)ReferenceMenuItem.HorizontalAngleZero) || 
+                (whichButton == (int)ReferenceMenuItem.SurfaceAxesLinearDeflection) ||
+                (whichButton == (int)ReferenceMenuItem.SurfaceAxesAngularDeflection) || 
+                (whichButton == (int)ReferenceMenuItem.Point))
             {   
                 ApplyReferenceDirection();
                 UpdateReferenceIcon();
@@ -447,22 +447,22 @@ private void DispatchCommand(int itemCode)
         {
             if (instrument.TPSProfile.TPSSettings.RemoteControl)
             {
-                stakeoutPanel.ReferenceDirection = StakeoutReference.HorizontalAngleZero;
+                stakeoutPanel.ReferenceDirection = StakeoutReference.North;
             }
             else
             {
-                stakeoutPanel.ReferenceDirection = StakeoutReference.CurrentDirection;
+                stakeoutPanel.ReferenceDirection = StakeoutReference.TPS;
             }
         }
         else if (session.SurveyConfig.ReferenceTPS == Survey.TTPSStakeoutReference.HorizontalAngleZero || session.SurveyConfig.ReferenceTPS == Survey.TTPSStakeoutReference.CurrentDirection)
         {
             if (instrument.TPSProfile.TPSSettings.RemoteControl)
             {
-                stakeoutPanel.ReferenceDirection = StakeoutReference.HorizontalAngleZero;
+                stakeoutPanel.ReferenceDirection = StakeoutReference.North;
             }
             else
             {
-                stakeoutPanel.ReferenceDirection = StakeoutReference.CurrentDirection;
+                stakeoutPanel.ReferenceDirection = StakeoutReference.TPS;
             }
         }
         else if (session.SurveyConfig.ReferenceTPS == Survey.TTPSStakeoutReference.StakeOutPt)
@@ -474,7 +474,7 @@ private void DispatchCommand(int itemCode)
         {
             // Both surface-axis deflection references fall back to the current direction on the
             // panel.
-            stakeoutPanel.ReferenceDirection = StakeoutReference.CurrentDirection;
+            stakeoutPanel.ReferenceDirection = StakeoutReference.TPS;
         }
         stakeoutPanel.ResetAll();
     }

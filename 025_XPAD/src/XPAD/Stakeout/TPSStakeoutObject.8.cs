@@ -61,7 +61,7 @@ namespace XPAD.Stakeout
                     // This branch only runs when a drawing or map view is currently showing, so a
                     // second toggle takes the else path and shows the view again. The two paths
                     // alternate.
-                    if (StakeoutCalculator == Orientation.Portrait &&
+                    if ((Orientation)StakeoutCalculator == Orientation.Portrait &&
                         (cadView.Visibility == ViewStates.Visible || MapViewer.Visibility == ViewStates.Visible))
                     {
                         // Result is invoked before the drawing and map views are hidden, and only
@@ -152,7 +152,7 @@ namespace XPAD.Stakeout
                 }
                 else     //Is not tablet
                 {
-                    if (StakeoutCalculator == Orientation.Portrait &&
+                    if ((Orientation)StakeoutCalculator == Orientation.Portrait &&
                         (cadView.Visibility == ViewStates.Visible || MapViewer.Visibility == ViewStates.Visible))
                     {
                         Result.Invoke();
@@ -219,7 +219,7 @@ namespace XPAD.Stakeout
             }
             else if (Utils.IsTablet(this))
             {
-                if (StakeoutCalculator == Orientation.Portrait &&
+                if ((Orientation)StakeoutCalculator == Orientation.Portrait &&
                     (cadView.Visibility == ViewStates.Visible || MapViewer.Visibility == ViewStates.Visible))
                 {
                     Result.Invoke();
@@ -248,7 +248,7 @@ namespace XPAD.Stakeout
                         bubbleView.LayoutParameters = layoutParams;
                     }
                 }
-                else if (StakeoutCalculator == Orientation.Landscape)
+                else if ((Orientation)StakeoutCalculator == Orientation.Landscape)
                 {
                     // In this case the stakeout panel is hidden so the drawing or map can take its
                     // place.
@@ -366,7 +366,7 @@ namespace XPAD.Stakeout
             {
                 // On phones outside Plan and Map mode, the rule matches the phone branch above:
                 // the drawing or map is hidden only while one of them is visible.
-                if (StakeoutCalculator == Orientation.Portrait &&
+                if ((Orientation)StakeoutCalculator == Orientation.Portrait &&
                     (cadView.Visibility == ViewStates.Visible || MapViewer.Visibility == ViewStates.Visible))
                 {
                     Result.Invoke();
@@ -428,7 +428,7 @@ namespace XPAD.Stakeout
             if (IsRecording)
             {
                 UpdateStakeoutView(stakeoutMode == BottomBarLayout.Mode.Plan ||
-                                   stakeoutMode == BottomBarLayout.Mode.Map, StakeoutCalculator == Orientation.Landscape);
+                                   stakeoutMode == BottomBarLayout.Mode.Map, (Orientation)StakeoutCalculator == Orientation.Landscape);
             }
             // This is set on every path, after the layout and the icon have been updated.
             IsSensorReady = true;

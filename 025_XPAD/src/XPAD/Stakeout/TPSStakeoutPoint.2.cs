@@ -405,19 +405,19 @@ namespace XPAD.Stakeout
       // STAKEOUT ARROWS
       arrowFirst = FindViewById<StakeoutArrow>(Resource.Id.StakeoutLat);
       arrowFirst.Tolerance = StationSetup.SurveySettings2.DistanceTolerance;
-      arrowFirst.SetMode(StakeoutArrowMode.poSmart);
+      arrowFirst.SetMode(StakeoutArrowMode.LeftRight);
       arrowFirst.SetTitleLabelStyle(this, Resource.Style.Text_Stakeout_xxs);
       arrowFirst.SetLabelStyle(this, Resource.Style.Text_Stakeout_xxs);
       arrowSecond = FindViewById<StakeoutArrow>(Resource.Id.StakeoutLong);
       arrowSecond.Tolerance = StationSetup.SurveySettings2.DistanceTolerance;
-      arrowSecond.SetMode(StakeoutArrowMode.poSmart);
+      arrowSecond.SetMode(StakeoutArrowMode.ForwardBackward);
       arrowSecond.SetTitleLabelStyle(this, Resource.Style.Text_Stakeout_xxs);
       arrowSecond.SetLabelStyle(this, Resource.Style.Text_Stakeout_xxs);
       arrowThird = FindViewById<StakeoutArrow>(Resource.Id.StakeoutElev);
       // The elevation arrow uses the elevation tolerance, while the two plan arrows use the
       // distance tolerance.
       arrowThird.Tolerance = StationSetup.SurveySettings2.ElevTolerance;
-      arrowThird.SetMode(StakeoutArrowMode.poSmart);
+      arrowThird.SetMode(StakeoutArrowMode.UpDown);
       arrowThird.SetTitleLabelStyle(this, Resource.Style.Text_Stakeout_xxs);
       arrowThird.SetLabelStyle(this, Resource.Style.Text_Stakeout_xxs);
       arrowThird.ElevationFromSurface = StationSetup.SurveySettings2.IsReferenceSurface;

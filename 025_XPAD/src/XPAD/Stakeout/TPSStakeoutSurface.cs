@@ -214,7 +214,7 @@ namespace XPAD.Stakeout
 
             _oTPSPanel = FindViewById<TPSPanel>(Resource.Id.tpsStakeoutPanel);
             _oTPSPanel.SetTPS(this, TpsInstrument, AppState);
-            _oTPSPanel.SetMeasureMode("", PANEL_COUNTER.PANEL_STAKEOUT);
+            _oTPSPanel.SetMeasureMode("", Resource.Drawable.menu_stakeout);
             _oTPSPanel.OnTPSSettingsClick += OnTPSAjustesClick;
             _oTPSPanel.OnEDMClick += OnTpsEdmClick;
             _oTPSPanel.OnEBubbleClick += OnTPSEBubbleClick;
@@ -343,7 +343,7 @@ namespace XPAD.Stakeout
 
             _oStakeoutArrow = FindViewById<StakeoutArrow>(Resource.Id.stakeoutArrow);
             _oStakeoutArrow.Tolerance = (double)AppState.SurveySettings2.ElevTolerance;
-            _oStakeoutArrow.SetMode(StakeoutArrowMode.After_Measure);
+            _oStakeoutArrow.SetMode(StakeoutArrowMode.UpDown);
             _oStakeoutArrow.SetLabelStyle(this, Resource.Style.stakeout_arrow_desc_text);
 
             if (!MIRITIA.Core.Utils.IsLandscape(this))
@@ -995,10 +995,10 @@ namespace XPAD.Stakeout
         private void OnRegenCAD(object sender, EventArgs e)
         {
             if (_bDisplayPreviousValues)
-                AppState.DisplayGraphicsPreviousValues(DrawingView, _oSurfaceToStake);
+                AppState.DrawReferenceSurface(DrawingView, _oSurfaceToStake);
 
             if (AppState.SurveySettings2.DisplayDrawing)
-                AppState.DisplayGraphicsDataValues(DrawingView);
+                AppState.DrawSurveyDrawing(DrawingView);
 
             if (_bGraphicsStakeOutCalculated)
                 DrawCurrentPosition(true);
@@ -1016,7 +1016,7 @@ namespace XPAD.Stakeout
         private void OnAfterRegenCAD(object sender, EventArgs e)
         {
             short SisIndexElev = 0;
-            if (AppState.StationSetup.SetupMode != TPSSetupMode.None)
+            if (AppState.StationSetup.SetupMode != XPAD.Document.TPSSetupMode.None)
             {
                 DrawingView.DrawTopoPoint(AppState.StationSetup.StationPos.X,
                     AppState.StationSetup.StationPos.Y,
@@ -1027,7 +1027,7 @@ namespace XPAD.Stakeout
                     1,
                     15,
                     15,
-                    DrawingMode.cdmNormal, TopoPointType.TYPE_CURRENT_POSITION,
+                    DrawingMode.cdmNormal, TopoPointType.cptCurrentPoint,
                     true,
                     ref SisIndexElev, null);
             }
@@ -1649,7 +1649,7 @@ namespace XPAD.Stakeout
             // This computes the target from the station, instrument height, target height, angles,
             // correction angle, scale factor and refraction settings. If it fails, the screen
             // returns to the start state and the previous result is cleared.
-            if (TraverseCalculator.ComputePoint(
+            if (TraverseCalculator.ComputeCurvePoint(
                     AppState.StationSetup.StationPos,
                     AppState.StationSetup.InstrumHeight,
                     GetDescAlturaPrismAntena(),
@@ -2042,7 +2042,7 @@ namespace XPAD.Stakeout
                             // stake-out values stay on screen.
                             if (TpsInstrument.LastSD.IsValue)
                             {
-                                if (TraverseCalculator.ComputePoint(
+                                if (TraverseCalculator.ComputeCurvePoint(
                                         AppState.StationSetup.StationPos,
                                         AppState.StationSetup.InstrumHeight,
                                         GetDescAlturaPrismAntena(),

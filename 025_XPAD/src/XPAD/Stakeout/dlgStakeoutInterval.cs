@@ -78,9 +78,9 @@ namespace XPAD.Stakeout
         {
             AppBar.Title = lbls[0];
 
-            BottomBar.AddButton(MIRITIA.Components.UI.ToolBar.BUTTON_42); 
-            BottomBar.AddButton(MIRITIA.Components.UI.ToolBar.BUTTON_38); 
-            BottomBar.AddButton(MIRITIA.Components.UI.ToolBar.BUTTON_32); 
+            BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Cancel); 
+            BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.OK); 
+            BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Space); 
 
            ((MIRITIA.Components.UI.ToolBar)BottomBar).RegisterBarListener(this);
 

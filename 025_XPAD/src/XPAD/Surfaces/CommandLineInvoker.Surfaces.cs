@@ -25,6 +25,7 @@ namespace Surveying
         /// <summary>The surfaces list, as the external (import) surface builders walk it.</summary>
         public TSurfaces ListeDonnees { get { return Surfaces; } }
         public TSurfaces SurfaceRecords { get { return Surfaces; } }
+        public TSurfaces CAD3D { get { return Surfaces; } }
 
         /// <summary>The job's surfaces, as a list of surfaces in their order.</summary>
         public List<TSurface> SurfacesList
@@ -41,6 +42,9 @@ namespace Surveying
                 return list;
             }
         }
+
+        /// <summary>The file name of a drawing's picture that a volume report takes along.</summary>
+        public const string XPADR_THUMBNAIL = "thumbnail" + ImageExtension;
 
         /// <summary>No surface chosen (the reference surface setting and the surface choice start there).</summary>
         public const int FIRST_SURFACE = 0;

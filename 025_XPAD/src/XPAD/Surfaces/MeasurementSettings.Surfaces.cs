@@ -11,6 +11,9 @@ namespace Surveying
         /// <summary>A length in the job's distance unit and decimals.</summary>
         public string FormatLength(double length) { return FormatDistance(length); }
 
+        /// <summary>A point's coordinates in the job's format (FormatCoordinates), as the views show a picked point.</summary>
+        public string FormatPoint(MIRITIA.Core.XYZPoint point) { return FormatCoordinates(point); }
+
         /// <summary>A number with the given decimals and no unit (a volume's cut or fill in the volumes list).</summary>
         public string DistanceToStringNoUnits(double value, int DecimalPlaces)
         {

@@ -367,7 +367,7 @@ namespace XPAD.Surfaces
             m_ImportExportFileName = filename;
             //
             AsyncTask task = new ProgressDialogTask(this, m_Strings[Resource.String.DLGBTN_IMP],
-                m_Strings[Resource.String.SURF_IMPREB] + Common.SQCR + Path.GetFileNameWithoutExtension(filename) + Common.EQCR,
+                m_Strings[Resource.String.SURF_IMPREB] + Common.CODESTART + Path.GetFileNameWithoutExtension(filename) + Common.CODEEND,
                 OnMainProc_ImportReb, OnCompleteProc_ImportReb, true, null).Execute(new Java.Lang.String[0]);
         }
 
@@ -413,7 +413,7 @@ namespace XPAD.Surfaces
             m_ImportExportFileName = filename;
             //
             AsyncTask task = new ProgressDialogTask(this, m_Strings[Resource.String.DLGBTN_IMP],
-                m_Strings[Resource.String.SURF_IMPLAND] + Common.SQCR + Path.GetFileNameWithoutExtension(filename) + Common.EQCR,
+                m_Strings[Resource.String.SURF_IMPLAND] + Common.CODESTART + Path.GetFileNameWithoutExtension(filename) + Common.CODEEND,
                 OnMainProc_ImportLand, OnCompleteProc_ImportLand, true, null).Execute(new Java.Lang.String[0]);
         }
 
@@ -461,7 +461,7 @@ namespace XPAD.Surfaces
             m_ImportExportFileName = filename;
             //
             AsyncTask task = new ProgressDialogTask(this, m_Strings[Resource.String.DLGBTN_IMP],
-                m_Strings[Resource.String.SURF_IMPLAND] + Common.SQCR + Path.GetFileNameWithoutExtension(filename) + Common.EQCR,
+                m_Strings[Resource.String.SURF_IMPLAND] + Common.CODESTART + Path.GetFileNameWithoutExtension(filename) + Common.CODEEND,
                 OnMainProc_ImportSurf, OnCompleteProc_ImportSurf, true, null).Execute(new Java.Lang.String[0]);
         }
 

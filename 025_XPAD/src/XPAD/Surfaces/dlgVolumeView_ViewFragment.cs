@@ -186,7 +186,7 @@ namespace XPAD.Surfaces
             if (m_activity.IsToggleOn)
             {
                 double a = 0;
-                if (m_activity.Volume.CalcElevByPosition(new XYZPoint(x, y, ResourceIds.GetDouble(279961)), true, out a))
+                if (m_activity.Volume.CalcElevByPosition(new XYZPoint(x, y, ResourceIds.GetDouble(279961)), out a))
                 {
                     // Results at or below this threshold get the "outside" title, and the rest get
                     // the notification title. The text is the same in both cases.

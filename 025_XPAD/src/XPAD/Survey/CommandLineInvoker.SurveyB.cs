@@ -13,5 +13,12 @@ namespace Surveying
 
         /// <summary>The file in the app's data folder that the points list writes the points to share into.</summary>
         public const string ShareFileName = "SharedPoints.txt";
+
+        /// <summary>
+        /// The positions of the point labels (name, code, description, station, elevation,
+        /// latitude, longitude, height) in the drawing labels' strings that a topo point's DXF
+        /// export and share read from the language file (Resource.Raw.acad).
+        /// </summary>
+        public const int PointName = 0, PointCode = 1, Description = 2, RefStation = 3, ColElev = 4, Lat = 5, Lon = 6, Height = 7;
     }
 }

@@ -385,7 +385,7 @@ namespace XPAD.Survey
             // Waits before reconnecting the GPS port, then takes the receiver from the main
             // activity so later reads here use the reconnected one.
             Thread.Sleep(ResourceIds.GetInt(145045));
-            MainActivity.AppActivity.ReconnectPortToGPS(null, ResourceIds.GetInt(145049) != 0);
+            MainActivity.AppActivity.ConnectInstrument(null, ResourceIds.GetInt(145049) != 0);
             gpsReceiver = MainActivity.AppActivity.Gps;
             return ResourceIds.GetInt(145053) != 0;
         }

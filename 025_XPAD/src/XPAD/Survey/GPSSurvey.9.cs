@@ -443,7 +443,7 @@ namespace XPAD.Survey
                 if (surveyContext.LineWorkManager.CheckIfAskForGIS())
                 {
                     //GIS
-                    if (LicenseManager.IsFeatureTen() && surveyContext.GisSettings.InputGISData)
+                    if (LicenseManager.IsFeatureTen() && surveyContext.LibraryGIS.InputGISData)
                     {
                         // An empty GIS string skips the dialog and measures with no GIS data.
                         if (sGISData.Length > 0)

@@ -668,7 +668,7 @@ namespace XPAD.Survey
         {
             //Delay to disconnect and reconnect Bluetooth Com
             System.Threading.Thread.Sleep(500);
-            MainActivity.AppActivity.ConnectGPS(null, true);
+            MainActivity.AppActivity.ConnectInstrument(null, true);
             gps = MainActivity.AppActivity.Gps;
 
             return true;

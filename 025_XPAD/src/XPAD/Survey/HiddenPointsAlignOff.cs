@@ -698,7 +698,7 @@ namespace XPAD.Survey
 			
 			if (LicenseManager.IsFeatureTen())
 			{
-				if (Document.ExtraSettings.InputGISData)
+				if (Document.LibraryGIS.InputGISData)
 				{			
 					if (pointCode.Length > 0)
 					{

@@ -474,7 +474,7 @@ namespace XPAD.Survey
                         (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
                         0, 1, 
                         5, 
-                        DrawingMode.cdmNormal, TopoPointType.Topographic, false, ref lColor, null);
+                        DrawingMode.cdmNormal, TopoPointType.cptSquare, false, ref lColor, null);
                     lColor = 5;
                     bm = cCAD.DrawTopoPoint(
                         fCAD.Point2Position.X, fCAD.Point2Position.Y, (double)fCAD.Point2Position.Z, 
@@ -482,7 +482,7 @@ namespace XPAD.Survey
                         (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
                         0, 1, 
                         5, 
-                        DrawingMode.cdmNormal, TopoPointType.Topographic, false, ref lColor, null);
+                        DrawingMode.cdmNormal, TopoPointType.cptSquare, false, ref lColor, null);
                     lColor = 1;
                     bm = cCAD.DrawTopoPoint(
                         fCAD.Point1Projected.X, fCAD.Point1Projected.Y, (double)fCAD.Point1Projected.Z, 
@@ -490,7 +490,7 @@ namespace XPAD.Survey
                         (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
                         0, 1, 
                         1, 
-                        DrawingMode.cdmNormal, TopoPointType.Topographic, fCAD.UseLaserPosition, ref lColor, null);
+                        DrawingMode.cdmNormal, TopoPointType.cptSquare, fCAD.UseLaserPosition, ref lColor, null);
 
                     if (fCAD.ReferenceOption > 1)
                     {
@@ -501,7 +501,7 @@ namespace XPAD.Survey
                             (short)(Settings.LOBM_APP_DEF_LINETYPE|Settings.LOBM_LTYPEINDEX_BYLAYER),
                             0, 1, 
                             1, 
-                            DrawingMode.cdmNormal, TopoPointType.Topographic, fCAD.UseLaserPosition == false, ref lColor, null);
+                            DrawingMode.cdmNormal, TopoPointType.cptSquare, fCAD.UseLaserPosition == false, ref lColor, null);
                     }
                 }
             }

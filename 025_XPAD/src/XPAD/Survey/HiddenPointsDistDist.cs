@@ -1192,7 +1192,7 @@ namespace XPAD.Survey
             if (Surveying.LicenseManager.IsFeatureTen())
             {
                 //Se è richiesto l'inserimento del codice e il punto ha un codice apro la scelta GIS
-                if (Document.ProjectSettings.InputGISData && pointCode.Length > 0)
+                if (Document.LibraryGIS.InputGISData && pointCode.Length > 0)
                 {
                     //Vado nell'intent per la scelta GIS
                     Intent param = new Intent(this, typeof(XPAD.GIS.dlgEditGISData));

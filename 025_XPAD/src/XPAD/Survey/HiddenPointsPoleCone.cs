@@ -20,7 +20,7 @@ namespace XPAD.Survey
     // HiddenPointsPoleCone
     //////////////////////////////////////////////////////
     [Android.App.ActivityAttribute(Label="HiddenPointsPoleCone")]
-    public class HiddenPointsPoleCone : BaseTabFormActivity, ToolBar.IOnBarListener, Android.Support.V4.View.ViewPager.IOnPageChangeListener
+    public partial class HiddenPointsPoleCone : BaseTabFormActivity, ToolBar.IOnBarListener, Android.Support.V4.View.ViewPager.IOnPageChangeListener
     {
         public const String PARAM_MODE = "_mode";
         public const String PARAM_CALIBRATE = "_calib";
@@ -143,7 +143,7 @@ namespace XPAD.Survey
             BottomBar.RegisterBarListener(this);
 
             // App bar
-            m_BtnGPSState = AppBar.AddNotifyButton(Resource.Drawable.gps_rtkfixed, Resource.Drawable.btn_notify_warn, ToolBar.SeparatorType.Left, 0);
+            m_BtnGPSState = AppBar.AddNotifyButton(Resource.Drawable.gps_rtkfixed, Resource.Drawable.btn_notify_warn, ToolBar.SeparatorType.Before, 0);
             (m_BtnGPSState as Android.Views.View).Click += M_BtnGPSState_Click;
 
             m_TimerQuality = new System.Timers.Timer();
@@ -336,11 +336,11 @@ namespace XPAD.Survey
                 // The GIS editor opens only when the license feature is enabled, GIS input is on
                 // and the code is longer than C_MIN_LENGTH_GISDATA. Otherwise the point is saved
                 // with empty GIS data.
-                if (Document.Options.InputGISData && sPointCode.Length > Constant.C_MIN_LENGTH_GISDATA)
+                if (Document.LibraryGIS.InputGISData && sPointCode.Length > Constant.C_MIN_LENGTH_GISDATA)
                 {
                     Android.Content.Intent intent = new Android.Content.Intent(this, typeof(dlgEditGISData));
                     intent = intent.PutExtra(dlgEditGISData.PARAM_CODES, sPointCode);
-                    intent = intent.PutExtra(dlgEditGISData.C_only_read, false);
+                    intent = intent.PutExtra(Constant.C_ONLY_READ, false);
                     intent = intent.PutExtra(dlgEditGISData.PARAM_NEWPOINT, false);
                     StartActivityForResult(intent, gisRequestCode);
                     // Returning here leaves the save to OnActivityResult once the editor closes.

@@ -204,7 +204,7 @@ namespace XPAD.Survey
         }
         private bool CalculateSurveyPoints()
         {
-            TPSCalcMode theCalcMode = TPSCalcMode.CARTESIAN;
+            TPSCalcMode theCalcMode = TPSCalcMode.Standard;
             // B and C are cleared before the call so that no values from an earlier computation
             // remain in them.
             SurveyPointB = default(XYZPoint);

@@ -133,7 +133,7 @@ namespace XPAD.Survey
 						// In offset mode the F1 and F2 slots hold the offset values and the
 						// second-face readings instead of plain face readings. OffsetDistance and
 						// OffsetOffset still go through the grads conversion like the angles.
-						if ((int)m_mea.MeasureMode == (int)EMeasureMode.MEASURE_OFFSET)
+						if ((int)m_mea.MeasureMode == (int)TPSMeasureMode.MeasureOffset)
 						{
 							dHAF1 = Maths.RadiansToGrads(m_mea.OffsetDistance);
 							dVAF1 = Maths.RadiansToGrads(m_mea.OffsetOffset);

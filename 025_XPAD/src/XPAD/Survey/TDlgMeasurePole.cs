@@ -789,10 +789,10 @@ namespace XPAD.Survey
         /// </summary>
         private double CalculateDesv(SurveyBounds bounds, XYZPoint pt)
         {
-            double Xmma = Common.DOUBLENULL;
-            double Ymma = Common.DOUBLENULL;
-            double Dsq = Common.DOUBLENULL;
-            double Dabs = Common.DOUBLENULL;
+            double Xmma = Common.UNDEFINED_DOUBLE;
+            double Ymma = Common.UNDEFINED_DOUBLE;
+            double Dsq = Common.UNDEFINED_DOUBLE;
+            double Dabs = Common.UNDEFINED_DOUBLE;
 
             if (bounds.Source == TExtremePoints.TExtremePointsXY)
             {
@@ -866,7 +866,7 @@ namespace XPAD.Survey
                         }
                         else
                         {
-                            p.Delta = Common.DOUBLENULL;
+                            p.Delta = Common.UNDEFINED_DOUBLE;
                         }
                         iCont++;
                     }

@@ -108,12 +108,12 @@ namespace XPAD.Survey
 
                     if (PointType == TPointType.TOPOPOINT)
                     {
-                        TopoPointType ptType = TopoPointType.NORMAL;
+                        TopoPointType ptType = TopoPointType.cptSquare;
                         return cad.DrawTopoPoint(PointPosition.X, PointPosition.Y, (double)PointPosition.Z, PointName, PointCode, PointPosition.Z, PointSymbol, SymbolSize, iColor, (short)ResourceIds.GetInt(111306), (short)ResourceIds.GetInt(111310), (short)ResourceIds.GetInt(111314), mode, ptType, XCAD.WriteTopoPoints, ref LabelPos, PointDesc);
                     }
                     else if (PointType == TPointType.CONTROLPOINT)
                     {
-                        TopoPointType ptType = TopoPointType.NORMAL;
+                        TopoPointType ptType = TopoPointType.cptSquare;
                         return cad.DrawTopoPoint(PointPosition.X, PointPosition.Y, (double)PointPosition.Z, PointName, PointCode, PointPosition.Z, PointSymbol, SymbolSize, iColor, (short)ResourceIds.GetInt(111330), (short)ResourceIds.GetInt(111334), (short)ResourceIds.GetInt(111338), mode, ptType, XCAD.WriteTopoPoints, ref LabelPos, PointDesc);
                     }
                     else if (PointType == TPointType.COLLABORATIVE)
@@ -122,7 +122,7 @@ namespace XPAD.Survey
                         // view.
                         if (cad.DisplayXLivePoints)
                         {
-                            TopoPointType ptType = TopoPointType.COLLABORATIVE;
+                            TopoPointType ptType = TopoPointType.cptXLivePoint;
                             return cad.DrawTopoPoint(PointPosition.X, PointPosition.Y, (double)PointPosition.Z, PointName, PointCode, PointPosition.Z, PointSymbol, SymbolSize, iColor, (short)ResourceIds.GetInt(111354), (short)ResourceIds.GetInt(111358), (short)ResourceIds.GetInt(111362), mode, ptType, XCAD.WriteTopoPoints, ref LabelPos, PointDesc);
                         }
                         else
@@ -132,7 +132,7 @@ namespace XPAD.Survey
                     }
                     else // TUTOR
                     {
-                        TopoPointType ptType = TopoPointType.TUTOR;
+                        TopoPointType ptType = TopoPointType.cptTriangle;
                         return cad.DrawTopoPoint(PointPosition.X, PointPosition.Y, (double)PointPosition.Z, PointName, PointCode, PointPosition.Z, PointSymbol, SymbolSize, iColor, (short)ResourceIds.GetInt(111378), (short)ResourceIds.GetInt(111382), (short)ResourceIds.GetInt(111386), mode, ptType, XCAD.WriteTopoPoints, ref LabelPos, PointDesc);
                     }
                 }

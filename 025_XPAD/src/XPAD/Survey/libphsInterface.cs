@@ -298,8 +298,8 @@ namespace XPAD.Survey
 			// The buffer has a fixed length of 1000 and is handed to Alignment.SetExternalCalib.
 			// Every index written below must stay under that length.
 			calibrationData = new double[1000];
-			dOffsetGPS = Common.UndefinedDoubleGeneric;
-			dOffsetTPS = Common.UndefinedDoubleGeneric;
+			dOffsetGPS = Common.UNDEFINED_DOUBLE;
+			dOffsetTPS = Common.UNDEFINED_DOUBLE;
 
 			try
 			{

@@ -71,7 +71,7 @@ namespace XPAD.Catasto.Fiduciali
             view = inflater.Inflate(Resource.Layout.ListGenDoc, container, false);
 
             emptyLabel = view.FindViewById<TextView>(Resource.Id.lbTitle);
-            emptyLabel.Text = MIRITIA.Languages.TranslateString(LanguageKeys.GoToNearestPFAllUF);
+            emptyLabel.Text = CatastoUtils.TranslateString(LanguageKeys.GoToNearestPFAllUF);
             listView = view.FindViewById<ListView>(Resource.Id.lvGenDoc);
             listView.FastScrollEnabled = true;
             listView.ItemClick += new EventHandler<Android.Widget.AdapterView.ItemClickEventArgs>(lvPF_ItemClick);
@@ -90,13 +90,13 @@ namespace XPAD.Catasto.Fiduciali
             // modes.
             if (this.activity.provinceNames.Count <= 0)
             {
-                emptyLabel.Text = MIRITIA.Languages.TranslateString(LanguageKeys.GoToNearestPFAllUF);
+                emptyLabel.Text = CatastoUtils.TranslateString(LanguageKeys.GoToNearestPFAllUF);
                 emptyLabel.Visibility = ViewStates.Visible;
                 ((View)listView).Visibility = ViewStates.Gone;
             }
             else
             {
-                if (this.activity.searchType == PF_LIST.FIDUCIALE_DISTANCE)
+                if (this.activity.searchType == TypeSearchPF.FIDUCIALE_DISTANCE)
                 {
                     emptyLabel.Visibility = ViewStates.Gone;
                     // The distance adapter wraps activity.pfItems by reference. Later refreshes
@@ -131,7 +131,7 @@ namespace XPAD.Catasto.Fiduciali
                     }
                     else
                     {
-                        emptyLabel.Text = MIRITIA.Languages.TranslateString(LanguageKeys.EmptyListPFFiduciali);
+                        emptyLabel.Text = CatastoUtils.TranslateString(LanguageKeys.EmptyListPFFiduciali);
                         emptyLabel.Visibility = ViewStates.Visible;
                     }
                 }
@@ -146,7 +146,7 @@ namespace XPAD.Catasto.Fiduciali
                 showPopupPF(e.View, e.Position);
             else
             {
-                if (this.activity.searchType == PF_LIST.FIDUCIALE_DISTANCE)
+                if (this.activity.searchType == TypeSearchPF.FIDUCIALE_DISTANCE)
                 {
                     TPFData pf = this.pfAroundMeAdapter.GetItem(e.Position) as TPFData;
                     this.activity.OpenDetailFromItem(pf);
@@ -161,7 +161,7 @@ namespace XPAD.Catasto.Fiduciali
 
         internal void NotifyAdapterChanged()
         {
-            if (this.activity.searchType == PF_LIST.FIDUCIALE_DISTANCE)
+            if (this.activity.searchType == TypeSearchPF.FIDUCIALE_DISTANCE)
             {
                 if (pfAroundMeAdapter != null)
                 {
@@ -220,12 +220,12 @@ namespace XPAD.Catasto.Fiduciali
         {
             pPopUpPF = new MIRITIA.Components.UI.PopupMenu(this.Activity, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Top);
             // The action ids 1 and 2 here must match the cases in OnPopUpMenuItemClick.
-            pPopUpPF.AddPopupItem(new MIRITIA.Components.UI.PopupItem(1, MIRITIA.Languages.TranslateString(LanguageKeys.GotoPF), this.Resources.GetDrawable(Resource.Drawable.ic_distance_marker_48)));
-            pPopUpPF.AddPopupItem(new MIRITIA.Components.UI.PopupItem(2, MIRITIA.Languages.TranslateString(LanguageKeys.DeletePF), this.Resources.GetDrawable(Resource.Drawable.ic_cancel_48)));
+            pPopUpPF.AddPopupItem(new MIRITIA.Components.UI.PopupItem(1, CatastoUtils.TranslateString(LanguageKeys.GotoPF), this.Resources.GetDrawable(Resource.Drawable.ic_distance_marker_48)));
+            pPopUpPF.AddPopupItem(new MIRITIA.Components.UI.PopupItem(2, CatastoUtils.TranslateString(LanguageKeys.DeletePF), this.Resources.GetDrawable(Resource.Drawable.ic_cancel_48)));
             pPopUpPF.SetOnActionItemClickListener(this);
             pPopUpPF.SetOnDismissListener(this);
 
-            if (this.activity.searchType == PF_LIST.FIDUCIALE_DISTANCE)
+            if (this.activity.searchType == TypeSearchPF.FIDUCIALE_DISTANCE)
             {
                 TPFData pf = this.pfAroundMeAdapter.GetItem(selectedIndex) as TPFData;
                 if (pf != null)
@@ -256,7 +256,7 @@ namespace XPAD.Catasto.Fiduciali
                     // actions read the item again through the active adapter, so they rely on the
                     // list not having changed while the popup was open.
                     itemPos = (int)pPopUpPF.Tag;
-                    if (this.activity.searchType == PF_LIST.FIDUCIALE_DISTANCE)
+                    if (this.activity.searchType == TypeSearchPF.FIDUCIALE_DISTANCE)
                     {
                         TPFData pf = this.pfAroundMeAdapter.GetItem(itemPos) as TPFData;
                         this.activity.OpenDetailFromItem(pf);
@@ -271,12 +271,12 @@ namespace XPAD.Catasto.Fiduciali
                     // Captured before the confirmation dialog so the callback works on the row
                     // that was tapped, even if the popup is reused later.
                     itemPos = (int)pPopUpPF.Tag;
-                    MIRITIA.Messages.MessageWarningYesNo(this.activity, MIRITIA.Languages.TranslateString(LanguageKeys.Err_Error_CAP), MIRITIA.Languages.TranslateString(LanguageKeys.AreYouSureYouWantToDeleteThePF),
+                    MIRITIA.Messages.MessageWarningYesNo(this.activity, CatastoUtils.TranslateString(LanguageKeys.Err_Error_CAP), CatastoUtils.TranslateString(LanguageKeys.AreYouSureYouWantToDeleteThePF),
                             delegate(MIRITIA.Messages.DialogButton button)
                             {
                                 if (button == MIRITIA.Messages.DialogButton.Yes)
                                 {
-                                    if (this.activity.searchType == PF_LIST.FIDUCIALE_DISTANCE)
+                                    if (this.activity.searchType == TypeSearchPF.FIDUCIALE_DISTANCE)
                                     {
                                         TPFData pf = this.pfAroundMeAdapter.GetItem(itemPos) as TPFData;
                                         // The distance list holds TPFData objects, so the ID comes
@@ -345,8 +345,8 @@ namespace XPAD.Catasto.Fiduciali
             {
                 // The column indexes are looked up on each bind, so the cursor must contain both
                 // the name column and the PF description column.
-                int nCol = cursor.GetColumnIndex(MIRITIA.Core.Data.SqlLite.SQLiteHelper.KEY_NAME);
-                int dCol = cursor.GetColumnIndex(TCatastoData.KEY_PFDESCR);
+                int nCol = cursor.GetColumnIndex(DBTaf.TAF_FIELD_PF);
+                int dCol = cursor.GetColumnIndex(DBTaf.TAF_FIELD_DESC_MONOGRAFIA_PLAN);
 
                 ViewHolder holder = (ViewHolder)view.Tag;
                 holder.NameLabel.Text = cursor.GetString(nCol);
@@ -414,7 +414,7 @@ namespace XPAD.Catasto.Fiduciali
                     holder.NameLabel.Text = pf.Nome;
                     holder.lbDesc.Text = pf.Desc;
                     // if local GPS Fix
-                    if (fragment.activity.gpsReceiver != null && fragment.activity.searchType == PF_LIST.FIDUCIALE_DISTANCE)
+                    if (fragment.activity.gpsReceiver != null && fragment.activity.searchType == TypeSearchPF.FIDUCIALE_DISTANCE)
                     {
                         holder.pnlDist.Visibility = ViewStates.Visible;
                         // Without a valid fix the row still shows the distance panel, but with
@@ -435,7 +435,7 @@ namespace XPAD.Catasto.Fiduciali
                             // minus π. For example, a heading of 0 and a bearing from the point of
                             // π (a point due north) gives -2π radians, which is -360 degrees, the
                             // same direction as 0.
-                            currentAzimuth = Maths.RadiansToDegrees(fragment.activity.trackState.Azimuth - currentAzimuth - MathConstants.PI);
+                            currentAzimuth = Maths.RadiansToDegrees(fragment.activity.trackState.Azimuth - currentAzimuth - Math.PI);
 
                             holder.lbDist.Text = Maths.GetDistance(MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit, pf.DistanceFromCurrPos);
                             holder.Compass.Visibility = ViewStates.Visible;
