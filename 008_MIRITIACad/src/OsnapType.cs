@@ -22,5 +22,6 @@ namespace MIRITIA.Cad
         /// Any new flag must take the next unused power of two (128) to stay combinable.
         /// </summary>
         otNode                  = 64,       // punto
+        Nearest                 = 128,      // the entity's point nearest to the cursor (the app's lines snap to it)
     }
 }

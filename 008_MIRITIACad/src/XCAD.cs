@@ -24,6 +24,10 @@ namespace MIRITIA.Cad
         public const Int32 MAX_COLORS = 256;
         // The fill colour of a shape drawn unfilled (DrawCircle fills only with a colour >= 0).
         public const short CAD_COLORTRASPARENT = -1;
+        // A coordinate or length that could not be computed, and the length under which two lengths are taken as
+        // equal (as the scan radius' test below).
+        public const double CAD_INVALIDDOUBLE = MIRITIA.Core.Common.UNDEFINED_DOUBLE;
+        public const double CAD_TOLERANCEDISTANCE = 0.0000001;
         private Context m_context;
         private MIRITIA.Core.DistanceUnits m_distType;
         private XCADViewer m_CADViewer;
@@ -124,6 +128,8 @@ namespace MIRITIA.Cad
         private Point m_pClickedPoint;
 
         public static string[] strList = null;
+        /// <summary>Bold labels for the job's topo points (DrawTopoPoint's bFontBold, which the drawing takes and does not use).</summary>
+        public static bool WriteTopoPoints;
 		
         public event EventHandler OnClose;
 		public event EventHandler OnBeforeRegenDrawing;

@@ -17,6 +17,7 @@ namespace MIRITIA.Components.UI
         private ViewPager m_ViewPager;
         private ViewPager.IOnPageChangeListener m_Listener;
         private int m_SelectedTabIndex;
+        private int m_TabTextStyle;
 
         public TabPageIndicator(Context context) : base(context)
         {
@@ -62,6 +63,8 @@ namespace MIRITIA.Components.UI
                 tab.Text = titles != null ? titles.GetTitle(i) : adapter.GetPageTitleFormatted(i)?.ToString() ?? "";
                 tab.Visibility = titles == null || titles.IsVisible(i) ? ViewStates.Visible : ViewStates.Gone;
                 tab.Clickable = true;
+                if (m_TabTextStyle != 0)
+                    tab.SetTextAppearance(Context, m_TabTextStyle);
                 int position = i;
                 tab.Click += (s, e) => SetCurrentItem(position);
                 AddView(tab, new LinearLayout.LayoutParams(0, ViewGroup.LayoutParams.MatchParent, 1));
@@ -69,6 +72,18 @@ namespace MIRITIA.Components.UI
             if (m_SelectedTabIndex >= adapter.Count)
                 m_SelectedTabIndex = adapter.Count - 1;
             SetCurrentItem(m_SelectedTabIndex);
+        }
+
+        /// <summary>The text appearance (a style id) of the tabs, now and when they are made again.</summary>
+        public void SetTabTextStyle(int style)
+        {
+            m_TabTextStyle = style;
+            for (int i = 0; i < ChildCount; i++)
+            {
+                TextView tab = GetChildAt(i) as TextView;
+                if (tab != null)
+                    tab.SetTextAppearance(Context, style);
+            }
         }
 
         public void SetCurrentItem(int item)

@@ -28,6 +28,11 @@ namespace MIRITIA.Components.UI
         public const int BUTTON_NEXT = 1;
         public const int BUTTON_OPTIONS = 2;
         public const int BUTTON_ACCEPT = 3;
+        // The positions of the Bluetooth, previous and next buttons on a bar of home, Bluetooth,
+        // previous and next (the instrument profile wizard's).
+        public const int BUTTON_TOOLBAR_BLUETOOTH = 1, BUTTON_TOOLBAR_BACK = 2, BUTTON_TOOLBAR_NEXT = 3;
+        /// <summary>The position of OK when it comes first on a bottom bar (the export screen's bar: OK, share, cancel).</summary>
+        public const int BOTTOM_BUTTON_OK = 0;
 
         public interface IOnBarListener
         {

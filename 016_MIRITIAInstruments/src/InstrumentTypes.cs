@@ -26,7 +26,11 @@ namespace MIRITIA.Instruments
         // Laser rangefinders kept as profiles of their own: an EDM (edited as a total station)
         // and a Disto on a serial line.
         InstrumentTypeLaserEDM,
-        InstrumentTypeLaserDistoRS232
+        InstrumentTypeLaserDistoRS232,
+        // Drilling rigs, penetrometers and the XDO button, which the profile pages list too.
+        Drilling,
+        Penetrometers,
+        _XDO
     }
 
     /// <summary>

@@ -50,14 +50,20 @@ namespace MIRITIA.Core
         public const int FALSE = 0, TRUE = 1, ZERO = 0, ONE = 1;
         // Metres in an inch.
         public const double INCH2METER = 0.0254;
+        // The names of the two kinds of datum shift, as the datum editor lists them.
+        public const string StringGeocentric = "Geocentric", StringBursaWolf = "Bursa-Wolf";
         // Half and full turn in degrees, and the two faces a mean of two readings divides by.
         public const double DEG_180 = 180.0, DEG_360 = 360.0, DEG_2 = 2.0;
         // A number that holds no value (a coordinate or a reading not known).
         public const double UNDEFINED_DOUBLE = double.NaN;
         // The status of a computation that the app's procedures return: done, failed, or an error.
         public const int MIRITIA_OK = 0, MIRITIA_FAIL = 1, MIRITIA_ERR = -1;
+        // Milliseconds in a second, which the screens' timers count their ticks against.
+        public const int SECOND = 1000;
         // The separator of the values of a line in the app's comma-separated files.
         public const string COMMA = ",";
+        // The indent of a list row's second and further texts, and the metre sign after a length.
+        public const string sVS4 = "    ", cMETER = " m";
         // The extensions of a job's preview pictures (the XIM one first, else the PNG) and of a copied log.
         public const string ExtensionPNG = ".png", ExtensionXIM = ".xim", gLogFileExt = ".log";
 

@@ -70,7 +70,12 @@ namespace MIRITIA.Instruments.GPS
         SatelTR1SLR5,
         SatelOEM20,
         Satel3ASGFU14,
-        MicrohardnL400
+        MicrohardnL400,
+        // The modems of the Zenith 10, 12 and 25 (HE and PRO) receivers that the app's profiles name.
+        _ZENITH_10,
+        _ZENITH_12,
+        _ZENITH_25_HE,
+        _ZENITH_25_PRO
     }
 
     /// <summary>Format of the RTK corrections.</summary>
@@ -111,7 +116,15 @@ namespace MIRITIA.Instruments.GPS
         VRS,
         MAX,
         IMAX,
-        FKP
+        FKP,
+        // None set (a profile being reset), and the links that the GPRS page offers: GSM 2G, 3G
+        // private or public, LTE, Wi-Fi.
+        None,
+        CellularGSM2G,
+        CellularGSM3G_Private,
+        CellularGSM3G_Public,
+        CellularGSMLTE_Public,
+        WifiGSM
     }
 
     /// <summary>How the receiver reaches the correction server.</summary>

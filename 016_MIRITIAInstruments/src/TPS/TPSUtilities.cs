@@ -11,6 +11,9 @@ namespace MIRITIA.Instruments.TPS
     /// </summary>
     public class TPSUtilities
     {
+        /// <summary>The zenith angle of a level sight (radians): vertical angles are counted from the zenith.</summary>
+        public const double kTopographicVerticalZero = System.Math.PI / 2.0;
+
         public static string GetEDMModeDesc(TPSEDMMode mode)
         {
             if(mode == TPSEDMMode.Standard)

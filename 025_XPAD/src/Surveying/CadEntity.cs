@@ -17,7 +17,7 @@ namespace Surveying {
 	/// intersection, DXF output and record saving, while this class resolves layer-derived colour
 	/// and linetype and holds the shared serialized fields.
 	/// </summary>
-	public abstract class CadEntity {
+	public abstract partial class CadEntity {
 		internal long Handle;
 		internal uint DataFlags;
 		internal uint SecondaryFlags;

@@ -187,7 +187,7 @@ namespace Surveying
 					UpdateClosestSnap (dXtest, dYtest, dZtest, dXperpInters, dYperpInters, dZperpInters, OsnapType.otPerpendicular, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bFound);
 				}
 			}
-			if ((currOsnap & OsnapType.Nearest) > 0)
+			if ((currOsnap & OsnapType.otIntersection) > 0)
 			{
 				// Nearest, interferenza con altre entità
 				List<XYZPoint> lstIntPoints = new List<XYZPoint> ();
@@ -202,7 +202,7 @@ namespace Surveying
 				}
 				foreach (XYZPoint ip in lstIntPoints)
 				{
-					UpdateClosestSnap (dXtest, dYtest, dZtest, ip.X, ip.Y, ip.Z, OsnapType.Nearest, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bFound);
+					UpdateClosestSnap (dXtest, dYtest, dZtest, ip.X, ip.Y, ip.Z, OsnapType.otIntersection, ref dXnewsnap, ref dYnewsnap, ref dZnewsnap, ref snapNew, ref dNewDist, ref bFound);
 				}
 			}
 			return bFound;

@@ -216,7 +216,7 @@ namespace Surveying
                     }
                 }
             }
-            if ((currOsnap & OsnapType.Tangent2P) > 0)
+            if ((currOsnap & OsnapType.otTangent) > 0)
             {
                 // Tangenza esterna 
                 if (bPrevPoint)

@@ -322,8 +322,8 @@ namespace Surveying
                 {
                     this.Survey.RemoveExternalReferencePoints();
                     RecordFile documentBlocks = new RecordFile(CommandLineInvoker.CodePage);
-                    documentBlocks.RecordHeaderValidating += this.IsValidRecordHeader;
-                    documentBlocks.RecordTypeValidating += this.IsValidRecordType;
+                    documentBlocks.RecordHeaderValidating += IsValidRecordHeader;
+                    documentBlocks.RecordTypeValidating += IsValidRecordType;
                     // The files are closed in the finally block even when reading throws partway
                     // through.
                     if (documentBlocks.Open(fileName, ResourceIds.GetInt(102190) != 0))

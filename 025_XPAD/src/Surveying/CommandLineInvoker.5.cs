@@ -62,12 +62,12 @@ namespace Surveying
 		{
 			string name;
 
-			if (LineStore.Report.LastPointName.Length == 0)
+			if (LineStore.LastPoint.PointName.Length == 0)
 			{
 				name = StringTable.GetString2(15691);
 			}
 			else
-				name = MIRITIA.Core.Common.GetNextName(LineStore.Report.LastPointName);
+				name = MIRITIA.Core.Common.GetNextName(LineStore.LastPoint.PointName);
 			
 			XPAD.Survey.TTopoPoint tempPoint;
 			// The loop keeps stepping until the name is unused in the survey. It ends only if

@@ -159,7 +159,7 @@ namespace Surveying
             // Once all fields are restored, the localization for the active horizontal mode is
             // recomputed and its convergence cached, since the loaded values alone leave stale
             // results.
-            if (HorizontalMode == LocalizationHorizMode.Laborde)
+            if (HorizontalMode == LocalizationHorizMode.SinglePoint)
             {
                 double convergenceAngle;
                 // The convergence angle is computed only when a coordinate system name is present
@@ -179,7 +179,7 @@ namespace Surveying
                 cachedConvergence = ResourceIds.GetDouble(148165);
             }
 
-            else if (HorizontalMode == LocalizationHorizMode.Cad || HorizontalMode == LocalizationHorizMode.LocalCad)
+            else if (HorizontalMode == LocalizationHorizMode.MultiPoints || HorizontalMode == LocalizationHorizMode.Similarity)
             {
                 bool b = Adjustments.Calculate(Adjustments.Points, ActiveCoordSystem);
                 cachedConvergence = Adjustments.ComputedValue;

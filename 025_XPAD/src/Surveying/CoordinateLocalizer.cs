@@ -253,22 +253,22 @@ namespace Surveying {
 			// Detailed horizontal description
 			
 			if ((int)mode == ResourceIds.GetInt(147841)) {
-				return HorizontalLocalizer.GetDescription();
+				return HorizontalLocalizer.StationInfo.GetDisplayName();
 				
 			} else if ((int)mode == ResourceIds.GetInt(147845)) {
-				return Adjustments.GetDescription();
+				return Adjustments.GetSummary();
 				
 			} else if ((int)mode == ResourceIds.GetInt(147849)) {
                 return ActiveCoordSystem.LocalizationDetails(ResourceIds.GetInt(147853) != 0);
 				
 			} else if ((int)mode == ResourceIds.GetInt(147857)) {
-				return FirstPoints.GetDescription();
+				return FirstPoints.GetSummary();
 				
 			} else if ((int)mode == ResourceIds.GetInt(147861)) {
-				return DestinationTable.GetDescription();
+				return DestinationTable.GetSummary();
 				
 			} else if ((int)mode == ResourceIds.GetInt(147865)) {
-				return Adjustments.GetRoverDescription();
+				return Adjustments.GetSummary();
 
 			} else {
 				return "";

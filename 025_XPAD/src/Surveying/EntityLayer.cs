@@ -181,9 +181,9 @@ namespace Surveying
                 {
                     dataPt = (CadLine)Entities[index];
                     short iColor = dataPt.ColorIndex;
-                    // A colour index below XPADColors.eNone means the entity carries no colour of
+                    // A negative colour index means the entity carries no colour of
                     // its own, so the layer colour is used instead.
-                    if (iColor < (short)XPADColors.eNone)
+                    if (iColor < 0)
                         iColor = dataPt.GetLayerColor(OwnerDocument);
                     clColor = new Android.Graphics.Color(XCAD.CADColors[iColor]);
                     // A line always yields exactly two points, start then end.
@@ -197,7 +197,7 @@ namespace Surveying
                 {
                     dataList = (PolylineEntity)Entities[index];
                     short iColor = dataList.ColorIndex;
-                    if (iColor < (short)XPADColors.eNone)
+                    if (iColor < 0)
                         iColor = dataList.GetLayerColor(OwnerDocument);
                     clColor = new Android.Graphics.Color(XCAD.CADColors[iColor]);
                     // The array is sized to the vertex count, so a polyline with no vertices still

@@ -85,17 +85,17 @@ namespace Surveying
 				
 				// Entity types other than point, curve or clothoid leave the recycled row's
 				// previous icon and texts in place.
-				if (element.EntityType() == Constants.ENT_POINT)
+				if (element.EntityType() == (int)TAligmentEntityType.kLT2L)
 				{
 					img.SetImageResource(Resource.Drawable.ico_convert);
 					txtElement.Text = strStrings[(int)strRoadEdge.PC];
-					txtParam1Name.Text = Constants.BLANK_SPACE;
+					txtParam1Name.Text = MIRITIA.Core.Common.SP;
 					txtParam2Name.Text = MIRITIA.Core.Maths.DistanceToString(element.Length,
 						XPAD.MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit,
 						(int)XPAD.MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.DecimalDigits,
 						true);
 				}
-				else if (element.EntityType() == Constants.ENT_CURVE)
+				else if (element.EntityType() == (int)TAligmentEntityType.kARC)
 				{
 					img.SetImageResource(Resource.Drawable.ico_curve);
 					txtElement.Text = strStrings[(int)strRoadEdge.Arc];
@@ -105,7 +105,7 @@ namespace Surveying
 						(int)XPAD.MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.DecimalDigits,
 						true);
 				}
-				else if (element.EntityType() == Constants.ENT_CLOTHOID)
+				else if (element.EntityType() == (int)TAligmentEntityType.kESP)
 				{
 					img.SetImageResource(Resource.Drawable.ico_spiral);
 					txtElement.Text = strStrings[(int)strRoadEdge.Clotoide];

@@ -56,7 +56,7 @@ namespace Surveying
 
             // All folder headings share one cached view, so every heading row displays the same
             // view object.
-            if (job.Type == (int)XPAD.Document.JobData.JobDataType.kDir)
+            if (job.Type == XPAD.Document.FileDataType.Folder)
             {
                 if (normal_view == null)
                 {

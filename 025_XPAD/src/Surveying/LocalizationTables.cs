@@ -180,6 +180,9 @@ namespace Surveying
         public XYZPoint CartesianPoint { get { return CartesianPosition; } set { CartesianPosition = value; } }
         public XYZPoint Cartesian { get { return CartesianPosition; } set { CartesianPosition = value; } }
         public bool IsFixed { get { return IsEnabled; } set { IsEnabled = value; } }
+        /// <summary>The station's rotation and scale, which the localizer's settings set on every load.</summary>
+        public double Rotation;
+        public double Scale;
     }
 }
 

@@ -435,21 +435,21 @@ namespace Surveying
 				sb.Append(gpsMeasure.VDOP.ToString(Common.nfs.Dcml3, Common.nfs.nfi));
 				sb.Append("\"");
 
-				// Any quality not listed here, including one added later to GPSQuality, is
+				// Any quality not listed here, including one added later to GPSFixQuality, is
 				// exported as "Unspecified".
-				if (gpsMeasure.Quality == XPAD.Instruments.GPSQuality.Fixed)
+				if (gpsMeasure.Quality == MIRITIA.Instruments.GPS.GPSFixQuality.fqRTKFixed)
 				{
 					sb.Append("\tMETHOD=\"RTK-Fixed\"");
 				}
-				else if (gpsMeasure.Quality == XPAD.Instruments.GPSQuality.RTK)
+				else if (gpsMeasure.Quality == MIRITIA.Instruments.GPS.GPSFixQuality.fqRTKFloat)
 				{
 					sb.Append("\tMETHOD=\"RTK\"");
 				}
-				else if (gpsMeasure.Quality == XPAD.Instruments.GPSQuality.DGPS)
+				else if (gpsMeasure.Quality == MIRITIA.Instruments.GPS.GPSFixQuality.fqDGPS)
 				{
 					sb.Append("\tMETHOD=\"DGPS\"");
 				}
-				else if (gpsMeasure.Quality == XPAD.Instruments.GPSQuality.SPP)
+				else if (gpsMeasure.Quality == MIRITIA.Instruments.GPS.GPSFixQuality.fqAutonomous)
 				{
 					sb.Append("\tMETHOD=\"SPP\"");
 				}

@@ -20,7 +20,7 @@ namespace Surveying
     }
 
     // The same hidden constants, under the name that the surface dialogs and an exporter use.
-    public static class ResourceStrings
+    public static partial class ResourceStrings
     {
         public static int GetInt(int id) => ResourceIds.GetInt(id);
     }

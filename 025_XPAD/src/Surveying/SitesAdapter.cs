@@ -84,7 +84,7 @@ namespace Surveying
             TextView itens_quantity = (TextView)convertView.FindViewById(Resource.Id.sites_manager_item_tvQuantidadeItens);
             // Counts only "*.xpa" files directly in the site folder, re-read from disk each time
             // the row is drawn; e.g. 3 files show as 3 followed by the ITENS text.
-            itens_quantity.Text = Count_XPA_Items(cell.Info.FullName.ToString()) + " " + context.LocalStrings[(int)MIRITIA.TSTR.ITENS];
+            itens_quantity.Text = Count_XPA_Items(cell.Info.FullName.ToString()) + " " + context.LocalStrings[ResourceIds.GetInt(101478)];
 
             return convertView;
         }

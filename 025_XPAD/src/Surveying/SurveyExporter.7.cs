@@ -151,7 +151,7 @@ namespace Surveying {
                         polyline.Label = value;
                         // The line work number comes from the code text itself, whether or not the
                         // library knows the code.
-                        polyline.ExtraValue = project.LineWorkManager.GetLineWorkNumber(value);
+                        polyline.ExtraValue = project.LineWorkManager.GetLineWorkNumber(project.LineWorkManager.ActiveLineworks, value);
                         if (project.CodeLibrary.GetCodeData(value, out codeDescription, out layerIndex, out codeValue1, out codeValue2, out codeType, out codeSize)) {
                             polyline.LayerIndex = layerIndex;
                         }

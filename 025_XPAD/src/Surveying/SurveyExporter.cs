@@ -192,9 +192,9 @@ namespace Surveying
 						// Unlike the other keys, any option other than this one sets the second
 						// angle unit, so an unknown or empty option still changes the setting.
 						if (option == StringTable.GetString2(29811))
-							project.LineStore.DistanceUnits2.SlopeAngleUnit = (AngleType)ResourceIds.GetInt(160359);
+							project.LineStore.DistanceUnits2.AngleUnit = (AngleType)ResourceIds.GetInt(160359);
 						else
-							project.LineStore.DistanceUnits2.SlopeAngleUnit = (AngleType)ResourceIds.GetInt(160363);
+							project.LineStore.DistanceUnits2.AngleUnit = (AngleType)ResourceIds.GetInt(160363);
 					}
 				}
 			}

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using MIRITIA;
+using MIRITIA.Work;
 using Surveying;
 
 namespace Surveying

@@ -207,7 +207,7 @@ namespace Surveying
                         az1to2 = 2 * Math.Atan((x2 - x1) / (y2 - y1 + dist1to2));
                     }
 
-                    az1to2 = Maths.AdjustAngle(az1to2, AngleType.Positive);
+                    az1to2 = Maths.AdjustAngle(az1to2, AngleType.atRadians);
                     double wrk = angle1 - angle2;
                     double wrk0 = Math.Asin(distance1.Value * Math.Sin(wrk) / dist1to2);
                     double wrkp = wrk + wrk0 + Maths.pi2;
@@ -235,7 +235,7 @@ namespace Surveying
                 Maths.Versore(x2, y2, xInters, yInters, out vx, out vy, out wrk, out dist1inters, out dist2inters);
                 double alfa1, alfa2;
                 double wrkaz1 = Maths.Versore2Azimut(vx, vy);
-                double alfa0 = Maths.AdjustAngle(wrkaz - wrkaz1, AngleType.Signed);
+                double alfa0 = Maths.AdjustAngle(wrkaz - wrkaz1, AngleType.atRadians);
                 // Angles are combined as half-sums and half-differences (alfa3 and alfa4 around
                 // alfa1) to split the angle at the intersection between the two sight lines.
                 alfa1 = Maths.pi2 - (angle1 + angle2 + alfa0) / 2;
@@ -264,7 +264,7 @@ namespace Surveying
             // The second-face horizontal reading is turned by Maths.pi so it can be compared with
             // the first face. The wrap below keeps both readings on the same side of the cut
             // before averaging.
-            horizontal2 = Maths.AdjustAngle(horizontal2 + Maths.pi, AngleType.Signed);
+            horizontal2 = Maths.AdjustAngle(horizontal2 + Maths.pi, AngleType.atRadians);
             if (Math.Abs(horizontal1 - horizontal2) > Maths.pi)
             {
                 if (horizontal1 > Maths.pi)
@@ -272,11 +272,11 @@ namespace Surveying
                 else if (horizontal2 > Maths.pi)
                     horizontal2 = horizontal2 - Maths.pi2;
             }
-            meanHorizontal = Maths.AdjustAngle((horizontal1 + horizontal2) / 2, AngleType.Positive);
-            horizontalDifference = Maths.AdjustAngle(Math.Abs(horizontal2 - horizontal1), AngleType.Signed);
+            meanHorizontal = Maths.AdjustAngle((horizontal1 + horizontal2) / 2, AngleType.atRadians);
+            horizontalDifference = Maths.AdjustAngle(Math.Abs(horizontal2 - horizontal1), AngleType.atRadians);
             // The second-face zenith is mirrored about Maths.pi to bring it into the first-face
             // frame.
-            zenith2 = Maths.AdjustAngle(Maths.pi - zenith2, AngleType.Signed);
+            zenith2 = Maths.AdjustAngle(Maths.pi - zenith2, AngleType.atRadians);
             if (Math.Abs(zenith1 - zenith2) > Maths.pi)
             {
                 if (zenith1 > Maths.pi)
@@ -284,7 +284,7 @@ namespace Surveying
                 else if (horizontal2 > Maths.pi)
                     zenith2 = zenith2 - Maths.pi2;
             }
-            meanZenith = Maths.AdjustAngle((zenith1 + zenith2) / 2, AngleType.Positive);
+            meanZenith = Maths.AdjustAngle((zenith1 + zenith2) / 2, AngleType.atRadians);
             zenithDifference = Math.Abs(zenith1 - zenith2);
             // Distances are averaged directly. For example, 100.002 and 100.006 give a mean of
             // 100.004 and a difference of 0.004.

@@ -13,6 +13,9 @@ namespace XPAD
     /// </summary>
     public abstract class FieldbookBase : Surveying.CadEntity
     {
+        /// <summary>The job file's record type of a fieldbook measure (FieldbookMeasureTPS.Save); past the survey's 41-45.</summary>
+        public const short kTABLE_CODE = 46;
+
         public FieldbookType RecordType;
 	    public DateTime RecordDateTime;
 

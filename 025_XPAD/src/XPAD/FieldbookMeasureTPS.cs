@@ -16,7 +16,7 @@ namespace XPAD
     /// UseForTPSSetup and the others) all live as bits in _State, so they are saved and loaded
     /// together with it.
     /// </summary>
-    public class FieldbookMeasureTPS : FieldbookBase
+    public partial class FieldbookMeasureTPS : FieldbookBase
     {
         public string StationName;
         public XYZPoint StationPos;
@@ -86,7 +86,7 @@ namespace XPAD
             PointAux2.Reset();
             MeasureMode = TPSMeasureMode.tmmNone;
             ReflectorType = TPSReflectorType.Prism;
-            PrismAimMode = TPSPrismAimMode.paDirect;
+            PrismAimMode = TPSPrismAimMode.Manual;
             // _State is reset before Deleted is set, because the Deleted setter only changes its
             // own bit in whatever _State already holds.
             _State = MeasureTPSState.mtsNone;
@@ -765,7 +765,7 @@ namespace XPAD
                 Maths.Versore(StationPos, PointPos, out dVX, out dVY, out dVZ, out dModulo, out dModulo2D);
                 // Azimuth of the station-to-point vector, minus the orientation correction to give
                 // a circle reading, then normalised to a positive angle.
-                dHA = Maths.AdjustAngle(Maths.Versore2Azimut(dVX, dVY) - AzimutCorr, AngleType.atPositive);
+                dHA = Maths.AdjustAngle(Maths.Versore2Azimut(dVX, dVY) - AzimutCorr, AngleType.atRadians);
                 if (StationPos.Z.IsValue && PointPos.Z.IsValue)
                 { // if Z points are present works the V angle calc
                     dSD.IsValue = true;

@@ -18,6 +18,15 @@ namespace XPAD
         IsMeasureGPSAlignOffset = 0x0010,
         MeasureGPSAlignOffsetMask = 0x0030,
         Valid = 0x0040,
-        Properties = 0x00C0
+        Properties = 0x00C0,
+        // The point's and the base's positions localized in the job's coordinates, and the two
+        // align points' (SurveyDocument's relocalization); 0x100 and 0x200 are the linework bits
+        // and 0x800 the coordinates bit that the formats of 026 read.
+        StationOK = 0x0400,
+        PointOK = 0x0800,
+        GPSAlign12OK = 0x1000,
+        // The same flags as the remote-point survey names them.
+        GPS_XY_AVAILABLE = PointOK,
+        GPS_BASE_XYZ_AVAILABLE = StationOK
     }
 }

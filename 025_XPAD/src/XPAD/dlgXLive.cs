@@ -212,7 +212,7 @@ namespace XPAD
 
 			} else  if (iPage == 1) 
 			{
-				((ToolBar)BottomBar).Clear ();
+				BottomBar.Clear ();
 
 				BottomBar.AddButton (BottomBarButton.None);
 				BottomBar.AddButtonWithImage (Resource.Drawable.settings, Strings [Resouces.SETTINGS], Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);

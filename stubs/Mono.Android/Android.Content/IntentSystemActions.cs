@@ -8,6 +8,7 @@ namespace Android.Content
     {
         public const string ActionTimeTick = "android.intent.action.TIME_TICK";
         public const string ActionBatteryChanged = "android.intent.action.BATTERY_CHANGED";
+        public const string ActionMediaMounted = "android.intent.action.MEDIA_MOUNTED";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }

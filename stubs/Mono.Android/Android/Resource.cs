@@ -11,7 +11,9 @@ namespace Android
             public const int IcDialogInfo = 17301659;
             public const int IcMenuCloseClearCancel = 17301560;
             public const int IcMenuSend = 17301584;
+            public const int IcMenuAdd = 17301555;
             public const int IcMenuManage = 17301570;
+            public const int IcMenuMyPlaces = 17301576;
             public const int IcMenuRevert = 17301580;
             public const int IcMenuSave = 17301582;
         }

@@ -6,6 +6,7 @@ namespace Android
         public sealed partial class Style
         {
             public const int TextAppearanceMedium = 16973892;
+            public const int ThemeDeviceDefaultLight = 16974123;
         }
     }
 }

@@ -62,9 +62,9 @@ namespace XPAD.CAD
 			Menus[2] = Strings[16];
 
 			//Add the buttons of the toolbar
-			BottomBar.AddButton(new BottomBarButton(Resource.Drawable.exit_picture, "Exit", false));
-			BottomBar.AddButton(new BottomBarButton(Resource.Drawable.menu_picture, "Menu", true));
-			BottomBar.AddButton(new BottomBarButton(Resource.Drawable.save_picture, "Save", true));
+			BottomBar.AddButtonWithImage(Resource.Drawable.exit_picture, "Exit");
+			BottomBar.AddButtonWithImage(Resource.Drawable.menu_picture, "Menu");
+			BottomBar.AddButtonWithImage(Resource.Drawable.save_picture, "Save");
 
 			BottomBar.RegisterBarListener(this);
 			// The settings screen keeps this button visible regardless of the page selected.

@@ -49,6 +49,12 @@ namespace Surveying
                 entity.DrawWithLayer(this, cad, DrawingMode.cdmNormal);
         }
 
+        /// <summary>Takes the selection's highlight off the entities (they are drawn normally again).</summary>
+        public void UnselectEntities(XCAD cad, List<CadEntity> entities)
+        {
+            RefreshEntities(cad, entities);
+        }
+
         public void RedrawEntities(XCAD cad, List<CadEntity> entities)
         {
             RefreshEntities(cad, entities);

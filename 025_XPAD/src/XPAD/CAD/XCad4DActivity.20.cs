@@ -275,9 +275,9 @@ namespace  XPAD.CAD
                     if (currentPolyline.Vertices.Count > ResourceIds.GetInt(137292))
                     {
                         if (clockwise)
-                            currentPolyline.Vertices[currentPolyline.Vertices.Count - 1].Bulge = -lastDistance;
+                            currentPolyline.Vertices[currentPolyline.Vertices.Count - 1].Distance = -lastDistance;
                         else
-                            currentPolyline.Vertices[currentPolyline.Vertices.Count - 1].Bulge = lastDistance;
+                            currentPolyline.Vertices[currentPolyline.Vertices.Count - 1].Distance = lastDistance;
                     }
                     // ComputeNextPoint must run after the bulge is assigned, because it overwrites
                     // lastDistance for the following segment.

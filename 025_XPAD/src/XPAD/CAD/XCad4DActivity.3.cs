@@ -120,7 +120,7 @@ namespace XPAD.CAD
 			// The thumbnail is captured from cadView before the view is aborted and disposed
 			// further down.
 			Bitmap bitmap = cadView.GetCurrentViewAsBitmap(ResourceIds.GetInt(131518) != 0);
-			surveyContext.WriteIcon(bitmap);
+			surveyContext.SavePreviewImage(bitmap);
 						
 			DestroyGPS();
 			

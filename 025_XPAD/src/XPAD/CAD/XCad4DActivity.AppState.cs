@@ -24,6 +24,18 @@ namespace XPAD.CAD
         private partial class PickAsyncTask
         {
             private CommandLineInvoker AppState => activity.surveyContext;
+
+            // The info report's heading line and layer line, as the line, polyline and parcel
+            // reports add them (the same lines the other entities' reports add).
+            private void AppendTitle(string title, System.Collections.Generic.List<string> lines)
+            {
+                AddStringProperty(title, lines);
+            }
+
+            private void AppendLayer(int layerIndex, System.Collections.Generic.List<string> lines)
+            {
+                AddLayerProperty(layerIndex, lines);
+            }
         }
     }
 }

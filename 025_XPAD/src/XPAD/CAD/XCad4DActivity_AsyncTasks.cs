@@ -199,21 +199,21 @@ namespace XPAD.CAD
                     double lCenterX, lCenterY, lFirstRadius, lSecondRadius, lStartAngle, lEndAngle;
 
                     bool lFirstArc = Maths.BulgeToArc(
-                        aPolyline.Vertices[ResourceIds.GetInt( 141253 )].Point.X,
-                        aPolyline.Vertices[ResourceIds.GetInt( 141257 )].Point.Y,
-                        aPolyline.Vertices[ResourceIds.GetInt( 141261 )].Point.X,
-                        aPolyline.Vertices[ResourceIds.GetInt( 141265 )].Point.Y,
-                        aPolyline.Vertices[ResourceIds.GetInt( 141269 )].Bulge,
+                        aPolyline.Vertices[ResourceIds.GetInt( 141253 )].Location.X,
+                        aPolyline.Vertices[ResourceIds.GetInt( 141257 )].Location.Y,
+                        aPolyline.Vertices[ResourceIds.GetInt( 141261 )].Location.X,
+                        aPolyline.Vertices[ResourceIds.GetInt( 141265 )].Location.Y,
+                        aPolyline.Vertices[ResourceIds.GetInt( 141269 )].Distance,
                         out lCenterX, out lCenterY, out lFirstRadius, out lStartAngle, out lEndAngle, out lClockwise );
 
                     // The centre, angle and direction outputs are overwritten by this second call;
                     // only the two radii are compared afterwards.
                     bool lSecondArc = Maths.BulgeToArc(
-                        aPolyline.Vertices[ResourceIds.GetInt( 141273 )].Point.X,
-                        aPolyline.Vertices[ResourceIds.GetInt( 141277 )].Point.Y,
-                        aPolyline.Vertices[ResourceIds.GetInt( 141281 )].Point.X,
-                        aPolyline.Vertices[ResourceIds.GetInt( 141285 )].Point.Y,
-                        aPolyline.Vertices[ResourceIds.GetInt( 141289 )].Bulge,
+                        aPolyline.Vertices[ResourceIds.GetInt( 141273 )].Location.X,
+                        aPolyline.Vertices[ResourceIds.GetInt( 141277 )].Location.Y,
+                        aPolyline.Vertices[ResourceIds.GetInt( 141281 )].Location.X,
+                        aPolyline.Vertices[ResourceIds.GetInt( 141285 )].Location.Y,
+                        aPolyline.Vertices[ResourceIds.GetInt( 141289 )].Distance,
                         out lCenterX, out lCenterY, out lSecondRadius, out lStartAngle, out lEndAngle, out lClockwise );
 
                     if ( lFirstArc && lSecondArc && Maths.SameValue( lFirstRadius, lSecondRadius, ResourceIds.GetDouble( 141293 ) ) )

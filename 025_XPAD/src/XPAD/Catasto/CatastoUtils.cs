@@ -66,6 +66,54 @@ namespace XPAD.Catasto
         }
 
         /// <summary>
+        /// Fills the two parallel lists with the update types of the cadastral surveys (table Tipi
+        /// of the provinces database: CODICE and Nome), in the order of their codes.
+        /// </summary>
+        public static void LoadTipi(Context context, ArrayList codes, ArrayList names)
+        {
+            codes.Clear();
+            names.Clear();
+            ICursor c = new DBProvince(context).ReadableDatabase.RawQuery("SELECT CODICE, Nome FROM Tipi ORDER BY CODICE", null);
+            if (c.MoveToFirst())
+            {
+                do
+                {
+                    codes.Add(c.GetString(0));
+                    names.Add(c.GetString(1));
+                } while (c.MoveToNext());
+            }
+            c.Close();
+        }
+
+        /// <summary>
+        /// The origin points of a sheet (table Origini of the provinces database: the province's
+        /// Sigla, the sheet's id FOGLIO, and the latitude, longitude in radians and grid east and
+        /// north of its two origin points). Gives true when the sheet is there (its first origin is
+        /// given); found tells whether it has its second origin too.
+        /// </summary>
+        public static bool FindOrigine(Context context, string sigla, string foglio, out double lat1, out double lon1,
+            out double x1, out double y1, out double lat2, out double lon2, out double x2, out double y2, out bool found)
+        {
+            lat1 = lon1 = x1 = y1 = lat2 = lon2 = x2 = y2 = 0.0;
+            found = false;
+            ICursor c = new DBProvince(context).ReadableDatabase.RawQuery(
+                "SELECT LAT1, LON1, X1, Y1, LAT2, LON2, X2, Y2 FROM Origini WHERE SIGLA=? AND FOGLIO=?",
+                new[] { sigla ?? "", (foglio ?? "").Trim() });
+            bool sheet = c.MoveToFirst();
+            if (sheet)
+            {
+                lat1 = c.GetDouble(0); lon1 = c.GetDouble(1); x1 = c.GetDouble(2); y1 = c.GetDouble(3);
+                found = !c.IsNull(4);
+                if (found)
+                {
+                    lat2 = c.GetDouble(4); lon2 = c.GetDouble(5); x2 = c.GetDouble(6); y2 = c.GetDouble(7);
+                }
+            }
+            c.Close();
+            return sheet;
+        }
+
+        /// <summary>
         /// Splits a sheet code (the part of a fiducial point's name before the first '/') into the
         /// municipality's code (4 characters), the section (1) and the sheet (4); missing parts
         /// are empty.

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using Surveying;
+using XPAD.Survey;
 
 namespace XPAD.Catasto
 {

@@ -222,13 +222,13 @@ namespace XPAD.Catasto
             // as the inner f of every later entry.
             for (int i = SelectedMeasures.Count - 1; i > 0; i--)
             {
-                if (((CadEntity)SelectedMeasures[i]).EntityType() == FieldbookEntityType.FieldbookMeasureGPS)
+                if (((CadEntity)SelectedMeasures[i]) is FieldbookMeasureGPS)
                 {
                     FieldbookMeasureGPS gps0 = (FieldbookMeasureGPS)SelectedMeasures[i];
 
                     for (int f = i - 1; f >= 0; f--)
                     {
-                        if (((CadEntity)SelectedMeasures[f]).EntityType() == FieldbookEntityType.FieldbookMeasureGPS)
+                        if (((CadEntity)SelectedMeasures[f]) is FieldbookMeasureGPS)
                         {
                             FieldbookMeasureGPS gps1 = (FieldbookMeasureGPS)SelectedMeasures[f];
 
@@ -268,25 +268,25 @@ namespace XPAD.Catasto
                 {
                     CadEntity curr = Document.Survey.Fieldbook[fbi];
 
-                    if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureTPS)
+                    if (curr is FieldbookMeasureTPS)
                     {
                         FieldbookMeasureTPS TPSmeas = (FieldbookMeasureTPS)curr;
                         if (!TPSmeas.Deleted)
                             SelectedMeasures.Add(TPSmeas);
                     }
-                    else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPS)
+                    else if (curr is FieldbookMeasureGPS)
                     {
                         FieldbookMeasureGPS GPSmeas = (FieldbookMeasureGPS)curr;
                         if (!GPSmeas.Deleted)
                             SelectedMeasures.Add(GPSmeas);
                     }
-                    else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPSDistDist)
+                    else if (curr is FieldbookMeasureGPSDistDist)
                     {
                         FieldbookMeasureGPSDistDist GPSdistdistMeas = (FieldbookMeasureGPSDistDist)curr;
                         if (!GPSdistdistMeas.Deleted)
                             SelectedMeasures.Add((FieldbookMeasureGPSDistDist)curr);
                     }
-                    else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPSAlignOffset)
+                    else if (curr is FieldbookMeasureGPSAlignOffset)
                     {
                         FieldbookMeasureGPSAlignOffset GPSoffsetMeas = (FieldbookMeasureGPSAlignOffset)curr;
                         if (!GPSoffsetMeas.Deleted)
@@ -347,7 +347,7 @@ namespace XPAD.Catasto
             {
                 fbmeas = (CadEntity)OutputMeasures[fbi];
 
-                if (fbmeas.EntityType() == FieldbookEntityType.FieldbookMeasureGPS)
+                if (fbmeas is FieldbookMeasureGPS)
                 {
                     FieldbookMeasureGPS fbgps = (FieldbookMeasureGPS)fbmeas;
 
@@ -394,7 +394,7 @@ namespace XPAD.Catasto
             {
                 CadEntity curr = (CadEntity)SelectedMeasures[fbi];
 
-                if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureTPS)
+                if (curr is FieldbookMeasureTPS)
                 {
                     FieldbookMeasureTPS TPSmeas = (FieldbookMeasureTPS)curr;
 
@@ -403,7 +403,7 @@ namespace XPAD.Catasto
 
                     OutputMeasures.Add(newTPSmeas);
                 }
-                else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPS)
+                else if (curr is FieldbookMeasureGPS)
                 {
                     FieldbookMeasureGPS GPSmeas = (FieldbookMeasureGPS)curr;
 
@@ -412,7 +412,7 @@ namespace XPAD.Catasto
 
                     OutputMeasures.Add(newGPSmeas);
                 }
-                else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPSAlignOffset)
+                else if (curr is FieldbookMeasureGPSAlignOffset)
                 {
                     FieldbookMeasureGPSAlignOffset GPSoffsetMeas = (FieldbookMeasureGPSAlignOffset)curr;
 
@@ -487,7 +487,7 @@ namespace XPAD.Catasto
                             measurepoints.Add(GPSoffsetMeas.Point2Name);
                     }
                 }
-                else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPSDistDist)
+                else if (curr is FieldbookMeasureGPSDistDist)
                 {
                     // This follows the same rules as the align-offset branch. The only difference
                     // is that the offset's own position and the chosen point's position are tested
@@ -568,7 +568,7 @@ namespace XPAD.Catasto
                 for (int fbi = 0; fbi < OutputMeasures.Count; )
                 {
                     CadEntity fbmeas = (CadEntity)OutputMeasures[fbi];
-                    if (fbmeas.EntityType() == FieldbookEntityType.FieldbookMeasureGPS)
+                    if (fbmeas is FieldbookMeasureGPS)
                     {
                         if (offsetpoints.IndexOf(((FieldbookMeasureGPS)fbmeas).PointName) >= 0)
                         {
@@ -608,7 +608,7 @@ namespace XPAD.Catasto
             for (int i = 0; i < OutputMeasures.Count; i++)
             {
                 curr = (CadEntity)OutputMeasures[i];
-                if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureTPS)
+                if (curr is FieldbookMeasureTPS)
                 {
                     tpsMeas = (FieldbookMeasureTPS)curr;
                     // Stations with an empty name get no tally. Their points then find no tally in
@@ -622,7 +622,7 @@ namespace XPAD.Catasto
                         StationTallies.Add(tally);
                     }
                 }
-                else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPS)
+                else if (curr is FieldbookMeasureGPS)
                 {
                     gpsMeas = (FieldbookMeasureGPS)curr;
                     if (gpsMeas.BaseName.Length > 0 && !FindStationTally(gpsMeas.BaseName, out tally))
@@ -648,26 +648,26 @@ namespace XPAD.Catasto
             for (int i = 0; i < OutputMeasures.Count; i++)
             {
                 curr = (CadEntity)OutputMeasures[i];
-                if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureTPS)
+                if (curr is FieldbookMeasureTPS)
                 {
                     tpsMeas = (FieldbookMeasureTPS)curr;
                     if (FindStationTally(tpsMeas.StationName, out tally))
                         tally.Columns += 1;
                 }
-                else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPS)
+                else if (curr is FieldbookMeasureGPS)
                 {
                     gpsMeas = (FieldbookMeasureGPS)curr;
                     if (FindStationTally(gpsMeas.BaseName, out tally))
                         tally.Columns += 1;
                 }
-                else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPSAlignOffset)
+                else if (curr is FieldbookMeasureGPSAlignOffset)
                 {
                     // Offset rows count toward the shared tally, never toward the station they
                     // were measured from.
                     if (FindStationTally(StringTable.GetString2(39264), out tally))
                         tally.Columns += 1;
                 }
-                else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPSDistDist)
+                else if (curr is FieldbookMeasureGPSDistDist)
                 {
                     if (FindStationTally(StringTable.GetString2(39264), out tally))
                         tally.Columns += 1;
@@ -716,7 +716,7 @@ namespace XPAD.Catasto
             for (int i = 0; i < OutputMeasures.Count; i++)
             {
                 curr = (CadEntity)OutputMeasures[i];
-                if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureTPS)
+                if (curr is FieldbookMeasureTPS)
                 {
                     tpsMeas = (FieldbookMeasureTPS)curr;
                     // The original station name is saved before renaming. The point lookup needs
@@ -729,7 +729,7 @@ namespace XPAD.Catasto
                     if (tpsMeas.PointName.Length <= ResourceIds.GetInt(215091) || tpsMeas.PointName[ResourceIds.GetInt(215095)] != ResourceIds.GetInt(215099) || tpsMeas.PointName[ResourceIds.GetInt(215103)] != ResourceIds.GetInt(215107))
                         tpsMeas.PointName = ResolveUniqueName(tpsMeas.PointName, stationName);
                 }
-                else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPS)
+                else if (curr is FieldbookMeasureGPS)
                 {
                     gpsMeas = (FieldbookMeasureGPS)curr;
                     stationName = gpsMeas.BaseName;
@@ -737,7 +737,7 @@ namespace XPAD.Catasto
                     if (gpsMeas.PointName.Length <= ResourceIds.GetInt(215115) || gpsMeas.PointName[ResourceIds.GetInt(215119)] != ResourceIds.GetInt(215123) || gpsMeas.PointName[ResourceIds.GetInt(215127)] != ResourceIds.GetInt(215131))
                         gpsMeas.PointName = ResolveUniqueName(gpsMeas.PointName, stationName);
                 }
-                else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPSAlignOffset)
+                else if (curr is FieldbookMeasureGPSAlignOffset)
                 {
                     offsetMeas = (FieldbookMeasureGPSAlignOffset)curr;
                     // Offset target points are passed an empty station name. They take an existing
@@ -748,7 +748,7 @@ namespace XPAD.Catasto
                     if (offsetMeas.PointName.Length <= ResourceIds.GetInt(215139) || offsetMeas.PointName[ResourceIds.GetInt(215143)] != ResourceIds.GetInt(215147) || offsetMeas.PointName[ResourceIds.GetInt(215151)] != ResourceIds.GetInt(215155))
                         offsetMeas.PointName = ResolveUniqueName(offsetMeas.PointName, StringTable.GetString2(39264));
                 }
-                else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPSDistDist)
+                else if (curr is FieldbookMeasureGPSDistDist)
                 {
                     distDistMeas = (FieldbookMeasureGPSDistDist)curr;
                     distDistMeas.Point1Name = ResolveUniqueName(distDistMeas.Point1Name, "");
@@ -844,7 +844,7 @@ namespace XPAD.Catasto
             for (int i = 0; i < OutputMeasures.Count; i++)
             {
                 CadEntity curr = (CadEntity)OutputMeasures[i];
-                if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureGPS)
+                if (curr is FieldbookMeasureGPS)
                 {
                     if (((FieldbookMeasureGPS)curr).BaseName == pointName)
                     {
@@ -852,7 +852,7 @@ namespace XPAD.Catasto
                         break;
                     }
                 }
-                else if (curr.EntityType() == FieldbookEntityType.FieldbookMeasureTPS)
+                else if (curr is FieldbookMeasureTPS)
                 {
                     if (((FieldbookMeasureTPS)curr).StationName == pointName)
                     {
@@ -894,7 +894,7 @@ namespace XPAD.Catasto
                         {
                             currfbmeas = Document.Survey.Fieldbook[curri];
 
-                            if (currfbmeas.EntityType() == FieldbookEntityType.FieldbookMeasureGPS && !((FieldbookMeasureGPS)currfbmeas).Deleted)
+                            if (currfbmeas is FieldbookMeasureGPS && !((FieldbookMeasureGPS)currfbmeas).Deleted)
                             {
                                 lastGPSmeas = (FieldbookMeasureGPS)currfbmeas;
                                 break;
@@ -906,7 +906,7 @@ namespace XPAD.Catasto
                             {
                                 currfbmeas = Document.Survey.Fieldbook[curri];
 
-                                if (currfbmeas.EntityType() == FieldbookEntityType.FieldbookMeasureTPS && !((FieldbookMeasureTPS)currfbmeas).Deleted)
+                                if (currfbmeas is FieldbookMeasureTPS && !((FieldbookMeasureTPS)currfbmeas).Deleted)
                                 {
                                     lastTSPmeas = (FieldbookMeasureTPS)currfbmeas;
                                     break;

@@ -76,7 +76,7 @@ namespace XPAD.Catasto
         internal String appDataPath = "";
 
         public ProvinceActivity()
-              : base(new AppBarOptions(eButtonsAppBar.Exit_Home, eTitleStyle.OneCenter))
+              : base(AppBarOptions.None)
         {
             
         }
@@ -161,7 +161,7 @@ namespace XPAD.Catasto
 			if (FProvinceMode == ProvinceActivityMode.Download) { sCaricaCancella = GetString(Resource.String.Catasto_Button_Delete); }
 			else { sCaricaCancella = GetString(Resource.String.Catasto_Button_Download); }
 
-			BottomBar.AddButton(new BottomBarButton(sCaricaCancella, Resource.Drawable.downloadselector));
+			BottomBar.AddButtonWithImage(Resource.Drawable.downloadselector, sCaricaCancella);
 
 			BottomBar.RegisterBarListener(this);
 
@@ -349,7 +349,7 @@ namespace XPAD.Catasto
 			{
 				if (!Utils.IsSDCardMounted())
 				{
-					Messages.MessageWarningOK(this, MainActivity.AppName, GetString(Resource.String.Catasto_Msg_NoSDCard));
+					Messages.MessageWarningOK(this, MainActivity.APP_NAME, GetString(Resource.String.Catasto_Msg_NoSDCard));
 					return;
 				}
 				else
@@ -370,7 +370,7 @@ namespace XPAD.Catasto
 			}
 			else 
 			{
-				Messages.MessageWarningOK(this, MainActivity.AppName, GetString(Resource.String.Catasto_Msg_NoInternetAvaible));
+				Messages.MessageWarningOK(this, MainActivity.APP_NAME, GetString(Resource.String.Catasto_Msg_NoInternetAvaible));
 				return;
 			}
 		}
@@ -384,7 +384,7 @@ namespace XPAD.Catasto
 			}
 			else
 			{
-				Messages.MessageWarningOK(this, MainActivity.AppName, GetString(Resource.String.Catasto_Msg_NoSDCard));
+				Messages.MessageWarningOK(this, MainActivity.APP_NAME, GetString(Resource.String.Catasto_Msg_NoSDCard));
 				return;
 			}
 		}
@@ -398,7 +398,7 @@ namespace XPAD.Catasto
 			}
 			else
 			{
-				Messages.MessageWarningOK(this, MainActivity.AppName, GetString(Resource.String.Catasto_Msg_NoSDCard));
+				Messages.MessageWarningOK(this, MainActivity.APP_NAME, GetString(Resource.String.Catasto_Msg_NoSDCard));
 				return;
 			}
 		}

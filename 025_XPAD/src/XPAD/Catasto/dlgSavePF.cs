@@ -266,9 +266,9 @@ namespace XPAD.Catasto
             pfFeauturesList = new EntityCollection();
 
 			AppBar.Title = "Punti foglio";
-			BottomBar.AddButton(new BottomBarButton(Resource.Id.bar_back));
-			BottomBar.AddButton(new BottomBarButton(CV_GPS, "", Android.Resource.Drawable.IcMenuMyPlaces));
-			BottomBar.AddButton(new BottomBarButton(CV_BLANK, "", Android.Resource.Drawable.IcMenuAdd));
+			BottomBar.AddButton(BottomBarButton.Back);
+			BottomBar.AddButtonWithImage(Android.Resource.Drawable.IcMenuMyPlaces);
+			BottomBar.AddButtonWithImage(Android.Resource.Drawable.IcMenuAdd);
 			BottomBar.RegisterBarListener(this);
 
 			lvCoord = FindViewById<ListView>(Resource.Id.lvCoords);

@@ -25,4 +25,14 @@ namespace XPAD.Cogo
         // The ellipsoid height a tapped map position is projected with.
         internal const double UTMZONEDEFAULT = 0.0;
     }
+
+    /// <summary>
+    /// The line type and line-type scale the subdivision draws its parcel, dividing line and
+    /// points with: the continuous line (0, as the CAD view draws line type 0) at scale one.
+    /// </summary>
+    internal static class CADAux
+    {
+        internal const short LT_CONTINUOUS = 0;
+        internal const float POINT_DEF_SIZE = 1f;
+    }
 }

@@ -28,7 +28,7 @@ using XPAD.MAP;
 namespace XPAD.Cogo
 {
     [Activity(Label = "COGO_DistOffset")]			
-    public class COGO_DistOffset : BaseTabFormActivity, ToolBar.IOnBarListener
+    public partial class COGO_DistOffset : BaseTabFormActivity, ToolBar.IOnBarListener
     {
         public COGO_DistOffset()
             : base(AppBarOptions.None) { }
@@ -272,7 +272,7 @@ namespace XPAD.Cogo
             CadView.DisplayPointElev = false;
             CadView.DisplayPointSymbol = false;
             CadView.DisplayPointDescription = false;
-            CadView.LineWidthFactor = 2.0;
+            CadView.LineWidthFactor = 2;
             CadView.HQDrawing = true;
             CadView.ZoomAllRecalcExtView = true;
 
@@ -284,7 +284,7 @@ namespace XPAD.Cogo
 
         internal void UpdateMapView()
         {
-            CadView.ZoomAll();            
+            CadView.ZoomAll(true);            
             if (MapView != null)
             {
                 if (MapView.Visibility == ViewStates.Visible)

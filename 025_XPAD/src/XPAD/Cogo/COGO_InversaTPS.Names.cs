@@ -10,6 +10,17 @@ namespace XPAD.Cogo
     {
         private const int ButtonOkTPS = 1, ButtonAddPoint = 1, ButtonAddPointEnable = 1, ButtonStakeNivel = 2,
             ButtonMenuOptions = 3, ButtonMenuOptionsReference = 3, ButtonOkConfigTPSPolar = 5;
+
+        /// <summary>The map button: shows the map in place of the plan view, or the plan view again (zoomed to all).</summary>
+        private void ToggleMapView()
+        {
+            bool showMap = CadView.Visibility == Android.Views.ViewStates.Visible;
+            CadView.Visibility = showMap ? Android.Views.ViewStates.Gone : Android.Views.ViewStates.Visible;
+            if (MapViewer != null)
+                MapViewer.Visibility = showMap ? Android.Views.ViewStates.Visible : Android.Views.ViewStates.Gone;
+            if (!showMap)
+                ZoomToAll();
+        }
     }
 
     /// <summary>The width in dp of the TPS inverse's side list in landscape on a phone (its comments' example: 300 dp).</summary>

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Surveying;
+using MIRITIAResource = XPAD.Resource;
+using XPADMAP = XPAD;
 using MIRITIA;
 using MIRITIA.Core;
 using MIRITIA.Components.UI;
@@ -184,10 +186,10 @@ namespace XPAD.Cogo {
 					string auxStr2 = data.GetStringExtra ("Code");
 					string auxStr3 = data.GetStringExtra ("Desc");
 					bool auxBln = data.GetBooleanExtra ("Sound", false);
-					int auxInt = data.GetIntExtra ("Symbol", Cad.CAD_DEF_SYMBOL);
-					short auxShort1 = data.GetShortExtra ("SymbolFillColor", Cad.CAD_DEF_SYMBOL_COLOR_FILL);
-					short auxShort2 = data.GetShortExtra ("SymbolColor", Cad.CAD_DEF_SYMBOL_COLOR);
-					float auxSng = data.GetFloatExtra ("SymbolSize", Cad.CAD_DEF_SYMBOL_SIZE);
+					int auxInt = data.GetIntExtra ("Symbol", MainActivity.AppActivity.TPointSymbol.Default);
+					short auxShort1 = data.GetShortExtra ("SymbolFillColor", MainActivity.AppActivity.TPointSymbol.Color);
+					short auxShort2 = data.GetShortExtra ("SymbolColor", MainActivity.AppActivity.TPointSymbol.Color);
+					float auxSng = data.GetFloatExtra ("SymbolSize", MainActivity.AppActivity.TPointSymbol.Size);
 					SurveyStore (auxStr, auxStr2, auxStr3, auxBln, auxInt, auxShort1, auxShort2, auxSng);
 				}		
 
@@ -285,7 +287,7 @@ namespace XPAD.Cogo {
 		/// Este metodo realiza un ZoomAll en el CAD de la actividad y regenera el mapa si esta visible
 		/// </summary>
 		internal void RefreshView () {
-			CadView.ZoomAll ();
+			CadView.ZoomAll (true);
 			if (MapViewer != null) {
 				if (MapViewer.Visibility == ViewStates.Visible) {
 					MapViewer.Regen ();
@@ -518,15 +520,15 @@ namespace XPAD.Cogo {
 			// Combo option 0 takes the first selected CAD entity, which is accepted only if it is
 			// a polyline or lightweight polyline. The selection is cleared either way.
 			if (SelectObjFragment.ComboPanel.ComboComponent.SelectedItemPosition == 0) {
-				if (Document.CadSelection.Entities != null) {
-					if (Document.CadSelection.Entities.Count >= 1) {
-						CadEntity Entity = Document.CadSelection.Entities[0];
-						if (Entity.EntityType () == (int)DXFEntityType.Polyline || Entity.EntityType () == (int)DXFEntityType.LwPolyline) {
-							CurrentPath = (PolylineEntity)Document.CadSelection.Entities[0];
+				if (Document.Selection.Entities != null) {
+					if (Document.Selection.Entities.Count >= 1) {
+						CadEntity Entity = Document.Selection.Entities[0];
+						if (Entity is PolylineEntity) {
+							CurrentPath = (PolylineEntity)Document.Selection.Entities[0];
 							Ok = CurrentPath.TryGetArea (out CalculatedArea, out Perimeter, out AuxArea, out Centroid);
 							RefreshView ();
 						}
-						Document.CadSelection.Entities.Clear ();
+						Document.Selection.Entities.Clear ();
 					}
 				}
 			} else if (Document.Survey.TempPointsList != null) {
@@ -1146,7 +1148,7 @@ namespace XPAD.Cogo {
 				// the map is still regenerated.
 				if (MainActivity.AppActivity.Document.DocumentRefresher.GeodeticToProjected (point.Latitude * CAD_COGO.RADCONVERT_DEFAULT_VALUE / CAD_COGO.VECROT_DEFAULT_VALUE, point.Longitude * CAD_COGO.RADCONVERT_DEFAULT_VALUE / CAD_COGO.VECROT_DEFAULT_VALUE, CAD_COGO.UTMZONEDEFAULT, out CoordX, out CoordY, out RadConv)) {
 					CAD_OnClick (CoordX, CoordY);
-					CadView.ZoomAll ();
+					CadView.ZoomAll (true);
 				}
 				MapViewer.Regen ();
 				return true;

@@ -28,6 +28,7 @@ namespace XPAD
 			public const int theme_purple = 2136391694;
 			public const int tps_med = 2136391695;
 			public const int xplore_white = 2136391696;
+			public const int base_only_menu_selected = 2136391697;
 		}
 		public partial class Dimension
 		{
@@ -431,6 +432,8 @@ namespace XPAD
 			public const int EditEllipsoid_Name = 2135998771;
 			public const int EditEllipsoid_SemiMajorAxis = 2135998772;
 			public const int EditEllipsoid_InverseFlattening = 2135998773;
+			public const int ContainerLayout = 2135998774;
+			public const int PanelInput = 2135998775;
 		}
 		public partial class Layout
 		{
@@ -502,6 +505,7 @@ namespace XPAD
 			public const int xMisurate = 2136129602;
 			public const int xMisurateRecord = 2136129603;
 			public const int cogo_intersezione = 2136129604;
+			public const int panel_cad_tabform = 2136129605;
 		}
 		public partial class Raw
 		{

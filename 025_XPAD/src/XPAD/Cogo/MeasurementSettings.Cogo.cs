@@ -14,5 +14,7 @@ namespace Surveying
         // The vertical line store's settings: its starting point is the point the GPS inverse saved last.
         public VerticalStoreSettings pdsVert = new VerticalStoreSettings();
         public class VerticalStoreSettings { public string pdsFromPointId1 = ""; }
+        /// <summary>Writes the settings (with the line table) to the job's record file, as the imports do after adding points.</summary>
+        public void SaveQuickTableData(RecordFile file) { Save(file); }
     }
 }

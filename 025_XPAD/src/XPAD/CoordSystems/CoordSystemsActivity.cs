@@ -267,7 +267,7 @@ namespace XPAD.CoordSystems
 							label = Document.GpsStore.Project.Name;
 							description = Document.GpsStore.Project.LocalizationDetails(true);
 						}
-						CreateMenuItem(MenuItemType.WithSubTitleAndSeparator,
+						CreateMenuItem(MenuItemType.TwoLine,
 							values[i], label, description, Resource.Drawable.right_arrow, true, true, 0);
 						break;
 					case 1:
@@ -280,7 +280,7 @@ namespace XPAD.CoordSystems
 							label = CoefHGridName();
 							description = CoefVGridName();
 						}
-						CreateMenuItem(MenuItemType.WithSubTitleAndSeparator,
+						CreateMenuItem(MenuItemType.TwoLine,
 							values[i], label, description, Resource.Drawable.right_arrow, bFeatureEnabled, true, 1);
 						break;
 					case 2:
@@ -291,7 +291,7 @@ namespace XPAD.CoordSystems
 						// clicked. Its tag 3 opens dlgBaseShiftFromRover.
 						if (MainActivity.AppActivity.Gps == null)
 							bEnable = false;
-						CreateMenuItem(MenuItemType.WithSubTitleAndSeparator,
+						CreateMenuItem(MenuItemType.TwoLine,
 							values[i], label, description,
 							Resource.Drawable.right_arrow, true, bEnable, 3);
 						break;
@@ -300,7 +300,7 @@ namespace XPAD.CoordSystems
 						{
 							label = TPSAverageElevation();
 							description = TPSScaleFactor();
-							CreateMenuItem(MenuItemType.WithSubTitleAndSeparator,
+							CreateMenuItem(MenuItemType.TwoLine,
 								values[i], label, description, Resource.Drawable.right_arrow, true, true, 2);
 						}
 						break;
@@ -428,7 +428,7 @@ namespace XPAD.CoordSystems
 					// set it to BaseSet.
 					CoordSystemMode = FixStage.CoordSystem;
 					Intent coordSystemsModeIntent = new Intent(this, typeof(CoordSystemsModeActivity));
-					Intent intentcartographicMode = coordSystemsModeIntent.PutExtra(CoordSystemsModeActivity.EXTRA_CARTOGRAPHIC_MODE, (Int16)CoordSystemMode);
+					Intent intentcartographicMode = coordSystemsModeIntent.PutExtra(CoordSystemsModeActivity.PARAM_COORDSYSTMODE_TYPE, (Int16)CoordSystemMode);
 					StartActivityForResult(coordSystemsModeIntent, BTN_IMPORTEXPORT_PROC_ID);
 					break;
 				case 2:
@@ -523,7 +523,7 @@ namespace XPAD.CoordSystems
 		void OnImportParametersCartographic(string strFilePath)
 		{
 			XDouble grAE, grSF;
-			Document.GpsStore.ImportCoordSystem(this, strFilePath, true, out grAE, out grSF);
+			Document.GpsStore.TryLoadCoordinates(this, strFilePath, true, out grAE, out grSF);
 			Document.SurveyConfig.AverageElevation = grAE;
 			Document.SurveyConfig.ScaleFactor = grSF;
 			Document.SurveyConfig.Save(Document.Storage);
@@ -535,7 +535,7 @@ namespace XPAD.CoordSystems
 		#region OnExportParametersCartographic
 		private void OnExportParametersCartographic(string filepath)
 		{
-			Document.GpsStore.SaveToFile(this, filepath, Document.SurveyConfig.AverageElevation, Document.SurveyConfig.ScaleFactor);
+			Document.GpsStore.SaveProjectXml(this, filepath, Document.SurveyConfig.AverageElevation, Document.SurveyConfig.ScaleFactor);
 		}
 		#endregion
 
@@ -570,7 +570,7 @@ namespace XPAD.CoordSystems
 					System.IO.File.Delete(strFile);
 				}
 			}
-			Document.GpsStore.SaveToFile(this, strFile, Document.SurveyConfig.AverageElevation, Document.SurveyConfig.ScaleFactor);
+			Document.GpsStore.SaveProjectXml(this, strFile, Document.SurveyConfig.AverageElevation, Document.SurveyConfig.ScaleFactor);
 		}
 		#endregion
 
@@ -643,7 +643,7 @@ namespace XPAD.CoordSystems
 				{
 					System.IO.File.Delete(strFile);
 				}
-				Document.GpsStore.SaveToFile(this, strFile, Document.SurveyConfig.AverageElevation, Document.SurveyConfig.ScaleFactor);
+				Document.GpsStore.SaveProjectXml(this, strFile, Document.SurveyConfig.AverageElevation, Document.SurveyConfig.ScaleFactor);
 				return true;
 			}
 			catch
@@ -769,8 +769,8 @@ namespace XPAD.CoordSystems
 			{
 				CoordSystemMode = FixStage.BaseSet;
 				Intent coordSystemsModeIntent = new Intent(this, typeof(CoordSystemsModeActivity));
-				Intent intentcartographicMode = coordSystemsModeIntent.PutExtra(CoordSystemsModeActivity.EXTRA_CARTOGRAPHIC_MODE, (Int16)CoordSystemMode);
-				Intent intentcartographicModeIsAndFromCoordSys = coordSystemsModeIntent.PutExtra(CoordSystemsModeActivity.EXTRA_IS_DESIRED_AND_FROM_COORD_SYS, true);
+				Intent intentcartographicMode = coordSystemsModeIntent.PutExtra(CoordSystemsModeActivity.PARAM_COORDSYSTMODE_TYPE, (Int16)CoordSystemMode);
+				Intent intentcartographicModeIsAndFromCoordSys = coordSystemsModeIntent.PutExtra(CoordSystemsModeActivity.PARAM_COORDSYSTMODE_SET_CARTOGRAPHIC, true);
 				// Request code 0x06 has no branch in OnActivityResult, so the result of this
 				// screen is ignored.
 				StartActivityForResult(coordSystemsModeIntent, 0x06);

@@ -148,7 +148,7 @@ namespace XPAD.CoordSystems
                 {
                     // The one-point editor returns the edited location, which replaces the
                     // station's Location2 before the vertical step opens.
-                    var location = data.GetSerializableExtra(LocalSystem1PointActivity.PARAM_LOCALSYSTEM_1POINT_SYSTEM) as LocationRecord;
+                    var location = data.GetSerializableExtra(LocalSystem1PointActivity.PARAM_LS_OBJ) as LocationRecord;
                     m_Doc.GpsStore.Station.Location2 = location;
                     this.OpenNextActivity();
                     return;
@@ -309,8 +309,8 @@ namespace XPAD.CoordSystems
 
                     case LocalizationHorizMode.SinglePoint:
                         var point1Activity = new Intent(this, typeof(LocalSystem1PointActivity));
-                        point1Activity.PutExtra(LocalSystem1PointActivity.PARAM_LOCALSYSTEM_1POINT_SIMPLE, true)
-                                      .PutExtra(LocalSystem1PointActivity.PARAM_LOCALSYSTEM_1POINT_SYSTEM, m_Doc.GpsStore.Station.Location2);
+                        point1Activity.PutExtra(LocalSystem1PointActivity.PARAM_LS_NEW, true)
+                                      .PutExtra(LocalSystem1PointActivity.PARAM_LS_OBJ, m_Doc.GpsStore.Station.Location2);
                         StartActivityForResult(point1Activity, LocalSystem1PointActivity.CODE_LOCALSYSTEM_1POINT);
                         break;
 

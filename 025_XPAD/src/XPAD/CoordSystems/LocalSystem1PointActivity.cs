@@ -21,7 +21,7 @@ namespace XPAD.CoordSystems
   /// The definition is returned to the caller only from page 1.
   /// </summary>
   [Activity(Label = "LocalSystem1Point")]
-  public class LocalSystem1PointActivity : BaseTabFormActivity, ToolBar.IOnBarListener, Android.Support.V4.View.ViewPager.IOnPageChangeListener
+  public partial class LocalSystem1PointActivity : BaseTabFormActivity, ToolBar.IOnBarListener, Android.Support.V4.View.ViewPager.IOnPageChangeListener
   {
     public const string PARAM_LS_NEW = "_new";
     public const string PARAM_LS_INDEX = "_index";
@@ -103,7 +103,7 @@ namespace XPAD.CoordSystems
               Intent _intent = new Intent(this, typeof(XPAD.Survey.GPSSurveyPos));
               // An empty point name is passed to the measurement screen. The name is asked for
               // here afterwards.
-              _intent.PutExtra(GPSSurveyPos.PARAM_POINT_NTC, "");
+              _intent.PutExtra(GPSSurveyPos.PARAM_POINTNAME, "");
               _intent.PutExtra(GPSSurveyPos.PARAM_SMARTPOLE, xEBubbleMsg);
               _intent.PutExtra(GPSSurveyPos.PARAM_LOCAL_SYSTEM, true);
               StartActivityForResult(_intent, RC_COORD_SELECT);

@@ -53,7 +53,7 @@ namespace XPAD.CoordSystems
             TopoPointInput.OnSelectedPoint += PanelTopoPointInput_Point_OnSelectedPoint;
             // Captions are picked by index from the activity's label table.
             TopoPointInput.Caption = LocalSystem1PointActivity.Labels[26];
-            TopoPointInput.SmartPoleMeasure = (bool)XPADProjectManager.DefaultProject.XPADData.Instrument.SmartPoleMeasure;
+            TopoPointInput.SmartPoleMeasure = MainActivity.AppActivity.Document.SurveyConfig.CheckEBubble;
 
             EastInput = view.FindViewById<PanelDistanceInput>(Resource.Id.PanelDistanceInput_localSystemxcoord);
             NorthInput = view.FindViewById<PanelDistanceInput>(Resource.Id.PanelDistanceInput_localSystemycoord);

@@ -13,6 +13,7 @@ namespace XPAD.CoordSystems
         Similarity,
         SubSystem,
         Sensors,
-        VERTEX
+        VERTEX,
+        LocalSubSystem
     }
 }

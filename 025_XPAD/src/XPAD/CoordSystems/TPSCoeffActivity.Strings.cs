@@ -18,8 +18,25 @@ namespace XPAD.CoordSystems
             str_NoHasTargetSystem = 18, str_CorrectParameter = 19;
     }
 
+    // The decimals the general page shows the scale factor and the coefficient with, and the
+    // page the scale factor is edited on (the procedure page).
+    internal static class CorrTpsCoeff
+    {
+        internal const int ScaleDecdigits = 8, CorrCoeffDecDigit = 8;
+    }
+
+    internal static class TPSCoeffActivity_Pager
+    {
+        internal const int GRID_SCALE_PAGE = TPSCoeffActivity.PAGE_HEADER;
+    }
+
     public partial class TPSCoeffActivity
     {
+        // The screen's language form (its class name), and its pages: the data page first, the
+        // page that back returns from (to the data page) second.
+        internal const string APP_NAME_TPSCOEFF = "TPSCoeffActivity";
+        internal const int PAGE_DATA = 0, PAGE_HEADER = 1;
+
         internal enum TPSParamIndexes
         {
             TPSName = 20,

@@ -166,13 +166,13 @@ namespace XPAD.CoordSystems
 				this.Finish();
 
 			}
-			else if (currentIndex == BaseTabFormActivity.PAGE_HEADER)
+			else if (currentIndex == PAGE_HEADER)
 			{
 				// This test can never pass inside the branch, because currentIndex here equals
 				// PAGE_HEADER, so the index is passed to SetCurrentItem unchanged.
-				if (currentIndex > BaseTabFormActivity.PAGE_HEADER)
+				if (currentIndex > PAGE_HEADER)
 				{
-					currentIndex -= BaseTabFormActivity.PAGE_HEADER + 1;
+					currentIndex -= PAGE_HEADER + 1;
 				}
 
 				Indicator.SetCurrentItem(currentIndex);
@@ -212,13 +212,13 @@ namespace XPAD.CoordSystems
 				this.Finish();
 
 			}
-			else if (currentIndex == BaseTabFormActivity.PAGE_HEADER)
+			else if (currentIndex == PAGE_HEADER)
 			{
 				// al click indietro se sono in pagina 2 pagina precedente
 				FirstPageFragment.doubleButtonInput.EditComponent.Value = SecondPageFragment.ScaleFactorInput.EditComponent.Value;
 
 				// passo alla pagina 1
-				Indicator.SetCurrentItem(BaseTabFormActivity.PAGE_DATA);
+				Indicator.SetCurrentItem(PAGE_DATA);
 			}
 
 		} // ActionOK

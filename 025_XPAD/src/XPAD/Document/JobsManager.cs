@@ -641,7 +641,7 @@ namespace XPAD.Document
                 case CloudService.DropboxIndex:
                     // If the same server is already logged in, the browser opens straight away
                     // with no new init.
-                    if (CloudService.IsLogged && CloudService.Server == CloudServerType.Dropbox)
+                    if (CloudService.IsLogged && CloudService.Server == CloudServerType.DropBox)
                     {
                         RefreshAfterDownload();
                     }
@@ -649,7 +649,7 @@ namespace XPAD.Document
                     {
                         // PhotoPath is cleared before switching or initializing the server.
                         this.PhotoPath = "";
-                        CloudService.InitCloudService(CloudServerType.Dropbox, this, CommandLineInvoker.CloudClientId, null);
+                        CloudService.InitCloudService(CloudServerType.DropBox, this, CommandLineInvoker.CloudClientId, null);
                         if (CloudService.IsAvailableAccessToken())
                         {
                             RefreshAfterDownload();
@@ -664,7 +664,7 @@ namespace XPAD.Document
                     }
                     break;
                 case CloudService.GoogleDriveIndex:
-                    if (CloudService.IsLogged && CloudService.Server == CloudServerType.GoogleDrive)
+                    if (CloudService.IsLogged && CloudService.Server == CloudServerType.GDrive)
                     {
                         RefreshAfterDownload();
                     }
@@ -673,7 +673,7 @@ namespace XPAD.Document
                         this.PhotoPath = "";
                         // Only Google Drive registers an auth-complete callback, which opens the
                         // cloud browser once login ends.
-                        CloudService.InitCloudService(CloudServerType.GoogleDrive, this, CommandLineInvoker.CloudClientId, new EventHandler_AuthComplete (JobsCloudGoogleRetrieve_Click));
+                        CloudService.InitCloudService(CloudServerType.GDrive, this, CommandLineInvoker.CloudClientId, new EventHandler_AuthComplete (JobsCloudGoogleRetrieve_Click));
                         if (CloudService.IsAvailableAccessToken())
                         {
                             RefreshAfterDownload();
@@ -685,14 +685,14 @@ namespace XPAD.Document
                     }
                     break;
                 case CloudService.MicrosoftOneDriveIndex:
-                    if (CloudService.IsLogged && CloudService.Server == CloudServerType.OneDrive)
+                    if (CloudService.IsLogged && CloudService.Server == CloudServerType.SkyDrive)
                     {
                         RefreshAfterDownload();
                     }
                     else
                     {
                         this.PhotoPath = "";
-                        CloudService.InitCloudService(CloudServerType.OneDrive, this, CommandLineInvoker.CloudClientId, null);
+                        CloudService.InitCloudService(CloudServerType.SkyDrive, this, CommandLineInvoker.CloudClientId, null);
                         if (CloudService.IsAvailableAccessToken())
                         {
                             RefreshAfterDownload();

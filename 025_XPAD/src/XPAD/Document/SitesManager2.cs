@@ -156,7 +156,7 @@ namespace XPAD.Document
             Indicator = FindViewById<TabPageIndicator>(Resource.Id.TabPageIndicator);
             this.Indicator.SetViewPager(this.PageControl);
             ((MIRITIA.Components.UI.TabPageIndicator)Indicator).SetTabTextStyle(Resource.Style.Light8Bottom);
-            ((A.Views.View)((TabPageIndicator)Indicator)).SetBackgroundColor(Resources.GetColor(TalnoNo.Resource.Color.primary_material_dark));
+            ((A.Views.View)((TabPageIndicator)Indicator)).SetBackgroundColor(Resources.GetColor(Resource.Color.primary_material_dark));
         }
 
         protected override void OnResume()

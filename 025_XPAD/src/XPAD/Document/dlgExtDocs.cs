@@ -68,7 +68,7 @@ namespace XPAD.Document
 
 
 
-        public dlgExtDocs() : base(MIRITIA.Components.UI.AppBarOptions.CONFIRM)
+        public dlgExtDocs() : base(MIRITIA.Components.UI.AppBarOptions.None)
         {
 
         }
@@ -204,10 +204,10 @@ namespace XPAD.Document
             Prj = MainActivity.AppActivity.Document;
             AppBar.Title = m_langRes[(int)ProjEnums.RS_Import];
 
-            BottomBar.AddButton(BottomBarButton.CreateVectorBottomButton(this, Resource.Drawable.ic_back, tbbCmdBack, m_langRes[1]));
-            BottomBar.AddButton(BottomBarButton.CreateVectorBottomButton(this, Resource.Drawable.ic_menu, tbbCmdImport, m_langRes[2]));
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_back, m_langRes[1]);
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_menu, m_langRes[2]);
             // This button reuses tbbCmdImport, so it also opens the import menu.
-            BottomBar.AddButton(BottomBarButton.CreateVectorBottomButton(this, Resource.Drawable.ic_new, tbbCmdImport, m_langRes[1]));
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_new, m_langRes[1]);
             BottomBar.RegisterBarListener(this);
 
             

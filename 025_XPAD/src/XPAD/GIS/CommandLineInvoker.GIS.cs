@@ -29,7 +29,6 @@ namespace Surveying
 
         /// <summary>The record file's id counter, which gives a new feature or attribute its id.</summary>
         public RecordFile Counters { get { return reader; } }
-        public RecordFile Configuration { get { return reader; } }
 
         /// <summary>The feature chosen in the features list, handed to the screen that asked for it.</summary>
         public List<GISFeature> SelectedGISFeatures;

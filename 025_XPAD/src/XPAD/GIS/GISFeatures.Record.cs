@@ -7,5 +7,11 @@ namespace XPAD.GIS
         {
             GISData_table = 22
         }
+
+        /// <summary>Whether a survey asks for a point's GIS data: only when the library holds features.</summary>
+        public bool CheckIfAskForGIS()
+        {
+            return Features != null && Features.Count > 0;
+        }
     }
 }

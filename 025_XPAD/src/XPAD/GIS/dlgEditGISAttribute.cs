@@ -613,7 +613,7 @@ namespace XPAD.GIS
                 {
                     // An ID is taken only after validation succeeds, so rejected attempts do not
                     // use one up.
-                    Attribute.ID = Doc.Configuration.GetAttributesID();
+                    Attribute.ID = Doc.Counters.GetUniqueID();
                 }
                 Attribute.Name = Name_PanelTextInput.EditComponent.Text;
                 Attribute.Prompt = Prompt_PanelTextInput.EditComponent.Text;

@@ -22,7 +22,7 @@ namespace XPAD.GPS
         // *****************
         // *  Costruttore  *
         // *****************
-        public GPSBatteryActivity() : base(new AppBarOptions(AppBarOptions.LeftButton.BackButton, "", AppBarOptions.RightButton.None)) {}
+        public GPSBatteryActivity() : base(AppBarOptions.None) {}
 
         
         // ****************

@@ -58,7 +58,7 @@ namespace XPAD.ImportExport
 				
 			List<TExportFormat> licad = MainExport.GetExportList (TExportType.CAD);
 			for(int f=0; f<licad.Count;f++)
-				_rEsP.newsel(ly_dev, (short)licad[f].ID, licad[f].Name, (f<licad.Count-1));
+				_rEsP.addMenuItemView(ly_dev, (short)licad[f].ID, licad[f].Name, (f<licad.Count-1));
 
 		}
 
@@ -73,7 +73,7 @@ namespace XPAD.ImportExport
 			if(licad.Count>0) {
 				ly_dev_local.Visibility = ViewStates.Visible;
 				for(int f=0; f<licad.Count;f++)
-					_rEsP.newsel(ly_list_local, (short)licad[f].ID, licad[f].Name, (f<licad.Count-1));
+					_rEsP.addMenuItemView(ly_list_local, (short)licad[f].ID, licad[f].Name, (f<licad.Count-1));
 			} else {
 				ly_dev_local.Visibility = ViewStates.Gone;
 			}

@@ -49,7 +49,7 @@ namespace XPAD.ImportExport
 			// The last argument is true for every entry except the last. For example, three
 			// formats pass true, true, false.
 			for(int f=0; f<licad.Count;f++)
-				_rEsP.newsel(ly_dev, (short)licad[f].ID, licad[f].Name, (f<licad.Count-1));
+				_rEsP.addMenuItemView(ly_dev, (short)licad[f].ID, licad[f].Name, (f<licad.Count-1));
 
 		}
 

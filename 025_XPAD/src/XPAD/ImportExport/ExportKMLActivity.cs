@@ -238,8 +238,8 @@ namespace XPAD.ImportExport
                   fKMLOutputDir,
                   System.IO.Path.GetFileNameWithoutExtension(fXPADDocument.FileName),
                   geAltitudeMode,
-                  CommandLineInvoker.KMLPointAltitude,
-                  CommandLineInvoker.KMLTinAltitude,
+                  CommandLineInvoker.ImageFolderSuffix,
+                  CommandLineInvoker.StrDefaultExportFolder,
                   fPanel_ShowTIN.SwitchComponent.Checked,
                   fPanel_ShowPoint.SwitchComponent.Checked,
                   GetKmlImageType());

@@ -26,7 +26,7 @@ namespace XPAD.ImportExport
             // OnExportComplete receives its boolean result.
             ProgressDialogTask TheTask = new ProgressDialogTask(
                 this,
-                Xpad.XPAD_APP_NAME,
+                MainActivity.APP_NAME,
                 messages[Cns.Intro_Progress_Export],
                 new ProgressDialogTaskMainProc(RunExport),
                 new ProgressDialogTaskCompleteProc(OnExportComplete)
@@ -66,9 +66,9 @@ namespace XPAD.ImportExport
 				bool Result =
 					TheTLSS.Export(
                         MainActivity.APP_VERSION,
-						document.VolumeStore.TableModelFormat,
+						document.VolumeStore.Timestamp,
 						UseCommaDecimal,
-						document.LineStore.DistanceUnits2.RelatedTPSTableModel,
+						document.LineStore.DistanceUnits2.AngleUnit,
 						new MIRITIA.ImportExport.TExternal_PointCount(document.Survey.External_PointCount),
 						new MIRITIA.ImportExport.TExternal_ExportPoint(document.Survey.External_ExportRefPoint),
 						new MIRITIA.ImportExport.TExternal_PointType(document.Survey.External_PointType),
@@ -95,14 +95,14 @@ namespace XPAD.ImportExport
 		}
 
         /// <summary>
-        /// Closes the screen through FinishExport on success; on failure it stays open and shows a
+        /// Offers the written file on the share screen (OK) on success; on failure it stays open and shows a
         /// long toast.
         /// </summary>
         private void OnExportComplete(bool IsCompleted)
 		{
 			if(IsCompleted)
 			{
-				FinishExport();
+				OK();
 				return;
 			}
 
@@ -122,7 +122,7 @@ namespace XPAD.ImportExport
 
 			ProgressDialogTask TheTask = new ProgressDialogTask(
 				this,
-				Xpad.XPAD_APP_NAME,
+				MainActivity.APP_NAME,
 				messages[Cns.Intro_Progress_Export],
 				new ProgressDialogTaskMainProc(RunMgeoExport),
 				new ProgressDialogTaskCompleteProc(OnMgeoExportComplete)
@@ -173,7 +173,7 @@ namespace XPAD.ImportExport
 		{
 			if(IsCompleted)
 			{
-				FinishExport();
+				OK();
 				return;
 			}
 

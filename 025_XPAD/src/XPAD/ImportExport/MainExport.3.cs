@@ -79,11 +79,11 @@ namespace XPAD.ImportExport
                                                                Document.LineStore.CoordinateOptions.NorthName,
                                                                Document.LineStore.CoordinateOptions.ElevName);
           // LoadSchemeData must run before any export below, because it fills Separator,
-          // SchemeFieldCount and the coordinate positions through ref parameters. Without it the
+          // SchemeFieldCount and the coordinate positions through out parameters. Without it the
           // exports would get the initial values, such as Separator '\0' and a field count of 0.
           // Problems with the scheme are collected in ErrorText and ReportErrors rather than
           // stopping the export.
-          TImpExpASCIIInstance.LoadSchemeData(ExportData, MainActivity.AppActivity.AppSettings.ExportASCIISchema, ref Separator, ref SchemeFieldCount, ref ErrorText, ref IgnoreDataInPolylines, ref SetHeading, ReportErrors, ResourceIds.GetInt(250557) != 0, ref ExportCoordX_StartPosition, ref ExportCoordY_StartPosition, ref ExportCoordZ_StartPosition, ref ExportCoordX_Lenght, ref ExportCoordY_Lenght, ref ExportCoordZ_Lenght);
+          TImpExpASCIIInstance.LoadSchemeData(ExportData, MainActivity.AppActivity.AppSettings.ExportASCIISchema, out Separator, out SchemeFieldCount, out ErrorText, out IgnoreDataInPolylines, out SetHeading, ReportErrors, ResourceIds.GetInt(250557) != 0, out ExportCoordX_StartPosition, out ExportCoordY_StartPosition, out ExportCoordZ_StartPosition, out ExportCoordX_Lenght, out ExportCoordY_Lenght, out ExportCoordZ_Lenght);
 
           // Only the four data kinds tested here produce a file. Any other ExportDataType leaves
           // the ASCII output unwritten even though the scheme was loaded.
@@ -139,7 +139,7 @@ namespace XPAD.ImportExport
                                                    Separator,
                                                    (SchemeFieldCount > ResourceIds.GetInt(250597)),
                                                    ReportErrors,
-                                                   ref CleanedPointCount);
+                                                   out CleanedPointCount);
           else if ((int)ExportData == ResourceIds.GetInt(250601))
             TImpExpASCIIInstance.ExportMeasuresTPS(new TExternal_MeasBookCount(Document.Survey.External_MeasBookCount),
                                                    new TExternal_MeasBookType(Document.Survey.External_MeasBookType),
@@ -189,7 +189,7 @@ namespace XPAD.ImportExport
                                    MainActivity.AppActivity.AppSettings.GSIExport.Attribute_Before,
                                    MainActivity.AppActivity.AppSettings.GSIExport.Separator,
                                    (TImportExportASCIIData)ResourceIds.GetInt(250621),
-                                   ref CleanedPointCountGSI);
+                                   out CleanedPointCountGSI);
           else if ((int)ExportDataType == ResourceIds.GetInt(250625))
             ImpExpGSI.ExportPoints(new TExternal_PointCount(Document.Survey.External_PointCount),
                                    new TExternal_ExportPoint(Document.Survey.External_ExportTopoPoint),
@@ -202,7 +202,7 @@ namespace XPAD.ImportExport
                                    MainActivity.AppActivity.AppSettings.GSIExport.Attribute_Before,
                                    MainActivity.AppActivity.AppSettings.GSIExport.Separator,
                                    (TImportExportASCIIData)ResourceIds.GetInt(250633),
-                                   ref CleanedPointCountGSI);
+                                   out CleanedPointCountGSI);
           else if ((int)ExportDataType == ResourceIds.GetInt(250637))
             ImpExpGSI.ExportMeasureTPS(new TExternal_MeasBookCount(Document.Survey.External_MeasBookCount),
                                        new TExternal_MeasBookType(Document.Survey.External_MeasBookType),
@@ -220,7 +220,7 @@ namespace XPAD.ImportExport
                                        MainActivity.AppActivity.AppSettings.GSIExport.Separator,
                                        ExportDataType,
                                        Document.LineStore.Options.DrawingDecimalPoint,
-                                       ref CleanedPointCountGSI);
+                                       out CleanedPointCountGSI);
           else if ((int)ExportDataType == ResourceIds.GetInt(250641))
             ImpExpGSI.ExportMeasureTPS(new TExternal_MeasBookCount(Document.Survey.External_MeasBookCount),
                                        new TExternal_MeasBookType(Document.Survey.External_MeasBookType),
@@ -238,7 +238,7 @@ namespace XPAD.ImportExport
                                        MainActivity.AppActivity.AppSettings.GSIExport.Separator,
                                        ExportDataType,
                                        Document.LineStore.Options.DrawingDecimalPoint,
-                                       ref CleanedPointCountGSI);
+                                       out CleanedPointCountGSI);
           else if ((int)ExportDataType == ResourceIds.GetInt(250645))
             ImpExpGSI.ExportMeasuredPointsPhytagoras(new TExternal_MeasBookCount(Document.Survey.External_MeasBookCount),
                                                      new TExternal_MeasBookType(Document.Survey.External_MeasBookType),
@@ -270,7 +270,7 @@ namespace XPAD.ImportExport
                                        StringTable.GetString2(3642),
                                        ExportDataType,
                                        Document.LineStore.Options.DrawingDecimalPoint,
-                                       ref CleanedPointCountGSI);
+                                       out CleanedPointCountGSI);
           else if ((int)ExportDataType == ResourceIds.GetInt(250669))
             ImpExpGSI.ExportMeasureTPS(new TExternal_MeasBookCount(Document.Survey.External_MeasBookCount),
                                        new TExternal_MeasBookType(Document.Survey.External_MeasBookType),
@@ -288,7 +288,7 @@ namespace XPAD.ImportExport
                                        StringTable.GetString2(435),
                                        (TImportExportASCIIData)ResourceIds.GetInt(250689),
                                        Document.LineStore.Options.DrawingDecimalPoint,
-                                       ref CleanedPointCountGSI);
+                                       out CleanedPointCountGSI);
 
           break;
         case 3:
@@ -317,7 +317,7 @@ namespace XPAD.ImportExport
                                                                         FileName,
                                                                         Path.GetFileNameWithoutExtension(FileName),
                                                                         (Google.KML.geAltitudeModeEnum)ResourceIds.GetInt(250693),
-                                                                        CommandLineInvoker.DistinguishColor1,
+                                                                        CommandLineInvoker.ImageFolderSuffix,
                                                                         CommandLineInvoker.StrDefaultExportFolder,
                                                                         ResourceIds.GetInt(250697) != 0,
                                                                         ResourceIds.GetInt(250701) != 0,
@@ -424,7 +424,7 @@ namespace XPAD.ImportExport
           string MeasBookIDXY = "";
 
           // The export name passed below is the output file name without its extension. MeasBookID
-          // and MeasBookIDXY start empty and are passed by ref for the exporter to fill.
+          // and MeasBookIDXY are out parameters that the exporter fills.
           TGeoMap GeoMap = new TGeoMap((Android.Content.Context)MainActivity.AppActivity, FileName);
 
           bool ExportGeoMapFull = GeoMap.Export(Path.GetFileNameWithoutExtension(FileName),
@@ -433,8 +433,8 @@ namespace XPAD.ImportExport
                                                 new TExternal_ExportMeasBookGPS(Document.Survey.External_ExportMeasBookGPS),
                                                 new TExternal_ExportMeasBookTPS(Document.Survey.External_ExportMeasBookTPS),
                                                 Document.LineStore.Options.DrawingDecimalPoint,
-                                                ref MeasBookID,
-                                                ref MeasBookIDXY);
+                                                out MeasBookID,
+                                                out MeasBookIDXY);
           break;
         case 11:
           FileName = Path.ChangeExtension(FileName, StringTable.GetString2(59366));
@@ -459,8 +459,8 @@ namespace XPAD.ImportExport
 
           // GNSSRedMapID stays empty unless the GPS store path is longer than the resource
           // threshold. Only then is its file name passed on.
-          if (Document.GpsStore.FilePath.Length > ResourceIds.GetInt(250709))
-            GNSSRedMapID = Path.GetFileName(Document.GpsStore.FilePath);
+          if (Document.GpsStore.SourcePath.Length > ResourceIds.GetInt(250709))
+            GNSSRedMapID = Path.GetFileName(Document.GpsStore.SourcePath);
 
           TVZDLatvia VZDLatvia = new TVZDLatvia((Android.Content.Context)MainActivity.AppActivity, FileName, Path.GetFileNameWithoutExtension(FileName));
 
@@ -514,8 +514,8 @@ namespace XPAD.ImportExport
 
           // As in case 12, the GNSS file name is used only when the GPS store path is longer than
           // the threshold; otherwise an empty string is passed.
-          if (Document.GpsStore.FilePath.Length > ResourceIds.GetInt(250713))
-            GNSSRedMapID1 = Path.GetFileName(Document.GpsStore.FilePath);
+          if (Document.GpsStore.SourcePath.Length > ResourceIds.GetInt(250713))
+            GNSSRedMapID1 = Path.GetFileName(Document.GpsStore.SourcePath);
 
           // This exporter takes the share-file callback and the report header and logo from the
           // settings, so it can offer the produced file for sharing.
@@ -568,7 +568,7 @@ namespace XPAD.ImportExport
           // coordinate-system and stakeout data through the document's callbacks.
           bool DialogBoxSUDResult = NewRTKPolskiSUD.Export(Path.GetFileNameWithoutExtension(FileName),
                                                             Document.VolumeStore.Timestamp,
-                                                            Document.VolumeStore.Operator,
+                                                            Document.VolumeStore.Owner,
                                                             GNSSRedMapIDSUD,
                                                             RedModelIDSUD,
                                                             GNSSReceiverModelSUD,
@@ -596,7 +596,7 @@ namespace XPAD.ImportExport
           FileName = Path.ChangeExtension(FileName, StringTable.GetString2(59393));
 
           TEsriShape TEsriShapeInstance = new TEsriShape((Android.Content.Context)MainActivity.AppActivity, FileName);
-          // LST_Count starts at 0 and is passed by ref to either Export call below.
+          // LST_Count is an out parameter of either Export call below.
           int LST_Count = 0;//pocet exportu do vrstvy LST
 
           // GIS features and attributes are exported only when the licence allows it. Otherwise
@@ -615,7 +615,7 @@ namespace XPAD.ImportExport
                                        new TExternal_SurveyDrawingEntitiesCount(Document.Survey.External_SurveyDrawingEntitiesCount),//GPS Automatic check
                                        new TExternal_GetSurveyDrawingEntity(Document.Survey.External_GetSurveyDrawingEntity),//GPS Automatic check
                                        ResourceIds.GetInt(250717) != 0,
-                                       ref LST_Count);
+                                       out LST_Count);
           }
           else
           {
@@ -630,7 +630,7 @@ namespace XPAD.ImportExport
                                        new TExternal_SurveyDrawingEntitiesCount(Document.Survey.External_SurveyDrawingEntitiesCount),//GPS Automatic check
                                        new TExternal_GetSurveyDrawingEntity(Document.Survey.External_GetSurveyDrawingEntity),//GPS Automatic check
                                        ResourceIds.GetInt(250721) != 0,
-                                       ref LST_Count);
+                                       out LST_Count);
           }
           break;
 
@@ -642,7 +642,7 @@ namespace XPAD.ImportExport
           // The job name, operator and creation date are set on the instance before Export, so the
           // exporter can read them while writing.
           AlrinorIDXInstance.m_JobName = Path.GetFileNameWithoutExtension(FileName);
-          AlrinorIDXInstance.m_operator = Document.VolumeStore.Operator;
+          AlrinorIDXInstance.m_operator = Document.VolumeStore.Owner;
           AlrinorIDXInstance.m_JobDateCreateion = Document.VolumeStore.Timestamp;
 
           bool exportIDX = AlrinorIDXInstance.Export(new TExternal_MeasBookCount(Document.Survey.External_MeasBookCount),

@@ -76,7 +76,7 @@ namespace XPAD.ImportExport
                         sMountPoint = ((MIRITIA.Instruments.GPS.InstrumentProfileGPS)tProfile).RTKSettings.CurrentMountpoint;
                         // Login and server name are filled only in Cellular network mode.
                         // Otherwise both stay empty even though a mount point may be set.
-                        if (((MIRITIA.Instruments.GPS.InstrumentProfileGPS)tProfile).RTKSettings.NTRIPServer.NetworkMode == MIRITIA.Instruments.GPS.NetworkMode.Cellular)
+                        if (((MIRITIA.Instruments.GPS.InstrumentProfileGPS)tProfile).RTKSettings.NTRIPServer.NetworkMode == MIRITIA.Instruments.GPS.NetworkMode.CSD)
                         {
                             // The "@" is appended so the login can be put directly in front of the
                             // server name, e.g. user "abc" gives "abc@".

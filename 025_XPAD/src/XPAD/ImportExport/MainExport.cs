@@ -146,10 +146,10 @@ namespace XPAD.ImportExport
 
 		private void LoadUI()
 		{
-			exportType = ImportExportConstants.XEXPORTFORMAT_XPADOFFICE;
+			exportType = EXPORT_XPAD_OFFICE;
 			document = MainActivity.AppActivity.Document;
 
-			String path = Path.GetDirectoryName(document.fileChain);
+			String path = Path.GetDirectoryName(document.FilePath);
 
 			// Exports are written beside the current document file under a fixed name, so each
 			// export replaces the previous file at that path.

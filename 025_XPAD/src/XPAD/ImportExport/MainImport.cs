@@ -20,7 +20,7 @@ namespace XPAD.ImportExport
 {
 		
 	[Activity(Label = "MainImport")] 		
-	public class MainImport: MIRITIA.Components.UI.BaseActivity, 
+	public partial class MainImport: MIRITIA.Components.UI.BaseActivity, 
 		MIRITIA.Components.UI.ToolBar.IOnBarListener
 	{
 		#region Constants/Variables		
@@ -521,15 +521,14 @@ namespace XPAD.ImportExport
 					new TImpExpGSI(this, gsFileName); 
 				importGSIFile.OnSetProgressBar += new UpdateProgressProc(
 					_oUpdateProgressDelegate);
-				// The counters are passed by ref, so they must be zeroed first. The importer works
-				// on the values it receives rather than assigning them fresh.
+				// The counters are out parameters: the importer assigns them.
 				bool bResult = importGSIFile.ImportPoints(
 				             		new TExternal_AddPoint( 
 						           		BOQ.Survey.External_AddTopoPoint), 
 			                   		        gbDelete, 
-			                   		        ref m_iTotalPointsCount, 
-			                             		ref m_iTotalSurveyLinesCount, 
-			                             		ref m_iNullOrEmptyRefCode);
+			                   		        out m_iTotalPointsCount, 
+			                             		out m_iTotalSurveyLinesCount, 
+			                             		out m_iNullOrEmptyRefCode);
 				// A new wrapper delegate compares equal to the one added above, because both wrap
 				// the same target delegate. This removes the handler.
 				importGSIFile.OnSetProgressBar -= new UpdateProgressProc(
@@ -615,9 +614,9 @@ namespace XPAD.ImportExport
 				             		new TExternal_AddPoint( 
 						           		BOQ.Survey.External_AddDatumPoint), 
 			                     		gbDelete,
-			                   		        ref m_iTotalPointsCount, 
-			                             		ref m_iTotalSurveyLinesCount, 
-			                             		ref m_iNullOrEmptyRefCode);
+			                   		        out m_iTotalPointsCount, 
+			                             		out m_iTotalSurveyLinesCount, 
+			                             		out m_iNullOrEmptyRefCode);
 				importGSIFile.OnSetProgressBar -= new UpdateProgressProc(
 					_oUpdateProgressDelegate);
 
@@ -1259,7 +1258,7 @@ namespace XPAD.ImportExport
 				importSBGFile.OnSetProgressBar += new UpdateProgressProc(
 					_oUpdateProgressDelegate);
 				// Name lookup lets polylines refer to points that are already in the job. Like
-				// GSI, the counters are passed by ref and depend on the reset above.
+				// GSI, the counters are out parameters that the importer assigns.
 				bool bResult = importSBGFile.ImportPoints(
 						new TExternal_AddPoint(
 							BOQ.Survey.External_AddTopoPoint),
@@ -1267,9 +1266,9 @@ namespace XPAD.ImportExport
 							BOQ.Survey.External_AddSurveyPolyline),
 						new TExternal_FindPointByName(
 							BOQ.Survey.FindPointByName),
-						ref m_iTotalPointsCount, 
-						ref m_iTotalSurveyLinesCount, 
-						ref m_iNullOrEmptyRefCode);
+						out m_iTotalPointsCount, 
+						out m_iTotalSurveyLinesCount, 
+						out m_iNullOrEmptyRefCode);
 				importSBGFile.OnSetProgressBar -= new UpdateProgressProc(
 					_oUpdateProgressDelegate);
 				

@@ -474,7 +474,7 @@ namespace XPAD.Monitor
             m_BubblePos.UseOnlyAccelerometer = (m_Accelerometer == null);
 
             AppBar.Title = sTexts[Resource.String.tps_TitleActivity];
-            m_MenuItemSensor = AppBar.AddNotifyButton(Resource.Drawable.menu, Resource.Drawable.menu1, ToolBar.SeparatorType.RightSide, Resource.String.menu_measure);
+            m_MenuItemSensor = AppBar.AddNotifyButton(Resource.Drawable.menu, Resource.Drawable.menu1, ToolBar.SeparatorType.After, Resource.String.menu_measure);
             m_MenuItemSensor.Click += new EventHandler(OnMenuButton);
 
             BottomBar.AddButton(BottomBarButton.Back, 0);

@@ -9,6 +9,8 @@ namespace MIRITIA
         public const double PI_05 = System.Math.PI / 2.0;
         public const double ZERO = 0.0;
         public const double INFINITO = double.PositiveInfinity;
+        /// <summary>The separator of the column titles in a stakeout report's label.</summary>
+        public const char SEP_CHAR = ';';
     }
 }
 
@@ -36,5 +38,32 @@ namespace XPAD.Roads
     public static class StaticValues
     {
         public const int REQUEST_ACTIVITY_SHOW_CROSSSECTIONSCREEN = 7010;
+    }
+}
+
+namespace XPAD.Roads
+{
+    /// <summary>
+    /// The extras with which the station page of the road stakeout (StationFragment) opens the
+    /// position screens: the code key is the GPS position screen's own; the store command's value
+    /// asks for the position only, without storing a point.
+    /// </summary>
+    public static class dlgSurveyPos
+    {
+        public const string SURVEYPOS_CODE = XPAD.Survey.GPSSurveyPos.PARAM_CODE;
+        public const string SURVEYPOS_STAKEOUT = "_stakeout";
+        public const string SURVEYPOS_STORE_CMD = "_storeCmd";
+        public const int SURVEYPOS_GETONLY = 0;
+        public const string SURVEYPOS_SHOW_PROGRESS = "_showProgress";
+        public const string SURVEYPOS_USE_LEVELER = "_useLeveler";
+        public const string SURVEYPOS_CHANGE_POINT_CODE = "_changePointCode";
+    }
+
+    /// <summary>The request codes under which the station page starts the position and station list screens.</summary>
+    public static class dlgStakeoutAxis
+    {
+        public const int XDLG_RILIEVO_TPS_REQUEST_CODE = 7011;
+        public const int XDLG_RILIEVO_GPS_REQUEST_CODE = 7012;
+        public const int XDLG_ELENCO_STATIONS_REQUEST_CODE = 7013;
     }
 }

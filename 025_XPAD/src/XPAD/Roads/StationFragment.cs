@@ -247,7 +247,7 @@ namespace XPAD.Roads
 							intent = new Intent(Activity, typeof(GPSSurveyPos));
 							intent.PutExtra(dlgSurveyPos.SURVEYPOS_CODE, "");
 							intent.PutExtra("AskPosition", Activity.EBubbleEnabled);
-							intent.PutExtra(GPSSurveyPos.SURVEYPOS_STAKEOUT, ResourceIds.GetInt(24884) != 0);
+							intent.PutExtra(dlgSurveyPos.SURVEYPOS_STAKEOUT, ResourceIds.GetInt(24884) != 0);
 							intent.PutExtra("AzimutCode", "");
 							
 							Activity.StartActivityForResult(intent, dlgStakeoutAxis.XDLG_RILIEVO_GPS_REQUEST_CODE);

@@ -15,7 +15,7 @@ using Surveying;
 
 namespace XPAD.Roads
 {
-	public class TAxis : CadRecord
+	public partial class TAxis : CadRecord
 	{
 		#region MEMBERS
 

@@ -126,9 +126,9 @@ namespace XPAD.Roads
 				edSectionRight.EditComponent.Text = axis.TemplatePositions [templatePositionIndex].TemplateRight;
 			}
 
-			BottomBar.AddButton (new BottomBarButton (Resources.GetDrawable(Resource.Drawable.botonatras), "OkButton"));
-			BottomBar.AddButton (new BottomBarButton (Resources.GetDrawable(Resource.Drawable.botonadelante), "CancelButton"));
-			BottomBar.AddButton (new BottomBarButton (Resources.GetDrawable(Resource.Drawable.zoomall), "CancelButton"));
+			BottomBar.AddButton (Resource.Drawable.botonatras);
+			BottomBar.AddButton (Resource.Drawable.botonadelante);
+			BottomBar.AddButton (Resource.Drawable.zoomall);
 
 			//Registramos un escuchador para los eventos de la barra inferior.
 			BottomBar.RegisterBarListener (this);
@@ -196,7 +196,7 @@ namespace XPAD.Roads
 
 				// The edited object is changed in place inside axis.TemplatePositions, so the
 				// in-memory list and the saved record stay in step without re-adding it.
-				thePosition.Save (document.DocumentFileStructure);
+				thePosition.Save (document.Database);
 			} else {
 				// A new position is bound to the axis through its RecordId before it is saved. It
 				// is added to the list only after saving.
@@ -204,7 +204,7 @@ namespace XPAD.Roads
 				thePosition.TemplateLeft = edSectionLeft.EditComponent.Text;
 				thePosition.TemplateRight = edSectionRight.EditComponent.Text;
 				thePosition.Station = edStation.EditComponent.Value;
-				thePosition.Save (document.DocumentFileStructure);
+				thePosition.Save (document.Database);
 
 				axis.TemplatePositions.Add (thePosition);
 				// In add mode the new position is appended, so its index is the last slot.
@@ -281,11 +281,11 @@ namespace XPAD.Roads
 				for (int index = 0; index < templates.Count; index++) {
 					//Dibujamos la derecha
 					if (templates [index].Name == edSectionLeft.EditComponent.Text) {
-						templates [index].Draw (document, drawingView, DrawingMode.cdmNormal, null, 1.0);
+						templates [index].Draw (document, drawingView, DrawingMode.cdmNormal, null, 1);
 					}
 					//Dibujamos la izquierda
 					if (templates [index].Name == edSectionRight.EditComponent.Text) {
-						templates [index].Draw (document, drawingView, DrawingMode.cdmNormal, null, 1.0);
+						templates [index].Draw (document, drawingView, DrawingMode.cdmNormal, null, 1);
 					}
 				}
 			}

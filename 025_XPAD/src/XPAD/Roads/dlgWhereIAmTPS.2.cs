@@ -164,7 +164,7 @@ namespace XPAD.Roads
             
 			AppBar.Title = choiceLabels[(int)Strs.kResistanceBottom];
 
-			batteryButton = AppBar.AddNotifyButton(Resource.Drawable.MIRITIA_Notify, Resource.String.MIRITIA_BackDescription, SeparatorType.BEGIN);
+			batteryButton = AppBar.AddNotifyButton(Resource.Drawable.MIRITIA_Notify, Resource.String.MIRITIA_BackDescription, SeparatorType.Before);
 			batteryButton.Click += new EventHandler(OnClickBackButton);
 
 

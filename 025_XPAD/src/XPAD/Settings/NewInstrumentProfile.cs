@@ -546,11 +546,11 @@ namespace XPAD.Settings
 				((InstrumentProfileGPS)profile).RTKSettings.NTRIPServer.Reset ();
 				((InstrumentProfileGPS)profile).RTKSettings.CurrentMountpoint = "";
 				((InstrumentProfileGPS)profile).RTKSettings.MessageType = RTKMessageType.None;
-				((InstrumentProfileGPS)profile).RTKSettings.NetworkType = RTKNetworkType._NONE;
+				((InstrumentProfileGPS)profile).RTKSettings.NetworkType = RTKNetworkType.None;
 				((InstrumentProfileGPS)profile).RTKSettings.RadioChannel = 0;
 				((InstrumentProfileGPS)profile).RTKSettings.RadioMode = 0;
 				((InstrumentProfileGPS)profile).RTKSettings.RadioSpacing = 0;
-				((InstrumentProfileGPS)profile).RTKSettings.GPRSDevice = RTKDeviceModel._NONE;
+				((InstrumentProfileGPS)profile).RTKSettings.GPRSDevice = RTKDeviceModel.Unknown;
 				((InstrumentProfileGPS)profile).RTKSettings.GPRSPort = 0;
 				((InstrumentProfileGPS)profile).RTKSettings.RadioFrequenceList = "";
 				((InstrumentProfileGPS)profile).RTKSettings.BaseID = "";

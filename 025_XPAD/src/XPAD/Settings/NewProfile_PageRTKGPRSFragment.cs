@@ -323,7 +323,7 @@ namespace XPAD.Settings
 				if (iCurrentCast < this.m_RTKCasts.Count)
 				{
 					NTRIPServer ntripServer = (NTRIPServer)m_RTKCasts[iCurrentCast];
-					showRTCM31 = ntripServer.NetworkMode == NetworkMode.Mountpoint;
+					showRTCM31 = ntripServer.NetworkMode == NetworkMode.NTRIP;
 				}
 			}
 			// This must run after the data format spinner is filled, because ShowHideRTCM31Options
@@ -437,7 +437,7 @@ namespace XPAD.Settings
 				if (e.Position >= 0 && e.Position < this.m_CastsList.Count - 1)
 				{
 					NTRIPServer o2 = (NTRIPServer)m_RTKCasts[e.Position];
-					if (o2.NetworkMode == NetworkMode.Mountpoint)
+					if (o2.NetworkMode == NetworkMode.NTRIP)
 					{
 						// Switching to a different mountpoint caster drops the old mountpoint
 						// name, because it belongs to the previous caster. iCurrentCast is still
@@ -472,7 +472,7 @@ namespace XPAD.Settings
 				profileGPS.ComSettings = m_Profile.CurrentProfile.ComSettings;
 				if (XPAD.Instruments.InstrumentsProfiles.IsZenith25Series(profileGPS.IDInstrument))
 				{
-					(profileGPS.RTKSettings.GPRSDevice) = RTKDeviceModel.Zenith25;
+					(profileGPS.RTKSettings.GPRSDevice) = RTKDeviceModel.Zenith25InternalGPRS;
 				}
 				this.m_Profile.SaveProfile(profileGPS);
 				var i = new Intent(this.Activity, typeof(Settings.MountPoints));
@@ -654,7 +654,7 @@ namespace XPAD.Settings
 			if (castPosition >= 0 && castPosition < this.m_RTKCasts.Count)
 			{
 				NTRIPServer ntripServer = (NTRIPServer)m_RTKCasts[castPosition];
-				if (ntripServer.NetworkMode == NetworkMode.Mountpoint)
+				if (ntripServer.NetworkMode == NetworkMode.NTRIP)
 				{
 					this.edtMountpoint.Visibility = ViewStates.Visible;
 					if (XPAD.Instruments.InstrumentsProfiles.IsZenith25Series(m_Profile.InstrumentId))

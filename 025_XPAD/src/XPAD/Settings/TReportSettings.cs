@@ -3,7 +3,7 @@ namespace XPAD.Settings
     /// <summary>
     /// Report settings stored for the profile; both fields start empty, never null.
     /// </summary>
-    public class TReportSettings
+    public partial class TReportSettings
     {
         // profile_report
 

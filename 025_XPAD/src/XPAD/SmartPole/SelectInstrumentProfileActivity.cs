@@ -45,16 +45,16 @@ namespace XPAD.SmartPole
 			AppBar.Title = languageStrings [LanguageManager.sTILTEXTINSTPROFILE];
 
 			// Create Bottom bar buttons
-			BottomBarButton btn1 = new BottomBarButton (this, Resource.Drawable.Bar_Cancel);
+			int btn1 = Resource.Drawable.Bar_Cancel;
 			BottomBar.AddButton (btn1);
 			// One listener serves every bottom bar button; OnBarItemClicked gets the tap position,
 			// where 0 is Cancel, the first button added.
 			BottomBar.RegisterBarListener (this);
 
-			BottomBarButton btn2 = new BottomBarButton (this, Resource.Drawable.Bar_Add);
+			int btn2 = Resource.Drawable.Bar_Add;
 			BottomBar.AddButton (btn2);
 
-			BottomBarButton btn3 = new BottomBarButton (this, Resource.Drawable.Bar_Delete);
+			int btn3 = Resource.Drawable.Bar_Delete;
 			BottomBar.AddButton (btn3);
 
 

@@ -10,6 +10,17 @@ namespace XPAD.Stakeout
         internal const int STAKEOUTOBJECT_ERROR_INVALIDPOINT = 4;
         internal const int STAKEOUTOBJECT_ERROR_TITLE = 5;
         internal const int STAKEOUTOBJECT_SEARCHINGLABEL = 6;
+        internal const int STAKEOUTOBJECT_TAB1_NAME = 7;
+        internal const int STAKEOUTOBJECT_TAB2_NAME = 8;
+        internal const int STAKEOUTOBJECT_TAB3_NAME = 9;
+        // The drawing's numbers: the pick aperture (dp), the least distance between picked
+        // points, the factors of the base of slope, ditch and offset, no label position.
+        internal const int GRAPH_SELECT_ITEM_SIZE = 10;
+        internal const double CAD_STAKEOUTOBJECT_MINDISTANCE = 0.001;
+        internal const double STAKEOUT_BASEOFSLOPE_SCALE = 1.0;
+        internal const double STAKEOUT_DITCH_SCALE = 1.0;
+        internal const double STAKEOUT_OFFSET_BASEOFSLOPE_SCALE = 1.0;
+        internal const short GRAPH_ID_NONE = 0;
         internal const string CONSTANT_ABSCISSA_TYPE = "CONSTANT_ABSCISSA_TYPE";
         internal const string CONSTANT_ARCDIRECTION_IS_CCW = "CONSTANT_ARCDIRECTION_IS_CCW";
         internal const string CONSTANT_BASEOFSLOPE_POINT_X = "CONSTANT_BASEOFSLOPE_POINT_X";

@@ -15,6 +15,9 @@ namespace Surveying
         public double GyroVerticalOffsetAngle { get { return DirectionOffset; } }
         public double Declination { get { return DirectionOffset; } }
         public double GeoidHeightDifference { get { return DirectionOffset; } }
+        public double BaseAzimuth { get { return DirectionOffset; } }
+        public double ZeroAzimut { get { return DirectionOffset; } }
+        public double MagneticDeclination { get { return DirectionOffset; } }
 
         public bool IsProjectable() { return HasHorizontalLocalization(); }
         public bool IsPositionAvailable() { return HasHorizontalLocalization(); }

@@ -277,12 +277,12 @@ namespace XPAD.Stakeout
 
         private void OnPrimaryAction(object sender, EventArgs e)
         {
-            StartStakeout();
+            OnAutoZoomButtonVisible();
         }
 
         private void OnSecondaryAction(object sender, System.EventArgs e)
         {
-            StartRadiate();
+            OnAutoZoomButtonInvisible();
         }
 
         private void UpdatePosition(GPSPosition gpspos, bool successful, XYZPoint xyz, double sigma)

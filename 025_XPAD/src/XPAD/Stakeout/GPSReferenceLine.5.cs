@@ -295,16 +295,16 @@ namespace XPAD.Stakeout
                     // current measurement is not disturbed.
                     if (!gpsReceiver.GPSData.Measuring)
                     {
-                        if ((int)mapState.DrawingElement.Type != ResourceIds.GetInt(350739))
+                        if ((int)mapState.LineWorkManager.Type != ResourceIds.GetInt(350739))
                         {
-                            mapState.DrawingElement.SetDrawingCommand(ResourceIds.GetInt(350743));
+                            mapState.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(350743));
                         }
                         else
                         {
                             // When the drawing element already has this type, two commands are
                             // sent in this order instead of one.
-                            mapState.DrawingElement.SetDrawingCommand(ResourceIds.GetInt(350747));
-                            mapState.DrawingElement.SetDrawingCommand(ResourceIds.GetInt(350751));
+                            mapState.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(350747));
+                            mapState.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(350751));
                         }
                     }
                 }

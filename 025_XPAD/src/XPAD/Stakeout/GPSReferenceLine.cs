@@ -69,14 +69,14 @@ namespace XPAD.Stakeout
             // non-zero scale factor, a normal orientation always gives +1. Any other orientation
             // takes the sign of the scale factor, so a negative factor flips north. Local and
             // global surveys with a non-normal orientation give -1, and every other case gives 1.
-            if ((mapState.LocalizationService.SurveyMode == MIRITIA.Core.MapProjectionType.PT_CARTESIAN) && (Math.Abs(mapState.LocalizationService.Project.ScaleFactor) > 0.00001))
+            if ((mapState.LocalizationService.SurveyMode == XPAD.CoordSystems.LocalizationHorizMode.None) && (Math.Abs(mapState.LocalizationService.Project.ScaleFactor) > 0.00001))
             {
-                if (mapState.LocalizationService.Station.GetOrientation() == MIRITIA.Core.CoordinatesOrientation.CO_NORMAL)
+                if (mapState.LocalizationService.Station.GetOrientation() == MIRITIA.Core.CoordinatesOrientation.North)
                     northCoordFactor = Math.Abs(Math.Sign(mapState.LocalizationService.Project.ScaleFactor));
                 else
                     northCoordFactor = Math.Sign(mapState.LocalizationService.Project.ScaleFactor);
             }
-            else if (((mapState.LocalizationService.SurveyMode == MIRITIA.Core.MapProjectionType.PT_LOCAL) || (mapState.LocalizationService.SurveyMode == MIRITIA.Core.MapProjectionType.PT_GLOBAL)) && (mapState.LocalizationService.Station.GetOrientation() != MIRITIA.Core.CoordinatesOrientation.CO_NORMAL))
+            else if (((mapState.LocalizationService.SurveyMode == XPAD.CoordSystems.LocalizationHorizMode.SinglePoint) || (mapState.LocalizationService.SurveyMode == XPAD.CoordSystems.LocalizationHorizMode.CoordinateSystem)) && (mapState.LocalizationService.Station.GetOrientation() != MIRITIA.Core.CoordinatesOrientation.North))
                 northCoordFactor = -1;
             else
                 northCoordFactor = 1;
@@ -317,9 +317,9 @@ namespace XPAD.Stakeout
             stakeoutPanel = FindViewById<MIRITIA.Components.UI.StakeoutPanel>(Resource.Id.StakeoutPanel);
 
             if (stakeoutMode == ObjectStakeoutMode.OSM_NEW)
-                stakeoutPanel.StakeoutMode = MIRITIA.Components.UI.StakeoutPanelMode.STAKE_OUT;
+                stakeoutPanel.StakeoutMode = MIRITIA.Components.UI.StakeoutPanelMode.Object;
             else
-                stakeoutPanel.StakeoutMode = MIRITIA.Components.UI.StakeoutPanelMode.LAYOUT;
+                stakeoutPanel.StakeoutMode = MIRITIA.Components.UI.StakeoutPanelMode.Point;
 
             stakeoutPanel.Tolerance = mapState.SurveySettings2.DistanceTolerance;
 

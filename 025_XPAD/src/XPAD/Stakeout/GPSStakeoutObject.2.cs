@@ -40,7 +40,7 @@ namespace XPAD.Stakeout {
       LockOrientation();
 
       menuStrings = LanguageManager.LoadStrings (GlobalStrings);
-      resultCallback = ActivityCallback.None;
+      resultCallback = ActivityCallback.Off;
       isReady = ResourceIds.GetInt(241873) != 0;
 
       //Recuperamos el contenido del documento en el que se guardará el trackeo
@@ -147,7 +147,7 @@ namespace XPAD.Stakeout {
       pointOnCross.Z.IsValue = Intent.GetBooleanExtra(StringTable.GetString2(6155), ResourceIds.GetInt(242273) != 0);
 
       isAutoAdvance = Intent.GetBooleanExtra(StringTable.GetString2(6261), ResourceIds.GetInt(242277) != 0);
-      slopeMode = StakeoutSlope.LeftBoundarySlopePercent;
+      slopeMode = StakeoutSlope.Slope;
       currentPosition2 = pointOnAxis;
       pendingSelection = null;
       leftOffset = Intent.GetDoubleExtra(StringTable.GetString2(6201), ResourceIds.GetDouble(242285));
@@ -209,7 +209,7 @@ namespace XPAD.Stakeout {
       // antenna the receiver is configured with.
       gpsReceiver.GPSData.AntennaHeight = gpsReceiver.GPSProfile.AntennaSettings.Height;
 
-      GpsInfoOptions  optionsGPS = gpsReceiver.GPSProfile.GPSSettings;     
+      MIRITIA.Instruments.GPS.GPSSettings  optionsGPS = gpsReceiver.GPSProfile.GPSSettings;     
 
       // The measurement length is given in epochs and depends on the receiver update frequency.
       measureDuration = session.SurveySettings2.EpochsCount(optionsGPS.UpdateFrequency);
@@ -227,7 +227,7 @@ namespace XPAD.Stakeout {
       // The title has been set before this toolbar button is added; the button opens battery
       // information.
       backButton = base.AppBar.AddNotifyButton(Resource.Drawable.ic_next_state, Resource.Drawable.ic_next_stateOn,
-                                                     ToolBar.SeparatorType.LEFT_SEPARATOR, GlobalSystemButtonID);
+                                                     ToolBar.SeparatorType.Before, GlobalSystemButtonID);
       backButton.Click += OnBatteryInfoClick;
 
       base.BottomBar.AddButton(BottomBarButton.Cancel, GlobalCancel);
@@ -379,9 +379,9 @@ namespace XPAD.Stakeout {
       //<-----------------gpsStakeoutPanel---------------Stakeout Panel---------->
       stakeoutPanel = FindViewById<StakeoutPanel>(Resource.Id.stkStakeoutPanel);
       if(stakeoutMode == ObjectStakeoutMode.OffsetObject) 
-        stakeoutPanel.StakeoutMode = StakeoutPanelMode.OffsetObject;
+        stakeoutPanel.StakeoutMode = StakeoutPanelMode.Object;
       else 
-        stakeoutPanel.StakeoutMode = StakeoutPanelMode.PointObject;
+        stakeoutPanel.StakeoutMode = StakeoutPanelMode.Point;
 
       stakeoutPanel.Tolerance = session.SurveySettings2.DistanceTolerance;
       // The compass limit is only used when it lies within the configured range; otherwise 0.5 is
@@ -415,7 +415,7 @@ namespace XPAD.Stakeout {
         else 
           arrowHeight.SetMode(StakeoutArrowMode.UpDown);
 
-        slopeMode = StakeoutSlope.LeftBoundarySlopePercent;
+        slopeMode = StakeoutSlope.Slope;
         arrowHeight.SetStateValue(slopeMode);
 
         arrowHeight.m_imgState.Visibility = ViewStates.Visible;

@@ -461,7 +461,7 @@ namespace XPAD.Stakeout
                 // converted fixed values rather than the point the caller sent.
                 if (!convertToGrid)
                 {
-                    infoText.Text = localizationSettings.DocumentSettings.PointToStr(targetPoint);
+                    infoText.Text = localizationSettings.DocumentSettings.FormatCoordinates(targetPoint);
                 }
                 else
                 {

@@ -70,7 +70,7 @@ namespace XPAD.Stakeout
             // Convert.ToInt32 rounds the antenna height to the nearest whole number in the stored
             // units, with halves going to even, so 1.5 becomes 2 and 2.5 also becomes 2.
             menu.ExecuteCalibration(this, gpsReceiver.GPSProfile.ComSettings.BTAddress,
-                Convert.ToInt32(localizationSettings.LineStore.DistanceUnits2.AntennaHeight), ResourceIds.GetInt(157487));
+                Convert.ToInt32(gpsReceiver.GPSProfile.AntennaSettings.Height), ResourceIds.GetInt(157487));
         }
 
     	/// <summary>

@@ -393,7 +393,7 @@ namespace XPAD.Stakeout
 						double RefAzimut;
 						// ReferenceGPS2 uses a fixed azimuth reduced by the map azimuth; the other
 						// modes add the stored offset to the base minus the map azimuth.
-						if (this.localizationSettings.SurveyConfig.ReferenceGPS == ReferenceAzimuthSystem.ReferenceGPS2)
+						if (this.localizationSettings.SurveyConfig.ReferenceGPS == XPAD.Survey.TGPSStakeoutReference.gprUseGpsCurrentCoarseAverage)
 						{
 							RefAzimut = ResourceIds.GetDouble(158807) - MapAz;
 						}

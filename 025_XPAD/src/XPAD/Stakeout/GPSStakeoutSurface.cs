@@ -36,7 +36,7 @@ namespace XPAD.Stakeout
     /// stakeout report and, if wanted, a topo point.
     /// </summary>
     [Activity(Label = "")]
-    public class GPSStakeoutSurface : BaseActivity, ToolBar.IOnBarListener, ISensorEventListener
+    public partial class GPSStakeoutSurface : BaseActivity, ToolBar.IOnBarListener, ISensorEventListener
     {
         public const string PARAM_FIRSTCALL = "_ebubble";
 
@@ -132,7 +132,7 @@ namespace XPAD.Stakeout
             // the list is then emptied. Later code uses tSurface without a null check.
             if (appDocument.Surfaces.Count > 0)
             {
-                tSurface = appDocument.Surfaces[0];
+                tSurface = appDocument.SurfaceCatalog[0];
                 tSurface.CreateIndex();
                 ClearSurfaceList();
             }
@@ -166,7 +166,7 @@ namespace XPAD.Stakeout
             this.AppBar.Title = this.stringTable[0];
 
             // App bar
-            buttonBatteryGPSData = this.AppBar.AddNotifyButton(0, Resource.Drawable.bat_gps28, ToolBar.SeparatorType.SEPARATOR_NOTIFY, 0);
+            buttonBatteryGPSData = this.AppBar.AddNotifyButton(0, Resource.Drawable.bat_gps28, ToolBar.SeparatorType.None, 0);
             buttonBatteryGPSData.Click += this.OnClickGPSData;
 
             // Bottom bar
@@ -468,7 +468,7 @@ namespace XPAD.Stakeout
             calibrateBubble = false;
             if (appDocument.SurveyConfig.CheckEBubble)
             {
-                if (appDocument.SurveyConfig.SensorsMode == SensorsMode.SENSORS_ON)
+                if (appDocument.SurveyConfig.SensorsMode == MIRITIA.Instruments.GPS.TCheckSensorsMode.cmInternalSensors)
                 {
                     calibrateBubble = true;
                     bool bAccelerometerOk = mSensorManager.RegisterListener(this, mAccelerometer, SensorDelay.Ui);
@@ -500,7 +500,7 @@ namespace XPAD.Stakeout
             gpsReceiver.GPSData.OnMeasureCompleted -= this.OnMeasureGPSCompleted;
             // Also unregisters when the settings currently ask for sensors, so listeners are
             // released even if the configuration changed while the screen was paused.
-            if (calibrateBubble || (appDocument.SurveyConfig.CheckEBubble && appDocument.SurveyConfig.SensorsMode == SensorsMode.SENSORS_ON))
+            if (calibrateBubble || (appDocument.SurveyConfig.CheckEBubble && appDocument.SurveyConfig.SensorsMode == MIRITIA.Instruments.GPS.TCheckSensorsMode.cmInternalSensors))
             {
                 mSensorManager.UnregisterListener(this, mAccelerometer);
                 mSensorManager.UnregisterListener(this, mMagnetometer);
@@ -591,7 +591,7 @@ namespace XPAD.Stakeout
                         // The old index is released before switching, and the new surface is
                         // indexed before any elevation lookup or redraw uses it.
                         tSurface.DestroyIndex();
-                        tSurface = appDocument.Surfaces[0];
+                        tSurface = appDocument.SurfaceCatalog[0];
                         tSurface.CreateIndex();
                         xCAD.Regen();
                         UpdateElevation();
@@ -616,11 +616,11 @@ namespace XPAD.Stakeout
                     XPAD.MAP.dlgSelectMap.SetMap(data, this.osmMapViewer, appDocument);
                 }
             }
-            else if (requestCode == XPAD.Survey.BubbleCalibrate.REQ_CALIBRATE)
+            else if (requestCode == REQ_CALIBRATE)
             {
                 eBubbleClick_OnExecuteAPK(eBubbleClick);
             }
-            else if (requestCode == MainActivity.GPS4CALIBRATION_REQUEST_CODE)
+            else if (requestCode == GPS4CALIBRATION_REQUEST_CODE)
             {
                 // Comes here from External Application
                 this.eBubbleClick.ConnectDevice(this, this.ConnectDevice4Calibrate, this.ConnectDevice4Calibrate_Completed);
@@ -796,7 +796,7 @@ namespace XPAD.Stakeout
         private void eBubbleClick_OnCalibrate(object sender, EventArgs e)
         {
             bubbleCalibrated = true;
-            if (appDocument.SurveyConfig.SensorsMode == SensorsMode.SENSORS_ON)
+            if (appDocument.SurveyConfig.SensorsMode == MIRITIA.Instruments.GPS.TCheckSensorsMode.cmInternalSensors)
             {
                 Intent intent = new Intent(this, typeof(XPAD.Survey.DlgGPSBubbleCalibrate));
                 this.StartActivityForResult(intent, requestCalibrate);
@@ -805,7 +805,7 @@ namespace XPAD.Stakeout
 
         private void eBubbleClick_OnCalibrateTiltedPole(EBubbleClick sender)
         {
-            sender.CalibrateTiltedPole(this, XPAD.Survey.BubbleCalibrate.REQ_CALIBRATE);
+            sender.CalibrateTiltedPole(this, REQ_CALIBRATE);
         }
 
         /// <summary>
@@ -823,7 +823,7 @@ namespace XPAD.Stakeout
             MainActivity.AppActivity.DisconnectDevice(false);
 
             // 3 Start eBubble calibration
-            sender.ExecuteCalibration(this, gpsReceiver.GPSProfile.ComSettings.BTAddress, Convert.ToInt32(appDocument.LineStore.UnitSettings.DistanceUnit), MainActivity.GPS4CALIBRATION_REQUEST_CODE);
+            sender.ExecuteCalibration(this, gpsReceiver.GPSProfile.ComSettings.BTAddress, Convert.ToInt32(appDocument.LineStore.UnitSettings.DistanceUnit), GPS4CALIBRATION_REQUEST_CODE);
         }
 
         #region Procs of connect from device
@@ -834,9 +834,9 @@ namespace XPAD.Stakeout
         /// </summary>
         private bool ConnectDevice4Calibrate(MIRITIA.Dialogs.WaitingDialogTaskUpdateMessage updateMessageProc, params Java.Lang.String[] args)
         {
-            Thread.Sleep(MainActivity.TIME_BETWEEN);
+            Thread.Sleep(XPAD.Survey.EBubbleClick.TIME_SLEEP_TO_RECONNECTION);
             // Connect to device
-            MainActivity.AppActivity.ConnectDevice(null, false);
+            MainActivity.AppActivity.ConnectInstrument(null, false);
             gpsReceiver = MainActivity.AppActivity.Gps;
             return true;
         }
@@ -918,11 +918,11 @@ namespace XPAD.Stakeout
         {
             if (fromMenu)
             {
-                appDocument.AddMenuPopupItems(xCAD, tSurface);
+                appDocument.DrawReferenceSurface(xCAD, tSurface);
             }
             if (appDocument.SurveyConfig.DisplayDrawing)
             {
-                appDocument.AddDataToCAD(xCAD);
+                appDocument.DrawSurveyDrawing(xCAD);
             }
         }
 
@@ -1035,7 +1035,7 @@ namespace XPAD.Stakeout
                     osmMapViewer.SetOfflineMap(appDocument.ViewSettings.MapOnffline);
                 }
             }
-            appDocument.Survey.TopoPoints.LoadToMap(appDocument, sender);
+            appDocument.Survey.TopoPoints.RegenOsmMap(appDocument, sender);
         }
 
         /// <summary>
@@ -1245,7 +1245,7 @@ namespace XPAD.Stakeout
             if (txtPoint == null)
             {
                 txtPoint = new DistanceEdit(this);
-                txtPoint.DecDigits = (int)appDocument.LineStore.Precision.NumDecimalsDist;
+                txtPoint.DecDigits = (int)appDocument.LineStore.DecimalSettings.DecimalDigits;
                 txtPoint.DistanceType = appDocument.LineStore.UnitSettings.DistanceUnit;
                 txtPoint.StepIncrease = 0.1;
             }
@@ -1342,7 +1342,7 @@ namespace XPAD.Stakeout
         {
             if (appDocument.Surfaces == null)
             {
-                appDocument.Surfaces = new List<TSurface>();
+                appDocument.SurfaceCatalog = new List<TSurface>();
             }
             appDocument.Surfaces.Clear();
             appDocument.Surfaces.Add(tSurface);
@@ -1355,7 +1355,7 @@ namespace XPAD.Stakeout
             Intent intent = new Intent(this, typeof(XPAD.Surfaces.dlgSurfaces));
             // 2 selects the choosing mode of the surface dialog. The chosen surface comes back as
             // the first list entry.
-            intent.PutExtra(XPAD.Surfaces.dlgSurfaces.SURFACE_CHOOSE, (short)2);
+            intent.PutExtra(XPAD.Surfaces.dlgSurfaces.PARAM_MODE_TYPE, (short)2);
             this.StartActivityForResult(intent, requestSelectSurface);
         }
 
@@ -1620,7 +1620,7 @@ namespace XPAD.Stakeout
             // Only the height of the target is meaningful. X and Y are zero, and the validity flag
             // follows the last surface lookup.
             report.TargetPosition = new XYZPoint(0, 0, targetElev.Value, targetElev.IsValue);
-            report.Save(appDocument.CurrentService, (uint)MainActivity.WARN_DELETE_STAKEOUT_DATA);
+            report.Save(appDocument.CurrentService, this.tSurface.RecordId);
             appDocument.Survey.StakeoutReport.Insert(0, report);
             displayPaused = false;
         }
@@ -1634,7 +1634,7 @@ namespace XPAD.Stakeout
         {
             if (tSurface.SurfaceName.Length > 0)
             {
-                pointName = tSurface.SurfaceName + CommandLineInvoker.POINT_SUFFIX;
+                pointName = tSurface.SurfaceName + POINT_SUFFIX;
                 pointDesc = "";
                 XPAD.Survey.TTopoPoint point;
                 if (appDocument.Survey.FindPointByName(pointName, false, false, out point))

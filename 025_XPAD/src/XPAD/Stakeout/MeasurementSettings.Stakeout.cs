@@ -36,6 +36,33 @@ namespace Surveying
         public StakeoutPointName DataConfig { get { return CurrentPointToStake; } }
         public StakeoutPointName StakedPoint { get { return CurrentPointToStake; } }
 
+        /// <summary>
+        /// The job's CAD display options (its CADOptions) as the flags, 1 or 0, that the road
+        /// template dialog gives its drawing: close button and zoom-all extent on, line width
+        /// factor 3 when all lines have one width, else 20 (as the reference line stakeout has them).
+        /// </summary>
+        public class TPerspectiveView
+        {
+            private static bool Has(XPAD.CAD.CADOptions flag)
+            {
+                return (XPAD.MainActivity.AppActivity.Document.CadConfig.CADOptions & flag) == flag;
+            }
+
+            public int CloseButton { get { return 1; } }
+            public int UseUniqueColor { get { return Has(XPAD.CAD.CADOptions.UniqueColor) ? 1 : 0; } }
+            public int UseLinetypes { get { return Has(XPAD.CAD.CADOptions.LineTypes) ? 1 : 0; } }
+            public int DisplayPointName { get { return Has(XPAD.CAD.CADOptions.ShowPointName) ? 1 : 0; } }
+            public int DisplayPointCode { get { return Has(XPAD.CAD.CADOptions.ShowCode) ? 1 : 0; } }
+            public int DisplayPointElevation { get { return Has(XPAD.CAD.CADOptions.ShowHeight) ? 1 : 0; } }
+            public int DisplayPointSymbol { get { return Has(XPAD.CAD.CADOptions.ShowSymbol) ? 1 : 0; } }
+            public int DisplayPointDescription { get { return Has(XPAD.CAD.CADOptions.ShowDescription) ? 1 : 0; } }
+            public int LineWidthFactor { get { return Has(XPAD.CAD.CADOptions.AllLinesOneWidth) ? 3 : 20; } }
+            public int HQDrawing { get { return Has(XPAD.CAD.CADOptions.QualityMode) ? 1 : 0; } }
+            public int ZoomAllRecalcExtView { get { return 1; } }
+        }
+
+        public TPerspectiveView PerspectiveView { get { return new TPerspectiveView(); } }
+
         public string FormatZenithAngle(double ang)
         {
             return Maths.AngleToString(ang, Units.VerticalAngleType, Units.Direction, (int)Precision.M21, ResourceIds.GetInt(105590) != 0, ResourceIds.GetInt(105594) != 0);

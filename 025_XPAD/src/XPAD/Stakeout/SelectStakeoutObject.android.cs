@@ -233,7 +233,7 @@ namespace XPAD.Stakeout
             CadView.DisplayPointElev = false;
             CadView.DisplayPointSymbol = false;
             CadView.DisplayPointDescription = false;
-            CadView.LineWidthFactor = 5.0;
+            CadView.LineWidthFactor = 5;
             CadView.HQDrawing = false;
             CadView.ZoomAllRecalcExtView = false;
             m_layoutMap.AddView(CadView);
@@ -246,7 +246,7 @@ namespace XPAD.Stakeout
             // The tap aperture is the selection size converted from dp to pixels to drawing units.
             // The test box extends that far on every side of the tap. With an aperture of 0.5 at
             // (10, 20), the box spans 9.5 to 10.5 by 19.5 to 20.5.
-            double rAperture = CadView.Pixel2Drawing(CadView.DpToPixel(XPAD.Constants.GRAPH_SELECT_ITEM_SIZE));
+            double rAperture = CadView.Pixel2Drawing(CadView.DpToPixel(ConstantData.GRAPH_SELECT_ITEM_SIZE));
             RectangleD selectionBlock;
             selectionBlock.X1 = x - rAperture;
             selectionBlock.Y1 = y - rAperture;
@@ -254,7 +254,7 @@ namespace XPAD.Stakeout
             selectionBlock.Y2 = y + rAperture;
 
             // Tapping the active reference reverses its direction.
-            if (ActiveObject != null && ActiveObject.Select(SelectionType.SELECTION_BLOCK, selectionBlock))
+            if (ActiveObject != null && ActiveObject.Select(SelectionType.stWindowCross, selectionBlock))
                 OnButton_Reverse();
         }
 
@@ -288,9 +288,9 @@ namespace XPAD.Stakeout
         {
             string[] title_values = new string[3];
 
-            title_values[0] = Strings[XPAD.Constants.STAKEOUTOBJECT_TAB1_NAME];
-            title_values[1] = Strings[XPAD.Constants.STAKEOUTOBJECT_TAB2_NAME];
-            title_values[2] = Strings[XPAD.Constants.STAKEOUTOBJECT_TAB3_NAME];
+            title_values[0] = Strings[ConstantData.STAKEOUTOBJECT_TAB1_NAME];
+            title_values[1] = Strings[ConstantData.STAKEOUTOBJECT_TAB2_NAME];
+            title_values[2] = Strings[ConstantData.STAKEOUTOBJECT_TAB3_NAME];
 
             TabTitles = title_values;
 
@@ -731,7 +731,7 @@ namespace XPAD.Stakeout
                 if ((StakeoutMode == ObjectStakeoutMode.StakeoutHorizontalOffset || StakeoutMode == ObjectStakeoutMode.StakeoutSideSlopes) && m_bOffsetOK)
                 {
                     CadView.DrawLine(m_refPoint.X, m_refPoint.Y, 0.0, OffsetPointA.X, OffsetPointA.Y, 0.0, 3, 0, 1, 1.0f, DrawingMode.cdmNormal);
-                    short auxId = MIRITIACad.Constants.GRAPH_ID_NONE;
+                    short auxId = ConstantData.GRAPH_ID_NONE;
                     CadView.DrawTopoPoint(OffsetPointA.X, OffsetPointA.Y, OffsetPointA.Z.Value, Strings[(int)ConstantData.STAKEOUTOBJECT_BASEOFSLOPE], "",
                         OffsetPointA.Z, 3, 1, 1, 1, DrawingMode.cdmNormal, TopoPointType.cptTriangle, true, ref auxId, null);
                 }
@@ -757,8 +757,8 @@ namespace XPAD.Stakeout
                 {
                     height = -height;
                 }
-                double baseOfSlope = XPAD.Constants.STAKEOUT_BASEOFSLOPE_SCALE * ((DoubleEdit)SideslopeTab.CutInput.EditComponent).Value;
-                double ditch = XPAD.Constants.STAKEOUT_DITCH_SCALE * ((DoubleEdit)SideslopeTab.m_edtFill.EditComponent).Value;
+                double baseOfSlope = ConstantData.STAKEOUT_BASEOFSLOPE_SCALE * ((DoubleEdit)SideslopeTab.CutInput.EditComponent).Value;
+                double ditch = ConstantData.STAKEOUT_DITCH_SCALE * ((DoubleEdit)SideslopeTab.m_edtFill.EditComponent).Value;
 
                 CadView.DrawLine(-1.0, baseOfSlope, 0.0, 1.0, ditch, 0.0, 8, 0, 1, 1.0f, DrawingMode.cdmNormal);
 
@@ -773,7 +773,7 @@ namespace XPAD.Stakeout
 
                 // The circle size is taken from GRAPH_SELECT_ITEM_SIZE as given, without a dp
                 // conversion.
-                double delta = CadView.Pixel2Drawing(XPAD.Constants.GRAPH_SELECT_ITEM_SIZE);
+                double delta = CadView.Pixel2Drawing(ConstantData.GRAPH_SELECT_ITEM_SIZE);
                 CadView.DrawCircle(0.0, 0.0, 0.0, delta, 5, 0, 1, 1, 1.0f, DrawingMode.cdmNormal);
                 CadView.DrawCircle(offset, height, 0.0, delta, 3, 0, 1, 1, 1.0f, DrawingMode.cdmNormal);
             }
@@ -782,7 +782,7 @@ namespace XPAD.Stakeout
         void OnCountTopoPoints(bool bCurrentCountValue, out int numPoints)
         {
             // The map is always told GRAPH_ID_NONE, whatever the argument.
-            numPoints = MIRITIACad.Constants.GRAPH_ID_NONE;
+            numPoints = ConstantData.GRAPH_ID_NONE;
         }
 
         void OnButton_Reverse()
@@ -858,7 +858,7 @@ namespace XPAD.Stakeout
                 double distance = Maths.Distance2D(ReferenceTab.FirstSelectedPoint.PointPosition, ReferenceTab.SecondSelectedPoint.PointPosition);
                 // Points closer than CAD_STAKEOUTOBJECT_MINDISTANCE give no usable direction, so
                 // they are rejected before any offset is computed.
-                if (distance < XPAD.Constants.CAD_STAKEOUTOBJECT_MINDISTANCE)
+                if (distance < ConstantData.CAD_STAKEOUTOBJECT_MINDISTANCE)
                 {
                     if (bMessage)
                     {
@@ -871,7 +871,7 @@ namespace XPAD.Stakeout
                 else if (page >= 1)
                 {
                     double offsetValue = OffsetTab.OffsetValue;
-                    double offsetSign = XPAD.Constants.STAKEOUT_OFFSET_BASEOFSLOPE_SCALE;
+                    double offsetSign = ConstantData.STAKEOUT_OFFSET_BASEOFSLOPE_SCALE;
                     if (!OffsetTab.LeftRightInput.LeftRightButton.RightDirection)
                     {
                         offsetValue = -offsetValue;
@@ -925,8 +925,8 @@ namespace XPAD.Stakeout
 
                 // All three pairwise distances must reach the minimum. Two coincident points
                 // cannot define a circle.
-                if (d12 < XPAD.Constants.CAD_STAKEOUTOBJECT_MINDISTANCE ||
-                    (d13 < XPAD.Constants.CAD_STAKEOUTOBJECT_MINDISTANCE || d23 < XPAD.Constants.CAD_STAKEOUTOBJECT_MINDISTANCE))
+                if (d12 < ConstantData.CAD_STAKEOUTOBJECT_MINDISTANCE ||
+                    (d13 < ConstantData.CAD_STAKEOUTOBJECT_MINDISTANCE || d23 < ConstantData.CAD_STAKEOUTOBJECT_MINDISTANCE))
                 {
                     if (bMessage)
                     {
@@ -1053,7 +1053,7 @@ namespace XPAD.Stakeout
             else if (ReferenceTab.SelectedComboIndex == 3 && SelectedObject != null && page >= 1)
             {
                 double offsetValue = OffsetTab.OffsetValue;
-                double offsetSign = XPAD.Constants.STAKEOUT_OFFSET_BASEOFSLOPE_SCALE;
+                double offsetSign = ConstantData.STAKEOUT_OFFSET_BASEOFSLOPE_SCALE;
                 if (!OffsetTab.LeftRightInput.LeftRightButton.RightDirection)
                 {
                     offsetValue = -offsetValue;
@@ -1088,7 +1088,7 @@ namespace XPAD.Stakeout
             if (page >= 1)
             {
                 double offsetValue = OffsetTab.OffsetValue;
-                double offsetSign = XPAD.Constants.STAKEOUT_OFFSET_BASEOFSLOPE_SCALE;
+                double offsetSign = ConstantData.STAKEOUT_OFFSET_BASEOFSLOPE_SCALE;
                 if (!OffsetTab.LeftRightInput.LeftRightButton.RightDirection)
                 {
                     offsetValue = -offsetValue;

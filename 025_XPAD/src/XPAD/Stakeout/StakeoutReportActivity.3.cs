@@ -28,8 +28,8 @@ namespace XPAD.Stakeout
             Boolean blAddHeader = true;
             String[] strArrayTemp;
 
-            ReportStyle objHeaderStyle = report.Data.Styles["HEADER"];
-            ReportStyle objDataStyle = report.Data.Styles["DATA"];
+            ReportStyle objHeaderStyle = report.Data.Styles[(int)ReportStyleName.Header];
+            ReportStyle objDataStyle = report.Data.Styles[(int)ReportStyleName.Cell];
 
             // Walks the list from the last entry to the first, so the table lists the most recent
             // entries first if entries are appended in order.
@@ -39,9 +39,9 @@ namespace XPAD.Stakeout
 
                 // Only warned, exported (staked) or stuck entries get a row, and every other type
                 // is skipped without output.
-                if (objData.ReportDataType == StakeoutData.TYPE_WARNING ||
-                    objData.ReportDataType == StakeoutData.TYPE_EXPORTED ||
-                    objData.ReportDataType == StakeoutData.TYPE_STUCK)
+                if (objData.ReportDataType == StakeoutDataType.ElevationOnSideTrackingStake ||
+                    objData.ReportDataType == StakeoutDataType.ElevationOnSideTrackingStake ||
+                    objData.ReportDataType == StakeoutDataType.ElevationOnSideTrackingStake)
                 {
                     // The header goes in once, just before the first qualifying row, so a list
                     // with no qualifying entries produces no header and no rows.

@@ -20,9 +20,9 @@ namespace XPAD.Stakeout
             string sHeight;
             string[] arrValues;
             XPAD.Survey.StakeoutData cEntry;
-            MIRITIA.Report.ReportStyle cTitleStyle = report.Data.Styles["TITLE"];
-            MIRITIA.Report.ReportStyle cColumnTitleStyle = report.Data.Styles["COLUMN_TITLE"];
-            MIRITIA.Report.ReportStyle cRegularStyle = report.Data.Styles["REGULAR"];
+            MIRITIA.Report.ReportStyle cTitleStyle = report.Data.Styles[(int)ReportStyleName.Title];
+            MIRITIA.Report.ReportStyle cColumnTitleStyle = report.Data.Styles[(int)ReportStyleName.Header];
+            MIRITIA.Report.ReportStyle cRegularStyle = report.Data.Styles[(int)ReportStyleName.Cell];
             MIRITIA.Report.ReportStyle cCenteredStyle = report.AddStyle(MIRITIA.Report.ReportStyle_HorizontalAlignment.Center, MIRITIA.Report.ReportStyle_VerticalAlignment.Center, "CENTERED");
 
             bFirst = true;
@@ -32,7 +32,7 @@ namespace XPAD.Stakeout
             {
                 cEntry = m_lstReportData[i];
 
-                if (cEntry.ReportDataType == XPAD.Survey.StakeoutReportDataType.ControlPoint || cEntry.ReportDataType == XPAD.Survey.StakeoutReportDataType.EquipmentPoint || cEntry.ReportDataType == XPAD.Survey.StakeoutReportDataType.StakedPoint)
+                if (cEntry.ReportDataType == XPAD.Survey.StakeoutDataType.PointStake || cEntry.ReportDataType == XPAD.Survey.StakeoutDataType.PointStake || cEntry.ReportDataType == XPAD.Survey.StakeoutDataType.PointStake)
                 {
                     // The two heading rows are written only once, before the first qualifying
                     // point, so nothing at all is added when no entry is a control, equipment or

@@ -24,18 +24,18 @@ namespace XPAD.Stakeout
 		/// </summary>
 		private void FillReport5()
 		{
-			var lblStyle = report.Data.Styles[(int)ReportStyleList.style1];
-			var cellDataStyle = report.Data.Styles[(int)ReportStyleList.style5];
-			var cellValueStyle = report.Data.Styles[(int)ReportStyleList.style10];
-			var cellValueGreenStyle = report.AddStyle(ReportStyle_HorizontalAlignment.Right, ReportStyle_VerticalAlignment.Center, MIRITIA.Drawing.Rgba.RED);
+			var lblStyle = report.Data.Styles[(int)ReportStyleName.Header];
+			var cellDataStyle = report.Data.Styles[(int)ReportStyleName.Cell];
+			var cellValueStyle = report.Data.Styles[(int)ReportStyleName.Value];
+			var cellValueGreenStyle = report.AddStyle(ReportStyle_HorizontalAlignment.Right, ReportStyle_VerticalAlignment.Center, System.Drawing.Color.Red);
 			var isOddRow = true;
 
 			for (var i = this.m_lstReportData.Count - 1; i >= 0; i--)
 			{
 				var point = this.m_lstReportData[i];
 
-				if (point.ReportDataType == Survey.ReportDataType.Report_StakedPoint ||
-					point.ReportDataType == Survey.ReportDataType.Report_StakedPoint_NotRecorded)
+				if (point.ReportDataType == Survey.StakeoutDataType.DATA_STAKEOUT ||
+					point.ReportDataType == Survey.StakeoutDataType.DATA_STAKEOUT)
 				{
 					if (isOddRow)
 					{
@@ -79,7 +79,7 @@ namespace XPAD.Stakeout
 					}
 					else
 					{
-						sDltV = MIRITIA.Resources.NULL_TEXT;
+						sDltV = Helpers.res_get_string(XPADApp.M_STR_APPLICATION_NOT_AVAILABLE);
 					}
 
 					report.AddRow(!isOddRow);
@@ -89,7 +89,7 @@ namespace XPAD.Stakeout
 					report.AddCell(ReportCellDataType.String, sDltStation, cellValueStyle);
 					report.AddCell(ReportCellDataType.String, sDltOffset, cellValueStyle);
 
-					if (sDltV == MIRITIA.Resources.NULL_TEXT)
+					if (sDltV == Helpers.res_get_string(XPADApp.M_STR_APPLICATION_NOT_AVAILABLE))
 					{
 						report.AddCell(ReportCellDataType.String, sDltV, cellValueStyle);
 					}

@@ -21,9 +21,9 @@ namespace XPAD.Stakeout
 			string strValue, strValueZ, strValueZTarget, strValueZStaked;
 			string[] arrTargetParts;
 			StakeoutData data;
-			ReportStyle fontNormalCenter = report.Data.Styles[(int)ReportStyle_Type.HeaderCenter];
-			ReportStyle fontNormalCenterBorder = report.Data.Styles[(int)ReportStyle_Type.DataNormalCenterBorder];
-			ReportStyle fontNormalRight = report.Data.Styles[(int)ReportStyle_Type.DataNormalRight];
+			ReportStyle fontNormalCenter = report.Data.Styles[(int)ReportStyleName.Header];
+			ReportStyle fontNormalCenterBorder = report.Data.Styles[(int)ReportStyleName.Cell];
+			ReportStyle fontNormalRight = report.Data.Styles[(int)ReportStyleName.Value];
 			ReportStyle fontHeader = report.AddStyle(MIRITIA.Report.ReportStyle_HorizontalAlignment.Center, MIRITIA.Report.ReportStyle_VerticalAlignment.Center, Surveying.ResourceIds.GetInt(213367));
 			// Walks the list from last to first, so rows appear in reverse order of how entries
 			// were added to m_lstReportData.
@@ -31,7 +31,7 @@ namespace XPAD.Stakeout
 			{
 				data = m_lstReportData[i];				
 				//Add cells depending the type of data
-					if (data.ReportDataType == StakeoutData_ReportType.ReportHeader)
+					if (data.ReportDataType == StakeoutDataType.ElevationOnTrackingStake)
 					{
 						// The two header rows are written only once, before the first ReportHeader
 						// entry; if no entry has that type, the table gets no headers and no rows.

@@ -21,9 +21,9 @@ namespace XPAD.Stakeout
         {
             bool bFirstTimeHeader = true;
 
-            MIRITIA.Report.ReportStyle headerStyle = report.Data.Styles[(int)MIRITIA.Report.ReportStyleList.Header];
-            MIRITIA.Report.ReportStyle TitleStyle  = report.Data.Styles[(int)MIRITIA.Report.ReportStyleList.Title];
-            MIRITIA.Report.ReportStyle cellStyle   = report.Data.Styles[(int)MIRITIA.Report.ReportStyleList.Cell];
+            MIRITIA.Report.ReportStyle headerStyle = report.Data.Styles[(int)ReportStyleName.Header];
+            MIRITIA.Report.ReportStyle TitleStyle  = report.Data.Styles[(int)ReportStyleName.Title];
+            MIRITIA.Report.ReportStyle cellStyle   = report.Data.Styles[(int)ReportStyleName.Cell];
 
             // Records are walked from last to first, so the newest record in the list ends up as
             // the first data row.
@@ -32,7 +32,7 @@ namespace XPAD.Stakeout
                 var revRec = m_lstReportData[i];
                 // Only point-to-point and roller records produce rows; every other record type is
                 // skipped.
-                if (revRec.ReportDataType == XPAD.Survey.ReportType.pt2pt || revRec.ReportDataType == XPAD.Survey.ReportType.Roller)
+                if (revRec.ReportDataType == XPAD.Survey.StakeoutDataType.ProfileStake || revRec.ReportDataType == XPAD.Survey.StakeoutDataType.RoadStake)
                 {
                     // The two header rows are added once, just before the first matching record,
                     // so a list with no matching records produces an empty report.

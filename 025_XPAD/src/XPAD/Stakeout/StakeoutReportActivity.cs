@@ -120,8 +120,8 @@ namespace XPAD.Stakeout
                     // missing, keeps road and alignment results for every axis; a positive id
                     // keeps only results whose IDSubDoc matches.
                     if( axisId <= 0 || axisId == (long)item.IDSubDoc) { 
-                        if(item.ReportDataType == StakeoutData.ReportDataTypeEnum.STAKEOUT_ROAD_SECTOR 
-                            || item.ReportDataType == StakeoutData.ReportDataTypeEnum.STAKEOUT_ALIGNMENT
+                        if(item.ReportDataType == StakeoutDataType.RoadStake 
+                            || item.ReportDataType == StakeoutDataType.ProfileStake
                             )
                         {
                             m_lstReportData.Add(item);
@@ -135,8 +135,8 @@ namespace XPAD.Stakeout
                 {
                     StakeoutData item = Formatter.Survey.StakeoutReport[i];
 
-                    if (item.ReportDataType != StakeoutData.ReportDataTypeEnum.STAKEOUT_ROAD_SECTOR
-                        && item.ReportDataType != StakeoutData.ReportDataTypeEnum.STAKEOUT_ALIGNMENT)
+                    if (item.ReportDataType != StakeoutDataType.RoadStake
+                        && item.ReportDataType != StakeoutDataType.ProfileStake)
                     {
                         m_lstReportData.Add(item);
                     }
@@ -180,7 +180,7 @@ namespace XPAD.Stakeout
             report = new XPADReport(reportPath, GetString(Resource.String.app_title), XPAD.ImportExport.ShareFileActivity2.ShowShareFile);
 
             report.Orientation = ReportOrientation.Portrait;
-            report.UseCellMargin = MainActivity.AppActivity.AppSettings.ReportSettings.UseMargin;
+            report.UseCellMargin = (MainActivity.AppActivity.AppSettings.ReportSettings.UseCellMargin != 0);
             report.SetReportHeader(MainActivity.AppActivity.AppSettings.ReportSettings.Header,
                                       MainActivity.AppActivity.AppSettings.ReportSettings.LogoFileName);
 

@@ -39,9 +39,9 @@ namespace XPAD.Stakeout
 				// The flag is only ever cleared here, never set, so once remote control is
 				// switched off in preferences, target tracking stops until something else sets it
 				// again.
-				IsSensorReady = (Preferences.GetInt(MIRITIA.Instruments.InstrumentsUtilities.PREFERENCES_INSTR_REMOTE_CTRL) != 0);
+				IsSensorReady = instrument.TPSProfile.TPSSettings.RemoteControl;
 				if (cadView.Visibility == ViewStates.Visible)
-					UpdateTargetDisplay((Preferences.GetInt(MIRITIA.Instruments.InstrumentsUtilities.PREFERENCES_INSTR_REMOTE_CTRL_FOLLOW_TROLLEY) != 0));
+					UpdateTargetDisplay(IsMoving);
 			}
         
 			// Accumulates elapsed milliseconds. With a 200 ms timer and an UpdateFrequency of
@@ -53,14 +53,14 @@ namespace XPAD.Stakeout
 			{
 				CurrentIndex = 0;
 
-				tpsPanel.Update(Preferences.GetInt(MIRITIA.Instruments.Instrument.PREFERENCES_STAKEOUT_SUITABILITY_TOL) != 0);
+				tpsPanel.Update(false);
 
 				XDouble dHA = instrument.CurrentHA;
 				if (dHA.IsValue)
 				{
 					// The current point is drawn unless all four conditions fail together. When it
 					// is drawn, the previous Azimuth is used instead of the live horizontal angle.
-					bool bDrawCurrentPoint = ((instrument.TPSProfile.TPSSettings.VerticalAngle != MIRITIA.Core.eTPSAngle.Max) || !IsSlopeMode || (RetryCount != ResourceIds.GetInt(308469)) || (instrument.IsMeasuring));
+					bool bDrawCurrentPoint = ((instrument.TPSProfile.TPSSettings.VerticalAngle != TPSVerticalAngle.HoldAfterDist) || !IsSlopeMode || (RetryCount != ResourceIds.GetInt(308469)) || (instrument.IsMeasuring));
 					if (instrument.IsMeasuring || bDrawCurrentPoint)
 					{
 						double fHA;
@@ -81,7 +81,7 @@ namespace XPAD.Stakeout
 																		session.TpsConfig.CorrectionAngle,
 																		instrument.CurrentVA.Value,
 																		instrument.LastSD.Value,
-																		(instrument.TPSProfile.TargetIR.Type == IRType.MM),
+																		true,
 																		session.SurveyConfig.AverageElevation,
 																		session.SurveyConfig.ScaleFactor,
 																		instrument.TPSProfile.TPSSettings.RefractionSfericity,
@@ -141,7 +141,7 @@ namespace XPAD.Stakeout
 			// Set before the calibration activity starts, so the result handler can see it.
 			IsTilted = true;
 			Android.Content.Intent	myIntent	= new Android.Content.Intent(this, typeof(XPAD.Survey.BubbleCalibrate));
-			StartActivityForResult(myIntent, XPAD.Common.Utilities.EBUBBLE_CALIBRATION_RESULT);
+			StartActivityForResult(myIntent, (int)BackActivityResults.BubbleCalibration);
 		}
 
 		void UpdateLabels()

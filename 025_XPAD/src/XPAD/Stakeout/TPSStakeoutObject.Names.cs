@@ -59,7 +59,8 @@ namespace XPAD.Stakeout
         Survey = 7102,
         Settings = 7103,
         StakeOutSurface = 7104,
-        CAD = 7105
+        CAD = 7105,
+        BubbleCalibration = 7106
     }
 
     /// <summary>The ways of picking the point to stake (ShowQuickActions): consecutive, CAD first.</summary>

@@ -203,7 +203,7 @@ namespace XPAD.Stakeout
                         {
                             // Runs the lock-unlock task only for a prism that is currently locked
                             // under remote control.
-                            if (owner.tpsInstrument.CurrentLockStatus == TPSLockStatus.PrismLocked && owner.tpsInstrument.TPSProfile.TPSSettings.RemoteControl)
+                            if (owner.tpsInstrument.CurrentLockStatus == TPSLockStatus.LockedIn && owner.tpsInstrument.TPSProfile.TPSSettings.RemoteControl)
                             {
                                 var oLockUnlockPrism = new XPAD.TPS.LockUnlockPrism(owner, null, true);
                                 oLockUnlockPrism.Execute();

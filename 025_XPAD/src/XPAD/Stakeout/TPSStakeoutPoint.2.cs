@@ -206,7 +206,7 @@ namespace XPAD.Stakeout
       // CAD
       cadView = FindViewById<XCAD>(Resource.Id.cpCAD);
       cadView.SetSymbolsPath(MainActivity.AppDataFolder + CommandLineInvoker.DataFolder);
-      cadView.CurrentPositionDisplayMode = CurrentPositionDisplayMode.poCurrentPositionNone;
+      cadView.CurrentPositionDisplayMode = CurrentPositionDisplayMode.None;
       cadView.DistanceUnits = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit;
 
       Android.Widget.ImageView btnOpenExtCad = cadView.AddExternalButton(Resource.Drawable.ic_extButtonsPressed, new EventHandler(InitializeCadView));
@@ -377,7 +377,7 @@ namespace XPAD.Stakeout
         LinearLayoutMiniPanel.LayoutParameters = layoutParams;
       }
       stakeoutPanel = FindViewById<StakeoutPanel>(Resource.Id.UIStakeoutPanel);
-      stakeoutPanel.StakeoutMode = StakeoutPanelMode.poSmart;
+      stakeoutPanel.StakeoutMode = StakeoutPanelMode.Point;
       stakeoutPanel.Tolerance = StationSetup.SurveySettings2.DistanceTolerance;
       // The outer limit of the stakeout panel is the plan distance from the station to the target;
       // elevation is ignored.

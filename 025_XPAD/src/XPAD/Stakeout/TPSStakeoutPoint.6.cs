@@ -319,11 +319,11 @@ namespace XPAD.Stakeout
 			{
 				if (tpsInstrument.TPSProfile.TPSSettings.RemoteControl)
 				{
-					stakeoutPanel.ReferenceDirection = StakeoutReference.StakeoutRef_TPSPosition;
+					stakeoutPanel.ReferenceDirection = StakeoutReference.TPS;
 				}
 				else
 				{
-					stakeoutPanel.ReferenceDirection = StakeoutReference.StakeoutRef_TPSPosition;
+					stakeoutPanel.ReferenceDirection = StakeoutReference.TPS;
 				}
 			}
 			else if (StationSetup.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_TPSPosition
@@ -331,18 +331,18 @@ namespace XPAD.Stakeout
 			{
 				if (tpsInstrument.TPSProfile.TPSSettings.RemoteControl)
 				{
-					stakeoutPanel.ReferenceDirection = StakeoutReference.StakeoutRef_TPSPosition;
+					stakeoutPanel.ReferenceDirection = StakeoutReference.TPS;
 				}
 				else
 				{
-					stakeoutPanel.ReferenceDirection = StakeoutReference.StakeoutRef_TPSPosition;
+					stakeoutPanel.ReferenceDirection = StakeoutReference.TPS;
 				}
 			}
 			else if (StationSetup.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_TopPoint)
 			{
 				// Takes referencePoint as non-null here; callers set TopPoint only after checking
 				// it.
-				stakeoutPanel.ReferenceDirection = StakeoutReference.StakeoutRef_Point;
+				stakeoutPanel.ReferenceDirection = StakeoutReference.Point;
 			    stakeoutPanel.ReferencePoint = referencePoint.PointName;
 			}
 			else

@@ -1631,7 +1631,7 @@ namespace XPAD.Stakeout
                 // A remote-controlled 360° prism that is not locked is locked first. OnPrismLocked
                 // then starts the read, so the measurement never starts unlocked.
                 if (TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Standard360 &&
-                    TpsInstrument.CurrentLockStatus == TPSLockStatus.UNLOCKED)
+                    TpsInstrument.CurrentLockStatus == TPSLockStatus.LockedOut)
                 {
                     if (TpsInstrument.TPSProfile.TPSSettings.RemoteControl)
                     {
@@ -1957,7 +1957,7 @@ namespace XPAD.Stakeout
                     // remote-controlled 360° prism, and not while measuring.
                     if (!TpsInstrument.IsMeasuring &&
                         TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Standard360 &&
-                        TpsInstrument.CurrentLockStatus == TPSLockStatus.UNLOCKED &&
+                        TpsInstrument.CurrentLockStatus == TPSLockStatus.LockedOut &&
                         TpsInstrument.TPSProfile.TPSSettings.RemoteControl)
                     {
                         LockUnlockPrism cLockUnlockPrism = new LockUnlockPrism(this, null, false);
@@ -2018,7 +2018,7 @@ namespace XPAD.Stakeout
                         // recomputed with the horizontal angle stored at measure time instead of
                         // the live one. The arrow is then updated without sound, because
                         // UpdateStakeoutArrow gets !bCalcHA.
-                        bool bCalcHA = (TpsInstrument.TPSProfile.TPSSettings.VerticalAngle == TPSVerticalAngle.Slope_Percentage) &&
+                        bool bCalcHA = (TpsInstrument.TPSProfile.TPSSettings.VerticalAngle == TPSVerticalAngle.HoldAfterDist) &&
                                        _bGraphicsStakeOutCalculated &&
                                        (_piAccion == TPS_DATA_MEASURE) &&
                                        !TpsInstrument.IsMeasuring;

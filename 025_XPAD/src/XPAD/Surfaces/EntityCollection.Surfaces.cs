@@ -9,6 +9,12 @@ namespace Surveying
         /// Hands a volume's faces to the 3D viewer in the colour each face was given by its
         /// height (SetColorByCutFill), not in its layer's colour.
         /// </summary>
+        /// <summary>Takes an entity out of the collection (RemoveItem).</summary>
+        public bool RemoveEntity(CadEntity entity)
+        {
+            return RemoveItem(entity);
+        }
+
         /// <summary>The entities drawn in a CAD view with their layer's attributes (Regen).</summary>
         public void RegenCad(CommandLineInvoker doc, XCAD cad, List<CadEntity> lstDisplayList)
         {

@@ -13,10 +13,5 @@ namespace Surveying
         {
             return IncrementCounter();
         }
-
-        public uint GetAttributesID()
-        {
-            return IncrementCounter();
-        }
     }
 }

@@ -239,22 +239,22 @@ namespace XPAD.Surfaces
 
             // A null pick and an empty pick are handled the same way. Both leave the list cleared
             // and do not touch the label again.
-            if (dlgNewSurface.Project.Cad.PickedItems != null)
+            if (dlgNewSurface.Project.Drawing.SelectedEntities != null)
             {
-                if (dlgNewSurface.Project.Cad.PickedItems.Count >= 1)
+                if (dlgNewSurface.Project.Drawing.SelectedEntities.Count >= 1)
                 {
-                    for (int i = 0; i < dlgNewSurface.Project.Cad.PickedItems.Count; i++)
+                    for (int i = 0; i < dlgNewSurface.Project.Drawing.SelectedEntities.Count; i++)
                     {
                         // Items are added without checking for duplicates, so the list ends up as
                         // an exact copy of the current pick.
-                        dlgNewSurface.Breaklines.Add(dlgNewSurface.Project.Cad.PickedItems[i]);
+                        dlgNewSurface.Breaklines.Add(dlgNewSurface.Project.Drawing.SelectedEntities[i]);
                     }
 
                     ((TextView)SecondListInput.EditComponent).Text = dlgNewSurface.Breaklines.Count.ToString() + " " + dlgNewSurface.Labels[MIRITIA.Mobile.Resources.Res_MtrPoints];
 
                     // The shared pick is emptied once it has been copied. A second call with no
                     // new pick clears the breaklines and leaves them empty.
-                    dlgNewSurface.Project.Cad.PickedItems.Clear();
+                    dlgNewSurface.Project.Drawing.SelectedEntities.Clear();
                 }
             }
         }
@@ -309,20 +309,20 @@ namespace XPAD.Surfaces
             // empty or null pick leaves the boundaries empty.
             opnDlgAddSurface_Param_Right_ClearPointsFromMenu();
 
-            if (dlgNewSurface.Project.Cad.PickedItems != null)
+            if (dlgNewSurface.Project.Drawing.SelectedEntities != null)
             {
-                if (dlgNewSurface.Project.Cad.PickedItems.Count >= 1)
+                if (dlgNewSurface.Project.Drawing.SelectedEntities.Count >= 1)
                 {
-                    for (int i = 0; i < dlgNewSurface.Project.Cad.PickedItems.Count; i++)
+                    for (int i = 0; i < dlgNewSurface.Project.Drawing.SelectedEntities.Count; i++)
                     {
-                        dlgNewSurface.Boundaries.Add(dlgNewSurface.Project.Cad.PickedItems[i]);
+                        dlgNewSurface.Boundaries.Add(dlgNewSurface.Project.Drawing.SelectedEntities[i]);
                     }
 
                     ((TextView)ThirdListInput.EditComponent).Text = dlgNewSurface.Boundaries.Count.ToString() + " " + dlgNewSurface.Labels[MIRITIA.Mobile.Resources.Res_MtrPoints];
 
                     // The pick is consumed here, so the same pick is never copied into both the
                     // breaklines and the boundaries.
-                    dlgNewSurface.Project.Cad.PickedItems.Clear();
+                    dlgNewSurface.Project.Drawing.SelectedEntities.Clear();
                 }
             }
         }

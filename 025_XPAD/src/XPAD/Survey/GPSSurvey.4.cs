@@ -184,7 +184,7 @@ namespace XPAD.Survey
 			reg.Y2 = Y + dif;
 			int[] entities = { 0, 1 };
 			var objs = new List<CadEntity>();
-			surveyContext.GetObjects(false, false, false, entities, reg, MIRITIA.Cad.SelectionType.Window, cadView, objs);
+			surveyContext.GetObjects(false, false, false, entities, reg, MIRITIA.Cad.SelectionType.stWindowFull, cadView, objs);
 
 			// Only a single hit is acted on; no hit or several overlapping hits select nothing.
 			if (objs.Count == 1)

@@ -390,15 +390,15 @@ namespace XPAD.Survey
 			if (!PointsPage.firstPointInput.PointSelected.XYZData || !PointsPage.secondPointInput.PointSelected.XYZData || !Document.GpsStore.HasHorizontalLocalization())
 			{
 				myTransfPoint = new CoordinateConverter2();
-				myTransfPoint.Source.PointName = PointsPage.firstPointInput.PointSelected.PointName;
-				myTransfPoint.Source.GPSPosition = PointsPage.firstPointInput.PointSelected.PointGPSPosition;
-				myTransfPoint.Source.GPSFlag = true;
+				myTransfPoint.Source.Name = PointsPage.firstPointInput.PointSelected.PointName;
+				myTransfPoint.Source.GpsPosition = PointsPage.firstPointInput.PointSelected.PointGPSPosition;
+				myTransfPoint.Source.IsValid = true;
 
-				myTransfPoint.Source.XYZPointName = PointsPage.firstPointInput.PointSelected.PointName;
-				myTransfPoint.Source.Position.X = 0;
-				myTransfPoint.Source.Position.Y = 0;
-				myTransfPoint.Source.Position.Z.IsValue = false;
-				myTransfPoint.Source.Position.Z.Value = 0;
+				myTransfPoint.Source.Address = PointsPage.firstPointInput.PointSelected.PointName;
+				myTransfPoint.Source.CartesianPosition.X = 0;
+				myTransfPoint.Source.CartesianPosition.Y = 0;
+				myTransfPoint.Source.CartesianPosition.Z.IsValue = false;
+				myTransfPoint.Source.CartesianPosition.Z.Value = 0;
 
 				myTransfPoint.savePoint();
 				

@@ -837,16 +837,16 @@ namespace XPAD.Survey
                 //**************************** GPS
                 converter = new Surveying.CoordinateConverter2();
                 converter.Origin.Name = point1.PointName;
-                converter.Origin.GPSPosition = point1.PointGPSPosition;
+                converter.Origin.GpsPosition = point1.PointGPSPosition;
                 converter.Origin.IsValid = true;
-                converter.Origin.Id = point1.PointName;
-                converter.Origin.Position.X = 0.0;
-                converter.Origin.Position.Y = 0.0;
+                converter.Origin.Address = point1.PointName;
+                converter.Origin.CartesianPosition.X = 0.0;
+                converter.Origin.CartesianPosition.Y = 0.0;
                 // The origin is given with no valid height (Z.IsValue false and value 0). The
                 // heights of the two points are still filled through LatLon2XYZ and then marked
                 // valid below.
-                converter.Origin.Position.Z.IsValue = false;
-                converter.Origin.Position.Z.Value = 0.0;
+                converter.Origin.CartesianPosition.Z.IsValue = false;
+                converter.Origin.CartesianPosition.Z.Value = 0.0;
 
                 //Trasformo cordinate
                 converter.Compute();

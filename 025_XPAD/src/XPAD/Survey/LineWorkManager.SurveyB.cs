@@ -130,6 +130,19 @@ namespace XPAD.Survey
             NeedRegen = true;
         }
 
+        /// <summary>Drops the active line drawn as this entity (the current one too); false when no line is drawn as it.</summary>
+        public bool RemoveLinework(CadEntity data)
+        {
+            TLinework linework = ActiveLineworks.Find(l => l.Polyline != null && l.Polyline == data);
+            if (linework == null)
+                return false;
+            ActiveLineworks.Remove(linework);
+            if (CurrentLineWork == linework)
+                CurrentLineWork = null;
+            NeedRegen = true;
+            return true;
+        }
+
         /// <summary>The next number of a line of this label: one more than the highest in the list.</summary>
         public int GetLineWorkNumber(List<TLinework> lineworks, string label)
         {

@@ -27,6 +27,25 @@ namespace Surveying
             public string Name = "";
         }
 
+        /// <summary>
+        /// The last point that the hidden-point screens stored: its name in a cadastral survey and
+        /// otherwise, and its code (HiddenPointsAlignOff keeps them as OtherMeasures,
+        /// HiddenPointsDistDist as LastPoints, where it also keeps the last reference point picked).
+        /// </summary>
+        public StoredPointNames OtherMeasures = new StoredPointNames();
+        public StoredPointNames LastPoints { get { return OtherMeasures; } }
+
+        public class StoredPointNames
+        {
+            public string PointNameStore = "";
+            public string PointNameStoreCatasto = "";
+            public string PointCodeStore = "";
+            public string LastReferencePoint = "";
+            public string LastMeasuredPoint { get { return PointNameStore; } set { PointNameStore = value; } }
+            public string LastMeasuredCode { get { return PointCodeStore; } set { PointCodeStore = value; } }
+            public string LastCadastralPoint { get { return PointNameStoreCatasto; } set { PointNameStoreCatasto = value; } }
+        }
+
         /// <summary>Whether the field book lists the notes among its records (the survey data screen's menu turns it on and off).</summary>
         public bool ShowNotes;
 

@@ -278,7 +278,7 @@ namespace XPAD.Survey
 			bool bDeleted = TopoPoints.RemoveItem(data);
 			if (!bDeleted)
 			{
-				bDeleted = OwnerDocument.ActiveMap.RemoveLinework(data);
+				bDeleted = OwnerDocument.LineWorkManager.RemoveLinework(data);
 				// This result overwrites the one from RemoveLinework, so Parcels is tried whenever
 				// SurveyDrawingData removes nothing, even if the linework removal succeeded.
 				bDeleted = SurveyDrawingData.RemoveItem(data);

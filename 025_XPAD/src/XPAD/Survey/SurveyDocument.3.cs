@@ -142,8 +142,8 @@ namespace XPAD.Survey
 			{				
 				((Activity)context).RunOnUiThread(() =>
 				{
-					PointSelectionList selectionList = new PointSelectionList(context, lstPoints);
-					selectionList.ShowList(SelectPointFromList);
+					PointMenuState selectionList = new PointMenuState { Points = lstPoints, Context = context, ItemClickHandler = SelectPointFromList };
+					selectionList.ShowPointMenu();
 				}
 				);
 			}

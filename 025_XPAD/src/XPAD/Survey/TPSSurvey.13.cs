@@ -418,17 +418,17 @@ namespace XPAD.Survey
                         {
                             // Only the measure type stored in the profile changes here; no
                             // measurement is started.
-                            tpsInstrument.TPSProfile.TPSSettings.EDMMeasureType = TPSEDMMeasureType.QUICK;
+                            tpsInstrument.TPSProfile.TPSSettings.EDMMode = TPSEDMMode.Fast;
                             break;
                         }
                     case XDOAlias.TPS_SurvActions.DIST_REFLECT_PRECISE:
                         {
-                            tpsInstrument.TPSProfile.TPSSettings.EDMMeasureType = TPSEDMMeasureType.PRECISE;
+                            tpsInstrument.TPSProfile.TPSSettings.EDMMode = TPSEDMMode.Standard;
                             break;
                         }
                     case XDOAlias.TPS_SurvActions.DIST_REFLECT_TRACKING:
                         {
-                            tpsInstrument.TPSProfile.TPSSettings.EDMMeasureType = TPSEDMMeasureType.TRACKING;
+                            tpsInstrument.TPSProfile.TPSSettings.EDMMode = TPSEDMMode.Continuous;
                             break;
                         }
                     case XDOAlias.TPS_SurvActions.DIST_NO_REFLECT_APITBL:

@@ -304,7 +304,7 @@ namespace XPAD.Survey
 
                 oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILE_MASK, CommandLineInvoker.CloudClientId);
                 // The chooser is opened read-only.
-                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_READ_ONLY, true);
+                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_EDITFILE, false);
 
                 StartActivityForResult(oIntent, (int)cRequestSurvey.InsertComment);
             }

@@ -30,7 +30,7 @@ namespace XPAD.Survey
 		private string[] CellLabels;
 		internal short ConfirmBarPosition = (short)Surveying.ResourceIds.GetInt(9484);
 
-		public dlgLineWorkTools() : base(new AppBarOptions(R.Menu.toolbox))
+		public dlgLineWorkTools() : base(AppBarOptions.None)
 		{
 		}
 

@@ -30,6 +30,11 @@ namespace XPAD.Catasto
     /// <summary>The fiducial points of the check, in the order they were added.</summary>
     public class PFList : List<PFData>
     {
+        /// <summary>Whether a point of that PF code is already in the list.</summary>
+        public bool PFExists(string pf)
+        {
+            return this.Any(p => p.PF == pf);
+        }
     }
 
     /// <summary>One distance stored in the province's archive for a pair of points, and whether it agrees with the measured one.</summary>

@@ -15,7 +15,7 @@ using Utils = MIRITIA.Core.Utils; // also the name of a class in MIRITIA.Compone
 namespace XPAD.Catasto.Misurate
 {
   [Activity(Label = "Misurate")]                  
-  public class MisurateActivity : BaseActivity, ToolBar.IOnBarListener
+  public partial class MisurateActivity : BaseActivity, ToolBar.IOnBarListener
   {
     public static MisurateActivity AppMisurate = null;
     

@@ -1,0 +1,11 @@
+namespace MIRITIA.Cad
+{
+    /// <summary>
+    /// The entity-type numbers of the basic shapes that the app draws through XCAD (CircleEntity.EntityType);
+    /// past the record types that the app's job file holds (0 to 43), so no stored record takes one.
+    /// </summary>
+    public enum XCADBasicEntities
+    {
+        Circle = 44
+    }
+}

@@ -1,0 +1,42 @@
+namespace XPAD
+{
+    public partial class FieldbookMeasureTPS
+    {
+        /// <summary>The layout version its Save writes: the newest, so Load reads every field back.</summary>
+        const ushort kRECORD_CODE = MIRITIA.Constants.kVersReflInfo;
+
+        /// <summary>The language forms (by number) of the target types' and the measure types' names.</summary>
+        static class Language
+        {
+            public const int izLS040 = 40;
+            public const int izLS055 = 55;
+        }
+    }
+
+    /// <summary>The entity type of a fieldbook measure (EntityType), the record type it keeps (FieldbookType).</summary>
+    public enum FieldbookCadType
+    {
+        EtFBTPS = FieldbookType.ftMeasureTPS
+    }
+}
+
+namespace MIRITIA
+{
+    public static partial class Constants
+    {
+        /// <summary>The length of the ray drawn for a total-station azimuth with no target point.</summary>
+        public const double kTPSMaxDistance = 1000.0;
+        /// <summary>A millimetre, in metres: a shorter sight gives no vertical angle.</summary>
+        public const double kTPSMillimeter = 0.001;
+        /// <summary>
+        /// The layout versions of a total-station measure record that added, in turn, the
+        /// instrument and target models, the prism constant and PPM, the stakeout point, and the
+        /// prism aim mode.
+        /// </summary>
+        public const ushort kVersOffset = 1, kVersPrismInfo = 2, kVersPrismInfo2 = 3, kVersReflInfo = 4;
+        /// <summary>The handle of a record not yet stored: the one a new entity starts with (CadEntity).</summary>
+        public static readonly long kIDNone = Surveying.ResourceIds.GetInt(41360);
+        /// <summary>The length given when a measure record is appended (the standard record's).</summary>
+        public const uint kLEN_RECORD = Surveying.RecordFile.MIN_STD_REC;
+    }
+}
