@@ -28,6 +28,9 @@ namespace MIRITIA.Components.UI
         /// </summary>
         private long m_Tag = -1;
 
+        /// <summary>The tags of the first and the second action of a two-action menu (the import screen's shapefile choice).</summary>
+        public const int MENU_TAG_FIRST = 0, MENU_TAG_LAST = 1;
+
         /// <summary>
         /// Inizializza una nuova istanza della classe QuickAction.
         /// </summary>

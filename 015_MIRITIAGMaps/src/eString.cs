@@ -1,7 +1,7 @@
 namespace MIRITIA.GMaps
 {
     /// <summary>
-    /// Positions in OsmMapViewer.strList of the texts dlgCreateOfflineMap shows (see SetStrings).
+    /// Positions in OsmMapViewer.strList of the texts dlgCreateOfflineMap and dlgWMSServer show (see SetStrings).
     /// </summary>
     public enum eString
     {
@@ -17,6 +17,18 @@ namespace MIRITIA.GMaps
         Msg_OfflineMapZommRange = 26,
         CreateOfflineMap_ExistOverwrite = 27,
         CreateOfflineMap_ExistOverwiteQuestion = 28,
+        // The WMS server dialog (dlgWMSServer).
+        WMSServer_New = 3,
+        WMSServer_Edit = 4,
+        WMSServer_Param = 5,
+        WMSServer_Name = 6,
+        WMSServer_Url = 7,
+        WMSServer_Layer = 8,
+        Msg_WMSUrlEmpty = 11,
+        Msg_WMSLayerEmpty = 12,
+        WMSServer_User = 29,
+        WMSServer_Password = 30,
+        WMSServer_Projection = 33,
         // The texts hold one message title, at Msg_Warning; questions take it too.
         Msg_Information = Msg_Warning,
     }

@@ -284,6 +284,7 @@ namespace TalnoNo
             public static int DialogColors = 2130903047;
             public static int DialogColorsItem = 2130903048;
             public static int dlgKeyboard = 2130903050;
+            public static int dlgSurvCodeKeyboard = 2130903051;
             public static int ImageTargetView = 2130903057;
             public static int Menu_Item = 2130903060;
             public static int OptionMenu = 2130903062;

@@ -37,7 +37,11 @@ namespace MIRITIA.Core
 	{
 	    adNorthClockwise=0,
 		adEastCounterclockwise=1,
-		adNorthCounterclockwise=2
+		adNorthCounterclockwise=2,
+		// No direction, and degrees: the total station bubble screen's tilts, which are deltas
+		// and so formatted alike in every direction.
+		NONE=-1,
+		DEG_LZ=-2
 	}
 
 	public enum AngleType : int

@@ -33,6 +33,8 @@ namespace MIRITIA.Core
         // gap between the parts of a list row, and the index of no selection.
         public static readonly string DIRSEP = System.IO.Path.DirectorySeparatorChar.ToString();
         public const string SP = " ";
+        // The separator the device info screen puts between a label's ": " and its value; no value is given in the source (empty).
+        public const string MS = "";
         public const string CODESTART = "\"";
         public const string CODEEND = "\"";
         public const string HTML_SPAN = " ";
@@ -60,12 +62,17 @@ namespace MIRITIA.Core
         public const int MIRITIA_OK = 0, MIRITIA_FAIL = 1, MIRITIA_ERR = -1;
         // Milliseconds in a second, which the screens' timers count their ticks against.
         public const int SECOND = 1000;
+        // The entity type of the circles that mark a scanned point in the survey drawing (the CAD's
+        // XCADBasicEntities.Circle).
+        public const int SDREF_GPSPROJ = 44;
         // The separator of the values of a line in the app's comma-separated files.
         public const string COMMA = ",";
         // The indent of a list row's second and further texts, and the metre sign after a length.
         public const string sVS4 = "    ", cMETER = " m";
         // The extensions of a job's preview pictures (the XIM one first, else the PNG) and of a copied log.
         public const string ExtensionPNG = ".png", ExtensionXIM = ".xim", gLogFileExt = ".log";
+        // The language keys of the receiver's SBAS searching texts (InstrumentsProfiles.GetSBASValue).
+        public const string SEARCHING_LOST_SBAS = "SEARCHING_LOST_SBAS", SEARCHING_CHECK_SBAS = "SEARCHING_CHECK_SBAS";
 
         public static StyleManager StyleManager = new StyleManager();
 

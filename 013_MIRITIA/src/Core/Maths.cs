@@ -11,6 +11,8 @@ namespace MIRITIA.Core
         public const char DEGREE_SUFFIX = 'd';
         public const char RADIANS_SUFFIX = 'r';
         public static string SLOPE_SUFFIX = "h/b";
+        // The smallest positive normalized single-precision value (C's FLT_MIN).
+        public const double FLT_MIN = 1.175494351e-38;
         #endregion
         #region "Shared vars"
         public static bool m_bOrigin = false;

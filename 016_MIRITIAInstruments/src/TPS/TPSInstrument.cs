@@ -26,6 +26,19 @@ namespace MIRITIA.Instruments.TPS
 
     {
         /// <summary>
+        /// The EDM mode of the remote-control stations in which the station tracks the pole's
+        /// prism (which the smart pole's continuous localization waits for). No driver of this
+        /// build reports it: the value is none of TPSEDMMode's.
+        /// </summary>
+        public static class C_PlusIQ
+        {
+            public static class EDM_MEASUREMENT_MODES
+            {
+                public const TPSEDMMode RC_TRK_ON = (TPSEDMMode)1000;
+            }
+        }
+
+        /// <summary>
         /// Event to ask to Language class to provide of strings
         /// </summary>
         public static OnLanguageStringsEventHandler ProcLanguageLoadStrings;

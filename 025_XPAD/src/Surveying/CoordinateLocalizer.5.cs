@@ -255,17 +255,17 @@ namespace Surveying
                     // The count is written before the records, so a reader can use it to size its
                     // list before reading the Routings elements.
                     xmlAttribute = xmlDocument.CreateAttribute("NumberOfRouting");
-                    xmlAttribute.Value = Adjustments.NumberOfRouting.ToString();
+                    xmlAttribute.Value = Adjustments.Count.ToString();
                     xmlNodeActiveCRS.Attributes.Append(xmlAttribute);
 
                     // The start and the step come from resources and the bound is NumberOfRouting.
                     // If the count is zero or below the start, no Routings element is written, but
                     // NumberOfRouting is still there.
-                    for (int i = ResourceIds.GetInt(148797); i < Adjustments.NumberOfRouting; i += ResourceIds.GetInt(148801))
+                    for (int i = ResourceIds.GetInt(148797); i < Adjustments.Count; i += ResourceIds.GetInt(148801))
                     {
                         // Routings must hold at least NumberOfRouting entries, or the indexer
                         // throws and the catch below reports the failure.
-                        LocationRecord hRecord = Adjustments.Routings[i];
+                        LocationRecord hRecord = Adjustments.Points[i];
                         //Add Point
                         XmlNode xmlNodeRouting = xmlDocument.CreateElement("Routings" + i.ToString());
                         xmlNodeActiveCRS.AppendChild(xmlNodeRouting);
@@ -375,16 +375,16 @@ namespace Surveying
                     XmlNode elementActive = xmlNodeProject.AppendChild(xmlNodeActiveCRS);
 
                     xmlAttribute = xmlDocument.CreateAttribute("NumberOfRouting");
-                    xmlAttribute.Value = FirstPoints.NumberOfRouting.ToString();
+                    xmlAttribute.Value = FirstPoints.Count.ToString();
                     xmlNodeActiveCRS.Attributes.Append(xmlAttribute);
 
                     // Same record layout as the Adjustments branch, but with no transformation
                     // element after the loop.
-                    for (int i = ResourceIds.GetInt(148809); i < FirstPoints.NumberOfRouting; i += ResourceIds.GetInt(148813))
+                    for (int i = ResourceIds.GetInt(148809); i < FirstPoints.Count; i += ResourceIds.GetInt(148813))
                     {
                         // FirstPoints.Routings must hold at least NumberOfRouting entries, or the
                         // indexer throws.
-                        LocationRecord hRecord = FirstPoints.Routings[i];
+                        LocationRecord hRecord = FirstPoints.Points[i];
                         //Add Point
                         XmlNode xmlNodeRouting = xmlDocument.CreateElement("Routings" + i.ToString());
                         XmlNode elementRouting = xmlNodeActiveCRS.AppendChild(xmlNodeRouting);
@@ -442,14 +442,14 @@ namespace Surveying
                     XmlNode elementActive = xmlNodeProject.AppendChild(xmlNodeActiveCRS);
 
                     xmlAttribute = xmlDocument.CreateAttribute("NumberOfRouting");
-                    xmlAttribute.Value = DestinationTable.NumberOfRouting.ToString();
+                    xmlAttribute.Value = DestinationTable.Count.ToString();
                     XmlAttribute xmlNumberOfRouting = xmlNodeActiveCRS.Attributes.Append(xmlAttribute);
 
                     // Same layout again, taken from DestinationTable. The start and step are
                     // separate resource values from the other loops.
-                    for (int i = ResourceIds.GetInt(148821); i < DestinationTable.NumberOfRouting; i += ResourceIds.GetInt(148825))
+                    for (int i = ResourceIds.GetInt(148821); i < DestinationTable.Count; i += ResourceIds.GetInt(148825))
                     {
-                        LocationRecord hRecord = DestinationTable.Routings[i];
+                        LocationRecord hRecord = DestinationTable.Points[i];
                         //Add Point
                         XmlNode xmlNodeRouting = xmlDocument.CreateElement("Routings" + i.ToString());
                         XmlNode elementRouting = xmlNodeActiveCRS.AppendChild(xmlNodeRouting);

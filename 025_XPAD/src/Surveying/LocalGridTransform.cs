@@ -165,16 +165,16 @@ namespace Surveying
                         GeneralMatrix observations = BuildObservationVector();
                         GeneralMatrix transposed = design.Transpose();
                         GeneralMatrix normal = transposed.Multiply(design);
-                        // Least-squares solve x = (AᵀA)⁻¹ Aᵀ l with four unknowns; the result is
-                        // read as a 2x2 grid of elements, so its shape comes from GeneralMatrix.
+                        // Least-squares solve x = (AᵀA)⁻¹ Aᵀ l with four unknowns (a, b, tE, tN),
+                        // one column of four rows.
                         // With two or more distinct points AᵀA is invertible; coincident points
                         // make it singular and the catch below returns false.
                         GeneralMatrix solution = normal.Inverse().Multiply(transposed).Multiply(observations);
 
                         coefficientA = solution.GetElement(0, 0);
-                        coefficientB = solution.GetElement(0, 1);
-                        translationEast = solution.GetElement(1, 0);
-                        translationNorth = solution.GetElement(1, 1);
+                        coefficientB = solution.GetElement(1, 0);
+                        translationEast = solution.GetElement(2, 0);
+                        translationNorth = solution.GetElement(3, 0);
 
                         // The fitted pair (a, b) equals scale·(cos θ, sin θ), so the angle comes
                         // from their ratio. For example a = 0.9998, b = 0.0175 gives θ ≈ 0.0175

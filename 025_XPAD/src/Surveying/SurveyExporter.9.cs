@@ -158,7 +158,7 @@ namespace Surveying {
             builder.Append(StringTable.GetString2(29834));
             builder.Append(StringTable.GetString2(30927));
             if(this.project.LineStore.DistanceUnits2
-                   .SlopeType == SlopeType.VariationOfHeights)
+                   .SlopeType == (SlopeType)ResourceIds.GetInt(160351))
                 builder.Append(StringTable.GetString2(13888));
             else builder.Append(StringTable.GetString2(29897));
             builder.Append(StringTable.GetString2(30934));

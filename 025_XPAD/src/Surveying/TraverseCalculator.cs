@@ -210,7 +210,7 @@ namespace Surveying
                     az1to2 = Maths.AdjustAngle(az1to2, AngleType.atRadians);
                     double wrk = angle1 - angle2;
                     double wrk0 = Math.Asin(distance1.Value * Math.Sin(wrk) / dist1to2);
-                    double wrkp = wrk + wrk0 + Maths.pi2;
+                    double wrkp = wrk + wrk0 + Maths.pi;
                     double az1toP = az1to2 + wrkp;
                     x = x1 + distance1.Value * Math.Sin(az1toP);
                     y = y1 + distance1.Value * Math.Cos(az1toP);
@@ -238,7 +238,7 @@ namespace Surveying
                 double alfa0 = Maths.AdjustAngle(wrkaz - wrkaz1, AngleType.atRadians);
                 // Angles are combined as half-sums and half-differences (alfa3 and alfa4 around
                 // alfa1) to split the angle at the intersection between the two sight lines.
-                alfa1 = Maths.pi2 - (angle1 + angle2 + alfa0) / 2;
+                alfa1 = Maths.pi - (angle1 + angle2 + alfa0) / 2;
                 alfa2 = dist2inters / alfa * (Math.Sin(angle1) / Math.Sin(angle2));
                 double alfa3p = Math.Atan(1D / alfa2);
                 double alfa4p = Math.Atan(Math.Tan(alfa1) * (1 / Math.Tan(Maths.pi2 / 2 + alfa3p)));

@@ -13,10 +13,28 @@ namespace XPAD
         }
     }
 
-    /// <summary>The entity type of a fieldbook measure (EntityType), the record type it keeps (FieldbookType).</summary>
+    /// <summary>The entity type of a total-station measure (EntityType), the code the exporters of 026 compare it with.</summary>
     public enum FieldbookCadType
     {
-        EtFBTPS = FieldbookType.ftMeasureTPS
+        EtFBTPS = FieldbookMeasure.FieldbookMeasure_TPS
+    }
+
+    /// <summary>
+    /// The measure types that the survey hands the exporters (External_MeasBookType): the
+    /// fieldbook entities' types, as 026's ImportExport codes them (RECTYPE_FBMEASUREGPS,
+    /// RECTYPE_FBMEASURETPS); no entry has the invalid type.
+    /// </summary>
+    public static class FieldbookMeasure
+    {
+        public const int FieldbookMeasure_Invalid = -1;
+        public const int FieldbookMeasure_GPS = 302;
+        public const int FieldbookMeasure_TPS = 306;
+    }
+
+    /// <summary>The state handed out for a measure that has none (no state flag set).</summary>
+    public static class MeasureState
+    {
+        public const int State_Undef = 0;
     }
 }
 

@@ -25,8 +25,9 @@ namespace XPAD
         StationOK = 0x0400,
         PointOK = 0x0800,
         GPSAlign12OK = 0x1000,
-        // The same flags as the remote-point survey names them.
-        GPS_XY_AVAILABLE = PointOK,
-        GPS_BASE_XYZ_AVAILABLE = StationOK
+        // The same flags as the remote-point, GPS and position surveys name them (set when the
+        // point has grid coordinates, and when the base has a position).
+        GPS_XY_AVAILABLE = PointOK, MGPSSTATE_3D = PointOK, PositionXYZ = PointOK,
+        GPS_BASE_XYZ_AVAILABLE = StationOK, MGPSSTATE_BASERELATIVE = StationOK, Differential = StationOK
     }
 }

@@ -10,7 +10,7 @@ namespace XPAD
     /// A photo point with its position, GPS position and a frustum array used to derive the
     /// viewpoint.
     /// </summary>
-    public class PicPoint : Java.Lang.Object
+    public partial class PicPoint : Java.Lang.Object
     {
         public String PointName;
         public UInt32 PointID;

@@ -20,6 +20,8 @@ namespace Android.Content.PM
         public const string FeatureBluetooth = "android.hardware.bluetooth";
 
         public virtual bool HasSystemFeature(string name) => false;
+        // No other app is installed on the host, so none has a launch intent.
+        public virtual Android.Content.Intent GetLaunchIntentForPackage(string packageName) => null;
         public abstract PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags);
 
         public partial class NameNotFoundException : Android.Util.AndroidException

@@ -110,7 +110,10 @@ namespace Android.Views
         public static View Load(Context context, int id, ViewGroup root)
         {
             LoadValues();
-            foreach (var (asm, resource, files) in Parts())
+            // Until the app merges the parts' ids, two parts may give one id to layouts of other
+            // names: the part of the code that inflates it comes first.
+            var own = context?.GetType().Assembly;
+            foreach (var (asm, resource, files) in Parts().OrderBy(p => p.asm == own ? 0 : 1))
             {
                 var name = NameIn(resource, "Layout", id);
                 if (name == null) continue;

@@ -8,6 +8,7 @@ namespace Android
             public const int Black = 17170444;
             public const int White = 17170443;
             public const int Transparent = 17170445;
+            public const int DarkerGray = 17170432;
         }
 
         public sealed partial class Id

@@ -315,6 +315,7 @@ namespace XPAD
 			public const int GISAttributeTypeImg = 2136002728;
 			public const int GISAttributeText = 2136002729;
 			public const int GISAttributeEditButton = 2136002730;
+			public const int lvLayers = 2136002731;
 		}
 		public partial class Layout
 		{

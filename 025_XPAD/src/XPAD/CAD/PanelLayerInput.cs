@@ -99,12 +99,12 @@ namespace XPAD.CAD
 
 			//richiamo il video che mi permette di scegliere una layer
 			Intent intent = new Intent(mContext, typeof(LayerActivity));
-			// The chooser is told to run in layer-choice mode; the request code passed to
-			// StartActivityForResult below is a separate value.
+			// The chooser is told to run in layer-choice mode; the result comes back under the
+			// layer request code, the one BaseActivity hands to SelectLayerCompleteProc.
 			intent = intent.PutExtra(Surveying.StringTable.GetString2(696), c_ActivityChoiceWithLayer);
 				
 			//richiamo la finestra di scelta layer
-			((global::Android.App.Activity)this.mContext).StartActivityForResult(intent, c_ActivityChoiceColor);
+			((global::Android.App.Activity)this.mContext).StartActivityForResult(intent, MIRITIA.Components.UI.BaseActivity.RC_TABLE_SELECTLAYER);
 		}
 
 		/// <summary>

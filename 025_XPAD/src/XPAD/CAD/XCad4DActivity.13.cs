@@ -186,12 +186,12 @@ namespace XPAD.CAD
         /// <summary>
         /// GPS is tried first, then the total station. The TPS path also needs WarnTPSSetup to
         /// return true. Whichever path runs, the stakeout list is replaced so it holds only this
-        /// entity before the activity starts. If neither path applies, only the reset and the flag
+        /// entity before the activity starts. If neither path applies, only the connection and the flag
         /// change take effect.
         /// </summary>
         private void StakeoutEntity(CadEntity entity)
         {
-            MainActivity.AppActivity.ResetStakeout(null, false);
+            MainActivity.AppActivity.ConnectInstrument(null, false);
             if (MainActivity.AppActivity.Gps != null && MainActivity.AppActivity.StakeoutGPS_ObjectsEnabled())
             {
                 Intent intent = new Intent(this, typeof(XPAD.Stakeout.GPSStakeoutObject)).PutExtra(StringTable.GetString2(696), ResourceIds.GetInt(135399)).PutExtra(StringTable.GetString2(445), ResourceIds.GetInt(135403));

@@ -11,5 +11,7 @@ namespace Surveying
         public XPAD.Survey.SurveyDocument mTabellaMappe { get { return Survey; } }
         public XPAD.Survey.SurveyDocument mLayerTopoPoint { get { return Survey; } }
         public XPAD.Survey.SurveyDocument LoadSaveController { get { return Survey; } }
+        /// <summary>The file the measured points' check is exported to for sharing (removed when the share returns).</summary>
+        public const string FILE_DATI_TEST_EXPORT = "Verifica.txt";
     }
 }

@@ -88,7 +88,7 @@ namespace XPAD.Catasto
 
                     // The checkbox visibility is set only when a row is first inflated; recycled
                     // rows keep the state they were created with.
-                    if (State == AdvanceListViewAdapterState.DoMultiSelect)
+                    if (State == AdapterState.MultiSelect)
                     {
                         holder.chDelete.Visibility = Android.Views.ViewStates.Visible;
                     }
@@ -311,7 +311,7 @@ namespace XPAD.Catasto
 			{
                 tPoint = (TTopoPoint)document.Survey.TopoPoints[i];
 
-				if ((tPoint.PointType != TTopoPoint.TPointType.psRover) && tPoint.GPSData)
+				if ((tPoint.PointType != XPAD.Survey.TPointType.psRover) && tPoint.GPSData)
 				{
 					// Only GPS points that are not rovers and whose names start with "001.0" are
 					// considered. Those that fail the length or dot checks are not listed and set

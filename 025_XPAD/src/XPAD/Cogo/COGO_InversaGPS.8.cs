@@ -252,7 +252,7 @@ namespace XPAD.Cogo
         /// </summary>
         internal void ConnectGps()
         {
-            MainActivity.AppActivity.ConnectGPSAction(null, ResourceIds.GetInt(345549) != 0);
+            MainActivity.AppActivity.ConnectInstrument(null, ResourceIds.GetInt(345549) != 0);
 
             GpsReceiver = MainActivity.AppActivity.Gps;
 

@@ -42,7 +42,7 @@ namespace XPAD.Cogo
         {
             if (Instrument == null)
             {
-                MainActivity.AppActivity.ConnectTPS(null, ResourceIds.GetInt(348890) != 0);
+                MainActivity.AppActivity.ConnectInstrument(null, ResourceIds.GetInt(348890) != 0);
                 Instrument = MainActivity.AppActivity.TpsInstrument;
                 if (Instrument.TPSProfile.IDInstrument == InstrumentsProfiles.ID_TPS_MANUAL)
                     (Instrument as TPS_Manual).OnTPSReadMeasure += OnManualReadMeasure;

@@ -657,9 +657,9 @@ namespace XPAD.CoordSystems
 			{
 				String strFile = System.IO.Path.Combine(MainActivity.AppDataFolder, CommandLineInvoker.CoordSystemFileName);
 				Intent shareFileIntent = new Intent(this, typeof(ShareFileActivity2));
-				Intent intentShareFilePaths = shareFileIntent.PutExtra(ShareFileActivity2.EXTRA_SHARE_FILE_FILES_PATHS, new String[] { strFile });
+				Intent intentShareFilePaths = shareFileIntent.PutExtra(ShareFileActivity2.PARAM_SHARE_FILE, new String[] { strFile });
 				// The file extension is passed as the share screen title.
-				Intent intentShareFileTitle = shareFileIntent.PutExtra(ShareFileActivity2.EXTRA_SHARE_FILE_TITLE, CommandLineInvoker.SYSCOOR2_EXT);
+				Intent intentShareFileTitle = shareFileIntent.PutExtra(ShareFileActivity2.PARAM_SHARE_EXT, CommandLineInvoker.SYSCOOR2_EXT);
 				Intent intentShareFileCloud = shareFileIntent.PutExtra(ShareFileActivity2.EXTRA_SHARE_FILE_SHOW_CLOUD, false);
 				Intent intentShareFileXLivingID = shareFileIntent.PutExtra(ShareFileActivity2.EXTRA_SHARE_FILE_DESTINATARY_XLIVINGID, strsLanguage[LanguageManager.XPORE_SEND_TO_COORD_BOOK]);
 				StartActivityForResult(shareFileIntent, EXPORT_PARAMETERS_SWOREG1990_PROC_ID);

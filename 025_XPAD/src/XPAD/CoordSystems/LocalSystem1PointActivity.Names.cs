@@ -4,6 +4,8 @@ namespace XPAD.CoordSystems
     {
         /// <summary>The request code the localization mode screen opens this screen with.</summary>
         public const int CODE_LOCALSYSTEM_1POINT = 101;
+        /// <summary>The extra that tells the GPS measure screen it measures a localization point (the measure screen reads no such key).</summary>
+        const string PARAM_LOCAL_SYSTEM = "_localsystem";
 
         /// <summary>
         /// The screen's language form (its class name) and the places of its texts in it, after

@@ -92,7 +92,7 @@ namespace XPAD.CoordSystems
             {
               // Try to connect a receiver first. The measurement screen opens only if a connected
               // receiver exists afterwards.
-              MainActivity.AppActivity.InitializeGps(null, MainActivity.GPS_CONNECT_FORCE_SELECT);
+              MainActivity.AppActivity.ConnectInstrument(null, true);
             }
             if ((MainActivity.AppActivity.Gps != null) && (MainActivity.AppActivity.Gps.IsConnected))
             {
@@ -104,8 +104,8 @@ namespace XPAD.CoordSystems
               // An empty point name is passed to the measurement screen. The name is asked for
               // here afterwards.
               _intent.PutExtra(GPSSurveyPos.PARAM_POINTNAME, "");
-              _intent.PutExtra(GPSSurveyPos.PARAM_SMARTPOLE, xEBubbleMsg);
-              _intent.PutExtra(GPSSurveyPos.PARAM_LOCAL_SYSTEM, true);
+              _intent.PutExtra(GPSSurveyPos.PARAM_CALIBRATE, xEBubbleMsg);
+              _intent.PutExtra(PARAM_LOCAL_SYSTEM, true);
               StartActivityForResult(_intent, RC_COORD_SELECT);
             }
             break;
@@ -125,7 +125,7 @@ namespace XPAD.CoordSystems
         // every result, including cancel, so the temporary localization mode never stays on the
         // shared GpsStore.
         SurveyDocument.GpsStore.SurveyMode = xLocHorizMode;
-        xEBubbleMsg = data.GetBooleanExtra(GPSSurveyPos.PARAM_SMARTPOLE, false);
+        xEBubbleMsg = data.GetBooleanExtra(GPSSurveyPos.PARAM_CALIBRATE, false);
 
         if (resultCode == Result.Ok)
         {
@@ -199,7 +199,7 @@ namespace XPAD.CoordSystems
       // ' Inicialitzar control de tipus TabPageIndicator
       Indicator = FindViewById<TabPageIndicator>(Resource.Id.indicator);
       Indicator.SetViewPager(PageControl);
-      Indicator.Visibility = ViewStates.Gone;
+      ((TabPageIndicator)Indicator).Visibility = ViewStates.Gone;
       ((TabPageIndicator)Indicator).SetOnPageChangeListener(this);
     }                                     
 
@@ -423,7 +423,7 @@ namespace XPAD.CoordSystems
               _point.PointGPSPosition.Longitude = GpsFragment.longitudeInput.EditComponent.Value;
               _point.PointGPSPosition.Height = GpsFragment.heightInput.EditComponent.Value;
 
-              _point.SaveWithSound(SurveyDocument.DAOSaveStrategy);
+              _point.SaveWithSound(SurveyDocument.Database);
 
               // Insert at index 0 so the newest point is listed first.
               SurveyDocument.Survey.TopoPoints.Insert(0, _point);

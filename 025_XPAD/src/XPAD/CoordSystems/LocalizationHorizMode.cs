@@ -14,6 +14,10 @@ namespace XPAD.CoordSystems
         SubSystem,
         Sensors,
         VERTEX,
-        LocalSubSystem
+        LocalSubSystem,
+        // The smart pole's localization by its chain of points (TSmartPoleManager), which the
+        // job's settings file names the line chain.
+        CHAIN,
+        LineChain = CHAIN
     }
 }

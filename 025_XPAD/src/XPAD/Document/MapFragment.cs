@@ -26,6 +26,8 @@ namespace XPAD.Document
     {
         const int cZoomStep = 15;
         const float cDefaultZoom = 13.5f;
+        // Names of the preferences file and keys where SaveMap keeps the camera and SetLastCameraPosition reads it back.
+        static class Constants { public const string PREFS_NAME = "MapFragment", MAPS_PREF_LAT = "lat", MAPS_PREF_LON = "lon", MAPS_PREF_ZOOM = "zoom"; }
 
         /// <summary>
         /// View layout
@@ -337,7 +339,7 @@ namespace XPAD.Document
                                 // Anchor (0,1) pins the marker image at its bottom-left corner on
                                 // the point.
                                 optMarker = new MarkerOptions().SetPosition(latLng).Anchor(0, 1).SetTitle(point.PointName);
-                                if (point.PointType == TTopoPoint.TopoPointType.TPS)
+                                if (point.PointType == TPointType.TPS)
                                 {
                                     optMarker.InvokeIcon(BitmapDescriptorFactory.FromResource(MIRITIACad.Resource.Drawable.ic_tps48));
                                 }

@@ -24,6 +24,8 @@ namespace XPAD.Document
 
         const short INDEX_SAVE = 0;
         const short INDEX_CANCEL = (INDEX_SAVE + 1);
+        // Tags of the select menu: _SelectListDialogResult takes 0 as select all, any other as deselect all.
+        static class CommandIds { public const int SELECT_ALL = 0, DESELECT_ALL = 1; }
         const short INDEX_TABPOINTS = 0;
         const short INDEX_TABMAP = (INDEX_TABPOINTS + 1);
         const short INDEX_TABMETADATA = (INDEX_TABMAP + 1);
@@ -45,7 +47,7 @@ namespace XPAD.Document
 
             // A missing extra becomes an empty string. File.Exists then returns false, so the
             // screen closes as cancelled.
-            _this.sFileName = this.Intent.GetStringExtra(dlgImpPoints3D.PARAM_FILENAME) != null ? this.Intent.GetStringExtra(dlgImpPoints3D.PARAM_FILENAME) : "";
+            _this.sFileName = this.Intent.GetStringExtra(PARAM_FILENAME) != null ? this.Intent.GetStringExtra(PARAM_FILENAME) : "";
             // Defaults to false when the caller does not pass the datum flag.
             DatumMode = this.Intent.GetBooleanExtra(dlgImpPointsGFD.PARAM_DATUM_POINTS, false);
 
@@ -80,7 +82,7 @@ namespace XPAD.Document
             // there are no points to release.
             if (Document != null)
             {
-                Document.ReleasePoints(true);
+                Document.CloseDocument(true);
             }
 
         }
@@ -99,7 +101,7 @@ namespace XPAD.Document
                     List<QuickAction> actions = new List<QuickAction>();
                     actions.Add(new QuickAction(this.Resources.GetDrawable(Resource.Drawable.actions_tick_32x32), labels[355], CommandIds.SELECT_ALL));
                     actions.Add(new QuickAction(this.Resources.GetDrawable(Resource.Drawable.actions_removetick_32x32), labels[354], CommandIds.DESELECT_ALL));
-                    Dialogs.DialogMenuList(this, labels[356], actions, true, true, this.Resources.GetDimensionPixelSize(MIRITIA.Ui.LongButton.DrawableSize), new Dialogs.DialogMenuListItemClick(_SelectListDialogResult));
+                    Dialogs.DialogMenuList(this, labels[356], actions, true, true, this.Resources.GetDimensionPixelSize(Resource.Dimension.menuItem_height), new Dialogs.DialogMenuListItemClick(_SelectListDialogResult));
                 }
                 else if (position == 2)
                 {

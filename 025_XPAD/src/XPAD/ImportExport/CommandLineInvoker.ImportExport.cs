@@ -37,6 +37,50 @@ namespace Surveying
             return GpsStore.GeographicToGrid(dLat, dLon, dHeight, out dE, out dN, out dZ);
         }
 
+        /// <summary>The job's GIS feature library, as the import screen saves it after a shapefile import.</summary>
+        public XPAD.GIS.GISFeatures GISFeatures { get { return LibraryGIS; } }
+
+        /// <summary>
+        /// The shapefile import's feature: the library's feature of that name, or a new one with the
+        /// next free id. Gives the feature's id.
+        /// </summary>
+        public uint External_AddGISFeature(string sName)
+        {
+            XPAD.GIS.GISFeature feature;
+            if (LibraryGIS.FindFeature(sName, out feature))
+                return feature.ID;
+            feature = new XPAD.GIS.GISFeature();
+            foreach (XPAD.GIS.GISFeature f in LibraryGIS.Features)
+                feature.ID = System.Math.Max(feature.ID, f.ID);
+            feature.ID++;
+            feature.Name = sName;
+            LibraryGIS.Features.Add(feature);
+            return feature.ID;
+        }
+
+        /// <summary>
+        /// The shapefile import's attribute of a feature: the feature's attribute of that name, or a
+        /// new one of the type given with the next free id. Gives the attribute's id (0 when the
+        /// feature is not in the library).
+        /// </summary>
+        public uint External_AddGISAttribute(uint idFeature, string sName, int iType)
+        {
+            XPAD.GIS.GISFeature feature;
+            if (!LibraryGIS.FindFeature(idFeature, out feature))
+                return 0;
+            XPAD.GIS.GISAttribute attribute;
+            if (feature.FindAttribute(sName, out attribute))
+                return attribute.ID;
+            attribute = new XPAD.GIS.GISAttribute();
+            foreach (XPAD.GIS.GISAttribute a in feature.Attributes)
+                attribute.ID = System.Math.Max(attribute.ID, a.ID);
+            attribute.ID++;
+            attribute.Name = sName;
+            attribute.Type = (XPAD.GIS.GISAttributeType)iType;
+            feature.Attributes.Add(attribute);
+            return attribute.ID;
+        }
+
         /// <summary>The exporters' count of the job's surfaces.</summary>
         public int External_SurfacesCount()
         {

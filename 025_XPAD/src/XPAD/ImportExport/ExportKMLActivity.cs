@@ -125,8 +125,8 @@ namespace XPAD.ImportExport
           //************************************************
 
           fXPADDocument = MainActivity.AppActivity.Document;
-          // The KML output folder sits next to the job file, so every export of the same job
-          // writes into the same folder.
+          // The KML file sits next to the job file, so every export of the same job writes the
+          // same file.
           fKMLOutputDir = Path.Combine(
               Path.GetDirectoryName(fXPADDocument.FileName),
               CommandLineInvoker.DefaultKMLDir);
@@ -311,15 +311,14 @@ namespace XPAD.ImportExport
           {
               //To share the file with any other app let's open the new activity ShareFileActivity2
               Intent intent = new Intent(this, typeof(ShareFileActivity2));
-              // The folder is passed, not a single file, so the share screen gets everything the
-              // export wrote there.
-              intent.PutExtra(BaseActivity.EXTRA_KEY_FILES, new string[1] {fKMLOutputDir});
-              intent.PutExtra(ShareFileActivity2.EXTRA_KEY_MIMETYPE, ShareFileActivity2.MIMETYPE_GOOGLEEARTH);
-              intent.PutExtra(ShareFileActivity2.EXTRA_KEY_TITLECONTENT, GetTitleContent());
+              // The KML file the export wrote is passed; its pictures' folder goes with it.
+              intent.PutExtra(ShareFileActivity2.PARAM_SHARE_FILE, new string[1] {fKMLOutputDir});
+              intent.PutExtra(ShareFileActivity2.PARAM_OPEN_INTENTTYPE, TGoogleEarthKML.MIME_TYPE);
+              intent.PutExtra(ShareFileActivity2.PARAM_SHARE_EXT, GetTitleContent());
               intent.PutExtra(ShareFileActivity2.EXTRA_KEY_OPENFILE, false);
               // Sharing is asked for only when the second archive type is chosen. GetTitleContent
               // keys off the same position, so the two must stay in step.
-              intent.PutExtra(ShareFileActivity2.EXTRA_KEY_SHAREFILE, fPanel_ZipFile.ComboComponent.SelectedItemPosition==1);
+              intent.PutExtra(ShareFileActivity2.PARAM_ZIPKMLFILE, fPanel_ZipFile.ComboComponent.SelectedItemPosition==1);
 
               StartActivityForResult(intent, (int)MainActivity.MainActivityReturnCode.ShareFile);
 

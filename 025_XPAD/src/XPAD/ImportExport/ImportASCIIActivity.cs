@@ -290,10 +290,10 @@ namespace XPAD.ImportExport
                                 String[] files = new String[ResourceIds.GetInt(197815)];
                                 files[ResourceIds.GetInt(197819)] = this.ImportFilePath;
                                 var processFileActivity = new Intent(this, typeof(ShareFileActivity2)).PutExtra(
-                                DocManageActivity.KEY_INTENT_DIR,
+                                ShareFileActivity2.PARAM_SHARE_FILE,
                                 files)
-                                .PutExtra(ShareFileActivity.PARAM_EXTENSION, GetEditText())
-                                .PutExtra(ShareFileActivity.PARAM_DATATYPE, ShareFileActivity.TYPE_ASCII);
+                                .PutExtra(ShareFileActivity2.PARAM_SHARE_EXT, GetEditText())
+                                .PutExtra(ShareFileActivity2.PARAM_OPEN_INTENTTYPE, "text/plain");
                                 this.StartActivity(processFileActivity);
                             }
                         }

@@ -194,7 +194,7 @@ namespace XPAD.ImportExport
                                                     document.Survey.External_PointCount,
                                                     document.Survey.External_ExportTopoPoint,
                                                     document.Survey.External_PointType,
-                                                    document.LineStore.DefaultSetting.ensureClassifierFolder);
+                                                    document.LineStore.DistanceUnits2.AngleType);
                 alrinorIDX.OnSetProgressBar -= updateDelegate.Invoke;
 
                 return bExportResult;

@@ -24,7 +24,7 @@ using Surveying;
 namespace XPAD.ImportExport
 {
     [Activity(Label = "ShareFile")]
-    public class ShareFileActivity : BaseTabFormActivity, ToolBar.IOnBarListener {
+    public partial class ShareFileActivity : BaseTabFormActivity, ToolBar.IOnBarListener {
         // The styles of MIRITIA.Core.Common (the name is also the type's, which the usings bring in too).
         static StyleManager StyleManager { get { return Common.StyleManager; } }
         public const string PARAM_SHARE_TITLE = "_title";
@@ -57,7 +57,7 @@ namespace XPAD.ImportExport
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            Strings = LanguageManager.LoadStrings(TITLE_IMPORTEXPORT);
+            Strings = MIRITIA.LanguageManager.LoadStrings(TITLE_IMPORTEXPORT);
             SetContentView(Resource.Layout.ShareFileActivity);
 
             shareTitle = Intent.GetStringExtra(ShareFileActivity.PARAM_SHARE_TITLE) ?? Strings[(int)Language.expShareFile];

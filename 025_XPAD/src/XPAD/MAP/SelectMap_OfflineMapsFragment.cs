@@ -24,6 +24,10 @@ namespace XPAD.MAP
     public class SelectMap_OfflineMapsFragment : Android.Support.V4.App.Fragment, IActionItemClickListener, IPopupDismissListener
     {
         const int CURSOR_RESIZE = 0;
+        // The popup's remove item: the action id that OnPopUpMenuItemClick tests, and the label
+        // that the remove warning takes as its title.
+        static readonly int REMOVE_MAP = ResourceIds.GetInt(12172);
+        static readonly int remove = ResourceIds.GetInt(12176);
         public View view;
         internal dlgSelectMap Host;
         ListView ListOfflineMaps;

@@ -656,7 +656,7 @@ namespace XPAD.Monitor
                 // when the receiver is not connected or the file name is rejected below.
                 m_timerMonitorExecute.Start();
 
-                MainActivity.AppActivity.InitializeGPS(null, false);
+                MainActivity.AppActivity.ConnectInstrument(null, false);
                 
                 if (MainActivity.AppActivity.Gps != null)
                 {
@@ -715,7 +715,7 @@ namespace XPAD.Monitor
 
         void MonitorTPS_OnExecuteSessionMonitor()
         {
-            MainActivity.AppActivity.InitializeTPS(null, false);
+            MainActivity.AppActivity.ConnectInstrument(null, false);
 
             // Heights stay invalid when no instrument is available, and in that case no task is
             // started.
@@ -727,7 +727,7 @@ namespace XPAD.Monitor
                 MainActivity.AppActivity.TpsInstrument.SetEDMMode(MAIN_EDM_MODE);
                 MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.RemoteControl = false;
                 // Automatic target recognition is switched on only for the reflector target type.
-                MainActivity.AppActivity.TpsInstrument.SetATRState(MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.ReflectorType == ReflType.RFL_REFLECTOR);
+                MainActivity.AppActivity.TpsInstrument.SetATRState(MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Prism);
 
                 // Get Heights
                 fCurrTargetHeight = MainActivity.AppActivity.TpsInstrument.TPSProfile.TargetIR.Height;
@@ -735,8 +735,8 @@ namespace XPAD.Monitor
 
                 // Prism and reflector types use the IR target height, all other types the RL
                 // target height.
-                if ((MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.ReflectorType == ReflType.RFL_PRISM_RL) ||
-                    (MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.ReflectorType == ReflType.RFL_REFLECTOR))
+                if ((MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.ReflectorLongRange) ||
+                    (MainActivity.AppActivity.TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Prism))
                 {
                     m_fTargetHeightCurrent = fCurrTargetHeight;
                 }

@@ -479,7 +479,7 @@ namespace XPAD.Monitor
             // not propagated to the document.
             if (!MIRITIA.Core.Maths.SamePoint(oldPosition, point.PointPosition, ResourceIds.GetDouble(321509)))
             {
-                this.document.UpdatePointPosition(point.DataFlags, point.PointPosition);
+                this.document.AddTopoPoint(point.DataFlags, point.PointPosition);
             }
 
             if (oldName != point.PointName)
@@ -547,7 +547,7 @@ namespace XPAD.Monitor
                 // The order is: remove from the database, drop the document references, then
                 // remove from the survey collection and finally from the displayed list.
                 point.Delete(MainActivity.AppActivity.Document.Database);
-                this.document.RemovePointReferences(point.DataFlags);
+                this.document.AddDeletedTopoId(point.DataFlags);
 
                 if (this.refPoints)
                 {
@@ -650,7 +650,7 @@ namespace XPAD.Monitor
                     if (point != null)
                     {
                         point.Delete(this.document.Database);
-                        this.document.RemovePointReferences(point.DataFlags);
+                        this.document.AddDeletedTopoId(point.DataFlags);
 
                         if (this.refPoints)
                         {

@@ -7,5 +7,6 @@ namespace XPAD.Roads
         internal const int edit = 14;
         internal const int message_warning_confirm_delete = 15;
         internal const int templateListEmpty = 16;
+        internal const int doubleVerticalAxisOffset = 17;
     }
 }

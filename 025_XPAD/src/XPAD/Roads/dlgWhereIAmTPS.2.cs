@@ -130,7 +130,7 @@ namespace XPAD.Roads
 
             // OnGetLinetype now has two handlers, TryGetSensorData and OnGetLinetype, and both run
             // in subscription order for each request.
-            cadView.OnGetLinetype += new EventOnGetLinetype(OnGetLinetype);
+            cadView.OnGetLinetype += new EventOnGetLinetype(TryGetLayerMetrics);
 
             SetCADParameters();
 
@@ -165,7 +165,7 @@ namespace XPAD.Roads
 			AppBar.Title = choiceLabels[(int)Strs.kResistanceBottom];
 
 			batteryButton = AppBar.AddNotifyButton(Resource.Drawable.MIRITIA_Notify, Resource.String.MIRITIA_BackDescription, SeparatorType.Before);
-			batteryButton.Click += new EventHandler(OnClickBackButton);
+			batteryButton.Click += new EventHandler(OnBatteryButtonClick);
 
 
 			BottomBar.AddButton((BottomBarButton)Strs.kTool_AlgWorRoads, (int)Strs.kHintTool_AlgWorRoads);

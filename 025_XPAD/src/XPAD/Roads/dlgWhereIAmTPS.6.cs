@@ -217,7 +217,7 @@ namespace XPAD.Roads
 
         void HandleEntitiesLoaded(GL3DRenderer Asender, List<GLBasicEntity> AEntitiesToDraw)
         {
-            appSession.LoadEntities(Asender, AEntitiesToDraw);
+            appSession.LoadGLEntities(Asender, AEntitiesToDraw);
             // Loading entities marks the 3D scene for regeneration.
             glNeedsRegen = ResourceIds.GetInt(32040) != 0;
         }
@@ -269,9 +269,9 @@ namespace XPAD.Roads
                 }
             }
 
-            if (dialogState == TPointEditor.TOpenMode.OMShowToTake)
+            if (dialogState == DialogState.Second)
             {
-                appSession.LineProcessor.TopoPoints.AddPointToMap(appSession, AMapViewer);
+                appSession.LineProcessor.TopoPoints.RegenOsmMap(appSession, AMapViewer);
             }
         }
 
@@ -297,9 +297,9 @@ namespace XPAD.Roads
 
         void ApplyMapState(OsmMapViewer AMapViewer)
         {
-            if (dialogState == TPointEditor.TOpenMode.OMShowToTake)
+            if (dialogState == DialogState.Second)
             {
-                appSession.ShowMirrorPointInMap(AMapViewer);
+                appSession.Survey.TopoPoints.RegenOsmMap(appSession, AMapViewer);
             }
         }
 

@@ -252,7 +252,7 @@ namespace XPAD.Settings
 				RtkGprsPage.LoadNTRIPServers ();
 			} else if (requestCode == RequestMountpoint) {
 				if (resultCode == Android.App.Result.Ok) {
-					MIRITIA.Instruments.GPS.Mountpoint selMountpoint = (Mountpoint)data.GetSerializableExtra ("Mountpoint");
+					MIRITIA.Instruments.GPS.Mountpoint selMountpoint = (Mountpoint)data.GetSerializableExtra (MountPoints.PARAM_MPOINT_NTRIP);
 					if (selMountpoint != null) {
 						RtkGprsPage.SetMountPoint (selMountpoint);
 					}

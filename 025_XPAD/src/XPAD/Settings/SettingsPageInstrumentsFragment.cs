@@ -516,7 +516,7 @@ namespace XPAD.Settings
             try
             {
                 MainActivity.AppActivity.SetGPSProgressProc(pOnUpdateProgress);
-                MainActivity.AppActivity.ConnectGPSDeviceToDailyProfileInstrument(profileSelected, true);     
+                MainActivity.AppActivity.ConnectInstrument(profileSelected, true);     
                 bResult = true;
             }
             catch { }

@@ -10,5 +10,7 @@ namespace Surveying
     {
         public AngleType UnitAngleSheet { get { return VerticalAngleType; } set { VerticalAngleType = value; } }
         public AngleType AngleMeasure { get { return VerticalAngleType; } set { VerticalAngleType = value; } }
+        /// <summary>How angles are read; the precision page's point-value caption depends on it.</summary>
+        public AngleReadMode AngleReadMode;
     }
 }

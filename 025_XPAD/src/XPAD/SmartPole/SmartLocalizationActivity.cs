@@ -48,12 +48,12 @@ namespace XPAD.SmartPole
 
             if (MainActivity.AppActivity.SmartPoleManager.SmartLocalization != null)
             {
-                // This copies mStationCount entries, so that count must not exceed the length of
-                // mStationList. When there is no SmartLocalization, the list stays empty and the
+                // This copies Adjustments.Count entries, so that count must not exceed the length of
+                // Adjustments.Points. When there is no SmartLocalization, the list stays empty and the
                 // view shows no rows.
-                for (int i = 0; i < MainActivity.AppActivity.SmartPoleManager.SmartLocalization.mLevellingSection.mStationCount; i++)
+                for (int i = 0; i < MainActivity.AppActivity.SmartPoleManager.SmartLocalization.Adjustments.Count; i++)
                 {
-                    _mStationHeaders.Add(MainActivity.AppActivity.SmartPoleManager.SmartLocalization.mLevellingSection.mStationList[i]);
+                    _mStationHeaders.Add(MainActivity.AppActivity.SmartPoleManager.SmartLocalization.Adjustments.Points[i]);
                 }
             }
 
@@ -191,7 +191,7 @@ namespace XPAD.SmartPole
                     view = convertView;
                 // Row values are read from the manager's station list by position, not from
                 // _mData. Both lists come from the same source in OnCreate.
-                var stationheader = MainActivity.AppActivity.SmartPoleManager.SmartLocalization.mLevellingSection.mStationList[position];
+                var stationheader = MainActivity.AppActivity.SmartPoleManager.SmartLocalization.Adjustments.Points[position];
 
                 TextView textViewLineNumber = (TextView)view.FindViewById(Resource.Id.listviewitem1_textview_number);
                 TextView textView_estimationLevell = (TextView)view.FindViewById(Resource.Id.listviewitem1_textview_estimatedheight);

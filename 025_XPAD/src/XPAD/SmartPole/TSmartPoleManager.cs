@@ -606,11 +606,11 @@ namespace XPAD.SmartPole
                     {
                         // When the pole is enabled, UseGpsAfterLost is not consulted; with
                         // hardware GPS both it and UseGPSPositionForRotateTPS must be true.
-                        return UseGPSPositionForRotateTPS;
+                        return m_tpsMain.UseGPSforFindPrism;
                     }
                     else if( m_bEnabledGPSHardware == true )
                     {
-                        if( UseGPSPositionForRotateTPS == true )
+                        if( m_tpsMain.UseGPSforFindPrism == true )
                             return m_tpsMain.TPSProfile.TPSSettings.UseGpsAfterLost;
                         else
                             return false;
@@ -638,7 +638,7 @@ namespace XPAD.SmartPole
             {
                 if( Enabled == true )
                 {
-                    return( GPSReceiverInUse.GPSData.Quality == GPSQuality.FIXED );
+                    return( GPSReceiverInUse.GPSData.Quality == GPSFixQuality.fqRTKFixed );
                 }
                 else
                 {
@@ -758,7 +758,7 @@ namespace XPAD.SmartPole
 					instrumentGPS.ComSettings.PortType = PortType.Serial;
 			
 					m_gpsAux = new GPS_Hardware( MainActivity.AppActivity, instrumentGPS,
-								InstrumentProfile.GetInstrumentSettings("GPS_Hardware").BubblePos,
+								MainActivity.AppActivity.BubbleCurrentPosition,
 								(MainActivity.AppActivity.Preferences.GetValueInt("ENABLE_GPS_NMEA_GPSHW", 0) == RC_CONNECT_GPS_NMEA_GPSHW_REMOTE_CONTROL),
 								(MainActivity.AppActivity.Preferences.GetValueInt("ENABLE_GPS_NMEA_GPSHW", 0) == RC_CONNECT_GPS_NMEA_GPSHW)
 							);
@@ -932,7 +932,7 @@ namespace XPAD.SmartPole
             // The caller's localizer is overwritten with the smart pole one, using CHAIN
             // horizontal mode. The return value of the prepare step is not used.
             localization.CopyFrom( m_smartLocalization );
-            bool bTempSmartActive = localization.Adjustments.PrecomputeCoefsPrepareData( localization.Adjustments.LocalizationPos, null );       // Prepare Data
+            bool bTempSmartActive = localization.Adjustments.Calculate( localization.Adjustments.Points, null );       // Prepare Data
         } // AssignSmartLocalization( CoordinateLocalizer localization )
 
 
@@ -1453,7 +1453,7 @@ namespace XPAD.SmartPole
 			// new point is kept and only the status is recomputed.
 			if( m_smartLocalization.Adjustments.Count > ResourceIds.GetInt( 47536 ) )
             {
-				if( m_smartLocalization.Adjustments.PrecomputeCoefsPrepareData( m_smartLocalization.Adjustments.Points, null ) != false  )
+				if( m_smartLocalization.Adjustments.Calculate( m_smartLocalization.Adjustments.Points, null ) != false  )
                 {
 					LocationRecord maxResidualPoint;
 
@@ -1485,7 +1485,7 @@ namespace XPAD.SmartPole
                     }
 
                     // At most one point is deleted per added point, and only after
-                    // PrecomputeCoefsPrepareData has succeeded, so Accuracy holds residuals from
+                    // Calculate has succeeded, so Accuracy holds residuals from
                     // that computation.
                     if(maxResidualPos != 0)
                     {
@@ -1509,7 +1509,7 @@ namespace XPAD.SmartPole
 			// is GOOD or BAD_SOLUTION depending on whether the coefficients could be precomputed.
 			if( m_smartLocalization.Adjustments.Count >= ResourceIds.GetInt( 47568 ) )
             {
-				if( m_smartLocalization.Adjustments.PrecomputeCoefsPrepareData( m_smartLocalization.Adjustments.Points, null ) )
+				if( m_smartLocalization.Adjustments.Calculate( m_smartLocalization.Adjustments.Points, null ) )
                 {
                     m_eSystemStatus = SmartLocalSystemStatus.Calculated;
                 }
@@ -1599,8 +1599,8 @@ namespace XPAD.SmartPole
             {
 				// The result says whether the inverse transform succeeded; without a localization
 				// it is false and the output point stays at zero.
-				return m_smartLocalization.Adjustments.TransInverse( cGPSPosition.Latitude, cGPSPosition.Longitude, cGPSPosition.Height,
-																	out cLocalPosition.X, out cLocalPosition.Y, out cLocalPosition.Z.Value );
+				return m_smartLocalization.Adjustments.TryForward( cGPSPosition.Latitude, cGPSPosition.Longitude, cGPSPosition.Height,
+																	out cLocalPosition.Y, out cLocalPosition.X, out cLocalPosition.Z.Value );
             }
 
             return false;
@@ -1745,7 +1745,7 @@ namespace XPAD.SmartPole
                                                                ( uc, par ) =>
                                                                {
                                                                		return m_TaskRun_GPS( uc, par );
-                                                               }
+                                                               }, null
                                                              );
                     }
                     else if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.itTotalStation )
@@ -1758,7 +1758,7 @@ namespace XPAD.SmartPole
                                                                		// The TPS branch also runs m_TaskRun_GPS, which
                                                                		// handles both types by checking AuxProfile.
                                                                		return m_TaskRun_GPS( uc, par );
-                                                               }
+                                                               }, null
                                                              );
                     }
 
@@ -1777,7 +1777,7 @@ namespace XPAD.SmartPole
             {
                 if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.itTotalStation )
                 {
-                    // The app slot for the auxiliary type is cleared before m_ProfileInstrument
+                    // The app slot for the auxiliary type is cleared before ConnectInstrument
                     // connects the chosen profile into it.
                     MainActivity.AppActivity.TpsInstrument = null;
                 }
@@ -1789,7 +1789,7 @@ namespace XPAD.SmartPole
                 bool bCurrentEnabled = false;
 
                 MainActivity.AppActivity.CurrentProfile = null;
-                MainActivity.AppActivity.m_ProfileInstrument( m_eOuterInstance.AuxProfile, false );
+                MainActivity.AppActivity.ConnectInstrument( m_eOuterInstance.AuxProfile, false );
 
 				if( m_eOuterInstance.AuxProfile.IntrumentType == InstrumentType.itGPSRover )
                 {

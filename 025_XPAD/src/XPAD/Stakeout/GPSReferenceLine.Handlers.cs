@@ -35,6 +35,19 @@ namespace XPAD.Stakeout
             base.OnPause();
         }
 
+        protected override void OnDestroy()
+        {
+            // The handlers that AttachGpsHandlers gave the receiver and the (static) button
+            // manager leave with the screen.
+            gpsReceiver.GPSData.OnMeasuredEpoch -= new OnGPSNewEpochEventHandler(SetMeasureProgress);
+            gpsReceiver.GPSData.OnMeasureCompleted -= new OnGPSMeasureCompletedEventHandler(RefreshOnUiThread);
+            XDoButtonManager.OnClick -= new EventHandler_XDoAction(OnStakeoutClick);
+            XDoButtonManager.OnDoubleClick -= new EventHandler_XDoAction(OnStakeoutDoubleClick);
+            XDoButtonManager.OnHoldClick -= new EventHandler_XDoAction(OnStakeoutHold);
+            XDoButtonManager.UnregisterButtonsEvents();
+            base.OnDestroy();
+        }
+
         /// <summary>The receiver's measure progress and end, and the hardware buttons' actions.</summary>
         private void AttachGpsHandlers()
         {

@@ -1085,7 +1085,7 @@ namespace XPAD.Stakeout
         private void OnBtnTarget_Clicked(object sender, EventArgs e)
         {
             Intent openForm = new Intent(this, typeof(TPSSelectTarget));
-            openForm.PutExtra(TPSSelectTarget.SURVEYMODE, false);
+            openForm.PutExtra(TPSAltSelectTarget.PARAM_ALTCONFIG, false);
             StartActivityForResult(openForm, CodigoResultadoTSElectronico);
         }
 

@@ -244,7 +244,7 @@ namespace XPAD.Surfaces
                 // attached at this point, so a recycled row keeps a single subscription.
                 if(convertView==null)
                 {
-                    row = ((Activity)baseActivity).LayoutInflater.Inflate(rowLayoutResID, null);
+                    row = ((Android.App.Activity)baseActivity).LayoutInflater.Inflate(rowLayoutResID, null);
                     viewHolder = new ViewHolder2();
                     viewHolder.pointIcon = row.FindViewById<ImageView>(Resource.Id.icon);
                     viewHolder.nameText = row.FindViewById<TextView>(Resource.Id.itemlist_surv_method_text);

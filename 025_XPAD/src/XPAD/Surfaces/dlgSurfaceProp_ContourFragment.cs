@@ -77,7 +77,7 @@ namespace XPAD.Surfaces
             ContourStepInput.EditComponent.MinValue = 0;
             // Decimal places for the step come from document settings, so the editor shows the
             // same precision as distances elsewhere in the document.
-            ContourStepInput.EditComponent.DecDigits = (int)parentDialog.Document.c065f505c175793c09989563ddb88d5c9.c1906fdeeb4070ce5e9b46b6bdbe6d6e7.c8081faa52e39d8afbf77b93b62839db6;
+            ContourStepInput.EditComponent.DecDigits = (int)parentDialog.Document.DocumentSettings.DecimalSettings.DecimalDigits;
             // With MinValue 0, the editor checks entered steps against zero as the lower bound.
             ContourStepInput.EditComponent.CheckMinValue = true;
 

@@ -679,7 +679,7 @@ namespace XPAD.Surfaces
         public void Popup_CmdStakeout(int position)
         {
             //
-            MainActivity.AppActivity.InitializeGPSTPS(null, false);
+            MainActivity.AppActivity.ConnectInstrument(null, false);
             //
             // GPS?
             //

@@ -14,6 +14,9 @@ namespace Surveying
         /// <summary>The file in the app's data folder that the points list writes the points to share into.</summary>
         public const string ShareFileName = "SharedPoints.txt";
 
+        /// <summary>What joins a picture point's name and the number that makes it unique in the job.</summary>
+        public string EXTENSION_IMAGES_PICPOINTS_ID { get { return "_"; } }
+
         /// <summary>
         /// The positions of the point labels (name, code, description, station, elevation,
         /// latitude, longitude, height) in the drawing labels' strings that a topo point's DXF

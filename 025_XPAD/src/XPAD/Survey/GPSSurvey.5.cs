@@ -377,7 +377,7 @@ namespace XPAD.Survey
             MainActivity.AppActivity.DisconnectDevice(ResourceIds.GetInt(145037) != 0);
 
             p_EBubbleClick.ExecuteCalibration(this, gpsReceiver.GPSProfile.ComSettings.BTAddress,
-                Convert.ToInt32((object)surveyContext.LineStore.PointOptions.PointType), ResourceIds.GetInt(145041));
+                Convert.ToInt32((object)surveyContext.LineStore.Units.Units), ResourceIds.GetInt(145041));
         }
 
         private bool RunWaitingTask(WaitingDialogTaskUpdateMessage p_WaitingDialog, params Java.Lang.String[] args)

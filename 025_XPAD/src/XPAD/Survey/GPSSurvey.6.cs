@@ -242,7 +242,7 @@ namespace XPAD.Survey
 							PuntoMR.Save(surveyContext.Database);
 							if (cadView != null)
 							{
-								PuntoMR.SetStaticMeasureAsDelete(surveyContext, cadView, (DrawingMode)ResourceIds.GetInt(145345));
+								PuntoMR.DrawWithLayer(surveyContext, cadView, (DrawingMode)ResourceIds.GetInt(145345));
 							}
 							surveyContext.Survey.DeleteMeasure(PuntoMR);
 							SaveViewVisibility();

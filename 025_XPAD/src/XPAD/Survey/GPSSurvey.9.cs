@@ -315,7 +315,7 @@ namespace XPAD.Survey
             measure.SatCountBDU = sSatCountBDU;
             measure.SatCountGAL = sSatCountGAL;
             measure.EpochsCount = iEpochs;
-            measure.State = MeasureGPSState.MGPSSTATE_NORMAL;
+            measure.State = MeasureGPSState.Valid;
 
             measure.SetRTCM31(surveyContext.GpsStore);
             measure.RTKExtraSafe = gpsReceiver.GPSProfile.RTKSettings.UseRTKExtraSafe;

@@ -1094,7 +1094,7 @@ namespace XPAD.Survey
                 cMSObject.SatCountGLS = satsGLONASS;
                 cMSObject.SatCountBDU = satsBEIDOU;
                 cMSObject.SatCountGAL = satsGALILEO;
-                cMSObject.State = MeasureGPSState.Normal;
+                cMSObject.State = MeasureGPSState.Valid;
                 cMSObject.EpochsCount = epochs;
                 cMSObject.SetRTCM31(gui.GpsStore);
                 cMSObject.RTKExtraSafe = gps.GPSProfile.RTKSettings.UseRTKExtraSafe;

@@ -572,11 +572,11 @@ namespace XPAD.Survey
 		{
 			if (bCurrentView)
 			{
-				fSettings.CountPointsInView(cCAD.GetCurrentView(), out nPoints);
+				fSettings.CountTopoPointsInView(cCAD.GetCurrentView(), out nPoints);
 			}
 			else
 			{
-				fSettings.CountPoints(out nPoints);
+				fSettings.CountTopoPoints(out nPoints);
 			}
 		}
 

@@ -526,11 +526,11 @@ namespace XPAD.Survey
         {
             if (GeodesicOnly)
             {
-                ac.GetTopoCountByType(mapa.GetCurrentView(), out numPoints);
+                ac.CountTopoPointsInView(mapa.GetCurrentView(), out numPoints);
             }
             else
             {
-                ac.GetTopoCountByType(out numPoints);
+                ac.CountTopoPoints(out numPoints);
             }
         }
 

@@ -483,15 +483,15 @@ namespace XPAD.Survey
             GPSMesure.AntennaTilt = MainActivity.AppActivity.Gps.GPSData.AntennaTilt;
             if (m_MeasuredPoint.XYZData)
             {
-                GPSMesure.State |= FieldbookMeasureGPS.F_XYZC;
+                GPSMesure.State |= MeasureGPSState.PositionXYZ;
             }
             if (GPSMesure.BaseName.Length > 0)
             {
-                // F_BASEGPS is set only for a named base whose latitude and longitude are not both
+                // Differential is set only for a named base whose latitude and longitude are not both
                 // zero.
                 if ((GPSMesure.BaseGPSPos.Latitude != 0.0) || (GPSMesure.BaseGPSPos.Longitude != 0.0))
                 {
-                    GPSMesure.State |= FieldbookMeasureGPS.F_BASEGPS;
+                    GPSMesure.State |= MeasureGPSState.Differential;
                 }
             }
             // F_FIJO is set on every record from this screen, whatever the reported fix quality.

@@ -298,11 +298,11 @@ namespace XPAD.Survey {
         {
             if (bTempID)
             {
-                ParentActivity.Document.NextPoint(cad.GetCurrentView(), out nCount);
+                ParentActivity.Document.CountTopoPointsInView(cad.GetCurrentView(), out nCount);
             }
             else
             {
-                ParentActivity.Document.CountPoints(out nCount);
+                ParentActivity.Document.CountTopoPoints(out nCount);
             }
         }
 

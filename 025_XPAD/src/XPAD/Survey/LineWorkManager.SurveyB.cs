@@ -130,6 +130,31 @@ namespace XPAD.Survey
             NeedRegen = true;
         }
 
+        /// <summary>
+        /// The survey deleted its last point: each active line that ends on it loses that vertex
+        /// and ends again on the point of its new last vertex.
+        /// </summary>
+        public void AfterDeleteLastPoint(TTopoPoint point)
+        {
+            foreach (TLinework linework in ActiveLineworks)
+            {
+                if (linework.Polyline == null || linework.Polyline.Vertices.Count == 0)
+                    continue;
+                int last = linework.Polyline.Vertices.Count - 1;
+                if (linework.Polyline.Vertices[last].Code != point.DataFlags)
+                    continue;
+                linework.Polyline.Vertices.RemoveAt(last);
+                linework.Polyline.UpdateExtent();
+                if (linework.Polyline.Vertices.Count == 0)
+                    linework.SetLastPoint(null);
+                else
+                    UpdateLastPoint(linework);
+            }
+            if (PrevDrawingPoint == point)
+                PrevDrawingPoint = null;
+            NeedRegen = true;
+        }
+
         /// <summary>Drops the active line drawn as this entity (the current one too); false when no line is drawn as it.</summary>
         public bool RemoveLinework(CadEntity data)
         {

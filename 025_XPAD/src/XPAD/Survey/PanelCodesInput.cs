@@ -65,7 +65,7 @@ namespace XPAD.Survey {
 			m_bIsQuickCode = false;
 
 			m_EditInput = new TextEditButton(context);
-			m_EditInput.Tag = Keyboard.SURVEY_CODE_KEY;
+			m_EditInput.Tag = SelectSurveyCode.PARAM_SELECTED_SURVCODE;
 			((TextEditButton) m_EditInput).UseLargeButton = true;
 			((TextEditButton) m_EditInput).OnEditButtonClick += new EventHandler(OnEditCodesClick);
 			((TextEditButton) m_EditInput).AfterTextChanged += new EventHandler<AfterTextChangedEventArgs>(OnCodesEditChanged);
@@ -113,8 +113,8 @@ namespace XPAD.Survey {
 			Intent intent = new Intent(m_context, typeof(SelectSurveyCode));
 			// The currently entered code, which may be null, is passed so the picker can preselect
 			// it.
-			intent.PutExtra(Keyboard.SURVEY_CODE_KEY, m_enteredSurveyCode);
-			((Android.App.Activity) m_context).StartActivityForResult(intent, BaseDlgSurvCodeKeyboardActivity.KEYBOARD_SELECT_SURV_CODE_REQUEST_CODE);
+			intent.PutExtra(SelectSurveyCode.PARAM_SELECTED_SURVCODE, m_enteredSurveyCode);
+			((Android.App.Activity) m_context).StartActivityForResult(intent, BaseActivity.RC_TABLE_SELECTSURVCODE);
 		}
 
 		//------------------------------------------------------------
@@ -124,8 +124,8 @@ namespace XPAD.Survey {
 			m_bIsQuickCode = false;
 			if (resultCode == Android.App.Result.Ok) {
 				if (data != null) {
-					m_enteredSurveyCode = data.GetSerializableExtra(Keyboard.SURVEY_CODE_KEY) as SurveyCode;
-					bool isQuickCode = data.GetBooleanExtra(QuickCode.QUICK_CODES_USED_KEY, false);
+					m_enteredSurveyCode = data.GetSerializableExtra(SelectSurveyCode.PARAM_SELECTED_SURVCODE) as SurveyCode;
+					bool isQuickCode = data.GetBooleanExtra(SelectSurveyCode.PARAM_QUICKCODE, false);
 					if (m_enteredSurveyCode != null) {
 						SurveyCode survCode;
 						// The usage time is stamped on the document's own entry, found by code,

@@ -17,7 +17,7 @@ namespace XPAD.Survey
     /// GPS/TPS measurement. Listeners learn the result through OnSelectedPoint, OnAfterMeasurePoint
     /// and OnAfterMeasurePointSmartPole.
     /// </summary>
-    public class PanelTopoPointInput : PanelInput
+    public partial class PanelTopoPointInput : PanelInput
     {
         private const short ACTION_SELECT_CAD = 0;
         private const short ACTION_TABLE_POINTS = 1;
@@ -352,11 +352,11 @@ namespace XPAD.Survey
 
                     if (m_OnlyPointSelected)
                     {
-                        Intent2.PutExtra(MIRITIA.Components.UI.FragmentFieldBook.PARAM_VIEW, (short)Fragments.TFragment.FragmentPoints);
+                        Intent2.PutExtra(JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)JobSurveyDataType.Points);
                     }
                     else
                     {
-                        Intent2.PutExtra(MIRITIA.Components.UI.FragmentFieldBook.PARAM_VIEW, (short)Fragments.TFragment.FragmentTopoPts);
+                        Intent2.PutExtra(JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)JobSurveyDataType.Points);
                     }
 
                     (mContext as Activity).StartActivityForResult(Intent2, SELECTPOINTTABLE);
@@ -369,11 +369,11 @@ namespace XPAD.Survey
 
                     if (m_OnlyPointSelected)
                     {
-                        Intent5.PutExtra(MIRITIA.Components.UI.FragmentFieldBook.PARAM_VIEW, (short)Fragments.TFragment.FragmentPoints);
+                        Intent5.PutExtra(JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)JobSurveyDataType.Points);
                     }
                     else
                     {
-                        Intent5.PutExtra(MIRITIA.Components.UI.FragmentFieldBook.PARAM_VIEW, (short)Fragments.TFragment.FragmentTopoPts);
+                        Intent5.PutExtra(JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)JobSurveyDataType.Points);
                     }
 
                     (mContext as Activity).StartActivityForResult(Intent5, SELECTPOINTTABLE);
@@ -383,7 +383,7 @@ namespace XPAD.Survey
                     ((BaseActivity)mContext).SetSelectTopoPointCompleteProc(SelectTopoPointCompleteProc);
 
                     Intent Intent6 = new Intent(mContext, typeof(JobSurveyDataActivity));
-                    Intent6.PutExtra(MIRITIA.Components.UI.FragmentFieldBook.PARAM_VIEW, (short)Fragments.TFragment.FragmentMeasurements);
+                    Intent6.PutExtra(JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)JobSurveyDataType.JOB_SURVEY_DATATYPE_MEAS);
 
                     (mContext as Activity).StartActivityForResult(Intent6, SELECTPOINTTABLE);
                     break;
@@ -395,7 +395,7 @@ namespace XPAD.Survey
                     // the other one is present.
                     if (MainActivity.AppActivity.Gps == null || MainActivity.AppActivity.TpsInstrument == null)
                     {
-                        MainActivity.AppActivity.ConnectInstruments(null, (false));
+                        MainActivity.AppActivity.ConnectInstrument(null, (false));
                     }
 
                     // A connected GPS wins. The return stops the TPS branch from also starting a
@@ -457,7 +457,7 @@ namespace XPAD.Survey
                         }
                         else if (MainActivity.AppActivity.TpsInstrument != null)
                         {
-                            if (!MainActivity.AppActivity.Document.DocumentRefresher.TpsStationIsSet())
+                            if (!(MainActivity.AppActivity.Document.TpsConfig.SetupDone && MainActivity.AppActivity.Document.TpsConfig.SessionSetupDone))
                             {
                                 string[] Captions = MIRITIA.LanguageManager.LoadStrings("SURVEY");
 
@@ -490,7 +490,7 @@ namespace XPAD.Survey
 
             if (MainActivity.AppActivity.Gps == null || MainActivity.AppActivity.TpsInstrument == null)
             {
-                MainActivity.AppActivity.ConnectInstruments(null, (false));
+                MainActivity.AppActivity.ConnectInstrument(null, (false));
             }
 
             if (MainActivity.AppActivity.Gps != null)
@@ -572,7 +572,7 @@ namespace XPAD.Survey
             // before GPS or TPS is chosen.
             if (MainActivity.AppActivity.Gps == null || MainActivity.AppActivity.TpsInstrument == null)
             {
-                MainActivity.AppActivity.ConnectInstruments(null, (false));
+                MainActivity.AppActivity.ConnectInstrument(null, (false));
             }
 
             if (MainActivity.AppActivity.Gps != null)

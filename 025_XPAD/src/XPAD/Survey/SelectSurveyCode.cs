@@ -22,9 +22,9 @@ namespace XPAD.Survey
     [Activity(Label = "SelectSurveyCode")]
     public partial class SelectSurveyCode : BaseTabFormActivity, ToolBar.IOnBarListener, ViewPager.IOnPageChangeListener
     {
-        public const String PARAM_SELECTED_SURVCODE = "_selected";
+        public const String PARAM_SELECTED_SURVCODE = "SELECTED_CODE";
         public const String PARAM_QCODE_VISIBLE = "_qcodeVisible";
-        public const String PARAM_QUICKCODE = "_quickcode";
+        public const String PARAM_QUICKCODE = "return";
 
         #region atributos privados
         internal const short ResultSurveySelected = 100;

@@ -467,7 +467,7 @@ namespace XPAD.Survey
                             // never applies an offset twice.
                             if (!bAdjustMeasureOffset)
                             {
-                                if (f.MeasureMode == FieldbookMeasureTPS.MsrModeType.OFFSETVARHEIGHT)
+                                if (f.MeasureMode == TPSMeasureMode.OffsetDistance)
                                 {
                                     dOffsetDistance = f.OffsetDistance;
                                     dOffsetVertical = f.OffsetVertical;

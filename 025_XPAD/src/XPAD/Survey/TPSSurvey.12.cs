@@ -12,6 +12,7 @@ using MIRITIA;
 using MIRITIA.Components.UI;
 using static MIRITIA.Components.UI.ToolBar;
 using MIRITIA.Instruments;
+using MIRITIA.Instruments.TPS;
 using Messages = MIRITIA.Messages;
 using UI = MIRITIA.Components.UI;
 using Util = MIRITIA.Core.Common;
@@ -316,7 +317,7 @@ namespace XPAD.Survey
                     surveyContext.Survey.DeleteMeasure(ttp);
                     
                     surveyContext.FlushTopoChanges();
-                    surveyContext.LibraryGIS.AfterDeleteLastPoint(ttp);
+                    surveyContext.LineWorkManager.AfterDeleteLastPoint(ttp);
 
                     // After a deletion the current point is reset and GPS follow is switched off,
                     // then the view is redrawn.

@@ -629,7 +629,7 @@ namespace XPAD.Survey
 				}
 				target.LineStore.Save(target.Database);
 				target.IsImporting = ResourceIds.GetInt(168955) != 0;
-				target.Close(ResourceIds.GetInt(168959) != 0);
+				target.CloseDocument(ResourceIds.GetInt(168959) != 0);
 				return ResourceIds.GetInt(168963) != 0;
 			}
 			catch
@@ -1574,7 +1574,7 @@ namespace XPAD.Survey
 							// The grid bearing is corrected by the convergence, then made relative
 							// to the device heading. The compass is turned by the negated result
 							// so that it points at the target.
-							dBearing = MIRITIA.Core.Maths.RadiansToDegrees(dBearing - surveyActivity.SurveyData.GpsStore.Convergence);
+							dBearing = MIRITIA.Core.Maths.RadiansToDegrees(dBearing - surveyActivity.SurveyData.GpsStore.ComputedValue);
 							dBearing -= dHeading;
 
 							holder.lbDist.Text = MIRITIA.Core.Maths.GetDistance(surveyActivity.SurveyData.LineStore.DistanceUnits2.Units, dDistance);

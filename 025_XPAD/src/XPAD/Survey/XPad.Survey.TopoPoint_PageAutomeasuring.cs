@@ -64,15 +64,15 @@ namespace XPAD.Survey
 
 			// Combo positions here must stay in the order of CMBTargetItems and GetTargetType. Any
 			// target type not listed falls back to position 0, the built-in reflector.
-			if (HostActivity.CurrentPoint.TargetType == TARGETTYPE.TT_BUILTIN_REFLECTOR)
+			if (HostActivity.CurrentPoint.TargetType == TPSReflectorType.TT_BUILTIN_REFLECTOR)
 			{
 				TargetType = 0;
 			}
-			else if (HostActivity.CurrentPoint.TargetType == TARGETTYPE.TT_BUILTIN_CONTROLLER)
+			else if (HostActivity.CurrentPoint.TargetType == TPSReflectorType.TT_BUILTIN_CONTROLLER)
 			{
 				TargetType = 1;
 			}
-			else if (HostActivity.CurrentPoint.TargetType == TARGETTYPE.TT_BUILTIN_SPY)
+			else if (HostActivity.CurrentPoint.TargetType == TPSReflectorType.TT_BUILTIN_SPY)
 			{
 				TargetType = 2;
 			}
@@ -83,23 +83,23 @@ namespace XPAD.Survey
 
 			// Prism positions follow the order of CMBPrismItems and GetPrismType. Any prism type
 			// not listed falls back to position 0.
-			if (HostActivity.CurrentPoint.PrismType == PRISMTYPE.PT_CIRCULAR_GMP111_0)
+			if (HostActivity.CurrentPoint.PrismType == TPSPrismType.PT_CIRCULAR_GMP111_0)
 			{
 				PrismType = 0;
 			}
-			else if (HostActivity.CurrentPoint.PrismType == PRISMTYPE.PT_CIRCULAR_MINI_ROUND)
+			else if (HostActivity.CurrentPoint.PrismType == TPSPrismType.PT_CIRCULAR_MINI_ROUND)
 			{
 				PrismType = 1;
 			}
-			else if (HostActivity.CurrentPoint.PrismType == PRISMTYPE.PT_CIRCULAR_MINI_ZERO)
+			else if (HostActivity.CurrentPoint.PrismType == TPSPrismType.MiniZero)
 			{
 				PrismType = 2;
 			}
-			else if (HostActivity.CurrentPoint.PrismType == PRISMTYPE.PT_CIRCULAR_DEFAULT)
+			else if (HostActivity.CurrentPoint.PrismType == TPSPrismType.RoundPrism)
 			{
 				PrismType = 3;
 			}
-			else if (HostActivity.CurrentPoint.PrismType == PRISMTYPE.PT_CIRCULAR_USER)
+			else if (HostActivity.CurrentPoint.PrismType == TPSPrismType.Custom)
 			{
 				PrismType = 4;
 			}

@@ -334,14 +334,14 @@ namespace XPAD.TPS
 						if ((int)Document.LineStore.DistanceUnits2.Unit == 3)
 						{
 							// Selected value on panel is 'Radians'
-							m_bubbleX.EditComponent.Text = MIRITIA.Core.Maths.AngleToString(TpsInstrument.CurrentBubbleY.Value, Document.LineStore.DistanceUnits2.Unit, AngleDirection.NONE, 0, true, true);
-							m_bubbleY.EditComponent.Text = MIRITIA.Core.Maths.AngleToString(TpsInstrument.CurrentBubbleX.Value, Document.LineStore.DistanceUnits2.Unit, AngleDirection.NONE, 0, true, true);
+							m_bubbleX.EditComponent.Text = MIRITIA.Core.Maths.AngleToString(TpsInstrument.CurrentBubbleY.Value, Document.LineStore.DistanceUnits2.AngleUnit, AngleDirection.NONE, 0, true, true);
+							m_bubbleY.EditComponent.Text = MIRITIA.Core.Maths.AngleToString(TpsInstrument.CurrentBubbleX.Value, Document.LineStore.DistanceUnits2.AngleUnit, AngleDirection.NONE, 0, true, true);
 
 						}
 						else
 						{
-							m_bubbleX.EditComponent.Text = MIRITIA.Core.Maths.AngleToString(TpsInstrument.CurrentBubbleY.Value, Document.LineStore.DistanceUnits2.Unit, AngleDirection.DEG_LZ, 0, true, true);
-							m_bubbleY.EditComponent.Text = MIRITIA.Core.Maths.AngleToString(TpsInstrument.CurrentBubbleX.Value, Document.LineStore.DistanceUnits2.Unit, AngleDirection.DEG_LZ, 0, true, true);						
+							m_bubbleX.EditComponent.Text = MIRITIA.Core.Maths.AngleToString(TpsInstrument.CurrentBubbleY.Value, Document.LineStore.DistanceUnits2.AngleUnit, AngleDirection.DEG_LZ, 0, true, true);
+							m_bubbleY.EditComponent.Text = MIRITIA.Core.Maths.AngleToString(TpsInstrument.CurrentBubbleX.Value, Document.LineStore.DistanceUnits2.AngleUnit, AngleDirection.DEG_LZ, 0, true, true);						
 
 						}
 					}

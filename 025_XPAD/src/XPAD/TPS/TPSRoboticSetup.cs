@@ -299,7 +299,7 @@ namespace XPAD.TPS
 
 			BottomBar.AddButton (BottomBarButton.TPSTargets, Strings [2]);
 			BottomBar.AddButton (BottomBarButton.TargetInfo, Strings [1]);
-			BottomBar.AddButtonWithImage(BottomBarButton.TargetContinuouLock, "", Android.Views.ViewStates.Visible, Strings [15]);
+			BottomBar.AddButton(BottomBarButton.TargetContinuouLock, Strings [15], Android.Views.ViewStates.Visible);
 			BottomBar.RegisterBarListener (this);
 
 			BuildUserInterfacePageControl ();

@@ -344,12 +344,12 @@ namespace XPAD.Catasto.Fiduciali
         }
         private void StartStakeout()
         {
-            // Stakeout needs a valid GPS position, a GPS that InitGps managed to create, and the
+            // Stakeout needs a valid GPS position, a GPS that ConnectInstrument managed to create, and the
             // point stakeout feature to be enabled. If any of these is missing it silently does
             // nothing.
             if (pointData.GPSPosition.ValidPosition())
             {
-                MainActivity.AppActivity.InitGps(null, ResourceIds.GetInt(234179) != 0);
+                MainActivity.AppActivity.ConnectInstrument(null, ResourceIds.GetInt(234179) != 0);
                 if (MainActivity.AppActivity.Gps != null)
                 {
                     if (MainActivity.AppActivity.StakeoutGPS_PointEnabled())

@@ -299,7 +299,7 @@ namespace XPAD.Catasto.Misurate
         string GetTestComuneFromPF(string PF)
         {
             // Takes the fixed-position comune code out of the PF string.
-            return PF.Substring(XDoc.DocumentManager.PCODE_POS, XDoc.DocumentManager.PCODE_LEN);
+            return CatastoUtils.ExtractCodComune(PF);
         }
 
         /// <summary>
@@ -453,8 +453,8 @@ namespace XPAD.Catasto.Misurate
 
                     Intent t = new Intent(this, typeof(XPAD.ImportExport.ShareFileActivity2));
 
-                    t.PutExtra(XPAD.ImportExport.XProject.ARRAY_FILE_PATH, new string[] { fileOut });
-                    t.PutExtra(XPAD.ImportExport.XProject.MSG_POSTFIX_TITLE, Language.Get("IMP_EXP_EXT"));
+                    t.PutExtra(XPAD.ImportExport.ShareFileActivity2.PARAM_SHARE_FILE, new string[] { fileOut });
+                    t.PutExtra(XPAD.ImportExport.ShareFileActivity2.PARAM_SHARE_TITLE, Language.Get("IMP_EXP_EXT"));
 
                     // The request code lets OnActivityResult find and delete this file.
                     StartActivityForResult(t, MisurateActivity.ACTIVITY_EXPORT_VERIFICA);
