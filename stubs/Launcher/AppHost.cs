@@ -58,7 +58,7 @@ namespace Launcher
             if (dir == null) return beside;
             var builds = new List<string>();
             foreach (var root in new[] { Path.Combine(dir.FullName, "025_XPAD", "bin"), Path.Combine(dir.FullName, ".artifacts") })
-                if (Directory.Exists(root)) builds.AddRange(Directory.EnumerateFiles(root, file, SearchOption.AllDirectories).Where(p => p.Contains("025_XPAD")));
+                if (Directory.Exists(root)) builds.AddRange(Directory.EnumerateFiles(root, file, SearchOption.AllDirectories).Where(p => p.Contains("025_XPAD") && !p.Contains(Path.DirectorySeparatorChar + "obj" + Path.DirectorySeparatorChar)));
             return builds.OrderByDescending(File.GetLastWriteTimeUtc).FirstOrDefault() ?? Path.Combine(dir.FullName, "025_XPAD", "bin", "Debug", "net10.0", file);
         }
 
