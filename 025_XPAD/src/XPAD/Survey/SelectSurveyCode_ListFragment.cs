@@ -100,7 +100,7 @@ namespace XPAD.Survey
                 Intent output = new Intent();
                 // A tap on the help/search area closes the screen with a null symbol, which means
                 // no code was chosen.
-                output.PutExtra("CADSymbol", (Java.IO.ISerializable)null);
+                output.PutExtra(SelectSurveyCode.PARAM_SELECTED_SURVCODE, (Java.IO.ISerializable)null);
                 output.PutExtra("shouldDraw", ResourceIds.GetInt(156123) != 0);
                 SurveyActivity.SetResult((Result)ResourceIds.GetInt(156127), output);
                 SurveyActivity.Finish();
@@ -278,7 +278,7 @@ namespace XPAD.Survey
             Intent output = new Intent();
             // The as-cast in the line above yields null for an item that is not a SurveyCode, so
             // in that case a null symbol is returned.
-            output.PutExtra("CADSymbol", (Java.IO.ISerializable)selectedCode);
+            output.PutExtra(SelectSurveyCode.PARAM_SELECTED_SURVCODE, (Java.IO.ISerializable)selectedCode);
             output.PutExtra("shouldDraw", ResourceIds.GetInt(156115) != 0);
             SurveyActivity.SetResult((Result)ResourceIds.GetInt(156119), output);
             SurveyActivity.Finish();
