@@ -171,52 +171,8 @@ namespace XPAD.Surfaces
                 // contour lines.
                 if (TSurface.CurrentContourStep >= 0.001)
                 {
-                    XYZPoint pMin, pMed, pMax;
-                    if (FindSegment(out pMin, out pMed, out pMax))
+                    foreach (var (dXA, dYA, dXB, dYB, dRefElev) in ContourSegments())
                     {
-                        double dVxMX, dVyMX, dVzMX, dVxMZ, dVyMZ, dVzMZ, dDistMX, dDistMZ, dLenMX, dLenMZ;
-                        // Unit direction and length of the edge from the lowest to the highest
-                        // vertex. Every contour between the two crosses this edge.
-                        Maths.Versore(pMax, pMin, out dVxMX, out dVyMX, out dVzMX, out dDistMX, out dLenMX);
-                        // The other end of each contour lies on the low-to-middle edge, or on the
-                        // middle-to-high edge once the level passes the middle vertex.
-                        Maths.Versore(pMax, pMed, out dVxMZ, out dVyMZ, out dVzMZ, out dDistMZ, out dLenMZ);
-
-                        double dVxZX, dVyZX, dVzZX, dDistZX, dLenZX;
-                        Maths.Versore(pMed, pMin, out dVxZX, out dVyZX, out dVzZX, out dDistZX, out dLenZX);
-
-                        double dStep = TSurface.CurrentContourStep;
-                        // First contour level strictly above the lowest vertex. For example, with
-                        // Z 12.3 and step 0.5, (int)24.6 = 24 gives 24 * 0.5 + 0.5 = 12.5. A
-                        // vertex exactly on a level, such as 12.0, starts at 12.5.
-                        double dRefElev = (int)(pMax.Z.Value / dStep) * dStep + dStep;                        
-
-                        double dXA, dYA, dRatio, dXB, dYB;
-                        // Levels equal to or above the highest vertex are not drawn, so a flat
-                        // face draws no contours.
-                        while (dRefElev < pMin.Z.Value)
-                        {
-                            // Distance along the long edge at which its elevation equals dRefElev.
-                            // It is found by linear interpolation between 0 at the lowest vertex
-                            // and the edge length at the highest vertex. Multiplying it by the
-                            // unit vector gives the crossing point.
-                            dRatio = Maths.Interpolate(pMax.Z.Value, 0.0, pMin.Z.Value, dLenMX, dRefElev);
-                            dXA = pMax.X + dVxMX * dRatio;
-                            dYA = pMax.Y + dVyMX * dRatio;
-                            // The choice between the two short edges is made against the middle
-                            // vertex's elevation.
-                            if (dRefElev < pMed.Z.Value)
-                            {
-                                dRatio = Maths.Interpolate(pMax.Z.Value, 0.0, pMed.Z.Value, dLenMZ, dRefElev);
-                                dXB = pMax.X + dVxMZ * dRatio;
-                                dYB = pMax.Y + dVyMZ * dRatio;
-                            }
-                            else
-                            {
-                                dRatio = Maths.Interpolate(pMed.Z.Value, 0.0, pMin.Z.Value, dLenZX, dRefElev);
-                                dXB = pMed.X + dVxZX * dRatio;
-                                dYB = pMed.Y + dVyZX * dRatio;
-                            }
                             LatLng cA = ToLatLng(new XYZPoint(dXA, dYA, dRefElev, false));
                             LatLng cB = ToLatLng(new XYZPoint(dXB, dYB, dRefElev, false));
                        
@@ -229,9 +185,6 @@ namespace XPAD.Surfaces
                             pOpt.InvokeStrokeWidth(1.0f);
                            
                             Polygon poly1 = map.AddPolygon(pOpt);
-                            
-                            dRefElev += dStep;
-                        }
                     }
                 }
             }
