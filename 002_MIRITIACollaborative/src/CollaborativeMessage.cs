@@ -13,6 +13,8 @@ namespace MIRITIA.Collaborative
         XPadFile = 102,
         XPadOfficeFile = 103,
         GenericFile = 104,
+        // A link to a job shared on the cloud (the share screen sends a job this way).
+        xliveURL = 105,
     }
 
     public enum Collaborative_MessageType

@@ -6,7 +6,7 @@ namespace MIRITIA.Cad
     public enum TopoPointType
     {
         /// <summary>
-        /// Explicit contiguous values 0 to 9; keep them fixed if they are stored or exchanged as
+        /// Explicit contiguous values 0 to 10; keep them fixed if they are stored or exchanged as
         /// integers.
         /// </summary>
         cptSquare = 0,
@@ -19,5 +19,7 @@ namespace MIRITIA.Cad
         cptAlreadyStakeout = 7,
         cptXLivePoint = 8,
         cptXLiveUserPos = 9,
+        // A cross at the point (the subdivision screen marks its parcel's corners with it).
+        CAD_TP_CROSS = 10,
     }
 }

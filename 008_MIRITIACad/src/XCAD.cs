@@ -1497,6 +1497,13 @@ namespace MIRITIA.Cad
                     y = iY0 - m_bmpXLiveUserPos.Height / 2;
                     m_canvas.DrawBitmap(m_bmpXLiveUserPos, x, y, m_penBlack);
                 }
+                else if (ptType == TopoPointType.CAD_TP_CROSS)
+                {
+                    marginSymbol = DpToPixel(4);
+                    SetPen(iColor, iWidth);
+                    m_canvas.DrawLine(iX0 - marginSymbol, iY0, iX0 + marginSymbol, iY0, m_penDrawing);
+                    m_canvas.DrawLine(iX0, iY0 - marginSymbol, iX0, iY0 + marginSymbol, m_penDrawing);
+                }
 
                 if (m_bPointHR || bTestSel)
                 {

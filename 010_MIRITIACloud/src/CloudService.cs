@@ -23,6 +23,9 @@ namespace MIRITIA.Cloud
   /// </summary>
   public class CloudService
   {
+    // The positions of the servers in AvailableCloudServer's list.
+    public const int DropboxIndex = 0, GoogleDriveIndex = 1, MicrosoftOneDriveIndex = 2;
+
     /// <summary>
     /// Single shared instance; most static members dereference it without a null check, so
     /// InitCloudService must run first.

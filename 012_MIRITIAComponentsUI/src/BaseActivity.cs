@@ -34,6 +34,8 @@ namespace MIRITIA.Components.UI {
         public const short RC_HANTENNAGPS = 1100;
         /// <summary>First request code of a screen's own codes, above those of the base.</summary>
         public const short REQUEST_USER_START = 2000;
+        /// <summary>The padding above and below a row of a screen's menu (the coordinate systems menu).</summary>
+        public const int ItemPaddingSize = 10;
 
         /// <summary>
         /// Ids for the notify buttons in the top bar. The same id is passed to SetNotyfyVisibility

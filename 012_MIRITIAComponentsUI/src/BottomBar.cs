@@ -113,6 +113,9 @@ namespace MIRITIA.Components.UI
         /// <param name="id_image">id image resource</param>
         /// <param name="text">Chuỗi hiển thị dưới image button</param>
         /// <param name="weight">Trọng số</param>
+        /// <summary>The weight of a button that shares the bar equally with the others (0 counts as 1).</summary>
+        public const int VP = 0;
+
         public void AddButtonWithImage(int id_image, string text = "", ViewStates visible = ViewStates.Visible, int weight = 0)
         {
             DoAddButton(BottomBarButton.None, id_image, text, visible, weight);

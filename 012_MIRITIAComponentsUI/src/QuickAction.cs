@@ -31,6 +31,9 @@ namespace MIRITIA.Components.UI
         /// <summary>The tags of the first and the second action of a two-action menu (the import screen's shapefile choice).</summary>
         public const int MENU_TAG_FIRST = 0, MENU_TAG_LAST = 1;
 
+        /// <summary>The tags of the robotic setup's menu: the measure entry first (0, which its handler takes by index), then clearing the fixed targets, the import, the schematic and the smart localization.</summary>
+        public const int SHOWONMAP_ID = 0, CLEAR_FIXED_TARGET = 1, IMPORTPOINTS_ID = 2, SHOW_SCHEMATIC = 3, SMART_LOCALIZATION = 4;
+
         /// <summary>
         /// Inizializza una nuova istanza della classe QuickAction.
         /// </summary>

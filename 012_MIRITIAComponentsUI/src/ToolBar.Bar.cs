@@ -31,8 +31,12 @@ namespace MIRITIA.Components.UI
         // The positions of the Bluetooth, previous and next buttons on a bar of home, Bluetooth,
         // previous and next (the instrument profile wizard's).
         public const int BUTTON_TOOLBAR_BLUETOOTH = 1, BUTTON_TOOLBAR_BACK = 2, BUTTON_TOOLBAR_NEXT = 3;
+        // The weight of image buttons that share a bar equally (the X-Live dialog's).
+        public const int BUTTONS_BALANCE_WITHOUT_BACKGROUND = 1;
         /// <summary>The position of OK when it comes first on a bottom bar (the export screen's bar: OK, share, cancel).</summary>
         public const int BOTTOM_BUTTON_OK = 0;
+        /// <summary>The positions of the job data screen's edit (options), delete, insert (add) and last buttons, as the field book page shows and hides them.</summary>
+        public const int ID_Menu_Edit = 1, ID_Menu_Delete = 2, ID_Menu_Insert = 3, ID_Menu_Export = 4;
 
         public interface IOnBarListener
         {

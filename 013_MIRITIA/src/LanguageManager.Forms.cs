@@ -51,6 +51,12 @@ namespace MIRITIA
             public const int Title = 0;
         }
 
+        // The bottom bars' shared texts (form LanguageStrings): the help button's.
+        public static class LanguageStrings
+        {
+            public static string BarHelp { get { return FormText("LanguageStrings", 0); } }
+        }
+
         public static class DialogLineworkTools
         {
             public const int IdCloseMenu = 1, IdFreeLine = 2, IdOrthogonalLine = 3, IdAlignedLine = 4,

@@ -30,7 +30,10 @@ namespace MIRITIA.Instruments
         // Drilling rigs, penetrometers and the XDO button, which the profile pages list too.
         Drilling,
         Penetrometers,
-        _XDO
+        _XDO,
+        // The receiver models whose profiles the job's export reads the GPS data of.
+        itGpsHiper,
+        itGpsHiperV
     }
 
     /// <summary>

@@ -850,6 +850,12 @@ namespace MIRITIA.Instruments.GPS {
 
     public class InstrumentProfileGPS : InstrumentProfile {
 
+        // The RTK radio page's base ID: the number it starts from, the length of a base ID given
+        // as text, and the data format position (the receiver's own format) whose ID is text.
+        public const int GPS_BASE_ID_DEFAULT = 0;
+        public const int GPS_BASE_ID_TEXT_MAX_CHARS = 4;
+        public const int GPS_RTK_MESSAGE_TYPE_VALUE_STRING = 0;
+
         public GPSSettings GPSSettings;
         public RTKSettings RTKSettings;
         public GPSAntenna AntennaSettings;

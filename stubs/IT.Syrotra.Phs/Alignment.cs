@@ -9,6 +9,7 @@ namespace IT.Syrotra.Rgls
         public const string CALIBRATION_PREFIX = "";
         public const string CALIBRATION_FULL_SUFFIX = "";
         public const string CALIBRATION_MED_SUFFIX = "";
+        public const string STRING_PHOTO_LIST_SEPARATOR = "";
         public const int PARAMS_INNER_ORIENT = 0;
         public const int STATISTICS_MEAN_ERRROR_CONTROL_PTS = 0;
         public const int STATISTICS_MEAN_RESIDUAL_ERROR_LEVEL_2 = 0;

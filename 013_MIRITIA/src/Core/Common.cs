@@ -20,6 +20,12 @@ namespace MIRITIA.Core
         // The app's instrument files (beside the profiles, in the app's storage folder) and their
         // elements: the NTRIP mount points are kept in the profiles file under their server, where
         // the profiles' loader reads them; the NMEA output and the pole types have files of their own.
+        // The collaborative channel, client and group handed to a screen that joins a session.
+        public const string EXTRA_PUBNUB_CHANNEL = "_pubnubChannel";
+        public const string EXTRA_PUBNUB_CLIENTE = "_pubnubClient";
+        public const string EXTRA_PUBNUB_GROUP = "_pubnubGroup";
+        // The request code of the cloud login that the jobs screen starts (after its own codes).
+        public const int PARAM_CONNECTANDSCREENSHOT = 202;
         public const string NTRIPMOUNTPOINTSXMLFILE = "InstrumentsProfiles.xml";
         public const string NTRIPMOUNTPOINTSXMLFILE_LIST = "mountpoints";
         public const string NTRIPMOUNTPOINTSXMLFILE_MOUNTPOINT = "mountpoint";
@@ -41,6 +47,16 @@ namespace MIRITIA.Core
         public const int NO_VALUE = -1;
         // The separator between the items of a list kept in one string (the GIS attributes).
         public const string LIST_SEPARATOR = ";";
+        // The coordinate systems screen's rows: the marks around a value after its caption, the
+        // format of a grid scale factor (as the coordinate system file writes it), the captions
+        // of a position's latitude, longitude and height, the extension of the coordinate system
+        // file written beside the job, and the app's coordinate book folder and file.
+        public const string VALUE_PREFIX = ": ", VALUE_SUFFIX = "";
+        public const string SCALE_FACTOR_FORMAT = "0.0000";
+        public const string LATITUDE_PREFIX = "Lat: ", LONGITUDE_PREFIX = "  Lon: ", HEIGHT_PREFIX = "H: ";
+        public const string LATTHEX_FILE_EXT = ".xml";
+        public static readonly string COORD_BOOK_FOLDER = DIRSEP + "CoordBook";
+        public static readonly string COORD_FILENAME = COORD_BOOK_FOLDER + DIRSEP + "CoordSystem.pcs";
 
         public static NumberFormatSettings nfs = new NumberFormatSettings();
 
@@ -67,8 +83,12 @@ namespace MIRITIA.Core
         public const int SDREF_GPSPROJ = 44;
         // The separator of the values of a line in the app's comma-separated files.
         public const string COMMA = ",";
+        // The separator between a caption and its value on one line of a button (the stakeout's target height).
+        public const string HC = ": ";
         // The indent of a list row's second and further texts, and the metre sign after a length.
         public const string sVS4 = "    ", cMETER = " m";
+        // The caption before a rover's antenna height on a field book row: the height caption.
+        public const string sROU = HEIGHT_PREFIX;
         // The extensions of a job's preview pictures (the XIM one first, else the PNG) and of a copied log.
         public const string ExtensionPNG = ".png", ExtensionXIM = ".xim", gLogFileExt = ".log";
         // The language keys of the receiver's SBAS searching texts (InstrumentsProfiles.GetSBASValue).

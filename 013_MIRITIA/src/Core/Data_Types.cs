@@ -87,6 +87,9 @@ namespace MIRITIA.Core
   {
     // The value of a coordinate not known: the one Reset leaves, which ValidPosition refuses.
     public const double UNKNOW_POSITION = 0;
+    // Handed on in place of a heading or an accuracy that a position does not carry.
+    public const double AngleNotUsed = -1;
+    public const double AccuracyNotUsed = -1;
 
     public double Latitude;
     public double Longitude;

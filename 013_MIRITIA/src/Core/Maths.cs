@@ -13,6 +13,8 @@ namespace MIRITIA.Core
         public static string SLOPE_SUFFIX = "h/b";
         // The smallest positive normalized single-precision value (C's FLT_MIN).
         public const double FLT_MIN = 1.175494351e-38;
+        // The tolerance under which a length counts as zero (the DAT export's slope distances).
+        public const double TOLL = 1e-5;
         #endregion
         #region "Shared vars"
         public static bool m_bOrigin = false;
@@ -35,6 +37,9 @@ namespace MIRITIA.Core
         { return (Math.Abs(dA) <= dEpsilon); }
         public static bool SameValue(double dA, double dB, double dEpsilon)
         { return (Math.Abs(dA - dB) <= dEpsilon); }
+        /// <summary>The same value exactly (no tolerance).</summary>
+        public static bool SameValue(double dA, double dB)
+        { return SameValue(dA, dB, 0.0); }
         public static bool SamePoint2D(XYZPoint pA, XYZPoint pB, double dEpsilon)
         { return (SamePoint2D(pA.X, pA.Y, pB.X, pB.Y, dEpsilon)); }
         /// <summary>The same plan position exactly (no tolerance).</summary>

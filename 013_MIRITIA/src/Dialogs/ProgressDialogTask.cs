@@ -13,6 +13,9 @@ namespace MIRITIA.Dialogs
   /// </summary>
   public class ProgressDialogTask : AsyncTask<Java.Lang.String, int, bool>
   {
+    /// <summary>The main procedure's result that reports the work done (the completion procedure gets it).</summary>
+    public const bool RETURN_VALUE_OK = true;
+
     ProgressDialog dlgProgress;
 
     ProgressDialogTaskMainProc m_proc;

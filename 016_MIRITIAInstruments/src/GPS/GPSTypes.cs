@@ -56,7 +56,12 @@ namespace MIRITIA.Instruments.GPS
         Robot,
         NoRobot,
         Robot_mini,
-        NoRobot_Mini
+        NoRobot_Mini,
+        // The correction sources whose mount point the job's export reports: an NTRIP caster, an A90 link.
+        rtkNTRIP,
+        rtkA90,
+        // The Brimeto RTK device, with which the e-bubble asks before calibrating a tilted pole.
+        TR_BRIMETO
     }
 
     /// <summary>Model of the radio or modem of the RTK link.</summary>

@@ -1112,6 +1112,9 @@ namespace MIRITIA.Instruments.TPS
         /// <summary>
         /// Gets if TPS is able to power search prism
         /// </summary>
+        /// <summary>Whether the instrument sounds while it turns; the stakeout's key action turns it silently.</summary>
+        public bool SendMoveSounds { get; set; }
+
         public bool IsPowerSearch
         {
             get { return m_bPowerSearch; }

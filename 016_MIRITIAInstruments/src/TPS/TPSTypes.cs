@@ -16,7 +16,11 @@ namespace MIRITIA.Instruments.TPS
         // the auto-measuring page's built-in and generic targets, and the field book's kinds.
         Standard360, MiniPrism, MA_20, Sigma, Custom, PRISMA_360_SWAP, TPSPRISM_CORNER_CUBE, TPSPRISM_OPEN_AREA, TPSPRISM_NULL,
         ReflectorlessInfrared, ReflectorlessGreen, Cylinder, StandardIR, SurveyReflex, FineRangeNT,
-        TT_BUILTIN_REFLECTOR, TT_BUILTIN_CONTROLLER, TT_BUILTIN_SPY, TT_GENERIC_REFLECTOR, rtPrismFree, rtSmartTarget, rtReflectorCompact
+        TT_BUILTIN_REFLECTOR, TT_BUILTIN_CONTROLLER, TT_BUILTIN_SPY, TT_GENERIC_REFLECTOR, rtPrismFree, rtSmartTarget, rtReflectorCompact,
+        // A prism that the instrument follows (locked tracking), which the joystick releases before moving.
+        Tracking,
+        // The classic target and the Wavefarer, which the TPS position screen shows with their own icons.
+        Classic, Wavefarer
     }
 
     /// <summary>Outcome of a command or a measure sent to a total station.</summary>
@@ -57,7 +61,11 @@ namespace MIRITIA.Instruments.TPS
     {
         OK = 0,
         SideCoverOpen,
-        GenericError
+        GenericError,
+        // A search that ended without finding a prism (the robotic page tells the user so).
+        PRISM_NOT_FOUND,
+        // An automatic turn whose instrument readings (the compass) could not be read.
+        AutoMoveReadInfo
     }
 
     /// <summary>Distance measuring mode. Stored as a short by TPSSettings.</summary>
@@ -94,7 +102,13 @@ namespace MIRITIA.Instruments.TPS
         // minis with and without cap and with zero constant, the makers' named prisms and poles.
         Tape, MiniwithCap, MiniwithoutCap, MiniZero, PT_CIRCULAR_GMP111_0, PT_CIRCULAR_MINI_ROUND,
         REFLECTIVE, HDS, RECKLESS, Feinbar, Avegant, Alrinor, BrankerSmartPole, MiniBrankerSmartPole,
-        Brimeto_CompacPrism
+        Brimeto_CompacPrism,
+        // The mini prism on its pole, shown with the mini-prism icon.
+        MiniPrismPole,
+        // The makers' prisms that the point stakeout shows with their own icons.
+        PrismMathesPro, PrismMathesOnePoint, PrismFixPro,
+        // The ring (corner-cube) and circular reflectors that the TPS position screen shows with their own icons.
+        RingCornerCube, RingReflector, CircularReflector
     }
 
     /// <summary>ATR sensitivity to the visibility of the prism.</summary>

@@ -94,7 +94,7 @@ namespace Surveying
                             // Otherwise project creation alone decides the result.
                             if (packageText.Length > ResourceIds.GetInt(101714))
                             {
-                                succeeded = ImportPackage(packageText);
+                                succeeded = ImportArchive(packageText);
                             }
                             else
                             {
@@ -141,7 +141,7 @@ namespace Surveying
                         // Runs after both the project and the record paths, and before any success
                         // handling. It is skipped only when an exception is thrown earlier in the
                         // try block.
-                        FinishImport();
+                        ImportSurveyFile();
 
                         if (succeeded && !aborted)
                         {
@@ -159,8 +159,8 @@ namespace Surveying
 
                         if (succeeded && !aborted)
                         {
-                            RefreshViews();
-                            LoadResults(progress);
+                            ResetLayers();
+                            PrepareExternalDocuments(progress);
                             RaiseAfterOpenDocument();
                         }
 

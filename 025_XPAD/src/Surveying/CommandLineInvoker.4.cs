@@ -64,7 +64,7 @@ namespace Surveying {
                                 // still dropped from the entity list below.
                                 entity.IsEnabled = true;
                             } 
-                            bool dropped = entities.Remove(entity);
+                            if (items.Remove(entity)) i -= 1;
                         } 
                     } 
                 }		
@@ -201,7 +201,7 @@ namespace Surveying {
                     string extraPath = Path.ChangeExtension(sourcePath, BackupExtension);
                     // Refreshed before the existence check, so a backup written here is included
                     // in the archive.
-                    UpdateBackupFile(extraPath);
+                    LoadBackup(extraPath, false);
                     if (File.Exists(extraPath)) {
                         Ionic.Zip.ZipEntry extraEntry = zip.AddFile(extraPath, "");
                         updateProgress(50);

@@ -355,7 +355,7 @@ namespace Surveying
 
                         report.AddRow(ResourceIds.GetInt(151769) != 0, ResourceIds.GetInt(151773) != 0);
                         report.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(151777), errorMessages[ResourceIds.GetInt(151781)], StyleLabel, ResourceIds.GetInt(151785), (uint)ResourceIds.GetInt(151789), (uint)ResourceIds.GetInt(151793), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(151797));
-                        report.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(151801), Adjustments.GetMethodDescription(), StyleLabel, ResourceIds.GetInt(151805), (uint)ResourceIds.GetInt(151809), (uint)ResourceIds.GetInt(151813), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(151817));
+                        report.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(151801), GetHorizontalLabel(HorizontalMode), StyleLabel, ResourceIds.GetInt(151805), (uint)ResourceIds.GetInt(151809), (uint)ResourceIds.GetInt(151813), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(151817));
 
                         report.AddRow(ResourceIds.GetInt(151821) != 0, ResourceIds.GetInt(151825) != 0);
 
@@ -440,10 +440,10 @@ namespace Surveying
                         report.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(152625), errorMessages[ResourceIds.GetInt(152629)], StyleLastHead, widthColumn, (uint)ResourceIds.GetInt(152633), (uint)ResourceIds.GetInt(152637), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(152641));
                         report.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(152645), "", StyleLastHeadSide, widthLast, (uint)ResourceIds.GetInt(152649), (uint)ResourceIds.GetInt(152653), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(152657));
 
-                        // Points are visited by index up to PointCount. Both the start index and
-                        // the step come from resources. With no points the loop does not run, and
-                        // only the header is printed.
-                        for (int i = ResourceIds.GetInt(152661); i < Adjustments.PointCount; i += ResourceIds.GetInt(153229))
+                        // Points are visited by index up to the table's Count (all its points,
+                        // used or not). Both the start index and the step come from resources.
+                        // With no points the loop does not run, and only the header is printed.
+                        for (int i = ResourceIds.GetInt(152661); i < Adjustments.Count; i += ResourceIds.GetInt(153229))
                         {
                             // Invalid and inactive points are still listed. Their state is only
                             // written out as text, not used to skip them.
@@ -461,7 +461,7 @@ namespace Surveying
                             // The computed grid position is found by running the point's
                             // geographic position forward through the current adjustment.
                             double calcX, calcY, calcZ;
-                            Adjustments.TryForward(point.GpsPosition.Latitude, point.GpsPosition.Longitude, point.GpsPosition.Height, out calcX, out calcY, out calcZ);
+                            Adjustments.TryForward(point.GpsPosition.Latitude, point.GpsPosition.Longitude, point.GpsPosition.Height, out calcY, out calcX, out calcZ);
                             // A residual is the computed value minus the known value. A positive
                             // dX means the transformation places the point east of, or beyond, its
                             // known X. Example: calcX 1000.034 and known X 1000.000 give dX =
@@ -564,7 +564,7 @@ namespace Surveying
                         // The transformation is computed once, after the point loop, from the
                         // adjustment's current state.
                         double shiftX, shiftY, shiftZ, rotX, rotY, rotZ, scale, centerEast, centerNorth;
-                        Adjustments.ComputeTransformation(out shiftX, out shiftY, out shiftZ, out rotX, out rotY, out rotZ, out scale, out centerEast, out centerNorth);
+                        Adjustments.GetTransformationParameters(out shiftX, out shiftY, out shiftZ, out rotX, out rotY, out rotZ, out scale, out centerEast, out centerNorth);
                         // The raw scale is multiplied by one resource constant and then reduced by
                         // another before it is shown. The threshold and sign handling below apply
                         // to this rescaled value, not to the raw factor.

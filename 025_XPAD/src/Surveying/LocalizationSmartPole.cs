@@ -62,6 +62,13 @@ namespace Surveying
         Alpha = 1,
         Beta = 2,
         Gamma = 3,
+        // The kind of localization the coordinate system mode screen sets up: a GPS one (its four
+        // horizontal choices) or a local one (none or one point). The coordinate systems screen
+        // opens it for its coordinate system and base set-up, both GPS localizations.
+        GPS = Default,
+        Local = Alpha,
+        CoordSystem = GPS,
+        BaseSet = GPS,
     }
 
     public enum TextSize

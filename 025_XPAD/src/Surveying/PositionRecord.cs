@@ -3,7 +3,7 @@ using System;
 namespace Surveying
 {
 
-    public class PositionRecord
+    public partial class PositionRecord
     {
         internal long Sequence;
         public string Source;

@@ -11,7 +11,7 @@ namespace XPAD
     /// Base for field notes stored in the drawing data but never drawn, snapped to or exported;
     /// they still report selected for any rectangle.
     /// </summary>
-    public abstract class FieldbookBase : Surveying.CadEntity
+    public abstract partial class FieldbookBase : Surveying.CadEntity
     {
         /// <summary>The job file's record type of a fieldbook measure (FieldbookMeasureTPS.Save); past the survey's 41-45.</summary>
         public const short kTABLE_CODE = 46;

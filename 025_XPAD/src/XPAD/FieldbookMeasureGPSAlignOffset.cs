@@ -15,7 +15,7 @@ namespace XPAD
     /// The reference points are Point1 and Point2, and the offset point is Point. Deleted,
     /// RTCM31Measure and RTKExtraSafe are stored as bits of State, not as separate fields.
     /// </summary>
-    public class FieldbookMeasureGPSAlignOffset : FieldbookBase
+    public partial class FieldbookMeasureGPSAlignOffset : FieldbookBase
     {
         public string Point1Name;
         public XYZPoint Point1Pos;

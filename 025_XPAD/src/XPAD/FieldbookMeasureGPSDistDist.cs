@@ -13,7 +13,7 @@ namespace XPAD
 	// record that represents a point measured by its distances
 	// from two GPS points
 	// ---------------------------------------------------------
-	public class FieldbookMeasureGPSDistDist : FieldbookBase
+	public partial class FieldbookMeasureGPSDistDist : FieldbookBase
 	{
         // details of 1st point: must be a GPS point
         public string Point1Name;

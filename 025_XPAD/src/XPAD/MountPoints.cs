@@ -28,6 +28,8 @@ namespace XPAD.Settings
         public const String PARAM_CAST_CODE = PARAM_MPOINT_NTRIP;
         public const String PARAM_PROFILE = "_profile";
         public const String PARAM_FROMSETUP = "_fromSetup";
+        // Passed by the profile editor's RTK page; the list does not depend on it.
+        public const String PARAM_IS_NEW_PROFILE = "_isNewProfile";
         // The task parameter that asks the receiver for a refreshed list.
         public const String PARAM_REFRESH_DATA = "_refreshData";
 

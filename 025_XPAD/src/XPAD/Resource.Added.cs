@@ -211,6 +211,7 @@ namespace XPAD
 			public const int carriageway0 = 2136015006;
 			public const int icon_apk = 2136015007;
 			public const int list_icon = 2136015008;
+			public const int nonactivecbo = 2136015009;
 		}
 		public partial class Id
 		{

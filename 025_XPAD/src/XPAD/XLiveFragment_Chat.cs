@@ -44,6 +44,66 @@ namespace XPAD
       return view;
       }
 
+    string cameraFile;
+
+    /// <summary>
+    /// Takes a picture for the chat: the camera writes it to a file of the app's folder, which
+    /// AddChatImage then sends when the camera gives no file name of its own.
+    /// </summary>
+    internal void ShowCamera()
+      {
+      cameraFile = System.IO.Path.Combine(MainActivity.AppDataFolder, "XLive_" + System.DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".jpg");
+      Android.Content.Intent intent = new Android.Content.Intent(Android.Provider.MediaStore.ActionImageCapture);
+      intent.PutExtra(Android.Provider.MediaStore.ExtraOutput, Android.Net.Uri.FromFile(new Java.IO.File(cameraFile)));
+      Activity.StartActivityForResult(intent, (int)dlgXLive.XLiveActivityResult.Camera);
+      }
+
+    /// <summary>Chooses the files to send with the app's file dialog.</summary>
+    internal void ShowAttachs()
+      {
+      Android.Content.Intent intent = new Android.Content.Intent(Activity, typeof(MIRITIA.FileDialogs.OpenFileActivity));
+      intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE, MainActivity.AppDataFolder);
+      Activity.StartActivityForResult(intent, (int)dlgXLive.XLiveActivityResult.Attachs);
+      }
+
+    internal void AddChatImage(string file)
+      {
+      SendFile(string.IsNullOrEmpty(file) ? cameraFile : file);
+      }
+
+    /// <summary>
+    /// Sends the chosen file, the other local files (separated by ';') and a network link as
+    /// chat messages with their attachments.
+    /// </summary>
+    internal void AddChatAttachs(string firstFile, string lanFiles, string networkAttach)
+      {
+      SendFile(firstFile);
+      foreach (string file in (lanFiles ?? "").Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries))
+        SendFile(file);
+      if (!string.IsNullOrEmpty(networkAttach))
+        Activity.CollabManager.SendMessage(Activity.CollabManager.MessageChannel, networkAttach, Collaborative_MessageAttachType.xliveURL, networkAttach, "");
+      }
+
+    /// <summary>Writes the chat's messages, one a line (sender: text), to the chosen file.</summary>
+    internal void AddChatSave(string path)
+      {
+      if (string.IsNullOrEmpty(path))
+        return;
+      var lines = new System.Collections.Generic.List<string>();
+      foreach (Collaborative_HistoryMessage item in list_messages)
+        lines.Add(item.Message.UserID + ": " + item.Message.Message);
+      System.IO.File.WriteAllLines(path, lines);
+      }
+
+    void SendFile(string file)
+      {
+      if (string.IsNullOrEmpty(file) || !System.IO.File.Exists(file))
+        return;
+      string name = System.IO.Path.GetFileName(file);
+      Activity.CollabManager.ShareFileToCloud(Activity, name, MIRITIA.Cloud.CloudService.GetCloudServerType(Activity.CollabManager.Settings.CloudServer),
+        file, name, Collaborative_MessageAttachType.GenericFile);
+      }
+
     internal class ChatAdapter : BaseAdapter
       {
       XLiveFragment_Chat oParent;

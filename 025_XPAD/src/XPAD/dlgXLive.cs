@@ -38,7 +38,7 @@ namespace XPAD
 
 		public static string[] Pages = { "Setup", "Connected", "Chat" };
 
-		enum 	XLiveActivityResult { Camera = REQUEST_USER_START, Attachs = REQUEST_USER_START + 1, Save = REQUEST_USER_START + 2 };
+		internal enum 	XLiveActivityResult { Camera = REQUEST_USER_START, Attachs = REQUEST_USER_START + 1, Save = REQUEST_USER_START + 2 };
 
 		internal dlgXLiveMode	Mode;
 		internal short			StartPage;
@@ -55,7 +55,7 @@ namespace XPAD
 		internal XLiveFragment_Chat			ChatFragment;
 
 		internal	MIRITIA.Collaborative.CollaborativeManager	CollabManager;
-		internal String[]						Strings;
+		internal XLiveStrings					Strings;
 
 
 		public dlgXLive() : base(AppBarOptions.None) 
@@ -174,7 +174,7 @@ namespace XPAD
 		private void InvokeSettings ()
 		{
 			Intent intent = new Intent(this, typeof(XPAD.Settings.SettingsActivity));
-			Intent next_intent = intent.PutExtra (XLiveManager.SETTINGS_MODE, XLiveManager.SETTINGS_MODE_INSIDE);
+			Intent next_intent = intent.PutExtra (XPAD.Settings.SettingsActivity.PARAM_MODE, (int)XPAD.Settings.AppModes.Collaborative);
 			StartActivity(intent);
 		}
 

@@ -9,6 +9,8 @@ namespace Android.Media
         string source;
         public event EventHandler Completion;
 
+        // A player already prepared on one of the app's raw resources.
+        public static MediaPlayer Create(Android.Content.Context context, int resid) => new MediaPlayer { source = "raw:" + resid };
         public virtual void Reset() { source = null; }
         public virtual void SetDataSource(string path) { source = path; }
         public virtual void SetDataSource(Java.IO.FileDescriptor fd, long offset, long length) { source = "fd:" + offset + "+" + length; }

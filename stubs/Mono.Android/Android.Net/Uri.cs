@@ -17,6 +17,7 @@ namespace Android.Net
         System.Uri Sys => System.Uri.TryCreate(text, UriKind.Absolute, out var u) ? u : null;
         public string Scheme => Sys?.Scheme ?? (text.Contains(":") ? text.Substring(0, text.IndexOf(':')) : null);
         public string Path => Sys != null ? System.Uri.UnescapeDataString(Sys.AbsolutePath) : text;
+        public string EncodedPath => Sys != null ? Sys.AbsolutePath : text;
         public string Host => Sys?.Host;
         public int Port => Sys?.Port ?? -1;
         public string LastPathSegment => System.IO.Path.GetFileName(Path.TrimEnd('/'));

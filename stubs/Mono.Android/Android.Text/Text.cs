@@ -4,7 +4,7 @@ using System;
 namespace Android.Text
 {
     [Flags]
-    public enum InputTypes { Null = 0, ClassText = 1, ClassNumber = 2, ClassPhone = 3, ClassDatetime = 4, NumberFlagSigned = 4096, NumberFlagDecimal = 8192, TextVariationPassword = 128, TextVariationEmailAddress = 32, TextFlagCapWords = 8192, TextFlagCapSentences = 16384, TextVariationVisiblePassword = 144, TextFlagCapCharacters = 4096, TextFlagMultiLine = 131072, TextFlagNoSuggestions = 524288, NumberVariationPassword = 16, DatetimeVariationDate = 16, DatetimeVariationTime = 32 }
+    public enum InputTypes { Null = 0, ClassText = 1, ClassNumber = 2, ClassPhone = 3, ClassDatetime = 4, TextVariationNormal = 0, NumberFlagSigned = 4096, NumberFlagDecimal = 8192, TextVariationPassword = 128, TextVariationEmailAddress = 32, TextFlagCapWords = 8192, TextFlagCapSentences = 16384, TextVariationVisiblePassword = 144, TextFlagCapCharacters = 4096, TextFlagMultiLine = 131072, TextFlagNoSuggestions = 524288, NumberVariationPassword = 16, DatetimeVariationDate = 16, DatetimeVariationTime = 32 }
 
     public interface ITextWatcher : Android.Runtime.IJavaObject
     {

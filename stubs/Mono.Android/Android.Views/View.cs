@@ -109,6 +109,8 @@ namespace Android.Views
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight) { }
         public virtual void Draw(Android.Graphics.Canvas canvas) => OnDraw(canvas);
         public void Invalidate() { }
+        // No screen reader runs here: the announcement reaches no one.
+        public void AnnounceForAccessibility(string text) { }
         public void PostInvalidate() { }
         public void RequestLayout() { }
         public virtual bool RequestFocus() => TakeFocus();

@@ -11,5 +11,7 @@ namespace Android.Widget
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public ScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
         protected ScrollView(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base(handle, transfer) { }
+        // Scrolls to the top or the bottom; nothing scrolls here, so the scroll is not handled.
+        public bool FullScroll(Android.Views.FocusSearchDirection direction) { return false; }
     }
 }

@@ -60,11 +60,29 @@ namespace MIRITIA.FileDialogs
 
         public const string PARAM_IMPORTFOLDER = "_imp";
 
+        // Passed by the settings screen's load and save-as; this dialog keeps no path history and
+        // always asks before overwriting, so it reads neither.
+        public const string PARAM_PATH_HISTORY_ENABLE = "_pathHistory";
+        public const string PARAM_CONFIRM_OVERWRITE = "_confirmOverwrite";
+        // The new job screen's names: the folder to start in (taken, as PARAM_SELECTED_FILE's, as
+        // the folder of the path given) and a description of the files sought, which is not shown.
+        public const string KeyInitDir = PARAM_SELECTED_FILE;
+        public const string KeyDescriptionText = "_descriptionText";
+        // Passed by the GIS features screen's import and export; this dialog has no such options
+        // and reads none of them.
+        public const string PARAM_EXTENSIONS_DESCR = "_extDescr";
+        public const string PARAM_ONLY_EXTERNAL = "_onlyExternal";
+        public const string PARAM_SHOW_HIDDEN_FILE = "_showHidden";
+
         //Returns the type of file(friendly: USB or DeviceStorage)
         public const string PARAM_STORAGETYPE = "_storageType";
 
         //Request code under which the app's screens start the dialog and know its result
         public const int PICK_FILE_RESULT_CODE = 1;
+        // The file a caller starts the dialog on (the coordinate systems screen passes its cloud
+        // client) and whether the dialog shows a delete button (AppUsesFiles); the dialog reads neither.
+        public const string EXTRA_OPEN_FILE_INIT_FILE = "_initFile";
+        public const string EXTRA_OPEN_FILE_SHOW_DELETE_BUTTON = "_showDeleteButton";
 
 
         #endregion
@@ -767,6 +785,8 @@ namespace MIRITIA.FileDialogs
     [Activity(Label = "SaveFile")]
     public class SaveFileActivity : OpenFileActivity
     {
+        public const string EXTRA_SAVE_FILE_INIT_FILE = EXTRA_OPEN_FILE_INIT_FILE;
+        public const string EXTRA_SAVE_FILE_SHOW_DELETE_BUTTON = EXTRA_OPEN_FILE_SHOW_DELETE_BUTTON;
         protected override void OnCreate(Bundle bundle)
         {
             // Save mode must be set before base.OnCreate, since OnCreate reads it to build the

@@ -317,6 +317,10 @@ namespace MIRITIA.Monitor
         }
 
         public static string[] strList;
+        /// <summary>Entries of strList by name: the station calculation's heading and its standard deviation.</summary>
+        public enum Fields { GET_TPS_COORD_E00 = 36, TPS_VER_RMS24 = 37 }
+        /// <summary>The custom messages (LoadDefaultMessages) of the station's spreads and of its distance over tolerance.</summary>
+        public const int CUST_RMS_VER_MSG = 10, CUST_DISTANCE_VER_MSG = 11;
         public static OnLanguageStringsEventHandler ProcLanguageLoadStrings;
         internal static void SetStrings()
         {

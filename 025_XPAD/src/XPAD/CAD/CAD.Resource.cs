@@ -142,6 +142,7 @@ namespace XPAD
 			public const int user_defined = 2136068191;
 			public const int xodo_delete_menu = 2136068192;
 			public const int xodo_edit_menu = 2136068193;
+			public const int icon_document_new = 2136068194;
 		}
 		public partial class Id
 		{

@@ -69,7 +69,7 @@ namespace XPAD.CAD
             BottomBar.RegisterBarListener(this);
 
             PanelLabelInput mPanelPoint = FindViewById<PanelLabelInput>(Resource.Id.pnlPointTitle);
-            mPanelPoint.Caption = StringResources.Temp_PointList;
+            mPanelPoint.Caption = Surveying.ResourceStrings.Temp_PointList;
 
             mListControl = FindViewById<ListView>(Resource.Id.listView1);
             this.mAdapter = new InfoListAdapter(this, this, this.mInfoList);
@@ -109,18 +109,18 @@ namespace XPAD.CAD
                         // and nothing is stored.
                         if (resultCode == Result.Ok)
                         {
-                            var pointName = data.GetStringExtra(XPADConstantes.PARAM_NAME);
-                            var pointCode = data.GetStringExtra(XPADConstantes.PARAM_CODE);
-                            var pointDesc = data.GetStringExtra(XPADConstantes.PARAM_DESC);
+                            var pointName = data.GetStringExtra(StorePoint.PARAM_POINTNAME);
+                            var pointCode = data.GetStringExtra(StorePoint.PARAM_POINTCODE);
+                            var pointDesc = data.GetStringExtra(StorePoint.PARAM_POINTDESC);
 
-                            var xyzData = data.GetBooleanExtra(XPADConstantes.PARAM_XYZDATA, false);
+                            var xyzData = data.GetBooleanExtra(StorePoint.PARAM_ADVCHECK, false);
 
-                            var color = data.GetIntExtra(XPADConstantes.PARAM_COLOR, 0);
-                            var symbol = data.GetShortExtra(XPADConstantes.PARAM_SYMBOL, 0);
-                            var style = data.GetShortExtra(XPADConstantes.PARAM_STYLE, 0);
+                            var color = data.GetIntExtra(StorePoint.PARAM_CODECOLOR, 0);
+                            var symbol = data.GetShortExtra(StorePoint.PARAM_CODESYMBOL, 0);
+                            var style = data.GetShortExtra(StorePoint.PARAM_CODELAYER, 0);
                             // An unset size falls back to the smallest symbol size rather than
                             // zero.
-                            var size = data.GetFloatExtra(XPADConstantes.PARAM_SIZE, XPADConstantes.PointMinSymbolSize);
+                            var size = data.GetFloatExtra(StorePoint.PARAM_CODESYMBOLSIZE, XPADConstantes.PointMinSymbolSize);
                             
                             SaveTopoPoint(pointName, pointCode, pointDesc, xyzData, color, symbol, style, size);
 
@@ -139,16 +139,16 @@ namespace XPAD.CAD
         /// </summary>
         private void AddPoint()
         {
-            string pointName = MainActivity.AppActivity.Document.GenerateTopoPointName();
+            string pointName = MainActivity.AppActivity.Document.NextPointName();
             Intent mpoindata = new Intent(this, typeof(StorePoint));
-            mpoindata.PutExtra(StorePoint.PARAM_INCLUDEATTR, false);
+            mpoindata.PutExtra(XPADConstantes.PARAM_INCLUDEATTR, false);
             mpoindata.PutExtra(XPADConstantes.PARAM_SUCCESIVE, false);
 
-            mpoindata.PutExtra(StorePoint.PARAM_CUR_NAME, pointName);
-            mpoindata.PutExtra(StorePoint.PARAM_CUR_CODE, "");
-            mpoindata.PutExtra(StorePoint.PARAM_CUR_DESC, "");
+            mpoindata.PutExtra(StorePoint.PARAM_POINTNAME, pointName);
+            mpoindata.PutExtra(StorePoint.PARAM_POINTCODE, "");
+            mpoindata.PutExtra(StorePoint.PARAM_POINTDESC, "");
             // Marks the entry as a new point, not an edit of an existing one.
-            mpoindata.PutExtra(StorePoint.PARAM_CUR_NEW, true);
+            mpoindata.PutExtra(StorePoint.PARAM_NEWMEASURE, true);
 
             StartActivityForResult(mpoindata, RC_STOREPOINT);
         }

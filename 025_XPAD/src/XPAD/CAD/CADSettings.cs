@@ -1,6 +1,6 @@
 namespace XPAD.CAD
 {
-    public class CADSettings
+    public partial class CADSettings
     {
         internal long StreamPosition;
 

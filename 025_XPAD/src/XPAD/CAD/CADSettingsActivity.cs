@@ -82,7 +82,7 @@ namespace XPAD.CAD
 			((TabPageIndicator)this.Indicator).Visibility = ViewStates.Visible;
 
 			// Initializing the color dialog
-			ColorPicker = new ColorDialog(this, Resources.GetDrawable(Resource.Drawable.accept), "OK");
+			ColorPicker = new ColorDialog(this, Resources.GetDrawable(Resource.Drawable.accept), Resource.Color.xpad_orange_selection);
 			// The chosen colour is applied only while the CAD page is showing; picks made on other
 			// pages are dropped.
 			ColorPicker.OnSelectedColor += new ColorDialog.EventHandler_SelectedColor(ODcolor_OnSelectedColor);

@@ -71,5 +71,100 @@ namespace Surveying
             foreach (CadEntity entity in entities)
                 entity.DrawWithLayer(this, cad, DrawingMode.cdmSelected);
         }
+
+        /// <summary>The entities a plan view can pick: the drawing's, the survey's lists, and the
+        /// triangles of the surfaces and volumes.</summary>
+        private IEnumerable<CadEntity> PickableEntities()
+        {
+            foreach (CadEntity entity in Drawing.Entities)
+                yield return entity;
+            if (Survey != null)
+            {
+                EntityCollection[] lists = { Survey.TopoPoints, Survey.SurveyDrawingData, Survey.EMP, Survey.Fieldbook, Survey.Parcels };
+                foreach (EntityCollection list in lists)
+                    if (list != null)
+                        foreach (CadEntity entity in list)
+                            yield return entity;
+            }
+            foreach (CadRecord record in Surfaces)
+                foreach (CadEntity entity in ((XPAD.Surfaces.TSurface)record).Triangles)
+                    yield return entity;
+            foreach (CadRecord record in Volumes)
+                foreach (CadEntity entity in ((XPAD.Surfaces.TVolume)record).Triangles)
+                    yield return entity;
+        }
+
+        /// <summary>
+        /// Adds to selected the entities that the rectangle takes (CadEntity.Select) and whose type
+        /// is one of codeIds (any type when codeIds is null or empty); deleted entities are passed
+        /// over. With onlyVisible, entities on a layer that is off are passed over too; with
+        /// highlight, each entity picked is drawn as selected; with toggle, an entity already in
+        /// the list is taken out again and drawn normally.
+        /// </summary>
+        public void SelectEntities(bool onlyVisible, bool highlight, bool toggle, int[] codeIds, MIRITIA.Core.RectangleD rect, SelectionType selType, XCAD cad, List<CadEntity> selected)
+        {
+            bool bLayerOn;
+            short iColor, iLType;
+            float dLTScale;
+            foreach (CadEntity entity in PickableEntities())
+            {
+                if (entity.Deleted)
+                    continue;
+                if (codeIds != null && codeIds.Length > 0 && System.Array.IndexOf(codeIds, entity.EntityType()) < 0)
+                    continue;
+                if (onlyVisible)
+                {
+                    entity.GetAttributes(this, out bLayerOn, out iColor, out iLType, out dLTScale);
+                    if (!bLayerOn)
+                        continue;
+                }
+                if (!entity.Select(selType, rect))
+                    continue;
+                if (selected.Contains(entity))
+                {
+                    if (toggle)
+                    {
+                        selected.Remove(entity);
+                        if (highlight && cad != null)
+                            entity.DrawWithLayer(this, cad, DrawingMode.cdmNormal);
+                    }
+                    continue;
+                }
+                selected.Add(entity);
+                if (highlight && cad != null)
+                    entity.DrawWithLayer(this, cad, DrawingMode.cdmSelected);
+            }
+        }
+
+        /// <summary>
+        /// Moves pt onto the nearest snap point, of the kinds in osnapMode, of the entities within
+        /// aperture of it (their ends, middles, crossings with each other and so on, as each entity
+        /// gives them: GetSnapPoint); snapType and snapEntity tell which snap and whose. False, with
+        /// pt unchanged, when no snap point lies within the aperture.
+        /// </summary>
+        public bool DetectOsnapPoint(XCAD cad, OsnapType osnapMode, ref MIRITIA.Core.XYZPoint pt, ref OsnapType snapType, double aperture, out CadEntity snapEntity)
+        {
+            snapEntity = null;
+            MIRITIA.Core.RectangleD rect = new MIRITIA.Core.RectangleD(pt.X - aperture, pt.Y - aperture, pt.X + aperture, pt.Y + aperture);
+            List<CadEntity> near = new List<CadEntity>();
+            SelectEntities(true, false, false, null, rect, SelectionType.stWindowCross, cad, near);
+            double dist = aperture, x = pt.X, y = pt.Y;
+            MIRITIA.Core.XDouble z = pt.Z;
+            OsnapType found = snapType;
+            foreach (CadEntity entity in near)
+            {
+                double before = dist;
+                entity.GetSnapPoint(near, null, false, osnapMode, pt.X, pt.Y, pt.Z, false, pt, ref x, ref y, ref z, ref found, ref dist);
+                if (dist < before)
+                    snapEntity = entity;
+            }
+            if (snapEntity == null)
+                return false;
+            pt.X = x;
+            pt.Y = y;
+            pt.Z = z;
+            snapType = found;
+            return true;
+        }
     }
 }

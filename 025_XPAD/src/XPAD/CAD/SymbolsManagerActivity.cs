@@ -23,9 +23,14 @@ namespace XPAD.CAD
     {
         private const short DRAWING_GENERIC = 0;
         private const short DRAWING_SECTION = 1;
+        // The kind of drawing handed to the blocks list (which lists blocks whatever it is given).
+        private const string KEY_DRAWING = "_drawing";
         private const short OUTPUT_SHOW = 0;
         private const int REQUEST_LOAD_EXCCAD = 100;
         private const int REQUEST_IMPORT_DXF = 101;
+        /// <summary>The symbols list's popup action (its one item) and the load menu's one choice.</summary>
+        private enum CADItemActionStatus { DELETE = 0 }
+        private enum FileOptions { IMPORT = 0 }
 
         public SymbolsManagerActivity() : base(AppBarOptions.None)
         {
@@ -100,12 +105,12 @@ namespace XPAD.CAD
             {
                 if (requestCode == REQUEST_LOAD_EXCCAD)
                 {
-                    String path = data.GetStringExtra(PathInputDialog.KEY_PATH);
+                    String path = data.GetStringExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE);
                     AddSymbols(path);
                 }
                 else if (requestCode == REQUEST_IMPORT_DXF)
                 {
-                    List<String> symbols = data.GetStringArrayListExtra(BlocksListActivity.KEY_SELECTED).ToList();
+                    List<String> symbols = data.GetStringArrayListExtra(BlocksListActivity.PARAM_SELECTED_BLOCKSLIST).ToList();
                     ImportSymbols(symbols);
                 }
             }
@@ -167,7 +172,7 @@ namespace XPAD.CAD
                         // The DXF file dialog reports back under REQUEST_LOAD_EXCCAD, which leads
                         // on to AddSymbols.
                         MainActivity.AppActivity.DoOpenFileDialog(this,
-                                                      DataFolders.EXTENSION_DXF,
+                                                      CommandParser.DxfFileFilter,
                                                       REQUEST_LOAD_EXCCAD);
 
                         break;
@@ -232,7 +237,7 @@ namespace XPAD.CAD
                                 {
                                     Intent intent = new Intent(this, typeof(BlocksListActivity));
                                     intent.PutExtra(KEY_DRAWING, (int)DRAWING_SECTION);
-                                    intent.PutStringArrayListExtra(BlocksListActivity.KEY_BLOCKLIST, filter);
+                                    intent.PutStringArrayListExtra(BlocksListActivity.PARAM_BLOCKSLIST, filter);
                                     StartActivityForResult(intent, REQUEST_IMPORT_DXF);
                                 }
                             );
@@ -297,7 +302,7 @@ namespace XPAD.CAD
                                     // list in place.
                                     symbolsFile = new XCADSymbols(MainActivity.AppDataFolder + CommandLineInvoker.DataFolder);
 
-                                    adapter = new SymbolAdapter(this, symbols, listView);
+                                    adapter = new SymbolAdapter(this, this.symbols, listView);
                                     listView.Adapter = adapter;
                                     adapter.OnItemClick += Adapter_OnItemClick;
                                     CreateSymbolsList();
@@ -765,7 +770,7 @@ namespace XPAD.CAD
                                                              symbolsFile.DeleteCharacter(vl);
                                                              symbols.RemoveAt(index);
                                                              adapter.ClearSelection();
-                                                             Utils.EnsureVisible(listView, index);
+                                                             MIRITIA.Components.UI.Utils.EnsureVisible(listView, index);
                                                              // documentChanged makes Close report Result.Ok to
                                                              // the caller.
                                                              documentChanged = true;

@@ -124,7 +124,7 @@ namespace XPAD.CAD
             // yet.
             while (this.cadView.SelectObjects(cadObjects.Count == ResourceIds.GetInt(134143), out rd, out type))
             {
-                this.surveyContext.SelectObjects(ResourceIds.GetInt(134115) != 0, ResourceIds.GetInt(134119) != 0, draggingEnabled, filter, rd, type, this.cadView, cadObjects);
+                this.surveyContext.SelectEntities(ResourceIds.GetInt(134115) != 0, ResourceIds.GetInt(134119) != 0, draggingEnabled, filter, rd, type, this.cadView, cadObjects);
                 if (cadObjects.Count > ResourceIds.GetInt(134123))
                 {
                     state.Suffix = string.Concat(StringTable.GetString2(2669), cadObjects.Count.ToString(), StringTable.GetString2(2681));
@@ -187,7 +187,7 @@ namespace XPAD.CAD
                     Y2 = point.Y + num
                 };
                 List<CadEntity> objs = new List<CadEntity>();
-                this.surveyContext.SelectObjects(ResourceIds.GetInt(134167) != 0, drawEnabled, draggingEnabled, filter, selectRect, (SelectionType)ResourceIds.GetInt(134171), this.cadView, objs);
+                this.surveyContext.SelectEntities(ResourceIds.GetInt(134167) != 0, drawEnabled, draggingEnabled, filter, selectRect, (SelectionType)ResourceIds.GetInt(134171), this.cadView, objs);
                 // Only a hit count equal to this configured value ends the loop. Any other count
                 // waits for another tap, and a false return from InputPoint leaves result at its
                 // initial value.
@@ -232,7 +232,7 @@ namespace XPAD.CAD
                     // A tapped point counts only in measure mode and only if it snaps to geometry.
                     // A tap that finds no snap leaves both flags unchanged, and the loop keeps
                     // waiting.
-                    if (measureOnly && this.surveyContext.GetSnappingPoint(this.cadView, this.surveyContext.CadConfig.OsnapMode, ref point, ref snapType, num, out obj2))
+                    if (measureOnly && this.surveyContext.DetectOsnapPoint(this.cadView, this.surveyContext.CadConfig.OsnapMode, ref point, ref snapType, num, out obj2))
                     {
                         // The distance is planar. Z is ignored, so (0,0,5) to (3,4,0) gives 5.
                         distance = Maths.Distance2D(startPoint, point);

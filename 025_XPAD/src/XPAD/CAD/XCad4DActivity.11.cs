@@ -131,7 +131,7 @@ namespace XPAD.CAD
                 var message = surveyContext.LineStore.FormatPoint(insPt);
                 RunOnUiThread(delegate
                 {
-                    Toast.MakeText(this, message, ToastLength.Short).Show();
+                    MIRITIA.Core.Toast.MakeText(this, message, ToastLength.Short).Show();
                 });
                 // Drawn only after a successful pick, after the coordinates are queued as a toast.
                 cadView.DrawTempMarkPoint(insPt);
@@ -231,7 +231,7 @@ namespace XPAD.CAD
                 var message = surveyContext.LineStore.FormatPoint(sp);
                 RunOnUiThread(delegate
                 {
-                    Toast.MakeText(this, message, ToastLength.Short).Show();
+                    MIRITIA.Core.Toast.MakeText(this, message, ToastLength.Short).Show();
                 });
             }
             return retVal;

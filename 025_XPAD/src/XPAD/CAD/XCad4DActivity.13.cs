@@ -121,7 +121,7 @@ namespace XPAD.CAD
             topoPoint.Save(surveyContext.Context);
 
             surveyContext.Survey.TopoPoints.Insert(ResourceIds.GetInt(135319), topoPoint);
-            surveyContext.AddTopoPoint(topoPoint);
+            surveyContext.AddTopoPoint(topoPoint.DataFlags, topoPoint.PointPosition);
 
             // Draws only the new point over the current drawing, without a full redraw.
             bool bAux = topoPoint.DrawWithLayer(surveyContext, cadView, MIRITIA.Cad.DrawingMode.cdmNormal);

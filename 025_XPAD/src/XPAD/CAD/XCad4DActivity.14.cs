@@ -181,7 +181,7 @@ namespace XPAD.CAD
 					// The selection is reset before the new points are added to the draw list, so
 					// they are not shown alongside the previous selection.
 					Owner.cadView.ResetSelection();
-					Owner.surveyContext.AddPointsToDrawList(Owner.cadView, newPoints);
+					Owner.surveyContext.HighlightEntities(Owner.cadView, newPoints);
 					newPoints.Clear();
 
 					// In input mode success depends on at least one point being collected; outside
@@ -244,7 +244,7 @@ namespace XPAD.CAD
 
 				if (cadEntities.Count == 0)
 				{
-					surveyContext.Pages.RefreshPendingItems(
+					surveyContext.Pages.CollectVisibleExcept(
 						selectedEntity.LayerIndex,
 						cadEntities);
 
@@ -257,7 +257,7 @@ namespace XPAD.CAD
 				{
 					// Items are released to the pages before the local list is cleared, so the
 					// pages are not left holding items that nothing here tracks.
-					surveyContext.Pages.ReleaseItems(cadEntities);
+					surveyContext.Pages.RestoreVisible(cadEntities);
 
 					cadEntities.Clear();
 

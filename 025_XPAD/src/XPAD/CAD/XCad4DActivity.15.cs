@@ -164,9 +164,9 @@ namespace XPAD.CAD
 
 					// Cleared first so the caller sees exactly these points, in pick order: index
 					// 0 is A, index 1 is B.
-					activity.surveyContext.mGPSDataController.ClearTmpTopoPointList();
-					activity.surveyContext.mGPSDataController.AddTmpTopoPointObj(firstPoint);
-					activity.surveyContext.mGPSDataController.AddTmpTopoPointObj(secondPoint);
+					activity.surveyContext.Survey.ClearTmpTopoPointList();
+					activity.surveyContext.Survey.AddTmpTopoPointObj(firstPoint);
+					activity.surveyContext.Survey.AddTmpTopoPointObj(secondPoint);
 
 					activity.SetResult(Result.Ok, intent);
 					activity.Finish();
@@ -280,10 +280,10 @@ namespace XPAD.CAD
 				{
 					Intent intent = new Intent();
 					// The three points are stored in pick order A, B, C for the caller.
-					activity.surveyContext.mGPSDataController.ClearTmpTopoPointList();
-					activity.surveyContext.mGPSDataController.AddTmpTopoPointObj(firstPoint);
-					activity.surveyContext.mGPSDataController.AddTmpTopoPointObj(secondPoint);
-					activity.surveyContext.mGPSDataController.AddTmpTopoPointObj(thirdPoint);
+					activity.surveyContext.Survey.ClearTmpTopoPointList();
+					activity.surveyContext.Survey.AddTmpTopoPointObj(firstPoint);
+					activity.surveyContext.Survey.AddTmpTopoPointObj(secondPoint);
+					activity.surveyContext.Survey.AddTmpTopoPointObj(thirdPoint);
 
 					activity.SetResult(Result.Ok, intent);
 					activity.Finish();

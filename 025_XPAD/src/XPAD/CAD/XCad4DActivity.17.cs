@@ -346,7 +346,7 @@ namespace XPAD.CAD
 							activity.surveyContext.AddNewEntity(topo2FPoint);
 							topo2FPoint.DrawWithLayer(activity.surveyContext,activity.cadView,(MIRITIA.Cad.DrawingMode)ResourceIds.GetInt(136592));
 							RepaintOnUiThread();
-							activity.surveyContext.LineStore.CurrentPoint.Text=topo2FPoint.PointName;
+							activity.surveyContext.LineStore.LastPoint.PointName=topo2FPoint.PointName;
 							activity.inputButtons=(CADInputButtons)ResourceIds.GetInt(136596);
 							// The name is cleared after the first point, so later points snapped
 							// in the same loop receive generated names.

@@ -85,7 +85,7 @@ namespace XPAD.CAD
             if (selectionMode == CADSelectionMode.NONE)
             {
                 A.Widget.ImageView imageView = cadView.AddExternalButton(Resource.Drawable.Location128_HUD, new EventHandler(ShowQuickActions)); 
-                if (surveyContext.GpsStore.IsActive() || tpsInstrument != null)
+                if (surveyContext.GpsStore.HasHorizontalLocalization() || tpsInstrument != null)
                 {
                     cadView.AddExternalButtonRight(Resource.Drawable.ManualCAD, new EventHandler(OnGpsToggleClick), Resource.Color.HUDButtonBack);
                 }
@@ -142,7 +142,7 @@ namespace XPAD.CAD
             mapViewer.MarkerClick += new MIRITIA.GMaps.EventOnMarkerClick(OnMarkerTapped);
             // Locate-me uses the same condition as the manual toggle, so both appear or neither
             // does.
-            mapViewer.LocatMeButton = (surveyContext.GpsStore.IsActive() || tpsInstrument != null);
+            mapViewer.LocatMeButton = (surveyContext.GpsStore.HasHorizontalLocalization() || tpsInstrument != null);
 
             mapViewer.CloseButton = ResourceIds.GetInt(130998) != 0;
 

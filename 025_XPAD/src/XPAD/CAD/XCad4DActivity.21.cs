@@ -40,7 +40,7 @@ namespace XPAD.CAD
 							// reflects its final vertex set.
 							currentPolyline.UpdateClosedFlag();
 							currentPolyline.Save(activity.surveyContext.PointsDB);
-							document.CurrentLayer.Shapes.Add((CadEntity)currentPolyline);
+							document.Drawing.Entities.Add((CadEntity)currentPolyline);
 							document.AddToLayer(currentPolyline);
 						}
 					}
@@ -66,7 +66,7 @@ namespace XPAD.CAD
 				// RemoveLastVertex compares it with a vertex Code.
 				ptNewPoint.DataFlags = document.PointsDB.GetUniqueID();
 				// The line store's handle follows the name of the newest point.
-				activity.surveyContext.LineStore.PlData.Handle = ptNewPoint.PointName;
+				activity.surveyContext.LineStore.LastPoint.PointName = ptNewPoint.PointName;
 				activity.inputButtons = (CADInputButtons)ResourceIds.GetInt(137352);
 				topoPoints.Add(ptNewPoint);
 				return ptNewPoint;

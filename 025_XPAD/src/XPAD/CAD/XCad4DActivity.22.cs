@@ -256,7 +256,7 @@ namespace XPAD.CAD
                 oSegment.EndRef = ui32nPtNum1;
                 oSegment.Save(activity.surveyContext.ProjectMemory);
 
-                activity.surveyContext.SurveyGroup.Entities.Add((CadEntity)oSegment);
+                activity.surveyContext.Drawing.Entities.Add((CadEntity)oSegment);
                 activity.surveyContext.AddCadGroup(oSegment);
                 oSegment.DrawWithLayer(activity.surveyContext, activity.cadView, (DrawingMode)ResourceIds.GetInt(137860));
 
@@ -269,7 +269,7 @@ namespace XPAD.CAD
             {
                 // Removal is done in the reverse order of creation: entity list, cad group, stored
                 // data, then a redraw in the erase mode.
-                bool bFound = activity.surveyContext.SurveyGroup.Entities.Remove((CadEntity)oSegment);
+                bool bFound = activity.surveyContext.Drawing.Entities.Remove((CadEntity)oSegment);
 
                 activity.surveyContext.DeleteCadGroup(oSegment);
 
@@ -290,7 +290,7 @@ namespace XPAD.CAD
 
                 if (bAddToSurvey)
                 {
-                    activity.surveyContext.SurveyGroup.Entities.Add((CadEntity)oChain);
+                    activity.surveyContext.Drawing.Entities.Add((CadEntity)oChain);
                     activity.surveyContext.AddCadGroup(oChain);
                 }
 
@@ -344,9 +344,9 @@ namespace XPAD.CAD
                     }
                     else
                     {
-                        int iPos = activity.surveyContext.SurveyGroup.Entities.IndexOf((CadEntity)oPoly);
+                        int iPos = activity.surveyContext.Drawing.Entities.IndexOf((CadEntity)oPoly);
                         if (iPos >= ResourceIds.GetInt(137896))
-                            activity.surveyContext.SurveyGroup.Entities.RemoveItemAt(iPos);
+                            activity.surveyContext.Drawing.Entities.RemoveItemAt(iPos);
 
                         activity.surveyContext.DeleteCadGroup(oPoly);
                         oPoly = null;
@@ -419,9 +419,10 @@ namespace XPAD.CAD
                         bSelected = activity.RunObjectSelection(activity.buttonLabels[ResourceIds.GetInt(137961)], iDrawMode, ResourceIds.GetInt(137965) != 0, ResourceIds.GetInt(137969) != 0, pendingEntities);
                     }
 
-                    // The entities are drawn only if the selection succeeded, is not empty, and
-                    // the user confirmed the count shown in the prompt. Otherwise the temporary
-                    // points are removed and the list is cleared.
+                    // The entities are deleted only if the selection succeeded, is not empty, and
+                    // the user confirmed the count shown in the prompt (as the surface view deletes
+                    // its picked faces). Otherwise their highlight is taken off and the list is
+                    // cleared.
                     if (bSelected && pendingEntities.Count > ResourceIds.GetInt(137973)
                         && activity.PromptConfirmation(string.Concat(activity.buttonLabels[ResourceIds.GetInt(137977)], StringTable.GetString2(2669), pendingEntities.Count.ToString(), StringTable.GetString2(2681))))
                     {
@@ -434,8 +435,8 @@ namespace XPAD.CAD
                         }
 
                         activity.cadView.ZoomAllRecalcExtView = ResourceIds.GetInt(137981) != 0;
-                        activity.surveyContext.CADDraw(activity.cadView, pendingEntities, ResourceIds.GetInt(137985) != 0);
-                        activity.surveyContext.Regen();
+                        activity.surveyContext.DeleteEntities(activity.cadView, pendingEntities, ResourceIds.GetInt(137985) != 0);
+                        activity.surveyContext.FlushTopoChanges();
                         activity.ExternalTaskRegen = null;
 
                         RequestRepaint();
@@ -444,7 +445,7 @@ namespace XPAD.CAD
                     else
                     {
                         activity.cadView.ResetSelection();
-                        activity.surveyContext.RemoveCADPoints(activity.cadView, pendingEntities);
+                        activity.surveyContext.UnselectEntities(activity.cadView, pendingEntities);
                         pendingEntities.Clear();
                     }
 

@@ -124,7 +124,7 @@ namespace XPAD.CAD
                         // selection manager gets the list before it is emptied, so the drawing and
                         // the viewport list stay in step.
                         activity.cadView.ResetSelection();
-                        activity.surveyContext.ManageSelectedObject(activity.cadView, activity.surveyContext.CommonDataCad.ListObjectViewport);
+                        activity.surveyContext.UnselectEntities(activity.cadView, activity.surveyContext.CommonDataCad.ListObjectViewport);
                         activity.surveyContext.CommonDataCad.ListObjectViewport.Clear();
                     }
 
@@ -314,7 +314,7 @@ namespace XPAD.CAD
                                                     // The last name used is stored so the next name
                                                     // suggested in the prompt follows on from this
                                                     // batch.
-                                                    document.LineStore.Naming.LastPointName = pointName;
+                                                    document.LineStore.LastPoint.PointName = pointName;
                                                 }
 
                                                 // result turns true once a name is accepted, even if

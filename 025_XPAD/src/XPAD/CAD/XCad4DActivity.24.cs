@@ -329,7 +329,7 @@ namespace XPAD.CAD
                 {
                     CadLine pLine = (CadLine)entity;
                     pLine.Save(document.MapDocument);
-                    document.MapImageLayer.Entities.Add(pLine);
+                    document.Drawing.Entities.Add(pLine);
                     document.AddEntity(pLine);
 
                     pLine.DrawWithLayer(document, activity.cadView, (MIRITIA.Cad.DrawingMode)ResourceIds.GetInt(138536));
@@ -339,7 +339,7 @@ namespace XPAD.CAD
                 {
                     CadArc pArc = (CadArc)entity;
                     pArc.Save(document.MapDocument);
-                    document.MapImageLayer.Entities.Add(pArc);
+                    document.Drawing.Entities.Add(pArc);
                     document.AddEntity(pArc);
 
                     pArc.DrawWithLayer(document, activity.cadView, (MIRITIA.Cad.DrawingMode)ResourceIds.GetInt(138544));
@@ -349,7 +349,7 @@ namespace XPAD.CAD
                 {
                     Surveying.CircleEntity pCircle = (Surveying.CircleEntity)entity;
                     pCircle.Save(document.MapDocument);
-                    document.MapImageLayer.Entities.Add(pCircle);
+                    document.Drawing.Entities.Add(pCircle);
                     document.AddEntity(pCircle);
 
                     pCircle.DrawWithLayer(document, activity.cadView, (MIRITIA.Cad.DrawingMode)ResourceIds.GetInt(138552));
@@ -359,7 +359,7 @@ namespace XPAD.CAD
                 {
                     Surveying.PolylineEntity pPolyline = (Surveying.PolylineEntity)entity;
                     pPolyline.Save(document.MapDocument);
-                    document.MapImageLayer.Entities.Add(pPolyline);
+                    document.Drawing.Entities.Add(pPolyline);
                     document.AddEntity(pPolyline);
 
                     pPolyline.DrawWithLayer(document, activity.cadView, (MIRITIA.Cad.DrawingMode)ResourceIds.GetInt(138560));

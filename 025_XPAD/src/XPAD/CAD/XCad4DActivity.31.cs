@@ -75,7 +75,7 @@ namespace XPAD.CAD
                                                                         true,
                                                                         out eSearchedTopoPoint))
                         {
-                            owner.ZoomToPoint(eSearchedTopoPoint.PointPosition);
+                            owner.ZoomToPoint(eSearchedTopoPoint.PointPosition, 1); // centred at the current scale
                         }
                     }
                 }
@@ -116,7 +116,7 @@ namespace XPAD.CAD
                 {
                     eInfo = owner.buttonLabels[TXCad4DLS.Area];
                     eInfo = eInfo + ": ";
-                    eInfo = eInfo + model.LineStore.PointToStr(eArea);
+                    eInfo = eInfo + model.LineStore.FormatArea(eArea);
 
                     eResult.Add(eInfo);
 

@@ -245,7 +245,7 @@ namespace XPAD.CAD
 			// The line count is zero unless the GPS store reports a spline fit, so the camera view
 			// then asks for no lines at all.
 			if (surveyContext.GpsStore.IsSplineFit())
-				return surveyContext.DrawingData.ParcelLines.Count + surveyContext.Survey.SurveyDrawingData.Count;
+				return surveyContext.Survey.Parcels.Count + surveyContext.Survey.SurveyDrawingData.Count;
 			else
 				return 0;
 		}
@@ -261,14 +261,14 @@ namespace XPAD.CAD
             // 0..4, and 8 or more returns false with null points.
             if (index >= 0)
             {
-                if (index < surveyContext.DrawingData.ParcelLines.Count + surveyContext.Survey.SurveyDrawingData.Count)
+                if (index < surveyContext.Survey.Parcels.Count + surveyContext.Survey.SurveyDrawingData.Count)
                 {
                     CadEntity entity;
 
-                    if (index < surveyContext.DrawingData.ParcelLines.Count)
-                        entity = surveyContext.DrawingData.ParcelLines[index];
+                    if (index < surveyContext.Survey.Parcels.Count)
+                        entity = surveyContext.Survey.Parcels[index];
                     else
-                        entity = surveyContext.Survey.SurveyDrawingData[index - surveyContext.DrawingData.ParcelLines.Count];
+                        entity = surveyContext.Survey.SurveyDrawingData[index - surveyContext.Survey.Parcels.Count];
 
                     short sColor, sLayerNo;
                     if (entity.GetLayerAttributes(surveyContext, out sColor, out sLayerNo))
@@ -283,8 +283,8 @@ namespace XPAD.CAD
                             // Both endpoints are converted through the GPS store, and the
                             // conversion results are not checked, so the line is reported as
                             // exported whatever they return.
-                            bool update1 = surveyContext.GpsStore.CGCS2000toWGS84(iLS.Start.X, iLS.Start.Y, iLS.Start.Z, out points[0].Latitude, out points[0].Longitude, out points[0].Height);
-                            bool update2 = surveyContext.GpsStore.CGCS2000toWGS84(iLS.End.X, iLS.End.Y, iLS.End.Z, out points[1].Latitude, out points[1].Longitude, out points[1].Height);
+                            bool update1 = surveyContext.GpsStore.LocalToGeographic(iLS.Start.X, iLS.Start.Y, iLS.Start.Z, out points[0].Latitude, out points[0].Longitude, out points[0].Height);
+                            bool update2 = surveyContext.GpsStore.LocalToGeographic(iLS.End.X, iLS.End.Y, iLS.End.Z, out points[1].Latitude, out points[1].Longitude, out points[1].Height);
                             lineColor = XCAD.CADColor2ARGB(sColor);
                             result = true;
                         }

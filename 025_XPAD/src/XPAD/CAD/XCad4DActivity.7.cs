@@ -319,9 +319,9 @@ namespace XPAD.CAD
             bool pos = gpsReceiver.GPSData.GetPosition(out gpsPosition, out gpsPositionXYZ, out xyzPoint);
             if (pos)
             {
-                int positionQuality = gpsReceiver.GPSData.ControlQualityStatus;
+                bool positionQuality = gpsReceiver.GPSData.ControlQualityStatus;
                 // Heading is the device sensor azimuth plus the stored GPS direction offset.
-                double direction = MainActivity.AppActivity.GetAzimuth() + surveyContext.GpsStore.Direction;
+                double direction = MainActivity.AppActivity.GetAzimuth() + surveyContext.GpsStore.DirectionOffset;
                 cadView.GPSQuality = positionQuality;
                 cadView.ShowCurrentPosition(xyzPoint.X, xyzPoint.Y, direction, ResourceIds.GetInt(132806) != 0, ResourceIds.GetInt(132810) != 0);
             }
@@ -420,13 +420,13 @@ namespace XPAD.CAD
         public void UpdateGPSPositionMap()
         {
             // current GPS position
-            GPSPosition gpsPosition = null;
+            GPSPosition gpsPosition;
             // This default azimuth is what the map receives when there is no fix.
             double azimut = ResourceIds.GetDouble(132850);
             bool ok = gpsReceiver.GPSData.GetPosition(out gpsPosition);
             if (ok)
             {
-                azimut = gpsReceiver.GPSData.Direction + surveyContext.GpsStore.Direction;
+                azimut = gpsReceiver.GPSData.Direction + surveyContext.GpsStore.DirectionOffset;
             }
 
             //

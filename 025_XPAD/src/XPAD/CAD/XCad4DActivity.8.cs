@@ -55,7 +55,7 @@ namespace XPAD.CAD
 				}
 				bar.AddQuickAction(ZoomOut);
 				// The capture action is offered only on devices that report a camera.
-				if(Utils.HasCamera(this))
+				if(MIRITIA.Core.Utils.HasCamera(this))
 				{
 						bar.AddQuickAction(CaptureScreenCoordinates);
 				}
@@ -171,11 +171,11 @@ namespace XPAD.CAD
         {
 			if(bIsPlanMode)
 			{
-				surveyContext.LastPointGeoPosUsingPlan(cadView.GetCurrentView(), out pqiWaitDepth);
+				surveyContext.CountTopoPointsInView(cadView.GetCurrentView(), out pqiWaitDepth);
 			}
             else
             {
-				surveyContext.LastPointGeoPos(out pqiWaitDepth);
+				surveyContext.CountTopoPoints(out pqiWaitDepth);
 			}
 		}
 
@@ -221,7 +221,7 @@ namespace XPAD.CAD
 				int[] selectionid = new int[ResourceIds.GetInt(133066)];
 				ResourceIds.InitializeArray(selectionid, 133070);
 				List<CadEntity> list = new List<CadEntity>();
-				surveyContext.Selection(ResourceIds.GetInt(133111) != 0, ResourceIds.GetInt(133115) != 0, ResourceIds.GetInt(133119) != 0, selectionid, r,
+				surveyContext.SelectEntities(ResourceIds.GetInt(133111) != 0, ResourceIds.GetInt(133115) != 0, ResourceIds.GetInt(133119) != 0, selectionid, r,
 					(SelectionType)ResourceIds.GetInt(133123), cadView, list);
 				// Only a result count equal to the configured value takes this branch. Any other
 				// count, including none, goes to the multi-point handler and clears both
@@ -305,7 +305,7 @@ namespace XPAD.CAD
         /// </summary>
         bool TryGetPointCoordinates(short iSymbolIndex, ref float[] pirgb)
         {
-			LayerInfo m = surveyContext.Symbols[iSymbolIndex];
+			LayerInfo m = surveyContext.LineTypes[iSymbolIndex];
 			if(m != null)
 			{
 				pirgb = m.Metrics;

@@ -136,7 +136,7 @@ namespace XPAD.CAD
                 }
             }
             if (((int)(surveyContext.CadConfig.CADOptions) & ResourceIds.GetInt(133427)) == ResourceIds.GetInt(133431))
-                surveyContext.Survey.TopoPoints.ShowTopoPoints(surveyContext, _Map);
+                surveyContext.Survey.TopoPoints.RegenOsmMap(surveyContext, _Map);
         }
 
         private void LoadWmsLayers(bool WMS_On_Off)
@@ -145,12 +145,12 @@ namespace XPAD.CAD
             // are copied with ToList, so the viewer gets its own list.
             List<TWMSMap_Server> _WMSList = null;
             if (WMS_On_Off)
-                _WMSList = surveyContext.XPadOptions.WMSOnlineList.ToList();
+                _WMSList = surveyContext.XPadOptions.WMSOnlineList.ToList<TWMSMap_Server>();
             else
-                _WMSList = surveyContext.XPadOptions.WMSOfflineList.ToList();
+                _WMSList = surveyContext.XPadOptions.WMSOfflineList.ToList<TWMSMap_Server>();
             if (_WMSList != null)
             {
-                mapViewer.LoadWMSLayer(_WMSList, WMS_On_Off, surveyContext.Configuration.OnlineState != 0);
+                mapViewer.LoadWMSLayer(_WMSList, WMS_On_Off, surveyContext.MapSettings.OnlineMode);
             }
         }
 
@@ -219,14 +219,14 @@ namespace XPAD.CAD
             // The dialog receives the visible bounding box in microdegrees (E6), and the zoom
             // range runs from the current zoom up to the tile provider's maximum. The offline map
             // therefore covers what is on screen now at every deeper zoom level.
-            Intent iC = Dlg.PutExtra(Globals.KEY_MAP_NORTH, mapViewer.MapFragment.Map.BoundingBox.LatNorthE6);
-            Intent iD = Dlg.PutExtra(Globals.KEY_MAP_EAST, mapViewer.MapFragment.Map.BoundingBox.LonEastE6);
-            Intent iE = Dlg.PutExtra(Globals.KEY_MAP_SOUTH, mapViewer.MapFragment.Map.BoundingBox.LatSouthE6);
-            Intent iF = Dlg.PutExtra(Globals.KEY_MAP_WEST, mapViewer.MapFragment.Map.BoundingBox.LonWestE6);
-            Intent iG = Dlg.PutExtra(Globals.KEY_MAP_MAXZOOM, mapViewer.MapFragment.Map.TileProvider.MaximumZoomLevel);
-            Intent iH = Dlg.PutExtra(Globals.KEY_MAP_MINZOOM, mapViewer.MapFragment.Map.ZoomLevel);
-            Intent iI = Dlg.PutExtra(Globals.KEY_MAP_ONLINE, (Int16)mapViewer.CurrentMapOnline);
-            Intent iJ = Dlg.PutExtra(Globals.KEY_MAP_WMS_USE, mapViewer.WMSInUse);
+            Intent iC = Dlg.PutExtra(dlgCreateOfflineMap.PARAM_OFFLINEMAP_BB_LatNorth, mapViewer.MapFragment.Map.BoundingBox.LatNorthE6);
+            Intent iD = Dlg.PutExtra(dlgCreateOfflineMap.PARAM_OFFLINEMAP_BB_LonEast, mapViewer.MapFragment.Map.BoundingBox.LonEastE6);
+            Intent iE = Dlg.PutExtra(dlgCreateOfflineMap.PARAM_OFFLINEMAP_BB_LatSouth, mapViewer.MapFragment.Map.BoundingBox.LatSouthE6);
+            Intent iF = Dlg.PutExtra(dlgCreateOfflineMap.PARAM_OFFLINEMAP_BB_LonWest, mapViewer.MapFragment.Map.BoundingBox.LonWestE6);
+            Intent iG = Dlg.PutExtra(dlgCreateOfflineMap.PARAM_OFFLINEMAP_ZOOM_MAX, mapViewer.MapFragment.Map.TileProvider.MaximumZoomLevel);
+            Intent iH = Dlg.PutExtra(dlgCreateOfflineMap.PARAM_OFFLINEMAP_ZOOM_CURRENT, mapViewer.MapFragment.Map.ZoomLevel);
+            Intent iI = Dlg.PutExtra(dlgCreateOfflineMap.PARAM_OFFLINEMAP_SOURCE_PROVIDER, (Int16)mapViewer.CurrentMapOnline);
+            Intent iJ = Dlg.PutExtra(dlgCreateOfflineMap.PARAM_OFFLINEMAP_WMS_IN_USE, mapViewer.WMSInUse);
             StartActivityForResult(Dlg, Globals.REQUEST_CREATE_MAP_RESULT);
         }
 
@@ -326,7 +326,7 @@ namespace XPAD.CAD
 
         private void OnEntitiesLoaded(GL3DRenderer Renderer, List<GLBasicEntity> EntityList)
         {
-            surveyContext.DrawPointsInView(Renderer, EntityList);
+            surveyContext.AddSurveyToView3D(Renderer, EntityList);
         }
         #endregion
         #endregion

@@ -49,5 +49,9 @@ namespace XPAD.CAD
         /// <summary>The position and name of the selected point when it was picked, to see if it changed.</summary>
         private XYZPoint currentPoint;
         private string currentLabel;
+
+        /// <summary>The hidden string (109) under which the properties screen is given an entity's
+        /// colour, between its layer (100) and line type (118).</summary>
+        internal const int ModeCode109 = 109;
     }
 }

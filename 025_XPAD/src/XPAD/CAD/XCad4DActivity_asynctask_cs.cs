@@ -90,7 +90,7 @@ namespace XPAD.CAD
 								// The session folder is resolved against the fieldbook path before
 								// the point count is checked. The remote view opens only when the
 								// session holds enough points.
-								string dir = Path.Combine (context.FieldbookPath, mpic.SessionName);
+								string dir = Path.Combine (context.SessionPathUrl, mpic.SessionName);
 								if (mpic.Points.Count >= ResourceIds.GetInt(140961))
 								{
 									Intent i = new Intent (activity, typeof (RemotePickPointActivity));
@@ -224,7 +224,7 @@ namespace XPAD.CAD
 			/// </summary>
 			private void AddLayerProperty(int layerIndex, List<string> returnValues)
 			{
-				PageEntry lay = activity.surveyContext.Layers.FindByIndex(layerIndex);
+				PageEntry lay = activity.surveyContext.Layers.FindByOrder(layerIndex);
 				if (lay != null)
 				{
 					string pval = activity.buttonLabels[ResourceIds.GetInt(141033)];

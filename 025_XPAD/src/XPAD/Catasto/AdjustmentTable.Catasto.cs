@@ -9,5 +9,9 @@ namespace Surveying
         {
             return TryReverseTransform(north, east, elevation, out latitude, out longitude, out height);
         }
+
+        /// <summary>Vertical constraint of the fit (set beside the horizontal one, as FirstPoints' UseHorizontal/UseVertical).</summary>
+        public bool UseHardConstraints { get { return UseVertical; } set { UseVertical = value; } }
+        public bool UseHardConstraintsHoriz { get { return UseHorizontal; } set { UseHorizontal = value; } }
     }
 }

@@ -13,5 +13,14 @@ namespace Surveying
         public XPAD.Survey.SurveyDocument LoadSaveController { get { return Survey; } }
         /// <summary>The file the measured points' check is exported to for sharing (removed when the share returns).</summary>
         public const string FILE_DATI_TEST_EXPORT = "Verifica.txt";
+
+        /// <summary>Shows the receiver's current position on the street map, when it has one.</summary>
+        public void AddMarkerCurrentPosition(MIRITIA.GMaps.OsmMapViewer map)
+        {
+            MIRITIA.Core.GPSPosition position;
+            XPAD.MainActivity app = XPAD.MainActivity.AppActivity;
+            if (app != null && app.Gps != null && app.Gps.GPSData != null && app.Gps.GPSData.GetPosition(out position))
+                map.UpdateGPSPosition(true, position);
+        }
     }
 }

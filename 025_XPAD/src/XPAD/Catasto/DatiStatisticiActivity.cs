@@ -85,13 +85,9 @@ namespace XPAD.Catasto
 		private void SetToolBars()
 		{
 			AppBar.Title = MIRITIA.Core.Catalog.GetString("G_ATTENZIONE");
-            BottomBar.AddButton(new BottomBarButton(this, Resource.Drawable.Home,
-				Resource.Drawable.HomeLight, MIRITIA.Core.Catalog.GetString("G_INDIETRO"),
-				BottomBarButtonAlignement.Left));
-			BottomBar.AddButton(new BottomBarButton(this, Resource.Drawable.ok, Resource.Drawable.done_light, 
-                MIRITIA.Core.Catalog.GetString("G_OK"), BottomBarButtonAlignement.Right));
-			BottomBar.AddButton(new BottomBarButton(this, Resource.Drawable.exit, Resource.Drawable.exit_light,
-				MIRITIA.Core.Catalog.GetString("G_ESCI"), BottomBarButtonAlignement.Right));
+            BottomBar.AddButtonWithImage(Resource.Drawable.Home, MIRITIA.Core.Catalog.GetString("G_INDIETRO"));
+			BottomBar.AddButtonWithImage(Resource.Drawable.ok, MIRITIA.Core.Catalog.GetString("G_OK"));
+			BottomBar.AddButtonWithImage(Resource.Drawable.exit, MIRITIA.Core.Catalog.GetString("G_ESCI"));
 			BottomBar.RegisterBarListener(this);
 			
 			// The pager is set up after the bottom bar has its buttons and listener.
@@ -237,7 +233,7 @@ namespace XPAD.Catasto
 				Document.Survey.DatiStatistici.PrecAng = (short)Common.StringToInt(FourthPage.SecondCombo.ComboComponent.Text);
 				// The survey is written through the document's database connection only after
 				// every field above has been assigned.
-				Document.Survey.DatiStatistici.Save(Document.DbConnection);
+				Document.Survey.DatiStatistici.Save(Document.Database);
 			}
 			return retValue;
 		}

@@ -23,6 +23,9 @@ namespace XPAD.Catasto
         private const short requestSendMail_1 = 100;
         internal const short RequestSaveFile = 101;
         internal const short RequestFinish = 102;
+        // Page one's job picker (the DOCFA measures) hands its result back under the code whose
+        // result loads the picked measures.
+        internal const short CALLING_ACTIVITY_PAGE1_FRAGMENT = requestSendMail_1;
         protected const short PAGES_PARAM = 0;
         protected const short PAGES_OPZGPS = 1;
         protected const short PAGES_PREVIEW = 2;
@@ -40,7 +43,7 @@ namespace XPAD.Catasto
         internal String ShareSubject;
         internal bool IsSpecialProvince;
         internal bool IsPendingExport;
-        internal Int32 TempListState;
+        internal ExportDAT.DataType TempListState;
         internal ArrayList SelectedMeasures;
         internal ArrayList OutputMeasures;
         internal ArrayList StationNameMappings;
@@ -70,7 +73,7 @@ namespace XPAD.Catasto
             base.OnDestroy();
             // This is the same temporary file that OnBtn_SendFile writes. It is removed when the
             // activity is destroyed, whatever the share outcome.
-            String tempFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Document.filePath), CommandLineInvoker.filetempNamePSV);
+            String tempFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Document.FilePath), CommandLineInvoker.filetempNamePSV);
             if (System.IO.File.Exists(tempFile)) System.IO.File.Delete(tempFile);
 
             if (FragmentPage1 != null) FragmentPage1.Dispose();
@@ -149,10 +152,13 @@ namespace XPAD.Catasto
         private void init()
         {
             AppBar.Title = StringTable.GetString(20992);
-            BottomBar.AddButton((BottomBarButton)ToolBarButton.CreateOkButton(this, BottomBar));
-            BottomBar.AddButton((BottomBarButton)ToolBarButton.CreateEmptyButton(Resource.Drawable.icon48_complete, StringTable.GetString(26996)));
-            BottomBar.AddButton((BottomBarButton)new ToolBarButton(this, Resource.Drawable.ico_mail_48x48));
-            BottomBar.AddButton((BottomBarButton)ToolBarButton.CreateNextButton(this, BottomBar));
+            // One title a page (parameters, GPS options, preview); nothing in the source gives
+            // their texts, so they are empty.
+            PageTitles = new string[] { "", "", "" };
+            BottomBar.AddButton(BottomBarButton.OK);
+            BottomBar.AddButtonWithImage(Resource.Drawable.icon48_complete, StringTable.GetString(26996));
+            BottomBar.AddButton(Resource.Drawable.ico_mail_48x48);
+            BottomBar.AddButton(BottomBarButton.Next);
             ((ToolBar)BottomBar).SetButtonVisibility(BTN_REFRESH, ViewStates.Gone);
 
             ((ToolBar)BottomBar).RegisterBarListener(this);
@@ -183,8 +189,8 @@ namespace XPAD.Catasto
 		}
 
         /// <summary>
-        /// This returns false as soon as one GPS measure has none of the Fallimentare state bits
-        /// set. It returns true when there are no GPS measures at all.
+        /// This returns false as soon as one GPS measure lacks the 3D state bit (MGPSSTATE_3D). It
+        /// returns true when there are no GPS measures at all.
         /// </summary>
         private bool AltitudeExistOnlyOnGPS()
         {
@@ -196,9 +202,8 @@ namespace XPAD.Catasto
                 {
                     FieldbookMeasureGPS fbgps = (FieldbookMeasureGPS)fbmeas;
 
-                    // The state is masked with Fallimentare. A result equal to Ok means none of
-                    // those bits are set.
-                    if ((fbgps.State & GPSPosition.ComputingType.Fallimentare) == GPSPosition.ComputingType.Ok)
+                    // The state is masked with the 3D bit. A result of 0 means it is not set.
+                    if ((fbgps.State & MeasureGPSState.MGPSSTATE_3D) == 0)
                     {
                         bRet = false;
                         break;
@@ -322,7 +327,7 @@ namespace XPAD.Catasto
 
                 if (SelectedMeasures.Count > 0)
                 {
-                    FragmentPage1.CountLabel.Text = Strings.Space + SelectedMeasures.Count.ToString();
+                    FragmentPage1.CountLabel.Text = Common.SP + SelectedMeasures.Count.ToString();
                     FragmentPage1.CountLabel.Visibility = ViewStates.Visible;
                 }
             }
@@ -330,7 +335,7 @@ namespace XPAD.Catasto
             {
                 // A missing template list leaves SelectedMeasures empty. State 2 then stops
                 // LoadMeasList from refilling it.
-                TempListState = 2;
+                TempListState = (ExportDAT.DataType)2;
                 return;
             }
         }
@@ -431,7 +436,7 @@ namespace XPAD.Catasto
                                 // The base fields come from the chosen point rather than from the
                                 // offset, so every converted row shares one base name and
                                 // position.
-                                newGPSmeas.BaseAntennaHeight = 0.0;
+                                newGPSmeas.BaseAntennaHeight = 0.0f;
                                 newGPSmeas.BaseGPSPos = FragmentPage2.TopoPointInput.PointSelected.PointGPSPosition;
                                 newGPSmeas.BaseID = 0;
                                 newGPSmeas.BaseName = FragmentPage2.TopoPointInput.PointSelected.PointName;
@@ -506,7 +511,7 @@ namespace XPAD.Catasto
                                 //viene creao un GPS fittizio con posizione master e offset, solo offset senza posizione master non viene esportato
                                 newGPSmeas = new FieldbookMeasureGPS();
 
-                                newGPSmeas.BaseAntennaHeight = 0.0;
+                                newGPSmeas.BaseAntennaHeight = 0.0f;
                                 newGPSmeas.BaseGPSPos = FragmentPage2.TopoPointInput.PointSelected.PointGPSPosition;
                                 newGPSmeas.BaseID = 0;
                                 newGPSmeas.BaseName = FragmentPage2.TopoPointInput.PointSelected.PointName;
@@ -884,7 +889,7 @@ namespace XPAD.Catasto
             {
                 currpnt = (TTopoPoint)Document.Survey.TopoPoints[i];
                 if (currpnt.PointType == TPointType.ppStdPointGPS || currpnt.PointType == TPointType.ppStdPointTPS || currpnt.PointType == TPointType.ppStdPointManual
-                    || (currpnt.PointType == TPointType.ppGPS && (currpnt.PointFlags & TPointFlags.ppFirstGPSPos) == TPointFlags.ppFirstGPSPos))
+                    || (currpnt.PointType == TPointType.ppGPS && (currpnt.PointFlags & TTopoPointFlags.ppFirstGPSPos) == TTopoPointFlags.ppFirstGPSPos))
                 {
                     // cerca l'ultimo (dal piu' recente) riferimento GPS che rappresenta la misura
                     if (lastGPSmeas == null)
@@ -934,7 +939,7 @@ namespace XPAD.Catasto
                             ptmeas.PointGPSPos = newptgps;
                         }
 
-                        ptmeas.PointID = currpnt.PointID;
+                        ptmeas.PointID = currpnt.DataFlags;
 
                         // valori fittizi per la matrice di covarianza
                         ptmeas.CovXX = 9.9990e-4;
@@ -983,7 +988,7 @@ namespace XPAD.Catasto
                         ptmeas.MeasureMode = TPSMeasureMode.DistanceTracking;
                         ptmeas.ReflectorType = MIRITIA.Instruments.TPS.TPSReflectorType.Prism;
                         ptmeas.PointPos = currpnt.PointPosition;
-                        ptmeas.PointID = currpnt.PointID;
+                        ptmeas.PointID = currpnt.DataFlags;
 
                         OutputMeasures.Insert(0, ptmeas);
                     }
@@ -1036,7 +1041,7 @@ namespace XPAD.Catasto
 			System.IO.StreamWriter sw = null;
 			try
 			{
-				String tempFilePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Document.filePath), CommandLineInvoker.filetempNamePSV);
+				String tempFilePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Document.FilePath), CommandLineInvoker.filetempNamePSV);
 				// The rows are written exactly as previewed on page three, each ending with
 				// Common.CR.
 				sw = new System.IO.StreamWriter(tempFilePath);
@@ -1048,7 +1053,7 @@ namespace XPAD.Catasto
 				// The share activity gets the path as a one-element array. Its result returns as
 				// RequestSaveFile and closes the wizard on Ok.
 				Android.Content.Intent intent = new Android.Content.Intent(this, typeof(XPAD.ImportExport.ShareFileActivity2));
-				intent.PutExtra("file", new String[] { tempFilePath });
+				intent.PutExtra(XPAD.ImportExport.ShareFileActivity2.PARAM_SHARE_FILE, new String[] { tempFilePath });
 				intent.PutExtra("Type", ShareSubject + " " + CommandLineInvoker.filetempNamePSV);
 				intent.PutExtra("message", CommandLineInvoker.filetempNamePSV);
 				this.StartActivityForResult(intent, RequestSaveFile);

@@ -137,7 +137,7 @@ namespace XPAD.Catasto
             if (HostActivity.TempListState == Catasto.ExportDAT.DataType.DOCFA)
             {
                 Intent intent = new Intent(HostActivity, typeof(XPAD.Survey.JobSurveyDataActivity));
-                intent.PutExtra(Geometrie.TAG_AZIONE_SPECIFICA, (short)QueryJobSurveyData.CATASTO_DOCFA);
+                intent.PutExtra(XPAD.Survey.JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)XPAD.Survey.JobSurveyDataType.JOB_SURVEY_DATATYPE_FIELDBOOK);
                 HostActivity.StartActivityForResult(intent, ExportDATActivity.CALLING_ACTIVITY_PAGE1_FRAGMENT);
             }
         }

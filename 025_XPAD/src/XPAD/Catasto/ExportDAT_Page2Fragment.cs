@@ -43,7 +43,7 @@ namespace XPAD.Catasto
             if (this.HostActivity.Document.mLayerTopoPoint.TopoPoints.Count > 0)
             {
                 startParcelName =
-                    this.HostActivity.Document.mLayerTopoPoint.TopoPoints[this.HostActivity.Document.mLayerTopoPoint.TopoPoints.Count - 1].PointName;
+                    ((TTopoPoint)this.HostActivity.Document.mLayerTopoPoint.TopoPoints[this.HostActivity.Document.mLayerTopoPoint.TopoPoints.Count - 1]).PointName;
             }
         }
 
@@ -59,6 +59,10 @@ namespace XPAD.Catasto
             ThirdSwitchInput = view.FindViewById<PanelSwitchInput>(Resource.Id.panelSwitchInput_migranti);
             FourthSwitchInput = view.FindViewById<PanelSwitchInput>(Resource.Id.panelSwitchInput_flags);
             FifthSwitchInput = view.FindViewById<PanelSwitchInput>(Resource.Id.panelSwitchInput_single_line_caption);
+            SwitchTopoPoints = view.FindViewById<PanelSwitchInput>(Resource.Id.panelSwitchInput_topo_points);
+            SwitchBaseTripod = view.FindViewById<PanelSwitchInput>(Resource.Id.panelSwitchInput_base_tripod);
+            PanelBaseTripodPoint = view.FindViewById<PanelTopoPointInput>(Resource.Id.PanelTopoPointInput_base_tripod);
+            SwitchStationPoints = view.FindViewById<PanelSwitchInput>(Resource.Id.panelSwitchInput_station_points);
             // The handlers are attached before FillData. Setting Checked there may raise them,
             // which keeps the dependent panels enabled to match.
             MainSwitchInput.SwitchComponent.OnChangedValue += PanelSwitchInput_total_single_line_SwitchComponent_OnChangedValue;

@@ -239,7 +239,7 @@ namespace XPAD.Catasto
             for (int j = Activity.OutputMeasures.Count - 1; j >= 0; j--)
             {
                 CadEntity measure = (CadEntity)Activity.OutputMeasures[j];
-                if (measure.EntityType() == XPAD.Survey.ConstSurvey.SURVEY_MEAS_GPS)
+                if (measure is FieldbookMeasureGPS)
                 {
                     FieldbookMeasureGPS measureGPS = (FieldbookMeasureGPS)measure;
 
@@ -263,7 +263,7 @@ namespace XPAD.Catasto
             for (int i = 0; i < Activity.OutputMeasures.Count; i++)
             {
                 CadEntity measure = (CadEntity)Activity.OutputMeasures[i];
-                if (measure.EntityType() == XPAD.Survey.ConstSurvey.SURVEY_MEAS_GPS)
+                if (measure is FieldbookMeasureGPS)
                 {
                     FieldbookMeasureGPS measureGPS = (FieldbookMeasureGPS)measure;
 
@@ -457,7 +457,7 @@ namespace XPAD.Catasto
             for (int i = 0; i < Activity.OutputMeasures.Count; i++)
             {
                 CadEntity measure = (CadEntity)Activity.OutputMeasures[i];
-                if (measure.EntityType() == XPAD.Survey.ConstSurvey.SURVEY_MEAS_TPS)
+                if (measure is FieldbookMeasureTPS)
                 {
                     FieldbookMeasureTPS measureTPS = (FieldbookMeasureTPS)measure;
 
@@ -557,7 +557,7 @@ namespace XPAD.Catasto
             for (int i = 0; i < Activity.OutputMeasures.Count; i++)
             {
                 CadEntity measure = (CadEntity)Activity.OutputMeasures[i];
-                if (measure.EntityType() == XPAD.Survey.ConstSurvey.SURVEY_MEAS_GPSBASECALL)
+                if (measure is FieldbookMeasureGPSDistDist)
                 {
                     FieldbookMeasureGPSDistDist measureGPSDistDist = (FieldbookMeasureGPSDistDist)measure;
 
@@ -730,7 +730,7 @@ namespace XPAD.Catasto
                         }
                     }
                 }
-                else if (measure.EntityType() == XPAD.Survey.ConstSurvey.SURVEY_MEAS_GPS_OFFSET)
+                else if (measure is FieldbookMeasureGPSAlignOffset)
                 {
                     FieldbookMeasureGPSAlignOffset measureGPSAlignOffset = (FieldbookMeasureGPSAlignOffset)measure;
 
@@ -853,7 +853,7 @@ namespace XPAD.Catasto
             {
                 XPAD.Survey.ParcelLine parcelLine = (XPAD.Survey.ParcelLine)Activity.Document.LoadSaveController.Parcels[i];
                 // Only DEFAULT parcel lines with at least two vertices are written.
-                if (parcelLine.ParcelType == XPAD.Survey.SurveyParcelLineType.DEFAULT)
+                if (parcelLine.ParcelType == XPAD.Survey.ParcelType.PARCEL_LINE)
                 {
                     if (parcelLine.Vertices.Count > 1)
                     {

@@ -395,19 +395,19 @@ namespace XPAD.Catasto
                     for (int k = 0; k < doc.Survey.EMP.Count; k++)
                     {
                         CadEntity obj = doc.Survey.EMP[k];
-                        obj.Delete(doc.DBRef);
+                        obj.Delete(doc.Database);
                     }
                     doc.Survey.EMP.Clear();
                     //-----------------------------
-                    for (int k = doc.Cad.Count - 1; k >= 0; k--)
+                    for (int k = doc.ExternalDocuments.Count - 1; k >= 0; k--)
                     {
-                        CadRecord oldEnt = doc.Cad[k];
+                        CadRecord oldEnt = doc.ExternalDocuments[k];
                         if ((int)oldEnt.SubType == AppConstants.ENTITY_TYPE_Map)
                         {
                             RasterOverlay mapObj = (RasterOverlay)oldEnt;
                             if (mapObj.IsPathRelative) mapObj.ClearAll();
-                            mapObj.Delete(doc.DBRef);
-                            doc.Cad.RemoveAt(k);
+                            mapObj.Delete(doc.Database);
+                            doc.ExternalDocuments.RemoveAt(k);
                         }
                     }
                     // ConfirmImport runs from the dialog callback, because Show does not block.
@@ -438,9 +438,9 @@ namespace XPAD.Catasto
             {
                 if(mp != null)
                 {
-                    mp.Save(doc.DBRef);
+                    mp.Save(doc.Database);
                     // Inserted at index 0 so the raster is the first, bottom-most Cad entry.
-                    doc.Cad.Insert(0, mp); // Primo livello...
+                    doc.ExternalDocuments.Insert(0, mp); // Primo livello...
                 }
                 //----------------
                 doc.Survey.DatiStatistici.CodComune = st.CodComune;
@@ -448,30 +448,30 @@ namespace XPAD.Catasto
                 doc.Survey.DatiStatistici.Comune = st.Comune;
                 doc.Survey.DatiStatistici.Mappali = st.Mappali;
                 doc.Survey.DatiStatistici.Provincia = st.Provincia;
-                doc.Survey.DatiStatistici.Save(doc.DBRef);
+                doc.Survey.DatiStatistici.Save(doc.Database);
                 //----------------------------
                 CadEntity obj;
                 for (int k = 0; k < emPList.Count; k++)
                 {
                     obj = (CadEntity)emPList[k];
-                    if (obj.EntityType() == AppConstants.ENTITY_TYPE_TopoGpsPoint)
+                    if (obj is TTopoPoint)
                     {
                         var p = (TTopoPoint)emPList[k];
-                        p.Save(doc.DBRef);
+                        p.Save(doc.Database);
                         // Reference points are inserted at the front of DatumPoints, so they end
                         // up in reverse file order ahead of existing points.
                         doc.Survey.DatumPoints.Insert(0, p);
                     }
-                    else if (obj.EntityType() == AppConstants.ENTITY_TYPE_EMSTextEntity)
+                    else if (obj is TextEntity)
                     {
                         var a = (TextEntity)emPList[k];
-                        a.Save(doc.DBRef);
+                        a.Save(doc.Database);
                         doc.Survey.EMP.Add(a);
                     }
-                    else if (obj.EntityType() == AppConstants.ENTITY_TYPE_ParcelLine)
+                    else if (obj is ParcelLine)
                     {
                         var p = (ParcelLine)emPList[k];
-                        p.Save(doc.DBRef);
+                        p.Save(doc.Database);
                         doc.Survey.EMP.Add(p);
                     }
                 }
@@ -521,13 +521,13 @@ namespace XPAD.Catasto
         {
             if (zoomToData)
             {
-                if (doc.ProjectSettings.OnlineMode)
+                if (doc.MapSettings.OnlineMode)
                 {
-                    osmMap.CurrentMapOnline = doc.ProjectSettings.MapOnline;
+                    osmMap.CurrentMapOnline = doc.MapSettings.MapOnline;
                 }
                 else
                 {
-                    osmMap.SetOfflineMap(doc.ProjectSettings.MapOnffline);
+                    osmMap.SetOfflineMap(doc.MapSettings.MapOnffline);
                 }
             }
             //--------------------------------------------------------
@@ -539,7 +539,7 @@ namespace XPAD.Catasto
                 // map.
                 if (obj.ColorIndex == EntityLayer.DefaultColor)
                 {
-                    prfColor = MIRITIA.Components.UI.ColorValues.BLACK;
+                    prfColor = (short)MIRITIA.Cad.CADColor.CAD_BLACK;
                 }
                 else
                 {
@@ -553,11 +553,11 @@ namespace XPAD.Catasto
             System.Collections.Generic.List<MIRITIA.GMaps.WMS.TWMSMap_Server> listWMS = null;
             if (bOnline)
             {
-                listWMS = doc.ProjectSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
+                listWMS = doc.MapSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             else
             {
-                listWMS = doc.ProjectSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
+                listWMS = doc.MapSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             if (listWMS != null)
             {
@@ -578,7 +578,7 @@ namespace XPAD.Catasto
                     short prfColor;
                     if (obj.ColorIndex == EntityLayer.DefaultColor)
                     {
-                        prfColor = MIRITIA.Components.UI.ColorValues.BLACK;
+                        prfColor = (short)MIRITIA.Cad.CADColor.CAD_BLACK;
                     }
                     else
                     {

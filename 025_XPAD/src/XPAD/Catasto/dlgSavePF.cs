@@ -216,7 +216,7 @@ namespace XPAD.Catasto
 
 			if (requestCode == (int)JobSurveyData.TJobItemAction.AcquirePoint)
 			{
-				if ((int)resultCode == (int)Polaris.SurveyResult.Ok)
+				if ((int)resultCode == (int)Android.App.Result.Ok)
 				{
 					// The acquisition screen leaves the measured point in the survey's temporary
 					// list; slot 0 is taken and the list cleared, so a later acquisition never
@@ -229,7 +229,7 @@ namespace XPAD.Catasto
 			else
 			if (requestCode == (int)AndroidMIRITIA.Constants.CV_DATA_ENTRY)
 			{
-				if ((int)resultCode == (int)AndroidMIRITIA.DataEntryResult.OK)
+				if ((int)resultCode == (int)Android.App.Result.Ok)
 				{
 					// Same sheet-code test as RefreshPFPointFeatures: the text must start with
 					// "001.0", be at least 7 characters, and have '.' at index 4 and '0' at index

@@ -24,6 +24,7 @@ namespace XPAD.Cogo
         /// </summary>
         private void ApplySelectedPoint(TTopoPoint topoPoint)
         {
+            MeasureData = topoPoint;
             // Mode 0 has only one point field, so ModeIndex is neither read nor advanced here and
             // no GPS survey is started.
             if (RifFragment.rgMenuItemIndex == 0)

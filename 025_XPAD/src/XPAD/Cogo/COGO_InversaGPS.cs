@@ -181,7 +181,7 @@ namespace XPAD.Cogo
 						StartGpsSurvey();
 						break;
                     case 4:
-						OpzioneSalva();
+						StartStorePoint();
 						break;
                     case 1:
 						StartStorePoint();

@@ -275,7 +275,7 @@ namespace XPAD.CoordSystems
 						description = strsLanguage[LanguageManager.COORDSYSSET_MENU_PARAMETERS_CARTOGRAPHIC_DESCRIPTION];
 						// Outside CoordSystem mode, the generic label and description are replaced
 						// by the horizontal and vertical grid names.
-						if (Document.GpsStore.SurveyMode != FixStage.CoordSystem)
+						if (Document.GpsStore.SurveyMode != LocalizationHorizMode.CoordinateSystem)
 						{
 							label = CoefHGridName();
 							description = CoefVGridName();
@@ -350,14 +350,14 @@ namespace XPAD.CoordSystems
 		#region CoefHGridName
 		string CoefHGridName()
 		{
-			return Document.GpsStore.CoefHGridName(Document.GpsStore.SurveyMode);
+			return Document.GpsStore.GetHorizontalLabel(Document.GpsStore.SurveyMode);
 		}
 		#endregion
 
 		#region CoefVGridName
 		string CoefVGridName()
 		{
-			return Document.GpsStore.CoefVGridName(Document.GpsStore.ProjectionKind);
+			return Document.GpsStore.GetVerticalLabel(Document.GpsStore.ProjectionKind);
 		}
 		#endregion
 
@@ -436,7 +436,7 @@ namespace XPAD.CoordSystems
 					StartActivity(tpsCoeffIntent);
 					break;
 				case 3:
-					Intent intentBaseShiftFromRover = new Intent(this, typeof(dlgBaseShiftFromRover));
+					Intent intentBaseShiftFromRover = new Intent(this, typeof(XPAD.Survey.ShiftGPSBaseActivity));
 					StartActivityForResult(intentBaseShiftFromRover, BTN_GPS_PROC_ID);
 					break;
 			}
@@ -690,7 +690,7 @@ namespace XPAD.CoordSystems
 			// The server type is read again from the settings at upload time, not taken from the
 			// arguments.
 			CloudServerType server = CloudService.GetCloudServerType(MainActivity.AppActivity.XLiveManager.Settings.CloudServer);
-			return MainActivity.AppActivity.XLiveManager.ShareFileToCloud(this, strDestinataryXLivingID, server, strFilePath, strCloudService, Collaborative_MessageAttachType.File);
+			return MainActivity.AppActivity.XLiveManager.ShareFileToCloud(this, strDestinataryXLivingID, server, strFilePath, strCloudService, Collaborative_MessageAttachType.GenericFile);
 		}
 		void OnUploadCoordFilesComplete(Boolean bResult)
 		{
@@ -739,7 +739,7 @@ namespace XPAD.CoordSystems
 			// The follow-up prompt is skipped only when the project had no name before this
 			// assignment and the survey mode is not BaseSet. The check must run before Assign
 			// changes the name.
-			if (Document.GpsStore.Project.Name.Trim().Length == 0 && Document.GpsStore.SurveyMode != FixStage.BaseSet)
+			if (Document.GpsStore.Project.Name.Trim().Length == 0 && Document.GpsStore.SurveyMode != LocalizationHorizMode.CoordinateSystem)
 			{
 				boolAsk = false;
 			}
@@ -750,7 +750,7 @@ namespace XPAD.CoordSystems
 			Document.GpsStore.WriteTo(Document.Storage);
 			// GPS points depend on the base only in BaseSet mode, so they are recalculated only
 			// then.
-			if (Document.GpsStore.SurveyMode == FixStage.BaseSet)
+			if (Document.GpsStore.SurveyMode == LocalizationHorizMode.CoordinateSystem)
 			{
 				Document.Survey.CalculateGPSPoints(Document.Storage);
 			}

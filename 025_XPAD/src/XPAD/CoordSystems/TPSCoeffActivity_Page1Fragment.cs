@@ -218,10 +218,10 @@ namespace XPAD.CoordSystems
 
         private void DoubleButtonInput_ScaleFactor_OnEdit(object sender, EventArgs e)
         {
-            // The grid-scale page is reachable only when the temporary target system has both a
+            // The grid-scale page is reachable only when the job's coordinate system has both a
             // name and a projection code; either one empty shows the warning instead.
-            if (parent.Document.TmpCorrPars.TargetSystemParameters.Name.Length > 0 &&
-                parent.Document.TmpCorrPars.TargetSystemParameters.ProjectionCodex.Length > 0)
+            if (parent.Document.GpsStore.Project.Name.Length > 0 &&
+                parent.Document.GpsStore.Project.ProjectionCodex.Length > 0)
             {
                 parent.Indicator.SetCurrentItem(TPSCoeffActivity_Pager.GRID_SCALE_PAGE);
             }

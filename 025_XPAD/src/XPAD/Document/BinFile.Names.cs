@@ -20,5 +20,9 @@ namespace Surveying
         /// checksum a standard record is appended with.</summary>
         public const long POS_NULL = -1;
         public const uint MIN_STD_REC = 0;
+
+        /// <summary>After a record that fails to read, the walk goes on at the record that follows the
+        /// last closed valid record that MovePrevious kept.</summary>
+        public void Resynchronize() { Cursor = _lIdentifierClosedValidRecord + _lSizeOfClosedValidRecord; }
     }
 }

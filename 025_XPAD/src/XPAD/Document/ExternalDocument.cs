@@ -38,6 +38,25 @@ namespace XPAD.Document
 
 		public EntityCollection DrawingData;
 
+		/// <summary>How an imported raster is placed (set by the external documents screen from the import's answers).</summary>
+		public class RasterOptions
+		{
+			public bool AddBkgLayer;
+			public string CRSWKT;
+			public short iFormat;
+			public bool OutsideProjection;
+			public bool InsideProjection;
+			public string ImageRotation;
+		}
+
+		public readonly RasterOptions Options = new RasterOptions();
+
+		/// <summary>A document with the defaults that the job's reader gives a stored one.</summary>
+		public ExternalDocument(CommandLineInvoker doc, string sName)
+			: this(doc, sName, false, "", 0, false, false, "")
+			{
+			}
+
 		public ExternalDocument(CommandLineInvoker doc, string sName,bool bAllInOneLayer, string sLayerName, short iLayerColor, bool bOriginalColor,
 			bool bImportPoints, string sPointsPrefix)
 			:base(doc,sName,SubDocumentType.External)

@@ -699,7 +699,7 @@ namespace XPAD.Document
             double aSetSeaLevel, double aCurrentSeaLevel, string sessionConfiguration, string sessionNotes)
         {
             // Create site
-            _Document.CreateNewSiteAndRECS(
+            _Document.Invoke(
                 importPath,
                 importSession,
                 importFile,

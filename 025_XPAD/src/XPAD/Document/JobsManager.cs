@@ -57,6 +57,10 @@ namespace XPAD.Document
         internal JobsManagerMapFragment MapFragment = null;
         internal JobsManagerCalendarFragment CalendarFragment = null;
         private enum SortMode:int { DateAscending, DateDescending, NameAscending, NameDescending }
+        // The positions of the top bar's site button and of the bottom bar's close, sort, cloud
+        // and new job buttons, in the order the bars get them.
+        private enum TopActioBarButton { Button1 }
+        private enum BottomActioBarButton { Button1, Button2, Button3, Button4 }
 		private SortMode mOrderMode = SortMode.NameAscending;
 		private View vAutocenterMap;
 		private MIRITIA.Components.UI.PopupMenu mPopMenuHeader;
@@ -447,7 +451,7 @@ namespace XPAD.Document
             // Example: SitesFolder "/sdcard/Sites" and CurrentSite "North" give "/sdcard/Sites" +
             // DIRECTORY_SEPARATOR + "North" + JobFolderSuffix. RefreshAfterDownload builds the
             // same path.
-            string curSitePath = this.SitesFolder + PathUtils.DIRECTORY_SEPARATOR + this.CurrentSite + CommandLineInvoker.JobFolderSuffix;
+            string curSitePath = this.SitesFolder + System.IO.Path.DirectorySeparatorChar + this.CurrentSite + CommandLineInvoker.JobFolderSuffix;
             this.ActionBar.SetButtonText((int)TopActioBarButton.Button1, this.CurrentSite);
             RefreshJobList(curSitePath);
         }
@@ -550,7 +554,7 @@ namespace XPAD.Document
             {
                 // The job open in the document is matched by path without regard to case. Its
                 // position comes from memory, because its file may still be changing.
-                if (sJobFolder.ToUpper() == MainActivity.AppActivity.Document.EnvironmentFileUri.ToUpper())
+                if (sJobFolder.ToUpper() == MainActivity.AppActivity.Document.CurrentFile.ToUpper())
                 {   // deve essere gestito il nuovo lavoro
 
                     position = MainActivity.AppActivity.Document.VolumeStore.Position;
@@ -611,7 +615,7 @@ namespace XPAD.Document
             return ret;
         }
 
-        private bool FileIniUtilities_CheckValidRecordByType(ushort dimBlock, short type)
+        private bool FileIniUtilities_CheckValidRecordByType(ushort dimBlock, DeviceSettings type)
         {
             return CommandLineInvoker.IsValidRecordType(dimBlock, type);
         }
@@ -629,7 +633,7 @@ namespace XPAD.Document
             Intent gatA = gat.PutExtra(FileUriHandler.EXTRA_FILENAME, CommandLineInvoker.DirectorySeparator);
             Intent gatB = gat.PutExtra(MIRITIA.Cloud.FilesManagerEditBoxActivity.EXTRA_TYPE_SELECTION, (int)FilesManagerEditBoxActivity.SelectionTypes.FOLDER);
             Intent gatC = gat.PutExtra(FileUriHandler.EXTRA_DOTEXTENSIONTOFIND, CommandLineInvoker.DirectorySeparator);
-            string StartDir = this.SitesFolder + PathUtils.DIRECTORY_SEPARATOR + this.CurrentSite + CommandLineInvoker.JobFolderSuffix;
+            string StartDir = this.SitesFolder + System.IO.Path.DirectorySeparatorChar + this.CurrentSite + CommandLineInvoker.JobFolderSuffix;
             Intent gatD = gat.PutExtra(FilesManagerEditBoxActivity.EXTRA_STARTDIRECTORY, StartDir);
             this.StartActivityForResult(gat, (int)MIRITIACamera.RequestCode.DOWNLOAD_CLOUDJOB);
         }

@@ -73,7 +73,7 @@ namespace XPAD.Document
 
             // Calendar title/month
             TextView title = (TextView)view.FindViewById (Resource.Id.title);
-            title.Text = DateFormat.Format (StringTable.GetString2 (14514), month);
+            title.Text = Android.Text.Format.DateFormat.Format (StringTable.GetString2 (14514), month);
 
             // Previous Month
             ImageButton previous = (ImageButton)view.FindViewById (Resource.Id.btnPrevCalendar);
@@ -136,7 +136,7 @@ namespace XPAD.Document
             subJobsList = new List<JobData> ();
 
             foreach (JobData job in jobsManager.JobsList) {
-                if ((job.Type == JobType.PictureInModellingForm) && (job.Info != null)) {
+                if ((job.Type == FileDataType.File) && (job.Info != null)) {
                     DateTime d = job.CreationDate;
 
                     // A year below 1000 is treated as an unset creation date, and the file's last
@@ -323,7 +323,7 @@ namespace XPAD.Document
                 name = "";
 
                 foreach (JobData job in jobsList) {
-                    if ((job.Type == JobType.PictureInModellingForm) && (job.Info != null)) {
+                    if ((job.Type == FileDataType.File) && (job.Info != null)) {
                         DateTime d = job.CreationDate;
 
                         // This must match the date rule in openWorkPhoto, or a cell's count would

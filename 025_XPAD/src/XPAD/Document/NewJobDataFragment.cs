@@ -61,12 +61,12 @@ namespace XPAD.Document
 				// names without extensions, except the survey code, which is stored as its stored
 				// filename.
 				jobReference = MainActivity.AppActivity.Document.DocumentProperties.filePath;
-				libCodeReference = (MainActivity.AppDataFolder + "/surveycode/" + MainActivity.AppActivity.Document.DocumentSettings.surveyCodeAttribute.serveyCodeFilename);
+				libCodeReference = (MainActivity.AppDataFolder + "/surveycode/" + MainActivity.AppActivity.Document.DocumentSettings.CurrentLibrary.Name);
 				libGISReference = MainActivity.AppActivity.Document.DocumentProperties.inputGISLibReference;
 				dataBundle.PutString("jobNameText", Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.FileName));
 				dataBundle.PutString("jobReferenceText", Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.DocumentProperties.filePath));
 				dataBundle.PutString("jobAnnotationText", Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.DocumentProperties.annotation));
-				dataBundle.PutString("libCodeReferenceText", MainActivity.AppActivity.Document.DocumentSettings.surveyCodeAttribute.serveyCodeFilename);
+				dataBundle.PutString("libCodeReferenceText", MainActivity.AppActivity.Document.DocumentSettings.CurrentLibrary.Name);
 				dataBundle.PutString("libGISReferenceText", Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.DocumentProperties.inputGISLibReference));
 			}
 			else

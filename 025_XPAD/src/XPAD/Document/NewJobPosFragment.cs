@@ -54,10 +54,10 @@ namespace XPAD.Document
       _bShowFollowGPS = Surveying.ResourceIds.GetInt(100886) != 0;
       if (Job._bIsEdit)
       {
-        _strAddressStored1 = MainActivity.AppActivity.Document.CurrentJob.Address1;
-        _strAddressStored2 = MainActivity.AppActivity.Document.CurrentJob.Address2;
-        _dLatStored = MainActivity.AppActivity.Document.CurrentJob.JobPos.Latitude;
-        _dLonStored = MainActivity.AppActivity.Document.CurrentJob.JobPos.Longitude;
+        _strAddressStored1 = MainActivity.AppActivity.Document.DocumentProperties.Address1;
+        _strAddressStored2 = MainActivity.AppActivity.Document.DocumentProperties.Address2;
+        _dLatStored = MainActivity.AppActivity.Document.VolumeStore.Position.Latitude;
+        _dLonStored = MainActivity.AppActivity.Document.VolumeStore.Position.Longitude;
       }
     }
     

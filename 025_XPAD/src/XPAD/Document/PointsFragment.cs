@@ -180,7 +180,7 @@ namespace XPAD.Document
 		}
 
 		if (retVal) {
-			retVal = MainActivity.AppActivity.Document.GpsStore.GPSCoordSystemExist ();
+			retVal = MainActivity.AppActivity.Document.GpsStore.HasHorizontalLocalization ();
 		}
 		return retVal;
 	}
@@ -232,11 +232,11 @@ namespace XPAD.Document
 
 					newPoint.PointPosition.Reset();
 
-					if (MainActivity.AppActivity.Document.GpsStore.GPSCoordSystemExist ()) {
+					if (MainActivity.AppActivity.Document.GpsStore.HasHorizontalLocalization ()) {
 						double x, y;
 						XDouble h;
 
-						if (MainActivity.AppActivity.Document.GpsStore.GPS2Topo (selectedPoint.PointGPSPosition.Latitude,
+						if (MainActivity.AppActivity.Document.GpsStore.TryConvertPoint (selectedPoint.PointGPSPosition.Latitude,
 							   selectedPoint.PointGPSPosition.Longitude, selectedPoint.PointGPSPosition.Height, out x, out y, out h)){
 
 							newPoint.XYZData = true;
@@ -260,9 +260,9 @@ namespace XPAD.Document
 				    // The last point copied, which is the first checked item, becomes the current
 				    // point name of the active element. This only takes effect once LineStore is
 				    // saved after the loop.
-				    MainActivity.AppActivity.Document.LineStore.CurrentElement.strDatumPointName = newPoint.PointName;
+				    MainActivity.AppActivity.Document.LineStore.LastPoint.LastDatumPointName = newPoint.PointName;
 				} else {
-				    MainActivity.AppActivity.Document.LineStore.CurrentElement.strPointName = newPoint.PointName;
+				    MainActivity.AppActivity.Document.LineStore.LastPoint.PointName = newPoint.PointName;
 				}
 
 			}				
@@ -366,7 +366,7 @@ namespace XPAD.Document
 				 
 			// The checkbox is made visible only when the row is first created. Recycled rows keep
 			// whatever visibility they had at that point.
-			if ((State == STATE_TYPE.DROPDOWN)) {                 
+			if ((State == AdapterState.MultiSelect)) {                 
 				holder.chDelete.Visibility = ViewStates.Visible;
 			}
 			
@@ -443,7 +443,7 @@ namespace XPAD.Document
 				holder.pnlDist.Visibility = ViewStates.Gone;
 
 				// --- Aggiorna coordinate punto ---
-				if (Document.LineStore.CurrentElement.UsesAzimuths) {
+				if (Document.GpsStore.IsGeodeticMode ()) {
 					
 					String strCoordE = "",
 						strCoordN = "",

@@ -223,7 +223,7 @@ namespace XPAD.Document
             m_Adp.OnItemClick += new AdvanceListViewAdapter.EventHandler_ItemClick(Lst_ItemClick);
             m_Adp.OnDeleteButtonClick += new AdvanceListViewAdapter.EventHandler_DeleteButtonClick(ParBtnDelete_Click);
             m_Lst.Adapter = m_Adp;
-            Menu_ItemDocs = new PopupMenu(this, PopupMenu.PopupAnchor.BottomCenter);
+            Menu_ItemDocs = new PopupMenu(this, PopupMenu.PopupAnchor.Bottom);
 
             // item per external doc XPAD
             Menu_ItemDocs.AddPopupItem(new PopupItem(mnuCmdDelete, m_langRes[(int)ProjEnums.RS_Delete], Resources.GetDrawable(Resource.Drawable.ic_delete)));
@@ -385,7 +385,7 @@ namespace XPAD.Document
             {
                 // The comparison ignores case, so a project cannot be appended to itself even when
                 // the path differs only in letter case.
-                if (Prj.ProjFileName.ToUpper() == fileName.ToUpper())
+                if (Prj.CurrentFile.ToUpper() == fileName.ToUpper())
                 {
                     MIRITIA.Messages.MessageWarningOK(this, AppBar.Title, m_langRes[(int)ProjEnums.RS_SameProjectFile] + MIRITIA.Core.Common.CRCR + m_langRes[(int)ProjEnums.RS_SelectAnotherFile]);
                     return;
@@ -559,7 +559,7 @@ namespace XPAD.Document
                     {
                         ExternalDocument o = (ExternalDocument)m_Adp.GetItem(index);
                         // choose XPAD file
-                        if (o.Label.EndsWith("." + XPAD.Project.PAD_EXTENSION, StringComparison.CurrentCultureIgnoreCase))
+                        if (o.Label.EndsWith(CommandLineInvoker.DirectorySeparator, StringComparison.CurrentCultureIgnoreCase))
                         {
                             MainActivity.AppActivity.DoOpenFileDialog(
                                 this,

@@ -22,6 +22,8 @@ namespace Surveying
         }
         public GISFeatures DocumentGIS { get { return LibraryGIS; } }
         public GISFeatures m_UserPrefsTable { get { return LibraryGIS; } }
+        /// <summary>The file the GIS library is kept in (the job's), whose name an exported library takes.</summary>
+        public string LibraryConfigPath { get { return FilePath; } }
 
         /// <summary>The job's survey codes, as the GIS screens look a code's feature up.</summary>
         public XPAD.Survey.SurveyCodes Codes { get { return CodeLibrary; } }

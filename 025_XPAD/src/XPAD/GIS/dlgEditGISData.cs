@@ -97,7 +97,7 @@ namespace XPAD.GIS
 		{				
 			base.OnCreate(bundle);
 
-            labels = MIRITIA.LanguageManager.LoadStrings(StringTable.Gis_StringTable_Menu);
+            labels = MIRITIA.LanguageManager.LoadStrings("dlgEditGISData");
 
             m_codes = this.Intent.GetStringExtra(dlgEditGISData.PARAM_CODES)??"";
             isNewPoint = this.Intent.GetBooleanExtra(dlgEditGISData.PARAM_NEW, false);
@@ -107,7 +107,7 @@ namespace XPAD.GIS
             preferAlternatePoint = this.Intent.GetBooleanExtra(dlgEditGISData.PARAM_ISPOINTSETTING, false);
             m_buttonFinishVisibleMode = this.Intent.GetBooleanExtra(dlgEditGISData.PARAM_BUTFINISHVISIBLE, true);
             m_changeantennaheight = this.Intent.GetBooleanExtra(dlgEditGISData.PARAM_CHANGE_HANTENNA, false);
-            m_hantenna = this.Intent.GetDoubleExtra(dlgEditGISData.PARAM_HANTENNA, TUtils.MAXDOUBLE);
+            m_hantenna = this.Intent.GetDoubleExtra(dlgEditGISData.PARAM_HANTENNA, double.MaxValue);
 			m_document = MainActivity.AppActivity.Document;
 			if (isNewPoint)	
 			{
@@ -200,7 +200,7 @@ namespace XPAD.GIS
 		protected override void  OnActivityResult (int requestCode, Result resultCode, Intent data)
 		{
 			base.OnActivityResult (requestCode, resultCode, data);
-            if ((requestCode == (int)TREQUESTS.Survey) && ((int)resultCode == (int)TOOLBACK.Cancel))
+            if ((requestCode == (int)TREQUESTS.Survey) && ((int)resultCode == (int)Result.Canceled))
             {
                 if (data != null)
                 {
@@ -296,7 +296,7 @@ namespace XPAD.GIS
             // Each code separated by STRCMD may add one feature. A code is skipped unless it is
             // found, names a feature, and that feature has at least one attribute. Tab order
             // follows code order, and repeated codes give repeated tabs.
-            string[] arrcode = m_codes.Split(GISFeature.STRCMD);
+            string[] arrcode = m_codes.Split(GISFeatures.FIELD_SEPARATOR);
 			m_features = new List<GISFeature>();
 			int i;
 			XPAD.Survey.SurveyCode c;
@@ -324,7 +324,7 @@ namespace XPAD.GIS
 			MIRITIA.Core.Toast.MakeText(this,labels[16], ToastLength.Short).Show();		
 			Intent intent = new Intent(this, typeof(XPAD.Survey.JobSurveyDataActivity));
 			// The reply comes back through OnActivityResult under TREQUESTS.Survey.
-			Intent param = intent.PutExtra(XPAD.Survey.JobSurveyDataActivity.SOURCE_COMMAND, (short)XPAD.Survey.JobSurveyDataActivity.INSTRUM_SIGNTDATA);
+			Intent param = intent.PutExtra(XPAD.Survey.JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)XPAD.Survey.JobSurveyDataType.Points);
 			this.StartActivityForResult(intent, (int)XPAD.Survey.TREQUESTS.Survey);			
 		}
 
@@ -362,8 +362,8 @@ namespace XPAD.GIS
                     p = (XPAD.Survey.TTopoPoint)m_document.Survey.TopoPoints[i];
                     // Walks forward from the starting index past every point that is neither TOPO
                     // nor TIEPOINT. It returns null when the list runs out first.
-                    while (p.PointType != XPAD.Survey.TTopoPointType.TOPO &&
-                        p.PointType != XPAD.Survey.TTopoPointType.TIEPOINT)
+                    while (p.PointType != XPAD.Survey.TPointType.TOPOPOINT &&
+                        p.PointType != XPAD.Survey.TPointType.CONTROLPOINT)
                     {
                         i++;
                         if (i < m_document.Survey.TopoPoints.Count)
@@ -406,7 +406,7 @@ namespace XPAD.GIS
             {
                 // Each tab ends with STRCRLIN, so the result carries a trailing separator.
                 // ApplyGisData ignores the empty piece after it because of its length check.
-                result += m_AttrFragments[i].SerializeValues() + GISFeature.STRCRLIN;
+                result += m_AttrFragments[i].SerializeValues() + GISFeatures.FEATURE_SEPARATOR;
             }
             return result;
         }
@@ -424,14 +424,14 @@ namespace XPAD.GIS
                 if (gis.Length > 2)
                 {
                     string input = gis;
-                    string[] arr = input.Split(GISFeature.STRCRLIN);
+                    string[] arr = input.Split(GISFeatures.FEATURE_SEPARATOR);
                     for (int i = 0; i < arr.Length; i += 1)
                     {
                         // Records of two characters or fewer are skipped as empty.
                         if (arr[i].Length > 2)
                         {
                             string input2 = arr[i];
-                            string[] arr2 = input2.Split(GISFeature.STRCMD);
+                            string[] arr2 = input2.Split(GISFeatures.FIELD_SEPARATOR);
                             if (arr2.Length >= 2)
                             {
                                 if (arr2[0] != "" && arr2[1] != "")
@@ -452,7 +452,7 @@ namespace XPAD.GIS
                                         int n = MIRITIA.Core.Common.StringToInt(arr2[1]);
                                         for (int j = 0; j < n; j++)
                                         {
-                                            string[] arr3 =  arr2[2 + j].Split( GISFeature.STRCMD); /* corrisponde a attributeid e value */
+                                            string[] arr3 =  arr2[2 + j].Split( GISFeatures.FIELD_SEPARATOR); /* corrisponde a attributeid e value */
                                             att.SetAttributeValue(MIRITIA.Core.Common.StringToInt(arr3[0]), arr3[1]);
                                         }
                                     }

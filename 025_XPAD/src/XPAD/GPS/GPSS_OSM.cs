@@ -117,9 +117,9 @@ namespace XPAD.GPS
 										 ((GNSSDevice)_Activity.Gps.GPSProfile.RTKSettings.RTKDevice == GNSSDevice.EMLID_REACH_RTK_BASE)) ? true : false);
 
 				LinearLayout hdop = view.FindViewById<LinearLayout>(Resource.Id.hdop);
-				// The precision row is shown when position state is non-zero or in RTK mode, so a
-				// zero state on a non-RTK receiver hides it.
-				if (_Document.GpsStore.GPSPositionsState != 0 || _bRTK)
+				// The precision row is shown when the job uses GPS positions or in RTK mode, so a
+				// non-RTK receiver on a job without GPS positions hides it.
+				if (_Document.GpsStore.Enabled || _bRTK)
 				{
 					hdop.Visibility = ViewStates.Visible;
 				}

@@ -107,11 +107,13 @@ namespace XPAD.GPS
             GPS_Data data = Gps != null ? Gps.GPSData : null;
             if (data != null)
             {
-                skyPlotFragment?.UpdateGpsData(data);
-                satListFragment?.UpdateGpsData(data);
-                qualityFragment?.UpdateGpsData(data);
-                locationFragment?.UpdateGpsData(data);
-                baseFragment?.UpdateGpsData(data);
+                // A page with a view binds it once (Load; the quality page binds itself) and then
+                // shows the data; a page without a view (not made yet or destroyed) is left alone.
+                if (skyPlotFragment?.View != null) { skyPlotFragment.Load(); skyPlotFragment.UpdateGpsData(data); }
+                if (satListFragment?.View != null) { satListFragment.Load(); satListFragment.UpdateGpsData(data); }
+                if (qualityFragment?.View != null) qualityFragment.UpdateGpsData(data);
+                if (locationFragment?.View != null) { locationFragment.Load(); locationFragment.UpdateGpsData(data); }
+                if (baseFragment?.View != null) { baseFragment.Load(); baseFragment.UpdateGpsData(data); }
             }
             refreshHandler.PostDelayed(Refresh, RefreshMs);
         }

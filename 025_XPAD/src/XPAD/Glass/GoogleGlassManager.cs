@@ -24,6 +24,17 @@ namespace XPAD.Glass
     /// </summary>
     public class GoogleGlassManager
     {
+        /// <summary>The drawing's entity types, as each kind of entity gives its own (EntityType),
+        /// which the drawing stream tells apart.</summary>
+        private static class ENTITYTYPE
+        {
+            public static readonly int ENTITYTYPE_LINE = new CadLine().EntityType();
+            public static readonly int ENTITYTYPE_POLYLINE = new PolylineEntity().EntityType();
+            public static readonly int ENTITYTYPE_CIRCLE = new CircleEntity().EntityType();
+            public static readonly int ENTITYTYPE_TEXT = new TextEntity().EntityType();
+            public static readonly int ENTITYTYPE_3DFACE = ENT.SURF_TRIANGLE;
+        }
+
         private CommandLineInvoker _Doc = null;
         private BluetoothServer _server = null;
         public event EventHandler_OnConnected OnConnected = null;
@@ -186,7 +197,7 @@ namespace XPAD.Glass
             {
                 if (_server.IsConnected)
                 {
-                    _server.WriteData(PubnubChatActivity.GlassStateMsg);
+                    _server.WriteData(GoogleGlassCommand.XPAD_GOOGLEGLASS_CMD_GPSSTATUS);
                 }
             }
         }
@@ -239,7 +250,7 @@ namespace XPAD.Glass
                         {
                             double dX, dY;
                             XDouble dZ;
-                            if (_Doc.GpsStore.FromGeodetic(position.Latitude, position.Longitude, position.Height, out dX, out dY, out dZ))
+                            if (_Doc.GpsStore.GeographicToGrid(position.Latitude, position.Longitude, position.Height, out dX, out dY, out dZ))
                             {
                                 gps.Pos.X = dX;
                                 gps.Pos.Y = dY;
@@ -268,7 +279,7 @@ namespace XPAD.Glass
             {
                 if (_server.IsConnected)
                 {
-                    _server.WriteData(PubnubChatActivity.GlassLoadSurveyMsg);
+                    _server.WriteData(GoogleGlassCommand.XPAD_GOOGLEGLASS_CMD_GPSSURVEY);
                 }
             }
         }
@@ -331,7 +342,7 @@ namespace XPAD.Glass
             {
                 if (_server.IsConnected)
                 {
-                    _server.WriteData(PubnubChatActivity.GlassLoadStakeoutMsg);
+                    _server.WriteData(GoogleGlassCommand.XPAD_GOOGLEGLASS_CMD_GPSSTKPNT);
                 }
             }
         }
@@ -627,7 +638,7 @@ namespace XPAD.Glass
                         // The drawing is streamed as a bracketed sequence: a begin marker, the
                         // extent rectangle, then one JSON message per entity, then an end marker.
                         // The extent goes first, ahead of any entity.
-                        _server.WriteData(PubnubChatActivity.GlassDrawBeginMsg);
+                        _server.WriteData(GoogleGlassCommand.XPAD_GOOGLEGLASS_CMD_DRAWING_BEGINUPDATE);
 
                         // The extent is the first message after the begin marker, before any
                         // points, lines or faces.
@@ -653,9 +664,9 @@ namespace XPAD.Glass
                         // Plan containers and survey drawing data go through Drawing_Entity, which
                         // sends lines, polylines, circles, text and 3D faces. Entities of any
                         // other type are passed over without a message.
-                        for (var i = 0; i < _Doc.CAD.ContainersPlan.Count; i++)
+                        for (var i = 0; i < _Doc.Drawing.Entities.Count; i++)
                         {
-                            entity = _Doc.CAD.ContainersPlan[i];
+                            entity = _Doc.Drawing.Entities[i];
                             Drawing_Entity(entity);
                         }
 
@@ -671,7 +682,7 @@ namespace XPAD.Glass
                         {
                             entity = _Doc.Survey.EMP[i];
 
-                            if (entity.EntityType() == CadEntity.ENTITYTYPE.ENTITYTYPE_TEXT)
+                            if (entity.EntityType() == ENTITYTYPE.ENTITYTYPE_TEXT)
                             {
                                 TextEntity text = (TextEntity)entity;
 
@@ -679,7 +690,7 @@ namespace XPAD.Glass
                                 // the colour index is above the black entry, so black text and
                                 // lower indices show as white on the headset display.
                                 int textColor = System.Drawing.Color.White.ToArgb();
-                                if (text.ColorIndex > (int)ACColors.TColors.MIRITIA_BLACK)
+                                if (text.ColorIndex > (int)CADColor.CAD_BLACK)
                                 {
                                     textColor = XCAD.CADColors[text.ColorIndex];
                                 }
@@ -694,7 +705,7 @@ namespace XPAD.Glass
                         {
                             surface = ((TSurface)_Doc.Surfaces[i]);
 
-                            if(surface.IsVisibleTool)
+                            if(surface.IsSelected)
                                 for (int j = 0; j < surface.Triangles.Count; j+= 3)
                                 {
                                         triangle = (TSurfaceTriangle)(surface.Triangles[j]);
@@ -705,7 +716,7 @@ namespace XPAD.Glass
                         // The end marker is sent only if every step before it ran without
                         // throwing. A failure partway skips it, because the catch below swallows
                         // the exception.
-                        _server.WriteData(PubnubChatActivity.GlassDrawEndMsg);
+                        _server.WriteData(GoogleGlassCommand.XPAD_GOOGLEGLASS_CMD_DRAWING_ENDUPDATE);
                     }
                 }
             }
@@ -719,33 +730,33 @@ namespace XPAD.Glass
         /// </summary>
         private void Drawing_Entity(CadEntity entity)
         {
-            if (entity.EntityType() == CadEntity.ENTITYTYPE.ENTITYTYPE_LINE)
+            if (entity.EntityType() == ENTITYTYPE.ENTITYTYPE_LINE)
             {
                 CadLine line = (CadLine)entity;
                 Drawing_AddLine(line.Start.X, line.Start.Y, line.Start.Z, line.End.X, line.End.Y, line.End.Z);
                 return;
             }
 
-            if (entity.EntityType() == CadEntity.ENTITYTYPE.ENTITYTYPE_POLYLINE)
+            if (entity.EntityType() == ENTITYTYPE.ENTITYTYPE_POLYLINE)
             {
                 PolylineEntity polyline = (PolylineEntity)entity;
                 Drawing_AddPolyLine(polyline.Vertices);
                 return;
             }
 
-            if (entity.EntityType() == CadEntity.ENTITYTYPE.ENTITYTYPE_CIRCLE)
+            if (entity.EntityType() == ENTITYTYPE.ENTITYTYPE_CIRCLE)
             {
                 CircleEntity circle = (CircleEntity)entity;
                 Drawing_AddCircle(circle.Center, circle.Radius);
                 return;
             }
 
-            if (entity.EntityType() == CadEntity.ENTITYTYPE.ENTITYTYPE_TEXT)
+            if (entity.EntityType() == ENTITYTYPE.ENTITYTYPE_TEXT)
             {
                 TextEntity text = (TextEntity)entity;
 
                 int textColor = System.Drawing.Color.White.ToArgb();
-                if (text.ColorIndex > (int)ACColors.TColors.MIRITIA_BLACK)
+                if (text.ColorIndex > (int)CADColor.CAD_BLACK)
                 {
                     textColor = XCAD.CADColors[text.ColorIndex];
                 }
@@ -754,7 +765,7 @@ namespace XPAD.Glass
                 return;
             }
 
-            if (entity.EntityType() == CadEntity.ENTITYTYPE.ENTITYTYPE_3DFACE)
+            if (entity.EntityType() == ENTITYTYPE.ENTITYTYPE_3DFACE)
             {
                 // 3D face entities are cast to the surface triangle type to read their three
                 // corners.

@@ -278,20 +278,20 @@ namespace XPAD.ImportExport
 
       /// <summary>
       /// Positions follow the order of sImageType in OnCreate. Any other position falls back to
-      /// PNG.
+      /// the first (the sketch).
       /// </summary>
       private TGoogleEarthKML.TImageType GetKmlImageType()
       {
           switch(fPanel_ImageType.ComboComponent.SelectedItemPosition)
           {
               case 0:
-                  return(TGoogleEarthKML.TImageType.PNG);
+                  return(TGoogleEarthKML.TImageType.Sketch);
               case 1:
-                  return(TGoogleEarthKML.TImageType.JPEG);
+                  return(TGoogleEarthKML.TImageType.Original);
               case 2:
-                  return(TGoogleEarthKML.TImageType.BMP);
+                  return(TGoogleEarthKML.TImageType.Tag);
               default:
-                  return (TGoogleEarthKML.TImageType.PNG);
+                  return (TGoogleEarthKML.TImageType.Sketch);
           }
       }
  

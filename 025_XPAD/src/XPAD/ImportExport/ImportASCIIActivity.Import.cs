@@ -34,5 +34,39 @@ namespace XPAD.ImportExport
             m_PrevLineEnd = ignored;
             return true;
         }
+
+        /// <summary>
+        /// The export task: writes the job's topo or datum points to ImportFilePath with the
+        /// scheme's separator, header (its header rows, SchemeOption, as SaveSchemeData stores
+        /// them) and columns, in the job's units and decimals. The report
+        /// page shows the count written (nothing is renamed or ignored on export). Other data types
+        /// are not exported here.
+        /// </summary>
+        private bool LoadStructuredFileData(ProgressDialogTaskUpdateProgressProc updateProgress, params Java.Lang.String[] args)
+        {
+            if (DataMode != TImportExportASCIIData.ExportTopoPoints && DataMode != TImportExportASCIIData.ExportDatumPoints)
+                return false;
+            bool datumPoints = DataMode == TImportExportASCIIData.ExportDatumPoints;
+            TExternal_ExportPoint exportPoint = datumPoints
+                ? new TExternal_ExportPoint(ActiveDocument.Survey.External_ExportRefPoint)
+                : new TExternal_ExportPoint(ActiveDocument.Survey.External_ExportTopoPoint);
+            int exported;
+            try
+            {
+                ImportExporter.ExportPoints(new TExternal_PointCount(ActiveDocument.Survey.External_PointCount), exportPoint,
+                    new TExternal_PointType(ActiveDocument.Survey.External_PointType), datumPoints, ImportFilePath,
+                    ActiveDocument.LineStore.Units.DistanceUnit, ActiveDocument.LineStore.Units.AngleUnit,
+                    ActiveDocument.LineStore.Precision.CoordDecimals, ActiveDocument.LineStore.Precision.HeightDecimals,
+                    ActiveDocument.LineStore.Precision.LatLongOutDec, Delimiter, SchemeOption > 0, ColumnMappings, false, out exported);
+            }
+            catch (System.Exception)
+            {
+                return false;
+            }
+            m_PrevChainageColumn = exported;
+            m_PrevLineBegin = 0;
+            m_PrevLineEnd = 0;
+            return true;
+        }
     }
 }

@@ -163,6 +163,109 @@ namespace XPAD.ImportExport
         }
 
         /// <summary>
+        /// Shows the lines of the file to import that follow its header rows (the scheme's header
+        /// rows, SchemeOption, which the import skips). Stops after 100 non-empty lines.
+        /// </summary>
+        private void FillPreviewImport()
+        {
+            if (!System.IO.File.Exists(HostActivity.ImportFilePath))
+            {
+                return;
+            }
+            int numLines = 0;
+            int row = 0;
+            using (System.IO.StreamReader reader = new System.IO.StreamReader(HostActivity.ImportFilePath))
+            {
+                string str;
+                while (numLines < 100 && (str = reader.ReadLine()) != null)
+                {
+                    row = row + 1;
+                    if (row <= HostActivity.SchemeOption)
+                    {
+                        continue;
+                    }
+                    if (str.Length > 0x0)
+                    {
+                        numLines = numLines + 1;
+                    }
+                    LocalAddLabels(str);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Shows the lines the export writes: the job's points for the point formats (its datum
+        /// points when those are exported), or a monitoring export's sessions by point or by
+        /// session (TIMER and MONITOR taken in the order of those two exports). Other data gets no
+        /// preview rows.
+        /// </summary>
+        private void FillPreviewExport()
+        {
+            switch (HostActivity.DataMode)
+            {
+                case TImportExportASCIIData.XPLORE:
+                case TImportExportASCIIData.SOKIA:
+                case TImportExportASCIIData.BRIMETO:
+                case TImportExportASCIIData.ALRINOR:
+                case TImportExportASCIIData.STONEX:
+                case TImportExportASCIIData.ExportTopoPoints:
+                    FillPreviewPoints(false);
+                    break;
+                case TImportExportASCIIData.ExportDatumPoints:
+                    FillPreviewPoints(true);
+                    break;
+                case TImportExportASCIIData.TIMER:
+                case TImportExportASCIIData.ExportMonitoringPoint_Session:
+                    FillPreviewPointSessions();
+                    break;
+                case TImportExportASCIIData.MONITOR:
+                case TImportExportASCIIData.ExportMonitoringSession_Point:
+                    FillPreviewFieldbookSessions();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Walks the job's points from last to first, as the export writes them, leaving out the
+        /// deleted ones. Stops after 100 non-empty lines.
+        /// </summary>
+        private void FillPreviewPoints(bool datumPoints)
+        {
+            int numLines = 0;
+            TExternal_ExportPoint exportPoint = datumPoints
+                ? new TExternal_ExportPoint(HostActivity.ActiveDocument.Survey.External_ExportRefPoint)
+                : new TExternal_ExportPoint(HostActivity.ActiveDocument.Survey.External_ExportTopoPoint);
+            string name, code, desc, gisData, str;
+            XYZPoint position;
+            GPSPosition gpsPosition;
+            bool xyzData, gpsData, deleted, error, used;
+            int pointType;
+            uint pointID;
+            DateTime dtPoint;
+            for (int i = HostActivity.ActiveDocument.Survey.External_PointCount(datumPoints) - 0x1; i >= 0x0 && numLines < 100; i -= 0x1)
+            {
+                HostActivity.ActiveDocument.Survey.External_PointType(datumPoints, i, out pointType, out pointID, out used, out dtPoint);
+                exportPoint(i, out name, out code, out desc, out position, out gpsPosition, out xyzData, out gpsData, out gisData, out deleted, out error);
+                if (deleted)
+                {
+                    continue;
+                }
+                str = HostActivity.ImportExporter.FillStringPointData(name, code, desc, position, gpsPosition, gisData, xyzData, gpsData, dtPoint,
+                    HostActivity.ActiveDocument.LineStore.Units.DistanceUnit,
+                    HostActivity.ActiveDocument.LineStore.Units.AngleUnit,
+                    HostActivity.ActiveDocument.LineStore.Precision.CoordDecimals,
+                    HostActivity.ActiveDocument.LineStore.Precision.HeightDecimals,
+                    HostActivity.ActiveDocument.LineStore.Precision.LatLongOutDec,
+                    HostActivity.Delimiter, HostActivity.ColumnMappings, true);
+                if (str.Length > 0x0)
+                {
+                    numLines = numLines + 1;
+                }
+                LocalAddLabels(str);
+            }
+        }
+
+        /// <summary>
         /// Walks TopoPoints from last to first. For each used point, it walks the fieldbook from
         /// last to first and shows each TPS monitoring measure whose PointID equals the point's
         /// DataFlags and whose session is above 0. Stops after 100 non-empty lines.
@@ -211,15 +314,15 @@ namespace XPAD.ImportExport
 
                             str = HostActivity.ImportExporter.FillStringMonitoringPointSessionData(pPoint.PointName, pPoint.PointCode, pPoint.PointDesc,
                                 ((FieldbookMeasureMonitorTPS)pFieldbookPoint).PointPos, pPoint.PointGPSPosition,
-                                HostActivity.ActiveDocument.GISData.Attributes_ASCIIOut(pPoint.GISData),
+                                HostActivity.ActiveDocument.LibraryGIS.Attributes_ASCIIOut(pPoint.GISData),
                                 pPoint.XYZData, pPoint.GPSData, ((FieldbookMeasureMonitorTPS)pFieldbookPoint).IDSession, ((FieldbookMeasureMonitorTPS)pFieldbookPoint).RecordDateTime,
                                 ((FieldbookMeasureMonitorTPS)pFieldbookPoint).IsCalculate,
                                 ((FieldbookMeasureMonitorTPS)pFieldbookPoint).RecordDateTime.Subtract(dtRef), dx, dy, dz,
-                                HostActivity.ActiveDocument.SysConfiguration.DecimalSettings.DecimalTablePointCoordData,
-                                HostActivity.ActiveDocument.SysConfiguration.DecimalSettings.DecimalTablePointGPSData,
-                                (int)HostActivity.ActiveDocument.SysConfiguration.FormatSettings.GPSCoordinatesFormat,
-                                (int)HostActivity.ActiveDocument.SysConfiguration.FormatSettings.GPSHeightDataFormat,
-                                (int)HostActivity.ActiveDocument.SysConfiguration.FormatSettings.AngleUnits,
+                                HostActivity.ActiveDocument.LineStore.Units.DistanceUnit,
+                                HostActivity.ActiveDocument.LineStore.Units.AngleUnit,
+                                (int)HostActivity.ActiveDocument.LineStore.Precision.CoordDecimals,
+                                (int)HostActivity.ActiveDocument.LineStore.Precision.HeightDecimals,
+                                (int)HostActivity.ActiveDocument.LineStore.Precision.LatLongOutDec,
                                 HostActivity.Delimiter,
                                 HostActivity.ColumnMappings, true);
 
@@ -294,15 +397,15 @@ namespace XPAD.ImportExport
 
                         str = HostActivity.ImportExporter.FillStringMonitoringPointSessionData(pPoint.PointName, pPoint.PointCode, pPoint.PointDesc,
                             ((FieldbookMeasureMonitorTPS)pFieldbookPoint).PointPos, pPoint.PointGPSPosition,
-                            HostActivity.ActiveDocument.GISData.Attributes_ASCIIOut(pPoint.GISData),
+                            HostActivity.ActiveDocument.LibraryGIS.Attributes_ASCIIOut(pPoint.GISData),
                             pPoint.XYZData, pPoint.GPSData, ((FieldbookMeasureMonitorTPS)pFieldbookPoint).IDSession, ((FieldbookMeasureMonitorTPS)pFieldbookPoint).RecordDateTime,
                             ((FieldbookMeasureMonitorTPS)pFieldbookPoint).IsCalculate,
                             ((FieldbookMeasureMonitorTPS)pFieldbookPoint).RecordDateTime.Subtract(dtRef), dx, dy, dz,
-                            HostActivity.ActiveDocument.SysConfiguration.DecimalSettings.DecimalTablePointCoordData,
-                            HostActivity.ActiveDocument.SysConfiguration.DecimalSettings.DecimalTablePointGPSData,
-                            (int)HostActivity.ActiveDocument.SysConfiguration.FormatSettings.GPSCoordinatesFormat,
-                            (int)HostActivity.ActiveDocument.SysConfiguration.FormatSettings.GPSHeightDataFormat,
-                            (int)HostActivity.ActiveDocument.SysConfiguration.FormatSettings.AngleUnits,
+                            HostActivity.ActiveDocument.LineStore.Units.DistanceUnit,
+                            HostActivity.ActiveDocument.LineStore.Units.AngleUnit,
+                            (int)HostActivity.ActiveDocument.LineStore.Precision.CoordDecimals,
+                            (int)HostActivity.ActiveDocument.LineStore.Precision.HeightDecimals,
+                            (int)HostActivity.ActiveDocument.LineStore.Precision.LatLongOutDec,
                             HostActivity.Delimiter,
                             HostActivity.ColumnMappings, true);
 

@@ -508,7 +508,7 @@ namespace XPAD.ImportExport
 
           // The operation name comes from the GPS store, so this export expects that store to be
           // loaded.
-          string OperationName = Document.GpsStore.Operation.Name;
+          string OperationName = Document.GpsStore.ActiveCoordSystem.Name;
 
           string GNSSRedMapID1 = "";
 

@@ -62,7 +62,7 @@ namespace XPAD.ImportExport
             {
                 // Only Hiper and HiperV profiles are cast to InstrumentProfileGPS. Any other
                 // instrument type leaves every output at its default.
-                if (tProfile.IntrumentType == MIRITIA.Instruments.InstrumentTypes.itGpsHiper || tProfile.IntrumentType == MIRITIA.Instruments.InstrumentTypes.itGpsHiperV)
+                if (tProfile.IntrumentType == MIRITIA.Instruments.InstrumentType.itGpsHiper || tProfile.IntrumentType == MIRITIA.Instruments.InstrumentType.itGpsHiperV)
                 {
                     sGPSName = ((MIRITIA.Instruments.GPS.InstrumentProfileGPS)tProfile).Name;
                     // The serial is the Bluetooth device value from the communication settings,
@@ -71,7 +71,7 @@ namespace XPAD.ImportExport
                     iCutOffAngle = ((MIRITIA.Instruments.GPS.InstrumentProfileGPS)tProfile).GPSSettings.CutOffAngle;
                     // The mount point is reported only for NTRIP or A90 correction devices. Other
                     // RTK devices leave it empty.
-                    if (((MIRITIA.Instruments.GPS.InstrumentProfileGPS)tProfile).RTKSettings.RTKDevice == MIRITIA.Instruments.GPS.TGpsRTKDevices.rtkNTRIP || ((MIRITIA.Instruments.GPS.InstrumentProfileGPS)tProfile).RTKSettings.RTKDevice == MIRITIA.Instruments.GPS.TGpsRTKDevices.rtkA90)
+                    if (((MIRITIA.Instruments.GPS.InstrumentProfileGPS)tProfile).RTKSettings.RTKDevice == MIRITIA.Instruments.GPS.RTKDevice.rtkNTRIP || ((MIRITIA.Instruments.GPS.InstrumentProfileGPS)tProfile).RTKSettings.RTKDevice == MIRITIA.Instruments.GPS.RTKDevice.rtkA90)
                     {
                         sMountPoint = ((MIRITIA.Instruments.GPS.InstrumentProfileGPS)tProfile).RTKSettings.CurrentMountpoint;
                         // Login and server name are filled only in Cellular network mode.

@@ -238,7 +238,7 @@ namespace XPAD.ImportExport
                 exportedCount = ResourceIds.GetInt(252077);
                 exportFlags = ResourceIds.GetInt(252081);
                 exportMode = ResourceIds.GetInt(252085);
-                return document.SaveTo(exportPath, updateDelegate);
+                return document.ExportZipArchive(exportPath, updateDelegate);
             }
             catch
             {

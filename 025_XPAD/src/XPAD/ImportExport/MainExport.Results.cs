@@ -13,5 +13,14 @@ namespace XPAD.ImportExport
             MIRITIA.Core.Toast.MakeText(this, message, ToastLength.Long).Show();
             OK();
         }
+
+        /// <summary>
+        /// After a StarNet export: the written files go on to the share screen (OK) with no
+        /// message, as nothing in the source gives one for this export.
+        /// </summary>
+        private void ExportFieldMove()
+        {
+            OK();
+        }
     }
 }

@@ -45,11 +45,10 @@ namespace XPAD.ImportExport
 	{
 		private const short MENU_ITEM_HEIGHT = 0;
 
+		// 012's AppBarOptions is a set of flags, with no content-view class, title visibility or
+		// resource id to give it, so the screen takes the plain app bar.
 		public MainExport()
-			: base(new MIRITIA.Components.UI.AppBarOptions()
-				.SetContentViewClass(typeof(ImportExportMain_FragmentLayout))
-				.SetTitleVisibility(ViewStates.Gone)
-				.AddResourceId(Resource.Id.ImportExportMain_FragmentTitle))
+			: base(MIRITIA.Components.UI.AppBarOptions.None)
 		{
 		}
 

@@ -29,7 +29,7 @@ using Utils = MIRITIA.Core.Utils; // also the name of a class in MIRITIA.Compone
 namespace XPAD.ImportExport
 {
     [Activity(Label = "ShareFile")]
-    public class ShareFileActivity2 : BaseTabFormActivity,
+    public partial class ShareFileActivity2 : BaseTabFormActivity,
                                       ToolBar.IOnBarListener
     {
         public const string PARAM_SHARE_TITLE = "_title";
@@ -45,6 +45,8 @@ namespace XPAD.ImportExport
         public const string PARAM_EXPORTTOFOLDERSITE = "_exportToFolderSite";
         public const string PARAM_SHARE_XLIVE = "_shareCollaborative";
         public const string PARAM_SHARE_XLIVE_MESSAGE = "_shareCollaborative_Message";
+        // Whether the share screen opens the file too (the Google Earth export passes false; this screen does not read it).
+        public const string EXTRA_KEY_OPENFILE = "_openFile";
 
         public const short RC_EXPORT = 100;
         public const short RC_CLOUD_CONNECT = 200;
@@ -237,7 +239,7 @@ namespace XPAD.ImportExport
                         // themselves.
                         if (Path.GetDirectoryName(m_sFiles[0]) == Path.GetDirectoryName(MainActivity.AppActivity.Document.DocumentPath))
                         {
-                            exportituluString = Path.Combine(Path.GetDirectoryName(MainActivity.AppActivity.Document.DocumentPath), CommandLineInvoker.LivePath);
+                            exportituluString = Path.Combine(Path.GetDirectoryName(MainActivity.AppActivity.Document.DocumentPath), CommandLineInvoker.StrDefaultExportFolder);
                             if (!Directory.Exists(exportituluString))
                             {
                                 Directory.CreateDirectory(exportituluString);
@@ -293,13 +295,13 @@ namespace XPAD.ImportExport
 
             // The target always goes under the LivePath subfolder next to the current document,
             // whatever folder the source files came from.
-            string sNameZip = Path.Combine(Path.GetDirectoryName(MainActivity.AppActivity.Document.DocumentPath), CommandLineInvoker.LivePath, Path.ChangeExtension(txtTitle.EditComponent.Text, m_sExtension));
+            string sNameZip = Path.Combine(Path.GetDirectoryName(MainActivity.AppActivity.Document.DocumentPath), CommandLineInvoker.StrDefaultExportFolder, Path.ChangeExtension(txtTitle.EditComponent.Text, m_sExtension));
 
             if (saveToDocument)
             {
                 m_sResultFiles = new string[] { sNameZip };
 
-                MainActivity.AppActivity.Document.SaveAs(sNameZip);
+                MainActivity.AppActivity.Document.CopyProjectTo(sNameZip);
                 string sPathDirectory = Path.GetDirectoryName(sNameZip);
                 string sNameDirectory = Path.GetFileNameWithoutExtension(sNameZip) + StringTable.GetString2(15991);
                 if (Directory.Exists(Path.Combine(sPathDirectory, sNameDirectory)))
@@ -408,7 +410,7 @@ namespace XPAD.ImportExport
                 //Save Sketch File
                 if (saveToDocument)
                 {
-                    bOk = MainActivity.AppActivity.Document.SaveAs(cloudPath);
+                    bOk = MainActivity.AppActivity.Document.CopyProjectTo(cloudPath);
                 }
                 else
                 {
@@ -517,7 +519,7 @@ namespace XPAD.ImportExport
                 for (int i = 0; i < m_sFiles.Length; i++)
                 {
                     sDestFile = Path.GetFileNameWithoutExtension(m_sFiles[i]);
-                    sDestFile = sDestFile.Replace(Path.GetFileNameWithoutExtension(CommandLineInvoker.ImportFileName), Path.GetFileNameWithoutExtension(_destFile));
+                    sDestFile = sDestFile.Replace(Path.GetFileNameWithoutExtension(CommandLineInvoker.ExportFileName), Path.GetFileNameWithoutExtension(_destFile));
                     sDestFile = Path.Combine(Path.GetDirectoryName(_destFile), sDestFile + m_sExtension);
                     m_sResultFiles[i] = sDestFile;
                     // Only the last file's return value is kept, so temp files are deleted after

@@ -53,9 +53,9 @@ namespace XPAD.ImportExport
         public void ExportReportPolskiGPS()
         {
             // Runs the export behind a progress dialog titled from strTextList, so strList must
-            // contain an entry at STR_Export_In_Progress. The empty argument array is passed on,
+            // contain the export screen's progress text (Cns.Intro_Progress_Export). The empty argument array is passed on,
             // and the main proc ignores it.
-            new ProgressDialogTask(m_Mainactivity, "TRKPolskiExport", strTextList[MainActivity.AppActivity.STR_Export_In_Progress], new ProgressDialogTaskMainProc(ExportReportPolskiGPS_Main), new ProgressDialogTaskCompleteProc(ExportReportPolskiGPS_Complete), MainActivity.DebugMode, null).Execute(new Java.Lang.String[] { });
+            new ProgressDialogTask(m_Mainactivity, "TRKPolskiExport", strTextList[Cns.Intro_Progress_Export], new ProgressDialogTaskMainProc(ExportReportPolskiGPS_Main), new ProgressDialogTaskCompleteProc(ExportReportPolskiGPS_Complete), MainActivity.DebugMode, null).Execute(new Java.Lang.String[] { });
         }
 
         private bool ExportReportPolskiGPS_Main(ProgressDialogTaskUpdateProgressProc updateProc, params Java.Lang.String[] str)
@@ -129,7 +129,7 @@ namespace XPAD.ImportExport
         /// </summary>
         public void ExportReportPolskiGPS_Sud()
         {
-            new ProgressDialogTask(m_Mainactivity, "TRKPolskiExportSud", strTextList[MainActivity.AppActivity.STR_Export_In_Progress], new ProgressDialogTaskMainProc(ExportReportPolskiGPS_Sud_Main), new ProgressDialogTaskCompleteProc(ExportReportPolskiGPS_Sud_Complete), MainActivity.DebugMode, null).Execute(new Java.Lang.String[] { });
+            new ProgressDialogTask(m_Mainactivity, "TRKPolskiExportSud", strTextList[Cns.Intro_Progress_Export], new ProgressDialogTaskMainProc(ExportReportPolskiGPS_Sud_Main), new ProgressDialogTaskCompleteProc(ExportReportPolskiGPS_Sud_Complete), MainActivity.DebugMode, null).Execute(new Java.Lang.String[] { });
         }
 
         private bool ExportReportPolskiGPS_Sud_Main(ProgressDialogTaskUpdateProgressProc updateProc, params Java.Lang.String[] str)
@@ -160,12 +160,12 @@ namespace XPAD.ImportExport
                 // outputs are assigned here before Export reads them.
                 MainExport.GetGPSInfo(out SUD_Code, out SUD_Name, out SUD_Remarks, out SUD_Extra1, out SUD_Extra2, out SUD_Type);
 
-                // Extends the basic export with the localization setting, azimuth convention,
-                // hidden measurement entries, coordinate system, stakeout records and multi-point
+                // Extends the basic export with the job's date and crew (its details record's
+                // timestamp and owner), hidden measurement entries, coordinate system, stakeout records and multi-point
                 // localization data.
                 bool ret = TRKPolskiCreationToolSUD.Export(Path.GetFileNameWithoutExtension(m_Job.Name),                               //strProjName
-                                                                m_Job.VolumeStore.DeriveLocalization,
-                                                                m_Job.VolumeStore.AzimuthConvention,
+                                                                m_Job.VolumeStore.Timestamp,
+                                                                m_Job.VolumeStore.Owner,
 
                                                                 SUD_Code,
                                                                 SUD_Name,

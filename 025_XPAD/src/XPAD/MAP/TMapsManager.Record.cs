@@ -7,7 +7,7 @@ namespace XPAD.MAP
         /// not yet stored (a stored one lies past the file's header) and the type, flags and
         /// checksum the record is appended with.
         /// </summary>
-        private static class Consts
+        internal static class Consts
         {
             public const int BLOCKMAP_RESERVED = 0;
         }

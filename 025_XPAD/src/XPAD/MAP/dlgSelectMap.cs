@@ -25,6 +25,13 @@ namespace XPAD.MAP
     [Activity(Label = "")]
     public class dlgSelectMap : BaseTabFormActivity, ToolBar.IOnBarListener, ViewPager.IOnPageChangeListener
     {
+        /// <summary>The bottom bar's buttons by position, as OnBarItemClicked handles them (OK, then
+        /// the two WMS buttons); BT_NEXT is no button of this bar.</summary>
+        static class BarButtonNames
+        {
+            internal const int BT_OK = 0, BT_TXT_1 = 1, BT_TXT_2 = 2, BT_NEXT = 3;
+        }
+
         public const string PARAM_MAP_ONLINE = "_mapOnline";
         public const string PARAM_MAP_OFFLINE = "_mapOffline";
         public const string PARAM_MAP_MODE = "_mapMode";
@@ -158,9 +165,9 @@ namespace XPAD.MAP
             OnlineMapsEnabled = false;
             OnlineWmsEnabled = false;
             OfflineMapsEnabled = false;
-            // With no extra, the dialog starts on MapSourceOrtoMapa, an empty offline name and a
-            // true mode.
-            CurrentMapSource = (TOsmMapSourceProvider)Intent.GetShortExtra(PARAM_MAP_ONLINE, (short)TOsmMapSourceProvider.MapSourceOrtoMapa);
+            // With no extra, the dialog starts on the viewer's default online map, an empty
+            // offline name and a true mode.
+            CurrentMapSource = (TOsmMapSourceProvider)Intent.GetShortExtra(PARAM_MAP_ONLINE, (short)OsmMapViewer.DefaultMapOnline);
             CurrentMapOffline = Intent.GetStringExtra(PARAM_MAP_OFFLINE) ?? "";
             IsOnlineMap = Intent.GetBooleanExtra(PARAM_MAP_MODE, true);
 

@@ -203,7 +203,7 @@ namespace XPAD.Monitor
             InstrumentsProfiles profiles = new InstrumentsProfiles();
             profiles.UpdateActiveProfile(m_TPSInstrument.TPSProfile);
             
-            m_Document.LineStore.WriteTo(m_Document.ServiceName);
+            m_Document.LineStore.WriteTo(m_Document.Database);
             base.OnDestroy();
         }
 
@@ -279,8 +279,8 @@ namespace XPAD.Monitor
                 {
                     // Both heights are replaced, with 0 for any missing extra, whenever data comes
                     // back, whatever the result code.
-                    m_fCurrentHeightIR = data.GetFloatExtra(TPSMechanicalSetup.PARAM_HEIGHTIR, 0.0f);
-                    m_fCurrentHeightRL = data.GetFloatExtra(TPSMechanicalSetup.PARAM_HEIGHTRL, 0.0f);
+                    m_fCurrentHeightIR = data.GetFloatExtra(TPSSelectTarget.PARAM_PRISMHEIGHT, 0.0f);
+                    m_fCurrentHeightRL = data.GetFloatExtra(TPSSelectTarget.PARAM_OTHERHEIGHT, 0.0f);
                     RefreshCurrentHeight();
                     RefreshTargetButton();
                 }
@@ -291,7 +291,7 @@ namespace XPAD.Monitor
                 {
                     // Only the height of the active reflector type is taken from the shared
                     // editor. The other height stays as it was.
-                    if (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSTargetType.IR)
+                    if (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Prism)
                     {
                         m_fCurrentHeightIR = (float)m_DistanceEdit.Value;
                     }
@@ -320,10 +320,10 @@ namespace XPAD.Monitor
             m_TPSInstrument.SetEDMMode(TPSEDMMode.Fast);
             m_TPSInstrument.TPSProfile.TPSSettings.RemoteControl = false;
             // Tracking is switched on only for an ATR prism.
-            m_TPSInstrument.SetATRState(m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSTargetType.PrismTypeATR);
+            m_TPSInstrument.SetATRState(m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Tracking);
             // A calibration request is raised for every reflector type except the ATR prism, and
             // it makes the first Start ask about manual aiming.
-            m_CalibrateRequest = (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSTargetType.PrismTypeATR) == false; 
+            m_CalibrateRequest = (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Tracking) == false; 
             
             m_dwCurrentHA = new XDouble();
             m_dwCurrentVA = new XDouble();
@@ -362,7 +362,7 @@ namespace XPAD.Monitor
 
             m_XCAD = FindViewById<XCAD>(Resource.Id.rwLongitudinalCad);            
             m_XCAD.SetSymbolsPath(MainActivity.AppDataFolder + CommandLineInvoker.DataFolder);
-            m_XCAD.CurrentPositionDisplayMode = CurrentPositionDisplayMode.PointToCenter;
+            m_XCAD.CurrentPositionDisplayMode = CurrentPositionDisplayMode.TPS;
             m_XCAD.MapOrientation = MainActivity.AppActivity.Document.LineStore.CoordinateNames.CoordsOrientation;
             m_XCAD.DistanceUnits = MainActivity.AppActivity.Document.LineStore.UnitSettings.DistanceUnit;
 
@@ -675,9 +675,9 @@ namespace XPAD.Monitor
         private void OnClickButtonPosition(object sender, EventArgs e)
         {
             Intent intentTarget = new Intent(this, typeof(TPSSelectTarget));
-            intentTarget.PutExtra(TPSSelectTarget.PARAM_MONITOR, true);
-            intentTarget.PutExtra(TPSMechanicalSetup.PARAM_HEIGHTIR, m_fCurrentHeightIR);
-            intentTarget.PutExtra(TPSMechanicalSetup.PARAM_HEIGHTRL, m_fCurrentHeightRL);
+            intentTarget.PutExtra(TPSAltSelectTarget.PARAM_ALTCONFIG, true);
+            intentTarget.PutExtra(TPSSelectTarget.PARAM_PRISMHEIGHT, m_fCurrentHeightIR);
+            intentTarget.PutExtra(TPSSelectTarget.PARAM_OTHERHEIGHT, m_fCurrentHeightRL);
             StartActivityForResult(intentTarget, MainActivity.ACT_EDITDIST);
         }
 
@@ -690,7 +690,7 @@ namespace XPAD.Monitor
                 m_DistanceEdit.DistanceType = m_Document.LineStore.UnitSettings.DistanceUnit;
                 m_DistanceEdit.StepIncrease = 0.01d;
             }
-            if (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSTargetType.IR)
+            if (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Prism)
             {
                 m_DistanceEdit.Value = m_fCurrentHeightIR;
             }
@@ -707,7 +707,7 @@ namespace XPAD.Monitor
         {
             // The target-IR-round type uses the IR height too, and every other type uses the
             // reflector height. The task always gets the height that matches.
-            if ((m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSTargetType.IR) || (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSTargetType.TargetIRRound))
+            if ((m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Prism) || (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.ReflectorLongRange))
             {
                 m_fCurrentHeight = m_fCurrentHeightIR;
             }
@@ -823,7 +823,7 @@ namespace XPAD.Monitor
         {
             if (m_Document.SurveyConfig.DisplayDrawing == true)
             {
-                m_Document.RepaintCAD(m_XCAD);
+                m_Document.DrawSurveyDrawing(m_XCAD);
             }
 
             if (m_MonitorTask != null)
@@ -854,7 +854,7 @@ namespace XPAD.Monitor
             short nPointType = (short)TopoPointType.cptSquare;
 
             // The station symbol is drawn only after some setup has been done.
-            if (m_Document.TpsConfig.SetupMode != SetupModeActive.ModeSetupNone)
+            if (m_Document.TpsConfig.SetupMode != XPAD.Document.TPSSetupMode.None)
             {
                 m_XCAD.DrawTopoPoint(m_Document.TpsConfig.StationPos.X, m_Document.TpsConfig.StationPos.Y, m_Document.TpsConfig.StationPos.Z.Value, "", "",
                     m_Document.TpsConfig.StationPos.Z, -1, -1, -1, -1, DrawingMode.cdmNormal, TopoPointType.cptTPSStation, false, ref nPointType, null);
@@ -870,11 +870,11 @@ namespace XPAD.Monitor
         {
             if (bSelectedSet == true)
             {
-                m_Document.GetCountOfPointsInView(m_XCAD.GetCurrentView(), out nNumPoints);
+                m_Document.CountTopoPointsInView(m_XCAD.GetCurrentView(), out nNumPoints);
             }
             else
             {
-                m_Document.GetCountOfPoints(out nNumPoints);
+                m_Document.CountTopoPoints(out nNumPoints);
             }
         }
 
@@ -1316,7 +1316,7 @@ namespace XPAD.Monitor
             }
 
             int u = Resource.Drawable.tps360gpr;
-            if (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSTargetType.IR)
+            if (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Prism)
             {
                 if (m_TPSInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.None)
                 {
@@ -1340,15 +1340,15 @@ namespace XPAD.Monitor
                     u = Resource.Drawable.tpsrprism;
                 }
             }
-            else if (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSTargetType.PrismTypeReflector)
+            else if (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Tape)
             {
                 u = Resource.Drawable.tpsbtarget;
             }
-            else if (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSTargetType.PrismTypeATR)
+            else if (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Tracking)
             {
                 u = Resource.Drawable.tpsbprism;
             }
-            else if (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSTargetType.PrismTypeSight)
+            else if (m_TPSInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.ReflectorLess)
             {
                 u = Resource.Drawable.tpsbsight;
             }

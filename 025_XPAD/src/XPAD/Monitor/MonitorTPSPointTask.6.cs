@@ -19,14 +19,15 @@ namespace XPAD.Monitor
 			// deleting the temp files.
 			try
 			{
-				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[70]/*Info Sending Fail In First Try*/, "", "", true/*background change */, false);
+				// Reports go after the measuring round, so the progress stands at its end (1 of 1).
+				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[70]/*Info Sending Fail In First Try*/, "", "", 1, 1);
 
 				// The same list serves as the e-mail attachments and as the files deleted
 				// afterwards, so it must hold file paths only.
 				ArrayList DirToDelList = new ArrayList();
 				ExportTpsReports(DirToDelList, monitor.IDSession);
 
-				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[3]/*Info Zipping report files for sending it again*/, "", "", false/*background change */, false);
+				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[3]/*Info Zipping report files for sending it again*/, "", "", 1, 1);
 
 				// Overwrite is on so a copy left from an earlier cycle does not make File.Copy
 				// throw. The original log stays in place and only the copy is attached and later
@@ -68,8 +69,9 @@ namespace XPAD.Monitor
 				}
 
 				strMsg = "";
-				strMsg += MonitorTPS.strList[68]/*4 Monitore TPS report from device*/ + monitor.Report.PointName + Common.CRCR;
-				strMsg += Path.GetFileNameWithoutExtension(document.FtpPath) + Common.CRCR;
+				// The device that reports is named by the station the instrument stands on.
+				strMsg += MonitorTPS.strList[68]/*4 Monitore TPS report from device*/ + document.TpsConfig.StationName + Common.CRCR;
+				strMsg += Path.GetFileNameWithoutExtension(document.FilePath) + Common.CRCR;
 				strMsg += MonitorTPS.strList[69]/*5 ID session*/ + monitor.IDSession.ToString() + Common.CRCR;
 				// As in the SMS, warnings are listed only when there are no errors. Unlike the
 				// SMS, the e-mail is always sent, even with no errors or warnings.
@@ -92,7 +94,7 @@ namespace XPAD.Monitor
 
 				bool bSend = monitor.SendEmail(MonitorTPS.strList[70]/*Info Sending Fail In First Try*/ + " - " + MonitorTPS.strList[4] /*2 Send report fail with next errors*/ + " #" + monitor.IDSession.ToString(), strMsg, monitor.MonitorSettings.TPSSettings.SendLogToEmail, DirToDelList);
 
-				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[6]/*Info Delete temp files*/, "", "", false/*background change */, false);
+				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[6]/*Info Delete temp files*/, "", "", 1, 1);
 
 				// Deletion must come after SendEmail, because the listed files are its
 				// attachments.
@@ -101,7 +103,7 @@ namespace XPAD.Monitor
 					if (File.Exists((string)DirToDelList[i])) File.Delete((string)DirToDelList[i]);
 				}
 
-				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[7]/*Info Wait a time*/, "", "", false/*background change */, false);
+				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[7]/*Info Wait a time*/, "", "", 1, 1);
 			}
 			catch { }
 		}
@@ -114,34 +116,34 @@ namespace XPAD.Monitor
 			// left in place.
 			try
 			{
-				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[12]/*Info Sending Fail In First Try*/, "", "", true/*background change */, false);
+				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[12]/*Info Sending Fail In First Try*/, "", "", 1, 1);
 
 				ArrayList DirToDelList = new ArrayList();
 				ExportTpsReports(DirToDelList, monitor.IDSession);
-				// With EACH_POINT the log copy is not made, so only the exported reports are
-				// uploaded.
-				if ((MonitorSettings.ReportingIntervals)monitor.MonitorSettings.TPSSettings.SendReportRate != MonitorSettings.ReportingIntervals.EACH_POINT)
+				// When reports go every time the log copy is not made, so only the exported reports
+				// are uploaded.
+				if (monitor.MonitorSettings.TPSSettings.SendReportRate != ReportRate.EveryTime)
 				{
 					File.Copy(monitor.Report.ReportLogFileName, Path.ChangeExtension(monitor.Report.ReportLogFileName, Common.gLogFileExt), true);
 					DirToDelList.Add(Path.ChangeExtension(monitor.Report.ReportLogFileName, Common.gLogFileExt));
 				}
 
-				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[13]/*Info Waiting for the end of the task report sending*/, "", "", false/*background change */, false);
+				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[13]/*Info Waiting for the end of the task report sending*/, "", "", 1, 1);
 
 				// Deletion below must follow the upload, because the listed files are what gets
 				// uploaded.
-				monitor.UploadResult(DirToDelList, document.FtpPath);
+				monitor.UploadResult(DirToDelList, document.FilePath);
 
-				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[14]/*Info Files send*/, "", "", false/*background change */, false);
+				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[14]/*Info Files send*/, "", "", 1, 1);
 
 				for (int i = 0; i < DirToDelList.Count; i++)
 				{
 					if (File.Exists((string)DirToDelList[i])) File.Delete((string)DirToDelList[i]);
 				}
 
-				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[6]/*Info Delete temp files*/, "", "", false/*background change */, false);
+				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[6]/*Info Delete temp files*/, "", "", 1, 1);
 
-				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[15]/*Info Task done*/, "", "", false/*background change */, false);
+				if (!abortRequested && progressCallback != null) progressCallback(MonitorTPS.strList[15]/*Info Task done*/, "", "", 1, 1);
 			}
 			catch { }
 		}

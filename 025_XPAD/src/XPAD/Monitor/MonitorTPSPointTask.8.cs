@@ -42,11 +42,15 @@ namespace XPAD.Monitor
         {
             ReferencePoint,
             MonitorPoint,
-            MonitorDatumPoints,
-            MeasuringPoints,
-            MeasurePoints,
-            INIT_SESSION,
-            LOGGING_SESSION
+            // The names the task and its callers use: the reference (datum) points are measured
+            // at a session's start, the watched points by the logging and the hand-run sessions.
+            MonitorDatumPoints = ReferencePoint,
+            INIT_SESSION = ReferencePoint,
+            LOGGING_SESSION = MonitorPoint,
+            MeasuringPoints = MonitorPoint,
+            // The hand-run screen's mode after a stop: watched points too, told apart by its
+            // completion handler.
+            MeasurePoints
         }
         public delegate void CompleteProc(MonitorTPSType type, bool result);
         public delegate void Update();

@@ -139,7 +139,7 @@ namespace XPAD.Monitor
             // menu text all index into it.
             Labels = MIRITIA.LanguageManager.LoadStrings(Constants.LNG_MonitorTPSResultActivity);
 
-            SetContentView(XPAD.Resource.Layout.Monitor_TPS_Result);
+            SetContentView(XPAD.Resource.Layout.MonitorTPSResult);
 
             InitializeControl();
         }
@@ -148,11 +148,11 @@ namespace XPAD.Monitor
 
         public void OnBarItemClicked(ToolBar sender, int position)
         {
-            if (position == MIRITIA.Core.BottomBarButton.Back)
+            if (position == 0 /* Back */)
             {
                 Finish();
             }
-            else if (position == MIRITIA.Core.BottomBarButton.OPTION)
+            else if (position == 1 /* Option (the space takes no position) */)
             {
                 ShowMenu();
             }
@@ -166,7 +166,7 @@ namespace XPAD.Monitor
 
             // Report is created in InitializeControl and released here. The fragments are disposed
             // after it.
-            Report.Dispose(MultiThread: Utils.MULTITHREAD_ON);
+            Report.Dispose(true);
 
             if (PointFragment != null) PointFragment.Dispose();
             if (SessionFragment != null) SessionFragment.Dispose();
@@ -192,7 +192,7 @@ namespace XPAD.Monitor
             // report is built and calculated here, before the tabs exist, so it is ready before
             // the pager asks for its fragments.
             Report = new TMonitorTPSResultReport(Document, MainActivity.AppActivity.MonitorTPS.MonitorSettings.TPSSettings.DistanceTolerance, MainActivity.AppActivity.MonitorTPS.MonitorSettings.TPSSettings.ElevationTolerance);
-            Report.CalculateReport(MIRITIA.Report.ReportFormatFSW.Full, MIRITIA.Report.ReportFormatFSW.CrtPointByPoint, MIRITIA.Report.ReportFormatFSW.CrtPointBySession);
+            Report.CalculateReport(-1, true, true);
 
             InitializeTabControl();
         }

@@ -40,6 +40,9 @@ namespace XPAD.Monitor
         /// </summary>
         public List<TResultReportSessionItem> ResultReportSession;
 
+        /// <summary>The point the results screen names when the report holds no point (nothing in the source sets it).</summary>
+        public string PointName = "";
+
         /// <summary>
         /// EVENTO che richiede l'aggiornamento della progress bar
         /// </summary>

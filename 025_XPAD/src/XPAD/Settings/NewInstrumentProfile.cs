@@ -143,7 +143,7 @@ namespace XPAD.Settings
 		internal NewProfile_PageRTKGPRSFragment RtkGprsPage;
 		internal NewProfile_PageParamFragment ParamPage;
 		internal NewProfile_PageAntennaFragment AntennaPage;
-		internal string[] Strings;
+		internal ProfileStrings Strings;
 
 		protected override void OnCreate (Bundle bundle)
 		{

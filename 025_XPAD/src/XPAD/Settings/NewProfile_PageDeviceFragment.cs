@@ -58,7 +58,7 @@ namespace XPAD.Settings
             #region type profile
 
             lblTypePage = view.FindViewById<PanelLabelInput>(Resource.Id.lblTypeProfile);
-            lblTypePage.Caption = mrc.TabTitles["lblTypePage3"];
+            lblTypePage.Caption = mrc.TabTitles[NewInstrumentProfile.DeviceTab];
             #endregion
 
             #region BTDevices

@@ -12,6 +12,11 @@ namespace XPAD.Settings
 {
     public class NewProfile_PageParamFragment : Android.Support.V4.App.Fragment
     {
+        // The pages of the GPS profile editor, as its pager holds them; the RTK device is chosen
+        // on the RTK page.
+        internal const int _INDEX_PROFILE = 0, _INDEX_DEVICE = 1, _INDEX_RTK = 2, _INDEX_RTKDEVICE = 2, _INDEX_RTKRADIO = 3,
+            _INDEX_RTKINTERNALGPRS = 4, _INDEX_COORDINATES = 5, _INDEX_ANTENNA = 6;
+
         public Android.Views.View view;
         NewInstrumentProfile m_NewProfile;
 

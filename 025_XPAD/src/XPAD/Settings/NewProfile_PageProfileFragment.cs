@@ -155,7 +155,7 @@ namespace XPAD.Settings
                 {
                     isEdit = false;
 
-                    lblTypePage.Caption = mrc.TabTitles["lblTypePage2"];
+                    lblTypePage.Caption = mrc.TabTitles[NewInstrumentProfile.ProfileTab];
                     prevName = mrc.CurrentProfile.Name;
                     prevItemType = 0;
                     // listType holds two entries, so this condition is false and the type

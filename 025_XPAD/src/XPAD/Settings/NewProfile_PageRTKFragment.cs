@@ -217,8 +217,18 @@ namespace XPAD.Settings
                 this.lastPosSelRTKDeviceAntenna = 0;
             }
 
+            this.DeviceNames = rtkList;
             this.cbRTKDevice.ComboComponent.SetSpinner(this.cbRTKDevice.Caption, rtkList, this.lastPosSelRTKDeviceAntenna);
             this.swUseRTKExtraSafe.SwitchComponent.Checked = this.lastUseRTKExtraSafe;
+        }
+
+        /// <summary>The names of the devices as the device list shows them (set by FillRTK).</summary>
+        internal System.Collections.ArrayList DeviceNames = new System.Collections.ArrayList();
+
+        /// <summary>The position of the device of that name in the list, or -1 when the list has none.</summary>
+        internal int GetRTKDeviceItem(string name, System.Collections.IList list)
+        {
+            return list == null ? -1 : list.IndexOf(name);
         }
 
         public RTKDevice GetRTKDevice()

@@ -232,7 +232,7 @@ namespace XPAD.Settings
 				this.sGPUIDUserID = ((InstrumentProfileGPS)m_Profile.CurrentProfile).RTKSettings.GPUIDUserID;
 				this.bRTCM1025 = ((InstrumentProfileGPS)m_Profile.CurrentProfile).RTKSettings.RTCM1025;
 			}
-			this.cbProvider.Visibility = ((m_Profile.RtkPage.GetRTKDevice() == DeviceGPS.GPRS) ? ViewStates.Visible : ViewStates.Invisible);
+			this.cbProvider.Visibility = ((m_Profile.RtkPage.GetRTKDevice() == RTKDevice.rtkGPRSInternal) ? ViewStates.Visible : ViewStates.Invisible);
 			if (this.iCurrentProvider < 0 || this.iCurrentProvider >= this.m_ProvidersList.Count)
 			{
 				this.iCurrentProvider = 0;
@@ -862,6 +862,16 @@ namespace XPAD.Settings
 					return RTKMessageType.None;
 				}
 			}
+		}
+		// The page's own texts (network links, data formats, RTCM 3.1 modes). Their text is not in
+		// the source: each is empty, as the app's hidden strings are (Surveying.StringTable).
+		static class Strings
+		{
+			internal static readonly string CORSNative_2G = "", CORSNative_3G_Private = "", CORSNative_3G_Public = "",
+				CORSNative_LTE = "", CORSNative_Wifi = "", CORSNative_RTCM1025_Label = "", DataFormat_CodeDOP = "",
+				DataFormat_PhaseDOP = "", DataFormat_LatLong_HP = "", DataFormat_LatLong_Geod_HP = "",
+				DataFormat_LatLong_Sec = "", DataFormat_LatLong_Whole = "", InputGPS = "",
+				RTCM31ProcessMode_SpareAsGLONASS = "", RTCM31ProcessMode_SpareAsGPS = "", vtg_output = "";
 		}
 	}
 }

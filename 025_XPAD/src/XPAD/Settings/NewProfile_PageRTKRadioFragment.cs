@@ -105,23 +105,23 @@ namespace XPAD.Settings
 
                 cbRadioModes    = view.FindViewById<PanelComboInput>(Resource.Id.cbRadioModes); 
                 cbRadioModes.Caption = m_newInstrumentProfile.Strings[(int)StringId.RK_INSTRUMENT_RADIO_MODE]; 
-                this.cbRadioModes.ComboComponent.SetDialogStyle(m_newInstrumentProfile.application.ApplicationStyl);
+                this.cbRadioModes.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
         
 				cbRadioSpacing	= view.FindViewById<PanelComboInput>(Resource.Id.cbRadioSpacing); 
                 cbRadioSpacing.Caption = m_newInstrumentProfile.Strings[(int)StringId.RK_INSTRUMENT_RADIO_SPACING]; 
-				this.cbRadioSpacing.ComboComponent.SetDialogStyle(m_newInstrumentProfile.application.ApplicationStyl);
+				this.cbRadioSpacing.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
 				
 				swRadioPower	= view.FindViewById<PanelSwitchInput>(Resource.Id.swRadioPower); 
                 swRadioPower.Caption = m_newInstrumentProfile.Strings[(int)StringId.RK_INSTRUMENT_RADIO_POWER]; 
         
 				cbChannels	= view.FindViewById<PanelComboInput>(Resource.Id.cbChannels);
 				cbChannels.Caption = m_newInstrumentProfile.Strings[(int)StringId.RK_INSTRUMENT_RADIO_FREQUENCIES];
-				this.cbChannels.ComboComponent.SetDialogStyle(m_newInstrumentProfile.application.ApplicationStyl);
+				this.cbChannels.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
                 this.cbChannels.ComboComponent.ItemSelected += OnItemSelected_cbChannels;
 				
                 cbDataFormat = view.FindViewById<PanelComboInput>(Resource.Id.cbDataFormat);
                 cbDataFormat.Caption = m_newInstrumentProfile.Strings[(int)StringId.RK_INSTRUMENT_DIFFERENTIAL_FORMAT]; 
-                this.cbDataFormat.ComboComponent.SetDialogStyle(m_newInstrumentProfile.application.ApplicationStyl);
+                this.cbDataFormat.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
                 this.cbDataFormat.ComboComponent.ItemSelected += OnItemSelected_cbDataFormat;   
              
                 swSetBaseID = view.FindViewById<PanelSwitchInput>(Resource.Id.swSetBaseID);
@@ -186,7 +186,7 @@ namespace XPAD.Settings
 			// Extended mode is on only when the RTK page has the "eXtended" device selected; it
 			// decides whether the extended panel is shown and whether the channel spinner lists
 			// frequencies or baud rates.
-			m_ExtendedRadioMode = m_newInstrumentProfile.RtkPage.cbRTKDevice.ComboComponent.SelectedItemPosition == m_newInstrumentProfile.RtkPage.GetRTKDeviceItem("eXtended", (IList)m_newInstrumentProfile.application.GpsRTKDeviceTypes);
+			m_ExtendedRadioMode = m_newInstrumentProfile.RtkPage.cbRTKDevice.ComboComponent.SelectedItemPosition == m_newInstrumentProfile.RtkPage.GetRTKDeviceItem("eXtended", m_newInstrumentProfile.RtkPage.DeviceNames);
            
             // Only the first fill reads the saved profile; the flag is cleared here, so later
             // fills keep what OnPause captured from the widgets instead of reloading the profile
@@ -203,7 +203,7 @@ namespace XPAD.Settings
                 // types this instrument does not list map to position 0.
                 mLastDataFormat = RTKMessageTypeToMessageIndex(((InstrumentProfileGPS)m_newInstrumentProfile.CurrentProfile).RTKSettings.MessageType);
 				
-				if (m_newInstrumentProfile.RtkPage.cbRTKDevice.ComboComponent.SelectedItemPosition == m_newInstrumentProfile.RtkPage.GetRTKDeviceItem("Digipack", (IList)m_newInstrumentProfile.application.GpsRTKDeviceTypes)) 
+				if (m_newInstrumentProfile.RtkPage.cbRTKDevice.ComboComponent.SelectedItemPosition == m_newInstrumentProfile.RtkPage.GetRTKDeviceItem("Digipack", m_newInstrumentProfile.RtkPage.DeviceNames)) 
 				{
 				    if (XPAD.Instruments.InstrumentsProfiles.IsZenith25Series(m_newInstrumentProfile.InstrumentId))
 				    {
@@ -216,7 +216,7 @@ namespace XPAD.Settings
                         mLastRadioChannel = ((InstrumentProfileGPS)m_newInstrumentProfile.CurrentProfile).RTKSettings.RadioChannel - 45;
                     }
 				}
-				else if (m_newInstrumentProfile.RtkPage.cbRTKDevice.ComboComponent.SelectedItemPosition == m_newInstrumentProfile.RtkPage.GetRTKDeviceItem("eXtended", (IList)m_newInstrumentProfile.application.GpsRTKDeviceTypes))
+				else if (m_newInstrumentProfile.RtkPage.cbRTKDevice.ComboComponent.SelectedItemPosition == m_newInstrumentProfile.RtkPage.GetRTKDeviceItem("eXtended", m_newInstrumentProfile.RtkPage.DeviceNames))
 				{
 				    if (m_newInstrumentProfile.InstrumentId == InstrumentsProfiles.ID_GPS_PREXISO_GNSS || InstrumentsProfiles.IsZenith35Series(m_newInstrumentProfile.InstrumentId))
 				    {
@@ -493,7 +493,7 @@ namespace XPAD.Settings
 		{
             if (m_newInstrumentProfile.InstrumentId == InstrumentsProfiles.ID_GPS_PREXISO_GNSS || InstrumentsProfiles.IsZenith35Series(m_newInstrumentProfile.InstrumentId))
             {
-                if (m_newInstrumentProfile.RtkPage.cbRTKDevice.ComboComponent.SelectedItemPosition == m_newInstrumentProfile.RtkPage.GetRTKDeviceItem("eXtended", (IList)m_newInstrumentProfile.application.GpsRTKDeviceTypes))
+                if (m_newInstrumentProfile.RtkPage.cbRTKDevice.ComboComponent.SelectedItemPosition == m_newInstrumentProfile.RtkPage.GetRTKDeviceItem("eXtended", m_newInstrumentProfile.RtkPage.DeviceNames))
 				{
 				    if (e.Position == lstRadioChannels.Count - 1)
 				    {

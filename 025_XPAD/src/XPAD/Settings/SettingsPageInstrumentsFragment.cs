@@ -723,7 +723,7 @@ namespace XPAD.Settings
                         Intent intent2 = intent.PutExtra(WebServerControlPanel.PARAM_WIFI_NAME, p1.ComSettings.BTDevice);
                         Intent intent3 = intent.PutExtra(Common.EXTRA_PUBNUB_CHANNEL, "");
                         intent3 = intent.PutExtra(Common.EXTRA_PUBNUB_CLIENTE, "");
-                        Intent intent4 = intent.PutExtra(Common.EXTRA_PUBNUB_GROUP, MelnobexApplication.USER_GROUP);
+                        Intent intent4 = intent.PutExtra(Common.EXTRA_PUBNUB_GROUP, MainActivity.AppActivity.AppSettings.XLiveSettings.Group);
 						StartActivity(intent);
                     }
                     break;

@@ -140,6 +140,8 @@ namespace XPAD.Stakeout
 		/// Declared but not read in this class.
 		/// </summary>
 		internal const double PositionThreshold = 0.25;
+		// The flag after a point's name in a saved list file: off (not to be staked) or on.
+		const char ChTrue = '1', ChFalse = '0';
 		ListView listView;
 		private PointListAdapter adapter;
 		bool listToSave;
@@ -317,7 +319,7 @@ namespace XPAD.Stakeout
 				// shared between activities.
 
 				// put "extras" into the bundle for access in the second activity
-				Intent tmpS = intentSurvey.PutExtra(Common.TAG_MODE, (short)12);
+				Intent tmpS = intentSurvey.PutExtra(XPAD.Survey.JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)12);
 				activity.StartActivityForResult(intentSurvey, 0);
 			}
 			else if (selectedItemIndex == 5)
@@ -330,21 +332,21 @@ namespace XPAD.Stakeout
 				// shared between activities.
 
 				// put "extras" into the bundle for access in the second activity
-				Intent tmpC = intentCad.PutExtra(Common.TAG_DXFMODE,
-												(short)Common.DXFMODE.Stakeout);
+				Intent tmpC = intentCad.PutExtra(XCad4DActivity.TAG_DXFMODE,
+												(short)XCad4DActivity.DXFMODE.Stakeout);
 				activity.StartActivityForResult(intentCad, 0);
 			}
 			else if (selectedItemIndex == 6)
 			{
 				//load points list
 				Intent intent = new Intent(activity, typeof(MIRITIA.FileDialogs.OpenFileActivity));
-				Intent tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE, activity.SurveyDocument.JobFile);
+				Intent tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE, activity.SurveyDocument.FilePath);
 				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILTER,
 							  activity.Strings[1] + ";*.txt");
 
 				tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_CLOUD_APPFOLDER,
 							  CommandLineInvoker.CloudClientId + Common.DIRSEP + CommandLineInvoker.AppFolder);
-				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.ParTitle, CommandLineInvoker.CloudClientId);
+				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_EXTENSIONS_DESCR, CommandLineInvoker.CloudClientId);
 
 				// Request codes 987 (load) and 988 (save) must match what the activity's result
 				// handler checks.
@@ -355,14 +357,14 @@ namespace XPAD.Stakeout
 				//save points list
 				Intent intent = new Intent(activity, typeof(MIRITIA.FileDialogs.SaveFileActivity));
 				Intent tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE,
-					Path.ChangeExtension(activity.SurveyDocument.JobFile,".txt"));
+					Path.ChangeExtension(activity.SurveyDocument.FilePath,".txt"));
 				Intent tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILTER,
 							  activity.Strings[1] + ";*.txt");
 
 
 				tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_CLOUD_APPFOLDER,
 							  CommandLineInvoker.CloudClientId + Common.DIRSEP + CommandLineInvoker.AppFolder);
-				tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.ParTitle, CommandLineInvoker.CloudClientId);
+				tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_EXTENSIONS_DESCR, CommandLineInvoker.CloudClientId);
 				activity.StartActivityForResult(intent, 988);
 			}
 			else if (selectedItemIndex == 8)
@@ -464,8 +466,8 @@ namespace XPAD.Stakeout
 									{
 										// The character after the comma says whether the point is
 										// flagged off. A line ending at the comma clears the flag,
-										// as does any character other than Settings.ChTrue.
-										if (line[pointPos + 1] == Settings.ChTrue)
+										// as does any character other than ChTrue.
+										if (line[pointPos + 1] == ChTrue)
 											point.PointFlags |= TTopoPointFlags.tpOffSOPoint;
 										else
 											point.PointFlags &= ~TTopoPointFlags.tpOffSOPoint;
@@ -519,9 +521,9 @@ namespace XPAD.Stakeout
 					TTopoPoint item = activity.SurveyDocument.Survey.StakeoutPointsList[i];
 					if ((item.PointFlags & TTopoPointFlags.tpOffSOPoint) == 
 						TTopoPointFlags.tpOffSOPoint)
-						sw.Write(item.PointName + Common.COMMA + Settings.ChTrue + Common.CR);
+						sw.Write(item.PointName + Common.COMMA + ChTrue + Common.CR);
 					else
-						sw.Write(item.PointName + Common.COMMA + Settings.ChFalse + Common.CR);
+						sw.Write(item.PointName + Common.COMMA + ChFalse + Common.CR);
 				}
 				activity.SurveyDocument.SurveyConfig.ListStakedPoint = Path.GetFileName(sFileName);
 				activity.SurveyDocument.SurveyConfig.Save(activity.SurveyDocument.ConfigFile);
@@ -552,7 +554,7 @@ namespace XPAD.Stakeout
 			{
 				gpsStart = true;
 				InstrumentProfileGPS profile = new InstrumentProfileGPS(true);
-				profile.ComSettings.PortType = PortType.NomadBuiltinGPS;
+				profile.ComSettings.PortType = PortType.GPSHardware;
 
 				gpsReceiver = new GPS_Nmea(activity, profile, (BubblePosition)null, true);
 				gpsReceiver.GPSData.OnCalculateNEZ += MainActivity.AppActivity.gpsOnCalculateNEZ;
@@ -720,7 +722,7 @@ namespace XPAD.Stakeout
 						// where the device faces.
 						azimutDatumStation = Maths.RadiansToDegrees(azimutDatumStation - context.SurveyDocument.GpsStore.ZeroAzimut);
 						azimutDatumStation -= currGPSOrientation;
-						gpsTextView.Text = Maths.GetDistance(context.SurveyDocument.LineStore.SettingsLenUnitsGroup.Dist, distance);
+						gpsTextView.Text = Maths.GetDistance(context.SurveyDocument.LineStore.Units.Units, distance);
 
 						arrowView.Visibility = ViewStates.Visible;
 						// The sign is reversed here because CompassView's Direction is given in

@@ -98,8 +98,8 @@ namespace XPAD.Stakeout
             }
 
             // The last selection is reset here and at every OnActivityResult. It only becomes
-            // Point after a point is returned from the drawing or from the receiver.
-            mLastSelection = XPAD.Survey.PanelTopoPointInput.TLastSelection.Undefined;
+            // CAD after a point is returned from the drawing or from the receiver.
+            mLastSelection = XPAD.Survey.PanelTopoPointInput.TLastSelection.None;
 
             SurveyDocument = MainActivity.AppActivity.Document;
             StakedPoint = false;
@@ -288,11 +288,11 @@ namespace XPAD.Stakeout
                             // passed as the "From" triple, and Z must hold a value.
                             if (CoordsPage.GetValues(out X, out Y, out Z))
                                 if (CoordsPage.useEcef)
-                                    DoStakeout(MainPage.Mode == (int)StakeoutMode.Polar, 
+                                    DoStakeout(MainPage.Mode == (int)ObjectStakeoutMode.Polar, 
                                          null , 
                                          true, 0, 0, default(XDouble), false, X, Y, Z.Value);
                                 else
-                                    DoStakeout(MainPage.Mode == (int)StakeoutMode.Polar,
+                                    DoStakeout(MainPage.Mode == (int)ObjectStakeoutMode.Polar,
                                         null , 
                                         false, X, Y, Z,  false, 0, 0, 0);
                         }
@@ -303,11 +303,11 @@ namespace XPAD.Stakeout
                             // none, the user gets a warning.
                             var point = ListPage.GetSelectedPoint();
                             if (point != null) 
-                                DoStakeout(MainPage.Mode == (int)StakeoutMode.Polar, point , point.XYZData, point.PointPosition.X, point.PointPosition.Y, point.PointPosition.Z, 
+                                DoStakeout(MainPage.Mode == (int)ObjectStakeoutMode.Polar, point , point.XYZData, point.PointPosition.X, point.PointPosition.Y, point.PointPosition.Z, 
                                                                                             point.GPSData, point.PointGPSPosition.Latitude, point.PointGPSPosition.Longitude, point.PointGPSPosition.Height);
                             else
-                            if (SurveyDocument.Survey.GetNextPointToStakeout(MainPage.Mode == (int)StakeoutMode.Polar, (StakeoutNextPointMode)MainPage.ModePoint, null , MainActivity.AppActivity.Gps != null, new XYZPoint(), out point))
-                            DoStakeout(MainPage.Mode == (int)StakeoutMode.Polar, point, point.XYZData, point.PointPosition.X, point.PointPosition.Y, point.PointPosition.Z, 
+                            if (SurveyDocument.Survey.GetNextPointToStakeout(MainPage.Mode == (int)ObjectStakeoutMode.Polar, (StakeoutNextPointMode)MainPage.ModePoint, null , MainActivity.AppActivity.Gps != null, new XYZPoint(), out point))
+                            DoStakeout(MainPage.Mode == (int)ObjectStakeoutMode.Polar, point, point.XYZData, point.PointPosition.X, point.PointPosition.Y, point.PointPosition.Z, 
                                                                                           point.GPSData, point.PointGPSPosition.Latitude, point.PointGPSPosition.Longitude, point.PointGPSPosition.Height);
                                else
                                    MIRITIA.Messages.MessageWarningOK(this, "", Strings[19]);
@@ -321,7 +321,7 @@ namespace XPAD.Stakeout
                             double Lat; double Long; double Height;
 
                             if (Wgs84Page.GetValues(out Lat, out Long, out Height))
-                                DoStakeout(MainPage.Mode == (int)StakeoutMode.Polar, null , true, 0, 0,
+                                DoStakeout(MainPage.Mode == (int)ObjectStakeoutMode.Polar, null , true, 0, 0,
                                             default(XDouble), false, Lat, Long, Height);
                         }
 
@@ -355,12 +355,12 @@ namespace XPAD.Stakeout
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             XPAD.Survey.TTopoPoint Topopoint = null;
-            mLastSelection = XPAD.Survey.PanelTopoPointInput.TLastSelection.Undefined;
+            mLastSelection = XPAD.Survey.PanelTopoPointInput.TLastSelection.None;
 
             if (requestCode == RequestCadPoint)
             { if ((resultCode == Result.Ok) && (null != data))
               { 
-                    mLastSelection = XPAD.Survey.PanelTopoPointInput.TLastSelection.Point;
+                    mLastSelection = XPAD.Survey.PanelTopoPointInput.TLastSelection.CAD;
 
                     // The point chosen in the drawing activity comes back through the survey's
                     // temporary list, not through the intent. Index 0 must exist whenever the
@@ -370,7 +370,7 @@ namespace XPAD.Stakeout
                     // its only entry.
                     SurveyDocument.Survey.ClearTmpTopoPointList();
 
-                    DoStakeout(MainPage.Mode == (int)StakeoutMode.Polar, Topopoint, Topopoint.XYZData, Topopoint.PointPosition.X, Topopoint.PointPosition.Y, Topopoint.PointPosition.Z, 
+                    DoStakeout(MainPage.Mode == (int)ObjectStakeoutMode.Polar, Topopoint, Topopoint.XYZData, Topopoint.PointPosition.X, Topopoint.PointPosition.Y, Topopoint.PointPosition.Z, 
                                                                                     Topopoint.GPSData, Topopoint.PointGPSPosition.Latitude, Topopoint.PointGPSPosition.Longitude, Topopoint.PointGPSPosition.Height);
                 }
             }
@@ -378,14 +378,14 @@ namespace XPAD.Stakeout
             {
                 if ((resultCode == Result.Ok) && (null != data))
                 {
-                    mLastSelection = XPAD.Survey.PanelTopoPointInput.TLastSelection.Point;
+                    mLastSelection = XPAD.Survey.PanelTopoPointInput.TLastSelection.CAD;
 
                     Topopoint = SurveyDocument.Survey.GetTmpTopoPointObj(0);
                     SurveyDocument.Survey.ClearTmpTopoPointList();
 
                     // For a point from the receiver, Coord is forced to true with a zero
                     // lat/long/height. That sets the conversion-only flag, so no fix is needed.
-                    DoStakeout(MainPage.Mode == (int)StakeoutMode.Polar, Topopoint, Topopoint.XYZData, Topopoint.PointPosition.X, Topopoint.PointPosition.Y, Topopoint.PointPosition.Z, 
+                    DoStakeout(MainPage.Mode == (int)ObjectStakeoutMode.Polar, Topopoint, Topopoint.XYZData, Topopoint.PointPosition.X, Topopoint.PointPosition.Y, Topopoint.PointPosition.Z, 
                                                                                     true,
                                                                                     0, 0, 0);
                 }

@@ -205,9 +205,9 @@ namespace XPAD.Stakeout
                     switch (cmd)
                     {
                         case 2: tpsInstrument.SendMoveSounds = false;
-                            tpsInstrument.MoveTheodoliteAzHz(TargetHeight, TargetOffset, false, true);
+                            tpsInstrument.PositioningAbsolute(TargetHeight, TargetOffset);
                             break;
-                        case 5:tpsInstrument.Measure(tpsInstrument.TPSProfile.TPSSettings.MeasureProgram, 1);
+                        case 5:tpsInstrument.ReadTPSData(true, true, out double readHA, out double readVA, out XDouble readSD);
                             if (StationSetup.TpsConfig.SuccessfulBackSight())
                             {
                                 PlaySound(Resource.Raw.Beep);
@@ -235,7 +235,7 @@ namespace XPAD.Stakeout
                 {
 					String s = "e015";
                     PlaySound(Resource.Raw.Chord);
-                    MIRITIA.Components.UI.MessagesUtility.AlertMessage(this, DataManager.GetString("Error"), DataManager.GetString(s));
+                    MIRITIA.Messages.MessageWarningOK(this, DataManager.GetString("Error"), DataManager.GetString(s));
                 }
             });
 		}

@@ -31,7 +31,7 @@ namespace XPAD.Stakeout
             {
                 // Landscape shows only the target description and the height; the prism label is
                 // left out, so it isn't looked up in labels there.
-                nextButton.Text = TPSUtilities.GetTargetDesc(tpsInstrument.TPSProfile, (TPSInstrument.MeasurementMode.TRACK == tpsInstrument.CurrentSDCMode));
+                nextButton.Text = TPSUtilities.GetTargetDesc(tpsInstrument.TPSProfile, (tpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Continuous));
                 cancelButton.Text = GetString(Resource.String.menu_meas_data) + Common.HC + AppState.Formatting.FormatHeight((double)GetTargetHeight());
             }
             else
@@ -39,8 +39,8 @@ namespace XPAD.Stakeout
                 // Portrait stacks description, prism label and height on separate lines; labels is
                 // indexed by the raw PrismType value, so every prism type the profile can hold
                 // needs an entry.
-                nextButton.Text =  TPSUtilities.GetTargetDesc(tpsInstrument.TPSProfile, TPSInstrument.MeasurementMode.TRACK == tpsInstrument.CurrentSDCMode) + Common.CR + Common.CR +
-                    labels[tpsInstrument.TPSProfile.TargetIR.PrismType] + Common.CR + GetString(Resource.String.menu_meas_data) + Common.HC + AppState.Formatting.FormatHeight((double)GetTargetHeight());
+                nextButton.Text =  TPSUtilities.GetTargetDesc(tpsInstrument.TPSProfile, tpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Continuous) + Common.CR + Common.CR +
+                    labels[(int)tpsInstrument.TPSProfile.TargetIR.PrismType] + Common.CR + GetString(Resource.String.menu_meas_data) + Common.HC + AppState.Formatting.FormatHeight((double)GetTargetHeight());
             }
 
             // Zero means no icon was chosen, which leaves the button's current drawable unchanged.
@@ -49,14 +49,14 @@ namespace XPAD.Stakeout
             {
                 // The prism icon depends on PrismType only when the reflector type is Prism; any
                 // prism type not listed gets the special-prism icon.
-                if (tpsInstrument.TPSProfile.TargetIR.PrismType == (int)TPSPrimsType.PrismMathesPro)
+                if (tpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.PrismMathesPro)
                     RightDrawable = Resource.Drawable.prism_ref1;
-                else if (tpsInstrument.TPSProfile.TargetIR.PrismType == (int)TPSPrimsType.PrismMathesOnePoint)
+                else if (tpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.PrismMathesOnePoint)
                     RightDrawable = Resource.Drawable.prism_ref1p;
-                else if (tpsInstrument.TPSProfile.TargetIR.PrismType == (int)TPSPrimsType.PrismFixPro ||
-                          tpsInstrument.TPSProfile.TargetIR.PrismType == (int)TPSPrimsType.AlrinorPrismWithAdapterOFFSET25)
+                else if (tpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.PrismFixPro ||
+                          tpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.Alrinor)
                     RightDrawable = Resource.Drawable.prism_ref1_green;
-                else if (tpsInstrument.TPSProfile.TargetIR.PrismType == (int)TPSPrimsType.PrismMini)
+                else if (tpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.MiniPrism)
                     RightDrawable = Resource.Drawable.prism_ref2;
                 else
                     RightDrawable = Resource.Drawable.prism_special;
@@ -120,7 +120,7 @@ namespace XPAD.Stakeout
 				{
 					// In tracking EDM mode the result is dropped and no single measurement is
 					// started.
-					if (owner.tpsInstrument.TPSProfile.TPSSettings.EDMMode == (int)EDM_MODE.Tracking)
+					if (owner.tpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Continuous)
 						return;
 					
 					if (result)

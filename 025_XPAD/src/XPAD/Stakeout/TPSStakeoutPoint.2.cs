@@ -79,7 +79,7 @@ namespace XPAD.Stakeout
       isAutoAdvance = ResourceIds.GetInt(296337) != 0;
       isFirstCall = ResourceIds.GetInt(296341) != 0;
       lastPointPosition = new XYZPoint(0.0, 0.0, 0.0, false);
-      lastSelection = PanelTopoPointInput.TLastSelection.psNext;
+      lastSelection = PanelTopoPointInput.TLastSelection.None;
       IsPrismLocked = ResourceIds.GetInt(296377) != 0;
 
       // The temporary point is taken before the list is cleared. Reversing these two lines would
@@ -87,13 +87,13 @@ namespace XPAD.Stakeout
       topoPoint = StationSetup.LineProcessor.GetTmpTopoPointObj(0);
       StationSetup.LineProcessor.ClearTmpTopoPointList();
 
-      targetPoint.X = Intent.GetDoubleExtra("Easting", 0.0);
-      targetPoint.Y = Intent.GetDoubleExtra("Northing", 0.0);
-      targetPoint.Z.Value = Intent.GetDoubleExtra("Elevation", 0.0);
-      // The flag marking whether the elevation is set comes from the "NotSetElevation" extra,
+      targetPoint.X = Intent.GetDoubleExtra("ToPointX", 0.0);
+      targetPoint.Y = Intent.GetDoubleExtra("ToPointY", 0.0);
+      targetPoint.Z.Value = Intent.GetDoubleExtra("ToPointZ", 0.0);
+      // The flag marking whether the elevation is set comes from the "ToPointZValid" extra,
       // which defaults to false when the caller omits it.
-      targetPoint.Z.IsValue = Intent.GetBooleanExtra("NotSetElevation", false);
-      pointName = Intent.GetStringExtra("Code");
+      targetPoint.Z.IsValue = Intent.GetBooleanExtra("ToPointZValid", false);
+      pointName = Intent.GetStringExtra("ToPointComment");
       isPaused = Intent.GetBooleanExtra("CheckAltimeter", false);
 
       //desde el cad
@@ -102,17 +102,17 @@ namespace XPAD.Stakeout
       else
         calibrateRequested = false;
 
-      // When the caller passes no "LastPointSelection", psNone is used, which overrides the psNext
+      // When the caller passes no "LastPointSelection", None is used, which overrides the value
       // set earlier in this method.
-      lastSelection = (PanelTopoPointInput.TLastSelection)(Intent.GetIntExtra("LastPointSelection", (int)PanelTopoPointInput.TLastSelection.psNone));
+      lastSelection = (PanelTopoPointInput.TLastSelection)(Intent.GetIntExtra("LastPointSelection", (int)PanelTopoPointInput.TLastSelection.None));
       isDialogOpen = Intent.GetBooleanExtra("GotoTrueNorthTpsPanel", false);
 
       // SISTEMA 3D
       PositionEstimator estimator;
-      if (StationSetup.StationSetup.SetupMode == TTPSSetupMode.p3DPoints)
+      if (StationSetup.StationSetup.SetupMode == XPAD.Document.TPSSetupMode.FreeStation3D)
       {
         estimator = new PositionEstimator();
-        estimator.Set(StationSetup.StationSetup.RefPlaneDestPoint1.X,
+        estimator.SetPreset(StationSetup.StationSetup.RefPlaneDestPoint1.X,
                     StationSetup.StationSetup.RefPlaneDestPoint1.Y,
                     StationSetup.StationSetup.RefPlaneDestPoint1.Z.Value,
                     StationSetup.StationSetup.RefPlaneDestPoint2.X,
@@ -385,12 +385,12 @@ namespace XPAD.Stakeout
       stakeoutPanel.ReferenceImage = Resource.Drawable.ic_map_arrow_green;
       stakeoutPanel.ReferenceRedImage = Resource.Drawable.ic_map_arrow_red;
       stakeoutPanel.ReferenceOppositeImage = Resource.Drawable.ic_map_arrow_magenta;
-      // With remote control on, guidance is given relative to the remote operator's direction;
-      // otherwise it uses the CAD reference line offset.
+      // With remote control on, guidance is given relative to north, as the object stakeout gives
+      // it; otherwise relative to the instrument.
       if (tpsInstrument.TPSProfile.TPSSettings.RemoteControl)
-        stakeoutPanel.ReferenceDirection = StakeoutReference.edRemote;
+        stakeoutPanel.ReferenceDirection = StakeoutReference.North;
       else
-        stakeoutPanel.ReferenceDirection = StakeoutReference.edOffsetCADRefLine;
+        stakeoutPanel.ReferenceDirection = StakeoutReference.TPS;
       if (Utils.IsLandscape(this))
       {
         stakeoutPanel.SetLabelStyle(this, Resource.Style.Text_Stakeout_xl);
@@ -483,7 +483,7 @@ namespace XPAD.Stakeout
         layoutParams.AddRule(LayoutRules.AlignParentLeft);
         layoutParams.AddRule(LayoutRules.AlignParentBottom);
         StatusText.LayoutParameters = layoutParams;
-        StatusText.Text = StationSetup.Formatting.GetCoordPreview(targetPoint);
+        StatusText.Text = StationSetup.Formatting.FormatCoordinates(targetPoint);
         m_Stakpanel.AddView(StatusText);
       }
 

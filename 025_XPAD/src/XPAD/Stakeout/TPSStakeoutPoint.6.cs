@@ -70,7 +70,7 @@ namespace XPAD.Stakeout
 			else if (index == 8)
             {
 				Intent intent = new Intent(this, typeof(JobSurveyDataActivity));
-				Intent extras = intent.PutExtra(JobSurveyDataActivity.jobSurveyDataModeKey, (short)JobSurveyDataMode.TopoSurveyList);
+				Intent extras = intent.PutExtra(JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)JobSurveyDataType.Points);
 				StartActivityForResult(intent, JobSurveyDataTopoSurveyListID);
 			}
 		}
@@ -262,13 +262,13 @@ namespace XPAD.Stakeout
 				case 1:
 					SetSelectTopoPointCompleteProc(SelectTopoPointCompleteProc);
 					Intent intent1 = new Intent(this, typeof(JobSurveyDataActivity));
-					intent1.PutExtra(JobSurveyDataActivity.jobSurveyDataModeKey, (short)JobSurveyDataMode.TopoSurveyList);
+					intent1.PutExtra(JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)JobSurveyDataType.Points);
 					StartActivityForResult(intent1, JobSurveyDataTopoSurveyListID);
 					break;
 				case 2:
 					SetSelectTopoPointCompleteProc(SelectTopoPointCompleteProc);
 					Intent intent2 = new Intent(this, typeof(JobSurveyDataActivity));
-					Intent extras2 = intent2.PutExtra(JobSurveyDataActivity.jobSurveyDataModeKey, (short)JobSurveyDataMode.TrajectSurveyList);
+					Intent extras2 = intent2.PutExtra(JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)JobSurveyDataType.JOB_SURVEY_DATATYPE_MEAS);
 					StartActivityForResult(intent2, JobSurveyDataTrajectSurveyListID);
 					break;
 			}
@@ -347,7 +347,7 @@ namespace XPAD.Stakeout
 			}
 			else
 			{
-				stakeoutPanel.ReferenceDirection = StakeoutReference.StakeoutRef_Appr;
+				stakeoutPanel.ReferenceDirection = StakeoutReference.TPS;
 			}
 			// Resets the panel after any direction change so no previous state carries over.
 			stakeoutPanel.ResetAll();

@@ -15,6 +15,18 @@ namespace XPAD.Stakeout
         SelectStakeoutPointActivity MainActivity;
 
         /// <summary>
+        /// The stakeout mode (an ObjectStakeoutMode) the activity stakes with. This page offers no
+        /// choice of it, so points are taken from the stakeout list, not singly (Polar).
+        /// </summary>
+        internal int Mode;
+
+        /// <summary>How the next point is chosen (a StakeoutNextPointMode): the nearest one when the job's settings ask for it, else the next in the list.</summary>
+        internal int ModePoint
+        {
+            get { return (int)(MainActivity.SurveyDocument.SurveyConfig.NextClosestPoint ? XPAD.Survey.StakeoutNextPointMode.spmNearest : XPAD.Survey.StakeoutNextPointMode.spmNext); }
+        }
+
+        /// <summary>
         /// The empty constructor leaves MainActivity null, so OnCreateView would fail if the system
         /// recreates this fragment by itself.
         /// </summary>
@@ -79,7 +91,7 @@ namespace XPAD.Stakeout
                 // entry. For five strings, separators follow entries 1, 2 and 3.
                 if (posmenu > 0 && posmenu < menusFunction.Length - 1)
                 {
-                    Separator biitseparatorhor = new Separator(MainActivity, Separator.SeparatorOriantation.Horizontal, 2, Resources.GetColor(Resource.Color.LiteLightGreyColor), 15);
+                    Separator biitseparatorhor = new Separator(MainActivity, Separator.SeparatorOriantation.orizontal, 2, Resources.GetColor(Resource.Color.LiteLightGreyColor), 15);
                     biitseparatorhor.Tag = "GenMenuComponents";
                     fragIn.AddView(biitseparatorhor);
                 }
@@ -106,7 +118,7 @@ namespace XPAD.Stakeout
                         break;
                     case ((int)PosFunctMenu.BD):
                          Android.Content.Intent menuA = new Android.Content.Intent(MainActivity, typeof(XPAD.Survey.JobSurveyDataActivity ));
-                            menuA.PutExtra("PntPosition", (short) PointPositions.PntCoord);
+                            menuA.PutExtra(XPAD.Survey.JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)XPAD.Survey.JobSurveyDataType.Points);
                             MainActivity.StartActivityForResult(menuA, RequestCode.RequestCodeSurveyData );
 
                         break;

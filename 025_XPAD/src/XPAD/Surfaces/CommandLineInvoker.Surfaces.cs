@@ -97,6 +97,38 @@ namespace Surveying
             CountTopoPointsInView(rectView, out iCount);
         }
 
+        /// <summary>
+        /// Reads a volume's faces back from the job file, where its calculation saved them with the
+        /// volume's id (SecondaryFlags) after the volume's own record, for the volume view, which
+        /// drops them again when it closes. The records are walked from the volume's as
+        /// ReadRecords walks an axis's; the faces are those of the type TVolumeTriangle saves.
+        /// </summary>
+        public void CreateVolumeTriangles(TVolume volume)
+        {
+            short faceType = (short)ResourceIds.GetInt(258197);
+            lock (reader.SyncRoot)
+            {
+                try
+                {
+                    reader.Cursor = volume.StreamPosition;
+                    while (!reader.HasData())
+                    {
+                        if (reader.RecordType == faceType)
+                        {
+                            TVolumeTriangle face = new TVolumeTriangle();
+                            face.Load(reader, reader.RecordOffset);
+                            if (face.SecondaryFlags == volume.RecordId)
+                                volume.Triangles.Add(face);
+                        }
+                        reader.MovePrevious();
+                    }
+                }
+                catch
+                {
+                }
+            }
+        }
+
         /// <summary>The job's busy flag (IsImporting), as the surface imports set it.</summary>
         public bool SessionStarting { get { return IsImporting; } set { IsImporting = value; } }
     }

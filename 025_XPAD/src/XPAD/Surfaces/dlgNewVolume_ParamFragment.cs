@@ -125,12 +125,12 @@ namespace XPAD.Surfaces {
             if (mode == TVolumeCalculationMode.BestFittingPlane) { 
                 // The fitting error is read from the other page's edit field and formatted as a
                 // length in the document units.
-                calculated_on = activity.localStrings[165] + " " + activity.document.Units.FormatLength(((DoubleEdit)activity.rifFragment.panel_fitting_error.EditComponent).Value);
+                calculated_on = activity.localStrings[165] + " " + activity.document.Units.FormatLength(((DoubleEdit)activity.rifFragment.distanceInput.EditComponent).Value);
             } else if (mode == TVolumeCalculationMode.PlaneLevel) {
                 // With no point selected for the plane, a generic caption is used instead of a
                 // point name.
-                if (activity.rifFragment.savedPlane_Ortho.PointSelected != null) {
-                    calculated_on = activity.localStrings[166] + " " + activity.rifFragment.savedPlane_Ortho.PointSelected.PointName;
+                if (activity.rifFragment.startPointInput.PointSelected != null) {
+                    calculated_on = activity.localStrings[166] + " " + activity.rifFragment.startPointInput.PointSelected.PointName;
                 } else {
                     calculated_on = activity.localStrings[167];
                 }

@@ -29,7 +29,7 @@ namespace XPAD.Surfaces
 
 
 
-        public dlgSurfaceProp() : base((AppBarOptions)EUIOptions.Cancel | (AppBarOptions)EUIOptions.Confirm)
+        public dlgSurfaceProp() : base(AppBarOptions.None)
 		{
 		}
 
@@ -73,13 +73,13 @@ namespace XPAD.Surfaces
         {
             AppBar.Title = Labels[0] + ": " + EditedSurface.Label;
 
-            BottomBar.AddButton(new BottomBarButton(EBottomButton.Cancel));
-            BottomBar.AddButton(new BottomBarButton(EBottomButton.CheckBox, Resource.Drawable.HLP_BACK));
-            BottomBar.AddButton(new BottomBarButton(EBottomButton.CheckBox, Resource.Drawable.HLP_CONFIRM));
+            BottomBar.AddButton(BottomBarButton.Cancel);
+            BottomBar.AddButton(Resource.Drawable.HLP_BACK);
+            BottomBar.AddButton(Resource.Drawable.HLP_CONFIRM);
             BottomBar.RegisterBarListener(this);
 
             //Select color
-            ColorPicker = new ColorDialog(this, Resources.GetDrawable(Resource.Drawable.paleta), "PaletteDialog");
+            ColorPicker = new ColorDialog(this, Resources.GetDrawable(Resource.Drawable.paleta), Resource.Color.xpad_orange_selection);
             ColorPicker.OnSelectedColor += mColorDiag_OnSelectedColor; //Subscribirse a un evento
 
             #region Fill Tabs

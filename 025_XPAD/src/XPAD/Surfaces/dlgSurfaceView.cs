@@ -844,7 +844,7 @@ namespace XPAD.Surfaces
             }
 
             //siempre hay que recargar las coordenadas
-            _oDocument.Survey.TopoPoints.LoadData(_oDocument, sender);
+            _oDocument.Survey.TopoPoints.RegenOsmMap(_oDocument, sender);
         }
 
         /// <summary>

@@ -48,6 +48,7 @@ namespace XPAD.Surfaces
         private const int LAUNCH_ACTIVITY_IMP_REB = 4;
         private const int LAUNCH_ACTIVITY_IMP_LAND = 5;
         private const int LAUNCH_ACTIVITY_IMP_TIN = 6;
+        private const string strTIN = "TIN";
 
         // ------------
         // Attributes
@@ -111,7 +112,7 @@ namespace XPAD.Surfaces
                     // first button is labelled Cancel when the screen is not in PROPERTIES mode.
                     case 0:
                         Intent intent = new Intent();
-                        intent.PutExtra(Result_.PARAM_OP_CHANGED.ToString(), m_Changed);
+                        intent.PutExtra(PARAM_CHANGED, m_Changed);
                         SetResult(Result.Ok, intent);
                         Finish();
                         break;
@@ -177,7 +178,7 @@ namespace XPAD.Surfaces
                 // Import surfaces from selected file
                 //
                 if (resultCode == Result.Ok && data != null) {
-                    String filename = data.GetStringExtra(Result_.PARAM_STRING.ToString());
+                    String filename = data.GetStringExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE);
                     //
                     OnImportRebIFN_(filename);
                 }
@@ -187,7 +188,7 @@ namespace XPAD.Surfaces
                 // Import surfaces from selected file
                 //
                 if (resultCode == Result.Ok && data != null) {
-                    String filename = data.GetStringExtra(Result_.PARAM_STRING.ToString());
+                    String filename = data.GetStringExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE);
                     //
                     OnImportLandIFN_(filename);
                 }
@@ -197,7 +198,7 @@ namespace XPAD.Surfaces
                 // Import surfaces from selected file
                 //
                 if (resultCode == Result.Ok && data != null) {
-                    String filename = data.GetStringExtra(Result_.PARAM_STRING.ToString());
+                    String filename = data.GetStringExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE);
                     //
                     OnImportSurfIFN_(filename);
                 }
@@ -246,7 +247,7 @@ namespace XPAD.Surfaces
             //
             m_List.Adapter = m_Adapter;
             //
-            m_Popup = new PopupMenu(this, PopupMenu.ANCHOR_RIGHT);
+            m_Popup = new PopupMenu(this, PopupMenu.PopupAnchor.Right);
             m_Popup.AddPopupItem(new PopupItem(
                 POPUP_CMD_EDIT,
                 m_Strings[Resource.String.SURF_MENUEDIT],
@@ -309,11 +310,11 @@ namespace XPAD.Surfaces
             //
             List<QuickAction> items = new List<QuickAction>();
             //
-            items.Add(new QuickAction(m_Strings[Resource.String.SURF_CREREB], Resource_.icon_document_new));
-            items.Add(new QuickAction(m_Strings[Resource.String.SURF_CRELAND], Resource_.icon_document_new));
+            items.Add(new QuickAction(this, Resource.Drawable.icon_document_new, m_Strings[Resource.String.SURF_CREREB]));
+            items.Add(new QuickAction(this, Resource.Drawable.icon_document_new, m_Strings[Resource.String.SURF_CRELAND]));
             //
             if (MainActivity.AppActivity.AppSettings.LanguageSuffix == LanguageManager.LANGUAGE_GERMAN) {
-                items.Add(new QuickAction(Result_.strTIN, Resource_.icon_document_new));
+                items.Add(new QuickAction(this, Resource.Drawable.icon_document_new, strTIN));
             }
             //
             Dialogs.DialogMenuList(this, m_Strings[Resource.String.SURF_CREATE], items, false, false,
@@ -856,14 +857,14 @@ namespace XPAD.Surfaces
                         tvType.Text = m_Screen.m_Strings[Resource.String.SURF_TYPETEXT];
                         // Elevations are formatted by the document's LineStore, so they follow the
                         // session's distance unit.
-                        tvValMin.Text = m_Screen.m_Doc.LineStore.DistanceToString(surf.ElevationMin);
-                        tvValMax.Text = m_Screen.m_Doc.LineStore.DistanceToString(surf.ElevationMax);
+                        tvValMin.Text = m_Screen.m_Doc.LineStore.FormatDistance(surf.ElevationMin);
+                        tvValMax.Text = m_Screen.m_Doc.LineStore.FormatDistance(surf.ElevationMax);
                         tvArea.Text = m_Screen.m_Strings[Resource.String.SURF_AREA2DTEXT];
                         // The area and volume fields are filled from Area2D and Area3D, and both
                         // are formatted through the distance helper with a unit.
-                        tvArea2.Text = m_Screen.m_Doc.LineStore.DistanceToStringPlusUnit(
+                        tvArea2.Text = m_Screen.m_Doc.LineStore.FormatDistance(
                             surf.Area2D.Value, true);
-                        tvVol.Text = m_Screen.m_Doc.LineStore.DistanceToStringPlusUnit(
+                        tvVol.Text = m_Screen.m_Doc.LineStore.FormatDistance(
                             surf.Area3D.Value, true);
                     }
 

@@ -53,6 +53,8 @@ namespace XPAD.Surfaces
         const int CAD_DISPLAY_POINTSYMBOL = (int)CADOptions.ShowSymbol;
         const int CAD_DISPLAY_POINTDESCRIPTION = (int)CADOptions.ShowDescription;
         const int CAD_HIGH_QUALITY_DRAWING = (int)CADOptions.QualityMode;
+        // The flag under which the drawing screen doubles the line width.
+        const int CAD_BOLD_LINES = (int)CADOptions.AllLinesOneWidth;
     }
 }
 

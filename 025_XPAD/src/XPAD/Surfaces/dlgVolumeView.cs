@@ -132,7 +132,7 @@ namespace XPAD.Surfaces
                         }
                         else
                         {
-                            BottomBar.SetButtonUnselected(1);
+                            BottomBar.SetButtonSelected(-1); // no button selected
                         }
 
                         break;
@@ -170,7 +170,7 @@ namespace XPAD.Surfaces
             AppBar.Title = Labels[ktVolume] + " " + Volume.Label;
 
             BottomBar.AddButton(new BottomBarButton());
-            BottomBar.AddButton(Resource.Styleable.ToolBar_btnBack);
+            BottomBar.AddButton(BottomBarButton.Back);
             BottomBar.AddButtonWithImage(0, Labels[kmnView], ViewStates.Visible, -1);
             ((ToolBar)BottomBar).RegisterBarListener(this);
             

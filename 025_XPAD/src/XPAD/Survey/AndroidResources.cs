@@ -14,6 +14,11 @@ namespace XPAD
             public const int textSURVEY_MENU_ACTIVATE_INCLINED_POLE = 3;
             public const int textSURVEY_WARNING_TITLE_CALIBRATE_POLE = 4;
             public const int textSURVEY_WARNING_MESSAGE_CALIBRATE_POLE = 5;
+
+            // The texts of the waiting dialog of the tilted pole's connection, which the menu reads
+            // as the app's string resources.
+            public const int textAPP_SEARCH_POSITIONING_DEVICE = Resource.String.textAPP_SEARCH_POSITIONING_DEVICE;
+            public const int textCONNECTING_POSITIONING_DEVICE = Resource.String.textCONNECTING_POSITIONING_DEVICE;
         }
 
         public static class Drawable

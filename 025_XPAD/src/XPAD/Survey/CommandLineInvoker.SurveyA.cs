@@ -96,5 +96,38 @@ namespace Surveying
         {
             return !IsOutsideArea(point);
         }
+
+        /// <summary>
+        /// Keeps a plan view's current window as the job's last view (CadConfig.CurrentView), which
+        /// the survey and stakeout screens open their views on.
+        /// </summary>
+        public void SaveLastDrawSettings(MIRITIA.Cad.XCAD cad)
+        {
+            CadConfig.CurrentView = cad.GetCurrentView();
+        }
+
+        /// <summary>
+        /// Deletes, from the job file and the survey's drawing data, the circles drawn round a
+        /// point (the scan circles, tied to the point's id through CenterPointId), when the point
+        /// is deleted.
+        /// </summary>
+        public void DeleteVectorsFromPoint(uint pointId)
+        {
+            for (int i = Survey.SurveyDrawingData.Count - 1; i >= 0; i--)
+            {
+                CircleEntity circle = Survey.SurveyDrawingData[i] as CircleEntity;
+                if (circle != null && circle.CenterPointId == pointId)
+                {
+                    circle.Delete(Database);
+                    Survey.SurveyDrawingData.RemoveAt(i);
+                }
+            }
+        }
+
+        /// <summary>Writes what the survey changed in the job file out to the disk.</summary>
+        public void SaveExternalDataBase()
+        {
+            Database.FlushAll();
+        }
     }
 }

@@ -23,5 +23,8 @@ namespace Surveying
         /// export and share read from the language file (Resource.Raw.acad).
         /// </summary>
         public const int PointName = 0, PointCode = 1, Description = 2, RefStation = 3, ColElev = 4, Lat = 5, Lon = 6, Height = 7;
+
+        /// <summary>The current drawing tool of the line works (dlgLineWorkTools).</summary>
+        public XPAD.Survey.DrawingChain DrawingChain = new XPAD.Survey.DrawingChain();
     }
 }

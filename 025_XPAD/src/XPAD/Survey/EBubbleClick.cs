@@ -127,7 +127,7 @@ namespace XPAD.Survey
                     // With a Brimeto RTK device the user must first confirm a warning. The
                     // tilted-pole calibration is raised only after Yes, in
                     // m_MessageProcCalibrateTiltedPole.
-                    if (m_gps.GPSProfile.RTKSettings.RTKDevice == TRTKDevice.TR_BRIMETO)
+                    if (m_gps.GPSProfile.RTKSettings.RTKDevice == RTKDevice.TR_BRIMETO)
                     {
                         MIRITIA.Messages.MessageWarningYesNo(m_context, m_strings[A.String.textSURVEY_WARNING_TITLE_CALIBRATE_POLE], m_strings[A.String.textSURVEY_WARNING_MESSAGE_CALIBRATE_POLE], m_MessageProcCalibrateTiltedPole);
                     }

@@ -76,15 +76,15 @@ namespace XPAD.Survey {
 			cadView.DisplayPointSymbol = (project.CadConfig.CADOptions & CADOptions.ShowSymbol) == CADOptions.ShowSymbol;
 			cadView.DisplayPointDescription = (project.CadConfig.CADOptions & CADOptions.ShowDescription) == CADOptions.ShowDescription;
 			// Thick lines triple the line width factor; otherwise it is 1.
-			if ((project.CadConfig.CADOptions & ESounderSurveyPrjData.ESounderCADOptionsEnum.ThickLine) ==
-			    ESounderSurveyPrjData.ESounderCADOptionsEnum.ThickLine) {
+			if ((project.CadConfig.CADOptions & CADOptions.AllLinesOneWidth) ==
+			    CADOptions.AllLinesOneWidth) {
 				cadView.LineWidthFactor = 3;
 			} else {
                 cadView.LineWidthFactor = 1;
 			}
 			cadView.HQDrawing = (project.CadConfig.CADOptions & CADOptions.QualityMode) == CADOptions.QualityMode;
 			// Any non-zero RecalcExtView turns the recalculation on.
-			cadView.ZoomAllRecalcExtView = project.CadConfig.RecalcExtView != 0;
+			cadView.ZoomAllRecalcExtView = (project.CadConfig.CADOptions & CADOptions.ChangeExtensions) != 0;
 		}
 
 		private 
@@ -166,9 +166,9 @@ namespace XPAD.Survey {
 		}
       
 		private void OnCadLoaded(object sender, EventArgs e) {
-			project.LoadShapesInView(cadView);
-			project.ApplyCadParameters(cadView);
-			if (surface != null) project.LoadExternalLayers(cadView, surface);
+			project.DrawSurveyDrawing(cadView);
+			project.LoadCADSettings(cadView);
+			if (surface != null) project.DrawReferenceSurface(cadView, surface);
 			if (CurrentMethod == ESounderMethod.BoatSoundingModule && Converter != null) {
 				short previousColorIndex = Converter.ColorIndex;
 				Converter.ColorIndex = 1;
@@ -184,10 +184,10 @@ namespace XPAD.Survey {
 
 		private void GetViewIndex(bool useCurrentView, out int viewIndex) {
 			if (useCurrentView) {
-				project.GetViewIndex(cadView.GetCurrentView(), out viewIndex);
+				project.CountTopoPointsInView(cadView.GetCurrentView(), out viewIndex);
 				return;
 			}
-			project.GetDefaultViewIndex(out viewIndex);
+			project.CountTopoPoints(out viewIndex);
 		}
 
 		/// <summary>
@@ -223,7 +223,7 @@ namespace XPAD.Survey {
 				// Only layers 1 and 100 are searched.
 				int[] layersSel = new int[] {1, 100};
 				List<CadEntity> selShapes = new List<CadEntity>();
-				project.GetShortestShape(true, false, false, layersSel, rect, SelectionType.stOnlyShapes, cadView, selShapes);
+				project.SelectEntities(true, false, false, layersSel, rect, SelectionType.stWindowCross, cadView, selShapes);
 				// The confirmation is asked only for exactly one match; no match or several leave
 				// the current selection as it was.
 				if (selShapes.Count == 1) {

@@ -26,7 +26,7 @@ namespace XPAD.Survey
             {
                 CurrentLine = new ESounderLine();
                 CurrentLine.Name = this.NameInput.EditComponent.Text;
-                CurrentLine.SecondaryFlags = project.Survey.DefaultLineFlags;
+                CurrentLine.SecondaryFlags = project.Survey.RecordId;
                 project.Survey.SurveyDrawingData.Add(CurrentLine);
                 this.profileInfo.Visibility = (ViewStates)ResourceIds.GetInt(341761);
                 this.profileInfo.SetESounderProfile(CurrentLine);
@@ -43,9 +43,9 @@ namespace XPAD.Survey
                 {
                     // Commit deferral is switched around the save and restored afterwards. If
                     // SaveAndRecalcHeader throws, the restore never runs.
-                    project.Database.DeferCommit = ResourceIds.GetInt(341785) != 0;
+                    project.Database.AutoReopen = ResourceIds.GetInt(341785) != 0;
                     CurrentLine.SaveAndRecalcHeader(project.Database, ResourceIds.GetInt(341789) != 0);
-                    project.Database.DeferCommit = ResourceIds.GetInt(341793) != 0;
+                    project.Database.AutoReopen = ResourceIds.GetInt(341793) != 0;
                 }
             }
             if (cadView != null)

@@ -94,7 +94,7 @@ namespace XPAD.Survey
             string ReportFilename = System.IO.Path.Combine(XPADReportsPath, SurveyActivity.SurveyMeasureReportFileName);
             report = new MIRITIA.Report.XPADReport(ReportFilename, Application.Context.GetString(Resource.String.MeasureCadastral), XPAD.ImportExport.ShareFileActivity2.ShowShareFile);
             report.Orientation = MIRITIA.Report.ReportOrientation.Landscape;
-            report.UseCellMargin = (MIRITIA.Report.Common.UseCellMarginInReport) ? true : false;
+            report.UseCellMargin = (MainActivity.AppActivity.AppSettings.ReportSettings.UseCellMargin != 0) ? true : false;
             // BuildReportStyles runs in the background behind a waiting dialog, and OnReportBuilt
             // gets its result, so the report is only saved after the whole build has returned
             // true.
@@ -184,7 +184,7 @@ namespace XPAD.Survey
             aReport.AddRow(false, true);
 
             aReport.AddCell(MIRITIA.Report.ReportCellDataType.String, SurveyActivity.PageTitles[5],//Name
-                RStyleResult, MIRITIA.Report.Common.TOPO_REPORT_FIXED_HEIGHT, (uint)1, (uint)1, MIRITIA.Report.ReportCellBorder.None);
+                RStyleResult, TOPO_REPORT_FIXED_HEIGHT, (uint)1, (uint)1, MIRITIA.Report.ReportCellBorder.None);
 
 
             aReport.AddRow(false, true);
@@ -195,7 +195,7 @@ namespace XPAD.Survey
             // DateTime.Now is read twice, once for the date and once for the time, so a build that
             // runs across midnight could print a date and time that do not belong together.
             aReport.AddCell(MIRITIA.Report.ReportCellDataType.String, MIRITIA.Core.Common.DateToStringLong(System.DateTime.Now) + " " + MIRITIA.Core.Common.TimeToStringLong(System.DateTime.Now),
-                RStyleResult, MIRITIA.Report.Common.TOPO_REPORT_FIXED_HEIGHT, (uint)1, (uint)1, MIRITIA.Report.ReportCellBorder.None);
+                RStyleResult, TOPO_REPORT_FIXED_HEIGHT, (uint)1, (uint)1, MIRITIA.Report.ReportCellBorder.None);
 
             aReport.AddRow(false, true);
         }

@@ -12,5 +12,7 @@ namespace XPAD.Survey
     public partial class JobSurveyDataActivity
     {
         internal string[] Labels { get { return PageTitles; } }
+        /// <summary>The name of the field book's report written beside the job: the job's report name.</summary>
+        internal string SurveyMeasureReportFileName { get { return Surveying.CommandLineInvoker.ReportFileName; } }
     }
 }

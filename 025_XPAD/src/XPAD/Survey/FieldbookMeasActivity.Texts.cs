@@ -17,7 +17,8 @@ namespace XPAD.Survey
             public const int c_zxcvSurveyPoint = 9;
             public const int c_zxcvWarning = 10;
             public const int c_zxcvInvalidPointName = 11;
-            public const int cm_PointnamesAllways = 12;
+            // The survey option bit that makes every point name unique: the first bit after TSurveyOptions' own.
+            public const TSurveyOptions cm_PointnamesAllways = (TSurveyOptions)0x40000;
             public const int c_zxcvWarningPointname = 13;
             public const int c_zxcvActivatePointAverage = 14;
             // The separator between the point's values as GetPointData joins them.

@@ -20,7 +20,7 @@ using Surveying;
 
 namespace XPAD.Survey
 {
-    public class GPSStartBase_NameFragment : Android.Support.V4.App.Fragment
+    public partial class GPSStartBase_NameFragment : Android.Support.V4.App.Fragment
     {
         public View view;
 
@@ -198,7 +198,7 @@ namespace XPAD.Survey
 
             ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).CheckMinValue = true;
             ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).CheckMaxValue = true;
-			BaseIdTextInput.EditComponent.SetLenght(XPAD.Constants.GPS.BASE_ID_LENGHT);
+			BaseIdTextInput.EditComponent.SetLenght(GPSBaseConst.BASE_ID_LENGHT);
 			((MIRITIA.Components.UI.DistanceEdit)AntennaHeightInput.EditComponent).DistanceType = pDocument.LineStore.DistanceUnits2.DistanceType;
 			((MIRITIA.Components.UI.DoubleEdit)AntennaHeightInput.EditComponent).DecDigits = (int)pDocument.LineStore.Precision.HeightDecimals;
             AntennaHeightInput.EditComponent.OnEditButtonClick += panelUpDownDoubleInput_AntennaHeight_OnEditButtonClick;
@@ -265,11 +265,11 @@ namespace XPAD.Survey
                 LogDataSwitch.Visibility = ViewStates.Gone;
                 if (((InstrumentProfile)Activity.Receiver.GPSProfile).IDInstrument == InstrumentsProfiles.ID_GPS_PREXISO_GNSS || InstrumentsProfiles.IsZenith35Series(((InstrumentProfile)Activity.Receiver.GPSProfile).IDInstrument))
                 {
-                    ExtraTextInput.EditComponent.SetLenght(XPAD.Constants.GPS.PREXISO_BASE_FILE_NAME_LENGHT);
+                    ExtraTextInput.EditComponent.SetLenght(GPSBaseConst.PREXISO_BASE_FILE_NAME_LENGHT);
                 }
                 else if (InstrumentsProfiles.IsZenith25Series(((InstrumentProfile)Activity.Receiver.GPSProfile).IDInstrument))
                 {
-                    ExtraTextInput.EditComponent.SetLenght(XPAD.Constants.GPS.ZENITH25_BASE_FILE_NAME_LENGHT);
+                    ExtraTextInput.EditComponent.SetLenght(GPSBaseConst.ZENITH25_BASE_FILE_NAME_LENGHT);
                 }
             }
 
@@ -284,7 +284,7 @@ namespace XPAD.Survey
         void panelTextInput_RadioBaseID_AfterTextChanged(object sender, AfterTextChangedEventArgs e)
         {
             ((TextView)BaseIdTextInput.EditComponent).AfterTextChanged -= panelTextInput_RadioBaseID_AfterTextChanged;
-            ((TextView)BaseIdTextInput.EditComponent).Text = ((TextView)BaseIdTextInput.EditComponent).Text.PadLeft(XPAD.Constants.GPS.BASE_ID_LENGHT, XPAD.Constants.GPS.BASE_ID_PAD_CHARACTER);
+            ((TextView)BaseIdTextInput.EditComponent).Text = ((TextView)BaseIdTextInput.EditComponent).Text.PadLeft(GPSBaseConst.BASE_ID_LENGHT, GPSBaseConst.BASE_ID_PAD_CHARACTER);
             ((TextView)BaseIdTextInput.EditComponent).AfterTextChanged += panelTextInput_RadioBaseID_AfterTextChanged;
         }
 
@@ -301,8 +301,8 @@ namespace XPAD.Survey
             {
                 BaseIdTextInput.Visibility = ViewStates.Visible;
                 BaseIdNumberInput.Visibility = ViewStates.Gone;
-                ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).MinValue = XPAD.Constants.GPS.CHECK_MIN_VALUE;
-                ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).MaxValue = XPAD.Constants.GPS.CHECK_MAX_VALUE;
+                ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).MinValue = GPSBaseConst.CHECK_MIN_VALUE;
+                ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).MaxValue = GPSBaseConst.CHECK_MAX_VALUE;
                 // The hint text is only shown to the user. The actual limits are the
                 // CHECK_MIN_VALUE and CHECK_MAX_VALUE constants shared by every format.
                 textViewNote_BaseID.Text = "0...99999";
@@ -311,8 +311,8 @@ namespace XPAD.Survey
             {
                 BaseIdTextInput.Visibility = ViewStates.Visible;
                 BaseIdNumberInput.Visibility = ViewStates.Gone;
-                ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).MinValue = XPAD.Constants.GPS.CHECK_MIN_VALUE;
-                ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).MaxValue = XPAD.Constants.GPS.CHECK_MAX_VALUE;
+                ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).MinValue = GPSBaseConst.CHECK_MIN_VALUE;
+                ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).MaxValue = GPSBaseConst.CHECK_MAX_VALUE;
                 textViewNote_BaseID.Text = "0...1024";
             }
             else if ((Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.RTCM3)
@@ -320,8 +320,8 @@ namespace XPAD.Survey
             {
                 BaseIdTextInput.Visibility = ViewStates.Visible;
                 BaseIdNumberInput.Visibility = ViewStates.Gone;
-                ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).MinValue = XPAD.Constants.GPS.CHECK_MIN_VALUE;
-                ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).MaxValue = XPAD.Constants.GPS.CHECK_MAX_VALUE;
+                ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).MinValue = GPSBaseConst.CHECK_MIN_VALUE;
+                ((MIRITIA.Components.UI.IntegerEdit)BaseIdNumberInput.EditComponent).MaxValue = GPSBaseConst.CHECK_MAX_VALUE;
                 textViewNote_BaseID.Text = "0...4095";
             }
             else if ((Activity.Receiver.GPSProfile.RTKSettings.MessageType == RTKMessageType.None)

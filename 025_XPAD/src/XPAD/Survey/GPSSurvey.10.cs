@@ -45,7 +45,7 @@ namespace XPAD.Survey
             // Ties the circle to the survey's drawing file and, through CenterPointId, to the
             // point's DataFlags, which is the same key used to remove vectors when a point is
             // deleted.
-            p.SecondaryFlags = surveyContext.Survey.DrawingFileId;
+            p.SecondaryFlags = surveyContext.Survey.RecordId;
             p.Center = topoPoint.PointPosition;
             p.CenterPointId = topoPoint.DataFlags;
             p.ColorIndex = (short)ResourceIds.GetInt(146337);

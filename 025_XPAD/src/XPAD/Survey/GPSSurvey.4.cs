@@ -76,9 +76,9 @@ namespace XPAD.Survey
 			}
 			cadView.HQDrawing =
 			((surveyContext.CadConfig.CADOptions & CAD_OPTIONS.HIGH_QUALITY) == CAD_OPTIONS.HIGH_QUALITY);
-			// The config value is stored as a number; any non-zero value turns recalculation on.
-			cadView.ZoomAllRecalcExtView = Convert.ToBoolean(Convert.ToInt32(MIRITIA.Monitor.Configuration.GetConfigValue
-				((int)MIRITIA.Monitor.CONFIG.XCAD_ZOOMALL_RECALCEXTVIEW)));
+			// The CAD option of the drawing's extents: when set, zoom-all recalculates them.
+			cadView.ZoomAllRecalcExtView =
+				(surveyContext.CadConfig.CADOptions & CAD_OPTIONS.CAD_CHANGE_EXTENSIONS) != 0;
 		}
 		private void OnCancelRequested(object sender, EventArgs e)
 		{
@@ -88,7 +88,7 @@ namespace XPAD.Survey
 		{
 			// Draw order sets layering: survey data first, then the machine, then the linework
 			// being drawn, then remote positions on top.
-			surveyContext.DrawAll(cadView);
+			surveyContext.DrawSurveyDrawing(cadView);
 			surveyContext.DrawMachine(cadView);
 
 			surveyContext.LinesworkController.DrawCurrentLineWork();
@@ -143,16 +143,16 @@ namespace XPAD.Survey
 			// precision.
 			if (isCad)
 			{
-				surveyContext.GetSurveyPrecision(cadView.GetCurrentView(), out precision);
+				surveyContext.CountTopoPointsInView(cadView.GetCurrentView(), out precision);
 				return;
 			}
 
-			surveyContext.GetSurveyPrecision(out precision);
+			surveyContext.CountTopoPoints(out precision);
 		}
 		private bool TryGetPointCoordinates(short val, ref float[] code)
 		{
 			// Returns false when the code library has no entry for val, leaving code unchanged.
-			var cc = surveyContext.OfflineCodeLibrary[val];
+			var cc = surveyContext.LineTypes[val];
 			if (cc != null)
 			{
 				code = cc.Metrics;
@@ -184,7 +184,7 @@ namespace XPAD.Survey
 			reg.Y2 = Y + dif;
 			int[] entities = { 0, 1 };
 			var objs = new List<CadEntity>();
-			surveyContext.GetObjects(false, false, false, entities, reg, MIRITIA.Cad.SelectionType.stWindowFull, cadView, objs);
+			surveyContext.SelectEntities(false, false, false, entities, reg, MIRITIA.Cad.SelectionType.stWindowFull, cadView, objs);
 
 			// Only a single hit is acted on; no hit or several overlapping hits select nothing.
 			if (objs.Count == 1)

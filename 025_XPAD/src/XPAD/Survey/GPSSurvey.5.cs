@@ -162,7 +162,7 @@ namespace XPAD.Survey
         {
             // Points are loaded into the renderer first; cadState then reapplies the previous
             // drawing point so the current-point mark survives a reload.
-            surveyContext.LoadSurveyPoints(p_Renderer, p_Entities);
+            surveyContext.AddSurveyToView3D(p_Renderer, p_Entities);
             entitiesLoaded = ResourceIds.GetInt(144965) != 0;
             cadState(surveyContext.LineWorkManager.PrevDrawingPoint);
         }
@@ -246,7 +246,7 @@ namespace XPAD.Survey
             }
             // Markers are rebuilt after any offline or online map change so they sit on the map
             // that is now shown.
-            surveyContext.Survey.TopoPoints.ResetMarkers(surveyContext, p_Map);
+            surveyContext.Survey.TopoPoints.RegenOsmMap(surveyContext, p_Map);
         }
 
         void LoadWmsLayers(bool p_Online)
@@ -270,7 +270,7 @@ namespace XPAD.Survey
 
         void ApplyMapPoints(OsmMapViewer p_Map)
         {
-            surveyContext.ResetMarkers(p_Map);
+            surveyContext.Survey.RegenOsmMap(p_Map);
         }
 
         private void ShowMapSelector()

@@ -148,7 +148,7 @@ namespace XPAD.Survey
                     if (glViewer.Visibility == ViewStates.Visible)
                     {
                         List<MIRITIA.Cad.GLBasicEntity> array = new List<MIRITIA.Cad.GLBasicEntity>();
-                        bool bDone = tmpTopoPoint.DrawBaseGL3DViewer(uDefinitions_XPAD.PROJECT_POINT_CLASSIFICATION, glViewer.GLView.GetRenderer(), array);
+                        bool bDone = tmpTopoPoint.DrawBaseGL3DViewer(tmpTopoPoint.GetLayerColor(surveyContext), glViewer.GLView.GetRenderer(), array);
                         glViewer.GLView.AddGLEntities(array);
                     }
                 }
@@ -373,8 +373,8 @@ namespace XPAD.Survey
                     
                 }
 
-                surveyContext.LineStore.GraphicPoint.CenterPointName = tmpTopoPoint.PointName;
-                surveyContext.LineStore.GraphicPoint.CenterPointCode = currentPoint.PointCode;
+                surveyContext.LineStore.LastPoint.PointName = tmpTopoPoint.PointName;
+                surveyContext.LineStore.LastPoint.PointCode = currentPoint.PointCode;
             }
 
             // An empty code also clears the description, so no old description carries over to the
@@ -440,7 +440,7 @@ namespace XPAD.Survey
             // height arguments.
             if (hasFix == false)
             {
-                if (surveyContext.LineWorkManager.CheckIfAskForGIS())
+                if (surveyContext.LibraryGIS.CheckIfAskForGIS())
                 {
                     //GIS
                     if (LicenseManager.IsFeatureTen() && surveyContext.LibraryGIS.InputGISData)

@@ -97,11 +97,11 @@ namespace XPAD.Survey
             firstPointInput.Caption = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_PointsFragment_tStationPoint];
             firstPointInput.EditComponent.Hint = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_Alert_tStationPointHint];
             firstPointInput.MeasureAndSavePoint = false;
-            firstPointInput.MeasureType = PanelTopoPointInput.MeasurePointType.AutoMeasure;
+            firstPointInput.MeasureType = PanelTopoPointInput.MeasurePointType.mpTopoPoint;
             secondPointInput.Caption = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_PointsFragment_tPlanarStationPoint];
             secondPointInput.EditComponent.Hint = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_Alert_tTargetPointHint];
             secondPointInput.MeasureAndSavePoint = false;
-            secondPointInput.MeasureType = PanelTopoPointInput.MeasurePointType.AutoMeasure;
+            secondPointInput.MeasureType = PanelTopoPointInput.MeasurePointType.mpTopoPoint;
             // Binding needs the panels found above, so it must come after the FindViewById calls.
             BindSelectedPoints();
             // No controls needed to implment for this screen
@@ -145,7 +145,7 @@ namespace XPAD.Survey
                 // The cast throws InvalidCastException if an entry is not a TTopoPoint.
                 TTopoPoint P = (TTopoPoint)aCurrentDocument.Survey.TopoPoints[i];
                 // We only select points, not stations
-                if (P.PointType != PointType.Station && P.PointType != PointType.GPSStation)
+                if (P.PointType != TPointType.Station && P.PointType != TPointType.PointGPSBase)
                 {
                     // This will prevent that the the point and station becomes same!!
                     // If found set pointer and quit
@@ -176,7 +176,7 @@ namespace XPAD.Survey
             {
                 TTopoPoint P = (TTopoPoint)aCurrentDocument.Survey.TopoPoints[i];
                 // We only select points, not stations
-                if (P.PointType != PointType.Station && P.PointType != PointType.GPSStation)
+                if (P.PointType != TPointType.Station && P.PointType != TPointType.PointGPSBase)
                 {
                     // If found set pointer and quit
                     if (IsStationFound == false)

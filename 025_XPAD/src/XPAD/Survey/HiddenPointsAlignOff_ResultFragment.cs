@@ -27,7 +27,7 @@ using Marker = Osmdroid.Views.Overlay.Marker;
 
 namespace XPAD.Survey
 {
-	public class HiddenPointsAlignOff_ResultFragment : Android.Support.V4.App.Fragment
+	public partial class HiddenPointsAlignOff_ResultFragment : Android.Support.V4.App.Fragment
 	{
 		public View view;
 		HiddenPointsAlignOff fCAD;
@@ -196,7 +196,7 @@ namespace XPAD.Survey
         {
             double lat, lon, h;
 
-            if (MainActivity.AppActivity.Document.DocumentRefresher.XYZG_2_GPS(pos.X, pos.Y, pos.Z,
+            if (MainActivity.AppActivity.Document.DocumentRefresher.LocalToGeographic(pos.X, pos.Y, pos.Z,
                 out lat, out lon, out h))
             {
                 return new LatLng(Maths.RadiansToDegrees(lat, true),
@@ -261,15 +261,15 @@ namespace XPAD.Survey
 					mapView.SetOfflineMap(fSettings.MapSettings.MapOnffline);
 				}
 			}
-			fSettings.Survey.TopoPoints.AddMeasures2Map(fSettings, views);
+			fSettings.Survey.TopoPoints.RegenOsmMap(fSettings, views);
 
 			// Markers are rebuilt on every load; clearing first keeps MarkerList at most two
 			// entries so indices 0 and 1 in MapClickCallback stay tied to the two solutions.
 			MarkerList.Clear();
             if (fCAD.PointsPage.firstPointInput.PointSelected != null){
                 if (fCAD.PointsPage.secondPointInput.PointSelected != null){
-                    fCAD.PointsPage.firstPointInput.PointSelected.CAD2Map(fSettings, mapView, DrawingMode.cdmNormal);
-                    fCAD.PointsPage.secondPointInput.PointSelected.CAD2Map(fSettings, mapView, DrawingMode.cdmNormal);
+                    fCAD.PointsPage.firstPointInput.PointSelected.DrawOnOsmMap(fSettings, mapView, DrawingMode.cdmNormal);
+                    fCAD.PointsPage.secondPointInput.PointSelected.DrawOnOsmMap(fSettings, mapView, DrawingMode.cdmNormal);
 
                     // Point1GPS and Point2GPS hold radians; GPSPosition takes degrees.
                     GPSPosition gpsPos = new GPSPosition(
@@ -301,7 +301,7 @@ namespace XPAD.Survey
         {
             double lat, lon, h;
 
-            if (MainActivity.AppActivity.Document.DocumentRefresher.XYZG_2_GPS(pos.X, pos.Y, pos.Z,
+            if (MainActivity.AppActivity.Document.DocumentRefresher.LocalToGeographic(pos.X, pos.Y, pos.Z,
                 out lat, out lon, out h))
             {
                 GPSPos = new GPSPosition(Maths.RadiansToDegrees(lat, true),
@@ -339,7 +339,7 @@ namespace XPAD.Survey
 
 		void cMapView_RegenCallBack(OsmMapViewer views)
 		{
-			fSettings.AddMeasures2Map(views);
+			fSettings.Survey.RegenOsmMap(views);
 
             if (fCAD.PointsPage.firstPointInput.PointSelected != null)
             {
@@ -529,7 +529,7 @@ namespace XPAD.Survey
 			}
 			else
 			{
-				cCAD.LineWidthFactor = (double)1;
+				cCAD.LineWidthFactor = 1;
 			}
 			cCAD.HQDrawing = (fCAD.Document.CadConfig.CADOptions & XPAD.CAD.CADOptions.QualityMode) == XPAD.CAD.CADOptions.QualityMode;
 			cCAD.ZoomAllRecalcExtView = true;
@@ -563,7 +563,7 @@ namespace XPAD.Survey
 			// Load do not draw from data that is not yet computed.
 			if (bCADLoaded)
 			{
-				fSettings.AddGPSMeasurements2Map(cCAD);
+				fSettings.DrawSurveyDrawing(cCAD);
                 CommandOptV_Click();
             }
 		}

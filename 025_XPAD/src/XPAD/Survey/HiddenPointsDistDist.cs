@@ -19,7 +19,7 @@ using MIRITIA.Instruments.GPS;
 namespace XPAD.Survey
 {
     [Activity(Label = "HiddenPointsDistDist")]
-    public class HiddenPointsDistDist : BaseTabFormActivity, ToolBar.IOnBarListener, ViewPager.IOnPageChangeListener
+    public partial class HiddenPointsDistDist : BaseTabFormActivity, ToolBar.IOnBarListener, ViewPager.IOnPageChangeListener
     {
         /// <summary>
         /// Indirizzo del dialogo per la calibrazione del GPS
@@ -675,7 +675,7 @@ namespace XPAD.Survey
             }
             else if (requestCode == this.requestEditGISDataResultCode && data != null)
             {
-                string selectedGISCode = data.GetStringExtra(XPAD.GIS.dlgEditGISData.SELECTED_GISCODE) ?? "";
+                string selectedGISCode = data.GetStringExtra(XPAD.GIS.dlgEditGISData.PARAM_CODES) ?? "";
                 this.SaveAndSendData(selectedGISCode);
             }
             else if (requestCode == this.RequestCodeSelectMap && data != null)
@@ -902,7 +902,7 @@ namespace XPAD.Survey
                 // Maths.IntersectCircles gave them in.
                 if (dist > 0.0)
                 {
-                    Common.Swap<XYZPoint>(ref this.IntersectionA, ref this.IntersectionB);
+                    Common.Swap(ref this.IntersectionA, ref this.IntersectionB);
                 }
 
                 //Ridimensiono rettangolo
@@ -1197,7 +1197,7 @@ namespace XPAD.Survey
                     //Vado nell'intent per la scelta GIS
                     Intent param = new Intent(this, typeof(XPAD.GIS.dlgEditGISData));
 
-                    param.PutExtra(XPAD.GIS.dlgEditGISData.SELECTED_GISCODE, pointCode);
+                    param.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_CODES, pointCode);
                     param.PutExtra(XPAD.GIS.dlgEditGISData.buttonEditGISdata, true);
                     param.PutExtra(XPAD.GIS.dlgEditGISData.USE_PAD, false); //Faccio vedere solo la lista
 

@@ -192,7 +192,7 @@ namespace XPAD.Survey
             {
                 if (!Utils.IsTablet(ParentActivity))
                     {
-                    RelativeLayout.LayoutParams lp1 = new RelativeLayout.LayoutParams((int)(GPSPanel.GPSPANELWIDTH * Resources.DisplayMetrics.Density), RelativeLayout.LayoutParams.MatchParent);
+                    RelativeLayout.LayoutParams lp1 = new RelativeLayout.LayoutParams((int)(XPAD.Cogo.ConstantsXPad.LIST_WIDTH * Resources.DisplayMetrics.Density), RelativeLayout.LayoutParams.MatchParent);
                     lp1.AddRule(LayoutRules.AlignParentTop, (int)LayoutRules.True);
                     lp1.AddRule(LayoutRules.AlignParentLeft, (int)LayoutRules.True);
                     lp1.AddRule(LayoutRules.AlignParentBottom);
@@ -589,7 +589,7 @@ namespace XPAD.Survey
         // ----------------------------- MAP ---------------------------------
         void Mapa_OnRegenDrawing(object sender, EventArgs e)
         {
-            ac.ProcessXCAD(mapa);
+            ac.DrawSurveyDrawing(mapa);
             if (measureMode == FragmentPage.Cone)
             {
                 mapa.DrawCircle(point1.PointPosition.X, point1.PointPosition.Y, point1.PointPosition.Z.Value, radius1, 7, 1, 1, 1, 0.75f, MIRITIA.Cad.DrawingMode.cdmNormal);

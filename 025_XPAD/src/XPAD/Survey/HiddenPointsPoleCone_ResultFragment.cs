@@ -471,7 +471,7 @@ namespace XPAD.Survey {
                 }
             }
             //load topo points
-            doc.Survey.TopoPoints.DrawPointsPole(doc, sender);
+            doc.Survey.TopoPoints.RegenOsmMap(doc, sender);
             //draw center1
             if (isFirstSolutionSelected)
             {
@@ -512,7 +512,7 @@ namespace XPAD.Survey {
         /// radius 2.
         /// </summary>
         void mapViewer_OnRegenDrawing(MIRITIA.GMaps.OsmMapViewer sender) {
-            doc.DrawMapBackground(sender);
+            doc.ExternalDocuments.RegenOsmMap(sender);
             MyAddCircle(solutionPoint1, ParentActivity.measureFragment.Radius1, (short)ResourceIds.GetInt(59176), (short)ResourceIds.GetInt(59180), (short)ResourceIds.GetInt(59184), (byte)ResourceIds.GetInt(59188));
             if (nPointsCone > ResourceIds.GetInt(59192))
             {

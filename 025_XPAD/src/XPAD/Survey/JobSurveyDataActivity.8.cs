@@ -76,8 +76,8 @@ namespace XPAD.Survey
 			List<QuickAction> DialogOptions = new List<QuickAction>();
 			DialogOptions.Add(new QuickAction(PageTitles[0], (long)SearchOptions.Horizontal));
 			DialogOptions.Add(new QuickAction(PageTitles[1], (long)SearchOptions.Vertical));
-			MIRITIA.Components.UI.Dialogs.DialogMenuList(this, this.Resources.GetString(MIRITIA.Core.Resource.String.InvertCoordinate), DialogOptions,
-													 false, false, this.Resources.GetDimensionPixelSize(MIRITIA.Core.MetroThemeHelper.GetResourceId(this, MIRITIA.Core.Resource.Attribute.ListPreferredItemHeight)),
+			MIRITIA.Components.UI.Dialogs.DialogMenuList(this, this.Resources.GetString(Resource.String.InvertCoordinate), DialogOptions,
+													 false, false, this.Resources.GetDimensionPixelSize(Resource.Dimension.listview_item_height_small),
 			                                         new Dialogs.DialogMenuListItemClick(OnQuickMenuItemClicked));
 		}
 		
@@ -97,7 +97,7 @@ namespace XPAD.Survey
 				DialogOptions.Add(new QuickAction(PageTitles[1] + Sizes.coordinateSeparator + SurveyData.LineStore.Coordinates.NorthName, (long)SearchOptions.Horizontal));
 				DialogOptions.Add(new QuickAction(PageTitles[0] + Sizes.coordinateSeparator + SurveyData.LineStore.Coordinates.EastName, (long)SearchOptions.Vertical));
 			}
-			MIRITIA.Components.UI.OptionDialog.DialogOptionMenuList(this, this.Resources.GetString(MIRITIA.Core.Resource.String.InvertCoordinate), DialogOptions,
+			MIRITIA.Components.UI.OptionDialog.DialogOptionMenuList(this, this.Resources.GetString(Resource.String.InvertCoordinate), DialogOptions,
 			                                                    Resource.Layout.action_list_item, false, false, (int)this.Resources.GetDimension(Resource.Dimension.actionitemwidth),
 			                                                    new OptionDialog.DialogOptionMenuListItemClick(OnInvertSignMenuItemClick), PageTitles[0], PageTitles[1]);
 		}

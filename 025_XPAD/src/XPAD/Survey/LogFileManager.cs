@@ -25,7 +25,7 @@ namespace XPAD.Survey
     /// LogFileManager Activity.
     /// </summary>
     [Activity(Label = "LogFileManager")]
-    public class LogFileManager : BaseActivity, ToolBar.IOnBarListener
+    public partial class LogFileManager : BaseActivity, ToolBar.IOnBarListener
     {
         // Menu item names
         private const int MENUITEM_SELECTALL = 0;

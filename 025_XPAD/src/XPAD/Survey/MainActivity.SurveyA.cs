@@ -14,5 +14,14 @@ namespace XPAD
             public short Color = Surveying.EntityLayer.DefaultColor;
             public float Size = 0f;
         }
+
+        /// <summary>
+        /// The survey mode in which a GPS measure is checked against the precision limits before it
+        /// is taken: mode 0, in which GPSSurvey asks the same HRMS/VRMS question.
+        /// </summary>
+        public static class App_Mode
+        {
+            public const XPAD.Survey.GPSSurveyMode Gnss = (XPAD.Survey.GPSSurveyMode)0;
+        }
     }
 }

@@ -267,23 +267,23 @@ namespace XPAD.Survey
             xpadD.Survey.TopoPoints.OutputGMaps(xpadD, osm);
             ClearMarkers();
 
-            if (activity.PageOne.cb960694adf849d1ffad85a35259773ba.PointSelected != null)
+            if (activity.PageOne.topoPointPanel.PointSelected != null)
             {
-                if (activity.PageTwo.cc22e7cb183d2adad68623680ab33bebd.PointSelected != null)
+                if (activity.PageTwo.topoPointInput.PointSelected != null)
                 {
                     // Stored point positions are in radians, while the map takes degrees, hence
                     // the conversion for every position passed to it.
-                    GPSPosition pos = new GPSPosition(Maths.RadiansToDegrees(activity.PageOne.cb960694adf849d1ffad85a35259773ba.PointSelected.PointGPSPosition.Latitude),
-                                                       Maths.RadiansToDegrees(activity.PageOne.cb960694adf849d1ffad85a35259773ba.PointSelected.PointGPSPosition.Longitude),
-                                                      activity.PageOne.cb960694adf849d1ffad85a35259773ba.PointSelected.PointGPSPosition.Height);
+                    GPSPosition pos = new GPSPosition(Maths.RadiansToDegrees(activity.PageOne.topoPointPanel.PointSelected.PointGPSPosition.Latitude),
+                                                       Maths.RadiansToDegrees(activity.PageOne.topoPointPanel.PointSelected.PointGPSPosition.Longitude),
+                                                      activity.PageOne.topoPointPanel.PointSelected.PointGPSPosition.Height);
 
-                    DrawPoint(true, activity.PageOne.cb960694adf849d1ffad85a35259773ba.PointSelected.PointName, pos, MIRITIACad.Resource.Drawable.ic_topopoint);
+                    DrawPoint(true, activity.PageOne.topoPointPanel.PointSelected.PointName, pos, MIRITIACad.Resource.Drawable.ic_topopoint);
 
-                    GPSPosition pos1 = new GPSPosition(Maths.RadiansToDegrees(activity.PageTwo.cc22e7cb183d2adad68623680ab33bebd.PointSelected.PointGPSPosition.Latitude),
-                                                       Maths.RadiansToDegrees(activity.PageTwo.cc22e7cb183d2adad68623680ab33bebd.PointSelected.PointGPSPosition.Longitude),
-                                                      activity.PageTwo.cc22e7cb183d2adad68623680ab33bebd.PointSelected.PointGPSPosition.Height);
+                    GPSPosition pos1 = new GPSPosition(Maths.RadiansToDegrees(activity.PageTwo.topoPointInput.PointSelected.PointGPSPosition.Latitude),
+                                                       Maths.RadiansToDegrees(activity.PageTwo.topoPointInput.PointSelected.PointGPSPosition.Longitude),
+                                                      activity.PageTwo.topoPointInput.PointSelected.PointGPSPosition.Height);
 
-                    DrawPoint(true, activity.PageTwo.cc22e7cb183d2adad68623680ab33bebd.PointSelected.PointName, pos1, MIRITIACad.Resource.Drawable.ic_topopoint);
+                    DrawPoint(true, activity.PageTwo.topoPointInput.PointSelected.PointName, pos1, MIRITIACad.Resource.Drawable.ic_topopoint);
 
                     // Solution markers are kept on the activity so that taps can later pick the
                     // nearer one. A solution whose GPS data flag is false gets no marker.
@@ -358,21 +358,21 @@ namespace XPAD.Survey
         {
             xpadD.OutputGMaps(map);
 
-            if (activity.PageOne.cb960694adf849d1ffad85a35259773ba.PointSelected != null && activity.PageTwo.cc22e7cb183d2adad68623680ab33bebd.PointSelected != null)
+            if (activity.PageOne.topoPointPanel.PointSelected != null && activity.PageTwo.topoPointInput.PointSelected != null)
             {
-                GPSPosition pos = new GPSPosition(Maths.RadiansToDegrees(activity.PageOne.cb960694adf849d1ffad85a35259773ba.PointSelected.PointGPSPosition.Latitude),
-                                                     Maths.RadiansToDegrees(activity.PageOne.cb960694adf849d1ffad85a35259773ba.PointSelected.PointGPSPosition.Longitude),
-                                                     activity.PageOne.cb960694adf849d1ffad85a35259773ba.PointSelected.PointGPSPosition.Height);
+                GPSPosition pos = new GPSPosition(Maths.RadiansToDegrees(activity.PageOne.topoPointPanel.PointSelected.PointGPSPosition.Latitude),
+                                                     Maths.RadiansToDegrees(activity.PageOne.topoPointPanel.PointSelected.PointGPSPosition.Longitude),
+                                                     activity.PageOne.topoPointPanel.PointSelected.PointGPSPosition.Height);
 
-                GPSPosition pos1 = new GPSPosition(Maths.RadiansToDegrees(activity.PageTwo.cc22e7cb183d2adad68623680ab33bebd.PointSelected.PointGPSPosition.Latitude),
-                                                   Maths.RadiansToDegrees(activity.PageTwo.cc22e7cb183d2adad68623680ab33bebd.PointSelected.PointGPSPosition.Longitude),
-                                                    activity.PageTwo.cc22e7cb183d2adad68623680ab33bebd.PointSelected.PointGPSPosition.Height);
+                GPSPosition pos1 = new GPSPosition(Maths.RadiansToDegrees(activity.PageTwo.topoPointInput.PointSelected.PointGPSPosition.Latitude),
+                                                   Maths.RadiansToDegrees(activity.PageTwo.topoPointInput.PointSelected.PointGPSPosition.Longitude),
+                                                    activity.PageTwo.topoPointInput.PointSelected.PointGPSPosition.Height);
 
 
                 // Radius is the distance typed on that point's page, red for point one and blue
                 // for point two, each with a fill alpha of 50.
-                mapView.DrawFillCircle(pos, ((DoubleEdit)activity.PageOne.ceca4c980016034f00cac04bdea70e87a.EditComponent).Value, XCAD.CADColor2ARGB((int)DxfPalette.AutoCADColorIndex.Red), XCAD.CADColor2ARGB((int)DxfPalette.AutoCADColorIndex.Red, 50), 3, 1, 1.0f);
-                mapView.DrawFillCircle(pos1, ((DoubleEdit)activity.PageTwo.c35c2650f7d986d4d83d7de0939dc5c18.EditComponent).Value, XCAD.CADColor2ARGB((int)DxfPalette.AutoCADColorIndex.Blue), XCAD.CADColor2ARGB((int)DxfPalette.AutoCADColorIndex.Blue, 50), 3, 1, 1.0f);
+                mapView.DrawFillCircle(pos, ((DoubleEdit)activity.PageOne.firstDistancePanel.EditComponent).Value, XCAD.CADColor2ARGB((int)DxfPalette.AutoCADColorIndex.Red), XCAD.CADColor2ARGB((int)DxfPalette.AutoCADColorIndex.Red, 50), 3, 1, 1.0f);
+                mapView.DrawFillCircle(pos1, ((DoubleEdit)activity.PageTwo.firstDistanceInput.EditComponent).Value, XCAD.CADColor2ARGB((int)DxfPalette.AutoCADColorIndex.Blue), XCAD.CADColor2ARGB((int)DxfPalette.AutoCADColorIndex.Blue, 50), 3, 1, 1.0f);
 
                 if (activity.intersectionCount >= 1)
                 {
@@ -601,14 +601,14 @@ namespace XPAD.Survey
 
                 activity.Document.OutputDesignEntities(xcad);
 
-                if (activity.PageOne.cb960694adf849d1ffad85a35259773ba.PointSelected != null && activity.PageTwo.cc22e7cb183d2adad68623680ab33bebd.PointSelected != null)
+                if (activity.PageOne.topoPointPanel.PointSelected != null && activity.PageTwo.topoPointInput.PointSelected != null)
                 {
                     // Circles lie at Z 0 around each known point, with the radius typed on that
                     // point's page.
                     xcad.DrawCircle(activity.PointOneXyz.X,
                                  activity.PointOneXyz.Y,
                                  0,
-                                 ((DoubleEdit)activity.PageOne.ceca4c980016034f00cac04bdea70e87a.EditComponent).Value,
+                                 ((DoubleEdit)activity.PageOne.firstDistancePanel.EditComponent).Value,
                                  (short)DxfPalette.AutoCADColorIndex.Red,
                                  (short)DxfWidth.WidthByLayer,
                                  (short)DxfLinetype.LTypeByLayer,
@@ -619,7 +619,7 @@ namespace XPAD.Survey
                     bool r = xcad.DrawCircle(activity.PointTwoXyz.X,
                                  activity.PointTwoXyz.Y,
                                  0,
-                                 ((DoubleEdit)activity.PageTwo.c35c2650f7d986d4d83d7de0939dc5c18.EditComponent).Value,
+                                 ((DoubleEdit)activity.PageTwo.firstDistanceInput.EditComponent).Value,
                                  (short)DxfPalette.AutoCADColorIndex.Blue,
                                  (short)DxfWidth.WidthByLayer,
                                  (short)DxfLinetype.LTypeByLayer,
@@ -696,7 +696,7 @@ namespace XPAD.Survey
                     bool ret = xcad.DrawTopoPoint(activity.PointOneXyz.X,
                                  activity.PointOneXyz.Y,
                                  0,
-                                 activity.PageOne.cb960694adf849d1ffad85a35259773ba.PointSelected.PointCode,
+                                 activity.PageOne.topoPointPanel.PointSelected.PointCode,
                                  "",
                                  new XDouble(0, true),
                                  (short)DxfPalette.AutoCADColorIndex.White,
@@ -713,7 +713,7 @@ namespace XPAD.Survey
                     ret = xcad.DrawTopoPoint(activity.PointTwoXyz.X,
                          activity.PointTwoXyz.Y,
                          0,
-                         activity.PageTwo.cc22e7cb183d2adad68623680ab33bebd.PointSelected.PointCode,
+                         activity.PageTwo.topoPointInput.PointSelected.PointCode,
                         "",
                         new XDouble(0, true),
                         (short)DxfPalette.AutoCADColorIndex.White,

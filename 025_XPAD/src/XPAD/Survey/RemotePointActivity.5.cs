@@ -144,7 +144,7 @@ namespace XPAD.Survey
                 // that is currently unlocked, and only under remote control. The lock task then
                 // starts the read itself through RunLockPrismTask. In all other cases the read
                 // task starts directly.
-                if (MeasureMode == TPSMeasureMode.CLOSED && tpsInstrument.TPSProfile.TPSSettings.ReflectorType == (int)TPSReflectorType.prisma && tpsInstrument.CurrentLockStatus == TPSPanel.LockStates.UNLOCKED)
+                if (MeasureMode == TPSMeasureMode.CLOSED && tpsInstrument.TPSProfile.TPSSettings.ReflectorType == MIRITIA.Instruments.TPS.TPSReflectorType.Prism && tpsInstrument.CurrentLockStatus == MIRITIA.Instruments.TPS.TPSLockStatus.LockedOut)
                 {
                     if (tpsInstrument.TPSProfile.TPSSettings.RemoteControl)
                     {

@@ -291,14 +291,14 @@ namespace XPAD.Survey {
 			int HiResID = Resource.Drawable.HiReflector;
 
 			if (tpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Prism) {
-				if (tpsInstrument.TPSProfile.TargetIR.PrismType == PrismTypeConstants.Mini) {
+				if (tpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.MiniPrism) {
 					HiResID = Resource.Drawable.HiMini;
-				} else if (tpsInstrument.TPSProfile.TargetIR.PrismType == PrismTypeConstants.MiniZero) {
+				} else if (tpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.MiniZero) {
 					HiResID = Resource.Drawable.HiMiniZero;
-				} else if ((tpsInstrument.TPSProfile.TargetIR.PrismType == PrismTypeConstants.Standard) ||
-						   (tpsInstrument.TPSProfile.TargetIR.PrismType == PrismTypeConstants.HDS)) {
+				} else if ((tpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.RoundPrism) ||
+						   (tpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.HDS)) {
 					HiResID = Resource.Drawable.HiPrism;
-				} else if (tpsInstrument.TPSProfile.TargetIR.PrismType == PrismTypeConstants.Tape) {
+				} else if (tpsInstrument.TPSProfile.TargetIR.PrismType == TPSPrismType.Tape) {
 					HiResID = Resource.Drawable.HiTape;
 				} else {
 					HiResID = Resource.Drawable.HiReflector;

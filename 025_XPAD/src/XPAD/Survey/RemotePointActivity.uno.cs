@@ -221,8 +221,10 @@ namespace XPAD.Survey
 
                 if (this.State == PageRequest.Absolute_TPS) this.PointPage.UpdateData();
 
-                AppHost.LineStore.PointNameEdit.Text = toRtn.PointName;
-                AppHost.LineStore.MoveBottomEditTextPointName(AppHost.Database);
+                // The stored name becomes the last of the job's fourth name list, which the next
+                // remote point's name follows (NextPointNameFromList4).
+                AppHost.LineStore.Report.LastPointName4 = toRtn.PointName;
+                AppHost.LineStore.WriteTo(AppHost.Database);
             }
             catch
             {
@@ -351,7 +353,7 @@ namespace XPAD.Survey
             newFieldbookGPS.SatCountGAL = wSatCountGAL;
             newFieldbookGPS.EpochsCount = wEpochs;
             // The state starts as standalone, and availability flags are ORed in below.
-            newFieldbookGPS.State = MeasureGPSState.GPS_FIX_STANDALONE;
+            newFieldbookGPS.State = MeasureGPSState.Valid;
             newFieldbookGPS.SetRTCM31(AppHost.GpsStore);
             newFieldbookGPS.RTKExtraSafe = gpsReceiver.GPSProfile.RTKSettings.UseRTKExtraSafe;
             newFieldbookGPS.AntennaTilt = gpsReceiver.GPSData.AntennaTilt;

@@ -283,10 +283,10 @@ namespace XPAD.Survey
             }
 
             Intent oIntent = new Intent(this, typeof(CameraDeviceSetup));
-            Intent intent1 = oIntent.PutExtra("CameraResolution", cameraManager.CameraDevice.GetCurrentCameraResolution());
+            Intent intent1 = oIntent.PutExtra(CameraDeviceSetup.PARAM_STILLSIZE, cameraManager.CameraDevice.CameraResolution.IndexOf(cameraManager.CameraDevice.GetCurrentCameraResolution()));
             string[] sArrResolution = (string[])cameraManager.CameraDevice.CameraResolution.ToArray(typeof(string));
-            oIntent.PutExtra("CameraResolutions", sArrResolution);               
-            Intent intent2 = oIntent.PutExtra("CameraDeviceSetup", (int)CameraDeviceSetup.CameraDeviceSetupMode.CameraWizard); 
+            oIntent.PutExtra(CameraDeviceSetup.PARAM_AVAILABLESTILLSIZE, sArrResolution);               
+            Intent intent2 = oIntent.PutExtra(CameraDeviceSetup.PARAM_CAMERAWIZARD, true); 
             StartActivityForResult(oIntent, CameraWizardRequestCode);
         }
 
@@ -360,8 +360,8 @@ namespace XPAD.Survey
                     {
                         // Only the call marked as a horizontal-angle measure stores the position
                         // and recomputes the GPS points.
-                        AppHost.GpsStore.AddPosition(AppHost.GpsPoints, AppHost.NextPointNameFromList4(), lastGpsPosition);
-                        AppHost.Survey.CalculateGPSPoints(AppHost.GpsPoints);
+                        AppHost.GpsStore.SetPosition(AppHost.Database, AppHost.NextPointNameFromList4(), lastGpsPosition);
+                        AppHost.Survey.CalculateGPSPoints(AppHost.Database);
                     }
                     bool bAccept = true;
                     // For remote-point states a photo is taken only when the new fix is at least

@@ -15,7 +15,7 @@ using MIRITIA.Dialogs;
 namespace XPAD.Survey
 {
 	[Activity (Label = "dlgShiftGPSBase")]			
-	public class ShiftGPSBaseActivity : BaseTabFormActivity, ToolBar.IOnBarListener,
+	public partial class ShiftGPSBaseActivity : BaseTabFormActivity, ToolBar.IOnBarListener,
        ViewPager.IOnPageChangeListener
     {
 		
@@ -162,23 +162,23 @@ namespace XPAD.Survey
 		
 		bool IsActivePoint ()
 		{
-			if (Document.GpsStore.IsActivePoint () &&
-                Document.GpsStore.EntityType == TEntityType.ENTPOINT)
+			if (Document.GpsStore.HorizontalLocalizer.StationInfo.IsActive &&
+                Document.GpsStore.HorizontalMode == XPAD.CoordSystems.LocalizationHorizMode.SinglePoint)
             {
                 // The selection is read from ParamFragment, so this is false until that fragment
                 // has been created by the adapter.
                 if (ParamFragment != null)
                 {
-                    if (Document.GpsStore.mPoint.PointData.PointName == ParamFragment.PointCombo.ComboComponent.Text)
+                    if (Document.GpsStore.HorizontalLocalizer.StationInfo.Name == ParamFragment.PointCombo.ComboComponent.Text)
                     {
                         // Latitude, longitude and height are compared with exact double equality.
                         // The active point counts as this base only if all three match bit for
                         // bit, along with the name.
-                        if (Document.GpsStore.mPoint.PointData.PointGPSPosition.Latitude == GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointGPSPosition.Latitude)
+                        if (Document.GpsStore.HorizontalLocalizer.StationInfo.GpsPosition.Latitude == GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointGPSPosition.Latitude)
                         {
-                            if (Document.GpsStore.mPoint.PointData.PointGPSPosition.Longitude == GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointGPSPosition.Longitude)
+                            if (Document.GpsStore.HorizontalLocalizer.StationInfo.GpsPosition.Longitude == GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointGPSPosition.Longitude)
                             {
-                                if (Document.GpsStore.mPoint.PointData.PointGPSPosition.Height == GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointGPSPosition.Height)
+                                if (Document.GpsStore.HorizontalLocalizer.StationInfo.GpsPosition.Height == GpsPoints [ParamFragment.PointCombo.ComboComponent.SelectedItemPosition].PointGPSPosition.Height)
                                 {
                                     return true;
                                 }
@@ -259,7 +259,7 @@ namespace XPAD.Survey
 				// are checked.
 				for (int iFieldbook = Document.Survey.Fieldbook.Count - 1; iFieldbook >= 0; iFieldbook--)
 				{
-					XPAD.FieldbookBase mf = Document.Survey.Fieldbook [iFieldbook];
+					XPAD.FieldbookBase mf = (XPAD.FieldbookBase)Document.Survey.Fieldbook [iFieldbook];
 					if (mf is FieldbookMeasureGPS)
 					{
 						FieldbookMeasureGPS mFldBkMeaGps = (FieldbookMeasureGPS)mf;
@@ -396,24 +396,24 @@ namespace XPAD.Survey
 
 				if (bIsActivePoint)
 				{
-					Document.GpsStore.mPoint.PointData.PointGPSPosition.Latitude = Document.GpsStore.mPoint.PointData.PointGPSPosition.Latitude + CoordX;
-					Document.GpsStore.mPoint.PointData.PointGPSPosition.Longitude = Document.GpsStore.mPoint.PointData.PointGPSPosition.Longitude + CoordY;
-					Document.GpsStore.mPoint.PointData.PointGPSPosition.Height  = Document.GpsStore.mPoint.PointData.PointGPSPosition.Height + CoordZ;
+					Document.GpsStore.HorizontalLocalizer.StationInfo.GpsPosition.Latitude = Document.GpsStore.HorizontalLocalizer.StationInfo.GpsPosition.Latitude + CoordX;
+					Document.GpsStore.HorizontalLocalizer.StationInfo.GpsPosition.Longitude = Document.GpsStore.HorizontalLocalizer.StationInfo.GpsPosition.Longitude + CoordY;
+					Document.GpsStore.HorizontalLocalizer.StationInfo.GpsPosition.Height  = Document.GpsStore.HorizontalLocalizer.StationInfo.GpsPosition.Height + CoordZ;
 					
 					// CoordOrderXY decides whether the first input field is X or Y. The elevation
 					// input always goes to Z.
-					if (Document.LineStore.GeographicalSystemSetting.CoordOrderXY)
+					if (Document.LineStore.Coordinates.CoordOrderXY)
 					{
-						Document.GpsStore.mPoint.PointData.PointCoordSys.X = LocalCoordsFragment.firstDistanceInput.EditComponent.Value;
-						Document.GpsStore.mPoint.PointData.PointCoordSys.Y = LocalCoordsFragment.secondDistanceInput.EditComponent.Value;
+						Document.GpsStore.HorizontalLocalizer.StationInfo.CartesianPosition.X = LocalCoordsFragment.firstDistanceInput.EditComponent.Value;
+						Document.GpsStore.HorizontalLocalizer.StationInfo.CartesianPosition.Y = LocalCoordsFragment.secondDistanceInput.EditComponent.Value;
 					}
 					else
 					{
-						Document.GpsStore.mPoint.PointData.PointCoordSys.Y = LocalCoordsFragment.firstDistanceInput.EditComponent.Value;
-						Document.GpsStore.mPoint.PointData.PointCoordSys.X = LocalCoordsFragment.secondDistanceInput.EditComponent.Value;
+						Document.GpsStore.HorizontalLocalizer.StationInfo.CartesianPosition.Y = LocalCoordsFragment.firstDistanceInput.EditComponent.Value;
+						Document.GpsStore.HorizontalLocalizer.StationInfo.CartesianPosition.X = LocalCoordsFragment.secondDistanceInput.EditComponent.Value;
 					}
-					Document.GpsStore.mPoint.PointData.PointCoordSys.Z.Value = LocalCoordsFragment.elevationInput.EditComponent.Value;
-					Document.GpsStore.mPoint.Save ();
+					Document.GpsStore.HorizontalLocalizer.StationInfo.CartesianPosition.Z.Value = LocalCoordsFragment.elevationInput.EditComponent.Value;
+					Document.GpsStore.Save (Document.Database);
 				}
 				     
 				//aggiorno i dati topografici in base alle trasformazioni dei punti GPS
@@ -512,8 +512,8 @@ namespace XPAD.Survey
 				}
 				if (CurrentPage == PAGECONFIG)
 				{
-					BottomBar.SetButtonVisibility (PreviousPage, Android.Views.ViewStates.Visible);
-					BottomBar.SetButtonVisibility (NextPage, Android.Views.ViewStates.Invisible);
+					BottomBar.SetButtonVisibility (PREVPAGE, Android.Views.ViewStates.Visible);
+					BottomBar.SetButtonVisibility (NEXTPAGE, Android.Views.ViewStates.Invisible);
 				}
 				Indicator.SetCurrentItem (CurrentPage);
 			}
@@ -566,8 +566,8 @@ namespace XPAD.Survey
 				}	
 				if (CurrentPage == PAGELOCAL)
 				{
-					BottomBar.SetButtonVisibility (PreviousPage, Android.Views.ViewStates.Gone);
-					BottomBar.SetButtonVisibility (NextPage, Android.Views.ViewStates.Gone);
+					BottomBar.SetButtonVisibility (PREVPAGE, Android.Views.ViewStates.Gone);
+					BottomBar.SetButtonVisibility (NEXTPAGE, Android.Views.ViewStates.Gone);
 				}	
 				
 				Indicator.SetCurrentItem (CurrentPage);

@@ -596,6 +596,10 @@ namespace XPAD
 			public const int xdobsingle = 2135986542;
 			public const int xdobspezzata = 2135986543;
 			public const int XP_PanelPole = 2135986544;
+			public const int layout_toolbox_linework_tools = 2135986545;
+			public const int tpsinputoffset_pnl_north = 2135986546;
+			public const int tpsinputoffset_pnl_east = 2135986547;
+			public const int tpsinputoffset_pnl_height = 2135986548;
 		}
 		public partial class Layout
 		{
@@ -732,6 +736,9 @@ namespace XPAD
 			public const int Report_Title_RTK = 2136182840;
 			public const int XPadNone = 2136182841;
 			public const int XPadPoints = 2136182842;
+			public const int InvertCoordinate = 2136182843;
+			public const int textAPP_SEARCH_POSITIONING_DEVICE = 2136182844;
+			public const int textCONNECTING_POSITIONING_DEVICE = 2136182845;
 		}
 		public partial class Style
 		{

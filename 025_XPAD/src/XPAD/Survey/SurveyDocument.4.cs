@@ -18,7 +18,7 @@ namespace XPAD.Survey
                 Core.XYZPoint averagePoint;
                 Core.GPSPosition averageGpsPosition;
                                 
-                if (CalcAverageFromMeasures(measures, SurveyApp.settings.OptionDeleteMeasure, out averagePoint, out bGPSData, out averageGpsPosition))
+                if (CalcAverageFromMeasures(measures, true, out averagePoint, out bGPSData, out averageGpsPosition))
                 {
                     // When bChangePointType is false, the point keeps its current type and only
                     // its coordinates are updated.
@@ -32,10 +32,9 @@ namespace XPAD.Survey
                         }
                         else    // Other case the point type is the same type of the measure
                         {
-                            // With a single measure, the type comes from the point's own IDMeasure
-                            // entry in the Fieldbook, not from the list. Entity types not listed
-                            // here leave PointType unchanged.
-                            FieldbookBase measure = (FieldbookBase)Fieldbook[pPoint.IDMeasure];
+                            // With a single measure, the type comes from that measure. Entity types
+                            // not listed here leave PointType unchanged.
+                            FieldbookBase measure = measures[0];
                             if (measure is FieldbookMeasureTPS)
                                 pPoint.PointType = TPointType.TPS;
                             else if (measure is FieldbookMeasureGPS)

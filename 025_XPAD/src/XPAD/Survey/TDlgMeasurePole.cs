@@ -272,16 +272,16 @@ namespace XPAD.Survey
 
                     SignalLevel oOp = DivededPole(gFieldbookMeasureTPS, iRefTarget, out iRefMedido, out deltaTrg2);
 
-                    // NONE means no spacing problem, so the reading is kept. REGULAR means the
+                    // Empty means no spacing problem, so the reading is kept. Partial means the
                     // reading lies within tolerance of a reflector with another ID, so it is
-                    // dropped with a message. NO_SBC means the spacing to a reflector disagrees
+                    // dropped with a message. Full means the spacing to a reflector disagrees
                     // with the pole settings; the user decides through dlgMidePuntoDuplicado.
                     switch (oOp)
                     {
-                        case SignalLevel.NONE:
+                        case SignalLevel.Empty:
                             bMidePulsado = true;
                             break;
-                        case SignalLevel.REGULAR:
+                        case SignalLevel.Partial:
                             bMidePulsado = false;
                             double dltTrg1 = System.Math.Abs(iRefTarget - iRefMedido + 1.0 * gPoleSettings.ReflectorDist);
                             MIRITIA.Messages.MessageInformationOK(this, MainActivity.APP_NAME, CellLabels[57] + Common.CRCR + CellLabels[58] + " " + AppState.Formatting.FormatName(deltaTrg2, false) + Common.CRCR + CellLabels[59] + " " + AppState.Formatting.FormatName(dltTrg1, false));
@@ -357,7 +357,7 @@ namespace XPAD.Survey
 
                     SignalLevel gOperationResult = DivededPole(TrgtMP.MeasureTPS, TrgtMP.IDTarget, out iRefAnterior, out resultado);
 
-                    if (gOperationResult == SignalLevel.NO_SBC)
+                    if (gOperationResult == SignalLevel.Full)
                     {
                         btnActivado = false;
                         break;
@@ -590,12 +590,12 @@ namespace XPAD.Survey
         /// Compares a reading with every used measurement on another reflector. When the two points
         /// are farther apart than both tolerances, the expected spacing is ReflectorDist times the
         /// ID difference. Example: with ReflectorDist 0.5 and IDs 0 and 2, 1.0 is expected, and a
-        /// measured 1.03 gives deltaTrg2 0.03. The first pair over CalcTolerance returns NO_SBC
+        /// measured 1.03 gives deltaTrg2 0.03. The first pair over CalcTolerance returns Full
         /// with that reflector's ID in iRefMedido.
         /// </summary>
         private SignalLevel DivededPole(FieldbookMeasureTPS measure, int iTarget, out int iRefMedido, out double deltaTrg2)
         {
-            SignalLevel res = SignalLevel.NONE;
+            SignalLevel res = SignalLevel.Empty;
             deltaTrg2 = 0;
             iRefMedido = 0;
             double dDistBase = 0;
@@ -613,7 +613,7 @@ namespace XPAD.Survey
                     // Distancia de una medida del polo a otra
                     dDistBase = Maths.Distance3D(measure.PointPos, p.MeasureTPS.PointPos);
 
-                    if (dDistBase > Common.TOLERANCE && dDistBase > gPoleSettings.CalcTolerance)
+                    if (dDistBase > MIRITIA.Cad.XCAD.CAD_TOLERANCEDISTANCE && dDistBase > gPoleSettings.CalcTolerance)
                     {
                         deltaTrg2 = System.Math.Abs((gPoleSettings.ReflectorDist * System.Math.Abs(iTarget - p.IDTarget)) - Maths.Distance3D(measure.PointPos, p.MeasureTPS.PointPos));
 
@@ -621,14 +621,14 @@ namespace XPAD.Survey
                         {
                             continue;
                         }
-                        res = SignalLevel.NO_SBC;
+                        res = SignalLevel.Full;
                         iRefMedido = p.IDTarget;
                         break;
                     }
                     // The distance is within tolerance here, so the two readings fall on the same
                     // spot although their IDs differ. A later pair can still turn the result into
-                    // NO_SBC.
-                    res = SignalLevel.REGULAR;
+                    // Full.
+                    res = SignalLevel.Partial;
                     iRefMedido = iTarget;
                 }
             }
@@ -824,13 +824,13 @@ namespace XPAD.Survey
             {
                 gListMeasurePointL15.Clear();
 
-                SurveyBounds bounds = new SurveyBounds(ConnectionState.LEFT_POINT);
+                SurveyBounds bounds = new SurveyBounds(TExtremePoints.TExtremePointsXY);
                 gListMeasurePointL15.Add(bounds);
 
-                bounds = new SurveyBounds(ConnectionState.TOP_POINT);
+                bounds = new SurveyBounds(TExtremePoints.TExtremePointsXZ);
                 gListMeasurePointL15.Add(bounds);
 
-                bounds = new SurveyBounds(ConnectionState.RIGHT_POINT);
+                bounds = new SurveyBounds(TExtremePoints.TExtremePointsYZ);
                 gListMeasurePointL15.Add(bounds);
 
                 bool bCalculado = true;

@@ -26,9 +26,9 @@ namespace XPAD.Survey
 
             if (bAutoAim)
             {
-                if (instrument.TPSProfile.TPSSettings.ReflectorType == REFLECTOR_TYPE.Robotic)
+                if (instrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Prism)
                 {
-                    if (instrument.CurrentLockStatus == LOCK_STATUS.Locked)
+                    if (instrument.CurrentLockStatus == TPSLockStatus.LockedIn)
                     {
                         if (instrument.TPSProfile.TPSSettings.RemoteControl)
                         {
@@ -111,7 +111,7 @@ namespace XPAD.Survey
                             // A locked robotic prism is unlocked before the face change and
                             // relocked afterwards through OnLockUnlockPrismClick. The return skips
                             // the face-two prompt on that path.
-                            bool changePosition = (instrument.IsRobotic && (instrument.CurrentLockStatus == LOCK_STATUS.Locked));
+                            bool changePosition = (instrument.IsRobotic && (instrument.CurrentLockStatus == TPSLockStatus.LockedIn));
                             if (changePosition)
                             {
                                 instrument.UnlockTarget();

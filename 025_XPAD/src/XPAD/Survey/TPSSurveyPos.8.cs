@@ -45,21 +45,21 @@ namespace XPAD.Survey
 				for ( int i = 0; i < SurveyContext.Survey.TopoPoints.Count; i++ )
 				{
 					lPoint = (TTopoPoint)SurveyContext.Survey.TopoPoints[i];
-					if ( lPoint.PointType == PointType.ptSurvey )
+					if ( lPoint.PointType == TPointType.Survey )
 					{
 						
 						// Lines are processed while the point is still in the list, before it is
 						// removed.
 						SurveyContext.Survey.ProcessLines();
 						// lPoint still holds the removed point, so the cleanup calls below can use
-						// its data and folder.
+						// its data.
 						SurveyContext.Survey.TopoPoints.RemoveAt ( i );
 						lPoint.Delete(SurveyContext.Database);
-						SurveyContext.DeleteFolder ( lPoint.Folder );
+						SurveyContext.AddDeletedTopoId ( lPoint.DataFlags );
 						SurveyContext.Survey.DeleteMeasure ( lPoint );
-						// The project is saved only after the point, its folder and its measure
-						// are all removed.
-						SurveyContext.SaveProject ();
+						// The queued deletion is applied only after the point and its measure are
+						// both removed.
+						SurveyContext.FlushTopoChanges ();
 						topoPoint.XYZData = true;
 						
 						return;

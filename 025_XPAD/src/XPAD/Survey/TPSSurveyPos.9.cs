@@ -161,21 +161,21 @@ namespace XPAD.Survey
             int idIcon = Resource.Drawable.bs_target_classic;
             switch (instrument.TPSProfile.TPSSettings.ReflectorType)
             {
-                case ReflectorType.IR:
-                    if (instrument.TPSProfile.TargetIR.PrismType == PrismType.RoundPrism)
+                case TPSReflectorType.Prism:
+                    if (instrument.TPSProfile.TargetIR.PrismType == TPSPrismType.RoundPrism)
                     {
                         idIcon = Resource.Drawable.bs_target_reflectorround;
                     }
-                    else if (instrument.TPSProfile.TargetIR.PrismType == PrismType.MiniPrism)
+                    else if (instrument.TPSProfile.TargetIR.PrismType == TPSPrismType.MiniPrism)
                     {
                         idIcon = Resource.Drawable.bs_target_mini;
                     }
-                    else if (instrument.TPSProfile.TargetIR.PrismType == PrismType.RingCornerCube ||
-                             instrument.TPSProfile.TargetIR.PrismType == PrismType.RingReflector)
+                    else if (instrument.TPSProfile.TargetIR.PrismType == TPSPrismType.RingCornerCube ||
+                             instrument.TPSProfile.TargetIR.PrismType == TPSPrismType.RingReflector)
                     {
                         idIcon = Resource.Drawable.bs_target_ringreflector;
                     }
-                    else if (instrument.TPSProfile.TargetIR.PrismType == PrismType.CircularReflector)
+                    else if (instrument.TPSProfile.TargetIR.PrismType == TPSPrismType.CircularReflector)
                     {
                         idIcon = Resource.Drawable.bs_target_circularreflector;
                     }
@@ -185,13 +185,13 @@ namespace XPAD.Survey
                         idIcon = Resource.Drawable.bs_target_reflector;
                     }
                     break;
-                case ReflectorType.Classic:
+                case TPSReflectorType.Classic:
                     idIcon = Resource.Drawable.bs_target_classic;
                     break;
-                case ReflectorType.Reflectorless:
+                case TPSReflectorType.ReflectorLess:
                     idIcon = Resource.Drawable.bs_target_reflectorless;
                     break;
-                case ReflectorType.Wavefarer:
+                case TPSReflectorType.Wavefarer:
                     idIcon = Resource.Drawable.bs_target_wavefarer;
                     break;
             }

@@ -21,5 +21,8 @@ namespace XPAD.Survey
         AUTOMEASURING_USE_TOLERANCE = 0x2000,
         // A point whose coordinates were not computed, which the stakeout's point search skips.
         ptfNoComputed = 0x4000,
+        // A GPS point that is a survey's first GPS position (the DAT export lists it with the
+        // standard points).
+        ppFirstGPSPos = 0x8000,
     }
 }

@@ -1179,7 +1179,7 @@ namespace XPAD.Survey
 
 					if (po != null && po.XYZData)
 					{
-						document.PrepareCad();
+						document.Survey.ProcessLines();
 
 						var i = new A.Content.Intent(SurveyActivity, typeof(XPAD.CAD.XCad4DActivity));
 						// The CAD view receives the point to show through the same temporary list.

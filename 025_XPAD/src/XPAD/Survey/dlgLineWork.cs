@@ -11,10 +11,10 @@ namespace XPAD.Survey
 {
     /// <summary>
     /// Hosts two LineWorkFragment tabs, traverse and bathy. On confirm it returns Ok with
-    /// RegenerationRequired under PARAM_READ_ONLY.
+    /// RegenerationRequired under PARAM_NEED_REGEN.
     /// </summary>
     [Activity(Label = "")]
-    public class dlgLineWork : BaseTabFormActivity, MIRITIA.Components.UI.ToolBar.IOnBarListener, Android.Support.V4.View.ViewPager.IOnPageChangeListener
+    public partial class dlgLineWork : BaseTabFormActivity, MIRITIA.Components.UI.ToolBar.IOnBarListener, Android.Support.V4.View.ViewPager.IOnPageChangeListener
     {
         // PARAMETRI
         public const string PARAM_NEED_REGEN = "_regen";
@@ -133,12 +133,12 @@ namespace XPAD.Survey
                 // MultiCodesIndex has one slot per active line work: i if that row is checked, -1
                 // otherwise. For example, with 3 active and only the second checked, it becomes
                 // [-1, 1, -1].
-                Document.LineWorkManager.MultiCodes = FirstTabFragment.adapter.ItemList2;
+                Document.LineWorkManager.MultiCodes = FirstTabFragment.adapter.IsSelectionMode;
                 Document.LineWorkManager.MultiCodesIndex = new int[Document.LineWorkManager.ActiveLineworks.Count];
 
                 for (int i = 0; i < Document.LineWorkManager.ActiveLineworks.Count; ++i)
                 {
-                    if (FirstTabFragment.adapter.IsCheckedTradByID(i))
+                    if (FirstTabFragment.adapter.IsChecked(i))
                         Document.LineWorkManager.MultiCodesIndex[i] = i;
                     else Document.LineWorkManager.MultiCodesIndex[i] = -1;
                 }
@@ -150,7 +150,7 @@ namespace XPAD.Survey
                 Intent oIntent = new Intent();
                 // RegenerationRequired starts false in init_variables and is returned to the
                 // caller on confirm.
-                oIntent.PutExtra(XPADConsts.PARAM_READ_ONLY, RegenerationRequired);
+                oIntent.PutExtra(PARAM_NEED_REGEN, RegenerationRequired);
 
                 SetResult(Result.Ok, oIntent);
 
@@ -175,7 +175,7 @@ namespace XPAD.Survey
                 if (resultCode == Result.Ok && data != null)
                 {
                     // Estrae il risultato
-                    SurveyCode oSelSurveyCode = data.GetSerializableExtra(XPADConsts.PARAM_SELECTED_SURVEY_CODE) as SurveyCode;
+                    SurveyCode oSelSurveyCode = data.GetSerializableExtra(SelectSurveyCode.PARAM_SELECTED_SURVCODE) as SurveyCode;
 
                     // Il codice survey non è in nessuna linea di lavoro attiva
                     if (oSelSurveyCode != null && oSelSurveyCode.Type == SurveyCodeType.DEFAULT)
@@ -184,7 +184,7 @@ namespace XPAD.Survey
 
                         // The code list is reloaded before the refresh so the new line work is
                         // shown.
-                        FirstTabFragment.adapter.InitTraverseCodesList(MainActivity.PARAM_SESSION_CODES);
+                        FirstTabFragment.adapter.UpdateItems(Document.LineWorkManager.ActiveLineworks);
 
                         FirstTabFragment.RefreshLineWorks();
                     }
@@ -203,7 +203,7 @@ namespace XPAD.Survey
                 if (resultCode == Result.Ok)
                 {
                     // Estrae il risultato
-                    String sComment = data.GetStringExtra(XPADConsts.PARAM_SELECTED_COMMENT);
+                    String sComment = data.GetStringExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE);
 
                     // Invia il comando
                     Cmd_InsertComment(sComment);
@@ -252,7 +252,7 @@ namespace XPAD.Survey
 
                         CurrentLineWork = Document.LineWorkManager.AddLineWork(oNewSC);
 
-                        FirstTabFragment.adapter.InitTraverseCodesList(MainActivity.PARAM_SESSION_CODES);
+                        FirstTabFragment.adapter.UpdateItems(Document.LineWorkManager.ActiveLineworks);
 
                         FirstTabFragment.RefreshLineWorks();
                     }
@@ -263,7 +263,7 @@ namespace XPAD.Survey
                     Intent oOut = new Intent();
                     // On No, only the code string goes back, with Canceled, so the caller can
                     // apply that code itself.
-                    oOut.PutExtra(XPADConsts.PARAM_SELECTED_SURVEY_CODE, ((SurveyCode)param).Code);
+                    oOut.PutExtra(PARAM_CODE, ((SurveyCode)param).Code);
 
                     SetResult(Result.Canceled, oOut);
 
@@ -299,10 +299,10 @@ namespace XPAD.Survey
                 Intent oIntent = new Intent(this, typeof(MIRITIA.FileDialogs.OpenFileActivity));
                 // The target is the comments file in the same folder as the survey file.
                 oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE, System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Document.FileName), SurveyCommon.FILE_COMMENTS));
-                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILTER, Common.FILE_ALL_EXT);
+                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILTER, SurveyCommon.FILE_ALL_EXT);
                 oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_CLOUD_APPFOLDER, string.Concat(CommandLineInvoker.CloudClientId, System.IO.Path.DirectorySeparatorChar, CommandLineInvoker.AppFolder));
 
-                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILE_MASK, CommandLineInvoker.CloudClientId);
+                oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_EXTENSIONS_DESCR, CommandLineInvoker.CloudClientId);
                 // The chooser is opened read-only.
                 oIntent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_EDITFILE, false);
 

@@ -20,7 +20,7 @@ using static Android.Widget.AdapterView;
 namespace XPAD.Survey
 {
 	[Activity(Label = "")]
-	public class dlgLineWorkSaveTemplate : BaseTabFormActivity, ToolBar.IOnBarListener
+	public partial class dlgLineWorkSaveTemplate : BaseTabFormActivity, ToolBar.IOnBarListener
 	{
 		private const short IDM_CLOSE		= 0;	// Close
 		private const short IDM_SELECT		= 1;	// Click to Choose
@@ -147,9 +147,9 @@ namespace XPAD.Survey
 			{
 				if (data != null)
 				{
-					SurveyCode code = data.GetSerializableExtra(FormAddTopoObject.EXTRA_RESULT_SERIALIZABLE) as SurveyCode;
+					SurveyCode code = data.GetSerializableExtra(SelectSurveyCode.PARAM_SELECTED_SURVCODE) as SurveyCode;
 
-					if (code != null && code.Type == SCElement.ecLine)
+					if (code != null && code.Type == SurveyCodeType.DEFAULT)
 					{
 						// add a line work for the chosen code
 						SetNewCode(code);
@@ -430,10 +430,10 @@ namespace XPAD.Survey
 			Intent filenameIntent		= saveFile.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, Path.ChangeExtension( document.FilePath, ".tpl") );
 			Intent typeIntent			= saveFile.PutExtra(SaveFileActivity.PARAM_FILTER, "tpl");
 			Intent directoryIntent		= saveFile.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId + "/" + CommandLineInvoker.AppFolder);
-			Intent quicksaveIntent		= saveFile.PutExtra(SaveFileActivity.EXTRA_QUICKSAVE_FILENAME, CommandLineInvoker.CloudClientId);
+			Intent quicksaveIntent		= saveFile.PutExtra(SaveFileActivity.PARAM_EXTENSIONS_DESCR, CommandLineInvoker.CloudClientId);
 
-			// Overwriting an existing template file is not allowed from this screen.
-			Intent canOverwriteIntent	= saveFile.PutExtra(SaveFileActivity.EXTRA_ALLOW_OVERWRITE, false);
+			// An existing template file is not overwritten without asking.
+			Intent canOverwriteIntent	= saveFile.PutExtra(SaveFileActivity.PARAM_CONFIRM_OVERWRITE, true);
 
 			StartActivityForResult(saveFile,RequestCodes.RequestSaveFileCode);
 		}

@@ -9,6 +9,7 @@ using MIRITIA.Components;
 using MIRITIA.Components.UI;
 using MIRITIA.Cad;
 using XPAD;
+using Core = MIRITIA.Core;
 
 namespace XPAD.Survey
 {
@@ -29,6 +30,8 @@ namespace XPAD.Survey
 		private bool _isGps;
 		private string[] CellLabels;
 		internal short ConfirmBarPosition = (short)Surveying.ResourceIds.GetInt(9484);
+		/// <summary>The id of the hidden close button, the bar's third after its two first buttons.</summary>
+		const int IdCloseMenu = 2;
 
 		public dlgLineWorkTools() : base(AppBarOptions.None)
 		{
@@ -62,7 +65,7 @@ namespace XPAD.Survey
 			BottomBar.AddButtonWithImage(IdCloseMenu, CellLabels[LanguageManager.DialogLineworkTools.IdCloseMenu], ViewStates.Gone, Surveying.ResourceIds.GetInt(8936));
 			((ToolBar)BottomBar).RegisterBarListener(this);
 
-			_gv1 = FindViewById<GridButtonView>(R.Layout.layout_toolbox_linework_tools);
+			_gv1 = FindViewById<GridButtonView>(Resource.Id.layout_toolbox_linework_tools);
 			_gv1.SetVerticalSpacing(1);
 			_gv1.SetHorizontalSpacing(1);
 			_gv1.StretchMode = StretchMode.StretchColumnWidth;

@@ -612,14 +612,14 @@ namespace XPAD.Survey
 
 						String sSessionDocumentsPath = Path.Combine(
 							Path.GetDirectoryName(document.FilePath),
-							Path.GetFileNameWithoutExtension(document.FilePath) + CommandLineInvoker.RASTERS_PATH);
+							Path.GetFileNameWithoutExtension(document.FilePath) + CommandLineInvoker.PHOTOS_FOLDER_EXTENSION);
 						if (!Directory.Exists(sSessionDocumentsPath))
 						{
 							Directory.CreateDirectory(sSessionDocumentsPath);
 						}
 
 						String sSessionHostPath = Path.Combine(
-							document.HostingPath,
+							document.SessionPathUrl,
 							sSessionName);
 
 						// If the measure session exists on optical recognition data base, remove this one
@@ -664,7 +664,7 @@ namespace XPAD.Survey
 							// Each photo is copied into the document's raster folder under the
 							// point name, with forbidden characters replaced. The copy is then
 							// copied again into the session host folder.
-							System.IO.File.Copy(photos[i], System.IO.Path.Combine(sSessionDocumentsPath, sPointName + MainActivity.TAG_JPG_EXTENSION), true);
+							System.IO.File.Copy(photos[i], System.IO.Path.Combine(sSessionDocumentsPath, sPointName + CommandLineInvoker.ImageExtension), true);
 
 							//tps
 							tpsPoints[i * 3] = points[i].PointPosition.X;
@@ -673,7 +673,7 @@ namespace XPAD.Survey
 
 							sPointName = points[i].PointName;
 							sPointName = sPointName.Replace(MainActivity.CHAR_FORBIDDEN_NAME, MainActivity.CHAR_ALLOWED_NAME);
-							sFileName = Path.Combine(sSessionDocumentsPath, sPointName + MainActivity.TAG_JPG_EXTENSION);
+							sFileName = Path.Combine(sSessionDocumentsPath, sPointName + CommandLineInvoker.ImageExtension);
 							if (File.Exists(sFileName))
 							{
 								// Only the first photo's size and resolution are read, and they

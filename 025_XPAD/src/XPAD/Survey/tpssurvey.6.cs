@@ -52,7 +52,7 @@ namespace XPAD.Survey
 
         private void DrawStationLine(object sender, EventArgs e)
         {
-            surveyContext.DrawInstrumentPosition(cadView);
+            surveyContext.DrawSurveyDrawing(cadView);
             if ((int)surveyContext.TpsConfig.SetupMode != ResourceIds.GetInt(265165))
             {
                 // The backsight line is as long as the larger view side in drawing units, so from
@@ -97,27 +97,27 @@ namespace XPAD.Survey
         }
 
         /// <summary>
-        /// With useCurrentView set, the index comes from the view shown in cadView; otherwise the
-        /// default view index is used.
+        /// The drawing's count of topo points: with useCurrentView set, those in the view shown in
+        /// cadView; otherwise all of them.
         /// </summary>
         private void GetCurrentViewIndex(bool useCurrentView, out int viewIndex)
         {
             if (useCurrentView)
             {
-                surveyContext.GetViewIndex(cadView.GetCurrentView(), out viewIndex);
+                surveyContext.CountTopoPointsInView(cadView.GetCurrentView(), out viewIndex);
                 return;
             }
-            surveyContext.GetDefaultViewIndex(out viewIndex);
+            surveyContext.CountTopoPoints(out viewIndex);
         }
 
         /// <summary>
-        /// pntID indexes LayerInfos directly. When that entry is null, verticalangle is left
+        /// pntID indexes Linetypes directly. When that entry is null, verticalangle is left
         /// unchanged.
         /// </summary>
         private bool TryGetSurveyData(short pntID, ref float[] verticalangle)
         {
             LayerInfo info =
-                surveyContext.LayerInfos[(int)pntID];
+                surveyContext.Linetypes[(int)pntID];
             if (info != null)
             {
                 verticalangle = info.Metrics;

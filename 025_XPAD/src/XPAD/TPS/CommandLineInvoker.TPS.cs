@@ -11,5 +11,18 @@ namespace Surveying
 
         /// <summary>The name of the monitoring results report written in the app's data folder (each export replaces it).</summary>
         public const string REPORT_EXPORTED_FILENAME = "MonitorReport.xml";
+
+        /// <summary>
+        /// The station setup's backsight options: the backsight given as a point (DoubleStation) and
+        /// a backsight point required and checked, with the angle mode free to change
+        /// (SmartTargetType). Both are off until a setup turns them on: the backsight is then an azimuth.
+        /// </summary>
+        public class TStationBacksightOptions
+        {
+            public bool DoubleStation;
+            public bool SmartTargetType;
+        }
+
+        public TStationBacksightOptions tps = new TStationBacksightOptions();
     }
 }

@@ -64,7 +64,7 @@ namespace XPAD.TPS
                     RoboticSetup.TpsInstrument.StopPolling();
                     // A locked tracking target is released before moving, so that lock and manual
                     // motion do not both drive the motors.
-                    if(RoboticSetup.TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSTargetType.Tracking)
+                    if(RoboticSetup.TpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Tracking)
                     {
                         if(RoboticSetup.TpsInstrument.CurrentLockStatus == MIRITIA.Instruments.TPS.TPSLockStatus.LockedIn)
                         {

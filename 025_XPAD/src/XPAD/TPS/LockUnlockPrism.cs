@@ -12,7 +12,7 @@ namespace XPAD.TPS
 	{		
 		Android.App.Activity context;
 		TPSInstrument TpsInstrument;
-		string[] CellLabels;
+		TPSFormLabels CellLabels;
 		EventHandler onComplete; 
 		bool bOnlyPrism;
 		public LockUnlockPrism(Android.App.Activity context, EventHandler onComplete, bool bOnlyTPSLockPrism = false)
@@ -21,7 +21,7 @@ namespace XPAD.TPS
 			this.context = context; 
 			TpsInstrument = MainActivity.AppActivity.TpsInstrument; 
 			this.onComplete = onComplete; 
-			this.CellLabels = LanguageManager.LoadStrings("TPS");
+			this.CellLabels = new TPSFormLabels(LanguageManager.LoadStrings("TPS"));
 		}
 		
 		public void Execute()

@@ -168,7 +168,7 @@ namespace XPAD.TPS
 			var itemRotations = new ButtonGridItem ();
 			itemRotations.ButtonType = ButtonGridType.Button;
 			itemRotations.Text = RoboticSetup.Strings [MSG.ROTATE_TPS];
-			itemRotations.Enabled = MainActivity.AppActivity.SmartPoleManager.UseGPSPositionForRotateTPS;
+			itemRotations.Enabled = MainActivity.AppActivity.SmartPoleManager.ChkUseGPSPosition;
 			itemRotations.Image = Resource.Drawable.ic_smartpole_rotations_160x160;
 			itemRotations.ResourceColor = Resource.Color.grid_text_rgb;
 			buttonList.Add (itemRotations);
@@ -202,7 +202,7 @@ namespace XPAD.TPS
 			item8.ResourceColor = Resource.Color.grid_text_rgb;;
 			buttonList.Add (item8);
 
-			GridAdapter adapter = new GridAdapter(RoboticSetup, gridView, buttonList, MIRITIA.Instruments.InstrumentStyle.STANDARD);
+			GridAdapter adapter = new GridAdapter(RoboticSetup, gridView, buttonList, Resource.Layout.GridItemIcon);
 			adapter.BackgroundItemSelection = XPAD.Resource.Drawable.grid_item_selector_lite;
 			adapter.BackgroundItem = XPAD.Resource.Drawable.grid_item_lite;
 			adapter.BackgroundItemChecked = XPAD.Resource.Drawable.grid_item_checked_lite;

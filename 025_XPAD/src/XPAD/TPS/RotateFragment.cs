@@ -158,7 +158,7 @@ namespace XPAD.TPS
 
             // GridItems indices double as option ids, and the Text of an item is reused as the
             // wait dialog subtitle.
-            GridAdapter GridAdapt = new GridAdapter(Activity, GridView, GridItems, "InitMenu");
+            GridAdapter GridAdapt = new GridAdapter(Activity, GridView, GridItems, Resource.Layout.GridItemIcon);
             GridAdapt.BackgroundItemSelection = Resource.Drawable.btnlistsel_ripple;
             GridAdapt.BackgroundItem = Resource.Drawable.btnlist_ripple;
             GridAdapt.BackgroundItemChecked = Resource.Drawable.btnlistsel_ripple;
@@ -401,7 +401,7 @@ namespace XPAD.TPS
             {
                 // A warning is shown only for the AutoMoveReadInfo failure. Any other failed
                 // result closes the dialog silently.
-                if (Activity.TpsInstrument.LastResult == TPSPollingManager.AutoMoveReadInfo)
+                if (Activity.TpsInstrument.LastResult == MIRITIA.Instruments.TPS.TPSResult.AutoMoveReadInfo)
                 {
                     // Populate the dialog
                     MIRITIA.Messages.MessageInformationOK(

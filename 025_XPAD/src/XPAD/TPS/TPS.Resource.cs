@@ -494,6 +494,8 @@ namespace XPAD
 			public const int listregister_field_ev_value = 2136006952;
 			public const int btnATR = 2136006953;
 			public const int btnLaser = 2136006954;
+			public const int btnSearchCorner1 = 2136006955;
+			public const int btnSearchCorner2 = 2136006956;
 		}
 		public partial class Layout
 		{

@@ -31,6 +31,9 @@ namespace XPAD.TPS
         public const string PARAM_ASK_HA = "_bha";
         public const string PARAM_ASK_VA = "_bva";
         public const string PARAM_ASK_SD = "_bsd";
+        // The same keys under the names the TPS survey screen passes them by.
+        public const string RELATIVESURVEY = PARAM_ASK_HA, REMOTE = PARAM_ASK_VA, REMOTEDEVICE = PARAM_ASK_SD;
+        public const string HEIGHTS = PARAM_HA, IZZA = PARAM_VA, RAYOS = PARAM_SD;
 
         private bool mAskHA;
         private bool mAskVA;

@@ -180,7 +180,11 @@ namespace XPAD.TPS
                     btPower.Tag = null;
                 }
             }
+            IsInitialized = true;
         }
+
+        /// <summary>True once Update has shown the instrument's state.</summary>
+        public bool IsInitialized { get; private set; }
 
         /// <summary>
         /// The measure button raises OnTPSSettingsClick, not a measure event; handlers attach by

@@ -199,7 +199,7 @@ namespace XPAD.TPS
 				RoboticTab.UpdateLockStatusImages (TpsInstrument.CurrentLockStatus);
 			}
 
-			if(requestCode == MainActivity.APP_CONNECT_GPS)
+			if(requestCode == MainActivity.RC_SMARLOCALIZATION_GPSHARDWARE)
 			{
 				bool activo = CheckGpsHardware ();
 			}
@@ -451,7 +451,7 @@ namespace XPAD.TPS
 				menuItems.Add(qa);
 			}
 
-			Dialogs.DialogMenuList(this, Strings[21], menuItems, false, false, Resources.GetDimensionPixelSize(MIRITIA.Mapping.Resource.Dimension.quick_action_list_item_height), OnMenuListAction);
+			Dialogs.DialogMenuList(this, Strings[21], menuItems, false, false, Resources.GetDimensionPixelSize(Resource.Dimension.menu_list_item_height), OnMenuListAction);
 
 		}
 
@@ -469,7 +469,7 @@ namespace XPAD.TPS
 				Document.TpsConfig.ClearFixedTargets();
 				// The cleared target list is saved to the document at once, so the change is kept
 				// even if the screen is left without saving.
-				Document.TpsConfig.Save(Document.Name);
+				Document.TpsConfig.Save(Document.Database);
 
 				Messages.MessageInformationOK(this, Strings[12], Strings[13]);
 			}

@@ -284,7 +284,7 @@ namespace XPAD.TPS
             ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.rptSetAngle], false, AppState.Formatting.FormatAngle(bsdir)));
             // A zenith distance measurement gives no distance, so the station to backsight
             // distance line is left out.
-            if (newPointMeasured.MeasureMode != TPSMeasuringMode.ZenithDistance)
+            if (newPointMeasured.MeasureMode != TPSMeasureMode.tpsHAVA)
             {
                 ReportLines.Add(new ConfigEntry(Labels[(int)TMSTitles.rptDistBsStat], false, AppState.Formatting.FormatName(Maths.Distance2D(bsPoint.PointPosition, newPointMeasured.PointPos))));
             }
@@ -308,7 +308,7 @@ namespace XPAD.TPS
             TTopoPoint pointBS = BackSight1PointFragment.BsPointInput.PointSelected;
             // The tolerance check needs a station point, a backsight point and a distance, so
             // zenith distance measurements skip it.
-            if (pointStation != null && pointBS != null && newPointMeasured.MeasureMode != TPSMeasuringMode.ZenithDistance)
+            if (pointStation != null && pointBS != null && newPointMeasured.MeasureMode != TPSMeasureMode.tpsHAVA)
             {
                 // set the TPS at the selected point
                 CheckStationTolerance(newPointMeasured, pointStation, pointBS, onConfirm);

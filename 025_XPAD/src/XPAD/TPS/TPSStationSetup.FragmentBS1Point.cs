@@ -52,9 +52,9 @@ namespace XPAD.TPS
 
             AzimuthInput = view.FindViewById<MIRITIA.Components.UI.PanelAzimuthInput>(Resource.Id.station_setup_panelAzimuthInput);
             AzimuthInput.Caption = activity.Labels[18];
-            AzimuthInput.EditComponent.AngleDirection = (MIRITIA.Core.AngleDirection)activity.StationBearingInput;
-            AzimuthInput.EditComponent.AngleType = activity.StationContext.bessel.AngleTypeId;
-            AzimuthInput.EditComponent.DecDigits = activity.StationContext.bessel.DecimalNumber;
+            AzimuthInput.EditComponent.AngleDirection = (MIRITIA.Core.AngleDirection)activity.StationContext.LineStore.Units.AngleDirection;
+            AzimuthInput.EditComponent.AngleType = activity.StationContext.LineStore.Units.AngleType;
+            AzimuthInput.EditComponent.DecDigits = (int)activity.StationContext.LineStore.Precision.DecimalsForBearings;
 
             var items = new string[] { activity.Labels[15], activity.Labels[16], activity.Labels[17] };
             HorizAngleModeCombo = view.FindViewById<MIRITIA.Components.UI.PanelComboInput>(Resource.Id.station_setup_panelComboInput);
@@ -63,9 +63,9 @@ namespace XPAD.TPS
             int nSelectItem = 0;
             // Maps the stored mode to a list position: zero for THASetZero, one for THASetAzimuth,
             // and two for every other value, so an unknown mode shows as the third entry.
-            if ((TPSSetHorizontalAngleMode)activity.StationContext.tps.SetHorizAngleMode == TPSSetHorizontalAngleMode.THASetZero)
+            if ((TPSSetHorizontalAngleMode)activity.StationContext.SurveyConfig.SetHorizAngleMode == TPSSetHorizontalAngleMode.THASetZero)
                 nSelectItem = 0;
-            else if ((TPSSetHorizontalAngleMode)activity.StationContext.tps.SetHorizAngleMode == TPSSetHorizontalAngleMode.THASetAzimuth)
+            else if ((TPSSetHorizontalAngleMode)activity.StationContext.SurveyConfig.SetHorizAngleMode == TPSSetHorizontalAngleMode.THASetAzimuth)
                 nSelectItem = 1;
             else
                 nSelectItem = 2;
@@ -78,8 +78,8 @@ namespace XPAD.TPS
 
             // An empty stored name leaves the point input as the layout set it; bspointname is
             // then taken from the input so RestoreData puts the same text back.
-            if (activity.StationContext.xStationInput.BSPointName.Length > 0)
-                BsPointInput.EditComponent.Text = activity.StationContext.xStationInput.BSPointName;
+            if (activity.StationContext.TpsConfig.BSPointName.Length > 0)
+                BsPointInput.EditComponent.Text = activity.StationContext.TpsConfig.BSPointName;
             bspointname = BsPointInput.EditComponent.Text;
 
             return view;
@@ -100,7 +100,7 @@ namespace XPAD.TPS
                 double dxv, dyv, dlen; double daz, dh;
                 // Only X and Y of the station and the backsight point are used, so the azimuth is
                 // a plan bearing from station to backsight and heights play no part.
-                Maths.Versore(activity.StationContext.xStationInput.StationPos.X, activity.StationContext.xStationInput.StationPos.Y, BsPointInput.PointSelected.PointPosition.X, BsPointInput.PointSelected.PointPosition.Y, out dxv, out dyv, out dlen, out daz, out dh);
+                Maths.Versore(activity.StationContext.TpsConfig.StationPos.X, activity.StationContext.TpsConfig.StationPos.Y, BsPointInput.PointSelected.PointPosition.X, BsPointInput.PointSelected.PointPosition.Y, out dxv, out dyv, out dlen, out daz, out dh);
                 var aaz = Maths.Versore2Azimut(dxv, dyv);
                 AzimuthInput.EditComponent.Value = aaz;
             }

@@ -321,22 +321,22 @@ namespace XPAD.TPS
             AppBar.Title = c_StrLanguage[0];
 
             // Botones de Notificacion y Volver
-            c_BtnBattery = AppBar.AddNotifyButton(Resource.Drawable.notification_battery_40, Resource.Drawable.notification_battery_20, ToolBar.SeparatorType.None, false);
+            c_BtnBattery = AppBar.AddNotifyButton(Resource.Drawable.notification_battery_40, Resource.Drawable.notification_battery_20, ToolBar.SeparatorType.None);
             c_BtnBattery.Click += BatteryOnClick;
 
             // Botones de la barra de ToolBar de Abajo            
             BottomBar.AddButton(BottomBarButton.Back);
             if (c_AuxTPS.IsRobotic)
             {
-                BottomBar.AddButtonWithImage(Resource.Drawable.config_tps_robotic, c_StrLanguage[1], ViewStates.Visible, false);
+                BottomBar.AddButtonWithImage(Resource.Drawable.config_tps_robotic, c_StrLanguage[1], ViewStates.Visible);
             }
             else
             {
-                BottomBar.AddButtonWithImage(Resource.Drawable.config_tps, c_StrLanguage[2], ViewStates.Visible, false);
+                BottomBar.AddButtonWithImage(Resource.Drawable.config_tps, c_StrLanguage[2], ViewStates.Visible);
             }
             BottomBar.AddButton(BottomBarButton.NewTarget, c_StrLanguage[3]);
-            BottomBar.AddButtonWithImage(Resource.Drawable.tps_measure, c_StrLanguage[4], ViewStates.Visible, false);
-            BottomBar.AddButtonWithImage(Resource.Drawable.setup, c_StrLanguage[5], ViewStates.Visible, false);
+            BottomBar.AddButtonWithImage(Resource.Drawable.tps_measure, c_StrLanguage[4], ViewStates.Visible);
+            BottomBar.AddButtonWithImage(Resource.Drawable.setup, c_StrLanguage[5], ViewStates.Visible);
             BottomBar.RegisterBarListener(this);
 
             // Rellenamos las etiquetas del GUI
@@ -817,11 +817,11 @@ namespace XPAD.TPS
                     c_BtnTarget.SetCompoundDrawablesWithIntrinsicBounds(Resource.Drawable.ref_tipo_prisma_mini, 0, 0, 0);
                 }
                 else if (c_AuxTPS.TPSProfile.TargetIR.PrismType == TPSPrismType.MiniPrism360 ||
-                         c_AuxTPS.TPSProfile.TargetIR.PrismType == TPS_PrismTypes.MiniPrismPole)
+                         c_AuxTPS.TPSProfile.TargetIR.PrismType == TPSPrismType.MiniPrismPole)
                 {
                     c_BtnTarget.SetCompoundDrawablesWithIntrinsicBounds(Resource.Drawable.ref_tipo_prisma_mini, 0, 0, 0);
                 }
-                else if (c_AuxTPS.TPSProfile.TargetIR.PrismType == TPS_PrismTypes.ReflectiveTape)
+                else if (c_AuxTPS.TPSProfile.TargetIR.PrismType == TPSPrismType.Tape)
                 {
                     c_BtnTarget.SetCompoundDrawablesWithIntrinsicBounds(Resource.Drawable.ref_tipo_prisma_mini, 0, 0, 0);
                 }

@@ -185,8 +185,8 @@ namespace XPAD.TPS
             TTopoPoint point = new TTopoPoint
             {
                 PointFlags = TTopoPointFlags.UsedSouthCCW,
-                GPSData = (stationGPSPos.Latitude == MIRITIA.Core.Constants.DNullValue &&
-                    stationGPSPos.Longitude == MIRITIA.Core.Constants.DNullValue ? false : true),
+                GPSData = (stationGPSPos.Latitude == MIRITIA.Core.GPSPosition.UNKNOW_POSITION &&
+                    stationGPSPos.Longitude == MIRITIA.Core.GPSPosition.UNKNOW_POSITION ? false : true),
                 LineTypeIndex = (short)ResourceIds.GetInt(287081),
                 LineTypeScale2 = ResourceIds.GetSingle(287085),
                 QualityPlan = 0,

@@ -628,9 +628,9 @@ namespace XPAD.Catasto.Fiduciali
             if ((LocateMeEnabled) && (parentActivity.trackState.HasFix))
             {
                 double dirTemp = 0;
-                // A BRIDGE port uses the tracked heading; other ports use the receiver direction
-                // plus the document offset.
-                if (parentActivity.gpsReceiver.GPSProfile.ComSettings.PortType == ComPortType.BRIDGE)
+                // A bridged (Android location) port uses the tracked heading; other ports use the
+                // receiver direction plus the document offset.
+                if (parentActivity.gpsReceiver.GPSProfile.ComSettings.PortType == MIRITIA.Communication.PortType.GPSHardware)
                     dirTemp = parentActivity.trackState.Heading;
                 else
                     dirTemp = parentActivity.gpsReceiver.GPSData.Direction + MainActivity.AppActivity.Document.DocumentRefresher.DirectionOffset;

@@ -288,8 +288,8 @@ namespace XPAD.Catasto.Misurate
             this.topoPoint1 = base.FindViewById<PanelTopoPointInput>(XPAD.Resource.Id.misurate_topo_point1);
             this.topoPoint2 = base.FindViewById<PanelTopoPointInput>(XPAD.Resource.Id.misurate_topo_point2);
 
-            this.plbPF1.EditComponent.Hint = XPAD.Constants.MISURATE_DEFAULT;
-            this.plbPF2.EditComponent.Hint = XPAD.Constants.MISURATE_DEFAULT;
+            this.plbPF1.EditComponent.Hint = Constants.MISURATE_DEFAULT;
+            this.plbPF2.EditComponent.Hint = Constants.MISURATE_DEFAULT;
             // Codes are editable only when inserting. In edit mode they are shown read-only, so
             // the edited record keeps its code pair.
             this.plbPF1.EditComponent.Enabled = _isNewItem;
@@ -308,7 +308,7 @@ namespace XPAD.Catasto.Misurate
 
                     // The caption shows the next progressive number. For example, 3 codes already
                     // in the list give "4".
-                    this.plbMisurate1.Caption = string.Format(XPAD.Constants.MISURATE_INPUT_CAPTION, MisurateActivity.AppMisurate.lstPFAuto.Count + 1);
+                    this.plbMisurate1.Caption = string.Format(Constants.MISURATE_INPUT_CAPTION, MisurateActivity.AppMisurate.lstPFAuto.Count + 1);
 
                     // The early return leaves the fields empty, with only the hint shown.
                     return;
