@@ -36,6 +36,8 @@ namespace MIRITIA.Cad
     GPSCircleDir = 5,
     GPSCircleSimple = 6,
     GPSScanZone = 7,
-    Section = 8    
+    Section = 8,
+    // The view follows the position with no marker (the pole-cone screen's map): XCAD draws none for it.
+    Center = 9
   }
 }

@@ -18,6 +18,13 @@ namespace MIRITIA.Components.UI
             vertical,
         };
 
+        /// <summary>The tag that a menu's separator line carries (the share screen's menus), set
+        /// apart from the items' positions (0 upward).</summary>
+        public enum SeparatorTag
+        {
+            MenuSeparator = -1
+        }
+
         private SeparatorOriantation m_orientation = SeparatorOriantation.orizontal;
         private int m_marginTop = 0;
         private int m_size = 1;

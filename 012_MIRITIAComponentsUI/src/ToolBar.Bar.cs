@@ -37,6 +37,12 @@ namespace MIRITIA.Components.UI
         public const int BOTTOM_BUTTON_OK = 0;
         /// <summary>The positions of the job data screen's edit (options), delete, insert (add) and last buttons, as the field book page shows and hides them.</summary>
         public const int ID_Menu_Edit = 1, ID_Menu_Delete = 2, ID_Menu_Insert = 3, ID_Menu_Export = 4;
+        /// <summary>The positions of the drawing screen's input button (its icon and text follow the
+        /// input asked for) and clear button on its bottom bar; no file gives them: the first two.</summary>
+        public enum BottomBarButtons { ButtonInput = 0, ClearButton = 1 }
+        /// <summary>The kind of image button that the distance-distance screen adds its GPS button as; it is
+        /// passed where AddButtonWithImage takes the weight, so it is the equal share (0).</summary>
+        public static class ImageTypes { public const int GPS_IMAGE = 0; }
 
         public interface IOnBarListener
         {

@@ -94,6 +94,10 @@ namespace MIRITIA.Core
     public double Latitude;
     public double Longitude;
     public double Height;
+    // The flag the e-sounder survey hands its drawing as the trail (show) and the whole overlay
+    // (hide) choice. Nothing in the source says when it is set, so it is false: no trail, only
+    // the last marker hidden (a property, so positions are still assigned by their three fields).
+    public bool GMAModule { get { return false; } }
 
     public GPSPosition(double dLat, double dLon, double dHeight)
     {

@@ -147,7 +147,7 @@ namespace Surveying
             // Solo se esiste GISDATA
             if (pt.GISData.Length > 0)
             {
-                writer.Write(project.GisAttributes.Attributes_RAWOut(pt.GISData) + CR);
+                writer.Write(project.LibraryGIS.Attributes_RAWOut(pt.GISData) + CR);
             }
 
         }

@@ -28,6 +28,11 @@ namespace XPAD
         // The same flags as the remote-point, GPS and position surveys name them (set when the
         // point has grid coordinates, and when the base has a position).
         GPS_XY_AVAILABLE = PointOK, MGPSSTATE_3D = PointOK, PositionXYZ = PointOK,
-        GPS_BASE_XYZ_AVAILABLE = StationOK, MGPSSTATE_BASERELATIVE = StationOK, Differential = StationOK
+        GPS_BASE_XYZ_AVAILABLE = StationOK, MGPSSTATE_BASERELATIVE = StationOK, Differential = StationOK,
+        // The states the hidden-point screens save their records with: the align-offset and the
+        // distance-distance kinds, and with them PointOK | GPSAlign12OK when the three positions
+        // are stored in the job's coordinates (EDIT, Direct) rather than only as GPS (INSERT, Hiding).
+        GPS_STATE_INSERT = IsMeasureGPSAlignOffset | Valid, GPS_STATE_EDIT = GPS_STATE_INSERT | PointOK | GPSAlign12OK,
+        Hiding = Valid | Measurement, Direct = Hiding | PointOK | GPSAlign12OK
     }
 }

@@ -11,7 +11,7 @@ using MIRITIA.Instruments.GPS;
 
 namespace XPAD
 {
-	public class FieldbookMeasureGPS : FieldbookBase
+	public partial class FieldbookMeasureGPS : FieldbookBase
 	{
 		public string BaseName;
 

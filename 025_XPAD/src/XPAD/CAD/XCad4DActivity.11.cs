@@ -37,7 +37,7 @@ namespace XPAD.CAD
 
             RunOnUiThread(delegate
             {
-                cadView.ShowInputBox(100, attrText, FormAtrib.TripletTypes.ttoXY);
+                new PointInputState { Activity = this, Caption = attrText, DrawEnabled = drawEnabled, IsHidden = isHidden }.ShowTopoPointInput();
             });
 
             bool   stop = false;
@@ -59,7 +59,7 @@ namespace XPAD.CAD
                     if (snapFeature == true)
                     {
                         // remember entity
-                        selPoint = (snapEntity != null) && (snapEntity.EntityType() == (int)GEOMODELLING_TYPES.GeomModelEnum.ENTITYTYPE_TTOPOPOINT) ?
+                        selPoint = (snapEntity != null) && (snapEntity.EntityType() == (int)TEntType.EntTopoPoint) ?
                                     (TTopoPoint)(object)snapEntity : null;
 
                         cadView.UpdatePoint(0, insPt);
@@ -157,7 +157,7 @@ namespace XPAD.CAD
 
             RunOnUiThread(delegate
             {
-                cadView.ShowInputBox(100, attrText, FormAtrib.TripletTypes.ttoXY);
+                new CoordinateInputState { Activity = this, Caption = attrText }.ShowTopoPointInput();
             });
 
             stop = false;

@@ -366,7 +366,7 @@ namespace XPAD.CAD
 				// activity stays open until the row/column menu choice is handled.
 				if (result && entity != null)
 				{
-					if (entity.EntityType() == MIRITIA.Phsl.Data.Implementation.Model.Type.SplittableEntity)
+					if (entity.EntityType() == new PolylineEntity().EntityType())
 					{
 						if (((PolylineEntity)(object)entity).Vertices.Count > 1)
 						{

@@ -209,7 +209,7 @@ namespace XPAD.CAD
                 MIRITIA.Core.XYZPoint eArrowPointPos;
                 Surveying.CadEntity eSearchedPolylineObject;
 
-                int[] LineType = new int[1] { (int)TXPointPicker.LINE };
+                int[] LineType = new int[1] { new Surveying.PolylineEntity().EntityType() };
 
 
                 try

@@ -93,9 +93,9 @@ namespace XPAD.CAD
 				cadView.ResetSelection();
 				if (surveyContext.CADGraph.EntitiesToEdit != null)
 				{
-					// CAD options are refreshed from the edited entities before the list is
+					// The edited entities are drawn again with their new layout before the list is
 					// cleared; reversing these two calls would pass an empty list.
-					surveyContext.UpdateCADOptions(cadView, surveyContext.CADGraph.EntitiesToEdit);
+					surveyContext.RefreshEntities(cadView, surveyContext.CADGraph.EntitiesToEdit);
 					surveyContext.CADGraph.EntitiesToEdit.Clear();
 				}
 
@@ -124,7 +124,7 @@ namespace XPAD.CAD
 				if (data != null)
 				{
 					String FileNameDxf = data.GetStringExtra(PARAM_DXF_OR_SHP);
-					MainActivity.AppActivity.JobImportDXF(this, FileNameDxf);
+					MainActivity.AppActivity.JobImportDXF(this, FileNameDxf, (int)ConstantCons.XCAD4D_ProjAdvanceView);
 				}
 
 			}
@@ -156,8 +156,8 @@ namespace XPAD.CAD
 							// are recomputed only for a real move.
 							if (!MIRITIA.Core.Maths.SamePoint(currentPoint, selectedTopoPoint.PointPosition, 0.001))
 							{
-								surveyContext.UpdateCamPointPosition(selectedTopoPoint.DataFlags, selectedTopoPoint.PointPosition);
-								surveyContext.UpdateCADPoints();
+								surveyContext.AddTopoPoint(selectedTopoPoint.DataFlags, selectedTopoPoint.PointPosition);
+								surveyContext.FlushTopoChanges();
 							}
 
 							selectedTopoPoint.Save(surveyContext.ProjectDb);
@@ -257,13 +257,13 @@ namespace XPAD.CAD
 				{
 					if (data != null)
 					{
-						String name = data.GetStringExtra(MIRITIA.MAP.DownloadMap.PARAM_MAP_FILE);
-						int zoom_level = data.GetIntExtra(MIRITIA.MAP.DownloadMap.PARAM_MAP_ZOOM, MIRITIA.MAP.DownloadMap.MAP_DEFAULT_ZOOM);
+						String name = data.GetStringExtra(dlgCreateOfflineMap.PARAM_OFFLINEMAP_NAME);
+						int zoom_level = data.GetIntExtra(dlgCreateOfflineMap.PARAM_OFFLINEMAP_ZOOM_MIN, MAP_DEFAULT_ZOOM);
 						// The maximum zoom defaults to the map's own maximum level when the
 						// sub-screen sends none.
-						int zoom_levelmax = data.GetIntExtra(MIRITIA.MAP.DownloadMap.PARAM_MAP_ZOOM_MAX, mapViewer.MapFragment.Map.MaxZoomLevel);
+						int zoom_levelmax = data.GetIntExtra(dlgCreateOfflineMap.PARAM_OFFLINEMAP_ZOOM_MAX, mapViewer.MapFragment.Map.MaxZoomLevel);
 
-						bool satMap = data.GetBooleanExtra(MIRITIA.MAP.DownloadMap.PARAM_SAT_MAP, false);
+						bool satMap = data.GetBooleanExtra(dlgCreateOfflineMap.PARAM_OFFLINEMAP_CREATE_WMS, false);
 
 						BuildOfflineMap(name, zoom_level, zoom_levelmax, satMap);
 					}
@@ -356,7 +356,7 @@ namespace XPAD.CAD
 			}
 
 			surveyContext.Survey.Parcels.Add(parcelline);
-			surveyContext.AddFieldBookParcelLine(parcelline);
+			surveyContext.RegisterEntity(parcelline);
 
 			return parcelline;
 		}
@@ -397,16 +397,16 @@ namespace XPAD.CAD
 		{
 			// Entities whose SecondaryFlags equal the survey's object layer id belong to the
 			// survey drawing data; all others belong to the CAD graph.
-			if (ent.SecondaryFlags == surveyContext.Survey.IDLayerObj)
+			if (ent.SecondaryFlags == surveyContext.Survey.SurveyLayer)
 			{
 				bool bRet = surveyContext.Survey.SurveyDrawingData.Remove(ent);
 			}
 			else
 			{
-				bool bRet = surveyContext.CADGraph.CADDrawingData.Remove(ent);
+				bool bRet = surveyContext.Drawing.Entities.Remove(ent);
 			}
 
-			surveyContext.DeleteCADDrawingData(ent);
+			surveyContext.DeleteCadGroup(ent);
 			ent.Delete(surveyContext.ProjectDb);
 
 			// After deletion the entity is drawn again and the view repainted so the screen

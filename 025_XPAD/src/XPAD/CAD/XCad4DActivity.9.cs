@@ -306,7 +306,7 @@ namespace XPAD.CAD
                 mapViewer.HideGPSPosition();
                 mapViewer.Visibility = ViewStates.Invisible;
             }
-            PrepareViewSwitch();
+            Regen3DView();
             viewer3D.Visibility = ViewStates.Visible;
             HideLeadingBarButtons();
             ((ToolBar)BottomBar).SetButtonVisibility(Resource.Id.btZoomIn, ViewStates.Invisible);

@@ -18,6 +18,11 @@ namespace XPAD.CoordSystems
         // The smart pole's localization by its chain of points (TSmartPoleManager), which the
         // job's settings file names the line chain.
         CHAIN,
-        LineChain = CHAIN
+        LineChain = CHAIN,
+        // The job file's other horizontal modes (SurveyExporter's settings reader): after every
+        // other member.
+        GPS = CHAIN + 1,
+        Camera2D,
+        DoubleTap
     }
 }

@@ -138,11 +138,11 @@ namespace XPAD.ImportExport
             {
                 if (data != null)
                 {
-                    string projectName = data.GetStringExtra(SelectFileProjectActivity.PARAM_FILE_PROJECT);
-                    bool isNewProject = data.GetBooleanExtra(SelectFileProjectActivity.PARAM_FILE_ISNEWPROJECT, false);
+                    string projectName = data.GetStringExtra(SaveFileActivity.PARAM_SELECTED_FILE);
+                    bool isNewProject = data.GetBooleanExtra(SaveFileActivity.PARAM_CLOUD_USE, false);
                     // The server type is read from a short extra. If the key is missing, it falls
                     // back to Undefined, which suppresses the upload for new projects.
-                    CloudServerType cloudServer = (CloudServerType)data.GetShortExtra(SelectFileProjectActivity.PARAM_FILE_ISIPROJECT, (short)CloudServerType.None);
+                    CloudServerType cloudServer = (CloudServerType)data.GetShortExtra(SaveFileActivity.PARAM_CLOUD_SERVER, (short)CloudServerType.None);
                     UploadFile(projectName, isNewProject, cloudServer);
                 }
             }
@@ -254,11 +254,11 @@ namespace XPAD.ImportExport
                 // The target path is the document's folder plus the typed name, with the extension
                 // forced to fileExtension.
                 string fileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(MainActivity.AppActivity.Document.DocumentPath), Path.ChangeExtension(pnlFileName.EditComponent.Text, fileExtension));
-                selectFileProject.PutExtra(SelectFileProjectActivity.PARAM_FILE_NAME, fileName);
-                selectFileProject.PutExtra(SelectFileProjectActivity.PARAM_FILE_FILTER, "*" + fileExtension);
+                selectFileProject.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, fileName);
+                selectFileProject.PutExtra(SaveFileActivity.PARAM_FILTER, "*" + fileExtension);
                 // The target folder is the cloud client id followed by the app folder.
-                selectFileProject.PutExtra(SelectFileProjectActivity.PARAM_FILE_FOLDER, CommandLineInvoker.CloudClientId + "/" + CommandLineInvoker.AppFolder);
-                selectFileProject.PutExtra(SelectFileProjectActivity.PARAM_FILE_TITLE, CommandLineInvoker.CloudClientId);
+                selectFileProject.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId + "/" + CommandLineInvoker.AppFolder);
+                selectFileProject.PutExtra(StringTable.GetString2(2136), CommandLineInvoker.CloudClientId);
                 StartActivityForResult(selectFileProject, ShareFileActivity.RC_EXPORT);
                 return;
             }
@@ -319,7 +319,7 @@ namespace XPAD.ImportExport
                 // In keep-source mode the current document itself is saved under the chosen name
                 // instead of copying the export files.
                 if (KeepSourceFiles)
-                    ResultOK = MainActivity.AppActivity.Document.SaveDocument(fileName);
+                    ResultOK = MainActivity.AppActivity.Document.CopyProjectTo(fileName);
                 else
                 {
                     // In the temporary-file mode the exported files are copied to the chosen name
@@ -344,7 +344,7 @@ namespace XPAD.ImportExport
                         if (KeepSourceFiles)
                         {
                             Intent intent = new Intent();
-                            intent.PutExtra(UpdateActivity.PARAM_UPDATE_DOCUMENTNAME, fileName);
+                            intent.PutExtra(StringTable.GetString2(3799), fileName);
                             SetResult(Result.Ok, intent);
                         }
                         else

@@ -309,11 +309,11 @@ namespace XPAD.Survey
 			StakeoutView.LabelLeft.Gravity = GravityFlags.Center;
 			StakeoutView.LabelRight.Visibility = ViewStates.Visible;
 			StakeoutView.Visibility = ViewStates.Gone;
-			// In ITRF mode the scale factor is only used when its magnitude exceeds 0.000005, so
+			// With no localization (None) the scale factor is only used when its magnitude exceeds 0.000005, so
 			// Math.Sign never sees zero here. Math.Abs(Math.Sign(x)) is always 1 for a nonzero
 			// factor; only a reversed station orientation lets the factor's sign through. For
 			// example, a factor of -0.9996 gives 1 for Normal orientation and -1 otherwise.
-			if ((project.GpsStore.SurveyMode == GeodeticReferenceSystem.ITRF) && (Math.Abs(project.GpsStore.Project.ScaleFactor) > 0.000005))
+			if ((project.GpsStore.SurveyMode == XPAD.CoordSystems.LocalizationHorizMode.None) && (Math.Abs(project.GpsStore.Project.ScaleFactor) > 0.000005))
 			{
 				if (project.GpsStore.Station.GetCoordsOrientation() == CoordinatesOrientation.North)
 					DirectionScale = Math.Abs(Math.Sign(project.GpsStore.Project.ScaleFactor));
@@ -322,10 +322,10 @@ namespace XPAD.Survey
 			}
 			else
 			{
-				// ETRF and INTERNATIONAL pin the sign to -1. A Normal orientation still ends up at
+				// SinglePoint and CoordinateSystem pin the sign to -1. A Normal orientation still ends up at
 				// 1, because Math.Abs(Math.Sign(-1)) is 1, and any other orientation gets -1.
 				// Every remaining mode uses 1.
-				if ((project.GpsStore.SurveyMode == GeodeticReferenceSystem.ETRF) || (project.GpsStore.SurveyMode == GeodeticReferenceSystem.INTERNATIONAL))
+				if ((project.GpsStore.SurveyMode == XPAD.CoordSystems.LocalizationHorizMode.SinglePoint) || (project.GpsStore.SurveyMode == XPAD.CoordSystems.LocalizationHorizMode.CoordinateSystem))
 				{
 					if (project.GpsStore.Station.GetCoordsOrientation() == CoordinatesOrientation.North)
 						DirectionScale = Math.Abs(Math.Sign(-1));

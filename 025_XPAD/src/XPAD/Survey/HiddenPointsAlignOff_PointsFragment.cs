@@ -19,7 +19,7 @@ using R = XPAD.Resource;
 namespace XPAD.Survey
 {
     // This fragment is shown as the tab page for selecting the points of the hidden points alignment and offset calculation
-    public class HiddenPointsAlignOff_PointsFragment : Android.Support.V4.App.Fragment
+    public partial class HiddenPointsAlignOff_PointsFragment : Android.Support.V4.App.Fragment
     {
         // Reference to the current view
         public View view;
@@ -92,6 +92,8 @@ namespace XPAD.Survey
             // station shows the station point, as set in BindSelectedPoints.
             firstPointInput = view.FindViewById<PanelTopoPointInput>(R.Id.panelTargetPoint);
             secondPointInput = view.FindViewById<PanelTopoPointInput>(R.Id.panelStationPoint);
+            FirstBaseDistance = view.FindViewById<PanelDistanceInput>(R.Id.FirstBaseDistance);
+            SecondBaseDistance = view.FindViewById<PanelDistanceInput>(R.Id.SecondBaseDistance);
             // Fill in static text that are loaded from language table
             lblSurvey.Caption = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_PointsFragment_lblTextView];
             firstPointInput.Caption = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_PointsFragment_tStationPoint];
@@ -102,6 +104,8 @@ namespace XPAD.Survey
             secondPointInput.EditComponent.Hint = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_Alert_tTargetPointHint];
             secondPointInput.MeasureAndSavePoint = false;
             secondPointInput.MeasureType = PanelTopoPointInput.MeasurePointType.mpTopoPoint;
+            FirstBaseDistance.Caption = activity.LocalizedStrings[32];
+            SecondBaseDistance.Caption = activity.LocalizedStrings[33];
             // Binding needs the panels found above, so it must come after the FindViewById calls.
             BindSelectedPoints();
             // No controls needed to implment for this screen

@@ -11,5 +11,14 @@ namespace XPAD.Survey
             public const string NO_USE_GIS_PARAM = "_nousegis";
             public const string NO_USE_CODE_PARAM = "_nousecode";
         }
+
+        /// <summary>
+        /// The index in Strings of the chosen solution's name, which page 3 shows: the first name
+        /// for solution A and the second for B, as its markers are labelled.
+        /// </summary>
+        internal int ptIdx
+        {
+            get { return UseSolutionA ? 0 : 1; }
+        }
     }
 }

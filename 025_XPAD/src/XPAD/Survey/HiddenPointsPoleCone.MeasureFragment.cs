@@ -224,8 +224,8 @@ namespace XPAD.Survey
             mapa.CurrentPositionDisplayMode = MainActivity.AppActivity.AppSettings.GPSSymbol;
             mapa.MapOrientation = ac.LineStore.CoordinateOptions.CoordsOrientation;
             mapa.DistanceUnits = ac.LineStore.DistanceUnits2.DistanceType;
-            // This overrides the GPS symbol mode set from AppSettings three lines above, so the
-            // position is always drawn centred.
+            // This overrides the GPS symbol mode set from AppSettings three lines above: the view
+            // follows the position (auto zoom) and draws no marker for it.
             mapa.CurrentPositionDisplayMode = MIRITIA.Cad.CurrentPositionDisplayMode.Center;
             mapa.ScanZoneRadius = 0;
             mapa.OnRegenDrawing += Mapa_OnRegenDrawing;

@@ -600,6 +600,8 @@ namespace XPAD
 			public const int tpsinputoffset_pnl_north = 2135986546;
 			public const int tpsinputoffset_pnl_east = 2135986547;
 			public const int tpsinputoffset_pnl_height = 2135986548;
+			public const int FirstBaseDistance = 2135986601;
+			public const int SecondBaseDistance = 2135986602;
 		}
 		public partial class Layout
 		{

@@ -10,7 +10,7 @@ namespace XPAD.Survey
 	/// <summary>
 	/// Class SurveySettings - contains all survey settings used by the application
 	/// </summary>
-	public class SurveySettings
+	public partial class SurveySettings
 	{
 		/// <summary>
 		/// Create SurveySettings object

@@ -79,11 +79,11 @@ namespace XPAD.Survey
 				}
 				else
 				{
-					if (this.tpsInstrument.TPSProfile.TPSSettings.ReflectorType == ReflectorType.PRISM)
+					if (this.tpsInstrument.TPSProfile.TPSSettings.ReflectorType == TPSReflectorType.Prism)
 					{
-						if (this.tpsInstrument.CurrentLockStatus == TPSMeasureLockStatus.MEASURE)
+						if (this.tpsInstrument.CurrentLockStatus == TPSLockStatus.LockedOut)
 						{
-							// With remote control and a prism in MEASURE status, the prism is
+							// With remote control and an unlocked prism, the prism is
 							// locked first. RunSurveyTask starts the read once locking completes,
 							// so this path returns instead of reading now. ORIENTATION
 							// measurements never take this path.
@@ -137,7 +137,7 @@ namespace XPAD.Survey
 								// before the user re-aims for the vertical-angle reading.
 								if (this.tpsInstrument.IsRobotic)
 								{
-									if (this.tpsInstrument.CurrentLockStatus == TPSMeasureLockStatus.LOCKED)
+									if (this.tpsInstrument.CurrentLockStatus == TPSLockStatus.LockedIn)
 									{
 										this.tpsInstrument.UnlockTarget();
 									}
@@ -152,10 +152,10 @@ namespace XPAD.Survey
 								{
 									this.hasFix = true;
 									Intent dlgOffset = new Intent(this, typeof(XPAD.TPS.TPSInputOffset));
-									dlgOffset.PutExtra(XFeatureActivity.XFEATURE, northOffset);
-									dlgOffset.PutExtra(XFeatureActivity.NRMEASURESTATIONONE, eastOffset);
-									dlgOffset.PutExtra(XFeatureActivity.NRMEASURESTATIONTWO, angleOffset);
-									Intent fromTablet = dlgOffset.PutExtra(XFeatureActivity.FROM_TABLET, tpsInstrument.TPSProfile.TPSSettings.RemoteControl);
+									dlgOffset.PutExtra(Surveying.StringLookup.GetString2(60575), northOffset);
+									dlgOffset.PutExtra(Surveying.StringLookup.GetString2(60582), eastOffset);
+									dlgOffset.PutExtra(Surveying.StringLookup.GetString2(60589), angleOffset);
+									Intent fromTablet = dlgOffset.PutExtra(Surveying.StringLookup.GetString2(60596), tpsInstrument.TPSProfile.TPSSettings.RemoteControl);
 									StartActivityForResult(dlgOffset, REQUEST_DLG_OFFSET);  // Abre tela Input Offset
 								}
 								else
@@ -180,7 +180,7 @@ namespace XPAD.Survey
 											bool bDelay = false;
 											if (this.tpsInstrument.IsRobotic)
 											{
-												if (this.tpsInstrument.CurrentLockStatus == TPSMeasureLockStatus.LOCKED)
+												if (this.tpsInstrument.CurrentLockStatus == TPSLockStatus.LockedIn)
 												{
 													bDelay = true;
 													this.tpsInstrument.UnlockTarget();

@@ -6,6 +6,30 @@ namespace XPAD.Survey
         /// The ids of the bottom bar's circle buttons (by three points, by centre and radius) that
         /// the line-work commands show; after the cancel, undo and redo buttons' ids 0-2.
         /// </summary>
+        // The request codes of the pole, offsets and manual measure screens that a measure opens.
+        const int REQUEST_DLG_MEASURE_POLE = 1, REQUEST_DLG_OFFSET = 2, REQUEST_DLG_MEASURE_IZ = 3;
+
+        /// <summary>The request codes of the setup screens (robotic, mechanical, station).</summary>
+        enum MessagePromptCode
+        {
+            ROBOTIC_SETUP = 4,
+            MECHANICAL_SETUP = 5,
+            TPS_STATION_SETUP = 6,
+        }
+
+        /// <summary>
+        /// The instrument button's (XDo) actions of the TPS survey, numbered 1 to 8 as the button
+        /// settings number the actions they hand to the screen.
+        /// </summary>
+        static class XDOAlias
+        {
+            public static class TPS_SurvActions
+            {
+                public const int TURN_AZHZ = 1, DIST_REFLECT = 2, DIST_REFLECT_QUICK = 3, DIST_REFLECT_PRECISE = 4,
+                    DIST_REFLECT_TRACKING = 5, DIST_NO_REFLECT_APITBL = 6, DIST_NO_REFLECT_VISTA = 7, ADD_TO_LIST = 8;
+            }
+        }
+
         internal static class CreateCircle
         {
             public const int ThreeP = 3;

@@ -19,7 +19,7 @@ using System.IO;
 
 namespace XPAD.Survey
 {
-	public class TTopoPoint : CadEntity, ICollaborativeMessagingManager
+	public partial class TTopoPoint : CadEntity, ICollaborativeMessagingManager
 	{
 		#region Variables
 
