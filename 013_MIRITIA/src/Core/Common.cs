@@ -85,6 +85,8 @@ namespace MIRITIA.Core
         public const string COMMA = ",";
         // The separator between a caption and its value on one line of a button (the stakeout's target height).
         public const string HC = ": ";
+        // The extra key under which the TPS survey hands the measured point's name to the pole dialog.
+        public const string CODE = "CODE";
         // The indent of a list row's second and further texts, and the metre sign after a length.
         public const string sVS4 = "    ", cMETER = " m";
         // The caption before a rover's antenna height on a field book row: the height caption.

@@ -12,7 +12,7 @@ using Utils = MIRITIA.Core.Utils;
 namespace XPAD.Survey
 {
     using A = Android.Support;
-    public class Page1Fragment : Android.Support.V4.App.Fragment
+    public partial class Page1Fragment : Android.Support.V4.App.Fragment
     {
         public Android.Views.View view;
 
@@ -87,13 +87,13 @@ namespace XPAD.Survey
             if (!IsLoaded)
             {
                 PanelLabelInput PointOfStartStationLabel = view.FindViewById<PanelLabelInput>(Resource.Id.PointOfStartStationLabel);
-                PointOfStartStationLabel.Caption = hostActivity.Strings["PointOfStartStation"];
+                PointOfStartStationLabel.Caption = hostActivity.Strings[StringIndex.PointOfStartStation];
 
                 topoPointPanel = view.FindViewById<PanelTopoPointInput>(Resource.Id.PointInput);
-                topoPointPanel.Caption = hostActivity.Strings["DatumPoint"];
+                topoPointPanel.Caption = hostActivity.Strings[StringIndex.DatumPoint];
                 topoPointPanel.OnSelectedPoint += PointInput_OnSelectedPoint;
                 topoPointPanel.SelectDatumPoints = true;
-                topoPointPanel.EditComponent.Hint = hostActivity.Strings["FromCoordinates"];
+                topoPointPanel.EditComponent.Hint = hostActivity.Strings[StringIndex.FromCoordinates];
 
                 // The point icon exists only in landscape, so Point_Img stays null in portrait.
                 if (Utils.IsLandscape(hostActivity))
@@ -105,7 +105,7 @@ namespace XPAD.Survey
                 }
 
                 firstDistancePanel = view.FindViewById<PanelDistanceInput>(Resource.Id.DistanceInput);
-                firstDistancePanel.Caption = hostActivity.Strings["TargetHeight"];
+                firstDistancePanel.Caption = hostActivity.Strings[StringIndex.TargetHeight];
                 firstDistancePanel.EditComponent.DistanceType = hostActivity.Document.LineStore.Units.Units;
                 firstDistancePanel.EditComponent.DecDigits = (int)hostActivity.Document.LineStore.Precision.Distance;
                 // With CheckMinValue on, a negative target height is rejected.
@@ -113,7 +113,7 @@ namespace XPAD.Survey
                 firstDistancePanel.EditComponent.CheckMinValue = true;
 
                 secondDistancePanel = view.FindViewById<PanelDistanceInput>(Resource.Id.DistoHeightInput);
-                secondDistancePanel.Caption = hostActivity.Strings["EquipmentHeight"];
+                secondDistancePanel.Caption = hostActivity.Strings[StringIndex.EquipmentHeight];
                 secondDistancePanel.EditComponent.DistanceType = hostActivity.Document.LineStore.Units.Units;
                 // Equipment and back-reading heights use the user-distance digit setting, while
                 // target height uses the length digit setting.
@@ -125,7 +125,7 @@ namespace XPAD.Survey
 
 
                 heightDistancePanel = view.FindViewById<PanelDistanceInput>(Resource.Id.BackInput);
-                heightDistancePanel.Caption = hostActivity.Strings["BackReading"];
+                heightDistancePanel.Caption = hostActivity.Strings[StringIndex.BackReading];
                 heightDistancePanel.EditComponent.DistanceType = hostActivity.Document.LineStore.Units.Units;
                 heightDistancePanel.EditComponent.DecDigits = (int)hostActivity.Document.LineStore.Precision.Distance;
                 heightDistancePanel.EditComponent.AcceptBlankField = true;

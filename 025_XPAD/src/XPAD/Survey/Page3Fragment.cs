@@ -40,7 +40,7 @@ namespace XPAD.Survey
     /// and solutions either on the CAD view or on the street map, and only one of the two is
     /// visible at a time.
     /// </summary>
-    public class Page3Fragment : Android.Support.V4.App.Fragment
+    public partial class Page3Fragment : Android.Support.V4.App.Fragment
     {
         public View view;
 
@@ -264,7 +264,7 @@ namespace XPAD.Survey
             }
 
               
-            xpadD.Survey.TopoPoints.OutputGMaps(xpadD, osm);
+            xpadD.Survey.TopoPoints.RegenOsmMap(xpadD, osm);
             ClearMarkers();
 
             if (activity.PageOne.topoPointPanel.PointSelected != null)
@@ -335,11 +335,11 @@ namespace XPAD.Survey
             List<MIRITIA.GMaps.WMS.TWMSMap_Server> maps = null;
             if (bData)
             {
-                maps = xpadD.MapSettings.WMSOnlineList.ToList();
+                maps = xpadD.MapSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             else
             {
-                maps = xpadD.MapSettings.WMSOfflineList.ToList();
+                maps = xpadD.MapSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
 
             if (maps != null)
@@ -356,7 +356,7 @@ namespace XPAD.Survey
         /// </summary>
         private void osm_OnRegenDrawing(OsmMapViewer map)
         {
-            xpadD.OutputGMaps(map);
+            xpadD.CreateCADLayers(map);
 
             if (activity.PageOne.topoPointPanel.PointSelected != null && activity.PageTwo.topoPointInput.PointSelected != null)
             {
@@ -371,8 +371,8 @@ namespace XPAD.Survey
 
                 // Radius is the distance typed on that point's page, red for point one and blue
                 // for point two, each with a fill alpha of 50.
-                mapView.DrawFillCircle(pos, ((DoubleEdit)activity.PageOne.firstDistancePanel.EditComponent).Value, XCAD.CADColor2ARGB((int)DxfPalette.AutoCADColorIndex.Red), XCAD.CADColor2ARGB((int)DxfPalette.AutoCADColorIndex.Red, 50), 3, 1, 1.0f);
-                mapView.DrawFillCircle(pos1, ((DoubleEdit)activity.PageTwo.firstDistanceInput.EditComponent).Value, XCAD.CADColor2ARGB((int)DxfPalette.AutoCADColorIndex.Blue), XCAD.CADColor2ARGB((int)DxfPalette.AutoCADColorIndex.Blue, 50), 3, 1, 1.0f);
+                mapView.DrawFillCircle(pos, ((DoubleEdit)activity.PageOne.firstDistancePanel.EditComponent).Value, XCAD.CADColor2ARGB((int)CADColor.CAD_RED), XCAD.CADColor2ARGB((int)CADColor.CAD_RED, 50), 3, 1, 1.0f);
+                mapView.DrawFillCircle(pos1, ((DoubleEdit)activity.PageTwo.firstDistanceInput.EditComponent).Value, XCAD.CADColor2ARGB((int)CADColor.CAD_BLUE), XCAD.CADColor2ARGB((int)CADColor.CAD_BLUE, 50), 3, 1, 1.0f);
 
                 if (activity.intersectionCount >= 1)
                 {
@@ -386,9 +386,9 @@ namespace XPAD.Survey
                         // blue, matching the CAD view.
                         short cusncol;
                         if (activity.UseSolutionA == true)
-                        { cusncol = (short)DxfPalette.AutoCADColorIndex.Red; }
+                        { cusncol = (short)CADColor.CAD_RED; }
                         else
-                        { cusncol = (short)DxfPalette.AutoCADColorIndex.Blue; }
+                        { cusncol = (short)CADColor.CAD_BLUE; }
                         mapView.DrawLine(pos, pos3, XCAD.CADColor2ARGB(cusncol), 1, 10, 1.0f);
                         mapView.DrawLine(pos1, pos3, XCAD.CADColor2ARGB(cusncol), 1, 10, 1.0f);
                     }
@@ -399,9 +399,9 @@ namespace XPAD.Survey
                                                       activity.SolutionBGps.Height);
                         short cusncol;
                         if (activity.UseSolutionA == false)
-                        { cusncol = (short)DxfPalette.AutoCADColorIndex.Red; }
+                        { cusncol = (short)CADColor.CAD_RED; }
                         else
-                        { cusncol = (short)DxfPalette.AutoCADColorIndex.Blue; }
+                        { cusncol = (short)CADColor.CAD_BLUE; }
                         mapView.DrawLine(pos, pos2, XCAD.CADColor2ARGB(cusncol), 1, 10, 1.0f);
                         mapView.DrawLine(pos1, pos2, XCAD.CADColor2ARGB(cusncol), 1, 10, 1.0f);
                     }
@@ -599,7 +599,7 @@ namespace XPAD.Survey
             if (bCalcNewDistanceAndDir == true)
             {
 
-                activity.Document.OutputDesignEntities(xcad);
+                activity.Document.DoAction(xcad, true);
 
                 if (activity.PageOne.topoPointPanel.PointSelected != null && activity.PageTwo.topoPointInput.PointSelected != null)
                 {
@@ -609,10 +609,10 @@ namespace XPAD.Survey
                                  activity.PointOneXyz.Y,
                                  0,
                                  ((DoubleEdit)activity.PageOne.firstDistancePanel.EditComponent).Value,
-                                 (short)DxfPalette.AutoCADColorIndex.Red,
+                                 (short)CADColor.CAD_RED,
                                  (short)DxfWidth.WidthByLayer,
-                                 (short)DxfLinetype.LTypeByLayer,
-                                 (short)LineTypes.Default,
+                                 (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
+                                 (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
                                  1,
                                 DrawingMode.cdmNormal);
 
@@ -620,10 +620,10 @@ namespace XPAD.Survey
                                  activity.PointTwoXyz.Y,
                                  0,
                                  ((DoubleEdit)activity.PageTwo.firstDistanceInput.EditComponent).Value,
-                                 (short)DxfPalette.AutoCADColorIndex.Blue,
+                                 (short)CADColor.CAD_BLUE,
                                  (short)DxfWidth.WidthByLayer,
-                                 (short)DxfLinetype.LTypeByLayer,
-                                 (short)LineTypes.Default,
+                                 (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
+                                 (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
                                  1,
                                  DrawingMode.cdmNormal);
 
@@ -633,9 +633,9 @@ namespace XPAD.Survey
                         // lines below use the opposite colour.
                         short cusNCol;
                         if (activity.UseSolutionA == true)
-                        { cusNCol = (short)DxfPalette.AutoCADColorIndex.Red; }
+                        { cusNCol = (short)CADColor.CAD_RED; }
                         else
-                        { cusNCol = (short)DxfPalette.AutoCADColorIndex.Blue; }
+                        { cusNCol = (short)CADColor.CAD_BLUE; }
                         xcad.DrawLine(activity.PointOneXyz.X,
                             activity.PointOneXyz.Y,
                             0,
@@ -644,7 +644,7 @@ namespace XPAD.Survey
                             0,
                             cusNCol,
                             (short)DxfWidth.WidthByLayer,
-                            (short)DxfLinetype.LTypeByLayer,
+                            (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
                             1,
                             DrawingMode.cdmNormal);
                         bool h = xcad.DrawLine(activity.PointTwoXyz.X,
@@ -655,15 +655,15 @@ namespace XPAD.Survey
                             0,
                             cusNCol,
                             (short)DxfWidth.WidthByLayer,
-                            (short)DxfLinetype.LTypeByLayer,
+                            (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
                             1,
                             DrawingMode.cdmNormal);
                         if (activity.intersectionCount == 1)
                         {
                             if (activity.UseSolutionA == false)
-                            { cusNCol = (short)DxfPalette.AutoCADColorIndex.Red; }
+                            { cusNCol = (short)CADColor.CAD_RED; }
                             else
-                            { cusNCol = (short)DxfPalette.AutoCADColorIndex.Blue; }
+                            { cusNCol = (short)CADColor.CAD_BLUE; }
                             bool w = xcad.DrawLine(activity.PointOneXyz.X,
                                 activity.PointOneXyz.Y,
                                 0,
@@ -672,7 +672,7 @@ namespace XPAD.Survey
                                 0,
                                 cusNCol,
                                 (short)DxfWidth.WidthByLayer,
-                                (short)DxfLinetype.LTypeByLayer,
+                                (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
                                 1,
                                 DrawingMode.cdmNormal);
                             bool j = xcad.DrawLine(activity.PointTwoXyz.X,
@@ -683,15 +683,15 @@ namespace XPAD.Survey
                                 0,
                                 cusNCol,
                                 (short)DxfWidth.WidthByLayer,
-                                (short)DxfLinetype.LTypeByLayer,
+                                (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
                                 1,
                                 DrawingMode.cdmNormal);
                         }
                     }
 
-                    // sIcon is passed by ref, so it is reset before every call to start each point
-                    // from the disabled index.
-                    short sIcon = (short)PaletteTopoPoint.DisabledAutoCADColorIndex;
+                    // sIcon is passed by ref (XCAD's label position), so it is reset before every
+                    // call to start each point with no remembered label position.
+                    short sIcon = 0;
 
                     bool ret = xcad.DrawTopoPoint(activity.PointOneXyz.X,
                                  activity.PointOneXyz.Y,
@@ -699,16 +699,16 @@ namespace XPAD.Survey
                                  activity.PageOne.topoPointPanel.PointSelected.PointCode,
                                  "",
                                  new XDouble(0, true),
-                                 (short)DxfPalette.AutoCADColorIndex.White,
+                                 (short)CADColor.CAD_BLACK,
                                  (short)DxfWidth.WidthByLayer,
-                                 (short)DxfLinetype.LTypeByLayer,
-                                 (short)LineTypes.Default,
+                                 (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
+                                 (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
                                  DrawingMode.cdmNormal,
-                                TopoPointType.png,
+                                TopoPointType.cptSquare,
                                 false,
                                  ref sIcon);
 
-                    sIcon = (short)PaletteTopoPoint.DisabledAutoCADColorIndex;
+                    sIcon = 0;
 
                     ret = xcad.DrawTopoPoint(activity.PointTwoXyz.X,
                          activity.PointTwoXyz.Y,
@@ -716,19 +716,19 @@ namespace XPAD.Survey
                          activity.PageTwo.topoPointInput.PointSelected.PointCode,
                         "",
                         new XDouble(0, true),
-                        (short)DxfPalette.AutoCADColorIndex.White,
+                        (short)CADColor.CAD_BLACK,
                         (short)DxfWidth.WidthByLayer,
-                        (short)DxfLinetype.LTypeByLayer,
-                        (short)LineTypes.Default,
+                        (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
+                        (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
                         DrawingMode.cdmNormal,
-                        TopoPointType.png,
+                        TopoPointType.cptSquare,
                         false,
                         ref sIcon);
 
                     if (activity.intersectionCount >= 1)
                     {
 
-                        sIcon = (short)PaletteTopoPoint.DisabledAutoCADColorIndex;
+                        sIcon = 0;
                         if (activity.UseSolutionA == true)
                         {
                             // Solution points are drawn at their own height, with the chosen one
@@ -739,12 +739,12 @@ namespace XPAD.Survey
                                  activity.Strings[0],
                                  "",
                                  activity.IntersectionA.Z,
-                                (short)DxfPalette.AutoCADColorIndex.Red,
+                                (short)CADColor.CAD_RED,
                                 (short)DxfWidth.WidthByLayer,
-                                (short)DxfLinetype.LTypeByLayer,
-                                (short)LineTypes.Default,
+                                (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
+                                (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
                                 DrawingMode.cdmNormal,
-                                TopoPointType.pngSelected,
+                                TopoPointType.cptSquare,
                                 activity.UseSolutionA,
                                 ref sIcon);
                         }
@@ -756,18 +756,18 @@ namespace XPAD.Survey
                                  activity.Strings[0],
                                  "",
                                  activity.IntersectionA.Z,
-                                (short)DxfPalette.AutoCADColorIndex.Blue,
+                                (short)CADColor.CAD_BLUE,
                                 (short)DxfWidth.WidthByLayer,
-                                (short)DxfLinetype.LTypeByLayer,
-                                (short)LineTypes.Default,
+                                (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
+                                (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
                                 DrawingMode.cdmNormal,
-                                TopoPointType.pngUnselected,
+                                TopoPointType.cptSquare,
                                 activity.UseSolutionA,
                                 ref sIcon);
                         }
                         if (activity.intersectionCount == 1)
                         {
-                            sIcon = (short)PaletteTopoPoint.DisabledAutoCADColorIndex;
+                            sIcon = 0;
                             if (activity.UseSolutionA == false)
                             {
 
@@ -777,12 +777,12 @@ namespace XPAD.Survey
                                     activity.Strings[1],
                                     "",
                                     activity.IntersectionB.Z,
-                                   (short)DxfPalette.AutoCADColorIndex.Red,
+                                   (short)CADColor.CAD_RED,
                                    (short)DxfWidth.WidthByLayer,
-                                   (short)DxfLinetype.LTypeByLayer,
-                                   (short)LineTypes.Default,
+                                   (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
+                                   (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
                                    DrawingMode.cdmNormal,
-                                  TopoPointType.pngUnselected,
+                                  TopoPointType.cptSquare,
                                   activity.UseSolutionA ? true : false,
                                    ref sIcon);
                             }
@@ -794,12 +794,12 @@ namespace XPAD.Survey
                                      activity.Strings[1],
                                      "",
                                      activity.IntersectionB.Z,
-                                    (short)DxfPalette.AutoCADColorIndex.Blue,
+                                    (short)CADColor.CAD_BLUE,
                                     (short)DxfWidth.WidthByLayer,
-                                    (short)DxfLinetype.LTypeByLayer,
-                                    (short)LineTypes.Default,
+                                    (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
+                                    (short)XPAD.Cogo.CADAux.LT_CONTINUOUS,
                                     DrawingMode.cdmNormal,
-                                    TopoPointType.pngSelected,
+                                    TopoPointType.cptSquare,
                                     activity.UseSolutionA ? true : false,
                                     ref sIcon);
                             }
@@ -818,7 +818,7 @@ namespace XPAD.Survey
         {
             if (bAdded)
             {
-                activity.Document.CountAddedTopoPoints(xcad.GetCurrentView(), out iCount);
+                activity.Document.CountTopoPointsInView(xcad.GetCurrentView(), out iCount);
             }
             else
             {

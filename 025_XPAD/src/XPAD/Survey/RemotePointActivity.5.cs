@@ -25,7 +25,7 @@ namespace XPAD.Survey
             if (tpsInstrument.IsMotorized)
             {
                 Intent intent = new Intent(this, typeof(XPAD.TPS.TPSRoboticSetup));
-                intent.PutExtra(TPSSetupBase.EntryKey, Surveying.ResourceIds.GetInt(54188) != 0);
+                intent.PutExtra(XPAD.TPS.TPSRoboticSetup.PARAM_MEASURE_CONTINUOS, Surveying.ResourceIds.GetInt(54188) != 0);
                 StartActivityForResult(intent, SetupRequestCode);
                 return;
             }
@@ -176,13 +176,13 @@ namespace XPAD.Survey
         private void StartManualMeasure(bool IsColl, bool HorVertAsOne, bool DynamicHz, double HzAd, double VAd, XDouble PrismConstant)
         {
             Intent intent = new Intent(this, typeof(XPAD.TPS.TPSManualMeasure));
-            intent.PutExtra(XPAD.TPS.TPSLastMeasures.kIsCollinearity, IsColl);
-            intent.PutExtra(XPAD.TPS.TPSLastMeasures.kHorVertAsOne, HorVertAsOne);
-            intent.PutExtra(XPAD.TPS.TPSLastMeasures.kDynamicHz, DynamicHz);
-            intent.PutExtra(XPAD.TPS.TPSLastMeasures.khzAd, HzAd);
-            intent.PutExtra(XPAD.TPS.TPSLastMeasures.kVAd, VAd);
-            intent.PutExtra(XPAD.TPS.TPSLastMeasures.kPrismConstant, PrismConstant.Value);
-            StartActivityForResult(intent, XPAD.TPS.TPSLastMeasures.kShowLastMeasureCode);
+            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_ASK_HA, IsColl);
+            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_ASK_VA, HorVertAsOne);
+            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_ASK_SD, DynamicHz);
+            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_HA, HzAd);
+            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_VA, VAd);
+            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_SD, PrismConstant.Value);
+            StartActivityForResult(intent, Surveying.ResourceIds.GetInt(53200));
         }
         private void ShowFindTargetDialog()
         {

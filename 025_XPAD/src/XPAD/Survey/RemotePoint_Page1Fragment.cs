@@ -179,7 +179,7 @@ namespace XPAD.Survey
                 // The camera-plus-preview layout is used only while the point is ready for
                 // measurement or being acquired, and only when the camera wizard is on. Every
                 // other case falls through to the camera-only layout and pauses the live feed.
-                if ((activity.State == RemotePointActivity.PointStatus.ReadyForMeasurement) || (activity.State == RemotePointActivity.PointStatus.Acquisition) || (activity.State == RemotePointActivity.PointStatus.AcquisitionDone))
+                if ((activity.State == RemotePointActivity.PageRequest.OnEmptyPointCreationCause) || (activity.State == RemotePointActivity.PageRequest.OnLocateOrientatePointChecksCause) || (activity.State == RemotePointActivity.PageRequest.OnPicPointAddedCause))
                 {
                     if (activity.AppHost.LineStore.PicPoints.CameraWizard)
                     {

@@ -15,5 +15,18 @@ namespace XPAD.Survey
 
         /// <summary>The start value of a fitted line's slope and intercept, and the slope's guard against a vertical line.</summary>
         const double MARGIN_ERROR = 0.0;
+
+        /// <summary>
+        /// The answer to the last check of the readings: going on accepts the measure
+        /// (AceptarActividad), which hands the pole's point back. Nothing in the source computes
+        /// that point from the fitted lines, so it keeps the value the accept button reset it to.
+        /// </summary>
+        private void dlgAcceptPole(MIRITIA.Messages.DialogButton nButton)
+        {
+            if (nButton == MIRITIA.Messages.DialogButton.Yes)
+            {
+                AceptarActividad();
+            }
+        }
     }
 }

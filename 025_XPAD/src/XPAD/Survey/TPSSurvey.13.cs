@@ -408,7 +408,7 @@ namespace XPAD.Survey
                 switch (idAction)
                 {
                     case XDOAlias.TPS_SurvActions.TURN_AZHZ:
-                        tpsInstrument.TurnCourse();
+                        tpsInstrument.ChangeFace();
                         break;
                     case XDOAlias.TPS_SurvActions.DIST_REFLECT:
                         {
