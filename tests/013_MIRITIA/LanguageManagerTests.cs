@@ -6,6 +6,7 @@ namespace Surveying.Tests.Core
 {
     // The language files of these tests are embedded in the test assembly under the base name
     // TestStrings (see Surveying.Tests.csproj).
+    [Collection("LanguageFiles")]
     public class LanguageManagerTests
     {
         static readonly Assembly Files = typeof(LanguageManagerTests).Assembly;

@@ -101,7 +101,7 @@ namespace XPAD.Survey
                 // On a name match the existing point object is reused and edited in place, so it
                 // keeps its identity and stays in its list; pointRenamed reports true here too,
                 // marking that an existing point was touched.
-                if (ProjectContext.Survey.FindPointByName(sPointName, datumPoint, datumPoint, out newPoint))
+                if (ProjectContext.Survey.FindPointByName(sPointName, !datumPoint, datumPoint, out newPoint))
                 {
                     pointRenamed = true;
                 }
@@ -187,7 +187,7 @@ namespace XPAD.Survey
                     // Loops until a name is free in the same list (reference or survey) the point
                     // will join, so names stay unique per list; the original name is always the
                     // base, so suffixes never stack.
-                    while (ProjectContext.Survey.FindPointByName(sPtName, datumPoint, datumPoint, out oldPoint))
+                    while (ProjectContext.Survey.FindPointByName(sPtName, !datumPoint, datumPoint, out oldPoint))
                     {
                         sufix += 1;
                         // The retry name joins the original name, the same separator used for

@@ -1,0 +1,24 @@
+namespace Surveying.Tests.App
+{
+    /// <summary>
+    /// What the app's start sets before MainActivity creates the job document: the main screen
+    /// (MainActivity.AppActivity) with its settings, and the language files (as the splash loads
+    /// them). MainActivity's own start stops on a hidden value, so the tests set these as it does.
+    /// </summary>
+    static class JobDocumentSetup
+    {
+        public static CommandLineInvoker NewDocument()
+        {
+            if (XPAD.MainActivity.AppActivity == null)
+            {
+                var main = new XPAD.MainActivity();
+                main.AppSettings = new XPAD.Settings.ApplicationSettings(main);
+                XPAD.MainActivity.AppActivity = main;
+                MIRITIA.LogManager.Initialization(main, XPAD.MainActivity.AppDataFolder, XPAD.MainActivity.APP_VERSION);
+            }
+            // The language manager is process-wide; tests that load other files share the collection "LanguageFiles".
+            MIRITIA.LanguageManager.InitializeLanguageManager(typeof(XPAD.MainActivity).Assembly, "Resources.Strings", "en");
+            return new CommandLineInvoker();
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System.IO;
+using MIRITIA.Core;
+using Xunit;
+using XPAD.Survey;
+
+namespace Surveying.Tests.App
+{
+    /// <summary>The job document's points: added through the import interface, named, coded from the code library, found again.</summary>
+    [Collection("LanguageFiles")]
+    public class JobDocumentTests
+    {
+        [Fact]
+        public void AddedPointTakesItsCodeDataAndIsFound_ASecondOfTheSameNameIsRenamed()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "jobdoc" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir + '\\' + SurveyCodes.SURVCODES_PATH);
+            File.WriteAllText(dir + '\\' + SurveyCodes.SURVCODES_PATH + "codes.xml",
+                "<LIB><CODE NAME=\"FENCE\" DESC=\"Boundary fence\" CODETYPE=\"0\" SYMBOL=\"3\" SYMBOLSIZE=\"2.5\" LAYER=\"\" COLOR=\"5\" LINETYPE=\"\"/></LIB>");
+            var doc = JobDocumentSetup.NewDocument();
+            doc.Survey = new SurveyDocument(doc, "job");
+            doc.CodeLibrary = new SurveyCodes(doc, dir, "codes", doc.Layers, doc.LineTypes);
+
+            bool renamed;
+            doc.Survey.External_AddTopoPoint("P1", "FENCE", "", "", new XYZPoint(10, 20, 5, true), true, new GPSPosition(), "", false, out renamed);
+            Assert.False(renamed);
+            doc.Survey.External_AddTopoPoint("P1", "", "", "", new XYZPoint(30, 40, 0, false), true, new GPSPosition(), "", false, out renamed);
+            Assert.True(renamed);
+
+            TTopoPoint p1, p2;
+            Assert.True(doc.Survey.FindPointByName("P1", true, false, out p1));
+            Assert.Equal(10, p1.PointPosition.X);
+            Assert.Equal(5, p1.PointPosition.Z.Value);
+            Assert.Equal("Boundary fence", p1.PointDesc);
+            Assert.Equal(2.5f, p1.SymbolSize);
+            Assert.True(doc.Survey.FindPointByName("P1_2", true, false, out p2));
+            Assert.Equal(40, p2.PointPosition.Y);
+        }
+    }
+}

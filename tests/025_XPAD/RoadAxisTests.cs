@@ -1,0 +1,39 @@
+using MIRITIA.Core;
+using Xunit;
+using XPAD.Roads;
+
+namespace Surveying.Tests.App
+{
+    /// <summary>A road axis built as the road import builds it (TAxisList.AddHALElementExt), and a point at a chainage and offset on it.</summary>
+    [Collection("LanguageFiles")]
+    public class RoadAxisTests
+    {
+        [Fact]
+        public void ChainageAndOffset_GiveThePoint_AndBack()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            var axis = new TAxis(doc, "A1");
+            axis.RecordId = 7;
+            axis.StartStation = 1000;
+            doc.Axis.Add(axis);
+            double deviation;
+            // North 50 m from (100, 200), then east 40 m: chainages 1000-1050 and 1050-1090.
+            doc.Axis.AddHALElementExt(7, new XDouble(), 100, 200, 0, 50, 0, 0, 0, out deviation);
+            doc.Axis.AddHALElementExt(7, new XDouble(), 100, 250, System.Math.PI / 2, 40, 0, 0, 0, out deviation);
+
+            XYPoint p; double azimuth, radius;
+            Assert.True(axis.StationOffset2Position(1020, 2, out p, out azimuth, out radius));
+            Assert.Equal(102, p.X, 6);   // 2 m right of a north-going line is east
+            Assert.Equal(220, p.Y, 6);
+            Assert.True(axis.StationOffset2Position(1060, 2, out p, out azimuth, out radius));
+            Assert.Equal(110, p.X, 6);   // 2 m right of an east-going line is south
+            Assert.Equal(248, p.Y, 6);
+
+            double station, offset; XYPoint onAxis; THALElement element;
+            Assert.True(axis.Position2StationOffset(p, out station, out offset, out onAxis, out element));
+            Assert.Equal(1060, station, 6);
+            Assert.Equal(2, offset, 6);
+            Assert.False(axis.StationOffset2Position(1100, 0, out p, out azimuth, out radius));
+        }
+    }
+}
