@@ -9,14 +9,9 @@ namespace SolriTra.Components
     {
         public MjpegView(Context context) : base(context) { }
 
-        public int ResolutionWidth { get; private set; }
-        public int ResolutionHeight { get; private set; }
-
-        /// <summary>The size the stream's frames are shown at.</summary>
+        /// <summary>The size the stream's frames would be shown at; no frames come here.</summary>
         public void SetResolution(int width, int height)
         {
-            ResolutionWidth = width;
-            ResolutionHeight = height;
         }
     }
 }

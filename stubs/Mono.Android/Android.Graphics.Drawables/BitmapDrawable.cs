@@ -9,7 +9,6 @@ namespace Android.Graphics.Drawables
         public Bitmap Bitmap { get; private set; }
         public override int IntrinsicWidth => Bitmap?.Width ?? -1;
         public override int IntrinsicHeight => Bitmap?.Height ?? -1;
-        public bool AntiAlias { get; private set; }
-        public void SetAntiAlias(bool aa) { AntiAlias = aa; }
+        public void SetAntiAlias(bool aa) { }
     }
 }
