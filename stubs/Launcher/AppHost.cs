@@ -27,6 +27,7 @@ namespace Launcher
         readonly TextWriter output;
         readonly object printing = new object();
         string lastScreen;
+        bool installed;
 
         public Assembly App { get; private set; }
 
@@ -133,6 +134,8 @@ namespace Launcher
 
         public Activity Start(Type activity)
         {
+            if (!installed) AssetManager.Install(App); // the app's assets, as the device installs them with the app
+            installed = true;
             var a = ActivityHost.Start(Application.Context, new Intent(Application.Context, activity), -1);
             Android.OS.Looper.RunPending();
             PrintIfChanged();
@@ -183,7 +186,7 @@ namespace Launcher
 
         static Dialog TopDialog { get { lock (Dialog.Showing) return Dialog.Showing.LastOrDefault(d => d.Context == ActivityHost.Current || !(d.Context is Activity)); } }
 
-        /// <summary>The view of this id name (or, where no id has the name, of this text): in the top dialog first, then in the activity.</summary>
+        /// <summary>The view of this id name (or, where no id has the name, of this text or image name): in the top dialog first, then in the activity.</summary>
         static View Find(string name)
         {
             if (name == null) return null;
@@ -191,7 +194,7 @@ namespace Launcher
             foreach (var root in new[] { TopDialog?.ContentView, ActivityHost.Current?.ContentView })
             {
                 var v = id != 0 ? root?.FindViewById(id) : null;
-                v ??= All(root).FirstOrDefault(x => x.IsShown && x is TextView tv && tv.Text == name);
+                v ??= All(root).FirstOrDefault(x => x.IsShown && (x is TextView tv && tv.Text == name || ImageName(x) == name));
                 if (v != null) return v;
             }
             return null;
@@ -244,7 +247,7 @@ namespace Launcher
                 for (int i = 0; i < g.ChildCount; i++) Walk(g.GetChildAt(i), sb);
                 return;
             }
-            var name = v.Id > 0 ? ResourceTable.NamesOf(v.Id).Where(n => n.type == "id").Select(n => n.name).FirstOrDefault() : null;
+            var name = (v.Id > 0 ? ResourceTable.NamesOf(v.Id).Where(n => n.type == "id").Select(n => n.name).FirstOrDefault() : null) ?? ImageName(v);
             var text = (v as TextView)?.Text;
             if (string.IsNullOrEmpty(text) && (name == null || !(v is Button || v is ImageButton || v is EditText))) return;
             sb.Append("  ").Append(v.GetType().Name);
@@ -253,6 +256,9 @@ namespace Launcher
             if (!string.IsNullOrEmpty(text)) sb.Append(": ").Append(text.Replace("\n", " / "));
             sb.AppendLine();
         }
+
+        /// <summary>An image button's name where it has no id: the resource name of its image (a bottom bar's buttons).</summary>
+        static string ImageName(View v) => v is ImageButton b && b.Id <= 0 && b.ImageResource != 0 ? ResourceTable.NamesOf(b.ImageResource).Where(n => n.type == "drawable").Select(n => n.name).FirstOrDefault() : null;
 
         public void PrintIfChanged()
         {

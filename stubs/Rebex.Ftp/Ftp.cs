@@ -10,9 +10,8 @@ namespace Rebex.Net
     {
         private NetworkCredential m_credential;
         private string m_folder = "/";
-        private int m_port = 21;
 
-        /// <summary>The host connected to.</summary>
+        /// <summary>The server connected to: its host, and its port where that is not FTP's own.</summary>
         public string ServerName { get; private set; }
 
         /// <summary>Takes a host name, or an ftp:// address whose host (and port) is used.</summary>
@@ -21,8 +20,7 @@ namespace Rebex.Net
             Uri uri;
             if (Uri.TryCreate(serverName, UriKind.Absolute, out uri) && uri.Scheme == Uri.UriSchemeFtp)
             {
-                ServerName = uri.Host;
-                m_port = uri.Port;
+                ServerName = uri.Authority;
             }
             else
             {
@@ -99,7 +97,7 @@ namespace Rebex.Net
             {
                 throw new InvalidOperationException("Not connected.");
             }
-            FtpWebRequest request = (FtpWebRequest)WebRequest.Create(new UriBuilder(Uri.UriSchemeFtp, ServerName, m_port, m_folder + name).Uri);
+            FtpWebRequest request = (FtpWebRequest)WebRequest.Create(new UriBuilder(Uri.UriSchemeFtp + "://" + ServerName) { Path = m_folder + name }.Uri);
             request.Method = method;
             request.Credentials = m_credential;
             return request;

@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using MIRITIA.Communication;
 using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using Xunit;
@@ -13,6 +14,19 @@ namespace Surveying.Tests.Instruments
 {
     public class NtripTests
     {
+        /// <summary>The receiver on a port that counts the bytes it is sent.</summary>
+        class PortedReceiver : GPS_HITargetQBox
+        {
+            public class CountingPort : FileSimulation
+            {
+                public int Sent;
+                public CountingPort() : base(Android.App.Application.Context) { }
+                public override void WriteData(byte[] sendData, bool bWaitResponse) { Sent += sendData.Length; }
+            }
+            public readonly CountingPort Port = new CountingPort();
+            public PortedReceiver(InstrumentProfileGPS profile) : base(Android.App.Application.Context, profile, null, false) { m_Port = Port; }
+        }
+
         /// <summary>A caster on this machine: the source table for "/", a correction stream for a mountpoint.</summary>
         static (int port, List<string> requests) Caster()
         {
@@ -66,7 +80,7 @@ namespace Surveying.Tests.Instruments
             profile.RTKSettings.NTRIPServer.UserID = "user";
             profile.RTKSettings.NTRIPServer.Password = "pass";
             profile.RTKSettings.CurrentMountpoint = "MP1";
-            var gps = new GPS_HITargetQBox(Android.App.Application.Context, profile, null, false);
+            var gps = new PortedReceiver(profile);
 
             var list = new List<Mountpoint>();
             Assert.True(gps.GetMountpointList(false, list, false));
@@ -76,6 +90,10 @@ namespace Surveying.Tests.Instruments
 
             Assert.True(gps.ConnectGPRS());
             Assert.True(gps.IsConnectedGPRS());
+            // The caster's corrections reach the receiver, though the list was asked first.
+            for (int i = 0; i < 30 && gps.Port.Sent == 0; i++)
+                Thread.Sleep(100);
+            Assert.True(gps.Port.Sent > 0);
             gps.DisconnectGPRS();
             Assert.False(gps.IsConnectedGPRS());
             lock (caster.requests)

@@ -35,5 +35,23 @@ namespace Surveying.Tests.App
             Assert.True(doc.Survey.FindPointByName("P1_2", true, false, out p2));
             Assert.Equal(40, p2.PointPosition.Y);
         }
+
+        [Fact]
+        public void ImportedPointsKeepTheFileOrder()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "jobdoc" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "points.gsi");
+            File.WriteAllText(file, "110001+000000P1 81..00+00001000 82..00+00001000 \r\n110002+000000P2 81..00+00002000 82..00+00001000 \r\n"
+                + "110003+000000P3 81..00+00003000 82..00+00001000 \r\n");
+            var doc = JobDocumentSetup.NewDocument();
+            doc.Survey = new SurveyDocument(doc, "job");
+            doc.CodeLibrary = new SurveyCodes(doc, dir, "codes", doc.Layers, doc.LineTypes);
+
+            // As the import screen runs it: BeginImport, then the format's reader adds through the job.
+            doc.Survey.BeginImport();
+            Assert.True(new MIRITIA.ImportExport.TImpExpGSI(XPAD.MainActivity.AppActivity, file).ImportPoints(doc.Survey.External_AddTopoPoint, false, out _, out _, out _));
+            Assert.Equal(new[] { "P1", "P2", "P3" }, doc.Survey.TopoPoints.ConvertAll(p => ((TTopoPoint)p).PointName));
+        }
     }
 }

@@ -2078,11 +2078,13 @@ namespace MIRITIA.Instruments.GPS
         
         protected void DownloadNTRIPMountpointsList(List<Mountpoint> lstMountpoints)
         {
-            // An object created here for a mountpoint list has no correction handlers. If
-            // OpenNTRIPConnection runs later it reuses this object and does not attach them.
+            // OpenNTRIPConnection reuses an object created here, so it gets the same handlers.
             if (m_ntrip == null)
             {
                 m_ntrip = new NTRIPConnection();
+                m_ntrip.OnCorrections += new TEventOnCorrections(ntrip_OnCorrections);
+                m_ntrip.OnRequestGGA += new TEventOnRequestGGA(ntrip_OnRequestGGA);
+                m_ntrip.OnReconnecting += new TEventOnReconnecting(ntrip_OnReconnecting);
             }
             m_ntrip.SetConnectionParameters(GPSProfile.RTKSettings.NTRIPServer.IP,
                 GPSProfile.RTKSettings.NTRIPServer.Port,

@@ -60,11 +60,11 @@ namespace Surveying
 			AppBar.SetDefaultAppIcon(	Resource.Drawable.upload,	false);
 
 			BottomBar.AddButton(
-					Resource.Drawable.Cancel32x32,
+					Resource.Drawable.OK32x32,
 				1
 			);
 			BottomBar.AddButton(
-					Resource.Drawable.OK32x32,
+					Resource.Drawable.Cancel32x32,
 				0
 			);
 			BottomBar.RegisterBarListener(this);

@@ -61,5 +61,34 @@ namespace Android.Content.Res
         public static IEnumerable<(string type, string name)> NamesOf(int id) { lock (all) { FindNames(); return all.TryGetValue(id, out var l) ? l.ToArray() : new (string, string)[0]; } }
         public static string NameOf(int id) => Names.TryGetValue(id, out var n) ? n.name : null;
         public static int IdOf(string type, string name) => Names.FirstOrDefault(kv => kv.Value.name == name && (type == null || kv.Value.type == type.ToLowerInvariant())).Key;
+
+        // A styleable's attribute names by the index fields beside it (PanelInput_editwidth = 5 names place 5 of
+        // PanelInput), as aapt writes them: attribute ids of parts built apart may collide, these names don't.
+        static readonly Dictionary<int[], string[]> styleables = new Dictionary<int[], string[]>();
+        public static string[] AttributeNames(int[] attrs)
+        {
+            lock (styleables)
+            {
+                if (styleables.TryGetValue(attrs, out var known)) return known;
+                string[] names = null;
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+                {
+                    Type[] types;
+                    try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                    foreach (var t in types.Where(t => t.Name == "Styleable" && t.DeclaringType?.Name == "Resource"))
+                    {
+                        var fields = t.GetFields(BindingFlags.Public | BindingFlags.Static);
+                        var array = fields.FirstOrDefault(f => f.FieldType == typeof(int[]) && ReferenceEquals(ValueOf(f), attrs));
+                        if (array == null) continue;
+                        names = new string[attrs.Length];
+                        foreach (var f in fields.Where(f => f.FieldType == typeof(int) && f.Name.StartsWith(array.Name + "_")))
+                            if ((int)f.GetValue(null) is int i && i >= 0 && i < names.Length) names[i] = f.Name.Substring(array.Name.Length + 1);
+                    }
+                }
+                return styleables[attrs] = names;
+            }
+        }
+
+        static object ValueOf(FieldInfo f) { try { return f.GetValue(null); } catch (Exception) { return null; } }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Android platform: TypedArray, the values of a view's styled attributes. Each
-// index names an attribute (through the styleable's attribute ids and the resource table); its value
+// index names an attribute (by the styleable's index fields, else its attribute id in the resource table); its value
 // is read from the layout's attribute set and parsed as the getter asks. A missing value gives the
 // default.
 using System;
@@ -17,10 +17,11 @@ namespace Android.Content.Res
         {
             this.resources = resources;
             values = new string[attrs?.Length ?? 0];
-            if (set == null) return;
+            if (set == null || values.Length == 0) return;
+            var names = ResourceTable.AttributeNames(attrs);
             for (int i = 0; i < values.Length; i++)
             {
-                var name = ResourceTable.NameOf(attrs[i]);
+                var name = names?[i] ?? ResourceTable.NameOf(attrs[i]);
                 if (name == null) continue;
                 for (int j = 0; j < set.AttributeCount; j++)
                 {

@@ -1,5 +1,5 @@
 // Stand-in for the Android platform: the system services of devices that every Android tablet
-// has a manager for, even when the device itself is absent or off (location, sensors, USB host, connectivity).
+// has a manager for, even when the device itself is absent or off (location, sensors, USB host, connectivity, Wi-Fi).
 // Each manager reports no device; see its own file.
 using System.Runtime.CompilerServices;
 
@@ -16,6 +16,7 @@ namespace Android.Content
             SystemServices.Register(Context.SensorService, c => new Android.Hardware.SensorManager());
             SystemServices.Register(Context.UsbService, c => new Android.Hardware.Usb.UsbManager());
             SystemServices.Register(Context.ConnectivityService, c => new Android.Net.ConnectivityManager());
+            SystemServices.Register(Context.WifiService, c => new Android.Net.Wifi.WifiManager());
         }
     }
 }

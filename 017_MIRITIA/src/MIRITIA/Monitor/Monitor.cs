@@ -210,9 +210,9 @@ namespace MIRITIA.Monitor
 
                     System.Net.FtpWebResponse ftpWebResponse = (System.Net.FtpWebResponse)ftpWebRequest.GetResponse();
 
-                    // Success means the server answered 200, 221 or 250; any other completed reply
-                    // returns false with an empty error.
-                    transferStatus = (int)ftpWebResponse.StatusCode == 200 || (int)ftpWebResponse.StatusCode == 221 || (int)ftpWebResponse.StatusCode == 250;
+                    // Success means the server answered 200, 221, 226 or 250; any other completed
+                    // reply returns false with an empty error.
+                    transferStatus = (int)ftpWebResponse.StatusCode == 200 || (int)ftpWebResponse.StatusCode == 221 || (int)ftpWebResponse.StatusCode == 226 || (int)ftpWebResponse.StatusCode == 250;
 
                     ftpWebResponse.Close();
                     ftpWebResponse.Dispose();

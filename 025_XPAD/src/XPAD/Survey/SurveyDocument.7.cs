@@ -225,7 +225,7 @@ namespace XPAD.Survey
                         DatumPoints.Insert(LastImportIndex_RefPoint, newPoint);
                     }
                     ProjectContext.LineStore.LastPoint.LastDatumPointName = newPoint.PointName;
-                    LastImportIndex_RefPoint += 1;
+                    LastImportIndex_RefPoint = DatumPoints.LastIndexOf(newPoint) + 1;
                 }
                 else
                 {
@@ -239,7 +239,7 @@ namespace XPAD.Survey
                         TopoPoints.Insert(LastImportIndex_Point, newPoint);
                     }
                     ProjectContext.LineStore.LastPoint.PointName = newPoint.PointName;
-                    LastImportIndex_Point += 1;
+                    LastImportIndex_Point = TopoPoints.LastIndexOf(newPoint) + 1;
                 }
             }
             else
