@@ -1,7 +1,7 @@
 // Stand-in for the Android platform: the host's system services. A service of a device that this
 // machine lacks (location, USB, Bluetooth, Wi-Fi) is absent: GetSystemService gives null
 // unless a stand-in registers one.
-// The window service (one display), the sensor service (with no sensors) and the activity service are always there, as on Android.
+// The window service (one display), the sensor service (with no sensors), the activity service and the layout inflater are always there, as on Android.
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +14,7 @@ namespace Android.Content
             [Context.WindowService] = c => Android.Views.WindowManager.Default,
             [Context.SensorService] = c => new Android.Hardware.SensorManager(),
             [Context.ActivityService] = c => new Android.App.ActivityManager(),
+            [Context.LayoutInflaterService] = c => Android.Views.LayoutInflater.From(c),
         };
         public static void Register(string name, Func<Context, Java.Lang.Object> factory) { lock (factories) factories[name] = factory; }
         public static Java.Lang.Object Get(Context context, string name)

@@ -24,6 +24,11 @@ using Surveying;
 
 namespace XPAD.Cogo
 {
+	[Activity(Label = "TASK_COGO", ScreenOrientation = Android.Content.PM.ScreenOrientation.FullSensor, Icon = "@drawable/cogoinversaIcon",
+	    Theme = "@style/Theme.EOM.OffTitlebarX", ConfigurationChanges = Android.Content.PM.ConfigChanges.Mcc | Android.Content.PM.ConfigChanges.Mnc |
+	    Android.Content.PM.ConfigChanges.Keyboard | Android.Content.PM.ConfigChanges.KeyboardHidden |
+	    Android.Content.PM.ConfigChanges.Locale | Android.Content.PM.ConfigChanges.Orientation |
+	    Android.Content.PM.ConfigChanges.ScreenSize | Android.Content.PM.ConfigChanges.Touchscreen)]
 	public partial class COGO_InversaTPS : BaseTabFormActivity, MIRITIA.Components.UI.ToolBar.IOnBarListener, ViewPager.IOnPageChangeListener, ISensorEventListener
 	{
 		public const string PARAM_MENUITEMINDEX = "_menuItemIndex";

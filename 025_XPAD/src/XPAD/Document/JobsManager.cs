@@ -166,6 +166,58 @@ namespace XPAD.Document
             ((TabPageIndicator)Indicator).SetOnPageChangeListener(this);
 	    }
 
+        protected override void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+
+            SetContentView(Resource.Layout.JobsManager);
+
+            // The texts of the sort and cloud menus (0-5), of the empty list (6) and of the map page.
+            MenuLabels = MIRITIA.LanguageManager.LoadStrings("JobsManager");
+            // One page a tab index (gallery, list, map, calendar).
+            Pages = new string[] { "", "", "", "" };
+
+            // The sites folder, the site and the page last shown, as OnDestroy keeps them.
+            SitesFolder = MainActivity.AppActivity.AppSettings.SitesPath;
+            CurrentSite = MainActivity.AppActivity.AppSettings.CurrentSite;
+            SavedViewMode = MainActivity.AppActivity.AppSettings.JobManagerViewMode;
+            PhotoPath = "";
+            // The first OnResume shows the page last shown.
+            gastPop = true;
+            // A tablet's top bar has a button a page; else one button opens the pages' menu.
+            fOnSelected = MIRITIA.Core.Utils.IsTablet(this);
+
+            // Top bar: the site (Button1), the pages' menu, then the pages at 2..5 (tab index + 2).
+            ActionBar.AddButton(Resource.Drawable.ic_folders, 0, this.CurrentSite, false, 0);
+            vAutocenterMap = ActionBar.AddButton(Resource.Drawable.ic_Job, 0, "", true, 80);
+            if (fOnSelected)
+            {
+                vAutocenterMap.Visibility = ViewStates.Gone;
+                ActionBar.AddButton(ActionBarButton.Gallery);
+                ActionBar.AddButton(ActionBarButton.List);
+                ActionBar.AddButton(ActionBarButton.Maps);
+                ActionBar.AddButton(ActionBarButton.Calendar);
+            }
+            ActionBar.RegisterBarListener(this);
+
+            // The pages' menu: its action ids are the tab indexes, with the icons OnPopUpMenuItemClick gives the button.
+            mPopMenuHeader = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Bottom);
+            mPopMenuHeader.AddPopupItem(new PopupItem(TabGalleryIndex, Pages[TabGalleryIndex], Resources.GetDrawable(Resource.Drawable.ic_Job)));
+            mPopMenuHeader.AddPopupItem(new PopupItem(TabListIndex, Pages[TabListIndex], Resources.GetDrawable(Resource.Drawable.ic_Photos)));
+            mPopMenuHeader.AddPopupItem(new PopupItem(TabMapIndex, Pages[TabMapIndex], Resources.GetDrawable(Resource.Drawable.ic_Map)));
+            mPopMenuHeader.AddPopupItem(new PopupItem(TabCalendarIndex, Pages[TabCalendarIndex], Resources.GetDrawable(Resource.Drawable.ic_Calendar)));
+            mPopMenuHeader.SetOnActionItemClickListener(this);
+
+            // Bottom bar (BottomActioBarButton): close, sort (by name ascending first), the cloud's jobs, new job.
+            BottomBar.AddButton(BottomBarButton.Back);
+            BottomBar.AddButton(TalnoNo.Resource.Drawable.ic_SortNameAsc);
+            BottomBar.AddButton(BottomBarButton.Download);
+            BottomBar.AddButton(BottomBarButton.Add);
+            BottomBar.RegisterBarListener(this);
+
+            InitTapPage();
+        }
+
         protected override void OnResume()
         {
             base.OnResume();

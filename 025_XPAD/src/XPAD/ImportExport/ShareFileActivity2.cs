@@ -92,6 +92,12 @@ namespace XPAD.ImportExport
 
         public ShareFileActivity2() : base(AppBarOptions.None){ }
 
+        /// <summary>The screen's language form (its class name, as ShareFileActivity's).</summary>
+        const string TITLE_SHAREFILE = "ShareFileActivity2";
+
+        /// <summary>The places of the texts OnCreate reads in the form, in the order it first reads them.</summary>
+        enum Texts { Title, SaveFile, ShareTo, OpenWith, XLive }
+
         #region IOnBarListener implementation
 
         public void OnBarItemClicked(ToolBar sender, int position)
@@ -158,6 +164,61 @@ namespace XPAD.ImportExport
         #endregion
 
         #region Activity Events
+
+        protected override void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+            labels = MIRITIA.LanguageManager.LoadStrings(TITLE_SHAREFILE);
+            SetContentView(Resource.Layout.ShareFile2);
+
+            m_sTitle = Intent.GetStringExtra(PARAM_SHARE_TITLE) ?? labels[(int)Texts.Title];
+            m_sFiles = Intent.GetStringArrayExtra(PARAM_SHARE_FILE) ?? new string[0];
+            m_sExtension = Intent.GetStringExtra(PARAM_SHARE_EXT) ?? "";
+            m_sMimetype = Intent.GetStringExtra(PARAM_OPEN_INTENTTYPE) ?? "";
+            saveToDocument = Intent.GetBooleanExtra(PARAM_SHARE_COPYFILE, false);
+            m_bAutoZip = Intent.GetBooleanExtra(PARAM_SHARE_AUTOZIP, false);
+            m_isDXFile = Intent.GetBooleanExtra(PARAM_ISDXFILE, false);
+            m_isKMLFile = Intent.GetBooleanExtra(PARAM_ISKMLFILE, false);
+            m_isZIPKMLFile = Intent.GetBooleanExtra(PARAM_ZIPKMLFILE, false);
+            m_ExportToFolderSite = Intent.GetBooleanExtra(PARAM_EXPORTTOFOLDERSITE, false);
+            m_ExistsLive = Intent.GetBooleanExtra(PARAM_SHARE_XLIVE, false);
+            m_sCollaborative_Message = Intent.GetStringExtra(PARAM_SHARE_XLIVE_MESSAGE) ?? "";
+
+            // As in ShareFileActivity: without a file and an extension there is nothing to share.
+            if ((m_sFiles.Length > 0) && (m_sExtension.Trim().Length > 0))
+            {
+                AppBar.Title = m_sTitle;
+                // Bottom bar: close (0) and run the chosen operation (1).
+                BottomBar.AddButton(BottomBarButton.Back);
+                BottomBar.AddButton(BottomBarButton.OK);
+                BottomBar.RegisterBarListener(this);
+
+                scrDocument = FindViewById<ScrollView>(Resource.Id.scrollView);
+                // The name the file is shared under: the document's, with the export's extension.
+                txtTitle = FindViewById<PanelTextInput>(Resource.Id.edtFileName);
+                txtTitle.EditComponent.Text = Path.ChangeExtension(Path.GetFileName(MainActivity.AppActivity.Document.DocumentPath), m_sExtension);
+                // The XLive message, shown while the XLive operation is chosen.
+                txtMessage = FindViewById<PanelMemoInput>(Resource.Id.edtShareText);
+                txtMessage.EditComponent.Text = m_sCollaborative_Message;
+                txtMessage.Visibility = ViewStates.Gone;
+
+                PopulateAndroidSharingMenuList();
+                PopulateMxLiveMenuList();
+
+                // The operations, tagged with their place: save, share to an app, open in an app
+                // (shown when one opens the type), XLive. The first is chosen.
+                COMPLIST = FindViewById<RadioGroupMenu>(Resource.Id.lytShare);
+                Android.Graphics.Color separatorColor = Resources.GetColor(Resource.Color.imp_Separator_Color);
+                COMPLIST.AddItem(labels[(int)Texts.SaveFile], "", true, separatorColor, ViewStates.Visible);
+                COMPLIST.AddItem(labels[(int)Texts.ShareTo], "", true, separatorColor, ViewStates.Visible);
+                COMPLIST.AddItem(labels[(int)Texts.OpenWith], "", true, separatorColor, (lista_pxLive != null && lista_pxLive.Count > 0) ? ViewStates.Visible : ViewStates.Gone);
+                COMPLIST.AddItem(labels[(int)Texts.XLive], "", false, separatorColor, ViewStates.Visible);
+                COMPLIST.SelectedItemIndex = 0;
+                COMPLIST.OnItemClick += COMPLIST_ItemChanged;
+                return;
+            }
+            Finish();
+        }
 
         protected override void OnDestroy()
         {

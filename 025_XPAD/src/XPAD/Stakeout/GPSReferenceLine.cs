@@ -18,6 +18,7 @@ using static MIRITIA.LanguageManager;
 
 namespace XPAD.Stakeout
 {
+    [Activity(Label = "")]
     public partial class GPSReferenceLine : MIRITIA.Components.UI.BaseActivity, IOnBarListener, ISensorEventListener
     {
         /// <summary>

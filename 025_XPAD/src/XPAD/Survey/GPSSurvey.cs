@@ -28,6 +28,7 @@ using Utils = MIRITIA.Core.Utils;
 
 namespace XPAD.Survey
 {
+    [Activity(Label = "GPSSurvey")]
     public partial class GPSSurvey : BaseActivity, IOnBarListener, ISensorEventListener
     {
 
@@ -67,6 +68,199 @@ namespace XPAD.Survey
                 cadView.HideCurrentPosition(true);
                 cadView.CurrentPositionDisplayMode = MainActivity.AppActivity.AppSettings.GPSSymbol;
             }
+        }
+
+        #endregion
+
+        #region OnCreate
+
+        /// <summary>The places of the texts OnCreate reads in the screen's form, in the order it reads them.</summary>
+        enum BarTexts { Title, Close, Menu, Measure, MeasureHold, Stop }
+
+        /// <summary>
+        /// Builds the survey screen as GPSSurveyPos and the other survey screens do: the layout and
+        /// the bars, the job document and the receiver, the views and their handlers, the point
+        /// being measured, the timers, and the drawing's handlers that the pieces switch between
+        /// the drawing, the map and the 3D view.
+        /// </summary>
+        protected override void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+
+            SetContentView(Resource.Layout.GPSSurvey);
+
+            labels = MIRITIA.LanguageManager.LoadStrings("GPSSurvey");
+            AppBar.Title = labels[(int)BarTexts.Title];
+
+            // The mode the survey is started in (MainActivity.GPSSurvey), which the bar's measure
+            // goes back to after the other mode.
+            surveyMode = (GPSSurveyMode)Intent.GetIntExtra(StringTable.GetString2(696), (int)GPSSurveyMode.Manual);
+            previousMode = surveyMode;
+            askLocalSystem = true;
+
+            // Top bar: the receiver's battery (OnBatteryPolling shows its level).
+            pointButton = AppBar.AddNotifyButton(Resource.Drawable.ic_battery_100, 0, SeparatorType.After, 0);
+            pointButton.Click += OnBatteryInfoClicked;
+
+            // Bottom bar, in the order OnBarItemClicked tells them apart: close (0), the survey's
+            // menu, the measure, the measure that holds the fix and the stop (their places are
+            // hidden values). They have captions, as SetRecordButtonEnabled needs.
+            BottomBar.AddButton(BottomBarButton.OK, labels[(int)BarTexts.Close]);
+            BottomBar.AddButton(BottomBarButton.Option, labels[(int)BarTexts.Menu]);
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_measure, labels[(int)BarTexts.Measure]);
+            BottomBar.AddButtonWithImage(Resource.Drawable.ic_measurestat_o, labels[(int)BarTexts.MeasureHold]);
+            BottomBar.AddButton(BottomBarButton.Stop, labels[(int)BarTexts.Stop]);
+            BottomBar.RegisterBarListener(this);
+
+            surveyContext = MainActivity.AppActivity.Document;
+            gpsReceiver = MainActivity.AppActivity.Gps;
+
+            gpsReceiver.GPSData.SetControlQuality(surveyContext.SurveyConfig.CheckRMS, surveyContext.SurveyConfig.HRMSMax, surveyContext.SurveyConfig.VRMSMax,
+                surveyContext.SurveyConfig.CheckDOP, surveyContext.SurveyConfig.DOPMax, surveyContext.SurveyConfig.CheckSatellites, surveyContext.SurveyConfig.SatellitesMin,
+                surveyContext.SurveyConfig.CheckEBubble, surveyContext.SurveyConfig.SensorsMode, surveyContext.SurveyConfig.EBubbleMaxErr, surveyContext.SurveyConfig.CheckFixedPosition);
+            gpsReceiver.GPSData.AntennaHeight = gpsReceiver.GPSProfile.AntennaSettings.Height;
+            gpsReceiver.GPSData.BubblePosition.Rotation = Utils.GetSurfaceOrientation(this);
+            gpsReceiver.UseCompass = surveyContext.SurveyConfig.CheckEBubblePlusCompass;
+            UpdateEpochCount();
+            UpdateLocalizationState();
+
+            // The point to measure, as the smart pole left it.
+            currentPoint = new TTopoPoint();
+            currentPoint.LayerIndex = surveyContext.CadConfig.LayerPoints;
+            currentPoint.PointCode = MainActivity.AppActivity.SmartPoleManager.PointCode;
+            currentPoint.PointName = MainActivity.AppActivity.SmartPoleManager.PointName;
+
+            gpsPanel = FindViewById<GPSPanel>(Resource.Id.gpsPanel);
+            gpsPanel.SetGPSData(gpsReceiver.GPSData);
+            gpsPanel.Click += OnStatusClicked;
+
+            coordsPanel = FindViewById<GPSPanelCoords>(Resource.Id.gpsPanelCoords);
+            coordsPanel.SetGPSData(gpsReceiver.GPSData);
+            coordsPanel.ShowLatLong = surveyContext.SurveyConfig.ShowGPSLatLong;
+
+            // The cable locator's panel and poll, while a locator is connected.
+            locatorPanel = FindViewById<XPAD.Locator.LocatorPanelInfo>(Resource.Id.locatorPanelInfo);
+            if (MainActivity.AppActivity.Locator != null && MainActivity.AppActivity.Locator.IsConnected)
+            {
+                locatorPanel.SetLocatorData(MainActivity.AppActivity.Locator.LocatorData);
+                locatorPanel.Update(true);
+                MainActivity.AppActivity.Locator.OnGetDepthData += OnAntennaHeightChanged;
+                PollTimer = new System.Timers.Timer(1000);
+                PollTimer.Elapsed += OnPollTimerElapsed2;
+            }
+            else
+            {
+                locatorPanel.Visibility = ViewStates.Gone;
+            }
+
+            cadView = FindViewById<XCAD>(Resource.Id.cad);
+            cadView.SetSymbolsPath(MainActivity.AppDataFolder + CommandLineInvoker.DataFolder);
+            cadView.CurrentPositionDisplayMode = MainActivity.AppActivity.AppSettings.GPSSymbol;
+            cadView.MapOrientation = surveyContext.DocumentSettings.CoordinateNames.CoordsOrientation;
+            cadView.DistanceUnits = surveyContext.DocumentSettings.UnitSettings.DistanceUnit;
+            // The drawing's buttons: to the map, to the 3D view, and the automatic follow.
+            cadView.AddExternalButton(Resource.Drawable.ic_map, OnZoomInClicked);
+            cadView.AddExternalButton(Resource.Drawable.ic_cad3D, OnZoomOutClicked);
+            autoZoomImage = cadView.AddExternalButton(MIRITIACad.Resource.Drawable.ic_autozoom, OnAutoZoomClicked);
+            cadView.OnClose += OnCancelRequested;
+            cadView.OnRegenDrawing += OnCadViewRefreshed;
+            cadView.OnCountTopoPoints += GetSelectedIndex;
+            cadView.OnGetLinetype += TryGetPointCoordinates;
+            cadView.OnDoubleTap += OpenCadEditor;
+            cadView.OnClick += SelectEntityAt;
+            SetCADParameters();
+
+            // The view the drawing was left at (OnDestroy keeps it), or the smart pole's.
+            if (MainActivity.AppActivity.SmartPoleManager.Enabled && MainActivity.AppActivity.SmartPoleManager.CadCurrentView.X1 != MainActivity.AppActivity.SmartPoleManager.CadCurrentView.X2)
+                cadView.SetCurrentView(MainActivity.AppActivity.SmartPoleManager.CadCurrentView, false, false);
+            else if (surveyContext.CadConfig.CurrentView.X1 == surveyContext.CadConfig.CurrentView.X2)
+                cadView.ZoomAll(true);
+            else
+                cadView.SetCurrentView(surveyContext.CadConfig.CurrentView, false, false);
+
+            // The map, hidden until the drawing's map button shows it.
+            mapViewer = FindViewById<OsmMapViewer>(Resource.Id.map);
+            mapViewer.OnReturn += ShowCadOnly;
+            mapViewer.OnLoadData += OnMapInitialized;
+            mapViewer.OnLoadWMS += LoadWmsLayers;
+            mapViewer.OnRegenDrawing += ApplyMapPoints;
+            mapViewer.MarkerClick += OnMarkerClicked;
+            mapViewer.OnChangeMap += ShowMapSelector;
+            mapViewer.OnClose += OnCancelRequested;
+            mapViewer.OnZoomButtonVisible += OnPanelClosed;
+            mapViewer.OnZoomButtonInvisible += OnBubbleLayoutChanged;
+            mapViewer.OnAddExternalButton += AddMapButton;
+            mapViewer.CloseButton = false;
+            mapViewer.Visibility = ViewStates.Gone;
+
+            // The electronic bubble: at most 90 dp and half the shorter side of the screen.
+            bubbleView = FindViewById<eBubbleView>(Resource.Id.eBubble);
+            int bubbleSize = System.Math.Min(Resources.DisplayMetrics.HeightPixels, Resources.DisplayMetrics.WidthPixels);
+            bubbleSize = System.Math.Min(MIRITIA.Core.Graphics.DPToPixel(this, 90), bubbleSize / 2);
+            RelativeLayout.LayoutParams bubbleLayout = new RelativeLayout.LayoutParams(bubbleSize, bubbleSize);
+            bubbleLayout.AddRule(LayoutRules.AlignParentBottom);
+            bubbleLayout.AddRule(LayoutRules.AlignParentRight);
+            bubbleView.LayoutParameters = bubbleLayout;
+            UpdateBubbleMargin();
+            bubbleView.Tolerance = surveyContext.SurveyConfig.EBubbleMaxErr;
+            bubbleView.DisplayNorth = surveyContext.SurveyConfig.CheckEBubblePlusCompass;
+            bubbleView.Visibility = surveyContext.SurveyConfig.GetEBubbleVisibility(gpsReceiver.TiltOnBoard);
+            bubbleView.Click += OnBubbleViewClick;
+            eBubbleEnabled = surveyContext.SurveyConfig.CheckEBubble;
+
+            // The sensors that OnResume registers for the bubble.
+            PrimarySensor = SensorManager.GetDefaultSensor(SensorType.Accelerometer);
+            SecondarySensor = SensorManager.GetDefaultSensor(SensorType.MagneticField);
+            gpsReceiver.GPSData.BubblePosition.UseOnlyAccelerometer = SecondarySensor == null;
+
+            pointNameInput = FindViewById<PanelTextInput>(Resource.Id.inputPointName);
+            pointNameInput.EditComponent.SetUpperCaseEdit();
+            pointNameInput.EditComponent.Text = currentPoint.PointName;
+            pointNameInput.EditComponent.AfterTextChanged += OnPointNameChanged;
+            pointNameInput.EditComponent.TextChanged += OnCadTextChanged;
+
+            codesInput = FindViewById<PanelCodesInput>(Resource.Id.inputCodePoint);
+            codesInput.OnSelectedSurveyCode += OnSurveyCodeClicked;
+            codesInput.OnQuickCode += OnMeasureAfterQuickCodeChanged;
+
+            buttonLayout = FindViewById<LinearLayout>(Resource.Id.grdQCode);
+            antennaHeightButton = FindViewById<Button>(Resource.Id.btnHAntenna);
+            antennaHeightButton.Click += OnAntennaHeightButtonClick;
+            ActionButton = FindViewById<Button>(Resource.Id.btnMultiCode);
+            ActionButton.Click += OnLineWorkClick;
+            progressBar = FindViewById<ProgressBar>(Resource.Id.pbProgress);
+            statusText = FindViewById<TextView>(Resource.Id.lbProgress);
+
+            // The linework on the drawing and the map; the code box shows the active line's code.
+            surveyContext.LineWorkManager.InitComponent(this, cadView, mapViewer, null, ActionButton, codesInput);
+            surveyContext.LineWorkManager.BeginUpdate();
+            if (surveyContext.LineWorkManager.LineworksActive || surveyContext.LineWorkManager.LineworksCommandActive)
+                codesInput.EditComponent.Text = surveyContext.LineWorkManager.CurrentLineWork.Code;
+            else
+                codesInput.EditComponent.Text = currentPoint.PointCode;
+            surveyContext.LineWorkManager.EndUpdate();
+            surveyContext.LineWorkManager.SetLineworkButton();
+            ShowLineworkCode = true;
+
+            // The drawing is shown first, with its handlers.
+            gpsPositionHandler = OnCadPositionUpdated;
+            mapState = UpdateCurrentPositionVisibility;
+            cadState = OnTopoPointReceived;
+            resetPointHandler = OnIdle;
+
+            // The receiver's poll, one tick an update (UpdateSurveyTick).
+            pollTimer = new System.Timers.Timer();
+            pollTimer.Interval = gpsReceiver.GPSProfile.GPSSettings.UpdateFrequency;
+            pollTimer.Elapsed += OnPollTimerElapsed;
+
+            if (Collaboration.Settings.Receive_TopoPoint)
+                Collaboration.OnReceiveTopoPoint += OnTopoPointReceived;
+            Collaboration.OnReceiveMessage += OnTextMessageReceived;
+
+            MainActivity.AppActivity.SmartPoleManager.ActivityGPSSurvey = this;
+
+            XDoButtonManager.Init(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath + "/" + CommandLineInvoker.CloudClientId
+                + "/" + CommandLineInvoker.AppFolder + "/" + CommandLineInvoker.DataFolder + "/");
         }
 
         #endregion

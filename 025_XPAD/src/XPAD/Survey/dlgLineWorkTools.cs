@@ -13,6 +13,7 @@ using Core = MIRITIA.Core;
 
 namespace XPAD.Survey
 {
+	[Activity(Label = "")]
 	public class dlgLineWorkTools : BaseActivity, ToolBar.IOnBarListener
 	{
 		/// <summary>
