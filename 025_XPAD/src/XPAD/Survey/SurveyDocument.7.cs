@@ -219,9 +219,8 @@ namespace XPAD.Survey
                     }
                     else
                     {
-                        // Insert shifts later points up by one, so LastImportIndex_RefPoint must
-                        // be incremented after every insert to keep the next point directly after
-                        // this one.
+                        // Insert shifts later points up by one; LastImportIndex_RefPoint then
+                        // moves past this point, inserted or appended, so the next one follows it.
                         DatumPoints.Insert(LastImportIndex_RefPoint, newPoint);
                     }
                     ProjectContext.LineStore.LastPoint.LastDatumPointName = newPoint.PointName;
