@@ -1,6 +1,7 @@
 // Stand-in for the Android platform: AsyncTask. OnPreExecute runs at Execute, RunInBackground on a
 // worker thread, then OnPostExecute (or OnCancelled once Cancel was called) and progress updates
-// are posted to the host's UI loop (Looper).
+// are posted to the host's UI loop (Looper). An exception of RunInBackground stops the app as on
+// Android: it is thrown again on the UI loop, where the host reports it.
 using System;
 using System.Threading;
 
@@ -47,6 +48,12 @@ namespace Android.OS
                 TResult result = default(TResult);
                 try { result = RunInBackground(@params); }
                 catch (ThreadInterruptedException) { }
+                catch (Exception e)
+                {
+                    var error = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e);
+                    Looper.Post(error.Throw);
+                    return;
+                }
                 Looper.Post(() =>
                 {
                     status = AsyncTaskStatus.Finished;

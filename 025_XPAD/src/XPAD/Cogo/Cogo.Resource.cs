@@ -512,6 +512,7 @@ namespace XPAD
 			public const int cogo = 2136588289;
 			public const int MainImport = 2136588290;
 		}
+		// A string that the screens read only as a place of their language form holds that place (Resources/Strings/en.txt).
 		public partial class String
 		{
 			public const int activity_lbl_deletePFActivity = 2136195073;
@@ -534,7 +535,7 @@ namespace XPAD
 			public const int Catasto_Msg_Update_Select_CD = 2136195090;
 			public const int Catasto_Msg_Update_Select_TPF = 2136195091;
 			public const int Catasto_Sel_Prov = 2136195092;
-			public const int COGO_TITTLE = 2136195093;
+			public const int COGO_TITTLE = 0;
 			public const int Common_Button_Cancel = 2136195094;
 			public const int Common_Button_No = 2136195095;
 			public const int Common_Button_Yes = 2136195096;
@@ -544,12 +545,12 @@ namespace XPAD
 			public const int defWarning = 2136195100;
 			public const int delete_with_swipe = 2136195101;
 			public const int dialog_msg_title_choose = 2136195102;
-			public const int externalgps = 2136195103;
+			public const int externalgps = 633;
 			public const int FileName = 2136195104;
-			public const int hantenna = 2136195105;
+			public const int hantenna = 634;
 			public const int listview_fast_scroll = 2136195106;
-			public const int localgps = 2136195107;
-			public const int manualinput = 2136195108;
+			public const int localgps = 635;
+			public const int manualinput = 636;
 			public const int message_deletepf = 2136195109;
 			public const int message_warn_error = 2136195110;
 			public const int misurate_mandatory_fields_missing = 2136195111;
@@ -560,19 +561,19 @@ namespace XPAD
 			public const int misurate_polypoint_error_exists = 2136195116;
 			public const int misurate_polypoint_error_snap = 2136195117;
 			public const int misurate_twoDifferendPF_error_snap = 2136195118;
-			public const int moregps = 2136195119;
-			public const int MSG_IN_DOCUMENT_POINTS = 2136195120;
-			public const int MSG_INTIALPOINT_POINT = 2136195121;
-			public const int MSG_MEASURE_POINTS = 2136195122;
-			public const int MSG_TAKE_POINTS = 2136195123;
+			public const int moregps = 637;
+			public const int MSG_IN_DOCUMENT_POINTS = 1;
+			public const int MSG_INTIALPOINT_POINT = 2;
+			public const int MSG_MEASURE_POINTS = 3;
+			public const int MSG_TAKE_POINTS = 4;
 			public const int msgMisurate_Intro = 2136195124;
 			public const int msgMisurate_NotArchiviPresent = 2136195125;
 			public const int msgMisurate_Verifica = 2136195126;
 			public const int msgMisurate_VerificheArchivikSelectTolle = 2136195127;
 			public const int multi_delete = 2136195128;
-			public const int name = 2136195129;
+			public const int name = 638;
 			public const int NullString = 2136195130;
-			public const int pointx = 2136195131;
+			public const int pointx = 639;
 			public const int sDpi1200 = 2136195132;
 			public const int sDpi2400 = 2136195133;
 			public const int sDpi300 = 2136195134;
@@ -583,18 +584,18 @@ namespace XPAD
 			public const int SizeBestFitScaled = 2136195139;
 			public const int SizeCustom = 2136195140;
 			public const int SizeOriginal = 2136195141;
-			public const int Survey_Area = 2136195142;
-			public const int Survey_Center_Point = 2136195143;
-			public const int Survey_Close_Line = 2136195144;
-			public const int Survey_Final_Point = 2136195145;
-			public const int Survey_Initial_Point = 2136195146;
-			public const int Survey_New_Points = 2136195147;
-			public const int Survey_Radius = 2136195148;
+			public const int Survey_Area = 640;
+			public const int Survey_Center_Point = 641;
+			public const int Survey_Close_Line = 642;
+			public const int Survey_Final_Point = 643;
+			public const int Survey_Initial_Point = 644;
+			public const int Survey_New_Points = 645;
+			public const int Survey_Radius = 646;
 			public const int swipe_layout = 2136195149;
 			public const int title_opdoc = 2136195150;
 			public const int title_res2 = 2136195151;
 			public const int title_settings = 2136195152;
-			public const int totalstation = 2136195153;
+			public const int totalstation = 647;
 			public const int wGps_Params = 2136195154;
 		}
 		public partial class Style
