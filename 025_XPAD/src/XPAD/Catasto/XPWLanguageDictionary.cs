@@ -4,8 +4,7 @@ namespace XPAD.Catasto
 {
     /// <summary>
     /// The app's words by number within a form of its language files (DatiStatistici's default
-    /// qualification is word 1182 of form "LOR"). The language files hold no such form yet, so the
-    /// word is empty.
+    /// qualification is word 1182 of form "LOR"); empty where the language file holds no such word.
     /// </summary>
     public static class XPWLanguageDictionary
     {
