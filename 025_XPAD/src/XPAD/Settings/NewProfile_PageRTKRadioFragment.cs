@@ -505,7 +505,7 @@ namespace XPAD.Settings
 				            if ( i < lstRadioFreqs.Count - 1)
                                 freqs += "|";
 				        }
-		                intentRadio.PutExtra("ListRadioFreq", freqs);
+		                intentRadio.PutExtra(RadioFrequences.PARAM_FREQ_LIST, freqs);
 				        this.Activity.StartActivityForResult(intentRadio, m_newInstrumentProfile.RequestChannels);
 				    }
 				}

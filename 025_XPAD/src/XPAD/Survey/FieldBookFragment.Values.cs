@@ -11,8 +11,8 @@ namespace XPAD.Survey
         /// </summary>
         internal enum SurveyFilter
         {
-            SVF_POINTS = 0x100,
-            SVF_GIS = 0x200
+            SVF_POINTS = 0x20000000,
+            SVF_GIS = 0x40000000
         }
 
         /// <summary>

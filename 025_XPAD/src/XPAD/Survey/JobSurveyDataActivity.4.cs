@@ -43,6 +43,8 @@ namespace XPAD.Survey
             {
                 Pages = new string[] { PageTitles[1]};
             }
+            else
+                Pages = new string[] { PageTitles[0], PageTitles[1], PageTitles[2], PageTitles[3] };
 
             PageAdapter = new TabPageAdapter(SupportFragmentManager, this);
             PageControl = FindViewById<AdvanceViewPager>(Resource.Id.viewPaginationXPAD);
