@@ -258,7 +258,7 @@ namespace XPAD.Settings
 					}
 				}
 			} else if (requestCode == RequestChannels && data != null) {
-				string sChannels = data.GetStringExtra ("RTCM3_Channel_list");
+				string sChannels = data.GetStringExtra (RadioFrequences.PARAM_FREQ_LIST);
 				if (sChannels != null) {
 					RtkRadioPage.LoadChannels (sChannels);
 				}
