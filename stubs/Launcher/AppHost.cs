@@ -1,8 +1,9 @@
 // Stand-in for Android's host: what the system does to start the app and to let a person use it.
 // It loads the app assembly, gives the libraries' Resource fields the app's ids (as the Android
 // build's Resource.UpdateIdValues does), starts the activity marked MainLauncher (or one named, as
-// `am start` does) through the Android stand-in's ActivityHost, prints each screen it shows (the
-// activity's visible texts, dialogs with their buttons, toasts) and plays simple input on them.
+// `am start` does, behind the state that the splash and the main screen's start set) through the
+// Android stand-in's ActivityHost, prints each screen it shows (the activity's visible texts, dialogs
+// with their buttons, toasts) and plays simple input on them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -140,6 +141,53 @@ namespace Launcher
             Android.OS.Looper.RunPending();
             PrintIfChanged();
             return a;
+        }
+
+        /// <summary>
+        /// For a screen started by name: what the splash and MainActivity's start set and the screens read (MainActivity's
+        /// own start stops on a hidden value), taken from their code. The language files as the splash loads them; the main
+        /// screen (MainActivity.AppActivity) with its smart pole manager, settings, log, job document and live-link manager
+        /// as its OnCreate makes them, the document's survey (empty and unnamed: no job file is open); the app's assets, and
+        /// the Data folder as `new InstrumentsProfiles()` makes it on the main start.
+        /// </summary>
+        public void SetMainState()
+        {
+            var main = TypeNamed("XPAD.MainActivity");
+            Call(TypeNamed("MIRITIA.LanguageManager"), "InitializeLanguageManager", App, "Resources.Strings", Call(TypeNamed("XPAD.Settings.ApplicationSettings"), "GetLanguage", Application.Context));
+            var activity = Activator.CreateInstance(main);
+            Set(main, "AppActivity", activity);
+            Set(activity, "smartPoleManager", New("XPAD.SmartPole.TSmartPoleManager"));
+            var settings = New("XPAD.Settings.ApplicationSettings", activity);
+            Set(activity, "AppSettings", settings);
+            Call(TypeNamed("MIRITIA.LogManager"), "Initialization", activity, Get(main, "AppDataFolder"), Get(main, "APP_VERSION"));
+            var document = New("Surveying.CommandLineInvoker");
+            Set(activity, "Document", document);
+            Set(document, "Survey", New("XPAD.Survey.SurveyDocument", document, ""));
+            var live = New("MIRITIA.Collaborative.PubNubManager");
+            Set(live, "Settings", Get(settings, "XLiveSettings"));
+            Set(activity, "XLiveManager", live);
+            AssetManager.Install(App);
+            installed = true;
+            try { New("XPAD.Instruments.InstrumentsProfiles"); }
+            catch (TargetInvocationException e) { Print("(no instrument profiles: " + e.InnerException?.Message + ")"); }
+        }
+
+        const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+        static Type TypeNamed(string name) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).First(t => t != null);
+        static object New(string type, params object[] args) => Activator.CreateInstance(TypeNamed(type), args);
+        static object Call(Type type, string method, params object[] args) => type.GetMethod(method, Members).Invoke(null, args);
+        /// <summary>A field or property of an object (of a type: static).</summary>
+        static object Get(object o, string name)
+        {
+            var t = o as Type ?? o.GetType();
+            var f = t.GetField(name, Members);
+            return f != null ? f.GetValue(o is Type ? null : o) : t.GetProperty(name, Members).GetValue(o is Type ? null : o);
+        }
+        static void Set(object o, string name, object value)
+        {
+            var t = o as Type ?? o.GetType();
+            var f = t.GetField(name, Members);
+            if (f != null) f.SetValue(o is Type ? null : o, value); else t.GetProperty(name, Members).SetValue(o is Type ? null : o, value);
         }
 
         /// <summary>Runs one input line; false when the line asks to quit.</summary>

@@ -37,6 +37,7 @@ namespace Launcher
                 return 2;
             }
             Console.WriteLine("(starting " + type.FullName + " from " + path + ")");
+            if (activity != null) host.SetMainState(); // what the splash and the main screen's start set
             host.Start(type);
 
             // The UI loop: posted work runs, changed screens print, input lines are played. After the
