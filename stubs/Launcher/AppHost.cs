@@ -168,8 +168,7 @@ namespace Launcher
             Set(activity, "XLiveManager", live);
             AssetManager.Install(App);
             installed = true;
-            try { New("XPAD.Instruments.InstrumentsProfiles"); }
-            catch (TargetInvocationException e) { Print("(no instrument profiles: " + e.InnerException?.Message + ")"); }
+            New("XPAD.Instruments.InstrumentsProfiles");
         }
 
         const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
