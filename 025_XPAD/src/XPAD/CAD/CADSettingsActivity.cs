@@ -26,7 +26,7 @@ namespace XPAD.CAD
 
 		#endregion Constants
 
-		public string[] Pages, Menus;
+		public string[] Pages = new string[4], Menus = new string[3];
 		internal CADSettingsPageMainFragment MainFragment;
 		internal CADSettingsPageSurveyFragment SurveyFragment;
 		internal CADSettingsPagePointsFragment PointsFragment;
@@ -50,9 +50,8 @@ namespace XPAD.CAD
 
 			// Set the app title
 			AppBar.Title = Strings[0];
-			// Pages and Menus are written by index here, so both arrays must already be allocated
-			// with enough slots before OnCreate runs; Strings must hold at least 17 entries for
-			// these reads.
+			// Pages and Menus are written by index into the slots they are declared with; Strings
+			// must hold at least 17 entries for these reads.
 			Pages[Main_Page] = Strings[8];
 			Pages[Survey_Page] = Strings[9];
 			Pages[Points_Page] = Strings[10];

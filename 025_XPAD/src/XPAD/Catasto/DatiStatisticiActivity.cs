@@ -30,7 +30,7 @@ namespace XPAD.Catasto
 		private const short TAB_DATI_ISTAT = 0;
 		private const short TAB_DATI_STAT = 1;
 
-		string[] textviewarray;
+		string[] textviewarray = { "", "", "", "" };
 
 		internal DatiStatistici_Page1Fragment FirstPage;
 		internal DatiStatistici_Page2Fragment SecondPage;

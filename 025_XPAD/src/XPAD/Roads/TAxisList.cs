@@ -34,9 +34,7 @@ namespace XPAD.Roads
         }
 
         /// <summary>
-        /// Returns the list index of the alignment with the given record id. When none matches it
-        /// returns 0, the same as a match on the first item, so callers can't tell "not found"
-        /// apart from index 0.
+        /// Returns the list index of the alignment with the given record id, or -1 when none matches.
         /// </summary>
         public int FindAxisById(UInt32 id)
         {
@@ -47,7 +45,7 @@ namespace XPAD.Roads
                     return i;
                 }
             }
-            return 0;
+            return -1;
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace XPAD.Settings
         private const Int16 _BAR_FINISH = 3;
         internal const Int16 StateNew = 0;
         internal const Int16 StateExisting = 1;
-        internal string[] TabTitles;     
+        internal string[] TabTitles = new string[2];     
 
         internal int BluetoothRequestCode;
         internal int DeviceRequestCode;
@@ -214,8 +214,8 @@ namespace XPAD.Settings
 
         void OnStartViewPager()
         {
-            // TabTitles must already hold at least two slots before this runs. Count is taken from
-            // its length, so its size decides how many pages the pager has.
+            // TabTitles holds the two pages' slots. Count is taken from its length, so its size
+            // decides how many pages the pager has.
             TabTitles[0] = Labels[0]; //INFO
             TabTitles[1] = Labels[1]; //DEVICE          
 

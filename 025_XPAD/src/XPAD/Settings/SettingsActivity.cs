@@ -553,6 +553,8 @@ namespace XPAD.Settings
             Pages[PAGE_TPSSURVEY] = Strings[(int)SettingsMessages.CONFIG_TITLE_TPSSURVEY];
             Pages[PAGE_GPSSTAKEOUT] = Strings[(int)SettingsMessages.CONFIG_TITLE_GNSSSTAKEOUT];
             Pages[PAGE_MISC] = Strings[(int)SettingsMessages.CONFIG_TITLE_MISC];
+            Pages[PAGE_SCAN] = Strings[(int)SettingsMessages.CONFIG_TITLE_SCANNER];
+            Pages[PAGE_XLIVE] = Strings[(int)SettingsMessages.CONFIG_TITLE_XLIVE];
             Pages[PAGE_XDOBUTTON] = Strings[(int)SettingsMessages.CONFIG_TITLE_XDOBUTTON];
 
             // The main-page title is shown first because the activity opens on page 0.

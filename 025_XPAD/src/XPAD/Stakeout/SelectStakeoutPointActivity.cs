@@ -45,7 +45,7 @@ namespace XPAD.Stakeout
         #endregion
 
         #region Private members
-        public string[] Pages;
+        public string[] Pages = { "", "", "", "" };
         public string[] Menus;
 
         // Tab pages
