@@ -1,7 +1,8 @@
 // Stand-in for the Android platform: Android.Runtime.JNIEnv, the JNI calls of the generated Java bindings.
 // No Java VM stands behind it: class, method and field look-ups succeed with a handle unique to
 // their name, a created instance gets a handle of its own, and every call or field read gives
-// its type's default (0, false, null handle, null string or array). Writes are taken and dropped.
+// its type's default (0, false, null handle, null string or array), but for the two library objects
+// below. Writes are taken and dropped.
 using System;
 using System.Collections.Concurrent;
 
@@ -157,12 +158,19 @@ namespace Android.Runtime
         public static void SetField(IntPtr jobject, IntPtr jfieldID, double value) { }
         public static void SetStaticField(IntPtr jclass, IntPtr jfieldID, double value) { }
 
-        public static IntPtr CallObjectMethod(IntPtr jobject, IntPtr jmethod, params JValue[] args) => IntPtr.Zero;
-        public static unsafe IntPtr CallObjectMethod(IntPtr jobject, IntPtr jmethod, JValue* args) => IntPtr.Zero;
-        public static IntPtr CallNonvirtualObjectMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod, params JValue[] args) => IntPtr.Zero;
-        public static unsafe IntPtr CallNonvirtualObjectMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod, JValue* args) => IntPtr.Zero;
-        public static IntPtr CallStaticObjectMethod(IntPtr jclass, IntPtr jmethod, params JValue[] args) => IntPtr.Zero;
-        public static unsafe IntPtr CallStaticObjectMethod(IntPtr jclass, IntPtr jmethod, JValue* args) => IntPtr.Zero;
+        public static IntPtr CallObjectMethod(IntPtr jobject, IntPtr jmethod, params JValue[] args) => LibraryObject(jobject, jmethod);
+        public static unsafe IntPtr CallObjectMethod(IntPtr jobject, IntPtr jmethod, JValue* args) => LibraryObject(jobject, jmethod);
+        public static IntPtr CallNonvirtualObjectMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod, params JValue[] args) => LibraryObject(jobject, jmethod);
+        public static unsafe IntPtr CallNonvirtualObjectMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod, JValue* args) => LibraryObject(jobject, jmethod);
+        public static IntPtr CallStaticObjectMethod(IntPtr jclass, IntPtr jmethod, params JValue[] args) => LibraryObject(jclass, jmethod);
+        public static unsafe IntPtr CallStaticObjectMethod(IntPtr jclass, IntPtr jmethod, JValue* args) => LibraryObject(jclass, jmethod);
+        // The two objects that a library always hands back, each one for its holder: the BLE button library's
+        // (io.telrivo.poiclib) manager, a device library whose calls answer as above, so it scans and finds no
+        // buttons, and the chart library's (com.jalrevex.graphview) graph style. Every other object call gives null.
+        static IntPtr LibraryObject(IntPtr holder, IntPtr jmethod) =>
+            jmethod == GetStaticMethodID(FindClass("io/telrivo/poiclib/TelrivoManager"), "getManager", "()Lio/telrivo/poiclib/TelrivoManager;")
+            || jmethod == GetMethodID(FindClass("com/jalrevex/graphview/GraphView"), "getGraphViewStyle", "()Lcom/jalrevex/graphview/GraphViewStyle;")
+                ? Named("object:" + holder + ":" + jmethod) : IntPtr.Zero;
         public static IntPtr GetObjectField(IntPtr jobject, IntPtr jfieldID) => IntPtr.Zero;
         public static IntPtr GetStaticObjectField(IntPtr jclass, IntPtr jfieldID) => IntPtr.Zero;
         public static void SetField(IntPtr jobject, IntPtr jfieldID, IntPtr value) { }

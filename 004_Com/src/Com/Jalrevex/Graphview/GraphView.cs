@@ -55,6 +55,10 @@ namespace Com.Jalrevex.Graphview {
 		/// </summary>
 		protected GraphView (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
+			// No Java library stands behind this view, so the peer holds the Java view's children:
+			// a view at 0 and at 1 the RelativeLayout that ChartView adds its zoom buttons to.
+			AddView (new global::Android.Views.View (Context));
+			AddView (new global::Android.Widget.RelativeLayout (Context));
 		}
 
 		static IntPtr id_ctor_Landroid_content_Context_Ljava_lang_String_;
