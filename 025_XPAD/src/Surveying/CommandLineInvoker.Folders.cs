@@ -3,15 +3,16 @@ namespace Surveying
     /// <summary>
     /// The names of the app's folders and of the job file's extension, which the screens build
     /// their paths from: external storage / CloudClientId / AppFolder / (DataFolder), a site's jobs
-    /// in "site" + JobFolderSuffix, each job a file ending in DirectorySeparator (the extension).
-    /// No file of the app holds their values; these are plain names of this build.
+    /// in "site" + JobFolderSuffix (the site's Jobs folder, which ApplicationSettings creates), each
+    /// job a file ending in DirectorySeparator (the extension).
+    /// No file of the app holds the other values; these are plain names of this build.
     /// </summary>
     public partial class CommandLineInvoker
     {
         public const string CloudClientId = "Surveying";
         public const string AppFolder = "Field";
         public const string DataFolder = "Data";
-        public const string JobFolderSuffix = "_Jobs";
+        public const string JobFolderSuffix = "/Jobs";
         public const string DirectorySeparator = ".job";
 
         // Beside a job file: its header file, its backup copy (the .LPT file), its preview picture,

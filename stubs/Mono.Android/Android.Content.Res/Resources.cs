@@ -27,8 +27,10 @@ namespace Android.Content.Res
         public virtual int[] GetIntArray(int id) => new int[0];
         public virtual string GetResourceEntryName(int id) => ResourceTable.NameOf(id);
         public virtual int GetIdentifier(string name, string defType, string defPackage) => defPackage == "android" && defType == "id" && name == "alertTitle" ? Android.App.AlertDialog.AlertTitleId : ResourceTable.IdOf(defType, name);
-        // A blank placeholder; the app names its nine-patch images "...9p", and those come as a NinePatchDrawable.
-        public virtual Android.Graphics.Drawables.Drawable GetDrawable(int id) => ResourceTable.NamesOf(id).Any(n => n.type == "drawable" && n.name.EndsWith("9p")) ? new Android.Graphics.Drawables.NinePatchDrawable(this, null, null, null, null) : new Android.Graphics.Drawables.ColorDrawable(0);
+        // A blank placeholder: a picture (drawable) comes as a BitmapDrawable, as on Android; the app names its
+        // nine-patch images "...9p", and those come as a NinePatchDrawable; any other resource as a ColorDrawable.
+        public virtual Android.Graphics.Drawables.Drawable GetDrawable(int id) => ResourceTable.NamesOf(id).Any(n => n.type == "drawable" && n.name.EndsWith("9p")) ? new Android.Graphics.Drawables.NinePatchDrawable(this, null, null, null, null)
+            : ResourceTable.NamesOf(id).Any(n => n.type == "drawable") ? new Android.Graphics.Drawables.BitmapDrawable(this, null) : new Android.Graphics.Drawables.ColorDrawable(0);
         public virtual Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
 
         public partial class Theme : Java.Lang.Object { }

@@ -2,8 +2,9 @@
 // Resources/layout/*.xml and Resources/values/*.xml as embedded resources (Directory.Build.props).
 // A layout is found by the name that the part's own Resource.Layout field gives its id; each element
 // becomes the view its tag names (project views through their (Context, IAttributeSet) constructor),
-// with the id that the part's Resource.Id field of that name holds. Values (strings, colours,
-// dimensions, integers, string arrays) are registered into ResourceTable under the part's own ids.
+// with the id that the part's Resource.Id field of that name holds, an ImageView with its android:src
+// picture (Resources.GetDrawable). Values (strings, colours, dimensions, integers, string arrays) are
+// registered into ResourceTable under the part's own ids.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -175,6 +176,9 @@ namespace Android.Views
                 if (hint != null && !hint.StartsWith("@")) tv.Hint = hint;
             }
             if (view is Android.Widget.CompoundButton cb && Attr("checked") == "true") cb.Checked = true;
+            var src = Attr("src");
+            if (view is Android.Widget.ImageView iv && src != null && src.StartsWith("@drawable/"))
+                iv.SetImageDrawable(iv.Resources.GetDrawable(Field(resource, "Drawable", src.Substring(10))));
         }
 
         static readonly string[] Prefixes = { "Android.Widget.", "Android.Views.", "Android.Webkit.", "Android.Support.V4.View.", "Android.Support.V4.Widget." };
