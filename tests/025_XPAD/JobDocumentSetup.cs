@@ -2,8 +2,9 @@ namespace Surveying.Tests.App
 {
     /// <summary>
     /// What the app's start sets before MainActivity creates the job document: the main screen
-    /// (MainActivity.AppActivity) with its settings, and the language files (as the splash loads
-    /// them). MainActivity's own start stops on a hidden value, so the tests set these as it does.
+    /// (MainActivity.AppActivity) with its settings, the app's assets and the Data folder (as the
+    /// launcher's SetMainState makes them), and the language files (as the splash loads them).
+    /// MainActivity's own start stops on a hidden value, so the tests set these as it does.
     /// </summary>
     static class JobDocumentSetup
     {
@@ -15,6 +16,8 @@ namespace Surveying.Tests.App
                 main.AppSettings = new XPAD.Settings.ApplicationSettings(main);
                 XPAD.MainActivity.AppActivity = main;
                 MIRITIA.LogManager.Initialization(main, XPAD.MainActivity.AppDataFolder, XPAD.MainActivity.APP_VERSION);
+                Android.Content.Res.AssetManager.Install(typeof(XPAD.MainActivity).Assembly);
+                new XPAD.Instruments.InstrumentsProfiles();
             }
             // The language manager is process-wide; tests that load other files share the collection "LanguageFiles".
             MIRITIA.LanguageManager.InitializeLanguageManager(typeof(XPAD.MainActivity).Assembly, "Resources.Strings", "en");
