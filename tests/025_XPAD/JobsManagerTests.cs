@@ -9,7 +9,7 @@ namespace Surveying.Tests.App
     public class JobsManagerTests
     {
         [Fact]
-        public void TheJobsManagerListsAJobOfTheSitesJobsFolder()
+        public void TheJobsManagerShowsAJobOfTheSitesJobsFolderByName()
         {
             var doc = JobDocumentSetup.NewDocument();
             XPAD.MainActivity.AppActivity.Document = doc;
@@ -18,19 +18,48 @@ namespace Surveying.Tests.App
             File.WriteAllText(job, "");
             try
             {
-                var host = new Launcher.AppHost(TextWriter.Null);
-                host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+                var screen = Host().Start(typeof(XPAD.Document.JobsManager));
 
-                var screen = host.Start(typeof(XPAD.Document.JobsManager));
-
-                var list = (ListView)screen.FindViewById(XPAD.Resource.Id.jmListView);
-                var row = (XPAD.Document.JobData)list.Adapter.GetItem(0);
-                Assert.Equal(Path.GetFullPath(job), row.Info?.FullName);
+                // The list's row and the gallery's item.
+                Assert.Equal("listed", screen.FindViewById<TextView>(XPAD.Resource.Id.jmlFName)?.Text);
+                Assert.Equal("listed", screen.FindViewById<TextView>(XPAD.Resource.Id.ji_title)?.Text);
             }
             finally
             {
                 File.Delete(job);
             }
+        }
+
+        [Fact]
+        public void ASiteWithNoJobOpensTheListOnItsMessageRow()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            XPAD.MainActivity.AppActivity.Document = doc;
+            var settings = XPAD.MainActivity.AppActivity.AppSettings;
+            string site = settings.CurrentSite, empty = Path.Combine(settings.SitesPath, "NoJob");
+            Directory.CreateDirectory(Path.Combine(empty, "Jobs"));
+            settings.CurrentSite = "NoJob";
+            try
+            {
+                var host = Host();
+                var screen = host.Start(typeof(XPAD.Document.JobsManager));
+                host.Do("tap ic_list");
+
+                var list = (ListView)screen.FindViewById(XPAD.Resource.Id.jmListView);
+                Assert.NotNull(list.GetChildAt(0)?.FindViewById(XPAD.Resource.Id.jmlFirstGroupString));
+            }
+            finally
+            {
+                settings.CurrentSite = site;
+                Directory.Delete(empty, true);
+            }
+        }
+
+        static Launcher.AppHost Host()
+        {
+            var host = new Launcher.AppHost(TextWriter.Null);
+            host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+            return host;
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Surveying
     using XPAD;
 
     /// <summary>
-    /// Shows folder headings and job files from one list; the activity passed in must be a
+    /// Shows Empty-row headings and job files from one list; the activity passed in must be a
     /// JobsManager.
     /// </summary>
     class JobsListAdapter : BaseAdapter<XPAD.Document.JobData>
@@ -54,9 +54,9 @@ namespace Surveying
             int xx = ((XPAD.Document.JobsManager)_activity).JobsList.Count;
             XPAD.Document.JobData job = (XPAD.Document.JobData)GetItem(position);           
 
-            // All folder headings share one cached view, so every heading row displays the same
+            // All Empty-row headings share one cached view, so every heading row displays the same
             // view object.
-            if (job.Type == XPAD.Document.FileDataType.Folder)
+            if (job.Type == XPAD.Document.FileDataType.Empty)
             {
                 if (normal_view == null)
                 {

@@ -550,7 +550,7 @@ namespace XPAD.Document
                         // The return value is not used. A job with no GPS record is still added,
                         // with a zero position and the current time.
                         bool bValidPosition = this.GetFolderPosition(fol.FullName, out fol_position, out fol_date);
-                        this.JobsList.Add(new JobData(FileDataType.Folder, fol, fol_position, fol_date));
+                        this.JobsList.Add(new JobData(FileDataType.File, fol, fol_position, fol_date));
                     }
 
                 }

@@ -47,7 +47,7 @@ namespace XPAD.Document
                 {
                     try
                     {
-                        // Folder heading rows are JobData too, so their Info is read the same way
+                        // The Empty heading row is JobData too, so its Info is read the same way
                         // as a file's.
                         JobData h = (JobData)JobList.Adapter.GetItem(e.Position) ;
                         Android.Content.Intent intent = new Android.Content.Intent();
