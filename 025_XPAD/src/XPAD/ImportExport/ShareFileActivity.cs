@@ -255,7 +255,7 @@ namespace XPAD.ImportExport
                 // forced to fileExtension.
                 string fileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(MainActivity.AppActivity.Document.DocumentPath), Path.ChangeExtension(pnlFileName.EditComponent.Text, fileExtension));
                 selectFileProject.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, fileName);
-                selectFileProject.PutExtra(SaveFileActivity.PARAM_FILTER, "*" + fileExtension);
+                selectFileProject.PutExtra(SaveFileActivity.PARAM_FILTER, fileExtension + "|*" + fileExtension);
                 // The target folder is the cloud client id followed by the app folder.
                 selectFileProject.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId + "/" + CommandLineInvoker.AppFolder);
                 selectFileProject.PutExtra(StringTable.GetString2(2136), CommandLineInvoker.CloudClientId);

@@ -321,7 +321,7 @@ namespace XPAD.ImportExport
             }
 
             intent.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, exportituluString);
-            intent.PutExtra(SaveFileActivity.PARAM_FILTER, "*" + m_sExtension);
+            intent.PutExtra(SaveFileActivity.PARAM_FILTER, m_sExtension + "|*" + m_sExtension);
             intent.PutExtra(StringTable.GetString2(2107), CommandLineInvoker.CloudClientId + StringTable.GetString2(966) + CommandLineInvoker.AppFolder);
             intent.PutExtra(StringTable.GetString2(2136), CommandLineInvoker.CloudClientId);
             intent.PutExtra(SaveFileActivity.PARAM_CLOUD_USE, false);

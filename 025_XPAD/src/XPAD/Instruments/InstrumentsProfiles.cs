@@ -155,6 +155,17 @@ namespace XPAD.Instruments
                 }
             }
 
+            // The NTRIP servers, GSM providers and mount points are loaded and saved only when
+            // their file exists, so the first run makes it from its bundled asset.
+            if (!File.Exists(dataDirectory + MIRITIA.Core.Common.NTRIPMOUNTPOINTSXMLFILE))
+            {
+                using (Stream fd = MainActivity.AppActivity.Resources.Assets.Open(MIRITIA.Core.Common.NTRIPMOUNTPOINTSXMLFILE))
+                using (FileStream writeStream = File.Create(dataDirectory + MIRITIA.Core.Common.NTRIPMOUNTPOINTSXMLFILE))
+                {
+                    fd.CopyTo(writeStream);
+                }
+            }
+
             // Checked again because the asset copy above may have been skipped or failed; the user
             // copy is made only from an existing default file.
             if (File.Exists(dataDirectory + InstrumentsFileName))

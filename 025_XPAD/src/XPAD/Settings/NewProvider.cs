@@ -122,14 +122,15 @@ namespace XPAD.Settings {
             // Only the bottom bar is handled; clicks from any other toolbar are ignored.
             if (sender == BottomBar) {
                 switch (position) {
-                    case 0:
+                    // Position 0 is the select-provider button; see the order in OnCreate.
+                    case 1:
                         // This leaves without result data, so the caller gets only the result
                         // code.
                         SetResult(Result.FirstUser);
                         Finish();
                         break;
 
-                    case 1:
+                    case 2:
                         // accept
 
                         if (m_panel_item_Name.EditComponent.Text.Trim().Length == 0) {

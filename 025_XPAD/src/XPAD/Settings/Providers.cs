@@ -232,6 +232,7 @@ namespace XPAD.Settings
 					{
 						
 						Intent intent = new Intent( this, typeof( NewProvider ) );
+						intent.PutExtra( NewProvider.PARAM_PROVIDER_NEW, true );
 						StartActivityForResult( intent, RC_PROVIDER_NEW );
 						break;
 					}
@@ -282,7 +283,7 @@ namespace XPAD.Settings
 					fChanged = true;
 					// A new provider is appended to the end of the list, and that last row is then
 					// scrolled into view (Count - 1, e.g. row 3 of 4 entries).
-					GSMProvider provider = data.GetSerializableExtra( "Provider" ) as GSMProvider;
+					GSMProvider provider = data.GetSerializableExtra( NewProvider.PARAM_PROVIDER_OBJ ) as GSMProvider;
 					if ( provider != null )
 					{
 						Providerslist.Add( provider );
@@ -302,8 +303,8 @@ namespace XPAD.Settings
 					// -1 marks it as missing. The provider is replaced only when the position is
 					// still inside the list and a provider was returned, otherwise the list is
 					// left unchanged.
-					int position = data.GetIntExtra( "Position", -1 );
-					GSMProvider provider = data.GetSerializableExtra( "Provider" ) as GSMProvider;
+					int position = data.GetIntExtra( NewProvider.PARAM_PROVIDER_INDEX, -1 );
+					GSMProvider provider = data.GetSerializableExtra( NewProvider.PARAM_PROVIDER_OBJ ) as GSMProvider;
 					if ( position >= 0 && position < Providerslist.Count && provider != null )
 					{
 						fChanged = true;
@@ -357,9 +358,9 @@ namespace XPAD.Settings
 				{
 					GSMProvider provider = Providerslist[Index] as GSMProvider;
 					Intent i = new Intent( this, typeof( NewProvider ) );
-					i.PutExtra( "IsNew", false );
-					i.PutExtra( "Position", Index );
-					i.PutExtra( "Provider", provider );
+					i.PutExtra( NewProvider.PARAM_PROVIDER_NEW, false );
+					i.PutExtra( NewProvider.PARAM_PROVIDER_INDEX, Index );
+					i.PutExtra( NewProvider.PARAM_PROVIDER_OBJ, provider );
 					StartActivityForResult( i, RC_PROVIDER_EDIT );
 				}
 			}

@@ -270,7 +270,7 @@ namespace XPAD.Settings
                 var intent = new Intent (this, typeof(OpenFileActivity));
                 intent.PutExtra(OpenFileActivity.PARAM_SELECTED_FILE, path);
                 // Only ".set" files are listed, the same extension Save As writes.
-                intent.PutExtra(OpenFileActivity.PARAM_FILTER, ".set");
+                intent.PutExtra(OpenFileActivity.PARAM_FILTER, ".set|*.set");
                 intent.PutExtra(OpenFileActivity.PARAM_CLOUD_APPFOLDER, string.Concat(CommandLineInvoker.CloudClientId, "Jobs", CommandLineInvoker.AppFolder));
                 intent.PutExtra(OpenFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId);
                 // Loading only reads existing files, so the dialog may not create folders; Save As
@@ -287,7 +287,7 @@ namespace XPAD.Settings
 
                 var intent = new Intent (this, typeof(SaveFileActivity));
                 intent.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, path);
-                intent.PutExtra(SaveFileActivity.PARAM_FILTER, ".set");
+                intent.PutExtra(SaveFileActivity.PARAM_FILTER, ".set|*.set");
                 intent.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, string.Concat(CommandLineInvoker.CloudClientId, "Jobs", CommandLineInvoker.AppFolder));
                 intent.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId);
                 intent.PutExtra(SaveFileActivity.PARAM_CHANGEFOLDER, true);

@@ -428,7 +428,7 @@ namespace XPAD.Survey
 		{
 			Intent saveFile				= new Intent(this, typeof(SaveFileActivity));
 			Intent filenameIntent		= saveFile.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, Path.ChangeExtension( document.FilePath, ".tpl") );
-			Intent typeIntent			= saveFile.PutExtra(SaveFileActivity.PARAM_FILTER, "tpl");
+			Intent typeIntent			= saveFile.PutExtra(SaveFileActivity.PARAM_FILTER, "tpl|*.tpl");
 			Intent directoryIntent		= saveFile.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId + "/" + CommandLineInvoker.AppFolder);
 			Intent quicksaveIntent		= saveFile.PutExtra(SaveFileActivity.PARAM_EXTENSIONS_DESCR, CommandLineInvoker.CloudClientId);
 
