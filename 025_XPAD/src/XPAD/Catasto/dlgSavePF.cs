@@ -149,7 +149,7 @@ namespace XPAD.Catasto
 
         /// <summary>
         /// The GPS and blank ids are bottom-bar button positions, checked in OnBarItemClicked;
-        /// bar_back comes from resources.
+        /// the Back button, added first, is position 0.
         /// </summary>
         private const short CV_LISTA = 0,
             CV_GPS = 1,
@@ -186,7 +186,7 @@ namespace XPAD.Catasto
         {
 			if (sender == BottomBar)
 			{
-				if (position == Resource.Id.bar_back)
+				if (position == 0)
 				{
 					// Press "<--"
 					SetResult(Android.App.Result.Canceled);

@@ -194,7 +194,7 @@ namespace XPAD.Roads
                 {
                     // A missing extra reads as 0 here, unlike the template branch which defaults
                     // to -1 and so skips the update.
-                    int i = data.GetIntExtra("_SuperelevationIndex", 0);
+                    int i = data.GetIntExtra(dlgSuperElevation.PARAM_SUPERELEVATION_INDEX, 0);
                     if (i >= 0)
                     {
                         if (i < m_Axis.Superelevations.Count)
@@ -213,7 +213,7 @@ namespace XPAD.Roads
             {
                 if (resultCode == Result.Ok)
                 {
-                    int i = data.GetIntExtra("_SuperelevationIndex", 0);
+                    int i = data.GetIntExtra(dlgSuperElevation.PARAM_SUPERELEVATION_INDEX, 0);
                     if (i >= 0)
                     {
                         SuperElevationPage.SortSuperelevations(ref i);
@@ -227,7 +227,7 @@ namespace XPAD.Roads
             {
                 if (resultCode == Result.Ok)
                 {
-                    int i = data.GetIntExtra("_templatePosition", -1);
+                    int i = data.GetIntExtra(dlgAxisTemplate.PARAM_AXIS_TEMPLATE_INDEX, -1);
                     if (i >= 0)
                     {
                         if (i < m_Axis.TemplatePositions.Count)
@@ -244,7 +244,7 @@ namespace XPAD.Roads
             {
                 if (resultCode == Result.Ok)
                 {
-                    int i = data.GetIntExtra("_templatePosition", -1);
+                    int i = data.GetIntExtra(dlgAxisTemplate.PARAM_AXIS_TEMPLATE_INDEX, -1);
                     if (i >= 0)
                     {
                         TemplatePage.SortPositions(ref i);
@@ -258,7 +258,7 @@ namespace XPAD.Roads
             {
                 if (resultCode == Result.Ok)
                 {
-                    int i = data.GetIntExtra("_WideningIndex", 0);
+                    int i = data.GetIntExtra(dlgWidening.PARAM_WIDENING_INDEX, 0);
                     if (i >= 0)
                     {
                         if (i < m_Axis.Widenings.Count)
@@ -275,7 +275,7 @@ namespace XPAD.Roads
             {
                 if (resultCode == Result.Ok)
                 {
-                    int i = data.GetIntExtra("_WideningIndex", 0);
+                    int i = data.GetIntExtra(dlgWidening.PARAM_WIDENING_INDEX, 0);
                     if (i >= 0)
                     {
                         WideningPage.SortWidenings(ref i);
@@ -482,24 +482,24 @@ namespace XPAD.Roads
                         {
                             case TAB_TEMPLATE:
                                 Intent intentTemplate = new Intent(this, typeof(dlgAxisTemplate));
-                                intentTemplate.PutExtra("_templatePosition", TemplatePage.PositionAdapter.FindFirstChecked());
-                                intentTemplate.PutExtra("_axisIndex", AxisIndex);
-                                intentTemplate.PutExtra("InitSection", false);
+                                intentTemplate.PutExtra(dlgAxisTemplate.PARAM_AXIS_TEMPLATE_INDEX, TemplatePage.PositionAdapter.FindFirstChecked());
+                                intentTemplate.PutExtra(dlgAxisTemplate.PARAM_ROAD_INDEX, AxisIndex);
+                                intentTemplate.PutExtra(dlgAxisTemplate.PARAM_AXIS_TEMPLATE_ADDEDIT, false);
                                 StartActivityForResult(intentTemplate, REQUEST_TEMPLATE_OPION);
                                 break;
                             case TAB_SUPERELEVATIONS:
                                 Intent intentSuperelevation = new Intent(this, typeof(dlgSuperElevation));
-                                intentSuperelevation.PutExtra("_SuperelevationIndex", SuperElevationPage.ElevationAdapter.FindFirstChecked());
-                                intentSuperelevation.PutExtra("_axisIndex", AxisIndex);
-                                intentSuperelevation.PutExtra("InitSection", false);
+                                intentSuperelevation.PutExtra(dlgSuperElevation.PARAM_SUPERELEVATION_INDEX, SuperElevationPage.ElevationAdapter.FindFirstChecked());
+                                intentSuperelevation.PutExtra(dlgSuperElevation.PARAM_ROAD_INDEX, AxisIndex);
+                                intentSuperelevation.PutExtra(dlgSuperElevation.PARAM_SUPERELEVATION_ADDEDIT, false);
                                 StartActivityForResult(intentSuperelevation, REQUEST_SUPERELEVATION_OPION);
                                 break;
                             case TAB_WIDENINGS:
 
                                 Intent intentWidening = new Intent(this, typeof(dlgWidening));
-                                intentWidening.PutExtra("_WideningIndex", WideningPage.adapter.FirstSelectedPosition());
-                                intentWidening.PutExtra("_axisIndex", AxisIndex);
-                                intentWidening.PutExtra("InitSection", false);
+                                intentWidening.PutExtra(dlgWidening.PARAM_WIDENING_INDEX, WideningPage.adapter.FirstSelectedPosition());
+                                intentWidening.PutExtra(dlgWidening.PARAM_ROAD_INDEX, AxisIndex);
+                                intentWidening.PutExtra(dlgWidening.PARAM_WIDENING_ADDEDIT, false);
                                 StartActivityForResult(intentWidening, REQUEST_WIDENING_OPION);
                                 break;
                             case TAB_ROADEDGES:

@@ -239,15 +239,14 @@ namespace XPAD.Roads
                             this.SetResult(Result.Canceled);
                             this.Finish();
                             break;
-                        // Bar position 1 is the save button; see the order in OnCreate.
-                        case 1: //new vertex
+                        // Bar position 2 is the add button; see the order in OnCreate.
+                        case 2: //new vertex
                                 // intent for edit vertexes
                             Android.Content.Intent intentVertex = new Android.Content.Intent(this, typeof(VertexActivity));
                             this.StartActivityForResult(intentVertex, RequestAddVertex);
                             break;
-                        // Bar position 2 is the add button, not save: a new vertex is opened from
-                        // here.
-                        case 2: //Save
+                        // Bar position 1 is the save button.
+                        case 1: //Save
                             if (SetData())
                             {
                                 i = new Android.Content.Intent();

@@ -189,11 +189,11 @@ namespace XPAD.Roads
         {
             Intent i = new Intent(ParentActivity, typeof(dlgAxisTemplate));
             // The dialog receives the list index, not the station.
-            i.PutExtra("template_position", tag);
-            i.PutExtra("from_new", false);
-            i.PutExtra("is_pavement", ParentActivity.AxisIndex);
-            // Request code 14 identifies this result in the parent activity.
-            ParentActivity.StartActivityForResult(i, 14);
+            i.PutExtra(dlgAxisTemplate.PARAM_AXIS_TEMPLATE_INDEX, tag);
+            i.PutExtra(dlgAxisTemplate.PARAM_AXIS_TEMPLATE_ADDEDIT, false);
+            i.PutExtra(dlgAxisTemplate.PARAM_ROAD_INDEX, ParentActivity.AxisIndex);
+            // RequestCodeTemplate identifies this result in the parent activity.
+            ParentActivity.StartActivityForResult(i, AxisActivity.RequestCodeTemplate);
         }
 
         void DeleteTemplates(int tag)

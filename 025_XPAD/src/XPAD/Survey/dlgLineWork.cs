@@ -50,7 +50,7 @@ namespace XPAD.Survey
         /// OnPageSelected.
         /// </summary>
         internal short ActionsButtonId = BTN_ADD_INDEX;              // Add survey code
-        internal short SelectCodeButtonId = BTN_PAGE_2_INDEX;        // Carica codice
+        internal short SelectCodeButtonId = BTN_PAGE_1_INDEX;        // Carica codice
 
         public dlgLineWork() : base(AppBarOptions.None) {}
 
