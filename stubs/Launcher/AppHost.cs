@@ -202,13 +202,13 @@ namespace Launcher
                 case "tap":
                     var v = Find(arg);
                     if (v == null) Print("(no view " + arg + " on this screen)");
-                    else if (!v.PerformClick()) Print("(" + arg + " takes no tap)");
+                    else if (!v.PerformClick() && !ItemClick(v)) Print("(" + arg + " takes no tap)");
                     break;
                 case "type":
                     var t = Find(arg);
                     var edit = t as TextView ?? All(t).OfType<EditText>().FirstOrDefault();
                     if (edit == null) Print("(no text view " + arg + " on this screen)");
-                    else edit.Text = parts.Length > 2 ? parts[2] : "";
+                    else { edit.RequestFocus(); edit.Text = parts.Length > 2 ? parts[2] : ""; } // typing goes into the focused field
                     break;
                 case "press":
                     if (dialog is AlertDialog alert && Enum.TryParse<DialogButtonType>(arg, true, out var which) && alert.Buttons.ContainsKey(which)) alert.Press(which);
@@ -223,7 +223,7 @@ namespace Launcher
                     else ActivityHost.Current?.OnBackPressed();
                     break;
                 default:
-                    Print("(commands: tap <idName>, type <idName> <text>, press positive|negative|neutral, pick <n>, back, quit)");
+                    Print("(commands: tap <idName>|#n, type <idName> <text>, press positive|negative|neutral, pick <n>, back, quit)");
                     break;
             }
             Android.OS.Looper.RunPending();
@@ -233,10 +233,19 @@ namespace Launcher
 
         static Dialog TopDialog { get { lock (Dialog.Showing) return Dialog.Showing.LastOrDefault(d => d.Context == ActivityHost.Current || !(d.Context is Activity)); } }
 
-        /// <summary>The view of this id name (or, where no id has the name, of this text or image name): in the top dialog first, then in the activity.</summary>
+        /// <summary>A tap on a list row's view that has no click handler of its own goes to the list's item click, as on a device.</summary>
+        static bool ItemClick(View v)
+        {
+            for (var row = v; row?.Parent != null; row = row.Parent)
+                if (row.Parent is AdapterView list) { int p = list.IndexOfChild(row); return list.PerformItemClick(row, p, list.GetItemIdAtPosition(p)); }
+            return false;
+        }
+
+        /// <summary>The view of this id name (or, where no id has the name, of this text or image name; #n: the nth unnamed button): in the top dialog first, then in the activity.</summary>
         static View Find(string name)
         {
             if (name == null) return null;
+            if (name.StartsWith("#") && int.TryParse(name.Substring(1), out int n)) return Unnamed().ElementAtOrDefault(n - 1);
             int id = ResourceTable.IdOf("id", name);
             foreach (var root in new[] { TopDialog?.ContentView, ActivityHost.Current?.ContentView })
             {
@@ -253,7 +262,20 @@ namespace Launcher
             yield return v;
             if (v is ViewGroup g)
                 for (int i = 0; i < g.ChildCount; i++)
-                    foreach (var c in All(g.GetChildAt(i))) yield return c;
+                    if (!OffScreen(g, g.GetChildAt(i)))
+                        foreach (var c in All(g.GetChildAt(i))) yield return c;
+        }
+
+        /// <summary>A pager's page other than its current one, which a device keeps beside the screen (the support library's stand-in is loaded with the app).</summary>
+        static bool OffScreen(ViewGroup g, View child)
+        {
+            var t = g.GetType();
+            while (t != null && t.FullName != "Android.Support.V4.View.ViewPager") t = t.BaseType;
+            var adapter = t?.GetProperty("Adapter").GetValue(g);
+            if (adapter == null) return false;
+            var pages = (System.Collections.IDictionary)t.GetField("pages", Members).GetValue(g);
+            var page = pages[t.GetProperty("CurrentItem").GetValue(g)];
+            return page != null && !(bool)adapter.GetType().GetMethod("IsViewFromObject", new[] { typeof(View), typeof(Java.Lang.Object) }).Invoke(adapter, new[] { child, page });
         }
 
         /// <summary>The top activity and the dialogs showing over it, as text.</summary>
@@ -266,10 +288,9 @@ namespace Launcher
             sb.Append("== ").Append(a.GetType().Name);
             if (!string.IsNullOrEmpty(title)) sb.Append(" \"").Append(title).Append('"');
             sb.AppendLine();
-            Walk(a.ContentView, sb);
-            Dialog[] dialogs;
-            lock (Dialog.Showing) dialogs = Dialog.Showing.Where(d => d.Context == a || !(d.Context is Activity)).ToArray();
-            foreach (var d in dialogs)
+            var unnamed = Unnamed();
+            Walk(a.ContentView, sb, unnamed);
+            foreach (var d in Dialogs(a))
             {
                 sb.Append("== dialog");
                 if (!string.IsNullOrEmpty(d.Title)) sb.Append(": ").Append(d.Title);
@@ -281,20 +302,28 @@ namespace Launcher
                         for (int i = 0; i < alert.Items.Count; i++) sb.AppendLine("  " + i + ": " + alert.Items[i]);
                     foreach (var b in alert.Buttons) sb.AppendLine("  [" + b.Key.ToString().ToLowerInvariant() + "] " + b.Value.text);
                 }
-                Walk(d.ContentView, sb);
+                Walk(d.ContentView, sb, unnamed);
             }
             return sb.ToString();
         }
 
-        static void Walk(View v, StringBuilder sb)
+        static Dialog[] Dialogs(Activity a) { lock (Dialog.Showing) return Dialog.Showing.Where(d => d.Context == a || !(d.Context is Activity)).ToArray(); }
+
+        /// <summary>The shown buttons with no id name, text or image name, in the screen's order (the activity, then its dialogs): printed `Button #n`, tapped as `#n`.</summary>
+        static List<View> Unnamed() => new[] { ActivityHost.Current?.ContentView }.Concat(Dialogs(ActivityHost.Current).Select(d => d.ContentView))
+            .SelectMany(All).Where(v => v.IsShown && (v is Button || v is ImageButton) && Name(v) == null && string.IsNullOrEmpty((v as TextView)?.Text)).ToList();
+
+        static string Name(View v) => (v.Id > 0 ? ResourceTable.NamesOf(v.Id).Where(n => n.type == "id").Select(n => n.name).FirstOrDefault() : null) ?? ImageName(v);
+
+        static void Walk(View v, StringBuilder sb, List<View> unnamed)
         {
             if (v == null || v.Visibility != ViewStates.Visible) return;
             if (v is ViewGroup g)
             {
-                for (int i = 0; i < g.ChildCount; i++) Walk(g.GetChildAt(i), sb);
+                for (int i = 0; i < g.ChildCount; i++) if (!OffScreen(g, g.GetChildAt(i))) Walk(g.GetChildAt(i), sb, unnamed);
                 return;
             }
-            var name = (v.Id > 0 ? ResourceTable.NamesOf(v.Id).Where(n => n.type == "id").Select(n => n.name).FirstOrDefault() : null) ?? ImageName(v);
+            var name = Name(v) ?? (unnamed.Contains(v) ? "#" + (unnamed.IndexOf(v) + 1) : null);
             var text = (v as TextView)?.Text;
             if (string.IsNullOrEmpty(text) && (name == null || !(v is Button || v is ImageButton || v is EditText))) return;
             sb.Append("  ").Append(v.GetType().Name);

@@ -1,6 +1,6 @@
 // Stand-in for Android's host: the command that starts the app. See AppHost.cs and README.md.
 //   dotnet run --project stubs/Launcher [-- [--app <XPAD.dll or its folder>] [--activity <Name>]]
-// The app may also be named by $SURVEYING_APP. Input lines on stdin: tap <idName>, type <idName> <text>,
+// The app may also be named by $SURVEYING_APP. Input lines on stdin: tap <idName>|#n, type <idName> <text>,
 // press positive|negative|neutral, pick <n>, back, quit.
 using System;
 using System.Collections.Concurrent;

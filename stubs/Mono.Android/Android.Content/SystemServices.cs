@@ -1,7 +1,8 @@
 // Stand-in for the Android platform: the host's system services. A service of a device that this
 // machine lacks (location, USB, Bluetooth, Wi-Fi) is absent: GetSystemService gives null
 // unless a stand-in registers one.
-// The window service (one display), the sensor service (with no sensors), the activity service and the layout inflater are always there, as on Android.
+// The window service (one display), the sensor service (with no sensors), the activity service, the layout inflater and the
+// input method service (its soft keyboard absent) are always there, as on Android.
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +16,7 @@ namespace Android.Content
             [Context.SensorService] = c => new Android.Hardware.SensorManager(),
             [Context.ActivityService] = c => new Android.App.ActivityManager(),
             [Context.LayoutInflaterService] = c => Android.Views.LayoutInflater.From(c),
+            [Context.InputMethodService] = c => new Android.Views.InputMethods.InputMethodManager(),
         };
         public static void Register(string name, Func<Context, Java.Lang.Object> factory) { lock (factories) factories[name] = factory; }
         public static Java.Lang.Object Get(Context context, string name)

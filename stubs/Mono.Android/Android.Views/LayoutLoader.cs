@@ -3,8 +3,9 @@
 // A layout is found by the name that the part's own Resource.Layout field gives its id; each element
 // becomes the view its tag names (project views through their (Context, IAttributeSet) constructor),
 // with the id that the part's Resource.Id field of that name holds, an ImageView with its android:src
-// picture (Resources.GetDrawable). Values (strings, colours, dimensions, integers, string arrays) are
-// registered into ResourceTable under the part's own ids.
+// picture (Resources.GetDrawable); the platform's simple_list_item_1 is its one TextView, text1. Values
+// (strings, colours, dimensions, integers, string arrays) are registered into ResourceTable under the
+// part's own ids.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -110,6 +111,7 @@ namespace Android.Views
         /// <summary>Inflates the layout with this id, or null where no part ships it.</summary>
         public static View Load(Context context, int id, ViewGroup root)
         {
+            if (id == Android.Resource.Layout.SimpleListItem1) return new Android.Widget.TextView(context) { Id = Android.Resource.Id.Text1 };
             LoadValues();
             // Until the app merges the parts' ids, two parts may give one id to layouts of other
             // names: the part of the code that inflates it comes first.
