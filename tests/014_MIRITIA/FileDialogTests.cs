@@ -43,6 +43,7 @@ namespace Surveying.Tests.FileDialogs
 
                 Assert.Equal(3, list.Count);
                 list.PerformItemClick(list.GetChildAt(0), 0, 0);
+                Android.OS.Looper.RunPending(); // the close, and the result, run after the click's handler
                 Assert.Equal(Result.Ok, caller.Code);
                 Assert.Equal(Path.Combine(sdcard, "b.csv"), caller.Data.GetStringExtra(OpenFileActivity.PARAM_SELECTED_FILE));
             }

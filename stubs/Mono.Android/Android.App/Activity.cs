@@ -1,6 +1,7 @@
 // Stand-in for the Android platform: Activity, Application and the host's activity stack. Starting an
-// activity creates it and runs OnCreate, OnStart, OnResume; Finish runs OnPause, OnStop, OnDestroy
-// and hands the result back to the caller's OnActivityResult.
+// activity creates it and runs OnCreate, OnStart, OnResume; Finish only asks for the close: after the
+// current handler returns, the host's loop runs OnPause, OnStop, OnDestroy and hands the result back
+// to the caller's OnActivityResult.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -41,6 +42,7 @@ namespace Android.App
         internal int RequestCode = -1;
         internal Result ResultCode = Result.Canceled;
         internal Intent ResultData;
+        bool resumed;
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
@@ -95,9 +97,9 @@ namespace Android.App
 
         // Called by the host.
         internal void HostCreate(Bundle state) { OnCreate(state); OnPostCreate(state); }
-        internal void HostStart() { OnStart(); OnResume(); OnPostResume(); }
-        internal void HostPause() { OnPause(); OnStop(); }
-        internal void HostRestart() { OnRestart(); OnStart(); OnResume(); }
+        internal void HostStart() { resumed = true; OnStart(); OnResume(); OnPostResume(); }
+        internal void HostPause() { if (!resumed) return; resumed = false; OnPause(); OnStop(); }
+        internal void HostRestart() { resumed = true; OnRestart(); OnStart(); OnResume(); }
         internal void HostDestroy() { IsDestroyed = true; OnDestroy(); }
         internal void HostResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
         internal void HostNewIntent(Intent intent) => OnNewIntent(intent);
@@ -124,11 +126,11 @@ namespace Android.App
             previous?.HostPause();
             a.HostCreate(null);
             if (!a.IsFinishing) a.HostStart();
-            if (Current == a) Shown?.Invoke(a);
+            if (Current == a && !a.IsFinishing) Shown?.Invoke(a);
             return a;
         }
 
-        internal static void Finish(Activity a)
+        internal static void Finish(Activity a) => Android.OS.Looper.Post(() =>
         {
             bool top;
             lock (stack) { top = stack.Count > 0 && stack[stack.Count - 1] == a; stack.Remove(a); }
@@ -139,6 +141,6 @@ namespace Android.App
                 caller.HostResult(a.RequestCode, a.ResultCode, a.ResultData);
             var next = Current;
             if (top && next != null) { next.HostRestart(); Shown?.Invoke(next); }
-        }
+        });
     }
 }

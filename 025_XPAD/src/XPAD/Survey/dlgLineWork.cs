@@ -372,14 +372,14 @@ namespace XPAD.Survey
                 {
                     case TAB_TRAVERSE:
                         if (_act.FirstTabFragment == null)
-                            _act.FirstTabFragment = new LineWorkFragment(_act, false);
+                            _act.FirstTabFragment = new LineWorkFragment(_act, true);
 
                         fragment = _act.FirstTabFragment;
                         break;
 
                     case TAB_BATHY:
                         if (_act.SecondTabFragment == null)
-                            _act.SecondTabFragment = new LineWorkFragment(_act, true);
+                            _act.SecondTabFragment = new LineWorkFragment(_act, false);
 
                         fragment = _act.SecondTabFragment;
                         break;

@@ -446,7 +446,8 @@ namespace XPAD.Survey
 			{
 				MIRITIA.Core.Toast.MakeText(this, _Strings[12], ToastLength.Short).Show();
 
-				SetResult( Result.Ok );
+				// The saved file goes back under the file chooser's key: the caller loads it as the template.
+				SetResult( Result.Ok, new Intent().PutExtra( OpenFileActivity.PARAM_SELECTED_FILE, pFileName ) );
 
 				Finish();
 			}

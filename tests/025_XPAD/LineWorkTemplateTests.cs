@@ -1,0 +1,38 @@
+using System.IO;
+using Xunit;
+
+namespace Surveying.Tests.App
+{
+    /// <summary>The line-work screen's template: saved from the template screen, then loaded back as the job's active line works.</summary>
+    [Collection("AppHost")]
+    public class LineWorkTemplateTests
+    {
+        [Fact]
+        public void ASavedTemplateIsLoadedBackAsTheActiveLineWorks()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            doc.Survey = new XPAD.Survey.SurveyDocument(doc, "job");
+            XPAD.MainActivity.AppActivity.Document = doc;
+            var line = doc.LineWorkManager.AddLineWork(new PolylineEntity { Label = "F1", IsSplineFit = true });
+            var host = new Launcher.AppHost(TextWriter.Null);
+            host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+
+            // The file chooser lists storage/emulated under the process's folder, which on a device is "/": the storage root plays it.
+            string cwd = Directory.GetCurrentDirectory();
+            Directory.CreateDirectory(Path.Combine(Android.OS.Environment.Root, "storage", "emulated"));
+            Directory.SetCurrentDirectory(Android.OS.Environment.Root);
+            try
+            {
+                host.Start(typeof(XPAD.Survey.dlgLineWork));
+                foreach (var input in new[] { "tap ic_add", "pick 0", "tap save", "type edtJobName tpl1", "tap ic_ok" })
+                    host.Do(input);
+            }
+            finally { Directory.SetCurrentDirectory(cwd); }
+
+            Assert.True(File.Exists(Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "tpl1.tpl")));
+            var loaded = Assert.Single(doc.LineWorkManager.ActiveLineworks);
+            Assert.NotSame(line, loaded);
+            Assert.Equal("F1", loaded.Code);
+        }
+    }
+}
