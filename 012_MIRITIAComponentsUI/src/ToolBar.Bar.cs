@@ -90,9 +90,12 @@ namespace MIRITIA.Components.UI
             return null;
         }
 
+        /// <summary>
+        /// position may also be the id that a screen gave its button (the settings screen's bar).
+        /// </summary>
         public void SetButtonVisibility(int position, ViewStates visibility)
         {
-            View view = GetButtonView(position);
+            View view = GetButtonView(position) ?? FindViewById(position);
             if (view != null)
                 view.Visibility = visibility;
         }

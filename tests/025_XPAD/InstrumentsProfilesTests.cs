@@ -1,12 +1,13 @@
 using System.Collections;
 using System.Linq;
 using MIRITIA.Instruments.GPS;
+using MIRITIA.Instruments.TPS;
 using XPAD.Instruments;
 using Xunit;
 
 namespace Surveying.Tests.App
 {
-    /// <summary>The NTRIP servers kept in the Data folder that the first run sets up.</summary>
+    /// <summary>The NTRIP servers and poles kept in the Data folder that the first run sets up.</summary>
     [Collection("AppHost")]
     public class InstrumentsProfilesTests
     {
@@ -20,6 +21,18 @@ namespace Surveying.Tests.App
             InstrumentsProfiles.LoadNTRIPServersList(loaded);
 
             Assert.Contains(loaded.Cast<NTRIPServer>(), s => s.Name == "srv1" && s.Port == "2101");
+        }
+
+        [Fact]
+        public void SavedPole_ComesBackFromANewLoad()
+        {
+            JobDocumentSetup.NewDocument();
+
+            InstrumentsProfiles.SavePoleList(new ArrayList { new TPoleSettings { Name = "pole1", PoleLength = 3, ReflectorDist = 1, CalcTolerance = 2 } });
+            var loaded = new ArrayList();
+            InstrumentsProfiles.LoadPoleList(loaded);
+
+            Assert.Contains(loaded.Cast<TPoleSettings>(), p => p.Name == "pole1" && p.PoleLength == 3 && p.ReflectorDist == 1 && p.CalcTolerance == 2);
         }
     }
 }

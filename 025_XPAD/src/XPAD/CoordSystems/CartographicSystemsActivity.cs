@@ -102,7 +102,7 @@ namespace XPAD.CoordSystems
 								ToggleActivityMode();
                                 break;
 							
-							case 1:
+							case 2:
                             // Add
                             var intent = new Intent(this, typeof(CartographicSystemActivity));
                             intent.PutExtra(PARAM_MODE, (short)CartographicSystemActivity.CartographicSystemMode.Edit);

@@ -200,7 +200,7 @@ namespace XPAD.CoordSystems
             {
                 BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Undo);
                 // An empty middle slot keeps ADD at the same right-hand position in both modes.
-                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.None);
+                BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Space);
                 BottomBar.AddButton(MIRITIA.Components.UI.BottomBarButton.Add);
             }
         }

@@ -177,7 +177,7 @@ namespace XPAD.Document
 
 		public void AcceptSitePosition(Messages.DialogButton button)
 		{
-			if (button == Messages.DialogButton.Ok)
+			if (button == Messages.DialogButton.Yes)
 			{
 				AcceptSiteName(Messages.DialogButton.Ok);
 				return;

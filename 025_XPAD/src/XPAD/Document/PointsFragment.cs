@@ -141,7 +141,7 @@ namespace XPAD.Document
 	/// coordinates.
 	/// </summary>
 	void messageReturnProc(Messages.DialogButton buttonReturn){
-		if (buttonReturn == Messages.DialogButton.Ok) {
+		if (buttonReturn == Messages.DialogButton.Yes) {
 			bRef2Topo = true;
 		}
 		doConvertNow ();

@@ -234,7 +234,7 @@ namespace XPAD.Document
                 if (resultCode == Result.Ok)
                 {
                     // Request code 0 is the one used when starting NewSite.
-                    string sName = data.GetStringExtra("sName");
+                    string sName = data.GetStringExtra(NewSite.PARAM_SITENAME);
                     string sDate = data.GetStringExtra("sDate");
                     string sHour = data.GetStringExtra("sHour");
                     // Missing coordinates arrive as UNDEFINED_DOUBLE and are written to the file

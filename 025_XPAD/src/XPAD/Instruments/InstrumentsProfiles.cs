@@ -155,14 +155,18 @@ namespace XPAD.Instruments
                 }
             }
 
-            // The NTRIP servers, GSM providers and mount points are loaded and saved only when
-            // their file exists, so the first run makes it from its bundled asset.
-            if (!File.Exists(dataDirectory + MIRITIA.Core.Common.NTRIPMOUNTPOINTSXMLFILE))
+            // The NTRIP servers, GSM providers and mount points, the pole list and the NMEA output
+            // are loaded and saved only when their file exists, so the first run makes each from
+            // its bundled asset.
+            foreach (string fileName in new[] { MIRITIA.Core.Common.NTRIPMOUNTPOINTSXMLFILE, MIRITIA.Core.Common.POLETYPESXMLFILE, MIRITIA.Core.Common.NMEAOUTPUTXMLFILE })
             {
-                using (Stream fd = MainActivity.AppActivity.Resources.Assets.Open(MIRITIA.Core.Common.NTRIPMOUNTPOINTSXMLFILE))
-                using (FileStream writeStream = File.Create(dataDirectory + MIRITIA.Core.Common.NTRIPMOUNTPOINTSXMLFILE))
+                if (!File.Exists(dataDirectory + fileName))
                 {
-                    fd.CopyTo(writeStream);
+                    using (Stream fd = MainActivity.AppActivity.Resources.Assets.Open(fileName))
+                    using (FileStream writeStream = File.Create(dataDirectory + fileName))
+                    {
+                        fd.CopyTo(writeStream);
+                    }
                 }
             }
 

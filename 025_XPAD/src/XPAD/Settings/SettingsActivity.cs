@@ -133,6 +133,9 @@ namespace XPAD.Settings
             BottomBar.AddButton(BottomBarButton.Add);
             BottomBar.AddButton(BottomBarButton.Edit);
             BottomBar.AddButton(BottomBarButton.Delete);
+            // The five buttons are known by the ids that OnBarButtonSelected and SetButtonVisibility use.
+            int[] buttonIds = { Resource.Id.m_document_load, Resource.Id.m_document_saveas, Resource.Id.m_new, Resource.Id.m_edit, Resource.Id.m_delete };
+            for (int i = 0; i < buttonIds.Length; i++) BottomBar.GetButtonView(i).Id = buttonIds[i];
             BottomBar.RegisterBarListener (this);
             // Load and Save As start hidden; OnPageSelected shows them only on the main page, and
             // Save As only while a job document is open.
@@ -152,6 +155,8 @@ namespace XPAD.Settings
             Indicator.SetViewPager(PageControl);
             ((ITabPageIndicator)Indicator).SetOnPageChangeListener (this);
             ((ITabPageIndicator)Indicator).Visibility = ViewStates.Gone;
+            // The pager reports no selection for the page it starts on, so its buttons are set here.
+            OnPageSelected(PageControl.CurrentItem);
         }
 
         protected override void OnDestroy()

@@ -477,7 +477,7 @@ namespace XPAD.Survey
         /// <param name="button">Clicked Button.</param>
         private void AfterDeleteFoundLogFilesClick(Messages.DialogButton button)
         {
-            if (button == Messages.DialogButton.Ok)
+            if (button == Messages.DialogButton.Yes)
             {
                 // Delete selected log files
                 int iIndex = this.m_Adapter.CheckedItems.Count;
@@ -534,7 +534,7 @@ namespace XPAD.Survey
         /// <param name="button">Clicked Button.</param>
         private void AfterConfirmDeleteFoundLogFilesClick(Messages.DialogButton button)
         {
-            if (button == Messages.DialogButton.Ok)
+            if (button == Messages.DialogButton.Yes)
             {
                 // m_iPosition is set by OnDeleteLogFileClick. It can be NoParameter or stale when
                 // reached through another path, so it is range-checked again here.
@@ -637,7 +637,7 @@ namespace XPAD.Survey
         /// <param name="button">Clicked Button.</param>
         private void AfterDownloadFoundLogFileInMemoryClick(Messages.DialogButton button)
         {
-            if (button == Messages.DialogButton.Ok)
+            if (button == Messages.DialogButton.Yes)
             {
                 ProgressDialogTask progressDialogTask = new ProgressDialogTask(
                     this,
@@ -827,7 +827,7 @@ namespace XPAD.Survey
         /// <param name="button">Clicked Button.</param>
         private void AfterDeleteFoundLogFileInMemoryClick(Messages.DialogButton button)
         {
-            if (button == Messages.DialogButton.Ok)
+            if (button == Messages.DialogButton.Yes)
             {
                 ProgressDialogTask progressDialogTask = new ProgressDialogTask(
                     this,
