@@ -172,7 +172,7 @@ namespace XPAD.CAD
             TextView tvLocaleString;
             CheckBox cbLocalString;
             public BlocksListAdapter(BlocksListActivity activity, List<string> objects, ListView listView) :
-                base(activity, activity, listView, objects, Resource.Color.activity_caneditor_click, Resource.Color.activity_caneditor_dark)
+                base(activity, activity, listView, objects, Resource.Layout.item_string_locale_editor, Resource.Color.activity_caneditor_dark)
             {
                 this.ColumnLabels = activity;
                 this.strLocales = objects;

@@ -124,7 +124,7 @@ namespace XPAD.CAD
             TextView _txtDisplayName; // отображаемое имя линии
             
             public LineTypeAdapter(LineTypeActivity activity, LayerList objects, ListView listView)
-                : base(activity, activity, listView, objects, Resource.Drawable.miritia_combobox_hover, Resource.Drawable.miritia_combobox_fon)
+                : base(activity, activity, listView, objects, Resource.Layout.LineTypeListItem, Resource.Drawable.miritia_combobox_fon)
             {
                 this._context = activity;
                 this._layerList = objects;

@@ -652,7 +652,7 @@ namespace XPAD.CAD
             private CommandLineInvoker document;
 
             public SymbolAdapter(SymbolsManagerActivity activity, List<int> objects, ListView listView)
-                : base(activity, activity, listView, objects, 0, Resource.Color.AdvanceItemSelected)
+                : base(activity, activity, listView, objects, Resource.Layout.symbolsmanager_line, Resource.Color.AdvanceItemSelected)
             {
                 this.activity = activity;
                 this.symbols = objects;

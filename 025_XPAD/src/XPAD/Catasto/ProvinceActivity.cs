@@ -1095,7 +1095,7 @@ namespace XPAD.Catasto
 			TextView pnlUpdate;
             	
 			public ProvinceAdapter(ProvinceActivity activity, List<Provincia> objects, ListView listView)
-                : base(activity, activity, listView, objects, Resource.Id.province_item_delete, Resource.Drawable.province_delete_base)
+                : base(activity, activity, listView, objects, Resource.Layout.Catasto_Province_Item_Layout, Resource.Drawable.province_delete_base)
             {
                 FActivity = activity;
 				FObjects = objects;

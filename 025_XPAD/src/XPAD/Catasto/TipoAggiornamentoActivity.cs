@@ -93,7 +93,7 @@ namespace XPAD.Catasto
             private TextView _descrTipoAgg;
 
             public TipoAggiornamentoAdapter(TipoAggiornamentoActivity activity, ArrayList codesTipoAgg, ArrayList descrTipoAgg, ListView listView)
-                    : base(activity, activity, listView, descrTipoAgg, Resource.String.swipe_layout, Resource.Id.frontview_listview_item)
+                    : base(activity, activity, listView, descrTipoAgg, Resource.Layout.TipoAggiornamentoRow, Resource.Id.frontview_listview_item)
             {
                 _activity = activity;
                 _codesTipoAgg = codesTipoAgg;

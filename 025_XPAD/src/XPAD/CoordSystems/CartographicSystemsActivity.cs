@@ -536,7 +536,7 @@ namespace XPAD.CoordSystems
             private ImageView goToCoordSystem;
 
 			public SystemAdapter(CartographicSystemsActivity activity, List<CoordSystem> objects, ListView listView)
-                : base(activity, activity, listView, objects, Resource.Id.xListViewRow, Resource.Id.xListViewHeader)
+                : base(activity, activity, listView, objects, Resource.Layout.SystemRow, Resource.Id.xListViewHeader)
             {
 				this.activity = activity;
 				this.systemData = objects;

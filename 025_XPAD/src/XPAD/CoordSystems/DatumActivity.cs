@@ -429,7 +429,7 @@ namespace XPAD.CoordSystems
 
             //##
             public DatumAdapter(DatumActivity activity, List<MIRITIA.CoordTransf.Datum> objects, ListView listView) :  
-                base(activity, activity, listView, objects, Resource.Color.GridSelectedBackground, Resource.Color.GridSelectedText)
+                base(activity, activity, listView, objects, Resource.Layout.datumlistitem, Resource.Color.GridSelectedText)
             {
                 mCtx = activity;
                 mObjects = objects;

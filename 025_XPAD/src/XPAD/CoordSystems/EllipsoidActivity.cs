@@ -32,7 +32,7 @@ namespace XPAD.CoordSystems
 			ImageView marker;
 
 			public EllipsoidAdapter(EllipsoidActivity activity, List<Ellipsoid> objects, ListView listView) :
-			base(activity, activity, listView, objects, Resource.Color.select_background_green, Resource.Color.holo_green_light)
+			base(activity, activity, listView, objects, Resource.Layout.item_select, Resource.Color.holo_green_light)
 			{
 				this.mActivity = activity;
 				this.mItems = objects;

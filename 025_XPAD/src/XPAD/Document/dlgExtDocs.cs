@@ -39,6 +39,7 @@ namespace XPAD.Document
         /// </summary>
         const Int16 tbbCmdBack = 0;
         const Int16 tbbCmdImport = 1;
+        const Int16 tbbCmdNew = 2;
         const Int16 mnuCmdAppend = 1;
         const Int16 mnuCmdBack = 2;
         const Int16 mnuCmdImport = 3;
@@ -92,7 +93,7 @@ namespace XPAD.Document
                     {
                         if (data != null)
                         {
-                            string path = data.GetStringExtra(ConstParameters.PARAM_FILENAME);
+                            string path = data.GetStringExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE);
                             DoImportRasterFile(path);
                         }
                     }
@@ -112,7 +113,7 @@ namespace XPAD.Document
                     {
                         if (data != null)
                         {
-                            string path = data.GetStringExtra(ConstParameters.PARAM_FILENAME);
+                            string path = data.GetStringExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE);
                             DoImportDXFFile(path);
                         }
                     }
@@ -136,7 +137,7 @@ namespace XPAD.Document
                     {
                         if (resultCode == Result.Ok)
                         {
-                            string fileName = data.GetStringExtra(ConstParameters.PARAM_FILENAME);
+                            string fileName = data.GetStringExtra(requestCode == ConstRequests.REQUEST_SELECT_GEOTIFF_FILE ? MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE : dlgImportRaster.PARAM_FILENAME);
                             // The options extra is an int, and only the value 1 turns on the
                             // background layer.
                             bool addBkgLayer = data.GetIntExtra(ConstParameters.PARAM_OPTIONS, 0) == 1;
@@ -155,7 +156,7 @@ namespace XPAD.Document
                     {
                         if (data != null)
                         {
-                            string path = data.GetStringExtra(ConstParameters.PARAM_FILENAME);
+                            string path = data.GetStringExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE);
                             OnSetExternalPadFile(path);
                         }
                     }
@@ -166,7 +167,7 @@ namespace XPAD.Document
                     {
                         if (data != null)
                         {
-                            string path = data.GetStringExtra(ConstParameters.PARAM_FILENAME);
+                            string path = data.GetStringExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE);
                             OnUpdateExternalDocFilename(path);
                         }
                     }
@@ -191,6 +192,7 @@ namespace XPAD.Document
                         break;
                     // Menù
                     case tbbCmdImport:
+                    case tbbCmdNew:
                         Menu_Import();
                         break;
                 }
@@ -206,7 +208,7 @@ namespace XPAD.Document
 
             BottomBar.AddButtonWithImage(Resource.Drawable.ic_back, m_langRes[1]);
             BottomBar.AddButtonWithImage(Resource.Drawable.ic_menu, m_langRes[2]);
-            // This button reuses tbbCmdImport, so it also opens the import menu.
+            // This button (tbbCmdNew) also opens the import menu.
             BottomBar.AddButtonWithImage(Resource.Drawable.ic_new, m_langRes[1]);
             BottomBar.RegisterBarListener(this);
 

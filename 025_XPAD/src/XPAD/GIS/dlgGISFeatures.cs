@@ -263,7 +263,7 @@ namespace XPAD.GIS
                         BottomBar.AddButton(BottomBarButton.Back);
                         BottomBar.AddButton(BottomBarButton.Select);
                         BottomBar.AddButton(BottomBarButton.Add);
-                        BottomBar.AddButton(BottomBarButton.Space);
+                        BottomBar.AddButton(BottomBarButton.None);
                         BottomBar.RegisterBarListener(this);
                         // Index 3 is the EmptyButton placeholder added just above. It stays hidden
                         // until items are checked.
@@ -274,7 +274,7 @@ namespace XPAD.GIS
                     {
                         BottomBar.AddButton(BottomBarButton.Back);
                         BottomBar.AddButton(BottomBarButton.Option);
-                        BottomBar.AddButton(BottomBarButton.Space, mStrings[76]);
+                        BottomBar.AddButton(BottomBarButton.None, mStrings[76]);
                         BottomBar.RegisterBarListener(this);
                     }
                     break;
@@ -361,14 +361,14 @@ namespace XPAD.GIS
             {
                 BottomBar.AddButton(BottomBarButton.Back);
                 BottomBar.AddButton(BottomBarButton.Select);
-                BottomBar.AddButton(BottomBarButton.Space, mStrings[76]);
+                BottomBar.AddButton(BottomBarButton.None, mStrings[76]);
             }
             else
             {
                 BottomBar.AddButton(BottomBarButton.Back);
                 BottomBar.AddButton(BottomBarButton.Option);
                 BottomBar.AddButton(BottomBarButton.Add);
-                BottomBar.AddButton(BottomBarButton.Space);
+                BottomBar.AddButton(BottomBarButton.None);
                 // Index 3 is the EmptyButton. GISFeaturesAdapter_OnStateChange shows it once items
                 // are checked.
                 BottomBar.SetButtonVisibility(3, ViewStates.Invisible);
@@ -689,7 +689,7 @@ namespace XPAD.GIS
             ImageButton mImageButtonMenu;
 
 
-            public GISFeaturesAdapter(dlgGISFeatures activity, List<GISFeature> objects, ListView listView) : base(activity, activity, listView, objects, Resource.Drawable.miritia_ui_checkbox_selector, Resource.Id.list_item_layout_style)
+            public GISFeaturesAdapter(dlgGISFeatures activity, List<GISFeature> objects, ListView listView) : base(activity, activity, listView, objects, Resource.Layout.search_import_gis_item_list, Resource.Id.list_item_layout_style)
             {
                 this.context = activity;
                 this.objects = objects;

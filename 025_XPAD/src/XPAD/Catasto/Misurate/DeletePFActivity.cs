@@ -158,7 +158,7 @@ namespace XPAD.Catasto.Misurate
             private PFList mLstPFAuto;
             private TextView mTvwPF;
             
-            public PFAdapter(DeletePFActivity activity, PFList objects, ListView listView) : base(activity, activity, listView, objects, Resource.Drawable.check, Resource.Drawable.uncheck)
+            public PFAdapter(DeletePFActivity activity, PFList objects, ListView listView) : base(activity, activity, listView, objects, Resource.Layout.pfautolist_item, Resource.Drawable.uncheck)
             {
                 mActivity = activity;
                 mLstPFAuto = objects;
