@@ -3,7 +3,7 @@
 // build's Resource.UpdateIdValues does), starts the activity marked MainLauncher (or one named, as
 // `am start` does, behind the state that the splash and the main screen's start set) through the
 // Android stand-in's ActivityHost, prints each screen it shows (the activity's visible texts, dialogs
-// with their buttons, toasts) and plays simple input on them.
+// with their buttons, popups with their rows, toasts) and plays simple input on them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -202,7 +202,7 @@ namespace Launcher
                 case "tap":
                     var v = Find(arg);
                     if (v == null) Print("(no view " + arg + " on this screen)");
-                    else if (!v.PerformClick() && !ItemClick(v)) Print("(" + arg + " takes no tap)");
+                    else if (!v.PerformClick() && !ParentClick(v)) Print("(" + arg + " takes no tap)");
                     break;
                 case "type":
                     var t = Find(arg);
@@ -215,7 +215,9 @@ namespace Launcher
                     else Print("(no " + arg + " button showing)");
                     break;
                 case "pick":
-                    if (dialog is AlertDialog list && list.Items != null && int.TryParse(arg, out int n) && n >= 0 && n < list.Items.Count) list.PickItem(n);
+                    var popup = TopPopup;
+                    if (popup != null && int.TryParse(arg, out int r) && r >= 0 && r < Rows(popup).Count) Rows(popup)[r].PerformClick();
+                    else if (popup == null && dialog is AlertDialog list && list.Items != null && int.TryParse(arg, out int n) && n >= 0 && n < list.Items.Count) list.PickItem(n);
                     else Print("(no item " + arg + " showing)");
                     break;
                 case "back":
@@ -233,21 +235,24 @@ namespace Launcher
 
         static Dialog TopDialog { get { lock (Dialog.Showing) return Dialog.Showing.LastOrDefault(d => d.Context == ActivityHost.Current || !(d.Context is Activity)); } }
 
-        /// <summary>A tap on a list row's view that has no click handler of its own goes to the list's item click, as on a device.</summary>
-        static bool ItemClick(View v)
+        static PopupWindow TopPopup => Popups(ActivityHost.Current).LastOrDefault();
+
+        /// <summary>A tap on a view that has no click handler of its own goes to its nearest clickable parent, in a list row to the list's item click, as on a device.</summary>
+        static bool ParentClick(View v)
         {
             for (var row = v; row?.Parent != null; row = row.Parent)
                 if (row.Parent is AdapterView list) { int p = list.IndexOfChild(row); return list.PerformItemClick(row, p, list.GetItemIdAtPosition(p)); }
+                else if (row.Parent.PerformClick()) return true;
             return false;
         }
 
-        /// <summary>The view of this id name (or, where no id has the name, of this text or image name; #n: the nth unnamed button): in the top dialog first, then in the activity.</summary>
+        /// <summary>The view of this id name (or, where no id has the name, of this text or image name; #n: the nth unnamed button): in the top popup first, then the top dialog, then the activity.</summary>
         static View Find(string name)
         {
             if (name == null) return null;
             if (name.StartsWith("#") && int.TryParse(name.Substring(1), out int n)) return Unnamed().ElementAtOrDefault(n - 1);
             int id = ResourceTable.IdOf("id", name);
-            foreach (var root in new[] { TopDialog?.ContentView, ActivityHost.Current?.ContentView })
+            foreach (var root in new[] { TopPopup?.ContentView, TopDialog?.ContentView, ActivityHost.Current?.ContentView })
             {
                 var v = id != 0 ? root?.FindViewById(id) : null;
                 v ??= All(root).FirstOrDefault(x => x.IsShown && (x is TextView tv && tv.Text == name || ImageName(x) == name));
@@ -304,10 +309,22 @@ namespace Launcher
                 }
                 Walk(d.ContentView, sb, unnamed);
             }
+            foreach (var p in Popups(a))
+            {
+                sb.AppendLine("== popup");
+                var rows = Rows(p);
+                for (int i = 0; i < rows.Count; i++) sb.AppendLine(("  " + i + ": " + string.Join(" / ", All(rows[i]).OfType<TextView>().Where(t => t.IsShown && !string.IsNullOrEmpty(t.Text)).Select(t => t.Text))).TrimEnd());
+            }
             return sb.ToString();
         }
 
         static Dialog[] Dialogs(Activity a) { lock (Dialog.Showing) return Dialog.Showing.Where(d => d.Context == a || !(d.Context is Activity)).ToArray(); }
+
+        /// <summary>The popups showing over this screen (their content built with its context), last on top.</summary>
+        static PopupWindow[] Popups(Activity a) { lock (PopupWindow.Showing) return PopupWindow.Showing.Where(p => p.ContentView?.Context == a || !(p.ContentView?.Context is Activity)).ToArray(); }
+
+        /// <summary>A popup's shown clickable views (a menu's rows), as `pick` numbers them.</summary>
+        static List<View> Rows(PopupWindow p) => All(p.ContentView).Where(v => v.IsShown && v.Clickable).ToList();
 
         /// <summary>The shown buttons with no id name, text or image name, in the screen's order (the activity, then its dialogs): printed `Button #n`, tapped as `#n`.</summary>
         static List<View> Unnamed() => new[] { ActivityHost.Current?.ContentView }.Concat(Dialogs(ActivityHost.Current).Select(d => d.ContentView))

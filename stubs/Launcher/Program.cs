@@ -1,7 +1,7 @@
 // Stand-in for Android's host: the command that starts the app. See AppHost.cs and README.md.
 //   dotnet run --project stubs/Launcher [-- [--app <XPAD.dll or its folder>] [--activity <Name>]]
 // The app may also be named by $SURVEYING_APP. Input lines on stdin: tap <idName>|#n, type <idName> <text>,
-// press positive|negative|neutral, pick <n>, back, quit.
+// press positive|negative|neutral, pick <n> (a popup's row or a list dialog's item), back, quit.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
