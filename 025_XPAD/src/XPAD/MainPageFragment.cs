@@ -38,6 +38,28 @@ namespace XPAD
             bOpenedDocument = bOpenedDoc;
 		}
 
+		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+		{
+			view = inflater.Inflate(Resource.Layout.MainPage, container, false);
+
+			// A second list is the tablet's second column.
+			PrimaryList = view.FindViewById<ListView>(Resource.Id.lwMenus);
+			SecondaryList = view.FindViewById<ListView>(Resource.Id.lwMenus2);
+			onTablet = SecondaryList != null;
+
+			PrimaryAdapter = new MenuAdapter2(mainActivity, mainActivity, this, Resource.Layout.MenuListRow, onTablet, menus, true);
+			PrimaryList.Adapter = PrimaryAdapter;
+			PrimaryList.ItemClick += ListView_ItemClick;
+			if (onTablet)
+			{
+				SecondaryAdapter = new MenuAdapter2(mainActivity, mainActivity, this, Resource.Layout.MenuListRow, onTablet, menus, false);
+				SecondaryList.Adapter = SecondaryAdapter;
+				SecondaryList.ItemClick += ListView_ItemClickOpened;
+			}
+
+			return view;
+		}
+
 		public void Update()
 		{
 			PrimaryAdapter.NotifyDataSetChanged ();

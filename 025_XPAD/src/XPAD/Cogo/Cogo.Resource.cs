@@ -286,6 +286,11 @@ namespace XPAD
 			public const int misurate_topo_point2 = 2135998625;
 			public const int MisurateVerifyActivityLayout_list = 2135998626;
 			public const int ocmap = 2135998627;
+			public const int Page1_Name = 2135998776;
+			public const int Page1_Type = 2135998777;
+			public const int Page1_ShiftX = 2135998778;
+			public const int Page1_ShiftY = 2135998779;
+			public const int Page1_ShiftZ = 2135998780;
 			public const int Page2_RotX = 2135998628;
 			public const int Page2_RotY = 2135998629;
 			public const int Page2_RotZ = 2135998630;
@@ -456,6 +461,7 @@ namespace XPAD
 			public const int datum_activity = 2136129553;
 			public const int datumlistitem = 2136129554;
 			public const int deletepf = 2136129555;
+			public const int EditDatum_Page1 = 2136129606;
 			public const int EditDatum_Page2 = 2136129556;
 			public const int EditDatum_Page3 = 2136129557;
 			public const int EditString = 2136129558;

@@ -68,6 +68,35 @@ namespace XPAD.CoordSystems
             _shiftTypes.Add(Common.StringBursaWolf);
         }
 
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            view = inflater.Inflate(Resource.Layout.EditDatum_Page1, container, false);
+
+            NameInput   = view.FindViewById<PanelTextInput>(Resource.Id.Page1_Name);
+            TypeInput   = view.FindViewById<PanelComboInput>(Resource.Id.Page1_Type);
+            ShiftXInput = view.FindViewById<PanelDistanceInput>(Resource.Id.Page1_ShiftX);
+            ShiftYInput = view.FindViewById<PanelDistanceInput>(Resource.Id.Page1_ShiftY);
+            ShiftZInput = view.FindViewById<PanelDistanceInput>(Resource.Id.Page1_ShiftZ);
+
+            NameInput.Caption   = mActivity.Strings[0];
+            TypeInput.Caption   = mActivity.Strings[1];
+            ShiftXInput.Caption = mActivity.Strings[2];
+            ShiftYInput.Caption = mActivity.Strings[3];
+            ShiftZInput.Caption = mActivity.Strings[4];
+
+            bool edit = mActivity.Mode == EditDatumActivity.EditDatumActivityMode.Edit;
+            NameInput.EditComponent.Enabled = edit;
+            TypeInput.ComboComponent.Enabled = edit;
+            ShiftXInput.EditComponent.Enabled = edit;
+            ShiftYInput.EditComponent.Enabled = edit;
+            ShiftZInput.EditComponent.Enabled = edit;
+
+            TypeInput.ComboComponent.ItemSelected += onShiftTypeChanged;
+            updateOtherControls();
+
+            return view;
+        }
+
         public override void OnDestroy()
         {
             base.OnDestroy();

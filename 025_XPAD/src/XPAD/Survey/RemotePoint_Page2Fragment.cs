@@ -30,6 +30,16 @@ namespace XPAD.Survey
             this.activity = activity;
             this.adapter = null;
         }
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            view = inflater.Inflate(Resource.Layout.RemotePoint_Page2, container, false);
+
+            pager = (ViewPager)view.FindViewById(Resource.Id.RemotePoint_Page2_Pager);
+            indicator = (PageIndicator)view.FindViewById(Resource.Id.RemotePoint_Page2_Indicator);
+            textInput = (PanelTextInput)view.FindViewById(Resource.Id.RemotePoint_Page2_TextInput);
+
+            return view;
+        }
         public override void OnDestroy()
         {
             base.OnDestroy();

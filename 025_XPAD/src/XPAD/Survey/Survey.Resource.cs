@@ -509,6 +509,9 @@ namespace XPAD
 			public const int RemotePoint_Page1_imgLastShot = 2135986455;
 			public const int RemotePoint_Page1_MainLayout = 2135986456;
 			public const int RemotePoint_Page1_ProgressBar = 2135986457;
+			public const int RemotePoint_Page2_Indicator = 2135986549;
+			public const int RemotePoint_Page2_Pager = 2135986550;
+			public const int RemotePoint_Page2_TextInput = 2135986551;
 			public const int RLay_PointXYZ = 2135986458;
 			public const int rowData = 2135986459;
 			public const int sepAddButton = 2135986460;

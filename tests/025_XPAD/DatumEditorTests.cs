@@ -1,0 +1,37 @@
+using System.IO;
+using System.Linq;
+using Android.Widget;
+using Xunit;
+
+namespace Surveying.Tests.App
+{
+    /// <summary>The datum list's Add: a datum entered on the datum editor's pages is listed and saved in the user's file.</summary>
+    [Collection("AppHost")]
+    public class DatumEditorTests
+    {
+        [Fact]
+        public void ADatumEnteredOnTheEditorsPagesIsSavedAndListed()
+        {
+            JobDocumentSetup.NewDocument();
+            var main = XPAD.MainActivity.AppActivity;
+            try
+            {
+                var host = new Launcher.AppHost(TextWriter.Null);
+                host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+                var screen = host.Start(typeof(XPAD.CoordSystems.DatumActivity));
+                foreach (var input in new[] { "tap ic_edit", "tap ic_add", "type Page1_Name D1", "type Page1_ShiftX 10.5", "type Page1_ShiftZ -3", "tap ic_ok" })
+                    host.Do(input);
+
+                var list = (ListView)screen.FindViewById(XPAD.Resource.Id.lvDatum);
+                var names = Enumerable.Range(0, list.ChildCount).Select(i => list.GetChildAt(i).FindViewById<TextView>(XPAD.Resource.Id.gridRow1)?.Text);
+                Assert.Equal(new[] { "D1" }, names);
+                var saved = Assert.Single(new MIRITIA.CoordTransf.CoordSystems(main, false, XPAD.MainActivity.AppDataFolder).LoadDatums());
+                Assert.Equal(("D1", 10.5, 0.0, -3.0), (saved.Name, saved.ShiftX, saved.ShiftY, saved.ShiftZ));
+            }
+            finally
+            {
+                main.CoordSystems.DeleteDatum("D1");
+            }
+        }
+    }
+}
