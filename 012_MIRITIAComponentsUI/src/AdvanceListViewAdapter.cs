@@ -219,6 +219,11 @@ namespace MIRITIA.Components.UI
                     m_btnDelete.Text = Components.strList[6];
                     m_btnDelete.Click += DeleteClick;
                 }
+
+                if (m_chDelete != null)
+                {
+                    m_chDelete.CheckedChange += DeleteCheckChange;
+                }
             }
 
             // When neither multi mode has been enabled, the checkbox is left exactly as the layout
@@ -449,6 +454,8 @@ namespace MIRITIA.Components.UI
             ClearSelection();
             m_state = AdapterState.MultiDelete;
             m_AllowMultiDelete = true;
+
+            NotifyDataSetChanged();
 
             if (OnStateChange != null)
             {

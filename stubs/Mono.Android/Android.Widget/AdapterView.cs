@@ -77,8 +77,22 @@ namespace Android.Widget
             return ItemLongClick != null && e.Handled;
         }
 
-        /// <summary>Builds the rows again from the adapter.</summary>
+        bool populating, changedWhilePopulating;
+
+        /// <summary>Builds the rows again from the adapter. A change of the data while the rows are built (by a row's
+        /// own handler) builds them once more after this pass, as a device lays the list out again after its pass.</summary>
         protected internal virtual void Populate()
+        {
+            if (populating) { changedWhilePopulating = true; return; }
+            populating = true;
+            try
+            {
+                do { changedWhilePopulating = false; PopulateOnce(); } while (changedWhilePopulating);
+            }
+            finally { populating = false; }
+        }
+
+        void PopulateOnce()
         {
             var a = RawAdapter;
             var old = new View[ChildCount];

@@ -108,7 +108,7 @@ namespace XPAD.GIS
                                     {
                                         // In Edit mode, Back with items checked clears them.
                                         // Otherwise it returns to Browse instead of closing.
-                                        if (mGISFeaturesAdapter.State == GISFeaturesAdapter.AdapterState.MultiSelect)
+                                        if (mGISFeaturesAdapter.State == GISFeaturesAdapter.AdapterState.MultiDelete)
                                             mGISFeaturesAdapter.ClearSelection();
                                         else
                                             SwitchMode();
@@ -139,7 +139,7 @@ namespace XPAD.GIS
                                         // While items are checked, Back first clears the
                                         // selection. Only a Back with nothing checked saves and
                                         // closes the screen.
-                                        if (mGISFeaturesAdapter.State != GISFeaturesAdapter.AdapterState.MultiSelect)
+                                        if (mGISFeaturesAdapter.State != GISFeaturesAdapter.AdapterState.MultiDelete)
                                         {
                                             if (this.mOldChanged == true)
                                                 mDocument.LibraryGIS.SaveGISFeatures();
@@ -425,7 +425,7 @@ namespace XPAD.GIS
         /// </summary>
         private void GISFeaturesAdapter_OnStateChange(GISFeaturesAdapter.AdapterState state)
         {
-            if (state == GISFeaturesAdapter.AdapterState.MultiSelect)
+            if (state == GISFeaturesAdapter.AdapterState.MultiDelete)
             {
                 BottomBar.SetButtonVisibility(3, ViewStates.Visible);
                 BottomBar.SetButtonVisibility(4, ViewStates.Visible);
@@ -445,18 +445,18 @@ namespace XPAD.GIS
             // offers select all and deselect all.
             if (mGISFeaturesAdapter.State == GISFeaturesAdapter.AdapterState.Normal)
             {
-                actions.Add(new QuickAction(mStrings[11], 6));
-                actions.Add(new QuickAction(mStrings[12], 7));
-                actions.Add(new QuickAction(mStrings[13], 1));
+                actions.Add(new QuickAction(mStrings[11], 0));
+                actions.Add(new QuickAction(mStrings[12], 1));
+                actions.Add(new QuickAction(mStrings[13], 2));
             }
-            else if(this.mGISFeaturesAdapter.State==GISFeaturesAdapter.AdapterState.MultiSelect)
+            else if(this.mGISFeaturesAdapter.State==GISFeaturesAdapter.AdapterState.MultiDelete)
             {
                 actions.Add(new QuickAction(mStrings[15], 3));
                 actions.Add(new QuickAction(mStrings[16], 4));
             }
 
-            // The callback receives the position of the chosen row in the dialog list, and the
-            // branches below are keyed on that position.
+            // The callback receives the chosen item's tag, and the branches below are keyed on
+            // that tag.
             Dialogs.DialogMenuList(this, mStrings[20], actions, false, false, this.Resources.GetDimensionPixelSize(Resource.Dimension.miritia_widget_image_button_size), (position) =>
             {
                 if (position == 0) //Importa da file

@@ -74,8 +74,8 @@ namespace XPAD.Roads
         private const short _IMPORT_MENU_XML = 3;
 
         /// <summary>
-        /// Positions in the polyline source menus handled by OnImportPolylineSourceOpen. Both menus
-        /// feeding it have two entries, so only positions 0 and 1 arrive.
+        /// Tags of the polyline source menus' items handled by OnImportPolylineSourceOpen: the CAD
+        /// menu's two entries, and the DXF menu's two file entries.
         /// </summary>
         private const short _IMPORT_FROM_CAD_AXIS = 0;
 
@@ -775,13 +775,13 @@ namespace XPAD.Roads
 
                         if (this.bImportRoadIsXCad4D)
                         {
-                            this.dialogItemsImport.Add(new QuickAction(this.strings[c.STRING_POLYLINE_PLAN], Resource.Drawable.ic_import_road));
+                            this.dialogItemsImport.Add(new QuickAction(this.strings[c.STRING_POLYLINE_PLAN], _DIALOG_LIST_ALL));
                         }
                         else
                         {
-                            this.dialogItemsImport.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_DXF], Resource.Drawable.ic_import_road));
+                            this.dialogItemsImport.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_DXF], _DIALOG_LIST_ALL));
                         }
-                        this.dialogItemsImport.Add(new QuickAction(this.strings[c.STRING_IMPORT_VP_FILE], Resource.Drawable.ic_import_road));
+                        this.dialogItemsImport.Add(new QuickAction(this.strings[c.STRING_IMPORT_VP_FILE], _DIALOG_LIST_ROADS));
 
                         MIRITIA.Components.UI.Dialogs.DialogMenuList(this,
                             this.strings[c.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImport, false, false,
@@ -811,10 +811,10 @@ namespace XPAD.Roads
                 case _DIALOG_IMPORT:
                     this.dialogItemsImportRoad = new List<QuickAction>();
 
-                    this.dialogItemsImportRoad.Add(new QuickAction(StringTable.GetString2(8563), Resource.Drawable.ic_import_road));
-                    this.dialogItemsImportRoad.Add(new QuickAction(StringTable.GetString2(8570), Resource.Drawable.ic_import_road));
-                    this.dialogItemsImportRoad.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_TXT], Resource.Drawable.ic_import_road));
-                    this.dialogItemsImportRoad.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_XML] + c.ELLIPSES, Resource.Drawable.ic_import_road));
+                    this.dialogItemsImportRoad.Add(new QuickAction(StringTable.GetString2(8563), _IMPORT_MENU_DXF));
+                    this.dialogItemsImportRoad.Add(new QuickAction(StringTable.GetString2(8570), _IMPORT_MENU_LANDXML));
+                    this.dialogItemsImportRoad.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_TXT], _IMPORT_MENU_CAD));
+                    this.dialogItemsImportRoad.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_XML] + c.ELLIPSES, _IMPORT_MENU_XML));
 
 
                     MIRITIA.Components.UI.Dialogs.DialogMenuList(this,
@@ -834,8 +834,8 @@ namespace XPAD.Roads
                 case _IMPORT_MENU_DXF:
                     this.dialogItemsImportPolyline = new List<QuickAction>();
 
-                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_DXF], Resource.Drawable.ic_import_road));
-                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[c.STRING_POLYLINE_PLAN], Resource.Drawable.ic_import_road));
+                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_DXF], _IMPORT_FROM_FILE_AXIS));
+                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[c.STRING_POLYLINE_PLAN], _IMPORT_FROM_FILE_POLYLINE));
 
                     MIRITIA.Components.UI.Dialogs.DialogMenuList(this,
                         this.strings[c.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImportPolyline, false, false,
@@ -850,8 +850,8 @@ namespace XPAD.Roads
                 case _IMPORT_MENU_CAD:
                     this.dialogItemsImportPolyline = new List<QuickAction>();
 
-                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_FIKSU], Resource.Drawable.ic_import_road));
-                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_XROAD], Resource.Drawable.ic_import_road));
+                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_FIKSU], _IMPORT_FROM_CAD_AXIS));
+                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_XROAD], _IMPORT_FROM_CAD_POLYLINE));
 
                     MIRITIA.Components.UI.Dialogs.DialogMenuList(this,
                         this.strings[c.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImportPolyline, false, false,
@@ -861,10 +861,10 @@ namespace XPAD.Roads
                 case _IMPORT_MENU_XML:
                     this.dialogItemsImportXml = new List<QuickAction>();
 
-                    this.dialogItemsImportXml.Add(new QuickAction(StringTable.GetString2(8719), Resource.Drawable.ic_import_road));
-                    this.dialogItemsImportXml.Add(new QuickAction(StringTable.GetString2(8742), Resource.Drawable.ic_import_road));
-                    this.dialogItemsImportXml.Add(new QuickAction(StringTable.GetString2(8781), Resource.Drawable.ic_import_road));
-                    this.dialogItemsImportXml.Add(new QuickAction(StringTable.GetString2(8810), Resource.Drawable.ic_import_road));
+                    this.dialogItemsImportXml.Add(new QuickAction(StringTable.GetString2(8719), _DIALOG_IMPORT_XML));
+                    this.dialogItemsImportXml.Add(new QuickAction(StringTable.GetString2(8742), _DIALOG_IMPORT_FIKSU));
+                    this.dialogItemsImportXml.Add(new QuickAction(StringTable.GetString2(8781), _DIALOG_IMPORT_XROAD));
+                    this.dialogItemsImportXml.Add(new QuickAction(StringTable.GetString2(8810), _DIALOG_IMPORT_CLIP_POLYLINE));
 
                     MIRITIA.Components.UI.Dialogs.DialogMenuList(this,
                         this.strings[c.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImportXml, false, false,

@@ -129,7 +129,7 @@ namespace XPAD.Settings
 					case BB_BACK: 
 						// While rows are being selected, Back only leaves selection mode; a second
 						// Back is needed to close the screen.
-						if ( mListAdapter.State == AdvanceListViewAdapter.AdapterState.MultiSelect ) {
+						if ( mListAdapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete ) {
 							mListAdapter.ClearSelection();
 						} else {
 							// The result is set and Finish is called before the save, but the save
@@ -144,7 +144,7 @@ namespace XPAD.Settings
 						break;
 
 					case BB_MENU:
-						if ( mListAdapter.State == AdvanceListViewAdapter.AdapterState.MultiSelect ) {
+						if ( mListAdapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete ) {
 							List<QuickAction> quickActions = new List<QuickAction> ();
 							quickActions.Add (new QuickAction (Resources.GetDrawable (Resource.Drawable.checked_all), strings [AppResource.COMMON_SELECTALL_DOTTED], CHECK_ALL));
 							quickActions.Add (new QuickAction (Resources.GetDrawable (Resource.Drawable.unchecked_all), strings [AppResource.COMMON_DESELECTALL_DOTTED], UNCHECK_ALL));
@@ -250,7 +250,7 @@ namespace XPAD.Settings
 		{
 			// The menu entries differ by state: in selection mode index 0 selects all and 1
 			// deselects all; otherwise the single entry turns on multi-delete mode.
-			if (mListAdapter.State == AdvanceListViewAdapter.AdapterState.MultiSelect) {
+			if (mListAdapter.State == AdvanceListViewAdapter.AdapterState.MultiDelete) {
 				switch (position) {
 				case 0:
 					mListAdapter.SelectAll ();

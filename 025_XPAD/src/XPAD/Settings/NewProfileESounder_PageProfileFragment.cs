@@ -82,6 +82,8 @@ namespace XPAD.Settings
             cbBrand.ComboComponent.SetDialogStyle(1);
             // Each brand selection rebuilds the model list for that brand.
             cbBrand.ComboComponent.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(SpinnerBrand_ItemSelected);
+            // Each type selection fills the brand list again.
+            cbType.ComboComponent.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(SpinnerType_ItemSelected);
 
             //Model
             cbModel = view.FindViewById<PanelComboInput>(Resource.Id.plInstrumentsModel);

@@ -112,10 +112,12 @@ namespace XPAD.Settings
                 ResourceIds.GetInt(350451));
             cbBrand.Caption = locator.Strings[ResourceIds.GetInt(350455)];
             cbBrand.ComboComponent.SetDialogStyle(ResourceIds.GetInt(350459));
-            // Changing the brand reloads the model list through cbBrand_ItemSelected; the type
-            // combo has no handler attached here.
+            // Changing the brand reloads the model list through cbBrand_ItemSelected, and changing
+            // the type reloads the brand list through cbType_ItemSelected.
             cbBrand.ComboComponent.ItemSelected += new EventHandler<Android.Widget.AdapterView.ItemSelectedEventArgs>(
                  cbBrand_ItemSelected);
+            cbType.ComboComponent.ItemSelected += new EventHandler<Android.Widget.AdapterView.ItemSelectedEventArgs>(
+                 cbType_ItemSelected);
             
 
             cbModel = view.FindViewById<MIRITIA.Components.UI.PanelComboInput>(

@@ -97,6 +97,7 @@ public class NewProfileDISTO_PageProfileFragment : Android.Support.V4.App.Fragme
 		cbBrand.Caption = profileActivity.Strings[ResourceIds.GetInt(261425)] as String;
 		cbBrand.ComboComponent.SetDialogStyle(ResourceIds.GetInt(261429));
 		cbBrand.ComboComponent.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(Brand_ItemSelected);
+		cbType.ComboComponent.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(CbType_ItemSelected);
 
 		cbModel = view.FindViewById<MIRITIA.Components.UI.PanelComboInput>(ResourceIds.GetInt(261433));
 		cbModel.Caption = profileActivity.Strings[ResourceIds.GetInt(261437)] as String;

@@ -310,11 +310,11 @@ namespace XPAD.Surfaces
             //
             List<QuickAction> items = new List<QuickAction>();
             //
-            items.Add(new QuickAction(this, Resource.Drawable.icon_document_new, m_Strings[Resource.String.SURF_CREREB]));
-            items.Add(new QuickAction(this, Resource.Drawable.icon_document_new, m_Strings[Resource.String.SURF_CRELAND]));
+            items.Add(new QuickAction(this, Resource.Drawable.icon_document_new, m_Strings[Resource.String.SURF_CREREB]) { Tag = MENU_IMP_REB });
+            items.Add(new QuickAction(this, Resource.Drawable.icon_document_new, m_Strings[Resource.String.SURF_CRELAND]) { Tag = MENU_IMP_LAND });
             //
             if (MainActivity.AppActivity.AppSettings.LanguageSuffix == LanguageManager.LANGUAGE_GERMAN) {
-                items.Add(new QuickAction(this, Resource.Drawable.icon_document_new, strTIN));
+                items.Add(new QuickAction(this, Resource.Drawable.icon_document_new, strTIN) { Tag = MENU_IMP_TIN });
             }
             //
             Dialogs.DialogMenuList(this, m_Strings[Resource.String.SURF_CREATE], items, false, false,
@@ -324,8 +324,8 @@ namespace XPAD.Surfaces
         }
 
         /// <summary>
-        /// The which values follow the order of the items added in OnCmdNew_: 0 for Reb, 1 for
-        /// Land, and 2 for TIN, which exists only in the German build.
+        /// The which values are the tags of the items added in OnCmdNew_: MENU_IMP_REB, MENU_IMP_LAND,
+        /// and MENU_IMP_TIN, which exists only in the German build.
         /// </summary>
         private void OnDialogMenuImportClicked(int which) {
             //

@@ -1,0 +1,38 @@
+using System.IO;
+using Android.App;
+using Xunit;
+
+namespace Surveying.Tests.App
+{
+    /// <summary>A dialog menu hands its callback the chosen item's tag: the GIS features' (tagged by hand) and the
+    /// surfaces' (tags set on the items) first choices reach their import branches.</summary>
+    [Collection("AppHost")]
+    public class DialogMenuTagTests
+    {
+        [Fact]
+        public void TheImportChoiceOpensTheFileDialog()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            XPAD.MainActivity.AppActivity.Document = doc;
+            var host = new Launcher.AppHost(TextWriter.Null);
+            host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+
+            // GIS features' import and the surfaces' REB import open the file dialog, which lists
+            // storage/emulated under the process's folder ("/" on a device): the storage root plays it.
+            string cwd = Directory.GetCurrentDirectory();
+            Directory.CreateDirectory(Path.Combine(Android.OS.Environment.Root, "storage", "emulated"));
+            Directory.SetCurrentDirectory(Android.OS.Environment.Root);
+            try
+            {
+                foreach (var (screen, menu) in new[] { (typeof(XPAD.GIS.dlgGISFeatures), "ic_menu_more"), (typeof(XPAD.Surfaces.dlgSurfaces), "#1") })
+                {
+                    host.Start(screen);
+                    host.Do("tap " + menu);
+                    host.Do("pick 0");
+                    Assert.IsType<MIRITIA.FileDialogs.OpenFileActivity>(ActivityHost.Current);
+                }
+            }
+            finally { Directory.SetCurrentDirectory(cwd); }
+        }
+    }
+}
