@@ -17,12 +17,8 @@ namespace Surveying.Tests.App
             var host = new Launcher.AppHost(TextWriter.Null);
             host.Load(typeof(XPAD.MainActivity).Assembly.Location);
 
-            // GIS features' import and the surfaces' REB import open the file dialog, which lists
-            // storage/emulated under the process's folder ("/" on a device): the storage root plays it.
-            string cwd = Directory.GetCurrentDirectory();
-            Directory.CreateDirectory(Path.Combine(Android.OS.Environment.Root, "storage", "emulated"));
-            Directory.SetCurrentDirectory(Android.OS.Environment.Root);
-            try
+            // GIS features' import and the surfaces' REB import open the file dialog.
+            JobDocumentSetup.InStorageRoot(() =>
             {
                 foreach (var (screen, menu) in new[] { (typeof(XPAD.GIS.dlgGISFeatures), "ic_menu_more"), (typeof(XPAD.Surfaces.dlgSurfaces), "#1") })
                 {
@@ -31,8 +27,7 @@ namespace Surveying.Tests.App
                     host.Do("pick 0");
                     Assert.IsType<MIRITIA.FileDialogs.OpenFileActivity>(ActivityHost.Current);
                 }
-            }
-            finally { Directory.SetCurrentDirectory(cwd); }
+            });
         }
     }
 }

@@ -23,5 +23,16 @@ namespace Surveying.Tests.App
             MIRITIA.LanguageManager.InitializeLanguageManager(typeof(XPAD.MainActivity).Assembly, "Resources.Strings", "en");
             return new CommandLineInvoker();
         }
+
+        /// <summary>Runs the inputs with the storage root as the process's folder: the file chooser lists storage/emulated
+        /// under it, which on a device is "/".</summary>
+        public static void InStorageRoot(System.Action inputs)
+        {
+            string cwd = System.IO.Directory.GetCurrentDirectory();
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Android.OS.Environment.Root, "storage", "emulated"));
+            System.IO.Directory.SetCurrentDirectory(Android.OS.Environment.Root);
+            try { inputs(); }
+            finally { System.IO.Directory.SetCurrentDirectory(cwd); }
+        }
     }
 }

@@ -17,17 +17,12 @@ namespace Surveying.Tests.App
             var host = new Launcher.AppHost(TextWriter.Null);
             host.Load(typeof(XPAD.MainActivity).Assembly.Location);
 
-            // The file chooser lists storage/emulated under the process's folder, which on a device is "/": the storage root plays it.
-            string cwd = Directory.GetCurrentDirectory();
-            Directory.CreateDirectory(Path.Combine(Android.OS.Environment.Root, "storage", "emulated"));
-            Directory.SetCurrentDirectory(Android.OS.Environment.Root);
-            try
+            JobDocumentSetup.InStorageRoot(() =>
             {
                 host.Start(typeof(XPAD.Survey.dlgLineWork));
                 foreach (var input in new[] { "tap ic_add", "pick 0", "tap save", "type edtJobName tpl1", "tap ic_ok" })
                     host.Do(input);
-            }
-            finally { Directory.SetCurrentDirectory(cwd); }
+            });
 
             Assert.True(File.Exists(Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "tpl1.tpl")));
             var loaded = Assert.Single(doc.LineWorkManager.ActiveLineworks);

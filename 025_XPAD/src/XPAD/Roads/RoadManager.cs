@@ -52,8 +52,8 @@ namespace XPAD.Roads
         private const short _POPUP_ROAD_DELETE = 1;
 
         /// <summary>
-        /// Positions in the menu handled by OnRoadRingfitOpen. That menu is built with only two
-        /// entries, so position 2 (_DIALOG_IMPORT) is never offered by the list built there.
+        /// Tags of the items of the menu handled by OnRoadRingfitOpen. That menu is built with only two
+        /// entries, so _DIALOG_IMPORT (2) is never offered by the list built there.
         /// </summary>
         private const short _DIALOG_LIST_ALL = 0;
 
@@ -62,8 +62,8 @@ namespace XPAD.Roads
         private const short _DIALOG_IMPORT = 2;
 
         /// <summary>
-        /// Positions in the import type menu handled by OnRoadImportTypeOpen. They must follow the
-        /// order in which dialogItemsImportRoad is filled.
+        /// Tags of the items of the import type menu (dialogItemsImportRoad) handled by
+        /// OnRoadImportTypeOpen.
         /// </summary>
         private const short _IMPORT_MENU_DXF = 0;
 
@@ -86,8 +86,8 @@ namespace XPAD.Roads
         private const short _IMPORT_FROM_FILE_POLYLINE = 3;
 
         /// <summary>
-        /// Positions in the exchange file menu handled by OnImportXmlTypeOpen. They must follow the
-        /// order in which dialogItemsImportXml is filled.
+        /// Tags of the items of the exchange file menu (dialogItemsImportXml) handled by
+        /// OnImportXmlTypeOpen.
         /// </summary>
         private const short _DIALOG_IMPORT_XML = 0;
 
@@ -769,8 +769,8 @@ namespace XPAD.Roads
                         break;
 
                     case _BUTTON_IMPORT:
-                        // The first entry's label follows the filter state. Positions map to
-                        // _DIALOG_LIST_ALL and _DIALOG_LIST_ROADS in OnRoadRingfitOpen.
+                        // The first entry's label follows the filter state. The items' tags are
+                        // _DIALOG_LIST_ALL and _DIALOG_LIST_ROADS, handled in OnRoadRingfitOpen.
                         this.dialogItemsImport = new List<QuickAction>();
 
                         if (this.bImportRoadIsXCad4D)
