@@ -3,7 +3,7 @@
 // build's Resource.UpdateIdValues does), starts the activity marked MainLauncher (or one named, as
 // `am start` does, behind the state that the splash and the main screen's start set) through the
 // Android stand-in's ActivityHost, prints each screen it shows (the activity's visible texts, dialogs
-// with their buttons, popups with their rows, toasts) and plays simple input on them.
+// with their buttons, popups with their rows, toasts, each pager's page) and plays simple input on them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -220,12 +220,19 @@ namespace Launcher
                     else if (popup == null && dialog is AlertDialog list && list.Items != null && int.TryParse(arg, out int n) && n >= 0 && n < list.Items.Count) list.PickItem(n);
                     else Print("(no item " + arg + " showing)");
                     break;
+                case "page":
+                    var pager = Pager();
+                    if (pager == null) Print("(no pager on this screen)");
+                    else if (!int.TryParse(arg, out int page) || page < 0 || page >= PageCount(pager)) Print("(no page " + arg + ": the pager has " + PageCount(pager) + " pages, from 0)");
+                    else PagerType(pager).GetProperty("CurrentItem").SetValue(pager, page); // as a swipe or a tab tap turns it
+                    break;
                 case "back":
-                    if (dialog != null) { if (dialog.Cancelable) dialog.Cancel(); }
+                    if (TopPopup is PopupWindow top && top.Focusable) top.Dismiss(); // a focusable popup takes the back key
+                    else if (dialog != null) { if (dialog.Cancelable) dialog.Cancel(); }
                     else ActivityHost.Current?.OnBackPressed();
                     break;
                 default:
-                    Print("(commands: tap <idName>|#n, type <idName> <text>, press positive|negative|neutral, pick <n>, back, quit)");
+                    Print("(commands: tap <idName>|#n, type <idName> <text>, press positive|negative|neutral, pick <n>, page <n>, back, quit)");
                     break;
             }
             Android.OS.Looper.RunPending();
@@ -271,15 +278,29 @@ namespace Launcher
                         foreach (var c in All(g.GetChildAt(i))) yield return c;
         }
 
-        /// <summary>A pager's page other than its current one, which a device keeps beside the screen (the support library's stand-in is loaded with the app).</summary>
+        /// <summary>The support library's ViewPager type that this view is or derives from, else null (the support library's stand-in is loaded with the app).</summary>
+        static Type PagerType(View v)
+        {
+            var t = v?.GetType();
+            while (t != null && t.FullName != "Android.Support.V4.View.ViewPager") t = t.BaseType;
+            return t;
+        }
+
+        static object Adapter(View pager) => PagerType(pager)?.GetProperty("Adapter").GetValue(pager);
+        static int PageCount(View pager) => (int)PagerType(pager).GetProperty("Adapter").PropertyType.GetProperty("Count").GetValue(Adapter(pager));
+        static int CurrentPage(View pager) => (int)PagerType(pager).GetProperty("CurrentItem").GetValue(pager);
+
+        /// <summary>The screen's outermost shown pager that has pages: in the top dialog first, then the activity.</summary>
+        static View Pager() => new[] { TopDialog?.ContentView, ActivityHost.Current?.ContentView }.SelectMany(All).FirstOrDefault(v => v.IsShown && Adapter(v) != null);
+
+        /// <summary>A pager's page other than its current one, which a device keeps beside the screen.</summary>
         static bool OffScreen(ViewGroup g, View child)
         {
-            var t = g.GetType();
-            while (t != null && t.FullName != "Android.Support.V4.View.ViewPager") t = t.BaseType;
-            var adapter = t?.GetProperty("Adapter").GetValue(g);
+            var adapter = Adapter(g);
             if (adapter == null) return false;
+            var t = PagerType(g);
             var pages = (System.Collections.IDictionary)t.GetField("pages", Members).GetValue(g);
-            var page = pages[t.GetProperty("CurrentItem").GetValue(g)];
+            var page = pages[CurrentPage(g)];
             return page != null && !(bool)adapter.GetType().GetMethod("IsViewFromObject", new[] { typeof(View), typeof(Java.Lang.Object) }).Invoke(adapter, new[] { child, page });
         }
 
@@ -337,6 +358,7 @@ namespace Launcher
             if (v == null || v.Visibility != ViewStates.Visible) return;
             if (v is ViewGroup g)
             {
+                if (Adapter(g) != null) sb.AppendLine("  pager: page " + CurrentPage(g) + " of " + PageCount(g));
                 for (int i = 0; i < g.ChildCount; i++) if (!OffScreen(g, g.GetChildAt(i))) Walk(g.GetChildAt(i), sb, unnamed);
                 return;
             }

@@ -1,7 +1,8 @@
 // Stand-in for Android's host: the command that starts the app. See AppHost.cs and README.md.
 //   dotnet run --project stubs/Launcher [-- [--app <XPAD.dll or its folder>] [--activity <Name>]]
 // The app may also be named by $SURVEYING_APP. Input lines on stdin: tap <idName>|#n, type <idName> <text>,
-// press positive|negative|neutral, pick <n> (a popup's row or a list dialog's item), back, quit.
+// press positive|negative|neutral, pick <n> (a popup's row or a list dialog's item),
+// page <n> (turns the screen's pager), back (dismisses a popup, cancels a dialog, else the back key), quit.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
