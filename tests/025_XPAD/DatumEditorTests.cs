@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Surveying.Tests.App
 {
-    /// <summary>The datum list's Add: a datum entered on the datum editor's pages is listed and saved in the user's file.</summary>
+    /// <summary>The datum list's Add: a datum entered on the datum editor's pages is listed and saved in the user's file (a Bursa-Wolf type chosen on the first page kept).</summary>
     [Collection("AppHost")]
     public class DatumEditorTests
     {
@@ -19,14 +19,14 @@ namespace Surveying.Tests.App
                 var host = new Launcher.AppHost(TextWriter.Null);
                 host.Load(typeof(XPAD.MainActivity).Assembly.Location);
                 var screen = host.Start(typeof(XPAD.CoordSystems.DatumActivity));
-                foreach (var input in new[] { "tap ic_edit", "tap ic_add", "type Page1_Name D1", "type Page1_ShiftX 10.5", "type Page1_ShiftZ -3", "tap ic_ok" })
+                foreach (var input in new[] { "tap ic_edit", "tap ic_add", "type Page1_Name D1", "type Page1_ShiftX 10.5", "type Page1_ShiftZ -3", "tap Geocentric", "pick 1", "tap ic_ok" })
                     host.Do(input);
 
                 var list = (ListView)screen.FindViewById(XPAD.Resource.Id.lvDatum);
                 var names = Enumerable.Range(0, list.ChildCount).Select(i => list.GetChildAt(i).FindViewById<TextView>(XPAD.Resource.Id.gridRow1)?.Text);
                 Assert.Equal(new[] { "D1" }, names);
                 var saved = Assert.Single(new MIRITIA.CoordTransf.CoordSystems(main, false, XPAD.MainActivity.AppDataFolder).LoadDatums());
-                Assert.Equal(("D1", 10.5, 0.0, -3.0), (saved.Name, saved.ShiftX, saved.ShiftY, saved.ShiftZ));
+                Assert.Equal(("D1", 10.5, 0.0, -3.0, MIRITIA.CoordTransf.TDatumType.datBursaWolf), (saved.Name, saved.ShiftX, saved.ShiftY, saved.ShiftZ, saved.DatumType));
             }
             finally
             {

@@ -194,14 +194,18 @@ namespace XPAD.CoordSystems
                 CurrentDatum.RotY         = RotationPage.rotYInput.EditComponent.Value;
                 CurrentDatum.RotZ         = RotationPage.rotZInput.EditComponent.Value;
                 CurrentDatum.Scale		  = RotationPage.scaleInput.EditComponent.Value;
-                // The Bursa-Wolf type is stored only when the point page exists. Otherwise the
-                // datum falls back to GRS80 and the rotation point is reset to zero.
-                if(GeneralPage.TypeInput.ComboComponent.SelectedItemPosition == 1 && PointPage != null)
+                // The type follows the combo. A Bursa-Wolf datum takes its rotation point from the
+                // point page when that page was built, else keeps its own; any other type resets
+                // the rotation point to zero.
+                if(GeneralPage.TypeInput.ComboComponent.SelectedItemPosition == 1)
                 {
                     CurrentDatum.DatumType = TDatumType.datBursaWolf;
-                    CurrentDatum.RotPointX = ((DoubleEdit)PointPage.rotPointXInput.EditComponent).Value;
-                    CurrentDatum.RotPointY = ((DoubleEdit)PointPage.rotPointYInput.EditComponent).Value;
-                    CurrentDatum.RotPointZ = ((DoubleEdit)PointPage.rotPointZInput.EditComponent).Value;
+                    if(PointPage != null)
+                    {
+                        CurrentDatum.RotPointX = ((DoubleEdit)PointPage.rotPointXInput.EditComponent).Value;
+                        CurrentDatum.RotPointY = ((DoubleEdit)PointPage.rotPointYInput.EditComponent).Value;
+                        CurrentDatum.RotPointZ = ((DoubleEdit)PointPage.rotPointZInput.EditComponent).Value;
+                    }
                 }
                 else
                 {

@@ -175,9 +175,9 @@ namespace XPAD.CoordSystems
     {
       AppBar.Title = Labels[A.LocalSystem.STR_CATALAN_TITLE] + " - " + Labels[A.LocalSystem.STR_LS_1POINTS];
 
-      BottomBar.AddButton(BottomBarButton.Space);
-      BottomBar.AddButtonWithImage(BAR_GPS, Labels[A.LocalSystem.STR_CATALAN_GPS], ViewStates.Visible, Resource.Drawable.ic_toolbar_gps);
-      BottomBar.AddButton(BottomBarButton.Space);
+      BottomBar.AddButton(BottomBarButton.Back);
+      BottomBar.AddButtonWithImage(Resource.Drawable.ic_toolbar_gps, Labels[A.LocalSystem.STR_CATALAN_GPS], ViewStates.Visible);
+      BottomBar.AddButton(BottomBarButton.OK);
       BottomBar.RegisterBarListener(this);
 
       InitPages();

@@ -112,7 +112,7 @@ namespace XPAD.CoordSystems
 			// Preset the title with the page name
 			AppBar.Title = LocalizedStrings[M.INTESTAZIONE];
 
-			BottomBar.AddButton(BottomBarButton.Save);
+			BottomBar.AddButton(BottomBarButton.Back);
 
 			BottomBar.AddButton(BottomBarButton.Save);
 
@@ -168,14 +168,12 @@ namespace XPAD.CoordSystems
 			}
 			else if (currentIndex == PAGE_HEADER)
 			{
-				// This test can never pass inside the branch, because currentIndex here equals
-				// PAGE_HEADER, so the index is passed to SetCurrentItem unchanged.
 				if (currentIndex > PAGE_HEADER)
 				{
 					currentIndex -= PAGE_HEADER + 1;
 				}
 
-				Indicator.SetCurrentItem(currentIndex);
+				Indicator.SetCurrentItem(PAGE_DATA);
 			}
 
 		} // ActionBack

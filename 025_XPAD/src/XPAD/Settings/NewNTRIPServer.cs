@@ -66,7 +66,7 @@ namespace XPAD.Settings
          isNew = Intent.GetBooleanExtra(PARAM_NTRIP_NEW, false);
          index = Intent.GetIntExtra(PARAM_NTRIP_INDEX, -1);
          profile = Intent.GetIntExtra(PARAM_PROFILE_ID, InstrumentsProfiles.ID_GPS_NMEA_GENERIC);
-         BottomBar.AddButton (BottomBarButton.OK);
+         BottomBar.AddButton (BottomBarButton.Back);
          BottomBar.AddButton (BottomBarButton.Space);
          BottomBar.AddButton (BottomBarButton.Save);
          BottomBar.RegisterBarListener(this);
@@ -178,8 +178,8 @@ namespace XPAD.Settings
       { 
          if(sender == BottomBar) {
             switch(position) {
-            // Position 0 is DoneButton and position 1 is VariantButton, in the order they were
-            // added in OnCreate. Position 2 is the separator and is ignored.
+            // Position 0 is Back and position 1 is Save, in the order they were added in
+            // OnCreate; the space between them takes no position.
             case 0: 
                 SetResult(Result.Canceled);
                 this.Finish();

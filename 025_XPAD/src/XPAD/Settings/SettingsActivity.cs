@@ -31,7 +31,7 @@ namespace XPAD.Settings
         #region const values
 
         const int PAGE_MAIN = 0;
-        const int PAGE_INSTRUMENTS = 1;
+        internal const int PAGE_INSTRUMENTS = 1;
         const int PAGE_UNITS = 2;
         const int PAGE_PREC = 3;
         const int PAGE_COORDS = 4;
@@ -169,6 +169,24 @@ namespace XPAD.Settings
             {
                 InstrumentsPageFragment.Dispose();
             }
+        }
+
+        public override void OnBackPressed()
+        {
+            // Leaving the screen keeps what was entered: each page that was built writes its inputs
+            // into the settings, as CADSettingsActivity's OK does for its pages.
+            UnitsPageFragment?.SaveData();
+            PrecisionPageFragment?.SaveData();
+            CoordsPageFragment?.SaveData();
+            GpsAccuracyPageFragment?.SaveData();
+            GpsSurveyPageFragment?.SaveData();
+            TpsSurveyPageFragment?.SaveData();
+            StakeoutPageFragment?.SaveData();
+            MiscPageFragment?.SaveData();
+            ScanPageFragment?.SaveData();
+            XLivePageFragment?.SaveData();
+            XDoButtonPageFragment?.SaveButtons();
+            base.OnBackPressed();
         }
 
         public void OnPageSelected(int iPage)

@@ -228,7 +228,7 @@ namespace XPAD.Settings
                         MainActivity.AppActivity.DisconnectDevice(this.m_SettingsActivity, delegate (bool done)
                         {
                             this.m_SettingsActivity.InstrumentsPageFragment.InstrumentSettingsType = InstrumentSettingsType.INSTRUMENTS;
-                            this.m_SettingsActivity.Indicator.SetCurrentItem(0); ;
+                            this.m_SettingsActivity.Indicator.SetCurrentItem(SettingsActivity.PAGE_INSTRUMENTS);
                         });
                         break;
                     case 2:
@@ -238,7 +238,7 @@ namespace XPAD.Settings
                         {
                             MainActivity.AppActivity.DisconnectESounder();
                             this.m_SettingsActivity.InstrumentsPageFragment.InstrumentSettingsType = InstrumentSettingsType.PHSOMETER;
-                            this.m_SettingsActivity.Indicator.SetCurrentItem(0);
+                            this.m_SettingsActivity.Indicator.SetCurrentItem(SettingsActivity.PAGE_INSTRUMENTS);
                         }
                         break;
                     case 3: //external Locator
@@ -247,7 +247,7 @@ namespace XPAD.Settings
 
                             MainActivity.AppActivity.DisconnectLocator(true);
                             this.m_SettingsActivity.InstrumentsPageFragment.InstrumentSettingsType = InstrumentSettingsType.EXTERNALLOCATOR;
-                            this.m_SettingsActivity.Indicator.SetCurrentItem(0);
+                            this.m_SettingsActivity.Indicator.SetCurrentItem(SettingsActivity.PAGE_INSTRUMENTS);
                         }
                         break;
                 }
@@ -315,7 +315,7 @@ namespace XPAD.Settings
                     else if (pos == 3)
                         pos = 18;
                 }
-                // The Indicator also shows the instrument pages at 0 and app options at 22, so job
+                // The Indicator also shows the instruments page at 1 and app options at 22, so job
                 // page numbers must not clash with them.
                 this.m_SettingsActivity.Indicator.SetCurrentItem(pos);
 

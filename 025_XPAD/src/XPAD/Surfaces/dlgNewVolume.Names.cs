@@ -15,8 +15,6 @@ namespace XPAD.Surfaces
             public const short INDEX_NEW_VOL_BYCQ_TOPOREF = (short)TVolumeCalculationMode.LevelScan;
             public const short INDEX_NEW_VOL_INTERSTOCKPILE = (short)TVolumeCalculationMode.Riffled;
             public const short INDEX_NEW_VOL_BYCQ_P3P = (short)TVolumeCalculationMode.Perimeter;
-            /// <summary>The analysis extra handed to the surfaces list.</summary>
-            public const string PARAM_SANALYSIS = "_analysis";
         }
 
         /// <summary>The request code of the surface choice.</summary>

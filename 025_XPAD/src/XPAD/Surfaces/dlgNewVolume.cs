@@ -78,7 +78,9 @@ namespace XPAD.Surfaces
                         this.Fragment_Next();
                         break;
                     case (2):
-                        this.OpenSurfacesActivity();
+                        // The check shows in Next's place on the parameters page: Next's check of
+                        // the description runs, then the surface list opens.
+                        this.Fragment_Next();
                         break;
                 }
             }
@@ -115,8 +117,8 @@ namespace XPAD.Surfaces
             BottomBar.AddButton(BottomBarButton.Next);
             BottomBar.AddButton(BottomBarButton.OK);
             BottomBar.AddButton(BottomBarButton.Option);
-            // The check button (index 2) starts hidden; index 2 of the bar callback opens the
-            // surface list.
+            // The check button (index 2) starts hidden; OnPageSelected shows it on the parameters
+            // page, where it opens the surface list.
             BottomBar.SetButtonVisibility(2, ViewStates.Gone);
             BottomBar.RegisterBarListener(this);
             dlgNewVolume_Init();
@@ -131,8 +133,8 @@ namespace XPAD.Surfaces
             // selected.
             mSelectedSurface = null;
             Intent intent = new Intent(this, typeof(dlgSurfaces));
-            // A short zero is passed as the analysis parameter to the surface list.
-            Intent dataIntent = intent.PutExtra(Constants.PARAM_SANALYSIS, (short)0);
+            // The surface list opens in its choosing mode, which hands the tapped surface back.
+            Intent dataIntent = intent.PutExtra(dlgSurfaces.PARAM_MODE_TYPE, (short)dlgSurfacesType.OUTLINE_SELECTION);
             this.StartActivityForResult(intent, Request.REQUEST_SURFACESELECT);
         }
 
@@ -269,16 +271,20 @@ namespace XPAD.Surfaces
                 }
             }
 
-            // On the parameters page the Back and stream buttons are hidden; on the other pages
-            // they are shown.
+            // On the parameters page the Back and stream buttons are hidden and the check shows in
+            // Next's place; on the other pages Next and the others are shown and the check hidden.
             if (iPage == TAB_FRAG_PARAM)
             {
                 ((ToolBar)BottomBar).SetButtonVisibility(0, ViewStates.Gone);
+                ((ToolBar)BottomBar).SetButtonVisibility(1, ViewStates.Gone);
+                ((ToolBar)BottomBar).SetButtonVisibility(2, ViewStates.Visible);
                 ((ToolBar)BottomBar).SetButtonVisibility(3, ViewStates.Gone);
             }
             else
             {
                 ((ToolBar)BottomBar).SetButtonVisibility(0, ViewStates.Visible);
+                ((ToolBar)BottomBar).SetButtonVisibility(1, ViewStates.Visible);
+                ((ToolBar)BottomBar).SetButtonVisibility(2, ViewStates.Gone);
                 ((ToolBar)BottomBar).SetButtonVisibility(3, ViewStates.Visible);
             }
         }
@@ -430,12 +436,16 @@ namespace XPAD.Surfaces
                     paramFragment.TextInput.EditComponent.RequestFocus();
                     MIRITIA.Messages.MessageWarningOK(this, localStrings[34], localStrings[36]);
                 }
+                else
+                {
+                    this.OpenSurfacesActivity();
+                    return;
+                }
             }
 
             if (checkitem)
             {
-                // The index is clamped to the last page, so Next on the parameters page stays
-                // there.
+                // The index is clamped to the last page.
                 if (iPage + 1 < PageAdapter.Count)
                     iPage += 1;
 
