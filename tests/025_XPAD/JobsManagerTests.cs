@@ -55,6 +55,26 @@ namespace Surveying.Tests.App
             }
         }
 
+        [Fact]
+        public void TheGISLibraryPickedForANewJobShowsInItsGISField()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            XPAD.MainActivity.AppActivity.Document = doc;
+            File.WriteAllText(XPAD.MainActivity.AppDataFolder + "mylib.pbf", ""); // the folder the picker opens on
+            JobDocumentSetup.InStorageRoot(() =>
+            {
+                var host = Host();
+                var screen = host.Start(typeof(XPAD.Document.NewJob));
+                var gis = screen.FindViewById<MIRITIA.Components.UI.PanelTextButtonInput>(XPAD.Resource.Id.LibGISRerenceComponent);
+                gis.EditComponent.PerformClick();
+                var files = ((MIRITIA.FileDialogs.OpenFileActivity)Android.App.ActivityHost.Current).m_lwFiles;
+                for (int i = 0; i < 500 && files.Adapter == null; i++) { Android.OS.Looper.RunPending(); System.Threading.Thread.Sleep(10); }
+                host.Do("tap mylib");
+
+                Assert.Equal("mylib", gis.EditComponent.Text);
+            });
+        }
+
         static Launcher.AppHost Host()
         {
             var host = new Launcher.AppHost(TextWriter.Null);

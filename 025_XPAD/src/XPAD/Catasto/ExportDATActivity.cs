@@ -1054,7 +1054,8 @@ namespace XPAD.Catasto
 				// RequestSaveFile and closes the wizard on Ok.
 				Android.Content.Intent intent = new Android.Content.Intent(this, typeof(XPAD.ImportExport.ShareFileActivity2));
 				intent.PutExtra(XPAD.ImportExport.ShareFileActivity2.PARAM_SHARE_FILE, new String[] { tempFilePath });
-				intent.PutExtra("Type", ShareSubject + " " + CommandLineInvoker.filetempNamePSV);
+				intent.PutExtra(XPAD.ImportExport.ShareFileActivity2.PARAM_SHARE_TITLE, ShareSubject + " " + CommandLineInvoker.filetempNamePSV);
+				intent.PutExtra(XPAD.ImportExport.ShareFileActivity2.PARAM_SHARE_EXT, System.IO.Path.GetExtension(CommandLineInvoker.filetempNamePSV));
 				intent.PutExtra("message", CommandLineInvoker.filetempNamePSV);
 				this.StartActivityForResult(intent, RequestSaveFile);
 			}

@@ -178,7 +178,7 @@ namespace XPAD.Document
         void openWorkDocument (JobData j)
         {
             Intent intent = new Intent ();
-            intent.PutExtra ("filename", ((FileSystemInfo)j.Info).FullName);
+            intent.PutExtra ("FILE", ((FileSystemInfo)j.Info).FullName);
             intent.PutExtra ("isNewDoc", false);
             intent.PutExtra ("gpsData", "");
             intent.PutExtra ("cpData", "");
@@ -186,9 +186,9 @@ namespace XPAD.Document
             intent.PutExtra ("caption",""); 
             intent.PutExtra ("typeOfMeasure",(int)ModellingData.MeasureType.None); 
             intent.PutExtra ("model3dPath", "");
-            // FirstUser tells the calling screen to open the returned file as an existing
-            // document. The empty extras mean no GPS, control-point or model data is passed.
-            jobsManager.SetResult (Android.App.Result.FirstUser, intent);
+            // Ok with the file under "FILE", as the list page answers, so the calling screen opens
+            // it. The empty extras mean no GPS, control-point or model data is passed.
+            jobsManager.SetResult (Android.App.Result.Ok, intent);
             jobsManager.Finish ();
         }
 

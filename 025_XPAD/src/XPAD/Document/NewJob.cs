@@ -120,7 +120,7 @@ namespace XPAD.Document
 
 		/// <summary>
 		/// The data page starts its file pickers from this activity: request 1 picks the job
-		/// reference and request 2 the survey code list.
+		/// reference, request 2 the survey code list and request 3 the GIS library.
 		/// </summary>
 		protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
 		{
@@ -132,6 +132,8 @@ namespace XPAD.Document
 				DataFragment.SetJobReference(file);
 			else if (requestCode == 2)
 				DataFragment.SetLibCodeReference(file);
+			else if (requestCode == 3)
+				DataFragment.SetLibGISReference(file);
 		}
 
 		public class TabPageAdapter : FragmentPagerAdapter, TitleProvider

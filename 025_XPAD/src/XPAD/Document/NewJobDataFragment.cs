@@ -19,7 +19,7 @@ namespace XPAD.Document
 	{
 		private const short requestOpenJobReference = 1;
 		private const short requestOpenLibCodeReference = 2;
-		private const short requestOpenLibGISReference = 1;
+		private const short requestOpenLibGISReference = 3;
 		private const short requestOpenLibGISReferenceActivity = 2;
 		private const short requestOpenLibCodeReferenceActivity = 1;
 		private const short requestOpenLibCodeReferenceActivity_1 = 2;

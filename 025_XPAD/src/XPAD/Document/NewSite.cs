@@ -217,9 +217,9 @@ namespace XPAD.Document
 					else
 					{
 						// Without a fix the fallback is 37.51, 12.91 in microdegrees, sent as
-						// ints, not the doubles used above.
-						newSite.PutExtra(PARAM_SITELAT, 37510000);    //37.51, 12.91
-						newSite.PutExtra(PARAM_SITELON, 12910000);
+						// doubles like the values above.
+						newSite.PutExtra(PARAM_SITELAT, 37510000.0);    //37.51, 12.91
+						newSite.PutExtra(PARAM_SITELON, 12910000.0);
 					}
 
 					SetResult(Result.Ok, newSite);

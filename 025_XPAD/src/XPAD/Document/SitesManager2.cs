@@ -237,10 +237,10 @@ namespace XPAD.Document
                     string sName = data.GetStringExtra(NewSite.PARAM_SITENAME);
                     string sDate = data.GetStringExtra("sDate");
                     string sHour = data.GetStringExtra("sHour");
-                    // Missing coordinates arrive as UNDEFINED_DOUBLE and are written to the file
-                    // as they are.
-                    double sLatitude = data.GetDoubleExtra("sLatitude", Common.UNDEFINED_DOUBLE);
-                    double sLongitude = data.GetDoubleExtra("sLongitude", Common.UNDEFINED_DOUBLE);
+                    // NewSite sends microdegrees; the file keeps degrees. Missing coordinates arrive
+                    // as UNDEFINED_DOUBLE and are written to the file as they are.
+                    double sLatitude = data.GetDoubleExtra(NewSite.PARAM_SITELAT, Common.UNDEFINED_DOUBLE) / 1000000;
+                    double sLongitude = data.GetDoubleExtra(NewSite.PARAM_SITELON, Common.UNDEFINED_DOUBLE) / 1000000;
 
                     // The ".XPAD" suffix is what UpdateDocuments looks for to recognise a site.
                     // The folder must exist before the position file is written inside it.

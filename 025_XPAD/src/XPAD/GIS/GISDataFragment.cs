@@ -627,10 +627,11 @@ namespace XPAD.GIS
 
             try
             {
-                // Record layout: feature ID, the count of input controls, then one "attribute ID,
-                // value" pair per control, all pieces ended by the separators from GISUtils. The
-                // count is inputViews.Count, so it includes controls skipped below for a null Tag
-                // or an unhandled type.
+                // Record layout, as the shapefile import writes it: feature ID, the count of input
+                // controls, then one "attribute ID, value" pair per control, joined by
+                // FIELD_INNER_SEPARATOR, all pieces ended by FIELD_SEPARATOR. The count is
+                // inputViews.Count, so it includes controls skipped below for a null Tag or an
+                // unhandled type.
                 result = this.feature.ID.ToString() + GIS.GISUtils.FIELD_SEPARATOR;
                 result += inputViews.Count.ToString() + GIS.GISUtils.FIELD_SEPARATOR;
 
@@ -654,25 +655,25 @@ namespace XPAD.GIS
                             // A fixed list with values is written from the combo text before the
                             // type checks, so its value keeps the text exactly as shown in the
                             // list, e.g. a float entry appears as the nfs.nfi formatted string.
-                            result += item.ID.ToString() + GIS.GISUtils.FIELD_INNER_SEPARATOR + ((MIRITIA.Components.UI.Combo)control).Text + GIS.GISUtils.FIELD_INNER_SEPARATOR;
+                            result += item.ID.ToString() + GIS.GISUtils.FIELD_INNER_SEPARATOR + ((MIRITIA.Components.UI.Combo)control).Text + GIS.GISUtils.FIELD_SEPARATOR;
                             continue;
                         }
                     }
                     if (item.Type == GISAttribute.AttributeType.TEXT)
                     {
-                        result += item.ID.ToString() + GIS.GISUtils.FIELD_INNER_SEPARATOR + ((MIRITIA.Components.UI.TextEdit)control).Text + GIS.GISUtils.FIELD_INNER_SEPARATOR;
+                        result += item.ID.ToString() + GIS.GISUtils.FIELD_INNER_SEPARATOR + ((MIRITIA.Components.UI.TextEdit)control).Text + GIS.GISUtils.FIELD_SEPARATOR;
                     }
                     else if (item.Type == GISAttribute.AttributeType.INTEGER)
                     {
                         // Integer and float fields are written from Value, not Text, so an empty
                         // box is stored as whatever Value reports for it, not as an empty string.
-                        result += item.ID.ToString() + GIS.GISUtils.FIELD_INNER_SEPARATOR + ((MIRITIA.Components.UI.IntegerEdit)control).Value.ToString() + GIS.GISUtils.FIELD_INNER_SEPARATOR;
+                        result += item.ID.ToString() + GIS.GISUtils.FIELD_INNER_SEPARATOR + ((MIRITIA.Components.UI.IntegerEdit)control).Value.ToString() + GIS.GISUtils.FIELD_SEPARATOR;
                     }
                     else if (item.Type == GISAttribute.AttributeType.FLOAT)
                     {
                         // Floats are written with nfs.nfi so the stored text is independent of the
                         // device culture and matches the list strings built in addItem.
-                        result += item.ID.ToString() + GIS.GISUtils.FIELD_INNER_SEPARATOR + ((MIRITIA.Components.UI.DoubleEdit)control).Value.ToString(nfs.nfi) + GIS.GISUtils.FIELD_INNER_SEPARATOR;
+                        result += item.ID.ToString() + GIS.GISUtils.FIELD_INNER_SEPARATOR + ((MIRITIA.Components.UI.DoubleEdit)control).Value.ToString(nfs.nfi) + GIS.GISUtils.FIELD_SEPARATOR;
                     }
                     else if (item.Type == GISAttribute.AttributeType.CHECK)
                     {
@@ -682,7 +683,7 @@ namespace XPAD.GIS
                         else
                             value = GIS.GISUtils.RESULT_NO;
 
-                        result += item.ID.ToString() + GIS.GISUtils.FIELD_INNER_SEPARATOR + value + GIS.GISUtils.FIELD_INNER_SEPARATOR;
+                        result += item.ID.ToString() + GIS.GISUtils.FIELD_INNER_SEPARATOR + value + GIS.GISUtils.FIELD_SEPARATOR;
                     }
                 }
             }

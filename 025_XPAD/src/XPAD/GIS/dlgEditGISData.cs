@@ -182,7 +182,7 @@ namespace XPAD.GIS
                         i.PutExtra(dlgEditGISData.PARAM_GISDATA, GetGISData());
                         i.PutExtra(dlgEditGISData.PARAM_CHANGE_HANTENNA, m_changeantennaheight);
                         i.PutExtra(dlgEditGISData.PARAM_HANTENNA, m_hantenna);
-                        SetResult(Result.Canceled, i);
+                        SetResult(Result.Ok, i);
                         this.Finish();
                     }
 				}
@@ -265,12 +265,9 @@ namespace XPAD.GIS
 			base.PageControl = FindViewById<ViewPager>(Resource.Id.pager);
 			base.PageControl.Adapter = PageAdapter;
 
-            if(!isNewPoint)
-            {
-			    // Keeps every tab's fragment alive when the point is not new, so values applied by
-			    // feature ID reach tabs the user has not opened yet.
-			    base.PageControl.OffscreenPageLimit = m_features.Count;		
-            }
+			// Keeps every tab's fragment alive, so values applied by feature ID reach tabs the user has
+			// not opened yet and Next reads every tab.
+			base.PageControl.OffscreenPageLimit = m_features.Count;		
 			base.Indicator = FindViewById<TabPageIndicator>(Resource.Id.indicator);
 			Indicator.SetViewPager(PageControl);	
 		}
@@ -452,7 +449,7 @@ namespace XPAD.GIS
                                         int n = MIRITIA.Core.Common.StringToInt(arr2[1]);
                                         for (int j = 0; j < n; j++)
                                         {
-                                            string[] arr3 =  arr2[2 + j].Split( GISFeatures.FIELD_SEPARATOR); /* corrisponde a attributeid e value */
+                                            string[] arr3 =  arr2[2 + j].Split( GISFeatures.ATTRIBUTE_SEPARATOR); /* corrisponde a attributeid e value */
                                             att.SetAttributeValue(MIRITIA.Core.Common.StringToInt(arr3[0]), arr3[1]);
                                         }
                                     }

@@ -221,16 +221,16 @@ namespace XPAD.ImportExport
 			else if (requestCode == Const.REQUEST_XPAD_XML_IMPORT_RASTER)
 			{
 				// Only this branch and the GSI settings branch require Result.Ok. The raster
-				// dialog returns the origin and a third value as "Current.X/Y/Z", and each
-				// defaults to 0 when absent.
+				// dialog returns the origin and its scale (meters per pixel), and each defaults
+				// to 0 when absent.
 				if ((resultCode == Result.Ok) && (data != null))
 				{
-					string sFileName = data.GetStringExtra("file_name");
-					double dEast = data.GetDoubleExtra("Current.X", 0);
-					double dNorth = data.GetDoubleExtra("Current.Y", 0);
-					double dAltitude = data.GetDoubleExtra("Current.Z", 0);
+					string sFileName = data.GetStringExtra(dlgImportRaster.PARAM_FILENAME);
+					double dEast = data.GetDoubleExtra(dlgImportRaster.PARAM_POSITION_X, 0);
+					double dNorth = data.GetDoubleExtra(dlgImportRaster.PARAM_POSITION_Y, 0);
+					double dScala = data.GetDoubleExtra(dlgImportRaster.PARAM_SCALA, 0);
 				
-					XPAD_RasterSmallSettings_Import(sFileName, dEast, dNorth, dAltitude);
+					XPAD_RasterSmallSettings_Import(sFileName, dEast, dNorth, dScala);
 				}		
 			}
 			else if (requestCode == Const.REQUEST_XPAD_KOF_IMPORT)
@@ -758,8 +758,8 @@ namespace XPAD.ImportExport
 			{
 				Intent newActivity = new Intent(this, typeof(dlgImportRaster));
 				// The returned intent is the same object as newActivity. The file name extra is
-				// sent to the raster settings dialog and comes back as "file_name".
-				Intent intent = newActivity.PutExtra("file_name", gsFileName);
+				// sent to the raster settings dialog and comes back under the same key.
+				Intent intent = newActivity.PutExtra(dlgImportRaster.PARAM_FILENAME, gsFileName);
 				StartActivityForResult(newActivity, Const.REQUEST_XPAD_XML_IMPORT_RASTER);
 			}				
 		}
@@ -1315,7 +1315,7 @@ namespace XPAD.ImportExport
 			raster.IsHidden = false;
 			raster.Origin.X = _dX;
 			raster.Origin.Y = _dY;
-			// The third value from the raster dialog ("Current.Z") is stored as the pixel size,
+			// The third value from the raster dialog (its scale) is stored as the pixel size,
 			// not as an altitude.
 			raster.PixelSize = _dAlt;
 			// The overlay is saved to the job directory before it is added to the records.
