@@ -11,7 +11,8 @@ namespace Surveying.Tests.FileDialogs
     [Collection("Settings")]
     public class FileDialogTests
     {
-        class Caller : Activity
+        /// <summary>A screen that starts another for a result and keeps its answer.</summary>
+        internal class Caller : Activity
         {
             public Result Code; public Intent Data;
             protected override void OnActivityResult(int requestCode, Result resultCode, Intent data) { Code = resultCode; Data = data; }

@@ -13,12 +13,6 @@ namespace Surveying.Tests.App
     [Collection("AppHost")]
     public class GISDataEntryTests
     {
-        class Caller : Activity
-        {
-            public Result Code; public Intent Data;
-            protected override void OnActivityResult(int requestCode, Result resultCode, Intent data) { Code = resultCode; Data = data; }
-        }
-
         [Fact]
         public void AValueEnteredForACodeOfThreeTabsComesBackWithOkAndShowsWhenPassedInAgain()
         {
@@ -34,7 +28,7 @@ namespace Surveying.Tests.App
             }
             var host = new Launcher.AppHost(TextWriter.Null);
             host.Load(typeof(XPAD.MainActivity).Assembly.Location);
-            var caller = new Caller();
+            var caller = new Surveying.Tests.FileDialogs.FileDialogTests.Caller();
 
             // As the note's screen opens it: new data, then the data it keeps.
             dlgEditGISData Open(string data)
