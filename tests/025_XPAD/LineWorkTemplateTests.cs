@@ -16,6 +16,8 @@ namespace Surveying.Tests.App
             var line = doc.LineWorkManager.AddLineWork(new PolylineEntity { Label = "F1", IsSplineFit = true });
             var host = new Launcher.AppHost(TextWriter.Null);
             host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+            string template = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "tpl1.tpl");
+            File.Delete(template); // an earlier run's template would be asked about, not saved
 
             JobDocumentSetup.InStorageRoot(() =>
             {
@@ -24,7 +26,7 @@ namespace Surveying.Tests.App
                     host.Do(input);
             });
 
-            Assert.True(File.Exists(Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "tpl1.tpl")));
+            Assert.True(File.Exists(template));
             var loaded = Assert.Single(doc.LineWorkManager.ActiveLineworks);
             Assert.NotSame(line, loaded);
             Assert.Equal("F1", loaded.Code);
