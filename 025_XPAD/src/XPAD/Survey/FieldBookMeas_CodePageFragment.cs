@@ -188,11 +188,11 @@ namespace XPAD.Survey
 				Intent graphicalEditor = new Intent(this.parentActivity, typeof(XPAD.GIS.dlgEditGISData));
 				// A point with no stored GIS data opens the editor read only.
 				graphicalEditor.PutExtra("Read_Only", point.GISData.Length == 0);
-				graphicalEditor.PutExtra("Survey_Code", ((EditText)this.codesPanel.EditComponent).Text);
-				graphicalEditor.PutExtra("GIS_DATA", point.GISData);
+				graphicalEditor.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_CODES, ((EditText)this.codesPanel.EditComponent).Text);
+				graphicalEditor.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_GISDATA, point.GISData);
 				graphicalEditor.PutExtra("Allow_User_To_Edit", false);
 
-				((Activity)this.parentActivity).StartActivityForResult(graphicalEditor, 30);
+				((Activity)this.parentActivity).StartActivityForResult(graphicalEditor, FieldBookMeasActivity.ActionCheckPoint);
 			}
 		}
 

@@ -675,7 +675,7 @@ namespace XPAD.Survey
             }
             else if (requestCode == this.requestEditGISDataResultCode && data != null)
             {
-                string selectedGISCode = data.GetStringExtra(XPAD.GIS.dlgEditGISData.PARAM_CODES) ?? "";
+                string selectedGISCode = data.GetStringExtra(XPAD.GIS.dlgEditGISData.PARAM_GISDATA) ?? "";
                 this.SaveAndSendData(selectedGISCode);
             }
             else if (requestCode == this.RequestCodeSelectMap && data != null)

@@ -151,7 +151,7 @@ namespace XPAD.Survey
             Intent tGISData = editGIS.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_GISDATA, NoteActivity.Note.GISData);
             Intent tReadOnly = editGIS.PutExtra(Intent_EditGIS_GISData_ReadOnly, false);
             // The result comes back to the activity, not to this fragment.
-            NoteActivity.StartActivityForResult(editGIS, (int)NoteActivity.FillDataRequestCode);
+            NoteActivity.StartActivityForResult(editGIS, FieldBookNoteActivity.RequestGisEdit);
 
         }
     }
