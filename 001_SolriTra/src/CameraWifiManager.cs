@@ -96,12 +96,13 @@ namespace SolriTra
 
 		private void SelectWifi(Context context){
 			WifiManager wifiManager = (WifiManager)context.GetSystemService(Context.WifiService);
+			bool bfindcamera = false;
 			if(wifiManager.StartScan()){
 				// Scan results arrive asynchronously; the 1 s sleep gives the scan time to fill
 				// ScanResults, and a second scan is tried if no camera shows up.
 				System.Threading.Thread.Sleep (1000);
 				if(wifiManager.ScanResults.Count > 0){
-					bool bfindcamera = false;
+					bfindcamera = false;
 					List<ScanResult> wifilist = new List<ScanResult>(wifiManager.ScanResults);
 					for (int item = 0; item < wifilist.Count; item++) {
 						if(wifilist[item].Ssid.IndexOf("PIXPRO") >= 0|| wifilist[item].Ssid.IndexOf("DIRECT") >= 0){
@@ -126,10 +127,10 @@ namespace SolriTra
 							}
 						}
 					}
-					if(!bfindcamera)
-						Connecting = false;
 				}
 			}
+			if(!bfindcamera)
+				Connecting = false;
 		}
 
 		private void ConnectToWiFi(Context context, int selectedItemIndex) {
@@ -138,12 +139,15 @@ namespace SolriTra
 			// list may point at a different network.
 			if(selectedItemIndex >= 0 && selectedItemIndex < wifiManager.ScanResults.Count){
 				// The handler is removed again in WiFiBroadcastReceiver_OnConnected; a connection
-				// that times out leaves it attached.
+				// that times out leaves it attached, so it is removed first to attach it once.
+				m_WiFiBroadcastReceiver.OnConnected -= WiFiBroadcastReceiver_OnConnected;
 				m_WiFiBroadcastReceiver.OnConnected += WiFiBroadcastReceiver_OnConnected;
 				string networkSSID = wifiManager.ScanResults[selectedItemIndex].Ssid;
 				WifiConfiguration wifiConfig = GetWIFIConfiguration(context, networkSSID);
 				// Only networks already saved on the phone can be joined; an unsaved camera
-				// network is left as is.
+				// network ends the attempt.
+				if(null == wifiConfig)
+					Connecting = false;
 				if(null != wifiConfig){
 					m_tmTimeOut.Start ();
 					wifiManager.Disconnect();
@@ -160,6 +164,7 @@ namespace SolriTra
 
 			if(null != OnWIFIConnected)
 				OnWIFIConnected(m_WifiManager.ConnectionInfo.SSID);
+			Connecting = false;
 		}
 
 		private static WifiConfiguration GetWIFIConfiguration(Context context, string sSSID)

@@ -61,8 +61,30 @@ namespace Surveying.Tests.Camera
         public void Dispose() => http.Stop();
     }
 
+    /// <summary>A tablet whose Wi-Fi is on and whose scan finds a camera network that is not saved.</summary>
+    sealed class WifiTablet : Android.App.Activity
+    {
+        sealed class Wifi : Android.Net.Wifi.WifiManager
+        {
+            public override Android.Net.Wifi.WifiState WifiState => Android.Net.Wifi.WifiState.Enabled;
+            public override bool StartScan() => true;
+            public override IList<Android.Net.Wifi.ScanResult> ScanResults => new List<Android.Net.Wifi.ScanResult> { new Android.Net.Wifi.ScanResult { Ssid = "DIRECT-QX10" } };
+        }
+        readonly Wifi wifi = new Wifi();
+        public override Java.Lang.Object GetSystemService(string name) => name == WifiService ? wifi : base.GetSystemService(name);
+    }
+
     public class CameraTests
     {
+        [Fact]
+        public void WifiConnect_UnsavedCameraNetworkEndsTheAttempt()
+        {
+            var manager = new CameraDeviceManager();
+            manager.ConnectWIFI(new WifiTablet());
+            Assert.False(manager.WifiManager.Connecting);
+            Assert.False(manager.WifiConnected);
+        }
+
         [Fact]
         public void SonyCamera_DescriptionAndStillSizes()
         {
