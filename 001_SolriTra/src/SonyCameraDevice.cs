@@ -567,11 +567,11 @@ namespace SolriTra
 						case 12:
 							m_camera.m_Status = CameraDeviceStatus.ServerError;
 							m_camera.m_IsMonitoringEvent = false;
-							// CameraStatus resets m_Status from the reply and can overwrite the
-							// ServerError set just above; with no usable status entry it leaves
-							// Ready or NotReady.
+							// CameraStatus resets m_Status from the reply, so ServerError is set
+							// again after it.
 							m_camera.CameraStatus(replyJson);
 							m_camera.CameraCurrentStillSize(replyJson);
+							m_camera.m_Status = CameraDeviceStatus.ServerError;
 							break;
 						case 2:
 							// Code 2 retries at once; first is not cleared on this path, so the
