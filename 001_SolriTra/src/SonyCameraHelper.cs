@@ -123,7 +123,7 @@ namespace SolriTra
                             string DDUrl = FindParameterValue (message, "LOCATION");
                             devlist.Add (USN);
 
-                            CameraDevice device = SonyCameraHelper.Fetch (DDUrl);
+                            CameraDevice device = DDUrl == null ? null : SonyCameraHelper.Fetch (DDUrl);
                             if (device != null){
                                 if (((SonyCameraDevice)device).HasApiService("camera")) {
                                     device.SSID = m_SSDPClient.m_SSID;
@@ -183,9 +183,9 @@ namespace SolriTra
                     paramName_New += ":";
                 }
                 int paramIndex = SSDPMessage.IndexOf(paramName_New);
-                // IndexOf with a start of -1 throws, so a message without the parameter raises an
-                // exception here before the -1 check runs.
-                int crlfIndex = SSDPMessage.IndexOf("\r\n", paramIndex);
+                // IndexOf with a start of -1 throws, so the CRLF search runs only when the
+                // parameter was found.
+                int crlfIndex = paramIndex == -1 ? -1 : SSDPMessage.IndexOf("\r\n", paramIndex);
                 if (paramIndex != -1 && crlfIndex != -1) {
                     paramIndex += paramName_New.Length;
                     string tmp = SSDPMessage.Substring(paramIndex, crlfIndex - paramIndex);
