@@ -205,19 +205,28 @@ namespace MIRITIA.Update
 
 				int nLength = ucon.ContentLength;
 
-				Stream istream = ucon.InputStream;
-				Java.IO.OutputStream ostream = new FileOutputStream(m_updatePath + sDownloadFileName);
-				byte[] buffer = new byte[4096]; //4kb buffer
-				long total = 0;
-				int count;
-				while ((count = istream.Read(buffer, 0, 4096)) > 0)
+				using (Stream istream = ucon.InputStream)
 				{
-					total += count;
-
-					ostream.Write(buffer, 0, count);
-					if (nLength > 0)
+					Java.IO.OutputStream ostream = new FileOutputStream(m_updatePath + sDownloadFileName);
+					try
 					{
-						procUpdateProgress((int)(total * 100 / nLength));
+						byte[] buffer = new byte[4096]; //4kb buffer
+						long total = 0;
+						int count;
+						while ((count = istream.Read(buffer, 0, 4096)) > 0)
+						{
+							total += count;
+
+							ostream.Write(buffer, 0, count);
+							if (nLength > 0)
+							{
+								procUpdateProgress((int)(total * 100 / nLength));
+							}
+						}
+					}
+					finally
+					{
+						ostream.Close();
 					}
 				}
 
@@ -258,19 +267,28 @@ namespace MIRITIA.Update
 
 				int nLength = ucon.ContentLength;
 
-				Stream istream = ucon.InputStream;
-				Java.IO.OutputStream ostream = new FileOutputStream(m_updatePath + sDownloadFileName);
-				byte[] buffer = new byte[4096]; //4kb buffer
-				long total = 0;
-				int count;
-				while ((count = istream.Read(buffer, 0, 4096)) > 0)
+				using (Stream istream = ucon.InputStream)
 				{
-					total += count;
-
-					ostream.Write(buffer, 0, count);
-					if (nLength > 0)
+					Java.IO.OutputStream ostream = new FileOutputStream(m_updatePath + sDownloadFileName);
+					try
 					{
-						procUpdateProgress((int)(total * 100 / nLength));
+						byte[] buffer = new byte[4096]; //4kb buffer
+						long total = 0;
+						int count;
+						while ((count = istream.Read(buffer, 0, 4096)) > 0)
+						{
+							total += count;
+
+							ostream.Write(buffer, 0, count);
+							if (nLength > 0)
+							{
+								procUpdateProgress((int)(total * 100 / nLength));
+							}
+						}
+					}
+					finally
+					{
+						ostream.Close();
 					}
 				}
 
