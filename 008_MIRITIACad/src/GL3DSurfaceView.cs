@@ -536,11 +536,12 @@ namespace MIRITIA.Cad
                 float x = e.GetX();
                 // The renderer expects y measured upward from the view's bottom edge, while touch
                 // y grows downward.
-                float y = (this.Bottom - e.GetY());
+                float y = (this.Height - e.GetY());
                 float xView, yView;
                 mRenderer.CalculateCoords(x, y, out xView, out yView);
 
                 mRenderer.SetCenterView(xView, yView, 0.0f);
+                RequestRender();
             }
         }
 

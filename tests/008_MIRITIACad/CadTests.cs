@@ -91,5 +91,20 @@ namespace Surveying.Tests.Cad
             Assert.Equal(new[] { 1f, 0.5f, 0.25f }, new[] { label.x, label.y, label.z });
             Assert.Equal(-90f, axis.GetRenderer().mAngleY);
         }
+
+        [Fact]
+        public void DoubleTapOnTheMiddleOfA3DViewBelowTheTopKeepsTheCentre()
+        {
+            var view = new GL3DSurfaceView(new Activity());
+            view.Layout(0, 100, 800, 500);
+            GL3DRenderer r = view.GetRenderer();
+            r.OnSurfaceChanged(null, 800, 400);
+
+            view.DoubleTab(Touch(MotionEventActions.Down, 400, 200));
+
+            r.CalculateCoords(400, 200, out float x, out float y);
+            Assert.Equal(0f, x, 4);
+            Assert.Equal(0f, y, 4);
+        }
     }
 }
