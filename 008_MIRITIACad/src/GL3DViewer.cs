@@ -496,7 +496,7 @@ namespace MIRITIA.Cad
 
         public void ResetTargetPosition()
         {
-            m_glsurfaceview.HideCurrentPosition();
+            m_glsurfaceview.ResetTargetPosition();
         }
 
         public bool SetCurrentPoint(double dX, double dY, XDouble dZ, string sName)
