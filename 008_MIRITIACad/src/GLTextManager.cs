@@ -319,7 +319,7 @@ namespace MIRITIA.Cad
                 if (icharindex == -1)
                 {
                     //пробел
-                    x += (RI_TEXT_SPACESIZE * this.uniformscale);
+                    x += (RI_TEXT_SPACESIZE * this.uniformscale * val.size);
                 }
                 else
                 {
