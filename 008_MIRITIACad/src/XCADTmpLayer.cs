@@ -1113,6 +1113,10 @@ namespace MIRITIA.Cad
               UnlockCanvas();
             }         
         }
+      else if(bOpen)
+        {
+          UnlockCanvas();
+        }
     }
     /// <summary>
     /// Dashed circle. Above 40 px radius it adds five grip squares: the centre and the four axis
