@@ -107,24 +107,36 @@ namespace MIRITIA.Cloud
 			}
 
 			/// <summary>
-			/// Runs as async void, so an exception after the await does not reach the try in
-			/// RunInBackground.
+			/// Runs as async void, so an exception after the await would not reach the try in
+			/// RunInBackground; a failed listing is caught here and clears bWorking.
 			/// </summary>
 			private async void DoGetFiles ()
 			{
 				List<object> ItemList;
 
-				ItemList = await CloudService.GetFiles (m_activity.m_sFilter);
-
-				// Clears before refilling, so a refresh replaces the list rather than appending to
-				// it.
-				m_activity.lsFiles.Clear ();
-				for (int i = 0 ; i < ItemList.Count ; i++)
+				try
 				{
-					m_activity.lsFiles.Add (ItemList [i]);
+					ItemList = await CloudService.GetFiles (m_activity.m_sFilter);
+				}
+				catch
+				{
+					bWorking = false;
+					return;
 				}
 
-				bWorking = false;
+				m_activity.RunOnUiThread (() =>
+				{
+					// Clears before refilling, so a refresh replaces the list rather than appending to
+					// it.
+					m_activity.lsFiles.Clear ();
+					for (int i = 0 ; i < ItemList.Count ; i++)
+					{
+						m_activity.lsFiles.Add (ItemList [i]);
+					}
+					m_activity.m_adapter.NotifyDataSetChanged ();
+
+					bWorking = false;
+				});
 			}
 
 			protected override void OnPostExecute (bool result)
