@@ -152,6 +152,9 @@ namespace MIRITIA.Cloud.GDrive
             {
                 m_GDriveAPI.m_account = e.Account;
                 m_GDriveAPI.m_accessToken = e.Account.Properties["access_token"];
+                string refreshToken;
+                if (e.Account.Properties.TryGetValue("refresh_token", out refreshToken) && refreshToken != null)
+                    m_GDriveAPI.m_refreshToken = refreshToken;
                 
                 // Crea il path dell'applicazione se non c'è
                 CreateAppFolder(m_GDriveAPI.m_AppPath);
