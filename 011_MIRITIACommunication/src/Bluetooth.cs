@@ -198,9 +198,9 @@ namespace MIRITIA.Communication
                             WriteLogFile("BluetoothManager: Reconnect Open");
                             // Pause after each successful Open before the state is sampled.
                             System.Threading.Thread.Sleep(3000);
-                            if (m_BTManager.GetState() == STATE_CONNECTED || m_BTManager.GetState() == STATE_NONE)
-                                break;
                             bConnected = (m_BTManager.GetState() == STATE_CONNECTED);
+                            if (bConnected || m_BTManager.GetState() == STATE_NONE)
+                                break;
                             WriteLogFile("BluetoothManager: Reconnect " + bConnected.ToString());
                         }
                         else
