@@ -50,7 +50,7 @@ namespace MIRITIA.Communication
                 // before notifications are enabled.
                 m_BluetoothLEManager.BTGatt.DiscoverServices();
             }
-            else if (status == GattStatus.Success && newState == Android.Bluetooth.ProfileState.Disconnected)
+            else if (status != GattStatus.Success || newState == Android.Bluetooth.ProfileState.Disconnected)
             {
                 m_BluetoothLEManager.SetWaiting(false);
                 m_BluetoothLEManager.SetState(false);
