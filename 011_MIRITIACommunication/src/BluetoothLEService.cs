@@ -70,8 +70,8 @@ namespace MIRITIA.Communication
 
             if (remoteDevice != null)
             {
+                SetWaiting(true);
                 BTGatt = remoteDevice.ConnectGatt(Android.App.Application.Context, false, GattCallback);
-                m_bWaiting = true;
                 while (m_bWaiting) ;
                 return m_bConnected;
             }
@@ -86,7 +86,10 @@ namespace MIRITIA.Communication
                 BTGatt.Close();
                 if (GattCallback != null)
                     GattCallback.Dispose();
+                GattCallback = null;
+                BTGatt = null;
             }
+            SetState(false);
         }
 
         public override PortType Port { get { return PortType.BlueToothLE; } }
