@@ -785,6 +785,27 @@ namespace MIRITIA.Communication
                         return;
                     }
 
+                    // No channel or socket connected: report the failure and return to listening
+                    if (!bContine)
+                    {
+                        try
+                        {
+                            m_Socket.Close();
+                        }
+                        catch (IOException ex)
+                        {
+                            Log.Error(TAG, "unable to close() socket during connection failure", ex);
+                        }
+
+                        if (m_BTManager != null)
+                        {
+                            m_BTManager.ConnectionFailed();
+                            m_BTManager.Init();
+                        }
+
+                        return;
+                    }
+
                     // Reset the ConnectThread because we're done
                     lock (this)
                     {
@@ -1045,7 +1066,7 @@ namespace MIRITIA.Communication
 
                         m_BTPort.ProcessDataReceived(buffer, bytes);
                     }
-                    catch (IOException ex)
+                    catch (System.IO.IOException ex)
                     {
                         m_BTPort.WriteLogFile("ConnectedThread (Run) ERROR: " + ex.Message);
 
@@ -1071,7 +1092,7 @@ namespace MIRITIA.Communication
                     m_BTManager.m_handler.ObtainMessage(
                      MESSAGE_WRITE, -1, -1, buffer).SendToTarget();
                 }
-                catch (IOException ex)
+                catch (System.IO.IOException ex)
                 {
                     m_BTPort.WriteLogFile("ConnectedThread (Write) ERROR: " + ex.Message);
                     Log.Error(TAG, "Exception during write", ex);
