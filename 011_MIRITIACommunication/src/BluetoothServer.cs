@@ -262,8 +262,9 @@ namespace MIRITIA.Communication
                 {
                     try 
                     {
-                        if(mmServerSocket != null)
-                            socket = mmServerSocket.Accept();
+                        if(mmServerSocket == null)
+                            return;
+                        socket = mmServerSocket.Accept();
                     } 
                     catch (Java.IO.IOException e) 
                     {
@@ -340,6 +341,7 @@ namespace MIRITIA.Communication
                 {
                     try 
                     {
+                        buffer = new byte[buffer.Length];
                         int bytes = mmInStream.Read(buffer, 0, buffer.Length);
 
                         m_BTManager.handle.ObtainMessage(MESSAGE_READ, bytes, -1, buffer).SendToTarget();
@@ -371,7 +373,7 @@ namespace MIRITIA.Communication
                 {
                     mmOutStream.Write(buffer, 0, buffer.Length);
                 } 
-                catch (Java.IO.IOException e) 
+                catch (System.IO.IOException e) 
                 {
                     Log.Error(TAG, "Exception during write", e);
                     // A write failure reports the loss but does not stop the read loop, which ends
