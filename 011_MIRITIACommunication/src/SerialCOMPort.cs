@@ -11,8 +11,8 @@ namespace MIRITIA.Communication
     public class SerialCOMPort : Serial
     {
         /// <summary>
-        /// Port and read thread are created only when m_port is null; Close sets m_port to null, so
-        /// the next Open builds new ones.
+        /// Each Open builds a new port and read thread, closing any old ones first; Close sets
+        /// m_port to null.
         /// </summary>
         private Device.Utils.Serial.SerialPort m_port = null;
         private SerialReadThread m_SerialReadThread = null;
@@ -89,8 +89,11 @@ namespace MIRITIA.Communication
             }
             else
             {
+                m_SerialReadThread.Interrupt();
                 m_SerialReadThread.Cancel();
                 m_port.ClosePort();
+                m_port = new Device.Utils.Serial.SerialPort(new Java.IO.File(port), baudrate, 0);
+                m_SerialReadThread = new SerialReadThread(this);
             }
             m_SerialReadThread.Start();
 
