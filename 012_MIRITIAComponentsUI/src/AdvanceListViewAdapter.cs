@@ -87,8 +87,8 @@ namespace MIRITIA.Components.UI
         }
 
         /// <summary>
-        /// Subscribes to the list's ItemClick event, so every adapter built on the same ListView
-        /// adds another handler.
+        /// Subscribes to the list's ItemClick event. An adapter that is no longer the list's
+        /// adapter drops its handler at the next click.
         /// </summary>
         void InitAdapter(Activity activity, Context context, ListView listView, ArrayList objects, int layout, int idSelectionColor)
         {
@@ -234,6 +234,8 @@ namespace MIRITIA.Components.UI
                 {
                     m_chDelete.Tag = position;
                     m_chDelete.Checked = m_CheckIdState.Get(position);
+                    m_chDelete.CheckedChange -= DeleteCheckChange;
+                    m_chDelete.CheckedChange += DeleteCheckChange;
                     if (m_state == AdapterState.MultiDelete || m_state == AdapterState.MultiSelect)
                     {
                         m_chDelete.Visibility = ViewStates.Visible;
@@ -386,6 +388,12 @@ namespace MIRITIA.Components.UI
         /// </summary>
         void ListItemClick(object sender, Android.Widget.AdapterView.ItemClickEventArgs e)
         {
+            if (!this.Equals(m_listView.Adapter))
+            {
+                m_listView.ItemClick -= ListItemClick;
+                return;
+            }
+
             if (m_state == AdapterState.MultiDelete || m_state == AdapterState.MultiSelect)
             {
                 bool check = m_CheckIdState.Get(e.Position);
