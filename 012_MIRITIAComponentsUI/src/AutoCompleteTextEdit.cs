@@ -75,7 +75,7 @@ namespace MIRITIA.Components.UI
 				m_BackButtonListener != null &&
 				m_BackButtonListener.OnBackButton()
 				)
-				return false;
+				return true;
 			else
 				return base.OnKeyPreIme(keyCode, e);
 		}
