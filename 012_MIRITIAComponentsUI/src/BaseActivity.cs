@@ -240,7 +240,8 @@ namespace MIRITIA.Components.UI {
                 m_iBatteryRequest = -1;
                 m_iWeatherRequest = 0;
 
-                m_lblTime.Text = Common.TimeToStringShort(System.DateTime.Now);
+                if (m_lblTime != null)
+                    m_lblTime.Text = Common.TimeToStringShort(System.DateTime.Now);
                 // On the first resume in the process this starts a network fetch. After that it
                 // only redraws the cached weather.
                 WeatherPolling(FirstWeatherPolling);
@@ -523,7 +524,8 @@ namespace MIRITIA.Components.UI {
             // 10 minutes. Weather runs every 60 ticks, about every hour.
             string[] dtFormats = now.GetDateTimeFormats();
 
-            m_lblTime.Text = Common.TimeToStringShort(System.DateTime.Now);
+            if (m_lblTime != null)
+                m_lblTime.Text = Common.TimeToStringShort(System.DateTime.Now);
 
             // Aggiorna batteria e meteo
             m_iBatteryRequest++;
