@@ -116,6 +116,8 @@ namespace MIRITIA.Components.UI
 						break;
 
 					case BTN_UNDO:
+						if (m_KeyEditInput == null)
+							break;
 						// Clearing and then appending leaves the caret after the restored text
 						// instead of at the start.
 						m_KeyEditInput.Text = "";
@@ -191,13 +193,13 @@ namespace MIRITIA.Components.UI
 			// Plain text owners get a keypad toggle that starts in the opposite mode to the
 			// owner's NumericInput. For example, a numeric owner starts on the number keypad and
 			// shows the alpha icon.
-			if ((m_EditOwner.GetType() == typeof(TextEdit)) ||
+			if ((m_EditOwner != null) && ((m_EditOwner.GetType() == typeof(TextEdit)) ||
 				 (m_EditOwner.GetType() == typeof(EditText)) ||
 				 (m_EditOwner.GetType() == typeof(TextEditButton)) ||
 				 (m_EditOwner.GetType() == typeof(MemoEdit)) ||
 				 (m_EditOwner.GetType() == typeof(PasswordEdit)) ||
 				 (m_EditOwner.GetType() == typeof(PFTextEdit)) ||
-				 (m_EditOwner.GetType() == typeof(EmailEdit)))
+				 (m_EditOwner.GetType() == typeof(EmailEdit))))
 			{
 				m_bKeyAlpha = ((TextEdit)m_EditOwner).NumericInput ? false : true;
 				if (((TextEdit)m_EditOwner).NumericInput)
@@ -443,8 +445,8 @@ namespace MIRITIA.Components.UI
 				// then we register the listener of the buttons...
 				this.BottomBar.RegisterBarListener(this);
 			}
-			// Runs for every owner type. It reads m_KeyEditInput's type, so it expects the input
-			// box to exist.
+			// Runs for every owner type. It reads m_KeyEditInput's type when the input box
+			// exists.
 			Set_btnDistanceUnits();
 		}
 
@@ -455,7 +457,7 @@ namespace MIRITIA.Components.UI
 		/// </summary>
 		private void Set_btnDistanceUnits()
 		{
-			if (m_KeyEditInput.GetType() == typeof(DistanceEdit))
+			if ((m_KeyEditInput != null) && (m_KeyEditInput.GetType() == typeof(DistanceEdit)))
 			{
 				btnDistanceUnits.Visibility = ViewStates.Visible;
 				btnDistanceUnits.Text = Maths.DistanceUnitToString(((DistanceEdit)m_KeyEditInput).DistanceType);
@@ -465,7 +467,7 @@ namespace MIRITIA.Components.UI
 				else
 					m_RotateUnit = (int)m_LastDistanceUnits;
 			}
-			else
+			else if (btnDistanceUnits != null)
 			{
 				btnDistanceUnits.Visibility = ViewStates.Gone;
 			}
@@ -540,9 +542,14 @@ namespace MIRITIA.Components.UI
 		{
 			// Clearing focus first lets the edit finish its own handling of the typed text before
 			// Value is read.
-			m_KeyEditInput.ClearFocus();
+			if (m_KeyEditInput != null)
+				m_KeyEditInput.ClearFocus();
 
-			if ((m_KeyEditInput.GetType() == typeof(TextEdit)) ||
+			if (m_KeyEditInput == null)
+			{
+				// No input box was built for this owner, so nothing is written back.
+			}
+			else if (((m_KeyEditInput.GetType() == typeof(TextEdit)) && !(m_EditOwner is StationEdit)) ||
 				 (m_KeyEditInput.GetType() == typeof(EditText)) ||
 				 (m_KeyEditInput.GetType() == typeof(TextEditButton)) ||
 				 (m_KeyEditInput.GetType() == typeof(PhoneEdit)) ||
@@ -610,7 +617,7 @@ namespace MIRITIA.Components.UI
 			{
 				((SlopeEdit)m_EditOwner).Value = ((SlopeEdit)m_KeyEditInput).Value;
 			}
-			else if (m_KeyEditInput.GetType() == typeof(StationEdit))
+			else if (m_EditOwner is StationEdit)
 			{
 				// The side flag from parsing is not used. Only the station value is written back.
 				bool bIsLeft = false;

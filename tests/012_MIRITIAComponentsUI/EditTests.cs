@@ -1,6 +1,7 @@
 using System;
 using Android.App;
 using Android.Content;
+using Android.Widget;
 using MIRITIA.Components.UI;
 using MIRITIA.Core;
 using Xunit;
@@ -76,6 +77,32 @@ namespace Surveying.Tests.ComponentsUI
             dialog.Pick(2025, 11, 31);
             Assert.Equal(new DateTime(2025, 12, 31), edit.Date);
             Assert.Equal(new DateTime(2025, 12, 31).ToShortDateString(), edit.Text);
+        }
+
+        [Fact]
+        public void StationEdit_KeyboardScreenOkSetsTheStation()
+        {
+            var edit = new StationEdit(Ctx);
+            BaseDlgKeyboardActivity screen = null;
+            Action<Activity> shown = a => screen = a as BaseDlgKeyboardActivity ?? screen;
+            ActivityHost.Shown += shown;
+            try
+            {
+                edit.PerformClick();                   // a tap opens the keyboard screen
+                Assert.NotNull(screen);
+                var input = (EditText)screen.FindViewById<LinearLayout>(TalnoNo.Resource.Id.panelEdit).GetChildAt(0);
+                input.Text = "1+250.000";
+                screen.BottomBar.GetButtonView(3).PerformClick();   // OK
+                Android.OS.Looper.RunPending();
+                Assert.Equal(1250.0, edit.Value, 6);
+            }
+            finally
+            {
+                ActivityHost.Shown -= shown;
+                if (screen != null && !screen.IsFinishing)
+                    screen.Finish();
+                Android.OS.Looper.RunPending();
+            }
         }
 
         [Fact]
