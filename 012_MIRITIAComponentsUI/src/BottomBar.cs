@@ -347,13 +347,17 @@ namespace MIRITIA.Components.UI
         /// <param name="enabled">Trạng thái</param>
         public override void SetButtonEnabled (int position, bool enabled)
 		{
-			// Positions out of range are ignored. A disabled button has its icon removed, and
+			// Positions out of range are ignored. A disabled Button has its icon removed, and
 			// enabling it restores the icon from Tag.
 			if (m_Items != null && position >= 0 && position <= m_Items.Count-1) {
 				View value = m_Items [position];
 				if (value != null) {
 					value.Enabled = enabled;
-					if(enabled==false)
+					if(!(value is Button))
+					{
+						// An ImageButton keeps its icon; only its enabled state changes.
+					}
+					else if(enabled==false)
 					{
 						((Button)value).SetCompoundDrawablesWithIntrinsicBounds (0, 0, 0, 0);
 					}

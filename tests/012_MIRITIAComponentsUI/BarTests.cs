@@ -43,6 +43,15 @@ namespace Surveying.Tests.ComponentsUI
         }
 
         [Fact]
+        public void BottomBar_DisablesAButtonWithoutCaption()
+        {
+            var bar = new BottomBar(Ctx);
+            bar.AddButton(BottomBarButton.Back);
+            bar.SetButtonEnabled(0, false);
+            Assert.False(bar.GetButtonView(0).Enabled);
+        }
+
+        [Fact]
         public void PopupMenu_RowClickTellsActionIdAndCloses()
         {
             var menu = new MIRITIA.Components.UI.PopupMenu(Ctx, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Bottom);
