@@ -223,7 +223,7 @@ namespace MIRITIA.Components.UI
 				m_colorValue = value;
 
 				// The index is not range-checked, so it must lie within CADColors.
-				this.SetBackgroundColor(new Android.Graphics.Color(CADColors[m_colorValue]));
+				this.SetBackgroundColor(new Android.Graphics.Color(CADColor2ARGB(m_colorValue)));
 			}
 		}
 	}
