@@ -34,14 +34,14 @@ namespace MIRITIA.Components.UI
 		}
 
 		/// <summary>
-		/// In circular mode the count is Int32.MaxValue, so the gallery scrolls almost without end,
+		/// In circular mode with a non-empty list the count is Int32.MaxValue, so the gallery scrolls almost without end,
 		/// and positions are reduced modulo the real item count.
 		/// </summary>
 		public override int Count 
 		{
 			get 
 			{
-				if (IsCircular)
+				if (IsCircular && m_objects.Count > 0)
 					return Int32.MaxValue;
 
 				return m_objects.Count;
@@ -50,9 +50,9 @@ namespace MIRITIA.Components.UI
 
 		public override Java.Lang.Object GetItem(int position)
 		{
-			// When circular mode is on and the list is empty, this line divides by zero; GetItemId
-			// and GetPosition check for this case.
-			if (IsCircular && position >= m_objects.Count)
+			// When circular mode is on and the list is empty, the modulo is skipped; GetItemId
+			// and GetPosition check for this case too.
+			if (IsCircular && position >= m_objects.Count && m_objects.Count > 0)
 				position = position % m_objects.Count;
 
 			return (Java.Lang.Object)m_objects[position];
