@@ -35,7 +35,7 @@ namespace MIRITIA.Components.UI
         public IconButton(IntPtr handle, Android.Runtime.JniHandleOwnership transfer)
             : base(handle, transfer)
         {
-
+            bounds = new Rect();
         }
 
         public IconButton(Context context, IAttributeSet attrs)
@@ -135,7 +135,7 @@ namespace MIRITIA.Components.UI
             }
             else if (top != null)
             {
-                drawableHeight = top.IntrinsicWidth;
+                drawableHeight = top.IntrinsicHeight;
                 drawablePosition = DrawablePositions.TOP;
             }
             else
