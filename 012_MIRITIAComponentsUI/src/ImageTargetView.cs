@@ -456,8 +456,8 @@ namespace MIRITIA.Components.UI
 					m_repaintMode = RepaintMode.None;
 
 					// The off-screen bitmap is recreated only when the control size changes. If
-					// the allocation fails the exception is swallowed, m_canvas keeps its old
-					// value, and DrawBitmap below may receive null.
+					// the allocation fails the exception is swallowed, both references are
+					// cleared, and the content is skipped until a later allocation succeeds.
 					if (m_bmpCanvas == null || m_bmpCanvas.Width != m_rectControl.Width() || m_bmpCanvas.Height != m_rectControl.Height())
 					{
 						try
@@ -474,6 +474,8 @@ namespace MIRITIA.Components.UI
 						}
 						catch (Exception)
 						{
+							m_bmpCanvas = null;
+							m_canvas = null;
 						}
 					}
 
@@ -482,11 +484,14 @@ namespace MIRITIA.Components.UI
 					// Subscribers redraw everything into m_canvas through the Draw* methods during
 					// this callback. The callback must finish before the bitmap is blitted on the
 					// next line.
-					if (OnRegenDrawing != null)
+					if (OnRegenDrawing != null && m_bmpCanvas != null)
 					{
 						OnRegenDrawing(this, null);
 					}
-					canvas.DrawBitmap(m_bmpCanvas, 0, 0, m_penBlack);
+					if (m_bmpCanvas != null)
+					{
+						canvas.DrawBitmap(m_bmpCanvas, 0, 0, m_penBlack);
+					}
 				}
 			}
 
