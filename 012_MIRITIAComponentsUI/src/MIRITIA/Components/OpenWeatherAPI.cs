@@ -354,8 +354,9 @@ namespace MIRITIA.Components
 							wData = CurrentWeatherByLatLon (m_WeatherAPI.m_Lastlocation.Latitude, m_WeatherAPI.m_Lastlocation.Longitude);
 
 						if (wData != null) {
+							if (!object.ReferenceEquals (wData, m_WeatherAPI.m_LastWeatherdata))
+								m_WeatherAPI.m_LastUpdate = DateTime.Now;
 							m_WeatherAPI.m_LastWeatherdata = wData;
-							m_WeatherAPI.m_LastUpdate = DateTime.Now;
 
 							weather.IDCity = wData.Id;
 							weather.Type = WeatherType.Anvailable;
