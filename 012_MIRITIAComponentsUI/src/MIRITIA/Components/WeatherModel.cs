@@ -32,6 +32,7 @@ namespace MIRITIA.Components
     /// </summary>
     public class RainData
     {
+        [JsonProperty("3h")]
         public double _3h { get; set; }
     }
 
