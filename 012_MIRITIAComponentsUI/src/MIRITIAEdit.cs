@@ -171,6 +171,7 @@ namespace MIRITIA.Components.UI
 			SetMaxLines(1);
 			Gravity = GravityFlags.CenterVertical | GravityFlags.Right;
 			InputType = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagDecimal;
+			KeyListener = Android.Text.Method.DigitsKeyListener.GetInstance("0123456789.");
 			SetLenght(25);
 		}
     }

@@ -41,6 +41,12 @@ namespace Android.Text.Method
         public Java.Lang.ICharSequence GetTransformationFormatted(Java.Lang.ICharSequence source, Android.Views.View view) => new Java.Lang.String(new string('•', source?.Length() ?? 0));
     }
 
+    /// <summary>Keys a field takes; the stand-in's typed text is not filtered by it.</summary>
+    public partial class DigitsKeyListener : Java.Lang.Object, IKeyListener
+    {
+        public static DigitsKeyListener GetInstance(string accepted) => new DigitsKeyListener();
+    }
+
     public partial class HideReturnsTransformationMethod : Java.Lang.Object, ITransformationMethod
     {
         static HideReturnsTransformationMethod instance;
