@@ -270,6 +270,9 @@ namespace MIRITIA.Components.UI
 				}
 				catch(Java.Lang.OutOfMemoryError)
 				{
+					m_Bitmap = null;
+					m_Canvas = new Canvas();
+
 					// Garbage Collection
 					System.GC.Collect();
 				}
@@ -573,6 +576,9 @@ namespace MIRITIA.Components.UI
 			}
 			catch(Java.Lang.OutOfMemoryError)
 			{
+				m_Bitmap = null;
+				m_Canvas = new Canvas();
+
 				// Garbage Collection
 				System.GC.Collect();
 			}
@@ -725,12 +731,15 @@ namespace MIRITIA.Components.UI
 				{
 					m_lstText[m_lstText.Count - 1].ListComponent[1].m_bVisible = false;
 				}
-				if((selectedItemIndex & 4) != 4)
+				if((selectedItemIndex & 4) != 4 && m_lstText[m_lstText.Count - 1].CountComponents > 2)
 				{
 					m_lstText[m_lstText.Count - 1].ListComponent[2].m_bVisible = false;
-					m_lstText[m_lstText.Count - 1].ListComponent[3].m_bVisible = false;
+					if(m_lstText[m_lstText.Count - 1].CountComponents > 3)
+					{
+						m_lstText[m_lstText.Count - 1].ListComponent[3].m_bVisible = false;
+					}
 				}
-				if((selectedItemIndex & 8) != 8)
+				if((selectedItemIndex & 8) != 8 && m_lstText[m_lstText.Count - 1].CountComponents > 4)
 				{
 					m_lstText[m_lstText.Count - 1].ListComponent[4].m_bVisible = false;
 				}
@@ -776,7 +785,8 @@ namespace MIRITIA.Components.UI
 
 		public void RecalculatePanelSize()
 		{
-			Initialize();
+			m_iPnlWidth = Width;
+			m_iPnlHeight = Height;
 		}
 
 		public bool IsEmpty
