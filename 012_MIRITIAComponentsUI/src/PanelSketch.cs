@@ -813,7 +813,12 @@ namespace MIRITIA.Components.UI
                                 CreateImageWithFooter(sFileNameSketchWithFooter, sFileNameSketchHR, true);
 
                         }
-                        catch { }
+                        catch
+                        {
+                            // The sketch was not written, so the camera photo is left in place
+                            // instead of being moved and deleted below.
+                            return;
+                        }
                         finally
                         {
 
@@ -929,8 +934,8 @@ namespace MIRITIA.Components.UI
                     ExifInterface exif = new ExifInterface(sFileNamePhoto);
                     string orientation = exif.GetAttribute(ExifInterface.TagOrientation);
 
-                    // Only EXIF orientation "1" is kept as is; "6" and every other value,
-                    // including a missing tag (null), get a 90° rotation.
+                    // EXIF orientations "6", "3" and "8" get a 90°, 180° and 270° rotation; every
+                    // other value, including a missing tag (null), is kept as is.
                     switch (orientation)
                     {
                         case "1":
@@ -942,8 +947,11 @@ namespace MIRITIA.Components.UI
                             matrix = null;
                             break;
                         default:
-                            matrix.PreRotate(90);
-                            bmPhotoHR = Bitmap.CreateBitmap(bmPhotoHR, 0, 0, bmPhotoHR.Width, bmPhotoHR.Height, matrix, false);
+                            if (orientation == "3" || orientation == "8")
+                            {
+                                matrix.PreRotate(orientation == "3" ? 180 : 270);
+                                bmPhotoHR = Bitmap.CreateBitmap(bmPhotoHR, 0, 0, bmPhotoHR.Width, bmPhotoHR.Height, matrix, false);
+                            }
                             matrix.Dispose();
                             matrix = null;
                             break;
