@@ -30,8 +30,8 @@ namespace MIRITIA.Components.UI
 
 			this.SetMaxLines(1);
 			this.Gravity = GravityFlags.CenterVertical | GravityFlags.Left;
-			this.InputType = InputTypes.ClassText;
-			// Masking comes from the transformation method, not from a password input variation.
+			this.InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
+			// Masking comes from the transformation method; the password input variation marks the field as sensitive.
 			this.TransformationMethod = PasswordTransformationMethod.Instance;
 		}
 	}
