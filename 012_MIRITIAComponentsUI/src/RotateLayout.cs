@@ -37,7 +37,7 @@ namespace MIRITIA.Components.UI
         ///     </para>
         /// </param>
         public RotateLayout(Context context, IAttributeSet attrs)
-            : base(context, attrs, 0)
+            : this(context, attrs, 0)
         {
         }
 
@@ -59,8 +59,8 @@ namespace MIRITIA.Components.UI
         public RotateLayout(Context context, IAttributeSet attrs, int defStyleAttr)
             : base(context, attrs, defStyleAttr)
         {
-            // Only this constructor reads the angle attribute and clears the will-not-draw flag.
-            // The other two constructors leave the angle at 0.
+            // This constructor, also reached from the two-argument one, reads the angle attribute
+            // and clears the will-not-draw flag. The one-argument constructor leaves the angle at 0.
             Android.Content.Res.TypedArray a = context.ObtainStyledAttributes(attrs, TalnoNo.Resource.Styleable.RotateLayout);
             int a1 = a.GetInt(TalnoNo.Resource.Styleable.RotateLayout_angle, 0);
 
