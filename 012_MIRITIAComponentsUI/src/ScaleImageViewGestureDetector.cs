@@ -225,9 +225,9 @@ namespace MIRITIA.Components.UI
 				SetOnTouchListener(new MyTouch(this));
 			}
 
-			// Resizes the frame to the drawable's natural size, which also runs the fit in
+			// Reapplies the current frame, which also runs the fit in
 			// SetFrame.
-			SetFrame(0, 0, m_IntrinsicWidth, m_IntrinsicHeight);
+			SetFrame(Left, Top, Right, Bottom);
 
             m_GestureDetector = new GestureDetector (m_Context, new ScaleImageViewGestureDetector (this));
 		}
@@ -294,10 +294,10 @@ namespace MIRITIA.Components.UI
 			// The fitted scale is the zoom-out limit in ZoomTo and the scale MaxZoomTo returns to.
 			m_MinScale = m_Scale;
 
-			// ZoomTo takes a factor on the current scale. With a fitted 0.25 the product 0.0625 is
-			// under m_MinScale, so the factor is clamped to 1 and the centre point adds no shift.
+			// ZoomTo takes a factor on the current scale. A factor of 1 keeps the fitted scale,
+			// and the centre point adds no shift.
 			// Cutting then centres the image along its shorter side.
-			ZoomTo(m_Scale, m_Width / 2, m_Height / 2);
+			ZoomTo(1, m_Width / 2, m_Height / 2);
 			Cutting();
 
 			return base.SetFrame(l, t, r, b);
