@@ -71,9 +71,9 @@ namespace MIRITIA.Components.UI
 			m_image = FindViewById<ImageView> (Resource.Id.imgValue);
 			m_imgState = FindViewById<ImageView>(Resource.Id.imgState);
 			m_label = FindViewById<TextView> (Resource.Id.lblValue);
-			m_label.TextSize = fsize;
+			m_label.SetTextSize(ComplexUnitType.Px, fsize);
 			m_labelTitle = FindViewById<TextView> (Resource.Id.lblTitle);
-			m_labelTitle.TextSize = fsize;
+			m_labelTitle.SetTextSize(ComplexUnitType.Px, fsize);
 			// The state image starts transparent until SetStateValue gives it a background.
 			m_imgState.SetBackgroundColor (Android.Graphics.Color.Transparent);
 
@@ -368,6 +368,7 @@ namespace MIRITIA.Components.UI
 		public void SetTexts(string sTitle,string sValue)
 		{
 			m_labelTitle.Text = sTitle;
+			m_sCurrValue = sValue;
 			m_label.Text = sValue;
 			m_labelTitle.Visibility = Android.Views.ViewStates.Visible;
 			m_image.Visibility = Android.Views.ViewStates.Invisible;
