@@ -128,14 +128,14 @@ namespace MIRITIA.Components.UI
 
 			LayoutInflater.From (context).Inflate (Resource.Layout.StkPanel, this);
 
-			float fTextSize = 0;
+			float fTextSize = DimensionConverter.stringToDimensionPixelSize ("12sp", this.Resources.DisplayMetrics);
 
 			if (attrs != null) {
 				// Retrieve attributes as array, and free for reuse
 				TypedArray attrArray = context.ObtainStyledAttributes (attrs, Resource.Styleable.StakeoutPanel);
 				// The label size defaults to 12sp when the attribute is missing. Without
-				// attributes the size stays 0.
-				fTextSize = attrArray.GetDimension (Resource.Styleable.StakeoutPanel_labelsize, DimensionConverter.stringToDimensionPixelSize ("12sp", this.Resources.DisplayMetrics));
+				// attributes the 12sp default is kept.
+				fTextSize = attrArray.GetDimension (Resource.Styleable.StakeoutPanel_labelsize, fTextSize);
 				attrArray.Recycle ();
 			}
 
@@ -144,11 +144,11 @@ namespace MIRITIA.Components.UI
 
 			m_labelLeft = FindViewById<TextView> (Resource.Id.lblValueLeft);
 			m_labelLeft.Text = "--";
-			m_labelLeft.TextSize = fTextSize;
+			m_labelLeft.SetTextSize (ComplexUnitType.Px, fTextSize);
 
 			m_labelRight = FindViewById<TextView> (Resource.Id.lblValueRight);
 			m_labelRight.Text = "--";
-			m_labelRight.TextSize = fTextSize;
+			m_labelRight.SetTextSize (ComplexUnitType.Px, fTextSize);
 
 			m_viewCanvas = new StakeCanvas (context);
 			m_viewCanvas.OnViewerDraw += new EventViewerDraw (OnCanvasDraw);
@@ -595,7 +595,11 @@ namespace MIRITIA.Components.UI
 
 			// The newest position enters the trail first. The loop below starts at index 1, so the
 			// trail skips the current position, which is drawn as the larger circle instead.
-			AddPosPrec (this.m_iCurrPosX, m_iCurrPosY);
+			// A position enters the trail only once per SetPosition change.
+			if (m_bPosAvail) {
+				m_bPosAvail = false;
+				AddPosPrec (this.m_iCurrPosX, m_iCurrPosY);
+			}
 
 			int iDim = 2 * m_iMulti;
 			for (int iCountInc = 1; iCountInc < m_iCountPosPrec; iCountInc++) {
@@ -610,10 +614,8 @@ namespace MIRITIA.Components.UI
 				iCentralDim = (int) (this.m_iRadius / 3);
 			}
 
-			// The current position is drawn only once per SetPosition change. The flag is consumed
-			// here, so a redraw triggered for another reason shows the trail without the dot.
-			if (m_bPosAvail) {
-				m_bPosAvail = false;
+			// The current position is drawn on every redraw once a position has entered the trail.
+			if (m_iCountPosPrec > 0) {
 				if (m_bConditionsOK) {
 					canvas.DrawCircle (m_iCurrPosX, m_iCurrPosY, iCentralDim, this.m_paintFillBlue);
 				} else {
@@ -793,11 +795,12 @@ namespace MIRITIA.Components.UI
 
 				if (m_iStatus != STATUS_COMPASS) {
 					m_iStatus = STATUS_COMPASS; 
+					bUpdated = true;
 					Invalidate ();
 				}
 	
 				// m_iStatus is already STATUS_COMPASS at this point. What triggers the canvas
-				// redraw is a direction change or a change in the conditions flag.
+				// redraw is a status change, a direction change or a change in the conditions flag.
 				if ((m_iStatus != STATUS_COMPASS) || bUpdated || (m_bConditionsOK != bOKConditions)) {
 					m_iStatus = STATUS_COMPASS; 
 					m_viewCanvas.Invalidate ();
