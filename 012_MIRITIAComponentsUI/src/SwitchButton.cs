@@ -146,7 +146,7 @@ namespace MIRITIA.Components.UI
             }
             set
             {
-                if (Checked != value)
+                if (Checked == value)
                 {
                     Checked = !value;
                 }
@@ -232,7 +232,7 @@ namespace MIRITIA.Components.UI
             }
             set
             {
-                if (Checked != value)
+                if (Checked == value)
                 {
                     Checked = !value;
                 }
