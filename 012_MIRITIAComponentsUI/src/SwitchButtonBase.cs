@@ -180,10 +180,14 @@ namespace MIRITIA.Components.UI
                     }
                     break;
 
-                // Up and Cancel both toggle, whether or not the touch was a drag. A tap returns
-                // early, leaving mActivePointerId set until the next Down.
-                case MotionEventActions.Up:
+                // Up toggles, whether or not the touch was a drag, and Cancel only resets. A tap
+                // returns early, leaving mActivePointerId set until the next Down.
                 case MotionEventActions.Cancel:
+                    mIsDragging = false;
+                    mActivePointerId = INVALID_POINTER;
+                    break;
+
+                case MotionEventActions.Up:
                     if (mIsDragging)
                     {
                        Checked = !Checked;
