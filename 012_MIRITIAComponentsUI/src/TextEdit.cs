@@ -163,7 +163,7 @@ namespace MIRITIA.Components.UI
 				 * If BackButton returns false, the original behaivour is followed.
 				*/
 				if (m_BackButtonListener.OnBackButton())
-					return false;
+					return true;
             }
             // Also reached when the listener returns false, so the default back handling still
             // happens.
@@ -354,7 +354,7 @@ namespace MIRITIA.Components.UI
 		private void SetReadOnly(Boolean value)
 		{
 			Focusable = !value;
-			Clickable = !value && Enabled;
+			Clickable = Enabled;
 		}
 
 		//--------------------------------------------------------------------
