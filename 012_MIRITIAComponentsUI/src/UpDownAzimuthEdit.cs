@@ -161,7 +161,12 @@ namespace MIRITIA.Components.UI
 								}
 							}
 							else
+							{
 								Value += m_StepIncrease;
+
+								if (OnUpButtonClick != null)
+									OnUpButtonClick(this, EventArgs.Empty);
+							}
 						}
 					}
 					// The cancelled event is handed on by returning false, which stops cursor
