@@ -158,7 +158,12 @@ namespace MIRITIA.Components.UI
 								}
 							}
 							else
+							{
 								Value += m_StepIncrease;
+
+								if (OnUpButtonClick != null)
+									OnUpButtonClick(this, EventArgs.Empty);
+							}
 						}
 					}
 					// Cancel stops the base text handling from acting on an arrow tap.
