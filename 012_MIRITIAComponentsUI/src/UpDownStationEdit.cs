@@ -155,7 +155,12 @@ namespace MIRITIA.Components.UI
 								}
 							}
 							else
+							{
 								Value += m_StepIncrease;
+
+								if (OnUpButtonClick != null)
+									OnUpButtonClick(this, EventArgs.Empty);
+							}
 						}
 					}
 					// The action is turned into Cancel so the text view ignores the arrow tap.
