@@ -185,9 +185,9 @@ namespace MIRITIA.Components.UI
             lwDailyWeather.ItemClick += lwDailyWeatherItemClick;
 
             CultureInfo ci = CultureInfo.CurrentCulture;
-            // Fahrenheit is chosen only when the culture display name, upper-cased, equals this
+            // Fahrenheit is chosen only when the culture name, upper-cased, equals this
             // exact text; every other culture shows Celsius.
-            m_bFahrenheit = ci.DisplayName.ToUpper() == "US-US";
+            m_bFahrenheit = ci.Name.ToUpper() == "EN-US";
 
             // Without a connection the screen closes at once, because nothing could be loaded.
             if (Core.Utils.CheckInternet(this))
