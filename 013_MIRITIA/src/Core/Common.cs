@@ -252,12 +252,11 @@ namespace MIRITIA.Core
                 }
                 else if (sValue.IndexOf('.') >= 0)
                 {
-                    // The second retry passes no format provider, so the comma form is read with
-                    // the current culture rather than nfs.
+                    // The second retry reads the comma form with the configured format in nfs.
                     sValue = sValue.Replace('.', ',');
                     try
                     {
-                        dRes = Convert.ToDouble(sValue);
+                        dRes = Convert.ToDouble(sValue, nfs.nfi);
                     }
                     catch
                     {
