@@ -68,6 +68,34 @@ namespace Surveying.Tests.Core
         }
 
         [Fact]
+        public void CalcArea_ShallowArcAddsOrCutsItsSegment()
+        {
+            // A bulge of 0.5 on the 10 long side: included angle 4 atan(0.5), radius 6.25.
+            double angle = 4 * Math.Atan(0.5), segment = 6.25 * 6.25 / 2 * (angle - Math.Sin(angle));
+            var square = new List<XYZPoint> { P(0, 0), P(10, 0), P(10, 10), P(0, 10) };
+            Assert.True(Maths.CalcArea(square, new List<double> { 0, 0.5, 0, 0 }, true, out double area, out _, out _, out _));
+            Assert.Equal(100 + segment, area, 6);
+            Assert.True(Maths.CalcArea(square, new List<double> { 0, -0.5, 0, 0 }, true, out area, out _, out _, out _));
+            Assert.Equal(100 - segment, area, 6);
+        }
+
+        [Fact]
+        public void Volume_FeetShownInCubicYards()
+        {
+            // One cubic metre is 1.30795 cubic yards.
+            Assert.Equal("1.308", Maths.VolumeToString(1, DistanceUnits.duFeet, 3, false));
+        }
+
+        [Fact]
+        public void Station_NegativeKmReadsBack()
+        {
+            string s = Maths.StationToString(-1234.5, DistanceUnits.duMeters, StationType.stKm, 2, false);
+            Assert.Equal("1-234.50", s);
+            Assert.Equal(-1234.5, Maths.StringToStation(s, StationType.stKm, out bool error), 9);
+            Assert.False(error);
+        }
+
+        [Fact]
         public void LineRect_PartialCrossingIsClipped()
         {
             var rect = new RectangleD(0, 0, 10, 10);

@@ -723,6 +723,8 @@ namespace MIRITIA.Core
                             else if (dType == DistanceUnits.duUSFeetFractional)
                                 dValue = USFeetToMeter(dValue);
                         }
+                        else
+                            bError = true;
                 }
             else
             {
@@ -916,9 +918,9 @@ namespace MIRITIA.Core
                                     // triangle from the centre to the chord, signed by the bulge
                                     // so that arcs bulging outward add and inward arcs subtract.
                                     // (dRadius − |sagitta|) is the distance from the centre to the
-                                    // chord. Note that the chord here is multiplied by dDist,
-                                    // which at this point holds the arc length.
-                                    dAreaBulge = dAreaBulge + (CalcArcArea(dAng1, dAng2, dRadius, bClock) - (dRadius - Math.Abs(dFreccia)) * dDist / 2) * Math.Sign(dBulgeSave);
+                                    // chord. The chord length is recomputed here, because dDist
+                                    // at this point holds the arc length.
+                                    dAreaBulge = dAreaBulge + (CalcArcArea(dAng1, dAng2, dRadius, bClock) - (dRadius - Math.Abs(dFreccia)) * Distance2D(pPrec.X, pPrec.Y, p.X, p.Y) / 2) * Math.Sign(dBulgeSave);
 
                                     // Calcola Perimetro 3D usando il punto medio dell'arco
                                     XYZPoint pMedio = CalcArcMediumPoint(new XYZPoint(dXC, dYC, 0, true), dRadius, dAng1, dAng2);
@@ -957,10 +959,10 @@ namespace MIRITIA.Core
                     pPntBar.Y = pPntBar.Y / (lstPnt.Count - 1);
                     if (pPntBar.Z.IsValue)
                         pPntBar.Z.Value = pPntBar.Z.Value / (lstPnt.Count - 1);
-                    // The chord area and the arc area are taken as absolute values separately, so
-                    // vertex order, whether clockwise or counterclockwise, does not change the
-                    // result.
-                    dArea = Math.Abs(dPrimoTermine - dSecondoTermine) / 2.0 + Math.Abs(dAreaBulge);
+                    // The arc area is added to the signed chord area before taking the absolute
+                    // value, so vertex order, whether clockwise or counterclockwise, does not
+                    // change the result.
+                    dArea = Math.Abs((dPrimoTermine - dSecondoTermine) / 2.0 + dAreaBulge);
                     if (bCleanClose)
                     {
                         // Removes the temporary closing point so the caller's lists come back with
@@ -985,7 +987,8 @@ namespace MIRITIA.Core
                     {
                         // 27 cubic feet make one cubic yard, so imperial volumes are shown in
                         // cubic yards.
-                        dValue = dValue / 27;
+                        // Two linear factors here and the third in DistanceToString give cubic units.
+                        dValue = MeterToUnit(MeterToUnit(dValue, dType), dType) / 27;
                         string ris = DistanceToString(dValue, dType, iDigits, false);
                         if (bAddUnit)
                             ris += " cu.yards";
@@ -1080,7 +1083,7 @@ namespace MIRITIA.Core
                         {
                             iP = sValue.IndexOf('-');
                             if (iP >= 0)
-                                dValue = -Common.StringToDouble(sValue.Substring(0, iP)) * 20 + StringToDistance(sValue.Substring(iP + 1), DistanceUnits.duMeters, out bError);
+                                dValue = -(Common.StringToDouble(sValue.Substring(0, iP)) * 20 + StringToDistance(sValue.Substring(iP + 1), DistanceUnits.duMeters, out bError));
                             else
                                 dValue = StringToDistance(sValue, DistanceUnits.duMeters, out bError);
                         }
@@ -1096,7 +1099,7 @@ namespace MIRITIA.Core
                         {
                             iP = sValue.IndexOf('-');
                             if (iP >= 0)
-                                dValue = -Common.StringToDouble(sValue.Substring(0, iP)) * 1000 + StringToDistance(sValue.Substring(iP + 1), DistanceUnits.duMeters, out bError);
+                                dValue = -(Common.StringToDouble(sValue.Substring(0, iP)) * 1000 + StringToDistance(sValue.Substring(iP + 1), DistanceUnits.duMeters, out bError));
                             else
                                 dValue = StringToDistance(sValue, DistanceUnits.duMeters, out bError);
                         }
@@ -1195,7 +1198,7 @@ namespace MIRITIA.Core
 
             }
             else
-                dValue = Common.StringToDouble(sValue);
+                dValue = Common.StringToDouble(sValue, out bError);
             if (stType == SlopeType.stPercent)
             {
                 dValue = dValue / 100;
