@@ -31,6 +31,13 @@ namespace Surveying.Tests.Core
         }
 
         [Fact]
+        public void GsiWords_DmsInSixteenDigitsAndNegative()
+        {
+            Assert.Equal(Maths.DegreesToRadians(123.5125), MathsTopo.ReadGSIValue("21.324+0000000012330450"), 12);
+            Assert.Equal(Maths.DegreesToRadians(-123.5125), MathsTopo.ReadGSIValue("21.324-12330450"), 12);
+        }
+
+        [Fact]
         public void AtmosphereCorrection_NeedsBothValues()
         {
             Assert.Equal(7.37e-6, MathsTopo.CalcAtmosphereCorrection(20, 1013.25), 7);

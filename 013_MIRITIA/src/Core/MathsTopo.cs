@@ -69,10 +69,11 @@ namespace MIRITIA.Core
                 {	//Angle in dms
                     // These fixed positions of sData are read instead of the trimmed sValue. Field
                     // 12330450 gives 123 deg, 30 min, 45.0 sec, which is 123.5125 degrees.
-                    double h = Common.StringToDouble(sData.Substring(7, 3));
-                    double m = Common.StringToDouble(sData.Substring(10, 2));
-                    double s = Common.StringToDouble(sData.Substring(12, 3)) / 10.0;
-                    dValue = Maths.DegreesToRadians(h + (m / 60.0) * dSign + (s / 3600.0) * dSign);
+                    int iDms = 7 + iMaxLength - 8;
+                    double h = Common.StringToDouble(sData.Substring(iDms, 3));
+                    double m = Common.StringToDouble(sData.Substring(iDms + 3, 2));
+                    double s = Common.StringToDouble(sData.Substring(iDms + 5, 3)) / 10.0;
+                    dValue = Maths.DegreesToRadians((h + (m / 60.0) + (s / 3600.0)) * dSign);
                 }
                 else if (sData[5] == '6')
                     dValue /= 10000.0;
