@@ -442,7 +442,7 @@ namespace MIRITIA.Core.Matrix
         {
           for (int index2 = 0; index2 < this.n; ++index2)
             numArray[index1][index2] = 0.0;
-          numArray[index1][index1] = this.s[index1];
+          numArray[index1][index1] = index1 < this.s.Length ? this.s[index1] : 0.0;
         }
         return generalMatrix;
       }
