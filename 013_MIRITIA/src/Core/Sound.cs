@@ -54,7 +54,13 @@ namespace MIRITIA.Core
                     player.Start();
                 }
             }
-            catch { Log.Debug("PlaySound", "ERROR"); };
+            catch
+            {
+                IsPlaying = false;
+                if (lstSounds2.Count > 0)
+                    lstSounds2.RemoveAt(0);
+                Log.Debug("PlaySound", "ERROR");
+            };
         }
 
         public static void PlaySound(AssetFileDescriptor fileDescriptor)
@@ -86,6 +92,7 @@ namespace MIRITIA.Core
             }
             catch (Exception e)
             {
+                IsPlaying = false;
                 Log.Debug("PlaySound", "ERROR: " + e.Message);
             }
         }
