@@ -34,6 +34,29 @@ namespace Surveying.Tests.Core
         }
 
         [Fact]
+        public void ZipFolder_OverALargerZipHoldsOnlyTheNewFiles()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "h013rezip" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "a.txt"), "alpha");
+            File.WriteAllBytes(Path.Combine(dir, "b.bin"), new byte[5000]);
+            string zip = dir + ".zip";
+            try
+            {
+                Assert.True(Utils.ZipFolder(dir, zip));
+                File.Delete(Path.Combine(dir, "b.bin"));
+                Assert.True(Utils.ZipFolder(dir, zip));
+                using var archive = ZipFile.OpenRead(zip);
+                Assert.Equal("a.txt", Assert.Single(archive.Entries).Name);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+                File.Delete(zip);
+            }
+        }
+
+        [Fact]
         public void Names_NextNumberAndAcadForms()
         {
             Assert.Equal("File010", Common.GetNextName("File009"));

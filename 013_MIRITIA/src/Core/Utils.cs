@@ -319,9 +319,9 @@ namespace MIRITIA.Core
 
                 String sFileName = "";
 
-                // OpenOrCreate does not truncate, so a shorter archive written over a longer
-                // existing file keeps its stale tail bytes.
-                System.IO.FileStream dest = new System.IO.FileStream(zipFile, System.IO.FileMode.OpenOrCreate);
+                // Create truncates any existing file, so no stale tail bytes remain after the
+                // new archive.
+                System.IO.FileStream dest = new System.IO.FileStream(zipFile, System.IO.FileMode.Create);
                 ZipOutputStream outStream = new ZipOutputStream(dest);
 
                 for (int i = 0; i < file.Count; i++)
