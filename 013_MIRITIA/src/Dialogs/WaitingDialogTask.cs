@@ -100,7 +100,7 @@ namespace MIRITIA.Dialogs
 
     void UpdateMessage(string sMessage)
     {
-      dlgProgress.SetMessage(sMessage);
+      new Handler(Looper.MainLooper).Post(() => dlgProgress.SetMessage(sMessage));
     }
 
     /// <summary>
