@@ -130,7 +130,7 @@ namespace MIRITIA.FileDialogs
             {
                 if (iLength > (1000000))
                 {
-                    long iSize = iLength / 1000000;
+                    double iSize = iLength / 1000000.0;
                     return (iSize.ToString("F1") + " Mbytes");
                 }
                 return ((iLength / 1000).ToString() + " Kbytes");
