@@ -516,7 +516,7 @@ namespace MIRITIA.FileDialogs
                             ActionBar.SetIconButton(1, SolriFen.Resource.Drawable.ic_Device);
                             // The device folder is kept so that switching back to device storage
                             // returns to it; m_sDefaultFolder is only set here, so switching back
-                            // without having switched to USB first restores null.
+                            // without having switched to USB first falls back to external storage.
                             m_sDefaultFolder = m_currFolder;
                             m_currFolder = m_sPathUsb;
                             // The permission request is awaited before the list is reloaded, so
@@ -528,7 +528,7 @@ namespace MIRITIA.FileDialogs
                         {
                             m_StorageType = StorageType.DeviceStorage;
                             ActionBar.SetIconButton(1, SolriFen.Resource.Drawable.ic_USB);
-                            m_currFolder = m_sDefaultFolder;
+                            m_currFolder = m_sDefaultFolder ?? Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
                         }
 
                         ActionBar.Title = GetShortPath();

@@ -163,9 +163,10 @@ namespace MIRITIA.FileDialogs
                         {
                             m_StorageType = OpenFileActivity.StorageType.DeviceStorage;
                             ActionBar.SetIconButton(1, Resource.Drawable.ic_USB);
-                            // Switching to device storage assumes m_sOldPath was set, either by
-                            // the caller's extra or by an earlier switch to USB. A null value
-                            // makes DirectoryInfo throw here.
+                            // m_sOldPath is set by the caller's extra or by an earlier switch to
+                            // USB; without either, device storage opens on external storage.
+                            if (m_sOldPath == null)
+                                m_sOldPath = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
                             m_CurrFolder = m_sOldPath;
                             m_directory = new DirectoryInfo(m_sOldPath);
                             RefreshFilesList(m_sOldPath, true);
