@@ -93,9 +93,8 @@ namespace MIRITIA.GMaps
                     // Release managed resources here.
                     DestroyMap();
 
-                    // DestroyMap has already disposed these icons and the map fragment. They are
-                    // disposed again here without being set to null, so every handle gets Dispose
-                    // a second time.
+                    // DestroyMap has already disposed these icons and the map fragment and set
+                    // the fields to null, so the checks below skip them.
                     if (m_IconGPSMarker != null) m_IconGPSMarker.Dispose();
                     if (m_IconGPSMarkerBad != null) m_IconGPSMarkerBad.Dispose();
 
@@ -313,8 +312,8 @@ namespace MIRITIA.GMaps
                         markerGPS = null;
                     }
 
-                    if (m_IconGPSMarker != null) m_IconGPSMarker.Dispose();
-                    if (m_IconGPSMarkerBad != null) m_IconGPSMarkerBad.Dispose();
+                    if (m_IconGPSMarker != null) { m_IconGPSMarker.Dispose(); m_IconGPSMarker = null; }
+                    if (m_IconGPSMarkerBad != null) { m_IconGPSMarkerBad.Dispose(); m_IconGPSMarkerBad = null; }
 
                     // The fragment is looked up by tag rather than taken from m_mapFragment, so a
                     // fragment added by an earlier viewer instance is removed as well.
@@ -332,7 +331,10 @@ namespace MIRITIA.GMaps
                             m_mapFragment.Map.Dispose();
                     }
                     if (m_mapFragment != null)
+                    {
                        m_mapFragment.Dispose();
+                       m_mapFragment = null;
+                    }
                 }
                 catch
                 {
@@ -452,6 +454,7 @@ namespace MIRITIA.GMaps
                             }
 
                             markerGPS = m_mapFragment.Map.AddMarker(opts);
+                            m_bOldGPSQuality = bGPSQuality;
                             // The info window is reopened on every fix because moving a marker
                             // does not keep its window shown.
                             markerGPS.ShowInfoWindow();
@@ -473,7 +476,7 @@ namespace MIRITIA.GMaps
                     markerGPS.Position = ptGPS;
                     markerGPS.Rotation = (float)Maths.RadiansToDegrees(dDir);
                     // The icon is only swapped when quality changes. The first marker is created
-                    // from the current flag, but m_bOldGPSQuality starts at true, so a first bad
+                    // from the current flag, which is recorded in m_bOldGPSQuality, so a first bad
                     // fix followed by a good one still triggers a swap.
                     if ((m_bOldGPSQuality != bGPSQuality) && (m_IconGPSMarker != null) && (m_IconGPSMarkerBad != null))
                     {
