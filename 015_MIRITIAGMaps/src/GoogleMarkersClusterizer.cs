@@ -22,13 +22,14 @@ namespace MIRITIA.GMaps
         public class CheckMarkersTask : AsyncTask<Java.Lang.String, int, bool>
         {
             private MarkersClusterizer m_clusterizer;
+            private Dictionary<Point, List<Marker>> m_clusters;
 
             public CheckMarkersTask (MarkersClusterizer clusterizer)
             {
                 m_clusterizer = clusterizer;
                 // Each new task resets the cluster table, so every run starts from an empty
                 // grouping.
-                m_clusterizer.clusters = new Dictionary<Point, List<Marker>>();
+                m_clusters = m_clusterizer.clusters = new Dictionary<Point, List<Marker>>();
             }
 
             private double FindDistance(float x1, float y1, float x2, float y2)
@@ -69,7 +70,7 @@ namespace MIRITIA.GMaps
                             double minDist = -1;
                             Point ClusterMinDist = null;
 
-                            foreach (Point key1 in m_clusterizer.clusters.Keys)
+                            foreach (Point key1 in m_clusters.Keys)
                             {
                                 Point pt1 = key1;
                                 double distance = FindDistance(ptm.X, ptm.Y, pt1.X, pt1.Y);
@@ -88,7 +89,7 @@ namespace MIRITIA.GMaps
 
                             if (ClusterMinDist != null)
                             {
-                                m_clusterizer.clusters[ClusterMinDist].Add(key);
+                                m_clusters[ClusterMinDist].Add(key);
                             }
                             else
                             {
@@ -97,7 +98,7 @@ namespace MIRITIA.GMaps
                                 // Point keys compare by value, so two markers on the same pixel
                                 // cannot both become seeds. The second one joins the first through
                                 // the distance-0 match above.
-                                m_clusterizer.clusters.Add(ptm, list);
+                                m_clusters.Add(ptm, list);
                             }
                         }
 
@@ -118,9 +119,9 @@ namespace MIRITIA.GMaps
                 {
                     try
                     {
-                        foreach (Point key in m_clusterizer.clusters.Keys)
+                        foreach (Point key in m_clusters.Keys)
                         {
-                            List<Marker> markers = m_clusterizer.clusters[key];
+                            List<Marker> markers = m_clusters[key];
                             Marker firstMarker = markers[0];
 
                             int markersCount = markers.Count;
@@ -353,6 +354,7 @@ namespace MIRITIA.GMaps
                     // clusters and single markers redrawn after the task completes come back.
                     map.Clear();
 
+                    Abort();
                     m_Cluster = new Dictionary<Marker, List<Marker>>();
                     checkMarkersTask = new CheckMarkersTask(this);
                     checkMarkersTask.Execute("");
