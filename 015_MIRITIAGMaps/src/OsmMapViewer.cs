@@ -1557,9 +1557,9 @@ namespace MIRITIA.GMaps
                                     m_mapFragment.Map.SetTileSource(source);
                                     m_mapFragment.Map.SetMinZoomLevel(3);
                                     Osmdroid.Util.GeoPoint gpCenter = BB.Center;
-                                    // The minimum-zoom raise and the recentering apply only when
-                                    // both center coordinates are positive.
-                                    if ((gpCenter.LatitudeE6 > 0) && (gpCenter.LongitudeE6 > 0))
+                                    // The minimum-zoom raise and the recentering are skipped only
+                                    // when the center is exactly 0,0.
+                                    if ((gpCenter.LatitudeE6 != 0) || (gpCenter.LongitudeE6 != 0))
                                     {
                                         if (m_mapFragment.Map.ZoomLevel < map.ZoomMin)
                                         {
