@@ -117,17 +117,17 @@ namespace MIRITIA.GMaps
                         if (m_MapViewer.MapFragment.m_lstWMSOverlay[i].Enabled)
                         {
                             OnlineTileSourceBase tileSourceWMS = (OnlineTileSourceBase)m_MapViewer.MapFragment.m_lstWMSOverlay[i].TileProvider.TileSource;
-                            // Each layer overwrites iTilesOnError, so the result reports only the
-                            // last layer written and an earlier layer's failed tiles are lost.
+                            // Each layer adds its failed tiles to iTilesOnError, so the result
+                            // covers the base map and every layer written.
                             // Layer files are named after the map, "_", and the layer's tile
                             // source name.
-                            iTilesOnError = WriteMapToSqliteFile(tileSourceWMS, sWMSFolderPath, sName + "_" + tileSourceWMS.Name(), iZoomMin, iZoomMax, iLatSouthE6, iLonEastE6, iLatNorthE6, iLonWestE6, procUpdateProgress, false);
+                            iTilesOnError += WriteMapToSqliteFile(tileSourceWMS, sWMSFolderPath, sName + "_" + tileSourceWMS.Name(), iZoomMin, iZoomMax, iLatSouthE6, iLonEastE6, iLatNorthE6, iLonWestE6, procUpdateProgress, false);
                         }
                     }
                 }
             }
             OsmMapViewer.ChangeMapFolder(true);
-            // True only when the last file written had no failed tiles; a cancelled run can still
+            // True only when no file written had failed tiles; a cancelled run can still
             // return true, so the complete handler also gets m_bAbort.
             return iTilesOnError == 0;
           }
