@@ -105,6 +105,16 @@ namespace Surveying.Tests.Instruments
         }
 
         [Fact]
+        public void DirectionFromSuccessivePositions()
+        {
+            var gps = new FedReceiver();
+            // The second fix lies as many metres east as north of the first: heading north-east.
+            gps.Feed("$GPGGA,092750.000,5321.6802,N,00630.3372,W,1,08,1.03,61.7,M,55.2,M,,*46\r\n");
+            gps.Feed("$GPGGA,092751.000,5321.7802,N,00630.1696,W,1,08,1.03,61.7,M,55.2,M,,*4B\r\n");
+            Assert.Equal(Math.PI / 4, gps.GPSData.Direction, 3);
+        }
+
+        [Fact]
         public void MeasureAveragesTheEpochsAndCompletes()
         {
             var gps = new FedReceiver();

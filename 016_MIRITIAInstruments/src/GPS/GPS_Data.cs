@@ -291,10 +291,10 @@ namespace MIRITIA.Instruments.GPS
 				{
 					// Longitude difference is scaled by the cosine of the mean latitude to turn it
 					// into an east distance comparable with the latitude difference.
-					dDeltaLong		= dDeltaLong * Math.Cos((dLat + m_CurrentGPSPosition.m_gpsPosition4Dir.Latitude) / 2.0);
+					double dDeltaEast	= dDeltaLong * Math.Cos((dLat + m_CurrentGPSPosition.m_gpsPosition4Dir.Latitude) / 2.0);
 					// Converts the angular offset to meters on a sphere of radius 6378137 m; for
 					// example a 1E-7 rad offset gives about 0.64 m.
-					double dDist = Math.Sqrt(dDeltaLong * dDeltaLong + dDeltaLat * dDeltaLat) * 6378137.0;
+					double dDist = Math.Sqrt(dDeltaEast * dDeltaEast + dDeltaLat * dDeltaLat) * 6378137.0;
 					// The reference point for direction only moves once the antenna has travelled
 					// at least 0.25 m, so short jitter never updates the heading.
 					if (Math.Abs(dDist) >= 0.25)
