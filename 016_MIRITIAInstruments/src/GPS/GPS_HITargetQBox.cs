@@ -50,6 +50,7 @@ namespace MIRITIA.Instruments.GPS
 				StopLogNMEA();
 			
 			SetAutoRequestMode(false);
+			bLoggingNMEA = false;
 			
 			// Y desconectamos
 			base.DisconnectDevice(bStopLog);
