@@ -444,12 +444,12 @@ namespace MIRITIA.Instruments.GPS
                             }
 
                             bool active = basSatUse[i];
-                            double azm = dasSatAzm[i];
-                            double elev = dasSatElev[i];
+                            double azm = Maths.DegreesToRadians(dasSatAzm[i], false);
+                            double elev = Maths.DegreesToRadians(dasSatElev[i], false);
                             int SNR = iasSatSNR[i];
 
-                            // Azimuth and elevation are passed as received, without the
-                            // degree-to-radian conversion used for GSV sentences.
+                            // Azimuth and elevation are converted from degrees to radians,
+                            // as for GSV sentences.
                             SetSatellite(type, iasSatID[i], active, azm, elev, SNR);
                         }
                     }
