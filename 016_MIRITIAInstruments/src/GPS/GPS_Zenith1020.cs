@@ -130,9 +130,8 @@ namespace MIRITIA.Instruments.GPS
         }
 
         /// <summary>
-        /// Asks for one GGA sentence and returns it with the two characters after the CR, which
-        /// assumes a CR LF ending. Returns "" when there is no port, no reply or no GGA in the
-        /// reply.
+        /// Asks for one GGA sentence and returns it up to its CR and the LF after it, when the LF
+        /// has arrived. Returns "" when there is no port, no reply or no GGA in the reply.
         /// </summary>
         protected string GetGGA()
         {
@@ -147,8 +146,8 @@ namespace MIRITIA.Instruments.GPS
                     iPos = sData.IndexOf(Common.CR);
                     if (iPos >= 0)
                     {
-                        // iPos + 2 keeps the CR and the following LF.
-                        sData = sData.Substring(0, iPos + 2);
+                        // iPos + 2 keeps the CR and the following LF, when the LF has arrived.
+                        sData = sData.Substring(0, Math.Min(iPos + 2, sData.Length));
                         return sData;
                     }
                     else
@@ -683,6 +682,8 @@ namespace MIRITIA.Instruments.GPS
                             sMsgType = "DGPS";
                         else if (GPSProfile.RTKSettings.MessageType == RTKMessageType.NovatelX)
                             sMsgType = "NOVATELX";
+                        else if (GPSProfile.RTKSettings.MessageType == RTKMessageType.RTCM3MSM)
+                            sMsgType = "RTCM32MSM";
                         else
                             sMsgType = "RTCM3";
 
@@ -727,6 +728,8 @@ namespace MIRITIA.Instruments.GPS
                             sMsgType = "DGPS";
                         else if (GPSProfile.RTKSettings.MessageType == RTKMessageType.NovatelX)
                             sMsgType = "NOVATELX";
+                        else if (GPSProfile.RTKSettings.MessageType == RTKMessageType.RTCM3MSM)
+                            sMsgType = "RTCM32MSM";
                         else
                             sMsgType = "RTCM3";
 
