@@ -719,6 +719,7 @@ namespace MIRITIA.Instruments.GPS
                 if (!m_PortNTRIP.Open(GPSProfile.ComSettings))
                 {
                     this.DisposeNTRIPPort();
+                    return false;
                 }
                 string sHandshake = m_nmeaparser.LastGGA;
                 bool bOpen = OpenNTRIPConnection(sHandshake);
@@ -2245,19 +2246,22 @@ namespace MIRITIA.Instruments.GPS
                     // in the reply.
                     int iStart = sAnswer.IndexOf(v[6] + ",") + (v[6] + ",").Length;
                     int iTotal = Convert.ToInt32(v[2]);
-                    using (var fs = new System.IO.FileStream(System.IO.Path.Combine(sPath, sLogFile), System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite))
+                    using (var fs = new System.IO.FileStream(System.IO.Path.Combine(sPath, sLogFile), System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite))
                     {
                         var bw = new System.IO.BinaryWriter(fs);
                         bw.Write(buffer, iStart, Convert.ToInt32(v[6]));
                         for (int iBlock = 2; iBlock <= iTotal; iBlock++)
                         {
-                            // A block whose query fails is skipped and the loop moves on to the
-                            // next block.
+                            // A block whose query fails ends the download as unsuccessful.
                             if (this.SendQuery("$PLEIQ,DLF,0,200,4," + sDataType + "," + sLogFile + "," + 1024 + "," + (iBlock).ToString(), out sAnswer, out buffer))
                             {
                                 v = sAnswer.Split(new char[] { ',' });
                                 iStart = sAnswer.IndexOf(v[6] + ",") + (v[6] + ",").Length;
                                 bw.Write(buffer, iStart, Convert.ToInt32(v[6]));//v[6] is block size
+                            }
+                            else
+                            {
+                                return false;
                             }
                         }
                         bw.Close();
