@@ -60,7 +60,7 @@ namespace MIRITIA.Instruments.GPS
             // Atan2 keeps the right ascension in the same quadrant as Lambda, which a plain Atan
             // would lose.
             double Alpha = Math.Atan2(Math.Cos(epsilon) * Math.Sin(Lambda), Math.Cos(Lambda));  // ascension droite
-            double Delta = Math.Asin(Math.Sin(Alpha) * Math.Sin(epsilon));                   // déclinaison
+            double Delta = Math.Asin(Math.Sin(Lambda) * Math.Sin(epsilon));                   // déclinaison
             // Maths.AdjustAngle normalises the sidereal angle before Alpha (in -π..π) is
             // subtracted, so h can fall outside -π..π and is folded once below.
             double h = Maths.AdjustAngle(LongitudeEnDegres * Math.PI / 1.8e2, AngleType.atRadians) - Alpha;        // angle horaire
