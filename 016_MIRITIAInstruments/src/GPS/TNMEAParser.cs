@@ -728,6 +728,7 @@ namespace MIRITIA.Instruments.GPS
             // Any exception thrown while parsing a line or inside a subscriber's handler is
             // swallowed here. The loop stops at that point, so the lines after it in the buffer
             // are not processed in this call.
+            int iEOL = -1;
             try
             {
                 if (sPrevSentence.Length > 0)
@@ -735,7 +736,6 @@ namespace MIRITIA.Instruments.GPS
                 else
                     sPrevSentence = sentence;
 
-                int iEOL;
                 iEOL = sPrevSentence.IndexOfAny(m_vEOL);
                 // In this variant either CR or LF ends a line, and no "*hh" check is made before
                 // splitting.
@@ -815,11 +815,16 @@ namespace MIRITIA.Instruments.GPS
             }
             catch
             {
+                // The line being handled when the exception occurred is dropped, so that the
+                // next call goes on with the lines after it.
+                if (iEOL >= 0)
+                    sPrevSentence = (sPrevSentence.Length > iEOL + 2) ? sPrevSentence.Substring(iEOL + 2) : "";
             }
         }
 
         public void Parse(string sentence)
         {
+            int iCR = -1;
             try
             {
                 if (sPrevSentence.Length > 0)
@@ -827,7 +832,6 @@ namespace MIRITIA.Instruments.GPS
                 else
                     sPrevSentence = sentence;
 
-                int iCR;
                 int iIndex;
                 iCR = sPrevSentence.IndexOf(Common.CR);
                 // A line ends only at a CR that sits three characters after a '*', i.e. after
@@ -932,11 +936,16 @@ namespace MIRITIA.Instruments.GPS
             }
             catch
             {
+                // The line being handled when the exception occurred is dropped, so that the
+                // next call goes on with the lines after it.
+                if (iCR >= 0)
+                    sPrevSentence = (sPrevSentence.Length > iCR + 2) ? sPrevSentence.Substring(iCR + 2) : "";
             }
         }
         
         public void ParseAlrinor(string sentence)
         {
+            int iCR = -1;
             try
             {
                 if (sPrevSentence.Length > 0)
@@ -944,7 +953,6 @@ namespace MIRITIA.Instruments.GPS
                 else
                     sPrevSentence = sentence;
 
-                int iCR;
                 int iIndex;
                 iCR = sPrevSentence.IndexOf(Common.CR);
                 while ((iCR >= 3) && (sPrevSentence[iCR - 3] != '*'))
@@ -1031,6 +1039,10 @@ namespace MIRITIA.Instruments.GPS
             }
             catch
             {
+                // The line being handled when the exception occurred is dropped, so that the
+                // next call goes on with the lines after it.
+                if (iCR >= 0)
+                    sPrevSentence = (sPrevSentence.Length > iCR + 2) ? sPrevSentence.Substring(iCR + 2) : "";
             }
         }
 
@@ -1171,10 +1183,10 @@ namespace MIRITIA.Instruments.GPS
                         int mm = Convert.ToInt32(vWords[1].Substring(2, 2));
                         int ss = Convert.ToInt32(vWords[1].Substring(4, 2));
                         int ms = 0;
-                        // The fraction digits are taken as an integer millisecond count. For
-                        // example, "102337.421" gives 421 ms.
+                        // The fraction digits are read as thousandths of a second. For example,
+                        // "102337.421" gives 421 ms and "101956.5" gives 500 ms.
                         if (vWords[1].Length > 7)
-                            ms = Convert.ToInt32(vWords[1].Substring(7));
+                            ms = Convert.ToInt32(vWords[1].Substring(7).PadRight(3, '0').Substring(0, 3));
                         // A seconds value of 60 or more is folded into the next minute, and 60
                         // minutes into the next hour. An hour that reaches 24 makes the DateTime
                         // constructor throw, which ends the call in the caller's catch.
@@ -1347,9 +1359,9 @@ namespace MIRITIA.Instruments.GPS
                     }
                     if (b)
                     {
-                        // OnPosition2D is raised without a null check, although only OnPosition is
-                        // tested above.
-                        evOnPosition2D(dLat, dLon);
+                        // OnPosition2D is raised only when someone listens to it.
+                        if (evOnPosition2D != null)
+                            evOnPosition2D(dLat, dLon);
                     }
                     else
                     {
@@ -1662,7 +1674,7 @@ namespace MIRITIA.Instruments.GPS
                             int ss = Convert.ToInt32(vWords[2].Substring(4, 2));
                             int ms = 0;
                             if (vWords[2].Length > 7)
-                                ms = Convert.ToInt32(vWords[2].Substring(7));
+                                ms = Convert.ToInt32(vWords[2].Substring(7).PadRight(3, '0').Substring(0, 3));
                             int dd = Convert.ToInt32(vWords[3].Substring(0, 2));
                             int mn = Convert.ToInt32(vWords[3].Substring(2, 2));
                             // The year is parsed only as a format check; the current UTC year is
@@ -1805,7 +1817,8 @@ namespace MIRITIA.Instruments.GPS
                     float fUp = (float)Common.StringToDouble(vWords[22]);
                     float fHDOP = (float)Math.Sqrt(fNorth * fNorth + fEast * fEast);
                     float fVDOP = (float)Math.Sqrt(fHDOP * fHDOP + fUp * fUp);
-                    evOnDOP(fHDOP, fNorth, fEast, true, fVDOP);
+                    if (evOnDOP != null)
+                        evOnDOP(fHDOP, fNorth, fEast, true, fVDOP);
                 }
             }
         }
