@@ -491,15 +491,16 @@ namespace MIRITIA.Instruments.GPS
                 return true;
             }
 
-            // Uses the stored references instead of fresh averages and overwrites orientation
+            // Uses the stored references instead of fresh averages and works on local arrays
             // without subtracting the calibration origin, so this returns the uncalibrated
             // direction.
-            rotationMatrix = GenerateRotationMatrix();
-            if (rotationMatrix != null)
+            float[] dirMatrix = GenerateRotationMatrix();
+            if (dirMatrix != null)
             {
-                SensorManager.GetOrientation(rotationMatrix, orientation);
-                dX = orientation[2];
-                dY = orientation[1];
+                float[] dirOrientation = new float[3];
+                SensorManager.GetOrientation(dirMatrix, dirOrientation);
+                dX = dirOrientation[2];
+                dY = dirOrientation[1];
                 return true;
             }
             else
