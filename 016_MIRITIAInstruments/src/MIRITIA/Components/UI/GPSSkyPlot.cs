@@ -69,6 +69,8 @@ namespace MIRITIA.Components.UI
 		private void Initialize(Context context, IAttributeSet attrs)
 		{
 			m_bDisposed = false;
+			dimTextSat = DimensionConverter.stringToDimensionPixelSize("14sp", Resources.DisplayMetrics);
+			dimTextCoord = DimensionConverter.stringToDimensionPixelSize("18sp", Resources.DisplayMetrics);
 			if (attrs != null)
 			{
 				TypedArray a = context.ObtainStyledAttributes(attrs, MIRITIA.Instruments.GPS.Resource.Styleable.SkyPlot);
@@ -194,6 +196,7 @@ namespace MIRITIA.Components.UI
 					if (paintText_Red != null) { paintText_Red.Dispose(); paintText_Red = null; }
 				}
 				m_bDisposed = true;
+				base.Dispose(disposing);
 			}
 		}
 
