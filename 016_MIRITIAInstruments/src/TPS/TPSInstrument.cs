@@ -234,7 +234,7 @@ namespace MIRITIA.Instruments.TPS
                 else
                 {
                     //en
-                    strList = new string[14];
+                    strList = new string[16];
                     strList[0] = "Impossible to measure distance.";
                     strList[1] = "Inaccurate aiming or incorrect target.";
                     strList[2] = "Instrument out of level.";
@@ -249,6 +249,8 @@ namespace MIRITIA.Instruments.TPS
                     strList[11] = "Manual aiming";
                     strList[12] = "Prism not found.";
                     strList[13] = "Close the side cover.";
+                    strList[14] = "Searching for target...";
+                    strList[15] = "Searching for target using GPS...";
                 }
             }
         }
