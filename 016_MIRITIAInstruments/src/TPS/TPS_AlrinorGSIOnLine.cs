@@ -302,6 +302,7 @@ namespace MIRITIA.Instruments.TPS
 
                             if (m_port.SendCommand("GET/M/WI31/WI21/WI22" + Common.CR, out sAnswer))
                             {
+                                m_port.ResetTimeout();
                                 sAnswer = sAnswer.Trim();
                                 // The reply holds three 24-character GSI words: distance,
                                 // horizontal angle and vertical angle. Each value is the 23
