@@ -486,11 +486,13 @@ namespace MIRITIA.Instruments.TPS
 
 						if (m_port.SendCommand(sMsg + Core.Common.CR, out sReceived))
 						{
+							measureResult = TPSMeasureResult.OK;
 						}
 					}
 					else
 					{
 						int iStatus = 0;
+						m_bStoppedMeasure = false;
 						if (this.m_bATR && m_tpsSettings.TPSSettings.ATRState && 
 							m_tpsSettings.TPSSettings.ReflectorType != TPSReflectorType.ReflectorLess)
 						{
@@ -514,7 +516,9 @@ namespace MIRITIA.Instruments.TPS
 							this.m_port.ResetTimeout();
 						}
 
-						if (m_port.SendCommand("%R1Q,2008:1,1" + Core.Common.CR, out sReceived))
+						if (this.m_bStoppedMeasure)
+							measureResult = TPSMeasureResult.CommunicationError;
+						else if (m_port.SendCommand("%R1Q,2008:1,1" + Core.Common.CR, out sReceived))
 						{
 							//if ATR returns a valid answer , all is done, otherwise look for e-bubble error, timeout .....
 							m_bStoppedMeasure = false;
