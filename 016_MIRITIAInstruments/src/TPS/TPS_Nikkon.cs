@@ -302,7 +302,7 @@ namespace MIRITIA.Instruments.TPS
 							sOut = sResponse.Substring(iIdx + 3, 9);
 							m_dCurrentVA.Value = Maths.AngleTypeToRadians(Common.StringToDouble(sOut, out bOut) / 100000, AngleType.atDegree);
 							m_dCurrentVA.IsValue = !bOut;
-							m_currentAngleStatus = TPSMeasureResult.OK;
+							m_currentAngleStatus = (m_dCurrentHA.IsValue && m_dCurrentVA.IsValue) ? TPSMeasureResult.OK : TPSMeasureResult.CommunicationError;
 						}
 						else
 							m_currentAngleStatus = TPSMeasureResult.CommunicationError;
