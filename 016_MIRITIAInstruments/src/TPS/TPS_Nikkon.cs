@@ -64,6 +64,11 @@ namespace MIRITIA.Instruments.TPS
 
 				m_bConnecting = false;
 			}
+			else
+			{
+				TPSNotFound();
+				m_bConnecting = false;
+			}
 		}
 
 		public override void DisconnectDevice()
