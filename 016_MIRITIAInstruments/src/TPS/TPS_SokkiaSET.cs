@@ -324,10 +324,10 @@ namespace MIRITIA.Instruments.TPS
 			int iSep = m_sPrevMeasureData.IndexOf(Common.CR);
 			if (iSep >= 0)
 			{
-				// Only the first record is used; anything after the CR in the buffer is dropped
-				// along with it.
+				// Only the first record is used now; anything after the CR in the buffer is kept
+				// for the next port event.
 				sData = m_sPrevMeasureData.Substring(0, iSep).Trim();
-				m_sPrevMeasureData = "";
+				m_sPrevMeasureData = m_sPrevMeasureData.Substring(iSep + 1);
 				string[] sValues = sData.Split(' ');
 				if (sValues.Length == 3)
 				{
