@@ -143,6 +143,15 @@ namespace MIRITIA.Instruments.TPS
 			  return iResult;
         }
 
+	     private static string FormatDMS(double dDeg, double dMin, double dSec)
+        {
+			  double dS = Math.Round(dSec, MidpointRounding.AwayFromZero);
+			  if (dS >= 60) { dS -= 60; dMin += 1; }
+			  if (dMin >= 60) { dMin -= 60; dDeg += 1; }
+			  if (dDeg >= 360) { dDeg -= 360; }
+			  return dDeg.ToString("F0").PadLeft(3, '0') + dMin.ToString("F0").PadLeft(2, '0') + dS.ToString("F0").PadLeft(2, '0');
+        }
+
 	     private bool SetHAVA(double dHA, double dVA, string sAngleUnit)
         {
 			  bool bSuccess = false;
@@ -165,9 +174,9 @@ namespace MIRITIA.Instruments.TPS
 					double dMin;
 					double dSec;
 					Maths.RadiansToDMS(dHA, 4, out dDeg, out dMin, out dSec);
-					sHa = dDeg.ToString("F0").PadLeft(3, '0') + dMin.ToString("F0").PadLeft(2, '0') + dSec.ToString("F0").PadLeft(2, '0');
+					sHa = FormatDMS(dDeg, dMin, dSec);
 					Maths.RadiansToDMS(dVA, 4, out dDeg, out dMin, out dSec);
-					sVa = dDeg.ToString("F0").PadLeft(3, '0') + dMin.ToString("F0").PadLeft(2, '0') + dSec.ToString("F0").PadLeft(2, '0');
+					sVa = FormatDMS(dDeg, dMin, dSec);
 			  }
 
 			  // Empty strings mean an unknown unit letter; then nothing is sent and false is
