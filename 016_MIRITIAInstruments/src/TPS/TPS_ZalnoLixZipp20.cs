@@ -17,6 +17,7 @@ namespace MIRITIA.Instruments.TPS
 		bool m_bTmBusy;
 		System.Timers.Timer m_Timer;
 		bool m_bStopMeasure;
+		private readonly object m_tmLock = new object();
 
 		#region CONSTRUCTORS
 
@@ -282,7 +283,7 @@ namespace MIRITIA.Instruments.TPS
 
             for (int i = 0; i < nAttempts; i++)
 			{
-				if (m_port.SendCommand("set/hz_angle/" + dHorizAngle.ToString("F9", Common.nfs.nfi) + Common.CR, out sResponse))
+				if (m_port.SendCommand("set/hz_angle/" + (dHorizAngle * 200.0 / Math.PI).ToString("F9", Common.nfs.nfi) + Common.CR, out sResponse))
 				{
 					TPSMeasureResult res = GetHAVA(true);
 					if (res == TPSMeasureResult.OK)
@@ -584,6 +585,8 @@ namespace MIRITIA.Instruments.TPS
 				else
 					res = TPSMeasureResult.CommunicationError;
 			}
+			else
+				res = TPSMeasureResult.Timeout;
 			if (res != TPSMeasureResult.OK)
 			{
 				m_dCurrentBubbleX.Value = 0;
@@ -774,6 +777,7 @@ namespace MIRITIA.Instruments.TPS
 
 					lstInfo.Add("Firmware vers.|||" + sVersion);
 				}
+				bRet = lstInfo.Count > 0;
 			}
 			finally
 			{
@@ -813,6 +817,7 @@ namespace MIRITIA.Instruments.TPS
 				m_Timer.Enabled = false;
 			m_bTmBusy = false;
 			m_port.Abort();
+			lock (m_tmLock) { }
 			base.StopPolling();
 		}
 
@@ -820,20 +825,29 @@ namespace MIRITIA.Instruments.TPS
 		{
 			// Skips a tick while the previous one is still running, so slow port replies do not
 			// stack up.
-			if (!m_bTmBusy)
+			if (!Monitor.TryEnter(m_tmLock))
+				return;
+			try
 			{
-				m_bTmBusy = true;
-				if (m_bPollingEBubble)
+				if (!m_bTmBusy && m_bPollingActive)
 				{
-					GetEBubble();
+					m_bTmBusy = true;
+					if (m_bPollingEBubble)
+					{
+						GetEBubble();
+					}
+					else
+					{
+						GetHAVA(false);
+						if (m_bCheckPowerLevel)
+							GetPowerLevel();					
+					}
+					m_bTmBusy = false;
 				}
-				else
-				{
-					GetHAVA(false);
-					if (m_bCheckPowerLevel)
-						GetPowerLevel();					
-				}
-				m_bTmBusy = false;
+			}
+			finally
+			{
+				Monitor.Exit(m_tmLock);
 			}
 		}
 
