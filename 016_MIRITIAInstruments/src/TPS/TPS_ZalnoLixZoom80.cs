@@ -937,7 +937,7 @@ namespace MIRITIA.Instruments.TPS
 			if (m_port.SendCommand ("%R1Q,2003" + SequenceNumber + ":1" + Common.CR, out sMessage)) {
 				sMessage = sMessage.Trim ();
 				string[] tmp = sMessage.Split (',');
-				if (tmp.Length >= 8) {
+				if (tmp.Length >= 9) {
 					int iPos = tmp [2].IndexOf (":");
 					int iResult = Common.StringToInt (tmp [2].Substring (iPos + 1));
 					// Verifica se ci sono errori
@@ -1065,6 +1065,7 @@ namespace MIRITIA.Instruments.TPS
 				}
 				// Firmware version
 				lstInfo.Add ("Firmware vers.|" + m_iF1.ToString () + "." + m_iF2.ToString () + "." + m_iF3.ToString ());
+				bRetVal = true;
 			} finally {
 				if (bPolling) {
 					StartPolling ();
@@ -1754,7 +1755,7 @@ namespace MIRITIA.Instruments.TPS
 							bCheck = false;
 							bExit = true;
 						}
-					} else if (m_bStopOperation) {
+					} else {
 						GetLockStatus ();
 						PrismNotFound ();
 						bCheck = false;
