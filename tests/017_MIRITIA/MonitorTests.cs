@@ -109,5 +109,19 @@ namespace Surveying.Tests.Monitor
             Assert.DoesNotContain("s3cret", File.ReadAllText(Directory.GetFiles(folder)[0]));
             Directory.Delete(folder, true);
         }
+
+        [Fact]
+        public void TheOldLogsDeleteRateIsReadBack()
+        {
+            string folder = NewFolder();
+            var settings = new MonitorSettings(folder);
+            settings.GPSSettings.DelLoggingRate = DeleteOldLoggingRate.OneMonth;
+            settings.Save();
+
+            var reread = new MonitorSettings(folder);
+            reread.Load();
+            Assert.Equal(DeleteOldLoggingRate.OneMonth, reread.GPSSettings.DelLoggingRate);
+            Directory.Delete(folder, true);
+        }
     }
 }

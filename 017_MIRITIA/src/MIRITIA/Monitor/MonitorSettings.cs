@@ -117,7 +117,7 @@ namespace MIRITIA.Monitor
                 if (GPS_attribute != null) { GPSSettings.LoggingRate = (Int16)Common.StringToInt(nodeGPS.Attributes.GetNamedItem("LoggingRate").Value); }
 
                 GPS_attribute = nodeGPS.Attributes.GetNamedItem("DelLoggingRate");
-                if (GPS_attribute != null) { GPSSettings.DelLoggingRate = (DeleteOldLoggingRate)Common.StringToInt(GPS_attribute.Value); }
+                if (GPS_attribute != null) { GPSSettings.DelLoggingRate = (DeleteOldLoggingRate)Enum.Parse(typeof(DeleteOldLoggingRate), GPS_attribute.Value, true); }
 
 
                 GPS_attribute = nodeGPS.Attributes.GetNamedItem("SendLogRate");
