@@ -490,16 +490,15 @@ namespace MIRITIA.Monitor
             {
                 try
                 {
-                    // Targets 12:00 today. The interval is the absolute gap between now and noon,
-                    // in either direction. The timer keeps its default AutoReset, so it fires
-                    // repeatedly at that interval.
+                    // Targets the next 12:00: today if noon is still ahead, otherwise tomorrow.
+                    // Each tick then rearms the timer for 24 hours.
                     DateTime dtaStart = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 12, 0, 0);
                     m_TimerPP_ReportLog.Stop();
                     // At exactly 12:00 the gap is 0 or negative, and setting Interval throws. The
                     // catch then leaves the report timer stopped, because Stop already ran.
                     if (DateTime.Now > dtaStart)
                     {
-                        m_TimerPP_ReportLog.Interval = (DateTime.Now - dtaStart).TotalMilliseconds;
+                        m_TimerPP_ReportLog.Interval = (dtaStart.AddDays(1) - DateTime.Now).TotalMilliseconds;
                     }
                     else
                     {
@@ -631,6 +630,7 @@ namespace MIRITIA.Monitor
         /// </summary>
         private void TimerPP_ReportLog_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {        
+            m_TimerPP_ReportLog.Interval = TimeSpan.FromDays(1).TotalMilliseconds;
             SendReportLog();
         }
 
