@@ -510,6 +510,10 @@ namespace MIRITIA.Monitor
 
     private void TimerPP_ReportLog_Elapsed(object source, ElapsedEventArgs e)
     {
+      // The next report goes out at 12:00 of the following day.
+      DateTime oraSpedizione = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 12, 0, 0).AddDays(1);
+      m_TimerPP_ReportLog.Interval = (oraSpedizione - System.DateTime.Now).TotalMilliseconds;
+
       SendReportLog();
     }
 
