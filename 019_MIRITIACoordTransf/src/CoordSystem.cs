@@ -643,6 +643,7 @@ namespace MIRITIA.CoordTransf
         {
             sMessage = "";
             m_dScale = 1;
+            gcsWGS84.HorizontalDatum.Ellipsoid = ProjNet.CoordinateSystems.Ellipsoid.WGS84;
             // ECEF2LLH_NEW is a static ProjNet switch, so it affects every coordinate system in
             // the process, not just this one.
             ProjNet.CoordinateSystems.Transformations.GeocentricTransform.ECEF2LLH_NEW = true;
@@ -902,7 +903,7 @@ namespace MIRITIA.CoordTransf
                     sMessage = Localization.strList[2] + Core.Common.CRCR + "CONUS";
                 }
                 // This replaces the ellipsoid of the shared WGS84 system in place, and it stays
-                // replaced for every later transform built from gcsWGS84 until Init runs again.
+                // replaced for every later transform built from gcsWGS84 until the next apply.
                 gcsWGS84.HorizontalDatum.Ellipsoid = ell;
                 m_procCalculateNE = new TProcCalculateNE(CalculateNEGridLatLonReverse);
                 m_procCalculateLL = new TProcCalculateLL(CalculateLLGridLatLonReverse);
@@ -1118,7 +1119,7 @@ namespace MIRITIA.CoordTransf
             // Placeholder RTCM systems used before any ApplyParameters call: TM about (0,0) with
             // scale 1 and no datum shift. The received 1021/1025 values overwrite them right
             // after.
-            ProjNet.CoordinateSystems.IEllipsoid ell = cFac.CreateFlattenedSphere("E1", 6378137.0, 297.0, ProjNet.CoordinateSystems.LinearUnit.Metre);
+            ProjNet.CoordinateSystems.IEllipsoid ell = ProjNet.CoordinateSystems.Ellipsoid.WGS84;
             ProjNet.CoordinateSystems.IHorizontalDatum hd1 = cFac.CreateHorizontalDatum("D1", ProjNet.CoordinateSystems.DatumType.HD_Geocentric, ell, null);
             hd1.Wgs84Parameters = new ProjNet.CoordinateSystems.Wgs84ConversionInfo(0, 0, 0, 0, 0, 0, 0);
             ProjNet.CoordinateSystems.IHorizontalDatum hd2 = cFac.CreateHorizontalDatum("D2", ProjNet.CoordinateSystems.DatumType.HD_Geocentric, ell, null);
@@ -1756,7 +1757,7 @@ namespace MIRITIA.CoordTransf
             dE = 0;
             dN = 0;
             dZ = 0;
-            bool bResult = true;
+            bool bResult = false;
             double dDE = 0;
             double dDN = 0;
             // The grid returns (longitude shift, latitude shift), matching the swapped out

@@ -94,6 +94,12 @@ namespace ProjNet.CoordinateSystems
         public string Name { get; set; }
         public double SemiMajorAxis { get; set; }
         public double InverseFlattening { get; set; }
+
+        /// <summary>A new WGS84 ellipsoid on each call.</summary>
+        public static Ellipsoid WGS84
+        {
+            get { return new Ellipsoid("WGS 84", 6378137, 298.257223563, LinearUnit.Metre); }
+        }
     }
 
     public interface IHorizontalDatum

@@ -46,6 +46,22 @@ namespace Surveying.Tests.CoordTransf
         }
 
         [Fact]
+        public void TransverseMercator_AfterANad27SystemOnTheSameInstance()
+        {
+            var cs = Make(CoordSystem.PROJECTION_TM_NAD27, 0, 9, 500000, 0, 0.9996);
+            cs.Ellipsoid.A = 6378206.4;
+            cs.Ellipsoid.InvF = 294.9786982;
+            cs.ApplyParameters(out _);
+            cs.ProjectionCodex = CoordSystem.PROJECTION_TM;
+            cs.Ellipsoid.A = 6378137;
+            cs.Ellipsoid.InvF = 298.257223563;
+            cs.ApplyParameters(out _);
+            Assert.True(cs.CalculateNE(R(45), R(9), 10, out double e, out double n, out double z));
+            Assert.Equal(0.9996 * 4984944.378, n, 2);
+            Assert.Equal(10, z, 6);
+        }
+
+        [Fact]
         public void DatumShift_ChangesHeightAndInvertsWithAllSevenParameters()
         {
             // A local datum 100 m along X from WGS84: the point (0°, 0°, 0) lies 100 m lower on it.
