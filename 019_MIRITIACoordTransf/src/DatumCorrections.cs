@@ -156,14 +156,17 @@ namespace MIRITIA.CoordTransf
 				if (rHeader.bMaxLatOnTop)
 				{
 					iCurrLat = (int) (Math.Abs(dLat - this.rHeader.MaxLat) / this.rHeader.GridLatSize);
+					iCurrLat = Math.Min(iCurrLat, this.rHeader.GridLatCount - 2);
 					dStartLat = this.rHeader.MaxLat - iCurrLat * this.rHeader.GridLatSize;
 				}
 				else
 				{
 					iCurrLat = (int) ((dLat - this.rHeader.MinLat) / this.rHeader.GridLatSize);
+					iCurrLat = Math.Min(iCurrLat, this.rHeader.GridLatCount - 2);
 					dStartLat = this.rHeader.MinLat + iCurrLat * this.rHeader.GridLatSize;
 				}
 				int iCurrLon = (int) ((dLon - this.rHeader.MinLon) / this.rHeader.GridLonSize);
+				iCurrLon = Math.Min(iCurrLon, this.rHeader.GridLonCount - 2);
 				double dStartLon = this.rHeader.MinLon + iCurrLon * rHeader.GridLonSize;
 
 				// The file is read only when the cell changes. The validity flags are cached too,
