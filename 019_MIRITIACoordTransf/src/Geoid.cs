@@ -321,11 +321,13 @@ namespace MIRITIA.CoordTransf
                     if (rHeader.bMaxLatOnTop == true)
                     {
                         latnum = (int)(Math.Abs(dLat - rHeader.MaxLat) / rHeader.GridLatSize);
+                        latnum = Math.Min(latnum, rHeader.GridLatCount - 2);
                         latval = rHeader.MaxLat - latnum * rHeader.GridLatSize;
                     }
                     else
                     {
                         latnum = (int)(Math.Abs(dLat - rHeader.MinLat) / rHeader.GridLatSize);
+                        latnum = Math.Min(latnum, rHeader.GridLatCount - 2);
                         latval = rHeader.MinLat + latnum * rHeader.GridLatSize;
                     }
 
@@ -333,6 +335,7 @@ namespace MIRITIA.CoordTransf
                     // e.g. MinLon=10, GridLonSize=0.5 and dLon=11.2 give lonnum=2, lonval=11.0 and
                     // a weight of 0.4 on the eastern node.
                     lonnum = (int)((dLon - rHeader.MinLon) / rHeader.GridLonSize);
+                    lonnum = Math.Min(lonnum, rHeader.GridLonCount - 2);
                     double lonval = rHeader.MinLon + lonnum * rHeader.GridLonSize;
 
                     fs.Seek(rHeader.HeaderSize + (lonnum + latnum * rHeader.GridLonCount) * 9, SeekOrigin.Begin);
