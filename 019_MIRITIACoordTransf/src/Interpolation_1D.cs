@@ -140,7 +140,7 @@ namespace MIRITIA.CoordTransf
             long calc01;
 
             // Nodes per row, e.g. minE=0, maxE=10, stepE=0.5 gives 21.
-            long linesE = (long)((maxE - minE) / stepE + 1.0d);
+            long linesE = (long)Math.Round((maxE - minE) / stepE) + 1L;
 
             if (la <= minE + stepE || la >= maxE - stepE || phi <= minN + stepN || phi >= maxN - stepN)
             {
