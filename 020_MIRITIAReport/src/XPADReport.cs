@@ -356,8 +356,8 @@ namespace MIRITIA.Report
                 {
                     ReportPage page = m_ReportData.Pages [idx];
 
-                    // Names and cell values are written as is, without XML escaping.
-                    output.Write ("<Worksheet ss:Name=\"" + page.Name + "\">" + Common.CR);
+                    // Names and cell values are XML-escaped before being written.
+                    output.Write ("<Worksheet ss:Name=\"" + System.Security.SecurityElement.Escape (page.Name) + "\">" + Common.CR);
                     output.Write (@"<Table ss:ExpandedColumnCount=""" + page.ExpandedColumnCount + @""" ss:ExpandedRowCount=""" + page.ExpandedRowCount + @""" x:FullColumns=""1"" x:FullRows=""1"" ss:DefaultRowHeight=""15"">" + Common.CR);
 
                     for (int r = 0; r < page.Rows.Count; r++)
@@ -381,7 +381,7 @@ namespace MIRITIA.Report
                                     output.Write ("<Cell ss:Index=\"" + cell.Index + "\">" + Common.CR);
                                 }
 
-                                output.Write (@"<Data ss:Type=""" + cell.DataType + @""">" + cell.Value + @"</Data>" + Common.CR);
+                                output.Write (@"<Data ss:Type=""" + cell.DataType + @""">" + System.Security.SecurityElement.Escape (Convert.ToString (cell.Value)) + @"</Data>" + Common.CR);
                                 output.Write ("</Cell>" + Common.CR);
                             }
                         }

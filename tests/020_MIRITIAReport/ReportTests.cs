@@ -61,5 +61,21 @@ namespace Surveying.Tests.Report
             Assert.Contains("ss:ExpandedColumnCount=\"3\" ss:ExpandedRowCount=\"3\"", xml);
             File.Delete(fileName);
         }
+
+        [Fact]
+        public void TheSpreadsheetExportKeepsAnAmpersandReadable()
+        {
+            string fileName = Path.Combine(Path.GetTempPath(), "h008-" + Guid.NewGuid().ToString("N") + ".xml");
+            XPADReport report = PointsReport(fileName);
+            report.AddRow(false);
+            report.AddCell(ReportCellDataType.String, "Fence & gate");
+
+            Assert.True(report.Save(ReportExportType.XML));
+
+            var doc = new System.Xml.XmlDocument();
+            doc.Load(fileName);
+            Assert.Contains("Fence & gate", doc.DocumentElement.InnerText);
+            File.Delete(fileName);
+        }
     }
 }
