@@ -24,8 +24,8 @@ namespace Surveying
         
         /// <summary>
         /// Hides the base Fragment.Activity member with the concrete AboutActivity type, so
-        /// LocalStrings can be read without a cast. It is assigned only in the one-argument
-        /// constructor.
+        /// LocalStrings can be read without a cast. It is assigned in the one-argument
+        /// constructor, or from the hosting activity when the view is created.
         /// </summary>
         internal new XPAD.Misc.AboutActivity Activity;
 
@@ -92,9 +92,9 @@ namespace Surveying
         }
         
         /// <summary>
-        /// Activity is assigned only here. OnCreateView, RefreshTexts and ShowOptionState all read
-        /// it, so a fragment made with the parameterless constructor has no Activity when its view
-        /// is created.
+        /// Activity is assigned here. OnCreateView, RefreshTexts and ShowOptionState all read
+        /// it, so a fragment made with the parameterless constructor takes it from the hosting
+        /// activity when its view is created.
         /// </summary>
         public AboutFragment(XPAD.Misc.AboutActivity activity)
         {
@@ -103,6 +103,10 @@ namespace Surveying
         
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
+            if (this.Activity == null)
+            {
+                this.Activity = base.Activity as XPAD.Misc.AboutActivity;
+            }
 			// The attach-to-container flag comes from the resource table rather than a literal, so
 			// the returned view depends on that entry being zero.
 			this.RootView = inflater.Inflate(ResourceIds.GetInt(164787), container, ResourceIds.GetInt(164791) != 0);
