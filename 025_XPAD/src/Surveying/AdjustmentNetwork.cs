@@ -108,7 +108,7 @@ namespace Surveying
                         // converte pesos das observaes em matriz
                         p = new MIRITIA.Core.Matrix.GeneralMatrix(ListObs.Count, ListObs.Count, 0.0);
                         // If any observation has StdDev <= 0, the flag turns false and the solve
-                        // goes on unweighted. The half-filled p is still passed to
+                        // goes on unweighted. The half-filled p is then not passed to
                         // UpdateVertixesSigma1.
                         imputerVariance = ObsWeightMatrix(p);
                     }
@@ -147,7 +147,7 @@ namespace Surveying
                             X = X.Multiply(L);
                             // calcula correcoes e desvios dos vertices nao fixados
                             UpdateVertixesValue(X);
-                            UpdateVertixesSigma1(A,X,L,p, Aln);
+                            UpdateVertixesSigma1(A,X,L, imputerVariance ? p : null, Aln);
                             // fim do calculo!
                             b = true;
                         }
@@ -228,9 +228,9 @@ namespace Surveying
         }
 
         /// <summary>
-        /// Swaps contents whenever a fixed node comes before an unknown one. When it finishes,
-        /// every unknown node sits ahead of every fixed node. Node objects keep their identity, but
-        /// their fields move, so references returned by the Add methods may now describe another
+        /// Swaps list positions whenever a fixed node comes before an unknown one. When it finishes,
+        /// every unknown node sits ahead of every fixed node. Node objects keep their identity and
+        /// their fields, so references returned by the Add methods still describe their own
         /// station.
         /// </summary>
         private void AdjustVertixes() {
@@ -240,7 +240,9 @@ namespace Surveying
                 for (int j=i+1; j < ListVer.Count;j++) {
                     v2 = ListVer[j];
                     if (v1.IsFixed && !v2.IsFixed) {
-                        AdjustVertixes( v1, v2 );
+                        ListVer[i] = v2;
+                        ListVer[j] = v1;
+                        v1 = v2;
                     }
                 }
             }
@@ -360,9 +362,9 @@ namespace Surveying
                 obs = ListObs[i];
                 if (obs.StdDev > 0.0)
                 {
-                    // The diagonal weight is 1/StdDev. Off-diagonal terms stay 0, so observations
+                    // The diagonal weight is 1/StdDev². Off-diagonal terms stay 0, so observations
                     // are treated as uncorrelated.
-                    M.SetElement(i, i, 1.0 / obs.StdDev);
+                    M.SetElement(i, i, 1.0 / (obs.StdDev * obs.StdDev));
                 }
                 else
                 {
