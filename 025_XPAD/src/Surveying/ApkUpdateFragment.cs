@@ -28,12 +28,15 @@ namespace Surveying
         private ApkFileAdapter baFileApkData;
         private List<APkFileData> laFileData;
         private APkFileData apkServerApkFileData;
+        private List<APkFileData> scannedFileData;
 
         /// <summary>
-        /// Parameterless constructor leaves ownerActivity and laFileData null, so OnCreateView and
-        /// the scan would fail on an instance built this way.
+        /// Parameterless constructor creates the list; OnCreateView takes ownerActivity from the
+        /// attached activity when it was not passed in.
         /// </summary>
-        public ApkUpdateFragment() {}
+        public ApkUpdateFragment() {
+            laFileData = new List<APkFileData>();
+        }
 
         public ApkUpdateFragment(AboutActivity activity) {
             ownerActivity = activity;
@@ -41,14 +44,17 @@ namespace Surveying
         }
 
         public override Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
+            if (ownerActivity == null) {
+                ownerActivity = Activity as AboutActivity;
+            }
             fragmentView = inflater.Inflate(Resource.Layout.remote, container, false);
             // Find PanelLabelInput
             plRemoteText = fragmentView.FindViewById<PanelLabelInput>(Resource.Id.plRemoteText);
             ((PanelInput)plRemoteText).Caption = ownerActivity.LocalStrings[JsonToken.apkversions];
 
             lvChoice1 = fragmentView.FindViewById<ListView>(Resource.Id.lvChoice1);
-            // The adapter shares the same list object that the scan fills, so the scan must clear
-            // and refill it rather than replace it.
+            // The adapter shares this list object, so the scan's completion callback clears and
+            // refills it rather than replacing it.
             baFileApkData = new ApkFileAdapter(ownerActivity, ownerActivity, Resource.Layout.largeimageandtext, laFileData);
             lvChoice1.Adapter = baFileApkData;
             lvChoice1.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(OnApkItemClick);
@@ -73,11 +79,12 @@ namespace Surveying
             int start;
             int end;
             APkFileData fileData;
+            List<APkFileData> scanned;
             bool result;
             try {
                 apkFiles = new List<FileInfo>();
-                // Clearing first keeps rows from a previous scan from being listed twice.
-                laFileData.Clear();
+                // A fresh list keeps rows from a previous scan from being listed twice.
+                scanned = new List<APkFileData>();
                 if (Directory.Exists(string.Concat(XPAD.MainActivity.AppDataFolder, StringTable.GetString2(32683)))) {
                     apkFolder = new DirectoryInfo(string.Concat(XPAD.MainActivity.AppDataFolder, StringTable.GetString2(32683)));
                     // Only files whose name starts with this app's package name are picked up.
@@ -105,18 +112,18 @@ namespace Surveying
                         // Separators inside the version are swapped so that System.Version can
                         // parse the text when the row is chosen.
                         fileData.ApkVer = fileData.ApkVer.Replace(StringTable.GetString2(557), StringTable.GetString2(3642));
-                        laFileData.Add(fileData);
+                        scanned.Add(fileData);
                     }
                 }
 
                 // An empty result becomes a single message row so the list is never blank.
-                if (laFileData.Count <= 0) {
-                    laFileData.Add(new APkFileData(FileDataType.fddMessage, ownerActivity.LocalStrings[JsonToken.noapkversionsfound], ""));
+                if (scanned.Count <= 0) {
+                    scanned.Add(new APkFileData(FileDataType.fddMessage, ownerActivity.LocalStrings[JsonToken.noapkversionsfound], ""));
                 }
+                scannedFileData = scanned;
                 result = true;
             } catch {
-                // Any failure reports false, and the list keeps whatever rows were added before
-                // the error without being refreshed.
+                // Any failure reports false, and the shown list is left as it was.
                 result = false;
             }
             return result;
@@ -124,6 +131,8 @@ namespace Surveying
 
         private void OnScanCompleted(bool success) {
             if (success) {
+                laFileData.Clear();
+                laFileData.AddRange(scannedFileData);
                 baFileApkData.NotifyDataSetChanged();
             }
         }
