@@ -431,7 +431,7 @@ namespace Surveying
                 // arcs, checked against the other arc and then against this one.
                 if (Maths.PointInArc(pC, pIni1, pEnd1, pInt1, bClockwise))
                 {
-                    if (Maths.PointInArc(Center, pIni2, pEnd2, pInt1, bClockwise))
+                    if (Maths.PointInArc(Center, pIni2, pEnd2, pInt1, Clockwise))
                     {
                         lstIntPoints.Add(pInt1);
                         iInter += ResourceIds.GetInt(115910);
@@ -443,7 +443,7 @@ namespace Surveying
                 {
                     if (Maths.PointInArc(pC, pIni1, pEnd1, pInt2, bClockwise))
                     {
-                        if (Maths.PointInArc(Center, pIni2, pEnd2, pInt2, bClockwise))
+                        if (Maths.PointInArc(Center, pIni2, pEnd2, pInt2, Clockwise))
                         {
                             lstIntPoints.Add(pInt2);
                             iInter += ResourceIds.GetInt(115918);
@@ -744,10 +744,9 @@ namespace Surveying
                 //  Direzione:
                 double dVersX, dVersY, dVersZ, dOffsetX, dOffsetY;
                 Maths.Versore(Center.X, Center.Y,
-                              pIni.X, pIni.Y, out dVersX, out dVersY, out dOffsetX, out dOffsetY, out dVersZ);
+                              dXProj, dYProj, out dVersX, out dVersY, out dOffsetX, out dOffsetY, out dVersZ);
                 // The direction comes from the offset components of the unit vector from the
-                // centre to the start point. It therefore refers to the start of the arc, not to
-                // the projected point.
+                // centre to the projected point. It therefore refers to the projected point.
                 dDirection = Maths.Versore2Ang(dOffsetX, dOffsetY);
             }
             return bRes;
