@@ -569,6 +569,7 @@ namespace Surveying
             {
                 bool bDel1, bDel2, bDel3;
                 bool bFound1, bFound2, bFound3;
+                bool bHave1, bHave2, bHave3;
                 XYZPoint p1 = new XYZPoint();
                 XYZPoint p2 = new XYZPoint();
                 XYZPoint p3 = new XYZPoint();
@@ -580,6 +581,7 @@ namespace Surveying
                     p1 = topoPoint.PointPosition;
                 }
                 bFound1 = docMain.TryFindPoint(Point1Id, ref p1, out bDel1);
+                bHave1 = bFound1 || topoPoint != null;
 
                 docMain.Survey.FindPointByID(Point2Id, out topoPoint);
                 if (topoPoint != null)
@@ -587,6 +589,7 @@ namespace Surveying
                     p2 = topoPoint.PointPosition;
                 }
                 bFound2 = docMain.TryFindPoint(Point2Id, ref p2, out bDel2);
+                bHave2 = bFound2 || topoPoint != null;
 
                 docMain.Survey.FindPointByID(Point3Id, out topoPoint);
                 if (topoPoint != null)
@@ -594,6 +597,7 @@ namespace Surveying
                     p3 = topoPoint.PointPosition;
                 }
                 bFound3 = docMain.TryFindPoint(Point3Id, ref p3, out bDel3);
+                bHave3 = bFound3 || topoPoint != null;
 
                 // If any of the three linked points was deleted the whole circle is removed,
                 // regardless of whether the other points were found.
@@ -602,7 +606,7 @@ namespace Surveying
                     bDeleted1 = true;
                     bDeleted2 = true;
                 }
-                else if ((bFound1 || bFound2 || bFound3) &&
+                else if ((bFound1 || bFound2 || bFound3) && bHave1 && bHave2 && bHave3 &&
                     Maths.Points2Circle(p1.X, p1.Y, p2.X, p2.Y, p3.X, p3.Y, out Center.X, out Center.Y, out Radius))
                 {
                     bUpdate = true;
