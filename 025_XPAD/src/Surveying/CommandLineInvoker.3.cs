@@ -16,7 +16,7 @@ namespace Surveying
         /// Walks the record file from startPosition, attaching each alignment, cross-section,
         /// template, station-value and polyline record to its axis. A checksumFilter of zero
         /// processes every record; any other value limits the pass to records with that checksum.
-        /// Any exception ends the pass quietly, and items already attached stay attached.
+        /// Any exception ends the pass and is passed on to the caller; items already attached stay attached.
         /// </summary>
         public void ReadRecords(uint checksumFilter, long startPosition)
         {
@@ -95,7 +95,7 @@ namespace Surveying
             }
             catch (Exception e)
             {
-
+                throw;
             }
         }
 

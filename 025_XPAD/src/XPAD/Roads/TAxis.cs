@@ -140,8 +140,10 @@ namespace XPAD.Roads
 				}
 				else
 				{
-					OwnerDocument.ReadRecords(iAlignment, this.Offset);
+					// Marked before the pass, so a pass that throws is not read again onto the items it
+					// already attached.
 					Loaded = true;
+					OwnerDocument.ReadRecords(iAlignment, this.Offset);
 
 					//LOAD POLYLINKES CROSSING THE AXIS
 					if (this.AxisType == TAxisType.Generic)
@@ -159,8 +161,8 @@ namespace XPAD.Roads
 									if (axis != null && axis.AxisType == TAxisType.Generic && !axis.Loaded)
 									{
 										refpoly.Axis = axis;
-										OwnerDocument.ReadRecords(axis.RecordId, axis.Offset);
 										axis.Loaded = true;
+										OwnerDocument.ReadRecords(axis.RecordId, axis.Offset);
 									}
 								}
 							}
