@@ -404,6 +404,18 @@ namespace Surveying
 						} 
 					}
 				}
+				else
+				{
+					SrcCompactDataset.CloseFiles();
+					DstCompactDataset.CloseFiles();
+					Result = false;
+					File.Delete(theSrcFileName); File.Copy(TheDstFileName, theSrcFileName);
+				}
+			}
+			else
+			{
+				Result = false;
+				File.Delete(theSrcFileName); File.Copy(TheDstFileName, theSrcFileName);
 			}
 			return Result;
 		}
