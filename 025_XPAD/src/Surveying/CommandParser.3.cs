@@ -202,7 +202,7 @@ namespace Surveying
                 else if (code == ResourceIds.GetInt(195383))
                     color = ParseShortCode(currentText);
                 else if (code == ResourceIds.GetInt(195387))
-                    deleted = currentText == StringTable.GetString2(540);
+                    deleted = currentText.Trim() == StringTable.GetString2(540);
             }
 
             // A record is added only if its id reached the threshold and it was not marked
