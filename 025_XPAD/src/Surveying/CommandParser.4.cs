@@ -139,6 +139,13 @@ public partial class CommandParser
                 startAngle = MIRITIA.Core.Maths.Versore2Ang(dirX, dirY);
                 MIRITIA.Core.Maths.Versore(center.X, center.Y, endPoint.X, endPoint.Y, out dirX, out dirY, out unused1, out unused2, out unused3);
                 endAngle = MIRITIA.Core.Maths.Versore2Ang(dirX, dirY);
+                // A mirrored extrusion reverses the sweep in world coordinates, so the ends swap.
+                if (extrusionZ < 0)
+                {
+                    double swapAngle = startAngle;
+                    startAngle = endAngle;
+                    endAngle = swapAngle;
+                }
                 // Angles obtained from direction vectors can wrap around, so the same adjustment
                 // used for the file angles is applied again.
                 if (endAngle < startAngle)
@@ -275,8 +282,8 @@ public partial class CommandParser
                             this.WriteSegments(polyline, faceIndices, layerName);
                         }
 
-                        // This assigns the reference, so firstVertex and vertex are the same
-                        // object from here on, and later vertex fields overwrite it.
+                        // XYZPoint is a struct, so this copies the coordinates and later vertex
+                        // fields do not overwrite firstVertex.
                         firstVertex = vertex;
                         // With a negative layer or a hidden flag, polyline stays null and no
                         // vertices are added.
