@@ -330,7 +330,7 @@ namespace Surveying
                     for (int i = ResourceIds.GetInt(196595); i < line.Vertices.Count; i += ResourceIds.GetInt(196607))
                     {
                         PointRecord polyPoint = line.Vertices[i];
-                        // Each stored vertex is mapped from world to object coordinates using the
+                        // Each stored vertex is mapped from object to world coordinates using the
                         // extrusion direction as the normal. The loop assigns back through
                         // polyPoint.Location, so the vertices in line are changed in place.
                         Vector3 vVertex = netDxf.MathHelper.Transform(
@@ -339,8 +339,8 @@ namespace Surveying
                             polyPoint.Location.Y,
                             polyPoint.Location.Z.Value),
                             dxfVector,
-                            netDxf.MathHelper.CoordinateSystem.World,
-                            netDxf.MathHelper.CoordinateSystem.Object);
+                            netDxf.MathHelper.CoordinateSystem.Object,
+                            netDxf.MathHelper.CoordinateSystem.World);
                         polyPoint.Location.X = vVertex.X;
                         polyPoint.Location.Y = vVertex.Y;
                         polyPoint.Location.Z.Value = vVertex.Z;
