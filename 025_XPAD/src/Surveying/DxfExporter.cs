@@ -186,10 +186,12 @@ namespace Surveying
             }
             if (((int)project.CadConfig.DXFOptions & ResourceIds.GetInt(192735)) == ResourceIds.GetInt(192739))
             {
+                bool allPointTypes = ((int)project.CadConfig.DXFOptions & ResourceIds.GetInt(192843)) == ResourceIds.GetInt(192847);
                 for (int i = project.Survey.TopoPoints.Count - ResourceIds.GetInt(192743); i >= ResourceIds.GetInt(192751); i -= ResourceIds.GetInt(192747))
                 {
                     entity = project.Survey.TopoPoints[i];
-                    if (IsEntityVisible(entity))
+                    bool include = allPointTypes || (((int)((XPAD.Survey.TTopoPoint)entity).PointType == ResourceIds.GetInt(192855) ? 1 : 0) == ResourceIds.GetInt(192859));
+                    if (include && IsEntityVisible(entity))
                     {
                         count += CountEntityObjects(entity);
                     }
@@ -890,7 +892,7 @@ namespace Surveying
 
         /// <summary>
         /// In 3D mode a Polyline is built and bulged segments are expanded into vertices; in 2D an
-        /// LwPolyline keeps each bulge on the vertex that follows it.
+        /// LwPolyline keeps each bulge on the vertex where its segment starts.
         /// </summary>
         private netDxf.Entities.EntityObject[] ConvertPolyline(PolylineEntity source, bool use3D)
         {
@@ -975,9 +977,9 @@ namespace Surveying
                 PointRecord current = source.Vertices[i];
                 var vertex = new netDxf.Entities.LwPolylineVertex();
                 vertex.Location = ToVector2(current.Location);
-                if (lwPrevious != null && lwPrevious.Distance != ResourceIds.GetDouble(193591))
+                if (current.Distance != ResourceIds.GetDouble(193591))
                 {
-                    vertex.Bulge = lwPrevious.Distance;
+                    vertex.Bulge = current.Distance;
                 }
                 lwPolyline.Vertexes.Add(vertex);
                 lwPrevious = current;
