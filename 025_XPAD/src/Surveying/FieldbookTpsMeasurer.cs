@@ -118,6 +118,7 @@ namespace Surveying
 			}
 			catch
 			{
+				this.hasError = true;
 			}
 			return result;
 		}
