@@ -18,7 +18,7 @@ namespace Surveying
 
         /// <summary>
         /// Parameterless constructor lets Android recreate the fragment; in that case
-        /// ParentActivity stays null and OnCreateView would fail.
+        /// ParentActivity is taken from the host activity in OnCreateView.
         /// </summary>
         public InfoFragment()
         {
@@ -29,6 +29,8 @@ namespace Surveying
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (ParentActivity == null)
+                ParentActivity = Activity as AboutActivity;
             RootView = inflater.Inflate(Resource.Layout.fragment_info, container, false);
             ImageView logo = (ImageView)RootView.FindViewById(Resource.Id.ImageView_Logo);
             logo.SetImageResource(MainActivity.APP_LOGO);
