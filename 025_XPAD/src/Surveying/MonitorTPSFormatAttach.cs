@@ -213,7 +213,7 @@ namespace XPAD.Monitor
 		}
 
 		/// <summary>
-		/// This emits one entry per item in list order, for example "1,1" followed by char 31.
+		/// This emits one entry per item in list order, for example "1", char 31, "1", then two 0x7f.
 		/// sText lists the selected labels, each ending in CRLF, and is empty when nothing is
 		/// selected.
 		/// </summary>
@@ -234,7 +234,7 @@ namespace XPAD.Monitor
 				{
 					s1 = "0";
 				}
-				sformat = sformat + FRFlist[i].Key + "," + s1 + "" + (char) 31;	
+				sformat = sformat + FRFlist[i].Key + (char) 31 + s1 + (char) 0x7f + (char) 0x7f;	
 			}
 			return sformat;
 		}
