@@ -143,7 +143,7 @@ namespace Surveying
                             // precision is computed.
                             if (IsConverged(solution))
                             {
-                                result = ComputePrecision(design, solution, misclosure, weights, normal);
+                                result = ComputePrecision(design, solution, misclosure, useWeights ? weights : null, normal);
                                 break;
                             }
                             ApplyCorrections(solution);
@@ -297,8 +297,8 @@ namespace Surveying
                             // A bearing depends only on the station and fore coordinates, so only
                             // those two blocks of the row are filled.
                             foreSquared = Math.Pow(station.LowerBound - fore.LowerBound, ResourceIds.GetDouble(313705)) + Math.Pow(station.UpperBound - fore.UpperBound, ResourceIds.GetDouble(313713));
-                            design.SetElement(row, stationIndex * ResourceIds.GetInt(313721), (fore.UpperBound - station.UpperBound) / foreSquared * ResourceIds.GetDouble(313725));
-                            design.SetElement(row, stationIndex * ResourceIds.GetInt(313733) + ResourceIds.GetInt(313737), (station.LowerBound - fore.LowerBound) / foreSquared * ResourceIds.GetDouble(313741));
+                            design.SetElement(row, stationIndex * ResourceIds.GetInt(313721), (station.UpperBound - fore.UpperBound) / foreSquared * ResourceIds.GetDouble(313725));
+                            design.SetElement(row, stationIndex * ResourceIds.GetInt(313733) + ResourceIds.GetInt(313737), (fore.LowerBound - station.LowerBound) / foreSquared * ResourceIds.GetDouble(313741));
                         }
                         if (!fore.UseWeights)
                         {
