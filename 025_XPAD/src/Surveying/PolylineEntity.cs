@@ -229,6 +229,8 @@ namespace Surveying
 					PolylineOptions options = new PolylineOptions ();
 					for (int i = ResourceIds.GetInt (113322); i < Vertices.Count; i += ResourceIds.GetInt (113326)) {
 						point = ToLatLng (Vertices [i].Location);
+						if (point == null)
+							continue;
 						options.Add (point);
 						bounds.Include (point);
 					}
@@ -674,6 +676,14 @@ namespace Surveying
 				for (int i = ResourceIds.GetInt (114110); i < Vertices.Count; i += ResourceIds.GetInt (114134)) {
 					currVertex = Vertices [i];
 					Maths.UpdateRectangle (ref Bounds, currVertex.Location);
+					if (currVertex.Location.Z.IsValue) {
+						if (!MinElevation.IsValue || currVertex.Location.Z.Value < MinElevation.Value) {
+							MinElevation = currVertex.Location.Z;
+						}
+						if (!MaxElevation.IsValue || currVertex.Location.Z.Value > MaxElevation.Value) {
+							MaxElevation = currVertex.Location.Z;
+						}
+					}
 					// Arcs can bulge beyond their end points, so the arc midpoint is added to the
 					// bounds. Only the midpoint is sampled, not the arc's full extreme points.
 					if (prevVertex.Distance != ResourceIds.GetDouble (114114)) {
