@@ -170,7 +170,7 @@ namespace Surveying
 							transposed = design.Transpose();
 							if (bUseWeights)
 							{
-								normal = transposed.Multiply(weights);
+								normal = transposed.Multiply(weights).Multiply(design);
 							}
 							else
 							{
