@@ -191,12 +191,15 @@ namespace Surveying
             bool result = ResourceIds.GetInt(315853) != 0;
             
             AdjustmentOptions point;
+            AdjustmentOptions header;
+            int headerIndex;
             for (int index = ResourceIds.GetInt(315857); index < pointInfos.Count; index += ResourceIds.GetInt(315877))
             {
                 point = (AdjustmentOptions)pointInfos[index];
+                headerIndex = FindHeader(point.Iterations, out header);
 
-                derivatives.SetElement(index, ResourceIds.GetInt(315861), -point.MinValue);
-                derivatives.SetElement(index, ResourceIds.GetInt(315865), ResourceIds.GetDouble(315869));                
+                derivatives.SetElement(index, headerIndex * ResourceIds.GetInt(315829) + ResourceIds.GetInt(315861), -point.MinValue);
+                derivatives.SetElement(index, headerIndex * ResourceIds.GetInt(315837) + ResourceIds.GetInt(315865), ResourceIds.GetDouble(315869));                
             }
             
             return result;
