@@ -243,6 +243,7 @@ namespace Surveying
 			{
 				regionDecoder.Dispose();
 				regionDecoder = null;
+				isLoaded = ResourceIds.GetInt(301161) != 0;
 			}
 		}
 
@@ -293,7 +294,7 @@ namespace Surveying
 								// The overlay width is the decoded width times the sample size
 								// times the pixel size, so it covers the same ground extent as the
 								// full image.
-								float num2 = (float)(Origin.X + i * PixelSize * num);
+								float num2 = (float)(i * PixelSize * num);
 								GroundOverlayOptions o = new GroundOverlayOptions().Position(val, num2).Anchor(ResourceIds.GetSingle(301125), ResourceIds.GetSingle(301129)).InvokeImage(val2)
 									.InvokeTransparency(ResourceIds.GetSingle(301133));
 								map.AddGroundOverlay(o);
