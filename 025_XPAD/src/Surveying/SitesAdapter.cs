@@ -28,7 +28,7 @@ namespace Surveying
         SitesManager2 context;
         int layout_id;
         /// <summary>
-        /// One separator view shared by every separator row, inflated on first use.
+        /// The most recently inflated separator view; each separator row gets its own.
         /// </summary>
         View vi;
         List<SiteEntry> SitesList;
@@ -64,15 +64,14 @@ namespace Surveying
             // Separators never use convertView, so a recycled site row is not reused for them.
             if ((int)cell.Type == 1)
             {
-                if (vi == null)
-                    vi = context.LayoutInflater.Inflate(Resource.Layout.sites_manager_item_separator, parent, false) as LinearLayout;
+                vi = context.LayoutInflater.Inflate(Resource.Layout.sites_manager_item_separator, parent, false) as LinearLayout;
                 TextView separator1 = (TextView)vi.FindViewById(Resource.Id.sites_manager_item_separator_tvSeparator1);
                 TextView separator2 = (TextView)vi.FindViewById(Resource.Id.sites_manager_item_separator_tvSeparator2);
                 separator1.Text = cell.Message1;
                 separator2.Text = cell.Message2;
                 return vi;
             }
-            if (convertView == null)
+            if (convertView == null || convertView.FindViewById(Resource.Id.sites_manager_item_ivIcon) == null)
             {
                 convertView = context.LayoutInflater.Inflate(layout_id, parent, false) as LinearLayout;
             }
