@@ -217,13 +217,13 @@ namespace Surveying
                     line.Append(StringTable.GetString2(31180));
                 }
                 line.Append(StringTable.GetString2(31187));
-                // These three values use the current culture rather than Common.nfs.nfi. Their
-                // decimal separator can therefore differ from the other numbers on the same line.
-                line.Append(coordSystem.Datum.RotPointX.ToString(StringTable.GetString2(9906)));
+                // These three values use Common.nfs.nfi as well. Their decimal separator
+                // therefore matches the other numbers on the same line.
+                line.Append(coordSystem.Datum.RotPointX.ToString(StringTable.GetString2(9906), Common.nfs.nfi));
                 line.Append(StringTable.GetString2(31194));
-                line.Append(coordSystem.Datum.RotPointY.ToString(StringTable.GetString2(9906)));
+                line.Append(coordSystem.Datum.RotPointY.ToString(StringTable.GetString2(9906), Common.nfs.nfi));
                 line.Append(StringTable.GetString2(31201));
-                line.Append(coordSystem.Datum.RotPointZ.ToString(StringTable.GetString2(9906)));
+                line.Append(coordSystem.Datum.RotPointZ.ToString(StringTable.GetString2(9906), Common.nfs.nfi));
                 writer.Write(line.ToString() + Common.CR);
 
                 line.Length = ResourceIds.GetInt(162971);
