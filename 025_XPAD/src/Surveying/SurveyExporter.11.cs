@@ -236,15 +236,14 @@ namespace Surveying
                 writer.Write(sb.ToString() + CR);
 
                 // Borehole and rename-station notes are written a second time on a '§' line with
-                // the raw note text, which is not passed through NormalizeNewlines. A line break
-                // inside the note would therefore break this line.
+                // the note text, also passed through NormalizeNewlines so it stays on one line.
                 if ((note.NoteType == TNoteStyle.TNoteCaveGPSBoreHole || note.NoteType == TNoteStyle.TNoteCaveRenameStation))
                 {
                     // Clearing the builder reuses it for the second line, so none of the first
                     // record is repeated.
                     sb.Length = 0;
                     sb.Append("§");
-                    sb.Append(note.Note);
+                    sb.Append(NormalizeNewlines(note.Note));
 
                     writer.Write(sb.ToString() + CR);
                 }
