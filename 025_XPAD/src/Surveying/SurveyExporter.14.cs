@@ -191,10 +191,12 @@ internal partial class SurveyExporter
 						}
 					}
 				} else if ((int)polyline.CurveType == ResourceIds.GetInt(163547) || (int)polyline.CurveType == ResourceIds.GetInt(163551)) {
-					// Unlike other entities, this branch looks up the page directly by the
-					// polyline's own layer index without the fallback; page is not used afterwards
-					// in this branch.
-					page = project.Pages[polyline.LayerIndex];
+					// This branch looks up the page again by the polyline's own layer index when it
+					// is not below the minimum, otherwise keeping the fallback page chosen above;
+					// page is not used afterwards in this branch.
+					if (polyline.LayerIndex >= ResourceIds.GetInt(163447)) {
+						page = project.Pages[polyline.LayerIndex];
+					}
 					if (polyline.Vertices.Count == ResourceIds.GetInt(163555)) {
 						vertex1 = polyline.Vertices[ResourceIds.GetInt(163559)];
 						vertex2 = polyline.Vertices[ResourceIds.GetInt(163563)];
