@@ -223,9 +223,10 @@ namespace Surveying {
                     }
                 }
             }
-            // Both reference points must have been found by this point. If either key was missing
-            // or its name did not match a survey point, the variable is still null and reading
-            // PointPosition throws.
+            // If either key was missing or its name did not match a survey point, the variable is
+            // still null and no rectangle is built.
+            if (firstPoint == null || secondPoint == null)
+                return;
             corners = MIRITIA.Core.Maths.CalcRectangleVertexes(ResourceIds.GetInt(162239) != 0, ResourceIds.GetInt(162243) != 0, firstPoint.PointPosition, secondPoint.PointPosition, default(MIRITIA.Core.XYZPoint));
             // The vertices built on the two reference corners carry those points' DataFlags. The
             // other corners get a fixed ID from ResourceIds.

@@ -56,8 +56,10 @@ namespace Surveying
                 }
             }
 
-            // Both points must have been found by this stage; a missing "#;DM" or "#;DL" line
-            // leaves p1 or p2 null and the dereference throws before anything is saved.
+            // A missing "#;DM" or "#;DL" line, or a name not in the survey, leaves p1 or p2 null;
+            // nothing is built then.
+            if (p1 == null || p2 == null)
+                return;
             MIRITIA.Core.XYZPoint[] rgVertici = Maths.CalcRectangleVertexes(false, false,
                 p1.PointPosition, p2.PointPosition, default(MIRITIA.Core.XYZPoint));
 
@@ -148,8 +150,10 @@ namespace Surveying
                 }
             }
 
-            // All three points must be present; any missing command line leaves its point null and
-            // this call throws.
+            // All three points must be present; a missing command line leaves its point null and
+            // nothing is built then.
+            if (pNord == null || pEst == null || pOvest == null)
+                return;
             MIRITIA.Core.XYZPoint[] rgVertici = Maths.CalcRectangleVertexes(false, false,
                 pNord.PointPosition, pEst.PointPosition, pOvest.PointPosition);
 
@@ -219,6 +223,8 @@ namespace Surveying
                 }
             }
 
+            if (pNord == null || pEst == null || pOvest == null)
+                return;
             MIRITIA.Core.XYZPoint[] rgVertici = Maths.CalcRectangleVertexes(false, false,
             pNord.PointPosition, pEst.PointPosition, pOvest.PointPosition);
 
@@ -268,8 +274,7 @@ namespace Surveying
 
                         case "#;DM":
                             project.Survey.FindPointByName(sParameter, true, false, out pNord);
-                            // Centre and radius point ids are only set when the lookup succeeds,
-                            // but the radius below still needs both points.
+                            // Centre and radius point ids are only set when the lookup succeeds.
                             if (pNord != null)
                             {
                                 pNewSdd.CenterPointId = pNord.Id;
@@ -289,8 +294,10 @@ namespace Surveying
                 }
             }
 
-            // The radius ignores height: centre (0,0,0) and radius point (3,4,10) give a radius of
-            // 5.
+            // Without both points no circle is built. The radius ignores height: centre (0,0,0)
+            // and radius point (3,4,10) give a radius of 5.
+            if (pNord == null || pEst == null)
+                return;
             pNewSdd.Radius = Maths.Distance2D(pNord.PointPosition, pEst.PointPosition);
 
             pNewSdd.Save(project.Storage);
