@@ -131,8 +131,8 @@ namespace XPAD.CAD
 				activity.inputButtons=(CADInputButtons)ResourceIds.GetInt(136359);
 			}
 			/// <summary>
-			/// A single TextEntity instance is configured once and then saved, added and drawn for
-			/// every placement in the loop.
+			/// A TextEntity is configured and then saved, added and drawn for each placement; in
+			/// aligned mode a new instance is configured for every placement in the loop.
 			/// </summary>
 			protected override bool RunInBackground (params Java.Lang.String[] @params)
 			{
@@ -193,6 +193,11 @@ namespace XPAD.CAD
 								// the station.
 								x-=Math.Cos(azimuth)*(text.Length*spacing)/ResourceIds.GetDouble(136464);
 								y-=Math.Sin(azimuth)*(text.Length*spacing)/ResourceIds.GetDouble(136472);
+								label=new TextEntity();
+								label.Height=spacing;
+								label.Text=text;
+								label.LayerIndex=activity.surveyContext.CadConfig.CurrentLayer;
+								label.WidthFactor=ResourceIds.GetDouble(136367);
 								label.Rotation=azimuth;
 								label.Location=new MIRITIA.Core.XYZPoint(x,y,ResourceIds.GetDouble(136480),ResourceIds.GetInt(136488)!=0);
 								label.Flags=(uint)ResourceIds.GetInt(136492);
