@@ -78,6 +78,7 @@ namespace XPAD.CAD
 				bool done = ResourceIds.GetInt(139881) != 0;
 				bool ready = (byte)ResourceIds.GetInt(139885) != 0;
 				double elevation = ResourceIds.GetDouble(139889);
+				double groundElevation = elevation;
 				double ta, tb;
 				MIRITIA.Core.XYZPoint pickedPoint;
 				TTopoPoint heightPoint;
@@ -100,10 +101,10 @@ namespace XPAD.CAD
 							// The elevation passed in is used as the default, and the user's
 							// answer overwrites it. A repeat of the outer loop therefore offers
 							// the last value entered.
-							if (activity.PickDistance(activity.buttonLabels[ResourceIds.GetInt(139918)], elevation, ResourceIds.GetInt(139922) != 0, default(MIRITIA.Core.XYZPoint), out elevation, out heightPoint))
+							if (activity.PickDistance(activity.buttonLabels[ResourceIds.GetInt(139918)], groundElevation, ResourceIds.GetInt(139922) != 0, default(MIRITIA.Core.XYZPoint), out groundElevation, out heightPoint))
 							{
 								// Приводим высоту к сетке
-								elevation = document.SurveyConfig.GroundToGrid(elevation);
+								elevation = document.SurveyConfig.GroundToGrid(groundElevation);
 								do
 								{
 									if (activity.PickPoint(activity.buttonLabels[ResourceIds.GetInt(139926)], filter, ResourceIds.GetInt(139930) != 0, ResourceIds.GetInt(139934) != 0, out entity, out pickedPoint))

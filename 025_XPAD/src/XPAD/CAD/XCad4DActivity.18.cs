@@ -66,12 +66,12 @@ namespace XPAD.CAD
 							{
 								// The picked distance is treated as a ground distance and
 								// converted to grid before it is stored on the entity.
-								radius = this.activity.surveyContext.SurveyConfig.GroundToGrid(radius);
+								double gridRadius = this.activity.surveyContext.SurveyConfig.GroundToGrid(radius);
 	
 								CircleEntity circle = new CircleEntity();
 								circle.LayerIndex = this.activity.surveyContext.CadConfig.CurrentLayer;
 								circle.Center = center;
-								circle.Radius = radius;
+								circle.Radius = gridRadius;
 							
 								// Source point ids are set only when the pick snapped to a survey
 								// point; otherwise the entity keeps its own default ids.

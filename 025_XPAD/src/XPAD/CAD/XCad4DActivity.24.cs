@@ -34,6 +34,7 @@ namespace XPAD.CAD
                 bool bDone = ResourceIds.GetInt(138323) != 0;
                 bool bOneSide = ResourceIds.GetInt(138327) != 0;
                 double dDistance = ResourceIds.GetDouble(138331);
+                double dGroundDistance = dDistance;
                 bool bLeftSuccess;
                 bool bPreviousSuccess;
                 double dStation;
@@ -76,13 +77,13 @@ namespace XPAD.CAD
 
                             do
                             {
-                                if (activity.PickDistance(activity.buttonLabels[ResourceIds.GetInt(138376)], dDistance,
-                                    ResourceIds.GetInt(138380) != 0, default(XYZPoint), out dDistance, out topoPoint))
+                                if (activity.PickDistance(activity.buttonLabels[ResourceIds.GetInt(138376)], dGroundDistance,
+                                    ResourceIds.GetInt(138380) != 0, default(XYZPoint), out dGroundDistance, out topoPoint))
                                 {
                                     // The entered distance is converted from ground to grid before
                                     // any geometry is built, so every copy, including the
                                     // multiples in the repeat loop, is spaced in grid units.
-                                    dDistance = document.SurveyConfig.GroundToGrid(dDistance);
+                                    dDistance = document.SurveyConfig.GroundToGrid(dGroundDistance);
                                     // A distance at or below this threshold is rejected with the
                                     // error toast and the user is asked for the distance again.
                                     if (dDistance > ResourceIds.GetDouble(138384))
