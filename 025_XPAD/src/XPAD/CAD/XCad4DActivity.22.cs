@@ -145,7 +145,7 @@ namespace XPAD.CAD
                                     // not by name or coordinates. The check applies only past a
                                     // minimum count, so a short run cannot close on its starting
                                     // point.
-                                    if (iParseCount > ResourceIds.GetInt(137792) && ReferenceEquals(oTopoPoint0, oFirstTopoPoint))
+                                    if (iParseCount > ResourceIds.GetInt(137792) && oTopoPoint0 != null && ReferenceEquals(oTopoPoint0, oFirstTopoPoint))
                                     {
                                         oCurrentParcel.IsClosed = ResourceIds.GetInt(137796) != 0;
                                         break;
