@@ -246,6 +246,7 @@ namespace XPAD.CAD
                 // value as its default.
                 int count = ResourceIds.GetInt(138154);
                 double length = ResourceIds.GetDouble(138158);
+                double gridLength = length;
                 string pointName;
                 XYZPoint pickedPoint;
                 List<XYZPoint> points = new List<XYZPoint>();
@@ -278,7 +279,7 @@ namespace XPAD.CAD
                                         // The typed length is a ground distance; it is converted
                                         // to grid before division, so the spacing along the line
                                         // is measured in grid units.
-                                        length = document.SurveyConfig.GroundToGrid(length);
+                                        gridLength = document.SurveyConfig.GroundToGrid(length);
                                     }
 
                                     if (accepted)
@@ -295,7 +296,7 @@ namespace XPAD.CAD
                                                 if (isEntityPick)
                                                     accepted = currentEntity.DividePoints(count, points);
                                                 else
-                                                    accepted = currentEntity.DivideByLength(length, points);
+                                                    accepted = currentEntity.DivideByLength(gridLength, points);
 
                                                 if (accepted)
                                                 {
