@@ -27,6 +27,7 @@ namespace XPAD.CAD
 				XYZPoint pickedPoint;
 				string pointName;
 				int nPts;
+				double groundDistance;
 
 				info = ResourceIds.GetInt(138912) != 0;
 				exitFlag = ResourceIds.GetInt(138916) != 0;
@@ -53,6 +54,7 @@ namespace XPAD.CAD
 									// The picked distance is converted from ground to grid, so the
 									// radius matches the grid coordinates of the centre before the
 									// circles are intersected.
+									groundDistance = cursorSize;
 									cursorSize = snapContext.SurveyConfig.GroundToGrid(cursorSize);
 									drawFirstCircle = ResourceIds.GetInt(138952) != 0;
 									RequestRedraw();
@@ -69,9 +71,9 @@ namespace XPAD.CAD
 											do
 											{
 												// The second distance prompt is seeded with the
-												// first radius, so equal distances need only a
-												// confirmation.
-												if (activity.PickDistance(activity.buttonLabels[ResourceIds.GetInt(138972)], cursorSize, ResourceIds.GetInt(138976) != 0, pointB, out pickTolerance, out topoPoint))
+												// first distance as picked, so equal distances need
+												// only a confirmation.
+												if (activity.PickDistance(activity.buttonLabels[ResourceIds.GetInt(138972)], groundDistance, ResourceIds.GetInt(138976) != 0, pointB, out pickTolerance, out topoPoint))
 												{
 													// This distance gets the same ground-to-grid
 													// conversion as the first radius, so both circles
