@@ -71,6 +71,8 @@ namespace XPAD.CAD
                 bool done;
                 double station;
                 double offset;
+                double stationGround;
+                double offsetGround;
                 XPAD.Survey.TTopoPoint pickedPoint;
                 MIRITIA.Core.XYZPoint clickPoint;
                 MIRITIA.Core.XYZPoint pickedPosition;
@@ -81,6 +83,8 @@ namespace XPAD.CAD
                 done = (byte)Surveying.ResourceIds.GetInt(139460) != 0;
                 station = Surveying.ResourceIds.GetDouble(139464);
                 offset = Surveying.ResourceIds.GetDouble(139472);
+                stationGround = station;
+                offsetGround = offset;
                 int[] types = new int[Surveying.ResourceIds.GetInt(139480)];
                 Surveying.ResourceIds.FillArray(types, 139484);
                 entityTypes = types;
@@ -94,11 +98,11 @@ namespace XPAD.CAD
                             if (activity.PickPoint(activity.buttonLabels[Surveying.ResourceIds.GetInt(139501)], entityTypes, Surveying.ResourceIds.GetInt(139505) != 0, Surveying.ResourceIds.GetInt(139509) != 0, out surveyDrawer, out pickedPosition)) {
                                 RedrawOnUiThread();
                                 do {
-                                    if (activity.PickDistance(activity.buttonLabels[Surveying.ResourceIds.GetInt(139513)], station, Surveying.ResourceIds.GetInt(139517) != 0, default(MIRITIA.Core.XYZPoint), out station, out pickedPoint)) {
+                                    if (activity.PickDistance(activity.buttonLabels[Surveying.ResourceIds.GetInt(139513)], stationGround, Surveying.ResourceIds.GetInt(139517) != 0, default(MIRITIA.Core.XYZPoint), out stationGround, out pickedPoint)) {
                                         // Distances are entered as ground lengths but the line is
                                         // evaluated in grid units, so each value is converted
                                         // before use.
-                                        station = surveyProject.SurveyConfig.GroundToGrid(station);
+                                        station = surveyProject.SurveyConfig.GroundToGrid(stationGround);
                                         // When the station cannot be evaluated on the picked
                                         // entity, a toast is posted on the UI thread and the
                                         // distance prompt is shown again.
@@ -106,10 +110,10 @@ namespace XPAD.CAD
                                             hasStart = Surveying.ResourceIds.GetInt(139529) != 0;
                                             RedrawOnUiThread();
                                             do {
-                                                if (activity.PickDistance(activity.buttonLabels[Surveying.ResourceIds.GetInt(139533)], offset, Surveying.ResourceIds.GetInt(139537) != 0, default(MIRITIA.Core.XYZPoint), out offset, out pickedPoint)) {
+                                                if (activity.PickDistance(activity.buttonLabels[Surveying.ResourceIds.GetInt(139533)], offsetGround, Surveying.ResourceIds.GetInt(139537) != 0, default(MIRITIA.Core.XYZPoint), out offsetGround, out pickedPoint)) {
                                                     // The offset is converted to grid units, as the
                                                     // station was, before it is passed to EvaluatePoint.
-                                                    offset = surveyProject.SurveyConfig.GroundToGrid(offset);
+                                                    offset = surveyProject.SurveyConfig.GroundToGrid(offsetGround);
                                                     // This offset is compared with a value from the
                                                     // resource table. When it matches, only a single
                                                     // point is computed and confirmed. Otherwise two
@@ -228,7 +232,7 @@ namespace XPAD.CAD
                             // The picked entity is cleared before the selection overlay is
                             // redrawn, so a stale highlight is never left behind between picks.
                             surveyDrawer = null;
-                            DrawSelection();
+                            RedrawOnUiThread();
                         } while (!done);
                         result = Surveying.ResourceIds.GetInt(139665) != 0;
                     } catch {
