@@ -132,9 +132,9 @@ namespace XPAD.CAD
 				{
 				line = activity.buttonLabels[52];
 				line += "     ";
-				// The angle is PI minus atan2(dh, hd), always clockwise. For example, dh = 0 gives
-				// PI, and dh = hd gives 3PI/4.
-				line += MIRITIA.Core.Maths.AngleToString( System.Math.PI - System.Math.Atan2( heightDifference, horizontalDistance ),
+				// The angle is PI/2 minus atan2(dh, hd), always clockwise. For example, dh = 0 gives
+				// PI/2, and dh = hd gives PI/4.
+				line += MIRITIA.Core.Maths.AngleToString( System.Math.PI / 2 - System.Math.Atan2( heightDifference, horizontalDistance ),
 					document.LineStore.Units.AngleUnit,
 					MIRITIA.Core.AngleDirection.adNorthClockwise, (int) document.LineStore.Precision.AngleDecimals , 0 != 0, 0 != 0 );
 				lines.Add( line );

@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using MIRITIA.Core;
+using Xunit;
+using XPAD.CAD;
+using XPAD.Survey;
+
+namespace Surveying.Tests.App
+{
+    /// <summary>The drawing screen's reports and its points handed to the camera view (XCad4DActivity's tasks, private).</summary>
+    [Collection("LanguageFiles")]
+    public class DrawingReportTests
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+        static XCad4DActivity Screen(CommandLineInvoker doc)
+        {
+            var screen = new XCad4DActivity();
+            typeof(XCad4DActivity).GetField("surveyContext", Any).SetValue(screen, doc);
+            typeof(XCad4DActivity).GetField("buttonLabels", Any).SetValue(screen, Enumerable.Range(0, 100).Select(i => "L" + i).ToArray());
+            return screen;
+        }
+
+        static object Task(string name, XCad4DActivity screen)
+        {
+            return Activator.CreateInstance(typeof(XCad4DActivity).GetNestedType(name, BindingFlags.NonPublic), screen);
+        }
+
+        [Fact]
+        public void TwoPointInfo_LevelPoints_ZenithIsAQuarterTurn()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            var task = Task("OsnapPickTask2", Screen(doc));
+            var lines = (List<string>)task.GetType().GetMethod("BuildPointReport", Any)
+                .Invoke(task, new object[] { new XYZPoint(0, 0, 10, true), null, new XYZPoint(30, 40, 10, true), null });
+            string zenith = Maths.AngleToString(Math.PI / 2, doc.LineStore.Units.AngleUnit, AngleDirection.adNorthClockwise,
+                (int)doc.LineStore.Precision.AngleDecimals, false, false);
+            Assert.Equal("L52     " + zenith, lines.Single(l => l.StartsWith("L52")));
+        }
+    }
+}
