@@ -39,5 +39,19 @@ namespace Surveying.Tests.App
                 (int)doc.LineStore.Precision.AngleDecimals, false, false);
             Assert.Equal("L52     " + zenith, lines.Single(l => l.StartsWith("L52")));
         }
+
+        [Fact]
+        public void AreaReport_CombinedScaleFactor_ListsGroundAreaAndPerimeter()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            doc.SurveyConfig.ScaleFactor = new XDouble(0.5, true);
+            var task = Task("AreaCalcTask", Screen(doc));
+            var points = (List<XYZPoint>)task.GetType().GetField("points", Any).GetValue(task);
+            points.AddRange(new[] { new XYZPoint(0, 0, 0, false), new XYZPoint(10, 0, 0, false), new XYZPoint(10, 10, 0, false), new XYZPoint(0, 10, 0, false) });
+            var lines = (List<string>)task.GetType().GetMethod("BuildReportLines", Any).Invoke(task, null);
+            // A 10 by 10 square: area 100 and perimeter 40 on the grid.
+            Assert.EndsWith(": " + doc.LineStore.FormatName(doc.SurveyConfig.GridToGround(100)), lines.Single(l => l.StartsWith("L32")));
+            Assert.Equal("L33: " + doc.LineStore.FormatName(doc.SurveyConfig.GridToGround(40)), lines.Single(l => l.StartsWith("L33")));
+        }
     }
 }

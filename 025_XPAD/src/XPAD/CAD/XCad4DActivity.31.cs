@@ -136,6 +136,11 @@ namespace XPAD.CAD
                         eInfo = eInfo + ": ";
                         eInfo = eInfo + owner.buttonLabels[TXCad4DLS.PointToStr];
                         eInfo = eInfo + ": ";
+                        eInfo = eInfo + model.LineStore.FormatName(model.SurveyConfig.GridToGround(eArea));
+
+                        eResult.Add(eInfo);
+
+                        eInfo = owner.buttonLabels[TXCad4DLS.Perimeter];
                     }
                     else
                     {
@@ -219,7 +224,7 @@ namespace XPAD.CAD
                         if (hasNoPoint)
                         {
                             eSearchedPolylineObject = owner.selectedEntity;
-                            eAbort = false;
+                            eAbort = true;
                             
                         }
                         else
@@ -244,6 +249,7 @@ namespace XPAD.CAD
 
                             Intent eIntent = new Intent(owner, typeof(CADInfoPolyline));
                             owner.StartActivity(eIntent);
+                            eIsOk = hasNoPoint;
                         }
                         else
                         {
