@@ -269,8 +269,9 @@ namespace XPAD.CAD
                 Activity.topoPointInputPanel.Caption = Caption;
                 Activity.topoPointInputPanel.EditComponent.Text = "";
                 Activity.topoPointInputPanel.SelectByCAD = Surveying.ResourceIds.GetInt(351555) != 0;
-                // This variant leaves the edit field's visibility as it was from the last prompt.
+                // This variant always shows the edit field, whatever the last prompt left.
                 Activity.topoPointInputPanel.EditComponent.RequestFocus();
+                Activity.topoPointInputPanel.EditComponent.Visibility = ViewStates.Visible;
             }
 
             public void SetCurrentView()
