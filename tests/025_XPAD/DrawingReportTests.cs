@@ -53,5 +53,24 @@ namespace Surveying.Tests.App
             Assert.EndsWith(": " + doc.LineStore.FormatName(doc.SurveyConfig.GridToGround(100)), lines.Single(l => l.StartsWith("L32")));
             Assert.Equal("L33: " + doc.LineStore.FormatName(doc.SurveyConfig.GridToGround(40)), lines.Single(l => l.StartsWith("L33")));
         }
+
+        [Fact]
+        public void CameraView_DatumPointsOnly_ExportsTheDatumPoints()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            doc.Survey = new SurveyDocument(doc, "job");
+            doc.CodeLibrary = new SurveyCodes(doc, System.IO.Path.GetTempPath(), "codes", doc.Layers, doc.LineTypes);
+            bool renamed;
+            doc.Survey.External_AddTopoPoint("T1", "", "", "", new XYZPoint(10, 20, 5, true), true, new GPSPosition(), "", false, out renamed);
+            doc.Survey.External_AddTopoPoint("T2", "", "", "", new XYZPoint(30, 40, 5, true), true, new GPSPosition(), "", false, out renamed);
+            doc.Survey.External_AddDatumPoint("D1", "", "", "", new XYZPoint(50, 60, 5, true), true, new GPSPosition(), "", false, out renamed);
+            var screen = Screen(doc);
+
+            // As the camera view asks: the count of the points it wants, then each point by index.
+            Assert.Equal(1, (int)typeof(XCad4DActivity).GetMethod("CallBackarameterCount", Any).Invoke(screen, new object[] { true }));
+            object[] args = { 0, null, false, null };
+            Assert.True((bool)typeof(XCad4DActivity).GetMethod("CallBackarameterExportPoint", Any).Invoke(screen, args));
+            Assert.Equal("D1", args[1]);
+        }
     }
 }

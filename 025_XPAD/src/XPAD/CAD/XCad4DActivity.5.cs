@@ -208,10 +208,13 @@ namespace XPAD.CAD
             this.RegenCadView();
         }
 
+		private bool exportDatumOnly;
+
 		private int CallBackarameterCount(bool datumOnly)
 		{
-			// The count is taken from a different list when datumOnly is set, but the export
-			// callback always indexes TopoPoints.
+			// The count is taken from a different list when datumOnly is set, and the export
+			// callback indexes the same list.
+			exportDatumOnly = datumOnly;
 			if (datumOnly)
 				return surveyContext.Survey.DatumPoints.Count;
 			else
@@ -223,9 +226,10 @@ namespace XPAD.CAD
 		{
 			// Out-of-range indexes return false with an empty name, isLocal false and a default
 			// position, so the caller must check the return value before using them.
-			if (index>= 0 && index < surveyContext.Survey.TopoPoints.Count)
+			int pointCount = exportDatumOnly ? surveyContext.Survey.DatumPoints.Count : surveyContext.Survey.TopoPoints.Count;
+			if (index>= 0 && index < pointCount)
 			{
-				TTopoPoint point = (TTopoPoint)surveyContext.Survey.TopoPoints[index];
+				TTopoPoint point = (TTopoPoint)(exportDatumOnly ? (object)surveyContext.Survey.DatumPoints[index] : surveyContext.Survey.TopoPoints[index]);
 				pointName = point.PointName;
 				isLocal = point.GPSData;
 				pointCoord = point.PointGPSPosition;
