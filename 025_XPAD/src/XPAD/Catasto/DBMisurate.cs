@@ -58,10 +58,10 @@ namespace XPAD.Catasto
       List<Distanze> list = new List<Distanze>();
       try
       {
-        // AND binds tighter than OR, so this reads (A AND B) OR (B AND A); both halves test the
-        // same two prefixes and either order of the arguments matches.
-        string SelectQuery = "SELECT * FROM tbMisurate WHERE LIBRETTO LIKE ? AND LIBRETTO LIKE ? OR " +
-                             "LIBRETTO LIKE ? AND LIBRETTO LIKE ?";
+        // Every condition is joined by OR, so a row matches when LIBRETTO starts with either
+        // prefix, and either order of the arguments matches.
+        string SelectQuery = "SELECT * FROM tbMisurate WHERE LIBRETTO LIKE ? OR LIBRETTO LIKE ? OR " +
+                             "LIBRETTO LIKE ? OR LIBRETTO LIKE ?";
         string[] args = new string[] { pf1 + "%", pf2 + "%", pf2 + "%", pf1 + "%" };
         SQLiteDatabase db = this.ReadableDatabase;
 
