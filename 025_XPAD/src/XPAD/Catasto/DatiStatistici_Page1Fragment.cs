@@ -96,7 +96,7 @@ namespace XPAD.Catasto
 
 
             if (activity.Document.CurrentPratica.DatiStatistici.IsSaved)
-                selectedQualifica = listaQualifica.IndexOf(activity.Document.CurrentPratica.DatiStatistici.Provincia);
+                selectedQualifica = listaQualifica.IndexOf(activity.Document.CurrentPratica.DatiStatistici.Qualifica);
             else
                 selectedQualifica = listaQualifica.IndexOf(MainActivity.AppActivity.AppSettings.DatStatQualifica);
 
