@@ -121,10 +121,12 @@ namespace XPAD.Catasto
             PosizioneProvincia = ProvinceCombo.ComboComponent.SelectedItemPosition;
             Foglio = ((TextView)SheetInput.EditComponent).Text;
             Mappali = ((TextView)ParcelsInput.EditComponent).Text;
-            // Indexes the name list with the spinner position; this needs the municipality lists
-            // to be loaded and a valid selection.
-            NomeComune = (string)ListaComuni[MunicipalityCombo.ComboComponent.SelectedItemPosition];
-            PositioneComune = MunicipalityCombo.ComboComponent.SelectedItemPosition;
+            // Indexes the name list with the spinner position; the remembered name is kept when
+            // the municipality lists are not loaded or nothing is selected.
+            int posComune = MunicipalityCombo.ComboComponent.SelectedItemPosition;
+            if (posComune >= 0 && posComune < ListaComuni.Count && ((TextView)MunicipalityCombo.ComboComponent).Text.Length > 0)
+                NomeComune = (string)ListaComuni[posComune];
+            PositioneComune = posComune;
         }
 
         public void FillData()
@@ -153,7 +155,8 @@ namespace XPAD.Catasto
 
             MunicipalityCombo.ComboComponent.SetSpinner(Resources2.StringTable.GetString2(17933) + ProvinceCombo.ComboComponent.Text, ListaNomiComuni, PositioneComune);
 
-            ((TextView)MunicipalityCombo.ComboComponent).Text = "";
+            if (PositioneComune < 0)
+                ((TextView)MunicipalityCombo.ComboComponent).Text = "";
         }
 
         /// <summary>
