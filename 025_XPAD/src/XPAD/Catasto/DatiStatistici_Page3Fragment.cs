@@ -42,10 +42,10 @@ namespace XPAD.Catasto
 
             if (activity.Document.ParametriCollaudo.DatiStatistici.IsSaved)
             {
-                // Saved means are cast to int, so any fractional part of the stored value is lost
+                // Saved means are read as double, so any fractional part of the stored value is kept
                 // on reload.
-                QuotaMedia = (int)activity.Document.ParametriCollaudo.DatiStatistici.QuotaMedia;
-                EstMedia = (int)activity.Document.ParametriCollaudo.DatiStatistici.EstMedia;
+                QuotaMedia = (double)activity.Document.ParametriCollaudo.DatiStatistici.QuotaMedia;
+                EstMedia = (double)activity.Document.ParametriCollaudo.DatiStatistici.EstMedia;
                 // The update type is restored by matching its long label; IndexOf gives a negative
                 // value when the label is missing.
                 TipoAgg = TipiLabel.IndexOf((object)activity.Document.ParametriCollaudo.DatiStatistici.TipoAggLong);
