@@ -61,6 +61,8 @@ namespace XPAD.Catasto
          
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (HostActivity == null)
+                HostActivity = (ExportDATActivity)Activity;
             view = inflater.Inflate(Resource.Layout.surveyUtilityCatastoExportDATPage1, container, false);
 
             LabelInput = view.FindViewById<PanelLabelInput>(Resource.Id.panelLabelInput_caption);
