@@ -328,6 +328,7 @@ namespace XPAD.Catasto
 
             sb.Append("$");
             sb.Append(measure.RecordDateTime.ToLocalTime().Hour.ToString().PadLeft(2, '0'));
+            sb.Append("$");
             sb.Append(BaseDate.Day.ToString().PadLeft(2, '0'));
             sb.Append(BaseDate.Month.ToString().PadLeft(2, '0'));
             sb.Append(BaseDate.Year.ToString());
