@@ -129,6 +129,7 @@ namespace XPAD.Catasto.Fiduciali
         {
             base.OnDestroy();
             write_prefs();
+            ReleaseGps();
 
             if (listFragment != null)
                 listFragment.Dispose();
@@ -614,6 +615,7 @@ namespace XPAD.Catasto.Fiduciali
 
         internal void StartGps()
         {
+            ReleaseGps();
             trackState = new GpsTrackState();
             trackState.Reset();
 
@@ -653,6 +655,7 @@ namespace XPAD.Catasto.Fiduciali
                     gpsReceiver.DisconnectDevice(ResourceIds.GetInt(231303) != 0);
                     gpsReceiver.DisposeDevice(ResourceIds.GetInt(231307) != 0);
                     gpsReceiver = null;
+                    AppGPS_Mine = false;
                 }
             }
         }
