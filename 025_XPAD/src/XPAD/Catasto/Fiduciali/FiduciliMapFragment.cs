@@ -75,8 +75,8 @@ namespace XPAD.Catasto.Fiduciali
         {
             parentActivity = activity;
             infoWindow = null;
-            // The toast needs the activity, so only this constructor creates it; a fragment made
-            // with the parameterless constructor has no parentActivity or toast.
+            // The toast needs the activity; a fragment made with the parameterless constructor
+            // gets parentActivity and the toast in OnCreateView.
             zoomToast = MIRITIA.Core.Toast.MakeText(parentActivity, "Zoom troppo piccolo", ToastLength.Short);
         }
 
@@ -86,6 +86,11 @@ namespace XPAD.Catasto.Fiduciali
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (parentActivity == null)
+            {
+                parentActivity = (FiducialiActivity)Activity;
+                zoomToast = MIRITIA.Core.Toast.MakeText(parentActivity, "Zoom troppo piccolo", ToastLength.Short);
+            }
             view = inflater.Inflate(Resource.Layout.FiduciaMapLayout, container, false);
             
             MapViewer = (OsmMapViewer)view.FindViewById(Resource.Id.ucMap);
@@ -130,7 +135,10 @@ namespace XPAD.Catasto.Fiduciali
                     }
                 }
                 if (infoWindow != null)
+                {
                     infoWindow.Dispose();
+                    infoWindow = null;
+                }
 
                 if (MapViewer != null)
                     MapViewer.Dispose();
@@ -513,13 +521,14 @@ namespace XPAD.Catasto.Fiduciali
                                             Maths.DegreesToRadians(textSW.Latitude), Maths.DegreesToRadians(textNE.Latitude),
                                             Maths.DegreesToRadians(textSW.Longitude), Maths.DegreesToRadians(textNE.Longitude));
                                 markerClusterer.Clear(sender);
-                                PlotPFCursor(c, true);
+                                PlotPFCursor(c, false);
                                 // The position is saved only when at least 60 points came back;
                                 // otherwise this branch leaves the stored position unchanged.
                                 if (c.Count >= 60)
                                 {
                                     SaveMapPosition();
                                 }
+                                c.Close();
                             }
                     }
                     else
