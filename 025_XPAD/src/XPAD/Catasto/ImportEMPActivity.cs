@@ -195,6 +195,8 @@ namespace XPAD.Catasto
                 st.CodComune = token[1];
                 st.Foglio = token[2];
                 st.Mappali = token[6];
+                st.CodProvincia = token[8];
+                st.Provincia = CatastoUtils.GetProvincia(this, st.CodProvincia);
                 st.CodProvinciaLavoro = token[8];
                 st.ProvinciaLavoro = CatastoUtils.GetProvincia(this, st.CodProvincia);
             }
