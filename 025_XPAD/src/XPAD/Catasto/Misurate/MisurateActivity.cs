@@ -381,8 +381,8 @@ namespace XPAD.Catasto.Misurate
         double dist = 0.0;
         // A name not found in the survey leaves its point null, and the distance stays 0. The
         // adapter shows 0 as "-".
-        bool ptA = Documento.Survey.FindPointByName(pf1, true, false, out topoPoint1);
-        bool ptB = Documento.Survey.FindPointByName(pf2, true, false, out topoPoint2);
+        bool ptA = Documento.Survey.FindPointByName(name1, true, false, out topoPoint1);
+        bool ptB = Documento.Survey.FindPointByName(name2, true, false, out topoPoint2);
           
         if (topoPoint1 != null && topoPoint2 != null)
           dist = Maths.Distance2D(topoPoint1.PointPosition, topoPoint2.PointPosition);
