@@ -216,7 +216,7 @@ namespace XPAD.Catasto.Misurate
             // Tolerance by class, with the index in the order of the tolerance dialog: 0 normal, 1
             // strict, 2 extra strict. Below the threshold it grows with the distance, above it it
             // is fixed. For example, 10 gives 0.34, 0.17 or 0.11. At 50, class 0 gives 0.4, class
-            // 1 gives 0.20 and class 2 gives 0.15. At 100 or more, class 2 gives 0.10. Any other
+            // 1 gives 0.20 and class 2 gives 0.15. At 100 or more, class 2 gives 0.20. Any other
             // index keeps 0.4.
             double val = 0.4;
 
@@ -240,7 +240,7 @@ namespace XPAD.Catasto.Misurate
                 if (dDist < 100)
                     val = 0.10 + 0.001 * dDist;
                 else
-                    val = 0.10;
+                    val = 0.10 + 0.001 * 100;
             }
 
             return val;
