@@ -334,19 +334,19 @@ namespace XPAD.Catasto
 
 			if (type == ProvinceArchType.MISURE)
 			{
-				// A value greater than 0 means downloaded; NULL, as written by SetNullUpdate,
-				// matches neither filter.
+				// A value greater than 0 means downloaded; 0 or NULL, as written by
+				// SetNullUpdate, means not downloaded.
 				if (used)
 					sql += "WHERE " + PROVINCE_FIELD_UPDATEMIS + " > 0";
 				else
-					sql += "WHERE " + PROVINCE_FIELD_UPDATEMIS+ "=0";
+					sql += "WHERE IFNULL(" + PROVINCE_FIELD_UPDATEMIS+ ",0)=0";
 			}
 			else if (type == ProvinceArchType.TRACCIATI)
 			{
 				if (used)
 					sql += "WHERE " + PROVINCE_FIELD_UPDATETAF + " > 0";
 				else
-					sql += "WHERE " + PROVINCE_FIELD_UPDATETAF + "=0";
+					sql += "WHERE IFNULL(" + PROVINCE_FIELD_UPDATETAF + ",0)=0";
 			}
 
 			SQLiteDatabase db = this.WritableDatabase;
@@ -476,7 +476,7 @@ namespace XPAD.Catasto
 
 			if (type == ProvinceArchType.MISURE)
             {
-				// NULL, unlike 0, is excluded by both GetProvince filters.
+				// NULL, like 0, is matched by the GetProvince "not downloaded" filter.
 				args.PutNull(PROVINCE_FIELD_UPDATEMIS);
             }
 			else
