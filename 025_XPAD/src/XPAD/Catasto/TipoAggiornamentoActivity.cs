@@ -62,9 +62,10 @@ namespace XPAD.Catasto
             _adapter.DeleteWithSwipe = ((int)Resource.String.delete_with_swipe != 0);
 
             _listview.Adapter = _adapter;
-            // The same non-zero id test applies here; per the note on this line, fast scroll stops
-            // swipe from working.
-            _listview.FastScrollEnabled = ((int)Resource.String.listview_fast_scroll != 0); //attenzione se abiliti il fast scroll (che ti da la barretta di scroll a destra) non ti funziona lo swipe
+            // Fast scroll follows the string's value and stays off while swipe deletion is on; per
+            // the note on this line, fast scroll stops swipe from working.
+            string fastScroll = GetString(Resource.String.listview_fast_scroll);
+            _listview.FastScrollEnabled = !_adapter.DeleteWithSwipe && (fastScroll == "1" || string.Equals(fastScroll, "true", StringComparison.OrdinalIgnoreCase)); //attenzione se abiliti il fast scroll (che ti da la barretta di scroll a destra) non ti funziona lo swipe
         }
 
         public void OnBarItemClicked(ToolBar sender, int position)
