@@ -232,15 +232,15 @@ namespace XPAD.Catasto
 				if ((int)resultCode == (int)Android.App.Result.Ok)
 				{
 					// Same sheet-code test as RefreshPFPointFeatures: the text must start with
-					// "001.0", be at least 7 characters, and have '.' at index 4 and '0' at index
-					// 5. For example "001.0.084" passes and "002.0.084" does not.
+					// "001.0", be at least 7 characters, and have '.' at index 5 and '0' at index
+					// 6. For example "001.0.084" passes and "002.0.084" does not.
 					if (edPFName.Text.IndexOf("001.0") == 0)
 					{
 						if (edPFName.Text.Length >= 7)
 						{
-							if (edPFName.Text[4] == '.')
+							if (edPFName.Text[5] == '.')
 							{
-								if (edPFName.Text[5] == '0')
+								if (edPFName.Text[6] == '0')
 								{
 									// New PF, Add user data entry..
 									AddUserData();
@@ -320,7 +320,7 @@ namespace XPAD.Catasto
 					{
 						if (tPoint.PointName.Length >= 7)
 						{
-							if ((tPoint.PointName[4] == '.') && (tPoint.PointName[5] == '0'))
+							if ((tPoint.PointName[5] == '.') && (tPoint.PointName[6] == '0'))
 							{
 								// continue skips the flag below, so only prefix-matching names
 								// that fail the later checks trigger the warning.
@@ -371,10 +371,9 @@ namespace XPAD.Catasto
 				for (int i = 0; i < pfFeauturesList.Count; i++)
 				{
 					TTopoPoint pPF = pfFeauturesList[i] as TTopoPoint;
-					// Duplicate check compares the whole stored name against the bare code. Points
-					// loaded from the survey also hold their full name, so this only matches a
-					// listed point named exactly the code.
-					if (pPF.PointName == ((TextView)edPFName).Text)
+					// Duplicate check compares the code segment (before any '/') of each stored
+					// name against the entered code.
+					if (pPF.PointName.Split((char)'/')[0] == ((TextView)edPFName).Text)
 					{
 						fCedeNotValid = true;
 						break;
@@ -393,6 +392,7 @@ namespace XPAD.Catasto
                 // slash.
                 newPoint.PointName = ((TextView)edPFName).Text + "/" + newPoint.PointName;
                 pfFeauturesList.Add((CadEntity)newPoint);
+                pointFeautersAdapter.NotifyDataSetChanged();
 				CheckEnabled();
 			}
 		}
