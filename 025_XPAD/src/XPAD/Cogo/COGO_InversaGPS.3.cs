@@ -391,10 +391,10 @@ namespace XPAD.Cogo
           if (GpsReceiver.IsConnected)
           {
 	        Intent surveyPointIntent = new Intent(this, typeof(XPAD.Survey.GPSSurveyPos));
-	        surveyPointIntent.PutExtra("AntennaHeight", From_PointDesc);
+	        surveyPointIntent.PutExtra("AntennaHeight", aFrom_PointHeight);
 	        surveyPointIntent.PutExtra("UseSecondCoordinates", KeepTmpPoints);
 	        surveyPointIntent.PutExtra("AddGPSData", false);
-	        surveyPointIntent.PutExtra("PointNote", aFrom_PointHeight);
+	        surveyPointIntent.PutExtra("PointNote", From_PointDesc);
 	        surveyPointIntent.PutExtra("InConstruction", false);
 		      StartActivityForResult(surveyPointIntent, GpsSurveyRequestCode);
 		    }
