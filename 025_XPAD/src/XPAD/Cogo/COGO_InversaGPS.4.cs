@@ -135,13 +135,13 @@ namespace XPAD.Cogo
                 }
                 else if (ModeIndex == Resources2.ResourceIds.GetInt(344645)) 
                 {
-                    // The second field of mode 3 clears the flag instead of setting it, so the
-                    // change of text happens with the flag false.
-                    ParamFragment.secondPointInput.SelectPointAfterTextChanged = false;
+                    // The second field of mode 3 sets the flag like the other fields, so the
+                    // change of text happens with the flag true.
+                    ParamFragment.secondPointInput.SelectPointAfterTextChanged = true;
                     topoPoint.PointName = FieldValues[Resources2.ResourceIds.GetInt(344653)].ToUpper().Trim();
                     ParamFragment.secondPointInput.PointSelected = topoPoint;
                     ((TextView)ParamFragment.secondPointInput.EditComponent).Text = FieldValues[Resources2.ResourceIds.GetInt(344657)].ToUpper().Trim();
-                    ParamFragment.secondPointInput.SelectPointAfterTextChanged = false;
+                    ParamFragment.secondPointInput.SelectPointAfterTextChanged = true;
                     ModeIndex = Resources2.ResourceIds.GetInt(344665);
                 }
             }
