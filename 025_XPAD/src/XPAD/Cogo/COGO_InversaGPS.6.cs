@@ -54,7 +54,7 @@ namespace XPAD.Cogo
         CurrentPoint2 = ParamFragment.firstPointInput.PointSelected.PointPosition;
         AutoSaveEnabled = ResourceIds.GetInt(344853) != 0;
       }
-      else if (RifFragment.rgMenuItemIndex == ResourceIds.GetInt(344857) && ParamFragment.secondPointInput.PointSelected != null)
+      else if (RifFragment.rgMenuItemIndex == ResourceIds.GetInt(344857) && ParamFragment.firstPointInput.PointSelected != null && ParamFragment.secondPointInput.PointSelected != null)
       {
         // Projects (x, y) onto the line through the first and second selected points and writes
         // the projected point, its station and its offset straight into CurrentPoint2 and the two
@@ -164,8 +164,8 @@ namespace XPAD.Cogo
         BubbleConnector = new XPAD.Survey.EBubbleClick(this, CurrentDocument, GpsReceiver, bubbleView);
         BubbleConnector.OnCalibrate += new EventHandler(OnCalibrateRequested);
 
-        // DoClick runs before the tilted-pole and APK handlers are attached, so any of those
-        // events it raises during the call are not received here.
+        // DoClick only opens the menu; the tilted-pole and APK events come from a later menu
+        // choice, so the handlers attached just after it still receive them.
         BubbleConnector.DoClick((int)Resources.GetDimension(ResourceIds.GetInt(344929)));
 
         BubbleConnector.OnCalibrateTiltedPole += new XPAD.Survey.EventHandler_TiltedPole(OnCalibrateTiltedPole);
