@@ -281,9 +281,10 @@ namespace XPAD.Cogo
 			}
 			else if (requestCode == GpsSurveyRequestCode)
 			{
-				// KeepTmpPoints is read from the result whatever the result code, before the code
-				// is checked.
-				KeepTmpPoints = data.GetBooleanExtra(StringTable.GetString2(5823), ResourceIds.GetInt(343389) != 0);
+				// When the result carries data, KeepTmpPoints is read from it whatever the result
+				// code, before the code is checked.
+				if (data != null)
+					KeepTmpPoints = data.GetBooleanExtra(StringTable.GetString2(5823), ResourceIds.GetInt(343389) != 0);
 				if ((int)resultCode == ResourceIds.GetInt(343393) && GpsReceiver != null)
 				{
 					// The antenna height is refreshed before the surveyed point is read, so the
