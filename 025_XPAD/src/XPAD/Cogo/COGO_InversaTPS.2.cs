@@ -60,7 +60,7 @@ namespace XPAD.Cogo
                 if (PosFragment.SwitchInput.SwitchComponent.Checked)
                 {
                     StartAcquisition();
-                    SetPanelsVisible(false);
+                    SetPanelsVisible(true);
                 }
                 else
                 {
