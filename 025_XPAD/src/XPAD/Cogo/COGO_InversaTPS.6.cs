@@ -232,8 +232,10 @@ namespace	XPAD.Cogo
 			}
 			// If the timer was never created because Instrument was null, pollTimer is still null
 			// at this point.
-			pollTimer.Enabled=true;
-			Instrument.StartPolling();
+			if (pollTimer != null)
+				pollTimer.Enabled=true;
+			if (Instrument != null)
+				Instrument.StartPolling();
 			// The GPS receiver is polled only when GPS hardware is enabled in the smart pole
 			// manager.
 			if (MainActivity.AppActivity.SmartPoleManager.EnabledGPSHardware)
