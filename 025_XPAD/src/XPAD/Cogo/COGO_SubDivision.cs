@@ -390,9 +390,9 @@ namespace XPAD.Cogo {
 				}
 			} else if (idx == TAB_AREA) {
 				AreaFragment.OnPause ();
-				// At least three results are required. Fewer crossings have no usable subdivision
+				// At least two results are required. Fewer crossings have no usable subdivision
 				// to show.
-				if (Points.Count <= 2) {
+				if (Points.Count < 2) {
 					Ok = false;
 					Messages.MessageWarningOK (this, Strings[3], Strings[22]);
 				}
@@ -670,7 +670,7 @@ namespace XPAD.Cogo {
 					
 				// The zone points are drawn only before the result tab. The result tab draws the
 				// crossings instead, labelled from 1.
-				if (idx < TAB_RESULT) {
+				if (idx < TAB_RESULT && ZonaFragment.FirstPointPanel.PointSelected != null && ZonaFragment.SecondPointPanel.PointSelected != null) {
 					Ok = CadView.DrawTopoPoint (ZonaFragment.FirstPointPanel.PointSelected.PointPosition.X, ZonaFragment.FirstPointPanel.PointSelected.PointPosition.Y, ZonaFragment.FirstPointPanel.PointSelected.PointPosition.Z.Value, ZonaFragment.FirstPointPanel.PointSelected.PointName, "", ZonaFragment.FirstPointPanel.PointSelected.PointPosition.Z, (short)MIRITIA.Cad.CADColor.CAD_DARKGREEN, (short)MIRITIA.Cad.CADColor.CAD_YELLOW, (short)CADAux.LT_CONTINUOUS, (short)MIRITIA.Cad.CADLineWidth.CAD_LT_05, DrawingMode.cdmNormal, TopoPointType.CAD_TP_CROSS, false, ref Color, null);
 					Color = (short)MIRITIA.Cad.CADColor.CAD_RED;
 					Ok = CadView.DrawTopoPoint (ZonaFragment.SecondPointPanel.PointSelected.PointPosition.X, ZonaFragment.SecondPointPanel.PointSelected.PointPosition.Y, ZonaFragment.SecondPointPanel.PointSelected.PointPosition.Z.Value, ZonaFragment.SecondPointPanel.PointSelected.PointName, "", ZonaFragment.SecondPointPanel.PointSelected.PointPosition.Z, (short)MIRITIA.Cad.CADColor.CAD_DARKGREEN, (short)MIRITIA.Cad.CADColor.CAD_YELLOW, (short)CADAux.LT_CONTINUOUS, (short)MIRITIA.Cad.CADLineWidth.CAD_LT_05, DrawingMode.cdmNormal, TopoPointType.CAD_TP_CROSS, false, ref Color, null);
@@ -863,12 +863,12 @@ namespace XPAD.Cogo {
 						// P0 and P1 are pushed outward along the direction by
 						// CADTOLERANCE_DEFAULT_VALUE, so the segment passed to
 						// SplitAtIntersections reaches past the parcel and can cut it.
-						P0.X = P0.X + vx * CAD_COGO.CADTOLERANCE_DEFAULT_VALUE;
-						P0.Y = P0.Y + vy * CAD_COGO.CADTOLERANCE_DEFAULT_VALUE;
+						P0.X = P0.X - vx * CAD_COGO.CADTOLERANCE_DEFAULT_VALUE;
+						P0.Y = P0.Y - vy * CAD_COGO.CADTOLERANCE_DEFAULT_VALUE;
 						P0.Z.IsValue = false;
 						P0.Z.Value = CAD_COGO.NULL_VALUE;
-						P1.X = P1.X - vx * CAD_COGO.CADTOLERANCE_DEFAULT_VALUE;
-						P1.Y = P1.Y - vy * CAD_COGO.CADTOLERANCE_DEFAULT_VALUE;
+						P1.X = P1.X + vx * CAD_COGO.CADTOLERANCE_DEFAULT_VALUE;
+						P1.Y = P1.Y + vy * CAD_COGO.CADTOLERANCE_DEFAULT_VALUE;
 						P1.Z.IsValue = false;
 						P1.Z.Value = CAD_COGO.NULL_VALUE;
 						Pol1.Clear ();
