@@ -213,7 +213,10 @@ namespace XPAD.Cogo
         internal void SetSelectedIndex(int i)
         {
             method_value = i;
-            RefreshControls();
+            if (IsResumed)
+                comboInput.ComboComponent.SetSpinner(comboInput.Caption, methodList, method_value);
+            else
+                RefreshControls();
         }
 
         internal void RefreshControls()
