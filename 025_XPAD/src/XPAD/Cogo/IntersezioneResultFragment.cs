@@ -27,8 +27,8 @@ namespace XPAD.Cogo {
 		public IntersezioneResultFragment() {}
 
 		/// <summary>
-		/// The parameterless constructor leaves ColumnLabels and AppState null, so OnCreateView and
-		/// RefreshResults need an instance made with this constructor.
+		/// The parameterless constructor leaves ColumnLabels and AppState null; OnCreateView then
+		/// takes them from the host activity.
 		/// </summary>
 		public IntersezioneResultFragment(COGO_Intersezione activity) {
 			ColumnLabels = activity;
@@ -48,6 +48,8 @@ namespace XPAD.Cogo {
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
+			if (ColumnLabels == null) ColumnLabels = Activity as COGO_Intersezione;
+			if (AppState == null) AppState = MainActivity.AppActivity.Document;
 			view = inflater.Inflate(ResourceIds.GetInt(239540), container, ResourceIds.GetInt(239544) != 0);
 
 			pointIdPanel = view.FindViewById<PanelLabelInput>(ResourceIds.GetInt(239548));
