@@ -310,11 +310,11 @@ namespace XPAD.Cogo
                                 // FormatString output it still holds the leading space. When it is
                                 // longer than one character, part 2 goes to the unit field;
                                 // otherwise it goes to the comment field. The number after the
-                                // last separator, parts[6], is never shown.
+                                // last separator, parts[3], is then shown in the comment field.
                                 if (parts[3].Length > 1)
                                 {
                                     tvUM.Visibility = ViewStates.Visible; tvUM.Text = parts[2];
-                                    tvComment.Visibility = ViewStates.Visible;
+                                    tvComment.Visibility = ViewStates.Visible; tvComment.Text = parts[3];
                                 }
                                 else if (parts.Length > 2)
                                 {
