@@ -25,7 +25,7 @@ namespace XPAD.Cogo
 
         /// <summary>
         /// Parameterless constructor for the framework to use when it recreates the fragment. That
-        /// path sets neither Owner nor document, and OnCreateView dereferences both.
+        /// path sets neither Owner nor document, so OnCreateView takes both from the hosting activity.
         /// </summary>
         public InversaRifFragment()
         {
@@ -80,6 +80,15 @@ namespace XPAD.Cogo
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (Owner == null)
+            {
+                Owner = Activity as COGO_InversaGPS;
+            }
+            if (document == null)
+            {
+                document = MainActivity.AppActivity.Document;
+            }
+
             view = inflater.Inflate(Resource.Layout.cogo_inversa_rif, container, false);
 
             _inputPointName = view.FindViewById<PanelLabelInput>(Resource.Id.editPointName);
