@@ -60,6 +60,8 @@ namespace XPAD.Cogo {
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
 
+			if (null == activity)
+				activity = Activity as COGO_InversaTPS;
 			view = inflater.Inflate(ResourceIds.GetInt(349314), container, ResourceIds.GetInt(349318) != 0);
 			inversionType = view.FindViewById<PanelLabelInput>(ResourceIds.GetInt(349322));
 			optionMenu = view.FindViewById<RadioGroupMenu>(ResourceIds.GetInt(349326));
