@@ -317,7 +317,7 @@ namespace XPAD.Cogo
 			} else if (requestCode == SurveyRequestCode) {
 				// The pending-save flag is read before the result code is checked, so a cancelled
 				// survey sub-screen still updates it.
-				IsPendingSave = data.GetBooleanExtra(StringTable.GetString2(5823), ResourceIds.GetInt(346814) != 0);
+				IsPendingSave = data != null ? data.GetBooleanExtra(StringTable.GetString2(5823), ResourceIds.GetInt(346814) != 0) : ResourceIds.GetInt(346814) != 0;
 
 				if ((int)resultCode == ResourceIds.GetInt(346818) && Instrument != null) {
 					OnRefreshRequested();
