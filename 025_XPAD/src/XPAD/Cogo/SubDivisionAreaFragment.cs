@@ -39,8 +39,7 @@ namespace XPAD.Cogo
 
             /// <summary>
             /// Parameterless constructor for the framework. It leaves Activity, mainActivity and
-            /// vetor_unit unset, so OnCreateView and RestoreInputs can only run on an instance
-            /// built with the other constructor.
+            /// vetor_unit unset until OnCreateView takes them from the host activity.
             /// </summary>
             public SubDivisionAreaFragment()
             {
@@ -51,6 +50,11 @@ namespace XPAD.Cogo
             /// so that RestoreInputs has values on the first OnCreateView.
             /// </summary>
             public SubDivisionAreaFragment(COGO_SubDivision activity)
+            {
+                Init(activity);
+            }
+
+            void Init(COGO_SubDivision activity)
             {
                 this.Activity = activity;
                 this.mainActivity = MainActivity.AppActivity.Document;
@@ -91,6 +95,11 @@ namespace XPAD.Cogo
             public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
             Bundle savedInstanceState)
             {
+                if (Activity == null)
+                {
+                    Init(base.Activity as COGO_SubDivision);
+                    Activity.AreaFragment = this;
+                }
                 view = inflater.Inflate(ResourceIds.GetInt(248681), container, ResourceIds.GetInt(248685) != 0);
 
                 LayerInput = (PanelLabelInput)view.FindViewById(ResourceIds.GetInt(248689));

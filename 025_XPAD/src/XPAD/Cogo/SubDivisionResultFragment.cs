@@ -32,12 +32,12 @@ namespace XPAD.Cogo
 
 
             /// <summary>
-            /// Parameterless constructor for the framework. It leaves Activity and mainActivity
-            /// unset, so OnCreateView and ShowCurrentPoint need an instance built with the other
-            /// constructor.
+            /// Parameterless constructor for the framework. Activity is taken from the host
+            /// activity when the view is created.
             /// </summary>
             public SubDivisionResultFragment()
             {
+                this.mainActivity = MainActivity.AppActivity.Document;
             }
 
             public SubDivisionResultFragment(COGO_SubDivision activity)
@@ -64,6 +64,11 @@ namespace XPAD.Cogo
             public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
             Bundle savedInstanceState)
             {
+                if (Activity == null)
+                {
+                    Activity = base.Activity as COGO_SubDivision;
+                    Activity.ResultFragment = this;
+                }
                 view = inflater.Inflate(ResourceIds.GetInt(248857), container, ResourceIds.GetInt(248861) != 0);
 
                 LayerInput = (PanelLabelInput)view.FindViewById(ResourceIds.GetInt(248865));

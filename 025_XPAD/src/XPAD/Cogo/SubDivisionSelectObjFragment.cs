@@ -28,8 +28,8 @@ namespace XPAD.Cogo
         global::System.Collections.ArrayList comboItems;
         int selectedIndex;
         /// <summary>
-        /// Parameterless constructor leaves subDivision and document null, so OnCreateView would
-        /// throw if the fragment were created through it.
+        /// Parameterless constructor leaves subDivision and document null until OnCreateView takes
+        /// them from the host activity, when the fragment was created through it.
         /// </summary>
         public SubDivisionSelectObjFragment()
         {
@@ -40,6 +40,11 @@ namespace XPAD.Cogo
         /// already have its Strings loaded when this fragment is constructed.
         /// </summary>
         public SubDivisionSelectObjFragment(COGO_SubDivision activity)
+        {
+            Init(activity);
+        }
+
+        void Init(COGO_SubDivision activity)
         {
             subDivision = activity; document = MainActivity.AppActivity.Document; comboItems = new global::System.Collections.ArrayList(); comboItems.Add(subDivision.Strings[global::Surveying.ResourceIds.GetInt(248573)]); comboItems.Add(subDivision.Strings[global::Surveying.ResourceIds.GetInt(248577)]); selectedIndex = global::Surveying.ResourceIds.GetInt(248581);
         }
@@ -64,6 +69,7 @@ namespace XPAD.Cogo
 
         public override global::Android.Views.View OnCreateView(global::Android.Views.LayoutInflater inflater, global::Android.Views.ViewGroup container, global::Android.OS.Bundle savedInstanceState)
         {
+            if (subDivision == null) { Init(Activity as COGO_SubDivision); subDivision.SelectObjFragment = this; }
             // ComboPanel must be assigned before RefreshSpinner runs at the end, because
             // RefreshSpinner reads its Caption and ComboComponent. The area field takes its unit
             // and decimal count from document.LineStore at creation time, so later changes to

@@ -30,14 +30,19 @@ namespace XPAD.Cogo
         global::XPAD.Survey.TTopoPoint firstPoint;
         global::XPAD.Survey.TTopoPoint secondPoint;
         /// <summary>
-        /// Parameterless constructor leaves subDivision and document null, so OnCreateView would
-        /// fail if the fragment were created through it.
+        /// Parameterless constructor leaves subDivision and document null until OnCreateView takes
+        /// them from the host activity, when the fragment was created through it.
         /// </summary>
         public SubDivisionZonaFragment()
         {
         }
 
         public SubDivisionZonaFragment(COGO_SubDivision activity)
+        {
+            Init(activity);
+        }
+
+        void Init(COGO_SubDivision activity)
         {
             // firstPoint and secondPoint are filled in only when the survey has enough topo
             // points, which are checked separately for each; otherwise they stay null and the
@@ -64,6 +69,7 @@ namespace XPAD.Cogo
 
         public override global::Android.Views.View OnCreateView(global::Android.Views.LayoutInflater inflater, global::Android.Views.ViewGroup container, global::Android.OS.Bundle savedInstanceState)
         {
+            if (subDivision == null) { Init(Activity as COGO_SubDivision); subDivision.ZonaFragment = this; }
             // Handlers are attached on every view creation; RefreshSpinner runs before
             // OnSelectedPoint is subscribed, so restoring the points there does not trigger
             // OnPointSelected.
