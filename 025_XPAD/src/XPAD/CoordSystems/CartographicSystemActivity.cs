@@ -106,6 +106,29 @@ namespace XPAD.CoordSystems
             }
 
             //
+            // METHODS (Page instantiation)
+            //
+            // Fragments restored by the fragment manager do not pass through GetItem, so the
+            // owner's page fields are taken from whatever instance the pager actually uses.
+            //
+            public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+            {
+                Java.Lang.Object item = base.InstantiateItem(container, position);
+
+                CartographicSystem_Page1Fragment definition = item as CartographicSystem_Page1Fragment;
+                if (definition != null)
+                {
+                    owner.DefinitionPage = definition;
+                }
+                CartographicSystem_Page2Fragment parameters = item as CartographicSystem_Page2Fragment;
+                if (parameters != null)
+                {
+                    owner.ParametersPage = parameters;
+                }
+                return (item);
+            }
+
+            //
             // METHODS (Title provider)
             //
             // Obtener el título de la página en la posición indicada
