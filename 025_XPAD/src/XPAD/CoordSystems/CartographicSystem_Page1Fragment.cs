@@ -45,6 +45,11 @@ namespace XPAD.CoordSystems
 
         public CartographicSystem_Page1Fragment(CartographicSystemActivity activity) 
         {
+            Init(activity);
+        }
+
+        private void Init(CartographicSystemActivity activity)
+        {
             // The result fields start empty. Lines that run later overwrite them from the edited
             // system.
             res_Name = "";
@@ -119,6 +124,10 @@ namespace XPAD.CoordSystems
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            // A fragment that Android recreated through the parameterless constructor takes the
+            // host activity here.
+            if (mainActivity == null)
+                Init(Activity as CartographicSystemActivity);
             view = inflater.Inflate(Resource.Layout.crt_sistemaCartoPage1, container, false);
             nameInput       = view.FindViewById<PanelTextInput>  (Resource.Id.panelNombre);
             projectionInput = view.FindViewById<PanelComboInput>(Resource.Id.panelProjections);

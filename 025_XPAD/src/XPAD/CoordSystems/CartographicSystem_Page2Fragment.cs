@@ -37,8 +37,8 @@ namespace XPAD.CoordSystems
         private double ccAux_V1;
 
         /// <summary>
-        /// Android calls this one when it recreates the fragment, which leaves ccAct null and makes
-        /// OnCreateView throw on its first use of ccAct.
+        /// Android calls this one when it recreates the fragment, which leaves ccAct null until
+        /// OnCreateView takes it from the host activity.
         /// </summary>
         public CartographicSystem_Page2Fragment() //needed for Android
         {
@@ -50,6 +50,11 @@ namespace XPAD.CoordSystems
         /// page. The field names do not match the captions these values are shown under.
         /// </summary>
         public CartographicSystem_Page2Fragment(CartographicSystemActivity activity) : base()
+        {
+            Init(activity);
+        }
+
+        private void Init(CartographicSystemActivity activity)
         {
             ccAct = activity;
 
@@ -68,6 +73,9 @@ namespace XPAD.CoordSystems
 
         public override Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (ccAct == null)
+                Init(Activity as CartographicSystemActivity);
+
             view = inflater.Inflate(Resource.Layout.CartographicSystemPage2, container, false);
 
             // The layout ids and the field names differ; each field is paired with its panel by
