@@ -50,6 +50,7 @@ namespace XPAD.CoordSystems
 		private ListView listView;
 		private SystemAdapter adapter;
 		private List<CoordSystem> systemsList;
+		private List<CoordSystem> loadedSystemsList;
 		private CartographicSystemsActivityMode activityMode;
 		private PopupMenu actionItemPopUpMenu;
 
@@ -292,15 +293,23 @@ namespace XPAD.CoordSystems
 
 		private bool CountrySelected_LongProcess(WaitingDialogTaskUpdateMessage updateMessageCB, params Java.Lang.String[] cbParams)
 		{
-			// Fills the shared systemsList that the adapter reads, off the UI thread; the adapter
-			// is only told of the change in the completion callback.
-			MainActivity.AppActivity.CoordSystems.LoadCoordSystems(comboCountries.ComboComponent.Text, systemsList);
+			// Fills a separate list off the UI thread; the shared systemsList that the adapter
+			// reads is only updated in the completion callback.
+			var loaded = new List<CoordSystem>();
+			MainActivity.AppActivity.CoordSystems.LoadCoordSystems(comboCountries.ComboComponent.Text, loaded);
+			loadedSystemsList = loaded;
 			return true;
 		}
 
 		private void CountrySelected_Complete(bool success)
 		{		
 			// Runs after the load finishes so the list view picks up the new contents.
+			if (loadedSystemsList != null)
+			{
+				systemsList.Clear();
+				systemsList.AddRange(loadedSystemsList);
+				loadedSystemsList = null;
+			}
 			adapter.NotifyDataSetChanged();
 		}
 
