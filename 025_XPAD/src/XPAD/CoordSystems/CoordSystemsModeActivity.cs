@@ -386,17 +386,17 @@ namespace XPAD.CoordSystems
                         m_Doc.GpsStore.ProjectionKind = LocalizationVertMode.NONE;
                         m_Doc.GpsStore.SourcePath = "";
                     }
-                    else if (this.m_radioGroup.SelectedItemIndex > 2)
+                    else if (this.m_radioGroup.SelectedItemIndex > 1)
                     {
                         m_Doc.GpsStore.ProjectionKind = LocalizationVertMode.GEOID_ONDULATION;
-                        // In this branch geoids are read from index 3. For example, index 5 picks
+                        // In this branch geoids are read from index 2. For example, index 4 picks
                         // m_geoids[2]. An index past the list clears SourcePath instead of keeping
                         // it.
-                        if ((this.m_radioGroup.SelectedItemIndex - 3) >= 0)
+                        if ((this.m_radioGroup.SelectedItemIndex - 2) >= 0)
                         {
-                            if ((this.m_radioGroup.SelectedItemIndex - 3) < this.m_geoids.Count)
+                            if ((this.m_radioGroup.SelectedItemIndex - 2) < this.m_geoids.Count)
                             {
-                                m_Doc.GpsStore.SourcePath = this.m_geoids[this.m_radioGroup.SelectedItemIndex - 3];
+                                m_Doc.GpsStore.SourcePath = this.m_geoids[this.m_radioGroup.SelectedItemIndex - 2];
                             }
                             else
                             {
@@ -641,9 +641,9 @@ namespace XPAD.CoordSystems
                 {
                     if (this.m_Doc.GpsStore.SourcePath.ToUpper() == this.m_geoids[i])
                     {
-                        // The radio item for geoid i is selected as i + 4. Both this and
+                        // The radio item for geoid i is selected as i + 2. Both this and
                         // SetDefaultGeoid use the same offset, so the two must change together.
-                        this.m_radioGroup.SelectedItemIndex = i + 4;
+                        this.m_radioGroup.SelectedItemIndex = i + 2;
                     }
                 }
             }
@@ -659,9 +659,9 @@ namespace XPAD.CoordSystems
                 {
                     if (this.m_Doc.GpsStore.SourcePath.ToUpper() == this.m_geoids[i])
                     {
-                        // Same i + 4 offset as in SetGeoids. SourcePath is upper-cased before the
+                        // Same i + 2 offset as in SetGeoids. SourcePath is upper-cased before the
                         // match, so it only matches geoid names that are upper-case as listed.
-                        this.m_radioGroup.SelectedItemIndex = i + 4;
+                        this.m_radioGroup.SelectedItemIndex = i + 2;
                         found = true;
                         break;
                     }
