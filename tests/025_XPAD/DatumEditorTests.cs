@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Surveying.Tests.App
 {
-    /// <summary>The datum list's Add: a datum entered on the datum editor's pages is listed and saved in the user's file (a Bursa-Wolf type chosen on the first page kept).</summary>
+    /// <summary>The datum list's Add: a datum entered on the datum editor's pages is listed and saved in the user's file (a Bursa-Wolf type chosen on the first page kept); and its edit: a renamed datum replaces its own row and stored entry.</summary>
     [Collection("AppHost")]
     public class DatumEditorTests
     {
@@ -31,6 +31,33 @@ namespace Surveying.Tests.App
             finally
             {
                 main.CoordSystems.DeleteDatum("D1");
+            }
+        }
+
+        [Fact]
+        public void ADatumRenamedInTheEditorReplacesItsOwnRowAndEntry()
+        {
+            JobDocumentSetup.NewDocument();
+            var systems = XPAD.MainActivity.AppActivity.CoordSystems;
+            systems.AddDatum(new MIRITIA.CoordTransf.Datum { Name = "DA", UserDefined = true });
+            systems.AddDatum(new MIRITIA.CoordTransf.Datum { Name = "DB", UserDefined = true });
+            try
+            {
+                var host = new Launcher.AppHost(TextWriter.Null);
+                host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+                var screen = host.Start(typeof(XPAD.CoordSystems.DatumActivity));
+                foreach (var input in new[] { "tap ic_edit", "tap DB", "pick 0", "type Page1_Name DC", "tap ic_ok" })
+                    host.Do(input);
+
+                var list = (ListView)screen.FindViewById(XPAD.Resource.Id.lvDatum);
+                var names = Enumerable.Range(0, list.ChildCount).Select(i => list.GetChildAt(i).FindViewById<TextView>(XPAD.Resource.Id.gridRow1)?.Text);
+                Assert.Equal(new[] { "DA", "DC" }, names);
+                Assert.Equal(new[] { "DA", "DC" }, systems.LoadDatums().Select(d => d.Name).OrderBy(n => n));
+            }
+            finally
+            {
+                foreach (var name in new[] { "DA", "DB", "DC" })
+                    systems.DeleteDatum(name);
             }
         }
     }

@@ -34,6 +34,8 @@ namespace XPAD.CoordSystems
         private MIRITIA.Components.UI.PopupMenu popup1;
         private MIRITIA.CoordTransf.Datum SelectedObject;
         private String[] Strings;
+        private Int32 EditIndex = -1;
+        private String EditName;
 
         //##
         public DatumActivity() : base(AppBarOptions.None)
@@ -277,6 +279,8 @@ namespace XPAD.CoordSystems
             if ((position >= 0) && (position < theAdapter.Count))
             {
                 MIRITIA.CoordTransf.Datum usd = theAdapter.GetItem(position) as MIRITIA.CoordTransf.Datum;
+                EditIndex = position;
+                EditName = usd.Name;
                 Intent intent = new Intent(this, typeof(EditDatumActivity));
                 intent.PutExtra(PARAM_MODE, (Int16)EditDatumActivity.EditDatumActivityMode.Edit);
                 intent.PutExtra(PARAM_DATUM, usd);
@@ -291,10 +295,14 @@ namespace XPAD.CoordSystems
         {
             Int32 Index;
 
+            // The row is the one whose edit was started, so a changed name still replaces it; its
+            // stored entry goes under the old name, as an edited coordinate system's does.
+            Index = EditIndex;
+            EditIndex = -1;
+            if (EditName != null)
+                MainActivity.AppActivity.CoordSystems.DeleteDatum(EditName);
+            EditName = null;
             MainActivity.AppActivity.CoordSystems.UpdateDatum(usd);
-            // The row is found by name, so an edit that changes the name leaves the old row in
-            // place; IndexOf returns 0 when no name matches, which would overwrite the first row.
-            Index = IndexOf(usd.Name);
             if ((Index >= 0) && (Index < Objects.Count))
             {
                 Objects[Index] = usd;
