@@ -40,7 +40,7 @@ namespace XPAD.CoordSystems
 
         /// <summary>
         /// Parameterless constructor for the fragment system, which can recreate the fragment
-        /// without an activity.
+        /// without an activity; OnCreateView then takes the host activity.
         /// </summary>
         public EditDatum_Page1Fragment()
         {
@@ -50,6 +50,11 @@ namespace XPAD.CoordSystems
         /// other type maps to 0.
         /// </summary>
         public EditDatum_Page1Fragment(EditDatumActivity activity)
+        {
+            Init(activity);
+        }
+
+        private void Init(EditDatumActivity activity)
         {
             mActivity	            =   activity;
             _name	                =   mActivity.CurrentDatum.Name;
@@ -70,6 +75,11 @@ namespace XPAD.CoordSystems
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (mActivity == null)
+            {
+                Init((EditDatumActivity)Activity);
+                mActivity.GeneralPage = this;
+            }
             view = inflater.Inflate(Resource.Layout.EditDatum_Page1, container, false);
 
             NameInput   = view.FindViewById<PanelTextInput>(Resource.Id.Page1_Name);

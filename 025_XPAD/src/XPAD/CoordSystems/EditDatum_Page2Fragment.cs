@@ -32,8 +32,8 @@ namespace XPAD.CoordSystems
         double Page2_Scale_Value;
 
         /// <summary>
-        /// Parameterless constructor leaves activity null, so OnCreateView would throw if the
-        /// system recreates this fragment through it.
+        /// Parameterless constructor leaves activity null until OnCreateView takes it from the
+        /// host activity, when the system recreates this fragment through it.
         /// </summary>
         public EditDatum_Page2Fragment(){}
 		public EditDatum_Page2Fragment(EditDatumActivity activity)
@@ -50,6 +50,16 @@ namespace XPAD.CoordSystems
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (activity == null)
+            {
+                activity = (EditDatumActivity)Activity;
+                activity.RotationPage = this;
+                Page2_RotX_Value = activity.CurrentDatum.RotX;
+                Page2_RotY_Value = activity.CurrentDatum.RotY;
+                Page2_RotZ_Value = activity.CurrentDatum.RotZ;
+                Page2_Scale_Value = activity.CurrentDatum.Scale;
+            }
+
             view = inflater.Inflate(Resource.Layout.EditDatum_Page2, container, false);
 
             rotXInput = view.FindViewById<PanelDoubleInput>(Resource.Id.Page2_RotX);

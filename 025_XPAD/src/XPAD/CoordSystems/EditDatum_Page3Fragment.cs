@@ -43,6 +43,15 @@ namespace XPAD.CoordSystems
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (activity == null)
+            {
+                activity = (EditDatumActivity)Activity;
+                activity.PointPage = this;
+                Page3_TransX_Value = activity.CurrentDatum.RotPointX;
+                Page3_TransY_Value = activity.CurrentDatum.RotPointY;
+                Page3_TransZ_Value = activity.CurrentDatum.RotPointZ;
+            }
+
             view = inflater.Inflate(Resource.Layout.EditDatum_Page3, container, false);
 
             rotPointXInput = view.FindViewById<PanelDistanceInput>(Resource.Id.Page3_TransX);
