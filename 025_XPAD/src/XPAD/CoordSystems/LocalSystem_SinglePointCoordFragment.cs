@@ -44,6 +44,14 @@ namespace XPAD.CoordSystems
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
             Bundle savedInstanceState)
         {
+            if (LocalSystem1PointActivity == null)
+            {
+                LocalSystem1PointActivity = (LocalSystem1PointActivity)Activity;
+                LocalSystem1PointActivity.CoordFragment = this;
+                _NamePointRead = LocalSystem1PointActivity.PointData.Address;
+                _OriginalPoint = LocalSystem1PointActivity.PointData.CartesianPosition;
+            }
+
             view = inflater.Inflate(Resource.Layout.layout_2cooord1point, container, false);
 
             PanelLabelInput_Name = view.FindViewById<PanelLabelInput>(Resource.Id.PanelLabelInput_localSystemName);
