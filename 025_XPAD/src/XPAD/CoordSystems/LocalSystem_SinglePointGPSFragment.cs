@@ -30,8 +30,8 @@ namespace XPAD.CoordSystems
         private GPSPosition _gpsPosition;
 
         /// <summary>
-        /// Android needs this constructor to recreate the fragment. It does not set the activity or
-        /// the saved point data.
+        /// Android needs this constructor to recreate the fragment. OnCreateView then takes the
+        /// activity and the saved point data from the host activity.
         /// </summary>
         public LocalSystem_SinglePointGPSFragment() {}
 
@@ -52,6 +52,14 @@ namespace XPAD.CoordSystems
         /// </summary>
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (activity == null)
+            {
+                activity = (LocalSystem1PointActivity)Activity;
+                activity.GpsFragment = this;
+                _pointID = activity.PointData.Name;
+                _gpsPosition = activity.PointData.GpsPosition;
+            }
+
             view = inflater.Inflate(Resource.Layout.TabLocalSystem_SinglePointGPS, container, false);
 
             PanelLabelN = view.FindViewById<PanelLabelInput>(Resource.Id.panelPointGPSN);
@@ -108,7 +116,7 @@ namespace XPAD.CoordSystems
             topoPointInput.OnSelectedPoint += TxtPointSelect_ComponentSelected;
 
             // Coordinates that belong to a selected point are shown read-only.
-            if (topoPointInput.PointSelected != null)
+            if (topoPointInput.PointSelected != null && topoPointInput.PointSelected.GPSData)
             {
                 latitudeInput.EditComponent.Enabled = false;
                 longitudeInput.EditComponent.Enabled = false;
