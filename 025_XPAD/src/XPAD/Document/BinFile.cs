@@ -526,7 +526,8 @@ namespace Surveying {
                     CloseFiles();
                     _sFileName = sStackedFile;
                     bool Success = Open(_sFileName, ResourceIds.GetInt(312977) != 0);
-                    _oFsFile.Position = lStackedPosition;
+                    if (_oFsFile != null)
+                        _oFsFile.Position = lStackedPosition;
                 }
            }
         }
@@ -823,7 +824,7 @@ namespace Surveying {
                 if (_StringHeader.OffsetTicks == ResourceIds.GetInt(313153)) {
                     sStr = this._oBrFsFile.ReadString();
                 } else if (_StringHeader.OffsetTicks > _StringHeader.SampleTicks) {
-                    if (_StringHeader.OffsetTicks < FileLength) {
+                    if (_StringHeader.OffsetTicks < _oFsFile.Length) {
                         SetReadPointerTo(_StringHeader.OffsetTicks, (System.IO.SeekOrigin)ResourceIds.GetInt(313157));
                         _RecordWorkingHeader.Load();
                         if (_RecordWorkingHeader.IntervalMs == DeviceSettings.DefaultChannel) {
