@@ -339,7 +339,7 @@ namespace XPAD.Document
             {
                 if (resultCode == Result.Ok)
                 {
-                    RefreshAfterDownload();
+                    Refresh();
                 }
             }
             else if (requestCode == RESULT_CLOUDFOLDER_EDITORS)
