@@ -819,6 +819,19 @@ namespace XPAD.Document
                 return fragment;
             }
 
+            public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+            {
+                // After recreation the pager reuses the existing fragments without calling GetItem.
+                Java.Lang.Object item = base.InstantiateItem(container, position);
+
+                if (item is JobsManagerGalleryFragment) mOwner.GalleryFragment = (JobsManagerGalleryFragment)item;
+                else if (item is JobsManagerListFragment) mOwner.ListFragment = (JobsManagerListFragment)item;
+                else if (item is JobsManagerMapFragment) mOwner.MapFragment = (JobsManagerMapFragment)item;
+                else if (item is JobsManagerCalendarFragment) mOwner.CalendarFragment = (JobsManagerCalendarFragment)item;
+
+                return item;
+            }
+
             public override int Count
             {
                 // The number of tabs comes from Pages. Only indexes 0..3 give a fragment, and any

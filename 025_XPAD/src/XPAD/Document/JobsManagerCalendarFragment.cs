@@ -44,6 +44,10 @@ namespace XPAD.Document
 
         public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (jobsManager == null) {
+                jobsManager = Activity as JobsManager;
+            }
+
             view = inflater.Inflate (Resource.Layout.jobs_manager_calendar, container, false);
 
             month = Java.Util.Calendar.GetInstance (Java.Util.TimeZone.Default);

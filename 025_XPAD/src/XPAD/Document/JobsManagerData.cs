@@ -186,6 +186,8 @@ namespace XPAD.Document
 		/// <returns></returns>
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if (jobsManager == null)
+				jobsManager = Activity as JobsManager;
 			view = inflater.Inflate(Resource.Layout.JobsList, container, false);
 			try
 			{

@@ -25,8 +25,7 @@ namespace XPAD.Document
         { }
 
         /// <summary>
-        /// Manager must be set before OnCreateView runs; the parameterless constructor leaves it
-        /// null, so the adapter setup throws and is swallowed, leaving an empty list.
+        /// With the parameterless constructor OnCreateView takes Manager from the host activity.
         /// </summary>
         public JobsManagerListFragment(JobsManager jm)
         {
@@ -35,6 +34,8 @@ namespace XPAD.Document
         
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {            
+            if (Manager == null)
+                Manager = Activity as JobsManager;
             view = inflater.Inflate(Resource.Layout.jobmanager, container, false);
 
             try
