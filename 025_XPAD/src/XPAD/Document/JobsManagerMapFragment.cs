@@ -42,13 +42,14 @@ namespace XPAD.Document
         private List<JobData> tryGetJobs;
 
 		/// <summary>
-		/// Parameterless constructor leaves jmActivity and gpsPoints null, so OnCreateView and
-		/// UpdateMap need the JobsManager constructor to have been used.
+		/// Parameterless constructor is used when the system recreates the fragment; jmActivity
+		/// is then taken from the host activity in OnAttach.
 		/// </summary>
 		public JobsManagerMapFragment() : base ()
 		{
 			selectedMarker = null;
 			infowindowadapter = null;
+			gpsPoints = new List<Marker>();
 		}
 
 		public JobsManagerMapFragment(JobsManager jm) : base ()
@@ -129,6 +130,7 @@ namespace XPAD.Document
                 if (infowindowadapter != null)
                 {
                     infowindowadapter.Dispose();
+                    infowindowadapter = null;
                 }
 				if (mapFrag != null && mapFrag.Map != null)
 				{
@@ -146,6 +148,7 @@ namespace XPAD.Document
 				if (clusterizer != null)
 				{
 					clusterizer.Dispose();
+					clusterizer = null;
 				}
 			}
 			catch (Java.Lang.IllegalStateException)
@@ -332,6 +335,8 @@ namespace XPAD.Document
 		public override void OnAttach(Activity p0)
 		{
 			base.OnAttach(p0);
+			if (jmActivity == null)
+				jmActivity = p0 as JobsManager;
 		}
 
         #region IOnCameraChangeListener implementation
