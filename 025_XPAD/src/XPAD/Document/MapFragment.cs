@@ -133,10 +133,12 @@ namespace XPAD.Document
                 if (mapFragment != null)
                 {
                     mapFragment.Dispose();
+                    mapFragment = null;
                 }
                 if (clusterMarkers != null)
                 {
                     clusterMarkers.Dispose();
+                    clusterMarkers = null;
                 }
             }
             catch (Java.Lang.IllegalStateException)
