@@ -108,7 +108,7 @@ namespace XPAD.Document
             {
                 // Job-folder file takes precedence; the app-data default is tried only when this
                 // file does not exist, not when it exists but fails to load.
-                string xPadCoordSysFile = JobActivity.CoordinateSystemPath + @"\" + JobActivity.ProjectName + CommandLineInvoker.JobFolderSuffix + @"\XPadCoordSys.prj";
+                string xPadCoordSysFile = Path.Combine(JobActivity.CoordinateSystemPath, JobActivity.ProjectName + CommandLineInvoker.JobFolderSuffix, "XPadCoordSys.prj");
                 if (File.Exists(xPadCoordSysFile))
                 {
                     XDouble elevation, scale;
@@ -120,7 +120,7 @@ namespace XPAD.Document
                 else
                 {
 
-                    xPadCoordSysFile = MainActivity.AppDataFolder + @"\XPadCoordSys.prj";
+                    xPadCoordSysFile = Path.Combine(MainActivity.AppDataFolder, "XPadCoordSys.prj");
                     if (File.Exists(xPadCoordSysFile))
                     {
 
