@@ -65,7 +65,7 @@ namespace XPAD.Document
 				libGISReference = MainActivity.AppActivity.Document.DocumentProperties.inputGISLibReference;
 				dataBundle.PutString("jobNameText", Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.FileName));
 				dataBundle.PutString("jobReferenceText", Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.DocumentProperties.filePath));
-				dataBundle.PutString("jobAnnotationText", Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.DocumentProperties.annotation));
+				dataBundle.PutString("jobAnnotationText", MainActivity.AppActivity.Document.DocumentProperties.annotation);
 				dataBundle.PutString("libCodeReferenceText", MainActivity.AppActivity.Document.DocumentSettings.CurrentLibrary.Name);
 				dataBundle.PutString("libGISReferenceText", Path.GetFileNameWithoutExtension(MainActivity.AppActivity.Document.DocumentProperties.inputGISLibReference));
 			}
@@ -181,7 +181,7 @@ namespace XPAD.Document
 			}
 			else if (testMode)
 			{
-				testMode = ((1 != 0) ? 1 : 0) == (1);
+				testMode = ((0 != 0) ? 1 : 0) == (1);
 				libCodeReferenceComponent.EditComponent.Text = dataBundle.GetString("libCodeReferenceText");
 				libGISReferenceComponent.EditComponent.Text = dataBundle.GetString("libGISReferenceText");
 				SaveDataBundle();
