@@ -352,6 +352,20 @@ namespace XPAD.Document
 
 				return view;
 			}
+
+			public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+			{
+				// After recreation the pager reuses the existing fragments without calling GetItem.
+				Java.Lang.Object item = base.InstantiateItem(container, position);
+
+				if ((position == 0) && (item is NewSiteDataFragment))
+					_activity.DataFragment = (NewSiteDataFragment)item;
+				else if ((position == 1) && (item is NewSitePosFragment))
+					_activity.PositionFragment = (NewSitePosFragment)item;
+
+				return item;
+			}
+
 			public override int Count
 			{
 				get
@@ -389,11 +403,12 @@ namespace XPAD.Document
 		}
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			// The empty constructor leaves site null; it is then taken from the host activity.
+			if (site == null)
+				site = Activity as NewSite;
 			view = inflater.Inflate(Resource.Layout.NewSiteData, container, false);
 
 			_panelSiteName = (PanelTextInput)view.FindViewById(Resource.Id.site_name);
-			// Relies on the fragment having been built with the activity; the empty constructor
-			// leaves site null.
 			_panelSiteName.Caption = site.Labels[8];
 
 			SetSiteNameFocus();

@@ -22,8 +22,8 @@ namespace XPAD.Document
         public NewSitePosFragment() { }
 
         /// <summary>
-        /// The activity is passed in here; the parameterless constructor leaves siteActivity null,
-        /// so OnCreateView would fail on its first label lookup.
+        /// The activity is passed in here; with the parameterless constructor OnCreateView takes
+        /// siteActivity from the host activity.
         /// </summary>
         public NewSitePosFragment(NewSite activity)
         {
@@ -32,6 +32,8 @@ namespace XPAD.Document
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (siteActivity == null)
+                siteActivity = Activity as NewSite;
             view = inflater.Inflate(Resource.Layout.SitePosTab, container, false);
 
             // Reference: https://stackoverflow.com/questions/7228897/no-coordinates-returned-when-using-geocoder-method
