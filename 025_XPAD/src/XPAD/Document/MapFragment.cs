@@ -71,6 +71,14 @@ namespace XPAD.Document
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            // The parameterless constructor leaves the activity unset; it is then taken from the host.
+            if (mainActivity == null)
+            {
+                mainActivity = (dlgImpPointsGFD)Activity;
+                listMarkers = new List<Marker>();
+                shouldFitCamera = true;
+            }
+
             view = inflater.Inflate(Resource.Layout.fragment_map, container, false);
 
             btnMap = (ImageButton)view.FindViewById(Resource.Id.mapTypeButton);

@@ -42,8 +42,8 @@ namespace XPAD.Document
 	}
          
 	/// <summary>
-	/// The parameterless constructor leaves Activity and Document null. OnCreateView relies on this
-	/// constructor having set them.
+	/// The parameterless constructor leaves Activity and Document null. OnCreateView then takes them
+	/// from the host activity.
 	/// </summary>
 	public PointsFragment(dlgImpPointsGFD activity, bool bRefPoints) {
 	   this.Activity = activity;
@@ -54,6 +54,12 @@ namespace XPAD.Document
 
      public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState){
 	
+		if (Activity == null) {
+			Activity = (dlgImpPointsGFD)base.Activity;
+			Document = Activity.Document;
+			ShowDatumPoints = Activity.DatumMode;
+		}
+
 		view = inflater.Inflate (Resource.Layout.PointsListPage, container, false);
 		PointsList = view.FindViewById<ListView> (Resource.Id.lvPoints);
 

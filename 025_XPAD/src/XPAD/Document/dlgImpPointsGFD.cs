@@ -209,6 +209,14 @@ namespace XPAD.Document
 
                 return instance;
             }
+            public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+            {
+                // After recreation the pager reuses the existing fragments without calling GetItem.
+                Java.Lang.Object item = base.InstantiateItem(container, position);
+                if (item is PointsFragment) _iactivity.PointsPanel = (PointsFragment)item;
+                else if (item is MapFragment) _iactivity.MapPanel = (MapFragment)item;
+                return item;
+            }
             public override int Count
             {
                 // The tab count comes from Pages, which holds two titles, so only the points and
