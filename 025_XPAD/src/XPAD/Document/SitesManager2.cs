@@ -54,6 +54,14 @@ namespace XPAD.Document
 
                 return page;
             }
+            public override global::Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+            {
+                // After recreation the pager reuses the existing fragments without calling GetItem.
+                global::Java.Lang.Object item = base.InstantiateItem(container, position);
+                if (item is SitesManagerListFragment) mainActivity.ListFragment = (SitesManagerListFragment)item;
+                else if (item is SitesManagerMapFragment) mainActivity.MapFragment = (SitesManagerMapFragment)item;
+                return item;
+            }
             /// <summary>
             /// The count follows Pages. Each entry needs a case in GetItem, or that page comes back
             /// null.

@@ -24,8 +24,8 @@ namespace XPAD.Document
         private Surveying.SitesAdapter saSites;
 
         /// <summary>
-        /// Parameterless constructor for Android to recreate the fragment; SitesManager stays null
-        /// here, so OnCreateView would throw on it.
+        /// Parameterless constructor for Android to recreate the fragment; OnCreateView then takes
+        /// SitesManager from the host activity.
         /// </summary>
         public SitesManagerListFragment() 
         {
@@ -38,6 +38,8 @@ namespace XPAD.Document
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (SitesManager == null)
+                SitesManager = Activity as SitesManager2;
             view = inflater.Inflate(Resource.Layout.activity_sites_manager_list, container, false);
             SitesListView = (ListView)view.FindViewById(Resource.Id.sites_manager_list_lvSites);
             SitesListView.ItemClick += lvExistingSites_ItemClick;

@@ -51,11 +51,12 @@ namespace XPAD.Document
         {
             myInfoWindowAdapter = null;
             prevClickedMaker = null;
+            markersList = new List<Marker>();
         }
 
         /// <summary>
-        /// Only this constructor sets the activity and creates the marker list; UpdateMap and the
-        /// click handlers use both, so the parameterless constructor leaves them null.
+        /// This constructor sets the activity directly; with the parameterless constructor the
+        /// activity is taken from the host in OnCreateView. UpdateMap and the click handlers use both.
         /// </summary>
         public SitesManagerMapFragment(SitesManager2 sm)
         {
@@ -71,6 +72,10 @@ namespace XPAD.Document
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             ///--- Get the view ---///
+            if (activity == null)
+            {
+                activity = base.Activity as SitesManager2;
+            }
             view = inflater.Inflate(ResourceIds.GetInt(101246), container, ResourceIds.GetInt(101250) != 0);
 
             mapTypeImage = (ImageButton)view.FindViewById(ResourceIds.GetInt(101254));
@@ -150,6 +155,7 @@ namespace XPAD.Document
                 if (myInfoWindowAdapter != null)
                 {
                     myInfoWindowAdapter.Dispose();
+                    myInfoWindowAdapter = null;
                 }
                 if (mapFragment != null)
                 {
@@ -161,11 +167,13 @@ namespace XPAD.Document
                 if (mapFragment != null)
                 {
                     mapFragment.Dispose();
+                    mapFragment = null;
                 }
                 if (prevClickedMaker != null)
                 {
                     prevClickedMaker.Dispose();
                 }
+                clustering = null;
             }
             catch (Java.Lang.IllegalStateException)
             {
