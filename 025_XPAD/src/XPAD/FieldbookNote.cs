@@ -23,7 +23,7 @@ namespace XPAD
 		}
 
 		/// <summary>
-		/// Code and GISData are left null by this constructor; Save then writes them through
+		/// Code and GISData start empty with this constructor; Save then writes them through
 		/// WriteString as they are.
 		/// </summary>
 		public FieldbookNote(string sNote, string sPath)
@@ -32,6 +32,8 @@ namespace XPAD
 			this.NoteType = (FieldbookNoteType)Surveying.ResourceIds.GetInt(116446);
 			this.Note = sNote;
 			this.PathSketch = sPath;
+			this.Code = "";
+			this.GISData = "";
 		}
 
 		private void Initialize()
