@@ -67,6 +67,11 @@ namespace XPAD.GIS {
       private List<SurveyCode> mSureveyCodesToFeature;
 
       /// <summary>
+      /// Vero se il record GIS esistente non è stato letto correttamente
+      /// </summary>
+      private bool mLoadFailed;
+
+      /// <summary>
       /// Costruttore
       /// </summary>
       /// <param name="doc"></param>
@@ -138,6 +143,7 @@ namespace XPAD.GIS {
             if (mFeatures == null) {
                mSureveyCodesToFeature = new List<SurveyCode>();
                mFeatures = new List<GISFeature>();
+               mLoadFailed = false;
 
                string sDatiGis = "";
                // A zero iRecPos means no GIS record has been written yet; sDatiGis stays empty,
@@ -159,7 +165,7 @@ namespace XPAD.GIS {
                parseXML(xmlDoc, ResourceIds.GetInt(331993) != 0);
             }
          } catch {
-
+            mLoadFailed = iRecPos > 0;
          }
       }
 
@@ -440,7 +446,7 @@ namespace XPAD.GIS {
       public void SaveGISFeatures() {
          // Nothing is saved until Features has been read at least once, because only that read
          // fills mFeatures.
-         if (mFeatures != null) {
+         if (mFeatures != null && !mLoadFailed) {
             XmlDocument xmlDoc = new XmlDocument();
             try {
                fillXML(xmlDoc);
@@ -638,7 +644,7 @@ namespace XPAD.GIS {
                XmlNode featureNode = nodeFeatures.AppendChild(element);
             }
          } catch {
-
+            throw;
          }
       }
 
