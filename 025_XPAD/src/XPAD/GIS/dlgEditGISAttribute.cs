@@ -66,6 +66,7 @@ namespace XPAD.GIS
         private CommandLineInvoker Doc;
         private int AttributeTypePosition;
         private string[] resources;
+        private GISAttribute SavedBounds;
 
 
         public dlgEditGISAttribute() : base((AppBarOptions)ResourceIds.GetInt(334993))
@@ -121,6 +122,10 @@ namespace XPAD.GIS
                 // change, so no confirmation appears when the screen opens.
                 AttributeTypePosition = ((Int16)Attribute.Type);
 
+                SavedBounds = new GISAttribute();
+                SavedBounds.MinValue = Attribute.MinValue;
+                SavedBounds.MaxValue = Attribute.MaxValue;
+
 
                 SetContentView(ResourceIds.GetInt(333953));
                 Initialize();
@@ -142,6 +147,8 @@ namespace XPAD.GIS
                 if (position == cDlgButton_cancel)
                 {
                     PopulateModel();
+                    Attribute.MinValue = SavedBounds.MinValue;
+                    Attribute.MaxValue = SavedBounds.MaxValue;
 
                     // Cancel
                     SetResult((Result)ResourceIds.GetInt(333957));
@@ -578,8 +585,7 @@ namespace XPAD.GIS
             bool result = true;
 
 
-            // Validity is tested on the trimmed name, but the duplicate check and the stored Name
-            // use the text as typed.
+            // Validity, the duplicate check and the stored Name all use the trimmed name.
             if (!Common.ValidNameExt(Name_PanelTextInput.EditComponent.Text.Trim()))
             {
                 result = false;
@@ -590,9 +596,9 @@ namespace XPAD.GIS
             {
                 GISAttribute TmpAttribute;
 
-                // Uniqueness is only enforced for a new attribute. An edited attribute may keep
-                // its own name without matching itself.
-                if (New && Feature.FindAttribute(Name_PanelTextInput.EditComponent.Text, out TmpAttribute))
+                // Uniqueness is enforced for new and edited attributes. An edited attribute may
+                // keep its own name without matching itself.
+                if (Feature.FindAttribute(Name_PanelTextInput.EditComponent.Text.Trim(), out TmpAttribute) && (New || TmpAttribute != Attribute))
                 {
                     result = false;
                     Messages.MessageWarningOK(this, AppBar.Title, resources[7]);
@@ -615,7 +621,7 @@ namespace XPAD.GIS
                     // use one up.
                     Attribute.ID = Doc.Counters.GetUniqueID();
                 }
-                Attribute.Name = Name_PanelTextInput.EditComponent.Text;
+                Attribute.Name = Name_PanelTextInput.EditComponent.Text.Trim();
                 Attribute.Prompt = Prompt_PanelTextInput.EditComponent.Text;
                 // Type and mode are stored as the spinner positions, so the spinner item order
                 // must match the GISAttributeType and GISAttributeMode enum order.
