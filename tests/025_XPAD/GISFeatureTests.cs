@@ -1,3 +1,7 @@
+using System.IO;
+using System.Linq;
+using Android.App;
+using Android.Content;
 using XPAD.GIS;
 using Xunit;
 
@@ -24,6 +28,32 @@ namespace Surveying.Tests.App
             Assert.Null(none);
             Assert.False(feature.FindAttribute(8u, out none));
             Assert.Null(none);
+        }
+    }
+
+    /// <summary>The feature editor: an edited feature renamed to another feature's name is refused.</summary>
+    [Collection("AppHost")]
+    public class GISFeatureEditorTests
+    {
+        [Fact]
+        public void AFeatureRenamedToAnotherFeaturesNameIsNotSaved()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            XPAD.MainActivity.AppActivity.Document = doc;
+            doc.LibraryGIS.Features.Add(new GISFeature { ID = 1, Name = "Tree" });
+            doc.LibraryGIS.Features.Add(new GISFeature { ID = 2, Name = "Pole" });
+            var host = new Launcher.AppHost(TextWriter.Null);
+            host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+            var caller = new Surveying.Tests.FileDialogs.FileDialogTests.Caller();
+            var intent = new Intent(caller, typeof(dlgEditGISFeature));
+            intent.PutExtra(dlgEditGISFeature.PARAM_GISFEATURE_NEW, false);
+            intent.PutExtra(dlgEditGISFeature.PARAM_GISFEATURE_INDEX, 1);
+            ActivityHost.Start(caller, intent, 1);
+            foreach (var input in new[] { "type GISFeatureName Tree", "tap ic_action_feature_save" })
+                host.Do(input);
+
+            Assert.NotEqual(Result.Ok, caller.Code);
+            Assert.Equal(new[] { "Tree", "Pole" }, doc.LibraryGIS.Features.Select(f => f.Name));
         }
     }
 }

@@ -225,12 +225,12 @@ namespace XPAD.GIS {
                 Messages.MessageWarningOK(this, base.AppBar.Title, _SS[181]);
                 _InputName.EditComponent.RequestFocus();
             }
-            else if (_New) {
+            else {
                 // Nombre duplicado
                 GISFeature feature;
-                // The duplicate check runs only for a new feature, so an edited feature can keep
-                // its own name.
-                if (_Document.DocumentGIS.FindFeature(_InputName.EditComponent.Text, out feature)) {
+                // An edited feature can keep its own name; only another feature with the same
+                // name counts as a duplicate.
+                if (_Document.DocumentGIS.FindFeature(_InputName.EditComponent.Text, out feature) && (_New || !Object.ReferenceEquals(feature, _Document.DocumentGIS.Features[_Index]))) {
                     res = false;
                     Messages.MessageWarningOK(this, base.AppBar.Title, _SS[189]);
                     _InputName.EditComponent.RequestFocus();
@@ -541,6 +541,7 @@ namespace XPAD.GIS {
 
                 optEditButton.Visibility = ViewStates.Visible;
                 optEditButton.Clickable = true;
+                optEditButton.Click -= OptEditButton_Click;
                 optEditButton.Click += OptEditButton_Click;
                 
                 return view;
