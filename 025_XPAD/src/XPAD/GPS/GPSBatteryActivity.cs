@@ -253,8 +253,8 @@ namespace XPAD.GPS
                     _Left = _str.Substring(0, _Sep);
                     // Two characters are skipped after the separator, on the assumption of a
                     // following space. For example, "Battery: 80%" splits into "Battery" and
-                    // "80%". A separator in the last position makes Substring throw.
-                    _Right = _str.Substring(_Sep + 2);
+                    // "80%". A separator in the last position leaves the right column empty.
+                    _Right = _str.Substring(Math.Min(_Sep + 2, _str.Length));
                 }
                 else
                 {
