@@ -127,7 +127,7 @@ namespace XPAD.GPS
 			mImgTempOn = FindViewById<ImageView> (Resource.Id.info_img_tempon);
 			mImgTempOn.Visibility = ViewStates.Invisible;
 			mImgQuality = FindViewById<ImageView> (Resource.Id.info_img_quality);
-			mImgQuality.SetImageResource (Resource.Drawable.quality_base_green);
+			mImgQuality.SetImageResource (Resource.Drawable.quality_base_red);
             mImgRtkExtraSafe = FindViewById<ImageView> (Resource.Id.info_img_rtk_extra_safe);
             mImgRtkExtraSafe.SetImageResource (Resource.Drawable.RTK_Extra_Safe_icon);
             mImgRtkExtraSafe.Visibility = ViewStates.Invisible;
@@ -293,7 +293,7 @@ namespace XPAD.GPS
                     // Within the limit the clock flips visibility on every second call, because
                     // mBlinkDelayIcon alternates. Above the limit it stays steadily visible in
                     // red.
-                    if (mLastDelayTime <= EditRTKSettingsControl.BETA_LIMIT)
+                    if (mLastDelayTime >= 1 && mLastDelayTime <= EditRTKSettingsControl.BETA_LIMIT)
                     {
                         mBlinkDelayIcon = !mBlinkDelayIcon;
                         if (mBlinkDelayIcon)
