@@ -282,6 +282,8 @@ namespace XPAD.GPS
 			}
 			catch (Java.Lang.IllegalStateException)
 			{ }
+			mapFrag = null;
+			marker = null;
 		}
 		/// <summary>
 		/// Requires Load to have created mapFrag first, since UpdateData reaches the map through
@@ -324,6 +326,7 @@ namespace XPAD.GPS
 			{
 				if (marker != null)
 				{
+					marker.Remove();
 					marker.Dispose();
 					marker = null;
 				}
