@@ -482,7 +482,7 @@ namespace XPAD.GPS
                 lbPDOP = view.FindViewById<TextView>(Resource.Id.lbPDOP);
 
                 // This must follow the same condition as the DOP display in ShowGPSStatus.
-                if (GpsData.UseGDOP)
+                if (GpsData != null && GpsData.UseGDOP)
                 {
                     if (MainActivity.AppActivity.AppSettings.LanguageSuffix != MIRITIA.LanguageManager.LANGUAGE_POLISH)
                     {
