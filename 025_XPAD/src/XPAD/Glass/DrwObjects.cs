@@ -22,7 +22,7 @@ namespace XPAD.Glass
         {
             MIRITIA.Core.Maths.CorrectArcAngles(bClockwise, ref dAng1, ref dAng2);
             double dArcLength = MIRITIA.Core.Maths.CalcArcLength(dAng1, dAng2, dRadius, bClockwise);
-            double dSegment = dArcLength / 0.5;
+            double dSegment = 0.5;
             // The step is an angle: a length along the arc divided by the radius. A zero radius
             // makes it infinite or NaN.
             double dStep = dSegment / dRadius;
