@@ -187,9 +187,9 @@ namespace XPAD.ImportExport
 		{
 			string sSketchesDir;
 
-			// The folder name is built with a literal backslash rather than Path.Combine, so both
-			// folder names here must be built the same way or Directory.Exists will not match.
-			sSketchesDir = System.IO.Path.GetDirectoryName(sFileName) + "\\" + System.IO.Path.GetFileNameWithoutExtension(sFileName) + "(sketches)";
+			// The folder name is built with Path.Combine, and both folder names here must be
+			// built the same way or Directory.Exists will not match.
+			sSketchesDir = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(sFileName), System.IO.Path.GetFileNameWithoutExtension(sFileName) + "(sketches)");
 
 			// Any earlier sketches folder for the target is deleted first, because Directory.Move
 			// throws when the destination already exists.
@@ -199,7 +199,7 @@ namespace XPAD.ImportExport
 			bool fMove = false;
 			string sTempSketchesDir;
 
-			sTempSketchesDir = System.IO.Path.GetDirectoryName(sTmpFileName) + "\\" + System.IO.Path.GetFileNameWithoutExtension(sTmpFileName) + "(sketches)";
+			sTempSketchesDir = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(sTmpFileName), System.IO.Path.GetFileNameWithoutExtension(sTmpFileName) + "(sketches)");
 
 			if (Directory.Exists(sTempSketchesDir))
 			{
