@@ -25,7 +25,8 @@ namespace XPAD.ImportExport
 		}
 
 		/// <summary>
-		/// Only this constructor sets _rEsP, which OnCreateView and both menu loaders read.
+		/// This constructor sets _rEsP, which OnCreateView and both menu loaders read; otherwise
+		/// OnCreateView takes it from the hosting activity.
 		/// </summary>
 		public ExportFragment_Desktop (MainExport activity) {
 			_rEsP = activity;
@@ -33,6 +34,8 @@ namespace XPAD.ImportExport
 
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState) {
+			if (_rEsP == null)
+				_rEsP = Activity as MainExport;
 			view_ = inflater.Inflate(Resource.Layout.ExportDesktop, container, false);
 
 			pli1 = view_.FindViewById<PanelLabelInput> (Resource.Id.plicadname);
