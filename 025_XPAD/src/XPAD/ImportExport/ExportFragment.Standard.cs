@@ -20,8 +20,8 @@ namespace XPAD.ImportExport
 		}
 
 		/// <summary>
-		/// Only this constructor sets _rEsP, and OnCreateView reads it, so the fragment has to be
-		/// created through it.
+		/// This constructor sets _rEsP; when the fragment is created without it, OnCreateView
+		/// takes it from the hosting activity.
 		/// </summary>
 		public ExportFragment_Standard (MainExport activity) {
 			_rEsP = activity;
@@ -29,6 +29,8 @@ namespace XPAD.ImportExport
 
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState) {
+			if (_rEsP == null)
+				_rEsP = Activity as MainExport;
 			view_ = inflater.Inflate (Resource.Layout.ExportStandard, container, false);
 
 			pli1 = view_.FindViewById<PanelLabelInput> (Resource.Id.plicadname);
