@@ -226,8 +226,8 @@ namespace XPAD.ImportExport
                 return;
             }
 
-            // On the import screen the field-book export types still show all three counts.
-            if((m_Type == ImportExportType.Export_FieldBook_Y2012) || (m_Type == ImportExportType.Export_FieldBook_Y2007))
+            // On the import screen the field-book types still show all three counts.
+            if((m_Type == ImportExportType.Export_FieldBook_Y2012) || (m_Type == ImportExportType.Export_FieldBook_Y2007) || (m_Type == ImportExportType.Import_FieldBook))
             {
                 m_InputAddedCount.Visibility = ViewStates.Visible;
                 m_InputIgnoredCount.Visibility = ViewStates.Visible;
