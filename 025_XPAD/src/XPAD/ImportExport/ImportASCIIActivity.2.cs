@@ -27,7 +27,7 @@ namespace XPAD.ImportExport
 
         /// <summary>
         /// The wizard builds its pages with this constructor. The empty constructor leaves Activity
-        /// null, and OnCreateView would then fail when it reads captions from Activity.
+        /// null, and OnCreateView then takes it from the host activity.
         /// </summary>
         public ImportASCII_Page4Fragment(ImportASCIIActivity activity) : base()
         {
@@ -40,6 +40,9 @@ namespace XPAD.ImportExport
         public override View OnCreateView(Android.Views.LayoutInflater inflater, ViewGroup container,
         Bundle savedInstanceState)
         {
+            if (Activity == null)
+                Activity = base.Activity as ImportASCIIActivity;
+
             view = inflater.Inflate(Surveying.ResourceIds.GetInt(200203),
                 container, Surveying.ResourceIds.GetInt(200207) != 0);
 

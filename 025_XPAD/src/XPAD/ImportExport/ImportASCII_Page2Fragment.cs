@@ -28,9 +28,9 @@ namespace XPAD.ImportExport
 		//**********************************************************************
 		public ImportASCII_Page2Fragment(ImportASCIIActivity activity)
 		{
-			// Activity is set only through this constructor. A fragment recreated by the system
-			// through the parameterless constructor leaves it null, and OnCreateView would then
-			// fail.
+			// Activity is set through this constructor. A fragment recreated by the system
+			// through the parameterless constructor leaves it null, and OnCreateView then
+			// takes it from the host activity.
 			Activity = activity;
 		}
 
@@ -38,6 +38,9 @@ namespace XPAD.ImportExport
 		/// <summary >Inflates he Layout for this Fragment</summary>
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if (Activity == null)
+				Activity = base.Activity as ImportASCIIActivity;
+
 			view = inflater.Inflate(Resource.Layout.ImportExportASCII_Page2, container, false);
 
 			mypnlStileAcquisizione = view.FindViewById<PanelLabelInput>(Resource.Id.pnlProfileMap);
@@ -106,7 +109,7 @@ namespace XPAD.ImportExport
 			{
 				// The last row cannot move down. The selection then follows the moved row so that
 				// repeated taps keep moving the same column.
-				if (p < Activity.ColumnMappings.Count - 1)
+				if (p >= 0 && p < Activity.ColumnMappings.Count - 1)
 				{
 					int s = (int)Activity.ColumnMappings[p];
 					Activity.ColumnMappings[p] = Activity.ColumnMappings[p + 1];

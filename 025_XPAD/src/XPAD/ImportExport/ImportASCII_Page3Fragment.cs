@@ -40,6 +40,9 @@ namespace XPAD.ImportExport
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (HostActivity == null)
+                HostActivity = Activity as ImportASCIIActivity;
+
             view = inflater.Inflate(Resource.Layout.import_ascii_page3, container, false);
 
             plInputHeader = view.FindViewById<PanelLabelInput>(Resource.Id.plInputHeader);
