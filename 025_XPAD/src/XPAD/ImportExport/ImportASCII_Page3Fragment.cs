@@ -81,8 +81,8 @@ namespace XPAD.ImportExport
             lineLayout.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
             lineLayout.SetPadding(10, 10, 10, 10);
             int charsRemain = 0;
-            // Sized from getNumCols, so it counts only mappings above -1. The loop below stops one
-            // short of that count: with 5 mapped columns, at most 4 headings are drawn. The array
+            // Sized from getNumCols, so it counts only mappings above -1. The loop below stops at
+            // that count: with 5 mapped columns, at most 5 headings are drawn. The array
             // itself is never read; only its length is used.
             int[] charsRow = new int[numCols];
             // Each heading's label, width and alignment come from the same per-mode lookup that
@@ -92,7 +92,7 @@ namespace XPAD.ImportExport
             {
                 // Mappings of -1 are skipped. Any other value, including 0, produces a heading
                 // here, unlike the preview rows, which need a mapping above 0.
-                if (col > -1 && charsRemain < charsRow.Length - 1)
+                if (col > -1 && charsRemain < charsRow.Length)
                 {
                     charsRemain = charsRemain + 1;
                     switch (HostActivity.DataMode)
@@ -463,8 +463,8 @@ namespace XPAD.ImportExport
                 lineLayout.Orientation = Orientation.Horizontal;
                 lineLayout.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
 
-                // cols[0] is never shown: index is incremented before it is used. The first
-                // visible cell is cols[1], and at most cols.Length - 1 cells are drawn.
+                // Cell n shows cols[n], as the import reads the columns, and at most cols.Length
+                // cells are drawn.
                 for (int j = 0x0; j < HostActivity.ColumnMappings.Count; j = j + 0x1)
                 {
                     numCols = (int)HostActivity.ColumnMappings[j];
@@ -472,7 +472,7 @@ namespace XPAD.ImportExport
                     // Only mappings above 0 produce a cell. A mapping of 0 therefore gets a
                     // heading but no cell in the rows, and later cells in that row shift left
                     // under the headings.
-                    if (numCols > 0x0 && index < cols.Length - 0x1 && index < cols.Length - 0x1)
+                    if (numCols > 0x0 && index < cols.Length)
                     {
                         index = index + 0x1;
 
@@ -507,7 +507,7 @@ namespace XPAD.ImportExport
 
                         TextView text = new TextView(HostActivity);
                         {
-                            text.Text = cols[index];
+                            text.Text = cols[index - 0x1];
                             // A single line with an end ellipsis keeps an overlong value inside
                             // its fixed-width cell instead of wrapping the row.
                             text.SetSingleLine(true);
