@@ -230,12 +230,19 @@ namespace XPAD.ImportExport
         }
 
         /// <summary>
-        /// The flag argument is not read; only the advanced import switch decides the path.
+        /// The advanced import switch decides the path; with it on, a false flag means the block
+        /// names could not be read.
         /// </summary>
         private void ProcessFilteringUntReference(bool bCheckReference)
         {
             if (CadImportPanel.SwitchComponent.Checked)
             {
+                if (!bCheckReference)
+                {
+                    MIRITIA.Core.Toast.MakeText(this, res[137] + Common.CRCR + Path.GetFileName(sImportFileName), Android.Widget.ToastLength.Long).Show(); //error
+                    return;
+                }
+
                 // Names are sorted alphabetically before they go to the picker, which is opened
                 // as a list of blocks.
                 lBlocks = lBlocks.OrderBy(cb => cb).ToList<string>();
