@@ -326,7 +326,7 @@ namespace XPAD.ImportExport
             result[4] = new Java.Lang.String(AExportLines.ToString());
 
             Android.OS.AsyncTask<Java.Lang.String, int, bool> tTask = new ProgressDialogTask(this, messages[ResourceIds.GetInt(251073)], messages[ResourceIds.GetInt(251077)], new ProgressDialogTaskMainProc(ExportPointsTask), new ProgressDialogTaskCompleteProc(OnPointsExportCompleted2), ResourceIds.GetInt(251081) != 0, null);
-            tTask.Execute(new Java.Lang.String[ResourceIds.GetInt(251085)]);
+            tTask.Execute(result);
         }
     }
 }
