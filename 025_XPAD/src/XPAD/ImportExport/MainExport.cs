@@ -233,9 +233,12 @@ namespace XPAD.ImportExport
 			{
 				var filenameFullPath = data.GetStringExtra("zipFilename") ?? "";
 
-				// This broadcasts a media-mounted intent for the file URI before the scan, so the
-				// exported file is announced to the system.
-				SendBroadcast(new Intent(Intent.ActionMediaMounted, Android.Net.Uri.Parse("file://" + filenameFullPath)));
+				// On versions that allow it, this broadcasts a media-mounted intent for the file URI
+				// before the scan, so the exported file is announced to the system.
+				if (Build.VERSION.SdkInt < BuildVersionCodes.Kitkat)
+				{
+					SendBroadcast(new Intent(Intent.ActionMediaMounted, Android.Net.Uri.Parse("file://" + filenameFullPath)));
+				}
 
 				// This registers the file with the media scanner so it shows to other apps and
 				// over USB. Passing null MIME types and a null callback lets the scanner infer the
@@ -258,7 +261,7 @@ namespace XPAD.ImportExport
 
 			menuItem.MenuIcon.Visibility = ViewStates.Gone;
 
-			var layoutParams = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, Resources.GetDimensionPixelSize(MENU_ITEM_HEIGHT));
+			var layoutParams = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
 
 			menuItem.SetVerticalGravity(GravityFlags.Center);
 			menuItem.LayoutParameters = layoutParams;
