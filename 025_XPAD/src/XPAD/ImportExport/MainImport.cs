@@ -514,7 +514,7 @@ namespace XPAD.ImportExport
 				m_iNullOrEmptyRefCode = 0;
 
 				// IsDuringExport stays true while the importer calls back into the job to add
-				// points. If the importer throws, the catch block does not reset it.
+				// points. If the importer throws, the catch block resets it.
 				BOQ.IsDuringExport = true;
 
 				TImpExpGSI importGSIFile = 
@@ -545,6 +545,7 @@ namespace XPAD.ImportExport
 			}
 			catch
 			{
+				BOQ.IsDuringExport = false;
 				gsFileName = "";
 				return false;
 			}
@@ -629,6 +630,7 @@ namespace XPAD.ImportExport
 			}
 			catch
 			{
+				BOQ.IsDuringExport = false;
 				gsFileName = "";
 				return false;
 			}
@@ -723,6 +725,7 @@ namespace XPAD.ImportExport
 			}
 			catch
 			{
+				BOQ.IsDuringExport = false;
 				gsFileName = "";
 				return false;
 			}
@@ -904,6 +907,7 @@ namespace XPAD.ImportExport
 			}
 			catch
 			{
+				BOQ.IsDuringExport = false;
 				gsFileName = "";
 				return false;
 			}
@@ -986,6 +990,7 @@ namespace XPAD.ImportExport
 			}
 			catch
 			{
+				BOQ.IsDuringExport = false;
 				gsFileName = "";
 				return false;
 			}
@@ -1105,6 +1110,7 @@ namespace XPAD.ImportExport
 			}
 			catch
 			{				
+				BOQ.IsDuringExport = false;
 				gsFileName = "";
 				return false;
 			}
@@ -1193,6 +1199,7 @@ namespace XPAD.ImportExport
 			}
 			catch
 			{
+				BOQ.IsDuringExport = false;
 				gsFileName = "";
 				return false;
 			}
@@ -1281,6 +1288,7 @@ namespace XPAD.ImportExport
 			}
 			catch
 			{
+				BOQ.IsDuringExport = false;
 				gsFileName = "";
 				return false;
 			}
