@@ -270,8 +270,8 @@ namespace XPAD.ImportExport
             string sharePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(MainActivity.AppActivity.Document.DocumentPath), Path.ChangeExtension(pnlFileName.EditComponent.Text, fileExtension));
             getFilePathOut(sharePath);
             // DeleteFile removes only the _filePath entries. When the renamed path equals a source
-            // path, getFilePathOut skips the copy, so the file that is about to be shared is
-            // deleted here too.
+            // path, getFilePathOut skips the copy, and DeleteFile keeps that file because it is
+            // listed in pathOut.
             if (!KeepSourceFiles)
                 DeleteFile();
             for (int i = 0; i < pathOut.Length; i += 1)
@@ -396,7 +396,8 @@ namespace XPAD.ImportExport
                     pathOut[i] = outFilePath;
                     // Overwrite is on, so an existing file with the target name is replaced
                     // without a prompt.
-                    System.IO.File.Copy(_filePath[i], outFilePath, true);
+                    if (_filePath[i].ToUpper() != outFilePath.ToUpper())
+                        System.IO.File.Copy(_filePath[i], outFilePath, true);
                 }
                 return;
             }
@@ -414,7 +415,7 @@ namespace XPAD.ImportExport
         {
             for (int i = 0; i < _filePath.Length; i += 1)
             {
-                if (System.IO.File.Exists(_filePath[i]))
+                if (System.IO.File.Exists(_filePath[i]) && ((pathOut == null) || !pathOut.Contains(_filePath[i], StringComparer.OrdinalIgnoreCase)))
                     System.IO.File.Delete(_filePath[i]);
             }
         }
