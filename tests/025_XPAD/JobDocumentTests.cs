@@ -53,5 +53,22 @@ namespace Surveying.Tests.App
             Assert.True(new MIRITIA.ImportExport.TImpExpGSI(XPAD.MainActivity.AppActivity, file).ImportPoints(doc.Survey.External_AddTopoPoint, false, out _, out _, out _));
             Assert.Equal(new[] { "P1", "P2", "P3" }, doc.Survey.TopoPoints.ConvertAll(p => ((TTopoPoint)p).PointName));
         }
+
+        [Fact]
+        public void DCImport_SkipsAReferenceRecordTooShortForItsFields()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "jobdoc" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "points.dc");
+            File.WriteAllText(file, "11RE" + "P0".PadRight(15) + "100.000".PadLeft(15) + "\r\n"
+                + "11RE" + "P1".PadRight(15) + "100.000".PadLeft(15) + "200.000".PadLeft(15) + "10.000".PadLeft(15) + "CODE".PadRight(11) + "50\r\n");
+            var doc = JobDocumentSetup.NewDocument();
+            doc.Survey = new SurveyDocument(doc, "job");
+
+            Assert.True(new XPAD.ImportExport.TBrimetoDC(XPAD.MainActivity.AppActivity, doc, file).Import(out int added, out _, out _));
+            Assert.Equal(1, added);
+            Assert.True(doc.Survey.FindPointByName("P1", true, true, out TTopoPoint p1));
+            Assert.Equal(200, p1.PointPosition.Y);
+        }
     }
 }

@@ -128,7 +128,7 @@ namespace XPAD.ImportExport
                             }
                             if (oldLabel == "11RE")  //Coordinates of the project reference point
                             {
-                                if (sLine.Length >= 30)
+                                if (sLine.Length >= 77)
                                 {
                                     ProcessReferencePoint(sLine, ref iAdded);
                                     continue;
@@ -136,7 +136,7 @@ namespace XPAD.ImportExport
                             }
                             if (oldLabel == "11ST")  //Geographic coordinates of a station
                             {
-                                if (sLine.Length >= 30)
+                                if (sLine.Length >= 69)
                                 {
                                     ProcessStationPoint(sLine, ref iAdded);
                                     continue;
@@ -165,7 +165,7 @@ namespace XPAD.ImportExport
                             }
                             if (oldLabel == "82TH")  //Target height
                             {
-                                if (sLine.Length >= 20)
+                                if (sLine.Length >= 34)
                                 {
                                     ProcessTargetHeight(sLine);
                                     continue;
@@ -194,10 +194,8 @@ namespace XPAD.ImportExport
                             }
                             if (oldLabel == "82ET")  //starts a new set of localization points
                             {
-                                // This reads characters 4 to 7; the length check above guarantees
-                                // only 5 characters, so a shorter 82ET line throws and aborts the
-                                // import.
-                                if (sLine.Substring(4, 4) == "*H=R")
+                                // This reads characters 4 to 7, so a shorter 82ET line is skipped.
+                                if (sLine.Length >= 8 && sLine.Substring(4, 4) == "*H=R")
                                 {
                                     bAskNewReferenceStation = true;
                                     bProcessNewReference = true;
