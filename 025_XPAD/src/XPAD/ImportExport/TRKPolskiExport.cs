@@ -109,7 +109,7 @@ namespace XPAD.ImportExport
             }
             catch
             {
-                return ProgressDialogTask.RETURN_VALUE_OK;
+                return false;
             }
         }
 
@@ -202,7 +202,7 @@ namespace XPAD.ImportExport
             }
             catch
             {
-                return ProgressDialogTask.RETURN_VALUE_OK;
+                return false;
             }
         }
 
