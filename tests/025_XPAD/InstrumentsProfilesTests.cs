@@ -24,6 +24,21 @@ namespace Surveying.Tests.App
         }
 
         [Fact]
+        public void MountPointsSavedAgain_ReplaceTheServersList()
+        {
+            JobDocumentSetup.NewDocument();
+            InstrumentsProfiles.SaveNTRIPServersList(new ArrayList { new NTRIPServer { Name = "srv2", IP = "caster.example.com", Port = "2101" } });
+
+            var mountPoints = new System.Collections.Generic.List<Mountpoint> { new Mountpoint { Name = "MP1" } };
+            InstrumentsProfiles.SaveMountpointsList("srv2", mountPoints);
+            InstrumentsProfiles.SaveMountpointsList("srv2", mountPoints);
+            var loaded = new System.Collections.Generic.List<Mountpoint>();
+            InstrumentsProfiles.LoadMountpointsList("srv2", loaded);
+
+            Assert.Equal(new[] { "MP1" }, loaded.Select(m => m.Name));
+        }
+
+        [Fact]
         public void SavedPole_ComesBackFromANewLoad()
         {
             JobDocumentSetup.NewDocument();

@@ -48,6 +48,8 @@ namespace XPAD.Instruments
                                 elemList.RemoveAll();
                             }
                             elemList = elemListList.Item(0);
+                            while (elemList.HasChildNodes)
+                                elemList.RemoveChild(elemList.FirstChild);
                         }
                         else
                         {
@@ -55,7 +57,7 @@ namespace XPAD.Instruments
                             elemNTRIPServer.AppendChild(elemList);
                         }
 
-                        // Each mount point is appended after whatever the kept list already holds.
+                        // Each mount point is appended to the kept list, whose old entries were removed.
                         if (elemList != null)
                         {
                             XmlElement n;
@@ -187,13 +189,12 @@ namespace XPAD.Instruments
                     XmlNodeList elemList = doc.GetElementsByTagName(Common.NMEAOUTPUTXMLFILE_SECTIONPATH);
                     if (elemList != null)
                     {
-                        // The first section is left untouched and later ones are emptied. A new
-                        // section holding the current values is then appended, so the file ends up
-                        // with more than one section element.
-                        if (elemList.Count > 1)
+                        // Every existing section is emptied. A new section holding the current
+                        // values is then appended, so the file keeps a single output element.
+                        if (elemList.Count > 0)
                         {
                             elem = elemList.Item(0);
-                            for (int i = 1; i < elemList.Count; i++)
+                            for (int i = 0; i < elemList.Count; i++)
                             {
                                 elem = elemList.Item(i);
                                 elem.RemoveAll();
