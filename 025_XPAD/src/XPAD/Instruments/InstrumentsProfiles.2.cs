@@ -44,12 +44,14 @@ namespace XPAD.Instruments
                             type = intrs.Attributes.GetNamedItem(AppConstants.TYPE);
                             if (type != null)
                             {
-                                // Only the GPS, TPS and GPS simulation families are dropped here.
+                                // Only the GPS, TPS and GPS simulation families, and entries whose
+                                // type is empty as written for RTK profiles, are dropped here.
                                 // Every entry of those types is replaced by the contents of lst,
                                 // and an empty lst leaves none of them in the file.
                                 if (type.Value == AppConstants.GPS ||
                                    type.Value == AppConstants.TPS ||
-                                    type.Value == AppConstants.GPSSIMULATION)
+                                    type.Value == AppConstants.GPSSIMULATION ||
+                                    type.Value == "")
                                 {
                                     // This clears the entry's children and attributes before it is
                                     // detached from its parent.
