@@ -37,10 +37,13 @@ namespace XPAD.MAP
 
         CommandLineInvoker mApp;
         /// <summary>
-        /// Android recreates fragments through this parameterless constructor. Host, mApp and
-        /// m_mapManager then stay null, and the other members depend on them.
+        /// Android recreates fragments through this parameterless constructor. mApp then stays
+        /// null, and Host is taken from the hosting activity in OnCreateView.
         /// </summary>
-        public SelectMap_OfflineMapsFragment() { }
+        public SelectMap_OfflineMapsFragment()
+        {
+            m_mapManager = new TOsmMapOfflineManager(AppDataFolder + CommandLineInvoker.DataFolder);
+        }
         public SelectMap_OfflineMapsFragment(dlgSelectMap activity)
         {
             this.Host = activity;
@@ -50,6 +53,9 @@ namespace XPAD.MAP
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (Host == null)
+                Host = Activity as dlgSelectMap;
+
             view = inflater.Inflate(XPAD.Resource.Layout.OnlineMaplistOffline, container, false);
 
             ListOfflineMaps = view.FindViewById<ListView>(XPAD.Resource.Id.ListOfflineMaps);
