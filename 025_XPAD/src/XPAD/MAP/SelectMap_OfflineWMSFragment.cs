@@ -44,9 +44,11 @@ namespace XPAD.MAP {
 
         /// <summary>
         /// Android recreates fragments through the parameterless constructor. In that case
-        /// activity, m_Doc and objects stay null.
+        /// activity is taken from the host when the view is created.
         /// </summary>
         public SelectMap_OfflineWMSFragment() {
+            m_Doc = MainActivity.AppActivity.Document;
+            objects = OsmMapViewer.GetWMSOffline();
         }
 
         public SelectMap_OfflineWMSFragment(dlgSelectMap activity) {
@@ -62,6 +64,9 @@ namespace XPAD.MAP {
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
                 Bundle savedInstanceState) {
+            if (activity == null) {
+                activity = Activity as dlgSelectMap;
+            }
             view = inflater.Inflate(Resource.Layout.selectmap_offlinewms, container, false);
             listView = view.FindViewById<ListView>(Resource.Id.listOffLineWMS);
             tvListEmpty = view.FindViewById<TextView>(Resource.Id.lvOffLineWMSEmpty);
@@ -125,10 +130,9 @@ namespace XPAD.MAP {
                     if (wmSsl != null) {
                         wmSsl.Delete(m_Doc.cRepository);
                         m_Doc.m_MapsManager.WMSOfflineList.Remove(wmSsl);
-                        // The path leaves the list only when a matching record exists. Without a
-                        // record, only the file is deleted.
-                        objects.Remove(wms);
                     }
+                    // The path leaves the list whether or not a matching record exists.
+                    objects.Remove(wms);
 
                     // The file is deleted whether or not a record was found.
                     if (File.Exists(wms)) {
