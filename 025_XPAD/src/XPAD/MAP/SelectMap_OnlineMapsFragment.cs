@@ -35,6 +35,10 @@ namespace XPAD.MAP
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+			if (parentDialog == null)
+				parentDialog = Activity as dlgSelectMap;
+			if (Dataset == null)
+				Dataset = OsmMapViewer.GetMapsOnline();
 			view = inflater.Inflate(Resource.Layout.XPAD_MAP_SelectMap_Layout, container, false);
 
             xListView = view.FindViewById<ListView>(Resource.Id.listView1);

@@ -31,11 +31,12 @@ namespace XPAD.MAP
         CommandLineInvoker Document;
 
         /// <summary>
-        /// Parameterless constructor leaves the host activity and document unset.
+        /// Parameterless constructor, used when Android recreates the fragment; the host activity
+        /// is taken in OnCreateView.
         /// </summary>
         public SelectMap_OnlineWMSFragment()
         {
-
+            Document = MainActivity.AppActivity.Document;
         }
 
         public SelectMap_OnlineWMSFragment(dlgSelectMap activity)
@@ -46,6 +47,8 @@ namespace XPAD.MAP
 
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Bundle savedInstanceState)
         {
+            if (hostActivity == null)
+                hostActivity = Activity as dlgSelectMap;
             view = inflater.Inflate(Resource.Layout.RC_FragmentsSelectMap_WMSOnlineList, container, false);
 
             lvItems = view.FindViewById<ListView>(Resource.Id.lvItems);
