@@ -215,12 +215,12 @@ namespace XPAD.MAP
             swMapMode = FindViewById<PanelSwitchInput>(Resource.Id.swMapMode);
             swMapMode.Caption = Labels[11];
             // The switch is first set false before the handler is attached and the pager is built.
-            // Setting IsOnlineMap afterwards then fires swMapMode_OnChangedValue once the adapter
-            // and indicator exist.
+            // Setting it from IsOnlineMap afterwards then fires swMapMode_OnChangedValue, when the
+            // state changes, once the adapter and indicator exist.
             swMapMode.SwitchComponent.Checked = false;
             swMapMode.SwitchComponent.OnChangedValue += new EventHandler(swMapMode_OnChangedValue);
             UpdateTitles();
-            swMapMode.SwitchComponent.Checked = IsOnlineMap;
+            swMapMode.SwitchComponent.Checked = !IsOnlineMap;
         }
 
         void UpdateTitles()
@@ -302,9 +302,9 @@ namespace XPAD.MAP
             if (position == 0)
             {
                 Intent data = new Intent();
-                // The mode written here is the switch state itself, and SetMap reads it as the
-                // value compared with OsmMapViewer.IsOnlineMap.
-                data.PutExtra(PARAM_MAP_MODE, swMapMode.SwitchComponent.Checked == true);
+                // The mode written here is the inverse of the switch state, and SetMap reads it as
+                // the value compared with OsmMapViewer.IsOnlineMap.
+                data.PutExtra(PARAM_MAP_MODE, swMapMode.SwitchComponent.Checked == false);
                 // The three Enabled flags become the change flags that SetMap tests. They are
                 // reset to false in OnCreate and are set only by the fragments.
                 data.PutExtra(PARAM_CHANGED_MAP_ONLINE, OnlineMapsEnabled);
@@ -375,7 +375,7 @@ namespace XPAD.MAP
                 if (iPage == 0) { iPage = 3; }
                 else { if (iPage == 1) { iPage = 2; } }
 
-                if (iPage == TabPage_Maps_WMS_Online)
+                if (iPage == TabPage_Maps_WMS_Offline)
                 {
                     BottomBar.SetButtonVisibility(BarButtonNames.BT_TXT_1, ViewStates.Visible);
                     BottomBar.SetButtonVisibility(BarButtonNames.BT_TXT_2, ViewStates.Visible);
