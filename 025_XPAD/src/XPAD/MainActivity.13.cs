@@ -24,6 +24,9 @@ namespace XPAD
 {
 	public partial class MainActivity {
 
+        // True when buttonOne was created by the major-version check rather than the update task.
+        private bool buttonOneIsMajorUpdate;
+
         private partial class DownloadNotifyTask : AsyncTask<Java.Lang.String, int, bool>
         {
             /// <summary>
@@ -96,11 +99,12 @@ namespace XPAD
                             // Unlike the update task, a tap here leads to the upgrade prompt, not
                             // the update screen.
                             activity.buttonOne.Click += activity.ConfirmUpgrade;
+                            activity.buttonOneIsMajorUpdate = true;
                         }
 
                         activity.buttonOne.Visibility = ViewStates.Visible;
                     }
-                    else if (activity.buttonOne != null)
+                    else if (activity.buttonOne != null && activity.buttonOneIsMajorUpdate)
                         activity.buttonOne.Visibility = ViewStates.Gone;
                 }
                 catch (Exception) { }
