@@ -330,10 +330,9 @@ namespace XPAD
                 if (instrumentProfile == null)
                     LoadMainProfile();
 
-                if (instrumentProfile != null)
+                if (instrumentProfile is InstrumentProfileTPS)
                 {
-                    // This direct cast throws InvalidCastException if the loaded profile is not a
-                    // TPS profile.
+                    // The prism check runs only when the loaded profile is a TPS profile.
                     InstrumentProfileTPS tpsProfile = (InstrumentProfileTPS)instrumentProfile;
                     // The warning appears only when all three conditions hold, meaning this
                     // reflector and prism type are selected with an absolute constant still set to
