@@ -141,9 +141,10 @@ namespace XPAD.Misc
             {
                 BottomBar.SetButtonVisibility(BUTTON_EXIT, ViewStates.Invisible);
                 BottomBar.SetButtonVisibility(BUTTON_LICENSE, ViewStates.Invisible);
-                // UpdatesPageFragment is created lazily by the adapter; this relies on the pager
-                // having built the page before it is selected.
-                UpdatesPageFragment.StartApkScan();
+                // UpdatesPageFragment is created lazily by the adapter; the scan is skipped when
+                // the pager has not built the page through it.
+                if (UpdatesPageFragment != null)
+                    UpdatesPageFragment.StartApkScan();
             }
             else
             {
