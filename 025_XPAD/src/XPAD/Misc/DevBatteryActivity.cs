@@ -140,6 +140,7 @@ namespace XPAD.Misc
                 // With level 45 and scale 100 this gives 45.00%. With level 3 and scale 4 it gives
                 // 75.00%.
                 devBatteryActivity.items[1] = devBatteryActivity.labels[7] + ": " + Common.MS + (level * 100.0 / scale).ToString("N2") + "%";
+                devBatteryActivity.adapter.NotifyDataSetChanged();
             }
         }
 
