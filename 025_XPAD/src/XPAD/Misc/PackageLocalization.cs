@@ -152,6 +152,7 @@ namespace XPAD.Misc
                                 if (IsInsideFolder(MainActivity.AppDataFolder, filePath) && Path.GetFileName(Path.ChangeExtension(filePackage, ".png")).ToUpper() != Path.GetFileName(filePath).ToUpper())
                                 {
 
+                                    Directory.CreateDirectory(Path.GetDirectoryName(filePath));
                                     Java.IO.OutputStream output = new Java.IO.FileOutputStream(filePath);
                                     int step = 1024;
                                     int length = 0;
