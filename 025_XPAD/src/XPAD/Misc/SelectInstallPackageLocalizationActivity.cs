@@ -44,6 +44,7 @@ namespace XPAD.Misc
         private TextView tvInfoNoFiles;
         PackageListAdapter listAdapter;
         private List<FilePackageInfo> filePackages;
+        private HashSet<string> extractedIcons = new HashSet<string>();
 
         private string[] strList;
 
@@ -76,7 +77,7 @@ namespace XPAD.Misc
 
             for (int i = 0; i < filePackages.Count; i++)
             {
-                if (System.IO.File.Exists(filePackages[i].IcoFile))
+                if (extractedIcons.Contains(filePackages[i].IcoFile) && System.IO.File.Exists(filePackages[i].IcoFile))
                 {
                     System.IO.File.Delete(filePackages[i].IcoFile);
                 }
@@ -160,6 +161,7 @@ namespace XPAD.Misc
         void LoadFileToLVPackage(string folder)
         {
             DirectoryInfo workDir = new DirectoryInfo(folder);
+            if (!workDir.Exists) return;
 
             FileInfo[] fl_pkg = workDir.GetFiles("*.zip");
 
@@ -179,8 +181,11 @@ namespace XPAD.Misc
             {
                 // The second argument to Combine is already rooted, so the icon path is just the
                 // archive path with ".png". This is the same file GetPackageIcon writes.
-                filePackages.Add(new FilePackageInfo(fi, Path.Combine(Path.GetDirectoryName(fi.FullName), Path.ChangeExtension(fi.FullName, ".png"))));
+                string icoPath = Path.Combine(Path.GetDirectoryName(fi.FullName), Path.ChangeExtension(fi.FullName, ".png"));
+                bool icoExisted = System.IO.File.Exists(icoPath);
+                filePackages.Add(new FilePackageInfo(fi, icoPath));
                 PackageLocalization.GetPackageIcon(fi.FullName);
+                if (!icoExisted) extractedIcons.Add(icoPath);
 
             }
         }
