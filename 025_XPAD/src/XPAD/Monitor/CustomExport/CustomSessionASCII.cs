@@ -125,7 +125,7 @@ namespace XPAD.Monitor.CustomExport
                 {
                     // Empty columns keep the later point groups at their positions.
                     theString += "\t";
-                    theString += "\t" + "" + "\t";
+                    theString += "";
                     theString += "" + "\t";
                     theString += "\t" + "";
                 }
