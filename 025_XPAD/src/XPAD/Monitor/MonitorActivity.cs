@@ -404,7 +404,7 @@ namespace XPAD.Monitor
                                  {
                                      if (m_taskMonitorTps != null)
                                      {
-                                         ((MonitorTPSPointTask)m_taskMonitorTps).Skip = false;
+                                         ((MonitorTPSPointTask)m_taskMonitorTps).Skip = true;
                                      }
 
                                      m_timerCheckReflector.Start();
@@ -556,7 +556,7 @@ namespace XPAD.Monitor
             {
                 // For GPS this handler may arrive off the UI thread; the total station path
                 // reaches it through the log change event instead.
-                if (m_bMonitorGPS) m_foLogAdapter.NotifyDataSetChanged();
+                if (m_bMonitorGPS) RunOnUiThread(RefreshListLog);
 
                 Boolean bMonitorActive = false;
 
