@@ -70,7 +70,7 @@ namespace XPAD.Monitor {
 		}
 
 		/// <summary>
-		/// Position 0 cancels without saving and position 1 validates and saves. When monitoring is
+		/// Position 0 cancels without saving and positions 1 and 2 validate and save. When monitoring is
 		/// running, a warning is shown first, and the activity closes whichever button dismisses
 		/// it.
 		/// </summary>
@@ -82,6 +82,7 @@ namespace XPAD.Monitor {
 						this.Finish();
 						break;
 					case 1:
+					case 2:
 						if (SaveSettings()) {
 							if (MainActivity.AppActivity.MonitorGPS.Active) {
 								MIRITIA.Messages.MessageWarningOK(this, LocalizedStrings[ResourceIds.GetInt(318989)],
