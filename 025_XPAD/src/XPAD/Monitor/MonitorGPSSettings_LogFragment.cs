@@ -61,8 +61,8 @@ namespace XPAD.Monitor
         private bool l_attachLog;                     // Attach log file to notification emails
 
         /// <summary>
-        /// Parameterless constructor. theActivity stays null here, so building the view from an
-        /// instance made this way fails at the first caption lookup.
+        /// Parameterless constructor. theActivity stays null here and is taken from the owner
+        /// activity when the view is first built.
         /// </summary>
         public MonitorGPSSettings_LogFragment()
         {
@@ -72,10 +72,15 @@ namespace XPAD.Monitor
         /// <summary>
         /// Seeds the local fields from the activity's configuration once, when the fragment is
         /// created. Later view rebuilds reuse these fields, so unsaved edits are not overwritten by
-        /// the stored settings. This constructor must be used; the empty one leaves theActivity
-        /// null, and OnCreateView dereferences it.
+        /// the stored settings. The empty constructor leaves theActivity null until OnCreateView
+        /// takes it from the owner activity.
         /// </summary>
         public MonitorGPSSettings_LogFragment(MonitorGPSSettingsActivity activity)
+        {
+            Init(activity);
+        }
+
+        private void Init(MonitorGPSSettingsActivity activity)
         {
             theActivity = activity;
 
@@ -121,6 +126,9 @@ namespace XPAD.Monitor
             // The view is inflated without attaching it to the container, as the fragment manager
             // adds the returned view itself.
             view = inflater.Inflate(Resource.Layout.Monitor_GPS_Activity_Settings_2, container, false);
+
+            if (theActivity == null)
+                Init((MonitorGPSSettingsActivity)Activity);
 
             ftp1Label = view.FindViewById<PanelLabelInput>(Resource.Id.panel_ftp1);
             useFtp1Switch = view.FindViewById<PanelSwitchInput>(Resource.Id.panel_switch_USE_FTP1);
