@@ -50,7 +50,7 @@ namespace XPAD.Monitor
 
         /// <summary>
         /// Android needs a parameterless constructor to recreate a fragment; built this way
-        /// activity and the choice lists stay null, so OnCreateView would fail.
+        /// activity and the choice lists are filled in OnCreateView from the host activity.
         /// </summary>
         public MonitorGPSSettings_MainFragment()
         {
@@ -159,6 +159,19 @@ namespace XPAD.Monitor
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (activity == null)
+            {
+                var init = new MonitorGPSSettings_MainFragment((MonitorGPSSettingsActivity)Activity);
+                activity = init.activity;
+                loggingRateChoice = init.loggingRateChoice;
+                deleteLoggingRateChoice = init.deleteLoggingRateChoice;
+                sendLogRateChoice = init.sendLogRateChoice;
+                loggingRateIndex = init.loggingRateIndex;
+                deleteLoggingRateIndex = init.deleteLoggingRateIndex;
+                sendLogRateIndex = init.sendLogRateIndex;
+                refTime = init.refTime;
+            }
+
             // Inflated without attaching, since the fragment manager adds the view to the
             // container itself.
             view = inflater.Inflate(Resource.Layout.MonitorGPSSettings_Main, container, false);
