@@ -39,8 +39,13 @@ namespace XPAD.Monitor
         /// <param name="activity"></param>
         public MonitorGPSSettings_ReportFragment(MonitorGPSSettingsActivity activity)
         {
-            // Only this constructor fills the list and initial values; after the parameterless
-            // constructor m_centralActivity is null and OnCreateView would fail on the captions.
+            Init(activity);
+        }
+
+        private void Init(MonitorGPSSettingsActivity activity)
+        {
+            // Fills the list and initial values: from this constructor, or after the parameterless
+            // constructor from OnCreateView with the host activity.
             m_centralActivity = activity;
             m_arrayList = new ArrayList();
             m_arrayList.Add(m_centralActivity.LocalizedStrings[ResourceIds.GetInt(319881)]);
@@ -74,6 +79,8 @@ namespace XPAD.Monitor
             view = inflater.Inflate(Resource.Menu.ReportFragment, container, false);
             reportRateInput = view.FindViewById<PanelComboInput>(Resource.Id.ID_settings_email_report);
             emailInput = view.FindViewById<PanelTextInput>(Resource.Id.ID_settings_report_receiver);
+            if (m_centralActivity == null)
+                Init((MonitorGPSSettingsActivity)Activity);
             reportRateInput.Caption = m_centralActivity.LocalizedStrings[(int)dSettings.TEXT_email_report];
             emailInput.Caption = m_centralActivity.LocalizedStrings[(int)dSettings.TEXT_report_receiver]; 
             reportRateInput.ComboComponent.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(On_GPSSentReportItemSelected);
