@@ -79,6 +79,15 @@ namespace XPAD.Monitor
             passwordInput = view.FindViewById<PanelPasswordInput>(Resource.Id.ID_stmp_user_password);
             sslInput = view.FindViewById<PanelSwitchInput>(Resource.Id.ID_stmp_enable_ssl);
             portInput = view.FindViewById<PanelIntegerInput>(Resource.Id.ID_stmp_port);
+            if (m_centralActivity == null)
+            {
+                m_centralActivity = (MonitorGPSSettingsActivity)Activity;
+                m_smtpServerName = MainActivity.AppActivity.MonitorGPS.MonitorSettings.SMTPSettings.ServerName;
+                m_UserName = MainActivity.AppActivity.MonitorGPS.MonitorSettings.SMTPSettings.UserID;
+                m_Password = MainActivity.AppActivity.MonitorGPS.MonitorSettings.SMTPSettings.Psw;
+                m_blnEnableSSL = MainActivity.AppActivity.MonitorGPS.MonitorSettings.SMTPSettings.EnableSSL;
+                m_iPort = MainActivity.AppActivity.MonitorGPS.MonitorSettings.SMTPSettings.Port;
+            }
 
             serverInput.Caption = m_centralActivity.LocalizedStrings[(int)dSettings.TEXT_smtp_server_name];
             userIdInput.Caption = m_centralActivity.LocalizedStrings[(int)dSettings.TEXT_stmp_user_name];
