@@ -122,8 +122,8 @@ namespace XPAD.Monitor
                 this._reportLogFileName = MainActivity.AppActivity.MonitorTPS.Report.ReportLogFileName;
             }
 
-            // The copy path is set only if the log exists when the screen opens. Otherwise it
-            // stays empty, and both the copy step and ExportReport cannot use it.
+            // The copy path is set here if the log exists when the screen opens. Otherwise it
+            // stays empty until a load finds the log.
             this._reportFileName = "";
             if (File.Exists(this._reportLogFileName) == true)
             {
@@ -153,6 +153,7 @@ namespace XPAD.Monitor
         {
             if (File.Exists(this._reportLogFileName))
             {
+                List<ReportLogData> loadedList = new List<ReportLogData>();
                 WaitingDialogTask wTask = new WaitingDialogTask(this, this.AppBar.Title, this.CellLabels[1],
                                                                 //Main procedure
                                                                 (WaitingDialogTaskUpdateMessage wUpdMsg, Java.Lang.String[] parms) =>
@@ -165,6 +166,11 @@ namespace XPAD.Monitor
                                                                         return false;
                                                                     }
 
+                                                                    if (string.IsNullOrEmpty(this._reportFileName))
+                                                                    {
+                                                                        this._reportFileName = Path.Combine(Path.GetDirectoryName(this._reportLogFileName), PARAM_REPORT_FILENAME);
+                                                                    }
+
                                                                     // crea un file temporaneo dal file principale
                                                                     File.Copy(this._reportLogFileName, this._reportFileName, true);
 
@@ -174,7 +180,7 @@ namespace XPAD.Monitor
                                                                     line = sr.ReadLine();
                                                                     // The list is cleared before it is refilled, so a
                                                                     // reload does not duplicate entries.
-                                                                    this._reportLogDataList.Clear();
+                                                                    loadedList.Clear();
                                                                     // Reading stops at the end of the file or at the
                                                                     // first empty line. Any lines after an empty line
                                                                     // are ignored.
@@ -212,7 +218,7 @@ namespace XPAD.Monitor
                                                                             // Each line is inserted at the head of the list,
                                                                             // which reverses file order. The last line written
                                                                             // appears first.
-                                                                            this._reportLogDataList.Insert(0, rLogData);
+                                                                            loadedList.Insert(0, rLogData);
                                                                         }
 
                                                                         line = sr.ReadLine();
@@ -225,6 +231,8 @@ namespace XPAD.Monitor
                                                                 {
                                                                     if (result == true)
                                                                     {
+                                                                        this._reportLogDataList.Clear();
+                                                                        this._reportLogDataList.AddRange(loadedList);
                                                                         // The adapter is created on the first successful
                                                                         // load. Later loads only notify it, because it
                                                                         // already holds this list.
