@@ -181,9 +181,11 @@ namespace XPAD.Monitor
                 }
                 else
                 {
-                    // CurrStationPos was copied from StationPos at the start and is not changed in
-                    // this method, so this horizontal distance comes out as zero here.
-                    double distanceToRefPoint = MIRITIA.Core.Maths.Distance2D(document.TpsConfig.StationPos.X, document.TpsConfig.StationPos.Y, monitor.CurrStationPos.X, monitor.CurrStationPos.Y);
+                    // A copy of CurrStationPos, the configured station, is moved through the
+                    // forward fit, so this horizontal distance is the shift of the station.
+                    MIRITIA.Core.XYZPoint fittedStation = monitor.CurrStationPos;
+                    transInv.ApplyTransform(ref fittedStation.X, ref fittedStation.Y, ref fittedStation.Z.Value);
+                    double distanceToRefPoint = MIRITIA.Core.Maths.Distance2D(document.TpsConfig.StationPos.X, document.TpsConfig.StationPos.Y, fittedStation.X, fittedStation.Y);
 
                     if (distanceToRefPoint > monitor.MonitorSettings.TPSSettings.DistanceTolerance)
                     {
