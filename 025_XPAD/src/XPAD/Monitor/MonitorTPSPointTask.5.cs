@@ -69,7 +69,7 @@ namespace XPAD.Monitor
 
                 //----N.B: è importante mantenere il SendDataFormat su un unica linea e possibilmente non troppo lungo essendo una variabile stringa di configurazione---(limite 255 caratteri)
 
-                if (monitor.MonitorSettings.TPSSettings.SendDataFormat.Length > 0 && monitor.MonitorSettings.TPSSettings.SendDataFormat.IndexOf("FI") > 0)
+                if (monitor.MonitorSettings.TPSSettings.SendDataFormat.Length > 0 && monitor.MonitorSettings.TPSSettings.SendDataFormat.IndexOf("FI") >= 0)
                 {
                     //Splitto la stringa con carattere '|' (in ogni posizione 0 abbiamo la parola chiave e dalla 1 in poi gli eventuali parametri)
                     string[] TxtCommands = monitor.MonitorSettings.TPSSettings.SendDataFormat.Split(new Char[] { '|' });
