@@ -259,7 +259,7 @@ namespace XPAD.Monitor
             {
                 // Every survey-run logging, sound and callback step is skipped when the EDM mode
                 // equals this resource value.
-                if ((int)instrument.TPSProfile.TPSSettings.EDMMode != ResourceIds.GetInt(325749))
+                if (instrument == null || (int)instrument.TPSProfile.TPSSettings.EDMMode != ResourceIds.GetInt(325749))
                 {
                     if (this.mode == MonitorTPSType.MonitorDatumPoints)
                     {
