@@ -51,7 +51,11 @@ namespace XPAD.Monitor
       lbTitle = view.FindViewById<TextView>(Resource.Id.lbTitle);
 
       // This relies on the activity passed to the constructor. A fragment recreated through the
-      // parameterless constructor has a null activity, and this line throws.
+      // parameterless constructor takes its hosting activity instead.
+      if (this.activity == null)
+      {
+        this.activity = this.Activity as MonitorTPSResult;
+      }
       adapter = new ReportAdapter(this.activity, this.activity.Report.ResultReportPoint);
 
       listViewReport.SetAdapter(adapter);
