@@ -31,7 +31,7 @@ namespace XPAD.Monitor
 
         /// <summary>
         /// This fragment gets its host through this constructor. The parameterless constructor
-        /// leaves fMOnitorResult null, and OnCreateView reads fMOnitorResult without checking it.
+        /// leaves fMOnitorResult null, and OnCreateView then takes it from the host activity.
         /// </summary>
         public MonitorTPSResultSessionFragment(MonitorTPSResult activity)
             : base()
@@ -43,6 +43,9 @@ namespace XPAD.Monitor
                             Bundle savedInstanceState)
         {
             view = inflater.Inflate(Resource.Layout.monitor_tpss_result_session_layout, container, false);
+
+            if (fMOnitorResult == null)
+                fMOnitorResult = Activity as MonitorTPSResult;
 
             //Find Controls
             mListView = view.FindViewById<ExpandableListView>(Resource.Id.tpss_exlist);
@@ -57,7 +60,7 @@ namespace XPAD.Monitor
             // and in the child rows.
             mLbNoResult.Text = fMOnitorResult.Labels[(int)TPSMonitorState.None];
 
-            if (fMOnitorResult.Report.ResultReportSession.Count == 0)
+            if (fMOnitorResult.Report.ResultReportSession.Count != 0)
                 mLbNoResult.Visibility = ViewStates.Gone;
 
             return view;
