@@ -162,9 +162,12 @@ namespace XPAD.Monitor
 					// A missing extra becomes an empty string, so sendDataFormat is never null.
 					sendDataFormat = data.GetStringExtra("STR_SelCodeFormat") ?? "";
 
-					// This assumes the send-data page has already been created, since the format
-					// picker is started from it.
-					sendDataFragment.SetFieldSendDataFormat();
+					// The send-data page field is refreshed only when this activity still holds
+					// that page.
+					if (sendDataFragment != null)
+					{
+						sendDataFragment.SetFieldSendDataFormat();
+					}
 				}
 			}
 		}
