@@ -153,6 +153,24 @@ namespace XPAD.Monitor
            // it with zero.
            view = inflater.Inflate(ResourceIds.GetInt(320341), container, ResourceIds.GetInt(320345) != 0);
 
+      // Recreated by the system through the parameterless constructor: load from the host activity
+      if (mActivity == null)
+      {
+        MonitorTPSSettings_MainFragment loaded = new MonitorTPSSettings_MainFragment((MonitorTPSSettingsActivity) Activity);
+        mActivity = loaded.mActivity;
+        arrayList_MeasureRate = loaded.arrayList_MeasureRate;
+        arrayList_ATRMode = loaded.arrayList_ATRMode;
+        settings_DistanceTolerance = loaded.settings_DistanceTolerance;
+        settings_ElevationTolerance = loaded.settings_ElevationTolerance;
+        settings_MeasureF1F2 = loaded.settings_MeasureF1F2;
+        settings_MeasuresToPointCount = loaded.settings_MeasuresToPointCount;
+        settings_MeasureRate = loaded.settings_MeasureRate;
+        settings_measureRateCustom = loaded.settings_measureRateCustom;
+        settings_MeasureRefTime = loaded.settings_MeasureRefTime;
+        settings_TotalOrientationCount = loaded.settings_TotalOrientationCount;
+        settings_ATRSearchingMode = loaded.settings_ATRSearchingMode;
+      }
+
       // Assign resources
       identifierInput = view.FindViewById<PanelLabelInput>(ResourceIds.GetInt(320349));
       distanceToleranceInput = view.FindViewById<PanelDistanceInput>(ResourceIds.GetInt(320353));
