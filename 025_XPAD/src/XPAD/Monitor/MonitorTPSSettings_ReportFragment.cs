@@ -31,6 +31,11 @@ namespace XPAD.Monitor
 
         public MonitorTPSSettings_ReportFragment(MonitorTPSSettingsActivity activity)
         {
+            Init(activity);
+        }
+
+        private void Init(MonitorTPSSettingsActivity activity)
+        {
             _act = activity;            
 
             // The order of these entries is the rate code: position 0 is never, 1 daily, 2 weekly.
@@ -61,6 +66,10 @@ namespace XPAD.Monitor
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             view = inflater.Inflate(Resource.Layout.fragment_MonitorTPS_SendReport, container, false);
+
+            // After a system recreation the empty constructor ran, so take the host activity here.
+            if (_act == null)
+                Init((MonitorTPSSettingsActivity)Activity);
 
             reportRateInput = (PanelComboInput)view.FindViewById(Resource.Id.pComboSendReportRate);
             emailInput = (PanelTextInput)view.FindViewById(Resource.Id.pEmail);
