@@ -70,6 +70,16 @@ namespace XPAD.Monitor
             sslSwitch = (PanelSwitchInput)view.FindViewById(Resource.Id.pSSL);
             portInput = (PanelIntegerInput)view.FindViewById(Resource.Id.pPort);            
 
+            if (_act == null)
+            {
+                _act = Activity as MonitorTPSSettingsActivity;
+                smtp_serverName = MainActivity.AppActivity.MonitorTPS.MonitorSettings.SMTPSettings.ServerName;
+                smtp_userId = MainActivity.AppActivity.MonitorTPS.MonitorSettings.SMTPSettings.UserID;
+                smtp_psw = MainActivity.AppActivity.MonitorTPS.MonitorSettings.SMTPSettings.Psw;
+                smtp_enableSSL = MainActivity.AppActivity.MonitorTPS.MonitorSettings.SMTPSettings.EnableSSL;
+                smtp_port = MainActivity.AppActivity.MonitorTPS.MonitorSettings.SMTPSettings.Port;
+            }
+
             serverInput.Caption = _act.localizedStrings[Resource.String.SMTPServerString];
             userIdInput.Caption = _act.localizedStrings[Resource.String.SMTPUserString];
             passwordInput.Caption = _act.localizedStrings[Resource.String.PasswordString];
