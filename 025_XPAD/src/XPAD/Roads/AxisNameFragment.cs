@@ -11,9 +11,9 @@ using Utils = MIRITIA.Core.Utils;
 namespace XPAD.Roads
 {
     /// <summary>
-    /// Screen for the alignment's name, start station and start coordinates. ParentActivity must be
-    /// set through the activity constructor before OnCreateView runs, because every field is filled
-    /// from it and the parameterless constructor leaves it null.
+    /// Screen for the alignment's name, start station and start coordinates. ParentActivity is
+    /// set through the activity constructor, or taken from the hosting activity in OnCreateView
+    /// when the parameterless constructor left it null, because every field is filled from it.
     /// </summary>
     public class AxisNameFragment : Fragment
     {
@@ -37,6 +37,8 @@ namespace XPAD.Roads
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (ParentActivity == null)
+                ParentActivity = Activity as AxisActivity;
             view = inflater.Inflate(Resource.Layout.fragment_axis_name, container, false);
             _lblAxisDesc = (PanelLabelInput)view.FindViewById<PanelLabelInput>(Resource.Id.XpdMainAxisDetailPanelInputAlignmentDescription);
             _lblAxisDesc.Caption = ParentActivity.strList[58];

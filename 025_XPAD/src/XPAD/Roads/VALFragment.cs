@@ -34,6 +34,8 @@ namespace XPAD.Roads
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (ParentActivity == null)
+                ParentActivity = Activity as AxisActivity;
             view = inflater.Inflate(Resource.Layout.fragment_axis_val, container, false);
             alignmentList = (ListView)view.FindViewById(Resource.Id.listViewAxisVal);
             // The adapter is built over the axis's VerticalAlignment collection, the same
