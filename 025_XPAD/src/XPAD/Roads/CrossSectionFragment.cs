@@ -49,6 +49,8 @@ namespace XPAD.Roads
 
         public override Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (ParentActivity == null)
+                ParentActivity = Activity as AxisActivity;
             this.view = inflater.Inflate(Resource.Layout.cross_section_guide_constructor, container, false);
 
             CrossSectionList = (ListView)this.view.FindViewById(Resource.Id.cross_section_guide_list);
