@@ -38,6 +38,8 @@ namespace XPAD.Roads
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (ParentActivity == null)
+                ParentActivity = Activity as AxisActivity;
             view = inflater.Inflate(Resource.Layout.fragment_axis_hal, container, false);
             alignmentList = (ListView)view.FindViewById(Resource.Id.listViewAxisHal);
             // The adapter is built over the axis's own HorizontalAlignment collection.
