@@ -20,8 +20,8 @@ namespace XPAD.Roads
     {
         public Android.Views.View view;
         /// <summary>
-        /// Hides the base Fragment.Activity with the typed owner; it is set only by the
-        /// one-argument constructor, so a fragment built with the empty constructor has it null.
+        /// Hides the base Fragment.Activity with the typed owner; it is set by the
+        /// one-argument constructor, or from the host activity when the view is created.
         /// </summary>
         internal new dlgAxisStakeout Activity;
         Bundle m_savedInstanceState;
@@ -54,6 +54,8 @@ namespace XPAD.Roads
             Android.Views.ViewGroup container, 
             Android.OS.Bundle savedInstanceState)
         {
+            if (Activity == null)
+                Activity = base.Activity as dlgAxisStakeout;
             view = inflater.Inflate(Resource.Layout.dlgAxisStakeout_OffsetFragment, container, false);
 
             /// embedded Fragments can not use formulary.FindViewById

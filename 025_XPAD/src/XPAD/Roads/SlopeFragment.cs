@@ -33,8 +33,8 @@ namespace XPAD.Roads
 
         public SlopeFragment(dlgAxisStakeout activity) : base()
         {
-            // The parent dialog must be set here, because OnCreateView reads its strings and
-            // surface without a null check. The parameterless constructor leaves it null.
+            // The parent dialog is set here; after the parameterless constructor OnCreateView
+            // takes it from the hosting activity, because it reads its strings and surface.
             parentDialog = activity;
 
             savedInstanceState = new Bundle();
@@ -45,6 +45,8 @@ namespace XPAD.Roads
         /// </summary>
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (parentDialog == null)
+                parentDialog = Activity as dlgAxisStakeout;
             view = inflater.Inflate(Resource.Layout.slope_layout, container, false);
 
             m_edtCut = view.FindViewById<PanelUpDownSlopeInput>(Resource.Id.edtSlopeCut);
