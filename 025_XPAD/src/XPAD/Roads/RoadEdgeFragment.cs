@@ -40,8 +40,8 @@ namespace XPAD.Roads
         }
 
         /// <summary>
-        /// Only this constructor sets HostActivity; after the parameterless one, OnCreateView would
-        /// fail on a null host.
+        /// Only this constructor sets HostActivity; after the parameterless one, OnCreateView takes
+        /// it from the hosting activity.
         /// </summary>
         public RoadEdgeFragment(AxisActivity activity)
             :
@@ -53,6 +53,8 @@ namespace XPAD.Roads
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (HostActivity == null)
+                HostActivity = Activity as AxisActivity;
             view = inflater.Inflate(Resource.Layout.RoadEdge, container, false);
 
             PolylineList = (ListView)view.FindViewById(Resource.Id.lstRoadEdges);
@@ -69,7 +71,7 @@ namespace XPAD.Roads
 
             UpdateEmptyState();
 
-            // Overrides the unchecked mark set by show_item(0), so the first row is drawn
+            // Marks the first row again after show_item(0), so it is drawn
             // highlighted while its axis loads.
             Adapter.SetItemSelected(0, true);
             HostActivity.Drawing.ZoomAll(true);
@@ -95,7 +97,7 @@ namespace XPAD.Roads
         }
 
         /// <summary>
-        /// Marks pos unchecked, which clears every checked item, then loads that row's axis on a
+        /// Marks pos selected, then loads that row's axis on a
         /// waiting-dialog task; the position travels as a string parameter.
         /// </summary>
         private void show_item(int pos)
@@ -103,7 +105,7 @@ namespace XPAD.Roads
             Java.Lang.String[] _params = new Java.Lang.String[1];
             _params[0] = new Java.Lang.String(pos.ToString());
 
-            Adapter.SetItemSelected(pos, false);
+            Adapter.SetItemSelected(pos, true);
             HostActivity.Drawing.ZoomAll(false);
             UpdateList();
 
