@@ -100,11 +100,10 @@ namespace XPAD.Roads
                 else if (vertex.Type == TemplateVertexType.OffsetSlope) //xOffset, Slope
                 {
                     dx += vertex.OffsetX * iDir;
-                    // Unlike the first pass, which adds OffsetX * Slope to y regardless of side,
-                    // this mark multiplies by iDir as well, so on the left side (iDir = -1) the
-                    // mark's y is mirrored against the drawn line. Example: OffsetX 2, Slope 0.5
-                    // gives a line end of dy + 1 but a mark at dy - 1.
-                    dy += vertex.OffsetX * iDir * (vertex.Slope);
+                    // Like the first pass, this mark adds OffsetX * Slope to y regardless of side,
+                    // so on either side the mark sits on the drawn line end. Example: OffsetX 2,
+                    // Slope 0.5 gives a line end and a mark both at dy + 1.
+                    dy += vertex.OffsetX * (vertex.Slope);
                     cad.DrawMarkPoint(dx, dy, cad.Layer4);
                 }
                 else if (vertex.Type == TemplateVertexType.BaseCutFillSlope) //Base - Slope Cut - Slope Fill
