@@ -49,6 +49,8 @@ namespace XPAD.Roads
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if (Activity == null)
+				Activity = base.Activity as dlgAxisStakeout;
 			view = inflater.Inflate(Resource.Layout.dlgAxisStakeout, container, false);
 			m_cbSurface =  view.FindViewById<PanelComboInput>(Resource.Id.dlgAxisStakeout_CbSurface);
 			m_edtStation = view.FindViewById<PanelUpDownStationInput>(Resource.Id.dlgAxisStakeout_EdtStation);
@@ -95,7 +97,7 @@ namespace XPAD.Roads
 
 		/// <summary>
 		/// Offers stepping to the previous or next station; the ids 0 and 1 given here are what
-		/// OnDialogAction receives.
+		/// OnStationStepAction receives.
 		/// </summary>
 		void OnAvanzaIndietra(object sender, EventArgs e)
 		{
@@ -105,7 +107,15 @@ namespace XPAD.Roads
 			Dialogs.DialogMenuList (Activity, Activity.LocalizedStrings[DocumentPopulate.ID_TEXT_SELECT_ACTION], actions, 
 				ResourceIds.GetInt(24788) != 0, 
 				ResourceIds.GetInt(24792) != 0, 
-				Resources.GetDimensionPixelSize (Resource.Dimension.XDLGMENULIST_HEIGHT), new Dialogs.DialogMenuListItemClick (OnDialogAction));
+				Resources.GetDimensionPixelSize (Resource.Dimension.XDLGMENULIST_HEIGHT), new Dialogs.DialogMenuListItemClick (OnStationStepAction));
+		}
+
+		private void OnStationStepAction(int nId)
+		{
+			if (nId == 0)
+				DecreaseStation();
+			else if (nId == 1)
+				IncreaseStation();
 		}
 		
 		
