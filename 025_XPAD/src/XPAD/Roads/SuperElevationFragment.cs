@@ -27,7 +27,8 @@ namespace XPAD.Roads
 		}
 	
 		/// <summary>
-		/// The host activity must be set through this constructor; OnCreateView relies on
+		/// The host activity is set through this constructor, or taken from the attached activity
+		/// when the fragment is recreated; OnCreateView relies on
 		/// HostActivity for the axis data, strings and drawing.
 		/// </summary>
 		public SuperElevationFragment(AxisActivity activity)
@@ -38,6 +39,8 @@ namespace XPAD.Roads
 		
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState)
 		{
+			if (this.HostActivity == null)
+				this.HostActivity = this.Activity as AxisActivity;
 			view = inflater.Inflate(Resource.Layout.superelevations, container, false);
 			
 			SuperElevationList = (Android.Widget.ListView)view.FindViewById(Resource.Id.listView1);
