@@ -1160,14 +1160,14 @@ namespace XPAD.Roads
 				// span is subtracted and the reference moves on.
 				if (template.OffsetRotation >= xOffsetRef && template.OffsetRotation <= xOffsetRef + dOffsetX)
 				{
-					z = Maths.Interpolate(xOffsetRef, yRef, xOffsetRef + dOffsetX * iDirection, yRef + dOffsetY, (double)template.OffsetRotation);
+					z = Maths.Interpolate(xOffsetRef, yRef, xOffsetRef + dOffsetX, yRef + dOffsetY, (double)template.OffsetRotation);
 					oy -= z;
 					break;
 				}
 				else
 				{
 					oy -= dOffsetY;
-					xOffsetRef += dOffsetX * iDirection;
+					xOffsetRef += dOffsetX;
 					yRef += dOffsetY;
 				}
 			}
@@ -1304,7 +1304,7 @@ namespace XPAD.Roads
 			//ALIGNMENTS
 			if (dInterval < 1E-10)
 			{
-				dInterval = 1E-10;
+				dInterval = Double.MaxValue;
 			}
 
 			string[] LSTR = MIRITIA.LanguageManager.LoadStrings(21);
