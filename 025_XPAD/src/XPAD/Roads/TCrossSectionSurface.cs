@@ -89,12 +89,15 @@ namespace XPAD.Roads
                     this.ObjectId = db.IncrementCounter();
                 }
                 // A failed append returns a negative position, and the fields are then not
-                // written. Position stays negative, so a later Save takes the edit path instead of
-                // appending again.
+                // written. Position is then reset to 1, so a later Save appends again.
                 if (this.Position == 1L)
                 {
                     this.Position = db.AppendRecord(100, 3, this.SubProjectId);
                     flag = this.Position > -1L;
+                    if (!flag)
+                    {
+                        this.Position = 1L;
+                    }
                 }
                 else
                 {

@@ -61,6 +61,10 @@ namespace XPAD.Roads
                 {
                     this.Position = db.AppendRecord(100, 4, this.SubProjectId);
                     flag = this.Position > -1L;
+                    if (!flag)
+                    {
+                        this.Position = 1L;
+                    }
                 }
                 else
                 {
