@@ -35,5 +35,21 @@ namespace Surveying.Tests.App
             Assert.Equal(2, offset, 6);
             Assert.False(axis.StationOffset2Position(1100, 0, out p, out azimuth, out radius));
         }
+
+        [Fact]
+        public void ClothoidPoints_LieOnTheFresnelCurve()
+        {
+            // From (100, 200) north, radius infinite to 21.7 m on the right, A = 100.
+            var spiral = new THALClothoid(0) { StartRadius = 0, EndRadius = 10000.0 / 460, AParameter = 100, Length = 460 };
+            spiral.StartPoint = new XYPoint(100, 200);
+            XYPoint p; double azimuth, radius;
+            // 100 m in (the series) and 450 m in (the asymptotic form): √2·A times the Fresnel integrals.
+            Assert.True(spiral.StationOffset2Position(100, 0, out p, out azimuth, out radius));
+            Assert.Equal(116.3714, p.X, 0.01);
+            Assert.Equal(297.5288, p.Y, 0.01);
+            Assert.True(spiral.StationOffset2Position(450, 0, out p, out azimuth, out radius));
+            Assert.Equal(206.1848, p.X, 0.01);
+            Assert.Equal(275.2124, p.Y, 0.01);
+        }
     }
 }

@@ -84,7 +84,7 @@ namespace XPAD.Roads
                                  iLType, iWidth, LineTypeScale2 * dGlobalLTScale, mode);
                 }
 
-                for (int iPos = 0; iPos <= iDetail; iPos++)
+                for (int iPos = 1; iPos <= iDetail; iPos++)
                 {
                     point1 = StationRadius2Position(dLength2, centerPos, dAzimuth, dOriginLength, dRadius2 > 0);
 
@@ -773,11 +773,11 @@ namespace XPAD.Roads
             XYPoint ret;
             if (n < 1)
             {
-                ret = CalcolaXYCordSer(n, 0);
+                ret = CalcolaXYCordSer(n, 2);
             }
             else if (n < 2)
             {
-                ret = CalcolaXYCordSer(n, 1);
+                ret = CalcolaXYCordSer(n, 2);
 
             }
             else if (n < 3)
@@ -818,7 +818,7 @@ namespace XPAD.Roads
 
         private XYPoint CalcolaXYCordSer2(double dfVal, int dfSumEn)
         {
-            double c = Math.Sqrt(2) * Math.PI;
+            double c = Math.Sqrt(Math.PI / 8);
             double k = Math.Cos(dfVal * dfVal);
             double p = Math.Sin(dfVal * dfVal);
 
@@ -826,10 +826,10 @@ namespace XPAD.Roads
             double b = CalcolaSer2(dfVal, dfSumEn);
 
             XYPoint ret;
-            // Asymptotic expansion built around the constant √2·π; the correction shrinks as 1/n,
+            // Asymptotic expansion built around the Fresnel limit √(π/8); the correction shrinks as 1/(2n),
             // so it is only evaluated for large n.
-            ret.X = c - (Math.PI / dfVal) * (k * b - p * a);
-            ret.Y = c - (Math.PI / dfVal) * (k * a + p * b);
+            ret.X = c - (1 / (2 * dfVal)) * (k * b - p * a);
+            ret.Y = c - (1 / (2 * dfVal)) * (k * a + p * b);
 
             return ret;
         }
