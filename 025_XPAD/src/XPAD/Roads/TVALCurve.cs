@@ -177,7 +177,7 @@ namespace XPAD.Roads
             double ang1 = Math.Atan(SlopeIn), ang2 = Math.Atan(Slope);
             
             // Splits Length between the two tangents in proportion to the cosines of their angles.
-            dLenV1 = Length / (Math.Cos(ang1) / Math.Cos(ang2) + ResourceIds.GetDouble(44800));
+            dLenV1 = Length / (Math.Cos(ang2) / Math.Cos(ang1) + ResourceIds.GetDouble(44800));
 
             dLenV2 = Length - dLenV1;
         }
