@@ -51,5 +51,22 @@ namespace Surveying.Tests.App
             Assert.Equal(206.1848, p.X, 0.01);
             Assert.Equal(275.2124, p.Y, 0.01);
         }
+
+        [Fact]
+        public void ParabolicVerticalCurve_SagsByGradeChangeTimesXSquaredOver2L()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            var axis = new TAxis(doc, "A1");
+            axis.RecordId = 7;
+            doc.Axis.Add(axis);
+            // From 10.00 m at chainage 1000, +2 % in and -1 % out over 100 m.
+            doc.Axis.AddVALElementExt(7, 1000, 10, 0.02, -0.01, 100, true);
+
+            double z; TVALElement element;
+            Assert.True(axis.Station2Elevation(1025, out z, out element));
+            Assert.Equal(10.40625, z, 6);   // 10.5 - 0.03 * 25² / 200
+            Assert.True(axis.Station2Elevation(1050, out z, out element));
+            Assert.Equal(10.625, z, 6);     // the tangents' vertex 11.0 less 0.03 * 100 / 8
+        }
     }
 }

@@ -128,9 +128,9 @@ namespace XPAD.Roads
                 {
                     int iSignSP = 1;
                     if (Slope < SlopeIn) iSignSP = -1;
-                    // Here the grades are in percent, so 800·L is 8·L times 100 for the percent
+                    // Here the grades are in percent, so 200·L is 2·L times 100 for the percent
                     // conversion. This makes the result the same a·x² as in DrawBase:
-                    // 3·50²/(800·100) = 0.09375.
+                    // 3·50²/(200·100) = 0.375.
                     double dDeltaSlopes = Math.Abs(Slope - SlopeIn) * 100;
                     double dX = StartPoint.X + Length / 2f;
                     // Stations before the midpoint are measured from the start point along the
@@ -139,13 +139,13 @@ namespace XPAD.Roads
                     if (dStation < dX)
                     {
                         double dXP = dStation - StartPoint.X;
-                        double dZ2 = (dDeltaSlopes * dXP * dXP) / (800f * Length);
+                        double dZ2 = (dDeltaSlopes * dXP * dXP) / (200f * Length);
                         dElev = StartPoint.Y + dXP * SlopeIn + dZ2 * iSignSP;
                     }
                     else
                     {
                         double dXP = EndPoint.X - dStation;
-                        double dZ2 = (dDeltaSlopes * dXP * dXP) / (800f * Length);
+                        double dZ2 = (dDeltaSlopes * dXP * dXP) / (200f * Length);
                         dElev = EndPoint.Y - dXP * Slope + dZ2 * iSignSP;
                     }
                     bOk = true;
