@@ -44,6 +44,8 @@ namespace XPAD.Roads
 
         public override Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (this.ParentActivity == null)
+                this.ParentActivity = this.Activity as AxisActivity;
             this.view = inflater.Inflate(Resource.Layout.templates_list, container, false);
 
             TemplateList = (ListView)this.view.FindViewById(Resource.Id.templates_list);
