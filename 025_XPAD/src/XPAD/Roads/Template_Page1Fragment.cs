@@ -23,8 +23,7 @@ namespace XPAD.Roads
         private Bundle m_bundle;
 
         /// <summary>
-        /// With this constructor Activity stays null, so OnCreateView would throw on its first use
-        /// of it.
+        /// With this constructor Activity is taken from the hosting activity in OnCreateView.
         /// </summary>
         public Template_Page1Fragment() { } // Called by the framework on a device rotation so is using the required by default parameterless constructor 
 
@@ -36,6 +35,8 @@ namespace XPAD.Roads
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (this.Activity == null)
+                this.Activity = base.Activity as TemplateActivity;
             // Set our view from the "main" layout resource
             this.view = inflater.Inflate(Resource.Layout.activity_template_page1, container, false);
             lblDimensions = view.FindViewById<PanelLabelInput>(Resource.Id.lblDimensions);

@@ -24,8 +24,8 @@ namespace XPAD.Roads
 
         /// <summary>
         /// The owning activity is passed in here because every list, string and the drawing are
-        /// read through it; with the parameterless constructor the activity stays null and
-        /// OnCreateView would fail.
+        /// read through it; with the parameterless constructor OnCreateView takes it from the
+        /// hosting activity.
         /// </summary>
         public Template_Page2Fragment(TemplateActivity activity)
         {
@@ -41,6 +41,8 @@ namespace XPAD.Roads
         /// </summary>
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (activity == null)
+                activity = Activity as TemplateActivity;
             // richiama il layout
             view = inflater.Inflate(Resource.Layout.template_page_2_fragment, container, false);
 
