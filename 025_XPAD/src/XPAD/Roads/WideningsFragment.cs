@@ -52,6 +52,8 @@ namespace XPAD.Roads
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             // Cargamos el layout basandonos en el fichero "WideningsView.axml"
+            if (activity == null)
+                activity = Activity as AxisActivity;
             view = inflater.Inflate(Resource.Layout.WideningsView, container, false);
 
             // Referenciamos los componentes visuales para poder modificarlos desde codigo
