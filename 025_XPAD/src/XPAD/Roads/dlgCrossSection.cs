@@ -134,6 +134,10 @@ namespace XPAD.Roads
 
             DrawingView.OnAfterRegenDrawing += AfterRegenDrawing;
 
+            // Parte relativa alla funzione di stakeout.           
+            if (AppState.ActiveStakeoutSurface == null) // Se non sto facendo STAKEOUT, imposto la sezione corrente
+                AppState.ActiveStakeoutSurface = _axis.CrossSections[ResourceIds.GetInt(26296)];
+
             // Fills the spinner before the TextChanged handler is attached. Any text change raised
             // while filling therefore does not rebuild the adapter or overwrite
             // _indexSurfacesStakeout.
@@ -142,9 +146,6 @@ namespace XPAD.Roads
             panelCombo.Caption = CellLabels[ResourceIds.GetInt(26292)];
             ((TextView)panelCombo.ComboComponent).TextChanged += ComboComponent_InputChanged;
 
-            // Parte relativa alla funzione di stakeout.           
-            if (AppState.ActiveStakeoutSurface == null) // Se non sto facendo STAKEOUT, imposto la sezione corrente
-                AppState.ActiveStakeoutSurface = _axis.CrossSections[ResourceIds.GetInt(26296)];
 			// Se riapro la lista delle sezioni, il ragno appare nella sezione che avevo scelto precedentemente 
 
             if (AppState.ActiveStakeoutSurface != null)
@@ -292,7 +293,7 @@ namespace XPAD.Roads
                             Intent intent = new Intent();
                             intent.PutExtra(PARAM_SURFACE_INDEX, _indexSurfacesStakeout);
 
-                            if (_adapter.GetFirstSelectedPosition() >= ResourceIds.GetInt(26416)) // Ovvero se ho selezionato un elemento della lista
+                            if (_adapter.GetFirstSelectedPosition() >= ResourceIds.GetInt(26416) && AppState.ActiveStakeoutSurface.Surfaces[_indexSurfacesStakeout].Vertexes.Count > _adapter.GetFirstSelectedPosition()) // Ovvero se ho selezionato un elemento della lista
                             {
                                 // Reads from Surfaces[_indexSurfacesStakeout], which the combo
                                 // handler keeps equal to the spinner position. The returned X/Y
