@@ -171,19 +171,25 @@ namespace XPAD.Roads {
 							uxNameFileAlignments.EditComponent.Text = "";
 						}
 						// For ISTRAM the profile and section files are looked up next to the
-						// alignment, with the same base name and the extensions F_L and Sez. Only
-						// the displayed names are filled in when those files exist, but
-						// secondFilePath and thirdFilePath are overwritten either way.
+						// alignment, with the same base name and the extensions F_L and Sez. The
+						// displayed names, secondFilePath and thirdFilePath are filled in only
+						// when those files exist.
 						if (fType == TType.ISTRAM && isfile)
 						{
 							// ChangeExtension replaces only the last extension. For example,
 							// "a.txt" becomes "a.F_L".
-							secondFilePath = Path.ChangeExtension (firstFilePath, "F_L");
-							if (File.Exists (secondFilePath))
+							string siblingPath = Path.ChangeExtension (firstFilePath, "F_L");
+							if (File.Exists (siblingPath))
+							{
+								secondFilePath = siblingPath;
 								uxNameFileProfiles.EditComponent.Text = Path.GetFileName (secondFilePath);
-							thirdFilePath = Path.ChangeExtension (firstFilePath, "Sez");
-							if (File.Exists (thirdFilePath))
+							}
+							siblingPath = Path.ChangeExtension (firstFilePath, "Sez");
+							if (File.Exists (siblingPath))
+							{
+								thirdFilePath = siblingPath;
 								uxNameFileSections.EditComponent.Text = Path.GetFileName (thirdFilePath);
+							}
 						}
 					}
 			}
@@ -578,9 +584,6 @@ namespace XPAD.Roads {
 							XAlignment = fDocument.ProjectAxisList.AddAlignmentExt(Path.GetFileNameWithoutExtension(secondFilePath), points[0].X);
 						fDocument.ProjectAxisList.AddVALVertexesList (XAlignment, points, true);
 					}
-					// This call runs even when points is empty, and after the call inside the if
-					// above has already run.
-					fDocument.ProjectAxisList.AddVALVertexesList (XAlignment, points, true);
 				}
 				catch (Exception e) { 
 					fProcessError.Add (e.Message);
