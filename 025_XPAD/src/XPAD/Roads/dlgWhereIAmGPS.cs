@@ -191,7 +191,7 @@ namespace XPAD.Roads
             }
 
             this.fIsCenter = ResourceIds.GetInt(28900) != 0;
-            if (this.Intent.GetBooleanExtra("fIsCenter", ResourceIds.GetInt(28904) != 0))
+            if (this.Intent.GetBooleanExtra(PARAM_FIRSTCALL, ResourceIds.GetInt(28904) != 0))
             {
                 this.bubbleChecked = ResourceIds.GetInt(28908) != 0;
             }
