@@ -113,9 +113,6 @@ namespace XPAD.Roads
 			topoPoints = null;
 
 			cadView.OnClose += new EventHandler(OnCloseClicked);
-			// This overwrites the GPSSymbol setting assigned a few lines above, so the app setting
-			// never takes effect on this screen.
-			cadView.CurrentPositionDisplayMode = (CurrentPositionDisplayMode)Resource.String.MIRITIA_currentposition_gpssymbol;
 			// MapOrientation and DistanceUnits are assigned again with the same values as above;
 			// removing one pair changes nothing.
 			cadView.MapOrientation = MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation;
