@@ -98,11 +98,10 @@ namespace XPAD.Roads
         private void SavePoint(string pointName, string pointCode, string pointDesc, bool useSymbol, int layer, short symbol, short color, float symbolSize)
         {
             // An empty name is replaced by the next name from the session list, and pointDesc is
-            // then overwritten with an empty string, so a description typed with an empty name is
-            // lost.
+            // kept as typed.
             if (pointName.Length == 0)
             {
-                GetDefaultPointName(out pointName, out pointDesc);
+                GetDefaultPointName(out pointName, out _);
             }
             TTopoPoint topoPoint = new TTopoPoint();
             topoPoint.PointName = pointName;
