@@ -63,8 +63,8 @@ namespace XPAD.Roads
 
         protected override void OnCreate(Bundle bundle)
         {
-            // Any exception during setup is swallowed, so a failed lookup can leave later fields
-            // such as axis or cadView unset while the screen still opens.
+            // Any exception during setup is logged and the screen is closed, so it never stays
+            // open with later fields such as axis or cadView unset.
             try {
                 base.OnCreate(bundle);
                 SetContentView(ResourceIds.GetInt(32724));
@@ -160,6 +160,9 @@ namespace XPAD.Roads
                 cadView.ZoomAll(ResourceIds.GetInt(32908) != 0);
             }
             catch (Exception e){
+                Log.Error("dlgWidening", e.ToString());
+                SetResult((Result)ResourceIds.GetInt(32912));
+                Finish();
             }
         }
 
