@@ -421,9 +421,12 @@ namespace XPAD.Settings
             try
             {
 
-                this.infoTextView.Visibility = ViewStates.Gone;
-                this.messageTextView.Visibility = ViewStates.Visible;
-                this.progressBar.Visibility = ViewStates.Visible;
+                RunOnUiThread(() =>
+                {
+                    this.infoTextView.Visibility = ViewStates.Gone;
+                    this.messageTextView.Visibility = ViewStates.Visible;
+                    this.progressBar.Visibility = ViewStates.Visible;
+                });
 
                 var me = new MIRITIA.Communication.SerialCOMPort(this);
 
@@ -474,7 +477,11 @@ namespace XPAD.Settings
             string[] vTemp;
 
             numDevices = 0;
-            DeviceList.Clear();
+            RunOnUiThread(() =>
+            {
+                DeviceList.Clear();
+                Adapter.NotifyDataSetChanged();
+            });
             strDatiLetti = System.Text.Encoding.ASCII.GetString(data, 0, count);
 
             vTemp = strDatiLetti.Split(sSeparetor);
@@ -491,7 +498,22 @@ namespace XPAD.Settings
                         // text follows them on that line.
                         i = sTemp.IndexOf("DEVICES");
                         numDevices = MIRITIA.Core.Common.StringToInt(sTemp.Substring(i + 7));
-                        DeviceList.Clear();
+                        RunOnUiThread(() =>
+                        {
+                            DeviceList.Clear();
+                            Adapter.NotifyDataSetChanged();
+                        });
+                        if (numDevices == 0 && sTemp.Substring(i + 7).Trim().Length > 0)
+                        {
+                            res = true;
+                            RunOnUiThread(() =>
+                            {
+                                messageTextView.Visibility = ViewStates.Gone;
+                                this.progressBar.Visibility = ViewStates.Gone;
+                                infoTextView.Visibility = ViewStates.Visible;
+                            });
+                            break;
+                        }
                     }
                     else if (sTemp.Contains("BTSCAN") && numDevices > 0)
                     {
@@ -513,10 +535,10 @@ namespace XPAD.Settings
                             // to the colon form used for paired and discovered devices.
                             si.FourthValue = ConvertToSingleBT(si.FourthValue.ToUpper());
 
-                            DeviceList.Add(si);
-                            // The adapter notification is posted to the UI thread.
+                            // The list update and the adapter notification are posted to the UI thread.
                             RunOnUiThread(() =>
                             {
+                                DeviceList.Add(si);
                                 Adapter.NotifyDataSetChanged();
                             });
                         }
@@ -524,20 +546,19 @@ namespace XPAD.Settings
                         if (numDevices == 0)
                         {
                             res = true;
-                            messageTextView.Visibility = ViewStates.Gone;
-                            this.progressBar.Visibility = ViewStates.Gone;
-                            if (Adapter.Count == 0)
+                            RunOnUiThread(() =>
                             {
-                                infoTextView.Visibility = ViewStates.Visible;
-                            }
-                            else
-                            {
-                                RunOnUiThread(() =>
+                                messageTextView.Visibility = ViewStates.Gone;
+                                this.progressBar.Visibility = ViewStates.Gone;
+                                if (Adapter.Count == 0)
+                                {
+                                    infoTextView.Visibility = ViewStates.Visible;
+                                }
+                                else
                                 {
                                     Adapter.NotifyDataSetChanged();
-                                });
-
-                            }
+                                }
+                            });
                             break;
                         }
                     }
@@ -795,7 +816,7 @@ namespace XPAD.Settings
 
             /// <summary>
             /// Every device reported here came from an LE scan, so IsActive is always set. The rows
-            /// are added without notifying the adapter.
+            /// are added on the UI thread and the adapter is notified.
             /// </summary>
             public void OnLeScan(global::Android.Bluetooth.BluetoothDevice device, int rssi, byte[] scanRecord)
             {
@@ -812,7 +833,13 @@ namespace XPAD.Settings
                             si.FourthValue = device.Address;
                             si.IsActive = true;
 
-                            int position = myActivity.DeviceList.Add(si);
+                            myActivity.RunOnUiThread(() =>
+                            {
+                                // Checked again here, as a report of the same device may still be waiting to be added.
+                                if (myActivity.ContainsDevice(si.FirstValue)) return;
+                                myActivity.DeviceList.Add(si);
+                                myActivity.Adapter.NotifyDataSetChanged();
+                            });
                         }
                     }
                 }
