@@ -41,7 +41,7 @@ namespace XPAD.Settings
 
         /// <summary>
         /// Android recreates fragments through a public parameterless constructor, and this path
-        /// leaves MyActivity unset.
+        /// leaves MyActivity unset until OnCreateView takes it from the host activity.
         /// </summary>
         public SettingsPageScanFragment()
         {
@@ -54,6 +54,7 @@ namespace XPAD.Settings
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             view = inflater.Inflate(Resource.Layout.SettingsScanLayout, container, false);
+            if (MyActivity == null) MyActivity = Activity as SettingsActivity;
 
 
 
@@ -199,6 +200,7 @@ namespace XPAD.Settings
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             view = inflater.Inflate(Resource.Layout.SettingsXLiveLayout, container, false);
+            if (MyActivity == null) MyActivity = Activity as SettingsActivity;
 
 
 
