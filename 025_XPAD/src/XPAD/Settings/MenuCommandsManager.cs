@@ -23,6 +23,7 @@ namespace XPAD.Settings
         private MenuAdapter adapter;
         private XPADMenuManager _MenuSettings; //gestore delle impostazioni dei comandi
         private String[] _ApplicationStrings;
+        private List<KeyValuePair<XPADMenuCommand, bool>> _InitialStates = new List<KeyValuePair<XPADMenuCommand, bool>>();
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -56,6 +57,8 @@ namespace XPAD.Settings
             for (int m = 0; m < MainActivity.AppActivity.MenuCommandsManager.ApplicationMenu.Count; m++)
             {
                 XPADMenu xmenu = MainActivity.AppActivity.MenuCommandsManager.ApplicationMenu[m];
+                foreach (XPADMenuCommand c in xmenu.Commands)
+                    _InitialStates.Add(new KeyValuePair<XPADMenuCommand, bool>(c, c.Enabled));
                 // Categories without commands are left out. A category whose commands all belong
                 // to inactive modules is still added, with zero children.
                 if (MainActivity.AppActivity.MenuCommandsManager.ApplicationMenu[m].HasCommands())
@@ -94,6 +97,8 @@ namespace XPAD.Settings
                 // added in.
                 if (position == 0)
                 {
+                    foreach (KeyValuePair<XPADMenuCommand, bool> s in _InitialStates)
+                        s.Key.Enabled = s.Value;
                     SetResult(Result.Canceled);
                     this.Finish();
                 }
