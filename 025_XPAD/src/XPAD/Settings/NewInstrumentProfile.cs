@@ -286,10 +286,7 @@ namespace XPAD.Settings
 			int iIndex = ((TabPageIndicator)Indicator).CurrentPage;
 			switch_out (iIndex);
 
-			if (iIndex == NewInstrumentProfile.STEP_RTK) {
-				BottomBar.SetButtonVisibility (MIRITIA.Components.UI.ToolBar.BUTTON_TOOLBAR_NEXT, ViewStates.Gone);
-				BottomBar.SetButtonVisibility (MIRITIA.Components.UI.ToolBar.BUTTON_TOOLBAR_BACK, ViewStates.Gone);
-			}
+			BottomBar.SetButtonVisibility (MIRITIA.Components.UI.ToolBar.BUTTON_TOOLBAR_NEXT, ViewStates.Visible);
 
 			if (iIndex == 0) {
 				SetResult (Result.Canceled);
@@ -320,7 +317,7 @@ namespace XPAD.Settings
 					if (RtkPage.cbRTKDevice.ComboComponent.SelectedItemPosition == _RTKDevice._NONE) {
 						iIndex = NewProfile_PageParamFragment._INDEX_RTK;
 					} else {
-						iIndex = NewProfile_PageParamFragment._INDEX_COORDINATES;
+						iIndex = NewProfile_PageParamFragment._INDEX_RTKDEVICE;
 					}
 				} else {
 					iIndex = NewProfile_PageParamFragment._INDEX_DEVICE;
