@@ -195,7 +195,7 @@ namespace XPAD.Settings {
 			if (idx == 0) {
 				SetResult(Result.Canceled);
 				Finish();
-			} else if (idx > 1) {
+			} else if (idx >= 1) {
 				idx -= 1;
 			}
 			// The Bluetooth button is shown only on the device page, and OK is hidden until the
