@@ -33,6 +33,7 @@ namespace XPAD.Settings
 		public PanelAzimuthInput edtDepth;
 
 		double angleDepth;
+		bool angleDepthLoaded;
 
 		public NewProfileESounder_PageParamFragment ()
 		{
@@ -59,9 +60,12 @@ namespace XPAD.Settings
 			edtDepth.EditComponent.AngleDirection=AngleDirection.adNorthClockwise;
 			edtDepth.EditComponent.AngleType = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.AngleType;
 			edtDepth.EditComponent.DecDigits= (int)MainActivity.AppActivity.Document.DocumentSettings.DecimalSettings.PositionDecimals;
-			// Reloads from the profile on every view creation, so an edit kept only by OnPause is
-			// overwritten when the view is rebuilt.
-			angleDepth = ((InstrumentProfileESounder)activity.Profile).ESounderSettings.AngleDepth;
+			// Loads from the profile on the first view creation only, so an edit kept by OnPause
+			// survives when the view is rebuilt.
+			if (!angleDepthLoaded) {
+				angleDepth = ((InstrumentProfileESounder)activity.Profile).ESounderSettings.AngleDepth;
+				angleDepthLoaded = true;
+			}
 
 			FillData();
 
