@@ -44,8 +44,8 @@ namespace XPAD.Settings
 		
 		
 		/// <summary>
-		/// Leaves fatherActivity and the lists null, so OnCreateView would fail if the fragment
-		/// were created only through this constructor.
+		/// Leaves fatherActivity and the lists null; OnCreateView takes them from the host
+		/// activity when the fragment was created only through this constructor.
 		/// </summary>
 		public NewProfileTPS_PageProfileFragment()
 		{
@@ -74,6 +74,16 @@ namespace XPAD.Settings
         //Chamado a cada variação de orientação entre Landscape e Portrait:
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if(this.fatherActivity == null)
+			{
+				this.fatherActivity = this.Activity as NewInstrumentProfileTPS;
+				this.loadDefaultProfileData = true;
+				instrumentTypesSpinnerList = new ArrayList();
+				instrumentBrandsSpinnerList = new ArrayList();
+				instrumentModelsSpinnerList = new ArrayList();
+				instrumentTypesSpinnerList.Add(this.fatherActivity.Labels[(int)MIRITIA.Instruments.InstrumentType.itTotalStation]);
+			}
+			
 			view = inflater.Inflate(Resource.Layout.NewInstrumentProfileTPSPageProfileLayout, container, false /*attachToParent*/);
 			
 			panelTPS = view.FindViewById<PanelLabelInput>(Resource.Id.panelTPS);
@@ -126,8 +136,8 @@ namespace XPAD.Settings
 		
 		private void ResumeComponents()
 		{
-			// True only when the fragment was created through the constructor that takes the
-			// activity. The profile's stored values are copied into the state fields once. Later
+			// True only on the first view build after the fragment instance was created. The
+			// profile's stored values are copied into the state fields once. Later
 			// view rebuilds keep whatever the user has picked instead.
 			if(this.loadDefaultProfileData)
 			{
