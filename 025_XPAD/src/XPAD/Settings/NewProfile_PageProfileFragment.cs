@@ -158,13 +158,12 @@ namespace XPAD.Settings
                     lblTypePage.Caption = mrc.TabTitles[NewInstrumentProfile.ProfileTab];
                     prevName = mrc.CurrentProfile.Name;
                     prevItemType = 0;
-                    // listType holds two entries, so this condition is false and the type
-                    // selection stays at 0 even for drilling profiles.
+                    // listType holds two entries; drilling profiles select position 1.
                     if (mrc.CurrentProfile.IntrumentType == InstrumentType.Drilling)
                     {
-                        if (listType.Count >= 3)
+                        if (listType.Count >= 2)
                         {
-                            prevItemType = 2;
+                            prevItemType = 1;
                         }
                     }
 
