@@ -35,9 +35,9 @@ namespace XPAD.Settings
 
         }
         /// <summary>
-        /// MyActivity is set only by this overload. OnCreateView reads its Strings table for every
-        /// caption, so a fragment made with the parameterless constructor has no activity to read
-        /// from.
+        /// MyActivity is set by this overload. OnCreateView reads its Strings table for every
+        /// caption, so a fragment made with the parameterless constructor takes it from the hosting
+        /// activity there.
         /// </summary>
         public SettingsPageGPSAccuracyFragment(SettingsActivity ma)
         {
@@ -45,6 +45,8 @@ namespace XPAD.Settings
         }
         public override View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Bundle savedInstanceState)
         {
+            if (MyActivity == null)
+                MyActivity = Activity as SettingsActivity;
             // The view is inflated without attaching it to container, because the fragment manager
             // adds it itself.
             view = inflater.Inflate(Resource.Layout.XPad_SettingsGPSAuthuracyFragment, container, false);
