@@ -45,11 +45,12 @@ namespace XPAD.Settings
         }
 
         /// <summary>
-        /// OnCreateView reads m_activity for every caption, so the page has to be built with the
-        /// SettingsActivity constructor. The parameterless one leaves m_activity null.
+        /// OnCreateView reads m_activity for every caption. When the parameterless constructor was
+        /// used, m_activity is taken from the hosting SettingsActivity.
         /// </summary>
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (m_activity == null) m_activity = Activity as SettingsActivity;
             view = inflater.Inflate(Resource.Layout.settingsGPSSurv, container, false);
             var la = view.FindViewById<MIRITIA.Components.UI.PanelLabelInput>(Resource.Id.panelInput1);
             la.Caption = m_activity.Strings[143];
