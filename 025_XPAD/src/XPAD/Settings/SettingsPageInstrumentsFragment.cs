@@ -66,6 +66,10 @@ namespace XPAD.Settings
         public SettingsPageInstrumentsFragment()
 		{
 			bProfilesLoaded = true;
+            uiStrings = LanguageManager.LoadStrings("SettingsPageInstruments");
+			instrumentsProfiles = new InstrumentsProfiles ();
+			profiles = new List<InstrumentProfile> ();
+            type = InstrumentSettingsType.InstrumentSettingsTypeAll;
 		}
 
 		public SettingsPageInstrumentsFragment (SettingsActivity ma)
@@ -81,6 +85,8 @@ namespace XPAD.Settings
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			view = inflater.Inflate (Resource.Layout.SettingsPageInstrumentsFragmentLayout, container, false);
+			if (mdiParent == null)
+				mdiParent = Activity as SettingsActivity;
 
 			textView = view.FindViewById<TextView> (Resource.Id.textViewHeader);
             textView.Text = uiStrings[0];
