@@ -26,7 +26,7 @@ namespace XPAD.Settings
 
 		/// <summary>
 		/// Only this constructor sets parent, and OnCreateView reads parent.Strings and the dialogs
-		/// use parent, so the page needs this constructor to work.
+		/// use parent, so OnCreateView takes it from the host activity when it is still null.
 		/// </summary>
 		public SettingsPageCoordsFragment(SettingsActivity ma)
 		{
@@ -37,6 +37,8 @@ namespace XPAD.Settings
 		{
 			// Use this to return your custom view for this Fragment
 			view = inflater.Inflate(Resource.Layout.panel_settings_coords, container, false);
+			if (parent == null)
+				parent = Activity as SettingsActivity;
 
 			// Titolo
 			PanelLabelInput lblTitle = (PanelLabelInput) view.FindViewById(Resource.Id.settings_options_caption);

@@ -34,8 +34,8 @@ namespace XPAD.Settings
         }
 
         /// <summary>
-        /// OnCreateView and the click handler both read m_SettingsActivity, so the fragment must be
-        /// built through this constructor before its view is created.
+        /// OnCreateView and the click handler both read m_SettingsActivity. When the fragment was
+        /// built without it, OnCreateView takes it from the host activity.
         /// </summary>
         public SettingsPageMainFragment(SettingsActivity ma)
         {
@@ -44,6 +44,8 @@ namespace XPAD.Settings
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (this.m_SettingsActivity == null)
+                this.m_SettingsActivity = this.Activity as SettingsActivity;
             view = inflater.Inflate(Resource.Layout.settings_page_main2, container, false);
 
             this.InstrumentsPanel = (LinearLayout)view.FindViewById(Resource.Id.linearInstrument);

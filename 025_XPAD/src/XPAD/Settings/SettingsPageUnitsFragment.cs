@@ -48,6 +48,8 @@ namespace XPAD.Settings
         {
             // Inflate o layout para este fragmento
             view = inflater.Inflate(Resource.Layout.SettingsPageUnits, container, false);
+            if (this.MySettingsActivity == null)
+                this.MySettingsActivity = this.Activity as SettingsActivity;
 
             MIRITIA.Components.UI.PanelLabelInput PC_Unit = (MIRITIA.Components.UI.PanelLabelInput)view.FindViewById(Resource.Id.PL_Unit);
             PC_Unit.Caption = MySettingsActivity.Strings[20];
