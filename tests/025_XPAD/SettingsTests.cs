@@ -21,5 +21,31 @@ namespace Surveying.Tests.App
 
             Assert.Equal(MIRITIA.Core.DistanceUnits.duFeet, doc.DocumentSettings.UnitSettings.DistanceUnit);
         }
+
+        [Fact]
+        public void AStoredMicrodronesSchemeIsKeptWhenTheMiscPageIsLeftUntouched()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            XPAD.MainActivity.AppActivity.Document = doc;
+            var settings = XPAD.MainActivity.AppActivity.AppSettings;
+            settings.ExportType = XPAD.ImportExport.TExportFile.XPAD;
+            settings.ExportDataType = XPAD.ImportExport.TImportExport.MICRODRONES;
+
+            LeavePage(9, "MiscPageFragment");
+
+            Assert.Equal(XPAD.ImportExport.TImportExport.MICRODRONES, settings.ExportDataType);
+        }
+
+        /// <summary>Turns to the page and saves it as leaving the screen does (the pages beside it save the job's survey
+        /// settings, which need an open job file).</summary>
+        static void LeavePage(int page, string field)
+        {
+            var host = new Launcher.AppHost(TextWriter.Null);
+            host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+            var screen = host.Start(typeof(XPAD.Settings.SettingsActivity));
+            host.Do("page " + page);
+            dynamic fragment = typeof(XPAD.Settings.SettingsActivity).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(screen);
+            fragment.SaveData();
+        }
     }
 }

@@ -40,7 +40,7 @@ namespace XPAD.Settings
         public View view;
         /// <summary>
         /// Used throughout to reach localized strings and as the host for dialogs and toasts. It is
-        /// set only by the constructor that takes the activity.
+        /// set by the constructor that takes the activity, or by OnCreateView when still null.
         /// </summary>
         private SettingsActivity _settingsActivity;
         /// <summary>
@@ -87,7 +87,7 @@ namespace XPAD.Settings
 
         /// <summary>
         /// Android needs a public parameterless constructor to recreate a fragment. This one sets
-        /// no fields, so the settings activity and the export list stay null when it is used.
+        /// no fields, so OnCreateView fills them from the host activity when it is used.
         /// </summary>
         public SettingsPageMiscFragment()
         {
@@ -95,6 +95,11 @@ namespace XPAD.Settings
         }
 
         public SettingsPageMiscFragment(SettingsActivity ma)
+        {
+            Init(ma);
+        }
+
+        private void Init(SettingsActivity ma)
         {
             _settingsActivity = ma;
 
@@ -115,6 +120,9 @@ namespace XPAD.Settings
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_settingsActivity == null)
+                Init((SettingsActivity)Activity);
+
             view = inflater.Inflate(XPAD.Resource.Layout.lib3_settings_misc, container, false);
 
             PanelLabelInput ThisLabel = (PanelLabelInput)view.FindViewById(Resource.Id.Ljh_MiscFeatures);
@@ -219,8 +227,8 @@ namespace XPAD.Settings
             PCICADFileSchema.ComboComponent.SetSpinner(PCICADFileSchema.Caption, MyCADFileSchemaList, MyCADFileSchema);
             PCICADFileCoordinatesSchema.ComboComponent.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(OnMiscItemCoordinatesSelected);
 
-            // The default of 3 means any ExportDataType outside the four XPAD versions, including
-            // MICRODRONES, opens on the 8.x entry.
+            // The default of 3 means any ExportDataType outside the four XPAD versions and
+            // MICRODRONES opens on the 8.x entry.
             int SelCoordinatesSchema = 3;
             if (MainActivity.AppActivity.AppSettings.ExportDataType == TImportExport.VERSION_6)
                 SelCoordinatesSchema = 0;
@@ -230,6 +238,8 @@ namespace XPAD.Settings
                 SelCoordinatesSchema = 2;
             else if (MainActivity.AppActivity.AppSettings.ExportDataType == TImportExport.VERSION_8)
                 SelCoordinatesSchema = 3;
+            else if (MainActivity.AppActivity.AppSettings.ExportDataType == TImportExport.MICRODRONES)
+                SelCoordinatesSchema = 4;
             PCICADFileCoordinatesSchema.ComboComponent.SetSpinner(PCICADFileCoordinatesSchema.Caption, MyCADFileCoordinatesSchemaList, SelCoordinatesSchema);
 
             // The default of 2 selects "none" for any GPSSymbol value other than dynamiccenter or
@@ -487,8 +497,8 @@ namespace XPAD.Settings
                         MyCADFileCoordinatesSchemaList.Add(_settingsActivity.Strings[StringsResourcesIDs.STR_XPAD_8x] + StringTable.GetString2(20812));
                         MyCADFileCoordinatesSchemaList.Add(_settingsActivity.Strings[StringsResourcesIDs.STR_MICRODRONES] + StringTable.GetString2(20812));
 
-                        // The reset to index 3 selects the 8.x entry here too, not the MICRODRONES
-                        // entry at index 4.
+                        // The reset to index 3 selects the 8.x entry here too. OnCreateView then
+                        // selects the MICRODRONES entry at index 4 when it is the saved type.
                         PCICADFileCoordinatesSchema.ComboComponent.SetSpinner(PCICADFileCoordinatesSchema.Caption, MyCADFileCoordinatesSchemaList, 3);
 
                         PCICADFileSchema.Separator_Visibility = ViewStates.Visible;
