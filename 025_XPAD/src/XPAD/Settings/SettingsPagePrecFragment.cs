@@ -25,7 +25,7 @@ namespace XPAD.Settings
 		public SettingsPagePrecFragment() { }
 		/// <summary>
 		/// The parameterless constructor leaves ma null, and both OnCreateView and UpdateData read
-		/// ma.Strings, so this fragment only works when built through this constructor.
+		/// ma.Strings, so OnCreateView takes ma from the host activity when it is still null.
 		/// </summary>
 		public SettingsPagePrecFragment(SettingsActivity ma) 
 		{ 
@@ -34,6 +34,9 @@ namespace XPAD.Settings
 
 		public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
 		{
+			if(ma == null)
+				ma = Activity as SettingsActivity;
+
 			view = inflater.Inflate(Resource.Layout.settings_page_prec, container, false);
 
 			MIRITIA.Components.UI.PanelLabelInput panelLabelMU = (MIRITIA.Components.UI.PanelLabelInput)view.FindViewById(Resource.Id.panelLabelMeasureUnit);
