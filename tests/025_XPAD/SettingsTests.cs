@@ -23,6 +23,18 @@ namespace Surveying.Tests.App
         }
 
         [Fact]
+        public void AStoredTPSStakeoutReferenceIsKeptWhenTheStakeoutPageIsLeftUntouched()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            XPAD.MainActivity.AppActivity.Document = doc;
+            doc.GpsSettings.ReferenceTPS = XPAD.Survey.TTPSStakeoutReference.ptRecTPSCurrentAvgCoarse;
+
+            LeavePage(8, "StakeoutPageFragment");
+
+            Assert.Equal(XPAD.Survey.TTPSStakeoutReference.ptRecTPSCurrentAvgCoarse, doc.GpsSettings.ReferenceTPS);
+        }
+
+        [Fact]
         public void AStoredMicrodronesSchemeIsKeptWhenTheMiscPageIsLeftUntouched()
         {
             var doc = JobDocumentSetup.NewDocument();

@@ -19,7 +19,7 @@ namespace XPAD.Settings
 
 		/// <summary>
 		/// Only the constructor taking the activity sets parentActivity. OnCreateView reads its
-		/// Strings for every caption, so a fragment built here has no caption source.
+		/// Strings for every caption, so a fragment built here takes its host activity there.
 		/// </summary>
 		public SettingsPageStakeoutFragment() : base() {}
 		
@@ -35,6 +35,8 @@ namespace XPAD.Settings
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
 		{
 			view = inflater.Inflate(Resource.Layout.SettingsPageStakeout, container, false);
+			if (parentActivity == null)
+				parentActivity = (SettingsActivity)Activity;
 
             MIRITIA.Components.UI.PanelLabelInput labelPanel;
             labelPanel = (MIRITIA.Components.UI.PanelLabelInput)view.FindViewById(Resource.Id.distanceToleranceAutoSaveLayout);
@@ -91,10 +93,12 @@ namespace XPAD.Settings
 			str[0] = parentActivity.Strings[Resource.String.TPSNone];
             str[1] = parentActivity.Strings[Resource.String.TPSCurr];
 			str[2] = parentActivity.Strings[Resource.String.TPSAvgCoarse];
-            // Whatever ReferenceTPS holds, the combo opens at index 0.
+            // Any ReferenceTPS value other than current or coarse average opens at index 0.
             int j;
-            if (MainActivity.AppActivity.Document.GpsSettings.ReferenceTPS == XPAD.Survey.TTPSStakeoutReference.ptRecNoOption)
-                j = 0;
+            if (MainActivity.AppActivity.Document.GpsSettings.ReferenceTPS == XPAD.Survey.TTPSStakeoutReference.ptRecTPSCurrent)
+                j = 1;
+            else if (MainActivity.AppActivity.Document.GpsSettings.ReferenceTPS == XPAD.Survey.TTPSStakeoutReference.ptRecTPSCurrentAvgCoarse)
+                j = 2;
             else
                 j = 0;
             referenceTPSCheckBox = (MIRITIA.Components.UI.PanelComboInput)view.FindViewById(Resource.Id.ReferenceTPSBoxAutoSave);
