@@ -44,6 +44,7 @@ namespace XPAD.Settings
         {
             // attachToRoot is false because the fragment host attaches the returned view itself.
             view = inflater.Inflate(Resource.Layout.settings_slide_tps_survey, container, false);
+            activity = activity ?? Activity as SettingsActivity;
 
             MIRITIA.Components.UI.PanelLabelInput LabelAverageParams = (MIRITIA.Components.UI.PanelLabelInput)view.FindViewById(Resource.Id.LabelAverageParams);
             LabelAverageParams.Caption = activity.Strings[0];
