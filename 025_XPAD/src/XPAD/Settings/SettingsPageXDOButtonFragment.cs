@@ -165,7 +165,7 @@ namespace XPAD.Settings
 		
 		private	XDoButtonAdapter					xdobuttonArrayAdapter		=	null;
 		
-		private bool 								BREAK						=	false;
+		private volatile bool 						BREAK						=	false;
 		
 		private const short					POPUPCMDCONTROL				=	0;
 		private const short					POPUPCMDRENAME				=	1;
@@ -194,7 +194,7 @@ namespace XPAD.Settings
 
 			XDoButtonManager.Init (XDoButtonPath);
 			// Subscribed here and removed in OnDestroy; a fragment made with the empty constructor
-			// never subscribes, and its context stays null.
+			// subscribes and takes its context in OnCreateView.
 			XDoButtonManager.OnAddButton += OnXDobuttonAdded;
 		}
 
@@ -220,6 +220,11 @@ namespace XPAD.Settings
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			view				=	inflater.Inflate (Resource.Layout.settingsxdobuttonpage, container, false);
+			if (context == null)
+			{
+				context			=	Activity as SettingsActivity;
+				XDoButtonManager.OnAddButton += OnXDobuttonAdded;
+			}
 			
 			tvNoXDoButtonsAvailable	=	view.FindViewById<TextView> (Resource.Id.settingsxdobuttonpage_AvailableLabel);
 			tvNoXDoButtonsAvailable.Text=	context.Strings [(int)MlspLib.ID.NoXDoButtonsAvailable] + Common.CR +
