@@ -779,6 +779,32 @@ namespace XPAD.Settings
                 return frag;
             }
 
+            /// <summary>
+            /// A page that the fragment manager restores (after a rotation) does not pass through
+            /// GetItem, so its field is set here to the instance the pager uses.
+            /// </summary>
+            public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+            {
+                Java.Lang.Object ret = base.InstantiateItem(container, position);
+                switch (ret)
+                {
+                    case SettingsPageMainFragment f: MainActivity.MainPageFragment = f; break;
+                    case SettingsPageInstrumentsFragment f: MainActivity.InstrumentsPageFragment = f; break;
+                    case SettingsPageUnitsFragment f: MainActivity.UnitsPageFragment = f; break;
+                    case SettingsPagePrecFragment f: MainActivity.PrecisionPageFragment = f; break;
+                    case SettingsPageCoordsFragment f: MainActivity.CoordsPageFragment = f; break;
+                    case SettingsPageGPSAccuracyFragment f: MainActivity.GpsAccuracyPageFragment = f; break;
+                    case SettingsPageGPSSurvFragment f: MainActivity.GpsSurveyPageFragment = f; break;
+                    case SettingsPageTPSSurvFragment f: MainActivity.TpsSurveyPageFragment = f; break;
+                    case SettingsPageStakeoutFragment f: MainActivity.StakeoutPageFragment = f; break;
+                    case SettingsPageMiscFragment f: MainActivity.MiscPageFragment = f; break;
+                    case SettingsPageScanFragment f: MainActivity.ScanPageFragment = f; break;
+                    case SettingsPageXLiveFragment f: MainActivity.XLivePageFragment = f; break;
+                    case SettingsPageXDOButtonFragment f: MainActivity.XDoButtonPageFragment = f; break;
+                }
+                return ret;
+            }
+
             public override int Count
             {
                 // The page count follows the length of Pages, which is fixed at 13 to match the

@@ -64,6 +64,24 @@ namespace XPAD.Settings
                 return ret;
             }
 
+            public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+            {
+                // A fragment restored by the fragment manager does not pass through GetItem, so
+                // the cached fields are refreshed from whatever instance the pager ends up using.
+                Java.Lang.Object ret = base.InstantiateItem(container, position);
+
+                if (position == 0)
+                {
+                    _settingsActivity._gpsFrag = ret as XDoSettings_Fragment;
+                }
+                else if (position == 1)
+                {
+                    _settingsActivity._tpsFrag = ret as XDoSettings_Fragment;
+                }
+
+                return ret;
+            }
+
             public override int Count
             {
                 // The tab count comes from _tabTitles, so FillTabPage must set it before creating
