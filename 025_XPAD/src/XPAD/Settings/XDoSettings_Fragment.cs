@@ -39,7 +39,11 @@ namespace XPAD.Settings
         /// The Android framework calls this parameterless constructor when it recreates the
         /// fragment.
         /// </summary>
-        public XDoSettings_Fragment() { }
+        public XDoSettings_Fragment()
+        {
+            ActionsArr = new ArrayList();
+            ActionsArrStakeout = new ArrayList();
+        }
         /// <summary>
         /// The activity supplies the labels and the stored button settings that OnCreateView reads.
         /// The lists start empty here and are filled in OnCreateView.
@@ -48,12 +52,21 @@ namespace XPAD.Settings
         {
             this.currentContext = activity;
             this.isGps = bIsGPS;
+            Bundle args = new Bundle();
+            args.PutBoolean("isGps", bIsGPS);
+            Arguments = args;
             ActionsArr = new ArrayList();
             ActionsArrStakeout = new ArrayList();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (currentContext == null)
+            {
+                currentContext = Activity as XDoSettings;
+                isGps = Arguments != null && Arguments.GetBoolean("isGps");
+            }
+
             // The attach-to-root flag is read as an int from resources, and any value other than
             // zero means true.
             view = inflater.Inflate(ResourceIds.GetInt(17040), container, ResourceIds.GetInt(17044) != 0);
