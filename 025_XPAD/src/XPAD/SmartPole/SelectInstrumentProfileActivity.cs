@@ -94,9 +94,10 @@ namespace XPAD.SmartPole
 					// Cancel
 					MainActivity.AppActivity.SmartPoleManager.AuxProfile = null;
 					MainActivity.AppActivity.SmartPoleManager.ExitTask = 
-						Globals.TASK_NOEXIT;
+						Globals.TASK_EXIT;
 
 					SetResult (Result.Canceled);
+					Finish ();
 					break;
 				}
 
