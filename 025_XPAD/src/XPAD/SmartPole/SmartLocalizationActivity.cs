@@ -127,7 +127,7 @@ namespace XPAD.SmartPole
                         // case the edited value is discarded.
                         Finish();
                         break;
-                    case 1:
+                    case 2:
                         // Clearing is deferred to answerDeleteAll, and happens only if the user
                         // confirms.
                         MIRITIA.Messages.MessageWarningYesNo(this, this.strArray[9], this.strArray[10], new MIRITIA.Messages.MessageProc(answerDeleteAll));
