@@ -1114,6 +1114,7 @@ namespace XPAD.SmartPole
 				// UsePreviousSmartLocalization can bring it back.
 				m_smartLocalizationTemp.CopyFrom( m_smartLocalization );
 				m_smartLocalization.LoadDefaults();
+				m_eSystemStatus				= SmartLocalSystemStatus.Unknown;
 			}
         }
 
