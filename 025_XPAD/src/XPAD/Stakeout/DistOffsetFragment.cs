@@ -72,13 +72,13 @@ namespace XPAD.Stakeout
 		public override void OnPause()
 		{
 			base.OnPause();
-            // These values are reloaded after the base pause, so a view rebuilt by OnCreateView
-            // shows them. The step interval is not reloaded; it keeps whatever
+            // These values are saved from the edits after the base pause, so a view rebuilt by
+            // OnCreateView shows them. The step interval is not saved here; it keeps whatever
             // das_AfterTextChanged or SetStepValue last stored.
-            distOffsetValue = ResourceIds.GetDouble(241617);
-            leftRightDistValue = ResourceIds.GetDouble(241625);
-            leftDirection = ResourceIds.GetInt(241633) != 0;
-            upDownDistValue = ResourceIds.GetDouble(241637);
+            distOffsetValue = ((DoubleEdit)DistanceInput.EditComponent).Value;
+            leftRightDistValue = ((DoubleEdit)LeftRightInput.EditComponent).Value;
+            leftDirection = LeftRightInput.LeftRightButton.RightDirection;
+            upDownDistValue = ((DoubleEdit)UpDownInput.EditComponent).Value;
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -91,6 +91,12 @@ namespace XPAD.Stakeout
 			UpDownInput = view.FindViewById<PanelUpDownDirectionInput>(Resource.Id.UpDownOffset);
             DistanceButtonInput = view.FindViewById<PanelDistanceButtonInput>(Resource.Id.StepIncrease);
 		
+            if (parentActivity == null)
+            {
+                parentActivity = Activity as SelectStakeoutObject;
+                doc = MainActivity.AppActivity.Document;
+            }
+
             // In LT_AUTOM mode only the left/right offset stays visible. The hidden panels are
             // still wired below, so DistanceValue still reads the distance edit.
             if ((int)parentActivity.StakeoutMode == (int)ObjectStakeoutMode.StakeoutRefLine)
