@@ -86,13 +86,18 @@ using Utils = MIRITIA.Core.Utils;
 			int measureStatus = gpsReceiver.GPSData.MeasurePosition(out lastGpsPosition, out hasXyzData, out measuredPoint);
 
 			// The receiver direction is corrected by the stored direction offset before the
-			// reference offset is computed. measureStatus and offsetValid are not checked before
-			// the early return or the store.
+			// reference offset is computed. Nothing is stored unless epochs were measured and the
+			// offset could be computed.
 			bool offsetValid = ComputeReferenceOffset(measuredPoint.X, measuredPoint.Y, measuredPoint.Z, gpsReceiver.GPSData.Direction + mapState.GpsStore.DirectionOffset);
 
 			// In the stakeout mode matched here, the position is measured and the offset computed
 			// but nothing is stored.
 			if ((int)stakeoutMode == Surveying.ResourceIds.GetInt(4584))
+			{
+				return;
+			}
+
+			if (measureStatus == 0 || !offsetValid)
 			{
 				return;
 			}
