@@ -132,6 +132,7 @@ namespace XPAD.Stakeout
                 else
                 {
                     lastBaseName = sBaseName;
+                    lastBaseAntennaHeight = aFMG.BaseAntennaHeight;
 
                     // An unknown base is saved as a new point so the fieldbook record can refer to
                     // it through its DataFlags.

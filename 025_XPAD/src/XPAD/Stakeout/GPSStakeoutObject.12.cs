@@ -157,6 +157,7 @@ namespace XPAD.Stakeout
                     // sampleCount for the next save against the same base.
                     measure.BaseID = lBasePoint.DataFlags;
                     sampleCount = lBasePoint.DataFlags;
+                    bearingDelta = measure.BaseAntennaHeight;
                 }
             }
             measure.PointName = topoPoint.PointName;
