@@ -150,6 +150,7 @@ namespace XPAD.Stakeout
                 else
                 {
                     lastBaseName = baseName;
+                    accuracyMeters = fbGPS.BaseAntennaHeight;
 
                     TTopoPoint tpb;
                     // A base point is created and saved only when no point with that name exists
