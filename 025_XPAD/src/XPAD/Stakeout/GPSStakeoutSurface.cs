@@ -1492,9 +1492,6 @@ namespace XPAD.Stakeout
 
             // Calculate local position in app Document coordinates
             measureIsDone = this.appDocument.GpsStore.Forward(posWGS.Latitude, posWGS.Longitude, posWGS.Height, out posLocal.X, out posLocal.Y, out posLocal.Z);
-            // The height is marked invalid after conversion. From here on, CalcElevation and
-            // SaveStakeoutData treat the measured point as having no height.
-            posLocal.Z.IsValue = false;
             if (measureIsDone)
             {
                 this.CalcElevation(posLocal);
