@@ -69,7 +69,7 @@ namespace XPAD.Stakeout
 				}
 			}
 			else{
-				if (index < activity.SurveyDocument.Survey.StakeoutPointsList.Count -1)
+				if (index >= 0 && index < activity.SurveyDocument.Survey.StakeoutPointsList.Count -1)
 				{
 					listToSave = true;
 					object obj = activity.SurveyDocument.Survey.StakeoutPointsList[index];
@@ -650,7 +650,7 @@ namespace XPAD.Stakeout
 				// from the timer thread would touch views from the wrong thread.
 				activity.RunOnUiThread(() =>
 				{
-					adapter.NotifyDataSetChanged();
+					if (adapter != null) adapter.NotifyDataSetChanged();
 				});
 			}
 		}
