@@ -20,8 +20,8 @@ namespace XPAD.Stakeout
         private SelectStakeoutPointActivity ma;
 
         /// <summary>
-        /// Parameterless constructor leaves ma null, so OnCreateView and GetValues would fail on a
-        /// fragment built this way.
+        /// Parameterless constructor leaves ma null; OnCreateView then takes it from the host
+        /// activity for a fragment built this way.
         /// </summary>
         public PageWGS84Fragment() :
            base()
@@ -40,6 +40,8 @@ namespace XPAD.Stakeout
         /// </summary>
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (ma == null)
+                ma = Activity as SelectStakeoutPointActivity;
             view = inflater.Inflate(Resource.Layout.page_wgs84, container, false);
 
             PanelLabelInput pliName = view.FindViewById<PanelLabelInput>(Resource.Id.pliName);

@@ -27,8 +27,8 @@ namespace XPAD.Stakeout
         }
 
         /// <summary>
-        /// The empty constructor leaves MainActivity null, so OnCreateView would fail if the system
-        /// recreates this fragment by itself.
+        /// The empty constructor leaves MainActivity null; OnCreateView then takes it from the host
+        /// activity if the system recreates this fragment by itself.
         /// </summary>
         public PageMainFragment()
         {
@@ -40,6 +40,8 @@ namespace XPAD.Stakeout
         }        
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (MainActivity == null)
+                MainActivity = Activity as SelectStakeoutPointActivity;
             view = inflater.Inflate(Resource.Layout.XPadPageMain, container, false);
 
             menuContainer = (LinearLayout)view.FindViewById(Resource.Id.MenusList);
@@ -172,6 +174,8 @@ namespace XPAD.Stakeout
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (MainActivity == null)
+                MainActivity = Activity as SelectStakeoutPointActivity;
             view = inflater.Inflate(Resource.Layout.XPadPageCoord, container, false);
 
             labelInput = view.FindViewById<PanelLabelInput>(Resource.Id.Nombre);
