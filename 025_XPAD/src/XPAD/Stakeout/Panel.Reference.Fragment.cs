@@ -119,6 +119,17 @@ namespace XPAD.Stakeout
 
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
+            if (stakeoutActivity == null)
+            {
+                stakeoutActivity = Activity as SelectStakeoutObject;
+                document = MainActivity.AppActivity.Document;
+                types = new D::Collections.ArrayList();
+                types.Add(stakeoutActivity.Strings[64]);
+                types.Add(stakeoutActivity.Strings[65]);
+                types.Add(stakeoutActivity.Strings[66]);
+                types.Add(stakeoutActivity.Strings[27]);
+            }
+
             view = inflater.Inflate(Resource.Layout.Stakeout_Refernce_Panel_vert, container, false);
 
             typePanel = view.FindViewById<H::Components.UI.PanelLabelInput>(Resource.Id.panelType);
