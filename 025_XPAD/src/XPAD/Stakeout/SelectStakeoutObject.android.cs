@@ -621,8 +621,9 @@ namespace XPAD.Stakeout
                             ReferenceTab.SecondSelectedPoint.PointPosition.X, ReferenceTab.SecondSelectedPoint.PointPosition.Y, 0.0, 5, 0, 1, 1.0f, DrawingMode.cdmNormal);
 
                         // The CadLine is reused between redraws and rebuilt only when the active
-                        // object is of another type. It is the shape that taps are tested against.
-                        if (ActiveObject == null || !(ActiveObject is CadLine))
+                        // object is of another type or is the drawing entity. It is the shape that
+                        // taps are tested against.
+                        if (ActiveObject == null || !(ActiveObject is CadLine) || ActiveObject == SelectedObject)
                             ActiveObject = new CadLine();
                         ((CadLine)ActiveObject).Start = ReferenceTab.FirstSelectedPoint.PointPosition;
                         ((CadLine)ActiveObject).End = ReferenceTab.SecondSelectedPoint.PointPosition;
@@ -649,7 +650,7 @@ namespace XPAD.Stakeout
                         CadView.DrawArc(m_r1.X, m_r1.Y, 0.0, m_cr1rc1_radius, m_cr1rc1_angleIni, m_cr1rc1_angleFin, !m_CCW, 8, 2, 1, 1.0f, DrawingMode.cdmNormal);
                         CadView.DrawArcWithDirection(m_r1.X, m_r1.Y, 0.0, m_cr1rc1_radius, m_cr1rc1_angleIni, m_cr1rc1_angleFin, m_CCW, 5, 0, 1, 1.0f, DrawingMode.cdmNormal);
 
-                        if (ActiveObject == null || !(ActiveObject is CadArc))
+                        if (ActiveObject == null || !(ActiveObject is CadArc) || ActiveObject == SelectedObject)
                             ActiveObject = new CadArc();
                         ((CadArc)ActiveObject).Center = m_r1;
                         ((CadArc)ActiveObject).Radius = m_cr1rc1_radius;
