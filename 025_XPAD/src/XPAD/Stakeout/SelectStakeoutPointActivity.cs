@@ -458,11 +458,13 @@ namespace XPAD.Stakeout
 
         /// <summary>
         /// This mirrors OnResume, so the sensors stop while the screen is in the background. They
-        /// are only unregistered if the list tab is current at pause time.
+        /// are unregistered whichever tab is current at pause time.
         /// </summary>
         protected override void OnPause()
         {
             base.OnPause();
+
+            SensorService.UnregisterListener(this);
 
             int currentPage = ((TabPageIndicator)Indicator).CurrentPage;
 
