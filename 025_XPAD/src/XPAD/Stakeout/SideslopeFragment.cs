@@ -48,6 +48,8 @@ namespace XPAD.Stakeout
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (StakeoutObject == null)
+                StakeoutObject = Activity as SelectStakeoutObject;
             view = inflater.Inflate(Resource.Layout.SlopeFragment, container, false);
 
             // Both edits take the document's slope type and decimal digits, then start from stored
