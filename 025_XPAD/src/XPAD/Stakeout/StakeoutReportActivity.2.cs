@@ -148,12 +148,15 @@ namespace XPAD.Stakeout
                             report.AddCell((ReportCellDataType)ResourceIds.GetInt(211627), AppState.Formatting.FormatAngle(StakeOut.StakedPosition.X, ResourceIds.GetInt(211631) != 0), TstyleSmall, ResourceIds.GetInt(211635), (uint)ResourceIds.GetInt(211639), (uint)ResourceIds.GetInt(211643), (ReportCellBorder)ResourceIds.GetInt(211647));
                         }
 
-                        // A height cell is added only when Z holds a value. When it does not, the
-                        // row is one cell shorter and the later cells shift left, out of line with
-                        // the header.
+                        // A height cell holds the value when Z has one. When it does not, an empty
+                        // cell keeps the later cells in line with the header.
                         if (StakeOut.StakedPosition.Z.IsValue)
                         {
                             report.AddCell((ReportCellDataType)ResourceIds.GetInt(211651), AppState.Formatting.FormatHeight(StakeOut.StakedPosition.Z.Value, ResourceIds.GetInt(211655) != 0), TstyleSmall, ResourceIds.GetInt(211659), (uint)ResourceIds.GetInt(211663), (uint)ResourceIds.GetInt(211667), (ReportCellBorder)ResourceIds.GetInt(211671));
+                        }
+                        else
+                        {
+                            report.AddCell((ReportCellDataType)ResourceIds.GetInt(211651), "", TstyleSmall, ResourceIds.GetInt(211659), (uint)ResourceIds.GetInt(211663), (uint)ResourceIds.GetInt(211667), (ReportCellBorder)ResourceIds.GetInt(211671));
                         }
 
 
@@ -172,6 +175,10 @@ namespace XPAD.Stakeout
                         if (StakeOut.TargetPosition.Z.IsValue)
                         {
                             report.AddCell((ReportCellDataType)ResourceIds.GetInt(211791), AppState.Formatting.FormatHeight(StakeOut.TargetPosition.Z.Value, ResourceIds.GetInt(211795) != 0), TstyleSmall, ResourceIds.GetInt(211799), (uint)ResourceIds.GetInt(211803), (uint)ResourceIds.GetInt(211807), (ReportCellBorder)ResourceIds.GetInt(211811));
+                        }
+                        else
+                        {
+                            report.AddCell((ReportCellDataType)ResourceIds.GetInt(211791), "", TstyleSmall, ResourceIds.GetInt(211799), (uint)ResourceIds.GetInt(211803), (uint)ResourceIds.GetInt(211807), (ReportCellBorder)ResourceIds.GetInt(211811));
                         }
 
                         // The differences are target minus staked, so a positive value means the
