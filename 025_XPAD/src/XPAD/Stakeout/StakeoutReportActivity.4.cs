@@ -52,9 +52,9 @@ namespace XPAD.Stakeout
                         report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrValues[4], cTitleStyle);
 
                         s = Labels[33];
-                        // The second heading label is split on character 8 instead, and also needs
+                        // The second heading label is also split on tab characters, and also needs
                         // at least five parts.
-                        char[] delimiter2 = new char[]{ (char) 8};
+                        char[] delimiter2 = new char[]{ (char) 9};
                         arrValues = s.Split(delimiter2);
                         report.AddRow(true, true);
                         report.AddCell(MIRITIA.Report.ReportCellDataType.String, arrValues[0], cCenteredStyle);
