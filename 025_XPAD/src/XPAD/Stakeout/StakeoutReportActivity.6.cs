@@ -72,10 +72,10 @@ namespace XPAD.Stakeout
 
 						// The difference is staked minus target, so a positive value means the
 						// staked point is above the target. For example, staked 101.25 and target
-						// 100.00 give 1.25. Both Z values must have a value, or .Value throws.
-						strValueZTarget = AppState.Formatting.FormatHeight(data.StakedPosition.Z.Value - data.TargetPosition.Z.Value, Surveying.ResourceIds.GetInt(213759) != 0);
-						strValueZStaked = AppState.Formatting.FormatHeight(data.StakedPosition.Z.Value, Surveying.ResourceIds.GetInt(213763) != 0);
-						strValueZ = AppState.Formatting.FormatHeight(data.TargetPosition.Z.Value, Surveying.ResourceIds.GetInt(213767) != 0);
+						// 100.00 give 1.25. A missing Z value is shown as "-----".
+						strValueZTarget = (data.StakedPosition.Z.IsValue && data.TargetPosition.Z.IsValue) ? AppState.Formatting.FormatHeight(data.StakedPosition.Z.Value - data.TargetPosition.Z.Value, Surveying.ResourceIds.GetInt(213759) != 0) : "-----";
+						strValueZStaked = data.StakedPosition.Z.IsValue ? AppState.Formatting.FormatHeight(data.StakedPosition.Z.Value, Surveying.ResourceIds.GetInt(213763) != 0) : "-----";
+						strValueZ = data.TargetPosition.Z.IsValue ? AppState.Formatting.FormatHeight(data.TargetPosition.Z.Value, Surveying.ResourceIds.GetInt(213767) != 0) : "-----";
 						report.AddRow(false, false);
 						report.AddCell(MIRITIA.Report.ReportCellDataType.String, data.StakedPoint, fontHeader);						
 						// With CoordOrderXY the X coordinate is shown under EastName; otherwise Y
