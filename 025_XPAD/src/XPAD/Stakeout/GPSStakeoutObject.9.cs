@@ -277,7 +277,8 @@ namespace XPAD.Stakeout
                         }
                         
                         cutDepth = slopeRatio * slopeDistance - elevationDiff;
-                        fillHeight = cutDepth / Math.Abs(slopeRatio);
+                        // A flat design slope has no horizontal crossing, so fillHeight keeps its default.
+                        if (slopeRatio != 0) fillHeight = cutDepth / Math.Abs(slopeRatio);
                         // The sign of fillHeight is flipped for negative gradients so it reads
                         // consistently on either side.
                         if (slopeDelta.Value < ResourceIds.GetDouble(245841)) fillHeight = -fillHeight;

@@ -251,8 +251,17 @@ namespace XPAD.Stakeout
 							// and MaxOffset 2, and ToleranceBand = sin(atan2(1, 2)) × 2 × 1 ≈
 							// 0.894, the distance at right angles to the design slope line.
 							this.MinOffset = slope * planardist - heightdiff;
-							this.MaxOffset = this.MinOffset / Math.Abs( slope );
-							this.ToleranceBand = Math.Sin( Math.Atan2( this.MinOffset, this.MaxOffset ) ) * this.MaxOffset * Math.Sign( this.MinOffset );
+							if ( slope != 0 )
+							{
+								this.MaxOffset = this.MinOffset / Math.Abs( slope );
+								this.ToleranceBand = Math.Sin( Math.Atan2( this.MinOffset, this.MaxOffset ) ) * this.MaxOffset * Math.Sign( this.MinOffset );
+							}
+							else
+							{
+								// A flat design slope has no horizontal crossing, so MaxOffset keeps
+								// its default and the vertical distance is the perpendicular one.
+								this.ToleranceBand = this.MinOffset;
+							}
 							if ( this.slopeValue.Value < ResourceIds.GetDouble( 307045 ) )
 							{
 								// MaxOffset is flipped when the ground slope is below the
