@@ -42,6 +42,7 @@ namespace XPAD.Stakeout
 				BottomBar.SetButtonVisibility(R.Id.btnOrientation, ViewStates.Visible);
 				BottomBar.SetButtonVisibility(R.Id.btnBack, ViewStates.Visible);
 				BottomBar.SetButtonVisibility(R.Id.btnHelp, ViewStates.Visible);
+				BottomBar.SetButtonVisibility(R.Id.btnStakeoutList, ViewStates.Visible);
                 
 				// Clear Data comes back only outside total-station mode and only while the compass
 				// is active; otherwise it keeps whatever visibility it had.
@@ -85,7 +86,7 @@ namespace XPAD.Stakeout
 				BottomBar.SetButtonVisibility(R.Id.btnBack, ViewStates.Invisible);
 				BottomBar.SetButtonVisibility(R.Id.btnHelp, ViewStates.Invisible);
 				BottomBar.SetButtonVisibility(R.Id.btnClearData, ViewStates.Invisible);
-                // The stakeout list button is hidden here, but state 0 never shows it again.
+                // The stakeout list button is hidden here and shown again by state 0.
                 BottomBar.SetButtonVisibility(R.Id.btnStakeoutList, ViewStates.Invisible);
 				
 				DistanceLabel.Visibility = ViewStates.Gone;
