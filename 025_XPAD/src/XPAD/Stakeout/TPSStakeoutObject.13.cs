@@ -306,7 +306,7 @@ namespace XPAD.Stakeout
 
 				stakeOutData.StakedPoint = newTopoPoint.PointName;
 				stakeOutData.StakedPosition = newTopoPoint.PointPosition;
-				stakeOutData.StakedOffset = StartChainage;
+				stakeOutData.StakedOffset = SlopeRatio;
 				stakeOutData.StakedStation = LeftSlope.Value;
 				
 				stakeOutData.TargetPosition = StakeoutPoint;
