@@ -367,7 +367,10 @@ namespace XPAD.Stakeout
                 {
                     TargetArrow.ElevationFromSurface = AppState.SurveySettings2.IsReferenceSurface;
                 }
-                cadView.Regen();
+                if (cadView != null)
+                {
+                    cadView.Regen();
+                }
             }
             #endregion
             else if (requestCode == ResourceIds.GetInt(303729) && data != null)
