@@ -719,6 +719,10 @@ namespace XPAD.Stakeout
                 ActualizarBotonDescTargetHeigth();
 
                 _calculatorStakeOutCorrectElev();
+                if (_bGraphicsStakeOutCalculated)
+                {
+                    UpdateStakeoutArrow(true);
+                }
             }
             else if (requestCode == CodigoResultadoSelectMapProvider && data != null)
             {
