@@ -163,8 +163,8 @@ namespace XPAD.Stakeout
 					SetPanelState(Surveying.ResourceIds.GetInt(307697));
 					ResetDisplays();
 				}
-				// cadView is dereferenced here without the null check that ResetDisplays makes.
-				if (((Android.Views.View) cadView).Visibility == Android.Views.ViewStates.Visible)
+				// cadView is checked for null here, as ResetDisplays does.
+				if (cadView != null && ((Android.Views.View) cadView).Visibility == Android.Views.ViewStates.Visible)
 				{
 					UpdateTargetDisplay(IsMoving);
 				}
