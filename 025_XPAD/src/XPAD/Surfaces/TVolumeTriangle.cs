@@ -407,9 +407,9 @@ namespace XPAD.Surfaces
 
 			//primero, calculo la orientación y distancia a cada tramo
 			double dDir = 0, dist = 0, dPerpX = 0, dPerpY = 0;
-			// The counter takes only the values 0 and 2, so the edge from the third vertex back to
-			// the first is never measured.
-			for (int i = 0; i < 4; i += 2)
+			// The counter takes the values 0, 2 and 4, one for each edge, including the edge from
+			// the third vertex back to the first.
+			for (int i = 0; i <= 4; i += 2)
 			{
 				if (i == 0)
 				{
@@ -427,9 +427,8 @@ namespace XPAD.Surfaces
 				{
 					dist = 0;
 				}
-				// The offset starts at zero, so this test is never true and the method always
-				// returns false with zero outputs.
-				if (Math.Abs(dist) < Math.Abs(dOffset))
+				// The first edge always sets the offset; later edges replace it only when nearer.
+				if (!bCalculated || Math.Abs(dist) < Math.Abs(dOffset))
 				{
 					dOffset = dist;
 					bCalculated = true;
