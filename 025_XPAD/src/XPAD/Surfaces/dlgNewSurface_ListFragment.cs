@@ -30,8 +30,8 @@ namespace XPAD.Surfaces
         private PointListAdapter listAdapter;
 
         /// <summary>
-        /// The parameterless constructor leaves baseActivity null. OnCreateView reads baseActivity,
-        /// so a fragment built this way would throw there.
+        /// The parameterless constructor leaves baseActivity null. OnCreateView then takes it from
+        /// the host activity.
         /// </summary>
         public dlgNewSurface_ListFragment() : base() { }
         public dlgNewSurface_ListFragment(dlgNewSurface activity) : base()
@@ -46,6 +46,8 @@ namespace XPAD.Surfaces
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
 
+            if (baseActivity == null)
+                baseActivity = Activity as dlgNewSurface;
             view = inflater.Inflate(Resource.Layout.frag_surface_new_list, container, false);
             panelName = view.FindViewById<PanelLabelInput>(Resource.Id.panelNewSurface_Name);
             panelName.Caption = baseActivity.Labels[(int)DialogCaption.NameString];
@@ -148,7 +150,7 @@ namespace XPAD.Surfaces
             }
             else
             {
-                if (index < baseActivity.SelectedPoints.Count - 1)
+                if (index >= 1 && index < baseActivity.SelectedPoints.Count - 1)
                 {
                     var temp = (Object)(baseActivity.SelectedPoints)[index];
                     baseActivity.SelectedPoints[index] = baseActivity.SelectedPoints[index + 1];
