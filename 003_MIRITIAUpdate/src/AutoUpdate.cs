@@ -203,32 +203,7 @@ namespace MIRITIA.Update
 				URLConnection ucon = url.OpenConnection();
 				ucon.Connect();
 
-				int nLength = ucon.ContentLength;
-
-				using (Stream istream = ucon.InputStream)
-				{
-					Java.IO.OutputStream ostream = new FileOutputStream(m_updatePath + sDownloadFileName);
-					try
-					{
-						byte[] buffer = new byte[4096]; //4kb buffer
-						long total = 0;
-						int count;
-						while ((count = istream.Read(buffer, 0, 4096)) > 0)
-						{
-							total += count;
-
-							ostream.Write(buffer, 0, count);
-							if (nLength > 0)
-							{
-								procUpdateProgress((int)(total * 100 / nLength));
-							}
-						}
-					}
-					finally
-					{
-						ostream.Close();
-					}
-				}
+				SaveDownload(ucon, m_updatePath + sDownloadFileName, procUpdateProgress);
 
 				if (System.IO.File.Exists(m_updatePath + sDownloadFileName))
 				{
@@ -249,6 +224,37 @@ namespace MIRITIA.Update
 
 		}
 
+		/// <summary>Writes the connection's content to the file, reporting the percentage read, and closes both streams.</summary>
+		private static void SaveDownload(URLConnection ucon, string path, ProgressDialogTaskUpdateProgressProc procUpdateProgress)
+		{
+			int nLength = ucon.ContentLength;
+
+			using (Stream istream = ucon.InputStream)
+			{
+				Java.IO.OutputStream ostream = new FileOutputStream(path);
+				try
+				{
+					byte[] buffer = new byte[4096]; //4kb buffer
+					long total = 0;
+					int count;
+					while ((count = istream.Read(buffer, 0, 4096)) > 0)
+					{
+						total += count;
+
+						ostream.Write(buffer, 0, count);
+						if (nLength > 0)
+						{
+							procUpdateProgress((int)(total * 100 / nLength));
+						}
+					}
+				}
+				finally
+				{
+					ostream.Close();
+				}
+			}
+		}
+
 		public static bool DownloadNews(ProgressDialogTaskUpdateProgressProc procUpdateProgress)
 		{
 			try
@@ -265,32 +271,7 @@ namespace MIRITIA.Update
 				URLConnection ucon = url.OpenConnection();
 				ucon.Connect();
 
-				int nLength = ucon.ContentLength;
-
-				using (Stream istream = ucon.InputStream)
-				{
-					Java.IO.OutputStream ostream = new FileOutputStream(m_updatePath + sDownloadFileName);
-					try
-					{
-						byte[] buffer = new byte[4096]; //4kb buffer
-						long total = 0;
-						int count;
-						while ((count = istream.Read(buffer, 0, 4096)) > 0)
-						{
-							total += count;
-
-							ostream.Write(buffer, 0, count);
-							if (nLength > 0)
-							{
-								procUpdateProgress((int)(total * 100 / nLength));
-							}
-						}
-					}
-					finally
-					{
-						ostream.Close();
-					}
-				}
+				SaveDownload(ucon, m_updatePath + sDownloadFileName, procUpdateProgress);
 
 				return true;
 			}

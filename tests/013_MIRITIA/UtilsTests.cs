@@ -10,7 +10,7 @@ namespace Surveying.Tests.Core
     public class UtilsTests
     {
         [Fact]
-        public void ZipFolder_WritesEveryFile()
+        public void ZipFolder_WritesEveryFile_AndOverALargerZipOnlyTheNewOnes()
         {
             string dir = Path.Combine(Path.GetTempPath(), "h013zip" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -25,29 +25,13 @@ namespace Surveying.Tests.Core
                 using var reader = new StreamReader(archive.GetEntry("a.txt").Open());
                 Assert.Equal("alpha", reader.ReadToEnd());
                 Assert.Equal(5000, archive.GetEntry("b.bin").Length);
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
-                File.Delete(zip);
-            }
-        }
+                archive.Dispose();
 
-        [Fact]
-        public void ZipFolder_OverALargerZipHoldsOnlyTheNewFiles()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "h013rezip" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "a.txt"), "alpha");
-            File.WriteAllBytes(Path.Combine(dir, "b.bin"), new byte[5000]);
-            string zip = dir + ".zip";
-            try
-            {
-                Assert.True(Utils.ZipFolder(dir, zip));
+                // Zipped again over the larger zip, the zip holds only the files there now.
                 File.Delete(Path.Combine(dir, "b.bin"));
                 Assert.True(Utils.ZipFolder(dir, zip));
-                using var archive = ZipFile.OpenRead(zip);
-                Assert.Equal("a.txt", Assert.Single(archive.Entries).Name);
+                using var again = ZipFile.OpenRead(zip);
+                Assert.Equal("a.txt", Assert.Single(again.Entries).Name);
             }
             finally
             {

@@ -59,15 +59,7 @@ namespace XPAD.Stakeout
             radius = 10;
             inscribed = false;
 
-            stakeoutActivity = activity;
-
-            document = MainActivity.AppActivity.Document;
-
-            types = new D::Collections.ArrayList();
-            types.Add(stakeoutActivity.Strings[64]);
-            types.Add(stakeoutActivity.Strings[65]);
-            types.Add(stakeoutActivity.Strings[66]);
-            types.Add(stakeoutActivity.Strings[27]);
+            Init(activity);
 
             int index = 0;
             // Preselects, in survey order, the first three points that are neither reference nor
@@ -90,6 +82,21 @@ namespace XPAD.Stakeout
                 }
                 index += 1;
             }
+        }
+
+        /// <summary>Takes the stakeout screen, the job and the type captions, from the constructor or, after the
+        /// parameterless one, from OnCreateView with the host activity.</summary>
+        private void Init(SelectStakeoutObject activity)
+        {
+            stakeoutActivity = activity;
+
+            document = MainActivity.AppActivity.Document;
+
+            types = new D::Collections.ArrayList();
+            types.Add(stakeoutActivity.Strings[64]);
+            types.Add(stakeoutActivity.Strings[65]);
+            types.Add(stakeoutActivity.Strings[66]);
+            types.Add(stakeoutActivity.Strings[27]);
         }
 
         public override void OnDestroy()
@@ -120,15 +127,7 @@ namespace XPAD.Stakeout
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
             if (stakeoutActivity == null)
-            {
-                stakeoutActivity = Activity as SelectStakeoutObject;
-                document = MainActivity.AppActivity.Document;
-                types = new D::Collections.ArrayList();
-                types.Add(stakeoutActivity.Strings[64]);
-                types.Add(stakeoutActivity.Strings[65]);
-                types.Add(stakeoutActivity.Strings[66]);
-                types.Add(stakeoutActivity.Strings[27]);
-            }
+                Init(Activity as SelectStakeoutObject);
 
             view = inflater.Inflate(Resource.Layout.Stakeout_Refernce_Panel_vert, container, false);
 
