@@ -551,6 +551,18 @@ namespace XPAD.Surfaces {
                 }
                 return r;
             }
+
+            /// <summary>
+            /// A page that the fragment manager restores (after a rotation) does not pass through
+            /// GetItem, so its field is set here to the instance the pager uses.
+            /// </summary>
+            public override global::Java.Lang.Object InstantiateItem(global::Android.Views.ViewGroup container, int position) {
+                global::Java.Lang.Object item = base.InstantiateItem(container, position);
+                if (item is dlgNewSurface_PropFragment) m_Activity.PropertiesFragment = (dlgNewSurface_PropFragment)item;
+                else if (item is dlgNewSurface_ParamFragment) m_Activity.ParametersFragment = (dlgNewSurface_ParamFragment)item;
+                else if (item is dlgNewSurface_ListFragment) m_Activity.ItemsFragment = (dlgNewSurface_ListFragment)item;
+                return item;
+            }
             
             public override int Count {
                 get {

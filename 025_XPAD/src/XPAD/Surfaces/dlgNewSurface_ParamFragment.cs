@@ -38,17 +38,17 @@ namespace XPAD.Surfaces
 
         /// <summary>
         /// A parameterless constructor lets the platform recreate the fragment. An instance made
-        /// this way has no dlgNewSurface, so the calls that go through it cannot succeed.
+        /// this way takes its dlgNewSurface from the hosting activity when its view is created.
         /// </summary>
         public dlgNewSurface_ParamFragment()
         {
-        }
-
-        public dlgNewSurface_ParamFragment(dlgNewSurface activity)
-        {
-            dlgNewSurface = activity;
             // The option starts from a resource value, where any nonzero value means on.
             this.currentProgressiveSelection = (MIRITIA.Mobile.Resources.Res_UseProgressiveSelection != 0);
+        }
+
+        public dlgNewSurface_ParamFragment(dlgNewSurface activity) : this()
+        {
+            dlgNewSurface = activity;
         }
 
         public override void OnPause()
@@ -63,6 +63,11 @@ namespace XPAD.Surfaces
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (this.dlgNewSurface == null)
+            {
+                this.dlgNewSurface = this.Activity as dlgNewSurface;
+            }
+
             view = inflater.Inflate(Resource.Layout.dlgAddSurface_Param, container, false);
             panelProgressiveSelection = view.FindViewById<PanelLabelInput>(Resource.Id.panelProgressiveSelection);
 
