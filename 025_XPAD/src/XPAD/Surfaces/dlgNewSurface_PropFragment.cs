@@ -55,8 +55,8 @@ namespace XPAD.Surfaces
 		#region Costruttori
 
 		/// <summary>
-		/// The parameterless constructor leaves parentActivity and both lists null, so OnCreateView
-		/// needs an instance made with the activity constructor.
+		/// The parameterless constructor leaves parentActivity and both lists null; OnCreateView then
+		/// fills them from the host activity.
 		/// </summary>
 		public dlgNewSurface_PropFragment()
 		{
@@ -67,6 +67,11 @@ namespace XPAD.Surfaces
 		/// this fragment is created.
 		/// </summary>
 		public dlgNewSurface_PropFragment(dlgNewSurface activity)
+		{
+			InitData(activity);
+		}
+
+		private void InitData(dlgNewSurface activity)
 		{
 
 			// initialize data
@@ -111,6 +116,9 @@ namespace XPAD.Surfaces
 		// ---------------------------------------------------------
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+
+			if (parentActivity == null)
+				InitData((dlgNewSurface)Activity);
 
 			// The view is built once and kept in a field, so later calls return the same view with
 			// its current entries; setup, handlers and RestoreState run only on the first call.
