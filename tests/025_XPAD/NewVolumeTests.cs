@@ -28,5 +28,19 @@ namespace Surveying.Tests.App
             var volume = Assert.Single(doc.mSelectedVolumes);
             Assert.Equal(("VolA", s1), (volume.Label, volume.ReferenceSurface));
         }
+
+        [Fact]
+        public void TheLevelMode_ShowsTheHeightItIsWorkedOutFrom()
+        {
+            XPAD.MainActivity.AppActivity.Document = JobDocumentSetup.NewDocument();
+            var host = new Launcher.AppHost(TextWriter.Null);
+            host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+            var screen = host.Start(typeof(XPAD.Surfaces.dlgNewVolume));
+
+            // The first mode, Level, is chosen when the page opens.
+            host.Do("tap ic_next");
+
+            Assert.Equal(Android.Views.ViewStates.Visible, screen.FindViewById(XPAD.Resource.Id.panel_pointZ).Visibility);
+        }
     }
 }

@@ -107,10 +107,9 @@ namespace XPAD.Surfaces
 			case TVolumeCalculationMode.Level:
 
 				panelLabel.Caption = activity.localStrings [10];
-				// Level hides every input panel, yet the saved height is still written back into
-				// the hidden distance field.
+				// Level shows only the distance field, and the saved height is written back into it.
 				startPointInput.Visibility = ViewStates.Gone;
-				distanceInput.Visibility = ViewStates.Gone;
+				distanceInput.Visibility = ViewStates.Visible;
 				midPointInput.Visibility = ViewStates.Gone;
 				endPointInput.Visibility = ViewStates.Gone;
 				farPointInput.Visibility = ViewStates.Gone;
@@ -129,16 +128,21 @@ namespace XPAD.Surfaces
 				farPointInput.Visibility = ViewStates.Gone;
 				distanceInput.Separator_Visibility = ViewStates.Gone;
 				distanceInput.EditComponent.Enabled = true;
-				// Only the point is restored here; setting it may not raise OnSelectedPoint, so
-				// the height field keeps its own value.
+				// The point is restored first; setting it may not raise OnSelectedPoint, so
+				// the saved height is restored after it.
 				startPointInput.PointSelected = topoPoint;
+				distanceInput.EditComponent.Value = topoPointZ;
 				break;
 
 			case TVolumeCalculationMode.Riffled:
 
-				// Riffled changes only the caption, so panel visibility stays as the previous mode
-				// set it.
+				// Riffled uses none of the input panels.
 				panelLabel.Caption = activity.localStrings [17];
+				startPointInput.Visibility = ViewStates.Gone;
+				distanceInput.Visibility = ViewStates.Gone;
+				midPointInput.Visibility = ViewStates.Gone;
+				endPointInput.Visibility = ViewStates.Gone;
+				farPointInput.Visibility = ViewStates.Gone;
 				break;
 
 			case TVolumeCalculationMode.Perimeter:
