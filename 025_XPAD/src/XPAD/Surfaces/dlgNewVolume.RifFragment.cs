@@ -55,6 +55,8 @@ namespace XPAD.Surfaces
         		
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if (activity == null)
+				activity = (dlgNewVolume) Activity;
 			view = inflater.Inflate (Resource.Layout.dlgnewvolume_rif, container, false);
 
 			panelLabel = (PanelLabelInput) view.FindViewById (Resource.Id.panel_label);			

@@ -42,6 +42,8 @@ namespace XPAD.Surfaces
         		
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if (activity == null)
+				activity = (dlgNewVolume) Activity;
 			view = inflater.Inflate (Resource.Layout.dlgnewvolume_type, container, false);
 
 			panelLevelType = (PanelLabelInput) view.FindViewById (Resource.Id.panel_levelType);

@@ -510,6 +510,19 @@ namespace XPAD.Surfaces
                 return frag;
             }
 
+            /// <summary>
+            /// A page that the fragment manager restores (after a rotation) does not pass through
+            /// GetItem, so its field is set here to the instance the pager uses.
+            /// </summary>
+            public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+            {
+                Java.Lang.Object item = base.InstantiateItem(container, position);
+                if (item is dlgNewVolume_TypeFragment) mParent.typeFragment = (dlgNewVolume_TypeFragment)item;
+                else if (item is dlgNewVolume_RifFragment) mParent.rifFragment = (dlgNewVolume_RifFragment)item;
+                else if (item is dlgNewVolume_ParamFragment) mParent.paramFragment = (dlgNewVolume_ParamFragment)item;
+                return item;
+            }
+
             public override int Count
             {
                 // The page count is the number of entries in menuMode, so the titles array must

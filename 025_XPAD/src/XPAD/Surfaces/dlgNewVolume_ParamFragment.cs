@@ -30,13 +30,17 @@ namespace XPAD.Surfaces {
         double spec_weight;
         bool use_boundary;
         /// <summary>
-        /// Leaves activity and both preset lists unset. Only the constructor that takes the dialog
-        /// initialises them.
+        /// Leaves activity and both preset lists unset; OnCreateView then initialises them from
+        /// the hosting dialog.
         /// </summary>
         public dlgNewVolume_ParamFragment() {
         }
 
         public dlgNewVolume_ParamFragment(dlgNewVolume activity) {
+            Init(activity);
+        }
+
+        private void Init(dlgNewVolume activity) {
 
             this.activity = activity;
 
@@ -69,10 +73,12 @@ namespace XPAD.Surfaces {
 
         /// <summary>
         /// Rebuilt after every pause. The hard-coded defaults below are overwritten by
-        /// RefreshInputs with the values saved in OnPause, so change the defaults in the
-        /// constructor, not here.
+        /// RefreshInputs with the values saved in OnPause, so change the defaults in Init, not
+        /// here.
         /// </summary>
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState) {
+            if (activity == null)
+                Init((dlgNewVolume)Activity);
             view = inflater.Inflate(Resource.Layout.dlgNewVolume_Param, container, false);
 
             panel_type = view.FindViewById<PanelLabelInput>(Resource.Id.panel_type);
