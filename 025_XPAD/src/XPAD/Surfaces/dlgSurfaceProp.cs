@@ -201,6 +201,18 @@ namespace XPAD.Surfaces
                 return fragment;
             }
 
+            /// <summary>
+            /// A page that the fragment manager restores (after a rotation) does not pass through
+            /// GetItem, so its field is set here to the instance the pager uses.
+            /// </summary>
+            public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+            {
+                Java.Lang.Object item = base.InstantiateItem(container, position);
+                if (item is dlgSurfaceProp_PropFragment) mActivity.propFragment = (dlgSurfaceProp_PropFragment)item;
+                else if (item is dlgSurfaceProp_ContourFragment) mActivity.contourFragment = (dlgSurfaceProp_ContourFragment)item;
+                return item;
+            }
+
             public override int Count
             {
                 get

@@ -29,20 +29,24 @@ namespace XPAD.Surfaces
         internal PanelColorInput ContourColorInput;
 
         /// <summary>
-        /// The parameterless constructor leaves parentDialog null. OnCreateView reads parentDialog
-        /// labels and the document, so this page needs the other constructor before its view is
-        /// built.
+        /// The parameterless constructor leaves parentDialog null. OnCreateView then seeds the page
+        /// from the host activity.
         /// </summary>
         public dlgSurfaceProp_ContourFragment()
         {
 
         }
 
+        public dlgSurfaceProp_ContourFragment(dlgSurfaceProp activity)
+        {
+            Init(activity);
+        }
+
         /// <summary>
         /// Seeds the page from the surface being edited. The fields hold the page's values while
         /// its views do not exist.
         /// </summary>
-        public dlgSurfaceProp_ContourFragment(dlgSurfaceProp activity)
+        private void Init(dlgSurfaceProp activity)
         {
             parentDialog = activity;
             drawContour = parentDialog.EditedSurface.DrawContour;
@@ -66,6 +70,8 @@ namespace XPAD.Surfaces
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (parentDialog == null)
+                Init(Activity as dlgSurfaceProp);
             view = inflater.Inflate(Resource.Layout.dlg_PropSurfacesContour, container, false);
             ContourSwitch = view.FindViewById<PanelSwitchInput>(Resource.Id.switchUsa);
             ContourStepInput = view.FindViewById<PanelDistanceInput>(Resource.Id.doubleStep);

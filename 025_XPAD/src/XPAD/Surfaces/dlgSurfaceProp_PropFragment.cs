@@ -32,11 +32,17 @@ namespace XPAD.Surfaces
         dlgSurfaceProp parentActivity;
 
         /// <summary>
-        /// Android needs a parameterless constructor to re-create the fragment itself.
+        /// Android needs a parameterless constructor to re-create the fragment itself. OnCreateView
+        /// then loads the page from the host activity.
         /// </summary>
         public dlgSurfaceProp_PropFragment() { }
 
         public dlgSurfaceProp_PropFragment(dlgSurfaceProp activity) : base()
+        {
+            Init(activity);
+        }
+
+        private void Init(dlgSurfaceProp activity)
         {
             this.parentActivity = activity;
 
@@ -86,12 +92,15 @@ namespace XPAD.Surfaces
             Description = ((TextView)NameInput.EditComponent).Text;
             SurfaceStyle = SurfaceStyleInput.ComboComponent.SelectedItemPosition;
             ColorStyle = ColorStyleInput.ComboComponent.SelectedItemPosition;
+            SurfaceColor = (Int16)ColorInput.Color;
         }
 
         #region View configuration
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (parentActivity == null)
+                Init(Activity as dlgSurfaceProp);
             view = inflater.Inflate(Resource.Layout.dlgSurfaceProp_PropFragment, container, false);
 
             this.NameInput = view.FindViewById<PanelTextInput>(Resource.Id.dlgSurfPropPanelName);
