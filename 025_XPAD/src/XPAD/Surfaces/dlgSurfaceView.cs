@@ -1462,7 +1462,7 @@ namespace XPAD.Surfaces
                                                 bSwapped = ResourceIds.GetInt(273097) != 0;
                                             }
                                             else {
-                                                bSwapped = ResourceIds.GetInt(273101) != 0;
+                                                bSwapped |= ResourceIds.GetInt(273101) != 0;
                                                 _owner.RunOnUiThread(ShowSwapError);
                                             }
                                         }
