@@ -188,7 +188,16 @@ namespace XPAD.Surfaces
                         Document.CreateVolumeTriangles(Volume);
                     }
                                         
-                    GetValues();
+                    RunOnUiThread(() =>
+                    {
+                        try
+                        {
+                            GetValues();
+                        }
+                        catch
+                        {
+                        }
+                    });
                     
                     // The view tab's fragment may not have been created yet when this runs, so the
                     // zoom is skipped in that case.
@@ -205,8 +214,8 @@ namespace XPAD.Surfaces
             },
             (result) =>
             {
-                // The adapter is notified only on success, because GetValues fills ReportItems off
-                // the UI thread.
+                // The adapter is notified only on success, after GetValues has refilled ReportItems
+                // on the UI thread.
                 if (result)
                 {
                     if (DetailsPage != null)
