@@ -922,6 +922,18 @@ namespace XPAD.Surfaces
                 return fragment;
             }
 
+            /// <summary>
+            /// A page that the fragment manager restores (after a rotation) does not pass through
+            /// GetItem, so its field is set here to the instance the pager uses.
+            /// </summary>
+            public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+            {
+                Java.Lang.Object item = base.InstantiateItem(container, position);
+                if (item is dlgVolumeView_DetailsFragment) ColumnLabels.DetailsPage = (dlgVolumeView_DetailsFragment)item;
+                else if (item is dlgVolumeView_ViewFragment) ColumnLabels.ViewPage = (dlgVolumeView_ViewFragment)item;
+                return item;
+            }
+
             public override int Count
             {
                 get

@@ -16,8 +16,8 @@ using Fragment = Android.Support.V4.App.Fragment;
 namespace XPAD.Surfaces
 {
     /// <summary>
-    /// Shows the parent activity's report rows as a list. parentActivity is set only by the
-    /// constructor that takes the activity.
+    /// Shows the parent activity's report rows as a list. parentActivity is set by the
+    /// constructor that takes the activity, or from the host activity when the view is created.
     /// </summary>
     public class dlgVolumeView_DetailsFragment : Fragment
     {
@@ -44,6 +44,8 @@ namespace XPAD.Surfaces
 
             // The adapter keeps the activity's ReportItems list itself rather than a copy, so
             // later edits to that list show once the adapter is notified.
+            if (parentActivity == null)
+                parentActivity = Activity as dlgVolumeView;
             adapter = new VolumeItemAdapter(parentActivity, parentActivity, parentActivity.ReportItems);
 
             lv.Adapter = adapter;
