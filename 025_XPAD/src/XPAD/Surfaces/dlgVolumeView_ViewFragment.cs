@@ -53,11 +53,15 @@ namespace XPAD.Surfaces
         }
 
         /// <summary>
-        /// Only this constructor sets m_activity and arms bPrimeraVez. A fragment rebuilt through
-        /// the parameterless constructor has a null m_activity, and OnCreateView would then throw
-        /// on its first access.
+        /// This constructor sets m_activity and arms bPrimeraVez. A fragment rebuilt through the
+        /// parameterless constructor does the same from its host activity in OnCreateView.
         /// </summary>
         public dlgVolumeView_ViewFragment(dlgVolumeView activity) : this()
+        {
+            Init(activity);
+        }
+
+        private void Init(dlgVolumeView activity)
         {
             m_activity = activity;
             bPrimeraVez = true;
@@ -82,6 +86,7 @@ namespace XPAD.Surfaces
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (m_activity == null) Init(Activity as dlgVolumeView);
             view = inflater.Inflate(XPAD.Resource.Layout.dlgVolumeView, container, false);
             textViewCorte = view.FindViewById<TextView>(XPAD.Resource.Id.textViewCorte);
             textViewRelleno = view.FindViewById<TextView>(XPAD.Resource.Id.textViewRelleno);
