@@ -850,7 +850,7 @@ namespace XPAD.Survey
                                     surveyCode.Description = res[ResourceIds.GetInt(185351)];
                                     surveyCode.LayerName = res[ResourceIds.GetInt(185355)];
                                     nameGISFeature = res[ResourceIds.GetInt(185359)];
-                                    fieldJob.CodeLibrary.CodesList.Add(surveyCode);
+                                    AddCodeOnUiThread(surveyCode);
                                     HasChanges = ResourceIds.GetInt(185363) != 0;
                                 }
                                 else if (res[ResourceIds.GetInt(185367)] == StringTable.GetString2(33779))
@@ -939,6 +939,29 @@ namespace XPAD.Survey
                 HasChanges = ResourceIds.GetInt(185443) != 0;
             }//end if
 
+        }
+
+        /// <summary>
+        /// Adds a code to the list on the UI thread and waits until it has been added.
+        /// </summary>
+        /// <param name="code">Code to add.</param>
+        private void AddCodeOnUiThread(SurveyCode code)
+        {
+            using (System.Threading.ManualResetEventSlim done = new System.Threading.ManualResetEventSlim(false))
+            {
+                ((Activity)JobActivity).RunOnUiThread(() =>
+                {
+                    try
+                    {
+                        fieldJob.CodeLibrary.CodesList.Add(code);
+                    }
+                    finally
+                    {
+                        done.Set();
+                    }
+                });
+                done.Wait();
+            }
         }
 
         /// <summary>
@@ -1032,7 +1055,7 @@ namespace XPAD.Survey
                                 // effect.
                                 surveyCode.Color = MIRITIA.Cad.XCAD.FindNearestColor(color.R, color.G, color.B);
                                 surveyCode.Type = _ExTypeSurveyCode(res[ResourceIds.GetInt(185543)]);
-                                fieldJob.CodeLibrary.CodesList.Add(surveyCode);
+                                AddCodeOnUiThread(surveyCode);
                                 HasChanges = ResourceIds.GetInt(185547) != 0;
                             }//end if
                         }//end if
