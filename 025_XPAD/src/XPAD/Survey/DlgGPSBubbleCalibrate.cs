@@ -140,7 +140,7 @@ namespace XPAD.Survey
                 _refreshTimer.Start();
             }
 
-            if (_OnResume)
+            if (!_OnResume)
             {
                 RunOnUiThread(() => MainActivity.AppActivity.StartFirstGPSPolling(this, null));
             }
