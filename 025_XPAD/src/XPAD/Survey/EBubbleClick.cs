@@ -98,8 +98,13 @@ namespace XPAD.Survey
         /// </summary>
         private void MenuItemClick(int result)
         {
-            // The result is the position of the chosen entry in the list DoClick built, in the
-            // order the items were added.
+            // The result is the position of the chosen entry in the list DoClick built, shifted
+            // so that each entry has the same index in every mode.
+            if (m_doc.SurveyConfig.SensorsMode == TCheckSensorsMode.TR_INCLINOMETER_MAGNETIC)
+                result += 1;
+            else if (m_doc.SurveyConfig.SensorsMode == TCheckSensorsMode.TR_INCLINOMETER_TRUE)
+                result += 2;
+
             if (result == 0)
             {
                 if (m_doc.SurveyConfig.SensorsMode == TCheckSensorsMode.TR_GPS)
@@ -258,10 +263,8 @@ namespace XPAD.Survey
 
             Intent intent = new Intent(Intent.ActionView);
             intent.SetDataAndType(uri, "application/vnd.android.package-archive");
-            // NewTask lets the package installer start as its own task. The result still returns
-            // to the activity through requestcode.
-            intent.SetFlags(ActivityFlags.NewTask);
-
+            // Started without NewTask, so the result returns to the activity through requestcode
+            // once the installer closes.
             activity.StartActivityForResult(intent, requestcode);
         }
 
@@ -273,7 +276,7 @@ namespace XPAD.Survey
             // SetFlags and PutExtra modify and return the same intent, so every extra ends up on
             // calibrate_tilted_pole. The calibration app receives the receiver's Bluetooth address
             // and the distance unit.
-            var intent = calibrate_tilted_pole.SetFlags(ActivityFlags.NewTask);
+            var intent = calibrate_tilted_pole.SetFlags((ActivityFlags)0);
             intent = calibrate_tilted_pole.PutExtra(AndroidUtil.AddressApk, @sBTAddress);
             intent = calibrate_tilted_pole.PutExtra(AndroidUtil.UnitsApk, (int)iDistanceUnit);
             activity.StartActivityForResult(calibrate_tilted_pole, iRequestCode);
