@@ -245,7 +245,7 @@ namespace XPAD.Survey
 						bool l_longDist = Math.Abs(LastOffset) > Tolerance ? true : false;
 
 						if (l_longDist) {
-							double lFinalAzimuth = azimut - Maths.Versore2Azimut(l_DirLenXY, l_DirLenXYZ);
+							double lFinalAzimuth = azimut - Maths.Versore2Azimut(l_dirX, l_dirY);
 
 							lFinalAzimuth = Maths.AdjustAngle(lFinalAzimuth, AngleType.atGrades);
 							if (lFinalAzimuth > 100)
