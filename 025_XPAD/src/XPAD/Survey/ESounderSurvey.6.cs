@@ -152,6 +152,8 @@ namespace XPAD.Survey
 						if (Measure)
 						{
 							bool bAverageOk = esounderInstrument.ESounderData.GetData(out sounderDepth);
+							if (!bAverageOk)
+								return;
 
 							// The sounder depth is subtracted from the antenna height, so the
 							// stored height is the bottom elevation rather than the surface.
@@ -173,9 +175,11 @@ namespace XPAD.Survey
 					}
 					else
 					{
-						// Without the fixed-position check every averaged result is kept, with the
-						// same depth correction as above.
+						// Without the fixed-position check every averaged result with a valid sounder
+						// depth is kept, with the same depth correction as above.
 						bool bAverageOk = esounderInstrument.ESounderData.GetData(out sounderDepth);
+						if (!bAverageOk)
+							return;
 
 						GPSPosition.Height = GPSPosition.Height - sounderDepth;
 						if (XYZData.Z.IsValue)
