@@ -64,13 +64,13 @@ namespace XPAD.Survey
                     // and difference groups only line up when those widths match the header row
                     // that goes with this line.
                     WriteLine2(SWriter, PadRightFill(aMeasH.PointName, Surveying.ConstantTable.GetInt(173367)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatAngle(xe), Surveying.ConstantTable.GetInt(173375)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatAngle(ye), Surveying.ConstantTable.GetInt(173383)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatDistanceAlt(xe), Surveying.ConstantTable.GetInt(173375)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatDistanceAlt(ye), Surveying.ConstantTable.GetInt(173383)) +
                         PadLeftFill(surveyConfig.LineStore.FormatHeight(aMeasH.PointPos.Z.Value), Surveying.ConstantTable.GetInt(173391)) +
                         "  " +
                         PadRightFill(aTM.PointName, Surveying.ConstantTable.GetInt(173403)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatAngle(xp), Surveying.ConstantTable.GetInt(173411)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatAngle(yp), Surveying.ConstantTable.GetInt(173419)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatDistanceAlt(xp), Surveying.ConstantTable.GetInt(173411)) +
+                        PadLeftFill(surveyConfig.LineStore.FormatDistanceAlt(yp), Surveying.ConstantTable.GetInt(173419)) +
                         PadLeftFill(surveyConfig.LineStore.FormatHeight(aTM.PointPosition.Z.Value), Surveying.ConstantTable.GetInt(173427)) +
                         "  " +
                         PadLeftFill(surveyConfig.LineStore.FormatName(xp - xe), Surveying.ConstantTable.GetInt(173439)) +

@@ -87,15 +87,15 @@ namespace XPAD.Survey
             if (AppState.Formatting.CoordinateOptions.CoordOrderXY)
             {
                 WriteLine2(HWriter, PadRightFill(SetupData.StationName, ResourceIds.GetInt(172135))
-                    + PadLeftFill(AppState.Formatting.FormatAngle(SetupData.StationPos.X), ResourceIds.GetInt(172139))
-                    + PadLeftFill(AppState.Formatting.FormatAngle(SetupData.StationPos.Y), ResourceIds.GetInt(172143))
+                    + PadLeftFill(AppState.Formatting.FormatDistanceAlt(SetupData.StationPos.X), ResourceIds.GetInt(172139))
+                    + PadLeftFill(AppState.Formatting.FormatDistanceAlt(SetupData.StationPos.Y), ResourceIds.GetInt(172143))
                     + PadLeftFill(AppState.Formatting.FormatHeight(SetupData.StationPos.Z.Value), ResourceIds.GetInt(172147)));
             }
             else
             {
                 WriteLine2(HWriter, PadRightFill(SetupData.StationName, ResourceIds.GetInt(172151))
-                    + PadLeftFill(AppState.Formatting.FormatAngle(SetupData.StationPos.Y), ResourceIds.GetInt(172155))
-                    + PadLeftFill(AppState.Formatting.FormatAngle(SetupData.StationPos.X), ResourceIds.GetInt(172159))
+                    + PadLeftFill(AppState.Formatting.FormatDistanceAlt(SetupData.StationPos.Y), ResourceIds.GetInt(172155))
+                    + PadLeftFill(AppState.Formatting.FormatDistanceAlt(SetupData.StationPos.X), ResourceIds.GetInt(172159))
                     + PadLeftFill(AppState.Formatting.FormatHeight(SetupData.StationPos.Z.Value), ResourceIds.GetInt(172163)));
             }
 
@@ -259,16 +259,16 @@ namespace XPAD.Survey
                             // PointPosition.Z.Value is read without a check, so the backsight
                             // point needs a height for this row.
                             WriteLine2(HWriter, PadRightFill(PointData.PointName, ResourceIds.GetInt(172635)) +
-                                PadLeftFill(AppState.Formatting.FormatAngle(PointData.PointPosition.X), ResourceIds.GetInt(172639)) +
-                                PadLeftFill(AppState.Formatting.FormatAngle(PointData.PointPosition.Y), ResourceIds.GetInt(172643)) +
+                                PadLeftFill(AppState.Formatting.FormatDistanceAlt(PointData.PointPosition.X), ResourceIds.GetInt(172639)) +
+                                PadLeftFill(AppState.Formatting.FormatDistanceAlt(PointData.PointPosition.Y), ResourceIds.GetInt(172643)) +
                                 PadLeftFill(AppState.Formatting.FormatHeight(PointData.PointPosition.Z.Value), ResourceIds.GetInt(172647))
                                 );
                         }
                         else
                         {
                             WriteLine2(HWriter, PadRightFill(PointData.PointName, ResourceIds.GetInt(172651)) +
-                                PadLeftFill(AppState.Formatting.FormatAngle(PointData.PointPosition.Y), ResourceIds.GetInt(172655)) +
-                                PadLeftFill(AppState.Formatting.FormatAngle(PointData.PointPosition.X), ResourceIds.GetInt(172659)) +
+                                PadLeftFill(AppState.Formatting.FormatDistanceAlt(PointData.PointPosition.Y), ResourceIds.GetInt(172655)) +
+                                PadLeftFill(AppState.Formatting.FormatDistanceAlt(PointData.PointPosition.X), ResourceIds.GetInt(172659)) +
                                 PadLeftFill(AppState.Formatting.FormatHeight(PointData.PointPosition.Z.Value), ResourceIds.GetInt(172663))
                                 );
                         }
@@ -361,15 +361,15 @@ namespace XPAD.Survey
                 if (AppState.Formatting.CoordinateOptions.CoordOrderXY)
                 {
                     WriteLine2(HWriter, PadRightFill(SetupData.StationName, ResourceIds.GetInt(172919))
-                        + PadLeftFill(AppState.Formatting.FormatAngle(SetupData.StationPos.X), ResourceIds.GetInt(172923))
-                        + PadLeftFill(AppState.Formatting.FormatAngle(SetupData.StationPos.Y), ResourceIds.GetInt(172927))
+                        + PadLeftFill(AppState.Formatting.FormatDistanceAlt(SetupData.StationPos.X), ResourceIds.GetInt(172923))
+                        + PadLeftFill(AppState.Formatting.FormatDistanceAlt(SetupData.StationPos.Y), ResourceIds.GetInt(172927))
                         + PadLeftFill(AppState.Formatting.FormatHeight(SetupData.StationPos.Z.Value), ResourceIds.GetInt(172931)));
                 }
                 else
                 {
                     WriteLine2(HWriter, PadRightFill(SetupData.StationName, ResourceIds.GetInt(172935))
-                        + PadLeftFill(AppState.Formatting.FormatAngle(SetupData.StationPos.Y), ResourceIds.GetInt(172939))
-                        + PadLeftFill(AppState.Formatting.FormatAngle(SetupData.StationPos.X), ResourceIds.GetInt(172943))
+                        + PadLeftFill(AppState.Formatting.FormatDistanceAlt(SetupData.StationPos.Y), ResourceIds.GetInt(172939))
+                        + PadLeftFill(AppState.Formatting.FormatDistanceAlt(SetupData.StationPos.X), ResourceIds.GetInt(172943))
                         + PadLeftFill(AppState.Formatting.FormatHeight(SetupData.StationPos.Z.Value), ResourceIds.GetInt(172947)));
                 }
             }

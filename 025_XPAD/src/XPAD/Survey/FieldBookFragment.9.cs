@@ -82,8 +82,8 @@ namespace XPAD.Survey
 					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.HorizAngle), ConstantTable.GetInt(173083)) +
 					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.VertAngle), ConstantTable.GetInt(173091)) +
 					PadLeftFill(surveyConfig.Formatting.FormatName(tpsMeasure.SlopeDist.Value), ConstantTable.GetInt(173099)) +
-					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.X), ConstantTable.GetInt(173107)) +
-					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.Y), ConstantTable.GetInt(173115)) +
+					PadLeftFill(surveyConfig.Formatting.FormatDistanceAlt(tpsMeasure.PointPos.X), ConstantTable.GetInt(173107)) +
+					PadLeftFill(surveyConfig.Formatting.FormatDistanceAlt(tpsMeasure.PointPos.Y), ConstantTable.GetInt(173115)) +
 					PadLeftFill(surveyConfig.Formatting.FormatHeight(tpsMeasure.PointPos.Z.Value), ConstantTable.GetInt(173123)) +
 					PadLeftFill(surveyConfig.Formatting.FormatHeight(tpsMeasure.PrismHeight), ConstantTable.GetInt(173131)) +
 					StringLookup.GetString2(435) +
@@ -100,8 +100,8 @@ namespace XPAD.Survey
 					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.HorizAngle), ConstantTable.GetInt(173163)) +
 					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.VertAngle), ConstantTable.GetInt(173171)) +
 					PadLeftFill(surveyConfig.Formatting.FormatName(tpsMeasure.SlopeDist.Value), ConstantTable.GetInt(173179)) +
-					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.Y), ConstantTable.GetInt(173187)) +
-					PadLeftFill(surveyConfig.Formatting.FormatAngle(tpsMeasure.PointPos.X), ConstantTable.GetInt(173195)) +
+					PadLeftFill(surveyConfig.Formatting.FormatDistanceAlt(tpsMeasure.PointPos.Y), ConstantTable.GetInt(173187)) +
+					PadLeftFill(surveyConfig.Formatting.FormatDistanceAlt(tpsMeasure.PointPos.X), ConstantTable.GetInt(173195)) +
 					PadLeftFill(surveyConfig.Formatting.FormatHeight(tpsMeasure.PointPos.Z.Value), ConstantTable.GetInt(173203)) +
 					PadLeftFill(surveyConfig.Formatting.FormatHeight(tpsMeasure.PrismHeight), ConstantTable.GetInt(173211)) +
 					StringLookup.GetString2(435) +
