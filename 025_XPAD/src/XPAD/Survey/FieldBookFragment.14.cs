@@ -96,7 +96,10 @@ namespace XPAD.Survey
             if ((TPSSetupType)setup.SetupType == TPSSetupType.StationControl ||
                 (TPSSetupType)setup.SetupType == TPSSetupType.StationFreeStation ||
                 (TPSSetupType)setup.SetupType == TPSSetupType.StationFreeStationFrame ||
-                (TPSSetupType)setup.SetupType == TPSSetupType.StationFrame)
+                (TPSSetupType)setup.SetupType == TPSSetupType.StationFrame ||
+                (TPSSetupType)setup.SetupType == TPSSetupType.FreeStation ||
+                (TPSSetupType)setup.SetupType == TPSSetupType.BackSight ||
+                (TPSSetupType)setup.SetupType == TPSSetupType.BearingGround)
             {
                 // For each measure this writes a row of point, code, Hz, V, DH, the H/V usage
                 // flag, target height, target type, prism constant and three offset columns. The
