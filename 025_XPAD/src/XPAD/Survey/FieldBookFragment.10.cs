@@ -62,20 +62,21 @@ namespace XPAD.Survey
                     }
                     // Column widths all come from Surveying.ConstantTable, so the measured, known
                     // and difference groups only line up when those widths match the header row
-                    // that goes with this line.
+                    // that goes with this line. A point without a height leaves its height and
+                    // the height difference empty.
                     WriteLine2(SWriter, PadRightFill(aMeasH.PointName, Surveying.ConstantTable.GetInt(173367)) +
                         PadLeftFill(surveyConfig.LineStore.FormatDistanceAlt(xe), Surveying.ConstantTable.GetInt(173375)) +
                         PadLeftFill(surveyConfig.LineStore.FormatDistanceAlt(ye), Surveying.ConstantTable.GetInt(173383)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatHeight(aMeasH.PointPos.Z.Value), Surveying.ConstantTable.GetInt(173391)) +
+                        PadLeftFill(aMeasH.PointPos.Z.IsValue ? surveyConfig.LineStore.FormatHeight(aMeasH.PointPos.Z.Value) : "", Surveying.ConstantTable.GetInt(173391)) +
                         "  " +
                         PadRightFill(aTM.PointName, Surveying.ConstantTable.GetInt(173403)) +
                         PadLeftFill(surveyConfig.LineStore.FormatDistanceAlt(xp), Surveying.ConstantTable.GetInt(173411)) +
                         PadLeftFill(surveyConfig.LineStore.FormatDistanceAlt(yp), Surveying.ConstantTable.GetInt(173419)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatHeight(aTM.PointPosition.Z.Value), Surveying.ConstantTable.GetInt(173427)) +
+                        PadLeftFill(aTM.PointPosition.Z.IsValue ? surveyConfig.LineStore.FormatHeight(aTM.PointPosition.Z.Value) : "", Surveying.ConstantTable.GetInt(173427)) +
                         "  " +
                         PadLeftFill(surveyConfig.LineStore.FormatName(xp - xe), Surveying.ConstantTable.GetInt(173439)) +
                         PadLeftFill(surveyConfig.LineStore.FormatName(yp - ye), Surveying.ConstantTable.GetInt(173447)) +
-                        PadLeftFill(surveyConfig.LineStore.FormatHeight(aTM.PointPosition.Z.Value - aMeasH.PointPos.Z.Value), Surveying.ConstantTable.GetInt(173455))
+                        PadLeftFill(aTM.PointPosition.Z.IsValue && aMeasH.PointPos.Z.IsValue ? surveyConfig.LineStore.FormatHeight(aTM.PointPosition.Z.Value - aMeasH.PointPos.Z.Value) : "", Surveying.ConstantTable.GetInt(173455))
                         );
                 }
             }

@@ -76,8 +76,8 @@ namespace XPAD.Survey
             if (AppState.Formatting.CoordinateOptions.CoordOrderXY)
             {
                 report.AddCell(ReportCellDataType.String, setup.StationName, report.StyleData[ReportStyles.Data10], ReportCellTextAlignment.Left);
-                report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(setup.StationPos.X), report.StyleData[ReportStyles.Data11]);
-                report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(setup.StationPos.Y), report.StyleData[ReportStyles.Data11]);
+                report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatDistanceAlt(setup.StationPos.X), report.StyleData[ReportStyles.Data11]);
+                report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatDistanceAlt(setup.StationPos.Y), report.StyleData[ReportStyles.Data11]);
                 // Z.Value is read without an IsValue check, so the station is expected to carry a
                 // height here.
                 report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatHeight(setup.StationPos.Z.Value), report.StyleData[ReportStyles.Data11]);
@@ -85,8 +85,8 @@ namespace XPAD.Survey
             else
             {
                 report.AddCell(ReportCellDataType.String, setup.StationName, report.StyleData[ReportStyles.Data10], ReportCellTextAlignment.Left);
-                report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(setup.StationPos.Y), report.StyleData[ReportStyles.Data11]);
-                report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(setup.StationPos.X), report.StyleData[ReportStyles.Data11]);
+                report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatDistanceAlt(setup.StationPos.Y), report.StyleData[ReportStyles.Data11]);
+                report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatDistanceAlt(setup.StationPos.X), report.StyleData[ReportStyles.Data11]);
                 report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatHeight(setup.StationPos.Z.Value), report.StyleData[ReportStyles.Data11]);
             }
 
@@ -290,8 +290,8 @@ namespace XPAD.Survey
                         report.AddCell(ReportCellDataType.String, aBSTopoPoint.PointName, report.StyleData[ReportStyles.Data7], ReportCellTextAlignment.Left);
                         // X and Y are swapped under the same CoordOrderXY rule as the captions
                         // above.
-                        report.AddCell(ReportCellDataType.String, AppState.Formatting.CoordinateOptions.CoordOrderXY ? AppState.Formatting.FormatAngle(aBSTopoPoint.PointPosition.X) : AppState.Formatting.FormatAngle(aBSTopoPoint.PointPosition.Y), report.StyleData[ReportStyles.Data11]);
-                        report.AddCell(ReportCellDataType.String, AppState.Formatting.CoordinateOptions.CoordOrderXY ? AppState.Formatting.FormatAngle(aBSTopoPoint.PointPosition.Y) : AppState.Formatting.FormatAngle(aBSTopoPoint.PointPosition.X), report.StyleData[ReportStyles.Data11]);
+                        report.AddCell(ReportCellDataType.String, AppState.Formatting.CoordinateOptions.CoordOrderXY ? AppState.Formatting.FormatDistanceAlt(aBSTopoPoint.PointPosition.X) : AppState.Formatting.FormatDistanceAlt(aBSTopoPoint.PointPosition.Y), report.StyleData[ReportStyles.Data11]);
+                        report.AddCell(ReportCellDataType.String, AppState.Formatting.CoordinateOptions.CoordOrderXY ? AppState.Formatting.FormatDistanceAlt(aBSTopoPoint.PointPosition.Y) : AppState.Formatting.FormatDistanceAlt(aBSTopoPoint.PointPosition.X), report.StyleData[ReportStyles.Data11]);
                         report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatHeight(aBSTopoPoint.PointPosition.Z.Value), report.StyleData[ReportStyles.Data11]);
                     }
                     // A backsight setup reports only its first measure. Any further measures in
@@ -418,15 +418,15 @@ namespace XPAD.Survey
                 if (AppState.Formatting.CoordinateOptions.CoordOrderXY)
                 {
                     report.AddCell(ReportCellDataType.String, setup.StationName, report.StyleData[ReportStyles.Data10], ReportCellTextAlignment.Left);
-                    report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(setup.StationPos.X), report.StyleData[ReportStyles.Data11]);
-                    report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(setup.StationPos.Y), report.StyleData[ReportStyles.Data11]);
+                    report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatDistanceAlt(setup.StationPos.X), report.StyleData[ReportStyles.Data11]);
+                    report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatDistanceAlt(setup.StationPos.Y), report.StyleData[ReportStyles.Data11]);
                     report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatHeight(setup.StationPos.Z.Value), report.StyleData[ReportStyles.Data11]);
                 }
                 else
                 {
                     report.AddCell(ReportCellDataType.String, setup.StationName, report.StyleData[ReportStyles.Data10], ReportCellTextAlignment.Left);
-                    report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(setup.StationPos.Y), report.StyleData[ReportStyles.Data11]);
-                    report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatAngle(setup.StationPos.X), report.StyleData[ReportStyles.Data11]);
+                    report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatDistanceAlt(setup.StationPos.Y), report.StyleData[ReportStyles.Data11]);
+                    report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatDistanceAlt(setup.StationPos.X), report.StyleData[ReportStyles.Data11]);
                     report.AddCell(ReportCellDataType.String, AppState.Formatting.FormatHeight(setup.StationPos.Z.Value), report.StyleData[ReportStyles.Data11]);
                 }
             }

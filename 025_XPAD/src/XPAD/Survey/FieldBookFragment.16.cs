@@ -53,9 +53,9 @@ namespace XPAD.Survey
                     defaultStyle);
                 Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatName(TPSMeasure.SlopeDist.Value),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatAngle(TPSMeasure.PointPos.X),
+                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatDistanceAlt(TPSMeasure.PointPos.X),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatAngle(TPSMeasure.PointPos.Y),
+                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatDistanceAlt(TPSMeasure.PointPos.Y),
                     defaultStyle);
 
                 Report.AddCell(ReportCellDataType.String,
@@ -86,9 +86,9 @@ namespace XPAD.Survey
                     defaultStyle);
                 Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatName(TPSMeasure.SlopeDist.Value),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatAngle(TPSMeasure.PointPos.Y),
+                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatDistanceAlt(TPSMeasure.PointPos.Y),
                     defaultStyle);
-                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatAngle(TPSMeasure.PointPos.X),
+                Report.AddCell(ReportCellDataType.String, surveyConfig.Formatting.FormatDistanceAlt(TPSMeasure.PointPos.X),
                     defaultStyle);
 
                 Report.AddCell(ReportCellDataType.String,

@@ -151,18 +151,16 @@ namespace XPAD.Survey
 							cStyleNameData, Surveying.ConstantTable.GetInt(183515),
 							(uint)Surveying.ConstantTable.GetInt(183519), (uint)Surveying.ConstantTable.GetInt(183523), (ReportCellBorder)Surveying.ConstantTable.GetInt(183527));
 
-						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183531), surveyConfig.Formatting.FormatAngle(dblCoord1),
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183531), surveyConfig.Formatting.FormatDistanceAlt(dblCoord1),
 							cStyleValue, Surveying.ConstantTable.GetInt(183535),
 							(uint)Surveying.ConstantTable.GetInt(183539), (uint)Surveying.ConstantTable.GetInt(183543), (ReportCellBorder)Surveying.ConstantTable.GetInt(183547));
 
-						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183551), surveyConfig.Formatting.FormatAngle(dblCoord2),
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183551), surveyConfig.Formatting.FormatDistanceAlt(dblCoord2),
 							cStyleValue, Surveying.ConstantTable.GetInt(183555),
 							(uint)Surveying.ConstantTable.GetInt(183559), (uint)Surveying.ConstantTable.GetInt(183563), (ReportCellBorder)Surveying.ConstantTable.GetInt(183567));
 
-						// Z is nullable, and .Value throws InvalidOperationException when it holds
-						// no value. A point without a height therefore aborts the report instead
-						// of leaving the cell empty.
-						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183571), surveyConfig.Formatting.FormatHeight(cRow.PointPos.Z.Value),
+						// A point without a height (Z.IsValue false) leaves the cell empty.
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183571), cRow.PointPos.Z.IsValue ? surveyConfig.Formatting.FormatHeight(cRow.PointPos.Z.Value) : string.Empty,
 							cStyleValue, Surveying.ConstantTable.GetInt(183575),
 							(uint)Surveying.ConstantTable.GetInt(183579), (uint)Surveying.ConstantTable.GetInt(183583), (ReportCellBorder)Surveying.ConstantTable.GetInt(183587));
 
@@ -170,15 +168,15 @@ namespace XPAD.Survey
 							cStyleNameData, Surveying.ConstantTable.GetInt(183595),
 							(uint)Surveying.ConstantTable.GetInt(183599), (uint)Surveying.ConstantTable.GetInt(183603), (ReportCellBorder)Surveying.ConstantTable.GetInt(183607));
 
-						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183611), surveyConfig.Formatting.FormatAngle(dblCoordSurveyd1),
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183611), surveyConfig.Formatting.FormatDistanceAlt(dblCoordSurveyd1),
 							cStyleValue, Surveying.ConstantTable.GetInt(183615),
 							(uint)Surveying.ConstantTable.GetInt(183619), (uint)Surveying.ConstantTable.GetInt(183623), (ReportCellBorder)Surveying.ConstantTable.GetInt(183627));
 
-						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183631), surveyConfig.Formatting.FormatAngle(dblCoordSurveyd2),
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183631), surveyConfig.Formatting.FormatDistanceAlt(dblCoordSurveyd2),
 							cStyleValue, Surveying.ConstantTable.GetInt(183635),
 							(uint)Surveying.ConstantTable.GetInt(183639), (uint)Surveying.ConstantTable.GetInt(183643), (ReportCellBorder)Surveying.ConstantTable.GetInt(183647));
 
-						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183651), surveyConfig.Formatting.FormatHeight(cPointData.PointPosition.Z.Value),
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183651), cPointData.PointPosition.Z.IsValue ? surveyConfig.Formatting.FormatHeight(cPointData.PointPosition.Z.Value) : string.Empty,
 							cStyleValue, Surveying.ConstantTable.GetInt(183655),
 							(uint)Surveying.ConstantTable.GetInt(183659), (uint)Surveying.ConstantTable.GetInt(183663), (ReportCellBorder)Surveying.ConstantTable.GetInt(183667));
 
@@ -193,9 +191,9 @@ namespace XPAD.Survey
 							cStyleValue, Surveying.ConstantTable.GetInt(183695),
 							(uint)Surveying.ConstantTable.GetInt(183699), (uint)Surveying.ConstantTable.GetInt(183703), (ReportCellBorder)Surveying.ConstantTable.GetInt(183707));
 
-						// This needs both heights to be set, for the same reason as the height
+						// This is left empty unless both heights are set, as with the height
 						// cells above. For example, 312.10 - 312.04 gives 0.06.
-						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183711), surveyConfig.Formatting.FormatHeight(cPointData.PointPosition.Z.Value - cRow.PointPos.Z.Value),
+						cReport.AddCell((ReportCellDataType)Surveying.ConstantTable.GetInt(183711), (cPointData.PointPosition.Z.IsValue && cRow.PointPos.Z.IsValue) ? surveyConfig.Formatting.FormatHeight(cPointData.PointPosition.Z.Value - cRow.PointPos.Z.Value) : string.Empty,
 							cStyleValue, Surveying.ConstantTable.GetInt(183715),
 							(uint)Surveying.ConstantTable.GetInt(183719), (uint)Surveying.ConstantTable.GetInt(183723), (ReportCellBorder)Surveying.ConstantTable.GetInt(183727));
 
