@@ -267,6 +267,9 @@ namespace XPAD.Survey
 
 			bool ret = false;
 			bool retCameraParam = true;
+			int photoIndex = 0;
+			// The field-book points whose photo exists, in the order of the photo list.
+			List<int> photoPoints = new List<int>();
 
 			for (int i = 0; i < _fieldbookPoint.Points.Count; i++)
 			{
@@ -277,7 +280,7 @@ namespace XPAD.Survey
 				if (System.IO.File.Exists(photoName))
 				{
 					// la prima foto determino la risoluzione
-					if (i == 0)
+					if (photoIndex == 0)
 					{
 						int columns = 0;
 						int rows = 0;
@@ -287,8 +290,8 @@ namespace XPAD.Survey
 															columns, rows, out camera, out distortion, out absAlt, out relAlt);
 					}
 
-					points3d[i * _totalPoints] = _fieldbookPoint.Points[i].PointPos.X;
-					points3d[i * _totalPoints + 1] = _fieldbookPoint.Points[i].PointPos.Y;
+					points3d[photoIndex * _totalPoints] = _fieldbookPoint.Points[i].PointPos.X;
+					points3d[photoIndex * _totalPoints + 1] = _fieldbookPoint.Points[i].PointPos.Y;
 
 					TTopoPoint nextpoint;
 					int _find = surveyConfig.Survey.FindPointByID(_fieldbookPoint.Points[i].PointID, out nextpoint);
@@ -297,9 +300,9 @@ namespace XPAD.Survey
 					if (nextpoint != null)
 					{
 						if (nextpoint.GPSData)
-							points3d[i * _totalPoints + 2] = ((double)_fieldbookPoint.Points[i].PointPos.Z) + ((double)absAlt); // Abs
+							points3d[photoIndex * _totalPoints + 2] = ((double)_fieldbookPoint.Points[i].PointPos.Z) + ((double)absAlt); // Abs
 						else
-							points3d[i * _totalPoints + 2] = ((double)_fieldbookPoint.Points[i].PointPos.Z) + ((double)relAlt); //Rel
+							points3d[photoIndex * _totalPoints + 2] = ((double)_fieldbookPoint.Points[i].PointPos.Z) + ((double)relAlt); //Rel
 					}
 
 					// Builds a comma-separated list of the existing photo file names, e.g.
@@ -308,8 +311,11 @@ namespace XPAD.Survey
 					if (_firstPhotoName != "")
 						_firstPhotoName += AppBase.COMMA;
 					_firstPhotoName += System.IO.Path.GetFileName(photoName);
+					photoPoints.Add(i);
+					photoIndex++;
 				}
 			}
+			Array.Resize(ref points3d, photoIndex * _totalPoints);
 
 			if (retCameraParam)
 			{
@@ -321,13 +327,13 @@ namespace XPAD.Survey
 					Measurement measurement = new Measurement(sessionNameFullPath, _firstPhotoName);
 					try
 					{
-						// Frustum index i follows field-book point order, while the alignment saw
-						// only the photos that exist on disk; any exception stops the loop and
+						// Frustum k belongs to photo k of the list, so it goes to the point of that
+						// photo; points without a photo get none. Any exception stops the loop and
 						// leaves later points without a frustum.
-						for (int i = 0; i < _fieldbookPoint.Points.Count; ++i)
+						for (int k = 0; k < photoPoints.Count; ++k)
 						{
-							_fieldbookPoint.Points[i].Frustum = measurement.CameraFrustum(i);
-							_fieldbookPoint.Points[i].FrustumCalculate = true;
+							_fieldbookPoint.Points[photoPoints[k]].Frustum = measurement.CameraFrustum(k);
+							_fieldbookPoint.Points[photoPoints[k]].FrustumCalculate = true;
 						}
 					}
 					catch
