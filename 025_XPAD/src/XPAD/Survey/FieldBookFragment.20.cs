@@ -56,9 +56,8 @@ namespace XPAD.Survey
                     loHolder.lbInfo3 = convList.FindViewById<TextView>(Resource.Id.FieldBookListLbInfo3);
 
                     loHolder.chDelete = convList.FindViewById<CheckBox>(Resource.Id.FieldBookListChDelete);
-                    // The delete checkbox is made visible only when the view is first inflated in
-                    // multi-selection mode. A recycled view keeps the visibility it had when it
-                    // was created.
+                    // The delete checkbox is made visible when the view is first inflated in
+                    // multi-selection mode. A recycled view has its visibility set again below.
                     if (State == AdvanceListViewAdapter.AdapterState.MultiSelect)
                     {
                         loHolder.chDelete.Visibility = ViewStates.Visible;
@@ -73,7 +72,7 @@ namespace XPAD.Survey
                     convList = convertView;
 
                     loHolder = (FieldBooksAdapter.ViewHolder)convList.Tag;
-
+                    loHolder.chDelete.Visibility = State == AdvanceListViewAdapter.AdapterState.MultiSelect ? ViewStates.Visible : ViewStates.Gone;
                 }
 
                 // A null entry falls through to the return, so its row shows the recycled view
@@ -97,6 +96,11 @@ namespace XPAD.Survey
                         loHolder.lbData.Text = Common.DateToStringShort(loFieldBook.RecordDateTime.ToLocalTime());
                         loHolder.lbOra.Text = Common.TimeToStringLong(loFieldBook.RecordDateTime.ToLocalTime());
                     }
+                    else
+                    {
+                        loHolder.lbData.Text = "";
+                        loHolder.lbOra.Text = "";
+                    }
 
                     // The title style is set again on every bind because the Note branch switches
                     // it to the plain text style. Without this reset, a recycled note row would
@@ -110,9 +114,9 @@ namespace XPAD.Survey
                     loHolder.lbInfo2.Text = "";
                     loHolder.lbInfo3.Text = "";
 
-                    // These start hidden on every bind. The branches below fill in text but never
-                    // make these views visible again, except lbDescr1 for split notes and lbInfo3
-                    // for sounder lines.
+                    // These start hidden on every bind. The branches below fill in text and make
+                    // these views visible again for the GPS and total station measurements (the
+                    // point code for each), lbDescr1 for split notes and lbInfo3 for sounder lines.
                     loHolder.lbDescr1.Visibility = ViewStates.Gone;
                     loHolder.lbInfo1.Visibility = ViewStates.Gone;
                     loHolder.lbInfo2.Visibility = ViewStates.Gone;
@@ -148,6 +152,9 @@ namespace XPAD.Survey
                         loHolder.lbInfo1.Text = Common.sVS4 + Common.sROU + Document.Formatting.FormatHeight(((FieldbookMeasureGPS)loFieldBook).RoverAntennaHeight);
 
                         loHolder.lbInfo3.Text = GPS_Data.GetFixQualityText(((FieldbookMeasureGPS)loFieldBook).Quality);
+                        loHolder.lbDescr1.Visibility = ViewStates.Visible;
+                        loHolder.lbInfo1.Visibility = ViewStates.Visible;
+                        loHolder.lbInfo3.Visibility = ViewStates.Visible;
 
                         // The extra-safe RTK badge was hidden during the reset, so it appears only
                         // on fixes that carry the flag.
@@ -185,6 +192,7 @@ namespace XPAD.Survey
                         loHolder.lbInfo1.Text = "";
 
                         loHolder.lbInfo3.Text = "";
+                        loHolder.lbDescr1.Visibility = ViewStates.Visible;
                         ShowSketchIcon(((FieldbookMeasureGPSDistDist)loFieldBook).PointID, loHolder.icoFlag);
 
                     }
@@ -209,6 +217,7 @@ namespace XPAD.Survey
                         loHolder.lbInfo1.Text = "";
 
                         loHolder.lbInfo3.Text = "";
+                        loHolder.lbDescr1.Visibility = ViewStates.Visible;
 
                         ShowSketchIcon(((FieldbookMeasureGPSAlignOffset)loFieldBook).PointID, loHolder.icoFlag);
 
@@ -290,6 +299,9 @@ namespace XPAD.Survey
                         loHolder.lbInfo1.Text = Common.sVS4 + Document.Formatting.FormatHeight(((FieldbookMeasureTPS)loFieldBook).PrismHeight);
 
                         loHolder.lbInfo3.Text = sData2;
+                        loHolder.lbDescr1.Visibility = ViewStates.Visible;
+                        loHolder.lbInfo1.Visibility = ViewStates.Visible;
+                        loHolder.lbInfo3.Visibility = ViewStates.Visible;
 
                         ShowSketchIcon(((FieldbookMeasureTPS)loFieldBook).PointID, loHolder.icoFlag);
 
@@ -382,6 +394,7 @@ namespace XPAD.Survey
                             loHolder.lbDescr1.Text = loPoint.PointCode;
                             loHolder.lbDescr2.Text = "";
                         }
+                        loHolder.lbDescr1.Visibility = ViewStates.Visible;
 
                         ShowSketchIcon(((FieldbookMeasureMonitorTPS)loFieldBook).PointID, loHolder.icoFlag);
 
@@ -410,8 +423,7 @@ namespace XPAD.Survey
 
                         loHolder.lbInfo3.Text = Common.CR + Common.sVS4 + Document.Formatting.FormatName(loAcquisition.Length());
 
-                        // lbInfo3 is made visible here because the reset above hides it, and this
-                        // is the only entry type that needs it shown.
+                        // lbInfo3 is made visible here because the reset above hides it.
                         loHolder.lbInfo3.Visibility = ViewStates.Visible;
                     }
                     else if (loEntity is FieldbookMeasurePicPoint)
