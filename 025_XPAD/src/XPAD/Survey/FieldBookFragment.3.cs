@@ -124,10 +124,9 @@ namespace XPAD.Survey
                 // does nothing for 0, so no point is re-averaged for them.
                 uint LinkID = 0;
                 FieldbookBase Item = BookAdapter.Items[Position] as FieldbookBase;
-                // Position 0 is the only index that clears the Deleted flag; any other valid
-                // position marks the measurement deleted, so the row index doubles as the
-                // restore/delete switch.
-                Item.Deleted = (Position > 0);
+                // The Deleted flag is toggled, so a deleted measurement is restored and a live
+                // one is marked deleted.
+                Item.Deleted = !Item.Deleted;
                 if (Item is FieldbookMeasureGPS)
                 {
                     (Item as FieldbookMeasureGPS).Save(surveyConfig.Database);
@@ -150,7 +149,7 @@ namespace XPAD.Survey
                 }
                 // Runs after the measurement row is saved, so the re-average in SavePoint sees the
                 // measurement's new Deleted state.
-                SavePoint(LinkID, (Position > 0));
+                SavePoint(LinkID, Item.Deleted);
                 // Selection is cleared in both this fragment and FirstPointsFragment because both
                 // adapters show the same fieldbook.
                 SurveyActivity.FirstPointsFragment.PointsAdapter.ClearSelection();
@@ -160,9 +159,8 @@ namespace XPAD.Survey
         }
 
         /// <summary>
-        /// Re-averages the point linked to a measurement. Remove true marks it deleted only when an
-        /// average could be computed; otherwise the point's position is zeroed in memory and left
-        /// unsaved.
+        /// Re-averages the point linked to a measurement. Remove true marks a topo point deleted only
+        /// when no average could be computed, after its position is zeroed.
         /// </summary>
         private void SavePoint(UInt32 PointNumber, bool Remove)
         {
@@ -201,7 +199,7 @@ namespace XPAD.Survey
                     }
                     if (Remove)
                     {
-                        if (SaveIt)
+                        if (!SaveIt && (MyTopoPoint != null) && (MyTopoPoint.PointType == TPointType.ptTopo))
                         {
                             MyTopoPoint.Deleted = Remove;
                             MyTopoPoint.Save(surveyConfig.Database);
