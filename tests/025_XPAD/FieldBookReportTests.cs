@@ -48,5 +48,19 @@ namespace Surveying.Tests.App
             Assert.Contains(doc.LineStore.FormatDistanceAlt(1234.567), row);
             Assert.Contains(doc.LineStore.FormatDistanceAlt(5678.912), row);
         }
+
+        [Fact]
+        public void FreeStationSetup_GivesItsStandardDeviations()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            var setup = new FieldbookTPSSetup { SetupType = XPAD.Document.TPSSetupMode.FreeStation, StationName = "ST1", StationPos = new XYZPoint(100, 200, 30) };
+            setup.dFreeStationDevStdX = new XDouble(0.012, true);
+            setup.dFreeStationDevStdY = new XDouble(0.034, true);
+
+            string block = Write(Page(doc), "WriteSetupRecord", setup);
+
+            Assert.Contains("0.012", block);
+            Assert.Contains("0.034", block);
+        }
     }
 }

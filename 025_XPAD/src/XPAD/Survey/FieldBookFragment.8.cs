@@ -104,7 +104,7 @@ namespace XPAD.Survey
             if (SetupData.SetupType == TPSSetupMode.Known || SetupData.SetupType == TPSSetupMode.FreeStation
                 || SetupData.SetupType == TPSSetupMode.NewPoint || SetupData.SetupType == TPSSetupMode.RawData)
             {
-                if (SetupData.SetupType == TPSSetupMode.Known)
+                if (SetupData.SetupType == TPSSetupMode.FreeStation)
                 {
                     WriteLine2(HWriter, "");
                     WriteLine2(HWriter, ColumnLabels.Labels[ResourceIds.GetInt(172187)]);
@@ -172,7 +172,7 @@ namespace XPAD.Survey
 
                     // Final section to describe the precision
                     WriteLine2(HWriter, "");
-                    // Precision block for a known-station setup. The standard deviations are
+                    // Precision block for a free-station setup. The standard deviations are
                     // printed with extra decimals beyond the user's normal precision, the extra
                     // count coming from ResourceIds. The X and Y values are read with .Value and
                     // must therefore be set.
@@ -194,12 +194,12 @@ namespace XPAD.Survey
                         StringTable.GetString2(435) +
                         PadLeftFill(AppState.Formatting.FormatHzAngle(SetupData.dFreeStationDevStdCorrAz.Value), ResourceIds.GetInt(172439)));
                 }
-                else if (SetupData.SetupType == TPSSetupMode.FreeStation)
+                else if (SetupData.SetupType == TPSSetupMode.Known)
                 {
                     WriteLine2(HWriter, "");
                     WriteLine2(HWriter, ColumnLabels.Labels[ResourceIds.GetInt(172447)]);
                     WriteLine2(HWriter, CreateBlankField(ResourceIds.GetInt(172451)));
-                    // Same loop as the known-station case but without the rotation column, so this
+                    // Same loop as the free-station case but without the rotation column, so this
                     // header has one column fewer and its widths are separate constants.
                     int iPointNr = 0;
                     FieldbookBase FBaseData;
@@ -231,7 +231,7 @@ namespace XPAD.Survey
                         }
                         iPointNr += 1;
                     }
-                    // The free-station block prints only the azimuth correction deviation, not the
+                    // The known-station block prints only the azimuth correction deviation, not the
                     // X, Y and Z deviations.
                     WriteLine2(HWriter, "");
 
