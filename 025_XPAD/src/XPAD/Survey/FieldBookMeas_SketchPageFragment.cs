@@ -78,8 +78,7 @@ namespace XPAD.Survey
 
       ((LinearLayout)view).AddView(Activity.Sketch);
 
-      // The handler is added on every view creation and never removed, so recreating the view adds
-      // a further subscription.
+      // The handler is added on every view creation and removed again in OnDestroyView.
       Activity.Sketch.OnCameraButtonClick += cameraframe_OnCameraButtonClick;
 
       Activity.Sketch.SetToolbarBackground(Resources.GetColor(Resource.Color.cordovablue));
@@ -92,6 +91,8 @@ namespace XPAD.Survey
 
     public override void OnDestroyView()
     {
+
+      Activity.Sketch.OnCameraButtonClick -= cameraframe_OnCameraButtonClick;
 
       ((LinearLayout)view).RemoveView(Activity.Sketch);
 
