@@ -19,8 +19,8 @@ namespace XPAD.Survey
     // Fields ==========================================
     internal FieldBookMeasActivity OwnerActivity;
     /// <summary>
-    /// The observation shown on this page; set only by the two-argument constructor, and read in
-    /// OnCreateView and FillData, which dereference it without a null check.
+    /// The observation shown on this page; set by the two-argument constructor, or in OnCreateView
+    /// from the host activity when the system recreated the page, and read by FillData.
     /// </summary>
     protected FieldbookMeasureTPS m_meas;
 
@@ -59,8 +59,15 @@ namespace XPAD.Survey
     /// <param name="measure"></param>
     public FieldBookMeas_TPSPageFragment(FieldBookMeasActivity activity, FieldbookMeasureTPS measure)
     {
-      // The activity is kept because OnCreateView reads the project settings and captions from its
-      // Document and Strings.
+      Init(activity, measure);
+    }
+
+    /// <summary>
+    /// Keeps the activity, because OnCreateView reads the project settings and captions from its
+    /// Document and Strings, and the observation to show.
+    /// </summary>
+    private void Init(FieldBookMeasActivity activity, FieldbookMeasureTPS measure)
+    {
       OwnerActivity = activity;
       m_meas = measure;
     }
@@ -78,6 +85,13 @@ namespace XPAD.Survey
       // attachToRoot is false because the fragment returns the view and the host adds it to the
       // container.
       view = inflater.Inflate(Resource.Layout.fieldbook_meas_tps_page, container, false);
+
+      // A fragment recreated by the system took the parameterless constructor, so the host and
+      // its observation are taken here; with no observation left the page keeps the bare layout.
+      if (OwnerActivity == null)
+        Init(Activity as FieldBookMeasActivity, (Activity as FieldBookMeasActivity)?.CurrentMeasure as FieldbookMeasureTPS);
+      if (OwnerActivity == null || m_meas == null)
+        return view;
 
       // Each cast below fails at run time if the layout element with that id is of another type.
       horizAzimuthInput = (MIRITIA.Components.UI.PanelAzimuthInput)view.FindViewById(Resource.Id.meas_tps_HorzAngle);
