@@ -67,10 +67,9 @@ namespace XPAD.Survey
             else
             {
                 // The caller must leave the note to edit as the temporary measure object at
-                // NoteIndex. The list is cleared at once so the same slot can carry the edited
-                // note back on accept.
+                // NoteIndex. The list is cleared on cancel, and on accept it is cleared so the
+                // same slot can carry the edited note back.
                 Note = (FieldbookNote)SurveyDocument.LineProcessor.GetTmpMeasureObj(NoteIndex);
-                SurveyDocument.LineProcessor.ClearTmpMeasureList();
             }
 
             Sketch = new PanelSketch(this);
@@ -140,7 +139,11 @@ namespace XPAD.Survey
                 SetResult(Result.Ok, t);
             }
             else
+            {
+                if (!IsEditing)
+                    SurveyDocument.LineProcessor.ClearTmpMeasureList();
                 SetResult(Result.Canceled);
+            }
 
             Finish();
         }
@@ -172,6 +175,8 @@ namespace XPAD.Survey
                 {
                     case BTN_CANCEL:
 
+                        if (!IsEditing)
+                            SurveyDocument.LineProcessor.ClearTmpMeasureList();
                         SetResult(Result.Canceled);
                         Finish();
 
@@ -340,6 +345,21 @@ namespace XPAD.Survey
                         break;
                 }
 
+                return ret;
+            }
+
+            /// <summary>
+            /// After a recreation the pager hands back the pages the system rebuilt without calling
+            /// GetItem, so they are put back on the activity's fields, which the accept reads.
+            /// </summary>
+            public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+            {
+                Java.Lang.Object ret = base.InstantiateItem(container, position);
+                switch (ret)
+                {
+                    case Note_Page1Fragment f: activity.NotePage1 = f; break;
+                    case Note_Page2Fragment f: activity.NotePage2 = f; break;
+                }
                 return ret;
             }
 

@@ -36,11 +36,12 @@ namespace XPAD.Survey
 
         }
 
-        /// <summary>
-        /// The activity has to be passed in. Through the parameterless constructor NoteActivity
-        /// stays null and OnCreateView would fail on its first caption lookup.
-        /// </summary>
         public Note_Page1Fragment(FieldBookNoteActivity activity) : base ()
+        {
+            Init(activity);
+        }
+
+        private void Init(FieldBookNoteActivity activity)
         {
             NoteActivity = activity;
             // This compares the enum constant NoteNew with 1, not the activity's current state.
@@ -53,6 +54,10 @@ namespace XPAD.Survey
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             // Use this to return your custom view for this Fragment
+
+            // After a system recreation the parameterless constructor ran, so take the host here.
+            if (NoteActivity == null)
+                Init((FieldBookNoteActivity)Activity);
 
             view = inflater.Inflate(Resource.Layout.FBNote_Page1, container, false);
 

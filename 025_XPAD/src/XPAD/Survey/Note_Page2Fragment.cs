@@ -28,6 +28,11 @@ namespace XPAD.Survey
 
         public Note_Page2Fragment(FieldBookNoteActivity activity) : base ()
         {
+            Init(activity);
+        }
+
+        private void Init(FieldBookNoteActivity activity)
+        {
             NoteActivity = activity;
             initialAddNote = (int)FieldBookNoteActivity.StateOfRecord.NoteNew == 1;
             saveInfo = new Bundle();
@@ -35,6 +40,10 @@ namespace XPAD.Survey
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            // After a system recreation the parameterless constructor ran, so take the host here.
+            if (NoteActivity == null)
+                Init((FieldBookNoteActivity)Activity);
+
             // Use this to return your custom view for this Fragment
             view = inflater.Inflate(Resource.Layout.FBNote_Page2, container, false);
 
