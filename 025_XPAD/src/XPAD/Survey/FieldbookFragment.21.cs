@@ -114,13 +114,15 @@ namespace XPAD.Survey
                         for (int i = 0; i < Document.Survey.Fieldbook.Count; i++)
                         {
                             FieldbookBase fb = Document.Survey.Fieldbook[i] as FieldbookBase;
-                            // Drawing records are always kept by the points filter; the code-table
-                            // check only narrows the other record types.
+                            // Drawing records are skipped by the points filter, as CollectDrawingItems
+                            // adds them; the code-table check only narrows the other record types.
                             if (fb.EntityType() != RecordType.SurveyDrawingData)
                             {
                                 if (fb.EntityType() != ResourceIds.GetInt(184831) && fb.EntityType() != ResourceIds.GetInt(184835) && fb.EntityType() != ResourceIds.GetInt(184839))
                                     continue;
                             }
+                            else
+                                continue;
 
                             sdList.Add((CadEntity)fb);
                         }
