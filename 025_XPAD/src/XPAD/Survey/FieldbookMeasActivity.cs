@@ -283,8 +283,8 @@ namespace XPAD.Survey
             result = true;
           else if ((Document.SurveyConfig.Options & CConst.cm_PointnamesAllways) == CConst.cm_PointnamesAllways)
           {
-            result = false;
-            a_NextAlert = false;
+            result = true;
+            a_NextAlert = true;
           }
           else
           {
