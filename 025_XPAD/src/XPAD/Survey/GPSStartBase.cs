@@ -77,6 +77,7 @@ namespace XPAD.Survey
 
 		internal short			EditRequestCode = (short)Surveying.ConstantTable.GetInt(260061);
 		private string			m_RTKErrorMessage = "";
+		private bool			m_bBaseIdAccepted;
 
 		public GPSStartBase() : base((AppBarOptions)Surveying.ConstantTable.GetInt(260065))
 		{
@@ -886,9 +887,13 @@ namespace XPAD.Survey
 					MIRITIA.Core.XDouble xdElevation;
 					if (PositionPanel.TryConvertCoordinates(m_WorkingPosition.Latitude, m_WorkingPosition.Longitude, m_WorkingPosition.Height, out dFirst, out dSecond, out xdElevation))
 					{
-						// This lookup does not update dDistance, so the distance check below uses
-						// the value from the geodetic search.
+						// This lookup gives no distance, so it is measured here from the grid
+						// position of the found point.
 						ttPoint = Document.Survey.FindPointByPosition(dFirst, dSecond, Surveying.ConstantTable.GetInt(259121) != 0, Surveying.ConstantTable.GetInt(259125) != 0);
+						if (ttPoint != null)
+						{
+							dDistance = MIRITIA.Core.Maths.Distance2D(dFirst, dSecond, ttPoint.PointPosition.X, ttPoint.PointPosition.Y);
+						}
 					}
 					else
 					{
@@ -1074,9 +1079,11 @@ namespace XPAD.Survey
                     // recorded, so no shift from an earlier base carries over.
                     MIRITIA.Core.GPSPosition GPSBaseShiftPosition = Receiver.GPSData.BaseShiftingFromRoverPosition;
 					GPSBaseShiftPosition.Reset();
+					Receiver.GPSData.BaseShiftingFromRoverPosition = GPSBaseShiftPosition;
 					
 					MIRITIA.Core.GPSPosition GPSBasePosition = Document.GpsStore.BasePosition;
 					GPSBasePosition.Reset();
+					Document.GpsStore.BasePosition = GPSBasePosition;
 					Document.GpsStore.Save(Document.Database);
 					
 					Document.SurfaceStore.AntennaHeight = (float)dAntHeight;
@@ -1498,6 +1505,8 @@ namespace XPAD.Survey
 		{
 			bool	bForward = Surveying.ConstantTable.GetInt(259853) != 0;
 			int		iCurrentPage = GetCurrentPage();
+			bool	bBaseIdAccepted = m_bBaseIdAccepted;
+			m_bBaseIdAccepted = false;
 
 			if (iCurrentPage == 0)
 			{
@@ -1531,7 +1540,7 @@ namespace XPAD.Survey
 					NamePanel.BaseIdTextInput.EditComponent.RequestFocus();
 					MIRITIA.Messages.MessageWarningOK(this, NamePanel.BaseIdTextInput.Caption, LocalizedStrings[Surveying.ConstantTable.GetInt(259869)]);
 				}
-				else if (Document.Survey.FindPointByName(strBaseID, Surveying.ConstantTable.GetInt(259873) != 0, Surveying.ConstantTable.GetInt(259877) != 0, out TTopoPoint ttPoint))
+				else if (!bBaseIdAccepted && Document.Survey.FindPointByName(strBaseID, Surveying.ConstantTable.GetInt(259873) != 0, Surveying.ConstantTable.GetInt(259877) != 0, out TTopoPoint ttPoint))
 				{
 					// the base id already exists
                     string strMsg = LocalizedStrings[Surveying.ConstantTable.GetInt(259889)] + MIRITIA.Core.Common.CRCR +
@@ -1553,6 +1562,11 @@ namespace XPAD.Survey
 					builder.SetNegativeButton(MIRITIA.Core.Common.strList[Surveying.ConstantTable.GetInt(259921)], (object sender, DialogClickEventArgs e) =>
 						{
 							bForward = Surveying.ConstantTable.GetInt(352131) != 0;
+							if (bForward)
+							{
+								m_bBaseIdAccepted = true;
+								DoForwardPoint();
+							}
 						});
 					AlertDialog dialog = builder.Create();
 					dialog.Show();
@@ -1562,6 +1576,9 @@ namespace XPAD.Survey
 					int iTitleId = this.Resources.GetIdentifier(Surveying.StringLookup.GetString2(16183), Surveying.StringLookup.GetString2(16204), Surveying.StringLookup.GetString2(16209));
 					dialog.FindViewById<TextView>(iTitleId).SetTextAppearance(this, MIRITIA.Core.Common.StyleManager.DialogTitle_Style);
 					dialog.FindViewById<TextView>(Surveying.ConstantTable.GetInt(259925)).SetTextAppearance(this, MIRITIA.Core.Common.StyleManager.Dialog_Style);
+
+					// The page moves on only from the dialog answer.
+					bForward = false;
 				}
 
 				if (bForward)
