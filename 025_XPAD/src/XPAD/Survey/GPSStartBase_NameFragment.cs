@@ -122,11 +122,11 @@ namespace XPAD.Survey
                 // For the Zenith15 device the combo omits the 100 Hz and 20 Hz entries, so the
                 // full-list index shifts down by two. Example: 10 Hz is full index 2 and becomes
                 // combo index 0. A stored rate of 100 Hz or 20 Hz gives -2 or -1, which falls back
-                // to combo index 4, the 1 Hz entry in the short list.
+                // to combo index 3, the 1 Hz entry in the short list.
                 logRateIndex = logRateIndex - 2;
                 if (logRateIndex < 0)
                 {
-                    logRateIndex = 4;
+                    logRateIndex = 3;
                 }
             }
 
