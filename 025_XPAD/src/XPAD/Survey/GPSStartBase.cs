@@ -1740,6 +1740,26 @@ namespace XPAD.Survey
 				return fragment;
 			}
 
+			/// <summary>
+			/// Pages the fragment manager restored after the activity was recreated do not pass
+			/// through GetItem, so the activity's page fields are taken from the pages in use.
+			/// </summary>
+			public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+			{
+				Java.Lang.Object item = base.InstantiateItem(container, position);
+				if (item is GPSStartBase_NameFragment)
+					ParentActivity.NamePanel = (GPSStartBase_NameFragment)item;
+				else if (item is GPSStartBase_PosFragment)
+					ParentActivity.PositionPanel = (GPSStartBase_PosFragment)item;
+				else if (item is GPSStartBase_SystemFragment)
+					ParentActivity.SystemPanel = (GPSStartBase_SystemFragment)item;
+				else if (item is GPSStartBase_RoverFragment)
+					ParentActivity.RoverPanel = (GPSStartBase_RoverFragment)item;
+				else if (item is GPSStartBase_PageRTKPos)
+					ParentActivity.RtkPanel = (GPSStartBase_PageRTKPos)item;
+				return item;
+			}
+
 			public override int Count
 			{
 				get

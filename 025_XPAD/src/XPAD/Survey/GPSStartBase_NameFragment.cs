@@ -50,12 +50,17 @@ namespace XPAD.Survey
         public GPSStartBase_NameFragment()
         { }
 
+        public GPSStartBase_NameFragment(GPSStartBase activity)
+        {
+            Init(activity);
+        }
+
         /// <summary>
         /// Every field is taken from the activity and receiver profile here, before any view
-        /// exists. This means the parameterless constructor leaves Activity and pDocument null, and
-        /// OnCreateView and LoadValues would fail on them.
+        /// exists: from the constructor that takes the activity or, after the parameterless one,
+        /// from OnCreateView with the host activity.
         /// </summary>
-        public GPSStartBase_NameFragment(GPSStartBase activity)
+        void Init(GPSStartBase activity)
         {
             Activity = activity;
             pDocument = Activity.Document;
@@ -175,6 +180,8 @@ namespace XPAD.Survey
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (Activity == null)
+                Init((GPSStartBase)base.Activity);
             view = inflater.Inflate(Resource.Layout.laygp_gpsstart_base_fragment, container, false);
 
             BaseIdLabelPanel = view.FindViewById<MIRITIA.Components.UI.PanelLabelInput>(Resource.Id.panelLabelInput_BaseID);

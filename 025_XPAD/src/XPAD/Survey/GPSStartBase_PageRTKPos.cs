@@ -36,12 +36,18 @@ namespace XPAD.Survey
         public GPSStartBase_PageRTKPos()
             : base()
         { }
-        /// <summary>
-        /// Only this constructor sets HostActivity and Document. OnCreateView reads both, so a page
-        /// built with the parameterless constructor fails once its view is created.
-        /// </summary>
         public GPSStartBase_PageRTKPos(GPSStartBase activity)
             : base()
+        {
+            Init(activity);
+        }
+
+        /// <summary>
+        /// Sets HostActivity and Document, which OnCreateView reads: from the constructor that
+        /// takes the activity or, after the parameterless one, from OnCreateView with the host
+        /// activity.
+        /// </summary>
+        void Init(GPSStartBase activity)
         {
             HostActivity = activity;
             Document = HostActivity.Document;
@@ -53,6 +59,8 @@ namespace XPAD.Survey
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
+            if (HostActivity == null)
+                Init((GPSStartBase)Activity);
             // The third argument is compared against zero because Inflate expects a bool for
             // attachToRoot.
             view = inflater.Inflate(ResourceIds.GetInt(261057), container, ResourceIds.GetInt(261061) != 0);

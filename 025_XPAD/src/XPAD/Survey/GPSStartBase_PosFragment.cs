@@ -46,18 +46,23 @@ namespace XPAD.Survey
 
         /// <summary>
         /// Android recreates fragments through a public parameterless constructor, so this one has
-        /// to stay. ParentActivity and _XPADManagerConfig are only assigned by the other
-        /// constructor.
+        /// to stay. ParentActivity and _XPADManagerConfig are then assigned by OnCreateView.
         /// </summary>
         public GPSStartBase_PosFragment()
         {
         }
 
-        /// <summary>
-        /// The activity must be passed here because OnCreateView and every refresh read
-        /// ParentActivity.Document, its Mode and its LocalizedStrings.
-        /// </summary>
         public GPSStartBase_PosFragment(GPSStartBase activity)
+        {
+            Init(activity);
+        }
+
+        /// <summary>
+        /// The activity must be set here because OnCreateView and every refresh read
+        /// ParentActivity.Document, its Mode and its LocalizedStrings: from the constructor that
+        /// takes the activity or, after the parameterless one, from OnCreateView.
+        /// </summary>
+        void Init(GPSStartBase activity)
         {
             ParentActivity = activity;
             // Cached here so the rest of the fragment reads the same Document as the parent
@@ -77,6 +82,8 @@ namespace XPAD.Survey
         /// </summary>
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (ParentActivity == null)
+                Init((GPSStartBase)Activity);
             // Use this to return your custom view for this Fragment
             view = inflater.Inflate(ResourceIds.GetInt(260461), container, ResourceIds.GetInt(260465) != 0);
 
