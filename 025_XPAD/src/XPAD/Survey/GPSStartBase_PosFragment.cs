@@ -511,11 +511,16 @@ namespace XPAD.Survey
                                 (firstCoordPanel.EditComponent as DoubleEdit).Value = pointPanel.PointSelected.PointPosition.Y;
                                 (secondCoordPanel.EditComponent as DoubleEdit).Value = pointPanel.PointSelected.PointPosition.X;
                             }
-                            // When Z has no value the elevation field keeps what it showed before,
-                            // and that value goes into the reverse conversion.
+                            // When Z has no value the elevation field is cleared, its value as well
+                            // as its text, so no earlier value goes into the reverse conversion.
                             if (pointPanel.PointSelected.PointPosition.Z.IsValue)
                             {
                                 (elevationPanel.EditComponent as DoubleEdit).Value = pointPanel.PointSelected.PointPosition.Z.Value;
+                            }
+                            else
+                            {
+                                (elevationPanel.EditComponent as DoubleEdit).Value = 0;
+                                (elevationPanel.EditComponent as TextView).Text = "";
                             }
                             updateValuesCartesianEnterSave();
                         }
