@@ -37,9 +37,17 @@ namespace XPAD.Survey
 		}
 		public GPSStartBase_RoverFragment(GPSStartBase activity)
 		{
+			Init(activity);
+		}
+
+		/// <summary>
+		/// Takes the activity and its job: from the constructor that takes the activity or, after
+		/// the parameterless one, from OnCreateView with the host activity.
+		/// </summary>
+		void Init(GPSStartBase activity)
+		{
 			ParentActivity = activity;
 			document = ParentActivity.Document;
-
 		}
 
 		public override void OnPause()
@@ -49,6 +57,8 @@ namespace XPAD.Survey
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if (ParentActivity == null)
+				Init((GPSStartBase)Activity);
 			view = inflater.Inflate(ResourceIds.GetInt(260981), container, (ResourceIds.GetInt(260985) != 0));
 
 			labelPanel = view.FindViewById<PanelLabelInput>(ResourceIds.GetInt(260989));
