@@ -37,14 +37,20 @@ namespace XPAD.Survey
 		string pointName;
 		MIRITIA.Core.XYZPoint position;
 
-		/// <summary>
-		/// ParentActivity and document are set only by the constructor that takes the activity, and
-		/// OnCreateView and RestoreInputs both read them.
-		/// </summary>
 		public GPSStartBase_SystemFragment()
 		{
 		}
 		public GPSStartBase_SystemFragment(GPSStartBase activity)
+		{
+			Init(activity);
+		}
+
+		/// <summary>
+		/// ParentActivity and document are set here, by the constructor that takes the activity or,
+		/// after the parameterless one, by OnCreateView; OnCreateView and RestoreInputs both read
+		/// them.
+		/// </summary>
+		void Init(GPSStartBase activity)
 		{
 			ParentActivity = activity;
 			document = ParentActivity.Document;
@@ -84,6 +90,8 @@ namespace XPAD.Survey
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if (ParentActivity == null)
+				Init((GPSStartBase)Activity);
 			view = inflater.Inflate(ResourceIds.GetInt(260849), container, (ResourceIds.GetInt(260853) != 0));
 
 			labelPanel = view.FindViewById<PanelLabelInput>(ResourceIds.GetInt(260857));
