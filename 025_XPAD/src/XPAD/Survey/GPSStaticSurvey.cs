@@ -981,6 +981,7 @@ namespace XPAD.Survey
 			newMeasure.LayerIndex = this.Document.CadConfig.LayerMeasures;
 			newMeasure.BaseAntennaHeight = ResourceIds.GetSingle(11176);
 			newMeasure.BaseName = baseName;
+			newMeasure.BaseGPSPos = basePosition;
 			newMeasure.PointName = this.tmpPoint.PointName;
 			newMeasure.PointCode = this.tmpPoint.PointCode;
 			newMeasure.PointDesc = this.tmpPoint.PointDesc;
