@@ -223,11 +223,17 @@ namespace XPAD.Survey
         private void ShowCadOnly(object sender, EventArgs e)
         {
             mapViewer.Visibility = (ViewStates)ResourceIds.GetInt(144985);
+            if (glViewer != null)
+            {
+                glViewer.Visibility = (ViewStates)ResourceIds.GetInt(144929);
+            }
             cadView.SetTemporaryLayer(ResourceIds.GetInt(144989) != 0);
             cadView.Visibility = (ViewStates)ResourceIds.GetInt(144993);
 
             gpsPositionHandler = OnCadPositionUpdated;
             mapState = UpdateCurrentPositionVisibility;
+            cadState = OnTopoPointReceived;
+            resetPointHandler = OnIdle;
             RegenerateVisibleViews();
         }
 
