@@ -104,6 +104,7 @@ namespace XPAD.Survey
         private EBubbleClick clickBubble;
         internal String[] strings;
         private int requestBubbleCalibrate = ACTIVITY_BUBBLE_CALIBRATE;
+        private Boolean measureAfterCalibrate;
 
         public GPSSurveyPos()
             : base(AppBarOptions.None) { }
@@ -383,10 +384,14 @@ namespace XPAD.Survey
             base.OnActivityResult(requestCode, resultCode, data);
 
             // Returning from bubble calibration resumes the measure request that was deferred when
-            // calibration was started.
+            // calibration was started from the bottom bar.
             if (requestCode == requestBubbleCalibrate)
             {
-                MeasureGPSGO();
+                if (measureAfterCalibrate)
+                {
+                    measureAfterCalibrate = false;
+                    OnBarItemClicked(null, 1);
+                }
                 return;
             }
             // After the tilted-pole calibration screen closes, the flow goes on to launch the
@@ -549,6 +554,7 @@ namespace XPAD.Survey
                         bCompassOn = true;
 
                         Intent i = new Intent(this, typeof(XPAD.Survey.BubbleCalibrate));
+                        measureAfterCalibrate = true;
                         StartActivityForResult(i, requestBubbleCalibrate);
 
                         return;
@@ -633,6 +639,7 @@ namespace XPAD.Survey
                 if (gui.SurveyConfig.SensorsMode == TCheckSensorsMode.EBubbleGPSReceiver)
                 {
                     Intent i = new Intent(this, typeof(DlgGPSBubbleCalibrate));
+                    measureAfterCalibrate = false;
                     StartActivityForResult(i, requestBubbleCalibrate);
                 }
             };
