@@ -356,7 +356,7 @@ namespace XPAD.Survey
 					Messages.MessageWarningOK(this, PointsPage.firstPointInput.Caption, LocalizedStrings[Const.HIDDEN_POINTS_ALIGN_SCOPE_ID_ERR_TRANSFORM_ERR5CM]);
 				}
 			}
-			else if (PointsPage.secondPointInput.PointSelected.XYZData)
+			if (validateok && PointsPage.secondPointInput.PointSelected.XYZData)
 			{
 				if (Document.GpsStore.HasHorizontalLocalization() && !Gps.GPSProfile.RTKSettings.RTCM31)
 				{
