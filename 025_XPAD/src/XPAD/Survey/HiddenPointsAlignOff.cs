@@ -1037,6 +1037,21 @@ namespace XPAD.Survey
 				
 				return retVal;
 			}
+
+			public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+			{
+				// After recreation the pager reuses the existing fragments without calling GetItem.
+				Java.Lang.Object item = base.InstantiateItem(container, position);
+
+				if (item is HiddenPointsAlignOff_PointsFragment)
+					fActivity.PointsPage = (HiddenPointsAlignOff_PointsFragment)item;
+				else if (item is HiddenPointsAlignOff_ParamFragment)
+					fActivity.ParamPage = (HiddenPointsAlignOff_ParamFragment)item;
+				else if (item is HiddenPointsAlignOff_ResultFragment)
+					fActivity.ResultPage = (HiddenPointsAlignOff_ResultFragment)item;
+
+				return item;
+			}
 		
 			public override int Count
 			{

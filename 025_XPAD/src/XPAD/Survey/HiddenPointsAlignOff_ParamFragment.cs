@@ -54,11 +54,18 @@ namespace XPAD.Survey
         {
         }
 
+        public HiddenPointsAlignOff_ParamFragment(HiddenPointsAlignOff activity)
+        {
+            this.Init(activity);
+        }
+
         /// <summary>
         /// Seeds the defaults, taking the height from the instrument settings when a laser is
-        /// attached. The activity must be set here, because every other method reads it.
+        /// attached. The activity must be set here, because every other method reads it; a page
+        /// rebuilt through the parameterless constructor runs this from OnCreateView with the
+        /// host activity.
         /// </summary>
-        public HiddenPointsAlignOff_ParamFragment(HiddenPointsAlignOff activity)
+        private void Init(HiddenPointsAlignOff activity)
         {
             this.activity = activity;
             // Document courant
@@ -98,6 +105,10 @@ namespace XPAD.Survey
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (this.activity == null)
+            {
+                this.Init((HiddenPointsAlignOff)this.Activity);
+            }
             this.view = inflater.Inflate(Resource.Layout.hiddenpointsalignoff_param, container, false);
 
             // Panel BS

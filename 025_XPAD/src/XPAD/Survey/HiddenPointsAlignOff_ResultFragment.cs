@@ -46,11 +46,16 @@ namespace XPAD.Survey
 
         }
 
-		/// <summary>
-		/// The parameterless constructor leaves fCAD and MarkerList null; this one is needed for
-		/// Load and the callbacks to work.
-		/// </summary>
 		public HiddenPointsAlignOff_ResultFragment(HiddenPointsAlignOff activity)
+		{
+			Init(activity);
+		}
+
+		/// <summary>
+		/// Load and the callbacks need fCAD and MarkerList; after the parameterless constructor
+		/// OnCreateView sets them from the host activity.
+		/// </summary>
+		private void Init(HiddenPointsAlignOff activity)
 		{
 			fCAD = activity;
 			fSettings = fCAD.Document;
@@ -59,6 +64,8 @@ namespace XPAD.Survey
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if (fCAD == null)
+				Init((HiddenPointsAlignOff)Activity);
 			view = inflater.Inflate(Resource.Layout.fragment_cad_man_ol_gm, container, false);
 			bFirstLoad = true;
 			bCADLoaded = false;
