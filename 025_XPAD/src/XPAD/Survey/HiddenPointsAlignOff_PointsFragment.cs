@@ -46,7 +46,7 @@ namespace XPAD.Survey
         }
 
 
-        public HiddenPointsAlignOff_PointsFragment()
+        public HiddenPointsAlignOff_PointsFragment() : this(null)
         {
         }
 
@@ -86,6 +86,8 @@ namespace XPAD.Survey
         {
             // Inflate the current view with the User Interface (UI) screen
             view = inflater.Inflate(R.Layout.HiddenPointsAlignOff_PointsFragment, container, false);
+            if (activity == null)
+                activity = (HiddenPointsAlignOff)Activity;
             // Locate and save the UI elements (controls) inside the view layout
             lblSurvey = view.FindViewById<PanelLabelInput>(R.Id.labelSurvey);
             // The panel named for the target shows the target point and the panel named for the
@@ -96,12 +98,12 @@ namespace XPAD.Survey
             SecondBaseDistance = view.FindViewById<PanelDistanceInput>(R.Id.SecondBaseDistance);
             // Fill in static text that are loaded from language table
             lblSurvey.Caption = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_PointsFragment_lblTextView];
-            firstPointInput.Caption = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_PointsFragment_tStationPoint];
-            firstPointInput.EditComponent.Hint = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_Alert_tStationPointHint];
+            firstPointInput.Caption = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_PointsFragment_tPlanarStationPoint];
+            firstPointInput.EditComponent.Hint = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_Alert_tTargetPointHint];
             firstPointInput.MeasureAndSavePoint = false;
             firstPointInput.MeasureType = PanelTopoPointInput.MeasurePointType.mpTopoPoint;
-            secondPointInput.Caption = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_PointsFragment_tPlanarStationPoint];
-            secondPointInput.EditComponent.Hint = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_Alert_tTargetPointHint];
+            secondPointInput.Caption = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_PointsFragment_tStationPoint];
+            secondPointInput.EditComponent.Hint = activity.LocalizedStrings[R.String.HiddenPointsAlignOff_Alert_tStationPointHint];
             secondPointInput.MeasureAndSavePoint = false;
             secondPointInput.MeasureType = PanelTopoPointInput.MeasurePointType.mpTopoPoint;
             FirstBaseDistance.Caption = activity.LocalizedStrings[32];
