@@ -591,9 +591,9 @@ namespace XPAD.Survey
 		void cCAD_CADMapClick(double dLeft, double dBottom)
 		{
             double dT1 = 0, dT2 = 0, dX = 0, dRSq1 = 0, dRSq2 = 0;
-            // With ReferenceOption 0 there is no second solution to pick, so taps on the drawing
-            // do nothing.
-            if (fCAD.ReferenceOption > 0)
+            // With ReferenceOption 1 or less there is no second solution to pick, so taps on the
+            // drawing do nothing.
+            if (fCAD.ReferenceOption > 1)
             {
                 // dT1, dT2 and dX are overwritten by the second call; only dRSq1 and dRSq2 are
                 // compared.
