@@ -55,13 +55,14 @@ namespace XPAD.Survey
 
             // Modes with a single tab hide the indicator and register no page listener, so
             // OnPageSelected and OnPageScrolled are never called for them.
-            if ((SurveyDataFlags & JobSurveyDataType.SetupStation) == JobSurveyDataType.SetupStation ||
+            if ((SurveyDataFlags & JobSurveyDataType.AddBackSight) != JobSurveyDataType.AddBackSight &&
+                ((SurveyDataFlags & JobSurveyDataType.SetupStation) == JobSurveyDataType.SetupStation ||
                 (SurveyDataFlags & JobSurveyDataType.EditSetupStation) == JobSurveyDataType.EditSetupStation ||
                 (SurveyDataFlags & JobSurveyDataType.EditSetupStationPage) == JobSurveyDataType.EditSetupStationPage ||
                 (SurveyDataFlags & JobSurveyDataType.EditOfsset) == JobSurveyDataType.EditOfsset ||
                 (SurveyDataFlags & JobSurveyDataType.AddEditOfsset) == JobSurveyDataType.AddEditOfsset ||
                 (SurveyDataFlags & JobSurveyDataType.AddFillMonumentAndEditOfsset) == JobSurveyDataType.AddFillMonumentAndEditOfsset ||
-                (SurveyDataFlags & JobSurveyDataType.EditFillMonument) == JobSurveyDataType.EditFillMonument)
+                (SurveyDataFlags & JobSurveyDataType.EditFillMonument) == JobSurveyDataType.EditFillMonument))
                 ((TabPageIndicator)Indicator).Visibility = ViewStates.Gone;
             else
                 ((TabPageIndicator)Indicator).SetOnPageChangeListener(this);
