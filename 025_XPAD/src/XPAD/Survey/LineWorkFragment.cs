@@ -446,6 +446,7 @@ namespace XPAD.Survey
             codeWorkButton.Visibility = ViewStates.Visible;
             multicodeWorkButton.Visibility= ViewStates.Visible;
             MeasurementLayout.Visibility = ViewStates.Visible;
+            CodeTextView.Enabled = true;
 
             ((MIRITIA.Components.UI.TabPageIndicator)parentActivity.Indicator).Visibility = ViewStates.Visible;
             ((MIRITIA.Components.UI.ToolBar)((MIRITIA.Components.UI.BaseActivity)parentActivity).BottomBar).SetButtonVisibility((int)parentActivity.ActionsButtonId, ViewStates.Visible);
@@ -916,10 +917,12 @@ namespace XPAD.Survey
 
                     bool result= parentActivity.Document.Survey.RemoveItem(lwp.Polyline);
 
-                    // On the active tab the current line work moves to the first one left in the
-                    // fieldbook. The wrapper itself is removed below, after this check.
+                    // On the active tab the wrapper is removed first, and the current line work
+                    // then moves to the first one left in the fieldbook.
                     if (active == true)
                     {
+                        lineWorkList.Remove(lwp);
+
                         if (parentActivity.Document.fieldbook.CurrentLineWork == lwp)
                         {
                             parentActivity.CurrentLineWork = null;
