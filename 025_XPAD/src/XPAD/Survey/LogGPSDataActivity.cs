@@ -292,7 +292,7 @@ namespace XPAD.Survey
 			}
 			else
 			{
-				itemsRFType = new string[3];
+				itemsRFType = new string[1];
 				itemsRFType[0] = FLangStrings[35];
 
 				niIndexRFType = 0;
@@ -477,9 +477,8 @@ namespace XPAD.Survey
 		bool CheckDataInputs()
 		{
 			bool bCanSave = false;
-			// This is reset before validation. An invalid file name returns false without saving
-			// anything.
-			FMemNumFiles = MIN_FILE_SZ;
+			// FMemNumFiles holds the result of the last memory query. An invalid file name
+			// returns false without saving anything.
 
 			if (!MIRITIA.Core.Common.ValidFileName(FFileName.EditComponent.Text))
 			{
@@ -488,7 +487,7 @@ namespace XPAD.Survey
 			}
 			else 
 			{
-				if (FMemNumFiles > MIN_FILE_SZ)
+				if (FMemNumFiles < MIN_FILE_SZ)
 				{
 					if (FMemNumFiles == 0)
 					{
