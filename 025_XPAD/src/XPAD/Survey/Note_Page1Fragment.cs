@@ -135,6 +135,7 @@ namespace XPAD.Survey
                 NotePanel.EditComponent.Text = NoteActivity.Note.Note;
                 CodePanel.EditComponent.Text = NoteActivity.Note.Code;
                 SavePAGE1();
+                initialAddNote = false;
             }
             else
             {
