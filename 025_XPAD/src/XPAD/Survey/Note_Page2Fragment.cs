@@ -52,7 +52,7 @@ namespace XPAD.Survey
             // view is created. OnDestroyView removes it again so it can be added once more later.
             _layout.AddView(NoteActivity.Sketch);
 
-            // A handler is added on every view creation and never removed.
+            // A handler is added on every view creation and removed again in OnDestroyView.
             NoteActivity.Sketch.OnCameraButtonClick += OnCameraButtonClick;
             NoteActivity.Sketch.SetToolbarBackground(Resources.GetColor(Resource.Color.TbClipTopToolbar));
 
@@ -67,6 +67,7 @@ namespace XPAD.Survey
             // The sketch is detached before the view is destroyed, so the next AddView does not
             // meet a view that already has a parent.
             _layout.RemoveView(NoteActivity.Sketch);
+            NoteActivity.Sketch.OnCameraButtonClick -= OnCameraButtonClick;
             base.OnDestroyView();
         }
 
