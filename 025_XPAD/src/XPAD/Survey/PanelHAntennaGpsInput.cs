@@ -161,8 +161,8 @@ namespace XPAD.Survey
 
         /// <summary>
         /// Inline edits only reach the profile when the panel is editable and UpdateProfile is set.
-        /// With a GPS receiver this does nothing, because UpdateActiveTargetHeight acts only on a
-        /// total station.
+        /// With only a GPS receiver the antenna height is updated, because UpdateActiveTargetHeight
+        /// acts only on a total station.
         /// </summary>
         private void OnAfterTextChanged(object sender, Android.Text.AfterTextChangedEventArgs e)
         {
@@ -171,6 +171,10 @@ namespace XPAD.Survey
                 if (m_UpdateProfile)
                 {
                     UpdateActiveTargetHeight();
+                    if (TpsInstrument == null)
+                    {
+                        UpdateActiveHAntenna();
+                    }
                 }
             }
         }
