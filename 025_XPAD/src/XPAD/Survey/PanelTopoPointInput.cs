@@ -19,12 +19,12 @@ namespace XPAD.Survey
     /// </summary>
     public partial class PanelTopoPointInput : PanelInput
     {
-        private const short ACTION_SELECT_CAD = 0;
-        private const short ACTION_TABLE_POINTS = 1;
-        private const short ACTION_TABLE_DATUM = 2;
-        private const short ACTION_MEASURE = 3;
-        private const short ACTION_MEASURE_STORE = 4;
-        private const short ACTION_TABLE_MEASURES = 5;
+        private const short ACTION_SELECT_CAD = 1;
+        private const short ACTION_TABLE_POINTS = 2;
+        private const short ACTION_TABLE_DATUM = 3;
+        private const short ACTION_MEASURE = 4;
+        private const short ACTION_MEASURE_STORE = 5;
+        private const short ACTION_TABLE_MEASURES = 0;
 
         private Context mContext;
 
