@@ -1198,10 +1198,10 @@ namespace XPAD.Survey
                     MIRITIA.Core.RectangleD screenRect = default(MIRITIA.Core.RectangleD);
                     screenRect.X1 = x - deltaWidth;
                     // The tap Y is already in drawing space, while ScreenPosition holds photo Y
-                    // that is not negated. The box is compared against those values as they are.
-                    screenRect.Y1 = y - deltaWidth;
+                    // that is not negated. The tap Y is negated back to photo Y for the box.
+                    screenRect.Y1 = -y - deltaWidth;
                     screenRect.X2 = x + deltaWidth;
-                    screenRect.Y2 = y + deltaWidth;
+                    screenRect.Y2 = -y + deltaWidth;
                     _selectedPointList = new List<PointRecord>();
                     FilterTopoPoints(_selectedPointList, screenRect);
                     if (_selectedPointList.Count > ResourceIds.GetInt(51912))
