@@ -44,6 +44,7 @@ namespace XPAD.Survey
                 // so nothing from the previous point is kept.
                 picPoints.Clear();
                 PointPage.ResetData();
+                UpdateSummaryText();
                 }
 
             // The toolbar is rearranged only when the naming page is not already showing. This
