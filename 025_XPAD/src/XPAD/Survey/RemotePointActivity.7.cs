@@ -63,9 +63,11 @@ namespace XPAD.Survey {
 				string strSelPhoto = "";
 				string strSourceFile = "";
 
-				// Camera centres are packed flat as X, Y, Z per photo, so photo i uses slots
-				// 3i..3i+2; with 4 photos the array has 12 entries.
+				// Camera centres are packed flat as X, Y, Z per selected photo, so the n-th
+				// selected photo uses slots 3n..3n+2; with 4 photos the array has 12 entries.
 				double[] CenterPoint = new double[3 * picPoints.Count];
+				bool[] found = new bool[picPoints.Count];
+				int nSel = 0;
 
 				bool aligned = false;
 				bool ok = false;
@@ -90,16 +92,16 @@ namespace XPAD.Survey {
 																       out CameraType, out RotPitch, out h_Ant_GPS, out h_Ref_TPS);
 						}
 
-						CenterPoint[i * 3] = picPoints[i].PointPos.X;
+						CenterPoint[nSel * 3] = picPoints[i].PointPos.X;
 
-						CenterPoint[i * 3 + 1] = picPoints[i].PointPos.Y;
+						CenterPoint[nSel * 3 + 1] = picPoints[i].PointPos.Y;
 
 						// The height is the measured Z plus the antenna or reference offset for
 						// the active instrument; with neither instrument the Z slot stays 0.
 						if (gpsReceiver != null)
-							CenterPoint[i * 3 + 2] = picPoints[i].PointPos.Z.Value + h_Ant_GPS;
+							CenterPoint[nSel * 3 + 2] = picPoints[i].PointPos.Z.Value + h_Ant_GPS;
 						else if (tpsInstrument != null)
-							CenterPoint[i * 3 + 2] = picPoints[i].PointPos.Z.Value + h_Ref_TPS;
+							CenterPoint[nSel * 3 + 2] = picPoints[i].PointPos.Z.Value + h_Ref_TPS;
 
 						File.Copy(strSourceFile, Path.Combine(strPhotoFolder, Path.GetFileName(strSourceFile)), true);
 
@@ -109,18 +111,20 @@ namespace XPAD.Survey {
 							strSelPhoto += "|";
 
 						strSelPhoto += Path.GetFileName(strSourceFile);
+						found[i] = true;
+						nSel++;
 					}
 				}
+
+				Array.Resize(ref CenterPoint, 3 * nSel);
 
 				libphsInterface.CopyCalibrationFile(cameraManager.CameraDevice.SSID, strPhotoFolder);
 
 				// Without alignment ok is forced to false, so nothing is written to the fieldbook
 				// and the method returns false.
 				if (bAlign && ok) {
-					if (libphsInterface.AlignPhotos(strPhotoFolder, strSelPhoto, CameraType, RotPitch, CenterPoint, out AlignmentResult)) {
-						aligned = true;
-						ok = true;
-					}
+					aligned = libphsInterface.AlignPhotos(strPhotoFolder, strSelPhoto, CameraType, RotPitch, CenterPoint, out AlignmentResult);
+					ok = aligned;
 				} else
 					ok = false;
 
@@ -138,11 +142,12 @@ namespace XPAD.Survey {
 					pFieldbookPicPoint.Camera_SSID = cameraManager.CameraDevice.SSID;
 
 
-					// Frustum index i follows the photo order given to AlignPhotos, which equals
-					// picPoints order only when every source photo existed.
+					// Frustum indices follow the photo order given to AlignPhotos, so only the
+					// photos whose source file existed take the next frustum.
+					int nFrustum = 0;
 					for (int i = 0; i < picPoints.Count; i++) {
-						if (bAlign && pMeasure != null) {
-							picPoints[i].Frustum = pMeasure.CameraFrustum(i);
+						if (bAlign && pMeasure != null && found[i]) {
+							picPoints[i].Frustum = pMeasure.CameraFrustum(nFrustum++);
 							picPoints[i].FrustumCalculate = true;
 						}
 
