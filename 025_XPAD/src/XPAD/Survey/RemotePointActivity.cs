@@ -271,12 +271,8 @@ namespace XPAD.Survey
             // Polling starts on every resume and is stopped in OnPause.
             StartGpsPolling2();
 
-            // Live view events start only while hasInitialized is false. The flag is reassigned
-            // just below, after this check.
-            if (hasInitialized == false)
-            {
-                StartLiveViewEvents();
-            }
+            // Live view events restart on every resume, since OnPause stops them.
+            StartLiveViewEvents();
 
             hasInitialized = (ResourceIds.GetInt(53168) != 0);
         }
