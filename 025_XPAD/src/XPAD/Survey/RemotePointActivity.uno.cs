@@ -171,7 +171,7 @@ namespace XPAD.Survey
 
                 if (gpsReceiver != null)
                 {
-                    toRtn.GPSData = false;
+                    toRtn.GPSData = true;
                     toRtn.PointType = TPointType.GPS;
 
                     if (TryProjectPosition(lastGpsPosition, out localPoint))
@@ -180,19 +180,19 @@ namespace XPAD.Survey
                         // geodetic height, so both positions refer to the same raised point.
                         // Example: projected Z 100.00 with a 2.00 antenna gives 102.00.
                         localPoint.Z.Value += gpsReceiver.GPSData.AntennaHeight;
-                        toRtn.XYZData = false;
+                        toRtn.XYZData = true;
                         toRtn.PointPosition = localPoint;
                     }
 
-                    // This changes lastGpsPosition itself, so each call raises that field by one
-                    // more antenna height.
-                    lastGpsPosition.Height += gpsReceiver.GPSData.AntennaHeight;
-                    toRtn.PointGPSPosition = lastGpsPosition;
+                    // A copy is raised, so lastGpsPosition itself keeps the received height.
+                    GPSPosition wRaisedPosition = lastGpsPosition;
+                    wRaisedPosition.Height += gpsReceiver.GPSData.AntennaHeight;
+                    toRtn.PointGPSPosition = wRaisedPosition;
                 }
                 else if (tpsInstrument != null)
                 {
                     toRtn.GPSData = false;
-                    toRtn.XYZData = false;
+                    toRtn.XYZData = true;
                     toRtn.PointPosition = SurveyPointA;
                     toRtn.PointType = TPointType.Topo;
                 }
