@@ -105,6 +105,19 @@ namespace XPAD.Survey
                 return f;
             }
 
+            public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+            {
+                // After recreation the pager reuses the existing fragments without calling GetItem.
+                Java.Lang.Object item = base.InstantiateItem(container, position);
+
+                if (item is RemotePoint_Page1Fragment)
+                    this.activity.FirstPage = (RemotePoint_Page1Fragment)item;
+                else if (item is RemotePoint_Page2Fragment)
+                    this.activity.PointPage = (RemotePoint_Page2Fragment)item;
+
+                return item;
+            }
+
             public override int Count
             {
                 // An empty antennaParamKeys array gives a pager with no pages.

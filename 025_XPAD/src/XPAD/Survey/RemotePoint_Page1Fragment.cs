@@ -34,8 +34,8 @@ namespace XPAD.Survey
         public RemotePoint_Page1Fragment() { }
 
         /// <summary>
-        /// The activity is passed in here. A fragment built with the parameterless constructor has
-        /// no activity, and the camera methods need it.
+        /// The activity is passed in here. A fragment built with the parameterless constructor takes
+        /// its activity from the host when its view is created, and the camera methods need it.
         /// </summary>
         public RemotePoint_Page1Fragment(RemotePointActivity activity)
         {
@@ -44,6 +44,9 @@ namespace XPAD.Survey
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (activity == null)
+                activity = Activity as RemotePointActivity;
+
             view = inflater.Inflate(Resource.Layout.RemotePoint_Page1, container, false);
 
             mpLayout = (RelativeLayout)view.FindViewById(Resource.Id.RemotePoint_Page1_MainLayout);
@@ -188,7 +191,7 @@ namespace XPAD.Survey
                         // instead of filling it.
                         LinearLayout.LayoutParams layoutParams = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent, 1.0f);
 						cameraView_Container.LayoutParameters = layoutParams;
-                        cameraOnly_Container.Visibility = ViewStates.Visible;
+                        cameraOnly_Container.Visibility = ViewStates.Gone;
                         return;
                     }
                 }
@@ -196,7 +199,7 @@ namespace XPAD.Survey
                 cameraAndPreview_Container.Visibility = ViewStates.Gone;
 				LinearLayout.LayoutParams layoutParams1 = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent);
 				cameraView_Container.LayoutParameters = layoutParams1;
-				cameraOnly_Container.Visibility = ViewStates.Gone;
+				cameraOnly_Container.Visibility = ViewStates.Visible;
 
                 if (activity.cameraManager.CameraDevice != null)
                 {

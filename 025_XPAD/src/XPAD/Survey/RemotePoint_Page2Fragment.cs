@@ -32,6 +32,9 @@ namespace XPAD.Survey
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (activity == null)
+                activity = Activity as RemotePointActivity;
+
             view = inflater.Inflate(Resource.Layout.RemotePoint_Page2, container, false);
 
             pager = (ViewPager)view.FindViewById(Resource.Id.RemotePoint_Page2_Pager);
