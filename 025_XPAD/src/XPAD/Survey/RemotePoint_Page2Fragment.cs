@@ -125,13 +125,14 @@ namespace XPAD.Survey
                 imageContainer = (ImageView)layout.FindViewById(Resource.Id.Image);
                 txtContainer = (PanelLabelInput)layout.FindViewById(Resource.Id.ImageInput);
 
-                imageContainer.SetImageBitmap(loadImageFromStorage(getPhotoFilename(position)));
+                int index = editMode ? position : activity.picPoints.Count - 1 - position;
+                imageContainer.SetImageBitmap(loadImageFromStorage(getPhotoFilename(index)));
                 // Captions are numbered from 1 by page position, not by point, so numbers follow
                 // the displayed order.
                 txtContainer.Caption = activity.Labels[Surveying.ConstantTable.GetInt(56244)] + " " + (position + 1);
                 // The tag links the page to its point; GetItemPosition relies on it to relocate
                 // the page.
-                layout.Tag = activity.picPoints[position];
+                layout.Tag = activity.picPoints[index];
                 container.AddView(layout);
 
                 return layout;
@@ -219,6 +220,7 @@ namespace XPAD.Survey
                         bop.InSampleSize = reductionFactor;
 
                         b = BitmapFactory.DecodeFile(path, bop);
+                        if (b == null) continue;
 
                         Matrix matrix = new Matrix();
                         
