@@ -52,7 +52,7 @@ namespace XPAD.Survey
 
         /// <summary>
         /// Android needs a public parameterless constructor to recreate a fragment. On that path
-        /// SurveyActivity and document are never assigned.
+        /// OnCreateView takes the hosting activity and initialises the page from it.
         /// </summary>
         public SelectSurveyCode_ListFragment()
         {
@@ -63,6 +63,11 @@ namespace XPAD.Survey
         /// reopens on that code.
         /// </summary>
         public SelectSurveyCode_ListFragment(SelectSurveyCode activity)
+        {
+            Init(activity);
+        }
+
+        private void Init(SelectSurveyCode activity)
         {
             mSearchCode = "";
             mbFirstTime = ResourceIds.GetInt(156159) != 0;
@@ -86,6 +91,8 @@ namespace XPAD.Survey
 
         //---------------------------------------------------------------------
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
+            if (SurveyActivity == null)
+                Init(Activity as SelectSurveyCode);
             view = inflater.Inflate(ResourceIds.GetInt(155915), container, ResourceIds.GetInt(155919) != 0);
 
             lyHelpSearch = view.FindViewById<LinearLayout>(ResourceIds.GetInt(155923));
@@ -486,6 +493,7 @@ namespace XPAD.Survey
                     // empty list rather than falling back to the full library.
                     Adapter = new CodesAdapter(SurveyActivity, selectedCodes, CodesListView);
                     CodesListView.Adapter = Adapter;
+                    Adapter.OnItemClick += new MIRITIA.Components.UI.AdvanceListViewAdapter.EventHandler_ItemClick(mCodesAdapter_OnItemClick);
 
                     return;
                 }
@@ -493,6 +501,7 @@ namespace XPAD.Survey
 
             Adapter = new CodesAdapter(SurveyActivity, document.CodeLibrary.CodesList, CodesListView);
             CodesListView.Adapter = Adapter;
+            Adapter.OnItemClick += new MIRITIA.Components.UI.AdvanceListViewAdapter.EventHandler_ItemClick(mCodesAdapter_OnItemClick);
         }
     }
 }

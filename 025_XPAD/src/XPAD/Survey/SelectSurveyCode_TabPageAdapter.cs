@@ -73,6 +73,14 @@ namespace XPAD.Survey
                 return fragment;
             }
 
+            public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+            {
+                // After recreation the pager reuses the existing fragments without calling GetItem.
+                Java.Lang.Object item = base.InstantiateItem(container, position);
+                if (item is SelectSurveyCode_ListFragment) parent.CodeListFragment = (SelectSurveyCode_ListFragment)item;
+                return item;
+            }
+
             public override int Count
             {
                 get
