@@ -194,9 +194,9 @@ namespace XPAD.Survey
 		void manageApply ()
 		{
 			bool bOk = false;
-			// The shift runs only when the active GPS point is the selected base and the entered
-			// values pass validation. Otherwise the click does nothing.
-			if (IsActivePoint ())
+			// The shift runs only when the entered values pass validation. Otherwise the click
+			// does nothing.
+			if (ParamFragment != null)
 				bOk = manageCheckTPointDefined ();
 				
 			if (bOk)
