@@ -613,6 +613,20 @@ namespace XPAD.Survey
 				return frm;
 			}
 
+			/// <summary>
+			/// Pages the fragment manager restored after the activity was recreated do not pass
+			/// through GetItem, so the activity's page fields are taken from the pages in use.
+			/// </summary>
+			public override Java.Lang.Object InstantiateItem (Android.Views.ViewGroup container, int position)
+			{
+				Java.Lang.Object item = base.InstantiateItem (container, position);
+				if (item is ShiftGPSBase_ParamFragment)
+					mMyParent.ParamFragment = (ShiftGPSBase_ParamFragment)item;
+				else if (item is ShiftGPSBase_LocalCoordsFragment)
+					mMyParent.LocalCoordsFragment = (ShiftGPSBase_LocalCoordsFragment)item;
+				return item;
+			}
+
 			public override int Count
 			{
 				get{return mMyParent.TabTitles.Length;}

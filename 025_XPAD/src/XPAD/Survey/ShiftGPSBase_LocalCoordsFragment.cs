@@ -41,7 +41,7 @@ namespace XPAD.Survey
         internal MIRITIA.Components.UI.PanelDistanceInput elevationInput;
         /// <summary>
         /// Parameterless constructor lets Android re-create the fragment; in that case hostActivity
-        /// stays unset until something assigns it.
+        /// is taken from the host activity in OnCreateView.
         /// </summary>
         public ShiftGPSBase_LocalCoordsFragment() { }
         public ShiftGPSBase_LocalCoordsFragment(ShiftGPSBaseActivity activity)
@@ -60,6 +60,7 @@ namespace XPAD.Survey
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            hostActivity ??= (ShiftGPSBaseActivity)Activity;
             // attachToRoot is false because the fragment manager adds the returned view to the
             // container itself.
             view = inflater.Inflate(Resource.Layout.shiftGPSBaseLocalCoords, container, false);

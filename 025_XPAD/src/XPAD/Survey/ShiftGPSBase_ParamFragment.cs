@@ -15,18 +15,25 @@ namespace XPAD.Survey
 	public class ShiftGPSBase_ParamFragment : Android.Support.V4.App.Fragment
 	{
 		/// <summary>
-		/// Leaves ParentActivity unset; every other member reads it.
+		/// Leaves ParentActivity unset until OnCreateView; every other member reads it.
 		/// </summary>
 		public ShiftGPSBase_ParamFragment ()
 		{
 		  }
 
-		/// <summary>
-		/// Saved selections start from stored defaults. The two mode entries are fixed here, so
-		/// mode positions 0 and 1 keep their meaning for the whole life of the fragment.
-		/// </summary>
 		public  ShiftGPSBase_ParamFragment (ShiftGPSBaseActivity 
 			activity)
+		{
+			Init (activity);
+		}
+
+		/// <summary>
+		/// Saved selections start from stored defaults. The two mode entries are fixed here, so
+		/// mode positions 0 and 1 keep their meaning for the whole life of the fragment. Runs from
+		/// the constructor that takes the activity or, after the parameterless one, from
+		/// OnCreateView with the host activity.
+		/// </summary>
+		private void Init (ShiftGPSBaseActivity activity)
 		{
 		ParentActivity = activity;
 			selectedPointIndex = ResourceIds.GetInt (50476);
@@ -59,6 +66,8 @@ namespace XPAD.Survey
 		public override View OnCreateView (LayoutInflater inflater, 
 		   ViewGroup container, Bundle savedInstanceState)
 		{
+			if (ParentActivity == null)
+				Init ((ShiftGPSBaseActivity)Activity);
 			view = inflater.Inflate (Resource.Layout.Survey_Base_GPSparam, 
 			   container, false);
 					
