@@ -53,6 +53,7 @@ namespace XPAD.Survey
 
 		public override void OnDestroyView()
 		{
+			this.Store.Sketch.OnCameraButtonClick -= btnCamera_Click;
 			((LinearLayout) view).RemoveView(this.Store.Sketch);
 			base.OnDestroyView();
 		}
