@@ -490,6 +490,16 @@ namespace XPAD.Survey
                     return fragment;
                 }
 
+                public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+                {
+                    // After recreation the pager reuses the existing fragments without calling GetItem.
+                    Java.Lang.Object item = base.InstantiateItem(container, position);
+                    if (item is SurveyCode_Page1Fragment) this.acSurveyCode.codePage = (SurveyCode_Page1Fragment)item;
+                    else if (item is SurveyCode_Page2Fragment) this.acSurveyCode.layerPage = (SurveyCode_Page2Fragment)item;
+                    else if (item is SurveyCode_Page3Fragment) this.acSurveyCode.symbolPage = (SurveyCode_Page3Fragment)item;
+                    return item;
+                }
+
                 /// <summary>
                 /// The tab count follows the titles array, so tabs and titles stay aligned. Adding
                 /// a tab means extending both strTabsTitle and GetItem.

@@ -23,8 +23,8 @@ namespace XPAD.Survey
     {
         public Android.Views.View view;
         /// <summary>
-        /// Hides Fragment.Activity with the owning SurveyCodeActivity, which is set only by the
-        /// constructor.
+        /// Hides Fragment.Activity with the owning SurveyCodeActivity, which is set by the
+        /// constructor or, when the system recreates the fragment, in OnCreateView.
         /// </summary>
         internal new SurveyCodeActivity Activity;
 
@@ -40,12 +40,17 @@ namespace XPAD.Survey
         string sFeatureName;
 
         /// <summary>
-        /// The parameterless constructor leaves Activity null. OnCreateView uses Activity, so it
-        /// relies on the constructor that takes the activity.
+        /// The parameterless constructor leaves Activity null. OnCreateView then takes it from the
+        /// hosting activity and initialises the page from it.
         /// </summary>
         public SurveyCode_Page1Fragment() { }
 
         public SurveyCode_Page1Fragment(SurveyCodeActivity activity)
+        {
+            Init(activity);
+        }
+
+        private void Init(SurveyCodeActivity activity)
         {
             this.Activity = activity;
             this.sCode = Activity.currentCode.Code;
@@ -73,6 +78,9 @@ namespace XPAD.Survey
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (Activity == null)
+                Init((SurveyCodeActivity)base.Activity);
+
             view = inflater.Inflate(Resource.Layout.survey_codepage1, container, false);
 
             CodeInput = view.FindViewById<PanelTextInput>(Resource.Id.edit_code);
@@ -169,6 +177,11 @@ namespace XPAD.Survey
 
         public SurveyCode_Page2Fragment(SurveyCodeActivity activity)
         {
+            Init(activity);
+        }
+
+        private void Init(SurveyCodeActivity activity)
+        {
             this.Activity = activity;
 
             sDxfLayerName = Activity.currentCode.LayerName;
@@ -182,6 +195,9 @@ namespace XPAD.Survey
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (Activity == null)
+                Init((SurveyCodeActivity)base.Activity);
+
             view = inflater.Inflate(Resource.Layout.survey_codepage2, container, false);
 
             LayerInput = view.FindViewById<PanelLayerInput>(Resource.Id.dxf_layername);
