@@ -27,17 +27,23 @@ namespace XPAD.Survey
 
         /// <summary>
         /// Android needs a parameterless constructor to recreate the fragment; this one leaves
-        /// ownerActivity and charCodes unset.
+        /// ownerActivity and charCodes unset, and OnCreateView sets them from the hosting activity.
         /// </summary>
         public SurveyCode_Page3Fragment() { }
 
         public SurveyCode_Page3Fragment(SurveyCodeActivity activity) : base()
+        {
+            Init(activity);
+        }
+
+        private void Init(SurveyCodeActivity activity)
         {
             this.ownerActivity = activity;
             charCodes = new List<int>();
             selectedCharCode = ownerActivity.currentCode.SymbolID;
             if (selectedCharCode < Surveying.ConstantTable.GetInt(220303)) selectedCharCode = Surveying.ConstantTable.GetInt(220307);
             FillCharsList();
+            selectedCharCode = charCodes.IndexOf(selectedCharCode);
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -45,6 +51,8 @@ namespace XPAD.Survey
             view = inflater.Inflate(Resource.Layout.xmlc_lab_symbol_list_page, container, false);
             // ListView:
             listView = view.FindViewById<ListView>(Resource.Id.listView1);
+            if (ownerActivity == null)
+                Init((SurveyCodeActivity)Activity);
             FillData();
             return view;
         }
@@ -98,7 +106,8 @@ namespace XPAD.Survey
         {
             charCodes.Clear();
             // Code 0 is the "none" entry and always sits at position 0. Undefined codes are
-            // skipped, so list positions drift from symbol numbers after the first gap.
+            // skipped, so list positions drift from symbol numbers after the first gap; a symbol
+            // number is turned into its position with IndexOf.
             charCodes.Add(0);
             TCADChar ch;
             // Index 0 is never a font code, so the loop starts at 1 and includes MAX_CHARS itself.
@@ -160,10 +169,8 @@ namespace XPAD.Survey
                     holder.cadSymbol = view.FindViewById<CADSymbol>(Resource.Id.cadSymbol);
                     holder.cadSymbol.SetFontSymbols(font);
                     holder.lbSymbol = view.FindViewById<TextView>(Resource.Id.tvTitle);
-                    // The highlight is only applied to freshly inflated rows; recycled rows keep
-                    // whatever background they had.
-                    if (position == base.SelectedItemIndex)
-                        view.SetBackgroundResource(Resource.Color.item_selected_color);
+                    // Keep the row's own background so it can be restored when not selected.
+                    holder.background = view.Background;
                     view.Tag = holder;
                 }
                 else
@@ -171,6 +178,10 @@ namespace XPAD.Survey
                     view = convertView;
                     holder = (ViewHolder)view.Tag;
                 }
+                if (position == base.SelectedItemIndex)
+                    view.SetBackgroundResource(Resource.Color.item_selected_color);
+                else
+                    view.Background = holder.background;
                 int charCode = charCodes[position];
                 // The "none" row draws a sample "A" and shows the layer name instead of a symbol
                 // name.
@@ -195,6 +206,7 @@ namespace XPAD.Survey
             {
                 public CADSymbol cadSymbol;
                 public TextView lbSymbol;
+                public Android.Graphics.Drawables.Drawable background;
             }
         }
     }
