@@ -66,9 +66,11 @@ namespace XPAD.Survey
 			if (System.IO.File.Exists(sLib)) 
 			{
 				System.IO.File.Delete(sLib);
-				// Forgets the loaded path whatever library was deleted, so a later save writes to
-				// an empty path.
-				safeLoadedLibPath = "";
+				// Forgets the loaded path only when the loaded library itself was deleted.
+				if (string.Equals(sLib, safeLoadedLibPath, StringComparison.OrdinalIgnoreCase))
+				{
+					safeLoadedLibPath = "";
+				}
 			}
 		}
 
@@ -119,6 +121,8 @@ namespace XPAD.Survey
 							System.Xml.XmlNode safeNode1 = safeNode.Attributes.GetNamedItem("NAME"); 
 							if (safeNode1 != null) 
 							{
+								try
+								{
 								surCode = new SurveyCode();
 
 								surCode.Code = safeNode1.Value;
@@ -165,6 +169,11 @@ namespace XPAD.Survey
 								surCode.FeatureName = "";
 
 								CodesList.Add(surCode);
+								}
+								catch (Exception)
+								{
+									// A code with a missing attribute or unreadable number is skipped.
+								}
 							}
 						}
 					}
