@@ -37,6 +37,18 @@ namespace Surveying.Tests.App
         }
 
         [Fact]
+        public void ASemicircleOfTheSurveyDrawingGoesOutWithBulgeOne()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            doc.Survey = new SurveyDocument(doc, "job");
+            doc.Survey.SurveyDrawingData.Add(new CadArc { Center = new XYZPoint(0, 0, 0, false), Radius = 10, StartAngle = 0, EndAngle = System.Math.PI, ColorIndex = 1 });
+
+            XYZPoint[] vertexes; double[] bulges;
+            Assert.True(doc.Survey.External_GetSurveyDrawingEntity(0, out vertexes, out bulges, out _, out _, out _, out _, out _, out _));
+            Assert.Equal(1.0, System.Math.Abs(bulges[0]), 9);
+        }
+
+        [Fact]
         public void ImportedPointsKeepTheFileOrder()
         {
             string dir = Path.Combine(Path.GetTempPath(), "jobdoc" + System.Guid.NewGuid().ToString("N"));

@@ -97,8 +97,8 @@ namespace XPAD.Survey
                         // the large or small arc formula below.
                         Boolean swapSign = (clockwise && Math.Sign(cross) >= 0.0) || (!clockwise && Math.Sign(cross) > 0.0);
 
-                        double distanceArc = Maths.Distance2D(startPoint, medPoint);
-                        // Half of the start-to-middle distance is used as the half chord. With
+                        double distanceArc = Maths.Distance2D(startPoint, endPoint);
+                        // Half of the start-to-end chord is used as the half chord. With
                         // radius 10 and a distance of 12, pruned is 6, the root is 8, and the
                         // bulge is (10-8)/6 = 0.333 or (10+8)/6 = 3 when the sign is swapped.
                         double pruned = distanceArc / 2.0;
