@@ -35,6 +35,7 @@ namespace XPAD.Survey
 			if (iCount != importState)
 			{
 				importState = iCount;
+				if (importState < 2 && drawableItems != null) drawableItems.Clear();
 				if (importState >= 2)
 				{
 					if (drawableItems == null)
@@ -279,9 +280,8 @@ namespace XPAD.Survey
 			if (!bDeleted)
 			{
 				bDeleted = OwnerDocument.LineWorkManager.RemoveLinework(data);
-				// This result overwrites the one from RemoveLinework, so Parcels is tried whenever
-				// SurveyDrawingData removes nothing, even if the linework removal succeeded.
-				bDeleted = SurveyDrawingData.RemoveItem(data);
+				// SurveyDrawingData is tried only when RemoveLinework removes nothing.
+				if (!bDeleted) bDeleted = SurveyDrawingData.RemoveItem(data);
 				if (!bDeleted)
 				{
 					bDeleted = Parcels.RemoveItem(data);
