@@ -300,6 +300,7 @@ namespace XPAD.Survey
                                             StartAngle = EndAngle;
                                         }
 
+                                        PolyLines[j1].FirstPoint = TempEndPoint;
                                         bMatch = true;
                                     }
                                 }
@@ -313,6 +314,7 @@ namespace XPAD.Survey
                                         for (int j = TempPolyLine.Vertices.Count - 1; j >= 0; j--)
                                             PolyLines[j1].Polyline.InsertVertex(ResourceIds.GetInt(109258), TempPolyLine.Vertices[j]);
 
+                                        PolyLines[j1].FirstPoint = TempStartPoint;
                                         bMatch = true;
                                     }
                                 }
@@ -352,6 +354,7 @@ namespace XPAD.Survey
                             for (int j = PolyLines[j2].Polyline.Vertices.Count - 1; j >= 0; j--)
                                 PolyLines[i1].Polyline.InsertVertex(ResourceIds.GetInt(109310), PolyLines[j2].Polyline.Vertices[j]);
 
+                            PolyLines[i1].FirstPoint = PolyLines[i1].Polyline.Vertices[0].Location;
                             PolyLines.RemoveAt(j2);
 
                             bAgain = true;
@@ -369,6 +372,7 @@ namespace XPAD.Survey
                             for (int j = 0; j < PolyLines[j2].Polyline.Vertices.Count; j++)
                                 PolyLines[i1].Polyline.AddVertex(PolyLines[j2].Polyline.Vertices[j]);
 
+                            PolyLines[i1].LastPoint = PolyLines[i1].Polyline.Vertices[PolyLines[i1].Polyline.Vertices.Count - 1].Location;
                             PolyLines.RemoveAt(j2);
 
                             bAgain = true;
