@@ -271,8 +271,9 @@ namespace XPAD.Survey
                 DatumPoints.RegenOsmMap(OwnerDocument, map);
             }
 
-            // On the OSM map only the extra items are drawn under this option; TopoPoints itself
-            // is not regenerated here.
+            // On the OSM map only the extra items are drawn under this option. The topographic
+            // points are markers, which each map's host adds when the map loads (OnLoadData);
+            // adding them here, on every redraw, would stack a new set of markers each time.
             if ((OwnerDocument.CadConfig.CADOptions & Settings.AppSettings.CADOptionsEnum.ShowTopoPts) ==
                 Settings.AppSettings.CADOptionsEnum.ShowTopoPts)
             {

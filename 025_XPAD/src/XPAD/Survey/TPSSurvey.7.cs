@@ -143,6 +143,7 @@ namespace XPAD.Survey
             }
 
             surveyContext.Survey.RegenOsmMap(sender);
+            surveyContext.Survey.TopoPoints.RegenOsmMap(surveyContext, sender);
 
 
         }
