@@ -21,6 +21,7 @@ namespace XPAD.Survey
     public partial class TDlgMeasurePole : BaseActivity, ToolBar.IOnBarListener
     {
         private const short REQUEST_TARGET_MEASURE = 1;
+        private const short REQUEST_POLE_SETTINGS = 2;
         private const short BTN_BACK = 0;
         private const short BTN_ACCEPT = 1;
         private const short BTN_MEASURE = 2;
@@ -134,8 +135,7 @@ namespace XPAD.Survey
         private void CallTpoleSettings()
         {
             Intent MyIntent = new Intent(this, typeof(TDlgSetupPole));
-            StartActivity(MyIntent);
-            CargarPoleSettings();
+            StartActivityForResult(MyIntent, REQUEST_POLE_SETTINGS);
         }
 
         /// <summary>
@@ -228,6 +228,11 @@ namespace XPAD.Survey
                     TargetMeasurement();
                 }
 
+            }
+            else if (requestCode == REQUEST_POLE_SETTINGS)
+            {
+                CargarPoleSettings();
+                MeasureRefTarget();
             }
             BtnStakeOut();
         }
@@ -334,7 +339,6 @@ namespace XPAD.Survey
             if (nButton == MIRITIA.Messages.DialogButton.Yes)
             {
                 CallTpoleSettings();
-                MeasureRefTarget();
             }
         }
 
@@ -766,12 +770,14 @@ namespace XPAD.Survey
                     bounds.MinX = adjustment.LowerBound;
                     bounds.MaxX = adjustment.UpperBound;
 
-                    bounds.MaxY = bounds.MinX * ptLower.X + bounds.MaxX;
+                    double dLower = (bounds.Source == TExtremePoints.TExtremePointsYZ) ? ptLower.Y : ptLower.X;
+                    double dHigh = (bounds.Source == TExtremePoints.TExtremePointsYZ) ? ptHigh.Y : ptHigh.X;
+                    bounds.MaxY = bounds.MinX * dLower + bounds.MaxX;
 
-                    // Se guardan coordenadas de los puntos por X
-                    bounds.MinY = ptLower.X;
-                    bounds.MaxZ = bounds.MinX * ptHigh.X + bounds.MaxX;
-                    bounds.MinZ = ptHigh.X;
+                    // Se guardan coordenadas de los puntos por la abscisa de la proyección
+                    bounds.MinY = dLower;
+                    bounds.MaxZ = bounds.MinX * dHigh + bounds.MaxX;
+                    bounds.MinZ = dHigh;
 
                     c = true;
                 }
