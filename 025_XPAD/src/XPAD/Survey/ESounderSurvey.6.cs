@@ -325,9 +325,10 @@ namespace XPAD.Survey
 			}
 			catch (Exception ex)
 			{
-				// Any failure while saving is only logged, and the point is then not shown or
-				// stored.
+				// Any failure while saving is logged and shown to the operator, and the point is
+				// then not shown or stored.
 				gpsReceiver.WriteLog(string.Concat(StringTable.GetString2(3046), ex.Message));
+				RunOnUiThread(() => MIRITIA.Core.Toast.MakeText(this, string.Concat(StringTable.GetString2(3046), ex.Message), Android.Widget.ToastLength.Long).Show());
 			}
 		}
 

@@ -909,6 +909,7 @@ namespace XPAD.Survey
 				{
 				// Posizione non calcolabile
 				this.gps.WriteLog(StringTable.GetString2(3046) + ex.Message);
+				RunOnUiThread(() => MIRITIA.Core.Toast.MakeText(this, StringTable.GetString2(3046) + ex.Message, ToastLength.Long).Show());
 				}
 			}
 		

@@ -316,9 +316,10 @@ namespace XPAD.Survey
             }
             catch (Exception eae)
             {
-                // Any failure during measuring or saving is written to the receiver log and not
-                // rethrown, so the caller gets no signal.
+                // Any failure during measuring or saving is written to the receiver log and shown
+                // to the operator, and not rethrown.
                 gpsReceiver.WriteLog(StringLookup.GetString2(3046) + eae.Message);
+                RunOnUiThread(() => MIRITIA.Core.Toast.MakeText(this, StringLookup.GetString2(3046) + eae.Message, ToastLength.Long).Show());
             }
         }
 

@@ -5,6 +5,7 @@ using Android.App;
 using Android.Content;
 using Android.Hardware;
 using Android.Runtime;
+using Android.Widget;
 
 using MIRITIA;
 using MIRITIA.Components.UI;
@@ -290,9 +291,11 @@ namespace XPAD.Survey
             }
             catch (Exception ex)
             {
-                // Failures are only written to the instrument log and not rethrown, so nothing is
-                // recorded and the operator is not told.
-                tpsInstrument.WriteLog(StringTable.GetString2(3046) + ex.Message);
+                // Failures are written to the instrument log and shown to the operator, and not
+                // rethrown, so nothing is recorded.
+                string errorText = StringTable.GetString2(3046) + ex.Message;
+                tpsInstrument.WriteLog(errorText);
+                RunOnUiThread(() => MIRITIA.Core.Toast.MakeText(this, errorText, ToastLength.Long).Show());
             }
         }
 

@@ -252,6 +252,7 @@ namespace XPAD.Survey {
             }
             catch (Exception ex) {
                 instrument.WriteLog(StringTable.GetString2(3046) + ex.Message);
+                RunOnUiThread(() => MIRITIA.Core.Toast.MakeText(this, StringTable.GetString2(3046) + ex.Message, ToastLength.Long).Show());
             }
         }
     }
