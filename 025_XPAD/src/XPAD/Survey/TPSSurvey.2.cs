@@ -248,7 +248,7 @@ namespace XPAD.Survey
             base.BottomBar.AddButtonWithImage(CreateCircle.CenterRadius, messages[Surveying.ResourceIds.GetInt(264005)], Android.Views.ViewStates.Gone, Resource.Drawable.circlecentradio);
             base.BottomBar.AddButtonWithImage(0, messages[Surveying.ResourceIds.GetInt(264021)], Android.Views.ViewStates.Gone, Resource.Drawable.cancelicon);
             base.BottomBar.AddButtonWithImage(1, messages[Surveying.ResourceIds.GetInt(264037)], Android.Views.ViewStates.Gone, Resource.Drawable.undosmallicon);
-            base.BottomBar.AddButtonWithImage(2, messages[Surveying.ResourceIds.GetInt(264053 - 12)], Android.Views.ViewStates.Gone, Resource.Drawable.redosmallicon);
+            base.BottomBar.AddButtonWithImage(2, messages[Surveying.ResourceIds.GetInt(264053)], Android.Views.ViewStates.Gone, Resource.Drawable.redosmallicon);
             // The activity listens to the bottom bar buttons, including circle, cancel, undo and
             // redo, which start out hidden.
             base.BottomBar.RegisterBarListener(this);                              //Escuchamos los botones de la toolBar de abajo
