@@ -66,16 +66,8 @@ namespace XPAD.Survey
 
 			((LinearLayout)view).AddView(m_ActivityRef.Sketch);
 
-			// A new handler is added on every OnCreateView and never removed, so after several
-			// recreations one tap can raise several camera intents.
-			m_ActivityRef.Sketch.OnCameraButtonClick += (object ob, EventArgs evt) =>
-			{			            	                    
-				Intent intent = new Intent("android.media.action.IMAGE_CAPTURE");
-				// The camera writes the full image to the PhotoHR file; the activity reads it when
-				// the PageRequestCode result arrives.
-				Intent phtdata = intent.PutExtra(MediaStore.ExtraOutput, Android.Net.Uri.FromFile(m_ActivityRef.Sketch.PhotoHR));
-				m_ActivityRef.StartActivityForResult(intent, (int)m_ActivityRef.PageRequestCode);
-			};
+			// The handler is added on every OnCreateView and removed again in OnDestroyView.
+			m_ActivityRef.Sketch.OnCameraButtonClick += OnSketchCameraButtonClick;
 
 			m_ActivityRef.Sketch.SetToolbarBackground(Resources.GetColor(Resource.Color.overlaysketchepsilon)); // Set toolbar button color
 			// Passing true means a recreated view, one that is not a first load, reloads the
@@ -86,8 +78,20 @@ namespace XPAD.Survey
 
 		// -------------------------------------------------------
 
+		private void OnSketchCameraButtonClick(object ob, EventArgs evt)
+		{
+			Intent intent = new Intent("android.media.action.IMAGE_CAPTURE");
+			// The camera writes the full image to the PhotoHR file; the activity reads it when
+			// the PageRequestCode result arrives.
+			Intent phtdata = intent.PutExtra(MediaStore.ExtraOutput, Android.Net.Uri.FromFile(m_ActivityRef.Sketch.PhotoHR));
+			m_ActivityRef.StartActivityForResult(intent, (int)m_ActivityRef.PageRequestCode);
+		}
+
+		// -------------------------------------------------------
+
 		public override void OnDestroyView() 
 		{
+			m_ActivityRef.Sketch.OnCameraButtonClick -= OnSketchCameraButtonClick;
 			((LinearLayout)view).RemoveView(m_ActivityRef.Sketch);
 			// Sketch is a view owned by the activity and shared across view recreations; it has to
 			// be detached before the next OnCreateView can add it to a new parent.
