@@ -76,6 +76,10 @@ namespace XPAD.Survey
 			{
 				TargetType = 2;
 			}
+			else if (HostActivity.CurrentPoint.TargetType == TPSReflectorType.TT_GENERIC_REFLECTOR)
+			{
+				TargetType = 3;
+			}
 			else
 			{
 				TargetType = 0;
@@ -102,6 +106,10 @@ namespace XPAD.Survey
 			else if (HostActivity.CurrentPoint.PrismType == TPSPrismType.Custom)
 			{
 				PrismType = 4;
+			}
+			else if (HostActivity.CurrentPoint.PrismType == TPSPrismType.Tape)
+			{
+				PrismType = 5;
 			}
 			else
 			{
@@ -280,6 +288,8 @@ namespace XPAD.Survey
 			base.OnPause();
 
 			TargetType = TargetTypeCombo.ComboComponent.SelectedItemPosition;
+			PrismType = PrismTypeCombo.ComboComponent.SelectedItemPosition;
+			AutoMeasuring_UseTargetType = TargetTypeSwitch.SwitchComponent.Checked;
 			AutoMeasuring_UseTolerance = ToleranceSwitch.SwitchComponent.Checked;
 
 			DistanceTolerance = DistanceToleranceInput.EditComponent.Value;
