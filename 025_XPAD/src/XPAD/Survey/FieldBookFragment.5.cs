@@ -143,10 +143,9 @@ namespace XPAD.Survey
                     WriteLine2(writer, "");
                     WriteLine2(writer, ColumnLabels.Labels[ResourceIds.GetInt(171283)]);
                     WriteLine2(writer, PadRightFill("", ResourceIds.GetInt(171287)) + PadLeftFill(AppState.Formatting.CoordinateOptions.EastName, ResourceIds.GetInt(171291)) + PadLeftFill(AppState.Formatting.CoordinateOptions.NorthName, ResourceIds.GetInt(171295)) + PadLeftFill(AppState.Formatting.CoordinateOptions.ElevName, ResourceIds.GetInt(171299)));
-                    // The grid row begins with location.Address, not Name. The grid easting and
-                    // northing are passed through FormatAngle, and Z.Value throws if the nullable
-                    // height has no value.
-                    WriteLine2(writer, PadRightFill(location.Address, ResourceIds.GetInt(171303)) + PadLeftFill(AppState.Formatting.FormatAngle(location.CartesianPosition.X), ResourceIds.GetInt(171307)) + PadLeftFill(AppState.Formatting.FormatAngle(location.CartesianPosition.Y), ResourceIds.GetInt(171311)) + PadLeftFill(AppState.Formatting.FormatHeight(location.CartesianPosition.Z.Value), ResourceIds.GetInt(171315)));
+                    // The grid row begins with location.Address, not Name. A station without a
+                    // grid height (Z.IsValue false) leaves the height column empty.
+                    WriteLine2(writer, PadRightFill(location.Address, ResourceIds.GetInt(171303)) + PadLeftFill(AppState.Formatting.FormatDistanceAlt(location.CartesianPosition.X), ResourceIds.GetInt(171307)) + PadLeftFill(AppState.Formatting.FormatDistanceAlt(location.CartesianPosition.Y), ResourceIds.GetInt(171311)) + PadLeftFill(location.CartesianPosition.Z.IsValue ? AppState.Formatting.FormatHeight(location.CartesianPosition.Z.Value) : "", ResourceIds.GetInt(171315)));
                     WriteLine2(writer, "");
                 }
                 else if ((int)AppState.LocalizationService.SurveyMode == ResourceIds.GetInt(171319))
@@ -234,13 +233,12 @@ namespace XPAD.Survey
 
                         string[] gridRow = new string[ResourceIds.GetInt(171539)];
                         // The grid table identifies each point by Address, as the station grid row
-                        // does. Z.Value throws for a record without a grid height, and that stops
-                        // the report at this point.
+                        // does. A record without a grid height leaves the height column empty.
                         gridRow[ResourceIds.GetInt(171543)] = PadRightFill(record.Address, ResourceIds.GetInt(171547));
                         gridRow[ResourceIds.GetInt(171551)] = PadRightFill(status, ResourceIds.GetInt(171555));
-                        gridRow[ResourceIds.GetInt(171559)] = PadLeftFill(AppState.Formatting.FormatAngle(record.CartesianPosition.X), ResourceIds.GetInt(171563));
-                        gridRow[ResourceIds.GetInt(171567)] = PadLeftFill(AppState.Formatting.FormatAngle(record.CartesianPosition.Y), ResourceIds.GetInt(171571));
-                        gridRow[ResourceIds.GetInt(171575)] = PadLeftFill(AppState.Formatting.FormatHeight(record.CartesianPosition.Z.Value), ResourceIds.GetInt(171579));
+                        gridRow[ResourceIds.GetInt(171559)] = PadLeftFill(AppState.Formatting.FormatDistanceAlt(record.CartesianPosition.X), ResourceIds.GetInt(171563));
+                        gridRow[ResourceIds.GetInt(171567)] = PadLeftFill(AppState.Formatting.FormatDistanceAlt(record.CartesianPosition.Y), ResourceIds.GetInt(171571));
+                        gridRow[ResourceIds.GetInt(171575)] = PadLeftFill(record.CartesianPosition.Z.IsValue ? AppState.Formatting.FormatHeight(record.CartesianPosition.Z.Value) : "", ResourceIds.GetInt(171579));
                         WriteLine2(writer, string.Concat(gridRow));
                     }
 

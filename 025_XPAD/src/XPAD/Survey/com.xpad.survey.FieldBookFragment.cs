@@ -194,15 +194,13 @@ namespace XPAD.Survey {
                     document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176011), AppState.Formatting.CoordinateOptions.ElevName, columnStyle, ResourceIds.GetInt(176015), (uint)ResourceIds.GetInt(176019), (uint)ResourceIds.GetInt(176023), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176027));
                     document.AddRow(ResourceIds.GetInt(176031) != 0, ResourceIds.GetInt(176035) != 0);
                     document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176039), AppState.LocalizationService.Station.Location2.Address, textStyle, ResourceIds.GetInt(176043), (uint)ResourceIds.GetInt(176047), (uint)ResourceIds.GetInt(176051), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176055));
-                    // Grid X and Y are passed through FormatAngle, the same helper used for the
-                    // angle parameters. Any change to that helper's output affects these columns
-                    // too.
+                    // Grid X and Y go through the two-argument FormatAngle, the coordinate
+                    // formatter of the reports (FormatDistanceAlt), not the angle one above.
                     document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176059), AppState.Formatting.FormatAngle(AppState.LocalizationService.Station.Location2.GridPoint.X, ResourceIds.GetInt(176063) != 0), valueStyle, ResourceIds.GetInt(176067), (uint)ResourceIds.GetInt(176071), (uint)ResourceIds.GetInt(176075), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176079));
                     document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176083), AppState.Formatting.FormatAngle(AppState.LocalizationService.Station.Location2.GridPoint.Y, ResourceIds.GetInt(176087) != 0), valueStyle, ResourceIds.GetInt(176091), (uint)ResourceIds.GetInt(176095), (uint)ResourceIds.GetInt(176099), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176103));
-                    // Z is nullable and read with .Value. A station without a grid height throws
-                    // InvalidOperationException here, which the empty catch swallows. The report
-                    // then ends at this cell, missing the last column and everything after it.
-                    document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176107), AppState.Formatting.FormatHeight(AppState.LocalizationService.Station.Location2.GridPoint.Z.Value, ResourceIds.GetInt(176111) != 0), valueStyle, ResourceIds.GetInt(176115), (uint)ResourceIds.GetInt(176119), (uint)ResourceIds.GetInt(176123), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176127));
+                    // A station without a grid height (Z.IsValue false) gets an empty cell here,
+                    // so the row keeps its last column.
+                    document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176107), AppState.LocalizationService.Station.Location2.GridPoint.Z.IsValue ? AppState.Formatting.FormatHeight(AppState.LocalizationService.Station.Location2.GridPoint.Z.Value, ResourceIds.GetInt(176111) != 0) : "", valueStyle, ResourceIds.GetInt(176115), (uint)ResourceIds.GetInt(176119), (uint)ResourceIds.GetInt(176123), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176127));
                     document.AddRow(ResourceIds.GetInt(176131) != 0, ResourceIds.GetInt(176135) != 0);
                 } else if ((int)AppState.LocalizationService.SurveyMode == ResourceIds.GetInt(176139)) {
                     // The control point mode writes the point summary, then three per-point
@@ -277,11 +275,11 @@ namespace XPAD.Survey {
                         document.AddRow(ResourceIds.GetInt(176663) != 0, ResourceIds.GetInt(176667) != 0);
                         document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176671), location.Address, textStyle, ResourceIds.GetInt(176675), (uint)ResourceIds.GetInt(176679), (uint)ResourceIds.GetInt(176683), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176687));
                         document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176691), status, textStyle, ResourceIds.GetInt(176695), (uint)ResourceIds.GetInt(176699), (uint)ResourceIds.GetInt(176703), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176707));
-                        document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176711), AppState.Formatting.FormatAngle(location.CartesianPosition.X), valueStyle, ResourceIds.GetInt(176715), (uint)ResourceIds.GetInt(176719), (uint)ResourceIds.GetInt(176723), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176727));
-                        document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176731), AppState.Formatting.FormatAngle(location.CartesianPosition.Y), valueStyle, ResourceIds.GetInt(176735), (uint)ResourceIds.GetInt(176739), (uint)ResourceIds.GetInt(176743), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176747));
-                        // Same nullable read as the station height. A control point with no Z ends
-                        // the report here through the empty catch.
-                        document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176751), AppState.Formatting.FormatHeight(location.CartesianPosition.Z.Value), valueStyle, ResourceIds.GetInt(176755), (uint)ResourceIds.GetInt(176759), (uint)ResourceIds.GetInt(176763), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176767));
+                        document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176711), AppState.Formatting.FormatDistanceAlt(location.CartesianPosition.X), valueStyle, ResourceIds.GetInt(176715), (uint)ResourceIds.GetInt(176719), (uint)ResourceIds.GetInt(176723), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176727));
+                        document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176731), AppState.Formatting.FormatDistanceAlt(location.CartesianPosition.Y), valueStyle, ResourceIds.GetInt(176735), (uint)ResourceIds.GetInt(176739), (uint)ResourceIds.GetInt(176743), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176747));
+                        // As with the station height, a control point with no Z gets an empty
+                        // cell here.
+                        document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(176751), location.CartesianPosition.Z.IsValue ? AppState.Formatting.FormatHeight(location.CartesianPosition.Z.Value) : "", valueStyle, ResourceIds.GetInt(176755), (uint)ResourceIds.GetInt(176759), (uint)ResourceIds.GetInt(176763), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(176767));
                     }
                     document.AddRow(ResourceIds.GetInt(176775) != 0, ResourceIds.GetInt(176779) != 0);
                     document.AddRow(ResourceIds.GetInt(176783) != 0, ResourceIds.GetInt(176787) != 0);
