@@ -312,11 +312,12 @@ namespace XPAD.Survey
                 // mKeyboard is always set here, because this request is only started from
                 // ShowKeyboard, which creates it first.
                 Sketch.SetTextName = mKeyboard.Text;  
-            } else if (requestCode == ResourceIds.GetInt(269165) && resultCode == Result.FirstUser)
+            } else if (requestCode == ResourceIds.GetInt(269165) && resultCode == Result.Ok)
             {
                 ((AzimuthEdit) Page1Fragment.latitudeInput.EditComponent).Value = data.GetDoubleExtra(StringTable.GetString2(2821), ResourceIds.GetDouble(269173));
                 ((AzimuthEdit) Page1Fragment.longitudeInput.EditComponent).Value = data.GetDoubleExtra(StringTable.GetString2(2826), ResourceIds.GetDouble(269181));
                 ((DoubleEdit) Page1Fragment.heightInput.EditComponent).Value = data.GetDoubleExtra(StringTable.GetString2(2831), ResourceIds.GetDouble(269189));
+                Page1Fragment.pointNameInput.EditComponent.Text = data.GetStringExtra(StringTable.GetString2(2786));
             }
         }
 

@@ -131,6 +131,7 @@ namespace XPAD.Survey
                         result.PutExtra(PARAM_LAT, geopos.Latitude);
                         result.PutExtra(PARAM_LON, geopos.Longitude);
                         result.PutExtra(PARAM_HEIGHT, geopos.Height);
+                        result.PutExtra(PARAM_NAME, NameInput.EditComponent.Text);
 
                         this.SetResult(Result.Ok, result);
                         this.Finish();
