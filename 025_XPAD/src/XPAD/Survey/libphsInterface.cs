@@ -363,7 +363,7 @@ namespace XPAD.Survey
 							for (int i = 0; i < xmlNodeList[0].ChildNodes.Count; i++)
 							{
 								XmlNode tag = xmlNodeList[0].ChildNodes[i];
-								if (tag.Name.ToUpper() == "K1D")
+								if (tag.Name.ToUpper() == "K1")
 								{
 									fK1 = (float)Common.StringToDouble(tag.InnerText);
 								}
@@ -436,7 +436,7 @@ namespace XPAD.Survey
 					XmlNode node = xmlNodeList[0].SelectSingleNode("Cam1Ang1");
 					if (node != null)
 					{
-						if (node.ChildNodes.Count >= Alignment.PARAMS_INNER_ORIENT)
+						if (node.ChildNodes.Count >= 3)
 						{
 							// Rotation angles go into calibrationData starting at index
 							// PARAMS_INNER_ORIENT, so the slots before it stay zero. Cam1Ang1
@@ -451,7 +451,7 @@ namespace XPAD.Survey
 					node = xmlNodeList[0].SelectSingleNode("Cam1Ang2");
 					if (node != null)
 					{
-						if (node.ChildNodes.Count >= Alignment.PARAMS_INNER_ORIENT)
+						if (node.ChildNodes.Count >= 3)
 						{
 							calibrationData[Alignment.PARAMS_INNER_ORIENT + 3] = Common.StringToDouble(node.ChildNodes[0].InnerText);
 							calibrationData[Alignment.PARAMS_INNER_ORIENT + 4] = Common.StringToDouble(node.ChildNodes[1].InnerText);
@@ -472,7 +472,10 @@ namespace XPAD.Survey
 						// from the second. The loaded values replace the UndefinedDoubleGeneric
 						// defaults set at the top.
 						dOffsetGPS = Common.StringToDouble(xmlNodeList[0].ChildNodes[0].InnerText); ;
-						dOffsetTPS = Common.StringToDouble(xmlNodeList[1].ChildNodes[0].InnerText); ;
+						if (xmlNodeList.Count >= 2)
+						{
+							dOffsetTPS = Common.StringToDouble(xmlNodeList[1].ChildNodes[0].InnerText); ;
+						}
 					}
 
 					bResult = true;
