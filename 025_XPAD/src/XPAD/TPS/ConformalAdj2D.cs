@@ -135,10 +135,10 @@ namespace XPAD.TPS
                     double dPhi = Math.Atan2(m_dRot, m_dCos);
                     if (bConformal)
                     {
-                        // The scale is recovered as a / cosφ, so for a = 0, b = 2 it is 2 /
-                        // cos(π/2), which is close to 2 in floating point. Note that m_dCos and
+                        // The scale is recovered as the magnitude of (a, b), so for a = 0, b = 2
+                        // it is 2. Note that m_dCos and
                         // m_dRot keep the scale in this branch, so CalculatePoint applies it.
-                        m_dScale = m_dCos / Math.Cos(dPhi);
+                        m_dScale = Math.Sqrt(m_dCos * m_dCos + m_dRot * m_dRot);
                     }
                     else
                     {
