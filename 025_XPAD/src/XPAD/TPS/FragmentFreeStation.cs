@@ -49,6 +49,8 @@ namespace XPAD.TPS
 				
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if (activity == null)
+				activity = Activity as TPSStationSetup;
 			view = inflater.Inflate(Resource.Layout.layout_free_station_options, container, (false));
 			
 			PanelLabelInput panel = view.FindViewById<PanelLabelInput>(Resource.Id.PanelLabelInput);	

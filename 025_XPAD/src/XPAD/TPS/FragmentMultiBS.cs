@@ -34,8 +34,8 @@ namespace XPAD.TPS
         }
         /// <summary>
         /// The fragment depends on the activity passed in here for labels, measures and
-        /// recomputation. The parameterless constructor leaves it null, and OnCreateView would then
-        /// fail.
+        /// recomputation. The parameterless constructor leaves it null, and OnCreateView then takes
+        /// the hosting activity.
         /// </summary>
         public FragmentMultiBS(TPSStationSetup activity)
         {
@@ -52,6 +52,9 @@ namespace XPAD.TPS
         // Create UI
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
+
+            if (activity == null)
+                activity = this.Activity as TPSStationSetup;
 
             view = inflater.Inflate(Resource.Layout.FragmentMultiPointsBS, container, false);
 

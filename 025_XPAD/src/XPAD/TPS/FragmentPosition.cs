@@ -63,6 +63,8 @@ namespace XPAD.TPS
 			Bundle savedInstanceState
 		)
 		{
+			if (activity == null)
+				activity = Activity as TPSStationSetup;
 			// Use this to return your custom view for this Fragment
 			view = inflater.Inflate(Resource.Layout.tps_stationsetup_form, container, false);
 

@@ -56,8 +56,8 @@ namespace XPAD.TPS
         }
         /// <summary>
         /// The owning setup activity is passed in and kept in Activity, which hides the base
-        /// Fragment property. The parameterless constructor leaves it null, so every handler needs
-        /// this overload to have been used.
+        /// Fragment property. The parameterless constructor leaves it null; OnCreateView then takes
+        /// the hosting activity.
         /// </summary>
         public RotateFragment(TPSRoboticSetup activity)
         {
@@ -67,6 +67,8 @@ namespace XPAD.TPS
         public override View OnCreateView(
             LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (Activity == null)
+                Activity = base.Activity as TPSRoboticSetup;
 
             // The LinearLayout is made visible, rather than the root view, because setting
             // visibility on the root has no effect here.

@@ -87,6 +87,23 @@ namespace XPAD.TPS
 				return result;
 			}
 			// --------------------------------------------------
+			// After recreation the pager reuses the restored fragments without calling GetItem,
+			// so each one is put back on the activity's field here.
+			public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+			{
+				Java.Lang.Object item = base.InstantiateItem(container, position);
+				if (item is FragmentCurrent) activity.CurrentFragment = (FragmentCurrent)item;
+				else if (item is FragmentSelect) activity.SelectFragment = (FragmentSelect)item;
+				else if (item is FragmentPosition) activity.PositionFragment = (FragmentPosition)item;
+				else if (item is FragmentBS1Point) activity.BackSight1PointFragment = (FragmentBS1Point)item;
+				else if (item is FragmentResults) activity.ResultsFragment = (FragmentResults)item;
+				else if (item is FragmentFreeStation) activity.FreeStationFragment = (FragmentFreeStation)item;
+				else if (item is FragmentRemoteElev) activity.RemoteElevFragment = (FragmentRemoteElev)item;
+				else if (item is FragmentRemoteElevRes) activity.RemoteElevResultsFragment = (FragmentRemoteElevRes)item;
+				else if (item is FragmentMultiBS) activity.MultiBsFragment = (FragmentMultiBS)item;
+				return item;
+			}
+			// --------------------------------------------------
 			public override int Count
 			{ get {return activity.pageTitles.Length; } }
 			// --------------------------------------------------
@@ -131,8 +148,8 @@ namespace XPAD.TPS
 		// --------------------------------------------------
 		public View view = null;
 		/// <summary>
-		/// This stays null when the parameterless constructor is used, and OnCreateView then fails
-		/// on its first use.
+		/// This stays null when the parameterless constructor is used; OnCreateView then takes the
+		/// hosting activity.
 		/// </summary>
 		private TPSStationSetup _activity = null;
 		private BottomBar _toolBar = null;
@@ -158,6 +175,8 @@ namespace XPAD.TPS
 		public override View OnCreateView(LayoutInflater inflater,
 		                                  ViewGroup container, Bundle savedInstanceState)
 		{
+			if(_activity == null)
+				_activity = Activity as TPSStationSetup;
 			view = inflater.Inflate(Resource.Layout.TPS_StationSetup_Current, container, false);
 			
 			PanelLabelInput tv = view.FindViewById<PanelLabelInput>(Resource.Id.labelName);
