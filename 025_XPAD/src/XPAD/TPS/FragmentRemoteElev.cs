@@ -35,8 +35,8 @@ namespace XPAD.TPS
         }
 
         /// <summary>
-        /// The parameterless constructor leaves MyActivity null, so OnCreateView only works on an
-        /// instance built with this one.
+        /// The parameterless constructor leaves MyActivity null; OnCreateView then takes it from
+        /// the hosting activity.
         /// </summary>
         public FragmentRemoteElev(TPSStationSetup activity)
         {
@@ -50,6 +50,9 @@ namespace XPAD.TPS
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (MyActivity == null)
+                MyActivity = Activity as TPSStationSetup;
+
             view = inflater.Inflate(Resource.Layout.p_tps_remote_elev_input, container, false);
 
             PanelLabelInput inBeamHeight = view.FindViewById<PanelLabelInput>(Resource.Id.plStationName);
