@@ -24,7 +24,8 @@ namespace XPAD.TPS
         }
 
         /// <summary>
-        /// MyActivity is needed by OnCreateView; the parameterless constructor leaves it null.
+        /// MyActivity is needed by OnCreateView; the parameterless constructor leaves it null, and
+        /// OnCreateView then takes it from the hosting activity.
         /// </summary>
         public FragmentRemoteElevRes(TPSStationSetup activity)
         {
@@ -47,6 +48,8 @@ namespace XPAD.TPS
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             view = inflater.Inflate(Resource.Layout.p_tps_remote_elev_iresult, container, false);
+            if (MyActivity == null)
+                MyActivity = Activity as TPSStationSetup;
 
             PanelLabelInput inBeamHeight = view.FindViewById<PanelLabelInput>(Resource.Id.plStationName);
             inBeamHeight.Caption = MyActivity.Labels[6];
