@@ -22,6 +22,7 @@ namespace XPAD.TPS
 		private RadioGroupMenu _radioGroup;
 		private bool storeDataFlag = false;
 		private int storeSelectedItem = 0;
+		private object storeSelectedMode = null;
 
 
 		public FragmentSelect()
@@ -29,8 +30,8 @@ namespace XPAD.TPS
 		}
 
 		/// <summary>
-		/// Callers must use this constructor; the parameterless one leaves mActivity null and
-		/// OnCreateView would then fail when it reads Labels.
+		/// The parameterless constructor leaves mActivity null; OnCreateView then takes the hosting
+		/// activity.
 		/// </summary>
 		public FragmentSelect(TPSStationSetup activity)
 		{
@@ -42,15 +43,37 @@ namespace XPAD.TPS
 		public override void OnPause()
 		{
 			base.OnPause();
-			// The index is kept so that BuildMenuItems can reselect it when the view is recreated.
-			// It is a position, not a mode, so if the item list changes in between (for example
-			// after rotation, since landscape and portrait build different lists), the same index
-			// can point at a different mode or past the end.
+			// The index and its mode are kept so that BuildMenuItems can reselect the same mode
+			// when the view is recreated, even if the item list changes in between (for example
+			// after rotation, since landscape and portrait build different lists).
 			storeSelectedItem = _radioGroup.SelectedItemIndex;
+			StoreSelectedMode();
+		}
+
+		private void StoreSelectedMode()
+		{
+			int index = _radioGroup.SelectedItemIndex;
+			storeSelectedMode = (index >= 0 && index < _radioGroup.Items.Count) ? _radioGroup.Items[index].Object : null;
+		}
+
+		private int IndexOfStoredMode()
+		{
+			if (storeSelectedMode != null)
+			{
+				for (int i = 0; i < _radioGroup.Items.Count; i++)
+				{
+					if (object.Equals(_radioGroup.Items[i].Object, storeSelectedMode))
+						return i;
+				}
+				return 0;
+			}
+			return (storeSelectedItem >= 0 && storeSelectedItem < _radioGroup.Items.Count) ? storeSelectedItem : 0;
 		}
 
 		public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Bundle savedInstanceState)
 		{
+			if (mActivity == null)
+				mActivity = Activity as TPSStationSetup;
 			view = inflater.Inflate(Resource.Layout.TPSSetupSelect, container, false);
 
 			noteTxt = view.FindViewById<PanelLabelInput>(Resource.Id.linfo);
@@ -321,8 +344,9 @@ namespace XPAD.TPS
 					help.Object = ResourceIds.GetInt(293797);
 				}
 			}
-			// Reapplies the index saved in OnPause or StoreData; on first build it is 0, the first
-			// item. No range check is made against the number of items just added.
+			// Reapplies the mode saved in OnPause or StoreData at its index in the items just
+			// added; on first build it is 0, the first item.
+			storeSelectedItem = IndexOfStoredMode();
 			_radioGroup.SelectedItemIndex = storeSelectedItem;
 		}
 
@@ -347,6 +371,7 @@ namespace XPAD.TPS
 		{
 			storeDataFlag = true;
 			storeSelectedItem = _radioGroup.SelectedItemIndex;
+			StoreSelectedMode();
 		}
 
 		/// <summary>
