@@ -37,6 +37,8 @@ namespace XPAD.TPS
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (RoboticSetup == null)
+                RoboticSetup = Activity as TPSRoboticSetup;
             view = inflater.Inflate(Resource.Layout.fragment_motors_joystick, container, false);
             LinearLayout setupStatus = view.FindViewById<LinearLayout>(Resource.Id.linear_setupStatus);
             if (setupStatus != null) 
@@ -117,7 +119,7 @@ namespace XPAD.TPS
                     {
                         bool bOut = RoboticSetup.TpsInstrument.StopRotation();
                         RoboticSetup.TpsInstrument.StartRotation();
-                        joystickSpeed = TPSRotationSpeed.High;
+                        joystickSpeed = TPSRotationSpeed.Low;
                         gridItemJoystick = gridJoystickList[e.Position];
                         gridItemJoystick.Checked = true;
                         updateGridButtonJoystickLabels();
