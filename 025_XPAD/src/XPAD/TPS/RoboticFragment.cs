@@ -30,7 +30,7 @@ namespace XPAD.TPS
 
 		/// <summary>
 		/// The framework re-creates fragments through a public parameterless constructor; in that
-		/// case RoboticSetup is not assigned here.
+		/// case RoboticSetup is not assigned here, and OnCreateView takes the hosting activity.
 		/// </summary>
 		public RoboticFragment() {	}
 
@@ -41,6 +41,8 @@ namespace XPAD.TPS
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if (RoboticSetup == null)
+				RoboticSetup = Activity as TPSRoboticSetup;
 			view = inflater.Inflate (Resource.Layout.RoboticFragment, container, false);
 
 			// The shared layout contains an error-theory panel that this screen never uses.
@@ -111,14 +113,10 @@ namespace XPAD.TPS
 			item1.ButtonType = ButtonGridType.Button;
 			item1.Enabled = RoboticSetup.TpsInstrument.IsRobotic;
 			buttonList.Add (item1);
-			// Lock icon state comes from the instrument's current status and is refreshed later
-			// through this same method.
-			UpdateLockStatusImages (RoboticSetup.TpsInstrument.CurrentLockStatus);
 
 			ButtonGridItem item2 = new ButtonGridItem ();
 			item2.ButtonType = ButtonGridType.Button;
 			buttonList.Add (item2);
-			SetupPlayPauseButton ();
 
 			ButtonGridItem itemEDMMode = new ButtonGridItem ();
 			itemEDMMode.ButtonType = ButtonGridType.CheckedButton;
@@ -134,6 +132,15 @@ namespace XPAD.TPS
 			itemEDMMode.Enabled = RoboticSetup.TpsInstrument.IsATR;
 			itemEDMMode.ResourceColor = Resource.Color.grid_text_rgb;
 			buttonList.Add (itemEDMMode);
+			SetupPlayPauseButton ();
+
+			var itemATR = new ButtonGridItem ();
+			itemATR.ButtonType = ButtonGridType.CheckedButton;
+			itemATR.Text = RoboticSetup.Strings [MSG.ATR];
+			itemATR.Checked = RoboticSetup.TpsInstrument.TPSProfile.TPSSettings.ATRState;
+			itemATR.Enabled = RoboticSetup.TpsInstrument.IsATR;
+			itemATR.ResourceColor = Resource.Color.grid_text_rgb;
+			buttonList.Add (itemATR);
 
 			var item3 = new ButtonGridItem ();
 			item3.ButtonType = ButtonGridType.Button;
@@ -201,6 +208,9 @@ namespace XPAD.TPS
 			item8.Checked = RoboticSetup.TpsInstrument.TPSProfile.TPSSettings.Reticle;
 			item8.ResourceColor = Resource.Color.grid_text_rgb;;
 			buttonList.Add (item8);
+			// Lock icon state comes from the instrument's current status and is refreshed later
+			// through this same method.
+			UpdateLockStatusImages (RoboticSetup.TpsInstrument.CurrentLockStatus);
 
 			GridAdapter adapter = new GridAdapter(RoboticSetup, gridView, buttonList, Resource.Layout.GridItemIcon);
 			adapter.BackgroundItemSelection = XPAD.Resource.Drawable.grid_item_selector_lite;
