@@ -162,7 +162,7 @@ namespace XPAD.TPS
 				DrawRoundLine(3, Color.Gray);
 				// m_bStart stays true until the first real draw. Hiding is skipped before that,
 				// because no bubble has been painted yet.
-				if (m_bStart)
+				if (!m_bStart)
 					m_clsCanvas.HideBubble((m_iPreviousX + m_iPreviousCircleX), (m_iPreviousY + m_iPreviousCircleY), m_iOldBubRadius);
 
 				m_iStatus = 0;
@@ -200,7 +200,7 @@ namespace XPAD.TPS
 			m_iPreviousCircleY = m_clsBubble.CenterY;
 
 			// update circle display
-			if (m_bStart == false || m_iPreviousX != iXInt || m_iPreviousY != iYInt)
+			if (m_bStart || m_iPreviousX != iXInt || m_iPreviousY != iYInt)
 			{
 				// Hide, draw and recolor all go through one lock. Unlock is called only when the
 				// lock was obtained, so a failed lock is not followed by an unlock.
