@@ -295,7 +295,7 @@ namespace XPAD.TPS
 				}
 
 				// Draw bitmap
-				canvas.DrawBitmap (bitmap, centerX, centerY, paintForWhite);
+				canvas.DrawBitmap (bitmap, centerX, centerY, (Paint)null);
 
 				// UnlockCanvas if the canvas was not already locked
 				if (this._canvas == null)
