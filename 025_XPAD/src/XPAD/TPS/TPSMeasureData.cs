@@ -98,11 +98,11 @@ namespace XPAD.TPS {
                 BuildView();
             }
             if (_Doc.LineStore.CoordinateOptions.CoordOrderXY) {
-                textView01.Text = _Doc.LineStore.FormatAngle(dE);
-                textView1.Text = _Doc.LineStore.FormatAngle(dN);
+                textView01.Text = _Doc.LineStore.FormatDistanceAlt(dE);
+                textView1.Text = _Doc.LineStore.FormatDistanceAlt(dN);
             } else {
-                textView01.Text = _Doc.LineStore.FormatAngle(dN);
-                textView1.Text = _Doc.LineStore.FormatAngle(dE);
+                textView01.Text = _Doc.LineStore.FormatDistanceAlt(dN);
+                textView1.Text = _Doc.LineStore.FormatDistanceAlt(dE);
             }
             // A missing elevation shows a placeholder string instead of a number.
             if (dZ.IsValue) {
@@ -160,7 +160,7 @@ namespace XPAD.TPS {
         }
 
         private void ResetHideTimer() {
-            this.tmrHide.Stop();
+            this.tmrHide?.Stop();
         }
 
         void tmrHide_Elapsed(object sender, ElapsedEventArgs e) {
@@ -173,7 +173,7 @@ namespace XPAD.TPS {
         /// A tap hides the overlay at once and cancels the pending auto-hide.
         /// </summary>
         public void OnClick(View v) {
-            this.tmrHide.Stop();
+            this.tmrHide?.Stop();
             HideMeasureData();
         }
     }
