@@ -107,8 +107,8 @@ namespace XPAD.TPS
             // is both shows the prism icon and never the lock or search state while ATR is on.
             if (mTPS.IsATR && mTPS.TPSProfile.TPSSettings.ATRState)
             {
-                // mChanged makes the ATR label a one-time change; once set, nothing in the shown
-                // code clears it, so later calls leave the button alone.
+                // mChanged makes the ATR label a one-time change; it is cleared when the robotic
+                // branch redraws the button, so later calls otherwise leave the button alone.
                 if (!mChanged)
                 {
                     btMeasure.SetCompoundDrawablesWithIntrinsicBounds(Resource.Drawable.measure_prism, 0, 0, 0);
@@ -130,7 +130,7 @@ namespace XPAD.TPS
                 if (bDifResult || bForce || bChangeScan)
                 {
                     mLockStatus = mTPS.CurrentLockStatus;
-                    mChanged = true;
+                    mChanged = false;
                     mLocStatus = MainActivity.AppActivity.SmartPoleManager.SmartLocalSystemStatus;
                     // The cached flag is taken from ChkAddSmartLocalizationPoint but compared
                     // against ChkUseGPSPosition in bChangeScan, so while the two differ every call
