@@ -144,7 +144,7 @@ namespace XPAD.TPS
                 coordLabel.Text = "";
 
 				if (tps.PortType == MIRITIA.Communication.PortType.Serial)
-                    coordLabel.Text = tpsStr[6];
+                    coordLabel.Text = tpsStr[1];
 
 				refreshButton.Visibility = ViewStates.Visible;
 			}
@@ -165,11 +165,11 @@ namespace XPAD.TPS
 			// CoordOrderXY decides whether east or north comes first; height is appended only when
 			// Z holds a value.
 			if (document.LineStore.CoordinateOptions.CoordOrderXY)
-				coord = document.LineStore.CoordinateOptions.EastName + "= " + document.LineStore.FormatAngle(pos.X) + " " 
-					+ document.LineStore.CoordinateOptions.NorthName + "= " + document.LineStore.FormatAngle(pos.Y);
+				coord = document.LineStore.CoordinateOptions.EastName + "= " + document.LineStore.FormatDistanceAlt(pos.X) + " " 
+					+ document.LineStore.CoordinateOptions.NorthName + "= " + document.LineStore.FormatDistanceAlt(pos.Y);
 			else
-				coord = document.LineStore.CoordinateOptions.NorthName + "= " + document.LineStore.FormatAngle(pos.Y) + " " 
-					+ document.LineStore.CoordinateOptions.EastName + "= " + document.LineStore.FormatAngle(pos.X);
+				coord = document.LineStore.CoordinateOptions.NorthName + "= " + document.LineStore.FormatDistanceAlt(pos.Y) + " " 
+					+ document.LineStore.CoordinateOptions.EastName + "= " + document.LineStore.FormatDistanceAlt(pos.X);
 
 			if (pos.Z.IsValue)
 				coord += " " + document.LineStore.CoordinateOptions.ElevName + "= " + document.LineStore.FormatHeight(pos.Z.Value);
