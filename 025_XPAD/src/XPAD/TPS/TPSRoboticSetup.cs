@@ -101,6 +101,16 @@ namespace XPAD.TPS
 				return fr;
 			}
 
+			// After recreation the pager reuses the restored fragments without calling GetItem.
+			public override Java.Lang.Object InstantiateItem(Android.Views.ViewGroup container, int position)
+			{
+				Java.Lang.Object item = base.InstantiateItem(container, position);
+				if (item is RoboticFragment) m_TPSRoboticSetup.RoboticTab = (RoboticFragment)item;
+				else if (item is RotateFragment) m_TPSRoboticSetup.RotateTab = (RotateFragment)item;
+				else if (item is JoystickFragment) m_TPSRoboticSetup.JoystickTab = (JoystickFragment)item;
+				return item;
+			}
+
 			/// <summary>
 			/// The tab count follows the title array, so adding a page needs a new title, a new
 			/// PAGE_ constant and a case in GetItem.
@@ -365,14 +375,14 @@ namespace XPAD.TPS
 			int page;
 
 			// System.Timers.Timer raises Elapsed on a thread-pool thread, so this lock check and
-			// the page read below run off the UI thread; only the joystick refresh is marshalled
-			// back with RunOnUiThread.
-			if (TpsInstrument.CurrentLockStatus!=LockStatus)
+			// the page read below run off the UI thread; UpdateLockStatusImages and the joystick
+			// refresh marshal their view work back with RunOnUiThread.
+			if (TpsInstrument.CurrentLockStatus!=LockStatus && RoboticTab != null)
 			{
 				LockStatus = TpsInstrument.CurrentLockStatus;
 				// RoboticTab is created lazily by the adapter; with OffscreenPageLimit 3 all three
-				// tabs are built once the pager lays out, but a tick before that would find it
-				// null.
+				// tabs are built once the pager lays out. A tick before that is skipped above and
+				// leaves LockStatus unchanged, so the change is shown on a later tick.
 				RoboticTab.UpdateLockStatusImages (LockStatus);
 			}
 
