@@ -141,10 +141,10 @@ namespace XPAD.TPS
 
 			switch (requestCode)
 			{
-				// txtHeight was created by EditTargetHeight before this request was started, so it
-				// is not null on an Ok result.
+				// txtHeight is created by EditTargetHeight before this request is started, but it
+				// is null if the activity was recreated while the dialog was open.
 				case REQUEST_TARGETHEIGHT:
-					if (resultCode == Result.Ok)
+					if (resultCode == Result.Ok && txtHeight != null)
 					{
 						estacion.TPSProfile.TargetHeight = (float)txtHeight.Value;
 						// The smart pole antenna height follows the target height, so it is
