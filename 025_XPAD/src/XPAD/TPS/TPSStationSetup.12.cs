@@ -160,13 +160,13 @@ namespace XPAD.TPS
             // Coordinate rows follow the user's chosen order, east/north or north/east.
             if (StationContext.LineStore.CoordinateOptions.CoordOrderXY)
             {
-                ReportLines.Add(new ConfigEntry(StationContext.LineStore.CoordinateOptions.EastName, true, StationContext.LineStore.FormatAngle(StationPoint.X)));
-                ReportLines.Add(new ConfigEntry(StationContext.LineStore.CoordinateOptions.NorthName, true, StationContext.LineStore.FormatAngle(StationPoint.Y)));
+                ReportLines.Add(new ConfigEntry(StationContext.LineStore.CoordinateOptions.EastName, true, StationContext.LineStore.FormatDistanceAlt(StationPoint.X)));
+                ReportLines.Add(new ConfigEntry(StationContext.LineStore.CoordinateOptions.NorthName, true, StationContext.LineStore.FormatDistanceAlt(StationPoint.Y)));
             }
             else
             {
-                ReportLines.Add(new ConfigEntry(StationContext.LineStore.CoordinateOptions.NorthName, true, StationContext.LineStore.FormatAngle(StationPoint.Y)));
-                ReportLines.Add(new ConfigEntry(StationContext.LineStore.CoordinateOptions.EastName, true, StationContext.LineStore.FormatAngle(StationPoint.X)));
+                ReportLines.Add(new ConfigEntry(StationContext.LineStore.CoordinateOptions.NorthName, true, StationContext.LineStore.FormatDistanceAlt(StationPoint.Y)));
+                ReportLines.Add(new ConfigEntry(StationContext.LineStore.CoordinateOptions.EastName, true, StationContext.LineStore.FormatDistanceAlt(StationPoint.X)));
             }
             // The elevation row is listed only when the station has a height.
             if (StationPoint.Z.IsValue)

@@ -40,13 +40,13 @@ namespace XPAD.TPS
                 ReportLines.Add(new ConfigEntry(Labels[ResourceIds.GetInt(289233)], ResourceIds.GetInt(289237) != 0, ""));
                 if (coordOptions.CoordOrderXY)
                 {
-                    ReportLines.Add(new ConfigEntry(coordOptions.EastName, ResourceIds.GetInt(289241) != 0, format.FormatAngle(StationPoint.X)));
-                    ReportLines.Add(new ConfigEntry(coordOptions.NorthName, ResourceIds.GetInt(289245) != 0, format.FormatAngle(StationPoint.Y)));
+                    ReportLines.Add(new ConfigEntry(coordOptions.EastName, ResourceIds.GetInt(289241) != 0, format.FormatDistanceAlt(StationPoint.X)));
+                    ReportLines.Add(new ConfigEntry(coordOptions.NorthName, ResourceIds.GetInt(289245) != 0, format.FormatDistanceAlt(StationPoint.Y)));
                 }
                 else
                 {
-                    ReportLines.Add(new ConfigEntry(coordOptions.NorthName, ResourceIds.GetInt(289249) != 0, format.FormatAngle(StationPoint.Y)));
-                    ReportLines.Add(new ConfigEntry(coordOptions.EastName, ResourceIds.GetInt(289253) != 0, format.FormatAngle(StationPoint.X)));
+                    ReportLines.Add(new ConfigEntry(coordOptions.NorthName, ResourceIds.GetInt(289249) != 0, format.FormatDistanceAlt(StationPoint.Y)));
+                    ReportLines.Add(new ConfigEntry(coordOptions.EastName, ResourceIds.GetInt(289253) != 0, format.FormatDistanceAlt(StationPoint.X)));
                 }
                 // The station height line appears only when StationPoint.Z holds a value.
                 if (StationPoint.Z.IsValue)
