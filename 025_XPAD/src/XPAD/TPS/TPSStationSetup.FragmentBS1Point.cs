@@ -38,6 +38,8 @@ namespace XPAD.TPS
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (activity == null)
+                activity = Activity as TPSStationSetup;
             view = inflater.Inflate(Resource.Layout.station_setup_fragment_bs1point, container, false);
             MIRITIA.Components.UI.PanelLabelInput panelLabelInput = view.FindViewById<PanelLabelInput>(Resource.Id.station_setup_panelLabelInput);
             panelLabelInput.Caption = activity.Labels[14];
@@ -128,7 +130,7 @@ namespace XPAD.TPS
                 StoreBsPointSwitch.Visibility = ViewStates.Gone;
                 return;
             }
-            BsPointInput.Visibility = ViewStates.Gone;
+            BsPointInput.Visibility = activity.StationContext.tps.SmartTargetType ? ViewStates.Visible : ViewStates.Gone;
             AzimuthInput.EditComponent.RequestFocus();
             // The mode can only be changed when SmartTargetType is set; otherwise the combo keeps
             // the value loaded from the station context.
@@ -210,6 +212,8 @@ namespace XPAD.TPS
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (activity == null)
+                activity = Activity as TPSStationSetup;
             view = inflater.Inflate(Resource.Layout.station_setup_result_fragment, container, false);
             MIRITIA.Components.UI.PanelLabelInput panelLabelInput = view.FindViewById<PanelLabelInput>(Resource.Id.station_setup_result_panelLabelInput);
             panelLabelInput.Caption = activity.Labels[30];
