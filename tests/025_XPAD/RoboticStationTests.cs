@@ -1,4 +1,5 @@
 using System.IO;
+using Android.App;
 using Xunit;
 
 namespace Surveying.Tests.App
@@ -13,7 +14,8 @@ namespace Surveying.Tests.App
             host.Load(typeof(XPAD.MainActivity).Assembly.Location);
             host.SetMainState();
             var profile = new MIRITIA.Instruments.TPS.InstrumentProfileTPS();
-            XPAD.MainActivity.AppActivity.TpsInstrument = new MIRITIA.Instruments.TPS.TPS_Manual(Android.App.Application.Context, profile);
+            profile.TPSSettings.UpdateFrequency = 10;
+            XPAD.MainActivity.AppActivity.TpsInstrument = new MIRITIA.Instruments.TPS.TPS_Manual(Application.Context, profile);
             return host;
         }
 
@@ -31,6 +33,31 @@ namespace Surveying.Tests.App
             }
             finally
             {
+                screen.Finish();
+                XPAD.MainActivity.AppActivity.TpsInstrument = null;
+            }
+        }
+
+        [Fact]
+        public void WithAtrOffAndThePrismUnlockedTheAtrButtonAsksToLock()
+        {
+            var host = Host();
+            var screen = host.Start(typeof(XPAD.TPS.TPSStatus));
+            try
+            {
+                // A timer tick reads the lock status (none: the prism is not locked).
+                System.Threading.Thread.Sleep(200);
+                Android.OS.Looper.RunPending();
+                host.Do("tap btnATR");
+
+                // The lock task asks first; the setup screen is not opened.
+                Assert.Same(screen, ActivityHost.Current);
+                lock (Dialog.Showing) Assert.Contains(Dialog.Showing, d => d.Context == screen);
+                host.Do("press negative");
+            }
+            finally
+            {
+                if (ActivityHost.Current != screen) ActivityHost.Current?.Finish();
                 screen.Finish();
                 XPAD.MainActivity.AppActivity.TpsInstrument = null;
             }

@@ -610,7 +610,7 @@ namespace XPAD.TPS
                     if (c_AuxTPS.CurrentLockStatus != c_LastLockStatus || FromBackGround)
                     {
                         c_LastLockStatus = c_AuxTPS.CurrentLockStatus;
-                        c_PrismLocked = true;
+                        c_PrismLocked = c_LastLockStatus == TPSLockStatus.LockedIn;
                         if (c_LastLockStatus == TPSLockStatus.LockedIn)
                         {
                             c_BtnATR.SetImageResource(Resource.Drawable.ic_lock);
