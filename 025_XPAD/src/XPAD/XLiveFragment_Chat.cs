@@ -32,6 +32,9 @@ namespace XPAD
 
     public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
       {
+      if (Activity == null)
+        Activity = base.Activity as dlgXLive;
+
       view = inflater.Inflate(Resource.Layout.dlgXLive_Chat, container, false);
       listChat = view.FindViewById<ListView>(Resource.Id.lwChat);
 

@@ -20,8 +20,8 @@ namespace XPAD
     public View view;
 
     /// <summary>
-    /// Hides the base Fragment.Activity so the fields below reach dlgXLive members directly; it is
-    /// null when the parameterless constructor is used, and OnCreateView then fails.
+    /// Hides the base Fragment.Activity so the fields below reach dlgXLive members directly; when the
+    /// parameterless constructor is used, OnCreateView takes it from the hosting activity.
     /// </summary>
     internal new dlgXLive Activity;
     public XLiveFragment_Connected()
@@ -42,6 +42,9 @@ namespace XPAD
     public override Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container,
                                                                              Bundle savedInstanceState)
       {
+      if (Activity == null)
+        Activity = base.Activity as dlgXLive;
+
       view = inflater.Inflate(Resource.Layout.CollaborativeConnected, container, false);
 
       InputServerName = view.FindViewById<PanelLabelInput>(Resource.Id.k_cm_input_server);

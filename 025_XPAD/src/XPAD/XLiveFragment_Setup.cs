@@ -50,8 +50,8 @@ namespace XPAD {
         //--------------------------------------------------------------------------------------------------------*/
         public XLiveFragment_Setup() { } // Constructor
         /// <summary>
-        /// Owner must be set before OnCreateView runs, because captions and validation read
-        /// Owner.Strings and Owner.CollabManager; the parameterless constructor leaves it null.
+        /// Captions and validation read Owner.Strings and Owner.CollabManager; the parameterless
+        /// constructor leaves Owner null, and OnCreateView then takes it from the hosting activity.
         /// </summary>
         public XLiveFragment_Setup(dlgXLive activity) { Owner = activity; } // Constructor
         /*---------------------------------------------------------------------------------------------------------
@@ -62,6 +62,8 @@ namespace XPAD {
         /// </summary>
         //--------------------------------------------------------------------------------------------------------*/
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState) {
+            if ( Owner == null )
+                Owner = Activity as dlgXLive;
             view = inflater.Inflate(Resource.Layout.MIRITIA_PanelTextInput6, container, false);
 
             groupLabelInput = view.FindViewById<PanelLabelInput>( Resource.Id.MIRITIA_PanelTextInput6_PanelLabelInput );

@@ -357,6 +357,18 @@ namespace XPAD
 				return result;
 			}
 
+			/// <summary>
+			/// A page that the fragment manager restores (after a rotation) does not pass through
+			/// GetItem, so its field is set here to the instance the pager uses.
+			/// </summary>
+			public override Java.Lang.Object InstantiateItem (ViewGroup container, int position)
+			{
+				Java.Lang.Object item = base.InstantiateItem (container, position);
+				if (item is XLiveFragment_Setup) activity.SetupFragment = (XLiveFragment_Setup)item;
+				else if (item is XLiveFragment_Connected) activity.ConnectedFragment = (XLiveFragment_Connected)item;
+				else if (item is XLiveFragment_Chat) activity.ChatFragment = (XLiveFragment_Chat)item;
+				return item;
+			}
 
 		} 
 	}
