@@ -194,6 +194,7 @@ namespace XPAD
 			//if it is connected, we move it to the requested page
 			if (CollabManager.Connected) {
 				Indicator.SetCurrentItem (StartPage);
+				OnPageSelected (StartPage);
 			}
 				
 		}
@@ -248,6 +249,12 @@ namespace XPAD
 					if (SetupFragment.ValidateInputs ()) {
 						SetupFragment.StartSetupTask ();
 					}
+				} else if (position == 2 && CollabManager.Connected) {
+					// While connected, Connect leaves the session, as on the connected page.
+					ConnectedFragment.ShowConnectingDialog ();
+
+				} else if (position == 3) {
+					InvokeSettings ();
 				}
 			} else if (nPage == 1) {
 				//After connection
