@@ -676,16 +676,22 @@ namespace XPAD
 				}
 				else
 				{
-					// When the correction cannot be applied, the flag and delta are cleared.
-					// PointGPSPos itself is not changed back.
-					RTCM31Measure = ResourceIds.GetInt(117310) != 0;
-					PointRTCM31delta.Reset();
+					// When the correction cannot be applied, the flag and delta are cleared unless
+					// PointGPSPos already holds corrected coordinates, which are not changed back.
+					if (!RTCM31Measure)
+					{
+						RTCM31Measure = ResourceIds.GetInt(117310) != 0;
+						PointRTCM31delta.Reset();
+					}
 				}
 			}
 			else
 			{
-				RTCM31Measure = ResourceIds.GetInt(117314) != 0;
-				PointRTCM31delta.Reset();
+				if (!RTCM31Measure)
+				{
+					RTCM31Measure = ResourceIds.GetInt(117314) != 0;
+					PointRTCM31delta.Reset();
+				}
 			}
 		}
 	}
