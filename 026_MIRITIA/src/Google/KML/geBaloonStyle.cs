@@ -16,7 +16,7 @@ namespace Google.KML
 
 		public override void ToKML(XmlTextWriter kml)
 		{
-			kml.WriteStartElement("BaloonStyle");
+			kml.WriteStartElement("BalloonStyle");
 			kml.WriteAttributeString("id", ID);
 
 			// Colors equal to the constructor defaults are omitted; Color equality also compares
