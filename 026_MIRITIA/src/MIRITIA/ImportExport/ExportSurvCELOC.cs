@@ -165,9 +165,8 @@ namespace MIRITIA.ImportExport
                     line = string.Format("<value name=\"Use_Vertical\" value=\"{0}\"></value>", sCanUseVertical);
                     m_sw.Write(line + MIRITIA.Core.Common.CR);                    
 
-                    // The description is written into the attribute as given; quotes or angle
-                    // brackets in it would produce malformed XML.
-                    line = string.Format("<value name=\"Description\" value=\"{0}\"></value>", sDescription);
+                    // The description is XML-escaped before being written into the attribute.
+                    line = string.Format("<value name=\"Description\" value=\"{0}\"></value>", System.Security.SecurityElement.Escape(sDescription));
                     m_sw.Write(line + MIRITIA.Core.Common.CR);
 
                     line = string.Format("</record>");
