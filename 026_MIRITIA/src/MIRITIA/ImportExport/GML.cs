@@ -120,7 +120,7 @@ namespace MIRITIA.ImportExport
         }
 
         /// <summary>
-        /// Every parcel goes under a single featureMember element instead of one member per parcel.
+        /// Each parcel goes under its own featureMember element.
         /// </summary>
         void Export()
         {
@@ -189,6 +189,11 @@ namespace MIRITIA.ImportExport
                         {
                             //cadastralParcel
                             XmlElement nodeCadastralParcel = xmlDoc.CreateElement("cp", GML_CADASTRAL_PARCEL, NAMESPACE_CP);
+                            if (nodeFeatureMember.HasChildNodes)
+                            {
+                                nodeFeatureMember = xmlDoc.CreateElement("gml", GML_FEATURE_MEMBER, NAMESPACE_GML);
+                                nodeFeatureCollection.AppendChild(nodeFeatureMember);
+                            }
                             nodeFeatureMember.AppendChild(nodeCadastralParcel);
 
                             // sLocalId is used unchanged as the gml:id and as the suffix of the
