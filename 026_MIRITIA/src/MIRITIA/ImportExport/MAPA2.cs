@@ -175,10 +175,6 @@ namespace MIRITIA.ImportExport
 				}
 				sw.Write("-2" + Core.Common.CR);
 			}
-			catch (Exception e)
-			{
-				Core.Toast.MakeText(m_context, "ImpExpMAPA2 - ExportMeasures" + Core.Common.CRCR + e.Message, Android.Widget.ToastLength.Long).Show();
-			}
 			finally
 			{
 				if (OnSetProgressBar != null)
