@@ -230,5 +230,19 @@ namespace Surveying.Tests.ImportExport
                 out added, out ignored, out renamed, out gis));
             Assert.Equal(job.Points.Select(p => (p.Pos.X, p.Pos.Y, p.Pos.Z.Value)).Reverse(), plain.Points.Select(p => (p.Pos.X, p.Pos.Y, p.Pos.Z.Value)));
         }
+
+        [Fact]
+        public void SokkiaSdr_HeaderOnceThenOneRecordAPoint_NoHeightLeftBlank()
+        {
+            var job = TwoPoints();
+            job.Points.Add(("P3", "PEG", new XYZPoint(1020, 1980, 0, false), new GPSPosition()));
+            string file = Path.Combine(dir, "job.sdr");
+            Assert.True(new SokkiaSdr(file, "job.xpd").Export(() => 0, Job.Never<TExternal_MeasBookType>(), Job.Never<TExternal_ExportMeasBookTPS>(), job.Count, job.Export, job.Type));
+
+            var lines = File.ReadAllText(file).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(new[] { "00NM", "10NM", "08TP", "08TP", "08TP" }, lines.Select(l => l.Substring(0, 4)));
+            Assert.Equal("P3", lines[2].Substring(4, 16).Trim());
+            Assert.Equal("", lines[2].Substring(52, 16).Trim());
+        }
     }
 }

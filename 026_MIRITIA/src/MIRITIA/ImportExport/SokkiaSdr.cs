@@ -117,8 +117,10 @@ namespace MIRITIA.ImportExport
                     out bW1, out bW2, out sUprightType, out bDeleted, out bHeightOk);
                 sb.Length = 0;
 
-                // The header and job-name records are written again for every point, not once per
-                // file.
+                // The header and job-name records are written once per file, before the first
+                // point.
+                if (j == 1)
+                {
                 sb.Append("00NMSDR33  V04-05.31    ");
                 DateTime dt = DateTime.Now;
                 // The timestamp is padded on the left to 16 characters so the fields that follow
@@ -139,8 +141,9 @@ namespace MIRITIA.ImportExport
                 sb.Append("10NM" + sDocumentName.PadRight(18, ' '));
                 sb.Append((char)13);
                 sw.Write(sb.ToString() + Common.CR);
+                }
 
-                // Deleted points still get a header and a name record, but no coordinate record.
+                // Deleted points get no coordinate record.
                 if (!bDeleted)
                 {
                     sb.Length = 0;
@@ -182,11 +185,11 @@ namespace MIRITIA.ImportExport
 
                     // The name and each coordinate are padded to 16 columns. A value longer than
                     // 16 characters is not truncated, so it shifts every field after it.
-                    // XYZ.Z.Value is read without a check that Z holds a value.
+                    // A point without a height gets a blank height field.
                     sb.Append(sName.PadLeft(16, ' '));
                     sb.Append(XYZ.X.ToString("F6", Common.nfs.nfi).PadLeft(16, ' '));
                     sb.Append(XYZ.Y.ToString("F6", Common.nfs.nfi).PadLeft(16, ' '));
-                    sb.Append(XYZ.Z.Value.ToString("F6", Common.nfs.nfi).PadLeft(16, ' '));
+                    sb.Append((XYZ.Z.IsValue ? XYZ.Z.Value.ToString("F6", Common.nfs.nfi) : "").PadLeft(16, ' '));
                     sb.Append(sCode);
 
                     sb.Append((char)13);
