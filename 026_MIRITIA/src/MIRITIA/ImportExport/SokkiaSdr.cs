@@ -59,9 +59,10 @@ namespace MIRITIA.ImportExport
 
             if (m_pMeasBookCountFunc != null && m_pMeasBookTypeFunc != null && m_pExportMeasBookTPSFunc != null)
             {
-                StreamWriter sw = new StreamWriter(sFileName);
+                StreamWriter sw = null;
                 try
                 {
+                    sw = new StreamWriter(sFileName);
                     ExportPoints(sw);
                     bRet = true;
                 }

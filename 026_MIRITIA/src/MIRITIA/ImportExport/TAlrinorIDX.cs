@@ -55,9 +55,10 @@ namespace MIRITIA.ImportExport
 			if ((m_pMeasBookCountFunc != null) && (m_pMeasBookTypeFunc != null) && (m_pExportMeasBookTPSFunc != null)) {
 				// The file is opened only after the callback check passes, so a false return from
 				// that check leaves any existing file untouched.
-				StreamWriter sw = new StreamWriter (sFileName);
+				StreamWriter sw = null;
 
 				try {
+					sw = new StreamWriter (sFileName);
 					WriteHEADER (sw, angleType);
 					ExportPoints (sw);
 					ExportMeasures (sw, angleType);

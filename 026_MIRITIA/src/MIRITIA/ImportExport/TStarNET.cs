@@ -62,9 +62,9 @@ namespace MIRITIA.ImportExport
             if (m_pMeasBookCountFunc != null && m_pMeasBookTypeFunc != null && m_pExportMeasBookTPSFunc != null)
             {
                 StringBuilder sb = new StringBuilder();
-                StreamWriter sw = new StreamWriter(sFileName);
                 try
                 {
+                    StreamWriter sw = new StreamWriter(sFileName);
                     ExportRefPoints(sw, ref iExported);
                     ExportMeasures(sw);
                     if (sw != null)
