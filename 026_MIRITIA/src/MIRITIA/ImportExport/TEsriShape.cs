@@ -187,6 +187,7 @@ namespace MIRITIA.ImportExport
                 {
                     case ShapeType.Point:
                     case ShapeType.MultiPoint:
+                    case ShapeType.MultiPointZ:
                     case ShapeType.PointZ:
                         // A multipoint record has several parts; each vertex of each part becomes
                         // a separate point.
@@ -841,8 +842,9 @@ namespace MIRITIA.ImportExport
             }
             catch (Exception exc)
             {
-                // Errors are only logged; Export still reports success.
+                // Errors are logged and passed on, so Export reports failure.
                 Android.Util.Log.Debug("SHAPE", exc.Message);
+                throw;
             }
         }
 
@@ -1208,6 +1210,7 @@ namespace MIRITIA.ImportExport
                     }
                     catch (Exception)
                     {
+                        throw;
                     }
                 }
             }
