@@ -69,7 +69,7 @@ namespace MIRITIA.ImportExport
                     //      creator="XPlanD 1.0" 
                     //      xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" 
                     //      xmlns="http://www.topografix.com/GPX/1/0">
-                    XmlElement node_Gpx = gpxDoc.CreateElement("gpx");
+                    XmlElement node_Gpx = gpxDoc.CreateElement("gpx", "http://www.topografix.com/GPX/1/0");
 
                     // gpx must be the root element for holding all others
                     gpxDoc.AppendChild(node_Gpx);
@@ -160,7 +160,7 @@ namespace MIRITIA.ImportExport
                     {
                         iExported++;
 
-                        node_wpt = doc.CreateElement("wpt");
+                        node_wpt = doc.CreateElement("wpt", node_Gpx.NamespaceURI);
 
                         //Create lat attribute
                         node_Att = doc.CreateAttribute("lat");
@@ -177,12 +177,12 @@ namespace MIRITIA.ImportExport
                         node_wpt.Attributes.Append(node_Att);
 
                         //Create elements
-                        node = doc.CreateElement("ele");
+                        node = doc.CreateElement("ele", node_Gpx.NamespaceURI);
                         // Height is written unconverted, with six decimals.
                         node.InnerText = gPos.Height.ToString("F6", Common.nfs.nfi);
                         node_wpt.AppendChild(node);
 
-                        node = doc.CreateElement("name");
+                        node = doc.CreateElement("name", node_Gpx.NamespaceURI);
                         node.InnerText = pName;
                         node_wpt.AppendChild(node);
 
@@ -190,7 +190,7 @@ namespace MIRITIA.ImportExport
                         // desc element is left out entirely when both are empty.
                         if ((pStation.Length > 0) || (pLocation.Length > 0))
                         {
-                            node = doc.CreateElement("desc");
+                            node = doc.CreateElement("desc", node_Gpx.NamespaceURI);
                             if (pStation.Length > 0)
                                 node.InnerText = pStation;
                             else if (pLocation.Length > 0)
