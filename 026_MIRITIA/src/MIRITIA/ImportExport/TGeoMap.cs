@@ -265,9 +265,9 @@ namespace MIRITIA.ImportExport
                             // Input is in gon: dividing by 200 and multiplying by pi gives
                             // radians, which are then split into degrees, minutes and seconds.
                             Maths.RadiansToDMS((VertAngle * Math.PI) / 200.0, 6, out H, out M, out S);
-                            // This check uses the current culture, while the text appended uses
-                            // the invariant format info.
-                            SS = S.ToString("F4");
+                            // This check uses the same invariant format info as the text
+                            // appended.
+                            SS = S.ToString("F4", Common.nfs.nfi);
                             // A decimal point at position 1 means a single-digit seconds value, so
                             // a leading zero keeps seconds at two digits: 5.1234 becomes 051234.
                             if (SS.IndexOf('.') == 1)
@@ -280,7 +280,7 @@ namespace MIRITIA.ImportExport
 
                             sb.Append("8=");
                             Maths.RadiansToDMS((HzAngle * Math.PI) / 200.0, 6, out H, out M, out S);
-                            SS = S.ToString("F4");
+                            SS = S.ToString("F4", Common.nfs.nfi);
                             if (SS.IndexOf('.') == 1)
                                 SS = "0" + S.ToString("F4", Common.nfs.nfi).Replace(".", "");
                             else
