@@ -681,25 +681,24 @@ namespace MIRITIA.ImportExport
             }
             else if (sLine.IndexOf("DEC_ANGLES=") == 0)
             {
-              // Only the first character after '=' is parsed, so a decimal count is one character
-              // at most.
-              iDecAngles = (short)Common.StringToInt(sLine.Substring(11)[0].ToString());
+              // The whole value after '=' is parsed, so signed and multi-digit counts are kept.
+              iDecAngles = (short)Common.StringToInt(sLine.Substring(11));
             }
             else if (sLine.IndexOf("DEC_COORDINATES=") == 0)
             {
-              iDecCoordinates = (short)Common.StringToInt(sLine.Substring(16)[0].ToString());
+              iDecCoordinates = (short)Common.StringToInt(sLine.Substring(16));
             }
             else if (sLine.IndexOf("DEC_ELEVATION=") == 0)
             {
-              iDecElevation = (short)Common.StringToInt(sLine.Substring(14)[0].ToString());
+              iDecElevation = (short)Common.StringToInt(sLine.Substring(14));
             }
             else if (sLine.IndexOf("DEC_DISTANCES=") == 0)
             {
-              iDecDistances = (short)Common.StringToInt(sLine.Substring(14)[0].ToString());
+              iDecDistances = (short)Common.StringToInt(sLine.Substring(14));
             }
             else if (sLine.IndexOf("DEC_LATLONG=") == 0)
             {
-              iDecLatLong = (short)Common.StringToInt(sLine.Substring(12)[0].ToString());
+              iDecLatLong = (short)Common.StringToInt(sLine.Substring(12));
             }
             else if (sLine.IndexOf("FILE_EXTENSION=") == 0)
             {
@@ -3081,7 +3080,19 @@ namespace MIRITIA.ImportExport
             sLine = sLine + strList[60] + cSep;
             break;
           case FIELD_GPS_COVFACTORS:
-            sLine = sLine + strList[70] + cSep;
+            if (bPreview)
+            {
+              sLine = sLine + strList[70] + cSep;
+            }
+            else
+            {
+              sLine = sLine + strList[70] + " XX" + cSep;
+              sLine = sLine + strList[70] + " XY" + cSep;
+              sLine = sLine + strList[70] + " XZ" + cSep;
+              sLine = sLine + strList[70] + " YY" + cSep;
+              sLine = sLine + strList[70] + " YZ" + cSep;
+              sLine = sLine + strList[70] + " ZZ" + cSep;
+            }
             break;
           case FIELD_GPS_DISTFROMBASE:
             sLine = sLine + strList[71] + cSep;
