@@ -143,6 +143,21 @@ namespace Surveying.Tests.ImportExport
         }
 
         [Fact]
+        public void Kof_ShortLineOfNoRecordCodeIsSkipped()
+        {
+            var job = TwoPoints();
+            string file = Path.Combine(dir, "points.kof");
+            var io = new TImpExpKOF(context, file);
+            Assert.True(io.Export(job.Count, job.Export, false, job.NoEntities, Job.Never<TExternal_GetSurveyDrawingEntity>(), job.Type, (id, datum) => (int)id - 1));
+            File.WriteAllText(file, " 00\r\n" + File.ReadAllText(file));
+
+            var back = new Job();
+            Assert.True(io.ImportPoints(back.AddPoint, (pts, ids, code) => { }, out int added, out int ignored, out int renamed));
+
+            AssertSamePoints(job, back);
+        }
+
+        [Fact]
         public void LandXml_PointsRoundTrip()
         {
             var job = TwoPoints();

@@ -148,14 +148,13 @@ namespace MIRITIA.ImportExport
                             (int)((100d * global) / total));
                     }
 
-                    // Empty lines are skipped. Any non-empty line shorter than 6 characters that
-                    // does not start with " 05" makes Substring throw, which ends the whole import
-                    // in the catch block.
+                    // Empty lines are skipped. Lines that match no record code, including short
+                    // ones, are skipped as well.
                     if (sLine.Length > 0)
                     {
                         // Record code " 05" marks a point. The code is checked before the line
                         // markers, so a point line always goes to ReadKOFLine.
-                        if (sLine.Substring(0, 3) == " 05") //Punto
+                        if (sLine.StartsWith(" 05", StringComparison.Ordinal)) //Punto
                         {
                             ReadKOFLine(
                                 addPointProc,
@@ -165,13 +164,13 @@ namespace MIRITIA.ImportExport
                                 ref iIgnored);
 
                         }
-                        else if ((sLine.Substring(0, 6) == " 09_91") || (sLine.Substring(0, 6) == " 09 91"))
+                        else if (sLine.StartsWith(" 09_91", StringComparison.Ordinal) || sLine.StartsWith(" 09 91", StringComparison.Ordinal))
                         {
                             // " 09_91" or " 09 91" opens a polyline. Points read until the closing
                             // marker are collected into the line buffers.
                             m_bIsALine = true;
                         }
-                        else if ((sLine.Substring(0, 6) == " 09_99") || (sLine.Substring(0, 6) == " 09 99"))
+                        else if (sLine.StartsWith(" 09_99", StringComparison.Ordinal) || sLine.StartsWith(" 09 99", StringComparison.Ordinal))
                         {
                             // A closing marker with no open line is ignored. A line that is never
                             // closed before the end of the file is never passed to
@@ -467,7 +466,7 @@ namespace MIRITIA.ImportExport
                                     strline.Append(" ");
                                     strline.Append(sPunto.PadRight(10));
                                     strline.Append(" ");
-                                    strline.Append(sAlf.PadRight(9)); // designación
+                                    strline.Append((sAlf.Length > 9 ? sAlf.Substring(0, 9) : sAlf).PadRight(9)); // designación
                                     strline.Append(" ");
 
                                     strline.Append(punto.Y.ToString("F3", Common.nfs.nfi).PadLeft(11));
@@ -543,7 +542,7 @@ namespace MIRITIA.ImportExport
                                 strline.Append(" ");
                                 strline.Append(sPunto.PadRight(10));
                                 strline.Append(" ");
-                                strline.Append(sAlf.PadRight(9)); // designación
+                                strline.Append((sAlf.Length > 9 ? sAlf.Substring(0, 9) : sAlf).PadRight(9)); // designación
                                 strline.Append(" ");
 
                                 strline.Append(punto.Y.ToString("F3", Common.nfs.nfi).PadLeft(11));
@@ -561,7 +560,7 @@ namespace MIRITIA.ImportExport
                 }
                 catch
                 {
-
+                    bRet = false;
                 }
                 finally
                 {
