@@ -356,7 +356,7 @@ namespace MIRITIA.ImportExport
                 }
                 catch
                 {
-
+                    bRet = false;
                 }
                 finally
                 {
@@ -373,8 +373,8 @@ namespace MIRITIA.ImportExport
                     }
                 }
             }
-            // bRet starts and ends true, so callback or write failures swallowed by the catch
-            // still report success.
+            // bRet starts true and is set to false when the catch handles a callback or
+            // write failure.
             return bRet;
         }
         #endregion
