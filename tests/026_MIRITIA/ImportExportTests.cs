@@ -173,6 +173,20 @@ namespace Surveying.Tests.ImportExport
         }
 
         [Fact]
+        public void LandXml_LatLongInDecimalDegreesUnit()
+        {
+            string file = Path.Combine(dir, "geo.xml");
+            File.WriteAllText(file, "<LandXML><Units><Metric linearUnit=\"meter\" angularUnit=\"decimal degrees\"/></Units><CgPoints>" +
+                "<CgPoint name=\"G1\" latitude=\"45.5\" longitude=\"9.25\">100 200 10</CgPoint></CgPoints></LandXML>");
+
+            var back = new Job();
+            Assert.True(new TLandXML(context, file).Import(back.AddPoint, back.AddPoint, (a, b, layer) => { }, out int added, out int ignored, out int renamed));
+
+            Assert.Equal(45.5, Maths.RadiansToDegrees(back.Points.Single().Gps.Latitude), 9);
+            Assert.Equal(9.25, Maths.RadiansToDegrees(back.Points.Single().Gps.Longitude), 9);
+        }
+
+        [Fact]
         public void LandXml_SurfaceFacesFindVerticesById_FaceWithUnknownIdIsDropped()
         {
             string file = Path.Combine(dir, "tin.xml");

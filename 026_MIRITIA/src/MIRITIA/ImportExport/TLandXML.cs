@@ -4,6 +4,7 @@ using System.Xml;
 using System.IO;
 using System.Text;
 using System.Drawing;
+using System.Globalization;
 
 using Android.Content;
 using Android.Widget;
@@ -1627,8 +1628,8 @@ namespace MIRITIA.ImportExport
         /// <summary>
         /// Accepts either plain decimal degrees ("45.5" when no separator is found) or a packed
         /// form D.MMSS where the first separator ends the degrees. For "45.3015" this gives 45 +
-        /// 30/60 + 15/3600 = 45.504166... degrees, then radians. Note that a plain decimal value
-        /// containing '.' is therefore read as packed DMS.
+        /// 30/60 + 15/3600 = 45.504166... degrees, then radians. The packed form is only used when
+        /// the file's angular unit is sexagesimal; otherwise the value is read as decimal degrees.
         /// </summary>
         private double LatLong2Value(string sValue)
         {
@@ -1658,7 +1659,8 @@ namespace MIRITIA.ImportExport
                 }
             }
 
-            if(b)
+            bool bPacked = b && m_angleUnit == AngleType.atDegreeDMS;
+            if(bPacked)
             {
                 string s = sValue.Substring(c2, sValue.Length - c2);
 
@@ -1672,9 +1674,9 @@ namespace MIRITIA.ImportExport
                 }
             }
 
-            if(!b)
+            if(!bPacked)
             {
-                dDeg = Convert.ToDouble(sValue);
+                dDeg = Convert.ToDouble(sValue.Replace(',', '.'), CultureInfo.InvariantCulture);
                 b = true;
             }
 
