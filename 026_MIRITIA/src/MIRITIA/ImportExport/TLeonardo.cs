@@ -317,6 +317,7 @@ namespace MIRITIA.ImportExport
                 //GPS1 & GPS2
                 for (int k = 0; k < 2; k++)
                 {
+                    MeasDate = (k == 0) ? MeasInit : MeasEnd;
                     sb.Append(";");
                     sb.Append(MeasDate.Day.ToString().PadLeft(2, '0'));
                     sb.Append("/");
