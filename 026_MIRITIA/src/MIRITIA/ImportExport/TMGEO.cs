@@ -2,6 +2,7 @@ using System;
 using Android.Content;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using MIRITIA.Core;
 
 namespace MIRITIA.ImportExport
@@ -197,19 +198,18 @@ namespace MIRITIA.ImportExport
                                 antpunto = sPtoID;
                                 anthr = hr;
                                 sw.WriteLine("@" + sPtoID);
-                                // These numbers use ToString with no format provider, so the
-                                // decimal separator follows the current culture, unlike the KOF
-                                // and KLI exporters.
-                                sw.WriteLine(hr.ToString("F3"));
+                                // These numbers use the invariant culture, so the decimal
+                                // separator is always a point, as in the KOF and KLI exporters.
+                                sw.WriteLine(hr.ToString("F3", CultureInfo.InvariantCulture));
                             }
 
                             // When bit 4 of the second type is set, the observation is written
                             // twice, first prefixed with "$" and then plain.
                             if ((iTipoMedida2 & 4) == 4)
                             {
-                                sw.WriteLine("$" + sPto + " " + xAngV.Value.ToString("F4") + " " + dAngV.ToString("F4") + " " + dDistancia.ToString("F3") + " " + dDesVer.ToString("F3"));
+                                sw.WriteLine("$" + sPto + " " + xAngV.Value.ToString("F4", CultureInfo.InvariantCulture) + " " + dAngV.ToString("F4", CultureInfo.InvariantCulture) + " " + dDistancia.ToString("F3", CultureInfo.InvariantCulture) + " " + dDesVer.ToString("F3", CultureInfo.InvariantCulture));
                             }
-                            sw.WriteLine(sPto + " " + xAngV.Value.ToString("F4") + " " + dAngV.ToString("F4") + " " + dDistancia.ToString("F3") + " " + dDesVer.ToString("F3"));
+                            sw.WriteLine(sPto + " " + xAngV.Value.ToString("F4", CultureInfo.InvariantCulture) + " " + dAngV.ToString("F4", CultureInfo.InvariantCulture) + " " + dDistancia.ToString("F3", CultureInfo.InvariantCulture) + " " + dDesVer.ToString("F3", CultureInfo.InvariantCulture));
 
                         }
                     }
