@@ -329,13 +329,13 @@ namespace MIRITIA.ImportExport
                 sw.Write("Inst Ht=" + Core.Maths.DistanceToString(c * 1000, Core.DistanceUnits.duMillimeters, 0, false) + MIRITIA.Core.Common.CR);
                 if ((modeTPSSetup == 1) || (modeTPSSetup == 2))
                 {
-                    // This "To=" text is added to the StringBuilder after the AtVertex line has
-                    // already been written, and the builder is not written again afterwards.
-                    sb.Append("To=" + stationPCode);
+                    // The "To=" line names the setup's target for these modes; other modes leave
+                    // it empty.
+                    sw.Write("To=" + stationPCode + MIRITIA.Core.Common.CR);
                 }
                 else
                 {
-                    sb.Append("To=");
+                    sw.Write("To=" + MIRITIA.Core.Common.CR);
                 }
                 sw.Write("Time=" + updateTime.ToString("dd/MM/yyyy") + " " + updateTime.ToString("HH:mm") + MIRITIA.Core.Common.CR);
                 sw.Write(Core.Common.CR + "");
