@@ -151,6 +151,9 @@ namespace MIRITIA.ImportExport
                             case 303:
                             case 304:
                                 {
+                                    // Without a hide callback there is no data for this record, so no line is written.
+                                    if (m_pExportMeasBookHIDEFunc == null)
+                                        break;
                                     m_pExportMeasBookHIDEFunc(i, out PointName, out TemplatePoint, out TemplateGPSPosition, out iMsrNo, out iMeasCount, out sCo,
                                                                   out sCo1, out iHideCode, out TemplateHAngle, out TemplateVAngle, out dGeoidLatitude, out dGeoidLongitude,
                                                                   out measurementDate, out bOk, out bRTK);
