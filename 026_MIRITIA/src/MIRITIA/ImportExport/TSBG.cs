@@ -39,7 +39,7 @@ namespace MIRITIA.ImportExport
         /// <summary>
         /// Only computed points that are neither centres nor control points are exported. Points
         /// that are polyline vertices go under their line in LineList and not again in PointList.
-        /// Returns true whatever happens inside the try block.
+        /// Returns false when an error stops the export part way.
         /// </summary>
         public bool Export(
             TExternal_PointCount pPointCountFunc, TExternal_ExportPoint pExportPointFunc,
@@ -308,6 +308,7 @@ namespace MIRITIA.ImportExport
                 }
                 catch
                 {
+                    bRet = false;
                 }
                 finally
                 {
