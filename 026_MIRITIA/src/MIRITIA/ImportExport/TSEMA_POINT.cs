@@ -53,8 +53,8 @@ namespace MIRITIA.ImportExport
                             OnSetProgressBar((int)(100.0 * iProcessedExportBarEntities / iPointCount));
                         }
 
-                        // The second out value of the export callback is the one written as NAME.
-                        pExportPointFunc(i, out sCommento, out sPointName, out sRifLine, out pPoint, out pPositionWGS84, out bPointIsRaw, out bPointIsComputed, out sPointCoordSysDescr, out bPointIsCenter, out bPointIsControl);
+                        // The first out value of the export callback is the one written as NAME.
+                        pExportPointFunc(i, out sPointName, out sCommento, out sRifLine, out pPoint, out pPositionWGS84, out bPointIsRaw, out bPointIsComputed, out sPointCoordSysDescr, out bPointIsCenter, out bPointIsControl);
 
                         oStringBuilder.Length = 0;
                         oStringBuilder.Append("POINT NAME= " + sPointName + " X= " + pPoint.X.ToString("F6", MIRITIA.Core.Common.nfs.nfi) + " Y= " + pPoint.Y.ToString("F6", MIRITIA.Core.Common.nfs.nfi));
