@@ -109,8 +109,8 @@ namespace MIRITIA.ImportExport
                 m_pExportPointFunc(i, out sName, out sCode, out sJobID, out XYZ, out WGS,
                     out bW1, out bW2, out sUprightType, out bDeleted, out bHeightOk);
 
-                // Deleted points are skipped and are not counted.
-                if (bDeleted == false)
+                // Deleted points and points without a height are skipped and are not counted.
+                if (bDeleted == false && XYZ.Z.IsValue)
                 {
                     sb.Length = 0; sb.Append("C "); sb.Append(sName); sb.Append(" ");
                     sb.Append(XYZ.X.ToString("F3", Common.nfs.nfi)); sb.Append(" ");
@@ -159,7 +159,7 @@ namespace MIRITIA.ImportExport
                         m_pExportMeasBookTPSFunc(i, true, out dwInstKey, out dwTgtKey, out sTgtName, out sPointCode, out sInstName, out sJobID, out dHA, out dVA,
                             out dSlopeDist, out dTgtH, out dInstH, out dPPM, out dTapeHA, out bHide, out bDelete, out dtMeas, out targetXYZ, out instXYZ,
                             out sObsID, out sSignalID, out sUprightType, out dSS, out dCS, out dRU, out dRL);
-                        if (!bDelete)
+                        if (!bDelete && dSlopeDist.IsValue)
                         {
                             // A new DB block starts each time the instrument station name changes.
                             // Any block already open is closed first with DE and a blank line. A
@@ -192,7 +192,7 @@ namespace MIRITIA.ImportExport
                             // zenith and HI/HT columns aligned. The HI/HT pair is written as, for
                             // example, "1.500/1.800".
                             sb.Append(dHA.ToString("F4", Common.nfs.nfi).PadLeft(12, ' '));
-                            // dSlopeDist.Value is read even when no distance was recorded.
+                            // dSlopeDist.Value is read only when a distance was recorded.
                             sb.Append(dSlopeDist.Value.ToString("F4", Common.nfs.nfi).PadLeft(11, ' '));
                             sb.Append(dVA.ToString("F4", Common.nfs.nfi).PadLeft(12, ' '));
                             sb.Append("  ");
