@@ -109,8 +109,7 @@ namespace XPAD.Survey
             // Pulsanti
             BottomBar.AddButton(BottomBarButton.Back, "");
             BottomBar.AddButton(BottomBarButton.Space, "");
-            // The first two slots are blank placeholders, so the visible button sits at index 2 in
-            // OnBarItemClicked.
+            // The space takes no position, so OK sits at index 1 in OnBarItemClicked.
             BottomBar.AddButton(BottomBarButton.OK, CellLabels[3], ViewStates.Visible);
             // Registra il gestore degli eventi dei pulsanti
             BottomBar.RegisterBarListener(this);
@@ -202,13 +201,12 @@ namespace XPAD.Survey
             {
                 switch (position)
                 {
-                    // Position 0 is the first slot, which is added with an empty label.
+                    // Position 0 is the back button.
                     case 0: // Annulla
                         SetResult(Android.App.Result.Canceled);
                         Finish(); // Termina l'activity corrente
                         return;
-                    // Position 1 is the second slot, which is also added blank. Button3 is at
-                    // position 2 and has no case here, so it does nothing.
+                    // Position 1 is OK (Button3): the space before it takes no position.
                     case 1: // Avvia la calibrazione
                         ProgressDialogTask _TSK = new ProgressDialogTask(
                             this, CellLabels[4], CellLabels[5], CalibrationLoop, CalibrationLoopCompleted, true);
