@@ -43,15 +43,17 @@ namespace XPAD.Survey
 
         /// <summary>
         /// The kinds of station setup that the report writes a block for, by the setup modes of
-        /// the job (TPSSetup.SetupType) they stand for.
+        /// the job (TPSSetup.SetupType) they stand for. As in the text export, a free station
+        /// gets the control-point block with its deviations, and a known station the block with
+        /// only the azimuth correction.
         /// </summary>
         private enum TPSSetupType
         {
-            StationControl = XPAD.Document.TPSSetupMode.Known,
+            StationControl = XPAD.Document.TPSSetupMode.FreeStation,
             StationFreeStation = XPAD.Document.TPSSetupMode.FreeStation,
             StationFreeStationFrame = XPAD.Document.TPSSetupMode.FreeStation3D,
             StationFrame = XPAD.Document.TPSSetupMode.tpsStandPoint,
-            FreeStation = XPAD.Document.TPSSetupMode.Free,
+            FreeStation = XPAD.Document.TPSSetupMode.Known,
             BackSight = XPAD.Document.TPSSetupMode.BackSightOrientationZero,
             BearingGround = XPAD.Document.TPSSetupMode.tsmKnownAzimuth
         }
