@@ -38,6 +38,11 @@ namespace XPAD.CoordSystems
         public EditDatum_Page2Fragment(){}
 		public EditDatum_Page2Fragment(EditDatumActivity activity)
 		{
+            Init(activity);
+        }
+
+        private void Init(EditDatumActivity activity)
+        {
             this.activity = activity;
 
             // Values are copied once from the current datum here; later changes to CurrentDatum
@@ -52,12 +57,8 @@ namespace XPAD.CoordSystems
         {
             if (activity == null)
             {
-                activity = (EditDatumActivity)Activity;
+                Init((EditDatumActivity)Activity);
                 activity.RotationPage = this;
-                Page2_RotX_Value = activity.CurrentDatum.RotX;
-                Page2_RotY_Value = activity.CurrentDatum.RotY;
-                Page2_RotZ_Value = activity.CurrentDatum.RotZ;
-                Page2_Scale_Value = activity.CurrentDatum.Scale;
             }
 
             view = inflater.Inflate(Resource.Layout.EditDatum_Page2, container, false);

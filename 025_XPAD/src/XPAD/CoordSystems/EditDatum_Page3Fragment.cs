@@ -32,6 +32,11 @@ namespace XPAD.CoordSystems
         public EditDatum_Page3Fragment(){}
 		public EditDatum_Page3Fragment(EditDatumActivity activity)
 		{
+            Init(activity);
+        }
+
+        private void Init(EditDatumActivity activity)
+        {
             this.activity = activity;
             
             // The Trans fields hold the datum's rotation point coordinates, copied once when the
@@ -45,11 +50,8 @@ namespace XPAD.CoordSystems
         {
             if (activity == null)
             {
-                activity = (EditDatumActivity)Activity;
+                Init((EditDatumActivity)Activity);
                 activity.PointPage = this;
-                Page3_TransX_Value = activity.CurrentDatum.RotPointX;
-                Page3_TransY_Value = activity.CurrentDatum.RotPointY;
-                Page3_TransZ_Value = activity.CurrentDatum.RotPointZ;
             }
 
             view = inflater.Inflate(Resource.Layout.EditDatum_Page3, container, false);

@@ -63,6 +63,11 @@ namespace XPAD.Monitor
         /// </summary>
         public MonitorGPSSettings_MainFragment(MonitorGPSSettingsActivity activity)
         {
+            Init(activity);
+        }
+
+        private void Init(MonitorGPSSettingsActivity activity)
+        {
             this.activity = activity;
 
             //popola la lista dei campionamenti disponibili
@@ -160,17 +165,7 @@ namespace XPAD.Monitor
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             if (activity == null)
-            {
-                var init = new MonitorGPSSettings_MainFragment((MonitorGPSSettingsActivity)Activity);
-                activity = init.activity;
-                loggingRateChoice = init.loggingRateChoice;
-                deleteLoggingRateChoice = init.deleteLoggingRateChoice;
-                sendLogRateChoice = init.sendLogRateChoice;
-                loggingRateIndex = init.loggingRateIndex;
-                deleteLoggingRateIndex = init.deleteLoggingRateIndex;
-                sendLogRateIndex = init.sendLogRateIndex;
-                refTime = init.refTime;
-            }
+                Init((MonitorGPSSettingsActivity)Activity);
 
             // Inflated without attaching, since the fragment manager adds the view to the
             // container itself.

@@ -72,6 +72,11 @@ namespace XPAD.Monitor
     /// </summary>
     public MonitorTPSSettings_MainFragment(MonitorTPSSettingsActivity activity)
     {
+      Init(activity);
+    }
+
+    private void Init(MonitorTPSSettingsActivity activity)
+    {
     mActivity = activity;
     
       // The order of these items matters. OnPause stores the selected position as MeasureRate, so
@@ -155,21 +160,7 @@ namespace XPAD.Monitor
 
       // Recreated by the system through the parameterless constructor: load from the host activity
       if (mActivity == null)
-      {
-        MonitorTPSSettings_MainFragment loaded = new MonitorTPSSettings_MainFragment((MonitorTPSSettingsActivity) Activity);
-        mActivity = loaded.mActivity;
-        arrayList_MeasureRate = loaded.arrayList_MeasureRate;
-        arrayList_ATRMode = loaded.arrayList_ATRMode;
-        settings_DistanceTolerance = loaded.settings_DistanceTolerance;
-        settings_ElevationTolerance = loaded.settings_ElevationTolerance;
-        settings_MeasureF1F2 = loaded.settings_MeasureF1F2;
-        settings_MeasuresToPointCount = loaded.settings_MeasuresToPointCount;
-        settings_MeasureRate = loaded.settings_MeasureRate;
-        settings_measureRateCustom = loaded.settings_measureRateCustom;
-        settings_MeasureRefTime = loaded.settings_MeasureRefTime;
-        settings_TotalOrientationCount = loaded.settings_TotalOrientationCount;
-        settings_ATRSearchingMode = loaded.settings_ATRSearchingMode;
-      }
+        Init((MonitorTPSSettingsActivity) Activity);
 
       // Assign resources
       identifierInput = view.FindViewById<PanelLabelInput>(ResourceIds.GetInt(320349));
