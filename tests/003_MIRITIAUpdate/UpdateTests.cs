@@ -38,7 +38,7 @@ namespace Surveying.Tests.Update
                     c.Response.Close();
                 }
             }) { IsBackground = true }.Start();
-            string dir = Path.Combine(Path.GetTempPath(), "h003upd" + System.Guid.NewGuid().ToString("N")) + "/";
+            string dir = Path.Combine(Path.GetTempPath(), "update" + System.Guid.NewGuid().ToString("N")) + "/";
             string old = System.Environment.GetEnvironmentVariable("ANDROID_NET_HOST");
             try
             {

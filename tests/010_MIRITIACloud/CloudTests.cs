@@ -12,7 +12,7 @@ namespace Surveying.Tests.Cloud
         [Fact]
         public void DropBox_SignedInListsFiltersDownloadsAndShares()
         {
-            string root = Path.Combine(Path.GetTempPath(), "h012cloud" + System.Guid.NewGuid().ToString("N"));
+            string root = Path.Combine(Path.GetTempPath(), "cloud" + System.Guid.NewGuid().ToString("N"));
             DropboxClient.ServerFolder = Path.Combine(root, "server");
             Directory.CreateDirectory(Path.Combine(DropboxClient.ServerFolder, "Jobs"));
             File.WriteAllText(Path.Combine(DropboxClient.ServerFolder, "Jobs", "site1.xpad"), "job");

@@ -12,7 +12,7 @@ namespace Surveying.Tests.Core
         [Fact]
         public void ZipFolder_WritesEveryFile_AndOverALargerZipOnlyTheNewOnes()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "h013zip" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "zip" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "a.txt"), "alpha");
             File.WriteAllBytes(Path.Combine(dir, "b.bin"), new byte[5000]);

@@ -22,7 +22,7 @@ namespace Surveying.Tests.FileDialogs
         public void OpenFile_ListsStorageFilesByFilterNewestFirstAndHandsBackThePickedOne()
         {
             // A device of its own: storage root from the setting, and the process's folder at its root, as Android's "/".
-            string root = Path.Combine(Path.GetTempPath(), "h014open" + Guid.NewGuid().ToString("N")), cwd = Directory.GetCurrentDirectory();
+            string root = Path.Combine(Path.GetTempPath(), "storage" + Guid.NewGuid().ToString("N")), cwd = Directory.GetCurrentDirectory();
             string oldRoot = System.Environment.GetEnvironmentVariable("SURVEYING_STORAGE");
             Directory.CreateDirectory(Path.Combine(root, "storage", "emulated"));
             System.Environment.SetEnvironmentVariable("SURVEYING_STORAGE", root);

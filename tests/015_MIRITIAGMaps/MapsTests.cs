@@ -33,7 +33,7 @@ namespace Surveying.Tests.Maps
         [Fact]
         public void OfflineMapsAreSavedAndFoundAgainByName()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "h015-" + System.Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "offlinemaps-" + System.Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             var manager = new TOsmMapOfflineManager(folder);
             manager.OffLineMaps.Add(new TOsmMapOffline("Area", TOsmMapSourceProvider.OpenTopoMap, 10, 16, 45100000, 9200000, 45200000, 9100000));

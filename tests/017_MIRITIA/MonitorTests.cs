@@ -13,7 +13,7 @@ namespace Surveying.Tests.Monitor
     {
         static string NewFolder()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "h008-" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "monitor-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
         }

@@ -105,7 +105,7 @@ namespace Surveying.Tests.CoordTransf
         [Fact]
         public void FranceGrid_TakesTheDatumShiftOfTheGridAtThePoint()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "h019gdc" + Guid.NewGuid().ToString("N")) + "/";
+            string dir = Path.Combine(Path.GetTempPath(), "gridshift" + Guid.NewGuid().ToString("N")) + "/";
             Directory.CreateDirectory(dir + "CoordSystems");
             using (var w = new BinaryWriter(File.Create(dir + "CoordSystems/gr3df97a.gdc")))
             {
@@ -149,7 +149,7 @@ namespace Surveying.Tests.CoordTransf
         [Fact]
         public void Geoid_BilinearInGrid_FalseOutsideOrOnMissingNode()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "h019geoid" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "geoid" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "GEOIDS"));
             using (var w = new BinaryWriter(File.Create(Path.Combine(dir, "GEOIDS", "T.ggm"))))
             {

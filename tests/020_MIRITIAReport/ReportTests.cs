@@ -27,7 +27,7 @@ namespace Surveying.Tests.Report
         [Fact]
         public void AReportWithATitleAndATableIsWrittenToAPdfThatReadsBack()
         {
-            string fileName = Path.Combine(Path.GetTempPath(), "h008-" + Guid.NewGuid().ToString("N") + ".txt");
+            string fileName = Path.Combine(Path.GetTempPath(), "report-" + Guid.NewGuid().ToString("N") + ".txt");
             string pdf;
 
             Assert.True(PointsReport(fileName).Save(ReportExportType.PDF, out pdf));
@@ -47,7 +47,7 @@ namespace Surveying.Tests.Report
         [Fact]
         public void TheSpreadsheetExportPlacesCellsByIndexWithTheirStyles()
         {
-            string fileName = Path.Combine(Path.GetTempPath(), "h008-" + Guid.NewGuid().ToString("N") + ".xml");
+            string fileName = Path.Combine(Path.GetTempPath(), "report-" + Guid.NewGuid().ToString("N") + ".xml");
             XPADReport report = PointsReport(fileName);
             report.AddRow();
             report.AddCell(3, ReportCellDataType.String, "far");
@@ -65,7 +65,7 @@ namespace Surveying.Tests.Report
         [Fact]
         public void TheSpreadsheetExportKeepsAnAmpersandReadable()
         {
-            string fileName = Path.Combine(Path.GetTempPath(), "h008-" + Guid.NewGuid().ToString("N") + ".xml");
+            string fileName = Path.Combine(Path.GetTempPath(), "report-" + Guid.NewGuid().ToString("N") + ".xml");
             XPADReport report = PointsReport(fileName);
             report.AddRow(false);
             report.AddCell(ReportCellDataType.String, "Fence & gate");
