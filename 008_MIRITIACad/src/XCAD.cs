@@ -985,12 +985,12 @@ namespace MIRITIA.Cad
 			Drawing2Screen( dX, dY, dZ, out iX, out iY );  
 
             Int32[] p = new Int32[6];
-			p[0] = (Int32) Math.Round((double)(iX - dL * dV));
-			p[1] = (Int32) Math.Round((double)(iY - dL * dU));
-			p[2] = (Int32) Math.Round((double)(iX + dL * dV));
-			p[3] = (Int32) Math.Round((double)(iY + dL * dU));
-			p[4] = (Int32) Math.Round((double)(iX + dH * dU));
-			p[5] = (Int32) Math.Round((double)(iY - dH * dV));
+			p[0] = (Int32) Math.Round(iX - dL * dV);
+			p[1] = (Int32) Math.Round(iY - dL * dU);
+			p[2] = (Int32) Math.Round(iX + dL * dV);
+			p[3] = (Int32) Math.Round(iY + dL * dU);
+			p[4] = (Int32) Math.Round(iX + dH * dU);
+			p[5] = (Int32) Math.Round(iY - dH * dV);
             Path path = new Path();
             path.MoveTo((float)p[0], (float)p[1]);
             path.LineTo((float)p[2], (float)p[3]);
@@ -2024,7 +2024,7 @@ namespace MIRITIA.Cad
                 // For example, 4000 px of image shown across 900 px gives ceil(4.44) = 5, which is
                 // rounded up to 8. Factors 1 and 2 are already powers of two.
                 Int32 InSampleSize = 2;
-                InSampleSize = (Int32)Math.Ceiling((double)((double)(raster_width) / (double)(iX0)));
+                InSampleSize = (Int32)Math.Ceiling((double)(raster_width) / (double)(iX0));
                 if (InSampleSize > 2)
                 {
                     while (!this.IsPowerOfTwo(InSampleSize))

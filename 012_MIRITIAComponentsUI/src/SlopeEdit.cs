@@ -35,10 +35,10 @@ namespace MIRITIA.Components.UI
 			base.InitControl();
 
 			// Defaults are 3 decimals and a step of 0.01 for the step buttons.
-			m_Value = (double)0.0;
+			m_Value = 0.0;
 			m_DecDigits = 3;
 			m_SlopeType = SlopeType.stPercent;
-			m_StepIncrease = (double)0.01;
+			m_StepIncrease = 0.01;
 
 			this.SetSelectAllOnFocus(true);
 		}
