@@ -323,8 +323,7 @@ namespace MIRITIA.Components.UI
 		{
 			// Indexes never stored read as false, so out-of-range indexes return false rather than
 			// throwing.
-			bool b = m_SelectIdState.Get (index);
-			return b;
+			return m_SelectIdState.Get (index);
 		}
 
 		public List<MenuItem> Items

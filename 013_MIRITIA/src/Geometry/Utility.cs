@@ -91,8 +91,7 @@ namespace MIRITIA.Geometry
         {
             // The invariant culture always writes '.' as the decimal separator, matching the
             // culture that DoubleParse reads with.
-            var formattedValue = value.ToString(CultureInfo.InvariantCulture.NumberFormat);
-            return formattedValue;
+            return value.ToString(CultureInfo.InvariantCulture.NumberFormat);
         }
 
         #endregion
@@ -145,8 +144,7 @@ namespace MIRITIA.Geometry
         public static MIRITIA.Core.XYZPoint Point3D2XYZPoint(Point3D p)
         {
             // Point3D carries no Z-present flag, so the result is always marked as having Z.
-            var pTmp = new MIRITIA.Core.XYZPoint(p.X, p.Y, p.Z, true);
-            return pTmp;
+            return new MIRITIA.Core.XYZPoint(p.X, p.Y, p.Z, true);
         }
 
         /// <summary>
@@ -171,8 +169,7 @@ namespace MIRITIA.Geometry
             {
                 p.Z.Value = 0.0;
             }
-            var pTmp = new Point3D(p.X, p.Y, p.Z.Value);
-            return pTmp;
+            return new Point3D(p.X, p.Y, p.Z.Value);
         }
 
         /// <summary>
@@ -186,8 +183,7 @@ namespace MIRITIA.Geometry
             {
                 p.Z.Value = 0.0;
             }
-            var pTmp = new Point3DExt(p.X, p.Y, p.Z.Value, p.Z.IsValue);
-            return pTmp;
+            return new Point3DExt(p.X, p.Y, p.Z.Value, p.Z.IsValue);
         }
 
         #endregion
