@@ -52,12 +52,12 @@ namespace MIRITIA.Core
 		{
 			// The first bit is the most significant. For example, bits 1,0,1 give 5.
 			int inx = 0;
-			int num = 1;
+			int bitValue = 1;
 			for (int i = bits.Length - 1; i >= 0; i--)
 			{
 				if (bits[i])
-					inx += num;
-				num *= 2;
+					inx += bitValue;
+				bitValue *= 2;
 			}
 			return inx;
 		}
@@ -111,12 +111,12 @@ namespace MIRITIA.Core
 		private static long bitsToLong(BitArray bits)
 		{
 			long inx = 0L;
-			long num = 1L;
+			long bitValue = 1L;
 			for (int i = bits.Length - 1; i >= 0; i--)
 			{
 				if (bits[i])
-					inx += num;
-				num *= 2L;
+					inx += bitValue;
+				bitValue *= 2L;
 			}
 			return inx;
 		}
