@@ -529,8 +529,8 @@ namespace MIRITIA.Components.UI
                         // ratio is taken, scaling the long side to the target.
                         if (rotated)
                         {
-                            scaleHeight = (float)destination / bitmap.Height;
-                            scaleWidht = (float)destination / bitmap.Width;
+                            scaleHeight = destination / bitmap.Height;
+                            scaleWidht = destination / bitmap.Width;
 
                             if (scaleHeight >= scaleWidht) scale = scaleWidht;
                             else scale = scaleHeight;
@@ -540,16 +540,16 @@ namespace MIRITIA.Components.UI
                         {
                             if (bitmap.Width > bitmap.Height)
                             {
-                                scaleHeight = (float)destination / bitmap.Width;
-                                scaleWidht = (float)destination / bitmap.Height;
+                                scaleHeight = destination / bitmap.Width;
+                                scaleWidht = destination / bitmap.Height;
 
                                 if (scaleHeight >= scaleWidht) scale = scaleHeight;
                                 else scale = scaleWidht;
                             }
                             else
                             {
-                                scaleHeight = (float)destination / bitmap.Height;
-                                scaleWidht = (float)destination / bitmap.Width;
+                                scaleHeight = destination / bitmap.Height;
+                                scaleWidht = destination / bitmap.Width;
 
                                 if (scaleHeight >= scaleWidht) scale = scaleWidht;
                                 else scale = scaleHeight;

@@ -165,7 +165,7 @@ namespace MIRITIA.GMaps.Clustering
             // baseline down to centre the digits. E.g. ascent -14 and descent 4 give textSpace
             // -10, so y = height/2 + 5.
             int textSpace = (int)(mTextPaint.Descent() + mTextPaint.Ascent());
-            newCanvas.DrawText(stringSize, (float)mTextAnchorU * newBm.Width, (float)(mTextAnchorV) * newBm.Height - textSpace / 2, mTextPaint);
+            newCanvas.DrawText(stringSize, mTextAnchorU * newBm.Width, mTextAnchorV * newBm.Height - textSpace / 2, mTextPaint);
 
             clusterMarker.SetIcon(new BitmapDrawable(mapView.Context.Resources, newBm));
 

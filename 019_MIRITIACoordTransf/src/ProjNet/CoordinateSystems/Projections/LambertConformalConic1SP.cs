@@ -140,7 +140,7 @@ namespace ProjNet.CoordinateSystems.Projections
             {
                 con = 1.0 / ns;
                 ts = Math.Pow((rh1 / (_semiMajor * f0 * scale_factor)), con);
-                lat = phi2z(e, (double)ts, out flag);
+                lat = phi2z(e, ts, out flag);
                 // phi2z signals through flag when its latitude iteration fails, and that failure
                 // is raised here.
                 if (flag != 0)
