@@ -106,7 +106,7 @@ namespace MIRITIA.Components
 		{
 			m_context = context;
 			try { 
-				m_locMgr = context.GetSystemService("location") as LocationManager;
+				m_locMgr = context.GetSystemService(Context.LocationService) as LocationManager;
 				m_locListener = new LocationListener(context);
 				m_Executing = false;
 				m_LastWeatherdata = null;
