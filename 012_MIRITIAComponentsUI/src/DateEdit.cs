@@ -52,7 +52,7 @@ namespace MIRITIA.Components.UI
 			ShowDlgKeyboard = false;
 
 			// Remove locator
-			InputType = 0;
+			InputType = InputTypes.Null;
 
 			// Set drawables
 			m_drawableRight = Resources.GetDrawable(TalnoNo.Resource.Drawable.ic_editbutton);
