@@ -96,12 +96,12 @@ namespace XPAD.CAD
             cadView.OnClose += new EventHandler(OnBackClick);
             cadView.OnRegenDrawing += new EventHandler(OnSurveyUpdate);
             cadView.OnAfterRepaintDrawing += new EventHandler(OnDrawingRefresh);
-            cadView.OnAfterRegenDrawing += new EventHandler(OnGpsTimerElapsed);
-            cadView.OnCountTopoPoints += new MIRITIA.Cad.EventOnCountTopoPoints(ResolveCurrentView);
-            cadView.OnGetLinetype += new MIRITIA.Cad.EventOnGetLinetype(TryGetPointCoordinates);
+            cadView.OnAfterRegenDrawing += new EventHandler(OnAfterRegen);
+            cadView.OnCountTopoPoints += new MIRITIA.Cad.EventOnCountTopoPoints(CountTopoPoints);
+            cadView.OnGetLinetype += new MIRITIA.Cad.EventOnGetLinetype(GetLinetype);
             cadView.OnClick += new MIRITIA.Cad.EventOnClick(HandleCanvasTap);
-            cadView.OnZoomMinus += new MIRITIA.Cad.EventOnGeneric(ZoomToSelectedPoint);
-            cadView.OnZoomPlus += new MIRITIA.Cad.EventOnGeneric(ZoomToStationPoint);
+            cadView.OnZoomMinus += new MIRITIA.Cad.EventOnGeneric(ZoomMinus);
+            cadView.OnZoomPlus += new MIRITIA.Cad.EventOnGeneric(ZoomPlus);
 
             cadView.DEMOVersion = LicenseManager.IsFeatureSeven();
 

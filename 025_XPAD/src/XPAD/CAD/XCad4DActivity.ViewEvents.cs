@@ -141,7 +141,7 @@ namespace XPAD.CAD
 			}
 		}
 
-		void OnGpsTimerElapsed(object sender, EventArgs ev)
+		void OnAfterRegen(object sender, EventArgs ev)
 		{
 			DrawStationPoint();
 		}
@@ -167,15 +167,15 @@ namespace XPAD.CAD
 			}
 		}
 
-        private void ResolveCurrentView(bool bIsPlanMode, out int pqiWaitDepth)
+        private void CountTopoPoints(bool bOnlyVisible, out int iCountTopoPoints)
         {
-			if(bIsPlanMode)
+			if(bOnlyVisible)
 			{
-				surveyContext.CountTopoPointsInView(cadView.GetCurrentView(), out pqiWaitDepth);
+				surveyContext.CountTopoPointsInView(cadView.GetCurrentView(), out iCountTopoPoints);
 			}
             else
             {
-				surveyContext.CountTopoPoints(out pqiWaitDepth);
+				surveyContext.CountTopoPoints(out iCountTopoPoints);
 			}
 		}
 
@@ -277,7 +277,7 @@ namespace XPAD.CAD
 			}
 		}
 
-        void ZoomToSelectedPoint()
+        void ZoomMinus()
         {
 			// With no selected point, both zoom methods fall back to a plain scale change of the
 			// plan view.
@@ -289,7 +289,7 @@ namespace XPAD.CAD
 			cadView.ZoomScale(ResourceIds.GetDouble(133203));
 		}
 
-        void ZoomToStationPoint()
+        void ZoomPlus()
         {
 			if(selectedTopoPoint != null)
 			{
@@ -300,15 +300,15 @@ namespace XPAD.CAD
 		}
 
         /// <summary>
-        /// The symbol's Metrics array is returned through pirgb and the result says whether the
-        /// symbol was found; when it is not found, pirgb keeps its incoming value.
+        /// The line type's Metrics array is returned through ltPattern and the result says whether
+        /// the line type was found; when it is not found, ltPattern keeps its incoming value.
         /// </summary>
-        bool TryGetPointCoordinates(short iSymbolIndex, ref float[] pirgb)
+        bool GetLinetype(short iLinetype, ref float[] ltPattern)
         {
-			LayerInfo m = surveyContext.LineTypes[iSymbolIndex];
+			LayerInfo m = surveyContext.LineTypes[iLinetype];
 			if(m != null)
 			{
-				pirgb = m.Metrics;
+				ltPattern = m.Metrics;
 				return ResourceIds.GetInt(133227) != 0;
 			}
 			return ResourceIds.GetInt(133231) != 0;
