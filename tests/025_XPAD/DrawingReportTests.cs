@@ -32,7 +32,7 @@ namespace Surveying.Tests.App
         public void TwoPointInfo_LevelPoints_ZenithIsAQuarterTurn()
         {
             var doc = JobDocumentSetup.NewDocument();
-            var task = Task("OsnapPickTask2", Screen(doc));
+            var task = Task("TwoPointInfoTask", Screen(doc));
             var lines = (List<string>)task.GetType().GetMethod("BuildPointReport", Any)
                 .Invoke(task, new object[] { new XYZPoint(0, 0, 10, true), null, new XYZPoint(30, 40, 10, true), null });
             string zenith = Maths.AngleToString(Math.PI / 2, doc.LineStore.Units.AngleUnit, AngleDirection.adNorthClockwise,

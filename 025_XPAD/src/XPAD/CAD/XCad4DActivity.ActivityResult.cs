@@ -443,7 +443,7 @@ namespace XPAD.CAD
 
 		void StartAsyncTask(String Name, String Note)
 		{
-			ConfigLoadTask xyz = new ConfigLoadTask(this, 11, Name, Note);
+			PolylineInputTask xyz = new PolylineInputTask(this, 11, Name, Note);
 			var postModel = xyz.Execute("");
 		}
 	}

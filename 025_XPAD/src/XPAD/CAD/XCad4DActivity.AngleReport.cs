@@ -17,7 +17,7 @@ namespace XPAD.CAD
 {
     public partial class XCad4DActivity : BaseActivity, IOnBarListener, IOnQuickActionClickListener
     {
-        private partial class DrawTask2 : AsyncTask<Java.Lang.String, int, bool>
+        private partial class AngleInfoTask : AsyncTask<Java.Lang.String, int, bool>
         {
             protected override bool RunInBackground(params Java.Lang.String[] @params)
             {

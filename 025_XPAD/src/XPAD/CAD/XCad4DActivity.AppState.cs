@@ -6,7 +6,7 @@ namespace XPAD.CAD
     // job (surveyContext).
     public partial class XCad4DActivity
     {
-        private partial class DrawTask2
+        private partial class AngleInfoTask
         {
             private CommandLineInvoker AppState => activity.surveyContext;
         }

@@ -292,13 +292,13 @@ namespace XPAD.CAD
                         {
                             // A new task is created on every tap, because each task object here
                             // runs only once.
-                            BackgroundTask backgroundTask = new BackgroundTask(this, ResourceIds.GetInt(132502) != 0);
+                            DeleteEntitiesTask deleteTask = new DeleteEntitiesTask(this, ResourceIds.GetInt(132502) != 0);
                             // The argument array is sized and indexed from resource values. The
                             // slot index has to stay below the array length, or the assignment
                             // throws.
                             Java.Lang.Object[] taskArgs = new Java.Lang.Object[ResourceIds.GetInt(132506)];
                             taskArgs[ResourceIds.GetInt(132510)] = "";
-                            backgroundTask.Execute(taskArgs);
+                            deleteTask.Execute(taskArgs);
                         }
                         break;
 

@@ -20,7 +20,7 @@ namespace XPAD.CAD
 		IOnBarListener,
 		IOnQuickActionClickListener
 	{
-		private partial class HelpTask : AsyncTask<Java.Lang.String, int, bool>
+		private partial class CircleRadiusTask : AsyncTask<Java.Lang.String, int, bool>
 		{
 			/// <summary>
 			/// Runs off the UI thread: it loops reading a snapped center point and a picked radius

@@ -26,27 +26,27 @@ namespace XPAD.CAD
         {
             if (commandId == 5)
             {
-                (new BackgroundTask(this, true)).Execute(new Java.Lang.Object[] { "" });
+                (new DeleteEntitiesTask(this, true)).Execute(new Java.Lang.Object[] { "" });
             }
             else if (commandId == 6 || commandId == 17)
             {
-                (new PickPointsTask(this, commandId == 6, true)).Execute(new Java.Lang.Object[] { "" });
+                (new DivideTask(this, commandId == 6, true)).Execute(new Java.Lang.Object[] { "" });
             }
             else if (commandId == 7)
             {
-                (new DrawEntitiesTask(this, true)).Execute(new Java.Lang.Object[] { "" });
+                (new OffsetTask(this, true)).Execute(new Java.Lang.Object[] { "" });
             }
             else if (commandId == 10)
             {
-                (new XPAD.CAD.XCad4DActivity.DrawSelectionTask(this)).Execute(new Java.Lang.Object[] { "" });
+                (new XPAD.CAD.XCad4DActivity.LineIntersectionTask(this)).Execute(new Java.Lang.Object[] { "" });
             }
             else if (commandId == 11)
             {
-                (new CalculateTask(this)).Execute(new Java.Lang.Object[] { "" });
+                (new DistanceIntersectionTask(this)).Execute(new Java.Lang.Object[] { "" });
             }
             else if (commandId == 12)
             {
-                (new XPAD.CAD.XCad4DActivity.DrawTask(this)).Execute(new Java.Lang.Object[] { "" });
+                (new XPAD.CAD.XCad4DActivity.StationOffsetTask(this)).Execute(new Java.Lang.Object[] { "" });
             }
             else if (commandId == 13)
             {
@@ -54,20 +54,20 @@ namespace XPAD.CAD
             }
             else if (commandId == 14)
             {
-                (new RecalculateTask(this, true)).Execute(new Java.Lang.Object[] { "" });
+                (new ExplodeTask(this, true)).Execute(new Java.Lang.Object[] { "" });
             }
             // This is a separate if, not part of the else-if chain, so 16 is checked even after an
             // earlier branch has run. Only id 16 enters it.
             if (commandId == 16)
             {
-                (new XCad4DActivity.ClearTask(this, true)).Execute(new Java.Lang.Object[] { "" });
+                (new XCad4DActivity.PropertiesTask(this, true)).Execute(new Java.Lang.Object[] { "" });
             }
-            // Id 17 reaches both this block and the PickPointsTask branch above, so two tasks
+            // Id 17 reaches both this block and the DivideTask branch above, so two tasks
             // start, in this order. The first gets false as its second argument, because that
             // argument is true only for id 6.
             if (commandId == 17)
             {
-                (new PendingSelectionTask(this, true)).Execute(new Java.Lang.Object[] { "" });
+                (new ResetEntitiesTask(this, true)).Execute(new Java.Lang.Object[] { "" });
             }
         }
 
@@ -230,7 +230,7 @@ namespace XPAD.CAD
             {
                 if (commandId == 1)
                 {
-                    (new XCad4DActivity.OsnapPickTask2(this)).Execute(new Java.Lang.Object[] { "" });
+                    (new XCad4DActivity.TwoPointInfoTask(this)).Execute(new Java.Lang.Object[] { "" });
                 }
                 else if (commandId == 2)
                 {
@@ -246,7 +246,7 @@ namespace XPAD.CAD
                 }
                 else if (commandId == 8)
                 {
-                    (new XCad4DActivity.DrawTask2(this)).Execute(new Java.Lang.Object[] { "" });
+                    (new XCad4DActivity.AngleInfoTask(this)).Execute(new Java.Lang.Object[] { "" });
                 }
                 else if (commandId == 9)
                 {

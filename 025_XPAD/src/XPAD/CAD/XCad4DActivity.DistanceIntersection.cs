@@ -17,7 +17,7 @@ namespace XPAD.CAD
 	public partial class XCad4DActivity : BaseActivity, IOnBarListener, IOnQuickActionClickListener
 	{
 		// Task eseguito in background per l'intersezione di due distanze
-		private partial class CalculateTask : AsyncTask<Java.Lang.String, int, bool>
+		private partial class DistanceIntersectionTask : AsyncTask<Java.Lang.String, int, bool>
 		{
 			protected override bool RunInBackground(params Java.Lang.String[] @params)
 			{

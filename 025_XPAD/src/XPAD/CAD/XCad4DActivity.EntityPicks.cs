@@ -233,7 +233,7 @@ namespace XPAD.CAD
 			}
 		}
 
-		private class CircleFillTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
+		private class ThreePointArcTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
 		{
 			private XYZPoint center;
 			private XCad4DActivity owner;
@@ -241,7 +241,7 @@ namespace XPAD.CAD
 			private XPAD.Survey.TTopoPoint secondPoint;
 			private XPAD.Survey.TTopoPoint thirdPoint;
 
-			public CircleFillTask(XCad4DActivity argActivity)
+			public ThreePointArcTask(XCad4DActivity argActivity)
 			{
 				owner = argActivity;
 				firstPoint = null;
@@ -359,13 +359,13 @@ namespace XPAD.CAD
 			}
 		}
 
-		private partial class MenuTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
+		private partial class ParcelSelectTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
 		{
 			private XCad4DActivity activity;
 			private CommandLineInvoker document;
 			private CadEntity entity;
 
-			public MenuTask(XCad4DActivity argActivity)
+			public ParcelSelectTask(XCad4DActivity argActivity)
 			{
 				activity = argActivity;
 				document = argActivity.surveyContext;

@@ -284,7 +284,7 @@ namespace XPAD.CAD
         }
 
         /// <summary>   An asynchronous 4D task. </summary>
-        private partial class DrawTask2 : AsyncTask<Java.Lang.String, int, bool>
+        private partial class AngleInfoTask : AsyncTask<Java.Lang.String, int, bool>
         {
             #region Member references and values
             
@@ -310,7 +310,7 @@ namespace XPAD.CAD
             #endregion
             #region Constructors
 
-            public DrawTask2( XCad4DActivity aActivity )
+            public AngleInfoTask( XCad4DActivity aActivity )
             {
                 activity = aActivity;
                 context = aActivity.surveyContext;

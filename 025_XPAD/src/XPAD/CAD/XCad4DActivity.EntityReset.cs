@@ -15,7 +15,7 @@ namespace XPAD.CAD
 {
     public partial class XCad4DActivity : MIRITIA.Components.UI.BaseActivity, MIRITIA.Components.UI.ToolBar.IOnBarListener, MIRITIA.Components.UI.QuickActionWidget.IOnQuickActionClickListener
     {
-        private partial class PendingSelectionTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
+        private partial class ResetEntitiesTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
         {
             protected override void OnPreExecute()
             {
@@ -133,13 +133,13 @@ namespace XPAD.CAD
             }
         }
 
-        private partial class OsnapPickTask2 : Android.OS.AsyncTask<Java.Lang.String, int, bool>
+        private partial class TwoPointInfoTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
         {
             private XCad4DActivity activity;
             private CommandLineInvoker document;
             private bool isSelectionMode;
 
-            public OsnapPickTask2(XCad4DActivity activity)
+            public TwoPointInfoTask(XCad4DActivity activity)
             {
                 this.activity = activity;
                 document = activity.surveyContext;

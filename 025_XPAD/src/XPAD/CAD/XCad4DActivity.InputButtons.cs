@@ -134,7 +134,7 @@ namespace XPAD.CAD
 
             // Execute takes one empty string because the task is given a string argument. The
             // folder flags are passed through the constructor instead.
-            new PointsRefreshTask(this, bSameFolder, bRecursive).Execute("");
+            new TopoPointPickTask(this, bSameFolder, bRecursive).Execute("");
         }
 
         private void RefreshPointsAlternateAsync(bool bSameFolder, bool bRecursive)
@@ -216,7 +216,7 @@ namespace XPAD.CAD
             // 
             cadView.ResetLastPoints();
 
-            new CircleFillTask(this).Execute("");
+            new ThreePointArcTask(this).Execute("");
         }
 
         private void HandleQuickAction(int nID)
@@ -234,11 +234,11 @@ namespace XPAD.CAD
                 {
                     // The two configuration branches start the same task type. Only the short mode
                     // value differs, and the two string arguments are empty.
-                    new ConfigLoadTask(this, (short)ResourceIds.GetInt(134999), "", "").Execute("");
+                    new PolylineInputTask(this, (short)ResourceIds.GetInt(134999), "", "").Execute("");
                 }
                 else if (nID == ResourceIds.GetInt(135011))
                 {
-                    new ConfigLoadTask(this, (short)ResourceIds.GetInt(135015), "", "").Execute("");
+                    new PolylineInputTask(this, (short)ResourceIds.GetInt(135015), "", "").Execute("");
                 }
                 else if (nID == ResourceIds.GetInt(135027))
                 {
@@ -261,11 +261,11 @@ namespace XPAD.CAD
                 }
                 else if (nID == ResourceIds.GetInt(135095))
                 {
-                    new HelpTask(this).Execute("");
+                    new CircleRadiusTask(this).Execute("");
                 }
                 else if (nID == ResourceIds.GetInt(135107))
                 {
-                    new AboutTask(this).Execute("");
+                    new NamedPointTask(this).Execute("");
                 }
                 else if (nID == ResourceIds.GetInt(135119))
                 {
@@ -303,7 +303,7 @@ namespace XPAD.CAD
 
         private void RunMenuTaskAsync()
         {
-            new MenuTask(this).Execute("");
+            new ParcelSelectTask(this).Execute("");
         }
     }
 

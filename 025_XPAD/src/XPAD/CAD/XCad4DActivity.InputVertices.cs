@@ -279,13 +279,13 @@ namespace XPAD.CAD
 				}
 			}
 		}
-		private partial class ConfigLoadTask : AsyncTask<Java.Lang.String, int, bool>
+		private partial class PolylineInputTask : AsyncTask<Java.Lang.String, int, bool>
 		{
 			XCad4DActivity activity;
 			short drawMode;
 			string firstText, lineDescription;
 
-			public ConfigLoadTask(XCad4DActivity parent, short mode, string text, string description)
+			public PolylineInputTask(XCad4DActivity parent, short mode, string text, string description)
 			{
 				activity = parent;
 				drawMode = mode;

@@ -9,7 +9,7 @@ namespace XPAD.CAD
 {
     public partial class XCad4DActivity : MIRITIA.Components.UI.BaseActivity, MIRITIA.Components.UI.ToolBar.IOnBarListener, MIRITIA.Components.UI.QuickActionWidget.IOnQuickActionClickListener
     {
-        private partial class DrawSelectionTask : AsyncTask<Java.Lang.String, int, bool>
+        private partial class LineIntersectionTask : AsyncTask<Java.Lang.String, int, bool>
         {
             /// <summary>
             /// Walks the user through four snapped picks as nested retry loops, one per point. A
@@ -273,7 +273,7 @@ namespace XPAD.CAD
             }
         }
 
-        private partial class CalculateTask : AsyncTask<Java.Lang.String, int, bool>
+        private partial class DistanceIntersectionTask : AsyncTask<Java.Lang.String, int, bool>
         {
             private XCad4DActivity activity;
 
@@ -305,7 +305,7 @@ namespace XPAD.CAD
 
             private XYZPoint pointD;
 
-            public CalculateTask(XCad4DActivity owner)
+            public DistanceIntersectionTask(XCad4DActivity owner)
             {
                 activity = owner;
                 // Keeps the owner's survey context as the snap context for this task.

@@ -20,7 +20,7 @@ namespace XPAD.CAD
         IOnQuickActionClickListener
     {
 
-        private partial class DrawEntitiesTask : AsyncTask<Java.Lang.String, int, bool>
+        private partial class OffsetTask : AsyncTask<Java.Lang.String, int, bool>
         {
             /// <summary>
             /// Runs the whole offset command on the background thread: pick a base entity, enter a
@@ -385,7 +385,7 @@ namespace XPAD.CAD
             }
         }
 
-        private partial class DrawSelectionTask : AsyncTask<Java.Lang.String, int, bool>
+        private partial class LineIntersectionTask : AsyncTask<Java.Lang.String, int, bool>
         {
             /// <summary>
             /// Holds the activity that owns the task, and the survey context taken from it.
@@ -404,7 +404,7 @@ namespace XPAD.CAD
             private XYZPoint fourthPoint;
             private XYZPoint fifthPoint;
 
-            public DrawSelectionTask(XCad4DActivity xcad)
+            public LineIntersectionTask(XCad4DActivity xcad)
             {
                 activity = xcad;
                 document = xcad.surveyContext;

@@ -14,8 +14,8 @@ namespace XPAD.CAD
 	#region public partial class XCad4DActivity : BaseActivity
 	public partial class XCad4DActivity : BaseActivity, ToolBar.IOnBarListener, IOnQuickActionClickListener
 	{
-		#region private partial class DrawTask : AsyncTask<Java.Lang.String, int, bool>
-		private partial class DrawTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
+		#region private partial class StationOffsetTask : AsyncTask<Java.Lang.String, int, bool>
+		private partial class StationOffsetTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
 		{
 			#region private void RegenerateDrawing()
 			/// <summary>
@@ -299,18 +299,18 @@ namespace XPAD.CAD
 		}
 		#endregion
 
-		#region private class RecalculateTask : AsyncTask<Java.Lang.String, int, bool>
+		#region private class ExplodeTask : AsyncTask<Java.Lang.String, int, bool>
 		/// <summary>
 		/// Задача для асинхронного разбиения полилиний на отрезки и дуги
 		/// </summary>
-		private class RecalculateTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
+		private class ExplodeTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
 		{
 			private bool replaceSelection;
 			private XCad4DActivity activity;
 			private List<CadEntity> selectedEntities;
 
-			#region public RecalculateTask(XCad4DActivity cad, bool byId)
-			public RecalculateTask(XCad4DActivity cad, bool byId)
+			#region public ExplodeTask(XCad4DActivity cad, bool byId)
+			public ExplodeTask(XCad4DActivity cad, bool byId)
 			{
 				// When this is true, the current selection in the activity is used and no
 				// interactive selection runs.
@@ -519,8 +519,8 @@ namespace XPAD.CAD
 		}
 		#endregion
 
-		#region private partial class PendingSelectionTask : AsyncTask<Java.Lang.String, int, bool>
-		private partial class PendingSelectionTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
+		#region private partial class ResetEntitiesTask : AsyncTask<Java.Lang.String, int, bool>
+		private partial class ResetEntitiesTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
 		{
 			/// <summary>
 			/// Set from the constructor's cloneSelection argument.
@@ -529,8 +529,8 @@ namespace XPAD.CAD
 			private XCad4DActivity activity;
 			private List<CadEntity> entities;
 
-			#region public PendingSelectionTask(XCad4DActivity cad, bool cloneSelection)
-			public PendingSelectionTask(XCad4DActivity cad, bool cloneSelection)
+			#region public ResetEntitiesTask(XCad4DActivity cad, bool cloneSelection)
+			public ResetEntitiesTask(XCad4DActivity cad, bool cloneSelection)
 			{
 				isSelectionMode = cloneSelection;
 				activity = cad;

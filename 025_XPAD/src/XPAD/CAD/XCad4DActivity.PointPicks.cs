@@ -30,14 +30,14 @@ namespace XPAD.CAD
 {
 	public partial class XCad4DActivity : BaseActivity, IOnBarListener, IOnQuickActionClickListener
 	{
-		private class PointsRefreshTask : AsyncTask<Java.Lang.String, int, bool>
+		private class TopoPointPickTask : AsyncTask<Java.Lang.String, int, bool>
 		{
 			bool LoadVisibleOnly { get; set; }
 			bool AddToSelection { get; set; }
 			TTopoPoint NewPoint;
 			XCad4DActivity Owner { get; set; }
 
-			public PointsRefreshTask(
+			public TopoPointPickTask(
 				XCad4DActivity c,
 				bool loadVisibleOnly,
 				bool addToSelection

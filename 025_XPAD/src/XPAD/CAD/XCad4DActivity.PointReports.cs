@@ -18,7 +18,7 @@ namespace XPAD.CAD
 	{
 		public partial class XCad4DActivity : MIRITIA.Components.UI.BaseActivity, MIRITIA.Components.UI.ToolBar.IOnBarListener, MIRITIA.Components.UI.QuickActionWidget.IOnQuickActionClickListener
 		{
-		private partial class OsnapPickTask2 : global::Android.OS.AsyncTask<global::Java.Lang.String, int, bool>
+		private partial class TwoPointInfoTask : global::Android.OS.AsyncTask<global::Java.Lang.String, int, bool>
 		{
 		/// <summary>
 		/// Builds the text lines for the two-point info screen. The order is fixed: an optional

@@ -39,7 +39,7 @@ namespace XPAD.CAD
     public partial class XCad4DActivity : BaseActivity, IOnBarListener, IOnQuickActionClickListener
     {
         #region Asinctron Task (inner classes)
-        private partial class ConfigLoadTask : AsyncTask<Java.Lang.String, int, bool>
+        private partial class PolylineInputTask : AsyncTask<Java.Lang.String, int, bool>
         {
             /// <summary>
             /// Runs on a worker thread and loops until bEnd is set. Each pass reads one point and
@@ -369,7 +369,7 @@ namespace XPAD.CAD
             }
         }
 
-        private partial class BackgroundTask : AsyncTask<Java.Lang.String, int, bool>
+        private partial class DeleteEntitiesTask : AsyncTask<Java.Lang.String, int, bool>
         {
             private bool recalcExtents;
             private XCad4DActivity activity;
@@ -379,7 +379,7 @@ namespace XPAD.CAD
             /// bAttendFinish selects the mode. When true, the already selected point or entity is
             /// used. When false, an interactive object selection runs.
             /// </summary>
-            public BackgroundTask(XCad4DActivity oParent, bool bAttendFinish)
+            public DeleteEntitiesTask(XCad4DActivity oParent, bool bAttendFinish)
             {
                 recalcExtents = bAttendFinish;
                 activity = oParent;

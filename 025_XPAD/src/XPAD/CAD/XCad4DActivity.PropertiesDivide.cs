@@ -22,7 +22,7 @@ namespace XPAD.CAD
 
     public partial class XCad4DActivity : BaseActivity, IOnBarListener, IOnQuickActionClickListener
     {
-        private partial class BackgroundTask : AsyncTask<Java.Lang.String, int, bool>
+        private partial class DeleteEntitiesTask : AsyncTask<Java.Lang.String, int, bool>
         {
             #region private methods
             private void DrawSelectedEntities()
@@ -52,13 +52,13 @@ namespace XPAD.CAD
             #endregion
         }
 
-        private class ClearTask : AsyncTask<Java.Lang.String, int, bool>
+        private class PropertiesTask : AsyncTask<Java.Lang.String, int, bool>
         {
             bool selectionMade;
             bool useCurrentSelection;
             XCad4DActivity activity;
 
-            public ClearTask(XCad4DActivity parent, bool useSelection)
+            public PropertiesTask(XCad4DActivity parent, bool useSelection)
             {
                 useCurrentSelection = useSelection;
                 activity = parent;
@@ -217,14 +217,14 @@ namespace XPAD.CAD
             }
         }
 
-        private class PickPointsTask : AsyncTask<Java.Lang.String, int, bool>
+        private class DivideTask : AsyncTask<Java.Lang.String, int, bool>
         {
             XCad4DActivity activity;
             CommandLineInvoker document;
             CadEntity currentEntity;
             bool isEntityPick;
 
-            public PickPointsTask(XCad4DActivity parent, bool byCount, bool useSelection)
+            public DivideTask(XCad4DActivity parent, bool byCount, bool useSelection)
             {
                 activity = parent;
                 document = parent.surveyContext;
@@ -393,7 +393,7 @@ namespace XPAD.CAD
             }
         }
 
-        private partial class DrawEntitiesTask : AsyncTask<Java.Lang.String, int, bool>
+        private partial class OffsetTask : AsyncTask<Java.Lang.String, int, bool>
         {
             XCad4DActivity activity;
             CommandLineInvoker document;
@@ -402,7 +402,7 @@ namespace XPAD.CAD
             CadEntity previousEntity;
             bool preferLeft;
 
-            public DrawEntitiesTask(XCad4DActivity parent, bool useSelection)
+            public OffsetTask(XCad4DActivity parent, bool useSelection)
             {
                 activity = parent;
                 document = parent.surveyContext;

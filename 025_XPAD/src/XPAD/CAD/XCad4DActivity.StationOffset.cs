@@ -24,12 +24,12 @@ namespace XPAD.CAD
 		MIRITIA.Components.UI.ToolBar.IOnBarListener,
         MIRITIA.Components.UI.QuickActionWidget.IOnQuickActionClickListener
 	{
-        private partial class CalculateTask : Android.OS.AsyncTask<Java.Lang.String, int, bool> {
+        private partial class DistanceIntersectionTask : Android.OS.AsyncTask<Java.Lang.String, int, bool> {
             private void RegenerateModel() {
                 activity.cadView.Regen();
             }
         }
-        private partial class DrawTask : Android.OS.AsyncTask<Java.Lang.String, int, bool> {
+        private partial class StationOffsetTask : Android.OS.AsyncTask<Java.Lang.String, int, bool> {
             private XCad4DActivity activity;
             private Surveying.CommandLineInvoker surveyProject;
             private Surveying.CadEntity surveyDrawer;
@@ -43,7 +43,7 @@ namespace XPAD.CAD
             /// The preview state starts cleared, so nothing is drawn until a station has been
             /// evaluated.
             /// </summary>
-            public DrawTask(XCad4DActivity owner) {
+            public StationOffsetTask(XCad4DActivity owner) {
                 activity = owner;
                 surveyProject = owner.surveyContext;
                 surveyDrawer = null;

@@ -26,7 +26,7 @@ namespace XPAD.CAD
 {
 	public partial class XCad4DActivity : BaseActivity, MIRITIA.Components.UI.ToolBar.IOnBarListener, MIRITIA.Components.UI.QuickActionWidget.IOnQuickActionClickListener
 	{
-		private partial class MenuTask : AsyncTask<Java.Lang.String, int, bool>
+		private partial class ParcelSelectTask : AsyncTask<Java.Lang.String, int, bool>
 		{
 			/// <summary>
 			/// Lets the user pick one drawn entity and, on success, opens the parcel view with that
@@ -283,11 +283,11 @@ namespace XPAD.CAD
 			}
 		}
 
-		private class AboutTask : AsyncTask<Java.Lang.String, int, bool>
+		private class NamedPointTask : AsyncTask<Java.Lang.String, int, bool>
 		{
 			XCad4DActivity activity;
 
-			public AboutTask (XCad4DActivity owner)
+			public NamedPointTask (XCad4DActivity owner)
 			{
 				activity=owner;
 			}
@@ -388,11 +388,11 @@ namespace XPAD.CAD
 			}
 		}
 
-		private partial class HelpTask : AsyncTask<Java.Lang.String, int, bool>
+		private partial class CircleRadiusTask : AsyncTask<Java.Lang.String, int, bool>
 		{
 			XCad4DActivity activity;
 
-			public HelpTask (XCad4DActivity owner)
+			public CircleRadiusTask (XCad4DActivity owner)
 			{
 				activity=owner;
 			}
