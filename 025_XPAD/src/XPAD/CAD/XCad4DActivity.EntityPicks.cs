@@ -233,7 +233,7 @@ namespace XPAD.CAD
 			}
 		}
 
-		private class ThreePointArcTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
+		private class ArcPointsPickTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
 		{
 			private XYZPoint center;
 			private XCad4DActivity owner;
@@ -241,7 +241,7 @@ namespace XPAD.CAD
 			private XPAD.Survey.TTopoPoint secondPoint;
 			private XPAD.Survey.TTopoPoint thirdPoint;
 
-			public ThreePointArcTask(XCad4DActivity argActivity)
+			public ArcPointsPickTask(XCad4DActivity argActivity)
 			{
 				owner = argActivity;
 				firstPoint = null;

@@ -125,7 +125,7 @@ namespace XPAD.CAD
             return inputButtons == CADInputButtons.WaitWeakGPS || inputButtons == CADInputButtons.WaitAllGPS;
         }
 
-        private void RefreshPointsAsync(bool bSameFolder, bool bRecursive)
+        private void PickTopoPointAsync(bool bSameFolder, bool bRecursive)
         {
             // 
             // dar reset aos pontos - voltar a utilizar os utimos da nnova gemoetria
@@ -137,7 +137,7 @@ namespace XPAD.CAD
             new TopoPointPickTask(this, bSameFolder, bRecursive).Execute("");
         }
 
-        private void RefreshPointsAlternateAsync(bool bSameFolder, bool bRecursive)
+        private void PickTempPointsAsync(bool bSameFolder, bool bRecursive)
         {
             // 
             // dar reset aos pontos - voltar a utilizar os utimos da nnova gemoetria
@@ -147,7 +147,7 @@ namespace XPAD.CAD
             new LoadTempPointsTask(this, bSameFolder, bRecursive).Execute("");
         }
 
-        private void ResetPointsAsync()
+        private void SelectPointAsync()
         {
             // 
             // dar reset aos pontos - voltar a utilizar os utimos da nnova gemoetria
@@ -157,7 +157,7 @@ namespace XPAD.CAD
             new PointSelectTask(this).Execute("");
         }
 
-        private void ShowResultsAsync(bool bSameFolder, bool bRecursive)
+        private void SelectLineAsync(bool bSameFolder, bool bRecursive)
         {
             // 
             // dar reset aos pontos - voltar a utilizar os utimos da nnova gemoetria
@@ -167,7 +167,7 @@ namespace XPAD.CAD
             new LineSelectTask(this, bSameFolder, bRecursive).Execute("");
         }
 
-        private void ShowResultsWithLabelsAsync(bool bSameFolder, bool bRecursive)
+        private void SelectLineWithLabelsAsync(bool bSameFolder, bool bRecursive)
         {
             // 
             // dar reset aos pontos - voltar a utilizar os utimos da nnova gemoetria
@@ -175,11 +175,11 @@ namespace XPAD.CAD
             cadView.ResetLastPoints();
 
             // This overload hands the task two extra translated labels, the georeferencing title
-            // and the image-corner prompt. The plain ShowResultsAsync call does not pass them.
+            // and the image-corner prompt. The plain SelectLineAsync call does not pass them.
             new LineSelectTask(this, bSameFolder, bRecursive, buttonLabels[MultiLanguages.STRING_georeferencacao], buttonLabels[MultiLanguages.STRING_definir_pt_canto_img]).Execute("");
         }
 
-        private void ShowSummaryAsync(bool bSameFolder, bool bRecursive)
+        private void SelectArcAsync(bool bSameFolder, bool bRecursive)
         {
             // 
             // dar reset aos pontos - voltar a utilizar os utimos da nnova gemoetria
@@ -209,14 +209,14 @@ namespace XPAD.CAD
             new IntentPointsFlagTask(this, bApplyRefElements, ResourceIds.GetInt(134975) != 0, arrayExtraIDs).Execute("");
         }
 
-        private void ClearPointsAsync()
+        private void PickArcPointsAsync()
         {
             // 
             // dar reset aos pontos - voltar a utilizar os utimos da nnova gemoetria
             // 
             cadView.ResetLastPoints();
 
-            new ThreePointArcTask(this).Execute("");
+            new ArcPointsPickTask(this).Execute("");
         }
 
         private void HandleQuickAction(int nID)
@@ -297,11 +297,11 @@ namespace XPAD.CAD
             switch (nID - ResourceIds.GetInt(135139))
             {
                 case 0: this.StartActivityForResult(new Intent(this, typeof(XPAD.Survey.ParcelActivity)), ResourceIds.GetInt(135143)); break;
-                case 1: RunMenuTaskAsync(); break;
+                case 1: SelectParcelAsync(); break;
             }
         }
 
-        private void RunMenuTaskAsync()
+        private void SelectParcelAsync()
         {
             new ParcelSelectTask(this).Execute("");
         }

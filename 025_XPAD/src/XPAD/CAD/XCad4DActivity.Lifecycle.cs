@@ -51,11 +51,11 @@ namespace XPAD.CAD
             {
                 if (modeMatches(131338, 131342))
                 {
-                    this.RefreshPointsAlternateAsync(modeMatches(131346, 131350), modeMatches(131354, 131358));
+                    this.PickTempPointsAsync(modeMatches(131346, 131350), modeMatches(131354, 131358));
                 }
                 else
                 {
-                    this.RefreshPointsAsync(modeMatches(131362, 131366), modeMatches(131370, 131374));
+                    this.PickTopoPointAsync(modeMatches(131362, 131366), modeMatches(131370, 131374));
                 }
                 selectionMode = (CADSelectionMode)ResourceIds.GetInt(131378);
                 // Returning here keeps the later checks from running, because they test the old
@@ -64,31 +64,31 @@ namespace XPAD.CAD
             }
             if (modeMatches(131382, 131386))
             {
-                this.ResetPointsAsync();
+                this.SelectPointAsync();
                 selectionMode = (CADSelectionMode)ResourceIds.GetInt(131390);
                 return;
             }
             if (modeMatches(131394, 131398))
             {
-                this.ShowResultsAsync(modeMatches(131402, 131406), modeMatches(131410, 131414));
+                this.SelectLineAsync(modeMatches(131402, 131406), modeMatches(131410, 131414));
                 selectionMode = (CADSelectionMode)ResourceIds.GetInt(131418);
                 return;
             }
             if (modeMatches(131422, 131426))
             {
-                this.ShowSummaryAsync(modeMatches(131430, 131434), modeMatches(131438, 131442));
+                this.SelectArcAsync(modeMatches(131430, 131434), modeMatches(131438, 131442));
                 selectionMode = (CADSelectionMode)ResourceIds.GetInt(131446);
                 return;
             }
             if (modeMatches(131450, 131454))
             {
-                this.ClearPointsAsync();
+                this.PickArcPointsAsync();
                 selectionMode = (CADSelectionMode)ResourceIds.GetInt(131458);
                 return;
             }
             if (modeMatches(131462, 131466))
             {
-                this.ShowResultsWithLabelsAsync(modeMatches(131470, 131474), modeMatches(131478, 131482));
+                this.SelectLineWithLabelsAsync(modeMatches(131470, 131474), modeMatches(131478, 131482));
                 selectionMode = (CADSelectionMode)ResourceIds.GetInt(131486);
                 return;
             }
