@@ -39,32 +39,32 @@ namespace XPAD.CAD
 
                         if (activity.ReadSnappedPoint(activity.buttonLabels[ResourceIds.GetInt(141377)], ResourceIds.GetInt(141381) != 0, ResourceIds.GetInt(141385) != 0, out firstPoint, out firstTopoPoint))
                         {
-                            includeBearings = ResourceIds.GetInt(141389) != 0;
+                            hasFirstPoint = ResourceIds.GetInt(141389) != 0;
                             DrawSelection();
 
                             do
                             {
-                                middleStation = null;
+                                middleTopoPoint = null;
 
-                                if (activity.ReadSnappedPoint(activity.buttonLabels[ResourceIds.GetInt(141393)], ResourceIds.GetInt(141397) != 0, ResourceIds.GetInt(141401) != 0, out middlePoint, out middleStation))
+                                if (activity.ReadSnappedPoint(activity.buttonLabels[ResourceIds.GetInt(141393)], ResourceIds.GetInt(141397) != 0, ResourceIds.GetInt(141401) != 0, out middlePoint, out middleTopoPoint))
                                 {
-                                    includeDistances = ResourceIds.GetInt(141405) != 0;
+                                    hasMiddlePoint = ResourceIds.GetInt(141405) != 0;
                                     DrawSelection();
 
                                     do
                                     {
-                                        endStation = null;
+                                        endTopoPoint = null;
 
-                                        if (activity.ReadSnappedPoint(activity.buttonLabels[ResourceIds.GetInt(141409)], ResourceIds.GetInt(141413) != 0, ResourceIds.GetInt(141417) != 0, out endPoint, out endStation))
+                                        if (activity.ReadSnappedPoint(activity.buttonLabels[ResourceIds.GetInt(141409)], ResourceIds.GetInt(141413) != 0, ResourceIds.GetInt(141417) != 0, out endPoint, out endTopoPoint))
                                         {
-                                            includeAreas = ResourceIds.GetInt(141421) != 0;
+                                            hasEndPoint = ResourceIds.GetInt(141421) != 0;
                                             DrawSelection();
 
                                             // This pause keeps the third highlight visible before
                                             // the report screen opens over it.
                                             Thread.Sleep(ResourceIds.GetInt(141425));
 
-                                            List<string> parameters = BuildReport(firstPoint, firstTopoPoint, middlePoint, middleStation, endPoint, endStation);
+                                            List<string> parameters = BuildReport(firstPoint, firstTopoPoint, middlePoint, middleTopoPoint, endPoint, endTopoPoint);
 
                                             Intent intent = new Intent(activity, typeof(CADInfoActivity));
                                             intent.PutExtra(StringTable.GetString2(26631), activity.buttonLabels[ResourceIds.GetInt(141429)]);
@@ -75,7 +75,7 @@ namespace XPAD.CAD
                                             // Clearing the third flag after the report means the
                                             // next pass of the innermost loop starts without the
                                             // old end point being drawn.
-                                            includeAreas = ResourceIds.GetInt(141441) != 0;
+                                            hasEndPoint = ResourceIds.GetInt(141441) != 0;
                                             DrawSelection();
                                         }
                                         else
@@ -84,7 +84,7 @@ namespace XPAD.CAD
                                         }
                                     } while (!done);
 
-                                    includeDistances = ResourceIds.GetInt(141449) != 0;
+                                    hasMiddlePoint = ResourceIds.GetInt(141449) != 0;
                                     DrawSelection();
 
                                     // When the input button matches the value here, the whole task
@@ -98,7 +98,7 @@ namespace XPAD.CAD
                                 }
                             } while (!done);
 
-                            includeBearings = ResourceIds.GetInt(141465) != 0;
+                            hasFirstPoint = ResourceIds.GetInt(141465) != 0;
                             DrawSelection();
 
                             // Same exit check at the outer level: one input choice here ends
@@ -144,16 +144,16 @@ namespace XPAD.CAD
             {
                 bool began = activity.cadView.BeginDrawSelected();
 
-                if (includeBearings)
+                if (hasFirstPoint)
                 {
                     activity.cadView.DrawOsnapSymbol((OsnapType)ResourceIds.GetInt(141489), firstPoint.X, firstPoint.Y, firstPoint.Z.Value, ResourceIds.GetInt(141493), ResourceIds.GetInt(141497) != 0);
 
-                    if (includeDistances)
+                    if (hasMiddlePoint)
                     {
                         activity.cadView.DrawOsnapSymbol((OsnapType)ResourceIds.GetInt(141501), middlePoint.X, middlePoint.Y, middlePoint.Z.Value, ResourceIds.GetInt(141505), ResourceIds.GetInt(141509) != 0);
                         activity.cadView.DrawLineSelected(firstPoint.X, firstPoint.Y, ResourceIds.GetDouble(141513), middlePoint.X, middlePoint.Y, ResourceIds.GetDouble(141521));
 
-                        if (includeAreas)
+                        if (hasEndPoint)
                         {
                             activity.cadView.DrawOsnapSymbol((OsnapType)ResourceIds.GetInt(141529), endPoint.X, endPoint.Y, endPoint.Z.Value, ResourceIds.GetInt(141533), ResourceIds.GetInt(141537) != 0);
                             // The second line runs from the first point to the end point, not from

@@ -295,17 +295,17 @@ namespace XPAD.CAD
             private XCad4DActivity activity;
             private CommandLineInvoker context;
 
-            private bool includeBearings;
-            private bool includeDistances;
-            private bool includeAreas;
+            private bool hasFirstPoint;
+            private bool hasMiddlePoint;
+            private bool hasEndPoint;
 
             private XYZPoint firstPoint;
             private XYZPoint middlePoint;
             private XYZPoint endPoint;
 
             private TTopoPoint firstTopoPoint;
-            private TTopoPoint middleStation;
-            private TTopoPoint endStation;
+            private TTopoPoint middleTopoPoint;
+            private TTopoPoint endTopoPoint;
 
             #endregion
             #region Constructors
@@ -325,9 +325,9 @@ namespace XPAD.CAD
             {
                 activity.finishRequested = ResourceIds.GetInt( 141353 ) != 0;
 
-                includeBearings = ResourceIds.GetInt( 141357 ) != 0;
-                includeDistances = ResourceIds.GetInt( 141361 ) != 0;
-                includeAreas = ResourceIds.GetInt( 141365 ) != 0;
+                hasFirstPoint = ResourceIds.GetInt( 141357 ) != 0;
+                hasMiddlePoint = ResourceIds.GetInt( 141361 ) != 0;
+                hasEndPoint = ResourceIds.GetInt( 141365 ) != 0;
 
                 firstPoint = new XYZPoint();
                 middlePoint = new XYZPoint();
@@ -336,8 +336,8 @@ namespace XPAD.CAD
                 // The topo point references start out null and stay null until a point is actually
                 // resolved.
                 firstTopoPoint = null;
-                middleStation = null;
-                endStation = null;
+                middleTopoPoint = null;
+                endTopoPoint = null;
             }
 
             #endregion
