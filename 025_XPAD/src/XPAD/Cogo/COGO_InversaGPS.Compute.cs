@@ -36,12 +36,12 @@ namespace XPAD.Cogo
             // All output fields are reset or reloaded with ResourceIds values before any branch
             // runs. A mode that returns early, or that is skipped because a point is null or lacks
             // XYZData, leaves these values in place instead of stale values from an earlier run.
-            CurrentPoint.Reset();
-            SavedValueTwo = ResourceIds.GetDouble(344681);
+            arcCenter.Reset();
+            StartAngle = ResourceIds.GetDouble(344681);
             EndAngle = ResourceIds.GetDouble(344689);
             arcRadius = ResourceIds.GetDouble(344673);
             arcClockwise = (ResourceIds.GetInt(344697) != 0);
-            AntennaHeight = ResourceIds.GetDouble(344701);
+            ReferenceLength = ResourceIds.GetDouble(344701);
 
             // The selected reference mode decides which inverse is computed. Only one branch runs.
             // If the index matches no mode, the method returns the starting result with the values
@@ -54,13 +54,13 @@ namespace XPAD.Cogo
                 {
                     if ((ParamFragment.firstPointInput.PointSelected.XYZData) && (ParamFragment.secondPointInput.PointSelected.XYZData))
                     {
-                        // In this mode AntennaHeight holds the plan (2D) distance between the two
+                        // In this mode ReferenceLength holds the plan (2D) distance between the two
                         // points, not a height.
-                        AntennaHeight = MIRITIA.Core.Maths.Distance2D(ParamFragment.firstPointInput.PointSelected.PointPosition, ParamFragment.secondPointInput.PointSelected.PointPosition);
+                        ReferenceLength = MIRITIA.Core.Maths.Distance2D(ParamFragment.firstPointInput.PointSelected.PointPosition, ParamFragment.secondPointInput.PointSelected.PointPosition);
                         // Two points closer than the ResourceIds threshold count as coincident.
                         // The method warns about them only when bTestInput is true, but it rejects
                         // them in either case.
-                        if (AntennaHeight < ResourceIds.GetDouble(344713))
+                        if (ReferenceLength < ResourceIds.GetDouble(344713))
                         {
                             if (bTestInput)
                             {
@@ -97,10 +97,10 @@ namespace XPAD.Cogo
                             return result;
                         }
                         // The circle is fitted through the first, third and second points. The
-                        // call writes the centre straight into CurrentPoint and the radius into
+                        // call writes the centre straight into arcCenter and the radius into
                         // arcRadius. A false return, as with collinear points, falls through to
                         // the warning in the else branch.
-                        if (MIRITIA.Core.Maths.Points2Circle(ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.thirdPointInput.PointSelected.PointPosition.X, ParamFragment.thirdPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, out CurrentPoint.X, out CurrentPoint.Y, out arcRadius))
+                        if (MIRITIA.Core.Maths.Points2Circle(ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.thirdPointInput.PointSelected.PointPosition.X, ParamFragment.thirdPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, out arcCenter.X, out arcCenter.Y, out arcRadius))
                         {
                             double ux;
                             double uy;
@@ -110,9 +110,9 @@ namespace XPAD.Cogo
 
                             // The start angle is the direction from the centre to the first point,
                             // and EndAngle is the direction from the centre to the third point.
-                            MIRITIA.Core.Maths.Versore(CurrentPoint.X, CurrentPoint.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, out ux, out uy, out h, out dir, out dist);
-                            SavedValueTwo = MIRITIA.Core.Maths.Versore2Ang(ux, uy);
-                            MIRITIA.Core.Maths.Versore(CurrentPoint.X, CurrentPoint.Y, ParamFragment.thirdPointInput.PointSelected.PointPosition.X, ParamFragment.thirdPointInput.PointSelected.PointPosition.Y, out ux, out uy, out h, out dir, out dist);
+                            MIRITIA.Core.Maths.Versore(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, out ux, out uy, out h, out dir, out dist);
+                            StartAngle = MIRITIA.Core.Maths.Versore2Ang(ux, uy);
+                            MIRITIA.Core.Maths.Versore(arcCenter.X, arcCenter.Y, ParamFragment.thirdPointInput.PointSelected.PointPosition.X, ParamFragment.thirdPointInput.PointSelected.PointPosition.Y, out ux, out uy, out h, out dir, out dist);
                             EndAngle = MIRITIA.Core.Maths.Versore2Ang(ux, uy);
 
                             double xD = 0;
@@ -127,7 +127,7 @@ namespace XPAD.Cogo
                             arcClockwise = zD < ResourceIds.GetDouble(344773);
                             // The arc length runs from the first point to the third around the
                             // fitted centre, in the direction found above.
-                            AntennaHeight = MIRITIA.Core.Maths.CalcArcLength(CurrentPoint.X, CurrentPoint.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.thirdPointInput.PointSelected.PointPosition.X, ParamFragment.thirdPointInput.PointSelected.PointPosition.Y, arcRadius, arcClockwise);
+                            ReferenceLength = MIRITIA.Core.Maths.CalcArcLength(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.thirdPointInput.PointSelected.PointPosition.X, ParamFragment.thirdPointInput.PointSelected.PointPosition.Y, arcRadius, arcClockwise);
                             return result;
                         }
                         else
@@ -171,7 +171,7 @@ namespace XPAD.Cogo
 
                             if (iNoOfIntPoints == ResourceIds.GetInt(344801))
                             {  // si è rilevato un punto unico
-                                CurrentPoint = Int1;
+                                arcCenter = Int1;
                             }
                             else
                             {
@@ -183,23 +183,23 @@ namespace XPAD.Cogo
 
                                 if (Len1 < Len2)
                                 {
-                                    CurrentPoint = Int1;
+                                    arcCenter = Int1;
                                 }
                                 else
                                 {
-                                    CurrentPoint = Int2;
+                                    arcCenter = Int2;
                                 }
                             }
 
-                            MIRITIA.Core.Maths.Versore(CurrentPoint.X, CurrentPoint.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, out ux, out uy, out h, out dir, out dist);
-                            SavedValueTwo = MIRITIA.Core.Maths.Versore2Ang(ux, uy);
-                            MIRITIA.Core.Maths.Versore(CurrentPoint.X, CurrentPoint.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, out ux, out uy, out h, out dir, out dist);
+                            MIRITIA.Core.Maths.Versore(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, out ux, out uy, out h, out dir, out dist);
+                            StartAngle = MIRITIA.Core.Maths.Versore2Ang(ux, uy);
+                            MIRITIA.Core.Maths.Versore(arcCenter.X, arcCenter.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, out ux, out uy, out h, out dir, out dist);
                             EndAngle = MIRITIA.Core.Maths.Versore2Ang(ux, uy);
                             // Here the arc direction comes from the switch, not from a third
                             // point. The radius is the one the user entered.
                             arcClockwise = ((MIRITIA.Components.UI.SwitchButtonBase)ParamFragment.switchInput.SwitchComponent).Checked;
                             arcRadius = ParamFragment.RadiusValue;
-                            AntennaHeight = MIRITIA.Core.Maths.CalcArcLength(CurrentPoint.X, CurrentPoint.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, arcRadius, arcClockwise);
+                            ReferenceLength = MIRITIA.Core.Maths.CalcArcLength(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, arcRadius, arcClockwise);
                             return result;
                         }
                         else
@@ -218,9 +218,9 @@ namespace XPAD.Cogo
             {
                 // The drawn-line mode takes the length of the active session. With no session, it
                 // reports a failure, with a warning only when bTestInput is true.
-                if (ActiveSession != null)
+                if (ReferenceEntity != null)
                 {
-                    AntennaHeight = ActiveSession.Length();
+                    ReferenceLength = ReferenceEntity.Length();
                 }
                 else
                 {

@@ -8,16 +8,16 @@ namespace XPAD.Cogo
         /// </summary>
         private void InitializeControls()
         {
-            ActiveSession = null;
+            ReferenceEntity = null;
             // The reference point and arc values start from stored defaults; the boolean argument
             // is read from a stored integer, where any non-zero value means true.
-            CurrentPoint = new MIRITIA.Core.XYZPoint(Surveying.ResourceIds.GetDouble(343421), Surveying.ResourceIds.GetDouble(343429), Surveying.ResourceIds.GetDouble(343437), Surveying.ResourceIds.GetInt(343445) != 0);
+            arcCenter = new MIRITIA.Core.XYZPoint(Surveying.ResourceIds.GetDouble(343421), Surveying.ResourceIds.GetDouble(343429), Surveying.ResourceIds.GetDouble(343437), Surveying.ResourceIds.GetInt(343445) != 0);
             arcRadius = Surveying.ResourceIds.GetDouble(343449);
-            SavedValueTwo = Surveying.ResourceIds.GetDouble(343457);
+            StartAngle = Surveying.ResourceIds.GetDouble(343457);
             EndAngle = Surveying.ResourceIds.GetDouble(343465);
             arcClockwise = Surveying.ResourceIds.GetInt(343473) != 0;
-            AntennaHeight = Surveying.ResourceIds.GetDouble(343477);
-            AntennaHeight2 = Surveying.ResourceIds.GetDouble(343485);
+            ReferenceLength = Surveying.ResourceIds.GetDouble(343477);
+            HorizontalDistance = Surveying.ResourceIds.GetDouble(343485);
             AutoSaveEnabled = Surveying.ResourceIds.GetInt(343493) != 0;
             // The second point starts as the default value until one is chosen.
             CurrentPoint2 = default(MIRITIA.Core.XYZPoint);

@@ -94,14 +94,14 @@ namespace XPAD.Cogo
                                         // direction flags. This call derives its flag by comparing
                                         // arcClockwise with a configured value, and the next call
                                         // passes arcClockwise directly.
-                                        CadView.DrawArc(CurrentPoint.X, CurrentPoint.Y, ResourceIds.GetDouble(345125), arcRadius, SavedValueTwo, EndAngle, (arcClockwise ? 1 : 0) == ResourceIds.GetInt(345133), (short)ResourceIds.GetInt(345137), (short)ResourceIds.GetInt(345141), (short)ResourceIds.GetInt(345145), ResourceIds.GetSingle(345149), (DrawingMode)ResourceIds.GetInt(345153));
-                                        CadView.DrawArc(CurrentPoint.X, CurrentPoint.Y, ResourceIds.GetDouble(345157), arcRadius, SavedValueTwo, EndAngle, arcClockwise, (short)ResourceIds.GetInt(345165), (short)ResourceIds.GetInt(345169), (short)ResourceIds.GetInt(345173), ResourceIds.GetSingle(345177), (DrawingMode)ResourceIds.GetInt(345181));
+                                        CadView.DrawArc(arcCenter.X, arcCenter.Y, ResourceIds.GetDouble(345125), arcRadius, StartAngle, EndAngle, (arcClockwise ? 1 : 0) == ResourceIds.GetInt(345133), (short)ResourceIds.GetInt(345137), (short)ResourceIds.GetInt(345141), (short)ResourceIds.GetInt(345145), ResourceIds.GetSingle(345149), (DrawingMode)ResourceIds.GetInt(345153));
+                                        CadView.DrawArc(arcCenter.X, arcCenter.Y, ResourceIds.GetDouble(345157), arcRadius, StartAngle, EndAngle, arcClockwise, (short)ResourceIds.GetInt(345165), (short)ResourceIds.GetInt(345169), (short)ResourceIds.GetInt(345173), ResourceIds.GetSingle(345177), (DrawingMode)ResourceIds.GetInt(345181));
                                         ParamFragment.firstPointInput.PointSelected.DrawWithLayer(CurrentDocument, CadView, (DrawingMode)ResourceIds.GetInt(345185));
                                         ParamFragment.secondPointInput.PointSelected.DrawWithLayer(CurrentDocument, CadView, (DrawingMode)ResourceIds.GetInt(345189));
                                         ParamFragment.thirdPointInput.PointSelected.DrawWithLayer(CurrentDocument, CadView, (DrawingMode)ResourceIds.GetInt(345193));
                                     }
                                     else
-                                        DrawFilledCircle(CurrentPoint, arcRadius, (short)ResourceIds.GetInt(345197), (short)ResourceIds.GetInt(345201), (short)ResourceIds.GetInt(345205), (byte)ResourceIds.GetInt(345209));
+                                        DrawFilledCircle(arcCenter, arcRadius, (short)ResourceIds.GetInt(345197), (short)ResourceIds.GetInt(345201), (short)ResourceIds.GetInt(345205), (byte)ResourceIds.GetInt(345209));
                                 }
                             }
                         }
@@ -116,27 +116,27 @@ namespace XPAD.Cogo
                                 {
                                     // The same two-pass drawing as the three-point arc; only two
                                     // input points are required here.
-                                    CadView.DrawArc(CurrentPoint.X, CurrentPoint.Y, ResourceIds.GetDouble(345217), arcRadius, SavedValueTwo, EndAngle, (arcClockwise ? 1 : 0) == ResourceIds.GetInt(345225), (short)ResourceIds.GetInt(345229), (short)ResourceIds.GetInt(345233), (short)ResourceIds.GetInt(345237), ResourceIds.GetSingle(345241), (DrawingMode)ResourceIds.GetInt(345245));
-                                    CadView.DrawArc(CurrentPoint.X, CurrentPoint.Y, ResourceIds.GetDouble(345249), arcRadius, SavedValueTwo, EndAngle, arcClockwise, (short)ResourceIds.GetInt(345257), (short)ResourceIds.GetInt(345261), (short)ResourceIds.GetInt(345265), ResourceIds.GetSingle(345269), (DrawingMode)ResourceIds.GetInt(345273));
+                                    CadView.DrawArc(arcCenter.X, arcCenter.Y, ResourceIds.GetDouble(345217), arcRadius, StartAngle, EndAngle, (arcClockwise ? 1 : 0) == ResourceIds.GetInt(345225), (short)ResourceIds.GetInt(345229), (short)ResourceIds.GetInt(345233), (short)ResourceIds.GetInt(345237), ResourceIds.GetSingle(345241), (DrawingMode)ResourceIds.GetInt(345245));
+                                    CadView.DrawArc(arcCenter.X, arcCenter.Y, ResourceIds.GetDouble(345249), arcRadius, StartAngle, EndAngle, arcClockwise, (short)ResourceIds.GetInt(345257), (short)ResourceIds.GetInt(345261), (short)ResourceIds.GetInt(345265), ResourceIds.GetSingle(345269), (DrawingMode)ResourceIds.GetInt(345273));
                                     ParamFragment.firstPointInput.PointSelected.DrawWithLayer(CurrentDocument, CadView, (DrawingMode)ResourceIds.GetInt(345277));
                                     ParamFragment.secondPointInput.PointSelected.DrawWithLayer(CurrentDocument, CadView, (DrawingMode)ResourceIds.GetInt(345281));
                                 }
                                 else
-                                    DrawFilledCircle(CurrentPoint, arcRadius, (short)ResourceIds.GetInt(345285), (short)ResourceIds.GetInt(345289), (short)ResourceIds.GetInt(345293), (byte)ResourceIds.GetInt(345297));
+                                    DrawFilledCircle(arcCenter, arcRadius, (short)ResourceIds.GetInt(345285), (short)ResourceIds.GetInt(345289), (short)ResourceIds.GetInt(345293), (byte)ResourceIds.GetInt(345297));
                             }
                         }
                     }
                     else if (RifFragment.rgMenuItemIndex == ResourceIds.GetInt(345301))
                     {
-                        if (ActiveSession != null)
+                        if (ReferenceEntity != null)
                         {
                             // The session colour is reset on every redraw, so any earlier colour
                             // is overwritten.
-                            ActiveSession.ColorIndex = (short)ResourceIds.GetInt(345305);
+                            ReferenceEntity.ColorIndex = (short)ResourceIds.GetInt(345305);
                             if (clear)
-                                ActiveSession.DrawWithLayer(CurrentDocument, CadView, (DrawingMode)ResourceIds.GetInt(345309));
+                                ReferenceEntity.DrawWithLayer(CurrentDocument, CadView, (DrawingMode)ResourceIds.GetInt(345309));
                             else
-                                ActiveSession.DrawOnOsmMap(CurrentDocument, MapViewer, (DrawingMode)ResourceIds.GetInt(345313));
+                                ReferenceEntity.DrawOnOsmMap(CurrentDocument, MapViewer, (DrawingMode)ResourceIds.GetInt(345313));
                         }
                     }
                     // The live line to the topo point is drawn only when the panel switch is off,

@@ -175,12 +175,12 @@ namespace XPAD.Cogo
                                 }
                                 else
                                     if (RifFragment.rgMenuItemIndex == ResourceIds.GetInt(345525) &&
-                                        ActiveSession != null)
+                                        ReferenceEntity != null)
                                     {
                                         // The session's colour is set before drawing so that it
                                         // shows in a fixed colour on the map.
-                                        ActiveSession.ColorIndex = (short)ResourceIds.GetInt(345529);
-                                        bool f = ActiveSession.DrawOnOsmMap(CurrentDocument, MapViewer, (DrawingMode)ResourceIds.GetInt(345533));
+                                        ReferenceEntity.ColorIndex = (short)ResourceIds.GetInt(345529);
+                                        bool f = ReferenceEntity.DrawOnOsmMap(CurrentDocument, MapViewer, (DrawingMode)ResourceIds.GetInt(345533));
                                     }
 
                     // The auto-saved topo point is drawn only when the switch is off and receiver
@@ -432,12 +432,12 @@ namespace XPAD.Cogo
                         }
                     }
                 }
-                // When no position is read on this tick, the antenna height, auto-save flag and
+                // When no position is read on this tick, the horizontal distance, auto-save flag and
                 // current Z value are reset. This keeps a later save from using values from an
                 // earlier fix.
                 if (!PositionRead)
                 {
-                    AntennaHeight2 = ResourceIds.GetDouble(345589);
+                    HorizontalDistance = ResourceIds.GetDouble(345589);
                     AutoSaveEnabled = ResourceIds.GetInt(345597) != 0;
                     CurrentPoint2.Z.Reset();
                 }

@@ -178,7 +178,7 @@ namespace XPAD.Cogo
       CurrentPoint2.Z.Reset();
       // Reset clears the computed height and antenna height. It also clears AutoSaveEnabled, so
       // storing or staking out needs a new computation first.
-      AntennaHeight2  = 0.0;
+      HorizontalDistance  = 0.0;
       //--
       AutoSaveEnabled = false;
       ActiveLabel = "";

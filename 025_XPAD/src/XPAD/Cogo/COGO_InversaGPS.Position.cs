@@ -43,14 +43,14 @@ namespace XPAD.Cogo
       AutoSaveEnabled = ResourceIds.GetInt(344833) != 0;
       CurrentPoint2.Z.Reset();
       double station = ResourceIds.GetDouble(344837);
-      AntennaHeight2 = ResourceIds.GetDouble(344845);
+      HorizontalDistance = ResourceIds.GetDouble(344845);
       ActiveLabel = "";
 
       if (RifFragment.rgMenuItemIndex == 0 && ParamFragment.firstPointInput.PointSelected != null)
       {
-        // For a single reference point, the horizontal distance to it is stored in AntennaHeight2
+        // For a single reference point, the horizontal distance to it is stored in HorizontalDistance
         // and the point itself becomes the result.
-        AntennaHeight2 = Maths.Distance2D(x, y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y);
+        HorizontalDistance = Maths.Distance2D(x, y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y);
         CurrentPoint2 = ParamFragment.firstPointInput.PointSelected.PointPosition;
         AutoSaveEnabled = ResourceIds.GetInt(344853) != 0;
       }
@@ -61,7 +61,7 @@ namespace XPAD.Cogo
         // locals.
         Maths.XYZ2DistSq(ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.Z,
                          ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.Z,
-                         x, y, out CurrentPoint2.X, out CurrentPoint2.Y, out CurrentPoint2.Z, out station, out AntennaHeight2);
+                         x, y, out CurrentPoint2.X, out CurrentPoint2.Y, out CurrentPoint2.Z, out station, out HorizontalDistance);
         AutoSaveEnabled = ResourceIds.GetInt(344861) != 0;
       }
       else if (ParamFragment.firstPointInput.PointSelected != null && ParamFragment.secondPointInput.PointSelected != null &&
@@ -72,7 +72,7 @@ namespace XPAD.Cogo
         second.Z.Value = ResourceIds.GetDouble(344885);
         second.Z.IsValue = ResourceIds.GetInt(344893) != 0;
         bool firstOnArc, secondOnArc;
-        int intersections = Maths.IntersectSegmentArc(x, y, CurrentPoint.X, CurrentPoint.Y, CurrentPoint.X, CurrentPoint.Y, arcRadius, SavedValueTwo, EndAngle, arcClockwise,
+        int intersections = Maths.IntersectSegmentArc(x, y, arcCenter.X, arcCenter.Y, arcCenter.X, arcCenter.Y, arcRadius, StartAngle, EndAngle, arcClockwise,
                                                       out first.X, out first.Y, out firstOnArc, out second.X, out second.Y, out secondOnArc);
         // Only the intersection counts compared here pick a projected point and set
         // AutoSaveEnabled; any other count keeps the flag from the reset at the top, so the
@@ -104,21 +104,21 @@ namespace XPAD.Cogo
         // rest on the defaults of first and second.
         if (AutoSaveEnabled)
         {
-          station = Maths.CalcArcLength(CurrentPoint.X, CurrentPoint.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, CurrentPoint2.X, CurrentPoint2.Y, arcRadius, arcClockwise);
+          station = Maths.CalcArcLength(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, CurrentPoint2.X, CurrentPoint2.Y, arcRadius, arcClockwise);
           // The offset sign follows the arc direction: for a clockwise arc a position inside the
           // radius gives a positive offset, for a counter-clockwise arc a position outside it
           // does. With radius 50 and a position 48 from the centre, clockwise gives 2 and
           // counter-clockwise gives -2.
           if (arcClockwise)
-            AntennaHeight2 = arcRadius - Maths.Distance2D(x, y, CurrentPoint.X, CurrentPoint.Y);
+            HorizontalDistance = arcRadius - Maths.Distance2D(x, y, arcCenter.X, arcCenter.Y);
           else
-            AntennaHeight2 = Maths.Distance2D(x, y, CurrentPoint.X, CurrentPoint.Y) - arcRadius;
+            HorizontalDistance = Maths.Distance2D(x, y, arcCenter.X, arcCenter.Y) - arcRadius;
 
           // An elevation is interpolated only when both end points carry one; otherwise
           // CurrentPoint2.Z stays in the state set by the reset at the top.
           if (ParamFragment.firstPointInput.PointSelected.PointPosition.Z.IsValue && ParamFragment.secondPointInput.PointSelected.PointPosition.Z.IsValue)
           {
-            double endStation = Maths.CalcArcLength(CurrentPoint.X, CurrentPoint.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y,
+            double endStation = Maths.CalcArcLength(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y,
                                                     ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, arcRadius, arcClockwise);
             // The elevation is interpolated along the arc by station, between the first point's Z
             // and the second point's Z at endStation, the arc length to the second point.
@@ -130,7 +130,7 @@ namespace XPAD.Cogo
       else if (RifFragment.rgMenuItemIndex == ResourceIds.GetInt(344925))
       {
         double elevationDelta;
-        AutoSaveEnabled = ActiveSession.XYZ2StationOffset(x, y, out CurrentPoint2.X, out CurrentPoint2.Y, out CurrentPoint2.Z, out station, out AntennaHeight2, out elevationDelta);
+        AutoSaveEnabled = ReferenceEntity.XYZ2StationOffset(x, y, out CurrentPoint2.X, out CurrentPoint2.Y, out CurrentPoint2.Z, out station, out HorizontalDistance, out elevationDelta);
       }
 
       // Results are always shown, even when no branch matched, using the reset values.

@@ -100,15 +100,15 @@ namespace XPAD.Cogo
         internal InversaPosFragment PosFragment;
         internal InversaResultFragment ResultFragment;
 
-        private Surveying.CadEntity ActiveSession;
+        private Surveying.CadEntity ReferenceEntity;
 
-        private MIRITIA.Core.XYZPoint CurrentPoint;
-        private double arcRadius, SavedValueTwo, EndAngle;
+        private MIRITIA.Core.XYZPoint arcCenter;
+        private double arcRadius, StartAngle, EndAngle;
         private bool arcClockwise;
 
-        internal double AntennaHeight;
+        internal double ReferenceLength;
         internal bool AutoSaveEnabled;
-        internal double AntennaHeight2;
+        internal double HorizontalDistance;
         internal MIRITIA.Core.XYZPoint CurrentPoint2;
         private string ActiveLabel;
 
@@ -271,7 +271,7 @@ namespace XPAD.Cogo
 			{
 				if (CurrentDocument.Selection.SelectedEntities != null && CurrentDocument.Selection.SelectedEntities.Count >= ResourceIds.GetInt(343381))
 				{
-					ActiveSession = CurrentDocument.Selection.SelectedEntities[ResourceIds.GetInt(343385)];
+					ReferenceEntity = CurrentDocument.Selection.SelectedEntities[ResourceIds.GetInt(343385)];
 					RefreshMapView();
 					// The selection is cleared after its entity is stored, so the next point
 					// selection starts empty.

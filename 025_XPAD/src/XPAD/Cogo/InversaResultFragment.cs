@@ -105,14 +105,14 @@ namespace XPAD.Cogo
 				}
 				if (mAppGlobal.SurveyConfig.IsCombinedScaleFactor)
 				{
-					double GridDist = mAppGlobal.SurveyConfig.GridToGround(mActivity.AntennaHeight2);
+					double GridDist = mAppGlobal.SurveyConfig.GridToGround(mActivity.HorizontalDistance);
 					mItems.Add(Row(String.Concat(mActivity.FieldValues[ResourceIds.GetInt(346322)], StringTable.GetString2(2669), mActivity.FieldValues[ResourceIds.GetInt(346326)], StringTable.GetString2(2681)),
 						mActivity.FieldValues[ResourceIds.GetInt(346330)], "", mAppGlobal.LineStore.FormatName(GridDist)));
 					if (vDist.IsValue)
 					{
-						// Combines the height difference with AntennaHeight2 as the two legs of a
-						// right triangle, for example vDist 3 and AntennaHeight2 4 give 5.
-						GridDist = Math.Sqrt(vDist.Value * vDist.Value + mActivity.AntennaHeight2 * mActivity.AntennaHeight2);
+						// Combines the height difference with HorizontalDistance as the two legs of a
+						// right triangle, for example vDist 3 and HorizontalDistance 4 give 5.
+						GridDist = Math.Sqrt(vDist.Value * vDist.Value + mActivity.HorizontalDistance * mActivity.HorizontalDistance);
 						mItems.Add(Row("", mActivity.FieldValues[ResourceIds.GetInt(346334)], "", mAppGlobal.LineStore.FormatName(GridDist)));
 					}
 					// sDist is only filled on the combined scale factor path. Everywhere else it
@@ -120,7 +120,7 @@ namespace XPAD.Cogo
 					sDist = String.Concat(StringTable.GetString2(2669), mActivity.FieldValues[ResourceIds.GetInt(346338)], StringTable.GetString2(2681));
 				}
 				mItems.Add(Row(String.Concat(mActivity.FieldValues[ResourceIds.GetInt(346342)], sDist), mActivity.FieldValues[ResourceIds.GetInt(346346)], "",
-					mAppGlobal.LineStore.FormatName(mActivity.AntennaHeight2)));
+					mAppGlobal.LineStore.FormatName(mActivity.HorizontalDistance)));
 				if (hDist.IsValue)
 				{
 					mItems.Add(Row("", mActivity.FieldValues[ResourceIds.GetInt(346350)], "", mAppGlobal.LineStore.FormatName(hDist.Value)));
@@ -148,9 +148,9 @@ namespace XPAD.Cogo
 					if (vDist.IsValue)
 					{
 						// The zenith is derived from Atan2 of the height difference over
-						// AntennaHeight2. Atan2 handles a zero second argument without dividing.
+						// HorizontalDistance. Atan2 handles a zero second argument without dividing.
 						mItems.Add(Row(mActivity.FieldValues[ResourceIds.GetInt(346370)], "", "",
-							Maths.AngleToString(ResourceIds.GetDouble(346374) - Math.Atan2(vDist.Value, mActivity.AntennaHeight2),
+							Maths.AngleToString(ResourceIds.GetDouble(346374) - Math.Atan2(vDist.Value, mActivity.HorizontalDistance),
 								mAppGlobal.LineStore.DistanceUnits2.AngleUnits, (AngleDirection)ResourceIds.GetInt(346382),
 								(int)mAppGlobal.LineStore.Precision.AngleDecimals, ResourceIds.GetInt(346386) != 0, ResourceIds.GetInt(346390) != 0)));
 					}
@@ -161,10 +161,10 @@ namespace XPAD.Cogo
 					if (vDist.IsValue)
 					{
 						// The slope is a plain ratio, for example a height difference of 3 over 4
-						// gives 0.75. In double arithmetic a zero AntennaHeight2 yields an
+						// gives 0.75. In double arithmetic a zero HorizontalDistance yields an
 						// infinite or NaN ratio rather than an exception.
 						mItems.Add(Row(mActivity.FieldValues[ResourceIds.GetInt(346398)], "", "",
-							Maths.SlopeToString(vDist.Value / mActivity.AntennaHeight2, mAppGlobal.LineStore.DistanceUnits2.SlopeStep,
+							Maths.SlopeToString(vDist.Value / mActivity.HorizontalDistance, mAppGlobal.LineStore.DistanceUnits2.SlopeStep,
 								(int)mAppGlobal.LineStore.Precision.LengthDecimals, ResourceIds.GetInt(346402) != 0)));
 					}
 					else
@@ -195,10 +195,10 @@ namespace XPAD.Cogo
 						mItems.Add(Row(String.Concat(mActivity.FieldValues[ResourceIds.GetInt(346410)], StringTable.GetString2(2669), mActivity.FieldValues[ResourceIds.GetInt(346414)], StringTable.GetString2(2681)), "", "",
 							mAppGlobal.LineStore.FormatCoordinate(mAppGlobal.SurveyConfig.GridToGround(Elev2))));
 						mItems.Add(Row(String.Concat(mActivity.FieldValues[ResourceIds.GetInt(346418)], StringTable.GetString2(2669), mActivity.FieldValues[ResourceIds.GetInt(346422)], StringTable.GetString2(2681)), "", "",
-							mAppGlobal.LineStore.FormatCoordinate(mAppGlobal.SurveyConfig.GridToGround(mActivity.AntennaHeight))));
+							mAppGlobal.LineStore.FormatCoordinate(mAppGlobal.SurveyConfig.GridToGround(mActivity.ReferenceLength))));
 					}
 					mItems.Add(Row(String.Concat(mActivity.FieldValues[ResourceIds.GetInt(346426)], sDist), "", "", mAppGlobal.LineStore.FormatCoordinate(Elev2)));
-					mItems.Add(Row(String.Concat(mActivity.FieldValues[ResourceIds.GetInt(346430)], sDist), "", "", mAppGlobal.LineStore.FormatCoordinate(mActivity.AntennaHeight)));
+					mItems.Add(Row(String.Concat(mActivity.FieldValues[ResourceIds.GetInt(346430)], sDist), "", "", mAppGlobal.LineStore.FormatCoordinate(mActivity.ReferenceLength)));
 					if (mAppGlobal.LineStore.CoordinateOptions.CoordOrderXY)
 					{
 						mItems.Add(Row(mActivity.FieldValues[ResourceIds.GetInt(346434)], mAppGlobal.LineStore.CoordinateOptions.EastName, "",
