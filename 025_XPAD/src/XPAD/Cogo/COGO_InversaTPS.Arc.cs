@@ -25,7 +25,7 @@ namespace XPAD.Cogo
     {
         /// <summary>
         /// Works out the arc for the mode picked in RifFragment and stores it in arcCenter,
-        /// arcRadius, ProbeY (start angle), ProbeZ (end angle), IsFirstMeasure (direction) and
+        /// arcRadius, StartAngle, EndAngle, arcClockwise (the direction) and
         /// ArcLength. Returns bRet; when bGoTo is set, a failed check also shows a warning to the
         /// user.
         /// </summary>
@@ -37,9 +37,9 @@ namespace XPAD.Cogo
             // leaves values from an earlier call behind.
             arcCenter.Reset();
             arcRadius = Surveying.ResourceIds.GetDouble(348154);
-            ProbeY = Surveying.ResourceIds.GetDouble(348162);
-            ProbeZ = Surveying.ResourceIds.GetDouble(348170);
-            IsFirstMeasure = Surveying.ResourceIds.GetInt(348178) != 0;
+            StartAngle = Surveying.ResourceIds.GetDouble(348162);
+            EndAngle = Surveying.ResourceIds.GetDouble(348170);
+            arcClockwise = Surveying.ResourceIds.GetInt(348178) != 0;
             ArcLength = Surveying.ResourceIds.GetDouble(348182);
             // Two-point mode: ArcLength becomes the plane distance between the two points, with no
             // centre or radius set.
@@ -102,18 +102,18 @@ namespace XPAD.Cogo
                                 // The start angle is taken from the centre towards the first
                                 // point, and the end angle from the centre towards the third
                                 // point.
-                                ProbeY = MIRITIA.Core.Maths.Versore2Ang(dVersX, dVersY);
+                                StartAngle = MIRITIA.Core.Maths.Versore2Ang(dVersX, dVersY);
                                 MIRITIA.Core.Maths.Versore(arcCenter.X, arcCenter.Y, ParamFragment.thirdPointInput.PointSelected.PointPosition.X, ParamFragment.thirdPointInput.PointSelected.PointPosition.Y, out dVersX, out dVersY, out dummy1, out dummy2, out dummy3);
-                                ProbeZ = MIRITIA.Core.Maths.Versore2Ang(dVersX, dVersY);
+                                EndAngle = MIRITIA.Core.Maths.Versore2Ang(dVersX, dVersY);
                                 // Only ptTeX is read back from this call. Its sign against the
                                 // threshold tells which side of the line from the first to the
                                 // third point the second point lies on, and so the direction of
                                 // travel.
                                 MIRITIA.Core.Maths.XY2DistSq(ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.thirdPointInput.PointSelected.PointPosition.X, ParamFragment.thirdPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, out ptStX, out ptStY, out dummy3, out ptTeX);
-                                IsFirstMeasure = ptTeX < Surveying.ResourceIds.GetDouble(348254);
+                                arcClockwise = ptTeX < Surveying.ResourceIds.GetDouble(348254);
                                 // The length is measured from the first point to the second point,
                                 // not to the third, in the direction just found.
-                                ArcLength = MIRITIA.Core.Maths.CalcArcLength(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, arcRadius, IsFirstMeasure);
+                                ArcLength = MIRITIA.Core.Maths.CalcArcLength(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, arcRadius, arcClockwise);
                             }
                             else
                             {
@@ -167,16 +167,16 @@ namespace XPAD.Cogo
                                 }
                             }
                             MIRITIA.Core.Maths.Versore(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, out dVersX, out dVersY, out dummy1, out dummy2, out dummy3);
-                            ProbeY = MIRITIA.Core.Maths.Versore2Ang(dVersX, dVersY);
+                            StartAngle = MIRITIA.Core.Maths.Versore2Ang(dVersX, dVersY);
                             MIRITIA.Core.Maths.Versore(arcCenter.X, arcCenter.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, out dVersX, out dVersY, out dummy1, out dummy2, out dummy3);
-                            ProbeZ = MIRITIA.Core.Maths.Versore2Ang(dVersX, dVersY);
+                            EndAngle = MIRITIA.Core.Maths.Versore2Ang(dVersX, dVersY);
                             // Here the direction comes straight from the user's switch, not from
                             // the geometry as it does in three-point mode.
-                            IsFirstMeasure = ParamFragment.switchInput.SwitchComponent.Checked;
+                            arcClockwise = ParamFragment.switchInput.SwitchComponent.Checked;
                             arcRadius = ParamFragment.RadiusValue;
                             // The final length is worked out again for the chosen centre, so it
                             // matches len1 or len2 for that centre.
-                            ArcLength = MIRITIA.Core.Maths.CalcArcLength(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, arcRadius, IsFirstMeasure);
+                            ArcLength = MIRITIA.Core.Maths.CalcArcLength(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, arcRadius, arcClockwise);
                         }
                         else
                         {

@@ -80,8 +80,8 @@ namespace	XPAD.Cogo
 								{
 									// The same arc goes on both preview layers, so it stays
 									// visible whichever layer is redrawn.
-									CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,ProbeY,ProbeZ,IsFirstMeasure==true,6,2,3,Drw.LineType.Normal,DrawingMode.cdmNormal2);
-									CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,ProbeY,ProbeZ,IsFirstMeasure==true,6,2,3,Drw.LineType.Normal,DrawingMode.cdmDirection);
+									CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,StartAngle,EndAngle,arcClockwise==true,6,2,3,Drw.LineType.Normal,DrawingMode.cdmNormal2);
+									CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,StartAngle,EndAngle,arcClockwise==true,6,2,3,Drw.LineType.Normal,DrawingMode.cdmDirection);
 									ParamFragment.firstPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
 									ParamFragment.secondPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
 									ParamFragment.thirdPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
@@ -95,8 +95,8 @@ namespace	XPAD.Cogo
 						{
 							if	(Preview)
 							{
-								CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,ProbeY,ProbeZ,IsFirstMeasure==true,6,2,3,Drw.LineType.Normal,DrawingMode.cdmNormal2);
-								CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,ProbeY,ProbeZ,IsFirstMeasure==true,6,2,3,Drw.LineType.Normal,DrawingMode.cdmDirection);
+								CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,StartAngle,EndAngle,arcClockwise==true,6,2,3,Drw.LineType.Normal,DrawingMode.cdmNormal2);
+								CadView.DrawArc(arcCenter.X,arcCenter.Y,Drw.ColorType.White,arcRadius,StartAngle,EndAngle,arcClockwise==true,6,2,3,Drw.LineType.Normal,DrawingMode.cdmDirection);
 								ParamFragment.firstPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
 								ParamFragment.secondPointInput.PointSelected.DrawWithLayer(SurveyContext, CadView, MIRITIA.Cad.DrawingMode.cdmDirection);
 							}							

@@ -87,9 +87,9 @@ namespace XPAD.Cogo
         CadEntity CurrentMeasure;
         XYZPoint arcCenter;
         double arcRadius;
-        double ProbeY;
-        double ProbeZ;
-        bool IsFirstMeasure;
+        double StartAngle;
+        double EndAngle;
+        bool arcClockwise;
         internal double ArcLength;
         internal bool IsInitialized;
         internal double DistanceValue;

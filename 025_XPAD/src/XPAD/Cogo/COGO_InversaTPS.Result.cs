@@ -97,7 +97,7 @@ namespace XPAD.Cogo
 				bool bIsInt2;
 				// Both arc endpoints are passed as the arc centre, so the intersections come from
 				// a segment between the measured point and the centre.
-				iInt = Maths.IntersectSegmentArc(X, Y, arcCenter.X, arcCenter.Y, arcCenter.X, arcCenter.Y, arcRadius, ProbeY, ProbeZ, IsFirstMeasure, out IntTime.X, out IntTime.Y, out bIsInt, out IntTime2.X, out IntTime2.Y, out bIsInt2);
+				iInt = Maths.IntersectSegmentArc(X, Y, arcCenter.X, arcCenter.Y, arcCenter.X, arcCenter.Y, arcRadius, StartAngle, EndAngle, arcClockwise, out IntTime.X, out IntTime.Y, out bIsInt, out IntTime2.X, out IntTime2.Y, out bIsInt2);
 				if (iInt == ResourceIds.GetInt(348378))
 				{
 					CurrentPoint.X = IntTime.X;
@@ -122,10 +122,10 @@ namespace XPAD.Cogo
 				// Chainage and distance are only computed when an intersection was found.
 				if (IsInitialized)
 				{
-					sta = Maths.CalcArcLength(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, CurrentPoint.X, CurrentPoint.Y, arcRadius, IsFirstMeasure);
-					// IsFirstMeasure decides the sign: a point at 3 from the centre on an arc of
+					sta = Maths.CalcArcLength(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, CurrentPoint.X, CurrentPoint.Y, arcRadius, arcClockwise);
+					// arcClockwise decides the sign: a point at 3 from the centre on an arc of
 					// radius 5 gives 2 one way and -2 the other.
-					if (IsFirstMeasure)
+					if (arcClockwise)
 					{
 						DistanceValue = arcRadius - Maths.Distance2D(X, Y, arcCenter.X, arcCenter.Y);
 					}
@@ -137,7 +137,7 @@ namespace XPAD.Cogo
 					// it needs a height on both.
 					if (ParamFragment.firstPointInput.PointSelected.PointPosition.Z.IsValue && ParamFragment.secondPointInput.PointSelected.PointPosition.Z.IsValue)
 					{
-						double staAll = Maths.CalcArcLength(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, arcRadius, IsFirstMeasure);
+						double staAll = Maths.CalcArcLength(arcCenter.X, arcCenter.Y, ParamFragment.firstPointInput.PointSelected.PointPosition.X, ParamFragment.firstPointInput.PointSelected.PointPosition.Y, ParamFragment.secondPointInput.PointSelected.PointPosition.X, ParamFragment.secondPointInput.PointSelected.PointPosition.Y, arcRadius, arcClockwise);
 						CurrentPoint.Z.Value = Maths.Interpolate(ResourceIds.GetDouble(348394), ParamFragment.firstPointInput.PointSelected.PointPosition.Z.Value, staAll, ParamFragment.secondPointInput.PointSelected.PointPosition.Z.Value, sta);
 						CurrentPoint.Z.IsValue = (ResourceIds.GetInt(348402) != 0);
 					}

@@ -73,9 +73,9 @@ namespace XPAD.Cogo
             CurrentMeasure = null;
             arcCenter = new XYZPoint(ResourceIds.GetDouble(346902), ResourceIds.GetDouble(346910), ResourceIds.GetDouble(346918), ResourceIds.GetInt(346926) != 0);
             arcRadius = ResourceIds.GetDouble(346930);
-            ProbeY = ResourceIds.GetDouble(346938);
-            ProbeZ = ResourceIds.GetDouble(346946);
-            IsFirstMeasure = ResourceIds.GetInt(346954) != 0;
+            StartAngle = ResourceIds.GetDouble(346938);
+            EndAngle = ResourceIds.GetDouble(346946);
+            arcClockwise = ResourceIds.GetInt(346954) != 0;
             ArcLength = ResourceIds.GetDouble(346958);
             DistanceValue = ResourceIds.GetDouble(346966);
             IsInitialized = ResourceIds.GetInt(346974) != 0;
