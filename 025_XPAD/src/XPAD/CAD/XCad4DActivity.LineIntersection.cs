@@ -19,8 +19,8 @@ namespace XPAD.CAD
             /// </summary>
             protected override bool RunInBackground(params Java.Lang.String[] @params)
             {
-                bool visible = Surveying.ResourceIds.GetInt(138588) != 0;
-                bool flag = (byte)Surveying.ResourceIds.GetInt(138592) != 0;
+                bool succeeded = Surveying.ResourceIds.GetInt(138588) != 0;
+                bool done = (byte)Surveying.ResourceIds.GetInt(138592) != 0;
                 // Registers DrawSelection as the external regen callback, so a view regeneration
                 // during the picks redraws the temporary geometry. The finally block clears it on
                 // every exit path, including exceptions.
@@ -91,11 +91,11 @@ namespace XPAD.CAD
                                                             {
                                                                 string text = document.NextPointName();
                                                                 activity.SaveTopoPoint(fifthPoint, text);
-                                                                visible = Surveying.ResourceIds.GetInt(138680) != 0;
+                                                                succeeded = Surveying.ResourceIds.GetInt(138680) != 0;
                                                             }
-                                                            flag = (byte)Surveying.ResourceIds.GetInt(138684) != 0;
+                                                            done = (byte)Surveying.ResourceIds.GetInt(138684) != 0;
                                                         }
-                                                        while (!flag);
+                                                        while (!done);
                                                         // Hides the crossing marker and the fourth point's
                                                         // marker again before the user goes back to the
                                                         // fourth pick.
@@ -108,7 +108,7 @@ namespace XPAD.CAD
                                                         // the pick.
                                                         if (activity.inputButtons == (CADInputButtons)Surveying.ResourceIds.GetInt(138696))
                                                         {
-                                                            flag = (byte)Surveying.ResourceIds.GetInt(138700) != 0;
+                                                            done = (byte)Surveying.ResourceIds.GetInt(138700) != 0;
                                                         }
                                                     }
                                                     else
@@ -118,10 +118,10 @@ namespace XPAD.CAD
                                                 }
                                                 else
                                                 {
-                                                    flag = (byte)Surveying.ResourceIds.GetInt(138704) != 0;
+                                                    done = (byte)Surveying.ResourceIds.GetInt(138704) != 0;
                                                 }
                                             }
-                                            while (!flag);
+                                            while (!done);
                                             // Leaving the fourth-pick level clears the third
                                             // point's marker flag, so stale geometry is not
                                             // redrawn.
@@ -129,46 +129,46 @@ namespace XPAD.CAD
                                             DrawSelection();
                                             if (activity.inputButtons == (CADInputButtons)Surveying.ResourceIds.GetInt(138712))
                                             {
-                                                flag = (byte)Surveying.ResourceIds.GetInt(138716) != 0;
+                                                done = (byte)Surveying.ResourceIds.GetInt(138716) != 0;
                                             }
                                         }
                                         else
                                         {
-                                            flag = (byte)Surveying.ResourceIds.GetInt(138720) != 0;
+                                            done = (byte)Surveying.ResourceIds.GetInt(138720) != 0;
                                         }
                                     }
-                                    while (!flag);
+                                    while (!done);
                                     // Leaving the third-pick level clears the second point's
                                     // marker flag in the same way.
                                     hasSecondPoint = Surveying.ResourceIds.GetInt(138724) != 0;
                                     DrawSelection();
                                     if (activity.inputButtons == (CADInputButtons)Surveying.ResourceIds.GetInt(138728))
                                     {
-                                        flag = (byte)Surveying.ResourceIds.GetInt(138732) != 0;
+                                        done = (byte)Surveying.ResourceIds.GetInt(138732) != 0;
                                     }
                                 }
                                 else
                                 {
-                                    flag = (byte)Surveying.ResourceIds.GetInt(138736) != 0;
+                                    done = (byte)Surveying.ResourceIds.GetInt(138736) != 0;
                                 }
                             }
-                            while (!flag);
+                            while (!done);
                             // Leaving the second-pick level clears the first point's marker flag
                             // in the same way.
                             hasFirstPoint = Surveying.ResourceIds.GetInt(138740) != 0;
                             DrawSelection();
                             if (activity.inputButtons == (CADInputButtons)Surveying.ResourceIds.GetInt(138744))
                             {
-                                flag = (byte)Surveying.ResourceIds.GetInt(138748) != 0;
+                                done = (byte)Surveying.ResourceIds.GetInt(138748) != 0;
                             }
                         }
                         else
                         {
-                            flag = (byte)Surveying.ResourceIds.GetInt(138752) != 0;
+                            done = (byte)Surveying.ResourceIds.GetInt(138752) != 0;
                         }
                     }
-                    while (!flag);
-                    visible = Surveying.ResourceIds.GetInt(138756) != 0;
+                    while (!done);
+                    succeeded = Surveying.ResourceIds.GetInt(138756) != 0;
                 }
                 catch
                 {
@@ -177,9 +177,9 @@ namespace XPAD.CAD
                 {
                     activity.ExternalTaskRegen = null;
                 }
-                // Returns the value last assigned to visible. The catch swallows exceptions, so an
+                // Returns the value last assigned to succeeded. The catch swallows exceptions, so an
                 // exception still returns whatever was assigned before it.
-                return visible;
+                return succeeded;
             }
 
             /// <summary>
@@ -204,7 +204,7 @@ namespace XPAD.CAD
             /// </summary>
             private void DrawSelection()
             {
-                bool num = activity.cadView.BeginDrawSelected();
+                bool canUpdate = activity.cadView.BeginDrawSelected();
                 if (hasFirstPoint)
                 {
                     if (hasSecondPoint)
@@ -213,19 +213,19 @@ namespace XPAD.CAD
                         // the larger view side in pixels. For example, an 800x1280 view uses 1280
                         // pixels, converted to drawing units, so the line reaches past the screen
                         // edges whatever the zoom.
-                        int num2 = Math.Max(((View)activity.cadView).Width, ((View)activity.cadView).Height);
-                        double num3 = activity.cadView.Pixel2Drawing(num2);
+                        int viewSize = Math.Max(((View)activity.cadView).Width, ((View)activity.cadView).Height);
+                        double extension = activity.cadView.Pixel2Drawing(viewSize);
                         // Only vx and vy are used, as the direction of the line from its first
                         // point to its second. The line is pushed backwards from the first point
                         // and forwards from the second.
                         Maths.Versore(firstPoint, firstSegmentEnd, out double vx, out double vy, out double _, out double _, out double _);
-                        activity.cadView.DrawLineSelected(firstPoint.X - vx * num3, firstPoint.Y - vy * num3, Surveying.ResourceIds.GetDouble(138764), firstSegmentEnd.X + vx * num3, firstSegmentEnd.Y + vy * num3, Surveying.ResourceIds.GetDouble(138772));
+                        activity.cadView.DrawLineSelected(firstPoint.X - vx * extension, firstPoint.Y - vy * extension, Surveying.ResourceIds.GetDouble(138764), firstSegmentEnd.X + vx * extension, firstSegmentEnd.Y + vy * extension, Surveying.ResourceIds.GetDouble(138772));
                         // The second line is drawn only when both of its points exist, which needs
                         // both filled and closed.
                         if (filled && closed)
                         {
                             Maths.Versore(secondSegmentStart, fourthPoint, out vx, out vy, out double _, out double _, out double _);
-                            activity.cadView.DrawLineSelected(secondSegmentStart.X - vx * num3, secondSegmentStart.Y - vy * num3, Surveying.ResourceIds.GetDouble(138780), fourthPoint.X + vx * num3, fourthPoint.Y + vy * num3, Surveying.ResourceIds.GetDouble(138788));
+                            activity.cadView.DrawLineSelected(secondSegmentStart.X - vx * extension, secondSegmentStart.Y - vy * extension, Surveying.ResourceIds.GetDouble(138780), fourthPoint.X + vx * extension, fourthPoint.Y + vy * extension, Surveying.ResourceIds.GetDouble(138788));
                         }
                     }
                 }
@@ -252,7 +252,7 @@ namespace XPAD.CAD
                         }
                     }
                 }
-                if (num)
+                if (canUpdate)
                 {
                     activity.cadView.EndDrawSelected();
                 }

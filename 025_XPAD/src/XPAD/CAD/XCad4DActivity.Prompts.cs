@@ -107,7 +107,7 @@ namespace XPAD.CAD
         {
             RectangleD rd;
             SelectionType type;
-            int num2;
+            int i;
             Action appendCaption = null;
             Action repaint = null;
             LabelCaptionAppender state = new LabelCaptionAppender();
@@ -140,15 +140,15 @@ namespace XPAD.CAD
                 {
                     // EndDrawSelected is called only when BeginDrawSelected returned true, which
                     // keeps begin and end calls paired.
-                    bool flag2 = this.cadView.BeginDrawSelected();
-                    num2 = ResourceIds.GetInt(134127);
-                    while (num2 < cadObjects.Count)
+                    bool canUpdate = this.cadView.BeginDrawSelected();
+                    i = ResourceIds.GetInt(134127);
+                    while (i < cadObjects.Count)
                     {
-                        cadObjects[num2].IsEnabled = ResourceIds.GetInt(134131) != 0;
-                        cadObjects[num2].DrawWithLayer(this.surveyContext, this.cadView, (DrawingMode)ResourceIds.GetInt(134135));
-                        num2 += ResourceIds.GetInt(134139);
+                        cadObjects[i].IsEnabled = ResourceIds.GetInt(134131) != 0;
+                        cadObjects[i].DrawWithLayer(this.surveyContext, this.cadView, (DrawingMode)ResourceIds.GetInt(134135));
+                        i += ResourceIds.GetInt(134139);
                     }
-                    if (flag2)
+                    if (canUpdate)
                     {
                         this.cadView.EndDrawSelected();
                     }
@@ -177,14 +177,14 @@ namespace XPAD.CAD
             {
                 // The pick tolerance is given in dp and converted to pixels and then to drawing
                 // units, so the hit area stays the same size on screen at any zoom level.
-                double num = this.cadView.Pixel2Drawing(this.cadView.DpToPixel(ResourceIds.GetSingle(134163)));
-                // A square of half-side num around the tapped point. For example, num = 10 at
-                // (100, 50) gives (90, 40) to (110, 60).
+                double tolerance = this.cadView.Pixel2Drawing(this.cadView.DpToPixel(ResourceIds.GetSingle(134163)));
+                // A square of half-side tolerance around the tapped point. For example, tolerance = 10
+                // at (100, 50) gives (90, 40) to (110, 60).
                 RectangleD selectRect = new RectangleD {
-                    X1 = point.X - num,
-                    Y1 = point.Y - num,
-                    X2 = point.X + num,
-                    Y2 = point.Y + num
+                    X1 = point.X - tolerance,
+                    Y1 = point.Y - tolerance,
+                    X2 = point.X + tolerance,
+                    Y2 = point.Y + tolerance
                 };
                 List<CadEntity> objs = new List<CadEntity>();
                 this.surveyContext.SelectEntities(ResourceIds.GetInt(134167) != 0, drawEnabled, draggingEnabled, filter, selectRect, (SelectionType)ResourceIds.GetInt(134171), this.cadView, objs);
@@ -206,12 +206,12 @@ namespace XPAD.CAD
         }
         private bool PickDistance(string caption, double startDistance, bool measureOnly, XYZPoint startPoint, out double distance, out TTopoPoint topoPt)
         {
-            bool flag;
-            bool flag2;
+            bool result;
+            bool done;
             XYZPoint point;
             OsnapType snapType;
-            CadEntity obj2;
-            double num;
+            CadEntity snappedObject;
+            double tolerance;
             DistanceInputUpdater state = new DistanceInputUpdater();
             state.Caption = caption;
             state.Value = startDistance;
@@ -221,23 +221,23 @@ namespace XPAD.CAD
             this.inputButtons = (CADInputButtons)ResourceIds.GetInt(134203);
             this.UpdateInputButtons((CADInputButtons)ResourceIds.GetInt(134207));
             this.RunOnUiThread(new Action(state.ShowDistanceInput));
-            flag = ResourceIds.GetInt(134211) != 0;
-            flag2 = ResourceIds.GetInt(134215) != 0;
+            result = ResourceIds.GetInt(134211) != 0;
+            done = ResourceIds.GetInt(134215) != 0;
             snapType = (OsnapType)ResourceIds.GetInt(134219);
             do
             {
                 if (this.cadView.InputPoint(out point))
                 {
-                    num = this.cadView.Pixel2Drawing(this.cadView.DpToPixel(ResourceIds.GetSingle(134223)));
+                    tolerance = this.cadView.Pixel2Drawing(this.cadView.DpToPixel(ResourceIds.GetSingle(134223)));
                     // A tapped point counts only in measure mode and only if it snaps to geometry.
                     // A tap that finds no snap leaves both flags unchanged, and the loop keeps
                     // waiting.
-                    if (measureOnly && this.surveyContext.DetectOsnapPoint(this.cadView, this.surveyContext.CadConfig.OsnapMode, ref point, ref snapType, num, out obj2))
+                    if (measureOnly && this.surveyContext.DetectOsnapPoint(this.cadView, this.surveyContext.CadConfig.OsnapMode, ref point, ref snapType, tolerance, out snappedObject))
                     {
                         // The distance is planar. Z is ignored, so (0,0,5) to (3,4,0) gives 5.
                         distance = Maths.Distance2D(startPoint, point);
-                        flag = ResourceIds.GetInt(134227) != 0;
-                        flag2 = ResourceIds.GetInt(134231) != 0;
+                        result = ResourceIds.GetInt(134227) != 0;
+                        done = ResourceIds.GetInt(134231) != 0;
                         // The snapped point is shown in the view as feedback for the measured
                         // point.
                         this.cadView.UpdatePoint(ResourceIds.GetInt(134235), point);
@@ -246,19 +246,19 @@ namespace XPAD.CAD
                 else if ((int)this.inputButtons == ResourceIds.GetInt(134239))
                 {
                     // A typed distance is read from the panel only when the buttons state matches
-                    // this value. Any other non-point outcome ends the loop with flag left as it
+                    // this value. Any other non-point outcome ends the loop with result left as it
                     // was.
                     distance = ((DoubleEdit)this.distanceInputPanel.EditComponent).Value;
-                    flag2 = ResourceIds.GetInt(134243) != 0;
-                    flag = ResourceIds.GetInt(134247) != 0;
+                    done = ResourceIds.GetInt(134243) != 0;
+                    result = ResourceIds.GetInt(134247) != 0;
                 }
                 else
                 {
-                    flag2 = ResourceIds.GetInt(134251) != 0;
+                    done = ResourceIds.GetInt(134251) != 0;
                 }
             }
-            while (!flag2);
-            return flag;
+            while (!done);
+            return result;
         }
         private bool InputCoordinates(string caption, out XYZPoint point)
         {

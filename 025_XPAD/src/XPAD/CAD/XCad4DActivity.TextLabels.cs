@@ -306,7 +306,7 @@ namespace XPAD.CAD
 
 				try
 				{
-					XPAD.Survey.TTopoPoint snappedPoint,topo2FPoint,pPoint;
+					XPAD.Survey.TTopoPoint snappedPoint,newPoint,existingPoint;
 					MIRITIA.Core.XYZPoint pPosition;
 					string txtresult;
 					while (activity.IsInputMode() && activity.PromptForText(activity.buttonLabels[ResourceIds.GetInt(136620)],activity.surveyContext.NextPointName(),(Android.Text.InputTypes)ResourceIds.GetInt(136624),out txtresult))
@@ -316,42 +316,42 @@ namespace XPAD.CAD
 						txtresult=txtresult.ToUpper().Trim();
 						// An existing name stops the task; this result makes OnPostExecute show
 						// the warning.
-						if (activity.surveyContext.Survey.FindPointByName(txtresult,ResourceIds.GetInt(136560)!=0,ResourceIds.GetInt(136564)!=0,out pPoint))
+						if (activity.surveyContext.Survey.FindPointByName(txtresult,ResourceIds.GetInt(136560)!=0,ResourceIds.GetInt(136564)!=0,out existingPoint))
 						{
 							bResult=ResourceIds.GetInt(136568)!=0;
 							break;
 						}
 						while (activity.IsInputMode() && activity.ReadSnappedPoint(activity.buttonLabels[ResourceIds.GetInt(136604)],ResourceIds.GetInt(136608)!=0,ResourceIds.GetInt(136612)!=0,out pPosition,out snappedPoint))
 						{
-							topo2FPoint=new XPAD.Survey.TTopoPoint();
+							newPoint=new XPAD.Survey.TTopoPoint();
 							// The current layer is used only when it is above the threshold;
 							// otherwise points go to the configured points layer.
 							if (activity.surveyContext.CadConfig.CurrentLayer > ResourceIds.GetInt(136572))
 							{
-								topo2FPoint.LayerIndex=activity.surveyContext.CadConfig.CurrentLayer;
+								newPoint.LayerIndex=activity.surveyContext.CadConfig.CurrentLayer;
 							}
-							else topo2FPoint.LayerIndex=activity.surveyContext.CadConfig.LayerPoints;
-							topo2FPoint.PointPosition=pPosition;
-							topo2FPoint.XYZData=ResourceIds.GetInt(136576)!=0;
+							else newPoint.LayerIndex=activity.surveyContext.CadConfig.LayerPoints;
+							newPoint.PointPosition=pPosition;
+							newPoint.XYZData=ResourceIds.GetInt(136576)!=0;
 							// An empty entered name falls back to the next generated name.
 							if (txtresult.Length>ResourceIds.GetInt(136580))
 							{
-								topo2FPoint.PointName=txtresult;
+								newPoint.PointName=txtresult;
 							}
 							else
 							{
-								topo2FPoint.PointName=activity.surveyContext.NextPointName();
+								newPoint.PointName=activity.surveyContext.NextPointName();
 							}
-							topo2FPoint.PointType=(XPAD.Survey.TPointType)ResourceIds.GetInt(136584);
+							newPoint.PointType=(XPAD.Survey.TPointType)ResourceIds.GetInt(136584);
 
-							topo2FPoint.Save(activity.surveyContext.CadFileName);
+							newPoint.Save(activity.surveyContext.CadFileName);
 							// The new point is inserted at a fixed index of TopoPoints rather than
 							// appended.
-							activity.surveyContext.Survey.TopoPoints.Insert(ResourceIds.GetInt(136588),topo2FPoint);
-							activity.surveyContext.AddNewEntity(topo2FPoint);
-							topo2FPoint.DrawWithLayer(activity.surveyContext,activity.cadView,(MIRITIA.Cad.DrawingMode)ResourceIds.GetInt(136592));
+							activity.surveyContext.Survey.TopoPoints.Insert(ResourceIds.GetInt(136588),newPoint);
+							activity.surveyContext.AddNewEntity(newPoint);
+							newPoint.DrawWithLayer(activity.surveyContext,activity.cadView,(MIRITIA.Cad.DrawingMode)ResourceIds.GetInt(136592));
 							RepaintOnUiThread();
-							activity.surveyContext.LineStore.LastPoint.PointName=topo2FPoint.PointName;
+							activity.surveyContext.LineStore.LastPoint.PointName=newPoint.PointName;
 							activity.inputButtons=(CADInputButtons)ResourceIds.GetInt(136596);
 							// The name is cleared after the first point, so later points snapped
 							// in the same loop receive generated names.
