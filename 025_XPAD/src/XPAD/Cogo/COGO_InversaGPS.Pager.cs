@@ -262,7 +262,7 @@ namespace XPAD.Cogo
 		}
 	  }
     //---------------------------------------------------------------------------
-    void SavePoint(string aPointName, string aPointCode, string aPointNote, bool aXYZData,
+    void SavePoint(string aPointName, string aPointCode, string aPointNote, bool aApplyAttributes,
                    int aLayer, short aSymbIndex, short aFontColor, float aSymbSize)
     {
 
@@ -287,9 +287,9 @@ namespace XPAD.Cogo
                                                   out Point.PointGPSPosition.Height);
       }
       Point.PointType = XPAD.Survey.TPointType.ptCalculated;
-      // Layer, colour, symbol and size are applied only when aXYZData is set. If it is not, the
-      // point keeps TTopoPoint's defaults.
-      if (aXYZData)
+      // Layer, colour, symbol and size are applied only when aApplyAttributes is set. If it is
+      // not, the point keeps TTopoPoint's defaults.
+      if (aApplyAttributes)
       {
         Point.LayerIndex = aLayer;
         Point.ColorIndex = aFontColor;

@@ -257,13 +257,13 @@ namespace XPAD.Cogo
 					string name = data.GetStringExtra(StringTable.GetString2(969));
 					string code = data.GetStringExtra(StringTable.GetString2(982));
 					string note = data.GetStringExtra(StringTable.GetString2(995));
-					bool flag = data.GetBooleanExtra(StringTable.GetString2(1008), ResourceIds.GetInt(343357) != 0);
-					int number = data.GetIntExtra(StringTable.GetString2(1023), ResourceIds.GetInt(343361));
-					short firstShort = data.GetShortExtra(StringTable.GetString2(1040), (short)ResourceIds.GetInt(343365));
-					short secondShort = data.GetShortExtra(StringTable.GetString2(1055), (short)ResourceIds.GetInt(343369));
-					float floatValue = data.GetFloatExtra(StringTable.GetString2(1072), ResourceIds.GetSingle(343373));
+					bool applyAttributes = data.GetBooleanExtra(StringTable.GetString2(1008), ResourceIds.GetInt(343357) != 0);
+					int layerIndex = data.GetIntExtra(StringTable.GetString2(1023), ResourceIds.GetInt(343361));
+					short pointSymbol = data.GetShortExtra(StringTable.GetString2(1040), (short)ResourceIds.GetInt(343365));
+					short colorIndex = data.GetShortExtra(StringTable.GetString2(1055), (short)ResourceIds.GetInt(343369));
+					float symbolSize = data.GetFloatExtra(StringTable.GetString2(1072), ResourceIds.GetSingle(343373));
 					// Any extra missing from the result falls back to the defaults passed above.
-					SavePoint(name, code, note, flag, number, firstShort, secondShort, floatValue);
+					SavePoint(name, code, note, applyAttributes, layerIndex, pointSymbol, colorIndex, symbolSize);
 					return;
 				}
 			}

@@ -288,18 +288,18 @@ namespace XPAD.Cogo
 			// branch also acts on the same reply.
 			if (requestCode == PointRequestCode)	{
 				if ((int)resultCode == ResourceIds.GetInt(346778)) {
-					// The point-selection reply carries names, codes, layers and a tolerance; each
-					// missing extra falls back to its configured default before SavePoint uses it.
-					String strNroIni = data.GetStringExtra(StringTable.GetString2(969));
-					String strNomPtoIni = data.GetStringExtra(StringTable.GetString2(982));
-					String strNomPtoFin = data.GetStringExtra(StringTable.GetString2(995));
-					bool blnChanginNot = data.GetBooleanExtra(StringTable.GetString2(1008), ResourceIds.GetInt(346782) != 0);
-					int iCodeIni = data.GetIntExtra(StringTable.GetString2(1023), ResourceIds.GetInt(346786));
-					short shLayerPtIni = data.GetShortExtra(StringTable.GetString2(1040), (short)ResourceIds.GetInt(346790));
-					short shLayerPtFin = data.GetShortExtra(StringTable.GetString2(1055), (short)ResourceIds.GetInt(346794));
-					float fNumPtsXTol = data.GetFloatExtra(StringTable.GetString2(1072), ResourceIds.GetSingle(346798));
+					// The point-selection reply carries the point's name, code, note and attributes;
+					// each missing extra falls back to its configured default before SavePoint uses it.
+					String pointName = data.GetStringExtra(StringTable.GetString2(969));
+					String pointCode = data.GetStringExtra(StringTable.GetString2(982));
+					String pointNote = data.GetStringExtra(StringTable.GetString2(995));
+					bool applyAttributes = data.GetBooleanExtra(StringTable.GetString2(1008), ResourceIds.GetInt(346782) != 0);
+					int layerIndex = data.GetIntExtra(StringTable.GetString2(1023), ResourceIds.GetInt(346786));
+					short pointSymbol = data.GetShortExtra(StringTable.GetString2(1040), (short)ResourceIds.GetInt(346790));
+					short colorIndex = data.GetShortExtra(StringTable.GetString2(1055), (short)ResourceIds.GetInt(346794));
+					float symbolSize = data.GetFloatExtra(StringTable.GetString2(1072), ResourceIds.GetSingle(346798));
 	
-					SavePoint(strNroIni, strNomPtoIni, strNomPtoFin, blnChanginNot, iCodeIni, shLayerPtIni, shLayerPtFin, fNumPtsXTol);
+					SavePoint(pointName, pointCode, pointNote, applyAttributes, layerIndex, pointSymbol, colorIndex, symbolSize);
 					return;
 				}
 			} else if (requestCode == TopoRequestCode && (int)resultCode == ResourceIds.GetInt(346802)) {

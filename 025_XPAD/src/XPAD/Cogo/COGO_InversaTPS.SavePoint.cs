@@ -191,7 +191,7 @@ namespace XPAD.Cogo
         /// Builds a polar point from CurrentPoint, stores it first in the point list, and draws it.
         /// An empty TPName is replaced by the next point name.
         /// </summary>
-        private void SavePoint(string TPName, string TPCode, string TPDesc, bool ResultByParameters, int MenuOption, short PointSymbol, short TTypeD, float SymbolSize)
+        private void SavePoint(string TPName, string TPCode, string TPDesc, bool applyAttributes, int layerIndex, short PointSymbol, short colorIndex, float SymbolSize)
         {
             if (TPName.Length == 0)
                 TPName = SurveyContext.NextPointName();
@@ -212,12 +212,12 @@ namespace XPAD.Cogo
 
             TP.PointType = XPAD.Survey.TPointType.Polar;
 
-            // Layer, colour, symbol and size are set only when the result came from parameters. If
+            // Layer, colour, symbol and size are set only when applyAttributes is set. If
             // not, the point keeps the defaults of TTopoPoint.
-            if (ResultByParameters)
+            if (applyAttributes)
             {
-                TP.LayerIndex = MenuOption;
-                TP.ColorIndex = TTypeD;
+                TP.LayerIndex = layerIndex;
+                TP.ColorIndex = colorIndex;
                 TP.PointSymbol = PointSymbol;
                 TP.SymbolSize = SymbolSize;
             }
