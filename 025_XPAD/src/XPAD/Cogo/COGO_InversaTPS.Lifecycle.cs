@@ -264,7 +264,7 @@ namespace XPAD.Cogo
 			if (SurveyContext.SurveyConfig.CheckEBubble) {
 				if ((int)SurveyContext.SurveyConfig.SensorsMode == ResourceIds.GetInt(346758)) {
 					IsSensorRegistered = ResourceIds.GetInt(346762) != 0;
-					bool blnMaglistnerRegistered = Sensors.RegisterListener(this, AccelerometerSensor, (SensorDelay)ResourceIds.GetInt(346766));
+					bool accelerometerRegistered = Sensors.RegisterListener(this, AccelerometerSensor, (SensorDelay)ResourceIds.GetInt(346766));
 					Sensors.RegisterListener(this, MagnetometerSensor, (SensorDelay)ResourceIds.GetInt(346770));
 				}
 			}
