@@ -36,21 +36,21 @@ namespace XPAD.CAD
             finishRequested = ResourceIds.GetInt(130850) != 0;
             selectedTopoPoint = null;
             selectedEntity = null;
-            firstEntityId = ResourceIds.GetInt(130854);
+            mapLastCount = ResourceIds.GetInt(130854);
             lastTicks = ResourceIds.GetInt(130858);
-            activeLayerId = surveyContext.MapInfo.ActiveLayerId;
+            view3DLastCount = surveyContext.MapInfo.ActiveLayerId;
             gpsEnabled = ResourceIds.GetInt(130862) != 0;
             isFilterEnabled = ResourceIds.GetInt(130866) != 0;
             IsSelectionActive = ResourceIds.GetInt(130870) != 0;
             SelectedPoint = new XYZPoint();
             lastPoint = new XYZPoint();
             ExternalTaskRegen = null;
-            isExternalTaskActive = ResourceIds.GetInt(130874) != 0;
+            view3DNeedsRegen = ResourceIds.GetInt(130874) != 0;
             cadNeedsRegen = ResourceIds.GetInt(130878) != 0;
-            isMapVisible = ResourceIds.GetInt(130882) != 0;
+            mapNeedsRegen = ResourceIds.GetInt(130882) != 0;
             cadEntities = null;
-            coordinateX = new XDouble();
-            coordinateY = new XDouble();
+            lastHorizontalAngle = new XDouble();
+            lastVerticalAngle = new XDouble();
 
             // Text-writing state is reset on every create. Only the text height carries over,
             // taken from the app settings.

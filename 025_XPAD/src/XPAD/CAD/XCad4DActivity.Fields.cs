@@ -28,20 +28,20 @@ namespace XPAD.CAD
         internal bool finishRequested;
 
         private bool isFilterEnabled;
-        private bool isExternalTaskActive;
-        private bool isMapVisible;
+        private bool view3DNeedsRegen;
+        private bool mapNeedsRegen;
         private bool cadNeedsRegen;
         private bool gpsCreatedHere;
         private bool gpsEnabled;
         private bool hasInitialView;
 
-        private int firstEntityId;
-        private int activeLayerId;
+        private int mapLastCount;
+        private int view3DLastCount;
         private long lastTicks;
 
         /// <summary>The instrument angles last shown (horizontal and vertical).</summary>
-        private XDouble coordinateX;
-        private XDouble coordinateY;
+        private XDouble lastHorizontalAngle;
+        private XDouble lastVerticalAngle;
 
         /// <summary>The last point touched on the drawing.</summary>
         private XYZPoint lastPoint;

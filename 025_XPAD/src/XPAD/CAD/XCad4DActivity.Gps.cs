@@ -344,8 +344,8 @@ namespace XPAD.CAD
                             // The cached angles are refreshed only when the line is redrawn, so
                             // small drifts add up against the last drawn angle until one crosses
                             // its tolerance.
-                            coordinateX = tpsInstrument.CurrentHA;
-                            coordinateY = tpsInstrument.CurrentVA;
+                            lastHorizontalAngle = tpsInstrument.CurrentHA;
+                            lastVerticalAngle = tpsInstrument.CurrentVA;
                             // The session correction angle turns the instrument's horizontal
                             // reading into a drawing bearing from the station point.
                             double angle = tpsInstrument.CurrentHA.Value + surveyContext.TpsConfig.CorrectionAngle;
@@ -374,13 +374,13 @@ namespace XPAD.CAD
             // returns the threshold comparison only when both validity flags match and the
             // horizontal change stays within its tolerance; every other path returns the fixed
             // fallback value.
-            if (coordinateX.IsValue == tpsInstrument.CurrentHA.IsValue)
+            if (lastHorizontalAngle.IsValue == tpsInstrument.CurrentHA.IsValue)
             {
-                if (!(Math.Abs(coordinateX.Value - tpsInstrument.CurrentHA.Value) > ResourceIds.GetDouble(132826)))
+                if (!(Math.Abs(lastHorizontalAngle.Value - tpsInstrument.CurrentHA.Value) > ResourceIds.GetDouble(132826)))
                 {
-                    if (coordinateY.IsValue == tpsInstrument.CurrentVA.IsValue)
+                    if (lastVerticalAngle.IsValue == tpsInstrument.CurrentVA.IsValue)
                     {
-                        return Math.Abs(coordinateY.Value - tpsInstrument.CurrentVA.Value) > ResourceIds.GetDouble(132834);
+                        return Math.Abs(lastVerticalAngle.Value - tpsInstrument.CurrentVA.Value) > ResourceIds.GetDouble(132834);
                     }
                 }
             }

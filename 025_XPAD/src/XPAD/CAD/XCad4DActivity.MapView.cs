@@ -89,9 +89,9 @@ namespace XPAD.CAD
             {
                 // The second argument is true only when the configured map index has grown past
                 // the last one seen, so the map is rebuilt only after a new map source. It has to
-                // be read before firstEntityId is updated on the next line.
-                mapViewer.InitializeMap(this, surveyContext.Configuration.MapIndex > firstEntityId);
-                firstEntityId = surveyContext.Configuration.MapIndex;
+                // be read before mapLastCount is updated on the next line.
+                mapViewer.InitializeMap(this, surveyContext.Configuration.MapIndex > mapLastCount);
+                mapLastCount = surveyContext.Configuration.MapIndex;
 
                 if (cadView.Visibility == ViewStates.Visible)
                 {
@@ -283,8 +283,8 @@ namespace XPAD.CAD
                 viewer3D.GLView.SetDisplayGrid(((int)(surveyContext.CadConfig.CADOptions) & ResourceIds.GetInt(133539)) == ResourceIds.GetInt(133543), ResourceIds.GetInt(133547) != 0);
                 viewer3D.GLView.SetPointsStyle(((int)(surveyContext.CadConfig.CADOptions) & ResourceIds.GetInt(133551)) == ResourceIds.GetInt(133555),
                     ((int)(surveyContext.CadConfig.CADOptions) & ResourceIds.GetInt(133559)) == ResourceIds.GetInt(133563), ResourceIds.GetInt(133567) != 0);
-                activeLayerId = surveyContext.Configuration.MapIndex;
-                isExternalTaskActive = false;
+                view3DLastCount = surveyContext.Configuration.MapIndex;
+                view3DNeedsRegen = false;
             }
         }
 

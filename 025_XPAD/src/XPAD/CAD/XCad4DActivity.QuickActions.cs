@@ -57,8 +57,8 @@ namespace XPAD.CAD
             // All three flags are set before the visibility checks, so a hidden view still
             // regenerates the next time its Regen method runs.
             this.cadNeedsRegen = true;
-            this.isExternalTaskActive = true;
-            this.isMapVisible = true;
+            this.view3DNeedsRegen = true;
+            this.mapNeedsRegen = true;
 
             if (cadView.Visibility == ViewStates.Visible)
             {
@@ -89,11 +89,11 @@ namespace XPAD.CAD
             // Besides the forced flag, the 3D view regenerates when the position monitor has
             // advanced past the stored count, but only once that stored count is above 1000. After
             // a regen the stored count becomes the current UpdateCount.
-            if (isExternalTaskActive || (this.activeLayerId > 1000 && surveyContext.PositionMonitor.UpdateCount > this.activeLayerId))
+            if (view3DNeedsRegen || (this.view3DLastCount > 1000 && surveyContext.PositionMonitor.UpdateCount > this.view3DLastCount))
             {
                 viewer3D.GLView.Regen();
-                this.isExternalTaskActive = false;
-                this.activeLayerId = surveyContext.PositionMonitor.UpdateCount;
+                this.view3DNeedsRegen = false;
+                this.view3DLastCount = surveyContext.PositionMonitor.UpdateCount;
             }
         }
 
@@ -101,10 +101,10 @@ namespace XPAD.CAD
         {
             // The map view follows the same rule: a forced flag, or an update count above the
             // stored value once that value exceeds 1000.
-            if (isMapVisible || (this.firstEntityId > 1000 && surveyContext.PositionMonitor.UpdateCount > this.firstEntityId))
+            if (mapNeedsRegen || (this.mapLastCount > 1000 && surveyContext.PositionMonitor.UpdateCount > this.mapLastCount))
             {
-                this.isMapVisible = false;
-                this.firstEntityId = surveyContext.PositionMonitor.UpdateCount;
+                this.mapNeedsRegen = false;
+                this.mapLastCount = surveyContext.PositionMonitor.UpdateCount;
                 this.mapViewer.Regen();
             }
         }

@@ -119,7 +119,7 @@ namespace XPAD.CAD
 			{
 				ExternalTaskRegen();
 			}
-			coordinateX.IsValue = ResourceIds.GetInt(132978) != 0;
+			lastHorizontalAngle.IsValue = ResourceIds.GetInt(132978) != 0;
 		}
 
 		void OnDrawingRefresh(object sender, EventArgs e)
