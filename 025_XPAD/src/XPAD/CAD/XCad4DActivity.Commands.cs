@@ -238,7 +238,7 @@ namespace XPAD.CAD
                 }
                 else if (commandId == 3)
                 {
-                    (new XCad4DActivity.ConvertTask(this)).Execute(new Java.Lang.Object[] { "" });
+                    (new XCad4DActivity.PointInfoTask(this)).Execute(new Java.Lang.Object[] { "" });
                 }
                 else if (commandId == 4)
                 {

@@ -115,11 +115,11 @@ namespace XPAD.CAD
 		/// Repeatedly lets the user snap a point, highlights it and opens an info screen with its
 		/// data. It stops when a read fails.
 		/// </summary>
-		private class ConvertTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
+		private class PointInfoTask : Android.OS.AsyncTask<Java.Lang.String, int, bool>
 		{
 			private XCad4DActivity activity;
 			private Surveying.CommandLineInvoker context;
-			public ConvertTask(XCad4DActivity parent)
+			public PointInfoTask(XCad4DActivity parent)
 			{
 				activity = parent;
 				context = parent.surveyContext;
