@@ -132,7 +132,7 @@ namespace XPAD.ImportExport
                 case TImportExportASCIIData.ImportExportOfflineData:
                 case TImportExportASCIIData.ImportExportTrueDifferential:
                 case TImportExportASCIIData.ImportExportOfflineDataAndDN:
-                    StartPointsExport(AImportExportType, AExportPoints, AProjectName, AExportRemainingPoints, AExportMeasurements, AExportLines);
+                    StartMeasureTpsExport(AImportExportType, AExportPoints, AProjectName, AExportRemainingPoints, AExportMeasurements, AExportLines);
                     break;
 
                 case TImportExportASCIIData.ImportExportGeoReferences:

@@ -221,7 +221,7 @@ namespace XPAD.ImportExport
             else
                 Toast.MakeText(this, messages[17], ToastLength.Long).Show();
         }
-        private void StartLatviaExport()
+        private void StartMicroStationExport()
         {
             dialogMessage = StringTable.GetString2(59420);
 
@@ -267,7 +267,7 @@ namespace XPAD.ImportExport
             else
                 Toast.MakeText(this, messages[8], ToastLength.Long).Show();
         }
-        private void StartMicroStationExport()
+        private void StartNetCadExport()
         {
             dialogMessage = StringTable.GetString2(59375);
 

@@ -378,7 +378,7 @@ namespace XPAD.ImportExport
         /// RunLatviaExport as the background step and OnLatviaExportComplete as the completion
         /// handler.
         /// </summary>
-        private void StartAlternateExport2()
+        private void StartLatviaExport()
         {
             dialogMessage = StringTable.GetString2(36280);
 

@@ -20,7 +20,7 @@ namespace XPAD.ImportExport
         /// Runs as the work step of a ProgressDialogTask; p is not read. Any exception becomes
         /// false, so the caller only sees success or failure.
         /// </summary>
-        private Boolean RunMeasBookExport(ProgressDialogTaskUpdateProgressProc UpdateProgress, params Java.Lang.String[] p)
+        private Boolean RunN4ceExport(ProgressDialogTaskUpdateProgressProc UpdateProgress, params Java.Lang.String[] p)
         {
             try
             {
@@ -50,7 +50,7 @@ namespace XPAD.ImportExport
         /// Closes the screen only on success. On failure the screen stays open, so another export
         /// can be chosen.
         /// </summary>
-        private void OnExportCompleted(Boolean ok)
+        private void OnN4ceExportCompleted(Boolean ok)
         {
             if (ok)
             {
@@ -61,31 +61,31 @@ namespace XPAD.ImportExport
         }
 
 
-        private void ShowExportMenu()
+        private void ShowKliMenu()
         {
             dialogMessage = StringTable.GetString2(59488);
-            // The item ids 0 and 1 are passed to StartExportTask as the menu index.
+            // The item ids 0 and 1 are passed to StartKliExport as the menu index.
             System.Collections.Generic.List<QuickAction> items = new System.Collections.Generic.List<QuickAction>();
             items.Add(new QuickAction(messages[0], 0));
             items.Add(new QuickAction(messages[1], 1));
-            Dialogs.DialogMenuList(this, "", items, false, true, this.Resources.GetDimensionPixelSize(Resource.Dimension.DialogMenuListMinWidth), StartExportTask);
+            Dialogs.DialogMenuList(this, "", items, false, true, this.Resources.GetDimensionPixelSize(Resource.Dimension.DialogMenuListMinWidth), StartKliExport);
         }
 
         /// <summary>
-        /// Only 0 or 1 are expected here, as given by the menu ids in ShowExportMenu.
+        /// Only 0 or 1 are expected here, as given by the menu ids in ShowKliMenu.
         /// </summary>
-        private void StartExportTask(int i)
+        private void StartKliExport(int i)
         {
             // AsyncTask parameters are Java strings, so the index travels as text and is parsed
-            // back in RunPointExport.
+            // back in RunKliExport.
             Java.Lang.String[] MyParams = new Java.Lang.String[1];
             MyParams[0] = new Java.Lang.String(i.ToString());
-            AsyncTask t = new ProgressDialogTask(this, "", messages[0], RunPointExport, OnPointExportCompleted, true, null).Execute(MyParams);
+            AsyncTask t = new ProgressDialogTask(this, "", messages[0], RunKliExport, OnKliExportCompleted, true, null).Execute(MyParams);
         }
         #endregion
 
         #region functions KLI+undxf
-        private Boolean RunPointExport(ProgressDialogTaskUpdateProgressProc UpdateProgress, params Java.Lang.String[] p)
+        private Boolean RunKliExport(ProgressDialogTaskUpdateProgressProc UpdateProgress, params Java.Lang.String[] p)
         {
             try
             {
@@ -121,7 +121,7 @@ namespace XPAD.ImportExport
             }
         }
 
-        private void OnPointExportCompleted(Boolean ok)
+        private void OnKliExportCompleted(Boolean ok)
         {
             if (ok)
             {
@@ -132,15 +132,15 @@ namespace XPAD.ImportExport
 
         }
 
-        private void ShowReportMenu()
+        private void ShowLssMenu()
         {
             dialogMessage = StringTable.GetString2(59497);
             System.Collections.Generic.List<QuickAction> items = new System.Collections.Generic.List<QuickAction>();
             items.Add(new QuickAction(messages[0], 0));
             items.Add(new QuickAction(messages[1], 1));
-            // Unlike ShowExportMenu, this menu has a title and hands the chosen index to
-            // StartExport.
-            Dialogs.DialogMenuList(this, StringTable.GetString2(59163), items, false, true, this.Resources.GetDimensionPixelSize(Resource.Dimension.DialogMenuListMinWidth), StartExport);
+            // Unlike ShowKliMenu, this menu has a title and hands the chosen index to
+            // StartLssExport.
+            Dialogs.DialogMenuList(this, StringTable.GetString2(59163), items, false, true, this.Resources.GetDimensionPixelSize(Resource.Dimension.DialogMenuListMinWidth), StartLssExport);
         }
         #endregion
 

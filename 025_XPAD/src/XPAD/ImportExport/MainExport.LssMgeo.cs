@@ -15,21 +15,21 @@ namespace XPAD.ImportExport
 {
 	public partial class MainExport : BaseTabFormActivity, ToolBar.IOnBarListener
 	{
-        private void StartExport(int ipYear)
+        private void StartLssExport(int ipYear)
 		{
 			// The progress task takes Java string parameters, so the year is wrapped as a
-			// one-element Java string array and parsed back in RunExport.
+			// one-element Java string array and parsed back in RunLssExport.
 			Java.Lang.String[] Param = new Java.Lang.String[1];
 			Param[0] = new Java.Lang.String(ipYear.ToString());
 
-            // The export runs behind a progress dialog; RunExport does the work and
-            // OnExportComplete receives its boolean result.
+            // The export runs behind a progress dialog; RunLssExport does the work and
+            // OnLssExportComplete receives its boolean result.
             ProgressDialogTask TheTask = new ProgressDialogTask(
                 this,
                 MainActivity.APP_NAME,
                 messages[Cns.Intro_Progress_Export],
-                new ProgressDialogTaskMainProc(RunExport),
-                new ProgressDialogTaskCompleteProc(OnExportComplete)
+                new ProgressDialogTaskMainProc(RunLssExport),
+                new ProgressDialogTaskCompleteProc(OnLssExportComplete)
             );
 
             TheTask.Execute(Param);
@@ -40,7 +40,7 @@ namespace XPAD.ImportExport
 		/// result, and returns false for any exception, including a missing or non-numeric year, so
 		/// the failure toast is shown.
 		/// </summary>
-		private bool RunExport(
+		private bool RunLssExport(
 			ProgressDialogTaskUpdateProgressProc UpdateProgress,
 			params Java.Lang.String[] Value)
 		{
@@ -98,7 +98,7 @@ namespace XPAD.ImportExport
         /// Offers the written file on the share screen (OK) on success; on failure it stays open and shows a
         /// long toast.
         /// </summary>
-        private void OnExportComplete(bool IsCompleted)
+        private void OnLssExportComplete(bool IsCompleted)
 		{
 			if(IsCompleted)
 			{
@@ -112,7 +112,7 @@ namespace XPAD.ImportExport
 		}
 
 		/// <summary>
-		/// The MGEO export takes no parameters, so, unlike StartExport, it has no year and no
+		/// The MGEO export takes no parameters, so, unlike StartLssExport, it has no year and no
 		/// decimal-separator choice.
 		/// </summary>
 		private void StartMgeoExport()
@@ -132,7 +132,7 @@ namespace XPAD.ImportExport
 		}
 		
 		/// <summary>
-		/// Same pattern as RunExport with a shorter callback set: no measurement-book GPS, note,
+		/// Same pattern as RunLssExport with a shorter callback set: no measurement-book GPS, note,
 		/// setup or line-number callbacks. Any exception becomes false.
 		/// </summary>
 		private bool RunMgeoExport(

@@ -2,7 +2,7 @@ namespace XPAD.ImportExport
 {
     public partial class MainExport
     {
-        /// <summary>The two versions of the LSS report, in the order its menu (ShowReportMenu) lists them.</summary>
+        /// <summary>The two versions of the LSS report, in the order its menu (ShowLssMenu) lists them.</summary>
         enum YearExport { Year_2007 = 0, Year_2012 = 1 }
 
         /// <summary>

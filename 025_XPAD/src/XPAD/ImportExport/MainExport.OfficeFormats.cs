@@ -358,17 +358,17 @@ namespace XPAD.ImportExport
         }
         #endregion
 
-        #region Alternate export
+        #region N4CE export
         /// <summary>
-        /// Runs RunMeasBookExport and completes through OnExportCompleted. Both are defined outside
+        /// Runs RunN4ceExport and completes through OnN4ceExportCompleted. Both are defined outside
         /// this region.
         /// </summary>
-        private void StartAlternateExport()
+        private void StartN4ceExport()
         {
             dialogMessage = StringTable.GetString2(59461);
             new ProgressDialogTask(this, StringTable.GetString2(59837), messages[ResourceIds.GetInt(252141)],
-                                   new ProgressDialogTaskMainProc(RunMeasBookExport),
-                                   new ProgressDialogTaskCompleteProc(OnExportCompleted), ResourceIds.GetInt(252145) != 0).
+                                   new ProgressDialogTaskMainProc(RunN4ceExport),
+                                   new ProgressDialogTaskCompleteProc(OnN4ceExportCompleted), ResourceIds.GetInt(252145) != 0).
                                    Execute(new Java.Lang.String[ResourceIds.GetInt(252149)]);
         }
         #endregion

@@ -84,7 +84,7 @@ namespace XPAD.ImportExport
         /// arguments to the background method only as Java.Lang.String values. The slot positions
         /// written here must match the slots the background method reads back.
         /// </summary>
-        private void StartPointsExport(TImportExportASCIIData AsciiData, bool Attribute, string Separator, bool MergeAttribute, bool CodeAsAttribute, bool AttributeBefore)
+        private void StartMeasureTpsExport(TImportExportASCIIData AsciiData, bool Attribute, string Separator, bool MergeAttribute, bool CodeAsAttribute, bool AttributeBefore)
         {
             Java.Lang.String[] values = new Java.Lang.String[ResourceIds.GetInt(251149)];
             // The enum is stored through its short value so the background method can rebuild it
@@ -116,7 +116,7 @@ namespace XPAD.ImportExport
                 exportFlags = ResourceIds.GetInt(251193);
                 exportMode = ResourceIds.GetInt(251197);
 
-                // This reverses the packing in StartPointsExport. A slot that is empty or not a
+                // This reverses the packing in StartMeasureTpsExport. A slot that is empty or not a
                 // number throws here and is handled by the catch.
                 TImportExportASCIIData AsciiData = (TImportExportASCIIData)Convert.ToInt16(p_values[ResourceIds.GetInt(251201)].ToString());
                 bool Attribute = Convert.ToBoolean(p_values[ResourceIds.GetInt(251205)].ToString());
@@ -330,7 +330,7 @@ namespace XPAD.ImportExport
         /// The button argument is not read. Any button that reaches this handler starts the
         /// background export.
         /// </summary>
-        private void HandleExportButton(MIRITIA.Messages.DialogButton p_button)
+        private void StartTopkoExport(MIRITIA.Messages.DialogButton p_button)
         {
             dialogMessage = StringTable.GetString2(33023);
 

@@ -317,7 +317,7 @@ namespace XPAD.ImportExport
 				case EXPORT_1200_TOPKO:
 					MIRITIA.Messages.MessageWarningOK(this,
 							 messages[1], messages[2],
-							 new MIRITIA.Messages.MessageProc(HandleExportButton), true);
+							 new MIRITIA.Messages.MessageProc(StartTopkoExport), true);
 					break;
 
 				// This uses the same warning text as the format above but continues to a different
@@ -357,11 +357,11 @@ namespace XPAD.ImportExport
 					break;
 
 				case EXPORT_VZD_LATVIA:
-					StartAlternateExport2();
+					StartLatviaExport();
 					break;
 
 				case EXPORT_NETCAD:
-					StartMicroStationExport();
+					StartNetCadExport();
 					break;
 
 				case EXPORT_3DSYSTEM:
@@ -397,7 +397,7 @@ namespace XPAD.ImportExport
 					break;
 
 				case EXPORT_MICROSTATION:
-					StartLatviaExport();
+					StartMicroStationExport();
 					break;
 
 				case EXPORT_BRIMETONIS:
@@ -409,7 +409,7 @@ namespace XPAD.ImportExport
 					break;
 
 				case EXPORT_N4CE:
-					StartAlternateExport();
+					StartN4ceExport();
 					break;
 
 				case EXPORT_KOF:
@@ -421,7 +421,7 @@ namespace XPAD.ImportExport
 					break;
 
 				case EXPORT_KLI:
-					ShowExportMenu();
+					ShowKliMenu();
 					break;
 				case EXPORT_GML:
 					StartGmlExport();
@@ -430,7 +430,7 @@ namespace XPAD.ImportExport
 					StartMapaExport();
 					break;
 				case EXPORT_LSS:
-					ShowReportMenu();
+					ShowLssMenu();
 					break;
 				case EXPORT_MGEO:
 					StartMgeoExport();
