@@ -43,8 +43,8 @@ namespace XPAD.Roads
 
             cadNeedsRegen = false;
             glNeedsRegen = false;
-            isAutoMode = true;
-            OffsetValue = new MIRITIA.Core.XDouble();
+            mapNeedsRegen = true;
+            DesignElevation = new MIRITIA.Core.XDouble();
             lastPosition = new XYZPoint();
             // FirstSavedDouble starts at 100 and SecondSavedDouble at 0; code that reads them
             // before any user input sees these values.
@@ -52,8 +52,8 @@ namespace XPAD.Roads
                         
             SecondSavedDouble = 0;
             SavedXDouble = new XDouble();
-            azimuthValue = new XDouble();
-            heightValue = new XDouble();
+            drawnHorizAngle = new XDouble();
+            drawnVertAngle = new XDouble();
 			
 			// Follow-me mode is only set by the "bFollowMe" extra; without it, no calibration is
 			// done on return.
@@ -108,7 +108,7 @@ namespace XPAD.Roads
 			cadView.MapOrientation = MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation;
             cadView.DistanceUnits = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit;
 
-			ImageView buttonSetView = cadView.AddExternalButton(Resource.Drawable.MIRITIA_ZoomAll, new EventHandler(OnZoomInClicked));
+			ImageView buttonSetView = cadView.AddExternalButton(Resource.Drawable.MIRITIA_ZoomAll, new EventHandler(OnMapButtonClick));
 			buttonSetView.Id = 1000;
 			topoPoints = null;
 
@@ -118,14 +118,14 @@ namespace XPAD.Roads
 			cadView.MapOrientation = MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation;
 			cadView.DistanceUnits = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit;
 
-            cadView.OnRegenDrawing += new EventHandler(OnDrawModeChanged);
-            cadView.OnCountTopoPoints += new EventOnCountTopoPoints(GetModeValue);
-            cadView.OnGetLinetype += new EventOnGetLinetype(TryGetSensorData);
+            cadView.OnRegenDrawing += new EventHandler(OnCadRegen);
+            cadView.OnCountTopoPoints += new EventOnCountTopoPoints(CountTopoPoints);
+            cadView.OnGetLinetype += new EventOnGetLinetype(TryGetLinetypeMetrics);
             cadView.OnAutoZoomButtonVisible += new EventOnGeneric(SetRightMarginDp);
             cadView.OnAutoZoomButtonInvisible += new EventOnGeneric(SetRightMarginPx);
-            cadView.OnAfterRegenDrawing += new EventHandler(OnDrawTopoPoint);
+            cadView.OnAfterRegenDrawing += new EventHandler(OnCadAfterRegen);
 
-            // OnGetLinetype now has two handlers, TryGetSensorData and OnGetLinetype, and both run
+            // OnGetLinetype now has two handlers, TryGetLinetypeMetrics and TryGetLayerMetrics, and both run
             // in subscription order for each request.
             cadView.OnGetLinetype += new EventOnGetLinetype(TryGetLayerMetrics);
 
@@ -148,7 +148,7 @@ namespace XPAD.Roads
             }
 
             mapViewer = FindViewById<MIRITIA.GMaps.OsmMapViewer>(Resource.Id.mapViewer);
-			mapViewer.OnReturn += new EventHandler(ShowMapFallback);
+			mapViewer.OnReturn += new EventHandler(CloseOsmMap);
 			mapViewer.OnLoadData += new MIRITIA.GMaps.EventOnLoadMapData(ApplyMapSource);
 			mapViewer.OnLoadWMS += new MIRITIA.GMaps.EventOnLoadWMS(LoadWmsLayers);
 			mapViewer.OnRegenDrawing += new MIRITIA.GMaps.EventOnRegenMap(ApplyMapState);
@@ -159,14 +159,14 @@ namespace XPAD.Roads
 			mapViewer.LocatMeButton = true;
 			mapViewer.CloseButton = false;
             
-			AppBar.Title = choiceLabels[(int)Strs.kResistanceBottom];
+			AppBar.Title = choiceLabels[(int)Strs.kTitle];
 
 			batteryButton = AppBar.AddNotifyButton(Resource.Drawable.MIRITIA_Notify, Resource.String.MIRITIA_BackDescription, SeparatorType.Before);
 			batteryButton.Click += new EventHandler(OnBatteryButtonClick);
 
 
-			BottomBar.AddButton((BottomBarButton)Strs.kTool_AlgWorRoads, (int)Strs.kHintTool_AlgWorRoads);
-			BottomBar.AddButton((BottomBarButton)Strs.kBtnStoreDistance, choiceLabels[(int)Strs.kHintBtnStoreDistance], ViewStates.Gone);
+			BottomBar.AddButton((BottomBarButton)Strs.kBackButton, (int)Strs.kBackButtonWeight);
+			BottomBar.AddButton((BottomBarButton)Strs.kOptionButton, choiceLabels[(int)Strs.kOptionCaption], ViewStates.Gone);
 
 			BottomBar.AddButtonWithImage(Resource.Drawable.MIRITIA_Map, choiceLabels[(int)Strs.kBtnMap], ViewStates.Gone);
 			BottomBar.AddButtonWithImage(Resource.Drawable.MIRITIA_CAD, choiceLabels[(int)Strs.kBtnCAD], ViewStates.Gone);
@@ -245,11 +245,11 @@ namespace XPAD.Roads
             // a thread-pool thread, so its handler must post UI changes to the UI thread.
             pollTimer.Interval = 200;
             pollTimer.Elapsed += new ElapsedEventHandler(OnPollTimerElapsed);
-            refreshCount = Intent.GetIntExtra("m_nPoint", -1);
-            // refreshCount comes from the "m_nPoint" extra, which defaults to -1 when absent; the
+            axisIndex = Intent.GetIntExtra("m_nPoint", -1);
+            // axisIndex comes from the "m_nPoint" extra, which defaults to -1 when absent; the
             // caller must always pass a valid index into Places, and that entry must be a TAxis or
             // the cast throws.
-            alignmentAxis = (TAxis)appSession.Axis[refreshCount];
+            alignmentAxis = (TAxis)appSession.Axis[axisIndex];
 
             crossSection = null;
 
@@ -280,12 +280,12 @@ namespace XPAD.Roads
                 coordinateText.Visibility = ViewStates.Gone;
                 // In landscape the coordinate text is hidden, so the confirm button shows only its
                 // caption; in portrait the current coordinate text is appended after ": ".
-                confirmButton.Text = m_tvwcourse_comment_lbl;
+                confirmButton.Text = confirmCaption;
             }
             else
             {
                 coordinateText.Visibility = ViewStates.Visible;
-                confirmButton.Text = m_tvwcourse_comment_lbl + ": " + coordinateText.Text;
+                confirmButton.Text = confirmCaption + ": " + coordinateText.Text;
             }
         }
     } // dlgWhereIAmTPS

@@ -35,7 +35,7 @@ namespace XPAD.Roads
                             out chainageValue.Value, out offsetValue.Value, out targetPoint, out halElement))
                 {
                     //Determine elevation of XSection View at position X
-                    OffsetValue.IsValue = alignmentAxis.Station2Elevation(chainageValue.Value, out OffsetValue.Value, out valElement);
+                    DesignElevation.IsValue = alignmentAxis.Station2Elevation(chainageValue.Value, out DesignElevation.Value, out valElement);
 
 
                     chainageValue.IsValue = ResourceIds.GetInt(31416) != 0;
@@ -188,8 +188,8 @@ namespace XPAD.Roads
 
                         // These angles are stored before drawing so the next HasPositionChanged
                         // call compares against what was last drawn.
-                        azimuthValue = tpsInstrument.CurrentHA;
-                        heightValue = tpsInstrument.CurrentVA;
+                        drawnHorizAngle = tpsInstrument.CurrentHA;
+                        drawnVertAngle = tpsInstrument.CurrentVA;
 
                         // The raw horizontal angle is turned into a drawing azimuth by adding the
                         // setup's correction angle. For example, HA 10 with a correction of 5
@@ -225,10 +225,10 @@ namespace XPAD.Roads
                     if (crossSection == null ||
                         Math.Abs(crossSection.Station - chainageValue.Value) >= ResourceIds.GetDouble(31620))
                     {
-                        // This passes OffsetValue, the capitalised member filled by
+                        // This passes DesignElevation, the design height filled by
                         // Station2Elevation. It is a separate member from offsetValue, which holds
                         // the horizontal offset.
-                        crossSection = alignmentAxis.ExtractXSection(chainageValue.Value, OffsetValue);
+                        crossSection = alignmentAxis.ExtractXSection(chainageValue.Value, DesignElevation);
                     }
 
                     if (calcSucceeded)
@@ -245,11 +245,11 @@ namespace XPAD.Roads
             // The angles count as unchanged only when both validity flags match the instrument and
             // HA lies within its threshold. In that case the result depends only on whether VA
             // moved past its own threshold. Any other case returns the configured fallback.
-            if (azimuthValue.IsValue == tpsInstrument.CurrentHA.IsValue &&
-                !(Math.Abs(azimuthValue.Value - tpsInstrument.CurrentHA.Value) > ResourceIds.GetDouble(31644)) &&
-                heightValue.IsValue == tpsInstrument.CurrentVA.IsValue)
+            if (drawnHorizAngle.IsValue == tpsInstrument.CurrentHA.IsValue &&
+                !(Math.Abs(drawnHorizAngle.Value - tpsInstrument.CurrentHA.Value) > ResourceIds.GetDouble(31644)) &&
+                drawnVertAngle.IsValue == tpsInstrument.CurrentVA.IsValue)
             {
-                return Math.Abs(heightValue.Value - tpsInstrument.CurrentVA.Value) > ResourceIds.GetDouble(31652);
+                return Math.Abs(drawnVertAngle.Value - tpsInstrument.CurrentVA.Value) > ResourceIds.GetDouble(31652);
             }
 
             return ResourceIds.GetInt(31660) != 0;
@@ -303,7 +303,7 @@ namespace XPAD.Roads
             cadView.Drawing2Screen(dx, ResourceIds.GetDouble(31748), ResourceIds.GetDouble(31756), out xc, out yc);
             cadView.DrawLine(xc, ResourceIds.GetDouble(31764), ResourceIds.GetDouble(31772), xc, this.cadView.Height, ResourceIds.GetDouble(31780), (short)ResourceIds.GetInt(31788), (short)ResourceIds.GetInt(31792), (short)ResourceIds.GetInt(31796), ResourceIds.GetSingle(31800), (MIRITIA.Cad.DrawingMode)ResourceIds.GetInt(31804));
         }
-        private void OnDrawModeChanged(object sender, EventArgs e)
+        private void OnCadRegen(object sender, EventArgs e)
         {
             if ((int)dialogState == 0)
             {
@@ -339,14 +339,14 @@ namespace XPAD.Roads
             cadNeedsRegen = ResourceIds.GetInt(31828) != 0;
 
             //Clear last infos to erase
-            azimuthValue.IsValue = ResourceIds.GetInt(31832) != 0;
-            azimuthValue.Value = ResourceIds.GetDouble(31836);
+            drawnHorizAngle.IsValue = ResourceIds.GetInt(31832) != 0;
+            drawnHorizAngle.Value = ResourceIds.GetDouble(31836);
 
-            heightValue.IsValue = ResourceIds.GetInt(31844) != 0;
-            heightValue.Value = ResourceIds.GetDouble(31848);
+            drawnVertAngle.IsValue = ResourceIds.GetInt(31844) != 0;
+            drawnVertAngle.Value = ResourceIds.GetDouble(31848);
         }
 
-        private void OnDrawTopoPoint(object sender, EventArgs e)
+        private void OnCadAfterRegen(object sender, EventArgs e)
         {
             if ((int)dialogState == 0)
             {
@@ -363,13 +363,13 @@ namespace XPAD.Roads
             }
         }
 
-        private void OnZoomInClicked(object sender, EventArgs e)
+        private void OnMapButtonClick(object sender, EventArgs e)
         {
             cadView.ShowZoomButtons();
             ShowOsmMap();
         }
 
-        private void OnZoomOutClicked(object sender, EventArgs e)
+        private void On3DButtonClick(object sender, EventArgs e)
         {
             cadView.ShowZoomButtons();
             ShowViewer();

@@ -367,7 +367,7 @@ namespace XPAD.Roads
         private void InvalidateViews() {
             cadNeedsRegen = Surveying.ResourceIds.GetInt(31080) != 0;
             glNeedsRegen = Surveying.ResourceIds.GetInt(31084) != 0;
-            isAutoMode = Surveying.ResourceIds.GetInt(31088) != 0;
+            mapNeedsRegen = Surveying.ResourceIds.GetInt(31088) != 0;
             RegenVisibleViews();
         }
 
@@ -394,12 +394,12 @@ namespace XPAD.Roads
                 }
             }
 
-            if (isAutoMode) {
+            if (mapNeedsRegen) {
                 if (mapViewer != null) {
                     if (mapViewer.Visibility == ViewStates.Visible) {
                         // Unlike the other two views, the map flag is cleared before Regen, so an
                         // exception in Regen does not leave the flag set for a retry.
-                        isAutoMode = Surveying.ResourceIds.GetInt(31100) != 0;
+                        mapNeedsRegen = Surveying.ResourceIds.GetInt(31100) != 0;
 
                         mapViewer.Regen();
                     }

@@ -13,26 +13,26 @@ namespace XPAD.Roads
         /// </summary>
         private enum Strs
         {
-            kResistanceBottom = 0,
-            kTool_AlgWorRoads = (int)BottomBarButton.Back,
-            kHintTool_AlgWorRoads = 0,
-            kBtnStoreDistance = (int)BottomBarButton.Option,
-            kHintBtnStoreDistance = 1,
+            kTitle = 0,
+            kBackButton = (int)BottomBarButton.Back,
+            kBackButtonWeight = 0,
+            kOptionButton = (int)BottomBarButton.Option,
+            kOptionCaption = 1,
             kBtnMap = 2,
             kBtnCAD = 3,
             kBtnRoads = 4,
-            kCourseComment = 5
+            kConfirmCaption = 5
         }
 
         private enum Msgs
         {
             nearby_point_found = 6,
-            lblBlock = 7,
-            selectstation_point_namestacionamento = 8
+            targetHeightCaption = 7,
+            selectStation = 8
         }
 
         /// <summary>The confirm button's caption.</summary>
-        private string m_tvwcourse_comment_lbl { get { return choiceLabels[(int)Strs.kCourseComment]; } }
+        private string confirmCaption { get { return choiceLabels[(int)Strs.kConfirmCaption]; } }
 
         /// <summary>The confirm button stores the point at the position shown beside it.</summary>
         private void OnConfirmClicked(object sender, EventArgs e)

@@ -206,7 +206,7 @@ namespace XPAD.Roads
             distanceEdit.Value = (double)tpsInstrument.TPSProfile.TargetHeight;
             // The editor is handed to the keyboard activity before that activity starts, because
             // the intent carries no editor data.
-            BaseDlgKeyboardActivity.SetDlgKeyboard(choiceLabels[(int)Msgs.lblBlock], distanceEdit);
+            BaseDlgKeyboardActivity.SetDlgKeyboard(choiceLabels[(int)Msgs.targetHeightCaption], distanceEdit);
             Intent DistanceEditIntent = new Intent(this, typeof(BaseDlgKeyboardActivity));
             this.StartActivityForResult(DistanceEditIntent, (int)ActivityEnum.ACTIVITY_KEYBOARD);
         }
@@ -289,7 +289,7 @@ namespace XPAD.Roads
                 k++;
             }
 
-            MessageSingleChoiceList(this, DialogButton.Ok, choiceLabels[(int)Msgs.selectstation_point_namestacionamento], items, 0, OnStationChosen);
+            MessageSingleChoiceList(this, DialogButton.Ok, choiceLabels[(int)Msgs.selectStation], items, 0, OnStationChosen);
         }
 
         private void OnStationChosen(DialogButton result, int selectedOption)

@@ -33,7 +33,7 @@ namespace XPAD.Roads
             }
             else if (dialogState == (DialogState)ResourceIds.GetInt(31124))
             {
-                mapBounds = cadView.GetCurrentView();
+                secondViewRect = cadView.GetCurrentView();
             }
             else if (dialogState == (DialogState)ResourceIds.GetInt(31128))
             {
@@ -90,7 +90,7 @@ namespace XPAD.Roads
             }
             else if (dialogState == (DialogState)ResourceIds.GetInt(31192))
             {
-                mapBounds = cadView.GetCurrentView();
+                secondViewRect = cadView.GetCurrentView();
             }
             else if (dialogState == (DialogState)ResourceIds.GetInt(31196))
             {
@@ -102,19 +102,19 @@ namespace XPAD.Roads
             cadView.MapOrientation = (CoordinatesOrientation)ResourceIds.GetInt(31208);
             cadView.CurrentPositionDisplayMode = (CurrentPositionDisplayMode)ResourceIds.GetInt(31212);
             cadView.ZoomAllRecalcExtView = ResourceIds.GetInt(31216) != 0;
-            if (mapBounds.X1 == ResourceIds.GetDouble(31220))
+            if (secondViewRect.X1 == ResourceIds.GetDouble(31220))
             {
                 cadView.ZoomAll(ResourceIds.GetInt(31248) != 0);
             }
-            else if (mapBounds.X2 == ResourceIds.GetDouble(31228))
+            else if (secondViewRect.X2 == ResourceIds.GetDouble(31228))
             {
                 cadView.ZoomAll(ResourceIds.GetInt(31248) != 0);
             }
             else
             {
-                if (mapBounds.X2 > mapBounds.X1)
+                if (secondViewRect.X2 > secondViewRect.X1)
                 {
-                    cadView.SetCurrentView(mapBounds, ResourceIds.GetInt(31236) != 0, ResourceIds.GetInt(31240) != 0);
+                    cadView.SetCurrentView(secondViewRect, ResourceIds.GetInt(31236) != 0, ResourceIds.GetInt(31240) != 0);
                 }
                 else
                     cadView.ZoomAll(ResourceIds.GetInt(31244) != 0);
@@ -136,7 +136,7 @@ namespace XPAD.Roads
             }
             else if (dialogState == (DialogState)ResourceIds.GetInt(31264))
             {
-                mapBounds = cadView.GetCurrentView();
+                secondViewRect = cadView.GetCurrentView();
             }
             else if (dialogState == (DialogState)ResourceIds.GetInt(31268))
             {
@@ -156,7 +156,7 @@ namespace XPAD.Roads
             {
                 if (crossSection == null || Math.Abs(crossSection.Station - chainageValue.Value) >= ResourceIds.GetDouble(31292))
                 {
-                    crossSection = alignmentAxis.ExtractXSection(chainageValue.Value, OffsetValue);
+                    crossSection = alignmentAxis.ExtractXSection(chainageValue.Value, DesignElevation);
                 }
             }
 
@@ -192,7 +192,7 @@ namespace XPAD.Roads
             if (bubbleState == 0)
             {
                 descLabel = StringTable.GetString2(8070);
-                measHeight = appSession.LineStore.FormatHeight(OffsetValue.Value); 
+                measHeight = appSession.LineStore.FormatHeight(DesignElevation.Value); 
             }
             else if (bubbleState == (BubbleState)ResourceIds.GetInt(31344))
             {
@@ -202,7 +202,7 @@ namespace XPAD.Roads
                     // cross-section while the station barely changes.
                     if (crossSection == null || Math.Abs(crossSection.Station - chainageValue.Value) >= ResourceIds.GetDouble(31348))
                     {
-                        crossSection = alignmentAxis.ExtractXSection(chainageValue.Value, OffsetValue);
+                        crossSection = alignmentAxis.ExtractXSection(chainageValue.Value, DesignElevation);
                     }
                 }
                 descLabel = StringTable.GetString2(8079);
@@ -215,9 +215,9 @@ namespace XPAD.Roads
                     // at the current offset.
                     measHeight = appSession.LineStore.FormatHeight(lastPosition.Z.Value - heightreferredPlanimSec);
                 }
-                else if (OffsetValue.IsValue)
+                else if (DesignElevation.IsValue)
                 {
-                    measHeight = appSession.LineStore.FormatHeight(lastPosition.Z.Value - OffsetValue.Value);
+                    measHeight = appSession.LineStore.FormatHeight(lastPosition.Z.Value - DesignElevation.Value);
                 }
                 else
                 {
@@ -330,15 +330,15 @@ namespace XPAD.Roads
             tpsInstrument.ShowFinTargetDialog(this, AppBar.Title);
         }
 
-        void QueueCoordinateUpdate(double pitch, double roll, XDouble readedStation)
+        void QueueCoordinateUpdate(double horizAngle, double vertAngle, XDouble slopeDist)
         {
             // Only the first sample, while sampleCount is zero, is stored and triggers startup;
             // later calls change nothing.
             if (sampleCount == 0)
             {
-                FirstSavedDouble = pitch;
-                SecondSavedDouble = roll;
-                SavedXDouble = readedStation;
+                FirstSavedDouble = horizAngle;
+                SecondSavedDouble = vertAngle;
+                SavedXDouble = slopeDist;
                 RunOnUiThread(() => OnStartup());
             }
             

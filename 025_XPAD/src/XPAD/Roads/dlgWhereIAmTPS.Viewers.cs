@@ -21,29 +21,29 @@ namespace XPAD.Roads
     public partial class dlgWhereIAmTPS : BaseActivity, IOnBarListener, ISensorEventListener
     {
         /// <summary>
-        /// The mode comes from the current drawing view when requested, otherwise from the session
-        /// default.
+        /// Counts only the points in the current drawing view when asked, otherwise all the job's
+        /// points.
         /// </summary>
-        void GetModeValue(bool AFromView, out int AMode)
+        void CountTopoPoints(bool AOnlyVisible, out int ACount)
         {
-            if (AFromView)
+            if (AOnlyVisible)
             {
-                appSession.GetViewMode(cadView.GetCurrentView(), out AMode);
+                appSession.GetViewMode(cadView.GetCurrentView(), out ACount);
                 return;
             }
-            appSession.GetDefaultMode(out AMode);
+            appSession.GetDefaultMode(out ACount);
         }
 
         /// <summary>
-        /// AValues is replaced only when the session has a layer for this sensor type; otherwise
-        /// the caller's array is kept.
+        /// AMetrics is replaced only when the session has this line type; otherwise the caller's
+        /// array is kept.
         /// </summary>
-        bool TryGetSensorData(short ASensorType, ref float[] AValues)
+        bool TryGetLinetypeMetrics(short ALinetype, ref float[] AMetrics)
         {
-            LayerInfo info = appSession.LineTypes[ASensorType];
+            LayerInfo info = appSession.LineTypes[ALinetype];
             if (info != null)
             {
-                AValues = info.Metrics;
+                AMetrics = info.Metrics;
                 return ResourceIds.GetInt(31892) != 0;
             }
             return ResourceIds.GetInt(31896) != 0;
@@ -151,7 +151,7 @@ namespace XPAD.Roads
 
         void OnViewerButtonClick(object sender, EventArgs e)
         {
-            ShowMap();
+            CloseViewer();
         }
 
         void ShowViewer()
@@ -183,7 +183,7 @@ namespace XPAD.Roads
             }
             catch
             {
-                ShowMap();
+                CloseViewer();
             }
         }
 
@@ -191,7 +191,7 @@ namespace XPAD.Roads
         /// This restores the 2D drawing and its handlers, and serves both the viewer button and the
         /// fallback after a failure.
         /// </summary>
-        void ShowMap()
+        void CloseViewer()
         {
             glViewer3D.Visibility = (ViewStates)ResourceIds.GetInt(32024);
             cadView.SetTemporaryLayer(ResourceIds.GetInt(32028) != 0);
@@ -231,7 +231,7 @@ namespace XPAD.Roads
             pageState();
             try
             {
-                mapViewer.InitializeMap(this, isAutoMode);
+                mapViewer.InitializeMap(this, mapNeedsRegen);
                 cadView.Visibility = (ViewStates)ResourceIds.GetInt(32044);
                 mapViewer.Visibility = (ViewStates)ResourceIds.GetInt(32048);
                 panelState = DoNothingOnMap;
@@ -239,11 +239,11 @@ namespace XPAD.Roads
             }
             catch
             {
-                ShowMapFallback(null, null);
+                CloseOsmMap(null, null);
             }
         }
 
-        void ShowMapFallback(object sender, EventArgs e)
+        void CloseOsmMap(object sender, EventArgs e)
         {
             mapViewer.Visibility = (ViewStates)ResourceIds.GetInt(32052);
             cadView.Visibility = (ViewStates)ResourceIds.GetInt(32056);
@@ -369,7 +369,7 @@ namespace XPAD.Roads
             return ResourceIds.GetInt(32100) != 0;
         }
 
-        void OnRunTaskClicked(object sender, EventArgs e)
+        void StartMeasureTask(object sender, EventArgs e)
         {
             var task = new BackgroundTask(this);
             var args = new Java.Lang.Object[ResourceIds.GetInt(32104)];
@@ -389,7 +389,7 @@ namespace XPAD.Roads
                     {
                         if (tpsInstrument.TPSProfile.TPSSettings.RemoteControl == true)
                         {
-                            new XPAD.TPS.LockUnlockPrism(this, new EventHandler(OnRunTaskClicked), ResourceIds.GetInt(32120) != 0).Execute();
+                            new XPAD.TPS.LockUnlockPrism(this, new EventHandler(StartMeasureTask), ResourceIds.GetInt(32120) != 0).Execute();
                             return;
                         }
                     }
@@ -421,13 +421,13 @@ namespace XPAD.Roads
 
                 calcSucceeded = ResourceIds.GetInt(32136) != 0;
 
-                // After a successful computation the azimuth and height inputs are reset so the
+                // After a successful computation the drawn angles are reset so the
                 // next point does not reuse them.
-                azimuthValue.IsValue = ResourceIds.GetInt(32140) != 0;
-                azimuthValue.Value = ResourceIds.GetDouble(32144);
+                drawnHorizAngle.IsValue = ResourceIds.GetInt(32140) != 0;
+                drawnHorizAngle.Value = ResourceIds.GetDouble(32144);
 
-                heightValue.IsValue = ResourceIds.GetInt(32152) != 0;
-                heightValue.Value = ResourceIds.GetDouble(32156);
+                drawnVertAngle.IsValue = ResourceIds.GetInt(32152) != 0;
+                drawnVertAngle.Value = ResourceIds.GetDouble(32156);
 
                 UpdatePositionDisplay();
 

@@ -116,8 +116,8 @@ namespace XPAD.Roads
     internal int MenuResId = Surveying.ResourceIds.GetInt(32684);
 
     internal TPSInstrument tpsInstrument;
-    XDouble azimuthValue;
-    XDouble heightValue;
+    XDouble drawnHorizAngle;
+    XDouble drawnVertAngle;
     TCrossSection crossSection;
     SensorManager sensorManager;
     /// <summary>
@@ -131,7 +131,7 @@ namespace XPAD.Roads
     int elapsedTime;
     Button addPointButton, distanceButton;
 
-    internal XDouble OffsetValue;
+    internal XDouble DesignElevation;
     eBubbleView bubbleView;
 
     /// <summary>
@@ -140,9 +140,9 @@ namespace XPAD.Roads
     /// </summary>
     bool cadNeedsRegen = false;
     bool glNeedsRegen = false;
-    bool isAutoMode = false;
+    bool mapNeedsRegen = false;
     int currentMode;
-    int refreshCount;
+    int axisIndex;
     TAxis alignmentAxis;
     /// <summary>
     /// This is a System.Timers.Timer, whose Elapsed handler runs off the UI thread, so any view
@@ -156,7 +156,7 @@ namespace XPAD.Roads
     DialogState dialogState;
     BubbleState bubbleState;
     RectangleD mainViewRect;
-    RectangleD mapBounds;
+    RectangleD secondViewRect;
     RectangleD thirdViewRect;
 
     TPSMeasureData measureData;
