@@ -217,8 +217,7 @@ namespace XPAD.Roads
 
             // Built from StartPoint and EndPoint alone, so it assumes the element lies between its
             // two ends; it is recomputed on each call because either end may have moved.
-            RectangleD Rect = Maths.CalcRectangle(p1, p2);
-            return Rect;
+            return Maths.CalcRectangle(p1, p2);
         }
         /// <summary>
         /// Calcola le coordinate di progressiva e pk partendo dalla posizione di un punto

@@ -249,8 +249,7 @@ namespace XPAD.Surfaces
         /// <summary><see cref="CadRecord.RemoveItem"/></summary>
         public override bool RemoveItem(CadEntity data)
         {
-            bool bResult = this.Triangles.RemoveItem(data);
-            return bResult;
+            return this.Triangles.RemoveItem(data);
         }
 
         /// <summary><see cref="CadRecord.Delete"/></summary>

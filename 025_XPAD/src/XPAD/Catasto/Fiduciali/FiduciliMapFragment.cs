@@ -351,8 +351,7 @@ namespace XPAD.Catasto.Fiduciali
 
         private Osmdroid.Views.Overlay.Marker AddPFMarker(String title, GPSPosition pos)
         {
-            Osmdroid.Views.Overlay.Marker mark = MapViewer.MapFragment.AddMarkerPoint(title, pos, Resource.Drawable.iconPFPG, false);
-            return mark;
+            return MapViewer.MapFragment.AddMarkerPoint(title, pos, Resource.Drawable.iconPFPG, false);
         }
 
         private void PlotPFCursor(ICursor cursor, bool zoomToBounds)
