@@ -256,7 +256,7 @@ namespace XPAD.Roads
                             }
                             else
                             {
-                                Action1();
+                                AddSectionTemplate();
                             }
                             break;
                         }
@@ -481,7 +481,7 @@ namespace XPAD.Roads
             this.StartActivityForResult(intent, cTemplateCreateEditTemplate);
         }
 
-        private void Action1()
+        private void AddSectionTemplate()
         {
             if (Doc.TempSectionTemplates == null)
             {
