@@ -80,7 +80,7 @@ namespace XPAD.ImportExport
             // back in RunKliExport.
             Java.Lang.String[] MyParams = new Java.Lang.String[1];
             MyParams[0] = new Java.Lang.String(i.ToString());
-            AsyncTask t = new ProgressDialogTask(this, "", messages[0], RunKliExport, OnKliExportCompleted, true, null).Execute(MyParams);
+            new ProgressDialogTask(this, "", messages[0], RunKliExport, OnKliExportCompleted, true, null).Execute(MyParams);
         }
         #endregion
 
@@ -188,7 +188,7 @@ namespace XPAD.ImportExport
         {
             dialogMessage = StringTable.GetString2(59479);
             // A one-element array satisfies Execute; RunSbgExport ignores its contents.
-            AsyncTask t = new ProgressDialogTask(this, StringTable.GetString2(58822), messages[0], RunSbgExport, OnSbgExportCompleted, true, null).Execute(new Java.Lang.String[] {""});
+            new ProgressDialogTask(this, StringTable.GetString2(58822), messages[0], RunSbgExport, OnSbgExportCompleted, true, null).Execute(new Java.Lang.String[] {""});
         }
         #endregion
 
@@ -231,7 +231,7 @@ namespace XPAD.ImportExport
         private void StartKofExport()
         {
             dialogMessage = StringTable.GetString2(59470);
-            AsyncTask t = new ProgressDialogTask(this, StringTable.GetString2(58766), messages[0], RunKofExport, OnKofExportCompleted, true, null).Execute(new Java.Lang.String[] {""});
+            new ProgressDialogTask(this, StringTable.GetString2(58766), messages[0], RunKofExport, OnKofExportCompleted, true, null).Execute(new Java.Lang.String[] {""});
         }
         #endregion
 
@@ -270,7 +270,7 @@ namespace XPAD.ImportExport
         private void StartGmlExport()
         {
             dialogMessage = StringTable.GetString2(59916);
-            AsyncTask t = new ProgressDialogTask(this, StringTable.GetString2(59302), messages[0], RunGmlExport, OnGmlExportCompleted, true, null).Execute(new Java.Lang.String[] {""});
+            new ProgressDialogTask(this, StringTable.GetString2(59302), messages[0], RunGmlExport, OnGmlExportCompleted, true, null).Execute(new Java.Lang.String[] {""});
         }
         #endregion
 
@@ -305,7 +305,7 @@ namespace XPAD.ImportExport
         {
             // dialogMessage is set before the task starts, as in the other Start methods.
             dialogMessage = StringTable.GetString2(33023);
-            AsyncTask t = new ProgressDialogTask(this, StringTable.GetString2(59323), messages[0], RunMapaExport, OnMapaExportCompleted, true, null).Execute(new Java.Lang.String[] { "" });
+            new ProgressDialogTask(this, StringTable.GetString2(59323), messages[0], RunMapaExport, OnMapaExportCompleted, true, null).Execute(new Java.Lang.String[] { "" });
         }
         #endregion
     }

@@ -812,7 +812,7 @@ namespace XPAD.ImportExport
         internal void StartCloudUpload()
         {
             WaitingDialogTask task = new WaitingDialogTask(this, labels[ResourceIds.GetInt(337317)], labels[ResourceIds.GetInt(337321)], runUpload, uploadConfirmationProc);
-            Android.OS.AsyncTask xx = task.Execute(new Java.Lang.Object[] { "" });
+            task.Execute(new Java.Lang.Object[] { "" });
         }
 
         /// <summary>

@@ -476,7 +476,7 @@ namespace XPAD.Roads
             Doc.TempSectionTemplates.Add(template);
 
             var intent = new A.Content.Intent(this, typeof(TemplateActivity));
-            var pIntent = intent.PutExtra(TemplateActivity.PARAM_TEMPLATE_INDEX, pos);
+            intent.PutExtra(TemplateActivity.PARAM_TEMPLATE_INDEX, pos);
 
             this.StartActivityForResult(intent, cTemplateCreateEditTemplate);
         }

@@ -374,7 +374,7 @@ namespace XPAD.Roads
             var task = new BackgroundTask(this);
             var args = new Java.Lang.Object[ResourceIds.GetInt(32104)];
             args[ResourceIds.GetInt(32108)] = "";
-            AsyncTask CurrentTask = ((AsyncTask)task).Execute(args);
+            ((AsyncTask)task).Execute(args);
         }
 
         internal void MeasurePoint(bool Autostart)
