@@ -201,13 +201,13 @@ namespace XPAD.Roads
 
             this.SetContentView(Resource.Layout.RoadsView);
 
-            this.strings = MIRITIA.LanguageManager.LoadStrings(c.ROAD_MANAGER_MODULE_NAME);
+            this.strings = MIRITIA.LanguageManager.LoadStrings(RoadManagerConst.ROAD_MANAGER_MODULE_NAME);
             this.BottomBar.AddButton(BottomBarButton.Delete, Resource.Drawable.delete_24dp);
             this.BottomBar.AddButton(BottomBarButton.Back, Resource.Drawable.ic_back);
             this.BottomBar.AddButton(BottomBarButton.Option, Resource.Drawable.ic_settings);
             this.BottomBar.RegisterBarListener(this);
 
-            this.AppBar.Title = this.strings[c.STRING_SETTINGS_CAPTION];
+            this.AppBar.Title = this.strings[RoadManagerConst.STRING_SETTINGS_CAPTION];
 
             this.Document = MainActivity.AppActivity.Document;
             this.lstAxis = new List<TAxis>();
@@ -218,13 +218,13 @@ namespace XPAD.Roads
             this.axisListView.ItemClick += onRoadListItemClick;
 
             this.lblRoadsListIsEmpty = (TextView)this.FindViewById(Resource.Id.RoadsView_lblEmptyRoads);
-            this.lblRoadsListIsEmpty.Text = this.strings[c.STRING_ROADS_LIST_EMPTY];
+            this.lblRoadsListIsEmpty.Text = this.strings[RoadManagerConst.STRING_ROADS_LIST_EMPTY];
             // Builds the initial list showing only roads (false). The list must be filled before
             // selecting the last used alignment, so the adapter holds the rows.
             this.checkImport(false);
 
             this.cboMaxWidth = this.FindViewById<TextView>(Resource.Id.RoadsView_etWidth);
-            this.cboMaxWidth.Text = this.strings[c.STRING_MAXWIDTH_DEFAULT_NAME];
+            this.cboMaxWidth.Text = this.strings[RoadManagerConst.STRING_MAXWIDTH_DEFAULT_NAME];
 
 
             // load the CAD objects
@@ -346,7 +346,7 @@ namespace XPAD.Roads
                     new WaitingDialogTask(
                     this,
                     this.Document.Axis[axisIndex].Label,
-                    this.strings[c.STRING_LOADING_BUT_CAN_CANCEL] + c.ELLIPSES,
+                    this.strings[RoadManagerConst.STRING_LOADING_BUT_CAN_CANCEL] + RoadManagerConst.ELLIPSES,
                     new WaitingDialogTaskMainProc(doWorkLoadAxis),
                     new ProgressDialogTaskCompleteProc(doLoadAxisCompleted)).Execute(param);
                 }
@@ -390,8 +390,8 @@ namespace XPAD.Roads
                         new WaitingDialogTask(
                             this,
                             this.Document.Drawing.SelectedEntities.Count.ToString() + " " +
-                            this.strings[c.STRING_POINTS_ADDED],
-                            this.strings[c.STRING_IMPORTING_BUT_CANT_CANCEL] + c.ELLIPSES,
+                            this.strings[RoadManagerConst.STRING_POINTS_ADDED],
+                            this.strings[RoadManagerConst.STRING_IMPORTING_BUT_CANT_CANCEL] + RoadManagerConst.ELLIPSES,
                             new WaitingDialogTaskMainProc(doImportSelectedPolyline),
                             new ProgressDialogTaskCompleteProc(doImportSelectedPolylineCompleted)).Execute(param);
                         return;
@@ -411,8 +411,8 @@ namespace XPAD.Roads
                         new WaitingDialogTask(
                             this,
                             this.Document.Drawing.SelectedEntities.Count.ToString() + " " +
-                            this.strings[c.STRING_POINTS_ADDED],
-                            this.strings[c.STRING_IMPORTING_BUT_CANT_CANCEL] + c.ELLIPSES,
+                            this.strings[RoadManagerConst.STRING_POINTS_ADDED],
+                            this.strings[RoadManagerConst.STRING_IMPORTING_BUT_CANT_CANCEL] + RoadManagerConst.ELLIPSES,
                             new WaitingDialogTaskMainProc(doImportSelectedPolyline),
                             new ProgressDialogTaskCompleteProc(doImportSelectedPolylineCompleted)).Execute(param);
                         return;
@@ -436,8 +436,8 @@ namespace XPAD.Roads
 
                 WaitingDialogTask task = new WaitingDialogTask(
                     this,
-                    this.strings[c.STRING_ADDING],
-                    this.strings[c.STRING_IMPORTING_BUT_CANT_CANCEL] + c.ELLIPSES,
+                    this.strings[RoadManagerConst.STRING_ADDING],
+                    this.strings[RoadManagerConst.STRING_IMPORTING_BUT_CANT_CANCEL] + RoadManagerConst.ELLIPSES,
                     new WaitingDialogTaskMainProc(doImportFiksu),
                     new ProgressDialogTaskCompleteProc(doImportFiksuCompleted));
 
@@ -454,8 +454,8 @@ namespace XPAD.Roads
 
                 WaitingDialogTask task = new WaitingDialogTask(
                     this,
-                    this.strings[c.STRING_ADDING],
-                    this.strings[c.STRING_IMPORTING_BUT_CANT_CANCEL] + c.ELLIPSES,
+                    this.strings[RoadManagerConst.STRING_ADDING],
+                    this.strings[RoadManagerConst.STRING_IMPORTING_BUT_CANT_CANCEL] + RoadManagerConst.ELLIPSES,
                     new WaitingDialogTaskMainProc(doImportXRoad),
                     new ProgressDialogTaskCompleteProc(doImportXRoadCompleted));
 
@@ -652,8 +652,8 @@ namespace XPAD.Roads
         private void DoConfirmDeleteAxis()
         {
             MIRITIA.Messages.MessageInformationYesNo(this,
-                this.strings[c.STRING_ROAD_DELETE_BUTTON],
-                this.strings[c.STRING_ROAD_DELETE_QUESTION],
+                this.strings[RoadManagerConst.STRING_ROAD_DELETE_BUTTON],
+                this.strings[RoadManagerConst.STRING_ROAD_DELETE_QUESTION],
                 new MIRITIA.Messages.MessageProc(OnDeleteAxisAnswer));
         }
 
@@ -736,8 +736,8 @@ namespace XPAD.Roads
             {
                 // Set up the popup
                 axisPopupMenu = new MIRITIA.Components.UI.PopupMenu(this, MIRITIA.Components.UI.PopupMenu.PopupAnchor.Top);
-                axisPopupMenu.AddPopupItem(new PopupItem(_POPUP_ROAD_EDIT, this.strings[c.STRING_SETTINGS_VIEW_PROFILE], this.Resources.GetDrawable(Resource.Drawable.ic_edit)));
-                axisPopupMenu.AddPopupItem(new PopupItem(_POPUP_ROAD_DELETE, this.strings[c.STRING_ROAD_DELETE_BUTTON], this.Resources.GetDrawable(Resource.Drawable.ic_trash)));
+                axisPopupMenu.AddPopupItem(new PopupItem(_POPUP_ROAD_EDIT, this.strings[RoadManagerConst.STRING_SETTINGS_VIEW_PROFILE], this.Resources.GetDrawable(Resource.Drawable.ic_edit)));
+                axisPopupMenu.AddPopupItem(new PopupItem(_POPUP_ROAD_DELETE, this.strings[RoadManagerConst.STRING_ROAD_DELETE_BUTTON], this.Resources.GetDrawable(Resource.Drawable.ic_trash)));
 
 
                 axisPopupMenu.SetOnActionItemClickListener(this);
@@ -775,16 +775,16 @@ namespace XPAD.Roads
 
                         if (this.bImportRoadIsXCad4D)
                         {
-                            this.dialogItemsImport.Add(new QuickAction(this.strings[c.STRING_POLYLINE_PLAN], _DIALOG_LIST_ALL));
+                            this.dialogItemsImport.Add(new QuickAction(this.strings[RoadManagerConst.STRING_POLYLINE_PLAN], _DIALOG_LIST_ALL));
                         }
                         else
                         {
-                            this.dialogItemsImport.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_DXF], _DIALOG_LIST_ALL));
+                            this.dialogItemsImport.Add(new QuickAction(this.strings[RoadManagerConst.STRING_MENU_IMPORT_AXIS_DXF], _DIALOG_LIST_ALL));
                         }
-                        this.dialogItemsImport.Add(new QuickAction(this.strings[c.STRING_IMPORT_VP_FILE], _DIALOG_LIST_ROADS));
+                        this.dialogItemsImport.Add(new QuickAction(this.strings[RoadManagerConst.STRING_IMPORT_VP_FILE], _DIALOG_LIST_ROADS));
 
                         MIRITIA.Components.UI.Dialogs.DialogMenuList(this,
-                            this.strings[c.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImport, false, false,
+                            this.strings[RoadManagerConst.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImport, false, false,
                             this.Resources.GetDimensionPixelSize(Resource.Dimension.popup_border_radius),
                             new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(OnRoadRingfitOpen));
 
@@ -813,12 +813,12 @@ namespace XPAD.Roads
 
                     this.dialogItemsImportRoad.Add(new QuickAction(StringTable.GetString2(8563), _IMPORT_MENU_DXF));
                     this.dialogItemsImportRoad.Add(new QuickAction(StringTable.GetString2(8570), _IMPORT_MENU_LANDXML));
-                    this.dialogItemsImportRoad.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_TXT], _IMPORT_MENU_CAD));
-                    this.dialogItemsImportRoad.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_XML] + c.ELLIPSES, _IMPORT_MENU_XML));
+                    this.dialogItemsImportRoad.Add(new QuickAction(this.strings[RoadManagerConst.STRING_MENU_IMPORT_AXIS_TXT], _IMPORT_MENU_CAD));
+                    this.dialogItemsImportRoad.Add(new QuickAction(this.strings[RoadManagerConst.STRING_MENU_IMPORT_AXIS_XML] + RoadManagerConst.ELLIPSES, _IMPORT_MENU_XML));
 
 
                     MIRITIA.Components.UI.Dialogs.DialogMenuList(this,
-                        this.strings[c.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImportRoad, false, false,
+                        this.strings[RoadManagerConst.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImportRoad, false, false,
                         this.Resources.GetDimensionPixelSize(Resource.Dimension.popup_border_radius),
                         new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(OnRoadImportTypeOpen));
                     break;
@@ -834,11 +834,11 @@ namespace XPAD.Roads
                 case _IMPORT_MENU_DXF:
                     this.dialogItemsImportPolyline = new List<QuickAction>();
 
-                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_DXF], _IMPORT_FROM_FILE_AXIS));
-                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[c.STRING_POLYLINE_PLAN], _IMPORT_FROM_FILE_POLYLINE));
+                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[RoadManagerConst.STRING_MENU_IMPORT_AXIS_DXF], _IMPORT_FROM_FILE_AXIS));
+                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[RoadManagerConst.STRING_POLYLINE_PLAN], _IMPORT_FROM_FILE_POLYLINE));
 
                     MIRITIA.Components.UI.Dialogs.DialogMenuList(this,
-                        this.strings[c.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImportPolyline, false, false,
+                        this.strings[RoadManagerConst.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImportPolyline, false, false,
                         this.Resources.GetDimensionPixelSize(Resource.Dimension.popup_border_radius),
                         new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(OnImportPolylineSourceOpen));
                     break;
@@ -850,11 +850,11 @@ namespace XPAD.Roads
                 case _IMPORT_MENU_CAD:
                     this.dialogItemsImportPolyline = new List<QuickAction>();
 
-                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_FIKSU], _IMPORT_FROM_CAD_AXIS));
-                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[c.STRING_MENU_IMPORT_AXIS_XROAD], _IMPORT_FROM_CAD_POLYLINE));
+                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[RoadManagerConst.STRING_MENU_IMPORT_AXIS_FIKSU], _IMPORT_FROM_CAD_AXIS));
+                    this.dialogItemsImportPolyline.Add(new QuickAction(this.strings[RoadManagerConst.STRING_MENU_IMPORT_AXIS_XROAD], _IMPORT_FROM_CAD_POLYLINE));
 
                     MIRITIA.Components.UI.Dialogs.DialogMenuList(this,
-                        this.strings[c.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImportPolyline, false, false,
+                        this.strings[RoadManagerConst.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImportPolyline, false, false,
                         this.Resources.GetDimensionPixelSize(Resource.Dimension.popup_border_radius),
                         new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(OnImportPolylineSourceOpen));
                     break;
@@ -867,7 +867,7 @@ namespace XPAD.Roads
                     this.dialogItemsImportXml.Add(new QuickAction(StringTable.GetString2(8810), _DIALOG_IMPORT_CLIP_POLYLINE));
 
                     MIRITIA.Components.UI.Dialogs.DialogMenuList(this,
-                        this.strings[c.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImportXml, false, false,
+                        this.strings[RoadManagerConst.STRING_SELECT_IMPORT_TYPE_CAPTION], this.dialogItemsImportXml, false, false,
                         this.Resources.GetDimensionPixelSize(Resource.Dimension.popup_border_radius),
                         new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(OnImportXmlTypeOpen));
                     break;
@@ -885,7 +885,7 @@ namespace XPAD.Roads
             new ProgressDialogTask(
                 this,
                 StringTable.GetString2(8563),
-                this.strings[c.STRING_IMPORTING_FILE] + c.SPACE + System.IO.Path.GetFileNameWithoutExtension(filename) + c.ELLIPSES,
+                this.strings[RoadManagerConst.STRING_IMPORTING_FILE] + RoadManagerConst.SPACE + System.IO.Path.GetFileNameWithoutExtension(filename) + RoadManagerConst.ELLIPSES,
                 new ProgressDialogTaskMainProc(doImportDXFPolylines),
                 new ProgressDialogTaskCompleteProc(doImportDXFCompleted),
                 false,
@@ -928,7 +928,7 @@ namespace XPAD.Roads
         {
             if (success)
             {
-                MIRITIA.Core.Toast.MakeText(this, this.strings[c.STRING_IMPORT_FILE_OK], ToastLength.Short).Show();
+                MIRITIA.Core.Toast.MakeText(this, this.strings[RoadManagerConst.STRING_IMPORT_FILE_OK], ToastLength.Short).Show();
                 this.checkImport(this.bImportRoadIsXCad4D);
                 if (this.lstAxis.Count > 0)
                 {
@@ -938,7 +938,7 @@ namespace XPAD.Roads
             }
             else
             {
-                MIRITIA.Core.Toast.MakeText(this, this.strings[c.STRING_IMPORT_FILE_ERROR] + MIRITIA.Core.Common.CRCR + System.IO.Path.GetFileName(this.lastImportedFileName), ToastLength.Long).Show();
+                MIRITIA.Core.Toast.MakeText(this, this.strings[RoadManagerConst.STRING_IMPORT_FILE_ERROR] + MIRITIA.Core.Common.CRCR + System.IO.Path.GetFileName(this.lastImportedFileName), ToastLength.Long).Show();
             }
         }
 
@@ -948,7 +948,7 @@ namespace XPAD.Roads
             new ProgressDialogTask(
                 this,
                 StringTable.GetString2(8839),
-                this.strings[c.STRING_IMPORTING_FILE] + c.SPACE + System.IO.Path.GetFileNameWithoutExtension(filename) + c.ELLIPSES,
+                this.strings[RoadManagerConst.STRING_IMPORTING_FILE] + RoadManagerConst.SPACE + System.IO.Path.GetFileNameWithoutExtension(filename) + RoadManagerConst.ELLIPSES,
                 new ProgressDialogTaskMainProc(doImportXMLAxisTLandXML),
                 new ProgressDialogTaskCompleteProc(doImportXMLCompleted),
                 false,
@@ -994,7 +994,7 @@ namespace XPAD.Roads
         {
             if (success)
             {
-                MIRITIA.Core.Toast.MakeText(this, this.strings[c.STRING_IMPORT_FILE_OK], ToastLength.Short).Show();
+                MIRITIA.Core.Toast.MakeText(this, this.strings[RoadManagerConst.STRING_IMPORT_FILE_OK], ToastLength.Short).Show();
                 this.checkImport(this.bImportRoadIsXCad4D);
                 if (this.lstAxis.Count > 0)
                 {
@@ -1004,7 +1004,7 @@ namespace XPAD.Roads
             }
             else
             {
-                MIRITIA.Core.Toast.MakeText(this, this.strings[c.STRING_IMPORT_FILE_ERROR] + MIRITIA.Core.Common.CRCR + System.IO.Path.GetFileName(this.lastImportedFileName), ToastLength.Long).Show();
+                MIRITIA.Core.Toast.MakeText(this, this.strings[RoadManagerConst.STRING_IMPORT_FILE_ERROR] + MIRITIA.Core.Common.CRCR + System.IO.Path.GetFileName(this.lastImportedFileName), ToastLength.Long).Show();
             }
         }
 
@@ -1134,13 +1134,13 @@ namespace XPAD.Roads
         {
             if (success)
             {
-                MIRITIA.Core.Toast.MakeText(this, this.strings[c.STRING_IMPORT_FILE_OK], ToastLength.Short).Show();
+                MIRITIA.Core.Toast.MakeText(this, this.strings[RoadManagerConst.STRING_IMPORT_FILE_OK], ToastLength.Short).Show();
                 // Sets the activity result so the caller learns whether the import succeeded.
                 this.SetResult(Result.Ok);
                 this.checkImport(this.bImportRoadIsXCad4D);
                 return;
             }
-            MIRITIA.Core.Toast.MakeText(this, this.strings[c.STRING_IMPORT_FILE_ERROR], ToastLength.Long).Show();
+            MIRITIA.Core.Toast.MakeText(this, this.strings[RoadManagerConst.STRING_IMPORT_FILE_ERROR], ToastLength.Long).Show();
             this.SetResult(Result.Canceled);
         }
 
@@ -1173,12 +1173,12 @@ namespace XPAD.Roads
         {
             if (success)
             {
-                MIRITIA.Core.Toast.MakeText(this, this.strings[c.STRING_IMPORT_FILE_OK], ToastLength.Short).Show();
+                MIRITIA.Core.Toast.MakeText(this, this.strings[RoadManagerConst.STRING_IMPORT_FILE_OK], ToastLength.Short).Show();
                 this.SetResult(Result.Ok);
                 this.checkImport(this.bImportRoadIsXCad4D);
                 return;
             }
-            MIRITIA.Core.Toast.MakeText(this, this.strings[c.STRING_IMPORT_FILE_ERROR], ToastLength.Long).Show();
+            MIRITIA.Core.Toast.MakeText(this, this.strings[RoadManagerConst.STRING_IMPORT_FILE_ERROR], ToastLength.Long).Show();
             this.SetResult(Result.Canceled);
         }
 

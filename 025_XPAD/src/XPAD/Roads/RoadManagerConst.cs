@@ -1,7 +1,7 @@
 namespace XPAD.Roads
 {
     /// <summary> The road manager's constants: the indices of its strings (RoadManager.strings), the name of its section in the language files, and the ellipsis and space its texts are joined with. </summary>
-    internal static class c
+    internal static class RoadManagerConst
     {
         internal const int STRING_ADDING = 0;
         internal const int STRING_IMPORTING_BUT_CANT_CANCEL = 1;
