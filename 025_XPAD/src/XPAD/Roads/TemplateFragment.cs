@@ -204,7 +204,7 @@ namespace XPAD.Roads
             // while the prompt is open.
             if (tag >= 0 && tag < ParentActivity.m_Axis.TemplatePositions.Count)
             {
-                MIRITIA.Messages.MessageWarningYesNo(ParentActivity, ParentActivity.strList[24], ParentActivity.strList[32], new MIRITIA.Messages.MessageProc(MyOperationProc));
+                MIRITIA.Messages.MessageWarningYesNo(ParentActivity, ParentActivity.strList[24], ParentActivity.strList[32], new MIRITIA.Messages.MessageProc(OnDeleteTemplateConfirmed));
             }
         }
 
@@ -212,7 +212,7 @@ namespace XPAD.Roads
         /// Reads the position from the popup Tag again, since the confirmation callback gets only
         /// the button result.
         /// </summary>
-        private void MyOperationProc(MIRITIA.Messages.DialogButton Result)
+        private void OnDeleteTemplateConfirmed(MIRITIA.Messages.DialogButton Result)
         {
             if (Result == MIRITIA.Messages.DialogButton.Yes)
             {

@@ -168,7 +168,7 @@ namespace XPAD.Catasto.Misurate
         // Settings are saved here, so the last sheet, municipality and tolerance survive the
         // screen closing.
         SaveSettings();
-        // The database opened by MyMainTask is released with the screen.
+        // The database opened by OpenProvinceDatabase is released with the screen.
         dbProvince.Close();
         dbProvince.Dispose();
     }
@@ -235,7 +235,7 @@ namespace XPAD.Catasto.Misurate
     private void RebuildData()
     {
       WaitingDialogTask dialog = new WaitingDialogTask(this, Resources.GetString(Resource.String.defWarning), 
-                Resources.GetString(Resource.String.defPleaseWaitLoadingData), MyMainTask, null);
+                Resources.GetString(Resource.String.defPleaseWaitLoadingData), OpenProvinceDatabase, null);
       dialog.Execute(new Java.Lang.Object[] { "" });      
     }
     
@@ -243,7 +243,7 @@ namespace XPAD.Catasto.Misurate
     /// This runs behind a waiting dialog. Reading ReadableDatabase opens the database, and any
     /// failure returns false instead of throwing. A second call reuses the existing instance.
     /// </summary>
-    private bool MyMainTask(WaitingDialogTaskUpdateMessage onProgressMessage, params Java.Lang.String[] aString)
+    private bool OpenProvinceDatabase(WaitingDialogTaskUpdateMessage onProgressMessage, params Java.Lang.String[] aString)
     {
       if (dbProvince == null)
       {
