@@ -185,11 +185,11 @@ namespace XPAD.Catasto
 		{ 
 			if (FArchiveType == ProvinceArchType.Misurate)
             {
-                FProvincie = XPAD.Catasto.Misurate.MisurateActivity.AppMisurate.dbProvince.GetProvince((ProvinceArchType)FArchiveType, (FProvinceMode == ProvinceActivityMode.Download));
+                FProvincie = XPAD.Catasto.Misurate.MisurateActivity.AppMisurate.dbProvince.GetProvince(FArchiveType, (FProvinceMode == ProvinceActivityMode.Download));
             }
             else
             { 
-                FProvincie = XPAD.Catasto.Fiduciali.FiducialiActivity.AppFiduciali.dbProvince.GetProvince((ProvinceArchType)FArchiveType, (FProvinceMode == ProvinceActivityMode.Download)); 
+                FProvincie = XPAD.Catasto.Fiduciali.FiducialiActivity.AppFiduciali.dbProvince.GetProvince(FArchiveType, (FProvinceMode == ProvinceActivityMode.Download)); 
             }
 
 			FAdapter = new ProvinceAdapter(this, FProvincie, pnlList);

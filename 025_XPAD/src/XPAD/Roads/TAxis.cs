@@ -583,7 +583,7 @@ namespace XPAD.Roads
 			{
 				if (m_hal_element.Position2StationOffset(pPosition, out dStation, out dOffset, out pPosOnAxis))
 				{
-					halelement = (THALElement)m_hal_element;
+					halelement = m_hal_element;
 					ret = true;
 				}
 				else

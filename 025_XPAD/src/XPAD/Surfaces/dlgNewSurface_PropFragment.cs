@@ -105,7 +105,7 @@ namespace XPAD.Surfaces
 			base.OnPause();
 
 			// save value
-			lastDescription = (string)descriptionInput.EditComponent.Text;
+			lastDescription = descriptionInput.EditComponent.Text;
 			// Position is saved on pause and handed back to SetSpinner by RestoreState, so the
 			// spinner reopens on the last chosen entry.
 			lastTypeIndex = (int)typeComboInput.ComboComponent.SelectedItemPosition;

@@ -77,7 +77,7 @@ namespace XPAD.Catasto.Misurate
     {
       if (sender == base.BottomBar)
       {
-        int index = (int)position;
+        int index = position;
         switch (index)
         {
           case BACK_BUTTON:
