@@ -235,8 +235,8 @@ namespace XPAD.Roads
             progressBar = FindViewById<ProgressBar>(Resource.Id.progressBar);
             progressBar.Max = 100;
 
-            panelState = new PanelState(DrawCurrentPosition);
-            pageState = new ActionCallback(HideDirectionLineIfVisible);
+            drawPosition = new PanelState(DrawCurrentPosition);
+            hidePosition = new ActionCallback(HideDirectionLineIfVisible);
             // elapsedTime takes the instrument's update frequency, kept apart from the fixed 200
             // ms timer interval.
             elapsedTime = tpsInstrument.TPSProfile.TPSSettings.UpdateFrequency;

@@ -162,16 +162,16 @@ namespace XPAD.Roads
 
                     UpdateCoordinateDisplay();
 
-                    // panelState runs on both the success path and the reset path. The return here
+                    // drawPosition runs on both the success path and the reset path. The return here
                     // keeps the labels just filled from being cleared.
-                    panelState();
+                    drawPosition();
                     return;
                 }
             }
 
             //Clear
             ResetLabels();
-            panelState();
+            drawPosition();
         }
 
         private void DrawCurrentPosition()

@@ -153,7 +153,7 @@ namespace XPAD.Roads
 					if (!tracked)
 					{
 						coordsPanel.Update();
-						panelState();
+						drawPosition();
 					}
 
 					if (progressBar.Visibility == ViewStates.Visible)

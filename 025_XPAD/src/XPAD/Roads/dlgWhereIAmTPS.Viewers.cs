@@ -156,9 +156,9 @@ namespace XPAD.Roads
 
         void ShowViewer()
         {
-            // pageState holds the cleanup for the mode being left, so it must run before the page
+            // hidePosition holds the cleanup for the mode being left, so it must run before the page
             // handlers are replaced.
-            pageState();
+            hidePosition();
             try
             {
                 // This is read before EnsureViewer, which creates the viewer, so drawing data is
@@ -178,8 +178,8 @@ namespace XPAD.Roads
 
                 // In 3D mode the panel draws nothing, and leaving the mode hides the viewer's
                 // position marker.
-                panelState = EmptyAction;
-                pageState = HideViewerPosition;
+                drawPosition = EmptyAction;
+                hidePosition = HideViewerPosition;
             }
             catch
             {
@@ -197,8 +197,8 @@ namespace XPAD.Roads
             cadView.SetTemporaryLayer(ResourceIds.GetInt(32028) != 0);
             cadView.Visibility = (ViewStates)ResourceIds.GetInt(32032);
             cadView.ShowZoomButtons();
-            panelState = DrawCurrentPosition;
-            pageState = HideDirectionLineIfVisible;
+            drawPosition = DrawCurrentPosition;
+            hidePosition = HideDirectionLineIfVisible;
         }
 
         void EmptyAction()
@@ -228,14 +228,14 @@ namespace XPAD.Roads
         /// </summary>
         void ShowOsmMap()
         {
-            pageState();
+            hidePosition();
             try
             {
                 mapViewer.InitializeMap(this, mapNeedsRegen);
                 cadView.Visibility = (ViewStates)ResourceIds.GetInt(32044);
                 mapViewer.Visibility = (ViewStates)ResourceIds.GetInt(32048);
-                panelState = DoNothingOnMap;
-                pageState = HideGpsPosition;
+                drawPosition = DoNothingOnMap;
+                hidePosition = HideGpsPosition;
             }
             catch
             {
@@ -247,8 +247,8 @@ namespace XPAD.Roads
         {
             mapViewer.Visibility = (ViewStates)ResourceIds.GetInt(32052);
             cadView.Visibility = (ViewStates)ResourceIds.GetInt(32056);
-            panelState = DrawCurrentPosition;
-            pageState = HideDirectionLineIfVisible;
+            drawPosition = DrawCurrentPosition;
+            hidePosition = HideDirectionLineIfVisible;
         }
 
         /// <summary>

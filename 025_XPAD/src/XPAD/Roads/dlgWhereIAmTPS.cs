@@ -65,7 +65,7 @@ namespace XPAD.Roads
 
     private bool destroyFlag = false;
     XYPoint targetPoint;
-    PanelState panelState = null;
+    PanelState drawPosition = null;
     const int ModeOne = 1;
     /// <summary>
     /// Page states kept as Int16; code comparing against these expects this type, so widening them
@@ -76,7 +76,7 @@ namespace XPAD.Roads
     const Int16 StateHold = 2;
     const Int16 StateStop = 3;
     const Int16 StateDone = 4;
-    ActionCallback pageState;
+    ActionCallback hidePosition;
     XYZPoint lastPosition;
     List<TTopoPoint> topoPoints;
 
