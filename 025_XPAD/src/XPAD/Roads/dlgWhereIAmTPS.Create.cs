@@ -214,15 +214,15 @@ namespace XPAD.Roads
             // field stays null and must be checked before registering it.
             m_BubblePos.UseOnlyAccelerometer = (magnetometer == null);
 
-            addPointButton = FindViewById<Button>(Resource.Id.btnLesthalSetBack);
-            addPointButton.Click += new EventHandler(OpenSelectTarget);
+            targetButton = FindViewById<Button>(Resource.Id.btnLesthalSetBack);
+            targetButton.Click += new EventHandler(OpenSelectTarget);
 
             if (Utils.IsLandscape(this))
             {
-                // distanceButton is only found in landscape, so it stays unset in portrait and any
+                // targetHeightButton is only found in landscape, so it stays unset in portrait and any
                 // other use needs a null check.
-                distanceButton = FindViewById<Button>(Resource.Id.btnFlags);
-                distanceButton.Click += new EventHandler(OpenHeightEdit);
+                targetHeightButton = FindViewById<Button>(Resource.Id.btnFlags);
+                targetHeightButton.Click += new EventHandler(OpenHeightEdit);
             }
             UpdateUi();
 

@@ -180,15 +180,15 @@ namespace XPAD.Roads
 		{
 			if (Utils.IsLandscape(this))
 			{
-				addPointButton.Text = TPSUtilities.GetTargetDesc(tpsInstrument.TPSProfile, ResourceIds.GetInt(32572) != 0);
-				distanceButton.Text = StringTable.GetString2(1498) + appSession.LineStore.FormatHeight(GetTargetHeight());
+				targetButton.Text = TPSUtilities.GetTargetDesc(tpsInstrument.TPSProfile, ResourceIds.GetInt(32572) != 0);
+				targetHeightButton.Text = StringTable.GetString2(1498) + appSession.LineStore.FormatHeight(GetTargetHeight());
 			}
 			else
 			{
 				// In portrait the target description and the target height share one button,
-				// joined by a line break. In landscape the height goes on the separate distance
+				// joined by a line break. In landscape the height goes on the separate target height
 				// button.
-				addPointButton.Text = TPSUtilities.GetTargetDesc(tpsInstrument.TPSProfile, (Utils.IsLandscape(this) ? 1 : 0) == ResourceIds.GetInt(32576)) + Common.CR + StringTable.GetString2(1498) + appSession.LineStore.FormatHeight(GetTargetHeight());
+				targetButton.Text = TPSUtilities.GetTargetDesc(tpsInstrument.TPSProfile, (Utils.IsLandscape(this) ? 1 : 0) == ResourceIds.GetInt(32576)) + Common.CR + StringTable.GetString2(1498) + appSession.LineStore.FormatHeight(GetTargetHeight());
 			}
 
 			//SetIcon
@@ -234,9 +234,9 @@ namespace XPAD.Roads
 			if (drawable != ResourceIds.GetInt(32652))
 			{
 				if (Utils.IsLandscape(this))
-					addPointButton.SetCompoundDrawablesWithIntrinsicBounds(ResourceIds.GetInt(32656), drawable, ResourceIds.GetInt(32660), ResourceIds.GetInt(32664));
+					targetButton.SetCompoundDrawablesWithIntrinsicBounds(ResourceIds.GetInt(32656), drawable, ResourceIds.GetInt(32660), ResourceIds.GetInt(32664));
 				else
-					addPointButton.SetCompoundDrawablesWithIntrinsicBounds(drawable, ResourceIds.GetInt(32668), ResourceIds.GetInt(32672), ResourceIds.GetInt(32676));
+					targetButton.SetCompoundDrawablesWithIntrinsicBounds(drawable, ResourceIds.GetInt(32668), ResourceIds.GetInt(32672), ResourceIds.GetInt(32676));
 			}
 		}
 

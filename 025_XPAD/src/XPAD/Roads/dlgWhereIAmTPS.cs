@@ -129,7 +129,7 @@ namespace XPAD.Roads
     bool isCalibrated = false;
     int sampleCount;
     int elapsedTime;
-    Button addPointButton, distanceButton;
+    Button targetButton, targetHeightButton;
 
     internal XDouble DesignElevation;
     eBubbleView bubbleView;
