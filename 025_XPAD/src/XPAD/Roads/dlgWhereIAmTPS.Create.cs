@@ -254,12 +254,12 @@ namespace XPAD.Roads
             crossSection = null;
 
             labelDistance = (TextView)this.FindViewById(Resource.Id.lblDistance);
-            labelHeight = (TextView)this.FindViewById(Resource.Id.lblHeight);
-            labelAzimuth = (TextView)this.FindViewById(Resource.Id.lblAzimuth);
+            horizontalElementLabel = (TextView)this.FindViewById(Resource.Id.lblHeight);
+            stationLabel = (TextView)this.FindViewById(Resource.Id.lblAzimuth);
             elevationLabel = (TextView)this.FindViewById(Resource.Id.lblElevation);
-            labelStatus = (TextView)this.FindViewById(Resource.Id.lblStatus);
-            labelEast = (TextView)this.FindViewById(Resource.Id.lblEast);
-            heightLabel = (TextView)this.FindViewById(Resource.Id.lblHeightCaption);
+            verticalElementLabel = (TextView)this.FindViewById(Resource.Id.lblStatus);
+            offsetLabel = (TextView)this.FindViewById(Resource.Id.lblEast);
+            sideLabel = (TextView)this.FindViewById(Resource.Id.lblHeightCaption);
             coordinateText = (TextView)this.FindViewById(Resource.Id.txtCoordinate);
             nextButton = (Button)this.FindViewById(Resource.Id.btnNext);
             backButton = (Button)this.FindViewById(Resource.Id.btnBack);

@@ -91,32 +91,32 @@ namespace XPAD.Roads
                         }
                     }
 
-                    labelAzimuth.Text = appSession.Formatting.FormatStation(chainageValue.Value);
-                    labelEast.Text = appSession.Formatting.FormatName(offsetValue.Value);
+                    stationLabel.Text = appSession.Formatting.FormatStation(chainageValue.Value);
+                    offsetLabel.Text = appSession.Formatting.FormatName(offsetValue.Value);
 
                     //Display Close Entity Type
                     if (halElement != null)
                     {
                         if (halElement.EntityType() == ResourceIds.GetInt(31520))
                         {
-                            labelHeight.Text = choiceLabels[ResourceIds.GetInt(31524)];
+                            horizontalElementLabel.Text = choiceLabels[ResourceIds.GetInt(31524)];
                         }
                         else if (halElement.EntityType() == ResourceIds.GetInt(31528))
                         {
-                            labelHeight.Text = choiceLabels[ResourceIds.GetInt(31532)];
+                            horizontalElementLabel.Text = choiceLabels[ResourceIds.GetInt(31532)];
                         }
                         else if (halElement.EntityType() == ResourceIds.GetInt(31536))
                         {
-                            labelHeight.Text = choiceLabels[ResourceIds.GetInt(31540)];
+                            horizontalElementLabel.Text = choiceLabels[ResourceIds.GetInt(31540)];
                         }
                         else
                         {
-                            labelHeight.Text = StringTable.GetString2(6750);
+                            horizontalElementLabel.Text = StringTable.GetString2(6750);
                         }
                     }
                     else
                     {
-                        labelHeight.Text = StringTable.GetString2(6750);
+                        horizontalElementLabel.Text = StringTable.GetString2(6750);
                     }
 
                     //Display Closest X Section
@@ -124,24 +124,24 @@ namespace XPAD.Roads
                     {
                         if (valElement.EntityType() == ResourceIds.GetInt(31544))
                         {
-                            labelStatus.Text = choiceLabels[ResourceIds.GetInt(31548)];
+                            verticalElementLabel.Text = choiceLabels[ResourceIds.GetInt(31548)];
                         }
                         else if (valElement.EntityType() == ResourceIds.GetInt(31552))
                         {
-                            labelStatus.Text = choiceLabels[ResourceIds.GetInt(31556)];
+                            verticalElementLabel.Text = choiceLabels[ResourceIds.GetInt(31556)];
                         }
                         else if (valElement.EntityType() == ResourceIds.GetInt(31560))
                         {
-                            labelStatus.Text = choiceLabels[ResourceIds.GetInt(31564)];
+                            verticalElementLabel.Text = choiceLabels[ResourceIds.GetInt(31564)];
                         }
                         else
                         {
-                            labelStatus.Text = StringTable.GetString2(6750);
+                            verticalElementLabel.Text = StringTable.GetString2(6750);
                         }
                     }
                     else
                     {
-                        labelStatus.Text = StringTable.GetString2(6750);
+                        verticalElementLabel.Text = StringTable.GetString2(6750);
                     }
 
                     // Offsets inside plus or minus the distance tolerance count as on the axis.
@@ -149,15 +149,15 @@ namespace XPAD.Roads
                     // with a tolerance of 0.01, an offset of -0.005 gets the on-axis label.
                     if (offsetValue.Value < -appSession.SurveySettings2.DistanceTolerance)
                     {
-                        heightLabel.Text = choiceLabels[ResourceIds.GetInt(31568)];
+                        sideLabel.Text = choiceLabels[ResourceIds.GetInt(31568)];
                     }
                     else if (offsetValue.Value > appSession.SurveySettings2.DistanceTolerance)
                     {
-                        heightLabel.Text = choiceLabels[ResourceIds.GetInt(31572)];
+                        sideLabel.Text = choiceLabels[ResourceIds.GetInt(31572)];
                     }
                     else
                     {
-                        heightLabel.Text = choiceLabels[ResourceIds.GetInt(31576)];
+                        sideLabel.Text = choiceLabels[ResourceIds.GetInt(31576)];
                     }
 
                     UpdateCoordinateDisplay();

@@ -247,12 +247,12 @@ namespace XPAD.Roads
         void ResetLabels()
         {
             labelDistance.Text = StringTable.GetString2(8095); 
-            labelHeight.Text = StringTable.GetString2(6750);
-            labelAzimuth.Text = StringTable.GetString2(6750);
+            horizontalElementLabel.Text = StringTable.GetString2(6750);
+            stationLabel.Text = StringTable.GetString2(6750);
             elevationLabel.Text = StringTable.GetString2(8106);
-            labelStatus.Text = StringTable.GetString2(6750);
-            labelEast.Text = StringTable.GetString2(6750);
-            heightLabel.Text = StringTable.GetString2(6750);
+            verticalElementLabel.Text = StringTable.GetString2(6750);
+            offsetLabel.Text = StringTable.GetString2(6750);
+            sideLabel.Text = StringTable.GetString2(6750);
             coordinateText.Text = StringTable.GetString2(6750);
 
             if (Utils.IsLandscape(this))

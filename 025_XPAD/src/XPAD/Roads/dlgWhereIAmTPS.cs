@@ -48,15 +48,15 @@ namespace XPAD.Roads
     DistanceEdit distanceEdit;
     ProgressBar progressBar;
     TextView labelDistance;
-    TextView labelAzimuth;
-    TextView labelHeight;
+    TextView stationLabel;
+    TextView horizontalElementLabel;
     TextView elevationLabel;
-    TextView labelEast;
-    TextView labelStatus;
+    TextView offsetLabel;
+    TextView verticalElementLabel;
     Button confirmButton;
 
     TextView coordinateText;
-    TextView heightLabel;
+    TextView sideLabel;
     Button nextButton;
     Button backButton;
     Button cancelButton;
