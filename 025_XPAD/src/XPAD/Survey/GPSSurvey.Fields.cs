@@ -27,7 +27,7 @@ namespace XPAD.Survey
     {
         // The job document and the receiver.
         private CommandLineInvoker surveyContext;
-        // GPSSurvey.3.cs reads the job document as AppState.
+        // GPSSurvey.BarAndCodes.cs reads the job document as AppState.
         private CommandLineInvoker AppState => surveyContext;
         // The app's collaborative (XLive) manager, as the pieces name it.
         private CollaborativeManager Collaboration => MainActivity.AppActivity.XLiveManager;
