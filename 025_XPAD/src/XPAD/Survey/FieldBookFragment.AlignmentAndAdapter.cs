@@ -77,7 +77,7 @@ namespace XPAD.Survey
                 args[ResourceIds.GetInt(184255)] = "";
                 // AlignPhotos runs while the waiting dialog is shown, and ShowQualityResult is
                 // called with its outcome.
-                var asyncTask = new MIRITIA.Dialogs.WaitingDialogTask(this.SurveyActivity, this.SurveyActivity.PageTitles[ResourceIds.GetInt(184243)], this.SurveyActivity.PageTitles[ResourceIds.GetInt(184247)], new MIRITIA.Dialogs.WaitingDialogTaskMainProc(AlignPhotos), new MIRITIA.Dialogs.ProgressDialogTaskCompleteProc(ShowQualityResult)).Execute(args);
+                new MIRITIA.Dialogs.WaitingDialogTask(this.SurveyActivity, this.SurveyActivity.PageTitles[ResourceIds.GetInt(184243)], this.SurveyActivity.PageTitles[ResourceIds.GetInt(184247)], new MIRITIA.Dialogs.WaitingDialogTaskMainProc(AlignPhotos), new MIRITIA.Dialogs.ProgressDialogTaskCompleteProc(ShowQualityResult)).Execute(args);
             }
         }
     }

@@ -79,7 +79,7 @@ namespace XPAD.Survey
                         (Item as ESounderLine).Delete(surveyConfig.Database);
                         // The line's depth image is also dropped from the quick surfaces so the
                         // map stops drawing data that is no longer stored.
-                        bool Removed = surveyConfig.Survey.SurveyDrawingData.RemoveESounderDepthImageFromQuickSurfaces(Item as ESounderLine);
+                        surveyConfig.Survey.SurveyDrawingData.RemoveESounderDepthImageFromQuickSurfaces(Item as ESounderLine);
                         // Removes the row from the adapter list itself, unlike notes, which are
                         // removed from Fieldbook.
                         BookAdapter.Items.Remove(Item);
@@ -271,7 +271,7 @@ namespace XPAD.Survey
         internal void OpenSessions()
         {
             Intent MyIntent = new Intent(SurveyActivity, typeof(ESounderSessions));
-            Intent PutIntent = MyIntent.PutExtra(ESounderSessions.PARAM_MODE_TYPE, (short)(dlgESounderSessionType.MODE_GET | dlgESounderSessionType.MULTI_SELECT));
+            MyIntent.PutExtra(ESounderSessions.PARAM_MODE_TYPE, (short)(dlgESounderSessionType.MODE_GET | dlgESounderSessionType.MULTI_SELECT));
             ((Activity)SurveyActivity).StartActivityForResult(MyIntent, (int)SurveyActivity.FieldbookRefreshRequest);
         }
 

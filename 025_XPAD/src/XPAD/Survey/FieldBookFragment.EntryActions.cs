@@ -101,10 +101,9 @@ namespace XPAD.Survey
                                             this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170167)],
                                             this.SurveyActivity.PageTitles[Surveying.ConstantTable.GetInt(170171)],
                                             new WaitingDialogTaskMainProc(this.AlignPhotos), new ProgressDialogTaskCompleteProc(this.ShowQualityResult));
-                                            WaitingDialogTask task = waitingTask;
                                             Java.Lang.Object[] taskParams = new Java.Lang.Object[Surveying.ConstantTable.GetInt(170175)];
                                             taskParams[Surveying.ConstantTable.GetInt(170179)] = (Java.Lang.Object)"";
-                                            Android.OS.AsyncTask asyncTask = task.Execute(taskParams);
+                                            waitingTask.Execute(taskParams);
                                             break;
                                         }
                                     }
@@ -136,8 +135,8 @@ namespace XPAD.Survey
                                 if(RemoteResultPoint.Points.Count >= Surveying.ConstantTable.GetInt(170195)) {
                                     //extra params
                                     Intent limintent = new Intent(this.SurveyActivity, typeof(RemotePickPointActivity));
-                                    Intent RemoteLimitentPutExtra = limintent.PutExtra(Surveying.StringLookup.GetString2(10340), remoteSessionDir);
-                                    Intent RemoteLimitentPutExtra1 = limintent.PutExtra(Surveying.StringLookup.GetString2(10361), RemoteResultPoint.SessionName);
+                                    limintent.PutExtra(Surveying.StringLookup.GetString2(10340), remoteSessionDir);
+                                    limintent.PutExtra(Surveying.StringLookup.GetString2(10361), RemoteResultPoint.SessionName);
                                     ((Activity)this.SurveyActivity).StartActivityForResult(limintent, (int)this.SurveyActivity.ThirdCountCode);
                                 }
                             }
@@ -262,8 +261,8 @@ namespace XPAD.Survey
                             // adapter list.
                             ESounderLine line = (ESounderLine)((object)item);
                             item.Delete(this.surveyConfig.Connection);
-                            bool removedFromDrawing = this.surveyConfig.Survey.SurveyDrawingData.RemoveItem(item);
-                            bool removedFromList = this.BookAdapter.Items.Remove(item);
+                            this.surveyConfig.Survey.SurveyDrawingData.RemoveItem(item);
+                            this.BookAdapter.Items.Remove(item);
                         }
                     }
                 }

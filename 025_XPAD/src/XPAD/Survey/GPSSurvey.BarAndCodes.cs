@@ -58,9 +58,8 @@ namespace XPAD.Survey
             if (position == 0)
             {
                 Intent intent = new Intent();
-                // The logging flag travels back to the caller as an extra; retIntent is the same
-                // intent returned by PutExtra.
-                Intent retIntent = intent.PutExtra(StringTable.GetString2(11606), isLoggingEnabled);
+                // The logging flag travels back to the caller as an extra.
+                intent.PutExtra(StringTable.GetString2(11606), isLoggingEnabled);
                 SetResult((Result)ResourceIds.GetInt(144125), intent);
 
                 if (MainActivity.AppActivity.SmartPoleManager.Enabled && !gpsReceiver.MainInstrument)
@@ -108,9 +107,9 @@ namespace XPAD.Survey
                 {
                     Intent pointIntent = new Intent(this, typeof(GPSSurveyPos));
                     pointIntent.PutExtra(StringTable.GetString2(6390), pointNameInput.EditComponent.Text);
-                    Intent intentrawValue = pointIntent.PutExtra(StringTable.GetString2(3581), codesInput.EditComponent.Text);
+                    pointIntent.PutExtra(StringTable.GetString2(3581), codesInput.EditComponent.Text);
                     pointIntent.PutExtra(StringTable.GetString2(26927), ResourceIds.GetInt(144161) != 0);
-                    Intent code = pointIntent.PutExtra(StringTable.GetString2(6411), ResourceIds.GetInt(144165) != 0);
+                    pointIntent.PutExtra(StringTable.GetString2(6411), ResourceIds.GetInt(144165) != 0);
 
                     // retryTextId is the request code, so the result of GPSSurveyPos comes back
                     // tagged with it.

@@ -411,7 +411,7 @@ namespace XPAD.Survey
             if ((int)surveyContext.LineWorkManager.Type != ResourceIds.GetInt(145057))
             {
                 SelectPointIntent = new Intent(this, typeof(dlgLineWorkTools));
-                Intent DialogoCM = SelectPointIntent.PutExtra(StringTable.GetString2(2195), ResourceIds.GetInt(145061) != 0);
+                SelectPointIntent.PutExtra(StringTable.GetString2(2195), ResourceIds.GetInt(145061) != 0);
 
                 StartActivityForResult(SelectPointIntent, ResourceIds.GetInt(145065));
             }

@@ -276,26 +276,26 @@ namespace XPAD.Survey
                             surveyContext.LineProcessor.ClearTmpTopoPointList();
                             surveyContext.LineProcessor.AddTmpTopoPointObj(currentPoint);
 
-                            Intent pltoStr = newIntent.PutExtra(StringLookup.GetString2(1391), ConstantTable.GetInt(146041) != 0);
-                            Intent clltsrStr = newIntent.PutExtra(StringLookup.GetString2(1418), ConstantTable.GetInt(146045) != 0);
-                            Intent pntNm = newIntent.PutExtra(StringLookup.GetString2(969), currentPoint.PointName);
-                            Intent pntCd = newIntent.PutExtra(StringLookup.GetString2(982), pointCode);
+                            newIntent.PutExtra(StringLookup.GetString2(1391), ConstantTable.GetInt(146041) != 0);
+                            newIntent.PutExtra(StringLookup.GetString2(1418), ConstantTable.GetInt(146045) != 0);
+                            newIntent.PutExtra(StringLookup.GetString2(969), currentPoint.PointName);
+                            newIntent.PutExtra(StringLookup.GetString2(982), pointCode);
                             // A code description takes priority; the name-based description is
                             // looked up only when no code description is found.
                             if (pointPoleAndEccentric.Length > ConstantTable.GetInt(146049))
                             {
-                                Intent pieccStr = newIntent.PutExtra(StringLookup.GetString2(995), pointPoleAndEccentric);
+                                newIntent.PutExtra(StringLookup.GetString2(995), pointPoleAndEccentric);
                             }
                             else if ((currentPoint.PointName.Length >= ConstantTable.GetInt(146053)) && (currentPoint.PointName[ConstantTable.GetInt(146057)] == ConstantTable.GetInt(146061)))
                             {
                                 if (currentPoint.PointName[ConstantTable.GetInt(146065)] == ConstantTable.GetInt(146069))
                                 {
                                     String pfdscr = XPAD.Catasto.DBTaf.GetPFDescr(this, currentPoint.PointName, MainActivity.AppDataFolder);
-                                    Intent pieccStr = newIntent.PutExtra(StringLookup.GetString2(995), pfdscr);
+                                    newIntent.PutExtra(StringLookup.GetString2(995), pfdscr);
                                 }
                             }
 
-                            Intent asdrlt = newIntent.PutExtra(StringLookup.GetString2(1435), ConstantTable.GetInt(146073) != 0);
+                            newIntent.PutExtra(StringLookup.GetString2(1435), ConstantTable.GetInt(146073) != 0);
 
                             newIntent.PutExtra(StringLookup.GetString2(3025), GetQualityInfo());
                             // Exceptions while opening the point-storing screen are swallowed, so

@@ -155,7 +155,7 @@ namespace XPAD.Survey
 									dlgOffset.PutExtra(Surveying.StringLookup.GetString2(60575), northOffset);
 									dlgOffset.PutExtra(Surveying.StringLookup.GetString2(60582), eastOffset);
 									dlgOffset.PutExtra(Surveying.StringLookup.GetString2(60589), angleOffset);
-									Intent fromTablet = dlgOffset.PutExtra(Surveying.StringLookup.GetString2(60596), tpsInstrument.TPSProfile.TPSSettings.RemoteControl);
+									dlgOffset.PutExtra(Surveying.StringLookup.GetString2(60596), tpsInstrument.TPSProfile.TPSSettings.RemoteControl);
 									StartActivityForResult(dlgOffset, REQUEST_DLG_OFFSET);  // Abre tela Input Offset
 								}
 								else
@@ -244,12 +244,12 @@ namespace XPAD.Survey
         {
             Intent dlgManualMeasure = new Intent(this, typeof(XPAD.TPS.TPSManualMeasure));
             dlgManualMeasure.PutExtra(TPSManualMeasure.RELATIVESURVEY, RelativeSurvey);
-            Intent fromTablet = dlgManualMeasure.PutExtra(TPSManualMeasure.REMOTE, Remote);
+            dlgManualMeasure.PutExtra(TPSManualMeasure.REMOTE, Remote);
             dlgManualMeasure.PutExtra(TPSManualMeasure.REMOTEDEVICE, RemoteDevice);
             dlgManualMeasure.PutExtra(TPSManualMeasure.HEIGHTS, Heights);
-            Intent izza = dlgManualMeasure.PutExtra(TPSManualMeasure.IZZA, Izza);
+            dlgManualMeasure.PutExtra(TPSManualMeasure.IZZA, Izza);
             // Only the numeric value of Rayos is passed in the intent, so Rayos must not be null.
-            Intent rayos = dlgManualMeasure.PutExtra(TPSManualMeasure.RAYOS, Rayos.Value);
+            dlgManualMeasure.PutExtra(TPSManualMeasure.RAYOS, Rayos.Value);
             StartActivityForResult(dlgManualMeasure, REQUEST_DLG_MEASURE_IZ);
         }
 

@@ -115,9 +115,9 @@ namespace XPAD.Survey
             if (!isRecording && !gisPromptDone && surveyContext.LibraryGIS.CheckIfAskForGIS() && LicenseManager.IsFeatureTen() && surveyContext.LibraryGIS.InputGISData && sInfo.Length > ResourceIds.GetInt(267085))
             {
                 Intent i = new Intent(this, typeof(XPAD.GIS.dlgEditGISData));
-                Intent intent = i.PutExtra(StringTable.GetString2(10426), sInfo);
-                Intent intent1 = i.PutExtra(StringTable.GetString2(10439), ResourceIds.GetInt(267089) != 0);
-                Intent intent2 = i.PutExtra(StringTable.GetString2(10458), ResourceIds.GetInt(267093) != 0);
+                i.PutExtra(StringTable.GetString2(10426), sInfo);
+                i.PutExtra(StringTable.GetString2(10439), ResourceIds.GetInt(267089) != 0);
+                i.PutExtra(StringTable.GetString2(10458), ResourceIds.GetInt(267093) != 0);
                 i.PutExtra(StringTable.GetString2(26867), dataValid);
                 StartActivityForResult(i, ResourceIds.GetInt(267097));
             }
@@ -170,7 +170,7 @@ namespace XPAD.Survey
                 else if (item == ResourceIds.GetInt(267185))
                 {
                     Intent i1 = new Intent(this, typeof(FieldBookNoteActivity));
-                    Intent intent4 = i1.PutExtra(StringTable.GetString2(25646), ResourceIds.GetInt(267189) != 0);
+                    i1.PutExtra(StringTable.GetString2(25646), ResourceIds.GetInt(267189) != 0);
                     StartActivityForResult(i1, ResourceIds.GetInt(267193));
                 }
                 else if (item == ResourceIds.GetInt(267197))
@@ -188,7 +188,7 @@ namespace XPAD.Survey
                     // before any change stays available.
                     eBubbleEnabled = surveyContext.SurveyConfig.CheckEBubble;
                     Intent i3 = new Intent(this, typeof(XPAD.Settings.SettingsActivity));
-                    Intent intent7 = i3.PutExtra(StringTable.GetString2(696), ResourceIds.GetInt(267205));
+                    i3.PutExtra(StringTable.GetString2(696), ResourceIds.GetInt(267205));
                     StartActivityForResult(i3, ResourceIds.GetInt(267209));
                 }
                 else if (item == ResourceIds.GetInt(267213) && LicenseManager.IsFeatureFourteen())
@@ -218,7 +218,7 @@ namespace XPAD.Survey
             if (fbas != null)
             {
                 Intent i = new Intent(this, typeof(FieldBookMeasActivity));
-                Intent intent2 = i.PutExtra(StringTable.GetString2(14007), index);
+                i.PutExtra(StringTable.GetString2(14007), index);
                 // The temporary measure list is cleared so the edit screen receives only this
                 // entry.
                 surveyContext.Survey.ClearTmpMeasureList();

@@ -39,7 +39,7 @@ namespace XPAD.Survey
             {
                 Intent intentRoboticSetup = new Intent(this, typeof(TPSRoboticSetup));
                 // PutExtra returns the same intent, so the extra travels with intentRoboticSetup.
-                Intent intent2 = intentRoboticSetup.PutExtra("InstrumID", GetTargetHeight());
+                intentRoboticSetup.PutExtra("InstrumID", GetTargetHeight());
                 this.StartActivityForResult(intentRoboticSetup, (int)MessagePromptCode.ROBOTIC_SETUP);
             }
             else
@@ -115,13 +115,13 @@ namespace XPAD.Survey
             Intent intent2 = new Intent(this, typeof(TPSStationSetup));
             if (pointOP != null)
             {
-                Intent intentFinale = intent2.PutExtra("NewStationPoint", pointOP.PointName);
+                intent2.PutExtra("NewStationPoint", pointOP.PointName);
                 // The current station name is passed so that station setup knows which station is
                 // being replaced.
-                Intent intentFinale2 = intent2.PutExtra("NewStationLastTest", surveyContext.TpsConfig.StationName);
+                intent2.PutExtra("NewStationLastTest", surveyContext.TpsConfig.StationName);
                 // The chosen point is removed from the list so it is not offered again as a
                 // station. This happens as soon as setup is launched, not when it returns.
-                bool Removed = topoPoints.Remove(pointOP);
+                topoPoints.Remove(pointOP);
             }
             else
             {
