@@ -137,25 +137,25 @@ namespace XPAD.Survey
 		 * Code for the controller
 		 */
 
-		private void GetSelectedIndex(bool isCad, out int precision)
+		private void CountTopoPoints(bool onlyVisible, out int count)
 		{
-			// The CAD view uses precision for its current view; the map uses the survey-wide
-			// precision.
-			if (isCad)
+			// With onlyVisible set, only the points in the CAD view's current view are counted;
+			// otherwise all the survey's points.
+			if (onlyVisible)
 			{
-				surveyContext.CountTopoPointsInView(cadView.GetCurrentView(), out precision);
+				surveyContext.CountTopoPointsInView(cadView.GetCurrentView(), out count);
 				return;
 			}
 
-			surveyContext.CountTopoPoints(out precision);
+			surveyContext.CountTopoPoints(out count);
 		}
-		private bool TryGetPointCoordinates(short val, ref float[] code)
+		private bool GetLinetype(short linetype, ref float[] pattern)
 		{
-			// Returns false when the code library has no entry for val, leaving code unchanged.
-			var cc = surveyContext.LineTypes[val];
+			// Returns false when the linetype table has no entry for linetype, leaving pattern unchanged.
+			var cc = surveyContext.LineTypes[linetype];
 			if (cc != null)
 			{
-				code = cc.Metrics;
+				pattern = cc.Metrics;
 				return true;
 			}
 			else

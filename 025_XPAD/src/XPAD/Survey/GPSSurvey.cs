@@ -164,8 +164,8 @@ namespace XPAD.Survey
             autoZoomImage = cadView.AddExternalButton(MIRITIACad.Resource.Drawable.ic_autozoom, OnAutoZoomClicked);
             cadView.OnClose += OnCancelRequested;
             cadView.OnRegenDrawing += OnCadViewRefreshed;
-            cadView.OnCountTopoPoints += GetSelectedIndex;
-            cadView.OnGetLinetype += TryGetPointCoordinates;
+            cadView.OnCountTopoPoints += CountTopoPoints;
+            cadView.OnGetLinetype += GetLinetype;
             cadView.OnDoubleTap += OpenCadEditor;
             cadView.OnClick += SelectEntityAt;
             SetCADParameters();

@@ -97,30 +97,30 @@ namespace XPAD.Survey
         }
 
         /// <summary>
-        /// The drawing's count of topo points: with useCurrentView set, those in the view shown in
+        /// The drawing's count of topo points: with onlyVisible set, those in the view shown in
         /// cadView; otherwise all of them.
         /// </summary>
-        private void GetCurrentViewIndex(bool useCurrentView, out int viewIndex)
+        private void CountTopoPoints(bool onlyVisible, out int count)
         {
-            if (useCurrentView)
+            if (onlyVisible)
             {
-                surveyContext.CountTopoPointsInView(cadView.GetCurrentView(), out viewIndex);
+                surveyContext.CountTopoPointsInView(cadView.GetCurrentView(), out count);
                 return;
             }
-            surveyContext.CountTopoPoints(out viewIndex);
+            surveyContext.CountTopoPoints(out count);
         }
 
         /// <summary>
-        /// pntID indexes Linetypes directly. When that entry is null, verticalangle is left
+        /// linetype indexes Linetypes directly. When that entry is null, pattern is left
         /// unchanged.
         /// </summary>
-        private bool TryGetSurveyData(short pntID, ref float[] verticalangle)
+        private bool GetLinetype(short linetype, ref float[] pattern)
         {
             LayerInfo info =
-                surveyContext.Linetypes[(int)pntID];
+                surveyContext.Linetypes[(int)linetype];
             if (info != null)
             {
-                verticalangle = info.Metrics;
+                pattern = info.Metrics;
                 return ResourceIds.GetInt(265245) != 0;
             }
             return ResourceIds.GetInt(265249) != 0;

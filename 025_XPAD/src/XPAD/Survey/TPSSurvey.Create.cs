@@ -150,8 +150,8 @@ namespace XPAD.Survey
             cadView.OnClose += OnInitialized;
             cadView.OnRegenDrawing += DrawStationLine;
             cadView.OnAfterRegenDrawing += DrawStationPoint;
-            cadView.OnCountTopoPoints += GetCurrentViewIndex;
-            cadView.OnGetLinetype += TryGetSurveyData;
+            cadView.OnCountTopoPoints += CountTopoPoints;
+            cadView.OnGetLinetype += GetLinetype;
             cadView.OnDoubleTap += OpenCadActivity;
             cadView.OnClick += OnMapTapped;
             cadView.OnAutoZoomButtonVisible += SetBubbleMarginDp;
