@@ -322,9 +322,9 @@ namespace XPAD.Survey
             return Surface.BuildESounderSurface(surveyConfig.Database, Points, Sender);
         }
 
-        private void OnSurfaceBuilt(bool Sender)
+        private void OnSurfaceBuilt(bool Success)
         {
-            if (Sender)
+            if (Success)
             {
                 // The surface is saved and added to SurveyData only when the build succeeded.
                 Surface.DestroyIndex();
@@ -370,12 +370,12 @@ namespace XPAD.Survey
             return "";
         }
 
-        private string PadColumn(string Text1, int Width)
+        private string PadColumn(string Text, int Width)
         {
             // Centres the text: left padding is half the spare width, rounded down. Example: "AB"
             // at width 7 gives PadLeft(4) = "  AB", then PadRight(7) = "  AB   ". Text longer than
             // Width is returned unchanged.
-            return Text1.PadLeft((Width - Text1.Length)/2 + Text1.Length).PadRight(Width);
+            return Text.PadLeft((Width - Text.Length)/2 + Text.Length).PadRight(Width);
         }
 
         private string PadRightFill(string Text, int Width)

@@ -125,19 +125,19 @@ namespace XPAD.Survey
                         //点击的是“远程拾取”
                         if(libphsInterface.ValidLicense(SurveyActivity)) {
                             int remoteIndex = (int)this.popupMenu.Tag;
-                            FieldbookMeasurePicPoint RemoteResultPoint = this.BookAdapter.Items[remoteIndex] as FieldbookMeasurePicPoint;
+                            FieldbookMeasurePicPoint remotePoint = this.BookAdapter.Items[remoteIndex] as FieldbookMeasurePicPoint;
                             this.BookAdapter.ClearSelection();
-                            if(RemoteResultPoint != null) {
-                                string remoteSessionDir = Path.Combine(this.surveyConfig.SessionPathUrl, RemoteResultPoint.SessionName);
+                            if(remotePoint != null) {
+                                string remoteSessionDir = Path.Combine(this.surveyConfig.SessionPathUrl, remotePoint.SessionName);
                                 // Remote picking opens only when the photo point holds enough
                                 // points; the session directory and session name go to the picker
                                 // as extras.
-                                if(RemoteResultPoint.Points.Count >= Surveying.ConstantTable.GetInt(170195)) {
+                                if(remotePoint.Points.Count >= Surveying.ConstantTable.GetInt(170195)) {
                                     //extra params
-                                    Intent limintent = new Intent(this.SurveyActivity, typeof(RemotePickPointActivity));
-                                    limintent.PutExtra(Surveying.StringLookup.GetString2(10340), remoteSessionDir);
-                                    limintent.PutExtra(Surveying.StringLookup.GetString2(10361), RemoteResultPoint.SessionName);
-                                    ((Activity)this.SurveyActivity).StartActivityForResult(limintent, (int)this.SurveyActivity.ThirdCountCode);
+                                    Intent remoteIntent = new Intent(this.SurveyActivity, typeof(RemotePickPointActivity));
+                                    remoteIntent.PutExtra(Surveying.StringLookup.GetString2(10340), remoteSessionDir);
+                                    remoteIntent.PutExtra(Surveying.StringLookup.GetString2(10361), remotePoint.SessionName);
+                                    ((Activity)this.SurveyActivity).StartActivityForResult(remoteIntent, (int)this.SurveyActivity.ThirdCountCode);
                                 }
                             }
                             break;

@@ -16,10 +16,10 @@ namespace XPAD.Survey
             FieldbookTPSSetup tpsSetup;
             // These flags all start false, so no GPS header, offset, station or point record can
             // be written before the first setup has been seen.
-            bool gpsBlankPt = false;
-                    bool blankPt = false;
-            bool comment = false;
-            bool swingL = false;
+            bool gpsHeaderPending = false;
+                    bool stationHeaderPending = false;
+            bool offsetHeaderPending = false;
+            bool setupSeen = false;
 
             // Walks the list from the end. An empty list writes nothing.
             for (int i = surveyConfig.Survey.Fieldbook.Count - 1; i >= 0; i--)
@@ -31,10 +31,10 @@ namespace XPAD.Survey
                     measureGPS = (FieldbookMeasureGPS)surveyConfig.Survey.Fieldbook[i];
                     // Only the first GPS measurement after a setup gets a header. The GPS branch
                     // also clears the station flag.
-                    if (gpsBlankPt)
+                    if (gpsHeaderPending)
                     {
-                        gpsBlankPt = false;
-                        blankPt = false;
+                        gpsHeaderPending = false;
+                        stationHeaderPending = false;
                         WriteHeader(sw);
                     }
                     WriteMeasureReport(sw, measureGPS);
@@ -46,7 +46,7 @@ namespace XPAD.Survey
                     if (!measureTPS.UseForTPSSetup)
                     {
                         // TPS measurements met before any setup are skipped.
-                        if (swingL)
+                        if (setupSeen)
                         {
                             // A positive point ID writes a point row only if the point is found;
                             // otherwise nothing is written for it.
@@ -57,10 +57,10 @@ namespace XPAD.Survey
                                 {
                                     // The offset record and the station record clear each other's
                                     // flag, so at most one of them is written per setup.
-                                    if (comment)
+                                    if (offsetHeaderPending)
                                     {
-                                        comment = false;
-                                        blankPt = false;
+                                        offsetHeaderPending = false;
+                                        stationHeaderPending = false;
                                         WriteOffsetRecord(sw);
                                     }
                                     WritePointRow(sw, measureTPS, planPoint);
@@ -68,10 +68,10 @@ namespace XPAD.Survey
                             }
                             else
                             {
-                                if (blankPt)
+                                if (stationHeaderPending)
                                 {
-                                    blankPt = false;
-                                    comment = false;
+                                    stationHeaderPending = false;
+                                    offsetHeaderPending = false;
                                     WriteStationRecord(sw);
                                 }
                                 WriteMeasurementRecord(sw, measureTPS);
@@ -83,10 +83,10 @@ namespace XPAD.Survey
                 {
                     tpsSetup = (FieldbookTPSSetup)fieldbookItem;
                     // Every setup turns the pending headers back on for the records after it.
-                    swingL = true;
-                    gpsBlankPt = true;
-                    blankPt = true;
-                    comment = true;
+                    setupSeen = true;
+                    gpsHeaderPending = true;
+                    stationHeaderPending = true;
+                    offsetHeaderPending = true;
                     WriteSetupRecord(sw, tpsSetup);
                 }
             }

@@ -43,7 +43,7 @@ namespace XPAD.Survey
 		/// Starts a measurement when none is running, otherwise stops or finishes it according to
 		/// the survey mode.
 		/// </summary>
-		private void ToggleMeasuring(bool Different)
+		private void ToggleMeasuring(bool hold)
 		{
 			if (!gpsReceiver.GPSData.Measuring)
 			{
@@ -51,7 +51,7 @@ namespace XPAD.Survey
 				// open a duplicate-name menu whose handler relies on these values.
 				hasFix = ResourceIds.GetInt(145073) != 0;
 				previousPoint = null;
-				holdFix = Different;
+				holdFix = hold;
 				// On a duplicate name, validation returns without starting. OnPointMenuItemClick
 				// calls ApplyMeasureMode once the user picks an action.
 				if (ValidatePointName())

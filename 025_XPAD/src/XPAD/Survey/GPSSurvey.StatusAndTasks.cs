@@ -76,7 +76,7 @@ namespace XPAD.Survey
         void ValidateSurveyQuality()
         {      
 			// Disable change of survey mode for the duration of this method
-			GPSSurveyMode aux = surveyMode;
+			GPSSurveyMode savedMode = surveyMode;
 			// The finally block restores the saved mode even if a dialog or a receiver call
 			// throws.
 			try
@@ -112,14 +112,14 @@ namespace XPAD.Survey
 			finally
 			{
 				// Enable change of survey mode
-				surveyMode = aux;
+				surveyMode = savedMode;
 			}
 		}
 
         void ApplyControlQualitySettings()
         {
 			// Disable change of survey mode for the duration of this method
-			GPSSurveyMode aux = surveyMode;
+			GPSSurveyMode savedMode = surveyMode;
 			// The mode is held at Manual while the control quality is reset. It is restored before
 			// SetControlQuality, so that call runs under the saved mode.
 			surveyMode = GPSSurveyMode.Manual;
@@ -130,7 +130,7 @@ namespace XPAD.Survey
             ResetPendingSystem();
             
             // Enable change of survey mode
-			surveyMode = aux;
+			surveyMode = savedMode;
 			gpsReceiver.GPSData.SetControlQuality(surveyContext.SurveyConfig.CheckRMS, surveyContext.SurveyConfig.HRMSMax, surveyContext.SurveyConfig.VRMSMax,
 				surveyContext.SurveyConfig.CheckDOP, surveyContext.SurveyConfig.DOPMax, surveyContext.SurveyConfig.CheckSatellites, surveyContext.SurveyConfig.SatellitesMin, 
 				surveyContext.SurveyConfig.CheckEBubble, surveyContext.SurveyConfig.SensorsMode, surveyContext.SurveyConfig.EBubbleMaxErr, surveyContext.SurveyConfig.CheckFixedPosition);

@@ -305,7 +305,7 @@ namespace XPAD.Survey
         {
             // Any button other than positive skips straight to Measure2 with the face-one values
             // still in place.
-            bool IgnoreMeasure = true;
+            bool ContinueMeasure = true;
 
             if (DialogButton.Yes == button)
             {
@@ -315,13 +315,12 @@ namespace XPAD.Survey
                     // The face-one values stored in the AXISINFO branch of AdvanceSurvey are
                     // compared with the fresh reading. A false result makes the method cancel the
                     // measurement instead of averaging.
-                    IgnoreMeasure = CheckAngleDifference(inclinationAngle, lastVerticalAngle2, faceHorizontalAngle, faceVerticalAngle);
+                    ContinueMeasure = CheckAngleDifference(inclinationAngle, lastVerticalAngle2, faceHorizontalAngle, faceVerticalAngle);
                 }
                 else
                 {
-                    // A failed read also leads to CancelMeasure. Despite its name, IgnoreMeasure
-                    // being true means "continue with Measure2".
-                    IgnoreMeasure = false;
+                    // A failed read also leads to CancelMeasure.
+                    ContinueMeasure = false;
                 }
 
                 // A motorized instrument is turned back to its first face whether or not the
@@ -331,16 +330,16 @@ namespace XPAD.Survey
                     this.tpsInstrument.ChangeFace();
                 }
 
-                if (IgnoreMeasure)
+                if (ContinueMeasure)
                 {
                     // Only when the faces differ enough are they checked against the F1/F2
                     // tolerance. The averaged result overwrites horizontalAngle, verticalAngle and
                     // distance, which Measure2 then uses.
-                    IgnoreMeasure = CheckF1F2Tolerances(inclinationAngle, lastVerticalAngle2, eastingValue.Value, faceHorizontalAngle, faceVerticalAngle, faceDistance.Value, out horizontalAngle, out verticalAngle, out distance.Value);
+                    ContinueMeasure = CheckF1F2Tolerances(inclinationAngle, lastVerticalAngle2, eastingValue.Value, faceHorizontalAngle, faceVerticalAngle, faceDistance.Value, out horizontalAngle, out verticalAngle, out distance.Value);
                 }
             }
 
-            if (IgnoreMeasure)
+            if (ContinueMeasure)
                 Measure2(true, true);
             else
                 this.CancelMeasure();
@@ -353,10 +352,10 @@ namespace XPAD.Survey
         /// face was not taken. Both differences are normalized with Maths.AdjustAngle in DMS units
         /// before the check.
         /// </summary>
-        private bool CheckAngleDifference(double AnterHA, double AnterVA, double a, double b)
+        private bool CheckAngleDifference(double PreviousHA, double PreviousVA, double HA, double VA)
         {
-            double AbsMesmaFaceD = Maths.AdjustAngle(Math.Abs(a - AnterHA), AngleType.atDegreeDMS);
-            double AbsMesmaFaceE = Maths.AdjustAngle(Math.Abs(b - AnterVA), AngleType.atDegreeDMS);
+            double AbsMesmaFaceD = Maths.AdjustAngle(Math.Abs(HA - PreviousHA), AngleType.atDegreeDMS);
+            double AbsMesmaFaceE = Maths.AdjustAngle(Math.Abs(VA - PreviousVA), AngleType.atDegreeDMS);
 
             if ((AbsMesmaFaceD <= TPSConstants.TOLERANCE) || (AbsMesmaFaceE <= TPSConstants.TOLERANCE))
             {

@@ -290,10 +290,10 @@ namespace XPAD.Survey
 
         }
         
-        void DeletePointConfirmed(MIRITIA.Messages.DialogButton test)
+        void DeletePointConfirmed(MIRITIA.Messages.DialogButton button)
         {
 
-            if ((int)test == ResourceIds.GetInt(267293))
+            if ((int)button == ResourceIds.GetInt(267293))
             {
                 int index;
                 TTopoPoint ttp;
@@ -343,9 +343,9 @@ namespace XPAD.Survey
                 MIRITIA.Messages.MessageWarningOK(this, MainActivity.APP_NAME, messages[ResourceIds.GetInt(267277)]);
         }
 
-        void SharePointConfirmed(MIRITIA.Messages.DialogButton test)
+        void SharePointConfirmed(MIRITIA.Messages.DialogButton button)
         {
-            if ((int)test == ResourceIds.GetInt(267281))
+            if ((int)button == ResourceIds.GetInt(267281))
             {
                 int index;
                 // Looked up again when the user confirms, so sharing acts on the current matching
@@ -357,10 +357,10 @@ namespace XPAD.Survey
             }
         }
 
-        void ShowMessageOnUiThread(string t)
+        void ShowMessageOnUiThread(string message)
         {
             // The snack message is posted to the UI thread so this can be called from any thread.
-            RunOnUiThread(delegate { XPAD.Utility.SnackMessageLong(pointNameInput, this, t); });
+            RunOnUiThread(delegate { XPAD.Utility.SnackMessageLong(pointNameInput, this, message); });
         }
 
         void RefreshUi()
