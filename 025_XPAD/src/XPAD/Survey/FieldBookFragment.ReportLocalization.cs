@@ -40,7 +40,7 @@ namespace XPAD.Survey {
                     // This sits inside a branch where the mode already equals a looked-up value,
                     // so the projection row is written only when that value is nonzero. When the
                     // value is zero, the projection row is skipped entirely.
-                    if ((int)AppState.LocalizationService.SurveyMode != 0) {
+                    if (AppState.LocalizationService.SurveyMode != CoordSystems.LocalizationHorizMode.None) {
                         document.AddRow(ResourceIds.GetInt(174183) != 0, ResourceIds.GetInt(174187) != 0);
                         // The projection kind is matched against three looked-up values and zero.
                         // If none match, the row added above stays without cells and appears as a
@@ -54,7 +54,7 @@ namespace XPAD.Survey {
                         } else if ((int)AppState.LocalizationService.ProjectionKind == ResourceIds.GetInt(174295)) {
                             document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(174299), string.Concat(ColumnLabels.Labels[ResourceIds.GetInt(174303)], StringTable.GetString2(5410)), labelStyle, ResourceIds.GetInt(174307), (uint)ResourceIds.GetInt(174311), (uint)ResourceIds.GetInt(174315), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(174319));
                             document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(174323), ColumnLabels.Labels[ResourceIds.GetInt(174327)], textStyle, ResourceIds.GetInt(174331), (uint)ResourceIds.GetInt(174335), (uint)ResourceIds.GetInt(174339), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(174343));
-                        } else if ((int)AppState.LocalizationService.ProjectionKind == 0) {
+                        } else if (AppState.LocalizationService.ProjectionKind == CoordSystems.LocalizationVertMode.NONE) {
                             document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(174347), string.Concat(ColumnLabels.Labels[ResourceIds.GetInt(174351)], StringTable.GetString2(5410)), labelStyle, ResourceIds.GetInt(174355), (uint)ResourceIds.GetInt(174359), (uint)ResourceIds.GetInt(174363), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(174367));
                             document.AddCell((MIRITIA.Report.ReportCellDataType)ResourceIds.GetInt(174371), ColumnLabels.Labels[ResourceIds.GetInt(174375)], textStyle, ResourceIds.GetInt(174379), (uint)ResourceIds.GetInt(174383), (uint)ResourceIds.GetInt(174387), (MIRITIA.Report.ReportCellBorder)ResourceIds.GetInt(174391));
                         }

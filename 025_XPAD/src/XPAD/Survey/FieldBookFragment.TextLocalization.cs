@@ -40,7 +40,7 @@ namespace XPAD.Survey
                     // This test sits inside a branch already selected by SurveyMode, so whether it
                     // can be false depends on the value that lookup returns. When it is zero, no
                     // projection-kind line is written.
-                    if ((int)AppState.LocalizationService.SurveyMode != 0)
+                    if (AppState.LocalizationService.SurveyMode != CoordSystems.LocalizationHorizMode.None)
                     {
                         // The projection-kind chain has no final else. A kind matching none of the
                         // four tested values writes no line for it.

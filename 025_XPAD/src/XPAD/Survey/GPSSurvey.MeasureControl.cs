@@ -59,7 +59,7 @@ namespace XPAD.Survey
 					ApplyMeasureMode();
 				}
 			}
-			else if ((int)surveyMode == 0)
+			else if (surveyMode == GPSSurveyMode.None)
 			{
 				// The precision check failed, so the user sees the current HRMS and VRMS beside
 				// the configured maxima. ForceMeasure receives the answer.

@@ -115,7 +115,7 @@ namespace XPAD.Survey
                         long ticksnow = (long)(now.Ticks / ResourceIds.GetDouble(145533));
                         bool newMeasure = ResourceIds.GetInt(145541) != 0;
                         int percent = ResourceIds.GetInt(145545);
-                        if ((int)surveyContext.SurveyConfig.AutoMode == 0)
+                        if (surveyContext.SurveyConfig.AutoMode == TSurveyAutoMode.sam_EveryTime)
                         {
                             // Intervalo de tiempo
                             long timediff = ticksnow - lastTicks;
