@@ -451,9 +451,8 @@ namespace XPAD.Survey
                             string sPoints = "";
                             foreach (PicPoint loPoint in ((FieldbookMeasurePicPoint)loFieldBook).Points)
                             {
-                                PicPoint loCurrPoint = loPoint;
                                 if (sPoints != "") { sPoints += Utility.getVS3(); }
-                                sPoints += loCurrPoint.PointName;
+                                sPoints += loPoint.PointName;
                             }
                             loHolder.lbDescr2.Text = Common.sVS4 + sPoints;
                         }

@@ -300,9 +300,9 @@ namespace XPAD.Survey
 					if (nextpoint != null)
 					{
 						if (nextpoint.GPSData)
-							points3d[photoIndex * _totalPoints + 2] = ((double)_fieldbookPoint.Points[i].PointPos.Z) + ((double)absAlt); // Abs
+							points3d[photoIndex * _totalPoints + 2] = ((double)_fieldbookPoint.Points[i].PointPos.Z) + absAlt; // Abs
 						else
-							points3d[photoIndex * _totalPoints + 2] = ((double)_fieldbookPoint.Points[i].PointPos.Z) + ((double)relAlt); //Rel
+							points3d[photoIndex * _totalPoints + 2] = ((double)_fieldbookPoint.Points[i].PointPos.Z) + relAlt; //Rel
 					}
 
 					// Builds a comma-separated list of the existing photo file names, e.g.

@@ -192,7 +192,7 @@ namespace XPAD.Survey
                         // not from the list position; the adapter is updated at position
                         // separately below.
                         int measureIndex = this.surveyConfig.Survey.GetMeasureIndex(entry.DataFlags);
-                        this.surveyConfig.Survey.Fieldbook[measureIndex] = (XPAD.FieldbookBase)entry;
+                        this.surveyConfig.Survey.Fieldbook[measureIndex] = entry;
                         // Only these four measurement types are saved; any other entry type is
                         // swapped in memory but not written to the database.
                         if(entry.EntityType() == Surveying.ConstantTable.GetInt(170215)) {
@@ -233,7 +233,7 @@ namespace XPAD.Survey
                                 // book. Measurements are kept, flagged Deleted and saved.
                                 if(fieldbookEntry.EntityType() == Surveying.ConstantTable.GetInt(170243)) {
                                     ((FieldbookNote)((object)fieldbookEntry)).Delete(this.surveyConfig.Connection);
-                                    this.surveyConfig.Survey.Fieldbook.Remove((XPAD.FieldbookBase)fieldbookEntry);
+                                    this.surveyConfig.Survey.Fieldbook.Remove(fieldbookEntry);
                                 }else {
                                     // pointId keeps this default when the entry matches none of
                                     // the four measurement types, and SavePoint is still called
