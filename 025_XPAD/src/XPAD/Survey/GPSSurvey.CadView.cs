@@ -177,14 +177,14 @@ namespace XPAD.Survey
 			// tolerance stays the same on screen at any zoom.
 			double dif = cadView.Pixel2Drawing(cadView.DpToPixel(10));
 
-			RectangleD reg;
-			reg.X1 = X - dif;
-			reg.Y1 = Y - dif;
-			reg.X2 = X + dif;
-			reg.Y2 = Y + dif;
+			RectangleD pickBox;
+			pickBox.X1 = X - dif;
+			pickBox.Y1 = Y - dif;
+			pickBox.X2 = X + dif;
+			pickBox.Y2 = Y + dif;
 			int[] entities = { 0, 1 };
 			var objs = new List<CadEntity>();
-			surveyContext.SelectEntities(false, false, false, entities, reg, MIRITIA.Cad.SelectionType.stWindowFull, cadView, objs);
+			surveyContext.SelectEntities(false, false, false, entities, pickBox, MIRITIA.Cad.SelectionType.stWindowFull, cadView, objs);
 
 			// Only a single hit is acted on; no hit or several overlapping hits select nothing.
 			if (objs.Count == 1)

@@ -269,9 +269,9 @@ namespace XPAD.Survey
       // Message handling is detached while the live view is open; the screen no longer gets text
       // messages through this handler.
       Collaboration.OnReceiveMessage -= OnTextMessageReceived;
-      Intent LS = new Intent(this, typeof(dlgXLive));
-      LS.PutExtra(StringLookup.GetString2(696), (short)ConstantTable.GetInt(146869)).PutExtra(StringLookup.GetString2(3788), (short)ConstantTable.GetInt(146873));
-      StartActivityForResult(LS, importTextId);
+      Intent liveIntent = new Intent(this, typeof(dlgXLive));
+      liveIntent.PutExtra(StringLookup.GetString2(696), (short)ConstantTable.GetInt(146869)).PutExtra(StringLookup.GetString2(3788), (short)ConstantTable.GetInt(146873));
+      StartActivityForResult(liveIntent, importTextId);
     }
 
     private void OnTopoPointReceived(Collaborative_TopoPoint point, long timestamp)

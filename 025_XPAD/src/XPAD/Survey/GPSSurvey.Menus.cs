@@ -309,12 +309,12 @@ namespace XPAD.Survey
             bool result = ResourceIds.GetInt(146593) != 0;
 
             index = ResourceIds.GetInt(146597);
-            FieldbookBase swp = null;
+            FieldbookBase entry = null;
 
             for (int i = ResourceIds.GetInt(146601); i < surveyContext.Survey.Fieldbook.Count; i += ResourceIds.GetInt(146621))
             {
-                swp = (FieldbookBase) surveyContext.Survey.Fieldbook[i];
-                if (swp.EntityType() == ResourceIds.GetInt(146605) || swp.EntityType() == ResourceIds.GetInt(146609) || swp.EntityType() == ResourceIds.GetInt(146613))
+                entry = (FieldbookBase) surveyContext.Survey.Fieldbook[i];
+                if (entry.EntityType() == ResourceIds.GetInt(146605) || entry.EntityType() == ResourceIds.GetInt(146609) || entry.EntityType() == ResourceIds.GetInt(146613))
                 {
                     result = ResourceIds.GetInt(146617) != 0;
                     index = i;
@@ -324,7 +324,7 @@ namespace XPAD.Survey
 
             if (result == true)
             {
-                return swp;
+                return entry;
             }
             else
             {
@@ -343,15 +343,15 @@ namespace XPAD.Survey
             bool result = ResourceIds.GetInt(146625) != 0;
 
             index = ResourceIds.GetInt(146629);
-            TTopoPoint swp = null;
+            TTopoPoint point = null;
 
-            // The loop keeps assigning swp even for points that do not match; only the result flag
-            // decides whether swp is returned, so a non-matching last element is never handed
+            // The loop keeps assigning point even for points that do not match; only the result flag
+            // decides whether point is returned, so a non-matching last element is never handed
             // back.
             for (int i = ResourceIds.GetInt(146633); i < surveyContext.Survey.TopoPoints.Count; i += ResourceIds.GetInt(146653))
             {
-                swp = (TTopoPoint) surveyContext.Survey.TopoPoints[i];
-                if ((int)swp.PointType == ResourceIds.GetInt(146637) || (int)swp.PointType == ResourceIds.GetInt(146641) || (int)swp.PointType == ResourceIds.GetInt(146645))
+                point = (TTopoPoint) surveyContext.Survey.TopoPoints[i];
+                if ((int)point.PointType == ResourceIds.GetInt(146637) || (int)point.PointType == ResourceIds.GetInt(146641) || (int)point.PointType == ResourceIds.GetInt(146645))
                 {
                     result = ResourceIds.GetInt(146649) != 0;
                     index = i;
@@ -361,7 +361,7 @@ namespace XPAD.Survey
 
             if (result == true)
             {
-                return swp;
+                return point;
             }
             else
             {
@@ -372,11 +372,11 @@ namespace XPAD.Survey
         private void ConfirmSharePoint()
         {
             int index;
-            TTopoPoint swp = FindTopoPoint(out index);
+            TTopoPoint point = FindTopoPoint(out index);
 
-            if (swp != null)
+            if (point != null)
             {
-                MIRITIA.Messages.MessageInformationYesNo(this, "", labels[ResourceIds.GetInt(146657)] + MIRITIA.Core.Common.CRCR + swp.PointName, OnSharePointConfirmed);
+                MIRITIA.Messages.MessageInformationYesNo(this, "", labels[ResourceIds.GetInt(146657)] + MIRITIA.Core.Common.CRCR + point.PointName, OnSharePointConfirmed);
             }
             else
             {
@@ -392,11 +392,11 @@ namespace XPAD.Survey
 
                 // The point is looked up again when the answer arrives; if nothing matches by
                 // then, the share is silently skipped.
-                TTopoPoint swp = FindTopoPoint(out index);
+                TTopoPoint point = FindTopoPoint(out index);
 
-                if (swp != null)
+                if (point != null)
                 {
-                    swp.SharePoint(this, surveyContext);
+                    point.SharePoint(this, surveyContext);
                 }
             }
         }
@@ -405,11 +405,11 @@ namespace XPAD.Survey
         private void ConfirmDeletePoint()
         {
             int index;
-            TTopoPoint swp = FindTopoPoint(out index);
+            TTopoPoint point = FindTopoPoint(out index);
 
-            if (swp != null)
+            if (point != null)
             {
-                MIRITIA.Messages.MessageInformationYesNo(this, "", labels[ResourceIds.GetInt(146669)] + MIRITIA.Core.Common.CRCR + swp.PointName, OnDeletePointConfirmed);
+                MIRITIA.Messages.MessageInformationYesNo(this, "", labels[ResourceIds.GetInt(146669)] + MIRITIA.Core.Common.CRCR + point.PointName, OnDeletePointConfirmed);
             }
             else
             {
@@ -426,9 +426,9 @@ namespace XPAD.Survey
                 // The point is looked up again instead of being carried over from the confirmation
                 // dialog, so the deletion acts on whatever matches when the user answers, not when
                 // the dialog opened.
-                TTopoPoint swp = FindTopoPoint(out index);
+                TTopoPoint point = FindTopoPoint(out index);
 
-                if (swp != null)
+                if (point != null)
                 {
                     // Lines are processed while the point is still in TopoPoints, so any line work
                     // built from it is settled before the point disappears.
@@ -437,13 +437,13 @@ namespace XPAD.Survey
                     // The point is taken out of the in-memory list before its stored record,
                     // vectors and measure are deleted, so every later step works on an entity the
                     // survey no longer lists; index comes from the same FindTopoPoint pass, so the
-                    // position matches swp.
+                    // position matches point.
                     surveyContext.Survey.TopoPoints.RemoveAt(index);
-                    swp.Delete(surveyContext.Database);
+                    point.Delete(surveyContext.Database);
 
-                    surveyContext.DeleteVectorsFromPoint(swp.DataFlags);
+                    surveyContext.DeleteVectorsFromPoint(point.DataFlags);
 
-                    surveyContext.Survey.DeleteMeasure(swp);
+                    surveyContext.Survey.DeleteMeasure(point);
 
                     // The external database is saved once, after all in-memory and stored
                     // deletions are done, so it reflects the full removal.
@@ -451,7 +451,7 @@ namespace XPAD.Survey
 
                     // Line work is told about the removed point only after the database has been
                     // saved, and it receives the deleted entity itself.
-                    surveyContext.LineWorkManager.AfterDeleteLastPoint(swp);
+                    surveyContext.LineWorkManager.AfterDeleteLastPoint(point);
 
                     currentPoint.XYZData = ResourceIds.GetInt(146681) != 0;
 

@@ -119,7 +119,7 @@ namespace XPAD.Survey
         /// </summary>
         private string[] GetQualityInfo()
         {
-            ArrayList resultat = new ArrayList();
+            ArrayList records = new ArrayList();
             if (gpsReceiver != null)
             {
                 GPSFixQuality fixQuality;
@@ -133,26 +133,26 @@ namespace XPAD.Survey
                     out floatValue1, out floatValue2, out floatValue3, out floatValue4, out doubleValue1, out doubleValue2,
                     out floatValue5, out floatValue6, out floatValue7, out floatValue8, out time1, out time2);
 
-                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145957)], StringLookup.GetString2(540), surveyContext.Formatting.FormatName(doubleValue1)));
-                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145961)], StringLookup.GetString2(540), surveyContext.Formatting.FormatHeight(doubleValue2)));
+                records.Add(BuildRecord(labels[ConstantTable.GetInt(145957)], StringLookup.GetString2(540), surveyContext.Formatting.FormatName(doubleValue1)));
+                records.Add(BuildRecord(labels[ConstantTable.GetInt(145961)], StringLookup.GetString2(540), surveyContext.Formatting.FormatHeight(doubleValue2)));
                 // An empty line separates the first two figures from the rest of the list.
-                resultat.Add("");
-                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145965)], StringLookup.GetString2(540), surveyContext.Formatting.FormatName(floatValue1)));
-                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145969)], StringLookup.GetString2(540), surveyContext.Formatting.FormatHeight(floatValue2)));
-                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145973)], StringLookup.GetString2(540), intValue.ToString()));
-                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145977)], StringLookup.GetString2(540), shortValue1.ToString()));
-                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145981)], StringLookup.GetString2(540), shortValue2.ToString()));
-                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145985)], StringLookup.GetString2(540), shortValue3.ToString()));
-                resultat.Add(BuildRecord(StringLookup.GetString2(2986), StringLookup.GetString2(540), shortValue4.ToString()));
+                records.Add("");
+                records.Add(BuildRecord(labels[ConstantTable.GetInt(145965)], StringLookup.GetString2(540), surveyContext.Formatting.FormatName(floatValue1)));
+                records.Add(BuildRecord(labels[ConstantTable.GetInt(145969)], StringLookup.GetString2(540), surveyContext.Formatting.FormatHeight(floatValue2)));
+                records.Add(BuildRecord(labels[ConstantTable.GetInt(145973)], StringLookup.GetString2(540), intValue.ToString()));
+                records.Add(BuildRecord(labels[ConstantTable.GetInt(145977)], StringLookup.GetString2(540), shortValue1.ToString()));
+                records.Add(BuildRecord(labels[ConstantTable.GetInt(145981)], StringLookup.GetString2(540), shortValue2.ToString()));
+                records.Add(BuildRecord(labels[ConstantTable.GetInt(145985)], StringLookup.GetString2(540), shortValue3.ToString()));
+                records.Add(BuildRecord(StringLookup.GetString2(2986), StringLookup.GetString2(540), shortValue4.ToString()));
                 // These four figures share one number format and the common number format info, so
                 // the text does not depend on the device locale.
-                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145989)], StringLookup.GetString2(540), floatValue6.ToString(StringLookup.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
-                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145993)], StringLookup.GetString2(540), floatValue5.ToString(StringLookup.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
-                resultat.Add(BuildRecord(labels[ConstantTable.GetInt(145997)], StringLookup.GetString2(540), floatValue7.ToString(StringLookup.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
-                resultat.Add(BuildRecord(StringLookup.GetString2(3016), StringLookup.GetString2(540), floatValue8.ToString(StringLookup.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
+                records.Add(BuildRecord(labels[ConstantTable.GetInt(145989)], StringLookup.GetString2(540), floatValue6.ToString(StringLookup.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
+                records.Add(BuildRecord(labels[ConstantTable.GetInt(145993)], StringLookup.GetString2(540), floatValue5.ToString(StringLookup.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
+                records.Add(BuildRecord(labels[ConstantTable.GetInt(145997)], StringLookup.GetString2(540), floatValue7.ToString(StringLookup.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
+                records.Add(BuildRecord(StringLookup.GetString2(3016), StringLookup.GetString2(540), floatValue8.ToString(StringLookup.GetString2(3011), MIRITIA.Core.Common.nfs.nfi)));
             }
 
-            return (string[])resultat.ToArray(typeof(string));
+            return (string[])records.ToArray(typeof(string));
         }
 
         private void SavePoint(bool autoincrement, bool editAltern)
@@ -290,8 +290,8 @@ namespace XPAD.Survey
                             {
                                 if (currentPoint.PointName[ConstantTable.GetInt(146065)] == ConstantTable.GetInt(146069))
                                 {
-                                    String pfdscr = XPAD.Catasto.DBTaf.GetPFDescr(this, currentPoint.PointName, MainActivity.AppDataFolder);
-                                    newIntent.PutExtra(StringLookup.GetString2(995), pfdscr);
+                                    String pfDescription = XPAD.Catasto.DBTaf.GetPFDescr(this, currentPoint.PointName, MainActivity.AppDataFolder);
+                                    newIntent.PutExtra(StringLookup.GetString2(995), pfDescription);
                                 }
                             }
 

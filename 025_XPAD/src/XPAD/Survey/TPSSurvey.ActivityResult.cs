@@ -106,10 +106,10 @@ namespace XPAD.Survey
                     // The note comes back through the temporary measure list, not the intent. The
                     // intent is only tested for null. The note is saved to the file before it goes
                     // into the fieldbook.
-                    FieldbookNote nt = (FieldbookNote)surveyContext.LineProcessor.GetTmpMeasureObj(Surveying.ConstantTable.GetInt(264397));
+                    FieldbookNote note = (FieldbookNote)surveyContext.LineProcessor.GetTmpMeasureObj(Surveying.ConstantTable.GetInt(264397));
                     surveyContext.LineProcessor.ClearTmpMeasureList();
-                    nt.Save(surveyContext.Database);
-                    surveyContext.LineProcessor.Fieldbook.Insert(Surveying.ConstantTable.GetInt(264401), nt);
+                    note.Save(surveyContext.Database);
+                    surveyContext.LineProcessor.Fieldbook.Insert(Surveying.ConstantTable.GetInt(264401), note);
                 }
             }
             else if (requestCode == Surveying.ConstantTable.GetInt(264405))

@@ -131,8 +131,8 @@ namespace XPAD.Survey
             // Lines are processed before the CAD activity starts, so it opens with current
             // linework.
             surveyContext.Survey.ProcessLines();
-            Intent ibatch = new Intent(this, typeof(XCad4DActivity));
-            StartActivityForResult(ibatch, ResourceIds.GetInt(265253));
+            Intent cadIntent = new Intent(this, typeof(XCad4DActivity));
+            StartActivityForResult(cadIntent, ResourceIds.GetInt(265253));
         }
 
         /// <summary>
@@ -146,12 +146,12 @@ namespace XPAD.Survey
             // The tap tolerance is given in dp and converted to pixels, then to drawing units, so
             // the pick box has the same size on screen at any zoom or density.
             double ps = cadView.Pixel2Drawing(cadView.DpToPixel(ResourceIds.GetSingle(265257)));
-            RectangleD SelL;
+            RectangleD pickBox;
             // This is a square pick box of side 2·ps centred on the tap.
-            SelL.X1 = x - ps;
-            SelL.Y1 = y - ps;
-            SelL.X2 = x + ps;
-            SelL.Y2 = y + ps;
+            pickBox.X1 = x - ps;
+            pickBox.Y1 = y - ps;
+            pickBox.X2 = x + ps;
+            pickBox.Y2 = y + ps;
             int[] LayerID = new int[ResourceIds.GetInt(265261)];
             LayerID[ResourceIds.GetInt(265265)] = ResourceIds.GetInt(265269);
             LayerID[ResourceIds.GetInt(265273)] = ResourceIds.GetInt(265277);
@@ -160,7 +160,7 @@ namespace XPAD.Survey
                 ResourceIds.GetInt(265285) != 0,
                 ResourceIds.GetInt(265289) != 0,
                 LayerID,
-                SelL,
+                pickBox,
                 (SelectionType)ResourceIds.GetInt(265293), cadView, SelectedEntities);
             // The tap does something only when the selection count matches this exact value. Any
             // other count, including none, is ignored.

@@ -44,7 +44,7 @@ namespace XPAD.Survey
             }
 
             aExpHA = MIRITIA.Core.Maths.AdjustAngle((aHAF1 + Correction) / 2, MIRITIA.Core.AngleType.atRadians);
-            double g1f1 = MIRITIA.Core.Maths.AdjustAngle(Math.Abs(Correction - aHAF1), MIRITIA.Core.AngleType.atRadians);
+            double haDiff = MIRITIA.Core.Maths.AdjustAngle(Math.Abs(Correction - aHAF1), MIRITIA.Core.AngleType.atRadians);
 
             // Face 2's vertical angle mirrors face 1 about the full circle, so 2PI minus it gives
             // the face-1 equivalent.
@@ -59,22 +59,22 @@ namespace XPAD.Survey
 
             aExpVA = MIRITIA.Core.Maths.AdjustAngle((aVAF1 + Correction) / 2, MIRITIA.Core.AngleType.atRadians);
             // Unlike the horizontal difference, this one is not wrapped into 0..2PI.
-            double g2f1 = Math.Abs(aVAF1 - Correction);
+            double vaDiff = Math.Abs(aVAF1 - Correction);
             aExpSD_f1 = (aSDF1 + aSDF2) / 2;
 
-            double sdg1 = Math.Abs(aSDF1 - aSDF2);
+            double sdDiff = Math.Abs(aSDF1 - aSDF2);
             string msgTmp = "";
-            if (g1f1 > surveyContext.SurveyConfig.TPSHATolerance)
+            if (haDiff > surveyContext.SurveyConfig.TPSHATolerance)
             {
-                msgTmp = msgTmp + messages[9] + Surveying.StringTable.GetString2(435) + surveyContext.LineStore.FormatHorizontalAngle(g1f1) + Common.CR;
+                msgTmp = msgTmp + messages[9] + Surveying.StringTable.GetString2(435) + surveyContext.LineStore.FormatHorizontalAngle(haDiff) + Common.CR;
             }
-            if (g2f1 > surveyContext.SurveyConfig.TPSVATolerance)
+            if (vaDiff > surveyContext.SurveyConfig.TPSVATolerance)
             {
-                msgTmp = msgTmp + messages[10] + Surveying.StringTable.GetString2(435) + surveyContext.LineStore.FormatVerticalAngle(g2f1) + Common.CR;
+                msgTmp = msgTmp + messages[10] + Surveying.StringTable.GetString2(435) + surveyContext.LineStore.FormatVerticalAngle(vaDiff) + Common.CR;
             }
-            if (sdg1 > surveyContext.SurveyConfig.TPSSDTolerance)
+            if (sdDiff > surveyContext.SurveyConfig.TPSSDTolerance)
             {
-                msgTmp = msgTmp + messages[11] + Surveying.StringTable.GetString2(435) + surveyContext.LineStore.FormatName(sdg1) + Common.CR;
+                msgTmp = msgTmp + messages[11] + Surveying.StringTable.GetString2(435) + surveyContext.LineStore.FormatName(sdDiff) + Common.CR;
             }
 
             // Any non-empty message means at least one tolerance was exceeded.

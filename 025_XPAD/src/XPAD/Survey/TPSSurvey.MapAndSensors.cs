@@ -255,13 +255,13 @@ namespace XPAD.Survey
 
         void ShowSensorsMenu(object sender, EventArgs e)
         {
-            List<QuickAction> mAitems = new List<QuickAction>();
+            List<QuickAction> items = new List<QuickAction>();
             // The check-sensors item is only offered in one sensors mode; the no-calibration item
             // is always offered.
             if ((int)surveyContext.SurveyConfig.SensorsMode == ResourceIds.GetInt(265577))
-                mAitems.Add(new QuickAction(messages[ResourceIds.GetInt(265581)], ResourceIds.GetInt(265585))); // Check Sensors
-            mAitems.Add(new QuickAction(messages[ResourceIds.GetInt(265589)], ResourceIds.GetInt(265593))); // Calibraction is not required
-            Dialogs.DialogMenuList(this, messages[ResourceIds.GetInt(265597)], mAitems, ResourceIds.GetInt(265601) != 0, ResourceIds.GetInt(265605) != 0,
+                items.Add(new QuickAction(messages[ResourceIds.GetInt(265581)], ResourceIds.GetInt(265585))); // Check Sensors
+            items.Add(new QuickAction(messages[ResourceIds.GetInt(265589)], ResourceIds.GetInt(265593))); // Calibraction is not required
+            Dialogs.DialogMenuList(this, messages[ResourceIds.GetInt(265597)], items, ResourceIds.GetInt(265601) != 0, ResourceIds.GetInt(265605) != 0,
                 (int)this.Resources.GetDimension(ResourceIds.GetInt(265609)), new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(OnSensorsMenuItemClicked));
 
         }
@@ -405,14 +405,14 @@ namespace XPAD.Survey
                     // Get a internal name
                     string nuevoNombre = surveyContext.NextPointNameAfter(textName);
 
-                    List<QuickAction> mAitems = new List<QuickAction>();
-                    mAitems.Add(new QuickAction(messages[ResourceIds.GetInt(265741)], ResourceIds.GetInt(265745)));
-                    mAitems.Add(new QuickAction(messages[ResourceIds.GetInt(265749)], ResourceIds.GetInt(265753)));
-                    mAitems.Add(new QuickAction(messages[ResourceIds.GetInt(265757)], ResourceIds.GetInt(265761)));
+                    List<QuickAction> items = new List<QuickAction>();
+                    items.Add(new QuickAction(messages[ResourceIds.GetInt(265741)], ResourceIds.GetInt(265745)));
+                    items.Add(new QuickAction(messages[ResourceIds.GetInt(265749)], ResourceIds.GetInt(265753)));
+                    items.Add(new QuickAction(messages[ResourceIds.GetInt(265757)], ResourceIds.GetInt(265761)));
                     // The rename option shows the generated name that would be used, computed
                     // before the menu opens.
-                    mAitems.Add(new QuickAction(messages[ResourceIds.GetInt(265765)] + StringTable.GetString2(435) + nuevoNombre, ResourceIds.GetInt(265769)));
-                    Dialogs.DialogMenuList(this, messages[ResourceIds.GetInt(265773)], mAitems, ResourceIds.GetInt(265777) != 0, ResourceIds.GetInt(265781) != 0,
+                    items.Add(new QuickAction(messages[ResourceIds.GetInt(265765)] + StringTable.GetString2(435) + nuevoNombre, ResourceIds.GetInt(265769)));
+                    Dialogs.DialogMenuList(this, messages[ResourceIds.GetInt(265773)], items, ResourceIds.GetInt(265777) != 0, ResourceIds.GetInt(265781) != 0,
                         (int)this.Resources.GetDimension(ResourceIds.GetInt(265785)), new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(OnPointMenuItemClicked));
 
                     // The store operation has been canceled

@@ -209,20 +209,20 @@ namespace XPAD.Survey
         void OpenFieldbookMeasure()
         {
             int index;
-            FieldbookBase fbas;
+            FieldbookBase entry;
 
             // Finds the matching fieldbook entry, or null when none matches. Without a match the
             // user gets a warning instead of the edit screen.
-            fbas = FindFieldbookEntry(out index);
+            entry = FindFieldbookEntry(out index);
 
-            if (fbas != null)
+            if (entry != null)
             {
                 Intent i = new Intent(this, typeof(FieldBookMeasActivity));
                 i.PutExtra(StringTable.GetString2(14007), index);
                 // The temporary measure list is cleared so the edit screen receives only this
                 // entry.
                 surveyContext.Survey.ClearTmpMeasureList();
-                surveyContext.Survey.AddTmpMeasureObj(fbas);
+                surveyContext.Survey.AddTmpMeasureObj(entry);
                 StartActivityForResult(i, ResourceIds.GetInt(267217));
                 return;
             }
@@ -233,13 +233,13 @@ namespace XPAD.Survey
         {
             bool entFound = ResourceIds.GetInt(267225) != 0;
             index = ResourceIds.GetInt(267229);
-            FieldbookBase fbas = null;
-            // The loop leaves the last examined item in fbas even when nothing matched. The
+            FieldbookBase entry = null;
+            // The loop leaves the last examined item in entry even when nothing matched. The
             // entFound flag is what decides whether it is returned.
             for (int i = ResourceIds.GetInt(267233); i < surveyContext.Survey.Fieldbook.Count; i += ResourceIds.GetInt(267245))
             {
-                fbas = (FieldbookBase)surveyContext.Survey.Fieldbook[i];
-                if (fbas.EntityType() == ResourceIds.GetInt(267237))
+                entry = (FieldbookBase)surveyContext.Survey.Fieldbook[i];
+                if (entry.EntityType() == ResourceIds.GetInt(267237))
                 {
                     entFound = ResourceIds.GetInt(267241) != 0;
                     index = i;
@@ -247,7 +247,7 @@ namespace XPAD.Survey
                 }
             }
             if (entFound)
-                return fbas;
+                return entry;
             return null;
         }
 
@@ -255,13 +255,13 @@ namespace XPAD.Survey
         {
             bool entFound = ResourceIds.GetInt(267249) != 0;
             index = ResourceIds.GetInt(267253);
-            TTopoPoint ttp = null;
+            TTopoPoint point = null;
             // Same search over topo points. A null result means no point of the wanted type
             // exists.
             for (int i = ResourceIds.GetInt(267257); i < surveyContext.Survey.TopoPoints.Count; i += ResourceIds.GetInt(267269))
             {
-                ttp = (TTopoPoint)surveyContext.Survey.TopoPoints[i];
-                if ((int)ttp.PointType == ResourceIds.GetInt(267261))
+                point = (TTopoPoint)surveyContext.Survey.TopoPoints[i];
+                if ((int)point.PointType == ResourceIds.GetInt(267261))
                 {
                     entFound = ResourceIds.GetInt(267265) != 0;
                     index = i;
@@ -269,21 +269,21 @@ namespace XPAD.Survey
                 }
             }
             if (entFound)
-                return ttp;
+                return point;
             return null;
         }
 
         void ConfirmDeletePoint()
         {
             int index;
-            TTopoPoint ttp;
+            TTopoPoint point;
 
-            ttp = FindTopoPoint(out index);
+            point = FindTopoPoint(out index);
 
-            if (ttp != null)
+            if (point != null)
             {  
                 // The point name is shown in the question so the user confirms a specific point.
-                MIRITIA.Messages.MessageInformationYesNo(this, "", messages[ResourceIds.GetInt(267285)] + Util.CRCR + ttp.PointName, DeletePointConfirmed);
+                MIRITIA.Messages.MessageInformationYesNo(this, "", messages[ResourceIds.GetInt(267285)] + Util.CRCR + point.PointName, DeletePointConfirmed);
             }
             else
                 MIRITIA.Messages.MessageWarningOK(this, MainActivity.APP_NAME, messages[ResourceIds.GetInt(267289)]);
@@ -296,28 +296,28 @@ namespace XPAD.Survey
             if ((int)button == ResourceIds.GetInt(267293))
             {
                 int index;
-                TTopoPoint ttp;
+                TTopoPoint point;
 
                 // The point is looked up again when the user confirms, not carried over from the
                 // question. The index used for deletion is therefore the current one.
-                ttp = FindTopoPoint(out index);
+                point = FindTopoPoint(out index);
 
-                if (ttp != null)
+                if (point != null)
                 {
                     // Lines are processed before the point leaves the list. After that come the
                     // removal by index, the stored deletion, flag handling, measure removal, the
-                    // DB update and the GIS cleanup. Later steps use ttp, which is still held
+                    // DB update and the GIS cleanup. Later steps use point, which is still held
                     // after it is removed from the list.
                     surveyContext.Survey.ProcessLines();
                     surveyContext.Survey.TopoPoints.RemoveItemAt(index);
 
-                    ttp.Delete(surveyContext.Database);
+                    point.Delete(surveyContext.Database);
 
-                    surveyContext.AddDeletedTopoId(ttp.DataFlags);
-                    surveyContext.Survey.DeleteMeasure(ttp);
+                    surveyContext.AddDeletedTopoId(point.DataFlags);
+                    surveyContext.Survey.DeleteMeasure(point);
                     
                     surveyContext.FlushTopoChanges();
-                    surveyContext.LineWorkManager.AfterDeleteLastPoint(ttp);
+                    surveyContext.LineWorkManager.AfterDeleteLastPoint(point);
 
                     // After a deletion the current point is reset and GPS follow is switched off,
                     // then the view is redrawn.
@@ -333,12 +333,12 @@ namespace XPAD.Survey
         void ConfirmSharePoint()
         {
             int index;
-            TTopoPoint ttp;
+            TTopoPoint point;
 
-            ttp = FindTopoPoint(out index);
+            point = FindTopoPoint(out index);
 
-            if (ttp != null)
-                MIRITIA.Messages.MessageInformationYesNo(this, "", messages[ResourceIds.GetInt(267273)] + Util.CRCR + ttp.PointName, SharePointConfirmed);
+            if (point != null)
+                MIRITIA.Messages.MessageInformationYesNo(this, "", messages[ResourceIds.GetInt(267273)] + Util.CRCR + point.PointName, SharePointConfirmed);
             else
                 MIRITIA.Messages.MessageWarningOK(this, MainActivity.APP_NAME, messages[ResourceIds.GetInt(267277)]);
         }
@@ -350,9 +350,9 @@ namespace XPAD.Survey
                 int index;
                 // Looked up again when the user confirms, so sharing acts on the current matching
                 // point.
-                TTopoPoint ttp = FindTopoPoint(out index);               
-                if (ttp != null)
-                    ttp.SharePoint(this, surveyContext);                
+                TTopoPoint point = FindTopoPoint(out index);               
+                if (point != null)
+                    point.SharePoint(this, surveyContext);                
 
             }
         }
