@@ -187,7 +187,7 @@ namespace XPAD.Survey
 			// Names are trimmed and upper-cased before lookup, so case and surrounding spaces
 			// never make two names distinct.
 			string text = ((TextView)pointNameInput.EditComponent).Text.Trim().ToUpper();
-			TTopoPoint PuntoMR;
+			TTopoPoint existingPoint;
 			// An empty or invalid name is replaced by the next automatic name, and the user is
 			// warned. No measurement starts.
 			if (text.Length == 0 || !Common.ValidNameExt(text))
@@ -197,7 +197,7 @@ namespace XPAD.Survey
 				result = (ResourceIds.GetInt(145241) != 0);
 				Messages.MessageWarningOK(this, MainActivity.APP_NAME, labels[ResourceIds.GetInt(145245)]);
 			}
-			else if (surveyContext.Survey.FindPointByName(text, ResourceIds.GetInt(145249) != 0, ResourceIds.GetInt(145253) != 0, out PuntoMR))
+			else if (surveyContext.Survey.FindPointByName(text, ResourceIds.GetInt(145249) != 0, ResourceIds.GetInt(145253) != 0, out existingPoint))
 			{
 				// The rename option shows the name it would use, computed now from the typed name.
 				string newName = surveyContext.NextPointNameAfter(text);
@@ -230,21 +230,21 @@ namespace XPAD.Survey
 				if (nAccion >= ResourceIds.GetInt(145321) && nAccion <= ResourceIds.GetInt(145325))
 				{
 					string text = ((TextView)pointNameInput.EditComponent).Text.Trim().ToUpper();
-					TTopoPoint PuntoMR;
-					if (surveyContext.Survey.FindPointByName(text, ResourceIds.GetInt(145329) != 0, ResourceIds.GetInt(145333) != 0, out PuntoMR))
+					TTopoPoint existingPoint;
+					if (surveyContext.Survey.FindPointByName(text, ResourceIds.GetInt(145329) != 0, ResourceIds.GetInt(145333) != 0, out existingPoint))
 					{
 						if (nAccion == ResourceIds.GetInt(145337))
 						{
 							// Overwrite marks the old point deleted and saves it first. The CAD
 							// view is updated only when it exists, and then the measure is removed
 							// before the new one starts.
-							PuntoMR.Deleted = (ResourceIds.GetInt(145341) != 0);
-							PuntoMR.Save(surveyContext.Database);
+							existingPoint.Deleted = (ResourceIds.GetInt(145341) != 0);
+							existingPoint.Save(surveyContext.Database);
 							if (cadView != null)
 							{
-								PuntoMR.DrawWithLayer(surveyContext, cadView, (DrawingMode)ResourceIds.GetInt(145345));
+								existingPoint.DrawWithLayer(surveyContext, cadView, (DrawingMode)ResourceIds.GetInt(145345));
 							}
-							surveyContext.Survey.DeleteMeasure(PuntoMR);
+							surveyContext.Survey.DeleteMeasure(existingPoint);
 							SaveViewVisibility();
 							ApplyMeasureMode();
 						}
@@ -252,7 +252,7 @@ namespace XPAD.Survey
 						{
 							hasFix = (ResourceIds.GetInt(145353) != 0);
 							// previousPoint keeps the replaced point for the new measurement.
-							previousPoint = PuntoMR;
+							previousPoint = existingPoint;
 							ApplyMeasureMode();
 						}
 						else if (nAccion == ResourceIds.GetInt(145357))

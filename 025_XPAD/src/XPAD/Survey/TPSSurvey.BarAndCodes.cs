@@ -191,7 +191,7 @@ namespace XPAD.Survey
             short symbol;      /// Símbolo asociado al código                 
             short color;       /// Color asociado al código                   
             SurveyCodeType code_type; /// Tipo de código: punto o línea              
-            float svSize;
+            float symbolSize;
             bool show_message = ResourceIds.GetInt(264845) != 0;
 
             string new_code = codesInputPanel.EditComponent.Text.Trim();
@@ -213,13 +213,13 @@ namespace XPAD.Survey
             for (int pos = ResourceIds.GetInt(264857); pos < ResourceIds.GetInt(264993); pos += ResourceIds.GetInt(264989))
             {
                 /*obtiene desc, capa etc. del código*/
-                if (surveyContext.CodeLibrary.GetCodeData(new_code, out point_desc, out layer, out symbol, out color, out code_type, out svSize))
+                if (surveyContext.CodeLibrary.GetCodeData(new_code, out point_desc, out layer, out symbol, out color, out code_type, out symbolSize))
                 {
                     topoPoint.PointDesc = point_desc;
                     topoPoint.LayerIndex = layer;
                     topoPoint.ColorIndex = color;
                     topoPoint.PointSymbol = symbol;
-                    topoPoint.SymbolSize = svSize;
+                    topoPoint.SymbolSize = symbolSize;
 
                     if (genLine == false)
                     {
@@ -381,9 +381,9 @@ namespace XPAD.Survey
             short symbol;      /// Símbolo asociado al código                 
             short color;       /// Color asociado al código                   
             SurveyCodeType code_type; /// Tipo de código: punto o línea              
-            float svSize;
+            float symbolSize;
 
-            if (surveyContext.CodeLibrary.GetCodeData(code, out point_desc, out layer, out symbol, out color, out code_type, out svSize))
+            if (surveyContext.CodeLibrary.GetCodeData(code, out point_desc, out layer, out symbol, out color, out code_type, out symbolSize))
             {
                 return point_desc;
             }
@@ -403,13 +403,13 @@ namespace XPAD.Survey
             short symbol;      /// Símbolo asociado al código                 
             short color;       /// Color asociado al código                   
             SurveyCodeType code_type; /// Tipo de código: punto o línea              
-            float svSize;
+            float symbolSize;
 
             string new_code = codesInputPanel.EditComponent.Text.Trim();
 
             // Nothing happens when the code is no longer in the library by the time the user
             // answers. The button the user pressed decides the last argument.
-            if (surveyContext.CodeLibrary.GetCodeData(new_code, out point_desc, out layer, out symbol, out color, out code_type, out svSize))
+            if (surveyContext.CodeLibrary.GetCodeData(new_code, out point_desc, out layer, out symbol, out color, out code_type, out symbolSize))
             {
                 surveyContext.LineWorkManager.ChangeCode(code_type, new_code, layer, color, (updateTimer == null ? 1 : 0) == ResourceIds.GetInt(265009), (int)result == ResourceIds.GetInt(265013));
             }

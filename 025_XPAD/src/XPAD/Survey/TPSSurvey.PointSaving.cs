@@ -306,16 +306,16 @@ namespace XPAD.Survey
 			{
 				surveyContext.LineWorkManager.AddPoint(newPoint, ResourceIds.GetInt(266925) != 0);
 				RectangleD rectangleD = default(RectangleD);
-				bool bBool = (ResourceIds.GetInt(266929) != 0);
+				bool recenterView = (ResourceIds.GetInt(266929) != 0);
 				if (cadView != null)
 				{
 					rectangleD = cadView.GetCurrentView();
-					// bBool ends up true when the point's inside-rectangle result matches the
+					// recenterView ends up true when the point's inside-rectangle result matches the
 					// configured value. It then chooses between recentring the view and drawing in
 					// place.
-					bBool = ((Maths.PointInRectangle(topoPoint.PointPosition, rectangleD) ? 1 : 0) == ResourceIds.GetInt(266933));
+					recenterView = ((Maths.PointInRectangle(topoPoint.PointPosition, rectangleD) ? 1 : 0) == ResourceIds.GetInt(266933));
 				}
-				if (bBool && cadView != null)
+				if (recenterView && cadView != null)
 				{
 					// The new view is centred on the point, with half-extents taken from the
 					// current view. For example, a 100-unit-wide view and a divisor of 2 give dX =
