@@ -378,7 +378,7 @@ namespace XPAD.Survey
                         // Monitor measurements do not carry a name or code of their own. These are
                         // read from the point store by ID, and only the out parameter is used
                         // here.
-                        int liPoint = Document.LineProcessor.FindPointByID(((FieldbookMeasureMonitorTPS)loFieldBook).PointID, out loPoint);
+                        Document.LineProcessor.FindPointByID(((FieldbookMeasureMonitorTPS)loFieldBook).PointID, out loPoint);
 
                         // If the point is no longer found, the row keeps an empty title and code
                         // instead of failing.

@@ -294,7 +294,7 @@ namespace XPAD.Survey
 					points3d[photoIndex * _totalPoints + 1] = _fieldbookPoint.Points[i].PointPos.Y;
 
 					TTopoPoint nextpoint;
-					int _find = surveyConfig.Survey.FindPointByID(_fieldbookPoint.Points[i].PointID, out nextpoint);
+					surveyConfig.Survey.FindPointByID(_fieldbookPoint.Points[i].PointID, out nextpoint);
 					// A field-book point with no matching surveyed point keeps Z at 0 in points3d;
 					// otherwise GPS points get absAlt added and the rest get relAlt.
 					if (nextpoint != null)

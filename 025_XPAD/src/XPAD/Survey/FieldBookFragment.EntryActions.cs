@@ -287,7 +287,7 @@ namespace XPAD.Survey
                     if(entry.EntityType() == Surveying.ConstantTable.GetInt(170291)) {
                         Intent intent = new Intent((Context)base.Activity, typeof(FieldBookNoteActivity));
                         intent.PutExtra(Surveying.StringLookup.GetString2(25646), Surveying.ConstantTable.GetInt(170295) != 0);
-                        Intent positionIntent =  intent.PutExtra(Surveying.StringLookup.GetString2(14007),  position);
+                        intent.PutExtra(Surveying.StringLookup.GetString2(14007),  position);
                         // The editor takes the entry from the survey's temporary measure list, so
                         // the list is emptied first so that it holds just this entry.
                         this.surveyConfig.Survey.ClearTmpMeasureList();
@@ -295,7 +295,7 @@ namespace XPAD.Survey
                         ((Activity)base.Activity).StartActivityForResult(intent, (int)this.SurveyActivity.EditNoteRequest);
                     }else {
                         Intent measIntent = new Intent((Context)base.Activity, typeof(FieldBookMeasActivity));
-                        Intent extraIntent =  measIntent.PutExtra(Surveying.StringLookup.GetString2(14007),  position);
+                        measIntent.PutExtra(Surveying.StringLookup.GetString2(14007),  position);
                         this.surveyConfig.Survey.ClearTmpMeasureList();
                         this.surveyConfig.Survey.AddTmpMeasureObj(entry);
                         ((Activity)base.Activity).StartActivityForResult(measIntent, (int)this.SurveyActivity.ThirdFlagCode);

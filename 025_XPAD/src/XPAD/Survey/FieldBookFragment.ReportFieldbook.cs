@@ -56,7 +56,7 @@ namespace XPAD.Survey {
                         if (logTPSRaw) {
                             if (tpsEntry.StkPointID > ConstantTable.GetInt(177019)) {
                                 TTopoPoint stkPoint;
-                                int index = surveyConfig.Survey.FindPointByID(tpsEntry.StkPointID, out stkPoint);
+                                surveyConfig.Survey.FindPointByID(tpsEntry.StkPointID, out stkPoint);
                                 // When the point lookup yields null, nothing is written for this
                                 // entry and the header flag stays set.
                                 if (stkPoint != null) {

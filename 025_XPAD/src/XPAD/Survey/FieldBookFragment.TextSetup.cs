@@ -245,7 +245,7 @@ namespace XPAD.Survey
                     // For a new point the backsight point is looked up by ID. Its coordinate block
                     // is written only when the lookup returns a point; the returned index is not
                     // used.
-                    int iRef = AppState.LineProcessor.FindPointByID(SetupData.BSPointID, out TTopoPoint PointData);
+                    AppState.LineProcessor.FindPointByID(SetupData.BSPointID, out TTopoPoint PointData);
                     if (PointData != null)
                     {
                         WriteLine2(HWriter, "");

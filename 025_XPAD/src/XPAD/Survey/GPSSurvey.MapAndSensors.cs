@@ -175,7 +175,7 @@ namespace XPAD.Survey
                 // the current mark as it is.
                 if (p_Point.XYZData)
                 {
-                    var result = glViewer.SetCurrentPoint(p_Point.PointPosition.X, p_Point.PointPosition.Y, p_Point.PointPosition.Z, p_Point.PointName);
+                    glViewer.SetCurrentPoint(p_Point.PointPosition.X, p_Point.PointPosition.Y, p_Point.PointPosition.Z, p_Point.PointName);
                 }
             }
             else

@@ -225,7 +225,7 @@ namespace XPAD.Survey
 					return true;
 
 				}catch(Exception e){
-					int v = Android.Util.Log.Debug(nameof(GPSSurvey), "SendReceive: " + e.Message);
+					Android.Util.Log.Debug(nameof(GPSSurvey), "SendReceive: " + e.Message);
 					return false;
 				}
 			}
@@ -379,7 +379,7 @@ namespace XPAD.Survey
 							owner.surveyContext.Survey.TopoPoints.Insert(0, topoPoint);
 							
 							// Paint the new point in the Cad
-							bool painted = topoPoint.DrawWithLayer(owner.surveyContext, owner.cadView, DrawingMode.cdmNormal);
+							topoPoint.DrawWithLayer(owner.surveyContext, owner.cadView, DrawingMode.cdmNormal);
 							// One repaint per point, after drawing, so each received point shows
 							// up as it is added.
 							owner.cadView.Repaint();

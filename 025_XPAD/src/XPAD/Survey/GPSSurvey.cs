@@ -491,7 +491,7 @@ namespace XPAD.Survey
                     SensorsActive = true;
                     SensorManager.RegisterListener(this, PrimarySensor,
                                     SensorDelay.Ui);
-                    bool t = SensorManager.RegisterListener(this, SecondarySensor,
+                    SensorManager.RegisterListener(this, SecondarySensor,
                                     SensorDelay.Ui);
                 }
             }

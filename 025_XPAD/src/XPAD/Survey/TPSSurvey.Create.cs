@@ -145,7 +145,7 @@ namespace XPAD.Survey
             cadView.MapOrientation = MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation;
             cadView.DistanceUnits = MainActivity.AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit;
 
-            ImageView btnTPS = cadView.AddExternalButton(Resource.Drawable.tpsicon, new EventHandler(ShowZoomAndRefresh));
+            cadView.AddExternalButton(Resource.Drawable.tpsicon, new EventHandler(ShowZoomAndRefresh));
             // The drawing view and the map share the same close handler.
             cadView.OnClose += OnInitialized;
             cadView.OnRegenDrawing += DrawStationLine;

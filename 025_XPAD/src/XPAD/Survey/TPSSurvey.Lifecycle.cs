@@ -203,7 +203,7 @@ namespace XPAD.Survey
                 // The accelerometer and the magnetic sensor are registered together for the
                 // e-bubble, at UI rate.
                 this.sensorManager.RegisterListener(this, this.accelerometer, SensorDelay.Ui);
-                var res2 = this.sensorManager.RegisterListener(this, this.magneticSensor, SensorDelay.Ui);
+                this.sensorManager.RegisterListener(this, this.magneticSensor, SensorDelay.Ui);
 
             }
             // Uso del sensor de inclinación: end

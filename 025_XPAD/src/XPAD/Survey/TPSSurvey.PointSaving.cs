@@ -299,7 +299,7 @@ namespace XPAD.Survey
 				}
 				if ((isRecording && (currentPoint != null)) && (((int)surveyContext.SurveySettings2.Options & ResourceIds.GetInt(266913)) == ResourceIds.GetInt(266917)))
 				{
-					bool bRes = surveyContext.LineProcessor.CalcPointAverage(currentPoint, ResourceIds.GetInt(266921) != 0);
+					surveyContext.LineProcessor.CalcPointAverage(currentPoint, ResourceIds.GetInt(266921) != 0);
 				}
 			}
 			if (newPoint != null)
@@ -332,7 +332,7 @@ namespace XPAD.Survey
 				{
 					if (observationNew != null && cadView != null)
 					{
-						bool bRes1 = observationNew.DrawWithLayer(surveyContext, cadView, (DrawingMode)ResourceIds.GetInt(266961));
+						observationNew.DrawWithLayer(surveyContext, cadView, (DrawingMode)ResourceIds.GetInt(266961));
 					}
 					if (cadView != null)
 					{
@@ -349,7 +349,7 @@ namespace XPAD.Survey
 					{
 						if (mapViewer.Visibility == ViewStates.Visible)
 						{
-							bool bRes2 = newPoint.DrawOnOsmMap(surveyContext, mapViewer, (DrawingMode)ResourceIds.GetInt(266977));
+							newPoint.DrawOnOsmMap(surveyContext, mapViewer, (DrawingMode)ResourceIds.GetInt(266977));
 						}
 					}
 				}
