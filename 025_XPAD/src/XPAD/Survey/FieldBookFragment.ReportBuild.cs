@@ -149,7 +149,7 @@ namespace XPAD.Survey
                 // order and so fill the report in this order (the job's localization
                 // section follows the header section).
                 AddReportHeader(report);
-                WriteSurveyReport(report);
+                WriteJobHeader(report);
                 WriteLocalizationReport(report);
                 FillFieldBookReportTables(report);
                 ProcessFieldbook(report);

@@ -18,7 +18,7 @@ namespace XPAD.Survey
         /// file name, the last-change date and time, and the volume store text, ending with an
         /// empty row. The caller owns the report and this only appends rows and cells to it.
         /// </summary>
-        private void WriteSurveyReport(XPADReport report)
+        private void WriteJobHeader(XPADReport report)
         {
             // Each style is looked up once here and shared by every cell below, so a missing key
             // fails before any row is added.

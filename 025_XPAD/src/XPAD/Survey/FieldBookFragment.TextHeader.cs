@@ -18,7 +18,7 @@ namespace XPAD.Survey
         /// three label/value rows, then one empty line. Every row pads its label and value into set
         /// widths, so the columns only line up while those widths stay fixed.
         /// </summary>
-        private void WriteReport(StreamWriter sw)
+        private void WriteJobHeader(StreamWriter sw)
         {
             WriteLine2(sw, CreateBlankField(ResourceIds.GetInt(170699)));
             WriteLine2(sw, SurveyActivity.PageTitles[ResourceIds.GetInt(170703)]);

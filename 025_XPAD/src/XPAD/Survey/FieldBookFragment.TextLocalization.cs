@@ -13,7 +13,7 @@ namespace XPAD.Survey
         /// so changing the report's shape means changing those lookups rather than the literals
         /// here.
         /// </summary>
-        void WriteSurveyReport(StreamWriter writer)
+        void WriteLocalizationReport(StreamWriter writer)
         {
             // Any exception thrown while writing is swallowed by the empty catch below, so a
             // failure part way leaves a truncated report with no error raised to the caller. Lines
