@@ -48,7 +48,7 @@ namespace XPAD.Survey
 
             base.OnActivityResult(requestCode, resultCode, data);
 
-            if (requestCode == mainTextId && (int)resultCode == ResourceIds.GetInt(143833))
+            if (requestCode == storePointRequestCode && (int)resultCode == ResourceIds.GetInt(143833))
             {
                 currentPoint = surveyContext.LineProcessor.GetTmpTopoPointObj(ResourceIds.GetInt(143837));
                 surveyContext.LineProcessor.ClearTmpTopoPointList();
@@ -222,7 +222,7 @@ namespace XPAD.Survey
 
                 pointNameInput.EditComponent.Text = surveyContext.NextPointName();
             }
-            else if (requestCode == cancelTextId && (int)resultCode == ResourceIds.GetInt(143953))
+            else if (requestCode == logDataRequestCode && (int)resultCode == ResourceIds.GetInt(143953))
             {
                 StartSurveyLogging();
             }
@@ -242,7 +242,7 @@ namespace XPAD.Survey
 
                 MeasurePoint(addToDB, pointName, exit, antennaHeight);
             }
-            else if (requestCode == loadTextId && (int)resultCode == ResourceIds.GetInt(143977) && data != null)
+            else if (requestCode == pointAverageRequestCode && (int)resultCode == ResourceIds.GetInt(143977) && data != null)
             {
                 TTopoPoint ptTopo = surveyContext.LineProcessor.GetTmpTopoPointObj(ResourceIds.GetInt(143981));
                 surveyContext.LineProcessor.ClearTmpTopoPointList();
@@ -253,7 +253,7 @@ namespace XPAD.Survey
 
                 CaptureCoordsInTPS(ptTopo, addToDB);
             }
-            else if (requestCode == exportTextId)
+            else if (requestCode == poleConeRequestCode)
             {
                 // Quality limits are applied here whatever the survey mode, unlike in the settings
                 // branch.
@@ -288,7 +288,7 @@ namespace XPAD.Survey
 
                 RegenerateVisibleViews();
             }
-            else if (requestCode == importTextId)
+            else if (requestCode == liveViewRequestCode)
             {
                 // The message handler is added again every time this result arrives, so repeated
                 // returns can make it run more than once per message.
@@ -338,7 +338,7 @@ namespace XPAD.Survey
                     RefreshAntennaHeightButton();
                 }
             }
-            else if (requestCode == deleteTextId)
+            else if (requestCode == xLiveMenuRequestCode)
             {
                 if ((int)resultCode == ResourceIds.GetInt(144049) && data != null)
                 {
@@ -463,7 +463,7 @@ namespace XPAD.Survey
                     new WaitingDialogTaskMainProc(RunWaitingTask),
                     new ProgressDialogTaskCompleteProc(RefreshOnUiThread));
             }
-            else if (requestCode == retryTextId && (int)resultCode == ResourceIds.GetInt(144121))
+            else if (requestCode == surveyPosRequestCode && (int)resultCode == ResourceIds.GetInt(144121))
             {
                 string pointName = data.GetStringExtra(StringTable.GetString2(6390));
                 string pointCode = data.GetStringExtra("PointCode");

@@ -111,9 +111,8 @@ namespace XPAD.Survey
                     pointIntent.PutExtra(StringTable.GetString2(26927), ResourceIds.GetInt(144161) != 0);
                     pointIntent.PutExtra(StringTable.GetString2(6411), ResourceIds.GetInt(144165) != 0);
 
-                    // retryTextId is the request code, so the result of GPSSurveyPos comes back
-                    // tagged with it.
-                    StartActivityForResult(pointIntent, retryTextId);
+                    // The result of GPSSurveyPos comes back tagged with surveyPosRequestCode.
+                    StartActivityForResult(pointIntent, surveyPosRequestCode);
                 }
                 else
                 {

@@ -114,13 +114,13 @@ namespace XPAD.Survey
         private bool autoFollow;
 
         // The request codes of the screens started for a result.
-        private const int mainTextId = 1;
-        private const int retryTextId = 2;
-        private const int cancelTextId = 3;
-        private const int deleteTextId = 4;
-        private const int importTextId = 5;
-        private const int exportTextId = 6;
-        private const int loadTextId = 7;
+        private const int storePointRequestCode = 1;
+        private const int surveyPosRequestCode = 2;
+        private const int logDataRequestCode = 3;
+        private const int xLiveMenuRequestCode = 4;
+        private const int liveViewRequestCode = 5;
+        private const int poleConeRequestCode = 6;
+        private const int pointAverageRequestCode = 7;
         private const int settingsRequestCode = 8;
         private const int cadRequestCode = 9;
         private const int gisRequestCode = 10;

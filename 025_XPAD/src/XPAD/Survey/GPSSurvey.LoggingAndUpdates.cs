@@ -271,7 +271,7 @@ namespace XPAD.Survey
       Collaboration.OnReceiveMessage -= OnTextMessageReceived;
       Intent liveIntent = new Intent(this, typeof(dlgXLive));
       liveIntent.PutExtra(StringLookup.GetString2(696), (short)ConstantTable.GetInt(146869)).PutExtra(StringLookup.GetString2(3788), (short)ConstantTable.GetInt(146873));
-      StartActivityForResult(liveIntent, importTextId);
+      StartActivityForResult(liveIntent, liveViewRequestCode);
     }
 
     private void OnTopoPointReceived(Collaborative_TopoPoint point, long timestamp)

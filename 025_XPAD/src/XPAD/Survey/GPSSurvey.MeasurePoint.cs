@@ -477,7 +477,7 @@ namespace XPAD.Survey
             surveyContext.Survey.ClearTmpTopoPointList();
             surveyContext.Survey.AddTmpTopoPointObj(aPoint);
 
-            StartActivityForResult(i, loadTextId);
+            StartActivityForResult(i, pointAverageRequestCode);
         }
 
         private bool IsScanCenterName(string aPointName)

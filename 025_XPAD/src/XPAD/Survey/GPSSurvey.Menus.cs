@@ -196,7 +196,7 @@ namespace XPAD.Survey
                     {
                         var intent = new Intent((Context)this, typeof(LogGPSDataActivity));
                         intent.PutExtra(StringTable.GetString2(12478), ResourceIds.GetInt(146513) != 0);
-                        StartActivityForResult(intent, cancelTextId);
+                        StartActivityForResult(intent, logDataRequestCode);
                     }
                 }
                 else if (Number == ResourceIds.GetInt(146517))
@@ -216,7 +216,7 @@ namespace XPAD.Survey
                 else if (Number == ResourceIds.GetInt(146521))
                 {
                     var intent = new Intent(this, typeof(dlgXLive));
-                    StartActivityForResult(intent, deleteTextId);
+                    StartActivityForResult(intent, xLiveMenuRequestCode);
                 }
             }
             catch { }
@@ -273,7 +273,7 @@ namespace XPAD.Survey
                 intent.PutExtra(StringTable.GetString2(10847), (short)surveyContext.LineWorkManager.Type);
                 intent.PutExtra(StringTable.GetString2(10874), ActionButton.Text);
                 intent.PutExtra(StringTable.GetString2(10909), surveyContext.LineWorkManager.LineWorkIcon);
-                StartActivityForResult(intent, exportTextId);
+                StartActivityForResult(intent, poleConeRequestCode);
             }
         }
 

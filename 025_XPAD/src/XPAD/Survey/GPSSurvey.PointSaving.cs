@@ -300,7 +300,7 @@ namespace XPAD.Survey
                             newIntent.PutExtra(StringLookup.GetString2(3025), GetQualityInfo());
                             // Exceptions while opening the point-storing screen are swallowed, so
                             // the measurement is simply not forwarded.
-                            StartActivityForResult(newIntent, mainTextId);
+                            StartActivityForResult(newIntent, storePointRequestCode);
                         }
                         catch
                         {
