@@ -500,9 +500,9 @@ namespace XPAD.Survey
             if (!pollTimer.Enabled)
             {
                 pollTimer.Start();
-                if (PollTimer != null)
+                if (locatorPollTimer != null)
                 {
-                    PollTimer.Start();
+                    locatorPollTimer.Start();
                 }
                 // Receiver polling is started on the UI thread when the activity is resumed;
                 // otherwise it is requested directly from the receiver.
@@ -530,9 +530,9 @@ namespace XPAD.Survey
             {
             }
             pollTimer.Stop();
-            if (PollTimer != null)
+            if (locatorPollTimer != null)
             {
-                PollTimer.Stop();
+                locatorPollTimer.Stop();
             }
             gpsReceiver.StopPolling();
             MainActivity.AppActivity.DeactivateDirectionSensor();

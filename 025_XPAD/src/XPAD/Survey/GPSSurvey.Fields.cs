@@ -82,7 +82,7 @@ namespace XPAD.Survey
 
         // Timers, counters and flags.
         private System.Timers.Timer pollTimer;
-        private System.Timers.Timer PollTimer;
+        private System.Timers.Timer locatorPollTimer;
         private int EpochCount;
         private int elapsedIntervalMs;
         private long lastTicks;

@@ -231,7 +231,7 @@ namespace XPAD.Survey
     }
 
     // Esegue periodicamente il blocco di istruzioni 
-    private void OnPollTimerElapsed2(object sender, ElapsedEventArgs e)
+    private void OnLocatorPollTimerElapsed(object sender, ElapsedEventArgs e)
     {
       LocatorPollTask task = new LocatorPollTask(this);
       task.Execute("");

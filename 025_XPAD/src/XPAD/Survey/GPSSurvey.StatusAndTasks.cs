@@ -159,7 +159,7 @@ namespace XPAD.Survey
 				// The timer is stopped here and restarted only in OnPostExecute, so two polls
 				// never overlap. If the activity is saving state on destroy, the timer stays
 				// stopped.
-				owner.PollTimer.Stop();
+				owner.locatorPollTimer.Stop();
 			}
 			
 			protected override bool RunInBackground(params Java.Lang.String[] @params) 
@@ -240,7 +240,7 @@ namespace XPAD.Survey
 						//Update locator info panel
 						owner.locatorPanel.Update(locatorConnected);
 						//Restart update timer
-						owner.PollTimer.Start();
+						owner.locatorPollTimer.Start();
 					}catch{}
 				}
 			}

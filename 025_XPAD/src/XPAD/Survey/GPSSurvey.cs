@@ -145,8 +145,8 @@ namespace XPAD.Survey
                 locatorPanel.SetLocatorData(MainActivity.AppActivity.Locator.LocatorData);
                 locatorPanel.Update(true);
                 MainActivity.AppActivity.Locator.OnGetDepthData += OnAntennaHeightChanged;
-                PollTimer = new System.Timers.Timer(1000);
-                PollTimer.Elapsed += OnPollTimerElapsed2;
+                locatorPollTimer = new System.Timers.Timer(1000);
+                locatorPollTimer.Elapsed += OnLocatorPollTimerElapsed;
             }
             else
             {
@@ -280,16 +280,16 @@ namespace XPAD.Survey
             Collaboration.OnReceiveMessage -= OnTextMessageReceived;
 
             //stop the timers
-            if (PollTimer != null)
+            if (locatorPollTimer != null)
             {
                 // The handler is detached before stopping so that no elapsed callback reaches the
                 // activity while it is being torn down.
-                PollTimer.Elapsed -= OnPollTimerElapsed2;
-                PollTimer.Stop();
-                PollTimer.Dispose();
+                locatorPollTimer.Elapsed -= OnLocatorPollTimerElapsed;
+                locatorPollTimer.Stop();
+                locatorPollTimer.Dispose();
             }
 
-            // This second timer is distinct from PollTimer; both are stopped and disposed the same
+            // This second timer is distinct from locatorPollTimer; both are stopped and disposed the same
             // way.
             if (pollTimer != null)
             {
