@@ -34,7 +34,7 @@ namespace XPAD.Survey
                 // empty. Other non-zero types ask the manager directly.
                 bFirstDrawPoint = surveyContext.LineWorkManager.CurrentLineWork.PointCount == 0;
             }
-            else if (surveyContext.LineWorkManager.Type != 0)
+            else if (surveyContext.LineWorkManager.Type != LineworkType.None)
             {
                 bFirstDrawPoint = surveyContext.LineWorkManager.IsFirstDrawingPoint;
             }
