@@ -232,9 +232,9 @@ namespace XPAD.Survey
 		/// On success the notes list and empty state are refreshed so the new session points
 		/// appear.
 		/// </summary>
-		private void OnLoadCompleted(bool _termination)
+		private void OnLoadCompleted(bool success)
 		{
-			if (_termination)
+			if (success)
 			{
 				BookAdapter.ShowNotes(MainActivity.AppActivity.Document.DocumentSettings.ShowNotes);
 				UpdateEmptyState();

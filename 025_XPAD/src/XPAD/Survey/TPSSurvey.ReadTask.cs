@@ -103,9 +103,9 @@ namespace XPAD.Survey
         {
             private TPSSurvey owner;
 
-            public ReadTpsDataTask(TPSSurvey m_tpsSurvey)
+            public ReadTpsDataTask(TPSSurvey survey)
             {
-                owner = m_tpsSurvey;
+                owner = survey;
             }
 
             protected override void OnPreExecute()
