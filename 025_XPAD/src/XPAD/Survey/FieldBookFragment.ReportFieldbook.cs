@@ -74,7 +74,7 @@ namespace XPAD.Survey {
                                 if (logGPSRaw) {
                                     logGPSRaw = ConstantTable.GetInt(177031) != 0;
                                     logTPS    = ConstantTable.GetInt(177035) != 0;
-                                    WriteFieldBookRows(report);
+                                    WriteTpsHeader(report);
                                 }
                                 WritePointRow(report, tpsEntry);
                             }

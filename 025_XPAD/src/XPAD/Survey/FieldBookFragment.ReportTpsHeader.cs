@@ -14,7 +14,7 @@ namespace XPAD.Survey
         /// caption row. The caption order here sets the column order, so the data rows written for
         /// this table must emit their cells in the same sequence.
         /// </summary>
-        private void WriteFieldBookRows(XPADReport pReport)
+        private void WriteTpsHeader(XPADReport pReport)
         {
             // All styles are fetched up front by index from the report's style table; an index
             // that is not present there fails before any row has been written.
