@@ -14,7 +14,7 @@ namespace Surveying
 		private StreamReader reader;
 		private StreamWriter writer;
 		private CommandLineInvoker project;
-		// SurveyExporter.10.cs reads the job as AppState.
+		// SurveyExporter.LocalizationWriting.cs reads the job as AppState.
 		private CommandLineInvoker AppState { get { return project; } }
 
 		public SurveyExporter(CommandLineInvoker xp)
