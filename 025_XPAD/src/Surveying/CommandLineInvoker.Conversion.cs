@@ -5,7 +5,7 @@ using XPAD.Surfaces;
 namespace Surveying
 {
     /// <summary>
-    /// ImportDocument's converters that CommandLineInvoker.7 does not hold, in its shape: load the
+    /// ImportDocument's converters that CommandLineInvoker.Converters does not hold, in its shape: load the
     /// record from source, mark it as not yet stored (each class's own mark, as its constructor or
     /// Save sets it), save it to target and track its id. Each takes the record class that the
     /// opening's reader of the same block and place loads; the road records (the auxiliary block)

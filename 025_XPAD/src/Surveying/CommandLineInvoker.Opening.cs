@@ -10,7 +10,7 @@ namespace Surveying
     /// records, and one reader per record type that loads the record at the Interpreter's current
     /// position into the document. Which type number goes to which reader is set by ResourceIds
     /// (DispatchRecord). The readers follow the record classes that ImportDocument's converters
-    /// (CommandLineInvoker.7) give the same block and place; records whose place has no converter
+    /// (CommandLineInvoker.Converters) give the same block and place; records whose place has no converter
     /// there take the record classes that no other reader loads (README names them).
     /// </summary>
     public partial class CommandLineInvoker
