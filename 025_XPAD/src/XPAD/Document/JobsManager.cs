@@ -83,19 +83,19 @@ namespace XPAD.Document
 
             if (actionId==0)
             {
-                // Button 8 shows the icon of the current view mode.
-                ActionBar.SetIconButton(Resource.Drawable.ic_Job, (ActionBarButton)8); 
+                // The Gallery button shows the icon of the current view mode.
+                ActionBar.SetIconButton(Resource.Drawable.ic_Job, ActionBarButton.Gallery); 
             }else if (actionId==1)
             {
-                ActionBar.SetIconButton(Resource.Drawable.ic_Photos, (ActionBarButton)8);
+                ActionBar.SetIconButton(Resource.Drawable.ic_Photos, ActionBarButton.Gallery);
             }
             else if (actionId == 2)
             {
-                ActionBar.SetIconButton(Resource.Drawable.ic_Map, (ActionBarButton)8);
+                ActionBar.SetIconButton(Resource.Drawable.ic_Map, ActionBarButton.Gallery);
             }
             else if (actionId == 3)
             {
-                ActionBar.SetIconButton(Resource.Drawable.ic_Calendar, (ActionBarButton)8);
+                ActionBar.SetIconButton(Resource.Drawable.ic_Calendar, ActionBarButton.Gallery);
             }
         }
 
