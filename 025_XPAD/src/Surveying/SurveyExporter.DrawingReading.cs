@@ -34,10 +34,10 @@ namespace Surveying {
                         if (ResourceIdMaps.StringIdTable12.TryGetValue(key, out fieldIndex)) {
                             switch (fieldIndex) {
                                 case 0:
-                                    ParseTime(value, out year, out month, out day);
+                                    ParseDate(value, out year, out month, out day);
                                     break;
                                 case 1:
-                                    ParseDate(value, out hour, out minute, out second);
+                                    ParseTime(value, out hour, out minute, out second);
                                     break;
                                 case 2:
                                     measure.PointName = value;

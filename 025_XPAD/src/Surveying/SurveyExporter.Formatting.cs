@@ -35,41 +35,41 @@ namespace Surveying
         /// an extra one, yields 0 for all three outputs, so a malformed value cannot be told apart
         /// from a real all-zero value.
         /// </summary>
-        private void ParseTime(string value, out int x, out int y, out int z)
+        private void ParseDate(string value, out int year, out int month, out int day)
         {
             string[] str = value.Split(new char[] { (char)ResourceIds.GetInt(163675) });
             if (str.Length == 3)
             {
-                x = Common.StringToInt(str[0]);
-                y = Common.StringToInt(str[1]);
-                z = Common.StringToInt(str[2]);
+                year = Common.StringToInt(str[0]);
+                month = Common.StringToInt(str[1]);
+                day = Common.StringToInt(str[2]);
             }
             else
             {
-                x = 0;
-                y = 0;
-                z = 0;
+                year = 0;
+                month = 0;
+                day = 0;
             }
         }
 
         /// <summary>
-        /// Same three-part rule as ParseTime, but the separator comes from a different resource id,
+        /// Same three-part rule as ParseDate, but the separator comes from a different resource id,
         /// so the two can differ.
         /// </summary>
-        private void ParseDate(string data, out int point, out int dir, out int trig)
+        private void ParseTime(string data, out int hour, out int minute, out int second)
         {
             string[] str = data.Split(new char[] { (char)ResourceIds.GetInt(163715) });
             if (str.Length == 3)
             {
-                point = Common.StringToInt(str[0]);
-                dir = Common.StringToInt(str[1]);
-                trig = Common.StringToInt(str[2]);
+                hour = Common.StringToInt(str[0]);
+                minute = Common.StringToInt(str[1]);
+                second = Common.StringToInt(str[2]);
             }
             else
             {
-                point = 0;
-                dir = 0;
-                trig = 0;
+                hour = 0;
+                minute = 0;
+                second = 0;
             }
 
         }

@@ -222,10 +222,10 @@ namespace Surveying {
                         if (ResourceIdMaps.StringIdTable11.TryGetValue(fieldName, out index)) {
                             switch (index) {
                                 case 0:
-                                    ParseTime(value, out year, out month, out day);
+                                    ParseDate(value, out year, out month, out day);
                                     continue;
                                 case 1:
-                                    ParseDate(value, out hour, out minute, out second);
+                                    ParseTime(value, out hour, out minute, out second);
                                     continue;
                                 case 2:
                                     record.PointName = value;

@@ -27,9 +27,9 @@ namespace Surveying
                     // value. The length check above keeps both Substring calls inside the line. If
                     // a key appears more than once, the later line overwrites the earlier value.
                     if (key == StringTable.GetString2(30155))
-                        ParseTime(value, out year, out month, out day);
+                        ParseDate(value, out year, out month, out day);
                     else if (key == StringTable.GetString2(30203))
-                        ParseDate(value, out hour, out minute, out second);
+                        ParseTime(value, out hour, out minute, out second);
                     else if (key == StringTable.GetString2(30486))
                         measure.InstrumentHeight = (float)MIRITIA.Core.Common.StringToDouble(value);
                     else if (key == StringTable.GetString2(30491))
@@ -203,9 +203,9 @@ namespace Surveying
                     key = lines[i].Substring(ResourceIds.GetInt(161519), ResourceIds.GetInt(161523));
                     value = lines[i].Substring(ResourceIds.GetInt(161527));
                     if (key == StringTable.GetString2(30155))
-                        ParseTime(value, out year, out month, out day);
+                        ParseDate(value, out year, out month, out day);
                     else if (key == StringTable.GetString2(30203))
-                        ParseDate(value, out hour, out minute, out second);
+                        ParseTime(value, out hour, out minute, out second);
                     else if (key == StringTable.GetString2(30586))
                         measure.BaseName = value;
                     else if (key == StringTable.GetString2(30496))
@@ -227,12 +227,12 @@ namespace Surveying
                         // Setting the flag and parsing the time go together. Parsing without
                         // setting the flag would leave the times unused at the end.
                         hasBegin = ResourceIds.GetInt(161587) != 0;
-                        ParseDate(value, out beginHour, out beginMinute, out beginSecond);
+                        ParseTime(value, out beginHour, out beginMinute, out beginSecond);
                     }
                     else if (key == StringTable.GetString2(30606))
                     {
                         hasEnd = ResourceIds.GetInt(161591) != 0;
-                        ParseDate(value, out endHour, out endMinute, out endSecond);
+                        ParseTime(value, out endHour, out endMinute, out endSecond);
                     }
                     else if (key == StringTable.GetString2(29779))
                         measure.PointDesc = value;

@@ -223,15 +223,14 @@ namespace Surveying
                                             161079);
                                 break;
                             case 10:
-                                // ParseTime fills year, month and day, and ParseDate fills hour,
-                                // minute and second, so the date field goes through ParseTime and
-                                // the time field through ParseDate. The same pairing is used for
-                                // field-book notes.
-                                ParseTime(value, out year, out month, out day);
+                                // ParseDate fills year, month and day, and ParseTime fills hour,
+                                // minute and second. The same pairing is used for field-book
+                                // notes.
+                                ParseDate(value, out year, out month, out day);
                                 hasDate = ResourceIds.GetInt(161083) != 0;
                                 break;
                             case 11:
-                                ParseDate(value, out hour, out minute, out second);
+                                ParseTime(value, out hour, out minute, out second);
                                 hasTime = ResourceIds.GetInt(161087) != 0;
                                 break;
                         }
@@ -308,9 +307,9 @@ namespace Surveying
                     // Only the date, time and note keys are used. Any other key is ignored, and a
                     // repeated key overwrites the earlier value.
                     if (key == StringTable.GetString2(30155))
-                        ParseTime(value, out year, out month, out day);
+                        ParseDate(value, out year, out month, out day);
                     else if (key == StringTable.GetString2(30203))
-                        ParseDate(value, out hour, out minute, out second);
+                        ParseTime(value, out hour, out minute, out second);
                     else if (key == StringTable.GetString2(29779))
                         t.Note = value;
                 }
