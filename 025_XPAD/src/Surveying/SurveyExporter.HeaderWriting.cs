@@ -79,7 +79,7 @@ namespace Surveying {
                 this.writer = new StreamWriter(fileName);
                 this.WriteHeader();
                 this.WriteSettings();
-                this.WriteReport();
+                this.WriteLocalizationSettings();
                 this.WriteDatumPoints();
                 this.WriteTopoPoints();
                 this.WriteFieldbook();

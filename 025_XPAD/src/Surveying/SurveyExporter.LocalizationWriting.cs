@@ -12,7 +12,7 @@ namespace Surveying
         /// appears only for one projection kind. The elevation and scale-factor line always closes
         /// the block.
         /// </summary>
-        private void WriteReport()
+        private void WriteLocalizationSettings()
         {
             // One builder is reused for every line. Each later line starts by setting Length back,
             // so text from the previous line never leaks into the next.

@@ -56,7 +56,7 @@ namespace Surveying
             public const string LAYER_OPTIONS_LOCALIZATION_LOCATION_MODE_ADDRESS = "15";
         }
 
-        /// <summary>The settings values, as the writer (WriteSettings, WriteReport) gives them:
+        /// <summary>The settings values, as the writer (WriteSettings, WriteLocalizationSettings) gives them:
         /// the on flag, the XY order and the horizontal and vertical modes' labels.</summary>
         private static class XPADPropertyValues
         {
