@@ -20,17 +20,17 @@ namespace Surveying
             // in any case. That throw happens before the try block, so it reaches the caller
             // directly.
             bool createProject = Convert.ToBoolean(args[ResourceIds.GetInt(101622)].ToString());
-            string text2 = args[ResourceIds.GetInt(101626)].ToString();
-            string text3 = args[ResourceIds.GetInt(101630)].ToString();
+            string name = args[ResourceIds.GetInt(101626)].ToString();
+            string description = args[ResourceIds.GetInt(101630)].ToString();
             string packageText = args[ResourceIds.GetInt(101634)].ToString();
-            string text5 = args[ResourceIds.GetInt(101638)].ToString();
-            string text6 = args[ResourceIds.GetInt(101642)].ToString();
+            string site = args[ResourceIds.GetInt(101638)].ToString();
+            string author = args[ResourceIds.GetInt(101642)].ToString();
             // Both numeric arguments are parsed up front, even when no project is created and they
             // are never used.
-            double value7 = MIRITIA.Core.Common.StringToDouble(args[ResourceIds.GetInt(101646)].ToString());
-            double value8 = MIRITIA.Core.Common.StringToDouble(args[ResourceIds.GetInt(101650)].ToString());
-            string text9 = args[ResourceIds.GetInt(101654)].ToString();
-            string text10 = args[ResourceIds.GetInt(101658)].ToString();
+            double scaling = MIRITIA.Core.Common.StringToDouble(args[ResourceIds.GetInt(101646)].ToString());
+            double zScaling = MIRITIA.Core.Common.StringToDouble(args[ResourceIds.GetInt(101650)].ToString());
+            string profile = args[ResourceIds.GetInt(101654)].ToString();
+            string room = args[ResourceIds.GetInt(101658)].ToString();
             int recordCounter = ResourceIds.GetInt(101662);
 
             // Only a plain import prepares the target first. Project creation skips this and
@@ -89,7 +89,7 @@ namespace Surveying
                     {
                         if (createProject)
                         {
-                            InitializeProject(text2, text3, text5, text6, value7, value8, text9, text10);
+                            InitializeProject(name, description, site, author, scaling, zScaling, profile, room);
                             // The package is imported only when package text was supplied.
                             // Otherwise project creation alone decides the result.
                             if (packageText.Length > ResourceIds.GetInt(101714))
@@ -148,11 +148,11 @@ namespace Surveying
                             // Job details are saved only when at least one of these texts is
                             // longer than its table bound. With all of them short or empty, the
                             // existing stored values are left unchanged.
-                            if (text2.Length > ResourceIds.GetInt(101778) || text3.Length > ResourceIds.GetInt(101782) || text9.Length > ResourceIds.GetInt(101786) || text10.Length > ResourceIds.GetInt(101790))
+                            if (name.Length > ResourceIds.GetInt(101778) || description.Length > ResourceIds.GetInt(101782) || profile.Length > ResourceIds.GetInt(101786) || room.Length > ResourceIds.GetInt(101790))
                             {
-                                VolumeStore.SecondText = text3;
-                                VolumeStore.FirstText = text2;
-                                VolumeStore.LastText = text10;
+                                VolumeStore.SecondText = description;
+                                VolumeStore.FirstText = name;
+                                VolumeStore.LastText = room;
                                 VolumeStore.Write(Interpreter);
                             }
                         }
