@@ -52,7 +52,7 @@ namespace Surveying
         /// </summary>
         public void Initialize()
         {
-            Flags = (int)0;
+            Flags = 0;
             Handle = 0;
             Name = "";
             Description = "";

@@ -79,7 +79,7 @@ namespace XPAD.Document
         {
             // Action ids 0..3 are the same as TabGalleryIndex..TabCalendarIndex. Any other id
             // changes neither the page nor the icon.
-            CheckPopUpMenuItemClick((int)actionId);
+            CheckPopUpMenuItemClick(actionId);
 
             if (actionId==0)
             {
