@@ -308,8 +308,7 @@ namespace Surveying
             TraverseCalculator.estimator.SetPointPair(3, source3.X, source3.Y, source3.Z.Value, target3.X, target3.Y, target3.Z.Value);
             int n1;
             // A Solve return of 0 means success. The count returned in n1 is not used.
-            bool res = TraverseCalculator.estimator.Solve(true, out n1) == 0;
-            return res; // tps
+            return TraverseCalculator.estimator.Solve(true, out n1) == 0;
         }
         public static bool SwapAdjustmentFlag(bool enabled)
         {
