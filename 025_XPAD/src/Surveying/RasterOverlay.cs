@@ -71,19 +71,19 @@ namespace Surveying
 				// The record file is shared, so the append or edit and the commit must happen
 				// under its lock as one unit.
 				Monitor.Enter(syncRoot = db.SyncRoot, ref lockTaken);
-				bool flag = (byte)ResourceIds.GetInt(300829) != 0;
+				bool canWrite = (byte)ResourceIds.GetInt(300829) != 0;
 				// An offset equal to this value marks a record never written, so a new slot is
 				// appended; otherwise the existing record is reopened for editing.
 				if (this.Offset == ResourceIds.GetInt(300833))
 				{
 					this.Offset = db.AppendRecord((short)ResourceIds.GetInt(300837), (ushort)ResourceIds.GetInt(300841), (uint)ResourceIds.GetInt(300845));
-					flag = (this.Offset > ResourceIds.GetInt(300849));
+					canWrite = (this.Offset > ResourceIds.GetInt(300849));
 				}
 				else
 				{
-					flag = db.TryBeginEdit(this.Offset);
+					canWrite = db.TryBeginEdit(this.Offset);
 				}
-				if (flag)
+				if (canWrite)
 				{
 					// The path is made relative to the project file's folder so the drawing and
 					// its images can be moved together; Load joins it back the same way.
@@ -119,19 +119,19 @@ namespace Surveying
 			bool result = ResourceIds.GetInt(300865) != 0;
 			try
 			{
-				int num = ResourceIds.GetInt(300869);
+				int sampleSize = ResourceIds.GetInt(300869);
                 
                 // Each pass raises the sample size and decodes again, so an image too large to
                 // decode at full size can still be measured at a coarser step.
-                while (num < ResourceIds.GetInt(300893))
+                while (sampleSize < ResourceIds.GetInt(300893))
 				{
-					num += ResourceIds.GetInt(300873);
+					sampleSize += ResourceIds.GetInt(300873);
 					try
 					{
 						BitmapFactory.Options factoryOptions = new BitmapFactory.Options();
 						factoryOptions.InPurgeable = ResourceIds.GetInt(300877) != 0;
 						factoryOptions.InJustDecodeBounds = ResourceIds.GetInt(300881) != 0;
-						factoryOptions.InSampleSize = num;
+						factoryOptions.InSampleSize = sampleSize;
                         Bitmap bitmap = BitmapFactory.DecodeFile(path, factoryOptions);
 						try
 						{
@@ -140,9 +140,9 @@ namespace Surveying
 								// Sizes from a subsampled decode are scaled back up by the sample
 								// size, so a 1000 by 800 result at sample size 4 reports 4000 by
 								// 3200.
-								dpi = bitmap.Density * num;
-								width = bitmap.Width * num;
-								height = bitmap.Height * num;
+								dpi = bitmap.Density * sampleSize;
+								width = bitmap.Width * sampleSize;
+								height = bitmap.Height * sampleSize;
 								result = ResourceIds.GetInt(300885) != 0;
 								break;
 							}
@@ -225,17 +225,17 @@ namespace Surveying
 					cad.DrawRaster(regionDecoder, Origin, imageWidth, imageHeight, PixelSize);
 					// The far corner lies right and below the origin: X grows by the width and Y
 					// falls by the height, each times the pixel size in drawing units.
-					double num = Origin.X + imageWidth * PixelSize;
-					double num2 = Origin.Y - imageHeight * PixelSize;
+					double farX = Origin.X + imageWidth * PixelSize;
+					double farY = Origin.Y - imageHeight * PixelSize;
 					int out_x, out_y;
 					cad.Drawing2Screen(Origin.X, Origin.Y, ResourceIds.GetDouble(300925), out out_x, out out_y);
 					int out_x2, out_y2;
-					cad.Drawing2Screen(num, num2, ResourceIds.GetDouble(300933), out out_x2, out out_y2);
+					cad.Drawing2Screen(farX, farY, ResourceIds.GetDouble(300933), out out_x2, out out_y2);
 					// These four lines draw the image border clockwise from the origin.
-					cad.DrawLine(Origin.X, Origin.Y, ResourceIds.GetDouble(300941), num, Origin.Y, ResourceIds.GetDouble(300949), (short)ResourceIds.GetInt(300957), (short)ResourceIds.GetInt(300961), (short)ResourceIds.GetInt(300965), ResourceIds.GetSingle(300969), (DrawingMode)ResourceIds.GetInt(300973));
-					cad.DrawLine(num, Origin.Y, ResourceIds.GetDouble(300977), num, num2, ResourceIds.GetDouble(300985), (short)ResourceIds.GetInt(300993), (short)ResourceIds.GetInt(300997), (short)ResourceIds.GetInt(301001), ResourceIds.GetSingle(301005), (DrawingMode)ResourceIds.GetInt(301009));
-					cad.DrawLine(num, num2, ResourceIds.GetDouble(301013), Origin.X, num2, ResourceIds.GetDouble(301021), (short)ResourceIds.GetInt(301029), (short)ResourceIds.GetInt(301033), (short)ResourceIds.GetInt(301037), ResourceIds.GetSingle(301041), (DrawingMode)ResourceIds.GetInt(301045));
-					cad.DrawLine(Origin.X, num2, ResourceIds.GetDouble(301049), Origin.X, Origin.Y, ResourceIds.GetDouble(301057), (short)ResourceIds.GetInt(301065), (short)ResourceIds.GetInt(301069), (short)ResourceIds.GetInt(301073), ResourceIds.GetSingle(301077), (DrawingMode)ResourceIds.GetInt(301081));
+					cad.DrawLine(Origin.X, Origin.Y, ResourceIds.GetDouble(300941), farX, Origin.Y, ResourceIds.GetDouble(300949), (short)ResourceIds.GetInt(300957), (short)ResourceIds.GetInt(300961), (short)ResourceIds.GetInt(300965), ResourceIds.GetSingle(300969), (DrawingMode)ResourceIds.GetInt(300973));
+					cad.DrawLine(farX, Origin.Y, ResourceIds.GetDouble(300977), farX, farY, ResourceIds.GetDouble(300985), (short)ResourceIds.GetInt(300993), (short)ResourceIds.GetInt(300997), (short)ResourceIds.GetInt(301001), ResourceIds.GetSingle(301005), (DrawingMode)ResourceIds.GetInt(301009));
+					cad.DrawLine(farX, farY, ResourceIds.GetDouble(301013), Origin.X, farY, ResourceIds.GetDouble(301021), (short)ResourceIds.GetInt(301029), (short)ResourceIds.GetInt(301033), (short)ResourceIds.GetInt(301037), ResourceIds.GetSingle(301041), (DrawingMode)ResourceIds.GetInt(301045));
+					cad.DrawLine(Origin.X, farY, ResourceIds.GetDouble(301049), Origin.X, Origin.Y, ResourceIds.GetDouble(301057), (short)ResourceIds.GetInt(301065), (short)ResourceIds.GetInt(301069), (short)ResourceIds.GetInt(301073), ResourceIds.GetSingle(301077), (DrawingMode)ResourceIds.GetInt(301081));
 					return;
 				}
 			}
@@ -266,36 +266,36 @@ namespace Surveying
 			{
 				if (regionDecoder != null)
 				{
-					LatLng val = ToLatLng(new XYZPoint(Origin.X, Origin.Y, ResourceIds.GetDouble(301093), ResourceIds.GetInt(301101) != 0));
-					BitmapDescriptor val2 = null;
+					LatLng origin = ToLatLng(new XYZPoint(Origin.X, Origin.Y, ResourceIds.GetDouble(301093), ResourceIds.GetInt(301101) != 0));
+					BitmapDescriptor image = null;
 					// The starting sample size comes from the larger image side, so very large
 					// images begin already reduced.
-					int num = (int)Math.Ceiling((double)(Math.Max(imageWidth, imageHeight) / ResourceIds.GetInt(301105)));
-					int i = ResourceIds.GetInt(301109);
-					int j = ResourceIds.GetInt(301113);
+					int sampleSize = (int)Math.Ceiling((double)(Math.Max(imageWidth, imageHeight) / ResourceIds.GetInt(301105)));
+					int bitmapWidth = ResourceIds.GetInt(301109);
+					int bitmapHeight = ResourceIds.GetInt(301113);
 					    
 
                     // Each failed decode raises the sample size and tries again until an overlay
                     // is made or the limit is reached.
-                    while (val2 == null && num < ResourceIds.GetInt(301137))
+                    while (image == null && sampleSize < ResourceIds.GetInt(301137))
 					{
 						try
 						{
-							num += ResourceIds.GetInt(301117);
+							sampleSize += ResourceIds.GetInt(301117);
 							BitmapFactory.Options factoryOptions = new BitmapFactory.Options();
 							factoryOptions.InPurgeable = ResourceIds.GetInt(301121) != 0;
-							factoryOptions.InSampleSize = num;
+							factoryOptions.InSampleSize = sampleSize;
                             Bitmap bitmap = BitmapFactory.DecodeFile(this.Label, factoryOptions);
 							try
 							{
-								i = bitmap.Width;
-								j = bitmap.Height;
-								val2 = BitmapDescriptorFactory.FromBitmap(bitmap);
+								bitmapWidth = bitmap.Width;
+								bitmapHeight = bitmap.Height;
+								image = BitmapDescriptorFactory.FromBitmap(bitmap);
 								// The overlay width is the decoded width times the sample size
 								// times the pixel size, so it covers the same ground extent as the
 								// full image.
-								float num2 = (float)(i * PixelSize * num);
-								GroundOverlayOptions o = new GroundOverlayOptions().Position(val, num2).Anchor(ResourceIds.GetSingle(301125), ResourceIds.GetSingle(301129)).InvokeImage(val2)
+								float overlayWidth = (float)(bitmapWidth * PixelSize * sampleSize);
+								GroundOverlayOptions o = new GroundOverlayOptions().Position(origin, overlayWidth).Anchor(ResourceIds.GetSingle(301125), ResourceIds.GetSingle(301129)).InvokeImage(image)
 									.InvokeTransparency(ResourceIds.GetSingle(301133));
 								map.AddGroundOverlay(o);
 								break;
