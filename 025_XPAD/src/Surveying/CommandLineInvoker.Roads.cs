@@ -400,11 +400,11 @@ namespace Surveying
             // unloaded documents are not counted.
             int recordCount = ResourceIds.GetInt(102234);
             // Recuento de registros
-            for (int num = ResourceIds.GetInt(102238); num < this.ExternalReferences.Count; num += ResourceIds.GetInt(102246))
+            for (int index = ResourceIds.GetInt(102238); index < this.ExternalReferences.Count; index += ResourceIds.GetInt(102246))
             {
-                if (this.ExternalReferences[num] is XPAD.Document.ExternalDocument)
+                if (this.ExternalReferences[index] is XPAD.Document.ExternalDocument)
                 {
-                    XPAD.Document.ExternalDocument externalDocument = (XPAD.Document.ExternalDocument)this.ExternalReferences[num];
+                    XPAD.Document.ExternalDocument externalDocument = (XPAD.Document.ExternalDocument)this.ExternalReferences[index];
                     if (externalDocument.Loaded)
                     {
                         recordCount += ResourceIds.GetInt(102242);
@@ -427,11 +427,11 @@ namespace Surveying
         {
             try
             {
-                for (int num = ResourceIds.GetInt(102254); num < this.ExternalReferences.Count; num += ResourceIds.GetInt(102258))
+                for (int index = ResourceIds.GetInt(102254); index < this.ExternalReferences.Count; index += ResourceIds.GetInt(102258))
                 {
-                    if (this.ExternalReferences[num] is XPAD.Document.ExternalDocument)
+                    if (this.ExternalReferences[index] is XPAD.Document.ExternalDocument)
                     {
-                        XPAD.Document.ExternalDocument externalDocument = (XPAD.Document.ExternalDocument)this.ExternalReferences[num];
+                        XPAD.Document.ExternalDocument externalDocument = (XPAD.Document.ExternalDocument)this.ExternalReferences[index];
                         if (externalDocument.Loaded)
                         {
                             externalDocument.Load(XPAD.MainActivity.AppActivity, progressProc);

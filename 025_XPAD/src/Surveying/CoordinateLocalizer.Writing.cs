@@ -213,8 +213,8 @@ namespace Surveying
         /// </summary>
         public bool TryConvertPoint(double latitude, double longitude, double ellipsoidHeight, out double northing, out double easting, out XDouble height)
         {
-            bool flag = TryForward(latitude, longitude, ellipsoidHeight, out northing, out easting, out var localHeight);
-            if (flag)
+            bool converted = TryForward(latitude, longitude, ellipsoidHeight, out northing, out easting, out var localHeight);
+            if (converted)
             {
                 height = ResolveHeight(latitude, longitude, northing, easting, localHeight, ellipsoidHeight);
             }
@@ -225,7 +225,7 @@ namespace Surveying
                 height.IsValue = ResourceIds.GetInt(148417) != 0;
                 height.Value = ResourceIds.GetDouble(148421);
             }
-            return flag;
+            return converted;
         }
     }
 }

@@ -257,7 +257,7 @@ public class GeodeticAdjustment : AdjustmentTable
 	private void ComputeApproximateParameters()
 	{
 		int n = ResourceIds.GetInt( 317861 );
-		double tmp = ResourceIds.GetDouble( 317865 );
+		double ratioSum = ResourceIds.GetDouble( 317865 );
 		// Scale is the mean ratio of target distance to local distance over every unordered pair
 		// of points. With 4 points, that is 6 pairs. If the pair distances are 100 m and 100.02 m,
 		// the ratio is 1.0002.
@@ -267,11 +267,11 @@ public class GeodeticAdjustment : AdjustmentTable
 			{
 				double dXj = MIRITIA.Core.Maths.Distance3D( this.sourcePoints[i1].CartesianPosition, this.sourcePoints[i2].CartesianPosition );
 				double dXtj = MIRITIA.Core.Maths.Distance3D( this.localPoints[i1].X, this.localPoints[i1].Y, this.sourcePoints[i1].GpsPosition.Height, this.localPoints[i2].X, this.localPoints[i2].Y, this.sourcePoints[i2].GpsPosition.Height );
-				tmp += dXj / dXtj;
+				ratioSum += dXj / dXtj;
 				n += ( ResourceIds.GetInt( 317881 ) );
 			}
 		}
-		this.scale = tmp / n;
+		this.scale = ratioSum / n;
 		this.rotationX = ( ResourceIds.GetDouble( 317893 ) );
 		this.rotationY = ( ResourceIds.GetDouble( 317901 ) );
 		this.rotationZ = ( ResourceIds.GetDouble( 317909 ) );
