@@ -533,7 +533,7 @@ namespace Surveying
 		public void Transform(ref double dX, ref double dY, ref double dZ) { ApplyTransform(ref dX, ref dY, ref dZ); }
 		public void SetPreset(double dTranslationX, double dTranslationY, double dTranslationZ, double dOmega, double dPhi, double dKappa, double dScale)
 		{
-			cbe1bad41ea0115a79b6668362cfcdad1(dTranslationX, dTranslationY, dTranslationZ, dOmega, dPhi, dKappa, dScale);
+			SetTransform(dTranslationX, dTranslationY, dTranslationZ, dOmega, dPhi, dKappa, dScale);
 		}
 
 		/// <summary>
@@ -554,7 +554,7 @@ namespace Surveying
 		/// <summary>
 		/// Set the parameters of the transformation
 		/// </summary>
-		public void cbe1bad41ea0115a79b6668362cfcdad1(double dTranslationX, double dTranslationY, double dTranslationZ,
+		public void SetTransform(double dTranslationX, double dTranslationY, double dTranslationZ,
 													   double dOmega, double dPhi, double dKappa, double dScale)
 		{
 			translationX = dTranslationX;

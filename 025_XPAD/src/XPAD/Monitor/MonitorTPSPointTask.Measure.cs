@@ -162,7 +162,7 @@ namespace XPAD.Monitor
             if (document.TpsConfig.SetupMode == XPAD.Document.TPSSetupMode.FreeStation3D)
             {
                 PositionEstimator fs3d = new PositionEstimator();
-                fs3d.cbe1bad41ea0115a79b6668362cfcdad1(monitor.FreeStation3DInvdelta.X, monitor.FreeStation3DInvdelta.Y, monitor.FreeStation3DInvdelta.Z.Value,
+                fs3d.SetTransform(monitor.FreeStation3DInvdelta.X, monitor.FreeStation3DInvdelta.Y, monitor.FreeStation3DInvdelta.Z.Value,
                     monitor.FreeStation3DInvrot.X, monitor.FreeStation3DInvrot.Y, monitor.FreeStation3DInvrot.Z.Value, monitor.FreeStation3DInvscale);
                 aPoint = previousPoint;
                 fs3d.ApplyTransform(ref aPoint.X, ref aPoint.Y, ref aPoint.Z.Value);
