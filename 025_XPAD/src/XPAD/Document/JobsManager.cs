@@ -62,10 +62,10 @@ namespace XPAD.Document
         private enum TopActioBarButton { Button1 }
         private enum BottomActioBarButton { Button1, Button2, Button3, Button4 }
 		private SortMode mOrderMode = SortMode.NameAscending;
-		private View vAutocenterMap;
+		private View pagesMenuButton;
 		private MIRITIA.Components.UI.PopupMenu mPopMenuHeader;
-		private bool fOnSelected;
-        private bool gastPop;
+		private bool isTablet;
+        private bool restorePageOnResume;
 
 
         internal List<JobData> JobsList { get; set; } = new List<JobData>();
@@ -183,16 +183,16 @@ namespace XPAD.Document
             SavedViewMode = MainActivity.AppActivity.AppSettings.JobManagerViewMode;
             PhotoPath = "";
             // The first OnResume shows the page last shown.
-            gastPop = true;
+            restorePageOnResume = true;
             // A tablet's top bar has a button a page; else one button opens the pages' menu.
-            fOnSelected = MIRITIA.Core.Utils.IsTablet(this);
+            isTablet = MIRITIA.Core.Utils.IsTablet(this);
 
             // Top bar: the site (Button1), the pages' menu, then the pages at 2..5 (tab index + 2).
             ActionBar.AddButton(Resource.Drawable.ic_folders, 0, this.CurrentSite, false, 0);
-            vAutocenterMap = ActionBar.AddButton(Resource.Drawable.ic_Job, 0, "", true, 80);
-            if (fOnSelected)
+            pagesMenuButton = ActionBar.AddButton(Resource.Drawable.ic_Job, 0, "", true, 80);
+            if (isTablet)
             {
-                vAutocenterMap.Visibility = ViewStates.Gone;
+                pagesMenuButton.Visibility = ViewStates.Gone;
                 ActionBar.AddButton(ActionBarButton.Gallery);
                 ActionBar.AddButton(ActionBarButton.List);
                 ActionBar.AddButton(ActionBarButton.Maps);
@@ -227,11 +227,11 @@ namespace XPAD.Document
             Refresh();
 
 
-            // gastPop makes this restore step run once. It is cleared before the tab is reapplied.
-            if (gastPop)
+            // restorePageOnResume makes this restore step run once. It is cleared before the tab is reapplied.
+            if (restorePageOnResume)
             {
-                gastPop = false;
-                if (fOnSelected)
+                restorePageOnResume = false;
+                if (isTablet)
                 {
                     // Top-bar positions are offset by 2 from the tab indexes, so tab 1 (list) maps
                     // to button 3. OnBarItemClicked undoes this with position - 2.
@@ -367,14 +367,14 @@ namespace XPAD.Document
                     Intent dummy = gat.PutExtra(SitesManager2.PARAM_SITESFOLDER, this.SitesFolder);
                     this.StartActivityForResult(gat, (int)MIRITIACamera.RequestCode.GET_SITE);
                 }
-                else if (this.fOnSelected)
+                else if (this.isTablet)
                 {
                     sender.SetButtonSelected(position);
                     CheckPopUpMenuItemClick(position - 2);
                 }
                 else
                 {
-                    this.mPopMenuHeader.Show(this.vAutocenterMap);
+                    this.mPopMenuHeader.Show(this.pagesMenuButton);
                 }
             }
             else if (sender == this.BottomBar)
