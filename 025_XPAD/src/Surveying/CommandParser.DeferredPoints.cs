@@ -48,9 +48,9 @@ namespace Surveying
 			if ( this.deferInsertion )
 			{
 				index = ResourceIds.GetInt( 197587 );
-				while ( index < this.context2.Drawing.Entities.Count )
+				while ( index < this.document.Drawing.Entities.Count )
 				{
-					entity = this.context2.Drawing.Entities[index];
+					entity = this.document.Drawing.Entities[index];
 					if ( entity.EntityType() == ResourceIds.GetInt( 197591 ) )
 					{
 						text = (TextEntity)entity;
@@ -74,8 +74,8 @@ namespace Surveying
 							point.PointName = text.Text.ToUpper().Trim();
 							// After a label names a point it is removed from the drawing and the
 							// index stays put, because the next entity has moved into this slot.
-							this.context2.Drawing.Entities.RemoveAt( index );
-							entity.Delete( this.context2.Database );
+							this.document.Drawing.Entities.RemoveAt( index );
+							entity.Delete( this.document.Database );
 						}
 						else
 							index += ResourceIds.GetInt( 197619 );
@@ -99,13 +99,13 @@ namespace Surveying
 					}
 					else
 					{
-						point.PointName = this.context2.NextPointName();
+						point.PointName = this.document.NextPointName();
 					}
 					// Each assigned name is recorded in the line store as well.
-					this.context2.LineStore.Report.LastPointName = point.PointName;
+					this.document.LineStore.Report.LastPointName = point.PointName;
 				}
-				point.Save( this.context2.Database );
-				this.context2.Survey.TopoPoints.Insert( ResourceIds.GetInt( 197639 ), point );
+				point.Save( this.document.Database );
+				this.document.Survey.TopoPoints.Insert( ResourceIds.GetInt( 197639 ), point );
 			}
 		}
 	} 

@@ -379,8 +379,8 @@ entityList.Add(c);
 }
 
 else {
-c.Save( context2.Document );
-context2.Drawing.Entities.Add(c);
+c.Save( document.Document );
+document.Drawing.Entities.Add(c);
 }
 
 }
@@ -400,8 +400,8 @@ entityList.Add(c);
 }
 
 else {
-c.Save( context2.Document );
-context2.Drawing.Entities.Add(c);
+c.Save( document.Document );
+document.Drawing.Entities.Add(c);
 // Helper survey points are added only outside block import.
 if ( ExportAuxiliaryLines ) {
 AddTopoPoint( start, layer, color, lineType, lineTypeScale );
@@ -430,8 +430,8 @@ entityList.Add(c);
 }
 
 else {
-c.Save( context2.Document );
-context2.Drawing.Entities.Add(c);
+c.Save( document.Document );
+document.Drawing.Entities.Add(c);
 if ( ExportAuxiliaryLines ) {
 AddTopoPoint( center, layer, color, lineType, lineTypeScale );
 }
@@ -460,8 +460,8 @@ entityList.Add(c);
 }
 
 else {
-c.Save( context2.Document );
-context2.Drawing.Entities.Add(c);
+c.Save( document.Document );
+document.Drawing.Entities.Add(c);
 if ( ExportAuxiliaryLines ) {
 AddTopoPoint( center, layer, color, lineType, lineTypeScale );
 MIRITIA.Core.XYZPoint startPoint, endPoint;

@@ -90,7 +90,7 @@ namespace Surveying {
                     }
                 }
             }catch(System.Exception ex) {
-                Toast.MakeText(context, columnNames[ResourceIds.GetInt(195035)] + Common.CRCR + ex.Message, (Android.Widget.ToastLength)ResourceIds.GetInt(195039)).Show();
+                Toast.MakeText(context, messages[ResourceIds.GetInt(195035)] + Common.CRCR + ex.Message, (Android.Widget.ToastLength)ResourceIds.GetInt(195039)).Show();
             } finally {
                 if (reader != null) {
                     reader.Close();
@@ -134,7 +134,7 @@ namespace Surveying {
             bool readingRows=ResourceIds.GetInt(195079) != 0;
             bool readingEntities=ResourceIds.GetInt(195083) != 0;
             bool readingPoints=ResourceIds.GetInt(195087) != 0;
-            context2.IsImporting =ResourceIds.GetInt(195091) != 0;
+            document.IsImporting =ResourceIds.GetInt(195091) != 0;
             try{
                 reader = new System.IO.StreamReader(fileName);
                 // This loop uses the same pending-token rule as ReadRecords. Table readers and
@@ -213,7 +213,7 @@ namespace Surveying {
                 }
                 result=ResourceIds.GetInt(195143) != 0;
             }catch(System.Exception ex) {
-                Toast.MakeText(context, columnNames[ResourceIds.GetInt(195147)] + Common.CRCR + ex.Message, (Android.Widget.ToastLength)ResourceIds.GetInt(195151)).Show();
+                Toast.MakeText(context, messages[ResourceIds.GetInt(195147)] + Common.CRCR + ex.Message, (Android.Widget.ToastLength)ResourceIds.GetInt(195151)).Show();
             } finally {
                 // This block runs even after an error, so deferred points are still processed and
                 // the line store is still committed. The importing flag is also reset whether or
@@ -224,9 +224,9 @@ namespace Surveying {
                 if (reader != null) {
                     reader.Close();
                 }
-                context2.IsImporting =ResourceIds.GetInt(195155) != 0;
+                document.IsImporting =ResourceIds.GetInt(195155) != 0;
                 if (!completed) {
-                    context2.LineStore.Save(context2.Database);
+                    document.LineStore.Save(document.Database);
                 }
             }
             return result;
@@ -249,7 +249,7 @@ namespace Surveying {
                     name=Utils.StringToACADName(name);
                 } else if(code == ResourceIds.GetInt(195179)) {
                     currentText=Utils.StringToACADName(currentText);
-                    layerIndex=context2.LineTypes.FindIndexByName(currentText);
+                    layerIndex=document.LineTypes.FindIndexByName(currentText);
                     // A layer name that is not found falls back to the base layer, so an entry
                     // never gets an invalid index.
                     if(layerIndex<ResourceIds.GetInt(195191)) {
@@ -285,7 +285,7 @@ namespace Surveying {
                 } else if (visible || ignoreExcludedNames) {
                     // A null or empty allowed list lets every name through.
                     if (allowedNames==null || allowedNames.Count == 0 || allowedNames.Contains(name)) {
-                        context2.Layers.GetOrAdd(context2.Database, name, visible, color, layerIndex);
+                        document.Layers.GetOrAdd(document.Database, name, visible, color, layerIndex);
                     }
                 } else {
                     if(excludedNames==null) {
@@ -344,7 +344,7 @@ namespace Surveying {
                 return;
             }
             if(!skip && name.Length>ResourceIds.GetInt(195279)) {
-                context2.LineTypes.AddLayer(context2.Database, name, description, values);
+                document.LineTypes.AddLayer(document.Database, name, description, values);
             }
         }
     }

@@ -197,14 +197,14 @@ namespace Surveying
 	        }
 	        else
 	        {
-	            point.PointName = this.context2.NextPointName();
+	            point.PointName = this.document.NextPointName();
 	        }
 
-	        point.Save(this.context2.Database);
+	        point.Save(this.document.Database);
 	        // Inserting at 0 keeps the most recent point first.
-	        this.context2.Survey.TopoPoints.Insert(0, point);
+	        this.document.Survey.TopoPoints.Insert(0, point);
 
-	        this.context2.LineStore.Report.LastPointName = point.PointName;
+	        this.document.LineStore.Report.LastPointName = point.PointName;
 	    }
 
 	    private void AddSurfaceTriangles(bool hasFourthPoint, XYZPoint point1, XYZPoint point2, XYZPoint point3, XYZPoint point4, int layerIndex, short colorIndex, short lineTypeIndex, float lineTypeScale)
@@ -214,9 +214,9 @@ namespace Surveying
 	        // triangles seen before then go to the default layer.
 	        if (!hasFourthPoint && this.surface == null)
 	        {
-	            this.surface = new TSurface(this.context2, System.IO.Path.GetFileNameWithoutExtension(this.currentFileName));
-	            this.surface.Save(this.context2.Database);
-	            this.context2.Surfaces.Add(this.surface);
+	            this.surface = new TSurface(this.document, System.IO.Path.GetFileNameWithoutExtension(this.currentFileName));
+	            this.surface.Save(this.document.Database);
+	            this.document.Surfaces.Add(this.surface);
 	        }
 
 	        // A triangle is skipped when any two of its first three corners coincide in 3D.
@@ -250,10 +250,10 @@ namespace Surveying
 	                        triangle.Point4 = point4;
 	                        triangle.UsePoint4 = hasFourthPoint;
 	                    }
-	                    triangle.Save(this.context2.Database);
+	                    triangle.Save(this.document.Database);
 	                    if (this.surface == null)
 	                    {
-	                        this.context2.Drawing.Entities.Add(triangle);
+	                        this.document.Drawing.Entities.Add(triangle);
 	                    }
 	                    else this.surface.Triangles.Add(triangle);
 
@@ -317,7 +317,7 @@ namespace Surveying
 	        // Recherche du layer associe au code si la recherche est possible ....
 	        name = Utils.StringToACADName(name);
 	        // Recherche du layer associe
-	        short index = this.context2.LineTypes.FindIndexByName(name);
+	        short index = this.document.LineTypes.FindIndexByName(name);
 	        // An unknown name falls back to a fixed index instead of failing.
 	        if (index < 0) index = EntityLayer.DefaultLineWeight;
 
@@ -336,7 +336,7 @@ namespace Surveying
 	            name = Utils.StringToACADName(name);
 
 	            // Recherche du layer associe
-	            ID_Layout = this.context2.Pages.IndexOfName(name);
+	            ID_Layout = this.document.Pages.IndexOfName(name);
 	            // 3) Est-ce le layer a utiliser ?
 	            if (this.allowedNames != null)
 	            {
@@ -363,10 +363,10 @@ namespace Surveying
 	                        }
 	                    }
 	                }
-	                PageEntry entry = this.context2.Pages.GetOrAdd(this.context2.Database, name, false, (short)ResourceIds.GetInt(197543), LayerList.BaseIndex);
+	                PageEntry entry = this.document.Pages.GetOrAdd(this.document.Database, name, false, (short)ResourceIds.GetInt(197543), LayerList.BaseIndex);
 	                // The index is looked up again after the entry is added, so the returned value
 	                // is the page's real position.
-	                ID_Layout = this.context2.Pages.IndexOfName(name);
+	                ID_Layout = this.document.Pages.IndexOfName(name);
 	            }
 	        }
 	        return ID_Layout;

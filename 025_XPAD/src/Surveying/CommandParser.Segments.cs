@@ -54,11 +54,11 @@ namespace Surveying {
                     entityList.Add(plHS);
                 }
                 else {
-                    plHS.Save(context2.Document);
+                    plHS.Save(document.Document);
                     if (SavePolylineHandler != null)
                         SavePolylineHandler(plHS);
                     else
-                        context2.Drawing.Entities.Add(plHS);
+                        document.Drawing.Entities.Add(plHS);
                 }                
                 return;
             }
@@ -195,8 +195,8 @@ namespace Surveying {
                         entityList.Add(pl);
                     }
                     else {
-                        pl.Save(context2.Document);
-                        context2.Drawing.Entities.Add(pl);
+                        pl.Save(document.Document);
+                        document.Drawing.Entities.Add(pl);
                         nPoint.X = nPoint.X - Math.Sin(asp) * textHeight * ResourceIds.GetDouble(197239);
                         nPoint.Y = nPoint.Y + Math.Cos(asp) * textHeight * ResourceIds.GetDouble(197247);
                     }

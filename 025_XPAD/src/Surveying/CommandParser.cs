@@ -40,7 +40,7 @@ namespace Surveying
 		
 		private Context context;
 		
-		private CommandLineInvoker context2;
+		private CommandLineInvoker document;
 		private string currentFileName;
 		private TDXFInOnSavePolyline SavePolylineHandler;
 		private int lastProgress;
@@ -50,7 +50,7 @@ namespace Surveying
 		private int cachedPointId;
 		private Dictionary<string, PageEntry> blockTable;
 		private DistanceUnits units;
-		private string[] columnNames;
+		private string[] messages;
 
 		/// <summary>
 		/// constructor.
@@ -59,9 +59,9 @@ namespace Surveying
 		/// <param name="invoker">CommandLineInvoker</param>
 		public CommandParser(Context appContext, CommandLineInvoker invoker)
 		{
-			columnNames = MIRITIA.LanguageManager.LoadStrings(ResourceIds.GetInt(197647));
+			messages = MIRITIA.LanguageManager.LoadStrings(ResourceIds.GetInt(197647));
 			this.context = appContext;
-			this.context2 = invoker;
+			this.document = invoker;
 			ignoreExcludedNames = ResourceIds.GetInt(197651) != 0;
 			deferPoints = ResourceIds.GetInt(197655) != 0;
 			deferInsertion = ResourceIds.GetInt(197659) != 0;
@@ -76,7 +76,7 @@ namespace Surveying
 			cachedPointId = ResourceIds.GetInt(197683);
 			blockTable = null;
 			importAll = ResourceIds.GetInt(197687) != 0;
-			units = context2.LineStore.Settings.DistanceUnits;
+			units = document.LineStore.Settings.DistanceUnits;
 		}
 
 		/// <summary>
@@ -147,7 +147,7 @@ namespace Surveying
 			bool coordinateSection = (byte) ResourceIds.GetInt(194811) != 0;
 			bool terminatorSection = (byte) ResourceIds.GetInt(194815) != 0;
 			bool pointSection = (byte) ResourceIds.GetInt(194819) != 0;
-			context2.IsImporting = ResourceIds.GetInt(194823) != 0;
+			document.IsImporting = ResourceIds.GetInt(194823) != 0;
 			try
 			{
 				reader = new StreamReader(fileName);
@@ -256,7 +256,7 @@ namespace Surveying
 				// finally block below still runs.
 				MIRITIA.Core.Toast .MakeText(
 					context,
-					columnNames[
+					messages[
 						ResourceIds.GetInt(194871)] +
 						MIRITIA.Core.Common .CRCR+
 						ex.Message,
@@ -270,7 +270,7 @@ namespace Surveying
 				{
 					// ResetArea runs before Save so the saved surface holds its recomputed area.
 					surface.ResetArea();
-					surface.Save(context2
+					surface.Save(document
 						.Database);
 				}
 				// The reader field is shared by all the read methods and is closed here even on
@@ -281,7 +281,7 @@ namespace Surveying
 					reader.Close();
 				}
 				// IsImporting is reset in finally so it never stays set after an exception.
-				context2.IsImporting = ResourceIds
+				document.IsImporting = ResourceIds
 					.GetInt(194879) != 0;
 			}
 			return result;
@@ -306,7 +306,7 @@ namespace Surveying
 			// inSection turns on only at the matching section name and off at the section end, so
 			// ParseSeparator runs only inside that section.
 			bool inSection = (byte) ResourceIds.GetInt(194895) != 0;
-			context2.IsImporting = ResourceIds.GetInt(194899) != 0;
+			document.IsImporting = ResourceIds.GetInt(194899) != 0;
 			try
 			{
 				reader = new StreamReader(fileName);
@@ -359,7 +359,7 @@ namespace Surveying
 			{
 				MIRITIA.Core.Toast
 					.MakeText(context,
-					columnNames[ResourceIds.GetInt(194923)] +
+					messages[ResourceIds.GetInt(194923)] +
 						MIRITIA.Core.Common .CRCR+
 						ex.Message,
 						(Android.Widget.ToastLength) ResourceIds.GetInt(194927)).Show();
@@ -370,7 +370,7 @@ namespace Surveying
 				{
 					reader.Close();
 				}
-				context2.IsImporting = ResourceIds.GetInt(194931) != 0;
+				document.IsImporting = ResourceIds.GetInt(194931) != 0;
 			}
 			return result;
 		}
@@ -444,7 +444,7 @@ namespace Surveying
 			catch (Exception ex)
 			{
 				MIRITIA.Core.Toast.MakeText(context,
-					columnNames[
+					messages[
 						ResourceIds.GetInt(194959)] + MIRITIA.Core.Common.CRCR +
 					ex.Message,
 					(Android.Widget.ToastLength) ResourceIds.GetInt(194963)).Show();
@@ -545,7 +545,7 @@ namespace Surveying
 			catch (Exception ex)
 			{
 				MIRITIA.Core.Toast.MakeText(context,
-					columnNames[
+					messages[
 						ResourceIds.GetInt(194995)] + MIRITIA.Core.Common.CRCR +
 					ex.Message,
 					(Android.Widget.ToastLength) ResourceIds.GetInt(194999)).Show();
