@@ -512,16 +512,16 @@ namespace Surveying {
 			in2.DefaultReadObject();
             // Handle is part of the Java stream but not of ReadFrom/WriteTo, so the two formats
             // are not interchangeable.
-            Handle= (long)in2.ReadLong();
+            Handle= in2.ReadLong();
             // The uint flags travel as signed Java ints; the cast back to uint restores the same
             // bit pattern.
             DataFlags= (uint)in2.ReadInt();
             SecondaryFlags= (uint)in2.ReadInt();
-            LayerIndex= (int)in2.ReadInt();
-            ColorIndex= (short)in2.ReadShort();
-            LineTypeIndex= (short)in2.ReadShort();
-            LineTypeScale2= (float)in2.ReadFloat();
-            IsEnabled= (bool)in2.ReadBoolean();
+            LayerIndex= in2.ReadInt();
+            ColorIndex= in2.ReadShort();
+            LineTypeIndex= in2.ReadShort();
+            LineTypeScale2= in2.ReadFloat();
+            IsEnabled= in2.ReadBoolean();
 			
 		}
 		/// <summary>

@@ -63,7 +63,7 @@ namespace Surveying
 			// this adapter's items list, so the two lists must stay in the same order and length.
 			TAxis axis = this.activity.m_doc.Axes.FindAxis(this.activity.m_Axis.PolylinesReference[position].IDPolyline);
 			ImageView imageViewFavoritex = view.FindViewById<ImageView>(Resource.Id.imageview_favorite);
-			TextView textViewLocationx = (TextView)view.FindViewById<TextView>(Resource.Id.text_location);
+			TextView textViewLocationx = view.FindViewById<TextView>(Resource.Id.text_location);
 			imageViewFavoritex.SetImageResource(Resource.Drawable.lsed_ic_favorite);
 			// The text is cleared first so a recycled row never keeps an old label when the axis
 			// lookup returns null.

@@ -58,9 +58,9 @@ namespace Surveying
 			}
 			view.Tag = null;
 			TValueByStation valueStationItem = this.items[position];
-			TextView textMeasureLeftx = (TextView)view.FindViewById<TextView>(Resource.Id.text_measure_left);
-			TextView textMeasureStationx = (TextView)view.FindViewById<TextView>(Resource.Id.text_measure_station);
-			TextView textMeasureRightx = (TextView)view.FindViewById<TextView>(Resource.Id.text_measure_right);
+			TextView textMeasureLeftx = view.FindViewById<TextView>(Resource.Id.text_measure_left);
+			TextView textMeasureStationx = view.FindViewById<TextView>(Resource.Id.text_measure_station);
+			TextView textMeasureRightx = view.FindViewById<TextView>(Resource.Id.text_measure_right);
 			// All three columns use the current document's distance unit and decimal digits, so a
 			// change to those settings shows after the next redraw.
 			textMeasureLeftx.Text =  Maths.DistanceToString(valueStationItem.ValueLeft, AppActivity.Document.DocumentSettings.UnitSettings.DistanceUnit,  (int)AppActivity.Document.DocumentSettings.DecimalSettings.DecimalDigits, true);

@@ -33,7 +33,7 @@ namespace Surveying
 					// remainder. For a begin time 100 days after the epoch, days is 3, 90 days are
 					// taken off, and 10 days (864000 s) remain before the resource offset is
 					// added.
-					int days = (int)ts.Days / 30;
+					int days = ts.Days / 30;
 					TimeSpan tsMonth = new TimeSpan(days * 30, 0, 0, 0);
 					ts = ts.Subtract(tsMonth);
 					// The cast truncates fractional seconds; a remainder under 30 days always fits

@@ -184,7 +184,7 @@ namespace Surveying
                 layer.Name = name;
                 layer.IsOn = visible;
                 // The viewport index is stored as positive.
-                layer.Layer = (short)Math.Abs(vpId);
+                layer.Layer = Math.Abs(vpId);
                 layer.ParentIndex = layerId;
                 layer.Commit(file);
 

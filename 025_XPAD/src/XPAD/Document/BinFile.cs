@@ -328,7 +328,7 @@ namespace Surveying {
         private void SetReadPointerTo(long lPos, System.IO.SeekOrigin eSeekOrigin) {
             if (_bIsValid)
                 {
-                long lNewReadPointer = (long)_oFsFile.Seek(lPos, eSeekOrigin);
+                long lNewReadPointer = _oFsFile.Seek(lPos, eSeekOrigin);
             }
         }
 

@@ -253,7 +253,7 @@ namespace XPAD.Document
 
             // Stored in a static field so the tab survives into the next instance of this screen;
             // OnDestroy also copies it into the app settings.
-            SavedViewMode = (int)((TabPageIndicator)Indicator).CurrentPage;
+            SavedViewMode = ((TabPageIndicator)Indicator).CurrentPage;
         }
 
         protected override void OnDestroy()
@@ -627,7 +627,7 @@ namespace XPAD.Document
                         containerLast.MoveNext();
                         while (!containerLast.HasData())
                         {
-                            if (containerLast.RecordType == (int)RecordTypes.MIRITIA_GPSP)
+                            if (containerLast.RecordType == RecordTypes.MIRITIA_GPSP)
                             {
                                 PositionRecord lastPosition = new PositionRecord();
                                 lastPosition.Read(containerLast, containerLast.RecordOffset, containerLast.RecordFlags);

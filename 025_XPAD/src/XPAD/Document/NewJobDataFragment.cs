@@ -117,9 +117,9 @@ namespace XPAD.Document
 			jobReferenceComponent.EditComponent.ReadOnly = ((1 != 0) ? 1 : 0) == (1);
 			libCodeReferenceComponent = (PanelTextButtonInput)view.FindViewById(Resource.Id.LibCodeReferenceComponent);
 			libGISReferenceComponent = (PanelTextButtonInput)view.FindViewById(Resource.Id.LibGISRerenceComponent);
-			libCodeReferenceComponent.Visibility = (Android.Views.ViewStates)ViewStates.Visible;
-			libGISReferenceComponent.Visibility = (Android.Views.ViewStates)ViewStates.Visible;
-			libCodeReferenceComponent.Visibility = (Android.Views.ViewStates)ViewStates.Visible;
+			libCodeReferenceComponent.Visibility = ViewStates.Visible;
+			libGISReferenceComponent.Visibility = ViewStates.Visible;
+			libCodeReferenceComponent.Visibility = ViewStates.Visible;
 			libCodeReferenceComponent.EditComponent.ReadOnly = ((1 != 0) ? 1 : 0) == (1);
 			if (LicenseManager.IsFeatureTen())
 			{
