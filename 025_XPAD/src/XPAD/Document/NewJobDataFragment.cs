@@ -100,7 +100,7 @@ namespace XPAD.Document
 				creationDateEditComponent.EditComponent.Text = getdefaultcreatedate();
 			}
 			// The creation date field can be edited only in update mode.
-			creationDateEditComponent.EditComponent.Enabled = ((parentJob.bUpdateMode) ? 1 : 0) == (1);
+			creationDateEditComponent.EditComponent.Enabled = parentJob.bUpdateMode;
 			if (!parentJob.bUpdateMode)
 			{
 				// For a new job, focus goes to the creation date field, which also serves as the
@@ -114,13 +114,13 @@ namespace XPAD.Document
 			jobReferenceComponent.Caption = parentJob.Labels[(3)];
             jobReferenceComponent.EditComponent.OnEditButtonClick += new EventHandler(this.jobReferenceComponent_EditComponent_OnEditButtonClick);
 			jobReferenceComponent.EditComponent.Text = parentJob.Labels[(4)];
-			jobReferenceComponent.EditComponent.ReadOnly = ((1 != 0) ? 1 : 0) == (1);
+			jobReferenceComponent.EditComponent.ReadOnly = true;
 			libCodeReferenceComponent = (PanelTextButtonInput)view.FindViewById(Resource.Id.LibCodeReferenceComponent);
 			libGISReferenceComponent = (PanelTextButtonInput)view.FindViewById(Resource.Id.LibGISRerenceComponent);
 			libCodeReferenceComponent.Visibility = ViewStates.Visible;
 			libGISReferenceComponent.Visibility = ViewStates.Visible;
 			libCodeReferenceComponent.Visibility = ViewStates.Visible;
-			libCodeReferenceComponent.EditComponent.ReadOnly = ((1 != 0) ? 1 : 0) == (1);
+			libCodeReferenceComponent.EditComponent.ReadOnly = true;
 			if (LicenseManager.IsFeatureTen())
 			{
 				// This licence feature hides the GIS reference entirely. Its path still comes from
@@ -129,11 +129,11 @@ namespace XPAD.Document
 			}
 			if (parentJob.bUpdateMode)
 			{
-				libGISReferenceComponent.EditComponent.Enabled = ((1 != 0) ? 1 : 0) == (1);
+				libGISReferenceComponent.EditComponent.Enabled = true;
 			}
 			else
 			{
-				libGISReferenceComponent.EditComponent.ReadOnly = ((1 != 0) ? 1 : 0) == (1);
+				libGISReferenceComponent.EditComponent.ReadOnly = true;
 			}
 			libCodeReferenceComponent.Caption = parentJob.Labels[(5)];
 			libGISReferenceComponent.Caption = parentJob.Labels[(6)];
@@ -181,7 +181,7 @@ namespace XPAD.Document
 			}
 			else if (testMode)
 			{
-				testMode = ((0 != 0) ? 1 : 0) == (1);
+				testMode = false;
 				libCodeReferenceComponent.EditComponent.Text = dataBundle.GetString("libCodeReferenceText");
 				libGISReferenceComponent.EditComponent.Text = dataBundle.GetString("libGISReferenceText");
 				SaveDataBundle();
@@ -308,7 +308,7 @@ namespace XPAD.Document
 				List<QuickAction> qactions = new List<QuickAction>();
 				qactions.Add(new QuickAction(parentJob.Labels[(14)], (14)));
 				qactions.Add(new QuickAction(parentJob.Labels[(15)], (15)));
-				MIRITIA.Components.UI.Dialogs.DialogMenuList(parentJob, parentJob.Labels[(16)], qactions, ((0 != 0) ? 1 : 0) == (1), ((1 != 0) ? 1 : 0) == (1), Resources.GetDimensionPixelSize(Resource.Dimension.MIRITIAOptionsDialogContentWidth), new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(jobReferenceComponent_EditComponent_OptionClick));
+				MIRITIA.Components.UI.Dialogs.DialogMenuList(parentJob, parentJob.Labels[(16)], qactions, false, true, Resources.GetDimensionPixelSize(Resource.Dimension.MIRITIAOptionsDialogContentWidth), new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(jobReferenceComponent_EditComponent_OptionClick));
 			}
 		}
 		private void showSelectJobReference()
@@ -350,7 +350,7 @@ namespace XPAD.Document
 				List<QuickAction> qactions = new List<QuickAction>();
 				qactions.Add(new QuickAction(parentJob.Labels[(19)], (19)));
 				qactions.Add(new QuickAction(parentJob.Labels[(20)], (20)));
-				MIRITIA.Components.UI.Dialogs.DialogMenuList(parentJob, parentJob.Labels[(21)], qactions, ((0 != 0) ? 1 : 0) == (1), ((1 != 0) ? 1 : 0) == (1), Resources.GetDimensionPixelSize(Resource.Dimension.MIRITIAOptionsDialogContentWidth), new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(libCodeReferenceComponent_EditComponent_OptionClick));
+				MIRITIA.Components.UI.Dialogs.DialogMenuList(parentJob, parentJob.Labels[(21)], qactions, false, true, Resources.GetDimensionPixelSize(Resource.Dimension.MIRITIAOptionsDialogContentWidth), new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(libCodeReferenceComponent_EditComponent_OptionClick));
 			}
 		}
 		/// <summary>
@@ -395,7 +395,7 @@ namespace XPAD.Document
 				List<QuickAction> qactions = new List<QuickAction>();
 				qactions.Add(new QuickAction(parentJob.Labels[(24)], (24)));
 				qactions.Add(new QuickAction(parentJob.Labels[(25)], (25)));
-				MIRITIA.Components.UI.Dialogs.DialogMenuList(parentJob, parentJob.Labels[(26)], qactions, ((0 != 0) ? 1 : 0) == (1), ((1 != 0) ? 1 : 0) == (1), Resources.GetDimensionPixelSize(Resource.Dimension.MIRITIAOptionsDialogContentWidth), new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(libGISReferenceComponent_EditComponent_OptionClick));
+				MIRITIA.Components.UI.Dialogs.DialogMenuList(parentJob, parentJob.Labels[(26)], qactions, false, true, Resources.GetDimensionPixelSize(Resource.Dimension.MIRITIAOptionsDialogContentWidth), new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(libGISReferenceComponent_EditComponent_OptionClick));
 			}
 		}
 
