@@ -330,8 +330,8 @@ namespace Surveying
                     {
                         try
                         {
-                            uint num = (uint)ResourceIds.GetInt(102194);
-                            // num is the running counter that gives each imported point its own
+                            uint pointCounter = (uint)ResourceIds.GetInt(102194);
+                            // pointCounter is the running counter that gives each imported point its own
                             // DataFlags.
                             bool eof = documentBlocks.MoveNext();
                             while (!(documentBlocks.HasData()))
@@ -341,7 +341,7 @@ namespace Surveying
                                 // are stepped over.
                                 if (recordContentType == ResourceIds.GetInt(102198))
                                 {
-                                    LoadTopoPoint(documentBlocks, documentBlocks.RecordOffset, documentBlocks.RecordFlags, documentBlocks.RecordChecksum, ref num);
+                                    LoadTopoPoint(documentBlocks, documentBlocks.RecordOffset, documentBlocks.RecordFlags, documentBlocks.RecordChecksum, ref pointCounter);
                                 }
                                 bool eofNext = documentBlocks.MovePrevious();
                             }
