@@ -364,7 +364,7 @@ namespace XPAD.Document
                 if (position == (int)TopActioBarButton.Button1)
                 {   // CHOOSE SITE
                     Intent gat = new Intent(this, typeof(SitesManager2));
-                    Intent dummy = gat.PutExtra(SitesManager2.PARAM_SITESFOLDER, this.SitesFolder);
+                    gat.PutExtra(SitesManager2.PARAM_SITESFOLDER, this.SitesFolder);
                     this.StartActivityForResult(gat, (int)MIRITIACamera.RequestCode.GET_SITE);
                 }
                 else if (this.isTablet)
@@ -682,11 +682,11 @@ namespace XPAD.Document
             // Opens the cloud browser in folder-selection mode, starting at the current site's job
             // folder. Its result comes back as DOWNLOAD_CLOUDJOB.
             Intent gat = new Intent(this, typeof(MIRITIA.Cloud.CloudJob));
-            Intent gatA = gat.PutExtra(FileUriHandler.EXTRA_FILENAME, CommandLineInvoker.DirectorySeparator);
-            Intent gatB = gat.PutExtra(MIRITIA.Cloud.FilesManagerEditBoxActivity.EXTRA_TYPE_SELECTION, (int)FilesManagerEditBoxActivity.SelectionTypes.FOLDER);
-            Intent gatC = gat.PutExtra(FileUriHandler.EXTRA_DOTEXTENSIONTOFIND, CommandLineInvoker.DirectorySeparator);
+            gat.PutExtra(FileUriHandler.EXTRA_FILENAME, CommandLineInvoker.DirectorySeparator);
+            gat.PutExtra(MIRITIA.Cloud.FilesManagerEditBoxActivity.EXTRA_TYPE_SELECTION, (int)FilesManagerEditBoxActivity.SelectionTypes.FOLDER);
+            gat.PutExtra(FileUriHandler.EXTRA_DOTEXTENSIONTOFIND, CommandLineInvoker.DirectorySeparator);
             string StartDir = this.SitesFolder + System.IO.Path.DirectorySeparatorChar + this.CurrentSite + CommandLineInvoker.JobFolderSuffix;
-            Intent gatD = gat.PutExtra(FilesManagerEditBoxActivity.EXTRA_STARTDIRECTORY, StartDir);
+            gat.PutExtra(FilesManagerEditBoxActivity.EXTRA_STARTDIRECTORY, StartDir);
             this.StartActivityForResult(gat, (int)MIRITIACamera.RequestCode.DOWNLOAD_CLOUDJOB);
         }
 

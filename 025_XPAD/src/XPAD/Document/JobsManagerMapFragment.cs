@@ -509,15 +509,15 @@ namespace XPAD.Document
             Intent intent = new Intent();
 			// The result tells JobsManager to open this job by full path; list selection extras
 			// are sent empty.
-			Intent vBundle = intent.PutExtra(XPADApplication.IkeyJobSelectedOpen, info.Info.FullName);
-			Intent vBundle1 = intent.PutExtra(XPADApplication.IkeyJobOpenLast, true);
-			Intent extras = intent.PutExtra(XPADApplication.IkeyJobListCount, "");
-			Intent extras1 = intent.PutExtra(XPADApplication.IkeyJobListIndexSel, "");
-			Intent extra = intent.PutExtra(XPADApplication.IkeyJobListPathSel, "");
-			Intent extras2 = intent.PutExtra(XPADApplication.IkeyJobListListPath, "");
+			intent.PutExtra(XPADApplication.IkeyJobSelectedOpen, info.Info.FullName);
+			intent.PutExtra(XPADApplication.IkeyJobOpenLast, true);
+			intent.PutExtra(XPADApplication.IkeyJobListCount, "");
+			intent.PutExtra(XPADApplication.IkeyJobListIndexSel, "");
+			intent.PutExtra(XPADApplication.IkeyJobListPathSel, "");
+			intent.PutExtra(XPADApplication.IkeyJobListListPath, "");
 
-			Intent vBundle2 = intent.PutExtra(XPADApplication.IkeyJobListIndexOperation, (int)DataManagerOperations.OPEN);
-			Intent vBundle3 = intent.PutExtra(XPADApplication.IkeyJobListProjectOperation, true);
+			intent.PutExtra(XPADApplication.IkeyJobListIndexOperation, (int)DataManagerOperations.OPEN);
+			intent.PutExtra(XPADApplication.IkeyJobListProjectOperation, true);
 
 			jmActivity.SetResult(Result.Ok, intent);
 			jmActivity.Finish();

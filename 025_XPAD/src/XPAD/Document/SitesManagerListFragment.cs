@@ -70,7 +70,7 @@ namespace XPAD.Document
                 Intent retorno = new Intent();
                 // The extra carries the bare name, e.g. a folder "Quarry.site" is returned as
                 // "Quarry".
-                Intent retornaDirectory = retorno.PutExtra(FileUriHandler.EXTRA_FILENAME, Path.GetFileNameWithoutExtension(info.Info.Name));
+                retorno.PutExtra(FileUriHandler.EXTRA_FILENAME, Path.GetFileNameWithoutExtension(info.Info.Name));
 
                 SitesManager.SetResult(Result.Ok, retorno);
                 SitesManager.Finish();
