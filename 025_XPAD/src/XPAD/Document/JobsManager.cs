@@ -318,20 +318,20 @@ namespace XPAD.Document
                     var ref_lib_code  = data.GetStringExtra(PARAM_REF_LIBCODE) ?? "";
                     var ref_lib_gis   = data.GetStringExtra(PARAM_REF_LIBGIS) ?? "";
 
-                    Intent gat = new Intent();
-                    gat.PutExtra(PARAM_NEW_JOB, new_job);
-                    gat.PutExtra(PARAM_REAL_RESULT, true); //Flag che indica che siamo ritornati dopo che è stato creato un nuovo job (non perciò dalla camera direttamente...)
-                    gat.PutExtra(PARAM_REF_JOB, ref_job);
-                    gat.PutExtra(PARAM_NOTE_JOB, note_job);
-                    gat.PutExtra(PARAM_JOBADDRESS1, address1);
-                    gat.PutExtra(PARAM_JOBADDRESS2, address2);
-                    gat.PutExtra(PARAM_JOBLAT, lat);
-                    gat.PutExtra(PARAM_JOBLON, lon);
-                    gat.PutExtra(PARAM_REF_LIBCODE, ref_lib_code);
-                    gat.PutExtra(PARAM_REF_LIBGIS, ref_lib_gis);
+                    Intent intent = new Intent();
+                    intent.PutExtra(PARAM_NEW_JOB, new_job);
+                    intent.PutExtra(PARAM_REAL_RESULT, true); //Flag che indica che siamo ritornati dopo che è stato creato un nuovo job (non perciò dalla camera direttamente...)
+                    intent.PutExtra(PARAM_REF_JOB, ref_job);
+                    intent.PutExtra(PARAM_NOTE_JOB, note_job);
+                    intent.PutExtra(PARAM_JOBADDRESS1, address1);
+                    intent.PutExtra(PARAM_JOBADDRESS2, address2);
+                    intent.PutExtra(PARAM_JOBLAT, lat);
+                    intent.PutExtra(PARAM_JOBLON, lon);
+                    intent.PutExtra(PARAM_REF_LIBCODE, ref_lib_code);
+                    intent.PutExtra(PARAM_REF_LIBGIS, ref_lib_gis);
                     // The extras are sent on to the caller with the FIRE_CAMERA code as the result
                     // code, and this screen closes.
-                    SetResult((Result)MIRITIACamera.RequestCode.FIRE_CAMERA, gat);
+                    SetResult((Result)MIRITIACamera.RequestCode.FIRE_CAMERA, intent);
                     this.Finish();
                 }
             }
@@ -363,9 +363,9 @@ namespace XPAD.Document
                 // tab, and otherwise they open the view-mode popup.
                 if (position == (int)TopActioBarButton.Button1)
                 {   // CHOOSE SITE
-                    Intent gat = new Intent(this, typeof(SitesManager2));
-                    gat.PutExtra(SitesManager2.PARAM_SITESFOLDER, this.SitesFolder);
-                    this.StartActivityForResult(gat, (int)MIRITIACamera.RequestCode.GET_SITE);
+                    Intent intent = new Intent(this, typeof(SitesManager2));
+                    intent.PutExtra(SitesManager2.PARAM_SITESFOLDER, this.SitesFolder);
+                    this.StartActivityForResult(intent, (int)MIRITIACamera.RequestCode.GET_SITE);
                 }
                 else if (this.isTablet)
                 {
@@ -681,13 +681,13 @@ namespace XPAD.Document
         {
             // Opens the cloud browser in folder-selection mode, starting at the current site's job
             // folder. Its result comes back as DOWNLOAD_CLOUDJOB.
-            Intent gat = new Intent(this, typeof(MIRITIA.Cloud.CloudJob));
-            gat.PutExtra(FileUriHandler.EXTRA_FILENAME, CommandLineInvoker.DirectorySeparator);
-            gat.PutExtra(MIRITIA.Cloud.FilesManagerEditBoxActivity.EXTRA_TYPE_SELECTION, (int)FilesManagerEditBoxActivity.SelectionTypes.FOLDER);
-            gat.PutExtra(FileUriHandler.EXTRA_DOTEXTENSIONTOFIND, CommandLineInvoker.DirectorySeparator);
+            Intent intent = new Intent(this, typeof(MIRITIA.Cloud.CloudJob));
+            intent.PutExtra(FileUriHandler.EXTRA_FILENAME, CommandLineInvoker.DirectorySeparator);
+            intent.PutExtra(MIRITIA.Cloud.FilesManagerEditBoxActivity.EXTRA_TYPE_SELECTION, (int)FilesManagerEditBoxActivity.SelectionTypes.FOLDER);
+            intent.PutExtra(FileUriHandler.EXTRA_DOTEXTENSIONTOFIND, CommandLineInvoker.DirectorySeparator);
             string StartDir = this.SitesFolder + System.IO.Path.DirectorySeparatorChar + this.CurrentSite + CommandLineInvoker.JobFolderSuffix;
-            gat.PutExtra(FilesManagerEditBoxActivity.EXTRA_STARTDIRECTORY, StartDir);
-            this.StartActivityForResult(gat, (int)MIRITIACamera.RequestCode.DOWNLOAD_CLOUDJOB);
+            intent.PutExtra(FilesManagerEditBoxActivity.EXTRA_STARTDIRECTORY, StartDir);
+            this.StartActivityForResult(intent, (int)MIRITIACamera.RequestCode.DOWNLOAD_CLOUDJOB);
         }
 
         private void JobsCloudRetrieve_Click(int selectserver)
