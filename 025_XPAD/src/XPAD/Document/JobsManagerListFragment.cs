@@ -52,16 +52,16 @@ namespace XPAD.Document
                         // as a file's.
                         JobData h = (JobData)JobList.Adapter.GetItem(e.Position) ;
                         Android.Content.Intent intent = new Android.Content.Intent();
-                        Android.Content.Intent IntentJobsManager = intent.PutExtra("FILE", h.Info.FullName);
+                        intent.PutExtra("FILE", h.Info.FullName);
                         // Every other extra is sent with a fixed or empty value; only FILE depends
                         // on the tapped row.
                         intent.PutExtra("MODEREC", false);
                         intent.PutExtra("CODEJOB", "");
-                        Android.Content.Intent IntentSurveyor = intent.PutExtra("SURVEYORSTR", "");
-                        Android.Content.Intent IntentInstrument = intent.PutExtra("INSTRSTR", "");
-                        Android.Content.Intent IntentPrinter = intent.PutExtra("PRINTERSTR", "");
-                        Android.Content.Intent IntentDebugMode = intent.PutExtra("DEBUGMODE", ResourceIds.GetDouble(99050));                        
-                        Android.Content.Intent IntentStakePointTargetHeight = intent.PutExtra("TARGET_HEIGHT", ResourceIds.GetDouble(99058));                        
+                        intent.PutExtra("SURVEYORSTR", "");
+                        intent.PutExtra("INSTRSTR", "");
+                        intent.PutExtra("PRINTERSTR", "");
+                        intent.PutExtra("DEBUGMODE", ResourceIds.GetDouble(99050));                        
+                        intent.PutExtra("TARGET_HEIGHT", ResourceIds.GetDouble(99058));                        
                         // The result must be set before Finish, or the caller receives no data.
                         this.Manager.SetResult(Result.Ok, intent);                        
                         this.Manager.Finish();                        

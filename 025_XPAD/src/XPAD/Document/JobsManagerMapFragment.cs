@@ -125,7 +125,7 @@ namespace XPAD.Document
 					{
 						Android.Support.V4.App.FragmentTransaction ft = this.Activity.SupportFragmentManager.BeginTransaction();
 						ft.Remove(fragment);
-                        int ccc = ft.Commit();
+                        ft.Commit();
 					}
                 if (infowindowadapter != null)
                 {

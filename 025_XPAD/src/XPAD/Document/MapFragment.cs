@@ -102,7 +102,7 @@ namespace XPAD.Document
             // The map fragment is added to the container on every view creation; OnDestroyView
             // removes it again when it is resumed.
             FragmentTransaction ft = this.Activity.SupportFragmentManager.BeginTransaction();
-            FragmentTransaction ft1 = ft.Add(Resource.Id.mapFragmentContainer, mapFragment);
+            ft.Add(Resource.Id.mapFragmentContainer, mapFragment);
             ft.Commit();
 
             return view;
@@ -122,8 +122,8 @@ namespace XPAD.Document
                 if (fragment.IsResumed)
                 {
                     FragmentTransaction ft = this.Activity.SupportFragmentManager.BeginTransaction();
-                    FragmentTransaction transaction = ft.Remove(fragment);
-                    var c = ft.Commit();
+                    ft.Remove(fragment);
+                    ft.Commit();
                 }
                 if (clickedMarker != null)
                 {
@@ -456,7 +456,7 @@ namespace XPAD.Document
             editor.PutFloat(Constants.MAPS_PREF_LON, (float)(mapFragment.Map.CameraPosition.Target.Longitude));
             editor.PutFloat(Constants.MAPS_PREF_ZOOM, (float)(mapFragment.Map.CameraPosition.Zoom));
             // Commit writes synchronously; its result is not checked.
-            var success = editor.Commit();
+            editor.Commit();
         }
     }
 

@@ -157,7 +157,7 @@ namespace XPAD.Document
                 if (iIndex >= 0)
                 {
                     EPSGList.Add(cLine.Substring(0, iIndex));
-                    int ilist = ProjCodexList.Add(cLine.Substring(iIndex + 1));
+                    ProjCodexList.Add(cLine.Substring(iIndex + 1));
                 }
             }
         }

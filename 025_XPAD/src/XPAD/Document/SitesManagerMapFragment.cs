@@ -119,9 +119,9 @@ namespace XPAD.Document
             // The map fragment goes into a container inside this fragment's view, and it is
             // managed by the activity's fragment manager rather than the child one, which is why
             // OnDestroyView removes it by hand.
-            Android.Support.V4.App.FragmentTransaction x = ft.Add(ResourceIds.GetInt(101278), mapFragment);
+            ft.Add(ResourceIds.GetInt(101278), mapFragment);
 
-            int dd = ft.Commit();
+            ft.Commit();
 
             ///--- Update ---///
             UpdateMap();
@@ -148,8 +148,8 @@ namespace XPAD.Document
                 if (fragment.IsResumed)
                 {
                     Android.Support.V4.App.FragmentTransaction ft1 = base.Activity.SupportFragmentManager.BeginTransaction();
-                    Android.Support.V4.App.FragmentTransaction ft = ft1.Remove(fragment);
-                    int dd = ft1.Commit();
+                    ft1.Remove(fragment);
+                    ft1.Commit();
                 }
 
                 if (myInfoWindowAdapter != null)
