@@ -255,7 +255,7 @@ namespace Surveying
                     ent = lstSelected[i];
                     if (ent != this && ent != entToExclude)
                     {
-                        int iQt = ent.ArcIntersection(Center, Radius,
+                        ent.ArcIntersection(Center, Radius,
                                                       StartAngle,
                                                       EndAngle, Clockwise,
                                                       ref lstIntPoints);
@@ -300,7 +300,7 @@ namespace Surveying
                                                       Z = Center.Z };
 
                     List<XYZPoint> lstPerpend = new List<XYZPoint>();
-                    int iNrP = LineIntersection(pInt1, pInt2, ResourceIds.GetInt(115830) != 0, ref lstPerpend);
+                    LineIntersection(pInt1, pInt2, ResourceIds.GetInt(115830) != 0, ref lstPerpend);
                     XYZPoint pPerpend;
                     for (int i = ResourceIds.GetInt(115834); i < lstPerpend.Count; i += ResourceIds.GetInt(115842))
                     {

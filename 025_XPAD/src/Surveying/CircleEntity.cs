@@ -92,7 +92,7 @@ namespace Surveying
                 {
                     circleOptions.InvokeFillColor(XCAD.CADColor2ARGB(iColor, OVERLAY_POLY_ALPHAFILLCOL));
                 }
-                Circle circle = map.AddCircle(circleOptions);
+                map.AddCircle(circleOptions);
 
                 return true;
             }
@@ -205,7 +205,7 @@ namespace Surveying
                     // Intersecting the circle with the line from the center through the previous
                     // point gives the points on the radius toward it, which are offered as tangent
                     // snaps.
-                    int totInt1 = this.LineIntersection(Center, pPrevPoint, false, ref lstTgPoints);
+                    this.LineIntersection(Center, pPrevPoint, false, ref lstTgPoints);
                     for (int i = 0; i < lstTgPoints.Count; i++)
                     {
                         XYZPoint pInt = lstTgPoints[i];

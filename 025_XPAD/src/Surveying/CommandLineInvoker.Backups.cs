@@ -19,9 +19,9 @@ namespace Surveying {
             // whether it is a point.
             entity.DrawWithLayer(this, cad, (DrawingMode)ResourceIds.GetInt(102550));
             if (entity.EntityType() == (int)XPAD.Survey.TEntType.EntTopoPoint) {
-                bool drawn = entity.DrawWithLayer(this, cad, (DrawingMode)ResourceIds.GetInt(102558));
+                entity.DrawWithLayer(this, cad, (DrawingMode)ResourceIds.GetInt(102558));
             } else {
-                bool drawnOther = entity.DrawWithLayer(this, cad, (DrawingMode)ResourceIds.GetInt(102562));
+                entity.DrawWithLayer(this, cad, (DrawingMode)ResourceIds.GetInt(102562));
             }
         }
         public void ClassifyEntities(MIRITIA.Cad.XCAD cad, List<CadEntity> items) {

@@ -96,7 +96,7 @@ namespace Surveying
                     DestinationTable.Count = ResourceIds.GetInt(148097);
                     // As above, this count is read to keep the stream position right while a fixed
                     // number of destination records follows.
-                    short count2 = file.ReadShort();
+                    file.ReadShort();
                     for (int i = ResourceIds.GetInt(148101); i < ResourceIds.GetInt(148109); i += ResourceIds.GetInt(148105))
                     {
                         DestinationTable.Points[i].UseHorizontal = file.ReadBool();

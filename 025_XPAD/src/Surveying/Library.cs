@@ -359,7 +359,7 @@ namespace Surveying
             values[ResourceIds.GetInt(106786)] = ResourceIds.GetSingle(106790);
 
             // Returns null if a layer with this name already exists.
-            LayerInfo secondLayer = AddLayer(file, SecondLayerName, SecondLayerDescription, values);
+            AddLayer(file, SecondLayerName, SecondLayerDescription, values);
 
             //costruisco la terza layer di sistema
             values[ResourceIds.GetInt(106794)] = ResourceIds.GetSingle(106798);

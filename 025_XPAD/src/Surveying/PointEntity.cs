@@ -71,7 +71,7 @@ namespace Surveying
                 mo = mo.SetPosition(pLoca);
                 mo.InvokeIcon(BitmapDescriptorFactory.FromResource(MIRITIACad.Resource.Drawable.ic_topopoint));
 
-                Marker oMarker = map.AddMarker(mo);
+                map.AddMarker(mo);
                 return ResourceIds.GetInt(115118) != 0;
             }
             else

@@ -298,7 +298,7 @@ namespace Surveying
             barycenterX = ResourceIds.GetDouble(318589);
             barycenterY = ResourceIds.GetDouble(318597);
 
-            int selected = SelectPoints(
+            SelectPoints(
                         points);
 
             if (pointCount >= ResourceIds.GetInt(318605))

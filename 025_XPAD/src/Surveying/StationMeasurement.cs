@@ -260,7 +260,7 @@ namespace Surveying
 							XDouble distance;
 							// A reading is taken after the change. Its value is discarded, and the
 							// face is then checked again.
-							bool read = stationSetup.Instrument.ReadTPSData (ResourceIds.GetInt(295385) != 0, ResourceIds.GetInt(295389) != 0, out horizAngle, out vertAngle, out distance);				
+							stationSetup.Instrument.ReadTPSData (ResourceIds.GetInt(295385) != 0, ResourceIds.GetInt(295389) != 0, out horizAngle, out vertAngle, out distance);				
 							faceReached = stationSetup.Instrument.GetCurrentFace () == face;			
 						}
 					}

@@ -230,7 +230,7 @@ namespace Surveying
         public override bool XYZ2StationOffset(double dX, double dY, out double dXProj, out double dYProj, out XDouble dZProj, out double dStation, out double dOffset, out double dDirection)
         {
             // The base result is ignored and success is always reported.
-            bool bReturn = base.XYZ2StationOffset(dX, dY, out dXProj, out dYProj, out dZProj, out dStation, out dOffset, out dDirection);
+            base.XYZ2StationOffset(dX, dY, out dXProj, out dYProj, out dZProj, out dStation, out dOffset, out dDirection);
             return true;
         }
     }

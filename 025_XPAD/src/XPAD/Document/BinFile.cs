@@ -328,7 +328,7 @@ namespace Surveying {
         private void SetReadPointerTo(long lPos, System.IO.SeekOrigin eSeekOrigin) {
             if (_bIsValid)
                 {
-                long lNewReadPointer = _oFsFile.Seek(lPos, eSeekOrigin);
+                _oFsFile.Seek(lPos, eSeekOrigin);
             }
         }
 
@@ -525,7 +525,7 @@ namespace Surveying {
                     string sStackedFile = _sFileName;
                     CloseFiles();
                     _sFileName = sStackedFile;
-                    bool Success = Open(_sFileName, ResourceIds.GetInt(312977) != 0);
+                    Open(_sFileName, ResourceIds.GetInt(312977) != 0);
                     if (_oFsFile != null)
                         _oFsFile.Position = lStackedPosition;
                 }

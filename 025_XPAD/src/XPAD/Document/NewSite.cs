@@ -64,7 +64,7 @@ namespace XPAD.Document
 
 			BottomBar.RegisterBarListener(this);
 
-			bool enabled = StartLocationUpdates();
+			StartLocationUpdates();
 		}
 
 		protected override void OnResume()
@@ -73,7 +73,7 @@ namespace XPAD.Document
 
 			Window.SetSoftInputMode(SoftInput.StateVisible);
 
-			bool enabled = StartLocationUpdates();
+			StartLocationUpdates();
 		}
 
 		protected override void OnPause()

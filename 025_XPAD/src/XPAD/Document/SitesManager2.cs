@@ -349,9 +349,9 @@ namespace XPAD.Document
         {
             // CreateDirectory does nothing when the folder already exists, so calling it on an
             // existing site keeps its contents.
-            var mDir = Directory.CreateDirectory(sitePath);
-            var profilesDir = Directory.CreateDirectory(sitePath + "/" + "PROFILES");
-            var tempDir = Directory.CreateDirectory(sitePath + "/" + "_temps_");
+            Directory.CreateDirectory(sitePath);
+            Directory.CreateDirectory(sitePath + "/" + "PROFILES");
+            Directory.CreateDirectory(sitePath + "/" + "_temps_");
         }
 
         private void AddSiteGPSPositionFile(string sitePath, string pDate, string pHour, double sLatitude, double sLongitude)

@@ -532,13 +532,13 @@ namespace XPAD.Document
                         // The document's project data is deleted before it is removed from the
                         // collection. The result of Remove is not used.
                         o.Delete(Prj.ProjFilePath);
-                        bool res = Prj.ExternalDocuments.Remove(o);
+                        Prj.ExternalDocuments.Remove(o);
                     }
                     else if (m_Adp.GetItem(index) is ExternalDocument)
                     {
                         ExternalDocument bi = m_Adp.GetItem(index) as ExternalDocument;
                         bi.Delete(Prj.ProjFilePath);
-                        bool res = Prj.ExternalDocuments.Remove(bi);
+                        Prj.ExternalDocuments.Remove(bi);
                     }
                     // The list scrolls to the deleted row's former position, which now holds its
                     // successor.
