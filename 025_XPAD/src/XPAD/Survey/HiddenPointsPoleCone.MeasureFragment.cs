@@ -421,8 +421,7 @@ namespace XPAD.Survey
 
         internal string GetBlankLabel()
         {
-            string t = "";
-            return t;
+            return "";
         }
 
         /// <summary>
@@ -759,8 +758,7 @@ namespace XPAD.Survey
         /// </summary>
         double heightCone(float bubbletilt, double bubbleRadius)
         {
-            var h = bubbleRadius * Math.Sin(bubbletilt);
-            return h;
+            return bubbleRadius * Math.Sin(bubbletilt);
         }
         /// <summary>
         /// The result of the measurement goes to the slot of the current step. When

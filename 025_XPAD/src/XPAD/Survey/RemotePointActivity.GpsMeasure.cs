@@ -321,9 +321,7 @@ namespace XPAD.Survey
 
         private bool ReadFlag(short flag)
         {
-            bool bRes = ResourceIds.GetInt(54136) != 0;
-
-            return bRes;
+            return ResourceIds.GetInt(54136) != 0;
         }
 
         private void IgnoreFlagChange(bool value)

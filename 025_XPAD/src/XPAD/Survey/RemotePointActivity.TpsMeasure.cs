@@ -209,8 +209,7 @@ namespace XPAD.Survey
             // remain in them.
             SurveyPointB = default(XYZPoint);
             SurveyPointC = default(XYZPoint);
-            bool result = Surveying.TraverseCalculator.ComputeCurvePoint(theCalcMode, AppHost.TpsConfig.StationPos, (double)AppHost.TpsConfig.InstrumHeight, Surveying.ResourceIds.GetDouble(54360), TargetHorizontal, AppHost.TpsConfig.CorrectionAngle, TargetVertical, TargetDistance.Value, PressureValue, TemperatureValue, HumidityValue, WavelengthValue, PrismConstant, Surveying.ResourceIds.GetInt(54368) != 0, AppHost.SurveyConfig.AverageElevation, AppHost.SurveyConfig.ScaleFactor, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity, out SurveyPointA, out SurveyPointB, out SurveyPointC);
-            return result;
+            return Surveying.TraverseCalculator.ComputeCurvePoint(theCalcMode, AppHost.TpsConfig.StationPos, (double)AppHost.TpsConfig.InstrumHeight, Surveying.ResourceIds.GetDouble(54360), TargetHorizontal, AppHost.TpsConfig.CorrectionAngle, TargetVertical, TargetDistance.Value, PressureValue, TemperatureValue, HumidityValue, WavelengthValue, PrismConstant, Surveying.ResourceIds.GetInt(54368) != 0, AppHost.SurveyConfig.AverageElevation, AppHost.SurveyConfig.ScaleFactor, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity, out SurveyPointA, out SurveyPointB, out SurveyPointC);
         }
         private void RunLockPrismTask(object sender, EventArgs args)
         {

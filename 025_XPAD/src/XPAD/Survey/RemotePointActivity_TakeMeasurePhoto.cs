@@ -304,8 +304,7 @@ namespace XPAD.Survey
             sDirectory = sDirectory.Replace('-', '-');
             // The path ends with the folder separator, so a file name can be added straight onto
             // it.
-            string sPath = System.IO.Path.Combine(PhotoFolder, sDirectory + Common.DIRSEP + Common.DIRSEP);
-            return sPath;
+            return System.IO.Path.Combine(PhotoFolder, sDirectory + Common.DIRSEP + Common.DIRSEP);
         }
 
         /// <summary>
