@@ -529,8 +529,8 @@ namespace XPAD.Survey
             int active = GetCurrentPage();
             if (active == PageMeasure)
             {
-                // Mode 0 on the measure page makes the back action leave the screen.
-                if ((int)measureFragment.measureMode == 0)
+                // The Unknown mode on the measure page makes the back action leave the screen.
+                if (measureFragment.measureMode == FragmentPage.Unknown)
                 {
                     ExitActivity();
                     return;
@@ -567,9 +567,9 @@ namespace XPAD.Survey
             int active = GetCurrentPage();
             if (active == PageMeasure)
             {
-                // In mode 0 the result page can't be reached yet. Once the first point is
+                // In the Unknown mode the result page can't be reached yet. Once the first point is
                 // measured, this switches to PointMeasure.
-                if ((int)measureFragment.measureMode == 0)
+                if (measureFragment.measureMode == FragmentPage.Unknown)
                 {
                     bCanNavigate = false;
                     if (measureFragment.point1Measured)
@@ -611,16 +611,15 @@ namespace XPAD.Survey
         }
         public void OnPageSelected(int iPage)
         {
-            int i = iPage;
-            switch (i) {
-                case (int)0:
+            switch (iPage) {
+                case PageMeasure:
                     {
                         BottomBar.SetButtonVisibility((int)ExtraBottomBarButtons.CalibrateCompass, ViewStates.Gone);
                         BottomBar.SetButtonVisibility((int)ExtraBottomBarButtons.PrevPart, ViewStates.Gone);
                         BottomBar.SetButtonVisibility((int)ExtraBottomBarButtons.NextPart, ViewStates.Gone);
                         break;
                     }
-                case (int)1:
+                case PageResult:
                     {
                         BottomBar.SetButtonVisibility((int)ExtraBottomBarButtons.CalibrateCompass, ViewStates.Visible);
                         // Previous-part is hidden while calibrating.
