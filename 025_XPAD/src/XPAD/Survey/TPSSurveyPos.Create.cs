@@ -34,17 +34,17 @@ namespace XPAD.Survey
             IsPaused = Surveying.ConstantTable.GetInt(283229) != 0;
             KeepPointName = Surveying.ConstantTable.GetInt(283233) != 0;
             IsNameLocked = Surveying.ConstantTable.GetInt(283237) != 0;
-            LastReadingA = Surveying.ConstantTable.GetDouble(283241);
+            horizontalAngle = Surveying.ConstantTable.GetDouble(283241);
             verticalAngle = Surveying.ConstantTable.GetDouble(283249);
-            northing = default(MIRITIA.Core.XDouble);
-            angleValue = Surveying.ConstantTable.GetDouble(283257);
-            savedVerticalAngle = Surveying.ConstantTable.GetDouble(283265);
-            easting = default(MIRITIA.Core.XDouble);
-            horizontalAngle = Surveying.ConstantTable.GetDouble(283273);
-            measuredVertical = Surveying.ConstantTable.GetDouble(283281);
-            elevation = default(MIRITIA.Core.XDouble);
+            slopeDistance = default(MIRITIA.Core.XDouble);
+            horizontalAngleFace1 = Surveying.ConstantTable.GetDouble(283257);
+            verticalAngleFace1 = Surveying.ConstantTable.GetDouble(283265);
+            slopeDistanceFace1 = default(MIRITIA.Core.XDouble);
+            horizontalAngleFace2 = Surveying.ConstantTable.GetDouble(283273);
+            verticalAngleFace2 = Surveying.ConstantTable.GetDouble(283281);
+            slopeDistanceFace2 = default(MIRITIA.Core.XDouble);
             offsetHorizontal = Surveying.ConstantTable.GetDouble(283289);
-            instrumentHeight = Surveying.ConstantTable.GetDouble(283297);
+            offsetVertical = Surveying.ConstantTable.GetDouble(283297);
             deltaX = Surveying.ConstantTable.GetDouble(283305);
             deltaY = Surveying.ConstantTable.GetDouble(283313);
             deltaZ = Surveying.ConstantTable.GetDouble(283321);
@@ -62,8 +62,8 @@ namespace XPAD.Survey
             bool canUseMeasureMode = Intent.GetBooleanExtra("CAN_USE_CONTINUOUS_MODE", true);
             // The distance value and its validity flag come from separate extras and can disagree.
             // The value is used only where IsValue allows it.
-            slopeLength.Value = Intent.GetDoubleExtra(Surveying.StringLookup.GetString(60974), Surveying.ConstantTable.GetDouble(283373));
-            slopeLength.IsValue = Intent.GetBooleanExtra(Surveying.StringLookup.GetString(60997), Surveying.ConstantTable.GetInt(283381) != 0);
+            fixedHorizontalAngle.Value = Intent.GetDoubleExtra(Surveying.StringLookup.GetString(60974), Surveying.ConstantTable.GetDouble(283373));
+            fixedHorizontalAngle.IsValue = Intent.GetBooleanExtra(Surveying.StringLookup.GetString(60997), Surveying.ConstantTable.GetInt(283381) != 0);
 
             PendingReflectorCount = Intent.GetIntExtra("FIXED_HEIGHT", 900);
             // This replaces the CurrentTargetIndex read from the constant table a few lines above,

@@ -250,11 +250,11 @@ namespace XPAD.Survey
             {
                 try
                 {
-                    // A known value in slopeLength is sent to the instrument as the horizontal
-                    // angle before reading, so the reading is taken against that angle.
-                    if (owner.slopeLength.IsValue)
+                    // A known value in fixedHorizontalAngle is sent to the instrument as the
+                    // horizontal angle before reading, so the reading is taken against that angle.
+                    if (owner.fixedHorizontalAngle.IsValue)
                     {
-                        owner.instrument.SetHorizontalAngle(owner.slopeLength.Value);
+                        owner.instrument.SetHorizontalAngle(owner.fixedHorizontalAngle.Value);
                     }
 
                     // The first flag is true only when the numeric measure mode equals the
@@ -262,15 +262,15 @@ namespace XPAD.Survey
                     // mismatch on either side gives false.
                     if (owner.instrument.ReadTPSData(((int)owner.measureMode == ResourceIds.GetInt(286229)) == (ResourceIds.GetInt(286233) != 0),
                                                      ResourceIds.GetInt(286237) != 0,
-                                                     out owner.LastReadingA, out owner.verticalAngle, out owner.northing))
+                                                     out owner.horizontalAngle, out owner.verticalAngle, out owner.slopeDistance))
                     {
                         // After a successful read the horizontal angle is set again and
-                        // LastReadingA is overwritten with slopeLength, so the stored angle is the
-                        // given value, not the one just read from the instrument.
-                        if (owner.slopeLength.IsValue)
+                        // horizontalAngle is overwritten with fixedHorizontalAngle, so the stored angle
+                        // is the given value, not the one just read from the instrument.
+                        if (owner.fixedHorizontalAngle.IsValue)
                         {
-                            owner.instrument.SetHorizontalAngle(owner.slopeLength.Value);
-                            owner.LastReadingA = owner.slopeLength.Value;
+                            owner.instrument.SetHorizontalAngle(owner.fixedHorizontalAngle.Value);
+                            owner.horizontalAngle = owner.fixedHorizontalAngle.Value;
                         }
                         return true;
                     }

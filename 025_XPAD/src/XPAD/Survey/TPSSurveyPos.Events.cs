@@ -266,14 +266,14 @@ namespace XPAD.Survey
 		{
 
 			// Read TPS Data
-			double z3 = 0.0, d2;
-			XDouble geosidalHeight;
+			double horizontalReading = 0.0, verticalReading;
+			XDouble distanceReading;
 
-			if (instrument.ReadTPSData(ResourceIds.GetInt(284309) != 0, ResourceIds.GetInt(284313) != 0, out z3, out d2, out geosidalHeight))
+			if (instrument.ReadTPSData(ResourceIds.GetInt(284309) != 0, ResourceIds.GetInt(284313) != 0, out horizontalReading, out verticalReading, out distanceReading))
 			{
 				
-				LastReadingA = z3;
-				verticalAngle = d2;
+				horizontalAngle = horizontalReading;
+				verticalAngle = verticalReading;
 				RunMeasureStep(ResourceIds.GetInt(284317) != 0);
 			}
 		}

@@ -96,11 +96,11 @@ namespace XPAD.Survey
       fieldbookMeasure.LayerIndex = SurveyContext.ProjectFile.LayerMeasures;
       fieldbookMeasure.AzimutCorr = SurveyContext.StationSetup.CorrectionAngle;
       fieldbookMeasure.Refraction = instrument.TPSProfile.TPSSettings.RefractionSfericity;
-      fieldbookMeasure.HorizAngle = LastReadingA;
+      fieldbookMeasure.HorizAngle = horizontalAngle;
       fieldbookMeasure.VertAngle = verticalAngle;
-      // SlopeDist is taken from the northing field. Other methods in this class must leave the
+      // SlopeDist is taken from the slopeDistance field. Other methods in this class must leave the
       // measured slope distance there before this is called.
-      fieldbookMeasure.SlopeDist = northing;
+      fieldbookMeasure.SlopeDist = slopeDistance;
       fieldbookMeasure.InstrumentHeight = SurveyContext.StationSetup.InstrumHeight;
       fieldbookMeasure.StationID = SurveyContext.StationSetup.StationID;
       fieldbookMeasure.StationName = SurveyContext.StationSetup.StationName;
@@ -134,20 +134,20 @@ namespace XPAD.Survey
       }
       else if ((int)measureMode == ResourceIds.GetInt(285253))
       {
-        fieldbookMeasure.OffsetDistance = instrumentHeight;
+        fieldbookMeasure.OffsetDistance = offsetVertical;
         fieldbookMeasure.OffsetOffset = ResourceIds.GetDouble(285257);
         fieldbookMeasure.OffsetVertical = ResourceIds.GetDouble(285265);
       }
       else if ((int)measureMode == ResourceIds.GetInt(285273))
       {
-        // This mode records a second reading, stored in the *2 fields. easting and elevation are
-        // read through .Value, so they must hold a value in this mode.
-        fieldbookMeasure.OffsetDistance = angleValue;
-        fieldbookMeasure.OffsetOffset = savedVerticalAngle;
-        fieldbookMeasure.OffsetVertical = easting.Value;
-        fieldbookMeasure.HorizAngle2 = horizontalAngle;
-        fieldbookMeasure.VertAngle2 = measuredVertical;
-        fieldbookMeasure.SlopeDist2 = elevation.Value;
+        // This mode records a second reading, stored in the *2 fields. slopeDistanceFace1 and
+        // slopeDistanceFace2 are read through .Value, so they must hold a value in this mode.
+        fieldbookMeasure.OffsetDistance = horizontalAngleFace1;
+        fieldbookMeasure.OffsetOffset = verticalAngleFace1;
+        fieldbookMeasure.OffsetVertical = slopeDistanceFace1.Value;
+        fieldbookMeasure.HorizAngle2 = horizontalAngleFace2;
+        fieldbookMeasure.VertAngle2 = verticalAngleFace2;
+        fieldbookMeasure.SlopeDist2 = slopeDistanceFace2.Value;
       }
 
       fieldbookMeasure.TPSModelID = (short) ((InstrumentProfile)instrument.TPSProfile).IDInstrument;
@@ -229,7 +229,7 @@ namespace XPAD.Survey
       tpsMeasure.LayerIndex = SurveyContext.ProjectFile.LayerMeasures;
       tpsMeasure.AzimutCorr = SurveyContext.StationSetup.CorrectionAngle;
       tpsMeasure.Refraction = instrument.TPSProfile.TPSSettings.RefractionSfericity;
-      tpsMeasure.HorizAngle = LastReadingA;
+      tpsMeasure.HorizAngle = horizontalAngle;
       tpsMeasure.VertAngle = verticalAngle;
       // SlopeDist is configured in place through its IsValue and Value members rather than
       // replaced.

@@ -271,10 +271,10 @@ namespace XPAD.Survey
                     {
                         if (data.GetBooleanExtra(StringTable.GetString2(1450), ResourceIds.GetInt(283989) != 0))
                         {
-                            LastReadingA = data.GetDoubleExtra(StringTable.GetString2(1459), ResourceIds.GetDouble(283993));
+                            horizontalAngle = data.GetDoubleExtra(StringTable.GetString2(1459), ResourceIds.GetDouble(283993));
 
-                            if (slopeLength.IsValue)
-                                LastReadingA = slopeLength.Value;
+                            if (fixedHorizontalAngle.IsValue)
+                                horizontalAngle = fixedHorizontalAngle.Value;
                         }
                         if (data.GetBooleanExtra(StringTable.GetString2(1466), ResourceIds.GetInt(284001) != 0))
                         {
@@ -282,8 +282,8 @@ namespace XPAD.Survey
                         }
                         if (data.GetBooleanExtra(StringTable.GetString2(1482), ResourceIds.GetInt(284013) != 0))
                         {
-                            northing.Value = data.GetDoubleExtra(StringTable.GetString2(1491), ResourceIds.GetDouble(284017));
-                            northing.IsValue = ResourceIds.GetInt(284025) != 0;
+                            slopeDistance.Value = data.GetDoubleExtra(StringTable.GetString2(1491), ResourceIds.GetDouble(284017));
+                            slopeDistance.IsValue = ResourceIds.GetInt(284025) != 0;
                         }
 
                         RunMeasureStep(ResourceIds.GetInt(284029) != 0);
@@ -300,21 +300,21 @@ namespace XPAD.Survey
                     {
                         if (data.GetBooleanExtra(StringTable.GetString2(1466), ResourceIds.GetInt(284053) != 0))
                         {
-                            instrumentHeight = data.GetDoubleExtra(StringTable.GetString2(1475), ResourceIds.GetDouble(284057));
+                            offsetVertical = data.GetDoubleExtra(StringTable.GetString2(1475), ResourceIds.GetDouble(284057));
                         }
                         SaveMeasurement();
                     }
                     else if ((int)measureMode == ResourceIds.GetInt(284065))
                     {
-                        horizontalAngle = data.GetDoubleExtra(StringTable.GetString2(1459), ResourceIds.GetDouble(284069));
-                        measuredVertical = data.GetDoubleExtra(StringTable.GetString2(1475), ResourceIds.GetDouble(284077));
-                        elevation.Value = data.GetDoubleExtra(StringTable.GetString2(1491), ResourceIds.GetDouble(284085));
-                        elevation.IsValue = ResourceIds.GetInt(284093) != 0;
+                        horizontalAngleFace2 = data.GetDoubleExtra(StringTable.GetString2(1459), ResourceIds.GetDouble(284069));
+                        verticalAngleFace2 = data.GetDoubleExtra(StringTable.GetString2(1475), ResourceIds.GetDouble(284077));
+                        slopeDistanceFace2.Value = data.GetDoubleExtra(StringTable.GetString2(1491), ResourceIds.GetDouble(284085));
+                        slopeDistanceFace2.IsValue = ResourceIds.GetInt(284093) != 0;
 
                         // The second face reading is averaged with the stored first face values.
                         // If averaging fails, the measurement is ended without saving.
-                        if (ComputeAverageAngles(angleValue, savedVerticalAngle, easting.Value, horizontalAngle, measuredVertical, elevation.Value,
-                            out LastReadingA, out verticalAngle, out northing.Value))
+                        if (ComputeAverageAngles(horizontalAngleFace1, verticalAngleFace1, slopeDistanceFace1.Value, horizontalAngleFace2, verticalAngleFace2, slopeDistanceFace2.Value,
+                            out horizontalAngle, out verticalAngle, out slopeDistance.Value))
                         {
                             SaveMeasurement();
                         }

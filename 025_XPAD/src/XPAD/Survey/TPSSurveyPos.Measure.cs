@@ -64,9 +64,9 @@ namespace XPAD.Survey
                     measureData.ShowMeasureData(topoPoint.PointPosition.X, 
                         topoPoint.PointPosition.Y,
                         topoPoint.PointPosition.Z,
-                        LastReadingA,
+                        horizontalAngle,
                         verticalAngle,
-                        northing.Value,
+                        slopeDistance.Value,
                         SurveyContext.TpsConfig.InstrumHeight,
                         (double)GetTargetHeight());
 
@@ -102,10 +102,10 @@ namespace XPAD.Survey
 
                         // These face-one readings are the first inputs to ComputeAverageAngles.
                         // They must be stored before the face change, because the averaging writes
-                        // its results back into LastReadingA, verticalAngle and northing.
-                        angleValue = LastReadingA;
-                        savedVerticalAngle = verticalAngle;
-                        easting = northing;
+                        // its results back into horizontalAngle, verticalAngle and slopeDistance.
+                        horizontalAngleFace1 = horizontalAngle;
+                        verticalAngleFace1 = verticalAngle;
+                        slopeDistanceFace1 = slopeDistance;
                         if (instrument.IsMotorized)
                         {
                             // A locked robotic prism is unlocked before the face change and
@@ -178,9 +178,9 @@ namespace XPAD.Survey
         public void MeasureOffsetVA(MIRITIA.Messages.DialogButton button)
         {
             XDouble distanceReading;
-            // On a successful read the angles overwrite LastReadingA and instrumentHeight before
+            // On a successful read the angles overwrite horizontalAngle and offsetVertical before
             // saving.
-            if (instrument.ReadTPSData(ResourceIds.GetInt(284625) != 0, ResourceIds.GetInt(284629) != 0, out LastReadingA, out instrumentHeight, out distanceReading))
+            if (instrument.ReadTPSData(ResourceIds.GetInt(284625) != 0, ResourceIds.GetInt(284629) != 0, out horizontalAngle, out offsetVertical, out distanceReading))
             {
                 SaveMeasurement();
             }
@@ -193,9 +193,9 @@ namespace XPAD.Survey
             // stopped.
             if (button == MIRITIA.Messages.DialogButton.Ok)
             {
-                if (instrument.ReadTPSData(true, true, out horizontalAngle, out measuredVertical, out elevation))
+                if (instrument.ReadTPSData(true, true, out horizontalAngleFace2, out verticalAngleFace2, out slopeDistanceFace2))
                 {
-                    bSecondMeasurement = CheckAngleTolerance(angleValue, savedVerticalAngle, horizontalAngle, measuredVertical);
+                    bSecondMeasurement = CheckAngleTolerance(horizontalAngleFace1, verticalAngleFace1, horizontalAngleFace2, verticalAngleFace2);
                 }
                 else
                 {
@@ -212,14 +212,14 @@ namespace XPAD.Survey
                 if (bSecondMeasurement)
                 {
                     bSecondMeasurement = ComputeAverageAngles(
-                        angleValue, savedVerticalAngle,
-                        easting.Value,
-                        horizontalAngle,
-                        measuredVertical, 
-                        elevation.Value,
-                        out LastReadingA,
+                        horizontalAngleFace1, verticalAngleFace1,
+                        slopeDistanceFace1.Value,
+                        horizontalAngleFace2,
+                        verticalAngleFace2, 
+                        slopeDistanceFace2.Value,
+                        out horizontalAngle,
                         out verticalAngle,
-                        out northing.Value);
+                        out slopeDistance.Value);
                 }
             }
 

@@ -36,9 +36,9 @@ namespace XPAD.Survey {
 
             // The calculator result is kept in UseAutoFace, so this call overwrites that flag each
             // time a position is computed.
-            UseAutoFace = TraverseCalculator.ComputeCurvePoint(oTPSCalcMode, SurveyContext.TpsConfig.StationPos, (double)SurveyContext.TpsConfig.InstrumHeight, (double)GetTargetHeight(), LastReadingA,
+            UseAutoFace = TraverseCalculator.ComputeCurvePoint(oTPSCalcMode, SurveyContext.TpsConfig.StationPos, (double)SurveyContext.TpsConfig.InstrumHeight, (double)GetTargetHeight(), horizontalAngle,
                 SurveyContext.TpsConfig.CorrectionAngle, verticalAngle,
-                northing.Value, offsetHorizontal, instrumentHeight, deltaX, deltaY, deltaZ, (ResourceIds.GetInt(284965) != 0),
+                slopeDistance.Value, offsetHorizontal, offsetVertical, deltaX, deltaY, deltaZ, (ResourceIds.GetInt(284965) != 0),
                 SurveyContext.SurveyConfig.AverageElevation, SurveyContext.SurveyConfig.ScaleFactor, instrument.TPSProfile.TPSSettings.RefractionSfericity,
                 out topoPoint.PointPosition, out oEllPosition, out oCartesianPosition);
             return UseAutoFace;
@@ -85,11 +85,11 @@ namespace XPAD.Survey {
         /// </summary>
         private String[] BuildStoreRows() {
             ArrayList a_qualityList = new ArrayList();
-            a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285001)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(LastReadingA)));
+            a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285001)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(horizontalAngle)));
             a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285005)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(verticalAngle)));
-            // The distance row is listed only when northing holds a value.
-            if (northing.IsValue)
-                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285009)], StringTable.GetString2(540), SurveyContext.LineStore.FormatName(northing.Value)));
+            // The distance row is listed only when slopeDistance holds a value.
+            if (slopeDistance.IsValue)
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285009)], StringTable.GetString2(540), SurveyContext.LineStore.FormatName(slopeDistance.Value)));
             a_qualityList.Add("");
 
             if ((int)measureMode == ResourceIds.GetInt(285013))
@@ -101,7 +101,7 @@ namespace XPAD.Survey {
             {
                 int a_index1 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285029)], "", ""));
                 int a_index2 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285033)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(offsetHorizontal)));
-                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285037)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(instrumentHeight)));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285037)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(offsetVertical)));
             }
             else if ((int)measureMode == ResourceIds.GetInt(285041))
             {
@@ -130,20 +130,20 @@ namespace XPAD.Survey {
             else if ((int)measureMode == ResourceIds.GetInt(285097))
             {
                 int a_index1 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285101)], "", ""));
-                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285105)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(angleValue)));
-                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285109)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(savedVerticalAngle)));
-                // Both of these rows are gated on northing, even though they show easting and
-                // elevation.
-                if (northing.IsValue)
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285105)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(horizontalAngleFace1)));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285109)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(verticalAngleFace1)));
+                // Both of these rows are gated on slopeDistance, even though they show
+                // slopeDistanceFace1 and slopeDistanceFace2.
+                if (slopeDistance.IsValue)
                 {
-                    a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285113)], StringTable.GetString2(540), SurveyContext.LineStore.FormatName(easting.Value)));
+                    a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285113)], StringTable.GetString2(540), SurveyContext.LineStore.FormatName(slopeDistanceFace1.Value)));
                 }
                 int a_index4 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285117)], "", ""));
-                int a_index5 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285121)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(horizontalAngle)));
-                int a_index6 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285125)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(measuredVertical)));
-                if (northing.IsValue)
+                int a_index5 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285121)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(horizontalAngleFace2)));
+                int a_index6 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285125)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(verticalAngleFace2)));
+                if (slopeDistance.IsValue)
                 {
-                    a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285129)], StringTable.GetString2(540), SurveyContext.LineStore.FormatName(elevation.Value)));
+                    a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285129)], StringTable.GetString2(540), SurveyContext.LineStore.FormatName(slopeDistanceFace2.Value)));
                 }
             }
             return (String[])a_qualityList.ToArray(typeof(String));
@@ -169,9 +169,9 @@ namespace XPAD.Survey {
                     // so stored coordinates follow the current mode rather than whatever
                     // ComputePointPosition last produced; if the calculation fails nothing is
                     // stored and no screen opens.
-                    if (TraverseCalculator.ComputeCurvePoint(oTPSCalcMode, SurveyContext.TpsConfig.StationPos, (double)SurveyContext.TpsConfig.InstrumHeight, (double)GetTargetHeight(), LastReadingA,
+                    if (TraverseCalculator.ComputeCurvePoint(oTPSCalcMode, SurveyContext.TpsConfig.StationPos, (double)SurveyContext.TpsConfig.InstrumHeight, (double)GetTargetHeight(), horizontalAngle,
                     SurveyContext.TpsConfig.CorrectionAngle, verticalAngle,
-                    northing.Value, offsetHorizontal, instrumentHeight, deltaX, deltaY, deltaZ, (ResourceIds.GetInt(285165) != 0),
+                    slopeDistance.Value, offsetHorizontal, offsetVertical, deltaX, deltaY, deltaZ, (ResourceIds.GetInt(285165) != 0),
                     SurveyContext.SurveyConfig.AverageElevation, SurveyContext.SurveyConfig.ScaleFactor, instrument.TPSProfile.TPSSettings.RefractionSfericity,
                     out topoPoint.PointPosition, out oEllPosition, out oCartesianPosition))
                     {
