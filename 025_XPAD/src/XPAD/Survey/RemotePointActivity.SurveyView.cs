@@ -62,11 +62,11 @@ namespace XPAD.Survey
             MeasuredHorizontal = ResourceIds.GetDouble(53504);
             MeasuredVertical = ResourceIds.GetDouble(53512);
             MeasuredDistance = default(XDouble);
-            PressureValue = ResourceIds.GetDouble(53520);
-            TemperatureValue = ResourceIds.GetDouble(53528);
-            HumidityValue = ResourceIds.GetDouble(53536);
-            WavelengthValue = ResourceIds.GetDouble(53544);
-            PrismConstant = ResourceIds.GetDouble(53552);
+            OffsetHorizontal = ResourceIds.GetDouble(53520);
+            OffsetVertical = ResourceIds.GetDouble(53528);
+            OffsetAlong = ResourceIds.GetDouble(53536);
+            OffsetAcross = ResourceIds.GetDouble(53544);
+            OffsetZ = ResourceIds.GetDouble(53552);
             State = (PageRequest)ResourceIds.GetInt(53560);
             pointEditor = (MeasureCallback)ResourceIds.GetInt(53564);
             AppHost = MainActivity.AppActivity.Document;

@@ -173,15 +173,15 @@ namespace XPAD.Survey
             MIRITIA.Messages.MessageWarningOK(this, MainActivity.APP_NAME, Labels[Surveying.ResourceIds.GetInt(54344)]);
             PostToUiThread(MeasureCallback.Error);
         }
-        private void StartManualMeasure(bool IsColl, bool HorVertAsOne, bool DynamicHz, double HzAd, double VAd, XDouble PrismConstant)
+        private void StartManualMeasure(bool enableHorizontal, bool enableVertical, bool enableDistance, double horizontal, double vertical, XDouble distance)
         {
             Intent intent = new Intent(this, typeof(XPAD.TPS.TPSManualMeasure));
-            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_ASK_HA, IsColl);
-            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_ASK_VA, HorVertAsOne);
-            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_ASK_SD, DynamicHz);
-            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_HA, HzAd);
-            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_VA, VAd);
-            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_SD, PrismConstant.Value);
+            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_ASK_HA, enableHorizontal);
+            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_ASK_VA, enableVertical);
+            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_ASK_SD, enableDistance);
+            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_HA, horizontal);
+            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_VA, vertical);
+            intent.PutExtra(XPAD.TPS.TPSManualMeasure.PARAM_SD, distance.Value);
             StartActivityForResult(intent, Surveying.ResourceIds.GetInt(53200));
         }
         private void ShowFindTargetDialog()
@@ -209,7 +209,7 @@ namespace XPAD.Survey
             // remain in them.
             SurveyPointB = default(XYZPoint);
             SurveyPointC = default(XYZPoint);
-            return Surveying.TraverseCalculator.ComputeCurvePoint(theCalcMode, AppHost.TpsConfig.StationPos, (double)AppHost.TpsConfig.InstrumHeight, Surveying.ResourceIds.GetDouble(54360), TargetHorizontal, AppHost.TpsConfig.CorrectionAngle, TargetVertical, TargetDistance.Value, PressureValue, TemperatureValue, HumidityValue, WavelengthValue, PrismConstant, Surveying.ResourceIds.GetInt(54368) != 0, AppHost.SurveyConfig.AverageElevation, AppHost.SurveyConfig.ScaleFactor, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity, out SurveyPointA, out SurveyPointB, out SurveyPointC);
+            return Surveying.TraverseCalculator.ComputeCurvePoint(theCalcMode, AppHost.TpsConfig.StationPos, (double)AppHost.TpsConfig.InstrumHeight, Surveying.ResourceIds.GetDouble(54360), TargetHorizontal, AppHost.TpsConfig.CorrectionAngle, TargetVertical, TargetDistance.Value, OffsetHorizontal, OffsetVertical, OffsetAlong, OffsetAcross, OffsetZ, Surveying.ResourceIds.GetInt(54368) != 0, AppHost.SurveyConfig.AverageElevation, AppHost.SurveyConfig.ScaleFactor, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity, out SurveyPointA, out SurveyPointB, out SurveyPointC);
         }
         private void RunLockPrismTask(object sender, EventArgs args)
         {

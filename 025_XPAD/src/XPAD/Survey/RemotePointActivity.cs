@@ -111,11 +111,11 @@ namespace XPAD.Survey
         private XDouble TargetDistance;
         private XDouble BacksightDistance;
         private XDouble MeasuredDistance;
-        private double PressureValue;
-        private double TemperatureValue;
-        private double HumidityValue;
-        private double WavelengthValue;
-        private double PrismConstant;
+        private double OffsetHorizontal;
+        private double OffsetVertical;
+        private double OffsetAlong;
+        private double OffsetAcross;
+        private double OffsetZ;
         private XYZPoint SurveyPointA;
         private XYZPoint SurveyPointB;
         private XYZPoint SurveyPointC;
@@ -424,7 +424,7 @@ namespace XPAD.Survey
                     if ((int)MeasureMode == ResourceIds.GetInt(53252))
                     {
                         if (data.GetBooleanExtra(StringTable.GetString2(1450), ResourceIds.GetInt(53256) != 0))
-                            PressureValue = data.GetDoubleExtra(StringTable.GetString2(1459), ResourceIds.GetDouble(53260));
+                            OffsetHorizontal = data.GetDoubleExtra(StringTable.GetString2(1459), ResourceIds.GetDouble(53260));
 
                         SavePoint(ResourceIds.GetInt(53268) != 0);
                         return;
@@ -433,7 +433,7 @@ namespace XPAD.Survey
                     if ((int)MeasureMode == ResourceIds.GetInt(53272))
                     {
                         if (data.GetBooleanExtra(StringTable.GetString2(1466), ResourceIds.GetInt(53276) != 0))
-                            TemperatureValue = data.GetDoubleExtra(StringTable.GetString2(1475), ResourceIds.GetDouble(53280));
+                            OffsetVertical = data.GetDoubleExtra(StringTable.GetString2(1475), ResourceIds.GetDouble(53280));
 
                         SavePoint(ResourceIds.GetInt(53288) != 0);
                         return;
