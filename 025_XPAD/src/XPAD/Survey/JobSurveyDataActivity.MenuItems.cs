@@ -29,7 +29,7 @@ namespace XPAD.Survey
 			// Warns only when more than 100 entries are checked on the current tab; 100 or fewer
 			// shows nothing. The callback handed to the dialog is the tab's own delete routine, so
 			// each tab keeps its own delete logic.
-			var _currentpage = MapPageIndex(((TabPageIndicator)(object)this.Indicator).CurrentPage);
+			var _currentpage = MapPageIndex(((TabPageIndicator)this.Indicator).CurrentPage);
 			switch (_currentpage)
 			{
 				case 0:
@@ -63,7 +63,7 @@ namespace XPAD.Survey
 		//********************************************************
 		private void FinishWithSelection()
 		{
-			int _currentpage = MapPageIndex(((TabPageIndicator)(object)this.Indicator).CurrentPage);
+			int _currentpage = MapPageIndex(((TabPageIndicator)this.Indicator).CurrentPage);
 			AdvanceListViewAdapter _control = null;
 
 			// The flags are tested in this order and the first match wins. CONTROL or CHECK take
@@ -175,7 +175,7 @@ namespace XPAD.Survey
 		{
 			// Each tab gives the same item numbers different meanings, so the tab and its adapter
 			// state are resolved first and the number is read only within that branch.
-			int currentpage = MapPageIndex(((TabPageIndicator)(object)this.Indicator).CurrentPage);
+			int currentpage = MapPageIndex(((TabPageIndicator)this.Indicator).CurrentPage);
 			AdvanceListViewAdapter.AdapterState State = AdvanceListViewAdapter.AdapterState.Normal;
 
 			switch (currentpage)

@@ -219,7 +219,7 @@ namespace XPAD.Survey
 				    for (int i = 0; i < Vertices.Count; i += 1) {
 	                    // Every vertex must be a ParcelLineVertex; any other type makes this cast
 	                    // throw mid-save.
-	                    ParcelLineVertex vertex = (ParcelLineVertex)(object)Vertices[i];
+	                    ParcelLineVertex vertex = (ParcelLineVertex)Vertices[i];
 					    vertex.Save(db, true);
 				    }
                     db.CommitRecord();

@@ -222,7 +222,7 @@ namespace XPAD.Survey
                 {
                     // The temporary measure list is cleared right after it is read, so the next
                     // measurement starts from an empty list.
-                    gFieldbookMeasureTPS = (FieldbookMeasureTPS)(object)AppState.LineProcessor.GetTmpMeasureObj(0);
+                    gFieldbookMeasureTPS = (FieldbookMeasureTPS)AppState.LineProcessor.GetTmpMeasureObj(0);
                     AppState.LineProcessor.ClearTmpMeasureList();
                     iRefTarget = data.GetIntExtra("iPosicionTarget", 1);
                     TargetMeasurement();
