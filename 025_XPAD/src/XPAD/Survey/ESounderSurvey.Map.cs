@@ -175,7 +175,7 @@ namespace XPAD.Survey
 			Intent esSessions = new Intent(this, typeof(ESounderSessions)) ;
 			// The returned intent is the same object as esSessions, so the extra is carried by the
 			// intent that is started.
-			Intent returnIntent = esSessions.PutExtra(StringTable.GetString2(445), (short) ResourceIds.GetInt(342129));
+			esSessions.PutExtra(StringTable.GetString2(445), (short) ResourceIds.GetInt(342129));
             StartActivityForResult(esSessions, requestCode);
 		}
 

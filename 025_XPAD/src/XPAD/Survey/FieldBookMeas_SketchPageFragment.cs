@@ -194,7 +194,7 @@ namespace XPAD.Survey
 
       // The camera writes the full-resolution image to PhotoHR; the result comes back to the
       // activity with SketchRequestCode.
-      Intent o = i.PutExtra(MediaStore.ExtraOutput, Android.Net.Uri.FromFile(Activity.Sketch.PhotoHR));
+      i.PutExtra(MediaStore.ExtraOutput, Android.Net.Uri.FromFile(Activity.Sketch.PhotoHR));
 
       Activity.StartActivityForResult(i, (int)Activity.SketchRequestCode);
     }

@@ -372,7 +372,7 @@ namespace XPAD.Survey
 		void OnHeightCalc(object sender, EventArgs e)
 		{
 			Intent intent = new Intent(this, typeof(XPAD.Survey.dlgCalcHeightGPSBase));
-			Intent resultIntent = intent.PutExtra(XPAD.Survey.dlgCalcHeightGPSBase.PARAM_HANTENNA, FGPSHeight.EditComponent.Value);
+			intent.PutExtra(XPAD.Survey.dlgCalcHeightGPSBase.PARAM_HANTENNA, FGPSHeight.EditComponent.Value);
 			this.StartActivityForResult(intent, XPAD.Survey.GPSPointSurveyFragment.RC_CALCHEIGHT);
 		}
 			

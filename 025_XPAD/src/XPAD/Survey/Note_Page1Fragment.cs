@@ -151,11 +151,11 @@ namespace XPAD.Survey
         {
             Intent editGIS = new Intent(NoteActivity, typeof(XPAD.GIS.dlgEditGISData));
             // The GIS editor is told the data is new when the note's GIS data is empty (length 0).
-            Intent tCode = editGIS.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_NEW, NoteActivity.Note.GISData.Length == 0);
+            editGIS.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_NEW, NoteActivity.Note.GISData.Length == 0);
             // The code currently typed in the panel is passed, not the note's stored code.
             editGIS.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_CODES, CodePanel.EditComponent.Text);
-            Intent tGISData = editGIS.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_GISDATA, NoteActivity.Note.GISData);
-            Intent tReadOnly = editGIS.PutExtra(Intent_EditGIS_GISData_ReadOnly, false);
+            editGIS.PutExtra(XPAD.GIS.dlgEditGISData.PARAM_GISDATA, NoteActivity.Note.GISData);
+            editGIS.PutExtra(Intent_EditGIS_GISData_ReadOnly, false);
             // The result comes back to the activity, not to this fragment.
             NoteActivity.StartActivityForResult(editGIS, FieldBookNoteActivity.RequestGisEdit);
 

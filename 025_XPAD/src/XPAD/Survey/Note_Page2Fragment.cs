@@ -111,7 +111,7 @@ namespace XPAD.Survey
             Intent n = new Intent(MediaStore.ActionImageCapture);
             // The camera writes its full-resolution image to the sketch's PhotoHR file. The result
             // is delivered to the activity.
-            Intent l = n.PutExtra(MediaStore.ExtraOutput, Android.Net.Uri.FromFile(NoteActivity.Sketch.PhotoHR));
+            n.PutExtra(MediaStore.ExtraOutput, Android.Net.Uri.FromFile(NoteActivity.Sketch.PhotoHR));
             NoteActivity.StartActivityForResult(n, (int)NoteActivity.FillDataRequestCode);
         }
     }

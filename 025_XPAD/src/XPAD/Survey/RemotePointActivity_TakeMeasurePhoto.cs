@@ -283,10 +283,10 @@ namespace XPAD.Survey
             }
 
             Intent oIntent = new Intent(this, typeof(CameraDeviceSetup));
-            Intent intent1 = oIntent.PutExtra(CameraDeviceSetup.PARAM_STILLSIZE, cameraManager.CameraDevice.CameraResolution.IndexOf(cameraManager.CameraDevice.GetCurrentCameraResolution()));
+            oIntent.PutExtra(CameraDeviceSetup.PARAM_STILLSIZE, cameraManager.CameraDevice.CameraResolution.IndexOf(cameraManager.CameraDevice.GetCurrentCameraResolution()));
             string[] sArrResolution = (string[])cameraManager.CameraDevice.CameraResolution.ToArray(typeof(string));
             oIntent.PutExtra(CameraDeviceSetup.PARAM_AVAILABLESTILLSIZE, sArrResolution);               
-            Intent intent2 = oIntent.PutExtra(CameraDeviceSetup.PARAM_CAMERAWIZARD, true); 
+            oIntent.PutExtra(CameraDeviceSetup.PARAM_CAMERAWIZARD, true); 
             StartActivityForResult(oIntent, CameraWizardRequestCode);
         }
 

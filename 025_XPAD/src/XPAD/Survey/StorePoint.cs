@@ -587,16 +587,16 @@ namespace XPAD.Survey
             CurrentDocument.Survey.AddTmpTopoPointObj(EditedPoint);
 
             // PutExtra returns the same Intent, so every extra lands on dataResult.
-            Intent newMeasureResult = dataResult.PutExtra(PARAM_NEWMEASURE, theNewMeasureFlag);
-            Intent editPointResult = dataResult.PutExtra(PARAM_POINTNAME, PointNameValue);
-            Intent editDescResult = dataResult.PutExtra(PARAM_POINTDESC, PointDescription);
-            Intent editCodeResult = dataResult.PutExtra(PARAM_POINTCODE, PointCodeText);
-            Intent advCheckResult = dataResult.PutExtra(PARAM_ADVCHECK, WriteSymbolData);
-            Intent editPointCodeColorResult = dataResult.PutExtra(PARAM_CODECOLOR, SymbolLayer);
-            Intent editPointCodeSymbResult = dataResult.PutExtra(PARAM_CODESYMBOL, SymbolIndex);
-            Intent editPointCodeSymbSizeResult = dataResult.PutExtra(PARAM_CODESYMBOLSIZE, SymbolScale);
-            Intent editPointCodeLayerResult = dataResult.PutExtra(PARAM_CODELAYER, SymbolColor);
-			Intent editPointExtResult = dataResult.PutExtra(PARAM_EXTRESULT, ((DoubleEdit)this.FirstPage.panelAntennaGps.EditComponent).Value);
+            dataResult.PutExtra(PARAM_NEWMEASURE, theNewMeasureFlag);
+            dataResult.PutExtra(PARAM_POINTNAME, PointNameValue);
+            dataResult.PutExtra(PARAM_POINTDESC, PointDescription);
+            dataResult.PutExtra(PARAM_POINTCODE, PointCodeText);
+            dataResult.PutExtra(PARAM_ADVCHECK, WriteSymbolData);
+            dataResult.PutExtra(PARAM_CODECOLOR, SymbolLayer);
+            dataResult.PutExtra(PARAM_CODESYMBOL, SymbolIndex);
+            dataResult.PutExtra(PARAM_CODESYMBOLSIZE, SymbolScale);
+            dataResult.PutExtra(PARAM_CODELAYER, SymbolColor);
+			dataResult.PutExtra(PARAM_EXTRESULT, ((DoubleEdit)this.FirstPage.panelAntennaGps.EditComponent).Value);
             
 			this.SetResult(Result.Ok, dataResult);
             

@@ -125,7 +125,7 @@ namespace XPAD.Survey
                         case BB_FEATURES: // Open Features with surveyed point selected
 
                             Intent featuresIntent = new Intent(this, typeof(XPAD.GIS.dlgGISFeatures));
-                            Intent newIntent = featuresIntent.PutExtra(StringTable.GetString2(696), (short)ResourceIds.GetInt(219747));
+                            featuresIntent.PutExtra(StringTable.GetString2(696), (short)ResourceIds.GetInt(219747));
                             this.StartActivity(featuresIntent);
                             break;
                         case BB_SYMBOLS: // Open Symbols
@@ -138,7 +138,7 @@ namespace XPAD.Survey
                                 Intent params_intent = new Intent();
                                 // The result carries both the code and codeIndex, so the caller
                                 // can tell which list entry to replace.
-                                Intent intent = params_intent.PutExtra(StringTable.GetString2(28944), this.currentCode);
+                                params_intent.PutExtra(StringTable.GetString2(28944), this.currentCode);
                                 params_intent.PutExtra(StringTable.GetString2(14007), this.codeIndex);
                                 SetResult((Result)ResourceIds.GetInt(219755), params_intent);
                                 this.Finish();

@@ -450,17 +450,17 @@ namespace XPAD.Survey
                         if (TpsInstrument != null && TpsInstrument.IsConnected)
                         {
                             Intent MyIntent = new Intent(this, typeof(TPSSurveyPos));
-                            Intent PutExtras1 = MyIntent.PutExtra("CAPTION_PAGE", strIdTarget);
-                            Intent PutExtras2 = MyIntent.PutExtra("SINGLE_POINT", false);
-                            Intent PutExtras3 = MyIntent.PutExtra("strFileName", strFileName);
-                            Intent PutExtras4 = MyIntent.PutExtra("VIEW_CAPTION", false);
-                            Intent PutExtras5 = MyIntent.PutExtra("OPERATINGMODE", false);
-                            Intent PutExtras6 = MyIntent.PutExtra("VIEWPARAMS", false);
-                            Intent PutExtras7 = MyIntent.PutExtra("VIEW_STORE_COMPLETE", false);
-                            Intent PutExtras8 = MyIntent.PutExtra(StringLookup.GetString2(10208), false);
-                            Intent PutExtras9 = MyIntent.PutExtra("NREFLECTORS", gPoleSettings.NReflector);
+                            MyIntent.PutExtra("CAPTION_PAGE", strIdTarget);
+                            MyIntent.PutExtra("SINGLE_POINT", false);
+                            MyIntent.PutExtra("strFileName", strFileName);
+                            MyIntent.PutExtra("VIEW_CAPTION", false);
+                            MyIntent.PutExtra("OPERATINGMODE", false);
+                            MyIntent.PutExtra("VIEWPARAMS", false);
+                            MyIntent.PutExtra("VIEW_STORE_COMPLETE", false);
+                            MyIntent.PutExtra(StringLookup.GetString2(10208), false);
+                            MyIntent.PutExtra("NREFLECTORS", gPoleSettings.NReflector);
                             MyIntent.PutExtra("iPosicionTarget", iRefTarget);
-                            Intent PutExtras10 = MyIntent.PutExtra("SATATIONINFO", 0);
+                            MyIntent.PutExtra("SATATIONINFO", 0);
 
                             this.StartActivityForResult(MyIntent, REQUEST_TARGET_MEASURE);
                         }

@@ -88,7 +88,7 @@ namespace XPAD.Survey
                     {
                         Intent resultIntent = new Intent();
                         // The caller reads the chosen reflector, 1 to 3, under RETURNED_POS1.
-                        Intent result = resultIntent.PutExtra(AndroidStrings.RETURNED_POS1, FPanelPole.NReflector);
+                        resultIntent.PutExtra(AndroidStrings.RETURNED_POS1, FPanelPole.NReflector);
                         SetResult(Result.Ok, resultIntent);
                         Finish();
                     }

@@ -397,8 +397,8 @@ namespace XPAD.Survey
                 }
 
                 Intent resultIntent = new Intent();
-                Intent iRet = resultIntent.PutExtra(StringTable.GetString2(5823), SuppressBubble);
-                Intent iRet2 = resultIntent.PutExtra(StringTable.GetString2(10148), isCalibrated);
+                resultIntent.PutExtra(StringTable.GetString2(5823), SuppressBubble);
+                resultIntent.PutExtra(StringTable.GetString2(10148), isCalibrated);
                 SetResult((Result)ResourceIds.GetInt(284169), resultIntent);
                 Finish();
             }

@@ -215,15 +215,15 @@ namespace XPAD.Survey {
                                     // not any left from an earlier call.
                                     SurveyContext.Survey.ClearTmpTopoPointList();
                                     SurveyContext.Survey.AddTmpTopoPointObj(topoPoint);
-                                    Intent ratioPnt = a_intent.PutExtra(StringTable.GetString2(1391), (ResourceIds.GetInt(285193) != 0));
-                                    Intent useIncli = a_intent.PutExtra(StringTable.GetString2(1418), (ResourceIds.GetInt(285197) != 0));
-                                    Intent topoPointDefName = a_intent.PutExtra(StringTable.GetString2(969), topoPoint.PointName);
-                                    Intent topoPointDefCode = a_intent.PutExtra(StringTable.GetString2(982), topoPoint.PointCode);
-                                    Intent topoPointDefDesc = a_intent.PutExtra(StringTable.GetString2(995), topoPoint.PointDesc);
-                                    Intent isMeasure = a_intent.PutExtra(StringTable.GetString2(1435), (ResourceIds.GetInt(285201) != 0));
+                                    a_intent.PutExtra(StringTable.GetString2(1391), (ResourceIds.GetInt(285193) != 0));
+                                    a_intent.PutExtra(StringTable.GetString2(1418), (ResourceIds.GetInt(285197) != 0));
+                                    a_intent.PutExtra(StringTable.GetString2(969), topoPoint.PointName);
+                                    a_intent.PutExtra(StringTable.GetString2(982), topoPoint.PointCode);
+                                    a_intent.PutExtra(StringTable.GetString2(995), topoPoint.PointDesc);
+                                    a_intent.PutExtra(StringTable.GetString2(1435), (ResourceIds.GetInt(285201) != 0));
                                     // The summary rows are built at the moment of storing, so they
                                     // reflect the angles, distances and mode values current now.
-                                    Intent arrayMeasured = a_intent.PutExtra(StringTable.GetString2(3025), BuildStoreRows());
+                                    a_intent.PutExtra(StringTable.GetString2(3025), BuildStoreRows());
                                     StartActivityForResult(a_intent, ResourceIds.GetInt(285205));
                                 }
                                 catch { }

@@ -98,12 +98,12 @@ namespace XPAD.Survey
 
 						// Make a new Intent pass data to Activity B
 
-						Intent preader = intent.PutExtra("panellock", (m_ActivityRef.CurrentPoint.GISData.Length == 0));
+						intent.PutExtra("panellock", (m_ActivityRef.CurrentPoint.GISData.Length == 0));
 						// Sends the code as currently typed in the panel, which may differ from
 						// the point's stored PointCode.
-						Intent intpoint2 = intent.PutExtra("pointcode", codesPanel.EditComponent.Text);
-						Intent datapoint = intent.PutExtra("data", m_ActivityRef.CurrentPoint.GISData);
-						Intent recordcount2 = intent.PutExtra("record_count", m_ActivityRef.IsNew);
+						intent.PutExtra("pointcode", codesPanel.EditComponent.Text);
+						intent.PutExtra("data", m_ActivityRef.CurrentPoint.GISData);
+						intent.PutExtra("record_count", m_ActivityRef.IsNew);
 						// Request code 2 lets the activity tell this result apart from the sketch
 						// camera request.
 						m_ActivityRef.StartActivityForResult(intent, 2);

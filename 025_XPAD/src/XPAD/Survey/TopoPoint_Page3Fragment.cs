@@ -83,7 +83,7 @@ namespace XPAD.Survey
 			Intent intent = new Intent("android.media.action.IMAGE_CAPTURE");
 			// The camera writes the full image to the PhotoHR file; the activity reads it when
 			// the PageRequestCode result arrives.
-			Intent phtdata = intent.PutExtra(MediaStore.ExtraOutput, Android.Net.Uri.FromFile(m_ActivityRef.Sketch.PhotoHR));
+			intent.PutExtra(MediaStore.ExtraOutput, Android.Net.Uri.FromFile(m_ActivityRef.Sketch.PhotoHR));
 			m_ActivityRef.StartActivityForResult(intent, (int)m_ActivityRef.PageRequestCode);
 		}
 

@@ -119,7 +119,7 @@ namespace XPAD.Survey
 
                 // The returned height is whatever the derived field currently shows, in the units
                 // that field was configured with.
-                Intent result = resultIntent.PutExtra(PARAM_HANTENNA, _panelInputUfficio.EditComponent.Value);
+                resultIntent.PutExtra(PARAM_HANTENNA, _panelInputUfficio.EditComponent.Value);
                 
                 this.SetResult(Result.Ok, resultIntent);
                 this.Finish();

@@ -427,13 +427,13 @@ namespace XPAD.Survey
 		void OnSaveTemplate()
 		{
 			Intent saveFile				= new Intent(this, typeof(SaveFileActivity));
-			Intent filenameIntent		= saveFile.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, Path.ChangeExtension( document.FilePath, ".tpl") );
-			Intent typeIntent			= saveFile.PutExtra(SaveFileActivity.PARAM_FILTER, "tpl|*.tpl");
-			Intent directoryIntent		= saveFile.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId + "/" + CommandLineInvoker.AppFolder);
-			Intent quicksaveIntent		= saveFile.PutExtra(SaveFileActivity.PARAM_EXTENSIONS_DESCR, CommandLineInvoker.CloudClientId);
+			saveFile.PutExtra(SaveFileActivity.PARAM_SELECTED_FILE, Path.ChangeExtension( document.FilePath, ".tpl") );
+			saveFile.PutExtra(SaveFileActivity.PARAM_FILTER, "tpl|*.tpl");
+			saveFile.PutExtra(SaveFileActivity.PARAM_CLOUD_APPFOLDER, CommandLineInvoker.CloudClientId + "/" + CommandLineInvoker.AppFolder);
+			saveFile.PutExtra(SaveFileActivity.PARAM_EXTENSIONS_DESCR, CommandLineInvoker.CloudClientId);
 
 			// An existing template file is not overwritten without asking.
-			Intent canOverwriteIntent	= saveFile.PutExtra(SaveFileActivity.PARAM_CONFIRM_OVERWRITE, true);
+			saveFile.PutExtra(SaveFileActivity.PARAM_CONFIRM_OVERWRITE, true);
 
 			StartActivityForResult(saveFile,RequestCodes.RequestSaveFileCode);
 		}
