@@ -93,7 +93,7 @@ namespace XPAD.Survey
                         // Calibration runs as a waiting task behind a progress dialog. The result
                         // is reported through a toast in the completion callback.
                         WaitingDialogTask GpsTask = new WaitingDialogTask(this, CellLabels[ConstantTable.GetInt(48300)], CellLabels[ConstantTable.GetInt(48304)], _ExecuteRoutine, _Progress_TaskCompleted);
-                        var x = GpsTask.Execute("");
+                        GpsTask.Execute("");
                         break;
                 }
             }

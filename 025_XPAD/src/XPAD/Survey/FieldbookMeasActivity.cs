@@ -453,7 +453,7 @@ namespace XPAD.Survey
           if (ttSearch != null)
           {
             ttSearch.Delete(Document.Database);
-            bool bRes1 = Document.Survey.TopoPoints.Remove(ttSearch);
+            Document.Survey.TopoPoints.Remove(ttSearch);
           }
           if (pt != null)
           {

@@ -910,7 +910,7 @@ namespace XPAD.Survey
                                 }
 
                                 p.Delete(parentActivity.Document.Database);
-                                bool resultp = parentActivity.Document.Survey.TopoPoints.RemoveItem((Surveying.CadEntity)p);
+                                parentActivity.Document.Survey.TopoPoints.RemoveItem((Surveying.CadEntity)p);
                             }
 						}
 					}

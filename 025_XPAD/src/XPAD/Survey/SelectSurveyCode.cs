@@ -422,7 +422,7 @@ namespace XPAD.Survey
                     {
                         if (Utils.IsTablet(this))
                         {
-                            bool b = ((Android.Views.InputMethods.InputMethodManager)GetSystemService(Context.InputMethodService)).ShowSoftInput(CodeListFragment.CodeInput, Android.Views.InputMethods.ShowFlags.Forced);
+                            ((Android.Views.InputMethods.InputMethodManager)GetSystemService(Context.InputMethodService)).ShowSoftInput(CodeListFragment.CodeInput, Android.Views.InputMethods.ShowFlags.Forced);
                         }
                     }
                 }

@@ -94,18 +94,18 @@ namespace XPAD.Survey {
 
             if ((int)measureMode == ResourceIds.GetInt(285013))
             {
-                int a_index3 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285017)], "", ""));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285017)], "", ""));
                 a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285021)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(offsetHorizontal)));
             }
             else if ((int)measureMode == ResourceIds.GetInt(285025))
             {
-                int a_index1 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285029)], "", ""));
-                int a_index2 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285033)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(offsetHorizontal)));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285029)], "", ""));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285033)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(offsetHorizontal)));
                 a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285037)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(offsetVertical)));
             }
             else if ((int)measureMode == ResourceIds.GetInt(285041))
             {
-                int a_index1 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285045)], "", ""));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285045)], "", ""));
                 // The sign of each delta picks which label is shown, and the magnitude is always
                 // shown as a positive value.
                 if (deltaX > ResourceIds.GetDouble(285049)) {
@@ -129,7 +129,7 @@ namespace XPAD.Survey {
             }
             else if ((int)measureMode == ResourceIds.GetInt(285097))
             {
-                int a_index1 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285101)], "", ""));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285101)], "", ""));
                 a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285105)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(horizontalAngleFace1)));
                 a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285109)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(verticalAngleFace1)));
                 // Both of these rows are gated on slopeDistance, even though they show
@@ -138,9 +138,9 @@ namespace XPAD.Survey {
                 {
                     a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285113)], StringTable.GetString2(540), SurveyContext.LineStore.FormatName(slopeDistanceFace1.Value)));
                 }
-                int a_index4 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285117)], "", ""));
-                int a_index5 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285121)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(horizontalAngleFace2)));
-                int a_index6 = a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285125)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(verticalAngleFace2)));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285117)], "", ""));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285121)], StringTable.GetString2(540), SurveyContext.LineStore.FormatAngle(horizontalAngleFace2)));
+                a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285125)], StringTable.GetString2(540), SurveyContext.LineStore.FormatVerticalAngle(verticalAngleFace2)));
                 if (slopeDistance.IsValue)
                 {
                     a_qualityList.Add(FormatRow(MessageTexts[ResourceIds.GetInt(285129)], StringTable.GetString2(540), SurveyContext.LineStore.FormatName(slopeDistanceFace2.Value)));

@@ -195,7 +195,7 @@ namespace XPAD.Survey
         {
             ALMaterial = new ArrayList();
             int position = ALMaterial.Add(strings9[21]);
-            int position1 = ALMaterial.Add(strings9[22]);
+            ALMaterial.Add(strings9[22]);
             // The pole type's numeric value is used as the initial spinner index.
             comboMaterial.ComboComponent.SetSpinner(comboMaterial.Caption, ALMaterial, (short)poleType);
         }
