@@ -5,25 +5,25 @@ namespace XPAD.Survey
         /// <summary>The names of the positions of the screen's texts in the strings it loads from the language file.</summary>
         private static class CConst
         {
-            public const int c_zxcvPointMeasure = 0;
-            public const int c_zxcvPoint = 1;
-            public const int c_zxcvCode = 2;
-            public const int c_zxcvSketch = 3;
-            public const int c_zxcvGPSQuality = 4;
-            public const int c_zxcvDistDist = 5;
-            public const int c_zxcvGPS = 6;
-            public const int c_zxcvAlignMeasure = 7;
-            public const int c_zxcvTPSMeasure = 8;
-            public const int c_zxcvSurveyPoint = 9;
-            public const int c_zxcvWarning = 10;
-            public const int c_zxcvInvalidPointName = 11;
+            public const int c_PointMeasure = 0;
+            public const int c_Point = 1;
+            public const int c_Code = 2;
+            public const int c_Sketch = 3;
+            public const int c_GPSQuality = 4;
+            public const int c_DistDist = 5;
+            public const int c_GPS = 6;
+            public const int c_AlignMeasure = 7;
+            public const int c_TPSMeasure = 8;
+            public const int c_SurveyPoint = 9;
+            public const int c_Warning = 10;
+            public const int c_InvalidPointName = 11;
             // The survey option bit that makes every point name unique: the first bit after TSurveyOptions' own.
             public const TSurveyOptions cm_PointnamesAllways = (TSurveyOptions)0x40000;
-            public const int c_zxcvWarningPointname = 13;
-            public const int c_zxcvActivatePointAverage = 14;
+            public const int c_WarningPointname = 13;
+            public const int c_ActivatePointAverage = 14;
             // The separator between the point's values as GetPointData joins them.
-            public const string c_zxcvUnitNone = ";";
-            public const int c_zxcvOverwritePoint = 16;
+            public const string c_UnitNone = ";";
+            public const int c_OverwritePoint = 16;
         }
 
         /// <summary>
@@ -47,16 +47,16 @@ namespace XPAD.Survey
         private const int REQUEST_FIELDCODE_SETTINGS = 4;
 
         // The page titles that the screen reads by name, after the positions above.
-        private const int zxcvGPSSettingWithPara = 17;
-        private const int zxcvGPSSettingLeft = 18;
-        private const int zxcvTPSOffsetPoint1H_A = 19;
-        private const int zxcvSurveyPointH_A = 20;
-        private const int zxcvTPSOffsetPointV_A = 21;
-        private const int zxcvSurveyPointV_A = 22;
-        private const int zxcvF1 = 23;
-        private const int zxcvF2 = 24;
-        private const int zxcvSurveyPointH_V = 25;
-        private const int zxcvTPSOffset = 26;
+        private const int GPSSettingWithPara = 17;
+        private const int GPSSettingLeft = 18;
+        private const int TPSOffsetPoint1H_A = 19;
+        private const int SurveyPointH_A = 20;
+        private const int TPSOffsetPointV_A = 21;
+        private const int SurveyPointV_A = 22;
+        private const int F1 = 23;
+        private const int F2 = 24;
+        private const int SurveyPointH_V = 25;
+        private const int TPSOffset = 26;
     }
 
     /// <summary>The positions of the code page's texts in the measure screen's strings, after the screen's own.</summary>

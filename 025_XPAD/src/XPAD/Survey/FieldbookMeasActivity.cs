@@ -145,33 +145,33 @@ namespace XPAD.Survey
       // this array.
       if (CurrentMeasure is FieldbookMeasureGPS)
       {
-        AppBar.Title = Strings[CConst.c_zxcvPointMeasure] + " " + (CurrentMeasure as FieldbookMeasureGPS).PointName + MIRITIA.Core.Common.CRCR; //GPS-Messung
-        Pages = new string[5] { Strings[CConst.c_zxcvPoint], Strings[CConst.c_zxcvCode], Strings[CConst.c_zxcvSketch], Strings[CConst.c_zxcvGPSQuality], Strings[zxcvGPSSettingWithPara] };
+        AppBar.Title = Strings[CConst.c_PointMeasure] + " " + (CurrentMeasure as FieldbookMeasureGPS).PointName + MIRITIA.Core.Common.CRCR; //GPS-Messung
+        Pages = new string[5] { Strings[CConst.c_Point], Strings[CConst.c_Code], Strings[CConst.c_Sketch], Strings[CConst.c_GPSQuality], Strings[GPSSettingWithPara] };
       }
       else if (CurrentMeasure is FieldbookMeasureGPSDistDist)
       {
-        AppBar.Title = Strings[CConst.c_zxcvDistDist] + " " + (CurrentMeasure as FieldbookMeasureGPSDistDist).PointName + MIRITIA.Core.Common.CRCR; //Distanz-Distanz-Einschnitt
-        Pages = new string[4] { Strings[CConst.c_zxcvPoint], Strings[CConst.c_zxcvGPS], Strings[CConst.c_zxcvCode], Strings[CConst.c_zxcvSketch] };
+        AppBar.Title = Strings[CConst.c_DistDist] + " " + (CurrentMeasure as FieldbookMeasureGPSDistDist).PointName + MIRITIA.Core.Common.CRCR; //Distanz-Distanz-Einschnitt
+        Pages = new string[4] { Strings[CConst.c_Point], Strings[CConst.c_GPS], Strings[CConst.c_Code], Strings[CConst.c_Sketch] };
       }
       else if (CurrentMeasure is FieldbookMeasureGPSAlignOffset)
       {
-        AppBar.Title = Strings[CConst.c_zxcvAlignMeasure] + " " + (CurrentMeasure as FieldbookMeasureGPSAlignOffset).PointName + MIRITIA.Core.Common.CRCR; //Ausrichtungsmessung
-        Pages = new string[4] { Strings[CConst.c_zxcvPoint], Strings[CConst.c_zxcvCode], Strings[CConst.c_zxcvSketch], Strings[zxcvGPSSettingLeft] };
+        AppBar.Title = Strings[CConst.c_AlignMeasure] + " " + (CurrentMeasure as FieldbookMeasureGPSAlignOffset).PointName + MIRITIA.Core.Common.CRCR; //Ausrichtungsmessung
+        Pages = new string[4] { Strings[CConst.c_Point], Strings[CConst.c_Code], Strings[CConst.c_Sketch], Strings[GPSSettingLeft] };
       }
       else if (CurrentMeasure is FieldbookMeasureTPS)
       {
-        AppBar.Title = Strings[CConst.c_zxcvTPSMeasure] + " " + (CurrentMeasure as FieldbookMeasureTPS).PointName + MIRITIA.Core.Common.CRCR; //TPS-Messung
+        AppBar.Title = Strings[CConst.c_TPSMeasure] + " " + (CurrentMeasure as FieldbookMeasureTPS).PointName + MIRITIA.Core.Common.CRCR; //TPS-Messung
         TPSMeasureMode tpsMode = (CurrentMeasure as FieldbookMeasureTPS).MeasureMode;
         if ((tpsMode == TPSMeasureMode.Standard) || (tpsMode == TPSMeasureMode.OnlyHA))
-          Pages = new string[5] { Strings[CConst.c_zxcvPoint], Strings[CConst.c_zxcvCode], Strings[CConst.c_zxcvSketch], Strings[CConst.c_zxcvTPSMeasure], Strings[CConst.c_zxcvSurveyPoint] };
+          Pages = new string[5] { Strings[CConst.c_Point], Strings[CConst.c_Code], Strings[CConst.c_Sketch], Strings[CConst.c_TPSMeasure], Strings[CConst.c_SurveyPoint] };
         else if (tpsMode == TPSMeasureMode.OffsetHA)
-          Pages = new string[6] { Strings[CConst.c_zxcvPoint], Strings[CConst.c_zxcvCode], Strings[CConst.c_zxcvSketch], Strings[CConst.c_zxcvTPSMeasure], Strings[zxcvTPSOffsetPoint1H_A], Strings[zxcvSurveyPointH_A] };
+          Pages = new string[6] { Strings[CConst.c_Point], Strings[CConst.c_Code], Strings[CConst.c_Sketch], Strings[CConst.c_TPSMeasure], Strings[TPSOffsetPoint1H_A], Strings[SurveyPointH_A] };
         else if (tpsMode == TPSMeasureMode.OffsetVA)
-          Pages = new string[6] { Strings[CConst.c_zxcvPoint], Strings[CConst.c_zxcvCode], Strings[CConst.c_zxcvSketch], Strings[CConst.c_zxcvTPSMeasure], Strings[zxcvTPSOffsetPointV_A], Strings[zxcvSurveyPointV_A] };
+          Pages = new string[6] { Strings[CConst.c_Point], Strings[CConst.c_Code], Strings[CConst.c_Sketch], Strings[CConst.c_TPSMeasure], Strings[TPSOffsetPointV_A], Strings[SurveyPointV_A] };
         else if (tpsMode == TPSMeasureMode.F1F2)
-          Pages = new string[6] { Strings[CConst.c_zxcvPoint], Strings[CConst.c_zxcvCode], Strings[CConst.c_zxcvSketch], Strings[zxcvF1], Strings[zxcvF2], Strings[zxcvSurveyPointH_V] };
+          Pages = new string[6] { Strings[CConst.c_Point], Strings[CConst.c_Code], Strings[CConst.c_Sketch], Strings[F1], Strings[F2], Strings[SurveyPointH_V] };
         else if (tpsMode == TPSMeasureMode.OffsetDistance)
-          Pages = new string[6] { Strings[CConst.c_zxcvPoint], Strings[CConst.c_zxcvCode], Strings[CConst.c_zxcvSketch], Strings[CConst.c_zxcvTPSMeasure], Strings[CConst.c_zxcvSurveyPoint], Strings[zxcvTPSOffset] };
+          Pages = new string[6] { Strings[CConst.c_Point], Strings[CConst.c_Code], Strings[CConst.c_Sketch], Strings[CConst.c_TPSMeasure], Strings[CConst.c_SurveyPoint], Strings[TPSOffset] };
       }
       // Pages must be set before the adapter is created, because Count reads it.
       InitViewPager();
@@ -269,7 +269,7 @@ namespace XPAD.Survey
 				if (!MIRITIA.Core.Common.ValidNameExt(strPointName.Trim()))
 				{
           result = false;
-          MIRITIA.Messages.MessageWarningOK(this, Strings[CConst.c_zxcvWarning], Strings[CConst.c_zxcvInvalidPointName]);
+          MIRITIA.Messages.MessageWarningOK(this, Strings[CConst.c_Warning], Strings[CConst.c_InvalidPointName]);
           // Jumps back to the first tab, so the user sees the name field that caused the warning.
           Indicator.SetCurrentItem(0);
           if (PointPage != null)
@@ -289,7 +289,7 @@ namespace XPAD.Survey
           else
           {
             result = false;
-            MIRITIA.Messages.MessageWarningOK(this, Strings[CConst.c_zxcvWarning], Strings[CConst.c_zxcvInvalidPointName] + MIRITIA.Core.Common.CRCR + Strings[CConst.c_zxcvWarningPointname]);
+            MIRITIA.Messages.MessageWarningOK(this, Strings[CConst.c_Warning], Strings[CConst.c_InvalidPointName] + MIRITIA.Core.Common.CRCR + Strings[CConst.c_WarningPointname]);
             Indicator.SetCurrentItem(0);
             if (PointPage != null)
               PointPage.NameInput.EditComponent.RequestFocus();
@@ -459,7 +459,7 @@ namespace XPAD.Survey
           {
             bool bResult = Document.Survey.CalcPointAverage(pt, false);
             // Averaging runs in a separate activity. Its result comes back through
-            // OnActivityResult with c_zxcvActivatePointAverage.
+            // OnActivityResult with c_ActivatePointAverage.
             Avarage(pt);
           }
         }
@@ -474,7 +474,7 @@ namespace XPAD.Survey
       // this point.
       Document.Survey.ClearTmpTopoPointList();
       Document.Survey.AddTmpTopoPointObj(a_Pt);
-      this.StartActivityForResult(IntActivityPage, CConst.c_zxcvActivatePointAverage);
+      this.StartActivityForResult(IntActivityPage, CConst.c_ActivatePointAverage);
  		}
 
 
@@ -504,20 +504,20 @@ namespace XPAD.Survey
       if (PointPage.LatitudeInput.Visibility != ViewStates.Gone)
       {
         string[] strs = new string[] {
-          PointPage.LatitudeInput.EditComponent.Text, CConst.c_zxcvUnitNone,
-          PointPage.LongitudeInput.EditComponent.Text, CConst.c_zxcvUnitNone,
+          PointPage.LatitudeInput.EditComponent.Text, CConst.c_UnitNone,
+          PointPage.LongitudeInput.EditComponent.Text, CConst.c_UnitNone,
           PointPage.GpsHeightInput.EditComponent.Text };
         str = string.Concat(strs);
       }
       if ((PointPage != null) && (CodePage != null))
       {
         string[] strs1 = new string[] {
-                PointPage.NameInput.EditComponent.Text, CConst.c_zxcvUnitNone,
-                CodePage.codesPanel.EditComponent.Text, CConst.c_zxcvUnitNone,
-                PointPage.FirstCoordInput.EditComponent.Text, CConst.c_zxcvUnitNone,
-                PointPage.SecondCoordInput.EditComponent.Text, CConst.c_zxcvUnitNone,
-                PointPage.ElevationInput.EditComponent.Text, CConst.c_zxcvUnitNone,
-                PointPage.DateTimeInput.EditComponent.Text, CConst.c_zxcvUnitNone,
+                PointPage.NameInput.EditComponent.Text, CConst.c_UnitNone,
+                CodePage.codesPanel.EditComponent.Text, CConst.c_UnitNone,
+                PointPage.FirstCoordInput.EditComponent.Text, CConst.c_UnitNone,
+                PointPage.SecondCoordInput.EditComponent.Text, CConst.c_UnitNone,
+                PointPage.ElevationInput.EditComponent.Text, CConst.c_UnitNone,
+                PointPage.DateTimeInput.EditComponent.Text, CConst.c_UnitNone,
                 str };
         return string.Concat(strs1);
       }
@@ -531,7 +531,7 @@ namespace XPAD.Survey
 				m_TextEdit = new TextEdit(this);
 			else
 				m_TextEdit.Text = "";
-			BaseDlgKeyboardActivity.SetDlgKeyboard(Strings[CConst.c_zxcvSketch], m_TextEdit);
+			BaseDlgKeyboardActivity.SetDlgKeyboard(Strings[CConst.c_Sketch], m_TextEdit);
       Intent intKeyboard = new Intent(this, typeof(BaseDlgKeyboardActivity));
       this.StartActivityForResult(intKeyboard, REQUEST_FIELDCODE_SETTINGS);
 		}
@@ -855,7 +855,7 @@ namespace XPAD.Survey
             {
               if (bNextAlert)
               {
-                MIRITIA.Messages.MessageInformationYesNo(this, Strings[CConst.c_zxcvWarning], Strings[CConst.c_zxcvWarningPointname] + MIRITIA.Core.Common.CRCR + Strings[CConst.c_zxcvOverwritePoint], AlertDialogButton);
+                MIRITIA.Messages.MessageInformationYesNo(this, Strings[CConst.c_Warning], Strings[CConst.c_WarningPointname] + MIRITIA.Core.Common.CRCR + Strings[CConst.c_OverwritePoint], AlertDialogButton);
               }
               else
               {
@@ -896,7 +896,7 @@ namespace XPAD.Survey
           }
         } //if (resultCode == Result.Ok)
       } //else if (requestCode == ActionCheckPoint)
-      else if (requestCode == CConst.c_zxcvActivatePointAverage)
+      else if (requestCode == CConst.c_ActivatePointAverage)
       {
         // This result is handled whatever the result code is. The averaged point is written back,
         // and then the activity closes with Ok.
@@ -909,7 +909,7 @@ namespace XPAD.Survey
         Document.Survey.AddTmpMeasureObj(CurrentMeasure);
         SetResult(Result.Ok, returnIntent);
         Finish();
-      } // else if (requestCode == CConst.c_zxcvActivatePointAverage)
+      } // else if (requestCode == CConst.c_ActivatePointAverage)
       else if (requestCode == REQUEST_FIELDCODE_SETTINGS)
       {
         if (resultCode == Result.Ok)
