@@ -372,12 +372,12 @@ namespace XPAD.Survey
 			#region On Timer
 			private void OnTimerElapsed ()
 			{
-				// currentStep counts elapsed milliseconds. For example, with an Interval of 250
-				// and an UpdateFrequency of 1000, the panels refresh every fourth tick.
-				currentStep +=  (int)PollTimer.Interval;
-				if ( currentStep >= instrument.TPSProfile.TPSSettings.UpdateFrequency )
+				// elapsedMilliseconds counts the time since the last refresh. For example, with an
+				// Interval of 250 and an UpdateFrequency of 1000, the panels refresh every fourth tick.
+				elapsedMilliseconds +=  (int)PollTimer.Interval;
+				if ( elapsedMilliseconds >= instrument.TPSProfile.TPSSettings.UpdateFrequency )
 				{
-					currentStep = 0;
+					elapsedMilliseconds = 0;
 					tpsPanel.Update ( false );
 					panelCoords.Update ();
 					if ( progressBar.Visibility == ViewStates.Visible )

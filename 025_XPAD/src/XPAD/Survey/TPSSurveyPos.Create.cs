@@ -238,7 +238,7 @@ namespace XPAD.Survey
                 (ViewStates)Surveying.ConstantTable.GetInt(283681), Surveying.ConstantTable.GetInt(283685));
             BottomBar.RegisterBarListener(this);
 
-            sampleCount = -1;
+            measureStage = -1;
 
             m_BubblePos = MainActivity.AppActivity.BubbleCurrentPosition;
             bubbleView = FindViewById<MIRITIA.Components.UI.eBubbleView>(Resource.Id.eBubble);
@@ -297,7 +297,7 @@ namespace XPAD.Survey
             ApplyMeasureMode(false);
                         
             // Obtenemos el valor para refrescar la lectura
-            currentStep = instrument.TPSProfile.TPSSettings.UpdateFrequency;
+            elapsedMilliseconds = instrument.TPSProfile.TPSSettings.UpdateFrequency;
             // System.Timers.Timer raises Elapsed on a thread-pool thread, not the UI thread, so
             // the handler must marshal any view updates back. The timer is created but not started
             // here.

@@ -24,10 +24,10 @@ namespace XPAD.Survey
         /// </summary>
         private void UpdateStageControls()
         {
-            // sampleCount selects the stage: 0 is entry, 1 and 2 are measuring with a visible
+            // measureStage selects the stage: 0 is entry, 1 and 2 are measuring with a visible
             // progress bar, 3 is done. Any other value changes no button visibility, and the lines
             // after the stage blocks disable all three panels and buttons.
-            if (sampleCount == 0)
+            if (measureStage == 0)
             {
                 BottomBar.SetButtonVisibility(Resource.Id.mnSurveyStart, ViewStates.Gone);
                 BottomBar.SetButtonVisibility(Resource.Id.mnRecord, ViewStates.Gone);
@@ -51,7 +51,7 @@ namespace XPAD.Survey
                 codeInput.Enabled = ResourceIds.GetInt(285889) != 0;
                 codeInput.Enabled = ResourceIds.GetInt(285893) != 0;
             }
-            else if (sampleCount == 1)
+            else if (measureStage == 1)
             {
 
                 BottomBar.SetButtonVisibility(Resource.Id.mnSurveyStart, ViewStates.Gone);
@@ -77,7 +77,7 @@ namespace XPAD.Survey
                 progressBar.Progress = 0;
 
             }
-            else if (sampleCount == 2)
+            else if (measureStage == 2)
             {
                 BottomBar.SetButtonVisibility(Resource.Id.mnSurveyStart, ViewStates.Gone);
                 // Invisible keeps the record button's space in the bar, unlike Gone, so the other
@@ -100,7 +100,7 @@ namespace XPAD.Survey
                 progressBar.Progress = 0;
                 codeInput.Enabled = ResourceIds.GetInt(286013) != 0;
             }
-            else if (sampleCount == 3)
+            else if (measureStage == 3)
             {
                 BottomBar.SetButtonVisibility(Resource.Id.mnSurveyStart, ViewStates.Gone);
                 BottomBar.SetButtonVisibility(Resource.Id.mnRecord, ViewStates.Gone);
@@ -124,14 +124,14 @@ namespace XPAD.Survey
 
             // Each panel or button is enabled in exactly one stage: the TPS panel in stage 1, the
             // coordinates panel in stage 0, and the save button in stage 3.
-            tpsPanel.Enabled = sampleCount == 1;
-            panelCoords.Enabled = sampleCount == 0;
-            saveButton.Enabled = sampleCount == 3;
+            tpsPanel.Enabled = measureStage == 1;
+            panelCoords.Enabled = measureStage == 0;
+            saveButton.Enabled = measureStage == 3;
 
             // actionButton can be null here, so it is checked before use.
             if (actionButton != null)
             {
-                actionButton.Enabled = sampleCount == 3;
+                actionButton.Enabled = measureStage == 3;
             }
         }
 

@@ -413,8 +413,8 @@ namespace XPAD.Survey
             else if (position == ResourceIds.GetInt(284185))
             {
                 // The same button either applies preferences or starts a measurement, depending on
-                // sampleCount.
-                if (sampleCount == ResourceIds.GetInt(284189))
+                // measureStage.
+                if (measureStage == ResourceIds.GetInt(284189))
                     ApplyPreferences();
                 else
                     OnMeasureRequested(ResourceIds.GetInt(284193) != 0);

@@ -139,7 +139,7 @@ namespace XPAD.Survey
                     // before the status is reported.
                     MIRITIA.Messages.MessageWarningOK(this, MainActivity.APP_NAME, MessageTexts[29]);
                     UseAutoFace = false;
-                    ReportStatus(MSMENU_BASE_SIZE);
+                    ReportStatus(STAGE_ENTRY);
                 }
             }
         }

@@ -55,11 +55,11 @@ namespace XPAD.Survey {
         }
 
         /// <summary>
-        /// sampleCount doubles as the stage status; control updates must run on the UI thread,
+        /// measureStage holds the stage status; control updates must run on the UI thread,
         /// since this can be called from a measurement callback.
         /// </summary>
-        private void ReportStatus(int a_value) {
-            sampleCount = a_value;
+        private void ReportStatus(int stage) {
+            measureStage = stage;
             RunOnUiThread(new Action(UpdateStageControls));
         }
 
@@ -200,10 +200,10 @@ namespace XPAD.Survey {
                         topoPoint.ReflectorLess = (int)instrument.TPSProfile.TPSSettings.ReflectorType == ResourceIds.GetInt(285181);
                         if (IsNameLocked)
                         {
-                            // In coded survey mode, when sampleCount matches this value, only the
+                            // In coded survey mode, when measureStage matches this value, only the
                             // status is reported and the storage screen is not opened for this
                             // reading.
-                            if (measureMode == TPSMeasureMode.CodedSurvey && sampleCount == ResourceIds.GetInt(285185))
+                            if (measureMode == TPSMeasureMode.CodedSurvey && measureStage == ResourceIds.GetInt(285185))
                                 ReportStatus(ResourceIds.GetInt(285189));
                             else
                             {

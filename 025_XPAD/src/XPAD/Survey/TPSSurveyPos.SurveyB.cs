@@ -60,7 +60,7 @@ namespace XPAD.Survey
             HeigthAngles = 4,
         }
 
-        /// <summary>The entry stage (sampleCount 0) that a measure left without a position returns the screen to.</summary>
-        const int MSMENU_BASE_SIZE = 0;
+        /// <summary>The entry stage (measureStage 0) that a measure left without a position returns the screen to.</summary>
+        const int STAGE_ENTRY = 0;
     }
 }

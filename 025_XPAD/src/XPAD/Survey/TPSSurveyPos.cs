@@ -79,7 +79,7 @@ namespace XPAD.Survey
 		private ProgressBar progressBar;
 		private Button saveButton;
 		private TPSMeasureMode measureMode;
-		private int currentStep;
+		private int elapsedMilliseconds;
 		private TextView statusText;
 		private Button actionButton;
 		private DistanceEdit distanceEdit;
@@ -100,7 +100,7 @@ namespace XPAD.Survey
 		private bool KeepPointName;
 		private bool IsNameLocked;
 		private bool SuppressBubble;
-		private int sampleCount;
+		private int measureStage;
 
 		private bool isBusy;
 		private bool isPointSaved;
