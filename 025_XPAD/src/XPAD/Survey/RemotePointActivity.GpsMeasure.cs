@@ -48,9 +48,9 @@ namespace XPAD.Survey
             // The list is rebuilt on every call, so the entries always follow the current State.
             List<QuickAction> ActionItems = new List<QuickAction>();
 
-            // The first entry is added only when State is nonzero, so in state zero every later
-            // entry sits one place earlier in the list.
-            if ((int)State != 0)
+            // The first entry is added only when State is not First, so in the First state every
+            // later entry sits one place earlier in the list.
+            if (State != PageRequest.First)
                 ActionItems.Add(new QuickAction(Labels[ResourceIds.GetInt(53912)],
                     (long)ResourceIds.GetInt(53916)));
 
