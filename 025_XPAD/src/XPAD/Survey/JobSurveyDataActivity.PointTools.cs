@@ -104,19 +104,19 @@ namespace XPAD.Survey
 
 		private void OnInvertSignMenuItemClick(int iType)
 		{
-			SearchOptions epsg = (SearchOptions)iType;
+			SearchOptions options = (SearchOptions)iType;
 			// Both helpers test bit masks, so a value carrying both the InvertX and InvertY bits
 			// flips both coordinates in one pass. A value with neither bit does nothing and saves
 			// nothing.
-			if(ChangesXCoordinate(epsg) || ChangesYCoordinate(epsg))
+			if(ChangesXCoordinate(options) || ChangesYCoordinate(options))
 			{
 				for(int i = 0; i < this.SurveyData.Survey.TopoPoints.Count; i++)
 				{
-					if(ChangesXCoordinate(epsg))
+					if(ChangesXCoordinate(options))
 					{
 						((TTopoPoint)this.SurveyData.Survey.TopoPoints[i]).PointPosition.X *= -1;
 					}
-					if(ChangesYCoordinate(epsg))
+					if(ChangesYCoordinate(options))
 					{
 						((TTopoPoint)this.SurveyData.Survey.TopoPoints[i]).PointPosition.Y *= -1;
 					}
@@ -128,14 +128,14 @@ namespace XPAD.Survey
 			}
 		}
 		
-		private bool ChangesXCoordinate(SearchOptions i)
+		private bool ChangesXCoordinate(SearchOptions options)
 		{
-			return ((int)i & (int)SearchOptions.Horizontal) == (int)SearchOptions.Horizontal;
+			return ((int)options & (int)SearchOptions.Horizontal) == (int)SearchOptions.Horizontal;
 		}
 		
-		private bool ChangesYCoordinate(SearchOptions i)
+		private bool ChangesYCoordinate(SearchOptions options)
 		{
-			return ((int)i & (int)SearchOptions.Vertical) == (int)SearchOptions.Vertical;
+			return ((int)options & (int)SearchOptions.Vertical) == (int)SearchOptions.Vertical;
 		}
 		
 		private void ResetZCoordinates()
