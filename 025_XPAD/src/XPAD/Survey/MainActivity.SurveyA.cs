@@ -17,11 +17,11 @@ namespace XPAD
 
         /// <summary>
         /// The survey mode in which a GPS measure is checked against the precision limits before it
-        /// is taken: mode 0, in which GPSSurvey asks the same HRMS/VRMS question.
+        /// is taken: mode None, in which GPSSurvey asks the same HRMS/VRMS question.
         /// </summary>
         public static class App_Mode
         {
-            public const XPAD.Survey.GPSSurveyMode Gnss = (XPAD.Survey.GPSSurveyMode)0;
+            public const XPAD.Survey.GPSSurveyMode Gnss = XPAD.Survey.GPSSurveyMode.None;
         }
     }
 }
