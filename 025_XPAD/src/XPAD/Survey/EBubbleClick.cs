@@ -278,7 +278,7 @@ namespace XPAD.Survey
             // and the distance unit.
             var intent = calibrate_tilted_pole.SetFlags((ActivityFlags)0);
             intent = calibrate_tilted_pole.PutExtra(AndroidUtil.AddressApk, @sBTAddress);
-            intent = calibrate_tilted_pole.PutExtra(AndroidUtil.UnitsApk, (int)iDistanceUnit);
+            intent = calibrate_tilted_pole.PutExtra(AndroidUtil.UnitsApk, iDistanceUnit);
             activity.StartActivityForResult(calibrate_tilted_pole, iRequestCode);
         }
 

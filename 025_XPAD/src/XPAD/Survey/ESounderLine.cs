@@ -30,7 +30,7 @@ namespace XPAD.Survey
 
             if (Visible == true)
             {
-                bRet = base.DrawBase(cad, mode, iColor, iLType, (Int16)Global.MOD_MAP_DWG_WIDTH, dGlobalLTScale);
+                bRet = base.DrawBase(cad, mode, iColor, iLType, Global.MOD_MAP_DWG_WIDTH, dGlobalLTScale);
             }
 
             return bRet;
@@ -110,7 +110,7 @@ namespace XPAD.Survey
                 // existing record is opened for editing.
                 if (Handle == Int64.MaxValue)
                 {
-                    Handle = db.AppendRecord((Int16)APP_ENTITIES.TYPE_ESOU_LINE, (ushort)CommandLineInvoker.SURVEY_VERSION_2017_11_05, (uint)DataFlags);
+                    Handle = db.AppendRecord((Int16)APP_ENTITIES.TYPE_ESOU_LINE, CommandLineInvoker.SURVEY_VERSION_2017_11_05, DataFlags);
                     bNew = (Handle > 0);
                 }
                 else

@@ -114,7 +114,7 @@ namespace XPAD.Survey
             ((DoubleEdit)HorizOffsetInput.EditComponent).Value = (this.measure as FieldbookMeasureGPSAlignOffset).HorizOffset;
             // A missing vertical offset leaves the field empty instead of showing zero.
             if ((this.measure as FieldbookMeasureGPSAlignOffset).VertOffset.IsValue)
-                ((DoubleEdit)VertOffsetInput.EditComponent).Value = (double)(this.measure as FieldbookMeasureGPSAlignOffset).VertOffset.Value;
+                ((DoubleEdit)VertOffsetInput.EditComponent).Value = (this.measure as FieldbookMeasureGPSAlignOffset).VertOffset.Value;
             else
                 ((TextView)VertOffsetInput.EditComponent).Text = "";
             // The caption here is an index into Activity.Strings looked up from a resource, so

@@ -120,11 +120,11 @@ namespace XPAD.Survey
             // A vertical distance may be absent; then the field is cleared to an empty text rather
             // than showing zero.
             if ((this.measure as FieldbookMeasureGPSDistDist).VertDistanceFrom1.IsValue)
-                ((DoubleEdit)VertDistance1Input.EditComponent).Value = (double)(this.measure as FieldbookMeasureGPSDistDist).VertDistanceFrom1.Value;
+                ((DoubleEdit)VertDistance1Input.EditComponent).Value = (this.measure as FieldbookMeasureGPSDistDist).VertDistanceFrom1.Value;
             else
                 ((TextView)VertDistance1Input.EditComponent).Text = "";
             if ((this.measure as FieldbookMeasureGPSDistDist).VertDistanceFrom2.IsValue)
-                ((DoubleEdit)VertDistance2Input.EditComponent).Value = (double)(this.measure as FieldbookMeasureGPSDistDist).VertDistanceFrom2.Value;
+                ((DoubleEdit)VertDistance2Input.EditComponent).Value = (this.measure as FieldbookMeasureGPSDistDist).VertDistanceFrom2.Value;
             else
                 ((TextView)VertDistance2Input.EditComponent).Text = "";
 

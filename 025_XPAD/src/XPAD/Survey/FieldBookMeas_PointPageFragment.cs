@@ -300,7 +300,7 @@ namespace XPAD.Survey
                     // showing a number.
                     if (point.BasePos.Z.IsValue == true)
                     {
-                        this.ElevationInput.EditComponent.Value = (double)point.BasePos.Z.Value;
+                        this.ElevationInput.EditComponent.Value = point.BasePos.Z.Value;
                     }
                     else
                     {
@@ -339,7 +339,7 @@ namespace XPAD.Survey
                     }
                     if (point.PointPos.Z.IsValue == true)
                     {
-                        this.ElevationInput.EditComponent.Value = (double)point.PointPos.Z.Value;
+                        this.ElevationInput.EditComponent.Value = point.PointPos.Z.Value;
                     }
                     else
                     {
@@ -381,7 +381,7 @@ namespace XPAD.Survey
                 }
                 if (point.PointPos.Z.IsValue == true)
                 {
-                    this.ElevationInput.EditComponent.Value = (double)point.PointPos.Z.Value;
+                    this.ElevationInput.EditComponent.Value = point.PointPos.Z.Value;
                 }
                 else
                 {
@@ -419,7 +419,7 @@ namespace XPAD.Survey
                 }
                 if (point.PointPos.Z.IsValue == true)
                 {
-                    this.ElevationInput.EditComponent.Value = (double)point.PointPos.Z.Value;
+                    this.ElevationInput.EditComponent.Value = point.PointPos.Z.Value;
                 }
                 else
                 {
@@ -471,7 +471,7 @@ namespace XPAD.Survey
                 }
                 if (point.StationPos.Z.IsValue == true)
                 {
-                    this.ElevationInput.EditComponent.Value = (double)point.StationPos.Z.Value;
+                    this.ElevationInput.EditComponent.Value = point.StationPos.Z.Value;
                 }
                 else
                 {
@@ -502,7 +502,7 @@ namespace XPAD.Survey
                     }
                     if (point.PointPos.Z.IsValue == true)
                     {
-                        this.ElevationInput.EditComponent.Value = (double)point.PointPos.Z.Value;
+                        this.ElevationInput.EditComponent.Value = point.PointPos.Z.Value;
                     }
                     else
                     {

@@ -82,7 +82,7 @@ namespace XPAD.Survey
 		  Sketch.CreateSketchWithFooter = MainActivity.AppActivity.AppSettings.CreateSketchWithFooter;
 			ApplySymbolStyle = false;
 			SymbolCode = MainActivity.AppActivity.TPointSymbol.Default;
-			SymbolIndex = (short)MainActivity.AppActivity.TPointSymbol.Color;
+			SymbolIndex = MainActivity.AppActivity.TPointSymbol.Color;
 			SymbolSize = MainActivity.AppActivity.TPointSymbol.Size;
       DefaultLayer = EntityLayer.DefaultColor;
       // Without a measurement there is nothing to edit, so the activity closes before the tabs are

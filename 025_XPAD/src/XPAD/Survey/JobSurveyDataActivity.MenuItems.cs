@@ -154,7 +154,7 @@ namespace XPAD.Survey
 							FieldbookBase item = _control.CheckedItems[i] as FieldbookBase;
 							if (item != null)
 							{
-								SurveyData.Survey.TempMeasList.Add((XPAD.FieldbookBase)item);
+								SurveyData.Survey.TempMeasList.Add(item);
 							}
 						}
 					}

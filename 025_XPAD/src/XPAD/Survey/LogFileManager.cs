@@ -151,7 +151,7 @@ namespace XPAD.Survey
 
             // Get selected log file
             this.m_iPosition = XPad.NoParameter;
-            this.m_sMode = (short)MODE_VIEW;
+            this.m_sMode = MODE_VIEW;
             // The intent extra chooses the initial source: 0 is Standard and 1 is Alternate. It
             // defaults to Standard when the extra is absent.
             this.m_llSource = (LogFileType)Intent.GetIntExtra(XPad.INTENTPARAM_SELECTEDPARAM, 0);
@@ -283,7 +283,7 @@ namespace XPAD.Survey
                         if (this.m_Adapter.State == LogFileListAdapter.AdapterState.Normal
                             || this.m_Adapter.State == LogFileListAdapter.AdapterState.DownloadMode)
                         {
-                            this.m_sMode = (short)MODE_VIEW;
+                            this.m_sMode = MODE_VIEW;
 
                             this.m_Adapter.DeleteWithSwipe = (XPad.AppOptions.SwipeRightToDelete != 0);
                             this.m_Adapter.ClearSelection();
@@ -764,7 +764,7 @@ namespace XPAD.Survey
                     // from 0 up to below 100; with 4 files the steps are 0, 25, 50, 75.
                     // Multiplying by 100 before dividing keeps the integer division from always
                     // giving 0.
-                    UpdateProgressProc((int)(100 * iCount / iIndex));
+                    UpdateProgressProc(100 * iCount / iIndex);
                     // Items are read in checked order, and each one is downloaded under its
                     // instrument file name into the same folder.
                     logFileData = this.m_Adapter.CheckedItems[iCount] as LogFileData;

@@ -634,13 +634,13 @@ namespace XPAD.Survey
 					}
 					else
 					{
-						new FileSizeTask((XPAD.Survey.LogGPSDataActivity)this).Execute("");
+						new FileSizeTask(this).Execute("");
 					}
 				}
 				else
 				{
 				
-					new FileSizeTask((XPAD.Survey.LogGPSDataActivity)this).Execute("");
+					new FileSizeTask(this).Execute("");
 				}
 			}
 			else if (FStatic)

@@ -226,8 +226,8 @@ namespace XPAD.Survey
             {
             // The flags arrive in the order RunSaveTask packs them: scan first, then measurement.
             // bool.ToString gives "True" or "False", which Convert.ToBoolean parses back.
-            bool remoteScan = Convert.ToBoolean(((Java.Lang.String)args[0]).ToString());
-            bool remoteMeasurement = Convert.ToBoolean(((Java.Lang.String)args[1]).ToString());
+            bool remoteScan = Convert.ToBoolean(args[0].ToString());
+            bool remoteMeasurement = Convert.ToBoolean(args[1].ToString());
 
             // The result returned here is what the waiting task reports to its completion
             // callback.

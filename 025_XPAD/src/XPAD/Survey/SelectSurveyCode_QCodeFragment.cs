@@ -272,7 +272,7 @@ namespace XPAD.Survey
 
                     // Obtenemos el ancho de la pantalla para establecer la restricción a cada código.
                     // En cada columna sólo cabrán 3 códigos.
-                    convertView.LayoutParameters = new Android.Widget.AbsListView.LayoutParams(((int)(((MIRITIA.Core.Graphics.GetDeviceSize(this.activity).X / 3) - 15))), MIRITIA.Core.Graphics.DPToPixel(this.activity, 53));
+                    convertView.LayoutParameters = new Android.Widget.AbsListView.LayoutParams(((MIRITIA.Core.Graphics.GetDeviceSize(this.activity).X / 3) - 15), MIRITIA.Core.Graphics.DPToPixel(this.activity, 53));
                 }
 
                 Android.Widget.TextView viewById = convertView.FindViewById<Android.Widget.TextView>(2131427573);

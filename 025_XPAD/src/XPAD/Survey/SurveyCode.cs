@@ -94,12 +94,12 @@ namespace XPAD.Survey
             outputStream.WriteUTF(this.Code);
             outputStream.WriteUTF(this.Description);
             outputStream.WriteShort((short)this.Type);
-            outputStream.WriteShort((short)this.SymbolID);
+            outputStream.WriteShort(this.SymbolID);
             outputStream.WriteFloat(this.SymbolSize);
             outputStream.WriteInt(this.LayerID);
             outputStream.WriteUTF(this.LayerName);
-            outputStream.WriteShort((short)this.Color);
-            outputStream.WriteShort((short)this.LinetypeID);
+            outputStream.WriteShort(this.Color);
+            outputStream.WriteShort(this.LinetypeID);
             outputStream.WriteLong(this.LastUsedDateTime);
             outputStream.WriteUTF(this.FeatureName);
         }

@@ -467,7 +467,7 @@ namespace XPAD.Survey
                             {
                                 this.acSurveyCode.codePage = new SurveyCode_Page1Fragment(this.acSurveyCode);
                             }
-                            fragment = (SurveyCode_Page1Fragment)this.acSurveyCode.codePage;
+                            fragment = this.acSurveyCode.codePage;
                             break;
                         case TAB_PAGE2:
                             if (this.acSurveyCode.layerPage == null)

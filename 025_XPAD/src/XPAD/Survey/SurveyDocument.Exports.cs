@@ -407,7 +407,7 @@ namespace XPAD.Survey
 
             if (iIndex >= 0 && iIndex < ProjectContext.Survey.StakeoutReport.Count)
             {
-                StakeoutData Item = (StakeoutData)ProjectContext.Survey.StakeoutReport[iIndex];
+                StakeoutData Item = ProjectContext.Survey.StakeoutReport[iIndex];
 
                 iType = (int)Item.ReportDataType;
                 sTargetPoint = Item.TargetPoint;

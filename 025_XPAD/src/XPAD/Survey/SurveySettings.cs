@@ -297,7 +297,7 @@ namespace XPAD.Survey
 
           // Save always writes the full layout, so the record version stamped on append must be
           // one that makes Load read every block below.
-          db.Write( (short)SecsOnPoint );
+          db.Write( SecsOnPoint );
 					// These constant shorts fill the slots that Load reads and discards.
 					db.Write( (short) 2 );
           db.Write( (int)Options );

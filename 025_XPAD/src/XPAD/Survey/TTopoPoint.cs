@@ -564,12 +564,12 @@ namespace XPAD.Survey
                         if (LicenseManager.IsFeatureTen() && (GISData.Length>XADCollection.MIN_ACAD_ATTRIBUTES))
                         {
                             string strSIG = docMain.LibraryGIS.Attributes_ASCIIOut(GISData);
-                            string[] strParsGIS = strSIG.Split((char)XADCollection.NOJABA_SEP);
+                            string[] strParsGIS = strSIG.Split(XADCollection.NOJABA_SEP);
                             for (int i = 0; i < strParsGIS.Length; i+=2)
                             {
                                 if (strParsGIS[i].Length > 0)
                                 {
-                                    string[] strAtts = strParsGIS[i].Split((char)XADCollection.NOJABA_AND);
+                                    string[] strAtts = strParsGIS[i].Split(XADCollection.NOJABA_AND);
                                     if (strAtts.Length >= 2)
                                     {
                                         ypoint += docMain.CadConfig.PointLabelHeight * 2.5;

@@ -297,7 +297,7 @@ namespace XPAD.Survey
                     AppDocument.Survey.ClearTmpMeasureList();
                     AppDocument.Survey.AddTmpMeasureObj(mMeasureList[v_int]);
                     Intent intent = new Intent(Activity, typeof(FieldBookMeasActivity));
-                    intent.PutExtra("pointcode", (String)this.TargetPoint.PointName);
+                    intent.PutExtra("pointcode", this.TargetPoint.PointName);
                     intent.PutExtra("readonly", true);
                     ((Activity)HostActivity).StartActivityForResult(intent, 3);
                     break;
