@@ -261,14 +261,14 @@ namespace XPAD.Survey
                         intent = new Intent(this, typeof(TopoPointActivity));
                         intent.PutExtra(StringTable.GetString2(25646), ResourceIds.GetInt(167079) != 0);
                         intent.PutExtra(StringTable.GetString2(26604), ResourceIds.GetInt(167083) != 0);
-                        this.StartActivityForResult(intent, FourthCountCode);
+                        this.StartActivityForResult(intent, AddSecondListPointRequest);
                     } break;
                 case 3:
                     {
                         intent = new Intent(this, typeof(SurveyCodeActivity));
                         intent.PutExtra(StringTable.GetString2(25646), ResourceIds.GetInt(167087) != 0);
                         // Codes use their own entry screen and request code.
-                        this.StartActivityForResult(intent, SecondIndexCode);
+                        this.StartActivityForResult(intent, AddCodeRequest);
                     } break;
             }
         }

@@ -42,7 +42,7 @@ namespace XPAD.Survey
 					FirstPointsFragment.AddNewPoint (TmpPt);
 				}
 			}
-			else if	(requestCode == SecondStateCode)
+			else if	(requestCode == EditPointRequest)
 			{
 				if	(((int)resultCode == Surveying.ResourceIds.GetInt (165907))
 				&&	(data != null))
@@ -62,7 +62,7 @@ namespace XPAD.Survey
 					FieldBookPage.BookAdapter.ShowNotes (MainActivity.AppActivity.Document.DocumentSettings.ShowNotes);
 				}
 			}
-			else if	((requestCode == FourthCountCode)
+			else if	((requestCode == AddSecondListPointRequest)
 			&&	((int)resultCode == Surveying.ResourceIds.GetInt (165919)))
 			{
 				if	(data != null)
@@ -72,7 +72,7 @@ namespace XPAD.Survey
 					SecondPointsFragment.AddNewPoint (TmpPt);
 				}
 			}
-			else if	((requestCode == FirstIndexCode)
+			else if	((requestCode == EditReferencePointRequest)
 			&&	((int)resultCode == Surveying.ResourceIds.GetInt (165927)))
 			{
 				if	(data != null)
@@ -123,7 +123,7 @@ namespace XPAD.Survey
 					FieldBookPage.ReplaceEntry (Index, Note);
 				}
 			}
-			else if	((requestCode == SecondIndexCode)
+			else if	((requestCode == AddCodeRequest)
 			&&	((int)resultCode == Surveying.ResourceIds.GetInt (165971)))
 			{
 				if	(data != null)
@@ -197,7 +197,7 @@ namespace XPAD.Survey
 					string	Value	= data.GetStringExtra (Surveying.StringTable.GetString (245));
 					this.CodesPage.RunAsciiImport (Value);
 				}
-				else if	(requestCode == DialogMode)
+				else if	(requestCode == CopyPointsFileRequest)
 				{
 					// The page indicator position is mapped to a logical page index, so tab order
 					// can differ from page order.
@@ -235,7 +235,7 @@ namespace XPAD.Survey
 						SecondPointsFragment.ImportPointsFromGfd (Value);
 					}
 				}
-				else if	((requestCode == FourthLimitCode)
+				else if	((requestCode == GfdImportRequest)
 				&&	((int)resultCode == Surveying.ResourceIds.GetInt (166023)))
 				{
 					int	Page	= MapPageIndex (((TabPageIndicator)Indicator).CurrentPage);
@@ -281,7 +281,7 @@ namespace XPAD.Survey
 						FieldBookPage.BuildSurface ();
 					}
 				}
-				else if	((requestCode == SecondCountCode)
+				else if	((requestCode == ShiftBaseRequest)
 				&&	((int)resultCode == Surveying.ResourceIds.GetInt (166059)))
 				{
 					if	(FirstPointsFragment	!=	null)
@@ -289,7 +289,7 @@ namespace XPAD.Survey
 						FirstPointsFragment.PointsAdapter.NotifyDataSetChanged ();
 					}
 				}
-				else if	((requestCode == ThirdStateCode)
+				else if	((requestCode == MeasureElevationRequest)
 				&&	((int)resultCode == Surveying.ResourceIds.GetInt (166063)))
 				{
 					// The returned measure is read as a TPS measure, so the branch only runs while
@@ -309,7 +309,7 @@ namespace XPAD.Survey
 						FirstPointsFragment.PointsAdapter.NotifyDataSetChanged ();
 					}
 				}
-				else if	((requestCode == FourthStateCode)
+				else if	((requestCode == ShareFileRequest)
 				&&	((int)resultCode == Surveying.ResourceIds.GetInt (166071)))
 				{
 					// The upload project folder sits under the app data folder, and the station
@@ -322,7 +322,7 @@ namespace XPAD.Survey
 						FirstPointsFragment.StartCloudUpload (ProjectName, SSName, PointName);
 					}
 				}
-				else if	((requestCode == SecondToken)
+				else if	((requestCode == CloudConnectRequest)
 				&&	((int)resultCode == Surveying.ResourceIds.GetInt (166075))
 				&&	(FirstPointsFragment	!=	null))
 				{

@@ -136,7 +136,7 @@ namespace XPAD.Survey
 							MainActivity.AppActivity.DoOpenFileDialog(this,
 								string.Concat(Surveying.StringTable.GetString2(14410), Surveying.CommandLineInvoker.DirectorySeparator,
 								Surveying.StringTable.GetString2(3921), Surveying.CommandLineInvoker.DirectorySeparator),
-								DialogMode, Surveying.ConstantTable.GetInt(165879) != 0, Surveying.ConstantTable.GetInt(165883) != 0);
+								CopyPointsFileRequest, Surveying.ConstantTable.GetInt(165879) != 0, Surveying.ConstantTable.GetInt(165883) != 0);
 							// Returning here keeps ActiveSelectionMode as it is while the file
 							// dialog is open.
 							return;

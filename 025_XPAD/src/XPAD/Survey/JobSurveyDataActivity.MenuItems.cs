@@ -321,7 +321,7 @@ namespace XPAD.Survey
 						case 5:
 							{
 								Intent intent = new Intent(this, typeof(ShiftGPSBaseActivity));
-								this.StartActivityForResult(intent, this.SecondCountCode);
+								this.StartActivityForResult(intent, this.ShiftBaseRequest);
 								break;
 							}
 						case 6:

@@ -45,19 +45,19 @@ namespace XPAD.Survey
 
 		internal short
 			AddTopoPointRequest,
-			SecondStateCode,
-			ThirdStateCode,
-			FourthStateCode,
+			EditPointRequest,
+			MeasureElevationRequest,
+			ShareFileRequest,
 			AddNoteRequest,
 			EditNoteRequest,
 			ThirdFlagCode,
 			FieldbookSettingsRequest,
 			FieldbookRefreshRequest,
-			SecondCountCode,
+			ShiftBaseRequest,
 			ThirdCountCode,
-			FourthCountCode,
-			FirstIndexCode,
-			SecondIndexCode,
+			AddSecondListPointRequest,
+			EditReferencePointRequest,
+			AddCodeRequest,
 			CodeSelectionRequest,
 			CodeTextRequest,
 			CodeLabelRequest,
@@ -67,9 +67,9 @@ namespace XPAD.Survey
 			CodeNameRequest,
 			CodeSearchRequest,
 			PagedTextRequest,
-			FourthLimitCode,
-			DialogMode,
-			SecondToken;
+			GfdImportRequest,
+			CopyPointsFileRequest,
+			CloudConnectRequest;
 
 		internal TopoPointsFragment
 			FirstPointsFragment;

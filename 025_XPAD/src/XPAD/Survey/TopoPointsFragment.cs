@@ -416,7 +416,7 @@ namespace XPAD.Survey
 
 					if (!MIRITIA.Cloud.CloudService.IsAvailableAccessToken())
 					{
-						MIRITIA.Cloud.CloudService.Connect((int)SurveyActivity.SecondToken);
+						MIRITIA.Cloud.CloudService.Connect((int)SurveyActivity.CloudConnectRequest);
 						return;
 					}
 					ExportCheckedPointsForShare();
@@ -505,7 +505,7 @@ namespace XPAD.Survey
 				intent.PutExtra(StringTable.GetString2(1520), StringTable.GetString2(33023));
 				intent.PutExtra(StringTable.GetString2(3958), ResourceIds.GetInt(168779) != 0);
 				intent.PutExtra(StringTable.GetString2(3810), SurveyActivity.PageTitles[ResourceIds.GetInt(168783)]);
-				SurveyActivity.StartActivityForResult(intent, (int)SurveyActivity.FourthStateCode);
+				SurveyActivity.StartActivityForResult(intent, (int)SurveyActivity.ShareFileRequest);
 			}
 		}
 
@@ -656,7 +656,7 @@ namespace XPAD.Survey
 			var intent = new A.Content.Intent(SurveyActivity, typeof(XPAD.Document.dlgImpPointsGFD));
 			intent.PutExtra(StringTable.GetString2(4341), sSourcePath);
 			intent.PutExtra(StringTable.GetString2(33032), ReferencePointsMode);
-			SurveyActivity.StartActivityForResult(intent, (int)SurveyActivity.FourthLimitCode);
+			SurveyActivity.StartActivityForResult(intent, (int)SurveyActivity.GfdImportRequest);
 		}
 
 		private void ShowMenuAndPerformOperation(object sender, int iPointIndex)
@@ -1001,12 +1001,12 @@ namespace XPAD.Survey
 					if (ReferencePointsMode)
 					{
 						i.PutExtra(StringTable.GetString2(26604), ResourceIds.GetInt(169267) != 0);
-						base.Activity.StartActivityForResult(i, (int)SurveyActivity.FirstIndexCode);
+						base.Activity.StartActivityForResult(i, (int)SurveyActivity.EditReferencePointRequest);
 						return;
 					}
 
 					i.PutExtra(StringTable.GetString2(26604), ResourceIds.GetInt(169271) != 0);
-					base.Activity.StartActivityForResult(i, (int)SurveyActivity.SecondStateCode);
+					base.Activity.StartActivityForResult(i, (int)SurveyActivity.EditPointRequest);
 				}
 			}
 		}
@@ -1138,7 +1138,7 @@ namespace XPAD.Survey
 						i.PutExtra(StringTable.GetString2(6371), ResourceIds.GetInt(169339) != 0);
 						i.PutExtra(StringTable.GetString2(10208), ResourceIds.GetInt(169343) != 0);
 						i.PutExtra(StringTable.GetString2(5823), ResourceIds.GetInt(169347) != 0);
-						SurveyActivity.StartActivityForResult(i, (int)SurveyActivity.ThirdStateCode);
+						SurveyActivity.StartActivityForResult(i, (int)SurveyActivity.MeasureElevationRequest);
 						tempIndex = iPointIndex;
 					}
 				}
