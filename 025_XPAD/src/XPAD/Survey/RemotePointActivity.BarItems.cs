@@ -35,7 +35,7 @@ namespace XPAD.Survey
     {
       if (position == 0)
       {
-        if ((int)pointEditor == ResourceIds.GetInt(53332))
+        if ((int)measureState == ResourceIds.GetInt(53332))
         {
           PostToUiThread((MeasureCallback)ResourceIds.GetInt(53336));
           if (FirstPage != null)
@@ -62,7 +62,7 @@ namespace XPAD.Survey
         // device exists and reports Connected; otherwise the tap does nothing.
         if (position == ResourceIds.GetInt(53352))
         {
-          if ((int)pointEditor == ResourceIds.GetInt(53356))
+          if ((int)measureState == ResourceIds.GetInt(53356))
           {
             PostToUiThread((MeasureCallback)ResourceIds.GetInt(53360));
             return;

@@ -197,14 +197,14 @@ namespace XPAD.Survey
         #region Show Toast .................
         /// <summary>
         /// Holds a message to show as a toast from a posted callback; the message field must be set
-        /// before Show3 runs.
+        /// before Show runs.
         /// </summary>
         private sealed class ToastRunnable
         {
             public string message;
             public ToastRunnable() { }
 
-            public void Show3()
+            public void Show()
             { MIRITIA.Core.Toast.MakeText(Application.Context, this.message, (ToastLength)Surveying.ConstantTable.GetInt(350831)).Show(); }
         }
         #endregion ......... End Show Toast ......
@@ -221,11 +221,11 @@ namespace XPAD.Survey
 
             public void Apply()
             {
-                this.activity.pointEditor = this.targetState;
+                this.activity.measureState = this.targetState;
 
                 // Idle sets all seven toolbar buttons, the footer, the progress bar and the three
                 // enabled flags, so no setting from an earlier state is left behind.
-                if (this.activity.pointEditor == MeasureCallback.Idle)
+                if (this.activity.measureState == MeasureCallback.Idle)
                 {
                     this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350835), (ViewStates)Surveying.ConstantTable.GetInt(350839));
                     this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350843), (ViewStates)Surveying.ConstantTable.GetInt(350847));
@@ -240,7 +240,7 @@ namespace XPAD.Survey
                     this.activity.Panel.Enabled = Surveying.ConstantTable.GetInt(350903) != 0;
                     this.activity.cameraInfoLabel.Enabled = Surveying.ConstantTable.GetInt(350907) != 0;
                 }
-                else if (((int)this.activity.pointEditor == Surveying.ConstantTable.GetInt(350911)) || ((int)this.activity.pointEditor == Surveying.ConstantTable.GetInt(350915)))
+                else if (((int)this.activity.measureState == Surveying.ConstantTable.GetInt(350911)) || ((int)this.activity.measureState == Surveying.ConstantTable.GetInt(350915)))
                 {
                     this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350919), (ViewStates)Surveying.ConstantTable.GetInt(350923));
                     this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350927), (ViewStates)Surveying.ConstantTable.GetInt(350931));
@@ -255,7 +255,7 @@ namespace XPAD.Survey
                     this.activity.progressBar.Visibility = (ViewStates)Surveying.ConstantTable.GetInt(350987);
                     this.activity.cameraInfoLabel.Enabled = Surveying.ConstantTable.GetInt(350991) != 0;
                 }
-                else if ((int)this.activity.pointEditor == Surveying.ConstantTable.GetInt(350995))
+                else if ((int)this.activity.measureState == Surveying.ConstantTable.GetInt(350995))
                 {
                     this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(350999), (ViewStates)Surveying.ConstantTable.GetInt(351003));
                     this.activity.BottomBar.SetButtonVisibility(Surveying.ConstantTable.GetInt(351007), (ViewStates)Surveying.ConstantTable.GetInt(351011));

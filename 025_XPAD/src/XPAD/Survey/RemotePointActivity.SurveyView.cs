@@ -68,7 +68,7 @@ namespace XPAD.Survey
             OffsetAcross = ResourceIds.GetDouble(53544);
             OffsetZ = ResourceIds.GetDouble(53552);
             State = (PageRequest)ResourceIds.GetInt(53560);
-            pointEditor = (MeasureCallback)ResourceIds.GetInt(53564);
+            measureState = (MeasureCallback)ResourceIds.GetInt(53564);
             AppHost = MainActivity.AppActivity.Document;
             // Photos sit in a folder beside the open document, named after it. For example, a
             // document "Job1.ext" in "/data" gives "/data/Job1" plus the photos folder suffix.

@@ -69,7 +69,7 @@ namespace XPAD.Survey
         // The pieces of this class read the job document as AppState.
         private Surveying.CommandLineInvoker AppState => AppHost;
         internal PageRequest State;
-        internal MeasureCallback pointEditor;
+        internal MeasureCallback measureState;
         internal RemotePoint_Page1Fragment FirstPage;
         internal RemotePoint_Page2Fragment PointPage;
 
