@@ -146,7 +146,7 @@ namespace XPAD.Survey
                 toolbarLayout.Visibility = (ViewStates)ResourceIds.GetInt(54016);
                 footerLayout.Visibility = (ViewStates)ResourceIds.GetInt(54020);
 
-                StartGpsPolling2();
+                StartInstrumentPolling();
                 StartLiveViewEvents();
             }
             else if (iPage == ResourceIds.GetInt(54024))
@@ -178,7 +178,7 @@ namespace XPAD.Survey
         {
         }
 
-        private void StartGpsPolling2()
+        private void StartInstrumentPolling()
         {
             // The timer starts before the instrument checks, so it runs even when no receiver or
             // total station is attached.

@@ -269,7 +269,7 @@ namespace XPAD.Survey
             }
 
             // Polling starts on every resume and is stopped in OnPause.
-            StartGpsPolling2();
+            StartInstrumentPolling();
 
             // Live view events restart on every resume, since OnPause stops them.
             StartLiveViewEvents();
