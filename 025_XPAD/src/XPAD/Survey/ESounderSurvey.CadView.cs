@@ -112,7 +112,7 @@ namespace XPAD.Survey {
 		private void ResetChart()
 		{
 			accumulatedDistance = 0;
-			currentPoint2.Reset();
+			lastPlottedPoint.Reset();
 			chartView.Clear();
 			// The series and Y bounds are reset only when the chart has a GraphView.
 			if (chartView.GraphView != null) {
@@ -207,7 +207,7 @@ namespace XPAD.Survey {
 			// data.
 			project.Survey.ProcessLines();
 			Intent intent4D = new Intent(this, typeof(XPAD.CAD.XCad4DActivity));
-			StartActivityForResult(intent4D, activityRequestCode);
+			StartActivityForResult(intent4D, cadRequestCode);
 		}
 
 		private void SelectEntityAt(double X1, double Y1) {

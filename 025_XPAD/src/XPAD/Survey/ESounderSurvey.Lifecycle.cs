@@ -143,7 +143,7 @@ namespace XPAD.Survey
 			base.OnActivityResult(requestCode, resultCode, data);
 			// Returning from the activity started with this code regenerates the drawing, and the
 			// map is switched again if it was showing.
-			if (requestCode == activityRequestCode)
+			if (requestCode == cadRequestCode)
 			{
 				cadView.Regen();
 				if (MapViewer.Visibility == ViewStates.Visible)
@@ -151,7 +151,7 @@ namespace XPAD.Survey
 					SwitchToMapView();
 				}
 			}
-			else if (requestCode == ActivityRequestCode && (int)resultCode == Surveying.ResourceIds.GetInt(340477))
+			else if (requestCode == antennaHeightRequestCode && (int)resultCode == Surveying.ResourceIds.GetInt(340477))
 			{
 				ShowAntennaHeight();
 			}
@@ -195,7 +195,7 @@ namespace XPAD.Survey
 				contourColor = data.GetShortExtra(Surveying.StringTable.GetString2(32760), (short)Surveying.ResourceIds.GetInt(340513));
 				OpenSessions();
 			}
-			else if (requestCode == this.requestCode && (int)resultCode == Surveying.ResourceIds.GetInt(340517))
+			else if (requestCode == this.surfaceSessionsRequestCode && (int)resultCode == Surveying.ResourceIds.GetInt(340517))
 			{
 				// A surface is built only when the line list exists and has enough lines.
 				if (project.ESounderLines != null && project.ESounderLines.Count > Surveying.ResourceIds.GetInt(340521))
@@ -209,7 +209,7 @@ namespace XPAD.Survey
 				// accepted result.
 				ReferenceAzimuth = azimuthEdit.Value;
 			}
-			else if (requestCode == selectedMapIndex && data != null)
+			else if (requestCode == selectMapRequestCode && data != null)
 			{
 				dlgSelectMap.SetMap(data, MapViewer, project);
 			}

@@ -95,7 +95,7 @@ namespace XPAD.Survey
 		}
 		
 		private void ShowMapSelector()	{
-			dlgSelectMap.SelectMap(this, selectedMapIndex, MapViewer);
+			dlgSelectMap.SelectMap(this, selectMapRequestCode, MapViewer);
 		}
 
 		private void OnRightButtonClick(object sender, EventArgs e) {
@@ -176,7 +176,7 @@ namespace XPAD.Survey
 			// The returned intent is the same object as esSessions, so the extra is carried by the
 			// intent that is started.
 			esSessions.PutExtra(StringTable.GetString2(445), (short) ResourceIds.GetInt(342129));
-            StartActivityForResult(esSessions, requestCode);
+            StartActivityForResult(esSessions, surfaceSessionsRequestCode);
 		}
 
 		/// <summary>

@@ -289,7 +289,7 @@ namespace XPAD.Survey
 			// a vertical height.
 			gpsReceiver.GPSProfile.AntennaSettings.PoleType = TPoleType.Default;
 			Intent aDlg = new Intent(this, typeof(dlgAntennaHeight));
-			StartActivityForResult(aDlg, ActivityRequestCode);
+			StartActivityForResult(aDlg, antennaHeightRequestCode);
 		}
 
 		// Edit del nome della linea dell'XEcometro prima di attivare lo strumento (impostazione offset)

@@ -57,11 +57,11 @@ namespace XPAD.Survey
                     if (CurrentLine.Vertices.Count == ResourceIds.GetInt(341801))
                     {
                         graphSeries.AppendData(new Com.Jalrevex.Graphview.GraphView.GraphViewData(ResourceIds.GetDouble(341805), CurrentLine.Vertices[CurrentLine.Vertices.Count - ResourceIds.GetInt(341813)].Location.Z.Value), ResourceIds.GetInt(341817) != 0, ResourceIds.GetInt(341821));
-                        // currentPoint2 holds the location last plotted on the chart, not the last
-                        // vertex. Later steps are measured from it.
-                        currentPoint2 = CurrentLine.Vertices[CurrentLine.Vertices.Count - ResourceIds.GetInt(341825)].Location;
-                        CurrentLine.Z_Min = currentPoint2.Z.Value;
-                        CurrentLine.Z_Max = currentPoint2.Z.Value;
+                        // lastPlottedPoint holds the location last plotted on the chart, not the
+                        // last vertex. Later steps are measured from it.
+                        lastPlottedPoint = CurrentLine.Vertices[CurrentLine.Vertices.Count - ResourceIds.GetInt(341825)].Location;
+                        CurrentLine.Z_Min = lastPlottedPoint.Z.Value;
+                        CurrentLine.Z_Max = lastPlottedPoint.Z.Value;
                     }
                     else
                     {
@@ -88,7 +88,7 @@ namespace XPAD.Survey
                         CurrentLine.AddDistance(segment);
                         if (accumulatedDistance > ResourceIds.GetDouble(341865) || CurrentLine.Vertices.Count > ResourceIds.GetInt(341873))
                         {
-                            stepFromPlotted = Maths.Distance2D(last.Location, currentPoint2);
+                            stepFromPlotted = Maths.Distance2D(last.Location, lastPlottedPoint);
                         }
                         // Points closer than the threshold to the last plotted point are left off
                         // the chart, which keeps closely spaced soundings from crowding the
@@ -99,7 +99,7 @@ namespace XPAD.Survey
                             // The chart X value is the accumulated plotted distance, and Y is the
                             // depth (Z) of the last vertex.
                             graphSeries.AppendData(new Com.Jalrevex.Graphview.GraphView.GraphViewData(accumulatedDistance, last.Location.Z.Value), ResourceIds.GetInt(341885) != 0, ResourceIds.GetInt(341889));
-                            currentPoint2 = last.Location;
+                            lastPlottedPoint = last.Location;
                         }
                     }
                 }

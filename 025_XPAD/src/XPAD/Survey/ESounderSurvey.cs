@@ -99,7 +99,7 @@ namespace XPAD.Survey {
         private double accumulatedDistance;
         private double sounderDepth;
         private int pointsSinceSave;
-        private XYZPoint currentPoint2;
+        private XYZPoint lastPlottedPoint;
         private System.Timers.Timer PollTimer;
         private ESounderSurvey.GpsPositionHandler gpsPositionHandler;
 
@@ -148,20 +148,20 @@ namespace XPAD.Survey {
         /// would wrap to another value without any error. Two lookups that return the same value
         /// would make activity results for different requests impossible to tell apart.
         /// </summary>
-        private short activityRequestCode = (short)Surveying.ResourceIds.GetInt(342297);
-        private short ActivityRequestCode = (short)Surveying.ResourceIds.GetInt(342301);
+        private short cadRequestCode = (short)Surveying.ResourceIds.GetInt(342297);
+        private short antennaHeightRequestCode = (short)Surveying.ResourceIds.GetInt(342301);
         private short extraRequestCode1 = (short)Surveying.ResourceIds.GetInt(342305);
         private short extraRequestCode2 = (short)Surveying.ResourceIds.GetInt(342309);
         private short extraRequestCode3 = (short)Surveying.ResourceIds.GetInt(342313);
         private short extraRequestCode4 = (short)Surveying.ResourceIds.GetInt(342317);
         private short extraRequestCode5 = (short)Surveying.ResourceIds.GetInt(342321);
-        private short requestCode = (short)Surveying.ResourceIds.GetInt(342325);
+        private short surfaceSessionsRequestCode = (short)Surveying.ResourceIds.GetInt(342325);
         private short extraRequestCode6 = (short)Surveying.ResourceIds.GetInt(342329);
         /// <summary>
-        /// Despite the name, this is filled from the same resource lookup as the request codes and
-        /// is also narrowed to short.
+        /// The map selection dialog's request code, filled from the same resource lookup as the
+        /// request codes above and also narrowed to short.
         /// </summary>
-        private short selectedMapIndex = (short)Surveying.ResourceIds.GetInt(342333);
+        private short selectMapRequestCode = (short)Surveying.ResourceIds.GetInt(342333);
 
         /// <summary>
         /// This is a literal, not a looked-up value. It must stay distinct from every code loaded
