@@ -1168,14 +1168,14 @@ namespace XPAD.Survey
 		private void myUpdateListPostition()
 		{
 			GPSPosition GPSPos;
-			bool GPSFlag;
+			bool bCoords;
 			XYZPoint Pos;
 
-			if (Gps.GPSData.GetPosition(out GPSPos, out GPSFlag, out Pos))
+			if (Gps.GPSData.GetPosition(out GPSPos, out bCoords, out Pos))
 			{
 				// The heading shown is the receiver direction corrected by the stored magnetic
 				// variation.
-				this.ResultPage.positionUpdateHandler(GPSPos, GPSFlag, Pos, Gps.GPSData.Direction + Document.GpsStore.DirectionOffset);
+				this.ResultPage.positionUpdateHandler(GPSPos, bCoords, Pos, Gps.GPSData.Direction + Document.GpsStore.DirectionOffset);
 			}
 			else
 			{

@@ -1287,12 +1287,12 @@ namespace XPAD.Survey
         /// </summary>
         private void UpdateMapPosition()
         {
-            bool bFix;
+            bool bCoords;
             GPSPosition position;
             XYZPoint xyz;
-            if (gps.GPSData.GetPosition(out position, out bFix, out xyz))
+            if (gps.GPSData.GetPosition(out position, out bCoords, out xyz))
             {
-                PageThree.onShowPosition(position, bFix, xyz,
+                PageThree.onShowPosition(position, bCoords, xyz,
                     gps.GPSData.Direction + Document.GpsStore.DirectionOffset);
             }
             else

@@ -1263,12 +1263,12 @@ namespace XPAD.Survey
 		{
 			bool bRefresh = ResourceIds.GetInt(169403) != 0;
 			MIRITIA.Core.GPSPosition pos;
-			bool pointCaptured;
+			bool bCoords;
 
 			// GetPosition writes the reference XYZ straight into GpsStatus.ReferenceXyz, so rows
 			// drawn by the adapter read whatever the latest poll left there, even when this poll
 			// ends up not triggering a refresh.
-			if (GpsReceiver != null && GpsReceiver.GPSData.GetPosition(out pos, out pointCaptured, out GpsStatus.ReferenceXyz))
+			if (GpsReceiver != null && GpsReceiver.GPSData.GetPosition(out pos, out bCoords, out GpsStatus.ReferenceXyz))
 			{
 				double dDeltaLat = GpsStatus.LastPosition.Latitude - pos.Latitude;
 				double dDeltaLon = GpsStatus.LastPosition.Longitude - pos.Longitude;
