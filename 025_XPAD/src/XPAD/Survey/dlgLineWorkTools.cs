@@ -26,7 +26,7 @@ namespace XPAD.Survey
 		public const string PARAM_DRAWING_TYPE = "_drwType";
 
 		internal short CancelBarPosition;
-		private GridButtonView _gv1;
+		private GridButtonView _toolsGrid;
 		private ButtonGridList data;
 		private bool _isGps;
 		private string[] CellLabels;
@@ -48,7 +48,7 @@ namespace XPAD.Survey
 
 		/// <summary>
 		/// Builds the title, bottom bar and tool grid. The order of data.Add calls below is the
-		/// position contract used by Gv1_ItemClick.
+		/// position contract used by ToolsGrid_ItemClick.
 		/// </summary>
 		private void Execute()
 		{
@@ -66,28 +66,28 @@ namespace XPAD.Survey
 			BottomBar.AddButtonWithImage(IdCloseMenu, CellLabels[LanguageManager.DialogLineworkTools.IdCloseMenu], ViewStates.Gone, Surveying.ResourceIds.GetInt(8936));
 			((ToolBar)BottomBar).RegisterBarListener(this);
 
-			_gv1 = FindViewById<GridButtonView>(Resource.Id.layout_toolbox_linework_tools);
-			_gv1.SetVerticalSpacing(1);
-			_gv1.SetHorizontalSpacing(1);
-			_gv1.StretchMode = StretchMode.StretchColumnWidth;
+			_toolsGrid = FindViewById<GridButtonView>(Resource.Id.layout_toolbox_linework_tools);
+			_toolsGrid.SetVerticalSpacing(1);
+			_toolsGrid.SetHorizontalSpacing(1);
+			_toolsGrid.StretchMode = StretchMode.StretchColumnWidth;
 			// The column count depends on orientation: 9 in landscape, 6 in portrait. The padding
 			// cells added at the end are chosen per orientation as well.
 			if (Core.Utils.IsLandscape(this))
 			{
-				_gv1.SetNumColumns(9);
+				_toolsGrid.SetNumColumns(9);
 			}
 			else
 			{
-				_gv1.SetNumColumns(6);
+				_toolsGrid.SetNumColumns(6);
 			}
-			_gv1.ItemClick += Gv1_ItemClick;
+			_toolsGrid.ItemClick += ToolsGrid_ItemClick;
 
 			data = new ButtonGridList();
 			// The list is newly created, so this Clear has nothing to remove.
 			data.Clear();
 
 			// The free-line item is added first and hidden, but it still occupies position 0,
-			// which Gv1_ItemClick maps to DC_FREE.
+			// which ToolsGrid_ItemClick maps to DC_FREE.
 			var item12 = new ButtonGridItem();
 			item12.ButtonType = ButtonGridType.CheckedButton;
 			item12.Text = CellLabels[LanguageManager.DialogLineworkTools.IdFreeLine];
@@ -188,7 +188,7 @@ namespace XPAD.Survey
 			data.Add(item19);
 
 			// This slot always gets an item so that arcs and inflection points stay at positions
-			// 12 and 13 in Gv1_ItemClick. In GNSS mode it is the vertex tool, otherwise an
+			// 12 and 13 in ToolsGrid_ItemClick. In GNSS mode it is the vertex tool, otherwise an
 			// invisible empty cell.
 			if (_isGps)
 			{
@@ -230,7 +230,7 @@ namespace XPAD.Survey
 
 
 			// Landscape appends two empty cells and portrait one, after the last mapped tool.
-			// These cells add no position that Gv1_ItemClick maps to a type.
+			// These cells add no position that ToolsGrid_ItemClick maps to a type.
 			if (Core.Utils.IsLandscape(this))
 			{
 				var itemEmpty1 = new ButtonGridItem();
@@ -257,12 +257,12 @@ namespace XPAD.Survey
 				data.Add(itemEmpty1);
 			}
 
-			GridAdapter gridAdapter = new GridAdapter(this, _gv1, data, Surveying.ResourceIds.GetInt(9336));
+			GridAdapter gridAdapter = new GridAdapter(this, _toolsGrid, data, Surveying.ResourceIds.GetInt(9336));
 			gridAdapter.BackgroundItemSelection = Resource.Drawable.lsebutton_box_blackwhite;
 			gridAdapter.BackgroundItem = Resource.Drawable.lsebutton_box_black;
 			gridAdapter.BackgroundItemChecked = Resource.Drawable.lsebutton_box_blackwhite;
 
-			_gv1.Adapter = gridAdapter;
+			_toolsGrid.Adapter = gridAdapter;
 		}
 
 		/// <summary>
@@ -291,7 +291,7 @@ namespace XPAD.Survey
 		/// Any grid tap ends the screen at once and returns the chosen type under
 		/// PARAM_DRAWING_TYPE.
 		/// </summary>
-		private void Gv1_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+		private void ToolsGrid_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
 		{
 			// Only unchecked items are updated: each becomes checked if it is the clicked one.
 			// Items that were already checked are left as they are.
