@@ -328,38 +328,38 @@ namespace XPAD.Survey
 			        // Action 0 and any value above 8 do nothing.
 			        if (AAction == 0)
 			        {}
-			        else if (AAction == 1)
+			        else if (AAction == (int)MenuAction.maSave)
 			        {
 			           CheckTPS(MenuAction.maSave);
 			        }
-			        else if (AAction == 2)
+			        else if (AAction == (int)MenuAction.maOptions)
 			        {
 			           CheckTPS(MenuAction.maOptions);
 			            
 			        }
-			        else if (AAction == 3)
+			        else if (AAction == (int)MenuAction.maSetup)
 			        {
 			            CheckTPS(MenuAction.maSetup);
 			            
 			        }
-			        else if (AAction == 4)
+			        else if (AAction == (int)MenuAction.maCloseSurvey)
 			        {
 			            CheckTPS(MenuAction.maCloseSurvey);
 			            
 			        }
-			        else if (AAction == 5)
+			        else if (AAction == (int)MenuAction.maConfigEBubble)
 			        {
 			            CheckTPS(MenuAction.maConfigEBubble);
 			        } 
-			        else if (AAction == 6)
+			        else if (AAction == (int)MenuAction.maDeleteAll)
 			        {
 			            CheckTPS(MenuAction.maDeleteAll);
 			        }
-			        else if (AAction == 7)
+			        else if (AAction == (int)MenuAction.maMeasures)
 			        {
 			            CheckTPS(MenuAction.maMeasures);
 			        }
-			        else if (AAction == 8)
+			        else if (AAction == (int)MenuAction.maApplication)
 			        {
 			            CheckTPS(MenuAction.maApplication);
 			        }
