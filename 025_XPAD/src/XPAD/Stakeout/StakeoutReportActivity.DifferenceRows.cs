@@ -22,7 +22,7 @@ namespace XPAD.Stakeout
 		/// point, newest first; nothing is written when no staked or not-recorded staked point
 		/// exists.
 		/// </summary>
-		private void FillReport5()
+		private void FillDifferenceRows()
 		{
 			var lblStyle = report.Data.Styles[(int)ReportStyleName.Header];
 			var cellDataStyle = report.Data.Styles[(int)ReportStyleName.Cell];

@@ -15,7 +15,7 @@ namespace XPAD.Stakeout
         /// compact row with the horizontal distance and the height difference. Only records of type
         /// RdtStaking produce output; any other entry in m_lstReportData is skipped.
         /// </summary>
-        private void BuildReport(bool breakPointPointMode)
+        private void FillPointRows(bool breakPointPointMode)
         {
             // The three styles are read from the report's existing style collection, so they must
             // already be registered before this runs.

@@ -17,7 +17,7 @@ namespace XPAD.Stakeout
         /// <summary>
         /// Compose the report between the points and add the points calculated
         /// </summary>
-        private void FillReport4()
+        private void FillRoadRows()
         {
             bool bFirstTimeHeader = true;
 

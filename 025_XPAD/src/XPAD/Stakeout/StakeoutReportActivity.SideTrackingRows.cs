@@ -22,7 +22,7 @@ namespace XPAD.Stakeout
         /// Builds the stake-out table from m_lstReportData, writing a two-row header block only if
         /// at least one row qualifies and a closing empty row after the last one.
         /// </summary>
-        private void FillReport3()
+        private void FillSideTrackingRows()
         {
             String strTemp;
             Boolean blAddHeader = true;

@@ -10,7 +10,7 @@ namespace XPAD.Stakeout
 {
     public partial class StakeoutReportActivity : BaseActivity, IOnBarListener
     {
-        private void FillReport2()
+        private void FillStationOffsetRows()
         {
             bool bFirst;
             int i;

@@ -14,7 +14,7 @@ namespace XPAD.Stakeout
 	{
         #region Private methods
 
-        private void FillReport()
+        private void FillTrackingRows()
 		{
 
 			bool bFirstTime = true;

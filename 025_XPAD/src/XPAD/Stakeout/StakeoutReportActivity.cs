@@ -236,12 +236,12 @@ namespace XPAD.Stakeout
 
             // The header rows must be added before the result sections, because rows appear in the
             // order they are added.
-            BuildReport(true);
-            FillReport3();
-            FillReport2();
-            FillReport5();
-            FillReport();
-            FillReport4();
+            FillPointRows(true);
+            FillSideTrackingRows();
+            FillStationOffsetRows();
+            FillDifferenceRows();
+            FillTrackingRows();
+            FillRoadRows();
 
             // Saving comes last so that every row is included, and the share callback passed to
             // the constructor can then offer the file.
