@@ -14,19 +14,19 @@ namespace XPAD.Stakeout
         /// </summary>
         private void SetCADParameters()
         {
-            cadView.UseUniqueColor = ((int)mapState.CadConfig.CADOptions & 0x0001) == 0x0001;
+            cadView.UseUniqueColor = ((int)session.CadConfig.CADOptions & 0x0001) == 0x0001;
             if (cadView.UseUniqueColor)
             {
-                cadView.UniqueColor = mapState.CadConfig.MonoColor;
+                cadView.UniqueColor = session.CadConfig.MonoColor;
             }
-            cadView.UseLinetypes = ((int)mapState.CadConfig.CADOptions & 0x0002) == 0x0002;
-            cadView.DisplayPointName = ((int)mapState.CadConfig.CADOptions & 0x0004) == 0x0004;
-            cadView.DisplayPointCode = ((int)mapState.CadConfig.CADOptions & 0x0008) == 0x0008;
-            cadView.DisplayPointElev = ((int)mapState.CadConfig.CADOptions & 0x0010) == 0x0010;
-            cadView.DisplayPointSymbol = ((int)mapState.CadConfig.CADOptions & 0x0020) == 0x0020;
-            cadView.DisplayPointDescription = ((int)mapState.CadConfig.CADOptions & 0x0040) == 0x0040;
-            cadView.LineWidthFactor = ((int)mapState.CadConfig.CADOptions & 0x0080) == 0x0080 ? 2 : 1;
-            cadView.HQDrawing = ((int)mapState.CadConfig.CADOptions & 0x0100) == 0x0100;
+            cadView.UseLinetypes = ((int)session.CadConfig.CADOptions & 0x0002) == 0x0002;
+            cadView.DisplayPointName = ((int)session.CadConfig.CADOptions & 0x0004) == 0x0004;
+            cadView.DisplayPointCode = ((int)session.CadConfig.CADOptions & 0x0008) == 0x0008;
+            cadView.DisplayPointElev = ((int)session.CadConfig.CADOptions & 0x0010) == 0x0010;
+            cadView.DisplayPointSymbol = ((int)session.CadConfig.CADOptions & 0x0020) == 0x0020;
+            cadView.DisplayPointDescription = ((int)session.CadConfig.CADOptions & 0x0040) == 0x0040;
+            cadView.LineWidthFactor = ((int)session.CadConfig.CADOptions & 0x0080) == 0x0080 ? 2 : 1;
+            cadView.HQDrawing = ((int)session.CadConfig.CADOptions & 0x0100) == 0x0100;
             cadView.ZoomAllRecalcExtView = true;
         }
 

@@ -16,8 +16,8 @@ namespace XPAD.Stakeout
     // kind of state).
     public partial class GPSReferenceLine
     {
-        private CommandLineInvoker mapState;
-        private CommandLineInvoker AppState => mapState;
+        private CommandLineInvoker session;
+        private CommandLineInvoker AppState => session;
         private GPSReceiver gpsReceiver;
 
         // views

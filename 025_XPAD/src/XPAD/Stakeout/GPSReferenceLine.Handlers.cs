@@ -123,22 +123,22 @@ namespace XPAD.Stakeout
         /// <summary>The plan view's redraw: the survey, the reference surface when shown.</summary>
         private void OnRegenDrawing(object sender, EventArgs e)
         {
-            mapState.DrawSurveyDrawing(cadView);
-            if (mapState.SurveySettings2.IsReferenceSurface && mapState.SurveySettings2.DisplayReferenceSurvey)
-                mapState.DrawReferenceSurface(cadView, mapState.SurveySettings2.ReferenceSurface);
+            session.DrawSurveyDrawing(cadView);
+            if (session.SurveySettings2.IsReferenceSurface && session.SurveySettings2.DisplayReferenceSurvey)
+                session.DrawReferenceSurface(cadView, session.SurveySettings2.ReferenceSurface);
         }
 
         private void OnCountTopoPoints(bool bCurrentView, out int count)
         {
             if (bCurrentView)
-                mapState.CountTopoPointsInView(cadView.GetCurrentView(), out count);
+                session.CountTopoPointsInView(cadView.GetCurrentView(), out count);
             else
-                mapState.CountTopoPoints(out count);
+                session.CountTopoPoints(out count);
         }
 
         private bool GetLinetype(short index, ref float[] metrics)
         {
-            LayerInfo linetype = mapState.LineTypes[index];
+            LayerInfo linetype = session.LineTypes[index];
             if (linetype != null)
             {
                 metrics = linetype.Metrics;
@@ -149,7 +149,7 @@ namespace XPAD.Stakeout
 
         private void OnClickEBubble(object sender, EventArgs e)
         {
-            XPAD.Survey.EBubbleClick bubbleClick = new XPAD.Survey.EBubbleClick(this, mapState, gpsReceiver, bubbleView);
+            XPAD.Survey.EBubbleClick bubbleClick = new XPAD.Survey.EBubbleClick(this, session, gpsReceiver, bubbleView);
             bubbleClick.OnCalibrate += new EventHandler(OnOpenCalibrationBubble);
             bubbleClick.DoClick(Resources.GetDimensionPixelSize(Resource.Dimension.icon_size));
         }

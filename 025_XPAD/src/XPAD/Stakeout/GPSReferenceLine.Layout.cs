@@ -189,8 +189,8 @@ namespace XPAD.Stakeout
             {
                 // The map is rebuilt only when its settings changed after the last setup. Saving
                 // the ticks afterwards stops a reload on the next call when nothing changed.
-                mapViewer.InitializeMap(this, mapState.MapConfig.UpdateTicks > lastTicks);
-                lastTicks = mapState.MapConfig.UpdateTicks;
+                mapViewer.InitializeMap(this, session.MapConfig.UpdateTicks > lastTicks);
+                lastTicks = session.MapConfig.UpdateTicks;
 
                 cadView.Visibility = (Android.Views.ViewStates)ResourceIds.GetInt(4108);
                 mapViewer.Visibility = (Android.Views.ViewStates)ResourceIds.GetInt(4112);
@@ -226,10 +226,10 @@ namespace XPAD.Stakeout
             // refreshes keep what the user has selected.
             if (firstTime)
             {
-                if (mapState.MapOptions.OnlineMode)
-                    mapViewer.CurrentMapOnline = mapState.MapOptions.MapOnline;
+                if (session.MapOptions.OnlineMode)
+                    mapViewer.CurrentMapOnline = session.MapOptions.MapOnline;
                 else
-                    mapViewer.SetOfflineMap(mapState.MapOptions.MapOnffline);
+                    mapViewer.SetOfflineMap(session.MapOptions.MapOnffline);
             }
 
             if (showPoint)
@@ -237,7 +237,7 @@ namespace XPAD.Stakeout
                 double lat, lon, alt;
                 // Turns the local target coordinates into latitude, longitude and altitude. If the
                 // conversion fails, no target point is drawn.
-                if (mapState.GpsStore.Inverse(targetPoint.X, targetPoint.Y, targetPoint.Z,
+                if (session.GpsStore.Inverse(targetPoint.X, targetPoint.Y, targetPoint.Z,
                     out lat, out lon, out alt))
                 {
                     // The conversion returns radians; the map takes degrees.
@@ -259,9 +259,9 @@ namespace XPAD.Stakeout
 
             //Cargo los datos
             if (isGps)
-                list = mapState.MapOptions.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
+                list = session.MapOptions.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             else
-                list = mapState.MapOptions.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
+                list = session.MapOptions.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 
             if (list != null)
             {

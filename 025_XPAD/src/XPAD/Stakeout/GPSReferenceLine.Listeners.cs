@@ -28,7 +28,7 @@ namespace XPAD.Stakeout
         /// </summary>
         public virtual void OnSensorChanged(SensorEvent e)
         {
-            if (!isCalibratingBubble && mapState.SurveyConfig.CheckEBubble)
+            if (!isCalibratingBubble && session.SurveyConfig.CheckEBubble)
                 RunOnUiThread(StartBubbleCalibration);
             gpsReceiver.GPSData.BubblePosition.SetSensorEventData(e);
         }

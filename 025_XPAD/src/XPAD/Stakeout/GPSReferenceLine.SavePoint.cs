@@ -69,10 +69,10 @@ namespace XPAD.Stakeout
 
             // RTCM data and the stored point must be set before the fieldbook record reads the
             // point's DataFlags below.
-            aPoint.SetRTCM31(mapState.GpsStore);
-            aPoint.SaveWithSound(mapState.StorageManager);
+            aPoint.SetRTCM31(session.GpsStore);
+            aPoint.SaveWithSound(session.StorageManager);
 
-            mapState.Survey.TopoPoints.Insert(ResourceIds.GetInt(4652), aPoint);
+            session.Survey.TopoPoints.Insert(ResourceIds.GetInt(4652), aPoint);
 
             // save fieldbook measure GPS
             GPSFixQuality eQuality;
@@ -93,7 +93,7 @@ namespace XPAD.Stakeout
 
             FieldbookMeasureGPS aFMG = new FieldbookMeasureGPS();
 
-            aFMG.LayerIndex = mapState.CadConfig.LayerMeasures;
+            aFMG.LayerIndex = session.CadConfig.LayerMeasures;
             aFMG.BaseAntennaHeight = ResourceIds.GetSingle(4656);
 
             aFMG.BaseName = sBaseName;
@@ -105,12 +105,12 @@ namespace XPAD.Stakeout
                     // With a radio link, a base that matches the surface store's initial location
                     // in 2D takes that stored height and antenna height, and the antenna height is
                     // remembered for later observations of the same base.
-                    if (mapState.SurfaceStore.InitialLocation.ValidPosition())
-                        if (mapState.SurfaceStore.InitialLocation.SamePosition2D(aBaseGPSPos))
+                    if (session.SurfaceStore.InitialLocation.ValidPosition())
+                        if (session.SurfaceStore.InitialLocation.SamePosition2D(aBaseGPSPos))
                         {
-                            aBaseGPSPos.Height = mapState.SurfaceStore.InitialLocation.Height;
-                            aFMG.BaseAntennaHeight = mapState.SurfaceStore.AntennaHeight;
-                            lastBaseAntennaHeight = mapState.SurfaceStore.AntennaHeight;
+                            aBaseGPSPos.Height = session.SurfaceStore.InitialLocation.Height;
+                            aFMG.BaseAntennaHeight = session.SurfaceStore.AntennaHeight;
+                            lastBaseAntennaHeight = session.SurfaceStore.AntennaHeight;
                         }
                 }
 
@@ -118,8 +118,8 @@ namespace XPAD.Stakeout
 
                 // Base coordinates are projected only when the GPS store has a valid precise
                 // setup; otherwise bBasePos falls back to a resource flag.
-                if (mapState.GpsStore.ValidPrecise())
-                    bBasePos = mapState.GpsStore.Forward(aBaseGPSPos.Latitude, aBaseGPSPos.Longitude, aBaseGPSPos.Height, out aFMG.BasePos.X, out aFMG.BasePos.Y, out aFMG.BasePos.Z);
+                if (session.GpsStore.ValidPrecise())
+                    bBasePos = session.GpsStore.Forward(aBaseGPSPos.Latitude, aBaseGPSPos.Longitude, aBaseGPSPos.Height, out aFMG.BasePos.X, out aFMG.BasePos.Y, out aFMG.BasePos.Z);
                 else
                     bBasePos = ResourceIds.GetInt(4660) != 0;
 
@@ -136,13 +136,13 @@ namespace XPAD.Stakeout
 
                     // An unknown base is saved as a new point so the fieldbook record can refer to
                     // it through its DataFlags.
-                    if (!mapState.Survey.FindPointByName(lastBaseName, ResourceIds.GetInt(4664) != 0, ResourceIds.GetInt(4668) != 0, out aBasePoint))
+                    if (!session.Survey.FindPointByName(lastBaseName, ResourceIds.GetInt(4664) != 0, ResourceIds.GetInt(4668) != 0, out aBasePoint))
                     {
                         aBasePoint = new XPAD.Survey.TTopoPoint();
 
                         aBasePoint.GPSData = ResourceIds.GetInt(4672) != 0;
                         aBasePoint.PointGPSPosition = aBaseGPSPos;
-                        aBasePoint.RTCM31Point = mapState.GpsStore.BaseLocation;
+                        aBasePoint.RTCM31Point = session.GpsStore.BaseLocation;
 
                         aBasePoint.PointName = lastBaseName;
 
@@ -152,8 +152,8 @@ namespace XPAD.Stakeout
 
                         aBasePoint.PointType = (XPAD.Survey.TPointType)ResourceIds.GetInt(4676);
 
-                        aBasePoint.SaveWithSound(mapState.StorageManager);
-                        mapState.Survey.TopoPoints.Insert(ResourceIds.GetInt(4680), aBasePoint);
+                        aBasePoint.SaveWithSound(session.StorageManager);
+                        session.Survey.TopoPoints.Insert(ResourceIds.GetInt(4680), aBasePoint);
                     }
 
                     // baseId keeps this value for later measurements from the same base.
@@ -194,7 +194,7 @@ namespace XPAD.Stakeout
 
             aFMG.State = (MeasureGPSState)ResourceIds.GetInt(4732);
 
-            aFMG.SetRTCM31(mapState.GpsStore);
+            aFMG.SetRTCM31(session.GpsStore);
 
             aFMG.RTKExtraSafe = gpsReceiver.GPSProfile.RTKSettings.UseRTKExtraSafe;
 
@@ -223,11 +223,11 @@ namespace XPAD.Stakeout
             aFMG.GPSModelID = (short)((MIRITIA.Instruments.InstrumentProfile)gpsReceiver.GPSProfile).IDInstrument;
             aFMG.AntennaModelID = (short)ResourceIds.GetInt(4764);
 
-            aFMG.Save(mapState.StorageManager);
+            aFMG.Save(session.StorageManager);
 
-            mapState.Survey.Fieldbook.Insert(ResourceIds.GetInt(4768), aFMG);
+            session.Survey.Fieldbook.Insert(ResourceIds.GetInt(4768), aFMG);
 
-            mapState.LineStore.DataConfig.LastPointUsed = aPoint.PointName;
+            session.LineStore.DataConfig.LastPointUsed = aPoint.PointName;
 
             StakeoutData aSO = new StakeoutData();
             // A stakeout type that matches none of these values leaves the report's default data
@@ -246,9 +246,9 @@ namespace XPAD.Stakeout
             aSO.StakedStation = optionalHeading.Value;
             aSO.TargetPosition = targetPoint;
 
-            aSO.Save(mapState.StorageManager, (uint)ResourceIds.GetInt(4796));
+            aSO.Save(session.StorageManager, (uint)ResourceIds.GetInt(4796));
 
-            mapState.Survey.StakeoutReport.Insert(ResourceIds.GetInt(4800), aSO);
+            session.Survey.StakeoutReport.Insert(ResourceIds.GetInt(4800), aSO);
 
             // Clearing the pending state after all three records are saved stops the same stakeout
             // from being stored twice.
@@ -296,16 +296,16 @@ namespace XPAD.Stakeout
                     // current measurement is not disturbed.
                     if (!gpsReceiver.GPSData.Measuring)
                     {
-                        if ((int)mapState.LineWorkManager.Type != ResourceIds.GetInt(350739))
+                        if ((int)session.LineWorkManager.Type != ResourceIds.GetInt(350739))
                         {
-                            mapState.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(350743));
+                            session.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(350743));
                         }
                         else
                         {
                             // When the drawing element already has this type, two commands are
                             // sent in this order instead of one.
-                            mapState.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(350747));
-                            mapState.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(350751));
+                            session.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(350747));
+                            session.LineWorkManager.SetDrawingCommand(ResourceIds.GetInt(350751));
                         }
                     }
                 }
@@ -333,7 +333,7 @@ namespace XPAD.Stakeout
                 {
                     // The coordinate bounds warning is checked only while elapsedTime is zero.
                     if (elapsedTime == 0)
-                        coordsPanel.CoordinatesWarning = (mapState.IsOutsideArea(aPos) ? 1 : 0) == ResourceIds.GetInt(4816);
+                        coordsPanel.CoordinatesWarning = (session.IsOutsideArea(aPos) ? 1 : 0) == ResourceIds.GetInt(4816);
 
                     // elapsedTime counts up by the timer interval and is reset to a resource value
                     // once it reaches the limit, which reopens the bounds check when that value is
@@ -350,9 +350,9 @@ namespace XPAD.Stakeout
 
                     // The direction passed on includes the geoid height difference, and the same
                     // value goes to both the reference line and the position listener.
-                    UpdateReferenceLinePosition(aGPSPos.Latitude, aGPSPos.Longitude, aGPSPos.Height, bPos3D, aPos.X, aPos.Y, aPos.Z, gpsReceiver.GPSData.Direction + mapState.GpsStore.GeoidHeightDifference);
+                    UpdateReferenceLinePosition(aGPSPos.Latitude, aGPSPos.Longitude, aGPSPos.Height, bPos3D, aPos.X, aPos.Y, aPos.Z, gpsReceiver.GPSData.Direction + session.GpsStore.GeoidHeightDifference);
 
-                    onPosition(aGPSPos, bPos3D, aPos, gpsReceiver.GPSData.Direction + mapState.GpsStore.GeoidHeightDifference);
+                    onPosition(aGPSPos, bPos3D, aPos, gpsReceiver.GPSData.Direction + session.GpsStore.GeoidHeightDifference);
                 }
 
                 else
@@ -371,7 +371,7 @@ namespace XPAD.Stakeout
             // the electronic bubble check is on.
             if (bubbleView != null)
             {
-                if (mapState.SurveyConfig.CheckEBubble)
+                if (session.SurveyConfig.CheckEBubble)
                 {
                     Single fTB, fLR, fRingRadius;
 

@@ -88,7 +88,7 @@ using Utils = MIRITIA.Core.Utils;
 			// The receiver direction is corrected by the stored direction offset before the
 			// reference offset is computed. Nothing is stored unless epochs were measured and the
 			// offset could be computed.
-			bool offsetValid = ComputeReferenceOffset(measuredPoint.X, measuredPoint.Y, measuredPoint.Z, gpsReceiver.GPSData.Direction + mapState.GpsStore.DirectionOffset);
+			bool offsetValid = ComputeReferenceOffset(measuredPoint.X, measuredPoint.Y, measuredPoint.Z, gpsReceiver.GPSData.Direction + session.GpsStore.DirectionOffset);
 
 			// In the stakeout mode matched here, the position is measured and the offset computed
 			// but nothing is stored.
@@ -115,7 +115,7 @@ using Utils = MIRITIA.Core.Utils;
 			{
 				// With confirmation turned on, the result screen opens instead, and it decides
 				// whether to store.
-				if (mapState.SurveyConfig.ConfirmBeforeStore)
+				if (session.SurveyConfig.ConfirmBeforeStore)
 				{
 					LaunchStakeoutResult();
 					return;
@@ -199,7 +199,7 @@ using Utils = MIRITIA.Core.Utils;
 		/// </summary>
 		private void GetPointLabels(out string pointName, out string pointCode)
 		{
-			pointName = mapState.NextPointNameFromList2();
+			pointName = session.NextPointNameFromList2();
 			pointCode = "";
 		}
 	}

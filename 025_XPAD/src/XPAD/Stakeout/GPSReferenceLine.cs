@@ -36,9 +36,9 @@ namespace XPAD.Stakeout
 
             bShowLinesDetail = false;
 
-            mapState = MainActivity.AppActivity.Document;
+            session = MainActivity.AppActivity.Document;
 
-            refPoint = mapState.SurveySettings2.StakeoutRefPoint;
+            refPoint = session.SurveySettings2.StakeoutRefPoint;
 
             msgError = new XDouble();
             lastTicks = Surveying.ResourceIds.GetInt(2452);
@@ -70,14 +70,14 @@ namespace XPAD.Stakeout
             // non-zero scale factor, a normal orientation always gives +1. Any other orientation
             // takes the sign of the scale factor, so a negative factor flips north. Local and
             // global surveys with a non-normal orientation give -1, and every other case gives 1.
-            if ((mapState.LocalizationService.SurveyMode == XPAD.CoordSystems.LocalizationHorizMode.None) && (Math.Abs(mapState.LocalizationService.Project.ScaleFactor) > 0.00001))
+            if ((session.LocalizationService.SurveyMode == XPAD.CoordSystems.LocalizationHorizMode.None) && (Math.Abs(session.LocalizationService.Project.ScaleFactor) > 0.00001))
             {
-                if (mapState.LocalizationService.Station.GetOrientation() == MIRITIA.Core.CoordinatesOrientation.North)
-                    northCoordFactor = Math.Abs(Math.Sign(mapState.LocalizationService.Project.ScaleFactor));
+                if (session.LocalizationService.Station.GetOrientation() == MIRITIA.Core.CoordinatesOrientation.North)
+                    northCoordFactor = Math.Abs(Math.Sign(session.LocalizationService.Project.ScaleFactor));
                 else
-                    northCoordFactor = Math.Sign(mapState.LocalizationService.Project.ScaleFactor);
+                    northCoordFactor = Math.Sign(session.LocalizationService.Project.ScaleFactor);
             }
-            else if (((mapState.LocalizationService.SurveyMode == XPAD.CoordSystems.LocalizationHorizMode.SinglePoint) || (mapState.LocalizationService.SurveyMode == XPAD.CoordSystems.LocalizationHorizMode.CoordinateSystem)) && (mapState.LocalizationService.Station.GetOrientation() != MIRITIA.Core.CoordinatesOrientation.North))
+            else if (((session.LocalizationService.SurveyMode == XPAD.CoordSystems.LocalizationHorizMode.SinglePoint) || (session.LocalizationService.SurveyMode == XPAD.CoordSystems.LocalizationHorizMode.CoordinateSystem)) && (session.LocalizationService.Station.GetOrientation() != MIRITIA.Core.CoordinatesOrientation.North))
                 northCoordFactor = -1;
             else
                 northCoordFactor = 1;
@@ -120,10 +120,10 @@ namespace XPAD.Stakeout
             // The first layout left in the calc area becomes the line offset, and the list is then
             // cleared, so the hand-over happens once. Reopening the screen without a fresh layout
             // leaves lineOffset null.
-            if ((mapState.Drawing.SelectedEntities != null) && (mapState.Drawing.SelectedEntities.Count >= 1))
+            if ((session.Drawing.SelectedEntities != null) && (session.Drawing.SelectedEntities.Count >= 1))
             {
-                lineOffset = mapState.Drawing.SelectedEntities[0];
-                mapState.Drawing.SelectedEntities.Clear();
+                lineOffset = session.Drawing.SelectedEntities[0];
+                session.Drawing.SelectedEntities.Clear();
             }
             else
                 lineOffset = null;
@@ -146,17 +146,17 @@ namespace XPAD.Stakeout
             gpsReceiver = MainActivity.AppActivity.Gps;
 
             // Set control quality
-            gpsReceiver.GPSData.SetControlQuality(mapState.SurveySettings2.CheckRMS, mapState.SurveySettings2.HRMSMax, mapState.SurveySettings2.VRMSMax, mapState.SurveySettings2.CheckDOP, mapState.SurveySettings2.DOPMax, mapState.SurveySettings2.CheckSatellites, mapState.SurveySettings2.SatellitesMin, mapState.SurveySettings2.CheckEBubble, mapState.SurveySettings2.SensorsMode, mapState.SurveySettings2.EBubbleMaxErr, mapState.SurveySettings2.CheckFixedPosition);
+            gpsReceiver.GPSData.SetControlQuality(session.SurveySettings2.CheckRMS, session.SurveySettings2.HRMSMax, session.SurveySettings2.VRMSMax, session.SurveySettings2.CheckDOP, session.SurveySettings2.DOPMax, session.SurveySettings2.CheckSatellites, session.SurveySettings2.SatellitesMin, session.SurveySettings2.CheckEBubble, session.SurveySettings2.SensorsMode, session.SurveySettings2.EBubbleMaxErr, session.SurveySettings2.CheckFixedPosition);
 
             gpsReceiver.GPSData.BubblePosition.Rotation = MIRITIA.Core.Utils.GetSurfaceOrientation(this);
 
-            gpsReceiver.UseCompass = mapState.SurveySettings2.CheckEBubblePlusCompass;
+            gpsReceiver.UseCompass = session.SurveySettings2.CheckEBubblePlusCompass;
 
             gpsReceiver.GPSData.AntennaHeight = gpsReceiver.GPSProfile.AntennaSettings.Height;
 
             // The number of epochs depends on the receiver update frequency, so the progress
             // target follows the profile in use.
-            progressValue = mapState.SurveySettings2.EpochsCount(gpsReceiver.GPSProfile.GPSSettings.UpdateFrequency);
+            progressValue = session.SurveySettings2.EpochsCount(gpsReceiver.GPSProfile.GPSSettings.UpdateFrequency);
 
             // Set the view
             SetContentView(Resource.Layout.gpsreferenceline);
@@ -203,7 +203,7 @@ namespace XPAD.Stakeout
             // Display position panel
             coordsPanel = FindViewById<XPAD.GPS.GPSPanelCoords>(Resource.Id.GPSPanelCoords);
             coordsPanel.SetGPSData(gpsReceiver.GPSData);
-            coordsPanel.ShowLatLong = mapState.SurveySettings2.ShowGPSLatLong;
+            coordsPanel.ShowLatLong = session.SurveySettings2.ShowGPSLatLong;
 
             // Display CAD control
             cadView = FindViewById<MIRITIA.Cad.XCAD>(Resource.Id.viewCAD);
@@ -229,10 +229,10 @@ namespace XPAD.Stakeout
             {
                 // A saved view whose X1 equals X2 has no width, which is treated as "no saved
                 // view", so the drawing falls back to zoom-all.
-                if (mapState.ProjectFile.CurrentView.X1 == mapState.ProjectFile.CurrentView.X2)
+                if (session.ProjectFile.CurrentView.X1 == session.ProjectFile.CurrentView.X2)
                     cadView.ZoomAll(false);
                 else
-                    cadView.SetCurrentView(mapState.ProjectFile.CurrentView, false, false);
+                    cadView.SetCurrentView(session.ProjectFile.CurrentView, false, false);
             }
 
             //Init map control
@@ -281,9 +281,9 @@ namespace XPAD.Stakeout
             paramEB.RightMargin = Graphics.DPToPixel(this, 5); // 5 DP
             bubbleView.LayoutParameters = paramEB;
 
-            bubbleView.Tolerance = mapState.SurveySettings2.EBubbleMaxErr;
-            bubbleView.Visibility = mapState.SurveySettings2.GetEBubbleVisibility(gpsReceiver.TiltOnBoard);
-            bubbleView.DisplayNorth = mapState.SurveySettings2.CheckEBubblePlusCompass;
+            bubbleView.Tolerance = session.SurveySettings2.EBubbleMaxErr;
+            bubbleView.Visibility = session.SurveySettings2.GetEBubbleVisibility(gpsReceiver.TiltOnBoard);
+            bubbleView.DisplayNorth = session.SurveySettings2.CheckEBubblePlusCompass;
             bubbleView.Click += new System.EventHandler(this.OnClickEBubble);
 
             // Get Sensor Manager
@@ -322,11 +322,11 @@ namespace XPAD.Stakeout
             else
                 stakeoutPanel.StakeoutMode = MIRITIA.Components.UI.StakeoutPanelMode.Point;
 
-            stakeoutPanel.Tolerance = mapState.SurveySettings2.DistanceTolerance;
+            stakeoutPanel.Tolerance = session.SurveySettings2.DistanceTolerance;
 
             // External Limit can be located into Compass Limit or to a 0.02
-            if ((mapState.SurveySettings2.CompassLimit >= 0.01) && (mapState.SurveySettings2.CompassLimit <= 0.1))
-                stakeoutPanel.ExternalLimit = mapState.SurveySettings2.CompassLimit;
+            if ((session.SurveySettings2.CompassLimit >= 0.01) && (session.SurveySettings2.CompassLimit <= 0.1))
+                stakeoutPanel.ExternalLimit = session.SurveySettings2.CompassLimit;
             else
                 stakeoutPanel.ExternalLimit = 0.02;
             stakeoutPanel.SetLabelStyle(this, Resource.Style.StakeoutPanelValue);
@@ -343,14 +343,14 @@ namespace XPAD.Stakeout
 
             // Init Distance View
             secondaryArrow = FindViewById<MIRITIA.Components.UI.StakeoutArrow>(Resource.Id.StakeoutArrowDistView);
-            secondaryArrow.Tolerance = (double)mapState.SurveySettings2.DistanceTolerance;
+            secondaryArrow.Tolerance = (double)session.SurveySettings2.DistanceTolerance;
 
             secondaryArrow.SetMode(MIRITIA.Components.UI.StakeoutArrowMode.RefLineStationFromStart);
             secondaryArrow.SetLabelStyle(this, Resource.Style.StakeoutPanelValue);
 
             // Init Elevation View
             stakeoutArrowElevView = FindViewById<MIRITIA.Components.UI.StakeoutArrow>(Resource.Id.StakeoutArrowElevView);
-            stakeoutArrowElevView.Tolerance = (double)mapState.SurveySettings2.ElevTolerance;
+            stakeoutArrowElevView.Tolerance = (double)session.SurveySettings2.ElevTolerance;
 
             stakeoutArrowElevView.SetMode(MIRITIA.Components.UI.StakeoutArrowMode.RefLineElevation);
             stakeoutArrowElevView.SetLabelStyle(this, Resource.Style.StakeoutPanelValue);
