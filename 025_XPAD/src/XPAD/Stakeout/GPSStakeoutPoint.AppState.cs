@@ -4,7 +4,7 @@ namespace XPAD.Stakeout
 {
     public partial class GPSStakeoutPoint
     {
-        // Some pieces of this screen read the job as AppState; it is the localizationSettings field set in OnCreate.
-        private CommandLineInvoker AppState => localizationSettings;
+        // Some pieces of this screen read the job as AppState; it is the session field set in OnCreate.
+        private CommandLineInvoker AppState => session;
     }
 }

@@ -32,21 +32,21 @@ namespace XPAD.Stakeout
 			menuLabels = MIRITIA.LanguageManager.LoadStrings(ResourceIds.GetInt(156423));
 			activeView = (ActiveViewKind)ResourceIds.GetInt(156427);
 			isStakeoutActive = ResourceIds.GetInt(156431) != 0;
-			localizationSettings = MainActivity.AppActivity.Document;
+			session = MainActivity.AppActivity.Document;
 			
 			// When the stakeout reference mode needs a stored reference point and none exists, the
 			// mode is switched so that referencePoint below does not start out as a reference that
 			// cannot be resolved.
-			if ((int)localizationSettings.SurveySettings2.ReferenceGPS == ResourceIds.GetInt(156435))
+			if ((int)session.SurveySettings2.ReferenceGPS == ResourceIds.GetInt(156435))
 			{
-				if (localizationSettings.SurveySettings2.StakeoutRefPoint == null)
+				if (session.SurveySettings2.StakeoutRefPoint == null)
 				{
-					localizationSettings.SurveySettings2.ReferenceGPS = (TGPSStakeoutReference)ResourceIds.GetInt(156439);
+					session.SurveySettings2.ReferenceGPS = (TGPSStakeoutReference)ResourceIds.GetInt(156439);
 				}
 			}
 			// Read after the possible mode change above; it can still be null when the mode no
 			// longer needs a point.
-			referencePoint = localizationSettings.SurveySettings2.StakeoutRefPoint;
+			referencePoint = session.SurveySettings2.StakeoutRefPoint;
 			azimuthOffset = default(XDouble);
 			// Initial target before the intent is read; the X, Y, Z and Z-valid values are
 			// overwritten from extras further down, so these only survive when the caller sends no
@@ -66,7 +66,7 @@ namespace XPAD.Stakeout
 			gridConverted = ResourceIds.GetInt(156535) != 0;
 			gridPoint = default(XYZPoint);
 			gpsPosition = default(GPSPosition);
-			vocalNavigator = new StakeoutVocalNavigator(this, localizationSettings);
+			vocalNavigator = new StakeoutVocalNavigator(this, session);
 			nextPointMode = (StakeoutNextPointMode)ResourceIds.GetInt(156539);
 			autoZoomEnabled = ResourceIds.GetInt(156543) != 0;
 			isTimerRunning = ResourceIds.GetInt(156547) != 0;
@@ -78,22 +78,22 @@ namespace XPAD.Stakeout
             // Math.Sign gives -1, 0 or 1, so with an unknown orientation Abs(Sign(f)) is 1 for any
             // f that passed the magnitude test. With a known orientation Sign(f) keeps the
             // direction, so a negative factor gives -1 and flips distances.
-            if ((int)localizationSettings.LocalizationService.SurveyMode == ResourceIds.GetInt(156563) &&
-                System.Math.Abs(localizationSettings.LocalizationService.Project.ScaleFactor) > ResourceIds.GetDouble(156567))
+            if ((int)session.LocalizationService.SurveyMode == ResourceIds.GetInt(156563) &&
+                System.Math.Abs(session.LocalizationService.Project.ScaleFactor) > ResourceIds.GetDouble(156567))
             {
-                if (localizationSettings.LocalizationService.Station.GetCoordinatesOrientation() == default(CoordinatesOrientation))
+                if (session.LocalizationService.Station.GetCoordinatesOrientation() == default(CoordinatesOrientation))
                 {
-                    distanceScale = System.Math.Abs(System.Math.Sign(localizationSettings.LocalizationService.Project.ScaleFactor));
+                    distanceScale = System.Math.Abs(System.Math.Sign(session.LocalizationService.Project.ScaleFactor));
                 }
                 else
                 {
-                    distanceScale = System.Math.Sign(localizationSettings.LocalizationService.Project.ScaleFactor);
+                    distanceScale = System.Math.Sign(session.LocalizationService.Project.ScaleFactor);
                 }
             }
             else
-                if (((int)localizationSettings.LocalizationService.SurveyMode == ResourceIds.GetInt(156575) ||
-                     (int)localizationSettings.LocalizationService.SurveyMode == ResourceIds.GetInt(156579)) &&
-                    (int)localizationSettings.LocalizationService.Station.GetCoordinatesOrientation() == ResourceIds.GetInt(156583))
+                if (((int)session.LocalizationService.SurveyMode == ResourceIds.GetInt(156575) ||
+                     (int)session.LocalizationService.SurveyMode == ResourceIds.GetInt(156579)) &&
+                    (int)session.LocalizationService.Station.GetCoordinatesOrientation() == ResourceIds.GetInt(156583))
                 {
                     distanceScale = ResourceIds.GetInt(156587);
                 }
@@ -108,8 +108,8 @@ namespace XPAD.Stakeout
             // lines would always give whatever an empty list returns. When it is null, no point
             // picker is created and a plain text label is shown instead (see the branch further
             // down).
-            selectedTopoPoint = localizationSettings.LineProcessor.GetTmpTopoPointObj(ResourceIds.GetInt(156599));
-            localizationSettings.LineProcessor.ClearTmpTopoPointList();
+            selectedTopoPoint = session.LineProcessor.GetTmpTopoPointObj(ResourceIds.GetInt(156599));
+            session.LineProcessor.ClearTmpTopoPointList();
 
             // Extras override the defaults set above. A missing extra keeps the fallback value, so
             // a caller that sends no coordinates stakes out the default target.
@@ -165,35 +165,35 @@ namespace XPAD.Stakeout
             }
             else
             {
-                azimuthBase = localizationSettings.LocalizationService.BaseAzimuth;
+                azimuthBase = session.LocalizationService.BaseAzimuth;
             }
 
             gpsReceiver = MainActivity.AppActivity.Gps;
             // Quality limits are applied to the shared receiver data before any panel is bound to
             // it, so the first readings the panels show are already checked against the current
             // survey settings.
-            gpsReceiver.GPSData.SetControlQuality(localizationSettings.SurveySettings2.CheckRMS,
-                                           localizationSettings.SurveySettings2.HRMSMax,
-                                           localizationSettings.SurveySettings2.VRMSMax,
-                                           localizationSettings.SurveySettings2.CheckDOP,
-                                           localizationSettings.SurveySettings2.DOPMax,
-                                           localizationSettings.SurveySettings2.CheckSatellites,
-                                           (int)localizationSettings.SurveySettings2.SatellitesMin,
-                                           localizationSettings.SurveySettings2.CheckEBubble,
-                                           localizationSettings.SurveySettings2.SensorsMode,
-                                           localizationSettings.SurveySettings2.EBubbleMaxErr,
-                                           localizationSettings.SurveySettings2.CheckFixedPosition);
+            gpsReceiver.GPSData.SetControlQuality(session.SurveySettings2.CheckRMS,
+                                           session.SurveySettings2.HRMSMax,
+                                           session.SurveySettings2.VRMSMax,
+                                           session.SurveySettings2.CheckDOP,
+                                           session.SurveySettings2.DOPMax,
+                                           session.SurveySettings2.CheckSatellites,
+                                           (int)session.SurveySettings2.SatellitesMin,
+                                           session.SurveySettings2.CheckEBubble,
+                                           session.SurveySettings2.SensorsMode,
+                                           session.SurveySettings2.EBubbleMaxErr,
+                                           session.SurveySettings2.CheckFixedPosition);
             // Bubble rotation follows the current surface rotation; because orientation is locked
             // above, this value stays valid for the whole screen.
             gpsReceiver.GPSData.BubblePosition.Rotation = Utils.GetSurfaceOrientation(this);
-            gpsReceiver.UseCompass = localizationSettings.SurveySettings2.CheckEBubblePlusCompass;
+            gpsReceiver.UseCompass = session.SurveySettings2.CheckEBubblePlusCompass;
             // Antenna height is copied from the receiver profile; later edits through the antenna
             // button have to keep the two in step.
             gpsReceiver.GPSData.AntennaHeight = gpsReceiver.GPSProfile.AntennaSettings.Height;
             
             // The epoch count depends on the receiver update frequency, so it has to be computed
             // after gpsReceiver is assigned.
-            measurementCount = localizationSettings.SurveySettings2.EpochsCount(gpsReceiver.GPSProfile.GPSSettings.UpdateFrequency);
+            measurementCount = session.SurveySettings2.EpochsCount(gpsReceiver.GPSProfile.GPSSettings.UpdateFrequency);
 
 			// All FindViewById calls below depend on this layout having been set first.
 			SetContentView(ResourceIds.GetInt(156751));
@@ -236,7 +236,7 @@ namespace XPAD.Stakeout
 
             coordsPanel = FindViewById<XPAD.GPS.GPSPanelCoords>(ResourceIds.GetInt(156887));
             coordsPanel.SetGPSData(gpsReceiver.GPSData);
-            coordsPanel.ShowLatLong = localizationSettings.SurveySettings2.ShowGPSLatLong;
+            coordsPanel.ShowLatLong = session.SurveySettings2.ShowGPSLatLong;
 
 			cadView = FindViewById<XCAD>(ResourceIds.GetInt(156891));
 			cadView.SetSymbolsPath(MainActivity.AppDataFolder + CommandLineInvoker.DataFolder);
@@ -264,13 +264,13 @@ namespace XPAD.Stakeout
 			{
 				// A stored view whose X1 equals X2 has zero width and cannot be restored, so the
 				// drawing is zoomed to show everything instead.
-				if (localizationSettings.ProjectFile.CurrentView.X1 == localizationSettings.ProjectFile.CurrentView.X2)
+				if (session.ProjectFile.CurrentView.X1 == session.ProjectFile.CurrentView.X2)
 				{
 					cadView.ZoomAll(ResourceIds.GetInt(156915) != 0);
 				}
 				else
 				{
-					cadView.SetCurrentView(localizationSettings.ProjectFile.CurrentView, ResourceIds.GetInt(156919) != 0, ResourceIds.GetInt(156923) != 0);
+					cadView.SetCurrentView(session.ProjectFile.CurrentView, ResourceIds.GetInt(156919) != 0, ResourceIds.GetInt(156923) != 0);
 				}
 			}
 
@@ -321,11 +321,11 @@ namespace XPAD.Stakeout
             }
             lp1.RightMargin = Graphics.DPToPixel(this, ResourceIds.GetInt(156999));
             bubbleView.LayoutParameters = lp1;
-            bubbleView.Tolerance = localizationSettings.SurveySettings2.EBubbleMaxErr;
-            bubbleView.DisplayNorth = localizationSettings.SurveySettings2.CheckEBubblePlusCompass;
+            bubbleView.Tolerance = session.SurveySettings2.EBubbleMaxErr;
+            bubbleView.DisplayNorth = session.SurveySettings2.CheckEBubblePlusCompass;
             // Whether the bubble is shown depends on the survey settings and on whether the
             // receiver has its own tilt sensor.
-            bubbleView.Visibility = localizationSettings.SurveySettings2.GetEBubbleVisibility(gpsReceiver.TiltOnBoard);
+            bubbleView.Visibility = session.SurveySettings2.GetEBubbleVisibility(gpsReceiver.TiltOnBoard);
             bubbleView.Click += new EventHandler(SetupBubbleClick);
 
             sensorManager = (SensorManager)GetSystemService(StringTable.GetString2(953));
@@ -357,15 +357,15 @@ namespace XPAD.Stakeout
 
             stakeoutPanel = FindViewById<StakeoutPanel>(ResourceIds.GetInt(157063));
             stakeoutPanel.StakeoutMode = (StakeoutPanelMode)ResourceIds.GetInt(157067);
-            stakeoutPanel.Tolerance = localizationSettings.SurveySettings2.DistanceTolerance;
+            stakeoutPanel.Tolerance = session.SurveySettings2.DistanceTolerance;
 
             // A compass limit inside the allowed range is used as is; anything outside it, whether
             // too low or too high, falls back to the same default value.
-            if (localizationSettings.SurveySettings2.CompassLimit >= ResourceIds.GetSingle(157071))
+            if (session.SurveySettings2.CompassLimit >= ResourceIds.GetSingle(157071))
             {
-                if (localizationSettings.SurveySettings2.CompassLimit <= ResourceIds.GetSingle(157075))
+                if (session.SurveySettings2.CompassLimit <= ResourceIds.GetSingle(157075))
                 {
-                    stakeoutPanel.ExternalLimit = localizationSettings.SurveySettings2.CompassLimit;
+                    stakeoutPanel.ExternalLimit = session.SurveySettings2.CompassLimit;
                 }
                 else
                 {
@@ -382,25 +382,25 @@ namespace XPAD.Stakeout
             UpdateReferenceDirection();
 
             eastArrow = FindViewById<StakeoutArrow>(ResourceIds.GetInt(157091));
-            eastArrow.Tolerance = localizationSettings.SurveySettings2.DistanceTolerance;
+            eastArrow.Tolerance = session.SurveySettings2.DistanceTolerance;
             eastArrow.SetMode((StakeoutArrowMode)ResourceIds.GetInt(157095));
             eastArrow.SetLabelStyle(this, ResourceIds.GetInt(157099));
 
             northArrow = FindViewById<StakeoutArrow>(ResourceIds.GetInt(157103));
-            northArrow.Tolerance = localizationSettings.SurveySettings2.DistanceTolerance;
+            northArrow.Tolerance = session.SurveySettings2.DistanceTolerance;
             northArrow.SetMode((StakeoutArrowMode)ResourceIds.GetInt(157107));
             northArrow.SetLabelStyle(this, ResourceIds.GetInt(157111));
 
             azimuthArrow = FindViewById<StakeoutArrow>(ResourceIds.GetInt(157115));
             // The elevation arrow uses the elevation tolerance, while the east and north arrows
             // use the distance tolerance.
-            azimuthArrow.Tolerance = localizationSettings.SurveySettings2.ElevTolerance;
+            azimuthArrow.Tolerance = session.SurveySettings2.ElevTolerance;
             azimuthArrow.SetMode((StakeoutArrowMode)ResourceIds.GetInt(157119));
             azimuthArrow.SetLabelStyle(this, ResourceIds.GetInt(157123));
             // Elevation may be measured from a reference surface, which is loaded right after the
             // flag is set on the arrow.
-            azimuthArrow.ElevationFromSurface = localizationSettings.SurveySettings2.IsReferenceSurface;
-            localizationSettings.SurveySettings2.LoadReferenceSurface();
+            azimuthArrow.ElevationFromSurface = session.SurveySettings2.IsReferenceSurface;
+            session.SurveySettings2.LoadReferenceSurface();
             firstToolButton = FindViewById<ImageButton>(ResourceIds.GetInt(157127));
             firstToolButton.Click += new EventHandler(ToggleVocalInfo);
             UpdateVocalIcon();
@@ -461,7 +461,7 @@ namespace XPAD.Stakeout
                 // converted fixed values rather than the point the caller sent.
                 if (!convertToGrid)
                 {
-                    infoText.Text = localizationSettings.DocumentSettings.FormatCoordinates(targetPoint);
+                    infoText.Text = session.DocumentSettings.FormatCoordinates(targetPoint);
                 }
                 else
                 {

@@ -30,7 +30,7 @@ namespace XPAD.Stakeout
         /// </summary>
         void SetupBubbleClick(object sender, System.EventArgs e)
         {
-            bubbleClick = new Survey.EBubbleClick(this, localizationSettings, gpsReceiver, bubbleView);
+            bubbleClick = new Survey.EBubbleClick(this, session, gpsReceiver, bubbleView);
             bubbleClick.OnCalibrate += new EventHandler(OnBubbleCalibrate);
             // DoClick runs before the tilted-pole and execute handlers are attached, so anything
             // it raises synchronously on those two events reaches no handler.
@@ -45,7 +45,7 @@ namespace XPAD.Stakeout
             bubbleCalibrating = ResourceIds.GetInt(157471) != 0;
             // The calibration dialog opens only when the sensors mode matches one configured
             // value; in any other mode only the calibrating flag changes.
-            if ((int)localizationSettings.SurveyConfig.SensorsMode == ResourceIds.GetInt(157475))
+            if ((int)session.SurveyConfig.SensorsMode == ResourceIds.GetInt(157475))
             {
                 Intent dialogProps = new Intent(this, typeof(XPAD.Survey.DlgGPSBubbleCalibrate));
                 // The result comes back through OnActivityResult under bubbleRequestCode, so that
@@ -105,7 +105,7 @@ namespace XPAD.Stakeout
                 if (inplane)
                 {
                     cadView.ShowCurrentPositionToTarget(pos.X, pos.Y, orientation,
-                    targetPoint.X, targetPoint.Y, localizationSettings.SurveyConfig.DistanceTolerance * ResourceIds.GetSingle(157503), autoZoomEnabled);
+                    targetPoint.X, targetPoint.Y, session.SurveyConfig.DistanceTolerance * ResourceIds.GetSingle(157503), autoZoomEnabled);
                 }
                 else
                     cadView.HideCurrentPosition(ResourceIds.GetInt(157507) != 0);
@@ -124,20 +124,20 @@ namespace XPAD.Stakeout
         {
             // Each display option is one bit of CADOptions, tested by masking it and comparing
             // against the expected value.
-            cadView.UseUniqueColor = (((int)localizationSettings.CadConfig.CADOptions & ResourceIds.GetInt(157515)) == ResourceIds.GetInt(157519));
+            cadView.UseUniqueColor = (((int)session.CadConfig.CADOptions & ResourceIds.GetInt(157515)) == ResourceIds.GetInt(157519));
             if (cadView.UseUniqueColor)
             {
-                cadView.UniqueColor = localizationSettings.CadConfig.MonoColor;
+                cadView.UniqueColor = session.CadConfig.MonoColor;
             }
-            cadView.UseLinetypes = (((int)localizationSettings.CadConfig.CADOptions & ResourceIds.GetInt(157523)) == ResourceIds.GetInt(157527));
-            cadView.DisplayPointName = (((int)localizationSettings.CadConfig.CADOptions & ResourceIds.GetInt(157531)) == ResourceIds.GetInt(157535));
-            cadView.DisplayPointCode = (((int)localizationSettings.CadConfig.CADOptions & ResourceIds.GetInt(157539)) == ResourceIds.GetInt(157543));
-            cadView.DisplayPointElev = (((int)localizationSettings.CadConfig.CADOptions & ResourceIds.GetInt(157547)) == ResourceIds.GetInt(157551));
-            cadView.DisplayPointSymbol = (((int)localizationSettings.CadConfig.CADOptions & ResourceIds.GetInt(157555)) == ResourceIds.GetInt(157559));
-            cadView.DisplayPointDescription = (((int)localizationSettings.CadConfig.CADOptions & ResourceIds.GetInt(157563)) == ResourceIds.GetInt(157567));
+            cadView.UseLinetypes = (((int)session.CadConfig.CADOptions & ResourceIds.GetInt(157523)) == ResourceIds.GetInt(157527));
+            cadView.DisplayPointName = (((int)session.CadConfig.CADOptions & ResourceIds.GetInt(157531)) == ResourceIds.GetInt(157535));
+            cadView.DisplayPointCode = (((int)session.CadConfig.CADOptions & ResourceIds.GetInt(157539)) == ResourceIds.GetInt(157543));
+            cadView.DisplayPointElev = (((int)session.CadConfig.CADOptions & ResourceIds.GetInt(157547)) == ResourceIds.GetInt(157551));
+            cadView.DisplayPointSymbol = (((int)session.CadConfig.CADOptions & ResourceIds.GetInt(157555)) == ResourceIds.GetInt(157559));
+            cadView.DisplayPointDescription = (((int)session.CadConfig.CADOptions & ResourceIds.GetInt(157563)) == ResourceIds.GetInt(157567));
 
             // Only two line-width factors exist, chosen by a single option bit.
-            if (((int)localizationSettings.CadConfig.CADOptions & ResourceIds.GetInt(157571)) == ResourceIds.GetInt(157575))
+            if (((int)session.CadConfig.CADOptions & ResourceIds.GetInt(157571)) == ResourceIds.GetInt(157575))
             {
                 cadView.LineWidthFactor = ResourceIds.GetInt(157579);
             }
@@ -147,7 +147,7 @@ namespace XPAD.Stakeout
             }
 
 
-            cadView.HQDrawing = (((int)localizationSettings.CadConfig.CADOptions & ResourceIds.GetInt(157587)) == ResourceIds.GetInt(157591));
+            cadView.HQDrawing = (((int)session.CadConfig.CADOptions & ResourceIds.GetInt(157587)) == ResourceIds.GetInt(157591));
 
             cadView.ZoomAllRecalcExtView = ResourceIds.GetInt(157595) != 0;
         }
@@ -161,38 +161,38 @@ namespace XPAD.Stakeout
         {
             // The order matters: CAD settings load first, then the reference surface, then the
             // point list, and the tolerance circles last so they sit on top.
-            localizationSettings.LoadCADSettings(cadView);
-            if (localizationSettings.SurveyConfig.IsReferenceSurface)
+            session.LoadCADSettings(cadView);
+            if (session.SurveyConfig.IsReferenceSurface)
             {
-                if (localizationSettings.SurveyConfig.DisplayReferenceSurvey)
+                if (session.SurveyConfig.DisplayReferenceSurvey)
                 {
-                    localizationSettings.AddReferenceSurface(cadView, localizationSettings.SurveyConfig.ReferenceSurface);
+                    session.AddReferenceSurface(cadView, session.SurveyConfig.ReferenceSurface);
                 }
             }
             // The point list is drawn only when no grid conversion is active.
             if (!convertToGrid)
             {
-                if (localizationSettings.SurveyConfig.DisplayDrawing)
+                if (session.SurveyConfig.DisplayDrawing)
                 {
-                    localizationSettings.DrawPointList(cadView);
+                    session.DrawPointList(cadView);
                 }
             }
             // The tolerance circles are skipped when the tolerance would be too few pixels at the
             // current zoom, which keeps tiny circles from cluttering the target.
-            int pixXY = cadView.Drawing2Pixel((double)localizationSettings.SurveyConfig.DistanceTolerance);
+            int pixXY = cadView.Drawing2Pixel((double)session.SurveyConfig.DistanceTolerance);
             if (pixXY > ResourceIds.GetInt(157599))
             {
 
                 // Outer circle, scaled from the distance tolerance; Z.Value throws when the target
                 // has no elevation.
                 cadView.DrawCircle(targetPoint.X, targetPoint.Y, targetPoint.Z.Value,
-                    localizationSettings.SurveyConfig.DistanceTolerance * ResourceIds.GetSingle(157603),
+                    session.SurveyConfig.DistanceTolerance * ResourceIds.GetSingle(157603),
                     (short)ResourceIds.GetInt(157607), (short)ResourceIds.GetInt(157611),
                     (short)ResourceIds.GetInt(157615), (short)ResourceIds.GetInt(157619), ResourceIds.GetSingle(157623), 
                     (DrawingMode)ResourceIds.GetInt(157627));
 
                 // Inner circle at exactly the distance tolerance.
-                cadView.DrawCircle(targetPoint.X, targetPoint.Y, targetPoint.Z.Value, localizationSettings.SurveyConfig.DistanceTolerance, 
+                cadView.DrawCircle(targetPoint.X, targetPoint.Y, targetPoint.Z.Value, session.SurveyConfig.DistanceTolerance, 
                     (short)ResourceIds.GetInt(157631), (short)ResourceIds.GetInt(157635), 
                     (short)ResourceIds.GetInt(157639), (short)ResourceIds.GetInt(157643), ResourceIds.GetSingle(157647), 
                 (DrawingMode)ResourceIds.GetInt(157651));
@@ -228,10 +228,10 @@ namespace XPAD.Stakeout
         {
             if (_indwg)
             {
-                localizationSettings.initGetGPSZoomModes(cadView.GetCurrentView(), out mode);
+                session.initGetGPSZoomModes(cadView.GetCurrentView(), out mode);
                 return;
             }
-            localizationSettings.initGetGPSZoomModes(out mode);
+            session.initGetGPSZoomModes(out mode);
         }
 
         /// <summary>
@@ -240,7 +240,7 @@ namespace XPAD.Stakeout
         /// </summary>
         bool TryGetFloatValues(short id, ref float[] calibrationMatrix)
         {
-            LayerInfo vForm = localizationSettings.LineTypes[id];
+            LayerInfo vForm = session.LineTypes[id];
             if (vForm != null)
             {
                 calibrationMatrix = vForm.Metrics;
@@ -269,7 +269,7 @@ namespace XPAD.Stakeout
             // The raw height is stored in the button tag so a handler can read the numeric value
             // without parsing the formatted text.
             actionButton.Tag = (Java.Lang.Object)antennaHeight;
-            actionButton.Text = localizationSettings.LineStore.FormatName(antennaHeight);
+            actionButton.Text = session.LineStore.FormatName(antennaHeight);
         }
 
         private void OnAntennaHeightClick(object sender, EventArgs e)
@@ -291,7 +291,7 @@ namespace XPAD.Stakeout
             actions.Add(new QuickAction(menuLabels[ResourceIds.GetInt(157699)], ResourceIds.GetInt(157703)));
             if (LicenseManager.IsFeatureFour())
             {
-                if (!localizationSettings.SurveyConfig.IsReferenceSurface)
+                if (!session.SurveyConfig.IsReferenceSurface)
                 {
                     // Without a reference surface the entry shows a fixed label; with one it shows
                     // the name of the selected surface.
@@ -300,7 +300,7 @@ namespace XPAD.Stakeout
                 else
                 {
                     actions.Add(new QuickAction(string.Concat(menuLabels[ResourceIds.GetInt(157719)], StringTable.GetString2(435),
-                        localizationSettings.Surfaces.GetSurfaceName(localizationSettings.SurveyConfig.ReferenceSurfaceID)), ResourceIds.GetInt(157723)));
+                        session.Surfaces.GetSurfaceName(session.SurveyConfig.ReferenceSurfaceID)), ResourceIds.GetInt(157723)));
                 }
             }
             MIRITIA.Components.UI.Dialogs.DialogMenuList(this, menuLabels[ResourceIds.GetInt(157727)], actions,
@@ -330,7 +330,7 @@ namespace XPAD.Stakeout
                 {
                     // The e-bubble setting is saved before settings open so the result handler can
                     // tell whether it changed.
-                    eBubbleChecked = localizationSettings.SurveyConfig.CheckEBubble;
+                    eBubbleChecked = session.SurveyConfig.CheckEBubble;
                     Intent dialogProps = new Intent(this, typeof(XPAD.Settings.SettingsActivity));
                     dialogProps.PutExtra(StringTable.GetString2(696), ResourceIds.GetInt(157759));
                     StartActivityForResult(dialogProps, settingsRequestCode);
@@ -338,8 +338,8 @@ namespace XPAD.Stakeout
                 else if (index == ResourceIds.GetInt(157763))
                 {
                     Intent surfaceIntent = new Intent(this, typeof(XPAD.Surfaces.dlgSelectRefSurface));
-                    surfaceIntent.PutExtra(StringTable.GetString2(10011), (int)localizationSettings.SurveyConfig.ReferenceSurfaceID);
-                    surfaceIntent.PutExtra(StringTable.GetString2(10032), localizationSettings.SurveyConfig.DisplayReferenceSurvey);
+                    surfaceIntent.PutExtra(StringTable.GetString2(10011), (int)session.SurveyConfig.ReferenceSurfaceID);
+                    surfaceIntent.PutExtra(StringTable.GetString2(10032), session.SurveyConfig.DisplayReferenceSurvey);
                     StartActivityForResult(surfaceIntent, infoResourceId);
                 }
             }

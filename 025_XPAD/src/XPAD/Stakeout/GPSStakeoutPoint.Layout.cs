@@ -245,8 +245,8 @@ namespace XPAD.Stakeout
         /// </summary>
         private void CheckLocalization()
         {
-            if (localizationSettings.SurveyConfig.CheckLocalizationArea)
-                if (localizationSettings.GpsStore.IsProjectable() == true && (int)localizationSettings.GpsStore.SurveyMode == ResourceIds.GetInt(158611))
+            if (session.SurveyConfig.CheckLocalizationArea)
+                if (session.GpsStore.IsProjectable() == true && (int)session.GpsStore.SurveyMode == ResourceIds.GetInt(158611))
                     elapsedInterval = ResourceIds.GetInt(158615);
                 else
                     elapsedInterval = ResourceIds.GetInt(158619);

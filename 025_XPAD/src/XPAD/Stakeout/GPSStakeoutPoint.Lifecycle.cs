@@ -325,7 +325,7 @@ namespace XPAD.Stakeout
             }
             else if (requestCode == closeResourceId && data != null)
             {
-                dlgSelectMap.SetMap(data, mapView, localizationSettings);
+                dlgSelectMap.SetMap(data, mapView, session);
             }
             else if (requestCode == ResourceIds.GetInt(157415))
             {

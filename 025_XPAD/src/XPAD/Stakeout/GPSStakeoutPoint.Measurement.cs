@@ -40,7 +40,7 @@ namespace XPAD.Stakeout
             // With no GPS reference the offsets are taken along a line through the current
             // position at azimuthBase; otherwise the line runs through the target and the roles of
             // target and current position swap, which flips the sign of the result.
-            if (localizationSettings.SurveyConfig.ReferenceGPS == default)
+            if (session.SurveyConfig.ReferenceGPS == default)
             {
                 dEntreX = dProyX - Math.Sin(azimuthBase) * ResourceIds.GetDouble(158851);
                 dEntreY = dProyY - Math.Cos(azimuthBase) * ResourceIds.GetDouble(158859);
@@ -70,9 +70,9 @@ namespace XPAD.Stakeout
             // A reference surface takes priority over the target's own Z; the vertical offset then
             // needs both the current height and the surface height, and is marked invalid if
             // either is missing.
-            if (localizationSettings.SurveyConfig.IsReferenceSurface)
+            if (session.SurveyConfig.IsReferenceSurface)
             {
-                localizationSettings.SurveyConfig.CalcElevationFromReferenceSurface(new XYZPoint(dProyX, dProyY, mdZ.Value, mdZ.IsValue), out XDouble dsrElev);
+                session.SurveyConfig.CalcElevationFromReferenceSurface(new XYZPoint(dProyX, dProyY, mdZ.Value, mdZ.IsValue), out XDouble dsrElev);
                 // A positive difference means the reference lies above the current height, for
                 // example 102.40 - 101.90 = 0.50.
                 if (mdZ.IsValue && dsrElev.IsValue)
@@ -103,11 +103,11 @@ namespace XPAD.Stakeout
             // The arrows take negated offsets because the offsets run from the reference line
             // toward the current position, while the arrow shows the move still to be made; the
             // label uses the absolute value so the direction comes only from the arrow.
-            eastArrow.SetValue(-distanceToTarget, localizationSettings.LineStore.FormatName(System.Math.Abs(distanceToTarget)));
-            northArrow.SetValue(-bearingToTarget, localizationSettings.LineStore.FormatName(System.Math.Abs(bearingToTarget)));
+            eastArrow.SetValue(-distanceToTarget, session.LineStore.FormatName(System.Math.Abs(distanceToTarget)));
+            northArrow.SetValue(-bearingToTarget, session.LineStore.FormatName(System.Math.Abs(bearingToTarget)));
             if (elevationDifference.IsValue)
             {
-                azimuthArrow.SetValue(elevationDifference.Value, localizationSettings.LineStore.FormatHeight(elevationDifference.Value));
+                azimuthArrow.SetValue(elevationDifference.Value, session.LineStore.FormatHeight(elevationDifference.Value));
             }
             else
             {
@@ -116,7 +116,7 @@ namespace XPAD.Stakeout
                 azimuthArrow.Reset();
 
             }
-            if (localizationSettings.SurveyConfig.VocalInfo)
+            if (session.SurveyConfig.VocalInfo)
             {
                 // Spoken guidance is muted while a measurement runs.
                 if (!gpsReceiver.GPSData.Measuring)
@@ -144,9 +144,9 @@ namespace XPAD.Stakeout
         void StartMeasurement()
         {
             gpsReceiver.GPSData.SetControlQuality(
-                localizationSettings.SurveyConfig.CheckRMS, localizationSettings.SurveyConfig.HRMSMax, localizationSettings.SurveyConfig.VRMSMax,
-                localizationSettings.SurveyConfig.CheckDOP, localizationSettings.SurveyConfig.DOPMax, localizationSettings.SurveyConfig.CheckSatellites, (int)localizationSettings.SurveyConfig.SatellitesMin,
-                localizationSettings.SurveyConfig.CheckEBubble, localizationSettings.SurveyConfig.SensorsMode, localizationSettings.SurveyConfig.EBubbleMaxErr, localizationSettings.SurveyConfig.CheckFixedPosition);
+                session.SurveyConfig.CheckRMS, session.SurveyConfig.HRMSMax, session.SurveyConfig.VRMSMax,
+                session.SurveyConfig.CheckDOP, session.SurveyConfig.DOPMax, session.SurveyConfig.CheckSatellites, (int)session.SurveyConfig.SatellitesMin,
+                session.SurveyConfig.CheckEBubble, session.SurveyConfig.SensorsMode, session.SurveyConfig.EBubbleMaxErr, session.SurveyConfig.CheckFixedPosition);
 
             gpsReceiver.PollingReferenceBase(true);
             SetMeasureControlsVisible(false);
@@ -165,9 +165,9 @@ namespace XPAD.Stakeout
             // is turned off, giving the reverse of StartMeasurement.
             gpsReceiver.GPSData.StopMeasure();
             gpsReceiver.GPSData.SetControlQuality(
-                localizationSettings.SurveyConfig.CheckRMS, localizationSettings.SurveyConfig.HRMSMax, localizationSettings.SurveyConfig.VRMSMax,
-                localizationSettings.SurveyConfig.CheckDOP, localizationSettings.SurveyConfig.DOPMax, localizationSettings.SurveyConfig.CheckSatellites, (int)localizationSettings.SurveyConfig.SatellitesMin,
-                localizationSettings.SurveyConfig.CheckEBubble, localizationSettings.SurveyConfig.SensorsMode, localizationSettings.SurveyConfig.EBubbleMaxErr, localizationSettings.SurveyConfig.CheckFixedPosition);
+                session.SurveyConfig.CheckRMS, session.SurveyConfig.HRMSMax, session.SurveyConfig.VRMSMax,
+                session.SurveyConfig.CheckDOP, session.SurveyConfig.DOPMax, session.SurveyConfig.CheckSatellites, (int)session.SurveyConfig.SatellitesMin,
+                session.SurveyConfig.CheckEBubble, session.SurveyConfig.SensorsMode, session.SurveyConfig.EBubbleMaxErr, session.SurveyConfig.CheckFixedPosition);
 
             gpsReceiver.PollingReferenceBase(false);
             SetMeasureControlsVisible(true);

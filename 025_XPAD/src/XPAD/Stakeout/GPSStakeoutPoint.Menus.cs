@@ -74,7 +74,7 @@ namespace XPAD.Stakeout
                Boolean _res = gpsReceiver.GPSData.GetPosition(out _g, out _hh, out _xyz);
                // The bool isNearestMode is turned into 0 or 1 and compared with a stored id to
                // produce the flag the search expects.
-               if (localizationSettings.Survey.GetNextPointToStakeout((isNearestMode ? 1 : 0) == ResourceIds.GetInt(157855), nextPointMode, selectedTopoPoint, _hh, _xyz, out _pp))
+               if (session.Survey.GetNextPointToStakeout((isNearestMode ? 1 : 0) == ResourceIds.GetInt(157855), nextPointMode, selectedTopoPoint, _hh, _xyz, out _pp))
                {
                   topoPointPanel.PointSelected = _pp;
                }
@@ -126,13 +126,13 @@ namespace XPAD.Stakeout
       {
          // Converts the current flag to 0 or 1 and compares it with a stored value to get the new
          // setting. The icon is then refreshed to match.
-         localizationSettings.SurveyConfig.VocalInfo = (localizationSettings.SurveyConfig.VocalInfo ? 1 : 0) == ResourceIds.GetInt(157887);
+         session.SurveyConfig.VocalInfo = (session.SurveyConfig.VocalInfo ? 1 : 0) == ResourceIds.GetInt(157887);
          UpdateVocalIcon();
       }
 
       private void UpdateVocalIcon()
       {
-         if (localizationSettings.SurveyConfig.VocalInfo)
+         if (session.SurveyConfig.VocalInfo)
          {
             firstToolButton.SetImageResource(ResourceIds.GetInt(157891));
          }
@@ -169,11 +169,11 @@ namespace XPAD.Stakeout
 
          // Preselects the entry that matches the current reference mode. Any mode not matched
          // explicitly falls to the last branch.
-         if ((int)localizationSettings.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(157959))
+         if ((int)session.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(157959))
          {
             _i = ResourceIds.GetInt(157963);
          }
-         else if ((int)localizationSettings.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(157967))
+         else if ((int)session.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(157967))
          {
             _i = ResourceIds.GetInt(157971);
          }
@@ -193,15 +193,15 @@ namespace XPAD.Stakeout
          switch (pResInt)
          {
             case 0:
-               localizationSettings.SurveyConfig.ReferenceGPS = (TGPSStakeoutReference)ResourceIds.GetInt(157987);
+               session.SurveyConfig.ReferenceGPS = (TGPSStakeoutReference)ResourceIds.GetInt(157987);
                break;
             case 1:
-               localizationSettings.SurveyConfig.ReferenceGPS = (TGPSStakeoutReference)ResourceIds.GetInt(157991);
+               session.SurveyConfig.ReferenceGPS = (TGPSStakeoutReference)ResourceIds.GetInt(157991);
                break;
             case 2:
                if ((referencePoint != null) && ((selectedTopoPoint == null) || (referencePoint.Id != selectedTopoPoint.Id)))
                {
-                  localizationSettings.SurveyConfig.ReferenceGPS = (TGPSStakeoutReference)ResourceIds.GetInt(157995);
+                  session.SurveyConfig.ReferenceGPS = (TGPSStakeoutReference)ResourceIds.GetInt(157995);
                }
                else
                {
@@ -284,10 +284,10 @@ namespace XPAD.Stakeout
                // referencePoint is stored before the same-point check. Because of this, a rejected
                // pick is kept but fails the usable test in the choice dialog and in
                // OnReferenceChoiceClick.
-               referencePoint = localizationSettings.Survey.GetTmpTopoPointObj(ResourceIds.GetInt(158099));
+               referencePoint = session.Survey.GetTmpTopoPointObj(ResourceIds.GetInt(158099));
                // The temporary list is emptied right after reading, so an old pick cannot come
                // back on a later return.
-               localizationSettings.Survey.ClearTmpTopoPointList();
+               session.Survey.ClearTmpTopoPointList();
                if (referencePoint != null)
                {
                   if ((selectedTopoPoint != null) && (referencePoint.Id == selectedTopoPoint.Id))
@@ -298,7 +298,7 @@ namespace XPAD.Stakeout
                   }
                   else
                   {
-                     localizationSettings.SurveyConfig.ReferenceGPS = (TGPSStakeoutReference)ResourceIds.GetInt(158107);
+                     session.SurveyConfig.ReferenceGPS = (TGPSStakeoutReference)ResourceIds.GetInt(158107);
                      UpdateReferenceDirection();
                      UpdateReferenceIcons();
                      stakeoutPanel.Invalidate();
@@ -311,11 +311,11 @@ namespace XPAD.Stakeout
 
       private void UpdateReferenceDirection()
       {
-         if ((int)localizationSettings.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(158111))
+         if ((int)session.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(158111))
          {
             stakeoutPanel.ReferenceDirection = (StakeoutReference)ResourceIds.GetInt(158115);
          }
-         else if ((int)localizationSettings.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(158119))
+         else if ((int)session.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(158119))
          {
             stakeoutPanel.ReferenceDirection = (StakeoutReference)ResourceIds.GetInt(158123);
             // The point name is updated only when a reference point exists. Otherwise the panel
@@ -333,11 +333,11 @@ namespace XPAD.Stakeout
 
       private void UpdateReferenceIcons()
       {
-         if (localizationSettings.SurveyConfig.ReferenceGPS == 0)
+         if (session.SurveyConfig.ReferenceGPS == 0)
          {
             centerImageButton.SetImageResource(ResourceIds.GetInt(158131));
          }
-         else if ((int)localizationSettings.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(158135))
+         else if ((int)session.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(158135))
          {
             centerImageButton.SetImageResource(ResourceIds.GetInt(158139));
          }
@@ -348,7 +348,7 @@ namespace XPAD.Stakeout
 
          // The reference images are set only for this one mode. Other modes leave the images that
          // were set last.
-         if ((int)localizationSettings.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(158147))
+         if ((int)session.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(158147))
          {
             stakeoutPanel.ReferenceImage = ResourceIds.GetInt(158151);
             stakeoutPanel.ReferenceRedImage = ResourceIds.GetInt(158155);

@@ -67,9 +67,9 @@ namespace XPAD.Stakeout
                 tp.SymbolSize           = pfSymbolSize;
             }
 
-            tp.SetRTCM31(localizationSettings.GpsStore);
-            tp.SaveWithSound(localizationSettings.DefPath);
-            localizationSettings.Survey.TopoPoints.Insert(ResourceIds.GetInt(159283), tp);
+            tp.SetRTCM31(session.GpsStore);
+            tp.SaveWithSound(session.DefPath);
+            session.Survey.TopoPoints.Insert(ResourceIds.GetInt(159283), tp);
                 
             var nEpochsCount        = 0;
             GPSFixQuality nQuality;
@@ -103,7 +103,7 @@ namespace XPAD.Stakeout
 
             var fbGPS = new FieldbookMeasureGPS();
             {
-                fbGPS.LayerIndex = localizationSettings.CadConfig.LayerMeasures;
+                fbGPS.LayerIndex = session.CadConfig.LayerMeasures;
             }
             
             fbGPS.BaseAntennaHeight     = ResourceIds.GetSingle(159287);
@@ -113,16 +113,16 @@ namespace XPAD.Stakeout
             // BaseID keep their defaults and only the base name and antenna height are stored.
             if (bSucceed)
             {
-			    if (gpsReceiver.GPSProfile.RTKSettings.IsRadio() && localizationSettings.SurfaceStore.BaseStation.ValidPosition())
+			    if (gpsReceiver.GPSProfile.RTKSettings.IsRadio() && session.SurfaceStore.BaseStation.ValidPosition())
 			    {
                     // When the received base matches the configured radio base in 2D, the
                     // configured height replaces the received one. The stored base height is also
                     // kept in accuracyMeters so later points on the same base reuse it.
-                    if (localizationSettings.SurfaceStore.BaseStation.SamePosition2D(basePosition))
+                    if (session.SurfaceStore.BaseStation.SamePosition2D(basePosition))
 				    {
-				        basePosition.Height         = localizationSettings.SurfaceStore.BaseStation.Height;
-					    fbGPS.BaseAntennaHeight     = localizationSettings.SurfaceStore.BaseStationHeight;
-					    accuracyMeters              = localizationSettings.SurfaceStore.BaseStationHeight;
+				        basePosition.Height         = session.SurfaceStore.BaseStation.Height;
+					    fbGPS.BaseAntennaHeight     = session.SurfaceStore.BaseStationHeight;
+					    accuracyMeters              = session.SurfaceStore.BaseStationHeight;
 				    }
 			    }
 
@@ -130,9 +130,9 @@ namespace XPAD.Stakeout
                     
                 // On a projected system the base grid position comes from the transform. Otherwise
                 // the flag is taken from the resource value and BasePos stays unset.
-                if (localizationSettings.GpsStore.IsProjected())
+                if (session.GpsStore.IsProjected())
                 {
-                    bGetBasePosition = localizationSettings.GpsStore.Forward(basePosition.Latitude, basePosition.Longitude, basePosition.Height, out fbGPS.BasePos.X, out fbGPS.BasePos.Y, out fbGPS.BasePos.Z);
+                    bGetBasePosition = session.GpsStore.Forward(basePosition.Latitude, basePosition.Longitude, basePosition.Height, out fbGPS.BasePos.X, out fbGPS.BasePos.Y, out fbGPS.BasePos.Z);
                 }
                 else
                 {
@@ -155,20 +155,20 @@ namespace XPAD.Stakeout
                     TTopoPoint tpb;
                     // A base point is created and saved only when no point with that name exists
                     // yet, which keeps one topo point per base name.
-                    if (!localizationSettings.Survey.FindPointByName(lastBaseName, ResourceIds.GetInt(159295) != 0, 
+                    if (!session.Survey.FindPointByName(lastBaseName, ResourceIds.GetInt(159295) != 0, 
                         ResourceIds.GetInt(159299) != 0, out tpb)) 
                     {
                         tpb = new TTopoPoint();
                         tpb.GPSData = ResourceIds.GetInt(159303) != 0;
                         tpb.PointGPSPosition = basePosition;
-                        tpb.RTCM31Point = localizationSettings.GpsStore.MountPointCoordsInfo;
+                        tpb.RTCM31Point = session.GpsStore.MountPointCoordsInfo;
                         tpb.PointName = lastBaseName;
                         tpb.XYZData = bGetBasePosition;
                         if (bGetBasePosition)
                             tpb.PointPosition = fbGPS.BasePos;
                         tpb.PointType = (TPointType)ResourceIds.GetInt(159307);
-                        tpb.SaveWithSound(localizationSettings.DefPath);
-                        localizationSettings.Survey.TopoPoints.Insert(ResourceIds.GetInt(159311), tpb);
+                        tpb.SaveWithSound(session.DefPath);
+                        session.Survey.TopoPoints.Insert(ResourceIds.GetInt(159311), tpb);
                     }
 
                     // BaseID is always cached, so the next measurement on this base takes the
@@ -211,7 +211,7 @@ namespace XPAD.Stakeout
             fbGPS.SatCountBDU       = nSatCountBDU;
             fbGPS.SatCountGAL       = nSatCountGAL;
             fbGPS.State             = (MeasureGPSState)ResourceIds.GetInt(159363);
-            fbGPS.SetRTCM31(localizationSettings.GpsStore);
+            fbGPS.SetRTCM31(session.GpsStore);
             fbGPS.RTKExtraSafe      = gpsReceiver.GPSProfile.RTKSettings.UseRTKExtraSafe;
             fbGPS.AntennaTilt       = gpsReceiver.GPSData.AntennaTilt;
             
@@ -239,8 +239,8 @@ namespace XPAD.Stakeout
             if (selectedTopoPoint != null)
                 fbGPS.StkPointID = selectedTopoPoint.DataFlags;
 
-            fbGPS.Save(localizationSettings.DefPath);
-            localizationSettings.Survey.Fieldbook.Insert(ResourceIds.GetInt(159399), fbGPS);
+            fbGPS.Save(session.DefPath);
+            session.Survey.Fieldbook.Insert(ResourceIds.GetInt(159399), fbGPS);
 
             // With a target name set, the next default name is derived by substituting that target
             // name inside the saved name, but only if it occurs there. Otherwise the line store
@@ -254,7 +254,7 @@ namespace XPAD.Stakeout
             }
             else
             {
-                localizationSettings.LineStore.StakedPoint.TargetPoint = tp.PointName;
+                session.LineStore.StakedPoint.TargetPoint = tp.PointName;
             }
 
             // The staked flag is set on the selected object and also on the instance found by name
@@ -262,13 +262,13 @@ namespace XPAD.Stakeout
             if (selectedTopoPoint != null)
             {
                 selectedTopoPoint.PointFlags |= (TTopoPointFlags)ResourceIds.GetInt(159411);
-                selectedTopoPoint.Save(localizationSettings.DefPath);
+                selectedTopoPoint.Save(session.DefPath);
                 TTopoPoint tpdx;
-                if (localizationSettings.Survey.FindPointByName(selectedTopoPoint.PointName, ResourceIds.GetInt(159415) != 0, 
+                if (session.Survey.FindPointByName(selectedTopoPoint.PointName, ResourceIds.GetInt(159415) != 0, 
                     ResourceIds.GetInt(159419) != 0, out tpdx))
                 {
                     tpdx.PointFlags |= (TTopoPointFlags)ResourceIds.GetInt(159423);
-                    tpdx.Save(localizationSettings.DefPath);
+                    tpdx.Save(session.DefPath);
                 }
             }
 
@@ -282,29 +282,29 @@ namespace XPAD.Stakeout
 
             // Staked and target positions are recomputed from geodetic data when grid conversion
             // is on and the system is projected. Otherwise the stored grid values are used.
-            if (convertToGrid && localizationSettings.GpsStore.IsProjected())
-                localizationSettings.GpsStore.Forward(tp.PointGPSPosition.Latitude, tp.PointGPSPosition.Longitude, 
+            if (convertToGrid && session.GpsStore.IsProjected())
+                session.GpsStore.Forward(tp.PointGPSPosition.Latitude, tp.PointGPSPosition.Longitude, 
                     tp.PointGPSPosition.Height, out sd.StakedPosition.X, out sd.StakedPosition.Y, out sd.StakedPosition.Z);
             else
                 sd.StakedPosition = tp.PointPosition;
                 
             sd.TargetPoint      = pointName;
 
-            if (convertToGrid && localizationSettings.GpsStore.IsProjected())
-                localizationSettings.GpsStore.Forward(lastGpsPosition.Latitude, lastGpsPosition.Longitude, 
+            if (convertToGrid && session.GpsStore.IsProjected())
+                session.GpsStore.Forward(lastGpsPosition.Latitude, lastGpsPosition.Longitude, 
                     lastGpsPosition.Height, out sd.TargetPosition.X, out sd.TargetPosition.Y, out sd.TargetPosition.Z);
             else
                 sd.TargetPosition   = targetPoint;
                 
-            sd.Save(localizationSettings.DefPath, (uint)ResourceIds.GetInt(159435));
-            localizationSettings.Survey.StakeoutReport.Insert(ResourceIds.GetInt(159439), sd);
+            sd.Save(session.DefPath, (uint)ResourceIds.GetInt(159435));
+            session.Survey.StakeoutReport.Insert(ResourceIds.GetInt(159439), sd);
 
             if (selectedTopoPoint != null)
             {
                 TTopoPoint tp1;
 				// The next target is searched relative to the just-staked point's position. The
 				// nearest-mode flag is compared with a resource value to choose the search kind.
-				if (localizationSettings.Survey.GetNextPointToStakeout((isNearestMode ? 1 : 0) == ResourceIds.GetInt(159443), nextPointMode, selectedTopoPoint, 
+				if (session.Survey.GetNextPointToStakeout((isNearestMode ? 1 : 0) == ResourceIds.GetInt(159443), nextPointMode, selectedTopoPoint, 
                     tp.XYZData, tp.PointPosition, out tp1))
                 {
                     // The point panel handles selection when it exists. Otherwise the current
@@ -404,7 +404,7 @@ namespace XPAD.Stakeout
                     // The zone warning is evaluated only while elapsedInterval is zero, not on
                     // every tick.
                     if (elapsedInterval == 0)
-                        coordsPanel.CoordinatesWarning = (localizationSettings.IsInZone(gsiPos) ? 1 : 0) == ResourceIds.GetInt(159471);
+                        coordsPanel.CoordinatesWarning = (session.IsInZone(gsiPos) ? 1 : 0) == ResourceIds.GetInt(159471);
                     
                     // elapsedInterval advances by the timer interval and is reset once it reaches
                     // the resource limit, which produces a periodic cycle.
@@ -432,7 +432,7 @@ namespace XPAD.Stakeout
             // enabled.
             if (bubbleView != null)
             {
-                if (localizationSettings.SurveyConfig.CheckEBubble)
+                if (session.SurveyConfig.CheckEBubble)
                 {
                     float pitchDeg;
                     float rollDeg;

@@ -46,17 +46,17 @@ namespace XPAD.Stakeout
             // headingDegrees exceeds the distance tolerance and the height check can run. Only a
             // valid elevationDifference is compared, so a missing height falls through to the
             // distance-only prompt below.
-            if ((headingDegrees > localizationSettings.SurveyConfig.DistanceTolerance) && (elevationDifference.IsValue))
+            if ((headingDegrees > session.SurveyConfig.DistanceTolerance) && (elevationDifference.IsValue))
             {
-                if (Math.Abs(elevationDifference.Value) > localizationSettings.SurveyConfig.ElevTolerance)
+                if (Math.Abs(elevationDifference.Value) > session.SurveyConfig.ElevTolerance)
                 {
                     Messages.MessageInformationYesNo(this, "", 
                         string.Concat(new string[] {
                             menuLabels[ResourceIds.GetInt(159059)], Common.CRCR,
-                            localizationSettings.LineStore.FormatName(headingDegrees), StringTable.GetString2(2669),
-                            localizationSettings.LineStore.FormatName(localizationSettings.SurveyConfig.DistanceTolerance), StringTable.GetString2(2681), Common.CRCR,
-                            localizationSettings.LineStore.FormatHeight(elevationDifference.Value), StringTable.GetString2(2669),
-                            localizationSettings.LineStore.FormatHeight(localizationSettings.SurveyConfig.ElevTolerance), StringTable.GetString2(2681), Common.CRCR,
+                            session.LineStore.FormatName(headingDegrees), StringTable.GetString2(2669),
+                            session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance), StringTable.GetString2(2681), Common.CRCR,
+                            session.LineStore.FormatHeight(elevationDifference.Value), StringTable.GetString2(2669),
+                            session.LineStore.FormatHeight(session.SurveyConfig.ElevTolerance), StringTable.GetString2(2681), Common.CRCR,
                             menuLabels[ResourceIds.GetInt(159111)] }), ForceStore);
                     // Each prompt hands ForceStore as the callback and returns, so storing happens
                     // only after the user answers. Without the return, the next check would open a
@@ -66,13 +66,13 @@ namespace XPAD.Stakeout
             }
             // This is reached only when the combined prompt did not return: either the height is
             // inside tolerance or it is not valid. The distance is then checked on its own.
-            if (headingDegrees > localizationSettings.SurveyConfig.DistanceTolerance)
+            if (headingDegrees > session.SurveyConfig.DistanceTolerance)
             {
                 Messages.MessageInformationYesNo(this, "", 
                     string.Concat(new string[] {
                         menuLabels[ResourceIds.GetInt(159123)], Common.CRCR,
-                        localizationSettings.LineStore.FormatName(headingDegrees), StringTable.GetString2(2669),
-                        localizationSettings.LineStore.FormatName(localizationSettings.SurveyConfig.DistanceTolerance), StringTable.GetString2(2681), Common.CRCR,
+                        session.LineStore.FormatName(headingDegrees), StringTable.GetString2(2669),
+                        session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance), StringTable.GetString2(2681), Common.CRCR,
                         menuLabels[ResourceIds.GetInt(159155)] }), ForceStore);
                 return; 
             }
@@ -80,13 +80,13 @@ namespace XPAD.Stakeout
             // asks; the point is then stored without a height check.
             if (elevationDifference.IsValue)
             {
-                if (Math.Abs(elevationDifference.Value) > localizationSettings.SurveyConfig.ElevTolerance)
+                if (Math.Abs(elevationDifference.Value) > session.SurveyConfig.ElevTolerance)
                 {
                     Messages.MessageInformationYesNo(this, "", 
                         string.Concat(new string[] {
                             menuLabels[ResourceIds.GetInt(159167)], Common.CRCR,
-                            localizationSettings.LineStore.FormatHeight(elevationDifference.Value), StringTable.GetString2(2669),
-                            localizationSettings.LineStore.FormatHeight(localizationSettings.SurveyConfig.ElevTolerance), StringTable.GetString2(2681), Common.CRCR,
+                            session.LineStore.FormatHeight(elevationDifference.Value), StringTable.GetString2(2669),
+                            session.LineStore.FormatHeight(session.SurveyConfig.ElevTolerance), StringTable.GetString2(2681), Common.CRCR,
                             menuLabels[ResourceIds.GetInt(159199)] }), ForceStore);
                     return;
                 }
@@ -102,7 +102,7 @@ namespace XPAD.Stakeout
             {
                 // With ConfirmBeforeStore set, the result screen opens first. Otherwise the point
                 // is saved at once with empty name, description and code.
-                if (localizationSettings.SurveyConfig.ConfirmBeforeStore)
+                if (session.SurveyConfig.ConfirmBeforeStore)
                 {
                     StartStakeoutResult();
                 }
@@ -186,14 +186,14 @@ namespace XPAD.Stakeout
                 // If the derived name already exists in the survey, the next name after it is used
                 // so that no point is overwritten. Only one step is taken; the result is not
                 // checked again.
-                if (localizationSettings.Survey.FindPointByName(pointName, false, false, out topoPoint))
+                if (session.Survey.FindPointByName(pointName, false, false, out topoPoint))
                 {
-                    pointName = localizationSettings.NextPointNameAfter(pointName);
+                    pointName = session.NextPointNameAfter(pointName);
                 }
             }
             else
             {
-                pointName = localizationSettings.NextPointNameFromList2();
+                pointName = session.NextPointNameFromList2();
                 pointDesc = "";
             }
         }     

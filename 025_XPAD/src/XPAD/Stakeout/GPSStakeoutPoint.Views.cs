@@ -51,10 +51,10 @@ namespace XPAD.Stakeout
 				this.glViewer.Visibility = (ViewStates)ResourceIds.GetInt(158647);
 				// Grid and point style follow bit flags in the CAD options, so the 3D scene
 				// matches the drawing settings.
-				this.glViewer.GLView.SetDisplayGrid(((int)this.localizationSettings.CadConfig.CADOptions & ResourceIds.GetInt(158651)) == ResourceIds.GetInt(158655),
+				this.glViewer.GLView.SetDisplayGrid(((int)this.session.CadConfig.CADOptions & ResourceIds.GetInt(158651)) == ResourceIds.GetInt(158655),
 												   ResourceIds.GetInt(158659) != 0);
-				this.glViewer.GLView.SetPointsStyle(((int)this.localizationSettings.CadConfig.CADOptions & ResourceIds.GetInt(158663)) == ResourceIds.GetInt(158667),
-												   ((int)this.localizationSettings.CadConfig.CADOptions & ResourceIds.GetInt(158671)) == ResourceIds.GetInt(158675),
+				this.glViewer.GLView.SetPointsStyle(((int)this.session.CadConfig.CADOptions & ResourceIds.GetInt(158663)) == ResourceIds.GetInt(158667),
+												   ((int)this.session.CadConfig.CADOptions & ResourceIds.GetInt(158671)) == ResourceIds.GetInt(158675),
 												   ResourceIds.GetInt(158679) != 0);
 			}
 		}
@@ -139,7 +139,7 @@ namespace XPAD.Stakeout
 					}
 				}
 				//Azimut delle visualizzazioni cartografiche.
-				azimut = MainActivity.AppActivity.GetAzimuth() + this.localizationSettings.GpsStore.MapViewNorthDirection;
+				azimut = MainActivity.AppActivity.GetAzimuth() + this.session.GpsStore.MapViewNorthDirection;
 				//Stakeout cartografico
 				this.glViewer.ShowCurrentPosition(point.X,
 												 point.Y,
@@ -166,7 +166,7 @@ namespace XPAD.Stakeout
 
 		private void OnEntitiesLoaded(GL3DRenderer renderer, List<GLBasicEntity> Entities)
 		{
-			this.localizationSettings.AddSurveyToView3D(renderer, Entities);
+			this.session.AddSurveyToView3D(renderer, Entities);
 			// Recorded once the survey entities have been added to the renderer.
 			this.gridLoaded = ResourceIds.GetInt(158735) != 0;
 		}
@@ -224,13 +224,13 @@ namespace XPAD.Stakeout
 		{
 			if (IsSucceed)
 			{
-				if (this.localizationSettings.MapSettings.OnlineMode)
+				if (this.session.MapSettings.OnlineMode)
 				{
-					this.mapView.CurrentMapOnline = this.localizationSettings.MapSettings.MapOnline;
+					this.mapView.CurrentMapOnline = this.session.MapSettings.MapOnline;
 				}
 				else
 				{
-					this.mapView.SetOfflineMap(this.localizationSettings.MapSettings.MapOnffline);
+					this.mapView.SetOfflineMap(this.session.MapSettings.MapOnffline);
 				}
 			}
 			bool IsConverted;
@@ -247,7 +247,7 @@ namespace XPAD.Stakeout
 			else
 			{
 				//Conversione geografica della posizione attesa.
-				IsConverted = this.localizationSettings.GpsStore.Inverse(this.targetPoint.X, this.targetPoint.Y, this.targetPoint.Z,
+				IsConverted = this.session.GpsStore.Inverse(this.targetPoint.X, this.targetPoint.Y, this.targetPoint.Z,
 																					 out Origin_Lat,
 																					 out Origin_Long,
 																					 out Height);
@@ -268,11 +268,11 @@ namespace XPAD.Stakeout
 			List<MIRITIA.GMaps.WMS.TWMSMap_Server> ListWMS = null;
 			if (OnlineMap)
 			{
-				ListWMS = this.localizationSettings.MapSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
+				ListWMS = this.session.MapSettings.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 			}
 			else
 			{
-				ListWMS = this.localizationSettings.MapSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
+				ListWMS = this.session.MapSettings.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 			}
 			// ToList above never returns null, so this check only matters for the initial null
 			// value.
@@ -340,7 +340,7 @@ namespace XPAD.Stakeout
 		{
 			Boolean GpsQuality = this.gpsReceiver.GPSData.ControlQualityStatus;
 			//Calcolo dell'azimut di riferimento ancorato al gps.
-			if ((int)this.localizationSettings.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(158787))
+			if ((int)this.session.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(158787))
 			{
 				if (this.referencePoint != null)
 				{
@@ -361,7 +361,7 @@ namespace XPAD.Stakeout
 					IsFix = ResourceIds.GetInt(158795) != 0;
 				}
 			}
-			else if (!this.azimuthOffset.IsValue && (int)this.localizationSettings.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(158799))
+			else if (!this.azimuthOffset.IsValue && (int)this.session.SurveyConfig.ReferenceGPS == ResourceIds.GetInt(158799))
 			{
 				double RefAzimut;
 				Sun.SunPosition(this.gpsReceiver.GPSData.UTCTime, Cx, Cy,
@@ -393,7 +393,7 @@ namespace XPAD.Stakeout
 						double RefAzimut;
 						// ReferenceGPS2 uses a fixed azimuth reduced by the map azimuth; the other
 						// modes add the stored offset to the base minus the map azimuth.
-						if (this.localizationSettings.SurveyConfig.ReferenceGPS == XPAD.Survey.TGPSStakeoutReference.gprUseGpsCurrentCoarseAverage)
+						if (this.session.SurveyConfig.ReferenceGPS == XPAD.Survey.TGPSStakeoutReference.gprUseGpsCurrentCoarseAverage)
 						{
 							RefAzimut = ResourceIds.GetDouble(158807) - MapAz;
 						}
@@ -404,7 +404,7 @@ namespace XPAD.Stakeout
 						// The angles passed to the panel are made relative to the map azimuth.
 						this.stakeoutPanel.SetPosition(Maths.Versore2Azimut(dY, dX) - MapAz, RefAzimut,
 													this.headingDegrees, this.bearingToTarget, this.distanceToTarget,
-													this.localizationSettings.LineStore.FormatName(this.headingDegrees), "", GpsQuality);
+													this.session.LineStore.FormatName(this.headingDegrees), "", GpsQuality);
 					}
 				}
 			}

@@ -107,7 +107,7 @@ namespace XPAD.Stakeout
         private TextView infoText;
         private ImageView autoZoomImage;
         private GPSReceiver gpsReceiver;
-        private CommandLineInvoker localizationSettings;
+        private CommandLineInvoker session;
         private bool isStakeoutActive;
         /// <summary>
         /// XDouble is used where a value may be absent, unlike the plain doubles below.
