@@ -4,7 +4,7 @@ namespace XPAD.Stakeout
 {
     public partial class StakeoutReportActivity
     {
-        // Some pieces of this screen read the job as AppState; it is the Formatter field set in OnCreate.
-        private CommandLineInvoker AppState => Formatter;
+        // Some pieces of this screen read the job as AppState; it is the session field set in OnCreate.
+        private CommandLineInvoker AppState => session;
     }
 }

@@ -65,9 +65,9 @@ namespace XPAD.Stakeout
 						isOddRow = false;
 					}
 
-					var sDltH = this.Formatter.LineStore.FormatSlope(point.StakedSlope - point.TargetSlope, true);
-					var sDltStation = this.Formatter.LineStore.FormatStation(point.StakedStation - point.TargetStation, true);
-					var sDltOffset = this.Formatter.LineStore.FormatName(point.StakedOffset - point.TargetOffset, true);
+					var sDltH = this.session.LineStore.FormatSlope(point.StakedSlope - point.TargetSlope, true);
+					var sDltStation = this.session.LineStore.FormatStation(point.StakedStation - point.TargetStation, true);
+					var sDltOffset = this.session.LineStore.FormatName(point.StakedOffset - point.TargetOffset, true);
 					string sDltV;
 					// The height difference needs both heights; if either is missing the cell
 					// shows NULL_TEXT instead of a number.
@@ -75,7 +75,7 @@ namespace XPAD.Stakeout
 					{
 						// Unlike the other columns this is target minus staked, so a staked point
 						// 0.05 lower than its target shows +0.05.
-						sDltV = this.Formatter.LineStore.FormatHeight((point.TargetPosition.Z.Value - point.StakedPosition.Z.Value), true);
+						sDltV = this.session.LineStore.FormatHeight((point.TargetPosition.Z.Value - point.StakedPosition.Z.Value), true);
 					}
 					else
 					{

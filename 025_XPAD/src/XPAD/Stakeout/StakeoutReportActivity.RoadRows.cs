@@ -62,19 +62,19 @@ namespace XPAD.Stakeout
                         bFirstTimeHeader = false;
                     }
 
-                    String strestStaion     = Formatter.LineStore.FormatStation(revRec.TargetStation, false);
+                    String strestStaion     = session.LineStore.FormatStation(revRec.TargetStation, false);
                     // Offsets are formatted with FormatName rather than a numeric formatter, and
                     // the differences below use the same call.
-                    String strestOffset     = Formatter.LineStore.FormatName(revRec.TargetOffset, false);
+                    String strestOffset     = session.LineStore.FormatName(revRec.TargetOffset, false);
                     // Z.Value is read here before IsValue is checked; the formatted text is only
                     // placed in the report when IsValue is true.
-                    String strestHeight     = Formatter.LineStore.FormatHeight(revRec.TargetPosition.Z.Value, false);
-                    String strSurveyStation = Formatter.LineStore.FormatStation(revRec.StakedStation, false);
-                    String strSurveyOffset  = Formatter.LineStore.FormatName(revRec.StakedOffset, false);
-                    String strSurveyHeight  = Formatter.LineStore.FormatHeight(revRec.StakedPosition.Z.Value, false);
+                    String strestHeight     = session.LineStore.FormatHeight(revRec.TargetPosition.Z.Value, false);
+                    String strSurveyStation = session.LineStore.FormatStation(revRec.StakedStation, false);
+                    String strSurveyOffset  = session.LineStore.FormatName(revRec.StakedOffset, false);
+                    String strSurveyHeight  = session.LineStore.FormatHeight(revRec.StakedPosition.Z.Value, false);
 
-                    String strDStation      = Formatter.LineStore.FormatStation(revRec.StakedStation - revRec.TargetStation, false);
-                    String strDOffset       = Formatter.LineStore.FormatName(revRec.StakedOffset - revRec.TargetOffset, false);
+                    String strDStation      = session.LineStore.FormatStation(revRec.StakedStation - revRec.TargetStation, false);
+                    String strDOffset       = session.LineStore.FormatName(revRec.StakedOffset - revRec.TargetOffset, false);
                     String strDHeight;
 
 
@@ -85,7 +85,7 @@ namespace XPAD.Stakeout
                         // The height difference is target minus staked, the opposite sign of the
                         // station and offset differences; for example target 12.50 and staked
                         // 12.47 give 0.03.
-                        strDHeight = Formatter.LineStore.FormatHeight(revRec.TargetPosition.Z.Value - revRec.StakedPosition.Z.Value, false);
+                        strDHeight = session.LineStore.FormatHeight(revRec.TargetPosition.Z.Value - revRec.StakedPosition.Z.Value, false);
                     }
                     else
                     {

@@ -67,14 +67,14 @@ namespace XPAD.Stakeout
                     // Distance2D uses only the plan coordinates, so a height difference does not
                     // change the radial distance.
                     double radialDistance = MIRITIA.Core.Maths.Distance2D(item.StakedPosition, item.TargetPosition);
-                    string radialText = reportActivity.Formatter.Units.FormatDistance(radialDistance);
+                    string radialText = reportActivity.session.Units.FormatDistance(radialDistance);
                     // The placeholder text stays when either point has no height, so no difference
                     // is formed from a missing Z.
                     string heightText = StringTable.GetString2(6750);
                     if (item.StakedPosition.Z.IsValue && item.TargetPosition.Z.IsValue) {
                         // Target minus staked, so a positive value means the target lies above the
                         // staked point; e.g. target Z 12.50 and staked Z 12.20 give 0.30.
-                        heightText = reportActivity.Formatter.Units.FormatHeight(item.TargetPosition.Z.Value - item.StakedPosition.Z.Value);
+                        heightText = reportActivity.session.Units.FormatHeight(item.TargetPosition.Z.Value - item.StakedPosition.Z.Value);
                     } 
                     imageView.SetImageResource(ResourceIds.GetInt(214435));
                     textView1.Text = reportActivity.Labels[ResourceIds.GetInt(214439)];
@@ -93,10 +93,10 @@ namespace XPAD.Stakeout
                 {
                     // These types show the staked offset as stored, not as a difference from a
                     // target offset.
-                    string offsetText = reportActivity.Formatter.Units.FormatDistance(item.StakedOffset);
+                    string offsetText = reportActivity.session.Units.FormatDistance(item.StakedOffset);
                     string heightText = StringTable.GetString2(6750);
                     if (item.StakedPosition.Z.IsValue && item.TargetPosition.Z.IsValue) {
-                        heightText = reportActivity.Formatter.Units.FormatHeight(item.TargetPosition.Z.Value - item.StakedPosition.Z.Value);
+                        heightText = reportActivity.session.Units.FormatHeight(item.TargetPosition.Z.Value - item.StakedPosition.Z.Value);
                     }
                     imageView.SetImageResource(ResourceIds.GetInt(214471));
                     textView1.Text = reportActivity.Labels[ResourceIds.GetInt(214475)];
@@ -117,8 +117,8 @@ namespace XPAD.Stakeout
                 {
                     // Station and offset are both shown as staked minus target; e.g. staked
                     // station 120.0 against target 125.0 gives -5.0.
-                    string stationText = reportActivity.Formatter.Units.FormatStation(item.StakedStation - item.TargetStation);
-                    string offsetText = reportActivity.Formatter.Units.FormatDistance(item.StakedOffset - item.TargetOffset);
+                    string stationText = reportActivity.session.Units.FormatStation(item.StakedStation - item.TargetStation);
+                    string offsetText = reportActivity.session.Units.FormatDistance(item.StakedOffset - item.TargetOffset);
                     imageView.SetImageResource(ResourceIds.GetInt(214503));
                     textView1.Text = reportActivity.Labels[ResourceIds.GetInt(214507)];
                     textView2.Text = reportActivity.Labels[ResourceIds.GetInt(214511)];
@@ -134,9 +134,9 @@ namespace XPAD.Stakeout
                     (int)item.ReportDataType == ResourceIds.GetInt(214527))
                 {
                     // Station and slope are shown as staked minus target.
-                    string stationText = reportActivity.Formatter.Units.FormatStation(item.StakedStation - item.TargetStation);
+                    string stationText = reportActivity.session.Units.FormatStation(item.StakedStation - item.TargetStation);
                     // FormatSlope applies the slope display units to the difference.
-                    string slopeText = reportActivity.Formatter.Units.FormatSlope(item.StakedSlope - item.TargetSlope);
+                    string slopeText = reportActivity.session.Units.FormatSlope(item.StakedSlope - item.TargetSlope);
                     imageView.SetImageResource(ResourceIds.GetInt(214531));
                     textView1.Text = reportActivity.Labels[ResourceIds.GetInt(214535)];
                     textView2.Text = reportActivity.Labels[ResourceIds.GetInt(214539)];
@@ -152,7 +152,7 @@ namespace XPAD.Stakeout
                 {
                     // Here the height difference is staked minus target, the reverse order of the
                     // other branches, and both Z values are read without an IsValue check.
-                    string heightText = reportActivity.Formatter.Units.FormatHeight(item.StakedPosition.Z.Value - item.TargetPosition.Z.Value);
+                    string heightText = reportActivity.session.Units.FormatHeight(item.StakedPosition.Z.Value - item.TargetPosition.Z.Value);
                     imageView.SetImageResource(ResourceIds.GetInt(214555));
                     textView1.Text = reportActivity.Labels[ResourceIds.GetInt(214559)];
                     textView2.Text = reportActivity.Labels[ResourceIds.GetInt(214563)];
@@ -170,8 +170,8 @@ namespace XPAD.Stakeout
                 {
                     // Same station and offset differences as the earlier station branch, with its
                     // own icon and labels.
-                    string stationText = reportActivity.Formatter.Units.FormatStation(item.StakedStation - item.TargetStation);
-                    string offsetText = reportActivity.Formatter.Units.FormatDistance(item.StakedOffset - item.TargetOffset);
+                    string stationText = reportActivity.session.Units.FormatStation(item.StakedStation - item.TargetStation);
+                    string offsetText = reportActivity.session.Units.FormatDistance(item.StakedOffset - item.TargetOffset);
                     imageView.SetImageResource(ResourceIds.GetInt(214575));
                     textView1.Text = reportActivity.Labels[ResourceIds.GetInt(214579)];
                     textView2.Text = reportActivity.Labels[ResourceIds.GetInt(214583)];

@@ -39,7 +39,7 @@ namespace XPAD.Stakeout
         // -------------------------------
         // Riferimenti
         // -------------------------------
-        internal CommandLineInvoker Formatter;
+        internal CommandLineInvoker session;
 
         // -------------------------------
         // Attributi
@@ -72,9 +72,9 @@ namespace XPAD.Stakeout
         {
             // --------------------------------
             base.OnCreate(bundle);
-            // Formatter must be set before FillReportData runs, because the results are read from
+            // session must be set before FillReportData runs, because the results are read from
             // its survey.
-            Formatter = MainActivity.AppActivity.Document;
+            session = MainActivity.AppActivity.Document;
             SetContentView(Resource.Layout.StakeoutReport);
 
             AppBar.Title = Labels[0];
@@ -112,9 +112,9 @@ namespace XPAD.Stakeout
             // to the general report, so each result type appears in exactly one of the two lists.
             if( isRoadReport)
             {
-                for( int i = 0; i < Formatter.Survey.StakeoutReport.Count; i++ )
+                for( int i = 0; i < session.Survey.StakeoutReport.Count; i++ )
                 {
-                    StakeoutData item = Formatter.Survey.StakeoutReport[i];
+                    StakeoutData item = session.Survey.StakeoutReport[i];
 
                     // An axis id of zero or below, including the -1 used when the extra is
                     // missing, keeps road and alignment results for every axis; a positive id
@@ -131,9 +131,9 @@ namespace XPAD.Stakeout
             }
             else
             {
-                for (int i = 0; i < Formatter.Survey.StakeoutReport.Count; i++)
+                for (int i = 0; i < session.Survey.StakeoutReport.Count; i++)
                 {
-                    StakeoutData item = Formatter.Survey.StakeoutReport[i];
+                    StakeoutData item = session.Survey.StakeoutReport[i];
 
                     if (item.ReportDataType != StakeoutDataType.RoadStake
                         && item.ReportDataType != StakeoutDataType.ProfileStake)
@@ -174,7 +174,7 @@ namespace XPAD.Stakeout
         {
             // The report file is written next to the current document under a fixed name, so each
             // build replaces any earlier report in that folder.
-            string folder = Path.GetDirectoryName(Formatter.FilePath);
+            string folder = Path.GetDirectoryName(session.FilePath);
             reportPath = Path.Combine(folder, ReportFileName);
             // Allocazione classe report
             report = new XPADReport(reportPath, GetString(Resource.String.app_title), XPAD.ImportExport.ShareFileActivity2.ShowShareFile);
@@ -204,7 +204,7 @@ namespace XPAD.Stakeout
             report.AddCell(ReportCellDataType.String, Labels[0], basicStyle2, 0, 1, 2, ReportCellBorder.All);
 
             //Aggiungo cartella e nome file
-            string fileName = Labels[2]+Path.GetFileName(Formatter.FilePath);
+            string fileName = Labels[2]+Path.GetFileName(session.FilePath);
             // The label and file name are split on '/' and the first two pieces fill the two
             // cells, so the text must contain at least one slash or indexing cellText[1] throws.
             string[] cellText = fileName.Split('/');
