@@ -4,7 +4,7 @@ namespace XPAD.Stakeout
 {
     public partial class TPSReferenceLine
     {
-        // Some pieces of this screen read the job as AppState; it is the stakeoutContext field set in OnCreate.
-        private CommandLineInvoker AppState => stakeoutContext;
+        // Some pieces of this screen read the job as AppState; it is the session field set in OnCreate.
+        private CommandLineInvoker AppState => session;
     }
 }

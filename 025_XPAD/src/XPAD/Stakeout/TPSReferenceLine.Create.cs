@@ -48,8 +48,8 @@ namespace XPAD.Stakeout
             // begins from the same state.
             isClosing = ResourceIds.GetInt(4892) != 0;
 
-            stakeoutContext = MainActivity.AppActivity.Document;
-            stakeoutRefPoint = stakeoutContext.SurveySettings2.StakeoutRefPoint;
+            session = MainActivity.AppActivity.Document;
+            stakeoutRefPoint = session.SurveySettings2.StakeoutRefPoint;
             // The last argument marks whether the height holds a value. Code reading Z has to
             // check that flag, not the number alone.
             referencePoint = new XYZPoint(ResourceIds.GetDouble(4896), ResourceIds.GetDouble(4904), ResourceIds.GetDouble(4912), ResourceIds.GetInt(4920) != 0);
@@ -97,15 +97,15 @@ namespace XPAD.Stakeout
             northing = Intent.GetDoubleExtra(StringTable.GetString2(908), ResourceIds.GetDouble(5112));
 
             //Selected object
-            if (stakeoutContext.Drawing.SelectedEntities != null && stakeoutContext.Drawing.SelectedEntities.Count >= ResourceIds.GetInt(5120))
+            if (session.Drawing.SelectedEntities != null && session.Drawing.SelectedEntities.Count >= ResourceIds.GetInt(5120))
             {
                 // The index used here has to stay below the minimum count tested above, or the
                 // indexer throws.
-                objectDrawer = stakeoutContext.Drawing.SelectedEntities[ResourceIds.GetInt(5124)];
+                objectDrawer = session.Drawing.SelectedEntities[ResourceIds.GetInt(5124)];
                 // Taking the object also empties the shared selection, so a later screen does not
                 // find it still selected. Anything that reads the selection after this point sees
                 // an empty list.
-                stakeoutContext.Drawing.SelectedEntities.Clear();
+                session.Drawing.SelectedEntities.Clear();
             }
             else {
                 objectDrawer = null;
@@ -161,7 +161,7 @@ namespace XPAD.Stakeout
             tpsPanel = FindViewById<TPSPanel>(ResourceIds.GetInt(5280));
             // SetTPS must run before the handlers and the setup and EDM syncing below, since those
             // read the instrument and document passed here.
-            tpsPanel.SetTPS(this, instrument, stakeoutContext);
+            tpsPanel.SetTPS(this, instrument, session);
             tpsPanel.SetMeasureMode("", ResourceIds.GetInt(5284));
             tpsPanel.OnTPSSettingsClick += new EventHandler(OpenInstrumentSetup);
             tpsPanel.OnEDMClick += new EventHandler(ShowEdmModeChoice);
@@ -187,11 +187,11 @@ namespace XPAD.Stakeout
             measureData = FindViewById<TPSMeasureData>(ResourceIds.GetInt(5316));
             // The measure data view gets this activity as its parent, so its callbacks reach this
             // screen.
-            measureData.SetParentData(this, stakeoutContext);
+            measureData.SetParentData(this, session);
 
             // TPS update coords
             coordsView = FindViewById<TPSPanelCoords>(ResourceIds.GetInt(5320));
-            coordsView.SetTPS(instrument, stakeoutContext);
+            coordsView.SetTPS(instrument, session);
 
             //StakeoutCAD
             cadView = FindViewById<XCAD>(ResourceIds.GetInt(5324));
@@ -226,14 +226,14 @@ namespace XPAD.Stakeout
             {
                 // The view extent has zero width only when no view has been saved yet, so that
                 // case zooms to all the data. Otherwise the saved view is restored.
-                if (stakeoutContext.ProjectFile.CurrentView.X1 == stakeoutContext.ProjectFile.CurrentView.X2)
+                if (session.ProjectFile.CurrentView.X1 == session.ProjectFile.CurrentView.X2)
                 {
                     //First time ZoomAll and redraw points
                     cadView.ZoomAll(ResourceIds.GetInt(5340) != 0);
                 }
                 else {
                     //Only redraw points
-                    cadView.SetCurrentView(stakeoutContext.ProjectFile.CurrentView, ResourceIds.GetInt(5344) != 0, ResourceIds.GetInt(5348) != 0);
+                    cadView.SetCurrentView(session.ProjectFile.CurrentView, ResourceIds.GetInt(5344) != 0, ResourceIds.GetInt(5348) != 0);
                 }
             }
 
@@ -296,8 +296,8 @@ namespace XPAD.Stakeout
             // attached above. Both must use the same unit.
             aux1.RightMargin = Graphics.DPToPixel(this, ResourceIds.GetInt(5424));
             bubbleView.LayoutParameters = aux1;
-            bubbleView.Tolerance = stakeoutContext.SurveySettings2.EBubbleMaxErr;
-            if (stakeoutContext.SurveySettings2.CheckEBubble)
+            bubbleView.Tolerance = session.SurveySettings2.EBubbleMaxErr;
+            if (session.SurveySettings2.CheckEBubble)
             {
                 // The bubble is shown only when the survey settings ask for bubble checking. Its
                 // tolerance is set beforehand so the first draw already uses it.
@@ -387,7 +387,7 @@ namespace XPAD.Stakeout
             // This is the horizontal distance from the station to the reference point read at the
             // top of this method. It is computed once here and does not follow later changes to
             // either point.
-            stakeoutPanel.ExternalLimit = Maths.Distance2D(stakeoutContext.StationSetup.StationPos.X, stakeoutContext.StationSetup.StationPos.Y, referencePoint.X, referencePoint.Y);
+            stakeoutPanel.ExternalLimit = Maths.Distance2D(session.StationSetup.StationPos.X, session.StationSetup.StationPos.Y, referencePoint.X, referencePoint.Y);
             stakeoutPanel.ReferenceImage = ResourceIds.GetInt(5544);
             stakeoutPanel.ReferenceRedImage = ResourceIds.GetInt(5548);
             stakeoutPanel.ReferenceOppositeImage = ResourceIds.GetInt(5552);
@@ -415,14 +415,14 @@ namespace XPAD.Stakeout
             secondArrow = FindViewById<StakeoutArrow>(ResourceIds.GetInt(5592));
             // The distance and elevation arrows use the user's tolerances from the survey
             // settings. The direction arrow uses a fixed value instead.
-            secondArrow.Tolerance = (double)stakeoutContext.SurveySettings2.DistanceTolerance;
+            secondArrow.Tolerance = (double)session.SurveySettings2.DistanceTolerance;
             secondArrow.SetMode((StakeoutArrowMode)ResourceIds.GetInt(5596));
             secondArrow.SetTitleLabelStyle(this, ResourceIds.GetInt(5600));
             secondArrow.SetLabelStyle(this, ResourceIds.GetInt(5604));
 
             //Elevation tolerance arrow
             thirdArrow = FindViewById<StakeoutArrow>(ResourceIds.GetInt(5608));
-            thirdArrow.Tolerance = (double)stakeoutContext.SurveySettings2.ElevTolerance;
+            thirdArrow.Tolerance = (double)session.SurveySettings2.ElevTolerance;
             thirdArrow.SetMode((StakeoutArrowMode)ResourceIds.GetInt(5612));
             thirdArrow.SetTitleLabelStyle(this, ResourceIds.GetInt(5616));
             thirdArrow.SetLabelStyle(this, ResourceIds.GetInt(5620));

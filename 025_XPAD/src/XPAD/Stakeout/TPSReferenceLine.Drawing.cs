@@ -31,20 +31,20 @@ namespace XPAD.Stakeout
 		// =========================== 
 		public void SetCADParameters()
 		{
-			cadView.UseUniqueColor		= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.UniqueColor) == XPAD.CAD.CADOptions.UniqueColor;
-			if (cadView.UseUniqueColor) cadView.UniqueColor = stakeoutContext.CadConfig.MonoColor;
-			cadView.UseLinetypes		= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.LineTypes) == XPAD.CAD.CADOptions.LineTypes;
-			cadView.DisplayPointName	= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowPointName) == XPAD.CAD.CADOptions.ShowPointName;
-			cadView.DisplayPointCode	= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowCode) == XPAD.CAD.CADOptions.ShowCode;
-			cadView.DisplayPointElev	= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowHeight) == XPAD.CAD.CADOptions.ShowHeight;
-			cadView.DisplayPointSymbol = (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowSymbol) == XPAD.CAD.CADOptions.ShowSymbol;
-			cadView.DisplayPointDescription= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowDescription) == XPAD.CAD.CADOptions.ShowDescription;
+			cadView.UseUniqueColor		= (session.CadConfig.CADOptions & XPAD.CAD.CADOptions.UniqueColor) == XPAD.CAD.CADOptions.UniqueColor;
+			if (cadView.UseUniqueColor) cadView.UniqueColor = session.CadConfig.MonoColor;
+			cadView.UseLinetypes		= (session.CadConfig.CADOptions & XPAD.CAD.CADOptions.LineTypes) == XPAD.CAD.CADOptions.LineTypes;
+			cadView.DisplayPointName	= (session.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowPointName) == XPAD.CAD.CADOptions.ShowPointName;
+			cadView.DisplayPointCode	= (session.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowCode) == XPAD.CAD.CADOptions.ShowCode;
+			cadView.DisplayPointElev	= (session.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowHeight) == XPAD.CAD.CADOptions.ShowHeight;
+			cadView.DisplayPointSymbol = (session.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowSymbol) == XPAD.CAD.CADOptions.ShowSymbol;
+			cadView.DisplayPointDescription= (session.CadConfig.CADOptions & XPAD.CAD.CADOptions.ShowDescription) == XPAD.CAD.CADOptions.ShowDescription;
 			// The thin-line option picks a line width factor of 3; otherwise it is 20.
-			if ((stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.AllLinesOneWidth) == XPAD.CAD.CADOptions.AllLinesOneWidth)
+			if ((session.CadConfig.CADOptions & XPAD.CAD.CADOptions.AllLinesOneWidth) == XPAD.CAD.CADOptions.AllLinesOneWidth)
 				cadView.LineWidthFactor= 3;
 			else
 				cadView.LineWidthFactor= 20;
-			cadView.HQDrawing		= (stakeoutContext.CadConfig.CADOptions & XPAD.CAD.CADOptions.QualityMode) == XPAD.CAD.CADOptions.QualityMode;
+			cadView.HQDrawing		= (session.CadConfig.CADOptions & XPAD.CAD.CADOptions.QualityMode) == XPAD.CAD.CADOptions.QualityMode;
 			// The next zoom-all recomputes the extent view, so the new display options are taken
 			// into account.
 			cadView.ZoomAllRecalcExtView = true;
@@ -59,15 +59,15 @@ namespace XPAD.Stakeout
 		// =========================== 
 		void OnDrawStakeout(object sender, EventArgs e)
 		{
-			if (stakeoutContext.SurveyConfig.DisplayDrawing)
-				stakeoutContext.DrawDrawing(cadView);
+			if (session.SurveyConfig.DisplayDrawing)
+				session.DrawDrawing(cadView);
 			if (stakeoutType == ObjectStakeoutType.ostPoint)
 			{
 				// The point object is drawn in colour index 5 for the stakeout, then its own
 				// colour is put back so other drawings of it are unchanged.
 				short color = objectDrawer.ColorIndex;
 				objectDrawer.ColorIndex = 5;
-				bool j = objectDrawer.DrawWithLayer(stakeoutContext, cadView, DrawingMode.cdmNormal);
+				bool j = objectDrawer.DrawWithLayer(session, cadView, DrawingMode.cdmNormal);
 				objectDrawer.ColorIndex = color;
 			}
 			else if (stakeoutType == ObjectStakeoutType.ostLine)
@@ -117,8 +117,8 @@ namespace XPAD.Stakeout
 			short penId = 0;
 			// No station is drawn for the free-station setup that this mode names; every other
 			// setup mode draws StationPos, whose Z must then have a value.
-			if (stakeoutContext.TpsConfig.SetupMode != XPAD.Document.TPSSetupMode.FreeStation)
-				cadView.DrawTopoPoint(stakeoutContext.TpsConfig.StationPos.X, stakeoutContext.TpsConfig.StationPos.Y, stakeoutContext.TpsConfig.StationPos.Z.Value, "", "", stakeoutContext.TpsConfig.StationPos.Z, 3, 0, 0, 0, DrawingMode.cdmNormal, TopoPointType.cptTPSStation, false, ref penId, null);
+			if (session.TpsConfig.SetupMode != XPAD.Document.TPSSetupMode.FreeStation)
+				cadView.DrawTopoPoint(session.TpsConfig.StationPos.X, session.TpsConfig.StationPos.Y, session.TpsConfig.StationPos.Z.Value, "", "", session.TpsConfig.StationPos.Z, 3, 0, 0, 0, DrawingMode.cdmNormal, TopoPointType.cptTPSStation, false, ref penId, null);
 		}
 
 		// =========================== 
@@ -132,9 +132,9 @@ namespace XPAD.Stakeout
 		private void GetViewIndex(bool byCAD, out int currViewId)
 		{
 			if (byCAD)
-				stakeoutContext.CountTopoPointsInView(cadView.GetCurrentView(), out currViewId);
+				session.CountTopoPointsInView(cadView.GetCurrentView(), out currViewId);
 			else
-				stakeoutContext.CountTopoPoints(out currViewId);
+				session.CountTopoPoints(out currViewId);
 		}
 
 		/// <summary>
@@ -143,7 +143,7 @@ namespace XPAD.Stakeout
 		/// </summary>
 		private bool TryGetPointValues(short LayerCodeOrMinusOne, ref float[] Color)
 		{
-			LayerInfo Layer = stakeoutContext.Linetypes[LayerCodeOrMinusOne];
+			LayerInfo Layer = session.Linetypes[LayerCodeOrMinusOne];
 			if (Layer != null)
 			{
 				Color = Layer.Metrics;
@@ -192,8 +192,8 @@ namespace XPAD.Stakeout
 			if (distanceEdit == null)
 			{
 				distanceEdit = new DistanceEdit(this);
-				distanceEdit.DecDigits = (int)stakeoutContext.LineStore.Precision.DecDigits;
-				distanceEdit.DistanceType = stakeoutContext.LineStore.DistanceUnits2.DistType;
+				distanceEdit.DecDigits = (int)session.LineStore.Precision.DecDigits;
+				distanceEdit.DistanceType = session.LineStore.DistanceUnits2.DistType;
 				distanceEdit.StepIncrease = 0.001;
 			}
 			distanceEdit.Value = instrument.TPSProfile.TargetHeight;
@@ -268,7 +268,7 @@ namespace XPAD.Stakeout
 
 		private void UpdatePanelSetupInfo()
 		{
-			tpsPanel.SetTPSSetupInfo(stakeoutContext.TpsConfig.StationName, stakeoutContext.TpsConfig.InstrumHeight);
+			tpsPanel.SetTPSSetupInfo(session.TpsConfig.StationName, session.TpsConfig.InstrumHeight);
 		}
 
 	}

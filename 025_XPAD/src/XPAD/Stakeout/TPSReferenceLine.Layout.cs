@@ -209,8 +209,8 @@ namespace XPAD.Stakeout
 				// True only when CurrentProject has grown since the last successful call. The
 				// value is stored right after, so a repeat call with the same project passes
 				// false.
-				mapViewer.InitializeMap(this, stakeoutContext.ProjectManager.CurrentProject > elapsedTicks);
-				elapsedTicks = stakeoutContext.ProjectManager.CurrentProject;
+				mapViewer.InitializeMap(this, session.ProjectManager.CurrentProject > elapsedTicks);
+				elapsedTicks = session.ProjectManager.CurrentProject;
 				cadView.Visibility = (ViewStates)ResourceIds.GetInt(6920);
 				mapViewer.Visibility = (ViewStates)ResourceIds.GetInt(6924);
 				// These handlers are no-ops. With the map shown, referenceOptions in ArrangeLayout
@@ -238,13 +238,13 @@ namespace XPAD.Stakeout
 			// on every call while drawPoint is set.
 			if (p_ONzoom)
 			{
-				if (stakeoutContext.GeoReference.OnlineMode)
+				if (session.GeoReference.OnlineMode)
 				{
-					mapViewer.CurrentMapOnline = stakeoutContext.GeoReference.MapOnline;
+					mapViewer.CurrentMapOnline = session.GeoReference.MapOnline;
 				}
 				else
 				{
-					mapViewer.SetOfflineMap(stakeoutContext.GeoReference.MapOnffline);
+					mapViewer.SetOfflineMap(session.GeoReference.MapOnffline);
 				}
 			}
 			if (drawPoint)
@@ -252,7 +252,7 @@ namespace XPAD.Stakeout
 				double l_Lat, l_Lng, l_Alt;
 				// The marker is drawn only when the metric-to-geographic conversion succeeds. The
 				// results are in radians, converted to degrees with longitude first.
-				if (stakeoutContext.GpsStore.Inverse(referencePoint.X, referencePoint.Y, referencePoint.Z, out l_Lng, out l_Lat, out l_Alt))
+				if (session.GpsStore.Inverse(referencePoint.X, referencePoint.Y, referencePoint.Z, out l_Lng, out l_Lat, out l_Alt))
 				{
 					GPSPosition gpsPosCentre = new GPSPosition(MIRITIA.Core.Maths.RadiansToDegrees(l_Lng, ResourceIds.GetInt(6936) != 0), MIRITIA.Core.Maths.RadiansToDegrees(l_Lat, ResourceIds.GetInt(6940) != 0), l_Alt);
 					mapViewer.DrawPoint("", gpsPosCentre, MIRITIACad.Resource.Drawable.ic_topopoint_r);
@@ -266,11 +266,11 @@ namespace XPAD.Stakeout
 			List<TWMSMap_Server> l_ListWMSMaps = null;
 			if (p_InternetOnLineWMSLayer)
 			{
-				l_ListWMSMaps = stakeoutContext.GeoReference.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
+				l_ListWMSMaps = session.GeoReference.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 			}
 			else
 			{
-				l_ListWMSMaps = stakeoutContext.GeoReference.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
+				l_ListWMSMaps = session.GeoReference.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
 			}
 			// The online or offline WMS list is chosen by the flag and passed on as a copy.
 			if (l_ListWMSMaps != null)

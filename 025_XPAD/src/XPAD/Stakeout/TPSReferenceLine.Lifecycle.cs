@@ -65,9 +65,9 @@ namespace XPAD.Stakeout
             // the same state, including a TargetHeight changed by a result screen.
             instrument.TPSProfile.UpdateProfile();
 
-            stakeoutContext.LineStore.Save(stakeoutContext.Database);
-            stakeoutContext.SurveyConfig.StakeoutRefPoint = stakeoutRefPoint;
-            stakeoutContext.SurveyConfig.Save(stakeoutContext.Database);
+            session.LineStore.Save(session.Database);
+            session.SurveyConfig.StakeoutRefPoint = stakeoutRefPoint;
+            session.SurveyConfig.Save(session.Database);
 
             base.OnDestroy();
         }
@@ -105,9 +105,9 @@ namespace XPAD.Stakeout
             isSensorActive = ResourceIds.GetInt(5840) != 0;
             // Sensors are registered only when the electronic bubble is enabled and the configured
             // mode matches; otherwise no tilt events arrive and the bubble is not updated.
-            if (stakeoutContext.SurveyConfig.CheckEBubble)
+            if (session.SurveyConfig.CheckEBubble)
             {
-                if ((int)stakeoutContext.SurveyConfig.SensorsMode == ResourceIds.GetInt(5844))
+                if ((int)session.SurveyConfig.SensorsMode == ResourceIds.GetInt(5844))
                 {
                     isSensorActive = ResourceIds.GetInt(5848) != 0;
                     bool res1 = sensorManager.RegisterListener(this, accelerometer, (SensorDelay)ResourceIds.GetInt(5852));
@@ -134,7 +134,7 @@ namespace XPAD.Stakeout
             instrument.OnTPSSearchingPrism -= OnSearchingPrism;
 
             // Sensores de burbuja electrónica
-            if (isSensorActive || (stakeoutContext.SurveyConfig.CheckEBubble && (int)stakeoutContext.SurveyConfig.SensorsMode == ResourceIds.GetInt(5864)))
+            if (isSensorActive || (session.SurveyConfig.CheckEBubble && (int)session.SurveyConfig.SensorsMode == ResourceIds.GetInt(5864)))
             {
                 sensorManager.UnregisterListener(this, accelerometer);
                 sensorManager.UnregisterListener(this, magnetometer);
@@ -256,7 +256,7 @@ namespace XPAD.Stakeout
             }
             else if(requestCode == mapRequestCode && data != null)
             {
-                XPAD.MAP.dlgSelectMap.SetMap(data, mapViewer, stakeoutContext);
+                XPAD.MAP.dlgSelectMap.SetMap(data, mapViewer, session);
             }
 		}
 
@@ -384,7 +384,7 @@ namespace XPAD.Stakeout
             // bubble calibration.
             if (!isCompleted)
             {
-                if (stakeoutContext.SurveyConfig.CheckEBubble)
+                if (session.SurveyConfig.CheckEBubble)
                 {
                     RunOnUiThread(StartBubbleCalibrate);
                 }
@@ -401,7 +401,7 @@ namespace XPAD.Stakeout
         private void ShowSensorMenu(object sender, EventArgs e)
         {
             List<QuickAction> lItems = new List<QuickAction>();
-            if ((int)stakeoutContext.SurveyConfig.SensorsMode == ResourceIds.GetInt(6020))
+            if ((int)session.SurveyConfig.SensorsMode == ResourceIds.GetInt(6020))
                 lItems.Add(new QuickAction( this.labelTexts[ResourceIds.GetInt(6024)], (long)ResourceIds.GetInt(6028)));
             
             lItems.Add(new QuickAction( this.labelTexts[ResourceIds.GetInt(6032)], (long)ResourceIds.GetInt(6036)));
@@ -424,7 +424,7 @@ namespace XPAD.Stakeout
             }
             else if (nButton == ResourceIds.GetInt(6064))
             {
-                stakeoutContext.SurveyConfig.SensorsMode = (TCheckSensorsMode)ResourceIds.GetInt(6068);
+                session.SurveyConfig.SensorsMode = (TCheckSensorsMode)ResourceIds.GetInt(6068);
                 bubbleView.Visibility = (ViewStates)ResourceIds.GetInt(6072);
             }
         }
@@ -438,7 +438,7 @@ namespace XPAD.Stakeout
                                                    ResourceIds.GetDouble(6076),
                                                    referencePoint.X,
                                                    referencePoint.Y,
-                                                   (double)(stakeoutContext.SurveyConfig.DistanceTolerance * ResourceIds.GetSingle(6084)),
+                                                   (double)(session.SurveyConfig.DistanceTolerance * ResourceIds.GetSingle(6084)),
                                                    bCenter
                                                   );
             }
@@ -479,11 +479,11 @@ namespace XPAD.Stakeout
                         // gives the drawing bearing. For example, 100 gon read with a correction
                         // of 5 gon is drawn at 105 gon, assuming the correction uses the same
                         // angle unit.
-                        double dAngle = instrument.CurrentHA.Value + stakeoutContext.TpsConfig.CorrectionAngle;
+                        double dAngle = instrument.CurrentHA.Value + session.TpsConfig.CorrectionAngle;
 
                         // Posiciona la línea
-                        bool bv = cadView.DrawDirectionLine(stakeoutContext.TpsConfig.StationPos.X,
-                                                          stakeoutContext.TpsConfig.StationPos.Y,
+                        bool bv = cadView.DrawDirectionLine(session.TpsConfig.StationPos.X,
+                                                          session.TpsConfig.StationPos.Y,
                                                           dAngle,
                                                           ResourceIds.GetDouble(6096)
                                                          );

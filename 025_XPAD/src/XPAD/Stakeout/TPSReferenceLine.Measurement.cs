@@ -56,16 +56,16 @@ namespace XPAD.Stakeout
 				// position is computed from importedValueA, endDistance and the height offset
 				// instead of starting a new measurement.
 				if(TraverseCalculator.ComputeCurvePoint(
-                    stakeoutContext.TpsConfig.StationPos, 
-                    stakeoutContext.TpsConfig.InstrumHeight, 
+                    session.TpsConfig.StationPos, 
+                    session.TpsConfig.InstrumHeight, 
                     GetTargetHeight(),
                     importedValueA,
-                    stakeoutContext.TpsConfig.CorrectionAngle,
+                    session.TpsConfig.CorrectionAngle,
                     endDistance,
                     heightOffset.Value, 
                     ResourceIds.GetInt(7372) != 0,
-                    stakeoutContext.SurveyConfig.AverageElevation,
-                    stakeoutContext.SurveyConfig.ScaleFactor,
+                    session.SurveyConfig.AverageElevation,
+                    session.SurveyConfig.ScaleFactor,
                     instrument.TPSProfile.TPSSettings.RefractionSfericity,
 					out currentPosition))
                 {
@@ -80,7 +80,7 @@ namespace XPAD.Stakeout
                         importedValueA, 
 			    		endDistance,
                         heightOffset.Value, 
-                        stakeoutContext.TpsConfig.InstrumHeight, 
+                        session.TpsConfig.InstrumHeight, 
                         GetTargetHeight());
 					isEdmActive = ResourceIds.GetInt(7380) != 0;
 					// elevationDelta has to be assigned before ComputeReferenceOffset, which runs
@@ -230,7 +230,7 @@ namespace XPAD.Stakeout
             {
                 // If ConfirmBeforeStore is set the result screen is shown first; otherwise the
                 // point is saved straight away with empty name, code and note.
-                if (stakeoutContext.SurveyConfig.ConfirmBeforeStore)
+                if (session.SurveyConfig.ConfirmBeforeStore)
                 {
                     OpenStakeoutResult();
                 }
@@ -291,7 +291,7 @@ namespace XPAD.Stakeout
         {
             // The name is the next free name from the point list. The code is always empty here,
             // and the store screen receives it for the user to edit.
-            name = stakeoutContext.NextPointNameFromList2();
+            name = session.NextPointNameFromList2();
             code = "";
         }
         #endregion STORE POINT

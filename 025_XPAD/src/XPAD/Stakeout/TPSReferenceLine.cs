@@ -91,7 +91,7 @@ namespace XPAD.Stakeout
         private DistanceEdit distanceEdit;
 
         private TPSInstrument instrument;
-        private CommandLineInvoker stakeoutContext;
+        private CommandLineInvoker session;
 
         private bool isClosing;
         private bool drawPoint;
