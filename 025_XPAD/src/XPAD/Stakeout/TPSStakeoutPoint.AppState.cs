@@ -4,8 +4,8 @@ namespace XPAD.Stakeout
 {
     public partial class TPSStakeoutPoint
     {
-        // Some pieces of this screen read the job as AppState; it is the StationSetup field set in OnCreate.
-        private CommandLineInvoker AppState => StationSetup;
+        // Some pieces of this screen read the job as AppState; it is the session field set in OnCreate.
+        private CommandLineInvoker AppState => session;
 
         // The pickers that the quick actions open answer through SelectTopoPointCompleteProc, which
         // BaseActivity calls only for RC_TABLE_SELECTPOINT.

@@ -50,7 +50,7 @@ namespace XPAD.Stakeout
 					// The survey picks the next point from the current target, the pause state
 					// and, when EDM is ready, the measured position. Assigning the result to the
 					// input control selects it on screen.
-					if (StationSetup.Survey.GetNextPointToStakeout(isPaused == true, nextPointMode, topoPoint,
+					if (session.Survey.GetNextPointToStakeout(isPaused == true, nextPointMode, topoPoint,
 							IsEdmReady, MeasuredPoint, out pt) == true)
                     {
 						topoPointInput.PointSelected = pt;
@@ -109,13 +109,13 @@ namespace XPAD.Stakeout
 		{
 			// The setting is toggled in the shared survey config, so it persists beyond this
 			// screen.
-			StationSetup.SurveyConfig.VocalInfo = !StationSetup.SurveyConfig.VocalInfo;
+			session.SurveyConfig.VocalInfo = !session.SurveyConfig.VocalInfo;
 			UpdateVocalIcon();
 		}
 
 		private void UpdateVocalIcon()
 		{
-			if (StationSetup.SurveyConfig.VocalInfo)
+			if (session.SurveyConfig.VocalInfo)
 			{
 				recordButton.SetImageResource(Resource.Drawable.VocalInfoOn32);
 			}
@@ -146,15 +146,15 @@ namespace XPAD.Stakeout
 			int selected;
 			// Maps the stored reference to the list row; TPS position and any other value fall
 			// back to row 0.
-			if (StationSetup.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_Central)
+			if (session.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_Central)
 			{
 				selected = 1;
 			}
-			else if (StationSetup.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_Approx)
+			else if (session.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_Approx)
 			{
 				selected = 2;
 			}
-			else if (StationSetup.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_TopPoint)
+			else if (session.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_TopPoint)
 			{
 				selected = 3;
 			}
@@ -174,15 +174,15 @@ namespace XPAD.Stakeout
 				switch (index)
 				{
 					case 0:
-						StationSetup.SurveyConfig.ReferenceTPS = TTPSStakeoutReference.ReferenceTPS_TPSPosition;
+						session.SurveyConfig.ReferenceTPS = TTPSStakeoutReference.ReferenceTPS_TPSPosition;
 						message = labels[22];
 						break;
 					case 1:
-						StationSetup.SurveyConfig.ReferenceTPS = TTPSStakeoutReference.ReferenceTPS_Central;
+						session.SurveyConfig.ReferenceTPS = TTPSStakeoutReference.ReferenceTPS_Central;
 						message = labels[23];
 						break;
 					case 2:
-						StationSetup.SurveyConfig.ReferenceTPS = TTPSStakeoutReference.ReferenceTPS_Approx;
+						session.SurveyConfig.ReferenceTPS = TTPSStakeoutReference.ReferenceTPS_Approx;
 						message = labels[24];
 						break;
 					case 3:
@@ -191,7 +191,7 @@ namespace XPAD.Stakeout
 						// index becomes -1 so the refresh below is skipped.
 						if (referencePoint != null && (topoPoint == null || referencePoint.Id != topoPoint.Id))
 						{
-							StationSetup.SurveyConfig.ReferenceTPS = TTPSStakeoutReference.ReferenceTPS_TopPoint;
+							session.SurveyConfig.ReferenceTPS = TTPSStakeoutReference.ReferenceTPS_TopPoint;
 							message = labels[25];
 							break;
 						}
@@ -282,8 +282,8 @@ namespace XPAD.Stakeout
 		{
 			if ((resultCode == Result.Ok) && (data != null))
 			{
-				referencePoint = StationSetup.Survey.GetTmpTopoPointObj(0);
-				StationSetup.Survey.ClearTmpTopoPointList();
+				referencePoint = session.Survey.GetTmpTopoPointObj(0);
+				session.Survey.ClearTmpTopoPointList();
 
 				if (referencePoint != null)
 				{
@@ -295,7 +295,7 @@ namespace XPAD.Stakeout
                     }
                     else
                     {
-						StationSetup.SurveyConfig.ReferenceTPS = TTPSStakeoutReference.ReferenceTPS_TopPoint;
+						session.SurveyConfig.ReferenceTPS = TTPSStakeoutReference.ReferenceTPS_TopPoint;
 						UpdateReferenceDirection();
 						UpdateReferenceIcon();
 						if (IsEdmReady == true)
@@ -326,8 +326,8 @@ namespace XPAD.Stakeout
 					stakeoutPanel.ReferenceDirection = StakeoutReference.TPS;
 				}
 			}
-			else if (StationSetup.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_TPSPosition
-				|| StationSetup.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_Central)
+			else if (session.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_TPSPosition
+				|| session.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_Central)
 			{
 				if (tpsInstrument.TPSProfile.TPSSettings.RemoteControl)
 				{
@@ -338,7 +338,7 @@ namespace XPAD.Stakeout
 					stakeoutPanel.ReferenceDirection = StakeoutReference.TPS;
 				}
 			}
-			else if (StationSetup.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_TopPoint)
+			else if (session.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_TopPoint)
 			{
 				// Takes referencePoint as non-null here; callers set TopPoint only after checking
 				// it.
@@ -355,19 +355,19 @@ namespace XPAD.Stakeout
 
 		private void UpdateReferenceIcon()
 		{
-			if (StationSetup.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_TPSPosition)
+			if (session.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_TPSPosition)
 			{
 				measureButton.SetImageResource(Resource.Drawable.RefToTPSPos32);
 			}
-			else if (StationSetup.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_Central)
+			else if (session.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_Central)
 			{
 				measureButton.SetImageResource(Resource.Drawable.RefToCenter32);
 			}
-			else if (StationSetup.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_TopPoint)
+			else if (session.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_TopPoint)
 			{
 				measureButton.SetImageResource(Resource.Drawable.RefToTopoPt32);
 			}
-			else if (StationSetup.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_Approx)
+			else if (session.SurveyConfig.ReferenceTPS == TTPSStakeoutReference.ReferenceTPS_Approx)
 			{
 				measureButton.SetImageResource(Resource.Drawable.RefForward32);
 			}

@@ -68,7 +68,7 @@ namespace XPAD.Stakeout
             if (IsEdmReady)
             {
                 distance = Maths.Distance2D(MeasuredPoint.X, MeasuredPoint.Y, targetPoint.X, targetPoint.Y);
-                if ((int)StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(298961))
+                if ((int)session.TpsConfig.SetupMode == ResourceIds.GetInt(298961))
                 {
                     // Here the deltas are measured minus target. The ReferenceTPS branch below
                     // uses target minus measured, so the sign flips in UpdateDisplay depend on
@@ -76,30 +76,30 @@ namespace XPAD.Stakeout
                     deltaNorth = MeasuredPoint.Y - targetPoint.Y;
                     deltaEast = MeasuredPoint.X - targetPoint.X;
                 }
-                else if ((int)StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(298965))
+                else if ((int)session.TpsConfig.SetupMode == ResourceIds.GetInt(298965))
                 {
                     // dist and dir are scratch outputs that are never read. Only deltaNorth and
                     // deltaEast are kept.
-                    Maths.XY2DistSq(ReferencePoint.X, ReferencePoint.Y, StationSetup.TpsConfig.StationPos.X, StationSetup.TpsConfig.StationPos.Y, backsightPoint.X, backsightPoint.Y, out dist, out dir, out deltaNorth, out deltaEast);
+                    Maths.XY2DistSq(ReferencePoint.X, ReferencePoint.Y, session.TpsConfig.StationPos.X, session.TpsConfig.StationPos.Y, backsightPoint.X, backsightPoint.Y, out dist, out dir, out deltaNorth, out deltaEast);
                     // This overwrites the measured-to-target distance set above, so in this setup
                     // mode the panel scales by the reference-to-backsight distance.
                     distance = Maths.Distance2D(ReferencePoint.X, ReferencePoint.Y, backsightPoint.X, backsightPoint.Y);
                 }
-                else if ((int)StationSetup.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(298969))
+                else if ((int)session.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(298969))
                 {
                     deltaNorth = targetPoint.Y - MeasuredPoint.Y;
                     deltaEast = targetPoint.X - MeasuredPoint.X;
                 }
-                else if ((int)StationSetup.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(298973) && referencePoint != null)
+                else if ((int)session.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(298973) && referencePoint != null)
                     Maths.XY2DistSq(MeasuredPoint.X, MeasuredPoint.Y, referencePoint.PointPosition.X, referencePoint.PointPosition.Y, targetPoint.X, targetPoint.Y, out dist, out dir, out deltaNorth, out deltaEast);
                 else
-                    Maths.XY2DistSq(MeasuredPoint.X, MeasuredPoint.Y, StationSetup.TpsConfig.StationPos.X, StationSetup.TpsConfig.StationPos.Y, targetPoint.X, targetPoint.Y, out dist, out dir, out deltaNorth, out deltaEast);
-                if (StationSetup.SurveyConfig.IsReferenceSurface)
+                    Maths.XY2DistSq(MeasuredPoint.X, MeasuredPoint.Y, session.TpsConfig.StationPos.X, session.TpsConfig.StationPos.Y, targetPoint.X, targetPoint.Y, out dist, out dir, out deltaNorth, out deltaEast);
+                if (session.SurveyConfig.IsReferenceSurface)
                 {
                     XDouble friendLocalCoordinate;
                     // The height difference is the reference-surface elevation minus the measured
                     // Z. It stays valid only when both heights exist.
-                    StationSetup.SurveyConfig.CalcElevationFromReferenceSurface(MeasuredPoint, out friendLocalCoordinate);
+                    session.SurveyConfig.CalcElevationFromReferenceSurface(MeasuredPoint, out friendLocalCoordinate);
                     if (MeasuredPoint.Z.IsValue && friendLocalCoordinate.IsValue)
                     {
                         distanceValue.IsValue = ResourceIds.GetInt(298977) != 0; distanceValue.Value = friendLocalCoordinate.Value - MeasuredPoint.Z.Value;
@@ -115,7 +115,7 @@ namespace XPAD.Stakeout
                     // In this setup mode the height difference becomes backsight Z minus reference
                     // Z, replacing the target-minus-measured value. This reads both Z values
                     // without checking IsValue.
-                    if ((int)StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(298997))
+                    if ((int)session.TpsConfig.SetupMode == ResourceIds.GetInt(298997))
                         distanceValue.Value = backsightPoint.Z.Value - ReferencePoint.Z.Value;
                 }
                 else
@@ -153,42 +153,42 @@ namespace XPAD.Stakeout
                 // With remote control or these reference modes, the panel gets negated offsets and
                 // the north arrow gets un-negated deltaNorth. The else branch does the opposite,
                 // so the same deltas point the other way on screen.
-                if (tpsInstrument.TPSProfile.TPSSettings.RemoteControl || (int)StationSetup.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(299049) || (int)StationSetup.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(299053))
+                if (tpsInstrument.TPSProfile.TPSSettings.RemoteControl || (int)session.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(299049) || (int)session.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(299053))
                 {
                     stakeoutPanel.SetPosition(ResourceIds.GetDouble(299057), ResourceIds.GetDouble(299065),
-                                                   distance, -deltaEast, -deltaNorth, StationSetup.LineStore.FormatName(distance), "", ResourceIds.GetInt(299073) != 0);
-                    arrowFirst.SetValue(deltaNorth, StationSetup.LineStore.FormatName(Math.Abs(deltaNorth)));
-                    if ((int)StationSetup.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(299077) || (int)StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(299081))
-                        arrowSecond.SetValue(-deltaEast, StationSetup.LineStore.FormatName(Math.Abs(deltaEast)));
+                                                   distance, -deltaEast, -deltaNorth, session.LineStore.FormatName(distance), "", ResourceIds.GetInt(299073) != 0);
+                    arrowFirst.SetValue(deltaNorth, session.LineStore.FormatName(Math.Abs(deltaNorth)));
+                    if ((int)session.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(299077) || (int)session.TpsConfig.SetupMode == ResourceIds.GetInt(299081))
+                        arrowSecond.SetValue(-deltaEast, session.LineStore.FormatName(Math.Abs(deltaEast)));
                     else
-                        arrowSecond.SetValue(deltaEast, StationSetup.LineStore.FormatName(Math.Abs(deltaEast)));
+                        arrowSecond.SetValue(deltaEast, session.LineStore.FormatName(Math.Abs(deltaEast)));
                 }
                 else
                 {
                     stakeoutPanel.SetPosition(ResourceIds.GetDouble(299085),
                         ResourceIds.GetDouble(299093), distance, deltaEast, deltaNorth,
-                        StationSetup.LineStore.FormatName(distance), "", ResourceIds.GetInt(299101) != 0);
-                    arrowFirst.SetValue(-deltaNorth, StationSetup.LineStore.FormatName(Math.Abs(deltaNorth)));
+                        session.LineStore.FormatName(distance), "", ResourceIds.GetInt(299101) != 0);
+                    arrowFirst.SetValue(-deltaNorth, session.LineStore.FormatName(Math.Abs(deltaNorth)));
                     // The east arrow is negated in this reference or setup mode regardless of the
                     // branch above, matching the remote-control branch.
-                    if ((int)StationSetup.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(299105) || (int)StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(299109))
-                        arrowSecond.SetValue(-deltaEast, StationSetup.LineStore.FormatName(Math.Abs(deltaEast)));
+                    if ((int)session.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(299105) || (int)session.TpsConfig.SetupMode == ResourceIds.GetInt(299109))
+                        arrowSecond.SetValue(-deltaEast, session.LineStore.FormatName(Math.Abs(deltaEast)));
                     else
-                        arrowSecond.SetValue(deltaEast, StationSetup.LineStore.FormatName(Math.Abs(deltaEast)));
+                        arrowSecond.SetValue(deltaEast, session.LineStore.FormatName(Math.Abs(deltaEast)));
                 }
                 // An unknown height difference clears the height arrow rather than leaving a stale
                 // value.
                 if (distanceValue.IsValue)
-                    arrowThird.SetValue(distanceValue.Value, StationSetup.LineStore.FormatHeight(distanceValue.Value));
+                    arrowThird.SetValue(distanceValue.Value, session.LineStore.FormatHeight(distanceValue.Value));
                 else
                     arrowThird.Reset();
-                if (updateRemoteDisplay && StationSetup.SurveyConfig.VocalInfo)
+                if (updateRemoteDisplay && session.SurveyConfig.VocalInfo)
                 {
                     // Reset before playing so each update starts from a clean navigator state.
                     vocalNavigator.Reset();
                     // East is negated for this reference mode. North is negated only without
                     // remote control, mirroring the arrow signs above.
-                    if ((int)StationSetup.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(299113))
+                    if ((int)session.SurveyConfig.ReferenceTPS == ResourceIds.GetInt(299113))
                     {
                         if (tpsInstrument.TPSProfile.TPSSettings.RemoteControl)
                             vocalNavigator.PlaySoundTPS(distance, deltaNorth, -deltaEast);
@@ -212,23 +212,23 @@ namespace XPAD.Stakeout
             double vx, vy, vz, vvel;
             // In these setup modes the instrument is aimed at the backsight point rather than the
             // target.
-            if ((int)StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(299117) || (int)StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(299121))
-                Maths.Versore(StationSetup.TpsConfig.StationPos.X, StationSetup.TpsConfig.StationPos.Y, backsightPoint.X, backsightPoint.Y, out vx, out vy, out vz, out vvel, out globalDist);
+            if ((int)session.TpsConfig.SetupMode == ResourceIds.GetInt(299117) || (int)session.TpsConfig.SetupMode == ResourceIds.GetInt(299121))
+                Maths.Versore(session.TpsConfig.StationPos.X, session.TpsConfig.StationPos.Y, backsightPoint.X, backsightPoint.Y, out vx, out vy, out vz, out vvel, out globalDist);
             else
-                Maths.Versore(StationSetup.TpsConfig.StationPos.X, StationSetup.TpsConfig.StationPos.Y, targetPoint.X, targetPoint.Y, out vx, out vy, out vz, out vvel, out globalDist);
+                Maths.Versore(session.TpsConfig.StationPos.X, session.TpsConfig.StationPos.Y, targetPoint.X, targetPoint.Y, out vx, out vy, out vz, out vvel, out globalDist);
             // The azimuth is corrected by the station's correction angle, then brought back into
             // range for the given angle type.
-            prefPlanimAngle = Maths.AdjustAngle(Maths.Versore2Azimut(vx, vy) - StationSetup.TpsConfig.CorrectionAngle, (AngleType)ResourceIds.GetInt(299125));
+            prefPlanimAngle = Maths.AdjustAngle(Maths.Versore2Azimut(vx, vy) - session.TpsConfig.CorrectionAngle, (AngleType)ResourceIds.GetInt(299125));
             // A vertical angle needs both station and target heights and a horizontal distance
             // above the threshold. Otherwise atan2 would work from missing heights or an
             // almost-zero base.
-            if (StationSetup.TpsConfig.StationPos.Z.IsValue && targetPoint.Z.IsValue && globalDist > ResourceIds.GetDouble(299129))
+            if (session.TpsConfig.StationPos.Z.IsValue && targetPoint.Z.IsValue && globalDist > ResourceIds.GetDouble(299129))
             {
                 prefVertAngle.IsValue = ResourceIds.GetInt(299137) != 0;
-                if ((int)StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(299141) || (int)StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(299145))
-                    vvel = backsightPoint.Z.Value + GetTargetHeight() - StationSetup.TpsConfig.StationPos.Z.Value - StationSetup.TpsConfig.InstrumHeight;
+                if ((int)session.TpsConfig.SetupMode == ResourceIds.GetInt(299141) || (int)session.TpsConfig.SetupMode == ResourceIds.GetInt(299145))
+                    vvel = backsightPoint.Z.Value + GetTargetHeight() - session.TpsConfig.StationPos.Z.Value - session.TpsConfig.InstrumHeight;
                 else
-                    vvel = targetPoint.Z.Value + GetTargetHeight() - StationSetup.TpsConfig.StationPos.Z.Value - StationSetup.TpsConfig.InstrumHeight;
+                    vvel = targetPoint.Z.Value + GetTargetHeight() - session.TpsConfig.StationPos.Z.Value - session.TpsConfig.InstrumHeight;
                 // For example, target Z 102.0 plus target height 1.5, minus station Z 100.0 and
                 // instrument height 1.6, gives vvel 1.9. With globalDist 10, atan2 is about 0.188
                 // rad, which is subtracted from the constant to give a zenith-style angle.
@@ -242,12 +242,12 @@ namespace XPAD.Stakeout
         //-------------------------------
         private void ShowLabels(double prefPlanimAngle, XDouble prefVertAngle, double globalDist)
         {
-            arrowFirst.SetTexts(labels[ResourceIds.GetInt(299169)], StationSetup.LineStore.FormatAngle(prefPlanimAngle));
+            arrowFirst.SetTexts(labels[ResourceIds.GetInt(299169)], session.LineStore.FormatAngle(prefPlanimAngle));
             if (prefVertAngle.IsValue)
-                arrowSecond.SetTexts(labels[ResourceIds.GetInt(299173)], StationSetup.LineStore.FormatZenithAngle(prefVertAngle.Value));
+                arrowSecond.SetTexts(labels[ResourceIds.GetInt(299173)], session.LineStore.FormatZenithAngle(prefVertAngle.Value));
             else
                 arrowSecond.SetTexts("", "");
-            arrowThird.SetTexts(labels[ResourceIds.GetInt(299177)], StationSetup.LineStore.FormatName(globalDist));
+            arrowThird.SetTexts(labels[ResourceIds.GetInt(299177)], session.LineStore.FormatName(globalDist));
         }
 
         //-------------------------------

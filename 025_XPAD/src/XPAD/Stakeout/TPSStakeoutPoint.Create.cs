@@ -45,14 +45,14 @@ namespace XPAD.Stakeout
       isTracking = ResourceIds.GetInt(296153) != 0;
 
       // Obtenemos el documento a usar
-      StationSetup = MainActivity.AppActivity.Document;
+      session = MainActivity.AppActivity.Document;
       // A jack reference needs a stakeout reference point. When none is stored, the reference
       // falls back to the CAD reference line before referencePoint is read on the next line, so
       // later code does not start in jack mode with a null point.
-      if (StationSetup.SurveySettings2.ReferenceTPS == TTPSStakeoutReference.poJack &&
-          StationSetup.SurveySettings2.StakeoutRefPoint == null)
-        StationSetup.SurveySettings2.ReferenceTPS = TTPSStakeoutReference.poCadRefLine;
-      referencePoint = StationSetup.SurveySettings2.StakeoutRefPoint;
+      if (session.SurveySettings2.ReferenceTPS == TTPSStakeoutReference.poJack &&
+          session.SurveySettings2.StakeoutRefPoint == null)
+        session.SurveySettings2.ReferenceTPS = TTPSStakeoutReference.poCadRefLine;
+      referencePoint = session.SurveySettings2.StakeoutRefPoint;
 
       // Cargamos lo datos del punto a replantear
       targetPoint = new XYZPoint(0.0, 0.0, 0.0, false);
@@ -63,7 +63,7 @@ namespace XPAD.Stakeout
       distance = ResourceIds.GetDouble(296221);
       lastTickMillis = ResourceIds.GetInt(296229);
       isMarkerShown = ResourceIds.GetInt(296233) != 0;
-      vocalNavigator = new StakeoutVocalNavigator(this, StationSetup);
+      vocalNavigator = new StakeoutVocalNavigator(this, session);
       TargetHeight = ResourceIds.GetDouble(296237);
       TargetOffset = ResourceIds.GetDouble(296245);
       VerticalAngle = default(XDouble);
@@ -84,8 +84,8 @@ namespace XPAD.Stakeout
 
       // The temporary point is taken before the list is cleared. Reversing these two lines would
       // always read from an empty list.
-      topoPoint = StationSetup.LineProcessor.GetTmpTopoPointObj(0);
-      StationSetup.LineProcessor.ClearTmpTopoPointList();
+      topoPoint = session.LineProcessor.GetTmpTopoPointObj(0);
+      session.LineProcessor.ClearTmpTopoPointList();
 
       targetPoint.X = Intent.GetDoubleExtra("ToPointX", 0.0);
       targetPoint.Y = Intent.GetDoubleExtra("ToPointY", 0.0);
@@ -109,16 +109,16 @@ namespace XPAD.Stakeout
 
       // SISTEMA 3D
       PositionEstimator estimator;
-      if (StationSetup.StationSetup.SetupMode == XPAD.Document.TPSSetupMode.FreeStation3D)
+      if (session.StationSetup.SetupMode == XPAD.Document.TPSSetupMode.FreeStation3D)
       {
         estimator = new PositionEstimator();
-        estimator.SetPreset(StationSetup.StationSetup.RefPlaneDestPoint1.X,
-                    StationSetup.StationSetup.RefPlaneDestPoint1.Y,
-                    StationSetup.StationSetup.RefPlaneDestPoint1.Z.Value,
-                    StationSetup.StationSetup.RefPlaneDestPoint2.X,
-                    StationSetup.StationSetup.RefPlaneDestPoint2.Y,
-                    StationSetup.StationSetup.RefPlaneDestPoint2.Z.Value,
-                    StationSetup.StationSetup.RefPlaneDestPoint3.X);
+        estimator.SetPreset(session.StationSetup.RefPlaneDestPoint1.X,
+                    session.StationSetup.RefPlaneDestPoint1.Y,
+                    session.StationSetup.RefPlaneDestPoint1.Z.Value,
+                    session.StationSetup.RefPlaneDestPoint2.X,
+                    session.StationSetup.RefPlaneDestPoint2.Y,
+                    session.StationSetup.RefPlaneDestPoint2.Z.Value,
+                    session.StationSetup.RefPlaneDestPoint3.X);
         // Whatever the transform writes through these ref arguments lands in backsightPoint; the
         // else branch fills it from resource values instead.
         backsightPoint = targetPoint;
@@ -163,7 +163,7 @@ namespace XPAD.Stakeout
 
       // TPS
       tpsPanel = FindViewById<TPSPanel>(Resource.Id.TPSPanel);
-      tpsPanel.SetTPS(this, tpsInstrument, StationSetup);
+      tpsPanel.SetTPS(this, tpsInstrument, session);
       tpsPanel.SetMeasureMode("", -1);
       tpsPanel.OnTPSSettingsClick += (object sender, EventArgs e) =>
       {
@@ -197,11 +197,11 @@ namespace XPAD.Stakeout
 
       // Cargamos los datos de la medidas
       MeasureDisplay = FindViewById<TPSMeasureData>(Resource.Id.TPSMeasureData);
-      MeasureDisplay.SetParentData(this, StationSetup);
+      MeasureDisplay.SetParentData(this, session);
 
       // TPS Coords
       panelCoords = FindViewById<TPSPanelCoords>(Resource.Id.TPSPanelCoords);
-      panelCoords.SetTPS(tpsInstrument, StationSetup);
+      panelCoords.SetTPS(tpsInstrument, session);
 
       // CAD
       cadView = FindViewById<XCAD>(Resource.Id.cpCAD);
@@ -238,10 +238,10 @@ namespace XPAD.Stakeout
       {
         // Equal X1 and X2 mean the stored view has zero width, so the drawing zooms to its full
         // extent instead of restoring that view.
-        if (StationSetup.ProjectFile.CurrentView.X1 == StationSetup.ProjectFile.CurrentView.X2)
+        if (session.ProjectFile.CurrentView.X1 == session.ProjectFile.CurrentView.X2)
           cadView.ZoomAll(ResourceIds.GetInt(296653) != 0);
         else
-          cadView.SetCurrentView(StationSetup.ProjectFile.CurrentView, true, true);
+          cadView.SetCurrentView(session.ProjectFile.CurrentView, true, true);
       }
 
       // MAPA
@@ -304,8 +304,8 @@ namespace XPAD.Stakeout
       layoutParams.RightMargin = Graphics.DPToPixel(this, 20);
       bubbleView.LayoutParameters = layoutParams;
 
-      bubbleView.Tolerance = StationSetup.SurveySettings2.EBubbleMaxErr;
-      if (StationSetup.SurveySettings2.CheckEBubble)
+      bubbleView.Tolerance = session.SurveySettings2.EBubbleMaxErr;
+      if (session.SurveySettings2.CheckEBubble)
         bubbleView.Visibility = ViewStates.Visible;
       else
         bubbleView.Visibility = ViewStates.Gone;
@@ -378,10 +378,10 @@ namespace XPAD.Stakeout
       }
       stakeoutPanel = FindViewById<StakeoutPanel>(Resource.Id.UIStakeoutPanel);
       stakeoutPanel.StakeoutMode = StakeoutPanelMode.Point;
-      stakeoutPanel.Tolerance = StationSetup.SurveySettings2.DistanceTolerance;
+      stakeoutPanel.Tolerance = session.SurveySettings2.DistanceTolerance;
       // The outer limit of the stakeout panel is the plan distance from the station to the target;
       // elevation is ignored.
-      stakeoutPanel.ExternalLimit = Maths.Distance2D(StationSetup.StationSetup.StationPos.X, StationSetup.StationSetup.StationPos.Y, targetPoint.X, targetPoint.Y);
+      stakeoutPanel.ExternalLimit = Maths.Distance2D(session.StationSetup.StationPos.X, session.StationSetup.StationPos.Y, targetPoint.X, targetPoint.Y);
       stakeoutPanel.ReferenceImage = Resource.Drawable.ic_map_arrow_green;
       stakeoutPanel.ReferenceRedImage = Resource.Drawable.ic_map_arrow_red;
       stakeoutPanel.ReferenceOppositeImage = Resource.Drawable.ic_map_arrow_magenta;
@@ -404,25 +404,25 @@ namespace XPAD.Stakeout
 
       // STAKEOUT ARROWS
       arrowFirst = FindViewById<StakeoutArrow>(Resource.Id.StakeoutLat);
-      arrowFirst.Tolerance = StationSetup.SurveySettings2.DistanceTolerance;
+      arrowFirst.Tolerance = session.SurveySettings2.DistanceTolerance;
       arrowFirst.SetMode(StakeoutArrowMode.LeftRight);
       arrowFirst.SetTitleLabelStyle(this, Resource.Style.Text_Stakeout_xxs);
       arrowFirst.SetLabelStyle(this, Resource.Style.Text_Stakeout_xxs);
       arrowSecond = FindViewById<StakeoutArrow>(Resource.Id.StakeoutLong);
-      arrowSecond.Tolerance = StationSetup.SurveySettings2.DistanceTolerance;
+      arrowSecond.Tolerance = session.SurveySettings2.DistanceTolerance;
       arrowSecond.SetMode(StakeoutArrowMode.ForwardBackward);
       arrowSecond.SetTitleLabelStyle(this, Resource.Style.Text_Stakeout_xxs);
       arrowSecond.SetLabelStyle(this, Resource.Style.Text_Stakeout_xxs);
       arrowThird = FindViewById<StakeoutArrow>(Resource.Id.StakeoutElev);
       // The elevation arrow uses the elevation tolerance, while the two plan arrows use the
       // distance tolerance.
-      arrowThird.Tolerance = StationSetup.SurveySettings2.ElevTolerance;
+      arrowThird.Tolerance = session.SurveySettings2.ElevTolerance;
       arrowThird.SetMode(StakeoutArrowMode.UpDown);
       arrowThird.SetTitleLabelStyle(this, Resource.Style.Text_Stakeout_xxs);
       arrowThird.SetLabelStyle(this, Resource.Style.Text_Stakeout_xxs);
-      arrowThird.ElevationFromSurface = StationSetup.SurveySettings2.IsReferenceSurface;
+      arrowThird.ElevationFromSurface = session.SurveySettings2.IsReferenceSurface;
       // The reference surface is loaded after the elevation arrow reads IsReferenceSurface.
-      StationSetup.SurveySettings2.LoadReferenceSurface();
+      session.SurveySettings2.LoadReferenceSurface();
 
       recordButton = FindViewById<ImageButton>(Resource.Id.btnCreatePoint);
       recordButton.Click += (object sender, EventArgs e) =>
@@ -483,7 +483,7 @@ namespace XPAD.Stakeout
         layoutParams.AddRule(LayoutRules.AlignParentLeft);
         layoutParams.AddRule(LayoutRules.AlignParentBottom);
         StatusText.LayoutParameters = layoutParams;
-        StatusText.Text = StationSetup.Formatting.FormatCoordinates(targetPoint);
+        StatusText.Text = session.Formatting.FormatCoordinates(targetPoint);
         m_Stakpanel.AddView(StatusText);
       }
 

@@ -51,18 +51,18 @@ namespace XPAD.Stakeout
 				double distance;
 				// In the two setup modes checked here, the station-to-backsight line is used as
 				// the reference direction instead of the station-to-target line.
-				if ((int)StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(297365) || (int)StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(297369))
+				if ((int)session.TpsConfig.SetupMode == ResourceIds.GetInt(297365) || (int)session.TpsConfig.SetupMode == ResourceIds.GetInt(297369))
 				{
-					Maths.Versore(StationSetup.TpsConfig.StationPos.X, StationSetup.TpsConfig.StationPos.Y, backsightPoint.X, backsightPoint.Y, out dx, out dy, out d, out azimut, out distance);
+					Maths.Versore(session.TpsConfig.StationPos.X, session.TpsConfig.StationPos.Y, backsightPoint.X, backsightPoint.Y, out dx, out dy, out d, out azimut, out distance);
 				}
 				else
 				{
-					Maths.Versore(StationSetup.TpsConfig.StationPos.X, StationSetup.TpsConfig.StationPos.Y, targetPoint.X, targetPoint.Y, out dx, out dy, out d, out azimut, out distance);
+					Maths.Versore(session.TpsConfig.StationPos.X, session.TpsConfig.StationPos.Y, targetPoint.X, targetPoint.Y, out dx, out dy, out d, out azimut, out distance);
 				}
 				// The angle shown is the instrument's horizontal angle, corrected by the station's
 				// correction angle, minus the azimuth of the reference line, so a value of zero
 				// means the instrument points along that line.
-				double currentAzimut = tpsInstrument.CurrentHA.Value + StationSetup.TpsConfig.CorrectionAngle - Maths.Versore2Azimut(dx, dy);
+				double currentAzimut = tpsInstrument.CurrentHA.Value + session.TpsConfig.CorrectionAngle - Maths.Versore2Azimut(dx, dy);
 				currentAzimut = Maths.AdjustAngle(currentAzimut, (AngleType)ResourceIds.GetInt(297373));
 				// After normalising, angles above the upper limit are shifted down by one full
 				// turn so that left and right deviations get opposite signs.
@@ -74,7 +74,7 @@ namespace XPAD.Stakeout
 				// way to turn.
 				double currentDistance = Maths.SolveTriangle(distance, distance, Math.Abs(currentAzimut)) * Math.Sign(currentAzimut);
 				
-				stakeoutPanel.SetDirection(Maths.RadToTopoRad(currentAzimut) + ResourceIds.GetDouble(297393), StationSetup.LineStore.FormatAngle(currentAzimut), StationSetup.LineStore.FormatName(currentDistance));
+				stakeoutPanel.SetDirection(Maths.RadToTopoRad(currentAzimut) + ResourceIds.GetDouble(297393), session.LineStore.FormatAngle(currentAzimut), session.LineStore.FormatName(currentDistance));
 				
 				// Spoken guidance runs only when the distance differs from the last one played by
 				// more than the tolerance, so small changes do not trigger repeated speech.
@@ -113,7 +113,7 @@ namespace XPAD.Stakeout
 			// is posted with RunOnUiThread.
 			if (!calibrateRequested)
 			{
-				if (StationSetup.SurveyConfig.CheckEBubble)
+				if (session.SurveyConfig.CheckEBubble)
 				{
 					RunOnUiThread (() => StartBubbleCalibration());
 				}
@@ -132,7 +132,7 @@ namespace XPAD.Stakeout
 			List<QuickAction> _QuickActionItems = new List<QuickAction>();
 			// The first menu entry appears only in one sensor mode, so item positions depend on
 			// that mode; OnOptionsMenuItemClick compares positions against fixed values.
-			if ((int)StationSetup.SurveyConfig.SensorsMode == ResourceIds.GetInt(297409))
+			if ((int)session.SurveyConfig.SensorsMode == ResourceIds.GetInt(297409))
 			{
 				_QuickActionItems.Add(new QuickAction(labels[ResourceIds.GetInt(297413)], ResourceIds.GetInt(297417)));
 			}
@@ -157,7 +157,7 @@ namespace XPAD.Stakeout
 				{
 					// This entry changes the saved sensor mode and also changes the bubble view's
 					// visibility, so the two stay in step.
-					StationSetup.SurveyConfig.SensorsMode = (TCheckSensorsMode)ResourceIds.GetInt(297457);
+					session.SurveyConfig.SensorsMode = (TCheckSensorsMode)ResourceIds.GetInt(297457);
 					bubbleView.Visibility = (ViewStates)ResourceIds.GetInt(297461);
 				}
 			}
@@ -173,7 +173,7 @@ namespace XPAD.Stakeout
 				// The measured position is drawn only while an EDM reading is ready. The tolerance
 				// circle radius is DistanceTolerance scaled by a factor, and flag is passed
 				// through from the auto-zoom state.
-				cadView.ShowCurrentPositionToTarget(MeasuredPoint.X, MeasuredPoint.Y, ResourceIds.GetDouble(297465), targetPoint.X, targetPoint.Y, StationSetup.SurveyConfig.DistanceTolerance * ResourceIds.GetSingle(297473), flag);
+				cadView.ShowCurrentPositionToTarget(MeasuredPoint.X, MeasuredPoint.Y, ResourceIds.GetDouble(297465), targetPoint.X, targetPoint.Y, session.SurveyConfig.DistanceTolerance * ResourceIds.GetSingle(297473), flag);
 			}
 		}
 
@@ -195,7 +195,7 @@ namespace XPAD.Stakeout
 					}
 				}
 				// No aiming line is drawn in this setup mode.
-				if ((int)StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(297481))
+				if ((int)session.TpsConfig.SetupMode == ResourceIds.GetInt(297481))
 				{
 					return;
 				}
@@ -207,8 +207,8 @@ namespace XPAD.Stakeout
 					bool _ok = cadView.BeginDrawSelected ();
 					bearingValue = tpsInstrument.CurrentHA;
 					heightOffset = tpsInstrument.CurrentVA;
-					double adj = bearingValue.Value + StationSetup.TpsConfig.CorrectionAngle;
-					bool ok = cadView.DrawDirectionLine (StationSetup.TpsConfig.StationPos.X, StationSetup.TpsConfig.StationPos.Y, adj, ResourceIds.GetDouble(297485));
+					double adj = bearingValue.Value + session.TpsConfig.CorrectionAngle;
+					bool ok = cadView.DrawDirectionLine (session.TpsConfig.StationPos.X, session.TpsConfig.StationPos.Y, adj, ResourceIds.GetDouble(297485));
 					// EndDrawSelected is called only if BeginDrawSelected succeeded, so that begin
 					// and end always come in pairs.
 					if (_ok) {
@@ -253,19 +253,19 @@ namespace XPAD.Stakeout
 		{
 			// Each display option is read as a bit of CADOptions: the mask is applied, then the
 			// result is compared with the expected value.
-			cadView.UseUniqueColor = ((int)StationSetup.CadConfig.CADOptions & ResourceIds.GetInt(297513)) == ResourceIds.GetInt(297517);
+			cadView.UseUniqueColor = ((int)session.CadConfig.CADOptions & ResourceIds.GetInt(297513)) == ResourceIds.GetInt(297517);
 			if(cadView.UseUniqueColor)
 			{
-				cadView.UniqueColor = StationSetup.CadConfig.MonoColor;
+				cadView.UniqueColor = session.CadConfig.MonoColor;
 			}
-			cadView.UseLinetypes = ((int)StationSetup.CadConfig.CADOptions & ResourceIds.GetInt(297521)) == ResourceIds.GetInt(297525);
-            cadView.DisplayPointName = ((int)StationSetup.CadConfig.CADOptions & ResourceIds.GetInt(297529)) == ResourceIds.GetInt(297533);
-            cadView.DisplayPointCode = ((int)StationSetup.CadConfig.CADOptions & ResourceIds.GetInt(297537)) == ResourceIds.GetInt(297541);
-            cadView.DisplayPointElev = ((int)StationSetup.CadConfig.CADOptions & ResourceIds.GetInt(297545)) == ResourceIds.GetInt(297549);
-            cadView.DisplayPointSymbol = ((int)StationSetup.CadConfig.CADOptions & ResourceIds.GetInt(297553)) == ResourceIds.GetInt(297557);
-            cadView.DisplayPointDescription = ((int)StationSetup.CadConfig.CADOptions & ResourceIds.GetInt(297561)) == ResourceIds.GetInt(297565);
+			cadView.UseLinetypes = ((int)session.CadConfig.CADOptions & ResourceIds.GetInt(297521)) == ResourceIds.GetInt(297525);
+            cadView.DisplayPointName = ((int)session.CadConfig.CADOptions & ResourceIds.GetInt(297529)) == ResourceIds.GetInt(297533);
+            cadView.DisplayPointCode = ((int)session.CadConfig.CADOptions & ResourceIds.GetInt(297537)) == ResourceIds.GetInt(297541);
+            cadView.DisplayPointElev = ((int)session.CadConfig.CADOptions & ResourceIds.GetInt(297545)) == ResourceIds.GetInt(297549);
+            cadView.DisplayPointSymbol = ((int)session.CadConfig.CADOptions & ResourceIds.GetInt(297553)) == ResourceIds.GetInt(297557);
+            cadView.DisplayPointDescription = ((int)session.CadConfig.CADOptions & ResourceIds.GetInt(297561)) == ResourceIds.GetInt(297565);
 			// This single option bit chooses between two line width factors.
-			if (((int)StationSetup.CadConfig.CADOptions & ResourceIds.GetInt(297569)) == ResourceIds.GetInt(297573))
+			if (((int)session.CadConfig.CADOptions & ResourceIds.GetInt(297569)) == ResourceIds.GetInt(297573))
 			{
 				cadView.LineWidthFactor = ResourceIds.GetInt(297577);
 			}
@@ -273,7 +273,7 @@ namespace XPAD.Stakeout
 			{
 				cadView.LineWidthFactor = ResourceIds.GetInt(297581);
 			}
-			cadView.HQDrawing = ((int)StationSetup.CadConfig.CADOptions & ResourceIds.GetInt(297585)) == ResourceIds.GetInt(297589);
+			cadView.HQDrawing = ((int)session.CadConfig.CADOptions & ResourceIds.GetInt(297585)) == ResourceIds.GetInt(297589);
 			cadView.ZoomAllRecalcExtView = ResourceIds.GetInt(297593) != 0;
 		}
         // **************************************************************************
@@ -289,30 +289,30 @@ namespace XPAD.Stakeout
         // **************************************************************************
         private void DrawScene(object sender, EventArgs args)
 		{
-			if (StationSetup.SurveyConfig.IsReferenceSurface)
+			if (session.SurveyConfig.IsReferenceSurface)
 			{
-				if (StationSetup.SurveyConfig.DisplayReferenceSurvey)
+				if (session.SurveyConfig.DisplayReferenceSurvey)
 				{
-					StationSetup.DisplayReferenceSurvey(cadView, StationSetup.SurveyConfig.ReferenceSurface);
+					session.DisplayReferenceSurvey(cadView, session.SurveyConfig.ReferenceSurface);
 				}
 			}
-			if (StationSetup.SurveyConfig.DisplayDrawing)
+			if (session.SurveyConfig.DisplayDrawing)
 			{
-				StationSetup.DisplayDrawing(cadView);
+				session.DisplayDrawing(cadView);
 			}
 			// The tolerance circles are drawn only when the tolerance covers more pixels than the
 			// minimum at the current zoom. Smaller circles would collapse into the target mark.
-			int pixel = cadView.Drawing2Pixel(StationSetup.SurveyConfig.DistanceTolerance);
+			int pixel = cadView.Drawing2Pixel(session.SurveyConfig.DistanceTolerance);
 			if (pixel > ResourceIds.GetInt(297597))
 			{
 				// Two circles are drawn around the target: one at a scaled tolerance and one at
 				// the tolerance itself, each with its own style.
-				bool ok = cadView.DrawCircle(targetPoint.X, targetPoint.Y, targetPoint.Z.Value, StationSetup.SurveyConfig.DistanceTolerance * ResourceIds.GetSingle(297601), (short)ResourceIds.GetInt(297605), (short)ResourceIds.GetInt(297609), (short)ResourceIds.GetInt(297613), (short)ResourceIds.GetInt(297617), ResourceIds.GetSingle(297621), (DrawingMode)ResourceIds.GetInt(297625));
-				bool ok2 = cadView.DrawCircle(targetPoint.X, targetPoint.Y, targetPoint.Z.Value, StationSetup.SurveyConfig.DistanceTolerance, (short)ResourceIds.GetInt(297629), (short)ResourceIds.GetInt(297633), (short)ResourceIds.GetInt(297637), (short)ResourceIds.GetInt(297641), ResourceIds.GetSingle(297645), (DrawingMode)ResourceIds.GetInt(297649));
+				bool ok = cadView.DrawCircle(targetPoint.X, targetPoint.Y, targetPoint.Z.Value, session.SurveyConfig.DistanceTolerance * ResourceIds.GetSingle(297601), (short)ResourceIds.GetInt(297605), (short)ResourceIds.GetInt(297609), (short)ResourceIds.GetInt(297613), (short)ResourceIds.GetInt(297617), ResourceIds.GetSingle(297621), (DrawingMode)ResourceIds.GetInt(297625));
+				bool ok2 = cadView.DrawCircle(targetPoint.X, targetPoint.Y, targetPoint.Z.Value, session.SurveyConfig.DistanceTolerance, (short)ResourceIds.GetInt(297629), (short)ResourceIds.GetInt(297633), (short)ResourceIds.GetInt(297637), (short)ResourceIds.GetInt(297641), ResourceIds.GetSingle(297645), (DrawingMode)ResourceIds.GetInt(297649));
 			}
 			if (topoPoint != null)
 			{
-				bool ok = topoPoint.DrawWithLayer(StationSetup, cadView, (DrawingMode)ResourceIds.GetInt(297653));
+				bool ok = topoPoint.DrawWithLayer(session, cadView, (DrawingMode)ResourceIds.GetInt(297653));
 			}
 			if (IsEdmReady)
 			{
@@ -334,9 +334,9 @@ namespace XPAD.Stakeout
 			short cmdReturn = (short)ResourceIds.GetInt(297685);
 			// The station is not drawn in this setup mode; the same mode is the one that skips the
 			// aiming line in RefreshDrawing.
-			if ((int)StationSetup.TpsConfig.SetupMode != ResourceIds.GetInt(297689))
+			if ((int)session.TpsConfig.SetupMode != ResourceIds.GetInt(297689))
 			{
-				bool ok = cadView.DrawTopoPoint(StationSetup.TpsConfig.StationPos.X, StationSetup.TpsConfig.StationPos.Y, StationSetup.TpsConfig.StationPos.Z.Value, "", "", StationSetup.TpsConfig.StationPos.Z, (short)ResourceIds.GetInt(297693), (short)ResourceIds.GetInt(297697), (short)ResourceIds.GetInt(297701), (short)ResourceIds.GetInt(297705), (DrawingMode)ResourceIds.GetInt(297709), (TopoPointType)ResourceIds.GetInt(297713), ResourceIds.GetInt(297717) != 0, ref cmdReturn, null);
+				bool ok = cadView.DrawTopoPoint(session.TpsConfig.StationPos.X, session.TpsConfig.StationPos.Y, session.TpsConfig.StationPos.Z.Value, "", "", session.TpsConfig.StationPos.Z, (short)ResourceIds.GetInt(297693), (short)ResourceIds.GetInt(297697), (short)ResourceIds.GetInt(297701), (short)ResourceIds.GetInt(297705), (DrawingMode)ResourceIds.GetInt(297709), (TopoPointType)ResourceIds.GetInt(297713), ResourceIds.GetInt(297717) != 0, ref cmdReturn, null);
 			}
 		}
 
@@ -357,11 +357,11 @@ namespace XPAD.Stakeout
 		{
 			if (isDrawing)
 			{
-				StationSetup.GetPathViewValue(cadView.GetCurrentView(), out isXCommonZoom);
+				session.GetPathViewValue(cadView.GetCurrentView(), out isXCommonZoom);
 			}
 			else
 			{
-				StationSetup.GetDefaultPathViewValue (out isXCommonZoom);
+				session.GetDefaultPathViewValue (out isXCommonZoom);
 			}
 		}
 
@@ -372,7 +372,7 @@ namespace XPAD.Stakeout
 		{
 			// Returns the layer's metrics through pnts when a LayerInfo exists for pCode;
 			// otherwise pnts is left unchanged.
-			LayerInfo objLayerInfo = StationSetup.LineTypes[pCode];
+			LayerInfo objLayerInfo = session.LineTypes[pCode];
 			if (objLayerInfo != null)
 			{
 				pnts = objLayerInfo.Metrics;

@@ -52,8 +52,8 @@ namespace XPAD.Stakeout
             if (distanceEdit == null)
             {
                 distanceEdit = new DistanceEdit(this);
-                distanceEdit.DecDigits = (int)StationSetup.LineStore.Precision.HeightDecimals;
-                distanceEdit.DistanceType = StationSetup.LineStore.DistanceUnits2.HeightUnits;
+                distanceEdit.DecDigits = (int)session.LineStore.Precision.HeightDecimals;
+                distanceEdit.DistanceType = session.LineStore.DistanceUnits2.HeightUnits;
                 distanceEdit.StepIncrease = ResourceIds.GetDouble(297753);
             }
             distanceEdit.Value = (double)tpsInstrument.TPSProfile.TargetHeight;
@@ -134,7 +134,7 @@ namespace XPAD.Stakeout
 
         private void UpdatePanelSetupInfo()
         {
-            this.tpsPanel.SetTPSSetupInfo(this.StationSetup.TpsConfig.StationName, this.StationSetup.TpsConfig.InstrumHeight);
+            this.tpsPanel.SetTPSSetupInfo(this.session.TpsConfig.StationName, this.session.TpsConfig.InstrumHeight);
         }
 
         private void ShowQuickActionsMenu()
@@ -156,7 +156,7 @@ namespace XPAD.Stakeout
             {
                 // With no reference surface set, the entry offers to choose one; with one set, it
                 // shows that surface's name after the separator.
-                if (!StationSetup.SurveyConfig.IsReferenceSurface)
+                if (!session.SurveyConfig.IsReferenceSurface)
                 {
                     buttons.Add(new QuickAction(labels[ResourceIds.GetInt(297889)] 
                         + StringTable.GetString2(435) + labels[ResourceIds.GetInt(297893)], ResourceIds.GetInt(297897)));
@@ -164,7 +164,7 @@ namespace XPAD.Stakeout
                 else
                 {
                     buttons.Add(new QuickAction(labels[ResourceIds.GetInt(297901)] 
-                        + StringTable.GetString2(435) + StationSetup.Surfaces.GetSurfaceName(StationSetup.SurveyConfig.ReferenceSurfaceID), ResourceIds.GetInt(297905)));
+                        + StringTable.GetString2(435) + session.Surfaces.GetSurfaceName(session.SurveyConfig.ReferenceSurfaceID), ResourceIds.GetInt(297905)));
                 }
             }
             MIRITIA.Components.UI.Dialogs.DialogMenuList(this, labels[ResourceIds.GetInt(297909)], buttons, ResourceIds.GetInt(297913) != 0, ResourceIds.GetInt(297917) != 0, 
@@ -207,7 +207,7 @@ namespace XPAD.Stakeout
                 {
                     // The e-bubble flag is captured before settings open, so the value on return
                     // can be compared with the one in force when the screen was left.
-                    eBubbleEnabled = StationSetup.SurveyConfig.CheckEBubble;
+                    eBubbleEnabled = session.SurveyConfig.CheckEBubble;
                     Intent settingsIntent = new Intent(this, typeof(SettingsActivity));
                     settingsIntent.PutExtra(StringTable.GetString2(696), ResourceIds.GetInt(297965));
                     StartActivityForResult(settingsIntent, ResourceIds.GetInt(297969));
@@ -215,8 +215,8 @@ namespace XPAD.Stakeout
                 else if (which == ResourceIds.GetInt(297973))
                 {
                     Intent surfaceIntent = new Intent(this, typeof(dlgSelectRefSurface));
-                    surfaceIntent.PutExtra(StringTable.GetString2(10011), (int)StationSetup.SurveyConfig.ReferenceSurfaceID);
-                    surfaceIntent.PutExtra(StringTable.GetString2(10032), StationSetup.SurveyConfig.DisplayReferenceSurvey);
+                    surfaceIntent.PutExtra(StringTable.GetString2(10011), (int)session.SurveyConfig.ReferenceSurfaceID);
+                    surfaceIntent.PutExtra(StringTable.GetString2(10032), session.SurveyConfig.DisplayReferenceSurvey);
                     StartActivityForResult(surfaceIntent, ResourceIds.GetInt(297977));
                 }
             }

@@ -243,10 +243,10 @@ namespace XPAD.Stakeout
             {
                 // The flag is true only when the object data has changed since the last successful
                 // initialisation, which lets the map skip reloading unchanged data.
-                mapView.InitializeMap(this, StationSetup.ObjectData.TimeStamp > lastTickMillis);
+                mapView.InitializeMap(this, session.ObjectData.TimeStamp > lastTickMillis);
                 // Updated only after InitializeMap succeeds. A failed attempt leaves the old
                 // stamp, so the next try still sees the data as changed.
-                lastTickMillis = StationSetup.ObjectData.TimeStamp;
+                lastTickMillis = session.ObjectData.TimeStamp;
 
                 cadView.Visibility = (ViewStates)ResourceIds.GetInt(298885);
                 mapView.Visibility = (ViewStates)ResourceIds.GetInt(298889);
@@ -283,20 +283,20 @@ namespace XPAD.Stakeout
             // or offline map was set then.
             if (pFirst == true)
             {
-                if (StationSetup.LayersManager.OnlineMode)
+                if (session.LayersManager.OnlineMode)
                 {
-                    mapView.CurrentMapOnline = StationSetup.LayersManager.MapOnline;
+                    mapView.CurrentMapOnline = session.LayersManager.MapOnline;
                 }
                 else
                 {
-                    mapView.SetOfflineMap(StationSetup.LayersManager.MapOnffline);
+                    mapView.SetOfflineMap(session.LayersManager.MapOnffline);
                 }
             }
 
             double lat, lon, alt;
             // The target's NEH coordinates are converted to latitude, longitude and altitude. If
             // the conversion fails, the point is not plotted and no error is reported.
-            bool successConvert = StationSetup.GpsStore.Inverse(targetPoint.X, targetPoint.Y, targetPoint.Z, out lat, out lon, out alt);
+            bool successConvert = session.GpsStore.Inverse(targetPoint.X, targetPoint.Y, targetPoint.Z, out lat, out lon, out alt);
             if (successConvert)
             {
                 // The conversion returns latitude and longitude in radians, and the map marker
@@ -313,11 +313,11 @@ namespace XPAD.Stakeout
             {
                 // ToList copies the manager's list, so later changes to the manager's list do not
                 // alter the set passed to the map.
-                lWMSServers = StationSetup.LayersManager.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
+                lWMSServers = session.LayersManager.WMSOnlineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             else
             {
-                lWMSServers = StationSetup.LayersManager.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
+                lWMSServers = session.LayersManager.WMSOfflineList.ToList<MIRITIA.GMaps.WMS.TWMSMap_Server>();
             }
             if (lWMSServers != null)
             {

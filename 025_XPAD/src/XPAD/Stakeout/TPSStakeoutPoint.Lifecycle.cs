@@ -449,7 +449,7 @@ namespace XPAD.Stakeout
 				if (data != null)
 				{
 					// A null result, such as a cancelled picker, leaves the map unchanged.
-					XPAD.MAP.dlgSelectMap.SetMap(data, mapView, StationSetup);
+					XPAD.MAP.dlgSelectMap.SetMap(data, mapView, session);
 				}
 			}
 		}

@@ -71,18 +71,18 @@ namespace XPAD.Stakeout {
 
             // MeasuredPoint is only used when ComputeCurvePoint reports success. On failure the
             // state switches and the display is cleared instead.
-            if (TraverseCalculator.ComputeCurvePoint(this.StationSetup.TpsConfig.StationPos, this.StationSetup.TpsConfig.InstrumHeight, GetTargetHeight(), TargetHeight, this.StationSetup.TpsConfig.CorrectionAngle, TargetOffset, VerticalAngle.Value, ResourceIds.GetInt(299261) != 0, this.StationSetup.SurveyConfig.AverageElevation, this.StationSetup.SurveyConfig.ScaleFactor, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity, out MeasuredPoint) == true) {
+            if (TraverseCalculator.ComputeCurvePoint(this.session.TpsConfig.StationPos, this.session.TpsConfig.InstrumHeight, GetTargetHeight(), TargetHeight, this.session.TpsConfig.CorrectionAngle, TargetOffset, VerticalAngle.Value, ResourceIds.GetInt(299261) != 0, this.session.SurveyConfig.AverageElevation, this.session.SurveyConfig.ScaleFactor, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity, out MeasuredPoint) == true) {
                 // For one setup mode a second point goes into ReferencePoint with secondary
                 // adjustment switched on for that call only. The setting is reset right afterwards
                 // so that later computations are not affected.
-                if ((int)this.StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(299265)) {
+                if ((int)this.session.TpsConfig.SetupMode == ResourceIds.GetInt(299265)) {
                     TraverseCalculator.SetSecondaryAdjustmentEnabled(ResourceIds.GetInt(299269) != 0);
-                    TraverseCalculator.ComputeCurvePoint(this.StationSetup.TpsConfig.StationPos, this.StationSetup.TpsConfig.InstrumHeight, GetTargetHeight(), TargetHeight, this.StationSetup.TpsConfig.CorrectionAngle, TargetOffset, VerticalAngle.Value, ResourceIds.GetInt(299273) != 0, this.StationSetup.SurveyConfig.AverageElevation, this.StationSetup.SurveyConfig.ScaleFactor, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity, out ReferencePoint);
+                    TraverseCalculator.ComputeCurvePoint(this.session.TpsConfig.StationPos, this.session.TpsConfig.InstrumHeight, GetTargetHeight(), TargetHeight, this.session.TpsConfig.CorrectionAngle, TargetOffset, VerticalAngle.Value, ResourceIds.GetInt(299273) != 0, this.session.SurveyConfig.AverageElevation, this.session.SurveyConfig.ScaleFactor, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity, out ReferencePoint);
                     TraverseCalculator.SetSecondaryAdjustmentEnabled(ResourceIds.GetInt(299277) != 0);
                 }
 
                 SetStakeoutState(ResourceIds.GetInt(299281));
-                MeasureDisplay.ShowMeasureData(MeasuredPoint.X, MeasuredPoint.Y, MeasuredPoint.Z, TargetHeight, TargetOffset, VerticalAngle.Value, this.StationSetup.TpsConfig.InstrumHeight, GetTargetHeight());
+                MeasureDisplay.ShowMeasureData(MeasuredPoint.X, MeasuredPoint.Y, MeasuredPoint.Z, TargetHeight, TargetOffset, VerticalAngle.Value, this.session.TpsConfig.InstrumHeight, GetTargetHeight());
                 IsEdmReady = ResourceIds.GetInt(299285) != 0;
                 // PreviousTargetHeight is updated only after a successful computation, so it
                 // always holds the height used for the last shown point.

@@ -66,22 +66,22 @@ namespace XPAD.Stakeout
                 pt_attr = ResourceIds.GetInt(299765) != 0;
             }
 
-            StakeoutPoint.SaveWithSound(StationSetup.CurrentJob);
+            StakeoutPoint.SaveWithSound(session.CurrentJob);
 
-            StationSetup.Survey.TopoPoints.Insert(ResourceIds.GetInt(299769), (CadEntity)StakeoutPoint);
+            session.Survey.TopoPoints.Insert(ResourceIds.GetInt(299769), (CadEntity)StakeoutPoint);
 
             FieldbookMeasureTPS FieldbookEntry = new FieldbookMeasureTPS();
             // assign values
-            FieldbookEntry.LayerIndex = StationSetup.CadConfig.LayerMeasures;
-            FieldbookEntry.AzimutCorr = StationSetup.TpsConfig.CorrectionAngle;
+            FieldbookEntry.LayerIndex = session.CadConfig.LayerMeasures;
+            FieldbookEntry.AzimutCorr = session.TpsConfig.CorrectionAngle;
             FieldbookEntry.Refraction = tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity;
             FieldbookEntry.HorizAngle = TargetHeight;
             FieldbookEntry.VertAngle = TargetOffset;
             FieldbookEntry.SlopeDist = VerticalAngle;
-            FieldbookEntry.InstrumentHeight = StationSetup.TpsConfig.InstrumHeight;
-            FieldbookEntry.StationID = StationSetup.TpsConfig.StationID;
-            FieldbookEntry.StationName = StationSetup.TpsConfig.StationName;
-            FieldbookEntry.StationPos = StationSetup.TpsConfig.StationPos;
+            FieldbookEntry.InstrumentHeight = session.TpsConfig.InstrumHeight;
+            FieldbookEntry.StationID = session.TpsConfig.StationID;
+            FieldbookEntry.StationName = session.TpsConfig.StationName;
+            FieldbookEntry.StationPos = session.TpsConfig.StationPos;
             FieldbookEntry.PointName = StakeoutPoint.PointName;
             FieldbookEntry.PointCode = StakeoutPoint.PointCode;
             FieldbookEntry.PointDesc = StakeoutPoint.PointDesc;
@@ -97,13 +97,13 @@ namespace XPAD.Stakeout
             FieldbookEntry.PrismAimMode = TPSUtilities.PrismAimMode(tpsInstrument);
 
             FieldbookEntry.PPM = TraverseCalculator.ComputeGradeTerm(ResourceIds.GetInt(299777) != 0, tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity,
-                                                      StationSetup.SurveyConfig.AverageElevation, StationSetup.SurveyConfig.ScaleFactor);
+                                                      session.SurveyConfig.AverageElevation, session.SurveyConfig.ScaleFactor);
 
             if (topoPoint != null)
                 FieldbookEntry.StkPointID = topoPoint.DataFlags;
 
-            FieldbookEntry.Save(StationSetup.CurrentJob);
-            StationSetup.Survey.Fieldbook.Insert(ResourceIds.GetInt(299781), (CadEntity)FieldbookEntry);
+            FieldbookEntry.Save(session.CurrentJob);
+            session.Survey.Fieldbook.Insert(ResourceIds.GetInt(299781), (CadEntity)FieldbookEntry);
 
             if (MainActivity.AppActivity.SmartPoleManager.ChkContinuosAddSmartLocalizationPoint)
                 MainActivity.AppActivity.SmartPoleManager.AddLocalizationPoint(FieldbookEntry.HorizAngle, FieldbookEntry.VertAngle, FieldbookEntry.SlopeDist.Value);
@@ -119,19 +119,19 @@ namespace XPAD.Stakeout
             }
             else
             {
-                StationSetup.LineStore.CurrentPointToStake.PointName = StakeoutPoint.PointName;
+                session.LineStore.CurrentPointToStake.PointName = StakeoutPoint.PointName;
             }
 
             if (topoPoint != null)
             {
                 topoPoint.PointFlags = topoPoint.PointFlags | TTopoPointFlags.tpPointStaked;
-                topoPoint.Save(StationSetup.CurrentJob);
+                topoPoint.Save(session.CurrentJob);
 
                 XPAD.Survey.TTopoPoint GISPoint;
-                if (StationSetup.Survey.FindPointByName(topoPoint.PointName, ResourceIds.GetInt(299797) != 0, ResourceIds.GetInt(299801) != 0, out GISPoint))
+                if (session.Survey.FindPointByName(topoPoint.PointName, ResourceIds.GetInt(299797) != 0, ResourceIds.GetInt(299801) != 0, out GISPoint))
                 {
                     GISPoint.PointFlags = GISPoint.PointFlags | TTopoPointFlags.tpPointStaked;
-                    GISPoint.Save(StationSetup.CurrentJob);
+                    GISPoint.Save(session.CurrentJob);
                 }
             }
 
@@ -145,15 +145,15 @@ namespace XPAD.Stakeout
             StakeResult.TargetPoint = pointName;
             StakeResult.StakedPosition = StakeoutPoint.PointPosition;
             StakeResult.TargetPosition = targetPoint;
-            StakeResult.Save(StationSetup.CurrentJob, (uint)ResourceIds.GetInt(299817));
-            StationSetup.Survey.StakeoutReport.Insert(ResourceIds.GetInt(299821), StakeResult);
+            StakeResult.Save(session.CurrentJob, (uint)ResourceIds.GetInt(299817));
+            session.Survey.StakeoutReport.Insert(ResourceIds.GetInt(299821), StakeResult);
 
             SetStakeoutState(ResourceIds.GetInt(299825));
 
             if (topoPoint != null)
             {
                 XPAD.Survey.TTopoPoint NextPoint;
-                if (StationSetup.Survey.GetNextPointToStakeout((isPaused ? 1 : 0) == ResourceIds.GetInt(299829), nextPointMode, topoPoint, StakeoutPoint.XYZData, StakeoutPoint.PointPosition,
+                if (session.Survey.GetNextPointToStakeout((isPaused ? 1 : 0) == ResourceIds.GetInt(299829), nextPointMode, topoPoint, StakeoutPoint.XYZData, StakeoutPoint.PointPosition,
                                                       out NextPoint))
                 {
                     if (topoPointInput != null)
@@ -208,10 +208,10 @@ namespace XPAD.Stakeout
                             tpsInstrument.PositioningAbsolute(TargetHeight, TargetOffset);
                             break;
                         case 5:tpsInstrument.ReadTPSData(true, true, out double readHA, out double readVA, out XDouble readSD);
-                            if (StationSetup.TpsConfig.SuccessfulBackSight())
+                            if (session.TpsConfig.SuccessfulBackSight())
                             {
                                 PlaySound(Resource.Raw.Beep);
-                                StationSetup.Survey.ApplyCorrectionToStation();
+                                session.Survey.ApplyCorrectionToStation();
                             }
                             else
                             {
@@ -268,36 +268,36 @@ namespace XPAD.Stakeout
                             if (tpsInstrument.LastSD.IsValue)
                             {
                                 if (TraverseCalculator.ComputeCurvePoint(
-                                              StationSetup.TpsConfig.StationPos,
-                                              StationSetup.TpsConfig.InstrumHeight,
+                                              session.TpsConfig.StationPos,
+                                              session.TpsConfig.InstrumHeight,
 											  GetTargetHeight(),
                                               HA,
-                                              StationSetup.TpsConfig.CorrectionAngle,
+                                              session.TpsConfig.CorrectionAngle,
                                               tpsInstrument.CurrentVA.Value,
                                               tpsInstrument.LastSD.Value,
                                               ResourceIds.GetInt(299905) != 0,
-                                              StationSetup.SurveyConfig.AverageElevation,
-                                              StationSetup.SurveyConfig.ScaleFactor,
+                                              session.SurveyConfig.AverageElevation,
+                                              session.SurveyConfig.ScaleFactor,
                                               tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity,
                                               out MeasuredPoint))
                                 {
                                     // aggiorna la mira ora tenendo conto anche della matrice
-                                    if ((int)StationSetup.TpsConfig.SetupMode == ResourceIds.GetInt(299909))
+                                    if ((int)session.TpsConfig.SetupMode == ResourceIds.GetInt(299909))
                                     {
                                         // attiva il flag per la ritrasformazione del punto di misura
                                         TraverseCalculator.SetSecondaryAdjustmentEnabled(ResourceIds.GetInt(299913) != 0);
 
 										TraverseCalculator.ComputeCurvePoint (
-											StationSetup.TpsConfig.StationPos,
-											StationSetup.TpsConfig.InstrumHeight,
+											session.TpsConfig.StationPos,
+											session.TpsConfig.InstrumHeight,
 											GetTargetHeight(),
 											tpsInstrument.CurrentHA.Value,
-											StationSetup.TpsConfig.CorrectionAngle,
+											session.TpsConfig.CorrectionAngle,
 											tpsInstrument.CurrentVA.Value,
 											tpsInstrument.LastSD.Value,
 											ResourceIds.GetInt(299917) != 0,
-											StationSetup.SurveyConfig.AverageElevation,
-											StationSetup.SurveyConfig.ScaleFactor,
+											session.SurveyConfig.AverageElevation,
+											session.SurveyConfig.ScaleFactor,
 											tpsInstrument.TPSProfile.TPSSettings.RefractionSfericity,
 											out ReferencePoint);
 												
@@ -340,7 +340,7 @@ namespace XPAD.Stakeout
                 }
             }
             // SE L'EBUBBLE C'E' REGISTRA I VALORI PER LA ROTAZIONE DELLA BUBBLE!
-            if (bubbleView != null && StationSetup.SurveyConfig.CheckEBubble)
+            if (bubbleView != null && session.SurveyConfig.CheckEBubble)
             {
                 float s, d;
                 Boolean status = m_BubblePos.GetCurrentBubblePosition(out s, out d);

@@ -44,30 +44,30 @@ namespace XPAD.Stakeout
 
                 // Plan and height both out of tolerance gives one combined prompt; this check has
                 // to come before the single-axis checks, or only the plan message would be shown.
-                if (distance > StationSetup.SurveyConfig.DistanceTolerance && distanceValue.IsValue)
+                if (distance > session.SurveyConfig.DistanceTolerance && distanceValue.IsValue)
                 {
                     // The height check uses the absolute value, so a point below the target is
                     // judged the same as one above it.
-                    if (System.Math.Abs(distanceValue.Value) > StationSetup.SurveyConfig.ElevTolerance)
+                    if (System.Math.Abs(distanceValue.Value) > session.SurveyConfig.ElevTolerance)
                     {
-                        Messages.MessageInformationYesNo(this, "", labels[632] + Common.CRCR + StationSetup.LineStore.FormatName(distance) + StringTable.GetString2(2669) + StationSetup.LineStore.FormatName(StationSetup.SurveyConfig.DistanceTolerance) + StringTable.GetString2(2681) + Common.CRCR + StationSetup.LineStore.FormatHeight(distanceValue.Value) + StringTable.GetString2(2669) + StationSetup.LineStore.FormatHeight(StationSetup.SurveyConfig.ElevTolerance) + StringTable.GetString2(2681) + Common.CRCR + labels[628], ForceStore);
+                        Messages.MessageInformationYesNo(this, "", labels[632] + Common.CRCR + session.LineStore.FormatName(distance) + StringTable.GetString2(2669) + session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance) + StringTable.GetString2(2681) + Common.CRCR + session.LineStore.FormatHeight(distanceValue.Value) + StringTable.GetString2(2669) + session.LineStore.FormatHeight(session.SurveyConfig.ElevTolerance) + StringTable.GetString2(2681) + Common.CRCR + labels[628], ForceStore);
                         return;
                     }
                 }
                 // Reached only when the height is within tolerance or absent, so this prompt
                 // reports the plan offset alone.
-                if (distance > StationSetup.SurveyConfig.DistanceTolerance)
+                if (distance > session.SurveyConfig.DistanceTolerance)
                 {
-                    Messages.MessageInformationYesNo(this, "", labels[632] + Common.CRCR + StationSetup.LineStore.FormatName(distance) + StringTable.GetString2(2669) + StationSetup.LineStore.FormatName(StationSetup.SurveyConfig.DistanceTolerance) + StringTable.GetString2(2681) + Common.CRCR + labels[628], ForceStore);
+                    Messages.MessageInformationYesNo(this, "", labels[632] + Common.CRCR + session.LineStore.FormatName(distance) + StringTable.GetString2(2669) + session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance) + StringTable.GetString2(2681) + Common.CRCR + labels[628], ForceStore);
                     return;
                 }
                 // Without a valid height value, elevation is never checked and only the plan
                 // distance can block storing.
                 if (distanceValue.IsValue)
                 {
-                    if (System.Math.Abs(distanceValue.Value) > StationSetup.SurveyConfig.ElevTolerance)
+                    if (System.Math.Abs(distanceValue.Value) > session.SurveyConfig.ElevTolerance)
                     {
-                        Messages.MessageInformationYesNo(this, "", labels[629] + Common.CRCR + StationSetup.LineStore.FormatHeight(distanceValue.Value) + StringTable.GetString2(2669) + StationSetup.LineStore.FormatHeight(StationSetup.SurveyConfig.ElevTolerance) + StringTable.GetString2(2681) + Common.CRCR + labels[628], ForceStore);
+                        Messages.MessageInformationYesNo(this, "", labels[629] + Common.CRCR + session.LineStore.FormatHeight(distanceValue.Value) + StringTable.GetString2(2669) + session.LineStore.FormatHeight(session.SurveyConfig.ElevTolerance) + StringTable.GetString2(2681) + Common.CRCR + labels[628], ForceStore);
                         return;
                     }
                 }
@@ -88,7 +88,7 @@ namespace XPAD.Stakeout
             {
                 // With confirmation turned off, the point is saved at once with empty name and
                 // description and zero values.
-                if (StationSetup.SurveyConfig.ConfirmBeforeStore) OpenStakeoutResult();
+                if (session.SurveyConfig.ConfirmBeforeStore) OpenStakeoutResult();
                 else SavePoint("", "", "", false, 0, 0, 0, 0f);
             }
             else isMarkerShown = false;
@@ -164,17 +164,17 @@ namespace XPAD.Stakeout
                 // can be traced back to the point it staked.
                 hDescription = labels[ResourceIds.GetInt(299745)] + StringTable.GetString2(435) + pointName;
                 //..se è tra i punti topografici
-                if (StationSetup.Survey.FindPointByName(hName, true, true, out uint _))
+                if (session.Survey.FindPointByName(hName, true, true, out uint _))
                 {
                     //scelgo nome alternativo che non sta tra i punti.. 
-                    hName = StationSetup.NextPointNameAfter(hName);
+                    hName = session.NextPointNameAfter(hName);
                 }
             }
             else
             {
                 // Used when there is no target name, for example when staking a section rather
                 // than a named point.
-                hName = StationSetup.NextPointNameFromList2();
+                hName = session.NextPointNameFromList2();
                 hDescription = "";
             }
         }

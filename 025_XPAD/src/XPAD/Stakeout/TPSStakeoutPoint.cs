@@ -111,7 +111,7 @@ namespace XPAD.Stakeout
 		private ImageView			autoZoomButton;
 
 		private MIRITIA.Instruments.TPS.TPSInstrument	tpsInstrument;
-		private CommandLineInvoker	StationSetup;
+		private CommandLineInvoker	session;
 
 		private bool				isTracking;
 		private XYZPoint			targetPoint;
