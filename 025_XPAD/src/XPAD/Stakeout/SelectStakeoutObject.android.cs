@@ -355,50 +355,50 @@ namespace XPAD.Stakeout
                 if (index != 3 && ReferenceTab.FirstSelectedPoint == null)
                 {
                     bNextTab = false;
-                    MIRITIA.Messages.MessageWarningOK(this, Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
-                                                        Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
+                    MIRITIA.Messages.MessageWarningOK(this, Strings[ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
+                                                        Strings[ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
                     ((TextEdit)ReferenceTab.FirstPointPanel.EditComponent).RequestFocus();
                 }
                 else if (index != 3 && !ReferenceTab.FirstSelectedPoint.XYZData)
                 {
                     bNextTab = false;
-                    MIRITIA.Messages.MessageWarningOK(this, Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
-                                                        Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
+                    MIRITIA.Messages.MessageWarningOK(this, Strings[ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
+                                                        Strings[ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
                     ((TextEdit)ReferenceTab.FirstPointPanel.EditComponent).RequestFocus();
                 }
                 else if (index != 3 && ReferenceTab.SecondSelectedPoint == null)
                 {
                     bNextTab = false;
-                    MIRITIA.Messages.MessageWarningOK(this, Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
-                                                        Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
+                    MIRITIA.Messages.MessageWarningOK(this, Strings[ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
+                                                        Strings[ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
                     ((TextEdit)ReferenceTab.SecondPointPanel.EditComponent).RequestFocus();
                 }
                 else if (index != 3 && !ReferenceTab.SecondSelectedPoint.XYZData)
                 {
                     bNextTab = false;
-                    MIRITIA.Messages.MessageWarningOK(this, Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
-                                                        Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
+                    MIRITIA.Messages.MessageWarningOK(this, Strings[ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
+                                                        Strings[ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
                     ((TextEdit)ReferenceTab.SecondPointPanel.EditComponent).RequestFocus();
                 }
                 else if (index == 1 && ReferenceTab.ThirdSelectedPoint == null)
                 {
                     bNextTab = false;
-                    MIRITIA.Messages.MessageWarningOK(this, Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
-                                                        Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
+                    MIRITIA.Messages.MessageWarningOK(this, Strings[ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
+                                                        Strings[ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
                     ((TextEdit)ReferenceTab.ThirdPointPanel.EditComponent).RequestFocus();
                 }
                 else if (index == 1 && !ReferenceTab.ThirdSelectedPoint.XYZData)
                 {
                     bNextTab = false;
-                    MIRITIA.Messages.MessageWarningOK(this, Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
-                                                        Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
+                    MIRITIA.Messages.MessageWarningOK(this, Strings[ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
+                                                        Strings[ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
                     ((TextEdit)ReferenceTab.ThirdPointPanel.EditComponent).RequestFocus();
                 }
                 else if (index == 3 && SelectedObject == null)
                 {
                     bNextTab = false;
-                    MIRITIA.Messages.MessageWarningOK(this, Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
-                                                        Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_INVALIDDATA]);
+                    MIRITIA.Messages.MessageWarningOK(this, Strings[ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
+                                                        Strings[ConstantData.STAKEOUTOBJECT_ERROR_INVALIDDATA]);
                 }
                 else if (!TryCalculateStakeout(true))
                 {
@@ -413,8 +413,8 @@ namespace XPAD.Stakeout
                 if (!m_bOffsetOK)
                 {
                     bNextTab = false;
-                    MIRITIA.Messages.MessageWarningOK(this, Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
-                                                        Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_INVALIDDATA]);
+                    MIRITIA.Messages.MessageWarningOK(this, Strings[ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
+                                                        Strings[ConstantData.STAKEOUTOBJECT_ERROR_INVALIDDATA]);
                 }
             }
 
@@ -733,7 +733,7 @@ namespace XPAD.Stakeout
                 {
                     CadView.DrawLine(m_refPoint.X, m_refPoint.Y, 0.0, OffsetPointA.X, OffsetPointA.Y, 0.0, 3, 0, 1, 1.0f, DrawingMode.cdmNormal);
                     short auxId = ConstantData.GRAPH_ID_NONE;
-                    CadView.DrawTopoPoint(OffsetPointA.X, OffsetPointA.Y, OffsetPointA.Z.Value, Strings[(int)ConstantData.STAKEOUTOBJECT_BASEOFSLOPE], "",
+                    CadView.DrawTopoPoint(OffsetPointA.X, OffsetPointA.Y, OffsetPointA.Z.Value, Strings[ConstantData.STAKEOUTOBJECT_BASEOFSLOPE], "",
                         OffsetPointA.Z, 3, 1, 1, 1, DrawingMode.cdmNormal, TopoPointType.cptTriangle, true, ref auxId, null);
                 }
             }
@@ -863,8 +863,8 @@ namespace XPAD.Stakeout
                 {
                     if (bMessage)
                     {
-                        MIRITIA.Messages.MessageWarningOK(this, Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
-                                            Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
+                        MIRITIA.Messages.MessageWarningOK(this, Strings[ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
+                                            Strings[ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
                         ((TextEdit)ReferenceTab.FirstPointPanel.EditComponent).RequestFocus();
                     }
                     result = false;
@@ -931,8 +931,8 @@ namespace XPAD.Stakeout
                 {
                     if (bMessage)
                     {
-                        MIRITIA.Messages.MessageWarningOK(this, Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
-                                            Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
+                        MIRITIA.Messages.MessageWarningOK(this, Strings[ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
+                                            Strings[ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
                         ((TextEdit)ReferenceTab.FirstPointPanel.EditComponent).RequestFocus();
                     }
                     result = false;
@@ -964,8 +964,8 @@ namespace XPAD.Stakeout
                 {
                     if (bMessage)
                     {
-                        MIRITIA.Messages.MessageWarningOK(this, Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
-                                            Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
+                        MIRITIA.Messages.MessageWarningOK(this, Strings[ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
+                                            Strings[ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
                         ((TextEdit)ReferenceTab.FirstPointPanel.EditComponent).RequestFocus();
                     }
                     result = false;
@@ -1043,8 +1043,8 @@ namespace XPAD.Stakeout
                 {
                     if (bMessage)
                     {
-                        MIRITIA.Messages.MessageWarningOK(this, Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
-                                            Strings[(int)ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
+                        MIRITIA.Messages.MessageWarningOK(this, Strings[ConstantData.STAKEOUTOBJECT_ERROR_TITLE],
+                                            Strings[ConstantData.STAKEOUTOBJECT_ERROR_INVALIDPOINT]);
                         ((TextEdit)ReferenceTab.DistancePanel.EditComponent).RequestFocus();
                     }
 
