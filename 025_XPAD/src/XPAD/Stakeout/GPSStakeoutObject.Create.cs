@@ -281,8 +281,8 @@ namespace XPAD.Stakeout {
             
       cadView.OnClose += new System.EventHandler(OnFinishRequested);
       cadView.OnRegenDrawing += new System.EventHandler(OnDrawOverlay);
-      cadView.OnCountTopoPoints += new MIRITIA.Cad.EventOnCountTopoPoints(GetSelectionIndex);
-      cadView.OnGetLinetype += new MIRITIA.Cad.EventOnGetLinetype(TryGetPolylineVertices);
+      cadView.OnCountTopoPoints += new MIRITIA.Cad.EventOnCountTopoPoints(OnCountTopoPoints);
+      cadView.OnGetLinetype += new MIRITIA.Cad.EventOnGetLinetype(GetLinetype);
 
       // The CAD view is only shown on tablets. On phones it is Gone, so the zoom step below is
       // skipped.

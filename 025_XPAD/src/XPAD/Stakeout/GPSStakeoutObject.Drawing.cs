@@ -183,27 +183,26 @@ namespace XPAD.Stakeout
 		}
 		
 		/// <summary>
-		/// The section view takes its scale from the current view extents. The map view takes it
-		/// from the session scale.
+		/// Counts the topo points of the current view, or all of them.
 		/// </summary>
-		private void GetSelectionIndex(bool bSectionView, out int iScale)
+		private void OnCountTopoPoints(bool bCurrentView, out int count)
 		{
-			if (bSectionView)
-				session.GetXsecViewScale(cadView.GetCurrentView(), out iScale);
+			if (bCurrentView)
+				session.CountTopoPointsInView(cadView.GetCurrentView(), out count);
 			else
-				session.GetScale(out iScale);
+				session.CountTopoPoints(out count);
 		}
 
 		/// <summary>
-		/// Returns false and leaves the caller's array as it was when the layer entry is null. On
-		/// success the array is replaced with the layer's stored Metrics.
+		/// Returns false and leaves the caller's array as it was when the line type entry is null. On
+		/// success the array is replaced with the line type's stored Metrics.
 		/// </summary>
-		private bool TryGetPolylineVertices(short sLevel, ref float[] arrSymbInfo)
+		private bool GetLinetype(short index, ref float[] metrics)
 		{
-			LayerInfo clsCurLevel = session.LineTypes[sLevel];
-			if (clsCurLevel != null)
+			LayerInfo linetype = session.LineTypes[index];
+			if (linetype != null)
 			{
-				arrSymbInfo = clsCurLevel.Metrics;
+				metrics = linetype.Metrics;
 				return true;
 			}
 

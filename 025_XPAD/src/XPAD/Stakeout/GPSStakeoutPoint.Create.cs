@@ -249,8 +249,8 @@ namespace XPAD.Stakeout
             autoZoomImage = cadView.AddExternalButtonRight(MIRITIACad.Resource.Drawable.ic_autozoomPressed, new System.EventHandler(OnAutoZoomClick), ResourceIds.GetInt(156907));
             cadView.OnClose += new EventHandler(OnCloseClick);
 			cadView.OnRegenDrawing += new EventHandler(OnDrawRequested);
-			cadView.OnCountTopoPoints += new EventOnCountTopoPoints(GetActiveViewIndex);
-			cadView.OnGetLinetype   += new EventOnGetLinetype(TryGetFloatValues);
+			cadView.OnCountTopoPoints += new EventOnCountTopoPoints(OnCountTopoPoints);
+			cadView.OnGetLinetype   += new EventOnGetLinetype(GetLinetype);
          	cadView.OnAutoZoomButtonVisible += new EventOnGeneric(SetButtonMarginDp);
          	cadView.OnAutoZoomButtonInvisible += new EventOnGeneric(ResetButtonMargin);
             // On phones the drawing view starts out in the state read from resources, and the zoom

@@ -221,29 +221,29 @@ namespace XPAD.Stakeout
         }
 
         /// <summary>
-        /// When in the drawing, the zoom mode comes from the current view; otherwise from the
-        /// settings alone.
+        /// Counts the topo points of the current view when asked for it; otherwise all the
+        /// topo points.
         /// </summary>
-        void GetActiveViewIndex(bool _indwg, out int mode)
+        void OnCountTopoPoints(bool bCurrentView, out int count)
         {
-            if (_indwg)
+            if (bCurrentView)
             {
-                session.initGetGPSZoomModes(cadView.GetCurrentView(), out mode);
+                session.CountTopoPointsInView(cadView.GetCurrentView(), out count);
                 return;
             }
-            session.initGetGPSZoomModes(out mode);
+            session.CountTopoPoints(out count);
         }
 
         /// <summary>
-        /// Leaves calibrationMatrix unchanged and returns the other flag when no layer is stored
-        /// under id; the indexer itself may throw for an unknown id.
+        /// Leaves metrics unchanged and returns the other flag when no line type is stored
+        /// under index; the indexer itself may throw for an unknown index.
         /// </summary>
-        bool TryGetFloatValues(short id, ref float[] calibrationMatrix)
+        bool GetLinetype(short index, ref float[] metrics)
         {
-            LayerInfo vForm = session.LineTypes[id];
-            if (vForm != null)
+            LayerInfo linetype = session.LineTypes[index];
+            if (linetype != null)
             {
-                calibrationMatrix = vForm.Metrics;
+                metrics = linetype.Metrics;
                 return ResourceIds.GetInt(157667) != 0;
             }
             return ResourceIds.GetInt(157671) != 0;

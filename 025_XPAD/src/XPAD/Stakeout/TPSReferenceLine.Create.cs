@@ -206,8 +206,8 @@ namespace XPAD.Stakeout
             // The drawing asks this screen for data through these events during every
             // regeneration. The handlers must be attached before the first zoom below triggers a
             // redraw.
-            cadView.OnCountTopoPoints += new EventOnCountTopoPoints(GetViewIndex);
-            cadView.OnGetLinetype += new EventOnGetLinetype(TryGetPointValues);
+            cadView.OnCountTopoPoints += new EventOnCountTopoPoints(OnCountTopoPoints);
+            cadView.OnGetLinetype += new EventOnGetLinetype(GetLinetype);
             cadView.OnAutoZoomButtonVisible += new EventOnGeneric(SetBubbleRightMarginDp);
             cadView.OnAutoZoomButtonInvisible += new EventOnGeneric(ResetBubbleRightMargin);
 

@@ -129,24 +129,24 @@ namespace XPAD.Stakeout
 			this.InitializeMapView();
 		}
 
-		private void GetViewIndex(bool byCAD, out int currViewId)
+		private void OnCountTopoPoints(bool bCurrentView, out int count)
 		{
-			if (byCAD)
-				session.CountTopoPointsInView(cadView.GetCurrentView(), out currViewId);
+			if (bCurrentView)
+				session.CountTopoPointsInView(cadView.GetCurrentView(), out count);
 			else
-				session.CountTopoPoints(out currViewId);
+				session.CountTopoPoints(out count);
 		}
 
 		/// <summary>
-		/// Throws if CodeLayers has no entry for the code; a null entry returns false and leaves
-		/// Color untouched.
+		/// Throws if Linetypes has no entry for the index; a null entry returns false and leaves
+		/// metrics untouched.
 		/// </summary>
-		private bool TryGetPointValues(short LayerCodeOrMinusOne, ref float[] Color)
+		private bool GetLinetype(short index, ref float[] metrics)
 		{
-			LayerInfo Layer = session.Linetypes[LayerCodeOrMinusOne];
-			if (Layer != null)
+			LayerInfo linetype = session.Linetypes[index];
+			if (linetype != null)
 			{
-				Color = Layer.Metrics;
+				metrics = linetype.Metrics;
 				return true;
 			}
 			return false;

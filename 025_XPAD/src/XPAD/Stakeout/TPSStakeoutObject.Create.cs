@@ -269,8 +269,8 @@ namespace XPAD.Stakeout
             cadView.OnRegenDrawing += DrawStakeout;
             cadView.OnAfterRegenDrawing += HandleRedraw;
             cadView.OnAfterRepaintDrawing += UpdateDrawing;
-            cadView.OnCountTopoPoints += GetViewIndex;
-            cadView.OnGetLinetype += TryGetPointData;
+            cadView.OnCountTopoPoints += OnCountTopoPoints;
+            cadView.OnGetLinetype += GetLinetype;
             cadView.OnAutoZoomButtonVisible += SetBubbleMarginDp;
             cadView.OnAutoZoomButtonInvisible += ResetBubbleMargin;
             

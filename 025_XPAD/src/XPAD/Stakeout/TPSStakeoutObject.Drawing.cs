@@ -96,31 +96,31 @@ namespace XPAD.Stakeout
         }
 
         /// <summary>
-        /// Gets the layer of the current view.
+        /// Counts the topo points of the current view, or all of them.
         /// </summary>
-        private void GetViewIndex(bool geometry, out int layer)
+        private void OnCountTopoPoints(bool bCurrentView, out int count)
         {
-            if (geometry)
+            if (bCurrentView)
             {
-                session.GetGeoLayerFromCurrentView(cadView.GetCurrentView(), out layer);
+                session.CountTopoPointsInView(cadView.GetCurrentView(), out count);
                 return;
             }
 
-            session.GetTopoLayerFromCurrentView(out layer);
+            session.CountTopoPoints(out count);
         }
 
 
         /// <summary>
-        /// Gets the style of a layer, if the layer exists.
+        /// Gets the metrics of a line type, if the line type exists.
         /// </summary>
-        private bool TryGetPointData(short layerType, ref float[] styleStr)
+        private bool GetLinetype(short index, ref float[] metrics)
         {
-            LayerInfo pLayer = session.LineTypes[layerType];
+            LayerInfo linetype = session.LineTypes[index];
 
-            // On false, styleStr is left as the caller passed it.
-            if (pLayer != null)
+            // On false, metrics is left as the caller passed it.
+            if (linetype != null)
             {
-                styleStr = pLayer.Metrics;
+                metrics = linetype.Metrics;
                 return true;
             }
             else

@@ -222,8 +222,8 @@ namespace XPAD.Stakeout
       {
         DrawStationTopoPoint(sender, e);
       };
-      cadView.OnCountTopoPoints += GetActiveViewIndex;
-      cadView.OnGetLinetype += TryGetLayerData;
+      cadView.OnCountTopoPoints += OnCountTopoPoints;
+      cadView.OnGetLinetype += GetLinetype;
       cadView.OnAutoZoomButtonVisible += AdjustBubbleViewMargin;
       cadView.OnAutoZoomButtonInvisible += PositionBubbleView;
       // On phones the CAD view starts hidden. The view setup just below only runs while the CAD

@@ -353,29 +353,29 @@ namespace XPAD.Stakeout
 		// **************************************************************************
 		// **************************************************************************
 		// **************************************************************************
-		private void GetActiveViewIndex(bool isDrawing, out int isXCommonZoom)
+		private void OnCountTopoPoints(bool bCurrentView, out int count)
 		{
-			if (isDrawing)
+			if (bCurrentView)
 			{
-				session.GetPathViewValue(cadView.GetCurrentView(), out isXCommonZoom);
+				session.CountTopoPointsInView(cadView.GetCurrentView(), out count);
 			}
 			else
 			{
-				session.GetDefaultPathViewValue (out isXCommonZoom);
+				session.CountTopoPoints (out count);
 			}
 		}
 
         // **************************************************************************
         // **************************************************************************
         // **************************************************************************
-        private bool TryGetLayerData(short pCode, ref float[] pnts)
+        private bool GetLinetype(short index, ref float[] metrics)
 		{
-			// Returns the layer's metrics through pnts when a LayerInfo exists for pCode;
-			// otherwise pnts is left unchanged.
-			LayerInfo objLayerInfo = session.LineTypes[pCode];
-			if (objLayerInfo != null)
+			// Returns the line type's metrics through metrics when a LayerInfo exists for index;
+			// otherwise metrics is left unchanged.
+			LayerInfo linetype = session.LineTypes[index];
+			if (linetype != null)
 			{
-				pnts = objLayerInfo.Metrics;
+				metrics = linetype.Metrics;
 				return ResourceIds.GetInt(297725) != 0;
 			}
 			return ResourceIds.GetInt(297729) != 0;
