@@ -100,7 +100,7 @@ namespace Surveying
         /// <summary>
         /// The number of the survey's topo points inside a plan view's visible area, which the
         /// plan views ask for (XCAD.OnCountTopoPoints) to choose how detailed to draw points; the
-        /// stakeout screens' handlers ask under several names.
+        /// road screens' handlers ask under several names.
         /// </summary>
         public void CountTopoPointsInView(MIRITIA.Core.RectangleD view, out int count)
         {
@@ -124,21 +124,9 @@ namespace Surveying
         }
 
         public void GetCurrentViewTopoPointsCount(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
-        public void GetGeoLayerFromCurrentView(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
-        public void GetPathViewValue(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
-        public void GetXsecViewScale(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
         public void GetViewMode(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
-        public void initGetGPSZoomModes(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
-        public void DataPointsCountOtherView(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
-        public void GetNumTopoPointsView(MIRITIA.Core.RectangleD view, out int count) { CountTopoPointsInView(view, out count); }
         public void GetTopoPointsCount(out int count) { CountTopoPoints(out count); }
-        public void GetTopoLayerFromCurrentView(out int count) { CountTopoPoints(out count); }
-        public void GetDefaultPathViewValue(out int count) { CountTopoPoints(out count); }
-        public void GetScale(out int count) { CountTopoPoints(out count); }
         public void GetDefaultMode(out int count) { CountTopoPoints(out count); }
-        public void initGetGPSZoomModes(out int count) { CountTopoPoints(out count); }
-        public void DataPointsCount(out int count) { CountTopoPoints(out count); }
-        public void GetNumTopoPoints(out int count) { CountTopoPoints(out count); }
         /// <summary>The job's formatters under the name the road axis drawing reads the superelevation and widening values with.</summary>
         public MeasurementSettings NumericFormat { get { return LineStore; } }
         /// <summary>The road profile drawing that the axis screen drops when the axis's elevation source is chosen again.</summary>

@@ -933,17 +933,17 @@ namespace XPAD.Stakeout
         }
 
         /// <summary>
-        /// Counts only the points inside the current view when bMap is set, otherwise all topo
+        /// Counts only the points inside the current view when bCurrentView is set, otherwise all topo
         /// points.
         /// </summary>
-        private void OnCADCountTopoPoints(bool bMap, out int numPoints)
+        private void OnCADCountTopoPoints(bool bCurrentView, out int numPoints)
         {
-            if (bMap)
+            if (bCurrentView)
             {
-                appDocument.GetNumTopoPointsView(xCAD.GetCurrentView(), out numPoints);
+                appDocument.CountTopoPointsInView(xCAD.GetCurrentView(), out numPoints);
                 return;
             }
-            appDocument.GetNumTopoPoints(out numPoints);
+            appDocument.CountTopoPoints(out numPoints);
         }
 
         /// <summary>

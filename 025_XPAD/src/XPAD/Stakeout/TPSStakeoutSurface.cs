@@ -1043,14 +1043,14 @@ namespace XPAD.Stakeout
             ShowMap();
         }
 
-        private void CountTopoPoints(bool bOtherView, out int iCount)
+        private void CountTopoPoints(bool bCurrentView, out int iCount)
         {
-            if (bOtherView)
+            if (bCurrentView)
             {
-                AppState.DataPointsCountOtherView(DrawingView.GetCurrentView(), out iCount);
+                AppState.CountTopoPointsInView(DrawingView.GetCurrentView(), out iCount);
                 return;
             }
-            AppState.DataPointsCount(out iCount);
+            AppState.CountTopoPoints(out iCount);
         }
 
         private bool GetLinecodeLinetype(short iIndex, ref float[] pLinetype)
