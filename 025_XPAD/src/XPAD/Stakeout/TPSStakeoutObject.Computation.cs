@@ -177,7 +177,7 @@ namespace XPAD.Stakeout
 
 							// The CAD view is redrawn only in the calculator mode that draws the
 							// section.
-							if ( (int)this.StakeoutCalculator == ResourceIds.GetInt( 306961 ) )
+							if ( (int)this.stakeoutStatus == ResourceIds.GetInt( 306961 ) )
 							{
 								this.cadView.Regen();
 							}

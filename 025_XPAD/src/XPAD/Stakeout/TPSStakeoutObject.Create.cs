@@ -508,11 +508,11 @@ namespace XPAD.Stakeout
 
             if (MIRITIA.Core.Utils.IsTablet(this))
             {
-                StakeoutCalculator = (ViewState)ResourceIds.GetInt(303229);
+                stakeoutStatus = (ViewState)ResourceIds.GetInt(303229);
             }
             else
             {
-                StakeoutCalculator = (ViewState)ResourceIds.GetInt(303233);
+                stakeoutStatus = (ViewState)ResourceIds.GetInt(303233);
             }
 
             ZoomInButton = FindViewById<ImageButton>(ResourceIds.GetInt(303237));
@@ -620,7 +620,7 @@ namespace XPAD.Stakeout
 
             // The instrument's update frequency setting is read once here and is not refreshed if
             // that setting changes later.
-            CurrentIndex = instrument.TPSProfile.TPSSettings.UpdateFrequency;
+            elapsedTime = instrument.TPSProfile.TPSSettings.UpdateFrequency;
 
             // The timer is created but not started here. With System.Timers.Timer and no
             // synchronizing object, Elapsed fires on a thread-pool thread, so the handler must

@@ -34,7 +34,7 @@ namespace XPAD.Stakeout
         {
             // Only these two calculator kinds draw the station and the point; the third kind below
             // only draws the guidance line, and any other kind draws nothing.
-            if ((int)StakeoutCalculator == ResourceIds.GetInt(304853) || (int)StakeoutCalculator == ResourceIds.GetInt(304857))
+            if ((int)stakeoutStatus == ResourceIds.GetInt(304853) || (int)stakeoutStatus == ResourceIds.GetInt(304857))
             {
                 // The same color variable is passed by ref to both DrawTopoPoint calls, so the
                 // target drawing starts from whatever value the station drawing left in it.
@@ -68,7 +68,7 @@ namespace XPAD.Stakeout
                         session.SurveyConfig.DistanceTolerance * ResourceIds.GetSingle(304933), ResourceIds.GetInt(304937) != 0);
                 }
             }
-            else if ((int)StakeoutCalculator == ResourceIds.GetInt(304941) && IsSlopeMode && IsRecording)
+            else if ((int)stakeoutStatus == ResourceIds.GetInt(304941) && IsSlopeMode && IsRecording)
             {
                 // In this mode the height is shown relative to the cross slope, so CrossSlope must
                 // have a value or .Value throws.

@@ -43,7 +43,7 @@ namespace XPAD.Stakeout
     {
         /// <summary>
         /// Rearranges the screen each time the layout is toggled. The outer split is the mode (Plan
-        /// or Map against any other mode), then tablet or phone, then the StakeoutCalculator value.
+        /// or Map against any other mode), then tablet or phone, then the stakeoutStatus value.
         /// Whatever branch runs, the method always ends by refreshing the state icon and setting
         /// IsSensorReady.
         /// </summary>
@@ -61,7 +61,7 @@ namespace XPAD.Stakeout
                     // This branch only runs when a drawing or map view is currently showing, so a
                     // second toggle takes the else path and shows the view again. The two paths
                     // alternate.
-                    if ((Orientation)StakeoutCalculator == Orientation.Portrait &&
+                    if ((Orientation)stakeoutStatus == Orientation.Portrait &&
                         (cadView.Visibility == ViewStates.Visible || MapViewer.Visibility == ViewStates.Visible))
                     {
                         // Result is invoked before the drawing and map views are hidden, and only
@@ -152,7 +152,7 @@ namespace XPAD.Stakeout
                 }
                 else     //Is not tablet
                 {
-                    if ((Orientation)StakeoutCalculator == Orientation.Portrait &&
+                    if ((Orientation)stakeoutStatus == Orientation.Portrait &&
                         (cadView.Visibility == ViewStates.Visible || MapViewer.Visibility == ViewStates.Visible))
                     {
                         Result.Invoke();
@@ -219,7 +219,7 @@ namespace XPAD.Stakeout
             }
             else if (Utils.IsTablet(this))
             {
-                if ((Orientation)StakeoutCalculator == Orientation.Portrait &&
+                if ((Orientation)stakeoutStatus == Orientation.Portrait &&
                     (cadView.Visibility == ViewStates.Visible || MapViewer.Visibility == ViewStates.Visible))
                 {
                     Result.Invoke();
@@ -248,7 +248,7 @@ namespace XPAD.Stakeout
                         bubbleView.LayoutParameters = layoutParams;
                     }
                 }
-                else if ((Orientation)StakeoutCalculator == Orientation.Landscape)
+                else if ((Orientation)stakeoutStatus == Orientation.Landscape)
                 {
                     // In this case the stakeout panel is hidden so the drawing or map can take its
                     // place.
@@ -366,7 +366,7 @@ namespace XPAD.Stakeout
             {
                 // On phones outside Plan and Map mode, the rule matches the phone branch above:
                 // the drawing or map is hidden only while one of them is visible.
-                if ((Orientation)StakeoutCalculator == Orientation.Portrait &&
+                if ((Orientation)stakeoutStatus == Orientation.Portrait &&
                     (cadView.Visibility == ViewStates.Visible || MapViewer.Visibility == ViewStates.Visible))
                 {
                     Result.Invoke();
@@ -424,11 +424,11 @@ namespace XPAD.Stakeout
             // This runs after all visibility changes, so the icon reflects the final layout.
             UpdateStateIcon();
             // The stakeout view is only refreshed while recording. The first argument is whether
-            // the mode is Plan or Map; the second is whether StakeoutCalculator is Landscape.
+            // the mode is Plan or Map; the second is whether stakeoutStatus is Landscape.
             if (IsRecording)
             {
                 UpdateStakeoutView(stakeoutMode == BottomBarLayout.Mode.Plan ||
-                                   stakeoutMode == BottomBarLayout.Mode.Map, (Orientation)StakeoutCalculator == Orientation.Landscape);
+                                   stakeoutMode == BottomBarLayout.Mode.Map, (Orientation)stakeoutStatus == Orientation.Landscape);
             }
             // This is set on every path, after the layout and the icon have been updated.
             IsSensorReady = true;

@@ -416,7 +416,7 @@ namespace XPAD.Stakeout
                     case 0:
                         // The screen closes only when no retry is pending. Otherwise the panel is
                         // reset and the screen stays open.
-                        if (RetryCount == 0)
+                        if (panelState == 0)
                         {
                             this.Finish();
                         }

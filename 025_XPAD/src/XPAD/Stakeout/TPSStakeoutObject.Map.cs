@@ -28,7 +28,7 @@ namespace XPAD.Stakeout
 	public partial class TPSStakeoutObject : BaseActivity , MIRITIA.Components.UI.ToolBar.IOnBarListener, ISensorEventListener
 	{
 		void UpdateStateIcon(){
-			if( (int)StakeoutCalculator == ResourceIds.GetInt(306549)){
+			if( (int)stakeoutStatus == ResourceIds.GetInt(306549)){
 				// Phones, and the two modes listed here, use the first icon; tablets in other
 				// modes use the second.
 				if( MIRITIA.Core.Utils.IsTablet(this) == false || (int)stakeoutMode == ResourceIds.GetInt(306553) || (int)stakeoutMode == ResourceIds.GetInt(306557)){
@@ -36,11 +36,11 @@ namespace XPAD.Stakeout
 				}else{
 					CenterButton.SetImageResource(ResourceIds.GetInt(306565));
 				}			
-			}else if( StakeoutCalculator == default(ViewState)){
+			}else if( stakeoutStatus == default(ViewState)){
 				CenterButton.SetImageResource(ResourceIds.GetInt(306569));
-			}else if( (int)StakeoutCalculator == ResourceIds.GetInt(306573)){
+			}else if( (int)stakeoutStatus == ResourceIds.GetInt(306573)){
 				CenterButton.SetImageResource(ResourceIds.GetInt(306577));
-			}else if( (int)StakeoutCalculator == ResourceIds.GetInt(306581)){
+			}else if( (int)stakeoutStatus == ResourceIds.GetInt(306581)){
 				CenterButton.SetImageResource(ResourceIds.GetInt(306585));
 			}		
 		}

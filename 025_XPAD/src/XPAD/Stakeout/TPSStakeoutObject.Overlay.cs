@@ -18,7 +18,7 @@ namespace XPAD.Stakeout
             // Only the two calculators compared here draw in plan view; the calculator checked in
             // the else branch draws in the cross-section view. Any other calculator draws nothing
             // and only resets the offsets.
-            if ((int)this.StakeoutCalculator == ResourceIds.GetInt(304113) || (int)this.StakeoutCalculator == ResourceIds.GetInt(304117))
+            if ((int)this.stakeoutStatus == ResourceIds.GetInt(304113) || (int)this.stakeoutStatus == ResourceIds.GetInt(304117))
             {
                 if (this.session.SurveyConfig.IsReferenceSurface && this.session.SurveyConfig.DisplayReferenceSurvey)
                 {
@@ -105,7 +105,7 @@ namespace XPAD.Stakeout
                     }
                 }
             }
-            else if ((int)this.StakeoutCalculator == ResourceIds.GetInt(304417))
+            else if ((int)this.stakeoutStatus == ResourceIds.GetInt(304417))
             {
                 if ((int)this.stakeoutMode == ResourceIds.GetInt(304421) || (int)this.stakeoutMode == ResourceIds.GetInt(304425))
                 {

@@ -219,7 +219,7 @@ namespace XPAD.Stakeout
             {
                 // Two calculator kinds draw different things: offset point to stakeout point, or
                 // slope ratio and height over the cross slope to targetX and targetY.
-                if ((int)StakeoutCalculator != ResourceIds.GetInt(303965))
+                if ((int)stakeoutStatus != ResourceIds.GetInt(303965))
                 {
                     // The tolerance circle is the configured distance tolerance scaled by a
                     // factor.
@@ -246,7 +246,7 @@ namespace XPAD.Stakeout
                 }
                 else
                 {
-                    if (((int)StakeoutCalculator != ResourceIds.GetInt(303997)) && (IsAutoAdvance))
+                    if (((int)stakeoutStatus != ResourceIds.GetInt(303997)) && (IsAutoAdvance))
                     {
                         if (HasPositionChanged())
                         {

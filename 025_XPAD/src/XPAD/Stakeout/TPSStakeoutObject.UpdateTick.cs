@@ -48,10 +48,10 @@ namespace XPAD.Stakeout
 			// 1000, the full refresh below runs on every fifth tick. An UpdateFrequency of zero or
 			// less turns that refresh off, while the sensor and bubble parts still run on every
 			// tick.
-			CurrentIndex += (int)UpdateTimer.Interval;
-			if (instrument.TPSProfile.TPSSettings.UpdateFrequency > 0 && CurrentIndex >= instrument.TPSProfile.TPSSettings.UpdateFrequency)
+			elapsedTime += (int)UpdateTimer.Interval;
+			if (instrument.TPSProfile.TPSSettings.UpdateFrequency > 0 && elapsedTime >= instrument.TPSProfile.TPSSettings.UpdateFrequency)
 			{
-				CurrentIndex = 0;
+				elapsedTime = 0;
 
 				tpsPanel.Update(false);
 
@@ -60,7 +60,7 @@ namespace XPAD.Stakeout
 				{
 					// The current point is drawn unless all four conditions fail together. When it
 					// is drawn, the previous Azimuth is used instead of the live horizontal angle.
-					bool bDrawCurrentPoint = ((instrument.TPSProfile.TPSSettings.VerticalAngle != TPSVerticalAngle.HoldAfterDist) || !IsSlopeMode || (RetryCount != ResourceIds.GetInt(308469)) || (instrument.IsMeasuring));
+					bool bDrawCurrentPoint = ((instrument.TPSProfile.TPSSettings.VerticalAngle != TPSVerticalAngle.HoldAfterDist) || !IsSlopeMode || (panelState != ResourceIds.GetInt(308469)) || (instrument.IsMeasuring));
 					if (instrument.IsMeasuring || bDrawCurrentPoint)
 					{
 						double fHA;

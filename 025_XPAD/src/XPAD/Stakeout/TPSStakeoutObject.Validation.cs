@@ -28,13 +28,13 @@ namespace XPAD.Stakeout
 		/// <summary>
 		/// Applies the panel state for a measuring step: 0 idles with tools shown, 1 runs a
 		/// measurement with the progress bar shown, 2 shows the result. Any other value is stored
-		/// in RetryCount but leaves every view unchanged.
+		/// in panelState but leaves every view unchanged.
 		/// </summary>
 		void SetPanelState(int value)
 		{
-			RetryCount = value;
+			panelState = value;
 
-			if (RetryCount == 0)
+			if (panelState == 0)
 			{
 				progressBar.Visibility = ViewStates.Invisible;
 				BottomBar.SetButtonVisibility(R.Id.btnNext, ViewStates.Visible);
@@ -78,7 +78,7 @@ namespace XPAD.Stakeout
 			
 				StatusLabel.Visibility = ViewStates.Visible;
 			}	
-			else if (RetryCount == 1)
+			else if (panelState == 1)
 			{
 				BottomBar.SetButtonVisibility(R.Id.btnNext, ViewStates.Invisible);
 				BottomBar.SetButtonVisibility(R.Id.btnSettings, ViewStates.Invisible);
@@ -98,7 +98,7 @@ namespace XPAD.Stakeout
 				// one stopped.
 				progressBar.Progress = 0;
 			}
-			else if (RetryCount == 2)
+			else if (panelState == 2)
 			{
 				BottomBar.SetButtonVisibility(R.Id.btnNext, ViewStates.Invisible);
 				BottomBar.SetButtonVisibility(R.Id.btnSettings, ViewStates.Invisible);
@@ -141,8 +141,8 @@ namespace XPAD.Stakeout
 
 			// The panels take input only at 0 and 2, so while a measurement runs (1) the user
 			// cannot edit the station or coordinate entries.
-			tpsPanel.Enabled = RetryCount == 0 || RetryCount == 2;
-			coordsPanel.Enabled = RetryCount == 0 || RetryCount == 2;
+			tpsPanel.Enabled = panelState == 0 || panelState == 2;
+			coordsPanel.Enabled = panelState == 0 || panelState == 2;
 		}
 
 		private void ValidateAndStore()

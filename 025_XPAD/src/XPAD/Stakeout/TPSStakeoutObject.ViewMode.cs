@@ -51,8 +51,8 @@ namespace XPAD.Stakeout
 
                 // Leaving Off restores the saved search zoom only when one was stored in an
                 // earlier cycle; otherwise the whole drawing is shown.
-                if (StakeoutCalculator == ViewState.Off) {
-                    StakeoutCalculator = (ViewState)ResourceIds.GetInt(305653);
+                if (stakeoutStatus == ViewState.Off) {
+                    stakeoutStatus = (ViewState)ResourceIds.GetInt(305653);
 
                     if (IsOffTrack) {
                         cadView.SetCurrentView(SearchArea, ResourceIds.GetInt(305657) != 0, ResourceIds.GetInt(305661) != 0); // Asigns the last known zoom
@@ -61,12 +61,12 @@ namespace XPAD.Stakeout
                     }
                 }
 
-                else if (StakeoutCalculator == (ViewState)ResourceIds.GetInt(305669)) {
+                else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305669)) {
                     // The view must be read before the mode changes, so the saved area is the one
                     // the user was looking at in the mode being left.
                     SearchArea = cadView.GetCurrentView();
                     IsOffTrack = ResourceIds.GetInt(305673) != 0; // The current zoom is saved for the following cycles
-                    StakeoutCalculator = (ViewState)ResourceIds.GetInt(305677);
+                    stakeoutStatus = (ViewState)ResourceIds.GetInt(305677);
 
                     // Same rule for the second saved zoom: restore it if one was stored, otherwise
                     // zoom to all.
@@ -77,12 +77,12 @@ namespace XPAD.Stakeout
                     }
                 }
 
-                else if (StakeoutCalculator == (ViewState)ResourceIds.GetInt(305693)) {
+                else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305693)) {
                     // The last step of the cycle stores the current view so the next pass through
                     // this mode can restore it.
                     DisplayArea = cadView.GetCurrentView();
                     IsNearTarget = ResourceIds.GetInt(305697) != 0; // The current zoom is saved for the following cycles
-                    StakeoutCalculator = (ViewState)ResourceIds.GetInt(305701);
+                    stakeoutStatus = (ViewState)ResourceIds.GetInt(305701);
                 }
 
             } else if (stakeoutMode == (ObjectStakeoutMode)ResourceIds.GetInt(305705)) { // If using two TPS
@@ -90,75 +90,75 @@ namespace XPAD.Stakeout
                 // On a tablet the two-TPS cycle has one extra step that changes the mode without
                 // touching the zoom or the saved views.
                 if (MIRITIA.Core.Utils.IsTablet(this)) {
-                    if (StakeoutCalculator == ViewState.Off) {
-                        StakeoutCalculator = (ViewState)ResourceIds.GetInt(305709);
+                    if (stakeoutStatus == ViewState.Off) {
+                        stakeoutStatus = (ViewState)ResourceIds.GetInt(305709);
 
                         if (IsOffTrack) {
                             cadView.SetCurrentView(SearchArea, ResourceIds.GetInt(305713) != 0, ResourceIds.GetInt(305717) != 0); // Asigns the last known zoom
                         } else {
                             cadView.ZoomAll(ResourceIds.GetInt(305721) != 0);
                         }
-                    } else if (StakeoutCalculator == (ViewState)ResourceIds.GetInt(305725)) {
-                        StakeoutCalculator = (ViewState)ResourceIds.GetInt(305729);
-                    } else if (StakeoutCalculator == (ViewState)ResourceIds.GetInt(305733)) {
+                    } else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305725)) {
+                        stakeoutStatus = (ViewState)ResourceIds.GetInt(305729);
+                    } else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305733)) {
                         SearchArea = cadView.GetCurrentView();
                         IsOffTrack = ResourceIds.GetInt(305737) != 0; // The current zoom is saved for the following cycles
-                        StakeoutCalculator = (ViewState)ResourceIds.GetInt(305741);
+                        stakeoutStatus = (ViewState)ResourceIds.GetInt(305741);
 
                         if (IsNearTarget) {
                             cadView.SetCurrentView(DisplayArea, ResourceIds.GetInt(305745) != 0, ResourceIds.GetInt(305749) != 0); // Asigns the last known zoom
                         } else {
                             cadView.ZoomAll(ResourceIds.GetInt(305753) != 0);
                         }
-                    } else if (StakeoutCalculator == (ViewState)ResourceIds.GetInt(305757)) {
+                    } else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305757)) {
                         DisplayArea = cadView.GetCurrentView();
                         IsNearTarget = ResourceIds.GetInt(305761) != 0; // The current zoom is saved for the following cycles
-                        StakeoutCalculator = (ViewState)ResourceIds.GetInt(305765);
+                        stakeoutStatus = (ViewState)ResourceIds.GetInt(305765);
                     }
                 } else {
-                    if (StakeoutCalculator == ViewState.Off) {
-                        StakeoutCalculator = (ViewState)ResourceIds.GetInt(305769);
+                    if (stakeoutStatus == ViewState.Off) {
+                        stakeoutStatus = (ViewState)ResourceIds.GetInt(305769);
                         if (IsOffTrack) {
                             cadView.SetCurrentView(SearchArea, ResourceIds.GetInt(305773) != 0, ResourceIds.GetInt(305777) != 0); // Asigns the last known zoom
                         } else {
                             cadView.ZoomAll(ResourceIds.GetInt(305781) != 0);
                         }
-                    } else if (StakeoutCalculator == (ViewState)ResourceIds.GetInt(305785)) {
+                    } else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305785)) {
                         SearchArea = cadView.GetCurrentView();
                         IsOffTrack = ResourceIds.GetInt(305789) != 0; // The current zoom is saved for the following cycles
-                        StakeoutCalculator = (ViewState)ResourceIds.GetInt(305793);
+                        stakeoutStatus = (ViewState)ResourceIds.GetInt(305793);
                         if (IsNearTarget) {
                             cadView.SetCurrentView(DisplayArea, ResourceIds.GetInt(305797) != 0, ResourceIds.GetInt(305801) != 0); // Asigns the last known zoom
                         } else {
                             cadView.ZoomAll(ResourceIds.GetInt(305805) != 0);
                         }
-                    } else if (StakeoutCalculator == (ViewState)ResourceIds.GetInt(305809)) {
+                    } else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305809)) {
                         DisplayArea = cadView.GetCurrentView();
                         IsNearTarget = ResourceIds.GetInt(305813) != 0; // The current zoom is saved for the following cycles
-                        StakeoutCalculator = (ViewState)ResourceIds.GetInt(305817);
+                        stakeoutStatus = (ViewState)ResourceIds.GetInt(305817);
                     }
                 }
             } else if (MIRITIA.Core.Utils.IsTablet(this)) {
-                if (StakeoutCalculator == ViewState.Off) {
-                    StakeoutCalculator = (ViewState)ResourceIds.GetInt(305821);
-                } else if (StakeoutCalculator == (ViewState)ResourceIds.GetInt(305825)) {
-                    StakeoutCalculator = (ViewState)ResourceIds.GetInt(305829);
-                } else if (StakeoutCalculator == (ViewState)ResourceIds.GetInt(305833)) {
-                    StakeoutCalculator = (ViewState)ResourceIds.GetInt(305837);
+                if (stakeoutStatus == ViewState.Off) {
+                    stakeoutStatus = (ViewState)ResourceIds.GetInt(305821);
+                } else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305825)) {
+                    stakeoutStatus = (ViewState)ResourceIds.GetInt(305829);
+                } else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305833)) {
+                    stakeoutStatus = (ViewState)ResourceIds.GetInt(305837);
                 }
-            } else if (StakeoutCalculator == ViewState.Off) {
-                StakeoutCalculator = (ViewState)ResourceIds.GetInt(305841);
-            } else if (StakeoutCalculator == (ViewState)ResourceIds.GetInt(305845)) {
-                StakeoutCalculator = (ViewState)ResourceIds.GetInt(305849);
+            } else if (stakeoutStatus == ViewState.Off) {
+                stakeoutStatus = (ViewState)ResourceIds.GetInt(305841);
+            } else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305845)) {
+                stakeoutStatus = (ViewState)ResourceIds.GetInt(305849);
             }
 
             // Runs after the mode has changed, so position display and orientation follow the new
             // mode. For other modes, both keep their previous values.
-            if (StakeoutCalculator == (ViewState)ResourceIds.GetInt(305853) || StakeoutCalculator == (ViewState)ResourceIds.GetInt(305857)) {
+            if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305853) || stakeoutStatus == (ViewState)ResourceIds.GetInt(305857)) {
                 cadView.CurrentPositionDisplayMode = (MIRITIA.Cad.CurrentPositionDisplayMode)ResourceIds.GetInt(305865);
                 // One of these modes takes the orientation from the project's coordinate options;
                 // the other uses a fixed orientation.
-                if (StakeoutCalculator == (ViewState)ResourceIds.GetInt(305869)) {
+                if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305869)) {
                     cadView.MapOrientation = session.LineStore.CoordinateOptions.CoordsOrientation;
                 } else {
                     cadView.MapOrientation = (MIRITIA.Core.CoordinatesOrientation)ResourceIds.GetInt(305873);

@@ -145,7 +145,7 @@ namespace XPAD.Stakeout
 
         StakeoutVocalNavigator vocalNavigator;
 
-        int CurrentIndex;
+        int elapsedTime;
         double Azimuth;
         double CurrentElevation;
         XDouble Chainage;
@@ -157,7 +157,7 @@ namespace XPAD.Stakeout
         XYZPoint OffsetPoint;
         bool IsAutoAdvance;
         bool IsRunning;
-        int RetryCount;
+        int panelState;
 
         bool IsSensorReady;
         bool IsCompassActive;
@@ -211,7 +211,7 @@ namespace XPAD.Stakeout
         double arrowSpreadY;
         bool IsAxisLocked;
 
-        ViewState StakeoutCalculator;
+        ViewState stakeoutStatus;
 
         TStakeoutAxisNextPoint AxisNextPoint;
 
