@@ -546,7 +546,7 @@ namespace XPAD.Stakeout
             SetPanelState(ResourceIds.GetInt(5820));
 
             //Init update coords
-            pointIndex = instrument.TPSProfile.TPSSettings.UpdateFrequency;
+            elapsedTime = instrument.TPSProfile.TPSSettings.UpdateFrequency;
             // The timer is created but not started here. Its Elapsed event runs on a thread-pool
             // thread, so the handler must move any view updates onto the UI thread.
             pollTimer = new System.Timers.Timer();

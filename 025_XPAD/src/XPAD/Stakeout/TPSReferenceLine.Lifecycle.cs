@@ -290,7 +290,7 @@ namespace XPAD.Stakeout
             // state instead.
             if (position == 0)
             {
-                if (exitMode == 0)
+                if (panelState == 0)
                     this.Finish();
                 else
                 {

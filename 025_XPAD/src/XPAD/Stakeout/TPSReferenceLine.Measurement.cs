@@ -124,12 +124,12 @@ namespace XPAD.Stakeout
         /// <param name="newState"></param>
         private void SetPanelState(int newState)
         {
-            // exitMode holds the current screen state; SetPanelState is the only place shown that
+            // panelState holds the current screen state; SetPanelState is the only place shown that
             // writes it, so other code can test it.
-            exitMode = newState;
+            panelState = newState;
             // State 0 is the idle panel. Its label visibility depends on text length and layout,
             // so the layout of an empty label is not kept.
-            if (exitMode == 0)
+            if (panelState == 0)
             {	// Apart from showing the panel we must restore the status
                 loadingBar.Visibility = (ViewStates)ResourceIds.GetInt(7408);
                 BottomBar.SetButtonVisibility(ResourceIds.GetInt(7412), (ViewStates)ResourceIds.GetInt(7416));
@@ -158,7 +158,7 @@ namespace XPAD.Stakeout
                     fourthLabel.Visibility = (ViewStates)ResourceIds.GetInt(7500);
                 }
             }
-            else if (exitMode == ResourceIds.GetInt(7504))
+            else if (panelState == ResourceIds.GetInt(7504))
             {
                 BottomBar.SetButtonVisibility(ResourceIds.GetInt(7508), (ViewStates)ResourceIds.GetInt(7512));
                 BottomBar.SetButtonVisibility(ResourceIds.GetInt(7516), (ViewStates)ResourceIds.GetInt(7520));
@@ -174,7 +174,7 @@ namespace XPAD.Stakeout
                 // the same point.
                 loadingBar.Visibility = (ViewStates)ResourceIds.GetInt(7572); loadingBar.Progress = ResourceIds.GetInt(7576);
             }
-            else if (exitMode == ResourceIds.GetInt(7580))
+            else if (panelState == ResourceIds.GetInt(7580))
             {
                 BottomBar.SetButtonVisibility(ResourceIds.GetInt(7584), (ViewStates)ResourceIds.GetInt(7588));
                 BottomBar.SetButtonVisibility(ResourceIds.GetInt(7592), (ViewStates)ResourceIds.GetInt(7596));
@@ -200,8 +200,8 @@ namespace XPAD.Stakeout
             }
             // The panel and the coordinate view take input only in the state given here, so they
             // cannot be edited while a measurement runs.
-            tpsPanel.Enabled = (exitMode == ResourceIds.GetInt(7680));
-            coordsView.Enabled = (exitMode == ResourceIds.GetInt(7684));
+            tpsPanel.Enabled = (panelState == ResourceIds.GetInt(7680));
+            coordsView.Enabled = (panelState == ResourceIds.GetInt(7684));
         }
 
         /// <summary>

@@ -165,7 +165,7 @@ namespace XPAD.Stakeout
         }
 
         /// <summary>
-        /// Runs on each poll timer tick. It adds the timer interval to pointIndex and refreshes the
+        /// Runs on each poll timer tick. It adds the timer interval to elapsedTime and refreshes the
         /// instrument readings only once the accumulated time reaches UpdateFrequency. The bubble
         /// is updated on every tick.
         /// </summary>
@@ -179,15 +179,15 @@ namespace XPAD.Stakeout
                     ShowTargetPosition(ResourceIds.GetInt(7836) != 0);
             }
 
-            pointIndex += (int)pollTimer.Interval;
+            elapsedTime += (int)pollTimer.Interval;
 
             // With an UpdateFrequency at or below the threshold, the instrument block never runs
             // and only the bubble is refreshed.
             if (instrument.TPSProfile.TPSSettings.UpdateFrequency > ResourceIds.GetInt(7840))
             {
-                if (pointIndex >= instrument.TPSProfile.TPSSettings.UpdateFrequency)
+                if (elapsedTime >= instrument.TPSProfile.TPSSettings.UpdateFrequency)
                 {
-                    pointIndex = ResourceIds.GetInt(7844);
+                    elapsedTime = ResourceIds.GetInt(7844);
 
                     tpsPanel.Update(ResourceIds.GetInt(7848) != 0);
 
@@ -201,7 +201,7 @@ namespace XPAD.Stakeout
                         // importedValueA is used instead of the live horizontal angle.
                         bool bSkipThread = (((int)instrument.TPSProfile.TPSSettings.VerticalAngle == ResourceIds.GetInt(7852))
                                             && isEdmActive
-                                            && (exitMode == ResourceIds.GetInt(7856)))
+                                            && (panelState == ResourceIds.GetInt(7856)))
                                            ? ((instrument.IsMeasuring ? 1 : 0) == ResourceIds.GetInt(7860))
                                            : (ResourceIds.GetInt(7864) != 0);
 

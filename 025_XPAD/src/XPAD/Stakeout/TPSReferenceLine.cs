@@ -102,7 +102,7 @@ namespace XPAD.Stakeout
 
         private long elapsedTicks;
         private bool isInitialized;
-        private int pointIndex;
+        private int elapsedTime;
         private double importedValueA;
         private double endDistance;
         private MIRITIA.Core.XDouble heightOffset;
@@ -112,7 +112,7 @@ namespace XPAD.Stakeout
         private bool isEdmActive;
         private XYZPoint currentPosition;
         private bool isLocked;
-        private int exitMode;
+        private int panelState;
         private bool isVisible;
         private bool isCompleted;
 
