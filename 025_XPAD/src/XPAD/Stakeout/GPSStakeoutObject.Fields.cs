@@ -57,7 +57,7 @@ namespace XPAD.Stakeout
         private bool eBubbleWasEnabled;
         private bool hasTarget;
         private bool hasFix;
-        private int offsetIndex;
+        private int elapsedInterval;
         private int lastMapVersion;
         private int measureDuration;
         private int mapScale;

@@ -423,11 +423,11 @@ namespace XPAD.Stakeout
 				if (AppState.LocalizationService.IsPositionAvailable() &&
 					(int)AppState.LocalizationService.SurveyMode == ResourceIds.GetInt(243193))
 				{
-					offsetIndex = ResourceIds.GetInt(243197);
+					elapsedInterval = ResourceIds.GetInt(243197);
 					return;
 				}
 			}
-			offsetIndex = ResourceIds.GetInt(243201);
+			elapsedInterval = ResourceIds.GetInt(243201);
 		}
 
 

@@ -428,20 +428,20 @@ namespace XPAD.Stakeout
                 }
                 if (lXYZData)
                 {
-                    if (offsetIndex == 0)
+                    if (elapsedInterval == 0)
                     {
-                        // The project extent check runs only when offsetIndex is zero, so the
+                        // The project extent check runs only when elapsedInterval is zero, so the
                         // warning is not re-evaluated on every tick.
                         coordsPanel.CoordinatesWarning = (session.IsInZone(lXYZPosition) ? 1 : 0) == ResourceIds.GetInt(246841);
                     }
-                    // Once offsetIndex passes the start value it grows by the timer interval each
+                    // Once elapsedInterval passes the start value it grows by the timer interval each
                     // tick and is reset to a fixed value when it reaches the limit.
-                    if (offsetIndex >= ResourceIds.GetInt(246845))
+                    if (elapsedInterval >= ResourceIds.GetInt(246845))
                     {
-                        offsetIndex += (int)updateTimer.Interval;
-                        if (offsetIndex >= ResourceIds.GetInt(246849))
+                        elapsedInterval += (int)updateTimer.Interval;
+                        if (elapsedInterval >= ResourceIds.GetInt(246849))
                         {
-                            offsetIndex = ResourceIds.GetInt(246853);
+                            elapsedInterval = ResourceIds.GetInt(246853);
                         }
                     }
                     coordsPanel.Update(lGPSPosition, lXYZData, lXYZPosition);
