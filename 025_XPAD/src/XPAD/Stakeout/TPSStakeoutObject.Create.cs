@@ -614,8 +614,8 @@ namespace XPAD.Stakeout
             }
 
             // These delegates are created only after every view they update has been found.
-            Snapshot = new DrawPointHandler(RefreshStakeoutDisplay);
-            Result = new ActionHandler(ClearDirectionLine);
+            drawPosition = new DrawPointHandler(RefreshStakeoutDisplay);
+            hidePosition = new ActionHandler(ClearDirectionLine);
             SetPanelState(ResourceIds.GetInt(303437));
 
             // The instrument's update frequency setting is read once here and is not refreshed if

@@ -64,10 +64,10 @@ namespace XPAD.Stakeout
                     if ((Orientation)stakeoutStatus == Orientation.Portrait &&
                         (cadView.Visibility == ViewStates.Visible || MapViewer.Visibility == ViewStates.Visible))
                     {
-                        // Result is invoked before the drawing and map views are hidden, and only
+                        // hidePosition is invoked before the drawing and map views are hidden, and only
                         // in branches where one of them was visible. Keep this order when adding
                         // branches.
-                        Result.Invoke();
+                        hidePosition.Invoke();
                         cadView.Visibility = ViewStates.Gone;
                         MapViewer.Visibility = ViewStates.Gone;
 
@@ -155,7 +155,7 @@ namespace XPAD.Stakeout
                     if ((Orientation)stakeoutStatus == Orientation.Portrait &&
                         (cadView.Visibility == ViewStates.Visible || MapViewer.Visibility == ViewStates.Visible))
                     {
-                        Result.Invoke();
+                        hidePosition.Invoke();
                         cadView.Visibility = ViewStates.Gone;
                         MapViewer.Visibility = ViewStates.Gone;
 
@@ -222,7 +222,7 @@ namespace XPAD.Stakeout
                 if ((Orientation)stakeoutStatus == Orientation.Portrait &&
                     (cadView.Visibility == ViewStates.Visible || MapViewer.Visibility == ViewStates.Visible))
                 {
-                    Result.Invoke();
+                    hidePosition.Invoke();
                     cadView.Visibility = ViewStates.Gone;
                     MapViewer.Visibility = ViewStates.Gone;
 
@@ -369,7 +369,7 @@ namespace XPAD.Stakeout
                 if ((Orientation)stakeoutStatus == Orientation.Portrait &&
                     (cadView.Visibility == ViewStates.Visible || MapViewer.Visibility == ViewStates.Visible))
                 {
-                    Result.Invoke();
+                    hidePosition.Invoke();
                     cadView.Visibility = ViewStates.Gone;
                     MapViewer.Visibility = ViewStates.Gone;
                     var editText = FindViewById<RelativeLayout>(Resource.Id.custom_editText);

@@ -46,9 +46,9 @@ namespace XPAD.Stakeout
 		}
         private void InitializeMapView()
         {
-            // Runs the handler of the view being left before Snapshot and Result are replaced
+            // Runs the handler of the view being left before drawPosition and hidePosition are replaced
             // below.
-            Result.Invoke();
+            hidePosition.Invoke();
             try
             {
                 // Passing true makes the map reload only when the map settings changed after the
@@ -58,8 +58,8 @@ namespace XPAD.Stakeout
                 StartTicks = session.MapSettings.ChangedTicks;
                 cadView.Visibility = (ViewStates)ResourceIds.GetInt(306589);
                 MapViewer.Visibility = (ViewStates)ResourceIds.GetInt(306593);
-                Snapshot = new DrawPointHandler(OnMapStateChanged);
-                Result = new ActionHandler(OnResetRequested);
+                drawPosition = new DrawPointHandler(OnMapStateChanged);
+                hidePosition = new ActionHandler(OnResetRequested);
             }
             catch
             {
@@ -79,8 +79,8 @@ namespace XPAD.Stakeout
             MapViewer.Visibility = (ViewStates)ResourceIds.GetInt(306601);
             cadView.Visibility = (ViewStates)ResourceIds.GetInt(306605);
             // Restores the drawing-view handlers, undoing the swap made in InitializeMapView.
-            Snapshot = new DrawPointHandler(RefreshStakeoutDisplay);
-            Result = new ActionHandler(ClearDirectionLine);
+            drawPosition = new DrawPointHandler(RefreshStakeoutDisplay);
+            hidePosition = new ActionHandler(ClearDirectionLine);
         }
         private void RefreshMapMarker( OsmMapViewer mapview, bool center_position)
         {

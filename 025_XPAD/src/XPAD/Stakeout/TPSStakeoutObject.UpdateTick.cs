@@ -109,11 +109,11 @@ namespace XPAD.Stakeout
 						coordsPanel.Update();
 					}
 
-					Snapshot.Invoke(ResourceIds.GetInt(308497) != 0);
+					drawPosition.Invoke(ResourceIds.GetInt(308497) != 0);
 				}
 				else
 				{
-					Result.Invoke();
+					hidePosition.Invoke();
 					coordsPanel.Update();
 				}
 

@@ -135,8 +135,8 @@ namespace XPAD.Stakeout
         double StartChainage;
 
         XPAD.Survey.TTopoPoint TopoPoint;
-        DrawPointHandler Snapshot;
-        ActionHandler Result;
+        DrawPointHandler drawPosition;
+        ActionHandler hidePosition;
 
         long StartTicks;
 
