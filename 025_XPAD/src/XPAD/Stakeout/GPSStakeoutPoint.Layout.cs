@@ -24,9 +24,9 @@ namespace XPAD.Stakeout
                 // branch hides the visualization and re-anchors the remaining layouts.
                 if ((cadView.Visibility == ViewStates.Visible || mapView.Visibility == ViewStates.Visible || (glViewer != null && glViewer.Visibility == ViewStates.Visible)) && (stakeoutPanel.Visibility == ViewStates.Visible))
                 {
-                    // navigationState runs before any visibility changes, so the views are still
+                    // hidePosition runs before any visibility changes, so the views are still
                     // in their previous state when it is invoked.
-                    navigationState.Invoke();
+                    hidePosition.Invoke();
                     cadView.Visibility = (ViewStates)ResourceIds.GetInt(158163);
                     mapView.Visibility = (ViewStates)ResourceIds.GetInt(158167);
                     if (glViewer != null)
@@ -141,7 +141,7 @@ namespace XPAD.Stakeout
                 // is rebuilt. On phones the panel visibility is not checked before this choice.
                 if (cadView.Visibility == ViewStates.Visible || mapView.Visibility == ViewStates.Visible || (glViewer != null && glViewer.Visibility == ViewStates.Visible))
                 {
-                    navigationState.Invoke();
+                    hidePosition.Invoke();
                     cadView.Visibility = (ViewStates)ResourceIds.GetInt(158439);
                     mapView.Visibility = (ViewStates)ResourceIds.GetInt(158443);
                     if (glViewer != null)

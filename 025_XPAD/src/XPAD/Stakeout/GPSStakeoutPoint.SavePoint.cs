@@ -422,7 +422,7 @@ namespace XPAD.Stakeout
                 {
                     // With no valid coordinates, the navigation and coordinate panels are cleared
                     // so stale values are not shown.
-                    navigationState();
+                    hidePosition();
                     coordsPanel.NoCoords();
                     ResetPanels();
                 }

@@ -69,7 +69,7 @@ namespace XPAD.Stakeout
 		{
 			// Clears the position marker of the view being left through its own hide handler,
 			// before the handlers are swapped below.
-			this.navigationState();
+			this.hidePosition();
 			try
 			{
 				this.activeView = (ActiveViewKind)ResourceIds.GetInt(158683);
@@ -93,7 +93,7 @@ namespace XPAD.Stakeout
 				}
 				//Hander Gestione gps position.
 				this.positionCallback = this.OnPositionUpdated;
-				this.navigationState = this.OnPositionLost;
+				this.hidePosition = this.OnPositionLost;
 			}
 			catch
 			{
@@ -116,7 +116,7 @@ namespace XPAD.Stakeout
 			this.cadView.ShowZoomButtons();
 			//Hander Gestione gps position.
 			this.positionCallback = this.UpdatePosition;
-			this.navigationState = this.HideCurrentPositionView;
+			this.hidePosition = this.HideCurrentPositionView;
 		}
 
 		/// <summary>
@@ -176,7 +176,7 @@ namespace XPAD.Stakeout
 		{
 			// Same order as the 3D activation: hide the previous view's marker first, then switch
 			// views and handlers.
-			this.navigationState();
+			this.hidePosition();
 			try
 			{
 				//Inizializzazione della mappa.
@@ -194,7 +194,7 @@ namespace XPAD.Stakeout
 				this.mapView.Visibility = (ViewStates)ResourceIds.GetInt(158747);
 				//Hander Gestione gps position.
 				this.positionCallback = this.OnMapPositionUpdated;
-				this.navigationState = this.OnMapPositionHidden;
+				this.hidePosition = this.OnMapPositionHidden;
 			}
 			catch
 			{
@@ -211,7 +211,7 @@ namespace XPAD.Stakeout
 			this.cadView.Visibility = (ViewStates)ResourceIds.GetInt(158763);
 			//Hander Gestione gps position.
 			this.positionCallback = this.UpdatePosition;
-			this.navigationState = this.HideCurrentPositionView;
+			this.hidePosition = this.HideCurrentPositionView;
 		}
 
 		private void AddMapButton()

@@ -90,9 +90,9 @@ namespace XPAD.Stakeout
 			{
 				if (cadView.Visibility == ViewStates.Visible || mapViewer.Visibility == ViewStates.Visible)
 				{
-					// referenceOptions runs before the views are hidden. What it does depends on
+					// hidePosition runs before the views are hidden. What it does depends on
 					// whether InitializeMapView or ShowFallbackLayout set it last.
-					referenceOptions();
+					hidePosition();
 					cadView.Visibility = (ViewStates)ResourceIds.GetInt(6660);
 					mapViewer.Visibility = (ViewStates)ResourceIds.GetInt(6664);
 					RelativeLayout arrowLayout = FindViewById<RelativeLayout>(ResourceIds.GetInt(6668));
@@ -146,7 +146,7 @@ namespace XPAD.Stakeout
 			{
 				if (cadView.Visibility == ViewStates.Visible || mapViewer.Visibility == ViewStates.Visible)
 				{
-					referenceOptions();
+					hidePosition();
 					cadView.Visibility = (ViewStates)ResourceIds.GetInt(6784);
 					mapViewer.Visibility = (ViewStates)ResourceIds.GetInt(6788);
 					RelativeLayout arrowLayout = FindViewById<RelativeLayout>(ResourceIds.GetInt(6792));
@@ -203,7 +203,7 @@ namespace XPAD.Stakeout
 		}
 		private void InitializeMapView()
 		{
-			referenceOptions();
+			hidePosition();
 			try
 			{
 				// True only when CurrentProject has grown since the last successful call. The
@@ -213,10 +213,10 @@ namespace XPAD.Stakeout
 				elapsedTicks = session.ProjectManager.CurrentProject;
 				cadView.Visibility = (ViewStates)ResourceIds.GetInt(6920);
 				mapViewer.Visibility = (ViewStates)ResourceIds.GetInt(6924);
-				// These handlers are no-ops. With the map shown, referenceOptions in ArrangeLayout
+				// These handlers are no-ops. With the map shown, hidePosition in ArrangeLayout
 				// does nothing, while the fallback hides the direction line.
-				referenceState = new BoolHandler(OnVisibilityChanged);
-				referenceOptions = new MeasureDataListener(OnReset);
+				drawPosition = new BoolHandler(OnVisibilityChanged);
+				hidePosition = new MeasureDataListener(OnReset);
 			}
 			catch
 			{
@@ -227,8 +227,8 @@ namespace XPAD.Stakeout
 		{
 			mapViewer.Visibility = (ViewStates)ResourceIds.GetInt(6928);
 			cadView.Visibility = (ViewStates)ResourceIds.GetInt(6932);
-			referenceState = new BoolHandler(UpdateDirectionLine);
-			referenceOptions = new MeasureDataListener(HideDirectionLine);
+			drawPosition = new BoolHandler(UpdateDirectionLine);
+			hidePosition = new MeasureDataListener(HideDirectionLine);
 		}
 		#endregion
 		#region callback souris MIRITIAMap

@@ -249,11 +249,11 @@ namespace XPAD.Stakeout
                             coordsView.Update();
                         }
 
-                        referenceState(ResourceIds.GetInt(7880) != 0);
+                        drawPosition(ResourceIds.GetInt(7880) != 0);
                     }
                     else
                     {
-                        referenceOptions();
+                        hidePosition();
                     }
 
                     if (loadingBar.Visibility == ViewStates.Visible)

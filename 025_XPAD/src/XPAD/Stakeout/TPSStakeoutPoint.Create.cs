@@ -492,8 +492,8 @@ namespace XPAD.Stakeout
       progressBar.Max = 100;
 
       // EVENTOS
-      loadHandler = new DrawPointCallback(RefreshDrawing);
-      navState = new IdleHandler(ClearDirectionLine);
+      drawPosition = new DrawPointCallback(RefreshDrawing);
+      hidePosition = new IdleHandler(ClearDirectionLine);
       SetStakeoutState(ResourceIds.GetInt(297025));
 
       // Timer para la actualización del TPS del panel de medidas

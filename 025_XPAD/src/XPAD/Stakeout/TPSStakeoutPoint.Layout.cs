@@ -30,10 +30,10 @@ namespace XPAD.Stakeout
             {
                 if ((cadView.Visibility == ViewStates.Visible || mapView.Visibility == ViewStates.Visible) && stakeoutPanel.Visibility == ViewStates.Visible)
                 {
-                    // navState is swapped between OnIdle and ClearDirectionLine by InitializeMap
+                    // hidePosition is swapped between OnIdle and ClearDirectionLine by InitializeMap
                     // and ResetViews, so this runs whichever idle handler matches the view that is
                     // about to be hidden.
-                    navState();
+                    hidePosition();
                     cadView.Visibility = (ViewStates)ResourceIds.GetInt(298477);
                     mapView.Visibility = (ViewStates)ResourceIds.GetInt(298481);
 
@@ -148,7 +148,7 @@ namespace XPAD.Stakeout
             {
                 if (cadView.Visibility == ViewStates.Visible || mapView.Visibility == ViewStates.Visible)
                 {
-                    navState();
+                    hidePosition();
                     cadView.Visibility = (ViewStates)ResourceIds.GetInt(298729);
                     mapView.Visibility = (ViewStates)ResourceIds.GetInt(298733);
 
@@ -238,7 +238,7 @@ namespace XPAD.Stakeout
         private void InitializeMap()
         {
             // Runs the outgoing idle handler before the handlers are replaced further down.
-            navState();
+            hidePosition();
             try
             {
                 // The flag is true only when the object data has changed since the last successful
@@ -253,8 +253,8 @@ namespace XPAD.Stakeout
 
                 // Handlers are replaced only once the map is visible, so a failure earlier in this
                 // block leaves the CAD handlers in place until ResetViews resets them.
-                loadHandler = new DrawPointCallback(OnRemoteControlChanged);
-                navState = new IdleHandler(OnIdle);
+                drawPosition = new DrawPointCallback(OnRemoteControlChanged);
+                hidePosition = new IdleHandler(OnIdle);
             }
             catch
             {
@@ -273,8 +273,8 @@ namespace XPAD.Stakeout
             mapView.Visibility = (ViewStates)ResourceIds.GetInt(298897);
             cadView.Visibility = (ViewStates)ResourceIds.GetInt(298901);
 
-            loadHandler = new DrawPointCallback(RefreshDrawing);
-            navState = new IdleHandler(ClearDirectionLine);
+            drawPosition = new DrawPointCallback(RefreshDrawing);
+            hidePosition = new IdleHandler(ClearDirectionLine);
         }
 
         private void DrawStakeoutPoint(OsmMapViewer pMapOnline, bool pFirst)

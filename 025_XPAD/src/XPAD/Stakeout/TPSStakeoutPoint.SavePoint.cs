@@ -322,11 +322,11 @@ namespace XPAD.Stakeout
                             panelCoords.Update();
                         }
 
-                        loadHandler(ResourceIds.GetInt(299937) != 0);
+                        drawPosition(ResourceIds.GetInt(299937) != 0);
                     }
                     else
                     {
-                        navState();
+                        hidePosition();
                         panelCoords.Update();
                     }
 

@@ -125,8 +125,8 @@ namespace XPAD.Stakeout
 		private XDouble				distanceValue;
 
 		private TTopoPoint			referencePoint;
-		private DrawPointCallback	loadHandler;
-		private IdleHandler			navState;
+		private DrawPointCallback	drawPosition;
+		private IdleHandler			hidePosition;
 		private long				lastTickMillis;
 
 		private Marker				positionMarker;
