@@ -250,14 +250,14 @@ namespace XPAD.Stakeout
 		/// The extras are keyed by string-table entries that TPSManualMeasure has to read back with
 		/// the same keys. The result comes back to this activity under the request code below.
 		/// </summary>
-		void StartManualMeasure(bool recordedPointOnly1, bool stakedOnOrientation1, bool isPredictedOrientationMode1, double predictedOrientation1, double lastMeasuredAngleHz1, XDouble hzAngle1) {
+		void StartManualMeasure(bool hzEnabled, bool vEnabled, bool sdEnabled, double hz, double v, XDouble sd) {
 			Intent intent = new Intent(this, typeof(TPSManualMeasure));
-			intent.PutExtra(StringTable.GetString2(1450), recordedPointOnly1);
-			intent.PutExtra(StringTable.GetString2(1466), stakedOnOrientation1);
-			intent.PutExtra(StringTable.GetString2(1482), isPredictedOrientationMode1);
-			intent.PutExtra(StringTable.GetString2(1459), predictedOrientation1);
-			intent.PutExtra(StringTable.GetString2(1475), lastMeasuredAngleHz1);
-			intent.PutExtra(StringTable.GetString2(1491), hzAngle1.Value);
+			intent.PutExtra(StringTable.GetString2(1450), hzEnabled);
+			intent.PutExtra(StringTable.GetString2(1466), vEnabled);
+			intent.PutExtra(StringTable.GetString2(1482), sdEnabled);
+			intent.PutExtra(StringTable.GetString2(1459), hz);
+			intent.PutExtra(StringTable.GetString2(1475), v);
+			intent.PutExtra(StringTable.GetString2(1491), sd.Value);
 			StartActivityForResult(intent, ResourceIds.GetInt(7304));
 		}
 		void HandleMeasureRequest() {

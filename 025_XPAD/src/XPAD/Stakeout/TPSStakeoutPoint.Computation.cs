@@ -267,17 +267,17 @@ namespace XPAD.Stakeout
         }
 
         //-------------------------------
-        private void StartManualMeasure(bool disableReverse, bool showExtraInfo, bool partialRejectEnabled, double minDist, double maxDist, XDouble qualificationLimit)
+        private void StartManualMeasure(bool hzEnabled, bool vEnabled, bool sdEnabled, double hz, double v, XDouble sd)
         {
             Intent myIntent = new Intent(this, typeof(TPSManualMeasure));
-            myIntent.PutExtra(StringTable.GetString2(1450), disableReverse);
-            myIntent.PutExtra(StringTable.GetString2(1466), showExtraInfo);
-            myIntent.PutExtra(StringTable.GetString2(1482), partialRejectEnabled);
-            myIntent.PutExtra(StringTable.GetString2(1459), minDist);
-            myIntent.PutExtra(StringTable.GetString2(1475), maxDist);
+            myIntent.PutExtra(StringTable.GetString2(1450), hzEnabled);
+            myIntent.PutExtra(StringTable.GetString2(1466), vEnabled);
+            myIntent.PutExtra(StringTable.GetString2(1482), sdEnabled);
+            myIntent.PutExtra(StringTable.GetString2(1459), hz);
+            myIntent.PutExtra(StringTable.GetString2(1475), v);
             // Only the numeric value goes into the extra. The receiver does not get the IsValue
             // flag.
-            myIntent.PutExtra(StringTable.GetString2(1491), qualificationLimit.Value);
+            myIntent.PutExtra(StringTable.GetString2(1491), sd.Value);
             // The result comes back through OnActivityResult with this request code.
             StartActivityForResult(myIntent, ResourceIds.GetInt(299193));
         }
