@@ -180,7 +180,7 @@ namespace XPAD.GPS
         class MessageAdapter : BaseAdapter<string>
         {    
             // Riferimento all'activity
-            private GPSBatteryActivity ColumnLabels;
+            private GPSBatteryActivity activity;
             // Sorgente dati per il widget
             private List<string> _DataSource;
 
@@ -194,7 +194,7 @@ namespace XPAD.GPS
             {
                 // The activity is kept so GetView can use its LayoutInflater. The second context
                 // argument is unused.
-                ColumnLabels = context;
+                activity = context;
                 _DataSource = SourceData;
             }
 
@@ -225,7 +225,7 @@ namespace XPAD.GPS
                 if (convertView == null)
                 {
                     // Crea una nuova vista a partire dal layout per la conservazione
-                    _view = ColumnLabels.LayoutInflater.Inflate(Resource.Layout.GPSBatteryItem, parent, false);
+                    _view = activity.LayoutInflater.Inflate(Resource.Layout.GPSBatteryItem, parent, false);
                 } 
 
                 // Ottiene il dato interessato

@@ -65,7 +65,7 @@ namespace XPAD.GPS
         public PanelSwitchInput swUseRTKExtraSafe;
         
         GPS_Data GpsData;
-        GPSStatus ColumnLabels;
+        GPSStatus gpsActivity;
         /// <summary>
         /// Set by OnCreateView so that Load binds the views once for each inflated layout. Later
         /// calls to Load do nothing until a new view is inflated.
@@ -74,7 +74,7 @@ namespace XPAD.GPS
       
         /// <summary>
         /// Android needs a parameterless constructor to recreate a fragment. A fragment built this
-        /// way has null ColumnLabels and GpsData, so Load and ShowGPSStatus cannot run on it.
+        /// way has null gpsActivity and GpsData, so Load and ShowGPSStatus cannot run on it.
         /// </summary>
         public GpsQualityFragment()
         {
@@ -88,7 +88,7 @@ namespace XPAD.GPS
         public GpsQualityFragment(GPSStatus activity, GPS_Data GpsData)
         {
             this.GpsData = GpsData;            
-            ColumnLabels = activity;
+            gpsActivity = activity;
         }
 
         /// <summary>
@@ -157,31 +157,31 @@ namespace XPAD.GPS
             else if (value <= InstrumentsProfiles.GPS_DOP_LEVEL_2)
             {
                 max = InstrumentsProfiles.GPS_QUALITY_DOP_LEVEL_2;
-                level = ColumnLabels.Labels[1];
+                level = gpsActivity.Labels[1];
                 color = Resources.GetDrawable(Resource.Drawable.circle_progressbar_red);
             }
             else if (value <= InstrumentsProfiles.GPS_DOP_LEVEL_3)
             {
                 max = InstrumentsProfiles.GPS_QUALITY_DOP_LEVEL_3;
-                level = ColumnLabels.Labels[2];
+                level = gpsActivity.Labels[2];
                 color = Resources.GetDrawable(Resource.Drawable.circle_progressbar_orange);
             }
             else if (value <= InstrumentsProfiles.GPS_DOP_LEVEL_4)
             {
                 max = InstrumentsProfiles.GPS_QUALITY_DOP_LEVEL_4;
-                level = ColumnLabels.Labels[3];
+                level = gpsActivity.Labels[3];
                 color = Resources.GetDrawable(Resource.Drawable.circle_progressbar_yellow);
             }
             else if (value <= InstrumentsProfiles.GPS_DOP_LEVEL_5)
             {
                 max = InstrumentsProfiles.GPS_QUALITY_DOP_LEVEL_5;
-                level = ColumnLabels.Labels[4];
+                level = gpsActivity.Labels[4];
                 color = Resources.GetDrawable(Resource.Drawable.circle_progressbar_green);
             }
             else if (value <= InstrumentsProfiles.GPS_DOP_LEVEL_6)
             {
                 max = InstrumentsProfiles.GPS_QUALITY_DOP_LEVEL_6;
-                level = ColumnLabels.Labels[5];
+                level = gpsActivity.Labels[5];
                 color = Resources.GetDrawable(Resource.Drawable.circle_progressbar_green);
             }
             else 
@@ -189,7 +189,7 @@ namespace XPAD.GPS
                 // Values above the last threshold reuse the level 6 maximum and caption, but the
                 // colour is red.
                 max = InstrumentsProfiles.GPS_QUALITY_DOP_LEVEL_6;
-                level = ColumnLabels.Labels[5];
+                level = gpsActivity.Labels[5];
                 color = Resources.GetDrawable(Resource.Drawable.circle_progressbar_red);
             }
         }
@@ -257,25 +257,25 @@ namespace XPAD.GPS
             
             // Horizontal and vertical precision use the same distance units but separate digit
             // settings.
-            lbHrms.Text = Maths.DistanceToString(GpsData.HRMS, ColumnLabels.AppContext.Document.LineStore.Units.Units,
-                (int)ColumnLabels.AppContext.Document.LineStore.Precision.M11,
+            lbHrms.Text = Maths.DistanceToString(GpsData.HRMS, gpsActivity.AppContext.Document.LineStore.Units.Units,
+                (int)gpsActivity.AppContext.Document.LineStore.Precision.M11,
                 false);
-            lbVrms.Text = Maths.DistanceToString(GpsData.VRMS, ColumnLabels.AppContext.Document.LineStore.Units.Units,
-                (int)ColumnLabels.AppContext.Document.LineStore.Precision.M12,
+            lbVrms.Text = Maths.DistanceToString(GpsData.VRMS, gpsActivity.AppContext.Document.LineStore.Units.Units,
+                (int)gpsActivity.AppContext.Document.LineStore.Precision.M12,
                 false);
 
             // The label text comes from Labels, indexed by the GNSSystem value cast to int. The
             // label list order must match that enum.
-            lbGPS.Text = GpsData.Satellites.UsedSatellitesGPS.ToString() + " / " + ColumnLabels.Labels[(int)GNSSystem.GNSS_SYSTEM_GPS];
-            lbGLN.Text = GpsData.Satellites.UsedSatellitesGLONASS.ToString() + " / " + ColumnLabels.Labels[(int)GNSSystem.GNSS_SYSTEM_GLONASS];
+            lbGPS.Text = GpsData.Satellites.UsedSatellitesGPS.ToString() + " / " + gpsActivity.Labels[(int)GNSSystem.GNSS_SYSTEM_GPS];
+            lbGLN.Text = GpsData.Satellites.UsedSatellitesGLONASS.ToString() + " / " + gpsActivity.Labels[(int)GNSSystem.GNSS_SYSTEM_GLONASS];
             bool sbas = false;
             // GetSBASValue returns the text and also reports, through sbas, whether the SBAS bar
             // should be shown for this profile and fix.
-            lbSBAS.Text = ColumnLabels.Labels[(int)GNSSystem.GNSS_SYSTEM_SBAS] + " / " + InstrumentsProfiles.GetSBASValue(MainActivity.AppActivity.Gps.GPSProfile, GpsData.Satellites.UsedSatellitesSBAS, GpsData.Quality,out sbas);
-            lbBEIDOU.Text = ColumnLabels.Labels[(int)GNSSystem.GNSS_SYSTEM_BEIDOU] + " / " + GpsData.Satellites.UsedSatellitesBEIDOU.ToString();
+            lbSBAS.Text = gpsActivity.Labels[(int)GNSSystem.GNSS_SYSTEM_SBAS] + " / " + InstrumentsProfiles.GetSBASValue(MainActivity.AppActivity.Gps.GPSProfile, GpsData.Satellites.UsedSatellitesSBAS, GpsData.Quality,out sbas);
+            lbBEIDOU.Text = gpsActivity.Labels[(int)GNSSystem.GNSS_SYSTEM_BEIDOU] + " / " + GpsData.Satellites.UsedSatellitesBEIDOU.ToString();
             // Galileo has no label text here, so a dash stands in for it.
             lbGAL.Text = "-" + " / " + GpsData.Satellites.UsedSatellitesGALILEO.ToString();
-            lbUsed.Text = ColumnLabels.Labels[(int)GNSSystem.GNSS_SYSTEM_UNKNOWN] + " / " + GpsData.Satellites.UsedSatellitesForSolution.ToString();
+            lbUsed.Text = gpsActivity.Labels[(int)GNSSystem.GNSS_SYSTEM_UNKNOWN] + " / " + GpsData.Satellites.UsedSatellitesForSolution.ToString();
 
             CalculateGpsDataProgressColor(GpsData.Satellites.UsedSatellitesGPS, ref max, ref color);
             SetProgressbarProperties(pbGPS,color,max);
@@ -332,7 +332,7 @@ namespace XPAD.GPS
             SetProgressbarProperties(pbPDOP, color, max);
             lbPDOPLevel.Text = level;
             // The age of corrections is shown before the label text.
-            lbCorrLevel.Text = GpsData.AGECorrections.ToString() + " / " + ColumnLabels.Labels[(int)GNSSystem.GNSS_SYSTEM_GNSS];
+            lbCorrLevel.Text = GpsData.AGECorrections.ToString() + " / " + gpsActivity.Labels[(int)GNSSystem.GNSS_SYSTEM_GNSS];
         
             // Modem signal is only shown for a Prexiso GNSS or Zenith35 series receiver with no
             // external RTK device. This matches the visibility rule in SetFieldVisibility.
@@ -388,24 +388,24 @@ namespace XPAD.GPS
             if (NeedsLoad)
             {
                 TextView tv = view.FindViewById<TextView>(Resource.Id.tbQualityDescription);
-                tv.Text = ColumnLabels.Labels[0];
+                tv.Text = gpsActivity.Labels[0];
 
                 lbQuality = view.FindViewById<TextView>(Resource.Id.lbQuality);
 
                 tv = view.FindViewById<TextView>(Resource.Id.tbHrms);
-                tv.Text = ColumnLabels.Labels[1];
+                tv.Text = gpsActivity.Labels[1];
 
                 lbHrms = view.FindViewById<TextView>(Resource.Id.lbHrms);
 
                 tv = view.FindViewById<TextView>(Resource.Id.tbVrms);
-                tv.Text = ColumnLabels.Labels[2];
+                tv.Text = gpsActivity.Labels[2];
 
                 lbVrms = view.FindViewById<TextView>(Resource.Id.lbVrms);
 
                 imRTCMMSG= view.FindViewById<ImageView>(Resource.Id.imRTCMMSG);
                                 
                 tv = view.FindViewById<TextView>(Resource.Id.tbUsedSatellites);
-                tv.Text = ColumnLabels.Labels[3];
+                tv.Text = gpsActivity.Labels[3];
 
                 lbGPS = view.FindViewById<TextView>(Resource.Id.lbGPS);
                 lbGLN = view.FindViewById<TextView>(Resource.Id.lbGLN);
@@ -419,7 +419,7 @@ namespace XPAD.GPS
                 // The extra-safe switch is only offered on Zenith35 series receivers other than
                 // the S10. For other receivers the RTCM icon and the counter separator are hidden
                 // together with the switch.
-                swUseRTKExtraSafe.Caption = ColumnLabels.Labels[16];
+                swUseRTKExtraSafe.Caption = gpsActivity.Labels[16];
 
                 if ((InstrumentsProfiles.IsZenith35Series(MainActivity.AppActivity.Gps.GPSProfile.IDInstrument))
                     &&((MainActivity.AppActivity.Gps.GPSProfile.IDInstrument != InstrumentsProfiles.ID_GPS_STONEX_S10)))
@@ -437,14 +437,14 @@ namespace XPAD.GPS
                 }
 
 
-                lbGPS.Text = ColumnLabels.Labels[(int)GNSSystem.GNSS_SYSTEM_GPS];
-                lbGLN.Text = ColumnLabels.Labels[(int)GNSSystem.GNSS_SYSTEM_GLONASS];
-                lbUsed.Text = ColumnLabels.Labels[(int)GNSSystem.GNSS_SYSTEM_UNKNOWN];
-                lbSBAS.Text = ColumnLabels.Labels[(int)GNSSystem.GNSS_SYSTEM_SBAS];
+                lbGPS.Text = gpsActivity.Labels[(int)GNSSystem.GNSS_SYSTEM_GPS];
+                lbGLN.Text = gpsActivity.Labels[(int)GNSSystem.GNSS_SYSTEM_GLONASS];
+                lbUsed.Text = gpsActivity.Labels[(int)GNSSystem.GNSS_SYSTEM_UNKNOWN];
+                lbSBAS.Text = gpsActivity.Labels[(int)GNSSystem.GNSS_SYSTEM_SBAS];
                 // Placeholder text until the first sample arrives. Galileo uses a fixed constant
                 // instead of a label.
                 lbGAL.Text = GnssSystems.GNSS_SYSTEM_GALILEO_UNAVAILABLE;
-                lbBEIDOU.Text = ColumnLabels.Labels[(int)GNSSystem.GNSS_SYSTEM_BEIDOU];
+                lbBEIDOU.Text = gpsActivity.Labels[(int)GNSSystem.GNSS_SYSTEM_BEIDOU];
             
                 pbGPS=view.FindViewById<ProgressBar>(Resource.Id.pbGPS);
                 pbGLN=view.FindViewById<ProgressBar>(Resource.Id.pbGLN);
@@ -454,19 +454,19 @@ namespace XPAD.GPS
                 pbBEIDOUD=view.FindViewById<ProgressBar>(Resource.Id.pbBEIDOU);
 
                 // On phones the satellite bars are narrowed to 32 dp so the rows fit.
-                if (!Utils.IsTablet(ColumnLabels))
+                if (!Utils.IsTablet(gpsActivity))
                 {
-                    pbGPS.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(ColumnLabels,32), 
+                    pbGPS.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(gpsActivity,32), 
                         ViewGroup.LayoutParams.WrapContent);
-                    pbGLN.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(ColumnLabels, 32), 
+                    pbGLN.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(gpsActivity, 32), 
                         ViewGroup.LayoutParams.WrapContent);
-                    pbUSED.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(ColumnLabels, 32), 
+                    pbUSED.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(gpsActivity, 32), 
                         ViewGroup.LayoutParams.WrapContent);
-                    pbSBAS.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(ColumnLabels, 32), 
+                    pbSBAS.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(gpsActivity, 32), 
                         ViewGroup.LayoutParams.WrapContent);
-                    pbGAL.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(ColumnLabels, 32), 
+                    pbGAL.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(gpsActivity, 32), 
                         ViewGroup.LayoutParams.WrapContent);
-                    pbBEIDOUD.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(ColumnLabels, 32), 
+                    pbBEIDOUD.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(gpsActivity, 32), 
                         ViewGroup.LayoutParams.WrapContent);
                 }
 
@@ -495,11 +495,11 @@ namespace XPAD.GPS
                 pbVDOP = view.FindViewById<ProgressBar>(Resource.Id.pbVDOP);
                 pbPDOP = view.FindViewById<ProgressBar>(Resource.Id.pbPDOP);
 
-                if (!Utils.IsTablet(ColumnLabels))
+                if (!Utils.IsTablet(gpsActivity))
                 {
-                    pbHDOP.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(ColumnLabels, 32), ViewGroup.LayoutParams.WrapContent);
-                    pbVDOP.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(ColumnLabels,32), ViewGroup.LayoutParams.WrapContent);
-                    pbPDOP.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(ColumnLabels,32), ViewGroup.LayoutParams.WrapContent);
+                    pbHDOP.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(gpsActivity, 32), ViewGroup.LayoutParams.WrapContent);
+                    pbVDOP.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(gpsActivity,32), ViewGroup.LayoutParams.WrapContent);
+                    pbPDOP.LayoutParameters = new LinearLayout.LayoutParams(Graphics.DPToPixel(gpsActivity,32), ViewGroup.LayoutParams.WrapContent);
                 }
 
                 pbHDOP.Progress = 0;
@@ -511,26 +511,26 @@ namespace XPAD.GPS
                 lbPDOPLevel = view.FindViewById<TextView>(Resource.Id.lbPDOPLevel);
 
                 tv = view.FindViewById<TextView>(Resource.Id.tbCorrLevel);
-                tv.Text = ColumnLabels.Labels[4];
+                tv.Text = gpsActivity.Labels[4];
 
                 lbCorrLevel = view.FindViewById<TextView>(Resource.Id.lbCorrLevel);
                 
                 tv = view.FindViewById<TextView>(Resource.Id.tbSignalLevel);
-                tv.Text = ColumnLabels.Labels[15];
+                tv.Text = gpsActivity.Labels[15];
 
                 rlSignal = view.FindViewById<RelativeLayout>(Resource.Id.rlSignal);
                 lbSignalLevel = view.FindViewById<TextView>(Resource.Id.lbSignalLevel);
                 pbSignalLevel = view.FindViewById<ProgressBar>(Resource.Id.pbSignalLevel);
 
                 tv = view.FindViewById<TextView>(Resource.Id.tbServerName);
-                tv.Text = ColumnLabels.Labels[19];
+                tv.Text = gpsActivity.Labels[19];
 
                 rlRTKServer = view.FindViewById<RelativeLayout>(Resource.Id.rlRTKServer);
 
                 lbServerName = view.FindViewById<TextView>(Resource.Id.lbServerName);
 
                 tv = view.FindViewById<TextView>(Resource.Id.tbMountpoint);
-                tv.Text = ColumnLabels.Labels[20];
+                tv.Text = gpsActivity.Labels[20];
 
                 rlMountpoint = view.FindViewById<RelativeLayout>(Resource.Id.rlMountpoint);
                 lbMountPoint = view.FindViewById<TextView>(Resource.Id.lbMountpoint);
@@ -568,23 +568,23 @@ namespace XPAD.GPS
             {
                 imRTCMMSG.Visibility = ViewStates.Gone;
             }          
-            ColumnLabels.Gps.GPSProfile.RTKSettings.UseRTKExtraSafe = swUseRTKExtraSafe.SwitchComponent.Checked;
+            gpsActivity.Gps.GPSProfile.RTKSettings.UseRTKExtraSafe = swUseRTKExtraSafe.SwitchComponent.Checked;
             InstrumentsProfiles ip = new InstrumentsProfiles();
-            ip.UpdateActiveProfile(ColumnLabels.Gps.GPSProfile);
+            ip.UpdateActiveProfile(gpsActivity.Gps.GPSProfile);
 
             string status="";
 
-            if (ColumnLabels.Gps.GPSProfile.RTKSettings.UseRTKExtraSafe)
+            if (gpsActivity.Gps.GPSProfile.RTKSettings.UseRTKExtraSafe)
             {
-                status = ColumnLabels.Labels[17];
+                status = gpsActivity.Labels[17];
             }
             else
             {
-                status = ColumnLabels.Labels[18];
+                status = gpsActivity.Labels[18];
             }
            
-            WaitingDialogTask task = new WaitingDialogTask(ColumnLabels,
-                ColumnLabels.Labels[22], status,
+            WaitingDialogTask task = new WaitingDialogTask(gpsActivity,
+                gpsActivity.Labels[22], status,
                 new WaitingDialogTaskMainProc(RTKExtraSafeExecute),
                 new ProgressDialogTaskCompleteProc(RTKExtraSafeCompleted));
             task.Execute("");
@@ -599,7 +599,7 @@ namespace XPAD.GPS
             bool Retval = false;
             try
             {
-                ColumnLabels.Gps.SetRTKExtraSafe(ColumnLabels.Gps.GPSProfile.RTKSettings.UseRTKExtraSafe);                
+                gpsActivity.Gps.SetRTKExtraSafe(gpsActivity.Gps.GPSProfile.RTKSettings.UseRTKExtraSafe);                
                 Retval = true;
             }
             catch
@@ -623,7 +623,7 @@ namespace XPAD.GPS
         public void UpdateRTKExtraSafe()
         {
             swUseRTKExtraSafe.SwitchComponent.OnChangedValue -= swUseRTKExtraSafe_OnChangedValue;
-            swUseRTKExtraSafe.SwitchComponent.Checked = ColumnLabels.Gps.GPSProfile.RTKSettings.UseRTKExtraSafe;
+            swUseRTKExtraSafe.SwitchComponent.Checked = gpsActivity.Gps.GPSProfile.RTKSettings.UseRTKExtraSafe;
             if (swUseRTKExtraSafe.SwitchComponent.Checked)
             {
                 imRTCMMSG.Visibility = ViewStates.Visible;
