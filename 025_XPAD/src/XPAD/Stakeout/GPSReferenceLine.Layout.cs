@@ -285,12 +285,12 @@ namespace XPAD.Stakeout
             OnAutoZoomButtonInvisible();
         }
 
-        private void UpdatePosition(GPSPosition gpspos, bool successful, XYZPoint xyz, double sigma)
+        private void UpdatePosition(GPSPosition gpsPos, bool bCoords, XYZPoint pos, double dDir)
         {
             mapViewer.UpdateGPSPosition(
                 ResourceIds.GetInt(4136) != 0,
-                gpspos,
-                sigma,
+                gpsPos,
+                dDir,
                 gpsPanel.ControlQuality);
         }
 

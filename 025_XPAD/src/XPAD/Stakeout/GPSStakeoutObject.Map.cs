@@ -146,13 +146,13 @@ namespace XPAD.Stakeout
 		}
 
 		// Aggiorno la posizione del segnalino sulla mappa
-		private void UpdateGpsPosition(GPSPosition GPSPosition, bool ControlQualityStatus, XYZPoint ENDHPosition, double NorthRotation)
+		private void UpdateGpsPosition(GPSPosition gpsPos, bool bCoords, XYZPoint pos, double dDir)
 		{
 			// The marker is moved only while the map is visible. Updates that arrive while the
 			// drawing view is shown are dropped.
 			if (mapViewer.Visibility == ViewStates.Visible)
 			{
-				mapViewer.UpdateGPSPosition(ResourceIds.GetInt(245405) != 0, GPSPosition, NorthRotation, gpsPanel.ControlQuality);
+				mapViewer.UpdateGPSPosition(ResourceIds.GetInt(245405) != 0, gpsPos, dDir, gpsPanel.ControlQuality);
 			}
 		}
 

@@ -92,7 +92,7 @@ namespace XPAD.Stakeout
             RunOnUiThread(RefreshGpsData);
     	}
 
-    	void UpdatePosition(GPSPosition pLatLon,bool inplane, XYZPoint pos, double orientation) 
+    	void UpdatePosition(GPSPosition gpsPos,bool bCoords, XYZPoint pos, double dDir) 
     	{ 
             // Position updates are dropped while the drawing is hidden, so nothing is drawn until
             // it is visible again and the next fix arrives.
@@ -100,11 +100,11 @@ namespace XPAD.Stakeout
             {
                
                 cadView.GPSQuality = gpsPanel.ControlQuality;
-                // A position counts only when it falls in the drawing plane; otherwise the marker
+                // A position counts only when its coordinates are valid; otherwise the marker
                 // is hidden rather than left at a stale spot.
-                if (inplane)
+                if (bCoords)
                 {
-                    cadView.ShowCurrentPositionToTarget(pos.X, pos.Y, orientation,
+                    cadView.ShowCurrentPositionToTarget(pos.X, pos.Y, dDir,
                     targetPoint.X, targetPoint.Y, session.SurveyConfig.DistanceTolerance * ResourceIds.GetSingle(157503), autoZoomEnabled);
                 }
                 else
