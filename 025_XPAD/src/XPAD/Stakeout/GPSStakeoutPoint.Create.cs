@@ -56,9 +56,9 @@ namespace XPAD.Stakeout
 			bearingToTarget = ResourceIds.GetDouble(156479);
 			elevationDifference.IsValue = ResourceIds.GetInt(156487) != 0;
 			elevationDifference.Value = ResourceIds.GetDouble(156491);
-			headingDegrees = ResourceIds.GetDouble(156499);
-			currentLatitude = ResourceIds.GetDouble(156507);
-			currentLongitude = ResourceIds.GetDouble(156515);
+			horizontalDistance = ResourceIds.GetDouble(156499);
+			forwardDistance = ResourceIds.GetDouble(156507);
+			rightDistance = ResourceIds.GetDouble(156515);
 			lastBaseName = "";
 			baseId = (uint)ResourceIds.GetInt(156523);
 			accuracyMeters = ResourceIds.GetSingle(156527);

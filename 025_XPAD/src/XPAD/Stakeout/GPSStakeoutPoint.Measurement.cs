@@ -24,7 +24,7 @@ namespace XPAD.Stakeout
 
         void ComputeStakeoutOffset(double dProyX, double dProyY, XDouble mdZ, double dProycX)
         {
-            headingDegrees = MIRITIA.Core.Maths.Distance2D(dProyX, dProyY,
+            horizontalDistance = MIRITIA.Core.Maths.Distance2D(dProyX, dProyY,
                 targetPoint.X, targetPoint.Y);
             // The incoming angle is turned into its complement before use, so later cos/sin work
             // in the projected X/Y frame; callers pass the raw angle.
@@ -32,10 +32,10 @@ namespace XPAD.Stakeout
             double dX = default, dY = default;
             double dEntreX = dProyX + Math.Cos(dProycX) * ResourceIds.GetDouble(158835);
             double dEntreY = dProyY + Math.Sin(dProycX) * ResourceIds.GetDouble(158843);
-            // This first projection fills only currentLatitude and currentLongitude, which feed
+            // This first projection fills only forwardDistance and rightDistance, which feed
             // the spoken guidance; the on-screen offsets come from the second projection below.
             MIRITIA.Core.Maths.XY2DistSq(dProyX, dProyY, dEntreX, dEntreY,
-                targetPoint.X, targetPoint.Y, out dX, out dY, out currentLatitude, out currentLongitude);
+                targetPoint.X, targetPoint.Y, out dX, out dY, out forwardDistance, out rightDistance);
 
             // With no GPS reference the offsets are taken along a line through the current
             // position at azimuthBase; otherwise the line runs through the target and the roles of
@@ -64,8 +64,8 @@ namespace XPAD.Stakeout
             // stay in the same unit.
             distanceToTarget *= distanceScale;
             bearingToTarget *= distanceScale;
-            currentLatitude *= distanceScale;
-            currentLongitude *= distanceScale;
+            forwardDistance *= distanceScale;
+            rightDistance *= distanceScale;
 
             // A reference surface takes priority over the target's own Z; the vertical offset then
             // needs both the current height and the surface height, and is marked invalid if
@@ -121,7 +121,7 @@ namespace XPAD.Stakeout
                 // Spoken guidance is muted while a measurement runs.
                 if (!gpsReceiver.GPSData.Measuring)
                 {
-                    vocalNavigator.PlaySound(headingDegrees, currentLatitude, currentLongitude);
+                    vocalNavigator.PlaySound(horizontalDistance, forwardDistance, rightDistance);
                 }
             }
         }

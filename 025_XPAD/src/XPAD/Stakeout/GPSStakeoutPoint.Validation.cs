@@ -43,17 +43,17 @@ namespace XPAD.Stakeout
             }
             ComputeStakeoutOffset(gridPoint.X, gridPoint.Y, gridPoint.Z, GetCurrentDirection());
             // The combined prompt shows when the value from ComputeStakeoutOffset in
-            // headingDegrees exceeds the distance tolerance and the height check can run. Only a
+            // horizontalDistance exceeds the distance tolerance and the height check can run. Only a
             // valid elevationDifference is compared, so a missing height falls through to the
             // distance-only prompt below.
-            if ((headingDegrees > session.SurveyConfig.DistanceTolerance) && (elevationDifference.IsValue))
+            if ((horizontalDistance > session.SurveyConfig.DistanceTolerance) && (elevationDifference.IsValue))
             {
                 if (Math.Abs(elevationDifference.Value) > session.SurveyConfig.ElevTolerance)
                 {
                     Messages.MessageInformationYesNo(this, "", 
                         string.Concat(new string[] {
                             menuLabels[ResourceIds.GetInt(159059)], Common.CRCR,
-                            session.LineStore.FormatName(headingDegrees), StringTable.GetString2(2669),
+                            session.LineStore.FormatName(horizontalDistance), StringTable.GetString2(2669),
                             session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance), StringTable.GetString2(2681), Common.CRCR,
                             session.LineStore.FormatHeight(elevationDifference.Value), StringTable.GetString2(2669),
                             session.LineStore.FormatHeight(session.SurveyConfig.ElevTolerance), StringTable.GetString2(2681), Common.CRCR,
@@ -66,12 +66,12 @@ namespace XPAD.Stakeout
             }
             // This is reached only when the combined prompt did not return: either the height is
             // inside tolerance or it is not valid. The distance is then checked on its own.
-            if (headingDegrees > session.SurveyConfig.DistanceTolerance)
+            if (horizontalDistance > session.SurveyConfig.DistanceTolerance)
             {
                 Messages.MessageInformationYesNo(this, "", 
                     string.Concat(new string[] {
                         menuLabels[ResourceIds.GetInt(159123)], Common.CRCR,
-                        session.LineStore.FormatName(headingDegrees), StringTable.GetString2(2669),
+                        session.LineStore.FormatName(horizontalDistance), StringTable.GetString2(2669),
                         session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance), StringTable.GetString2(2681), Common.CRCR,
                         menuLabels[ResourceIds.GetInt(159155)] }), ForceStore);
                 return; 
@@ -133,7 +133,7 @@ namespace XPAD.Stakeout
             //pass pointname
             intent.PutExtra("PointName", pointName);
             //pass distance
-            Intent intent2 = intent.PutExtra("CalculatedDistance", headingDegrees);
+            Intent intent2 = intent.PutExtra("CalculatedDistance", horizontalDistance);
             //pass elevation
             Intent intent3 = intent.PutExtra("CalculatedElevationValid", elevationDifference.IsValue);
             // The value is sent even when it is invalid. The receiver must check

@@ -403,8 +403,8 @@ namespace XPAD.Stakeout
 						}
 						// The angles passed to the panel are made relative to the map azimuth.
 						this.stakeoutPanel.SetPosition(Maths.Versore2Azimut(dY, dX) - MapAz, RefAzimut,
-													this.headingDegrees, this.bearingToTarget, this.distanceToTarget,
-													this.session.LineStore.FormatName(this.headingDegrees), "", GpsQuality);
+													this.horizontalDistance, this.bearingToTarget, this.distanceToTarget,
+													this.session.LineStore.FormatName(this.horizontalDistance), "", GpsQuality);
 					}
 				}
 			}
@@ -427,7 +427,7 @@ namespace XPAD.Stakeout
 			this.northArrow.Reset();
 			//Reset delle frecce.
 			this.azimuthArrow.Reset();
-			this.headingDegrees = ResourceIds.GetDouble(158815);
+			this.horizontalDistance = ResourceIds.GetDouble(158815);
 			//Resetta i messaggi vocali.
 			this.vocalNavigator.Reset();
 			//Display pannello cad visibile

@@ -122,10 +122,10 @@ namespace XPAD.Stakeout
 
         private double distanceToTarget;
         private double bearingToTarget;
-        private double headingDegrees;
-        private double currentLatitude;
+        private double horizontalDistance;
+        private double forwardDistance;
 
-        private double currentLongitude;
+        private double rightDistance;
         private XDouble elevationDifference;
 
         private TTopoPoint referencePoint;
