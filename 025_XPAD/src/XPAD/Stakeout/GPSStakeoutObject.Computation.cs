@@ -22,11 +22,11 @@ namespace XPAD.Stakeout
         {
             // Every output field is reset first so values from the previous fix never leak into
             // this one when a branch below does not assign them.
-            angleStart = ResourceIds.GetDouble(245541);
+            targetDistance = ResourceIds.GetDouble(245541);
             directionAngle = ResourceIds.GetDouble(245549);
             eastOffset = ResourceIds.GetDouble(245557);
-            angleEnd = ResourceIds.GetDouble(245565);
-            arcRadius = ResourceIds.GetDouble(245573);
+            forwardDistance = ResourceIds.GetDouble(245565);
+            rightDistance = ResourceIds.GetDouble(245573);
             heightValue.Value = ResourceIds.GetDouble(245581);
             heightValue.IsValue = ResourceIds.GetInt(245589) != 0;
             axisOffset = ResourceIds.GetDouble(245593);
@@ -55,7 +55,7 @@ namespace XPAD.Stakeout
                         out currentPosition2.Y,
                         out currentPosition2.Z,
                         out heightValue.Value,
-                        out angleStart,
+                        out targetDistance,
                         out elevationOffset);
                 }
 
@@ -71,7 +71,7 @@ namespace XPAD.Stakeout
                         endPoint.X, endPoint.Y, endPoint.Z,
                         North, East,
                         out currentPosition2.X, out currentPosition2.Y, out currentPosition2.Z,
-                        out heightValue.Value, out angleStart);
+                        out heightValue.Value, out targetDistance);
 
                 heightValue.IsValue = ResourceIds.GetInt(245657) != 0;
             }
@@ -135,11 +135,11 @@ namespace XPAD.Stakeout
                     // arc keeps the same sign whichever way the arc runs.
                     if (isAxisLocked)
                     {
-                        angleStart = cutSlope - Maths.Distance2D(North, East, targetPoint.X, targetPoint.Y);
+                        targetDistance = cutSlope - Maths.Distance2D(North, East, targetPoint.X, targetPoint.Y);
                     }
                     else
                     {
-                        angleStart = Maths.Distance2D(North, East, targetPoint.X, targetPoint.Y) - cutSlope;
+                        targetDistance = Maths.Distance2D(North, East, targetPoint.X, targetPoint.Y) - cutSlope;
                     }
 
                     // The design height is interpolated by arc length between the start and end
@@ -158,7 +158,7 @@ namespace XPAD.Stakeout
             {
                 XYPoint stakedPointXY;
                 if (roadAxis.Position2StationOffset(new XYPoint(North, East),
-                        out heightValue.Value, out angleStart, 
+                        out heightValue.Value, out targetDistance, 
                         out stakedPointXY, out horizontalAlignment))
                 {
                     hasTarget = ResourceIds.GetInt(245725) != 0;
@@ -210,18 +210,18 @@ namespace XPAD.Stakeout
 
             //Poi calcola gli offset;
             referenceElevation = currentPosition2.Z;
-            // The raw offset is saved before the mode branches overwrite angleStart with a plain
+            // The raw offset is saved before the mode branches overwrite targetDistance with a plain
             // distance.
-            axisOffset = angleStart;
+            axisOffset = targetDistance;
 
-            // In these modes the target is always pointOnAxis, and angleStart becomes the straight
+            // In these modes the target is always pointOnAxis, and targetDistance becomes the straight
             // distance to it.
             if ((int)stakeoutMode == ResourceIds.GetInt(245769) 
                 || (int)stakeoutMode == ResourceIds.GetInt(245773))
             {
                 hasTarget = ResourceIds.GetInt(245777) != 0;
                 currentPosition2 = pointOnAxis;
-                angleStart = Maths.Distance2D(North, East, currentPosition2.X, currentPosition2.Y);
+                targetDistance = Maths.Distance2D(North, East, currentPosition2.X, currentPosition2.Y);
             }
             else if (hasTarget)
             {
@@ -283,7 +283,7 @@ namespace XPAD.Stakeout
                         // consistently on either side.
                         if (slopeDelta.Value < ResourceIds.GetDouble(245841)) fillHeight = -fillHeight;
 
-                        auxiliaryOne = angleStart - fieldTwo;
+                        auxiliaryOne = targetDistance - fieldTwo;
                         auxiliaryTwo = Math.Abs(elevationDiff);
 
                         if (sectionElevation.IsValue && Elevation.IsValue)
@@ -340,7 +340,7 @@ namespace XPAD.Stakeout
                     currentPosition2.Z = Elevation;
 
                     hasTarget = ResourceIds.GetInt(245901) != 0;
-                    angleStart = Maths.Distance2D(North, East, currentPosition2.X, currentPosition2.Y);
+                    targetDistance = Maths.Distance2D(North, East, currentPosition2.X, currentPosition2.Y);
                 }
             }
 
@@ -354,7 +354,7 @@ namespace XPAD.Stakeout
                 double directionNorth = North + Math.Cos(Bearing) * ResourceIds.GetDouble(245913);
                 double directionEast = East + Math.Sin(Bearing) * ResourceIds.GetDouble(245921);
                 Maths.XY2DistSq(North, East, directionNorth, directionEast,
-                    currentPosition2.X, currentPosition2.Y, out deltaX, out deltaY, out angleEnd, out arcRadius);
+                    currentPosition2.X, currentPosition2.Y, out deltaX, out deltaY, out forwardDistance, out rightDistance);
 
                 // This setting picks the reference frame: the device heading about the fix, or the
                 // azimuth about the target with the roles of target and fix swapped.
@@ -414,12 +414,12 @@ namespace XPAD.Stakeout
             // Scaling is applied last so that all the geometry above works in unscaled grid units.
             directionAngle *= mapScale;
             eastOffset *= mapScale;
-            angleEnd *= mapScale;
-            arcRadius *= mapScale;
+            forwardDistance *= mapScale;
+            rightDistance *= mapScale;
             // Station and offsets are converted from grid to ground distance only for output.
             heightValue.Value = AppState.SurveySettings2.GridToGround(heightValue.Value);
             axisOffset = AppState.SurveySettings2.GridToGround(axisOffset);
-            angleStart = AppState.SurveySettings2.GridToGround(angleStart);
+            targetDistance = AppState.SurveySettings2.GridToGround(targetDistance);
 
             return hasTarget;
         }

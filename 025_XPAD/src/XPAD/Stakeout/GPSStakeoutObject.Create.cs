@@ -65,9 +65,9 @@ namespace XPAD.Stakeout {
       currentPosition2 = default(XYZPoint);
       directionAngle = ResourceIds.GetDouble(241909);
       eastOffset = ResourceIds.GetDouble(241917);
-      angleStart = ResourceIds.GetDouble(241925);
-      angleEnd = ResourceIds.GetDouble(241933);
-      arcRadius = ResourceIds.GetDouble(241941);
+      targetDistance = ResourceIds.GetDouble(241925);
+      forwardDistance = ResourceIds.GetDouble(241933);
+      rightDistance = ResourceIds.GetDouble(241941);
       heightValue = new XDouble(ResourceIds.GetDouble(241949), ResourceIds.GetInt(241957) != 0);
       elevationDelta = new XDouble(ResourceIds.GetDouble(241961), ResourceIds.GetInt(241969) != 0);
       axisOffset = ResourceIds.GetDouble(241973);

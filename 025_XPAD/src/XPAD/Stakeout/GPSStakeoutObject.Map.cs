@@ -321,10 +321,10 @@ namespace XPAD.Stakeout
 								// remaining modes.
 								stakeoutPanel.SetPosition(Maths.Versore2Azimut(horizontalVersoreE, horizontalVersoreN) - northRotation,  // angolo da applicare alla bussola
 														  orientation,
-														  angleStart,
+														  targetDistance,
 														  eastOffset,
 														  directionAngle,
-														  session.LineStore.FormatName(angleStart),
+														  session.LineStore.FormatName(targetDistance),
 														  "",  // Suffisso
 														  controlQuality); // Aggiorno lo stato del GPS controllato
 								return;
@@ -332,10 +332,10 @@ namespace XPAD.Stakeout
 
 							stakeoutPanel.SetPosition(Maths.Versore2Azimut(horizontalVersoreE, horizontalVersoreN) - northRotation,  // angolo da applicare alla bussola
 													  orientation,
-													  angleStart,
-													  angleStart,
+													  targetDistance,
+													  targetDistance,
 													  ResourceIds.GetDouble(245517),
-													  session.LineStore.FormatName(angleStart),
+													  session.LineStore.FormatName(targetDistance),
 													  "",  // Suffisso
 													  controlQuality); // Aggiorno lo stato del GPS controllato
 						}
@@ -361,7 +361,7 @@ namespace XPAD.Stakeout
 			arrowEast.Reset();
 			arrowHeight.Reset();
 
-			angleStart = ResourceIds.GetDouble(245525);
+			targetDistance = ResourceIds.GetDouble(245525);
 			vocalNavigator.Reset();
 
 			hasTarget = ResourceIds.GetInt(245533) != 0;

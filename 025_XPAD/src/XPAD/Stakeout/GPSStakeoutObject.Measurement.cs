@@ -179,7 +179,7 @@ namespace XPAD.Stakeout
                     // should be standing still then.
                     if (!gpsReceiver.GPSData.Measuring)
                     {
-                        vocalNavigator.PlaySound(System.Math.Abs(angleStart), angleEnd, arcRadius);
+                        vocalNavigator.PlaySound(System.Math.Abs(targetDistance), forwardDistance, rightDistance);
                     }
                 }
             }

@@ -358,9 +358,9 @@ namespace XPAD.Stakeout
                 }
                 report.StakedPoint = topoPoint.PointName;
                 report.StakedPosition = topoPoint.PointPosition;
-                // In the fallback mode the staked offset is angleStart rather than axisOffset, and
+                // In the fallback mode the staked offset is targetDistance rather than axisOffset, and
                 // no target station or offset is written.
-                report.StakedOffset = angleStart;
+                report.StakedOffset = targetDistance;
                 report.StakedStation = heightValue.Value;
                 report.TargetPosition = currentPosition2;
             }

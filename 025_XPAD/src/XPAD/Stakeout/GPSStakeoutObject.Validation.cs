@@ -75,7 +75,7 @@ namespace XPAD.Stakeout
                 }
 
                 // Verifica tolleranza distanza
-                if (Math.Abs(angleStart) > session.SurveyConfig.DistanceTolerance && elevationDelta.IsValue)
+                if (Math.Abs(targetDistance) > session.SurveyConfig.DistanceTolerance && elevationDelta.IsValue)
                 {
                     // Verifica anche asse Z
                     if (Math.Abs(elevationDelta.Value) > session.SurveyConfig.ElevTolerance)
@@ -83,7 +83,7 @@ namespace XPAD.Stakeout
                         // Distance and height are both out of tolerance: one message lists both;
                         // the following checks are skipped by the return.
                         MessageInformationYesNo(this, "", menuStrings[ResourceIds.GetInt(246341)] + Common.CRCR +
-                                                                 session.LineStore.FormatName(Math.Abs(angleStart)) +
+                                                                 session.LineStore.FormatName(Math.Abs(targetDistance)) +
                                                                  StringTable.GetString2(2669) + session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance) +
                                                                  StringTable.GetString2(2681) + Common.CRCR +
                                                                  session.LineStore.FormatHeight(elevationDelta.Value) +
@@ -98,12 +98,12 @@ namespace XPAD.Stakeout
                 }
 
                 // Verifica solo tolleranza distanza
-                if (Math.Abs(angleStart) > session.SurveyConfig.DistanceTolerance)
+                if (Math.Abs(targetDistance) > session.SurveyConfig.DistanceTolerance)
                 {
                     // Reached when the distance is out of tolerance and the height is in tolerance
                     // or has no value.
                     MessageInformationYesNo(this, "", menuStrings[ResourceIds.GetInt(246405)] + Common.CRCR +
-                                                             session.LineStore.FormatName(Math.Abs(angleStart)) +
+                                                             session.LineStore.FormatName(Math.Abs(targetDistance)) +
                                                              StringTable.GetString2(2669) + session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance) +
                                                              StringTable.GetString2(2681) + Common.CRCR +
                                                              menuStrings[ResourceIds.GetInt(246437)],
@@ -182,7 +182,7 @@ namespace XPAD.Stakeout
             // The extra keys must match those read by StakeoutResult; renaming one here silently
             // loses that value there.
             intent.PutExtra(StringTable.GetString2(696), (int)stakeoutMode);
-            intent.PutExtra(StringTable.GetString2(28957), angleStart);
+            intent.PutExtra(StringTable.GetString2(28957), targetDistance);
             // Nullable-style values are sent as a flag plus a value; the value is sent even when
             // the flag is false, so the receiver must check the flag first.
             intent.PutExtra(StringTable.GetString2(1091), elevationDelta.IsValue);

@@ -181,9 +181,9 @@ namespace XPAD.Stakeout
         private XYZPoint mttPointPoint2;
         private XYZPoint mttPointCenter;
 
-        private double arcRadius;
-        private double angleStart;
-        private double angleEnd;
+        private double rightDistance;
+        private double targetDistance;
+        private double forwardDistance;
         private CadEntity mttArcEntity;
         private double mttSta;
         private double mttOff;
