@@ -479,7 +479,7 @@ namespace XPAD.Stakeout
 			// Callbacks are created before CheckLocalization and before the timer starts, so
 			// position updates always have a target.
 			positionCallback = new PositionCallback(UpdatePosition);
-			hidePosition = new ActionCallback(HideCurrentPositionView);
+			hidePosition = new HidePositionHandler(HideCurrentPositionView);
 			isAutoAdvance = ResourceIds.GetInt(157235) != 0;
 			isSoundEnabled = ResourceIds.GetInt(157239) != 0;
 

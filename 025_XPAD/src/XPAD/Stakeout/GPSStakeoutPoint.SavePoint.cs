@@ -340,7 +340,7 @@ namespace XPAD.Stakeout
 
         private delegate void PositionCallback(GPSPosition gpsPos, bool bCoords, XYZPoint pos, double dDir);
 
-        private delegate void ActionCallback();
+        private delegate void HidePositionHandler();
 
         /// <summary>
         /// The action code is dispatched on the UI thread because button callbacks may arrive on

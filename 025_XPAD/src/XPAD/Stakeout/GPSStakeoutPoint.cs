@@ -130,7 +130,7 @@ namespace XPAD.Stakeout
 
         private TTopoPoint referencePoint;
         private PositionCallback positionCallback;
-        private ActionCallback hidePosition;
+        private HidePositionHandler hidePosition;
         private Marker targetMarker;
         private CoordinateConverter2 coordinateConverter;
 

@@ -538,8 +538,8 @@ namespace XPAD.Stakeout
 
             // The delegates are built after every view they touch exists, so calling them is valid
             // from here on.
-            drawPosition = new TPSReferenceLine.BoolHandler(UpdateDirectionLine);
-            hidePosition = new TPSReferenceLine.MeasureDataListener(HideDirectionLine);
+            drawPosition = new TPSReferenceLine.DrawPointHandler(UpdateDirectionLine);
+            hidePosition = new TPSReferenceLine.HidePositionHandler(HideDirectionLine);
 
             // The panel state is applied after all views and delegates are ready, since it can
             // show or hide any of them.

@@ -215,8 +215,8 @@ namespace XPAD.Stakeout
 				mapViewer.Visibility = (ViewStates)ResourceIds.GetInt(6924);
 				// These handlers are no-ops. With the map shown, hidePosition in ArrangeLayout
 				// does nothing, while the fallback hides the direction line.
-				drawPosition = new BoolHandler(OnVisibilityChanged);
-				hidePosition = new MeasureDataListener(OnReset);
+				drawPosition = new DrawPointHandler(OnVisibilityChanged);
+				hidePosition = new HidePositionHandler(OnReset);
 			}
 			catch
 			{
@@ -227,8 +227,8 @@ namespace XPAD.Stakeout
 		{
 			mapViewer.Visibility = (ViewStates)ResourceIds.GetInt(6928);
 			cadView.Visibility = (ViewStates)ResourceIds.GetInt(6932);
-			drawPosition = new BoolHandler(UpdateDirectionLine);
-			hidePosition = new MeasureDataListener(HideDirectionLine);
+			drawPosition = new DrawPointHandler(UpdateDirectionLine);
+			hidePosition = new HidePositionHandler(HideDirectionLine);
 		}
 		#endregion
 		#region callback souris MIRITIAMap

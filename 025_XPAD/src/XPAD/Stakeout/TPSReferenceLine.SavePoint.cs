@@ -412,8 +412,8 @@ namespace XPAD.Stakeout
             }
         }
 
-        private delegate void MeasureDataListener();
+        private delegate void HidePositionHandler();
 
-        private delegate void BoolHandler(bool bDrawCurrentPoint);
+        private delegate void DrawPointHandler(bool bDrawCurrentPoint);
     }
 }

@@ -97,8 +97,8 @@ namespace XPAD.Stakeout
         private bool drawPoint;
         private XYZPoint referencePoint;
         private TTopoPoint stakeoutRefPoint;
-        private TPSReferenceLine.BoolHandler drawPosition;
-        private TPSReferenceLine.MeasureDataListener hidePosition;
+        private TPSReferenceLine.DrawPointHandler drawPosition;
+        private TPSReferenceLine.HidePositionHandler hidePosition;
 
         private long elapsedTicks;
         private bool isInitialized;

@@ -493,7 +493,7 @@ namespace XPAD.Stakeout
 
       // EVENTOS
       drawPosition = new DrawPointCallback(RefreshDrawing);
-      hidePosition = new IdleHandler(ClearDirectionLine);
+      hidePosition = new HidePositionHandler(ClearDirectionLine);
       SetStakeoutState(ResourceIds.GetInt(297025));
 
       // Timer para la actualización del TPS del panel de medidas

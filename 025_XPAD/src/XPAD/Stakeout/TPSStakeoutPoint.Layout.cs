@@ -254,7 +254,7 @@ namespace XPAD.Stakeout
                 // Handlers are replaced only once the map is visible, so a failure earlier in this
                 // block leaves the CAD handlers in place until ResetViews resets them.
                 drawPosition = new DrawPointCallback(OnRemoteControlChanged);
-                hidePosition = new IdleHandler(OnIdle);
+                hidePosition = new HidePositionHandler(OnIdle);
             }
             catch
             {
@@ -274,7 +274,7 @@ namespace XPAD.Stakeout
             cadView.Visibility = (ViewStates)ResourceIds.GetInt(298901);
 
             drawPosition = new DrawPointCallback(RefreshDrawing);
-            hidePosition = new IdleHandler(ClearDirectionLine);
+            hidePosition = new HidePositionHandler(ClearDirectionLine);
         }
 
         private void DrawStakeoutPoint(OsmMapViewer pMapOnline, bool pFirst)

@@ -16,7 +16,7 @@ namespace XPAD.Stakeout
     {
         #region Methods
         private delegate void DrawPointCallback(bool bDrawCurrentPoint);
-        private delegate void IdleHandler();
+        private delegate void HidePositionHandler();
 
         internal enum StakeoutMode : int
         {

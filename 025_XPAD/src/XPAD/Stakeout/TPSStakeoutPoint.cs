@@ -126,7 +126,7 @@ namespace XPAD.Stakeout
 
 		private TTopoPoint			referencePoint;
 		private DrawPointCallback	drawPosition;
-		private IdleHandler			hidePosition;
+		private HidePositionHandler			hidePosition;
 		private long				lastTickMillis;
 
 		private Marker				positionMarker;
