@@ -615,7 +615,7 @@ namespace XPAD.Stakeout
 
             // These delegates are created only after every view they update has been found.
             drawPosition = new DrawPointHandler(RefreshStakeoutDisplay);
-            hidePosition = new ActionHandler(ClearDirectionLine);
+            hidePosition = new HidePositionHandler(ClearDirectionLine);
             SetPanelState(ResourceIds.GetInt(303437));
 
             // The instrument's update frequency setting is read once here and is not refreshed if

@@ -59,7 +59,7 @@ namespace XPAD.Stakeout
                 cadView.Visibility = (ViewStates)ResourceIds.GetInt(306589);
                 MapViewer.Visibility = (ViewStates)ResourceIds.GetInt(306593);
                 drawPosition = new DrawPointHandler(OnMapStateChanged);
-                hidePosition = new ActionHandler(OnResetRequested);
+                hidePosition = new HidePositionHandler(OnResetRequested);
             }
             catch
             {
@@ -80,7 +80,7 @@ namespace XPAD.Stakeout
             cadView.Visibility = (ViewStates)ResourceIds.GetInt(306605);
             // Restores the drawing-view handlers, undoing the swap made in InitializeMapView.
             drawPosition = new DrawPointHandler(RefreshStakeoutDisplay);
-            hidePosition = new ActionHandler(ClearDirectionLine);
+            hidePosition = new HidePositionHandler(ClearDirectionLine);
         }
         private void RefreshMapMarker( OsmMapViewer mapview, bool center_position)
         {

@@ -23,7 +23,7 @@ namespace XPAD.Stakeout
 	public partial class TPSStakeoutObject : BaseActivity, IOnBarListener, ISensorEventListener
 	{
 		private delegate void DrawPointHandler(bool bDrawCurrentPoint);
-		private delegate void ActionHandler();
+		private delegate void HidePositionHandler();
 
 		internal enum StakeoutState : int
 		{

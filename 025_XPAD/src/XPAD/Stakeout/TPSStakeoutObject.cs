@@ -136,7 +136,7 @@ namespace XPAD.Stakeout
 
         XPAD.Survey.TTopoPoint TopoPoint;
         DrawPointHandler drawPosition;
-        ActionHandler hidePosition;
+        HidePositionHandler hidePosition;
 
         long StartTicks;
 
