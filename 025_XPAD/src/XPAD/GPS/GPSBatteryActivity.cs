@@ -31,7 +31,7 @@ namespace XPAD.GPS
         // Dispositivo Gnss
         private GPSReceiver GpsController;
         // Costanti
-        private string[] CellLabels;
+        private string[] Labels;
         // Collezioni di dati
         private ListView _datasrcLv;
         /// <summary>
@@ -58,14 +58,14 @@ namespace XPAD.GPS
             base.OnCreate(bundle);
 
             // Carica tutte le stringhe per la localizzazione
-            CellLabels = LanguageManager.LoadStrings("Message.XPAD.GPS.Activity");
+            Labels = LanguageManager.LoadStrings("Message.XPAD.GPS.Activity");
             // Ottiene il riferimento al GPS
             GpsController = MainActivity.AppActivity.Gps;
 
             // Imposta l'interfaccia utente
             SetContentView(Resource.Layout.GPSBattery);
             // Impsota il titolo
-            AppBar.Title = CellLabels[0];
+            AppBar.Title = Labels[0];
             // Aggiunge tutti i pulsanti della barra dei pulsanti
             BottomBar.AddButton(BottomBarButton.None, ""); // Basso - sinistra
             // Buttons 1 and 2 are blank placeholders. Only the third, at position 2, responds to
@@ -82,7 +82,7 @@ namespace XPAD.GPS
             _datasrcLv = FindViewById<ListView>(Resource.Id.listViewGPSBattery);
 
             // Crea il task per visualizzare ed aggiornare le informazioni sulla batteria
-            var _TSK = new WaitingDialogTask(this, CellLabels[4], CellLabels[5], UpdateGpsBatteryLoop, UpdateGpsBatteryCompleted);
+            var _TSK = new WaitingDialogTask(this, Labels[4], Labels[5], UpdateGpsBatteryLoop, UpdateGpsBatteryCompleted);
             // The task's return value is not kept. The result arrives through
             // UpdateGpsBatteryCompleted.
             var task = _TSK.Execute(new Java.Lang.Object[] { "" });

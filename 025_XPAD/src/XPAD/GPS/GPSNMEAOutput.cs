@@ -47,7 +47,7 @@ namespace XPAD.GPS
         // Perfil del instrumento GPS
         private MIRITIA.Instruments.GPS.InstrumentProfileGPS gpsProfile;
         // Array de cadenas de texto para el idioma
-		private string[] CellLabels;
+		private string[] Labels;
 		
         // Constructor
 		public GPSNMEAOutput ()
@@ -72,19 +72,19 @@ namespace XPAD.GPS
         private void init()
         {
             // Array de textos
-            CellLabels = MIRITIA.LanguageManager.LoadStrings (Surveying.ResourceIds.GetInt(20228));
+            Labels = MIRITIA.LanguageManager.LoadStrings (Surveying.ResourceIds.GetInt(20228));
             // Perfil del instrumento actual
             gpsProfile = MainActivity.AppActivity.Gps.GPSProfile;
             // Obtiene la configuración de salida NMEA
             XPAD.Instruments.InstrumentsProfiles.LoadNMEAOutput (out nmeaOutput);
             // Barra de titulo
-            this.AppBar.Title = CellLabels[Surveying.ResourceIds.GetInt(20232)];
+            this.AppBar.Title = Labels[Surveying.ResourceIds.GetInt(20232)];
             // Añade botones a la barra inferior
             this.BottomBar.AddButton((MIRITIA.Components.UI.BottomBarButton)Surveying.ResourceIds.GetInt(20236));
             // The order of these buttons sets the positions that OnBarItemClicked checks. Adding
             // or moving a button changes which position means cancel or accept.
             this.BottomBar.AddButton((MIRITIA.Components.UI.BottomBarButton)Surveying.ResourceIds.GetInt(20240));
-            this.BottomBar.AddButton((MIRITIA.Components.UI.BottomBarButton)Surveying.ResourceIds.GetInt(20244), CellLabels[Surveying.ResourceIds.GetInt(20248)]);
+            this.BottomBar.AddButton((MIRITIA.Components.UI.BottomBarButton)Surveying.ResourceIds.GetInt(20244), Labels[Surveying.ResourceIds.GetInt(20248)]);
             // Registra el listener para la barra inferior
             this.BottomBar.RegisterBarListener(this);
             
@@ -102,22 +102,22 @@ namespace XPAD.GPS
             cboGST = FindViewById<MIRITIA.Components.UI.PanelComboInput>(Surveying.ResourceIds.GetInt(20284));
             cboZDA = FindViewById<MIRITIA.Components.UI.PanelComboInput>(Surveying.ResourceIds.GetInt(20288));
             // Caption del Widget --> Port
-			txtPort.Caption = CellLabels[Surveying.ResourceIds.GetInt(20292)];
+			txtPort.Caption = Labels[Surveying.ResourceIds.GetInt(20292)];
 		
 			// Añade los items al spinner
 			// Spinner Port
             ArrayList portsOutput = new ArrayList();
             if (gpsProfile.IDInstrument == XPAD.Instruments.InstrumentsProfiles.ID_GPS_PREXISO_GNSS || XPAD.Instruments.InstrumentsProfiles.IsZenith35Series(gpsProfile.IDInstrument))
             {
-                int i1 = portsOutput.Add(CellLabels[Surveying.ResourceIds.GetInt(20296)]);
-                int i2 = portsOutput.Add(CellLabels[Surveying.ResourceIds.GetInt(20300)]);
-                int i3 = portsOutput.Add(CellLabels[Surveying.ResourceIds.GetInt(20304)]);
+                int i1 = portsOutput.Add(Labels[Surveying.ResourceIds.GetInt(20296)]);
+                int i2 = portsOutput.Add(Labels[Surveying.ResourceIds.GetInt(20300)]);
+                int i3 = portsOutput.Add(Labels[Surveying.ResourceIds.GetInt(20304)]);
 			
             }
             else if (XPAD.Instruments.InstrumentsProfiles.IsZenith25Series(gpsProfile.IDInstrument))
             {
-                int i1 = portsOutput.Add(CellLabels[Surveying.ResourceIds.GetInt(20308)]);
-                int i2 = portsOutput.Add(CellLabels[Surveying.ResourceIds.GetInt(20312)]);
+                int i1 = portsOutput.Add(Labels[Surveying.ResourceIds.GetInt(20308)]);
+                int i2 = portsOutput.Add(Labels[Surveying.ResourceIds.GetInt(20312)]);
             }
             int indexPort = Surveying.ResourceIds.GetInt(20316);
 			// Which port position is chosen depends on both the saved port and how many entries
@@ -136,7 +136,7 @@ namespace XPAD.GPS
 				indexPort = Surveying.ResourceIds.GetInt(20340);
 			}
             // Caption del widget
-			cboPort.Caption = CellLabels[Surveying.ResourceIds.GetInt(20344)];
+			cboPort.Caption = Labels[Surveying.ResourceIds.GetInt(20344)];
             // Establece opciones
             cboPort.ComboComponent.SetSpinner(cboPort.Caption, portsOutput,indexPort);
 
@@ -151,7 +151,7 @@ namespace XPAD.GPS
             int indexDefaultBaudrate = baudrates.IndexOf(Convert.ToString(nmeaOutput.BaudRate));
             if (indexDefaultBaudrate < Surveying.ResourceIds.GetInt(20348)) { indexDefaultBaudrate = Surveying.ResourceIds.GetInt(20352); }
             // Caption del widget
-			cboBaudrate.Caption = CellLabels[Surveying.ResourceIds.GetInt(20356)];
+			cboBaudrate.Caption = Labels[Surveying.ResourceIds.GetInt(20356)];
             // Establece opciones
             cboBaudrate.ComboComponent.SetSpinner(cboBaudrate.Caption, baudrates,indexDefaultBaudrate);
 			
@@ -171,10 +171,10 @@ namespace XPAD.GPS
             freqs1.Add(Surveying.StringTable.GetString2(4244));
             int iposition0 = freqs1.Add(Surveying.StringTable.GetString2(4251));
             freqs1.Add(Surveying.StringTable.GetString2(4258));
-            int i19 = freqs1.Add(CellLabels[Surveying.ResourceIds.GetInt(20360)]);
-            freqs1.Add(CellLabels[Surveying.ResourceIds.GetInt(20364)]);
-            int i14 = freqs1.Add(CellLabels[Surveying.ResourceIds.GetInt(20368)]);
-            freqs1.Add(CellLabels[Surveying.ResourceIds.GetInt(20372)]);
+            int i19 = freqs1.Add(Labels[Surveying.ResourceIds.GetInt(20360)]);
+            freqs1.Add(Labels[Surveying.ResourceIds.GetInt(20364)]);
+            int i14 = freqs1.Add(Labels[Surveying.ResourceIds.GetInt(20368)]);
+            freqs1.Add(Labels[Surveying.ResourceIds.GetInt(20372)]);
             // Obtiene la posición de la frecuencia seleccionada
             int defaultPos1 = FrequencyToIndex(nmeaOutput.GGA);
             // Caption del widget
@@ -195,10 +195,10 @@ namespace XPAD.GPS
             // GSA, GSV, RMC and GST share this second, shorter list. FrequencyToIndex2 and
             // IndexToFrequency2 must follow its order in the same way.
             int bp0 = freqs2.Add(Surveying.StringTable.GetString2(4258));
-            int bp5 = freqs2.Add(CellLabels[Surveying.ResourceIds.GetInt(20376)]);
-            int bp6 = freqs2.Add(CellLabels[Surveying.ResourceIds.GetInt(20380)]);
-            int bp7 = freqs2.Add(CellLabels[Surveying.ResourceIds.GetInt(20384)]);
-            int bp8 = freqs2.Add(CellLabels[Surveying.ResourceIds.GetInt(20388)]);
+            int bp5 = freqs2.Add(Labels[Surveying.ResourceIds.GetInt(20376)]);
+            int bp6 = freqs2.Add(Labels[Surveying.ResourceIds.GetInt(20380)]);
+            int bp7 = freqs2.Add(Labels[Surveying.ResourceIds.GetInt(20384)]);
+            int bp8 = freqs2.Add(Labels[Surveying.ResourceIds.GetInt(20388)]);
             // Obtiene la posición de la frecuencia seleccionada
             int defaultPos3 = FrequencyToIndex2(nmeaOutput.GSA);
             // Caption del widget
