@@ -39,7 +39,7 @@ namespace XPAD.Stakeout {
       // depend on IsLandscape and the display metrics read during this call.
       LockOrientation();
 
-      menuStrings = LanguageManager.LoadStrings (GlobalStrings);
+      labels = LanguageManager.LoadStrings (GlobalStrings);
       resultCallback = ActivityCallback.Off;
       isReady = ResourceIds.GetInt(241873) != 0;
 
@@ -218,11 +218,11 @@ namespace XPAD.Stakeout {
       SetContentView( Resource.Layout.GPSStakeout );
 
       if (stakeoutMode == ObjectStakeoutMode.OffsetObject) 
-        base.AppBar.Title = menuStrings[15];
+        base.AppBar.Title = labels[15];
       else if (stakeoutMode == ObjectStakeoutMode.SlopeObject || stakeoutMode == ObjectStakeoutMode.BanquetObject) 
-        base.AppBar.Title = menuStrings[29];
+        base.AppBar.Title = labels[29];
       else 
-        base.AppBar.Title = menuStrings[69];
+        base.AppBar.Title = labels[69];
         
       // The title has been set before this toolbar button is added; the button opens battery
       // information.
@@ -231,13 +231,13 @@ namespace XPAD.Stakeout {
       backButton.Click += OnBatteryInfoClick;
 
       base.BottomBar.AddButton(BottomBarButton.Cancel, GlobalCancel);
-      base.BottomBar.AddButton((BottomBarButton)ResourceIds.GetInt(242409), menuStrings[ResourceIds.GetInt(242413)],
+      base.BottomBar.AddButton((BottomBarButton)ResourceIds.GetInt(242409), labels[ResourceIds.GetInt(242413)],
                                (ViewStates)ResourceIds.GetInt(242417), ResourceIds.GetInt(242421));
-      base.BottomBar.AddButtonWithImage(ResourceIds.GetInt(242425), menuStrings[ResourceIds.GetInt(242429)],
+      base.BottomBar.AddButtonWithImage(ResourceIds.GetInt(242425), labels[ResourceIds.GetInt(242429)],
                                         (ViewStates)ResourceIds.GetInt(242433), ResourceIds.GetInt(242437));
-      base.BottomBar.AddButtonWithImage(ResourceIds.GetInt(242441), menuStrings[ResourceIds.GetInt(242445)],
+      base.BottomBar.AddButtonWithImage(ResourceIds.GetInt(242441), labels[ResourceIds.GetInt(242445)],
                                         (ViewStates)ResourceIds.GetInt(242449), ResourceIds.GetInt(242453));
-      base.BottomBar.AddButtonWithImage(ResourceIds.GetInt(242457), menuStrings[ResourceIds.GetInt(242461)],
+      base.BottomBar.AddButtonWithImage(ResourceIds.GetInt(242457), labels[ResourceIds.GetInt(242461)],
                                         (ViewStates)ResourceIds.GetInt(242465), ResourceIds.GetInt(242469));
       
       base.BottomBar.RegisterBarListener(this);
@@ -472,7 +472,7 @@ namespace XPAD.Stakeout {
     pp.AddRule (LayoutRules.AlignParentTop);
     pp.AddRule (LayoutRules.AlignParentRight);
     distanceLabel.LayoutParameters = pp;
-    distanceLabel.Text = menuStrings[23];
+    distanceLabel.Text = labels[23];
     distanceLabel.Id = Resource.Id.tvSurfaceTitle;   
     surfaceInfo.AddView (distanceLabel);
 
@@ -501,7 +501,7 @@ namespace XPAD.Stakeout {
     pp.AddRule (LayoutRules.Below, Resource.Id.tvRefPointTitle);
     pp.AddRule (LayoutRules.AlignParentLeft);
     captionText.LayoutParameters = pp;
-    captionText.Text = menuStrings[24];
+    captionText.Text = labels[24];
     captionText.Id = Resource.Id.tvRefPointName;
     surfaceInfo.AddView (captionText);
 

@@ -33,10 +33,10 @@ namespace XPAD.Stakeout
                     if (heightValue.IsValue)
                     {
                         string[] parts = new string[ResourceIds.GetInt(246005)];
-                        parts[ResourceIds.GetInt(246009)] = menuStrings[ResourceIds.GetInt(246013)];
+                        parts[ResourceIds.GetInt(246009)] = labels[ResourceIds.GetInt(246013)];
                         parts[ResourceIds.GetInt(246017)] = session.LineStore.FormatAngle(heightValue.Value);
                         parts[ResourceIds.GetInt(246021)] = StringTable.GetString2(435);
-                        parts[ResourceIds.GetInt(246025)] = menuStrings[ResourceIds.GetInt(246029)];
+                        parts[ResourceIds.GetInt(246025)] = labels[ResourceIds.GetInt(246029)];
                         parts[ResourceIds.GetInt(246033)] = session.LineStore.FormatName(axisOffset);
                         distanceLabel.Text = string.Concat(parts);
                         distanceLabel.Measure(distanceLabel.MeasuredWidth, distanceLabel.MeasuredHeight);

@@ -70,31 +70,31 @@ namespace XPAD.Stakeout
 			// stakeout mode fits, so the menu length and positions can change between calls.
 			if (LicenseManager.IsFeatureSix() && (int)stakeoutMode == ResourceIds.GetInt(244081))
 			{
-				_actions.Add(new QuickAction(menuStrings[ResourceIds.GetInt(244085)], (long)ResourceIds.GetInt(244089)));
+				_actions.Add(new QuickAction(labels[ResourceIds.GetInt(244085)], (long)ResourceIds.GetInt(244089)));
 
 			}
-			_actions.Add(new QuickAction(menuStrings[ResourceIds.GetInt(244093)], (long)ResourceIds.GetInt(244097)));
+			_actions.Add(new QuickAction(labels[ResourceIds.GetInt(244093)], (long)ResourceIds.GetInt(244097)));
 			if (MainActivity.AppActivity.JobSurveyDataEnabled() )
 			{
-				_actions.Add(new QuickAction(menuStrings[ResourceIds.GetInt(244101)], (long)ResourceIds.GetInt(244105)));
+				_actions.Add(new QuickAction(labels[ResourceIds.GetInt(244101)], (long)ResourceIds.GetInt(244105)));
 			}
-			_actions.Add(new QuickAction(menuStrings[ResourceIds.GetInt(244109)], (long)ResourceIds.GetInt(244113)));
+			_actions.Add(new QuickAction(labels[ResourceIds.GetInt(244109)], (long)ResourceIds.GetInt(244113)));
 			if (LicenseManager.IsFeatureFour() && (int)stakeoutMode != ResourceIds.GetInt(244117) && (int)stakeoutMode != ResourceIds.GetInt(244121) )
 			{
 				// When a reference surface is active, its catalog name is shown in the label
 				// instead of the plain text.
 				if (!session.SurveyConfig.IsReferenceSurface)
 				{
-					_actions.Add(new QuickAction(menuStrings[ResourceIds.GetInt(244125)] + StringTable.GetString2(435) + menuStrings[ResourceIds.GetInt(244129)], (long)ResourceIds.GetInt(244133)));
+					_actions.Add(new QuickAction(labels[ResourceIds.GetInt(244125)] + StringTable.GetString2(435) + labels[ResourceIds.GetInt(244129)], (long)ResourceIds.GetInt(244133)));
 
 				}
 				else
 				{
-					_actions.Add(new QuickAction(menuStrings[ResourceIds.GetInt(244137)] + StringTable.GetString2(435) + session.Surfaces.GetSurfaceName(session.SurveyConfig.ReferenceSurfaceID), (long)ResourceIds.GetInt(244141)));
+					_actions.Add(new QuickAction(labels[ResourceIds.GetInt(244137)] + StringTable.GetString2(435) + session.Surfaces.GetSurfaceName(session.SurveyConfig.ReferenceSurfaceID), (long)ResourceIds.GetInt(244141)));
 
 				}
 			}
-			MIRITIA.Components.UI.Dialogs.DialogMenuList(this, menuStrings[ResourceIds.GetInt(244145)], _actions, ResourceIds.GetInt(244149) != 0, ResourceIds.GetInt(244153) != 0, (int)this.Resources.GetDimension(ResourceIds.GetInt(244157)), OnMainMenuItemClick);
+			MIRITIA.Components.UI.Dialogs.DialogMenuList(this, labels[ResourceIds.GetInt(244145)], _actions, ResourceIds.GetInt(244149) != 0, ResourceIds.GetInt(244153) != 0, (int)this.Resources.GetDimension(ResourceIds.GetInt(244157)), OnMainMenuItemClick);
 		}
 		
 		private void OnMainMenuItemClick(int index)
@@ -146,11 +146,11 @@ namespace XPAD.Stakeout
 		private void ShowReferenceMenu()
 		{
 			List<QuickAction> _actions = new List<QuickAction>();
-			_actions.Add(new QuickAction(menuStrings[ResourceIds.GetInt(244197)], (long)ResourceIds.GetInt(244201)));
-			_actions.Add(new QuickAction(menuStrings[ResourceIds.GetInt(244205)], (long)ResourceIds.GetInt(244209)));
-			_actions.Add(new QuickAction(menuStrings[ResourceIds.GetInt(244213)], (long)ResourceIds.GetInt(244217)));
-			_actions.Add(new QuickAction(menuStrings[ResourceIds.GetInt(244221)], (long)ResourceIds.GetInt(244225)));
-			MIRITIA.Components.UI.Dialogs.DialogMenuList(this, menuStrings[ResourceIds.GetInt(244229)], _actions, ResourceIds.GetInt(244233) != 0, ResourceIds.GetInt(244237) != 0, (int)this.Resources.GetDimension(ResourceIds.GetInt(244241)), OnAxisMenuItemClick);
+			_actions.Add(new QuickAction(labels[ResourceIds.GetInt(244197)], (long)ResourceIds.GetInt(244201)));
+			_actions.Add(new QuickAction(labels[ResourceIds.GetInt(244205)], (long)ResourceIds.GetInt(244209)));
+			_actions.Add(new QuickAction(labels[ResourceIds.GetInt(244213)], (long)ResourceIds.GetInt(244217)));
+			_actions.Add(new QuickAction(labels[ResourceIds.GetInt(244221)], (long)ResourceIds.GetInt(244225)));
+			MIRITIA.Components.UI.Dialogs.DialogMenuList(this, labels[ResourceIds.GetInt(244229)], _actions, ResourceIds.GetInt(244233) != 0, ResourceIds.GetInt(244237) != 0, (int)this.Resources.GetDimension(ResourceIds.GetInt(244241)), OnAxisMenuItemClick);
 
 		}
 		private void OnAxisMenuItemClick(int index)
@@ -221,9 +221,9 @@ namespace XPAD.Stakeout
 			azimuthValue.IsValue = ResourceIds.GetInt(244301) != 0;
 			azimuthValue.Value = ResourceIds.GetDouble(244305);
 			List <QuickAction> _actions = new List<QuickAction>();
-			_actions.Add(new QuickAction(this.Resources.GetDrawable(ResourceIds.GetInt(244313)), menuStrings[ResourceIds.GetInt(244317)], (long)ResourceIds.GetInt(244321)));
-			_actions.Add(new QuickAction(this.Resources.GetDrawable(ResourceIds.GetInt(244325)), menuStrings[ResourceIds.GetInt(244329)], (long)ResourceIds.GetInt(244333)));
-			MIRITIA.Components.UI.Dialogs.DialogMenuList(this, menuStrings[ResourceIds.GetInt(244337)], _actions, ResourceIds.GetInt(244341) != 0, ResourceIds.GetInt(244345) != 0, this.Resources.GetDimensionPixelSize(ResourceIds.GetInt(244349)), OnReferenceMenuItemClick);
+			_actions.Add(new QuickAction(this.Resources.GetDrawable(ResourceIds.GetInt(244313)), labels[ResourceIds.GetInt(244317)], (long)ResourceIds.GetInt(244321)));
+			_actions.Add(new QuickAction(this.Resources.GetDrawable(ResourceIds.GetInt(244325)), labels[ResourceIds.GetInt(244329)], (long)ResourceIds.GetInt(244333)));
+			MIRITIA.Components.UI.Dialogs.DialogMenuList(this, labels[ResourceIds.GetInt(244337)], _actions, ResourceIds.GetInt(244341) != 0, ResourceIds.GetInt(244345) != 0, this.Resources.GetDimensionPixelSize(ResourceIds.GetInt(244349)), OnReferenceMenuItemClick);
 		}
 		/// <summary>
 		/// Menu indices are taken relative to a base value, so cases 0 to 2 are the first three

@@ -57,11 +57,11 @@ namespace XPAD.Stakeout
                     {
                         // The user's answer goes to ForceStore, which stores only for the
                         // accepting button and otherwise just resets hasFix.
-                        MessageInformationYesNo(this, "", menuStrings[ResourceIds.GetInt(246293)] + Common.CRCR +
+                        MessageInformationYesNo(this, "", labels[ResourceIds.GetInt(246293)] + Common.CRCR +
                                                                  session.LineStore.FormatSlope(Math.Abs(slopeDelta.Value)) +
                                                                  StringTable.GetString2(2669) + session.LineStore.FormatSlope(temp) +
                                                                  StringTable.GetString2(2681) + Common.CRCR +
-                                                                 menuStrings[ResourceIds.GetInt(246325)], ForceStore);
+                                                                 labels[ResourceIds.GetInt(246325)], ForceStore);
                     }
                     else
                     {
@@ -82,14 +82,14 @@ namespace XPAD.Stakeout
                     {
                         // Distance and height are both out of tolerance: one message lists both;
                         // the following checks are skipped by the return.
-                        MessageInformationYesNo(this, "", menuStrings[ResourceIds.GetInt(246341)] + Common.CRCR +
+                        MessageInformationYesNo(this, "", labels[ResourceIds.GetInt(246341)] + Common.CRCR +
                                                                  session.LineStore.FormatName(Math.Abs(targetDistance)) +
                                                                  StringTable.GetString2(2669) + session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance) +
                                                                  StringTable.GetString2(2681) + Common.CRCR +
                                                                  session.LineStore.FormatHeight(elevationDelta.Value) +
                                                                  StringTable.GetString2(2669) + session.LineStore.FormatHeight(session.SurveyConfig.ElevTolerance) +
                                                                  StringTable.GetString2(2681) + Common.CRCR +
-                                                                 menuStrings[ResourceIds.GetInt(246393)],
+                                                                 labels[ResourceIds.GetInt(246393)],
                                                                  ForceStore);
                         // Without this return the distance-only message would be shown as well for
                         // the same measurement.
@@ -102,11 +102,11 @@ namespace XPAD.Stakeout
                 {
                     // Reached when the distance is out of tolerance and the height is in tolerance
                     // or has no value.
-                    MessageInformationYesNo(this, "", menuStrings[ResourceIds.GetInt(246405)] + Common.CRCR +
+                    MessageInformationYesNo(this, "", labels[ResourceIds.GetInt(246405)] + Common.CRCR +
                                                              session.LineStore.FormatName(Math.Abs(targetDistance)) +
                                                              StringTable.GetString2(2669) + session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance) +
                                                              StringTable.GetString2(2681) + Common.CRCR +
-                                                             menuStrings[ResourceIds.GetInt(246437)],
+                                                             labels[ResourceIds.GetInt(246437)],
                                                              ForceStore);
                     return;
                 }
@@ -118,11 +118,11 @@ namespace XPAD.Stakeout
                     // storing.
                     if (Math.Abs(elevationDelta.Value) > session.SurveyConfig.ElevTolerance)
                     {
-                        MessageInformationYesNo(this, "", menuStrings[ResourceIds.GetInt(246449)] + Common.CRCR +
+                        MessageInformationYesNo(this, "", labels[ResourceIds.GetInt(246449)] + Common.CRCR +
                                                                  session.LineStore.FormatHeight(elevationDelta.Value) +
                                                                  StringTable.GetString2(2669) + session.LineStore.FormatHeight(session.SurveyConfig.ElevTolerance) +
                                                                  StringTable.GetString2(2681) + Common.CRCR +
-                                                                 menuStrings[ResourceIds.GetInt(246481)],
+                                                                 labels[ResourceIds.GetInt(246481)],
                                                                  ForceStore);
                         return;
                     }

@@ -244,7 +244,7 @@ namespace XPAD.Stakeout
         /// </summary>
         System.Timers.Timer timerStatusChecker = null;
         private EBubbleClick bubbleClick;
-        private string[] menuStrings;
+        private string[] labels;
 
         /// <summary>
         /// These ids are read once, when the instance is created, as field initializers. Reading

@@ -29,7 +29,7 @@ namespace XPAD.Stakeout
             // depend on whether the device is in landscape at this moment.
             LockOrientation();
             
-			menuLabels = MIRITIA.LanguageManager.LoadStrings(ResourceIds.GetInt(156423));
+			labels = MIRITIA.LanguageManager.LoadStrings(ResourceIds.GetInt(156423));
 			activeView = (ActiveViewKind)ResourceIds.GetInt(156427);
 			isStakeoutActive = ResourceIds.GetInt(156431) != 0;
 			session = MainActivity.AppActivity.Document;
@@ -198,20 +198,20 @@ namespace XPAD.Stakeout
 			// All FindViewById calls below depend on this layout having been set first.
 			SetContentView(ResourceIds.GetInt(156751));
 
-			AppBar.Title = menuLabels[ResourceIds.GetInt(156755)];
+			AppBar.Title = labels[ResourceIds.GetInt(156755)];
 			primaryImageButton = AppBar.AddNotifyButton(ResourceIds.GetInt(156759), ResourceIds.GetInt(156763), (ToolBar.SeparatorType)ResourceIds.GetInt(156767), ResourceIds.GetInt(156771));
 			primaryImageButton.Click += new EventHandler(OnBatteryInfoClicked);
 
 			BottomBar.AddButton((BottomBarButton)ResourceIds.GetInt(156775), ResourceIds.GetInt(156779));
-            BottomBar.AddButton((BottomBarButton)ResourceIds.GetInt(156783), menuLabels[ResourceIds.GetInt(156787)], (ViewStates)ResourceIds.GetInt(156791), ResourceIds.GetInt(156795));
-			BottomBar.AddButtonWithImage(ResourceIds.GetInt(156799), menuLabels[ResourceIds.GetInt(156803)], (ViewStates)ResourceIds.GetInt(156807), ResourceIds.GetInt(156811));
+            BottomBar.AddButton((BottomBarButton)ResourceIds.GetInt(156783), labels[ResourceIds.GetInt(156787)], (ViewStates)ResourceIds.GetInt(156791), ResourceIds.GetInt(156795));
+			BottomBar.AddButtonWithImage(ResourceIds.GetInt(156799), labels[ResourceIds.GetInt(156803)], (ViewStates)ResourceIds.GetInt(156807), ResourceIds.GetInt(156811));
 			// The bottom-bar button tied to point selection is hidden when there is no temporary
 			// topo point, matching the text-label branch further down.
 			if (selectedTopoPoint == null)
 				BottomBar.SetButtonVisibility(ResourceIds.GetInt(156815), (ViewStates)ResourceIds.GetInt(156819));
 			
-			BottomBar.AddButtonWithImage(ResourceIds.GetInt(156823), menuLabels[ResourceIds.GetInt(156827)], (ViewStates)ResourceIds.GetInt(156831), ResourceIds.GetInt(156835));
-			BottomBar.AddButtonWithImage(ResourceIds.GetInt(156839), menuLabels[ResourceIds.GetInt(156843)], (ViewStates)ResourceIds.GetInt(156847), ResourceIds.GetInt(156851));
+			BottomBar.AddButtonWithImage(ResourceIds.GetInt(156823), labels[ResourceIds.GetInt(156827)], (ViewStates)ResourceIds.GetInt(156831), ResourceIds.GetInt(156835));
+			BottomBar.AddButtonWithImage(ResourceIds.GetInt(156839), labels[ResourceIds.GetInt(156843)], (ViewStates)ResourceIds.GetInt(156847), ResourceIds.GetInt(156851));
 
 			BottomBar.RegisterBarListener(this);
 

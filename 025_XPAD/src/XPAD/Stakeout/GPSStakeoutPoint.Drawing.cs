@@ -283,27 +283,27 @@ namespace XPAD.Stakeout
             // Menu entries are added conditionally, so their positions shift; OnMenuItemClick
             // matches on the id passed with each entry, not on its position.
             List<QuickAction> actions = new List<QuickAction>();
-            actions.Add(new QuickAction(menuLabels[ResourceIds.GetInt(157683)], ResourceIds.GetInt(157687)));
+            actions.Add(new QuickAction(labels[ResourceIds.GetInt(157683)], ResourceIds.GetInt(157687)));
             if (MainActivity.AppActivity.JobSurveyDataEnabled())
             {
-                actions.Add(new QuickAction(menuLabels[ResourceIds.GetInt(157691)], ResourceIds.GetInt(157695)));
+                actions.Add(new QuickAction(labels[ResourceIds.GetInt(157691)], ResourceIds.GetInt(157695)));
             }
-            actions.Add(new QuickAction(menuLabels[ResourceIds.GetInt(157699)], ResourceIds.GetInt(157703)));
+            actions.Add(new QuickAction(labels[ResourceIds.GetInt(157699)], ResourceIds.GetInt(157703)));
             if (LicenseManager.IsFeatureFour())
             {
                 if (!session.SurveyConfig.IsReferenceSurface)
                 {
                     // Without a reference surface the entry shows a fixed label; with one it shows
                     // the name of the selected surface.
-                    actions.Add(new QuickAction(string.Concat(menuLabels[ResourceIds.GetInt(157707)], StringTable.GetString2(435), menuLabels[ResourceIds.GetInt(157711)]), ResourceIds.GetInt(157715)));
+                    actions.Add(new QuickAction(string.Concat(labels[ResourceIds.GetInt(157707)], StringTable.GetString2(435), labels[ResourceIds.GetInt(157711)]), ResourceIds.GetInt(157715)));
                 }
                 else
                 {
-                    actions.Add(new QuickAction(string.Concat(menuLabels[ResourceIds.GetInt(157719)], StringTable.GetString2(435),
+                    actions.Add(new QuickAction(string.Concat(labels[ResourceIds.GetInt(157719)], StringTable.GetString2(435),
                         session.Surfaces.GetSurfaceName(session.SurveyConfig.ReferenceSurfaceID)), ResourceIds.GetInt(157723)));
                 }
             }
-            MIRITIA.Components.UI.Dialogs.DialogMenuList(this, menuLabels[ResourceIds.GetInt(157727)], actions,
+            MIRITIA.Components.UI.Dialogs.DialogMenuList(this, labels[ResourceIds.GetInt(157727)], actions,
                 ResourceIds.GetInt(157731) != 0, ResourceIds.GetInt(157735) != 0,
                 (int)Resources.GetDimension(ResourceIds.GetInt(157739)),
                 new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(OnMenuItemClick));

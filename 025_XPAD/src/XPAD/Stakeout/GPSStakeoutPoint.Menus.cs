@@ -33,12 +33,12 @@ namespace XPAD.Stakeout
          // The menu acts on the selected point, so nothing is shown when no point is selected.
          if (selectedTopoPoint != null)
          {
-            actions.Add(new QuickAction(menuLabels[ResourceIds.GetInt(157767)], (long)ResourceIds.GetInt(157771)));
-            actions.Add(new QuickAction(menuLabels[ResourceIds.GetInt(157775)], (long)ResourceIds.GetInt(157779)));
-            actions.Add(new QuickAction(menuLabels[ResourceIds.GetInt(157783)], (long)ResourceIds.GetInt(157787)));
-            actions.Add(new QuickAction(menuLabels[ResourceIds.GetInt(157791)], (long)ResourceIds.GetInt(157795)));
-            actions.Add(new QuickAction(menuLabels[ResourceIds.GetInt(157799)], (long)ResourceIds.GetInt(157803)));
-            Dialogs.DialogMenuList(this, menuLabels[ResourceIds.GetInt(157807)], actions, ResourceIds.GetInt(157811) != 0, ResourceIds.GetInt(157815) != 0, (int)Resources.GetDimension(ResourceIds.GetInt(157819)), OnPointMenuItemClick);
+            actions.Add(new QuickAction(labels[ResourceIds.GetInt(157767)], (long)ResourceIds.GetInt(157771)));
+            actions.Add(new QuickAction(labels[ResourceIds.GetInt(157775)], (long)ResourceIds.GetInt(157779)));
+            actions.Add(new QuickAction(labels[ResourceIds.GetInt(157783)], (long)ResourceIds.GetInt(157787)));
+            actions.Add(new QuickAction(labels[ResourceIds.GetInt(157791)], (long)ResourceIds.GetInt(157795)));
+            actions.Add(new QuickAction(labels[ResourceIds.GetInt(157799)], (long)ResourceIds.GetInt(157803)));
+            Dialogs.DialogMenuList(this, labels[ResourceIds.GetInt(157807)], actions, ResourceIds.GetInt(157811) != 0, ResourceIds.GetInt(157815) != 0, (int)Resources.GetDimension(ResourceIds.GetInt(157819)), OnPointMenuItemClick);
          }
       }
 
@@ -80,7 +80,7 @@ namespace XPAD.Stakeout
                }
                else
                {
-                  MIRITIA.Messages.MessageWarningOK(this, "", menuLabels[ResourceIds.GetInt(157859)]);
+                  MIRITIA.Messages.MessageWarningOK(this, "", labels[ResourceIds.GetInt(157859)]);
                }
             }
          }
@@ -151,19 +151,19 @@ namespace XPAD.Stakeout
          azimuthOffset.Value = ResourceIds.GetDouble(157903);
          String[] _aa = new String[ResourceIds.GetInt(157911)];
 
-         _aa[ResourceIds.GetInt(157915)] = menuLabels[ResourceIds.GetInt(157919)];
-         _aa[ResourceIds.GetInt(157923)] = menuLabels[ResourceIds.GetInt(157927)];
+         _aa[ResourceIds.GetInt(157915)] = labels[ResourceIds.GetInt(157919)];
+         _aa[ResourceIds.GetInt(157923)] = labels[ResourceIds.GetInt(157927)];
          // The third entry names the reference point only when it is usable. Otherwise it shows a
          // placeholder label, and choosing it opens the source menu.
          if ((referencePoint != null) && ((selectedTopoPoint == null) || (referencePoint.Id != selectedTopoPoint.Id)))
          {
-            _aa[ResourceIds.GetInt(157931)] = menuLabels[ResourceIds.GetInt(157935)] + StringTable.GetString2(435) + referencePoint.PointName;
+            _aa[ResourceIds.GetInt(157931)] = labels[ResourceIds.GetInt(157935)] + StringTable.GetString2(435) + referencePoint.PointName;
          }
          else
          {
-            _aa[ResourceIds.GetInt(157939)] = menuLabels[ResourceIds.GetInt(157943)] + StringTable.GetString2(435) + menuLabels[ResourceIds.GetInt(157947)];
+            _aa[ResourceIds.GetInt(157939)] = labels[ResourceIds.GetInt(157943)] + StringTable.GetString2(435) + labels[ResourceIds.GetInt(157947)];
          }
-         _aa[ResourceIds.GetInt(157951)] = menuLabels[ResourceIds.GetInt(157955)];
+         _aa[ResourceIds.GetInt(157951)] = labels[ResourceIds.GetInt(157955)];
 
          Int32 _i;
 
@@ -182,7 +182,7 @@ namespace XPAD.Stakeout
             _i = ResourceIds.GetInt(157975);
          }
 
-         Messages.MessageSingleChoiceList(this, (Messages.DialogButton)ResourceIds.GetInt(157979), menuLabels[ResourceIds.GetInt(157983)], _aa, _i, OnReferenceChoiceClick);
+         Messages.MessageSingleChoiceList(this, (Messages.DialogButton)ResourceIds.GetInt(157979), labels[ResourceIds.GetInt(157983)], _aa, _i, OnReferenceChoiceClick);
       }
 
       private void OnReferenceChoiceClick(Messages.DialogButton pButton, Int32 pResInt)
@@ -231,13 +231,13 @@ namespace XPAD.Stakeout
       {
          List<QuickAction> actions = new List<QuickAction>();
 
-         actions.Add(new QuickAction(Resources.GetDrawable(ResourceIds.GetInt(158011)), menuLabels[ResourceIds.GetInt(158015)], (long)ResourceIds.GetInt(158019)));
-         actions.Add(new QuickAction(Resources.GetDrawable(ResourceIds.GetInt(158023)), menuLabels[ResourceIds.GetInt(158027)], (long)ResourceIds.GetInt(158031)));
-         actions.Add(new QuickAction(Resources.GetDrawable(ResourceIds.GetInt(158035)), menuLabels[ResourceIds.GetInt(158039)], (long)ResourceIds.GetInt(158043)));
+         actions.Add(new QuickAction(Resources.GetDrawable(ResourceIds.GetInt(158011)), labels[ResourceIds.GetInt(158015)], (long)ResourceIds.GetInt(158019)));
+         actions.Add(new QuickAction(Resources.GetDrawable(ResourceIds.GetInt(158023)), labels[ResourceIds.GetInt(158027)], (long)ResourceIds.GetInt(158031)));
+         actions.Add(new QuickAction(Resources.GetDrawable(ResourceIds.GetInt(158035)), labels[ResourceIds.GetInt(158039)], (long)ResourceIds.GetInt(158043)));
 
          if (actions.Count > ResourceIds.GetInt(158047))
          {
-            Dialogs.DialogMenuList(this, menuLabels[ResourceIds.GetInt(158051)], actions, ResourceIds.GetInt(158055) != 0, ResourceIds.GetInt(158059) != 0, Resources.GetDimensionPixelSize(ResourceIds.GetInt(158063)), OnNextPointSourceClick);
+            Dialogs.DialogMenuList(this, labels[ResourceIds.GetInt(158051)], actions, ResourceIds.GetInt(158055) != 0, ResourceIds.GetInt(158059) != 0, Resources.GetDimensionPixelSize(ResourceIds.GetInt(158063)), OnNextPointSourceClick);
          }
       }
 
@@ -294,7 +294,7 @@ namespace XPAD.Stakeout
                   {
                      // Using the staked point as its own reference is refused. ReferenceGPS and
                      // the panel stay as they were.
-                     Messages.MessageWarningOK(this, AppBar.Title, menuLabels[ResourceIds.GetInt(158103)]);
+                     Messages.MessageWarningOK(this, AppBar.Title, labels[ResourceIds.GetInt(158103)]);
                   }
                   else
                   {

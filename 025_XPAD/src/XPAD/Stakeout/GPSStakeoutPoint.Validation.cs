@@ -52,12 +52,12 @@ namespace XPAD.Stakeout
                 {
                     Messages.MessageInformationYesNo(this, "", 
                         string.Concat(new string[] {
-                            menuLabels[ResourceIds.GetInt(159059)], Common.CRCR,
+                            labels[ResourceIds.GetInt(159059)], Common.CRCR,
                             session.LineStore.FormatName(horizontalDistance), StringTable.GetString2(2669),
                             session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance), StringTable.GetString2(2681), Common.CRCR,
                             session.LineStore.FormatHeight(elevationDifference.Value), StringTable.GetString2(2669),
                             session.LineStore.FormatHeight(session.SurveyConfig.ElevTolerance), StringTable.GetString2(2681), Common.CRCR,
-                            menuLabels[ResourceIds.GetInt(159111)] }), ForceStore);
+                            labels[ResourceIds.GetInt(159111)] }), ForceStore);
                     // Each prompt hands ForceStore as the callback and returns, so storing happens
                     // only after the user answers. Without the return, the next check would open a
                     // second dialog.
@@ -70,10 +70,10 @@ namespace XPAD.Stakeout
             {
                 Messages.MessageInformationYesNo(this, "", 
                     string.Concat(new string[] {
-                        menuLabels[ResourceIds.GetInt(159123)], Common.CRCR,
+                        labels[ResourceIds.GetInt(159123)], Common.CRCR,
                         session.LineStore.FormatName(horizontalDistance), StringTable.GetString2(2669),
                         session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance), StringTable.GetString2(2681), Common.CRCR,
-                        menuLabels[ResourceIds.GetInt(159155)] }), ForceStore);
+                        labels[ResourceIds.GetInt(159155)] }), ForceStore);
                 return; 
             }
             // This is reached only when the distance is inside tolerance. An invalid height never
@@ -84,10 +84,10 @@ namespace XPAD.Stakeout
                 {
                     Messages.MessageInformationYesNo(this, "", 
                         string.Concat(new string[] {
-                            menuLabels[ResourceIds.GetInt(159167)], Common.CRCR,
+                            labels[ResourceIds.GetInt(159167)], Common.CRCR,
                             session.LineStore.FormatHeight(elevationDifference.Value), StringTable.GetString2(2669),
                             session.LineStore.FormatHeight(session.SurveyConfig.ElevTolerance), StringTable.GetString2(2681), Common.CRCR,
-                            menuLabels[ResourceIds.GetInt(159199)] }), ForceStore);
+                            labels[ResourceIds.GetInt(159199)] }), ForceStore);
                     return;
                 }
             }
@@ -181,7 +181,7 @@ namespace XPAD.Stakeout
                 pointName = MainActivity.AppActivity.AppSettings.StakeoutPointName.Replace(StringTable.GetString2(28970), this.pointName);
                 // The description links the stored point back to the design point it was staked
                 // from.
-                pointDesc = menuLabels[ResourceIds.GetInt(159259)] + "#" + this.pointName;
+                pointDesc = labels[ResourceIds.GetInt(159259)] + "#" + this.pointName;
                 XPAD.Survey.TTopoPoint topoPoint;
                 // If the derived name already exists in the survey, the next name after it is used
                 // so that no point is overwritten. Only one step is taken; the result is not

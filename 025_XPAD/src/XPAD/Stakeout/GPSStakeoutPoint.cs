@@ -185,7 +185,7 @@ namespace XPAD.Stakeout
         private System.Timers.Timer refreshTimer;
 
         private EBubbleClick bubbleClick;
-        private string[] menuLabels;
+        private string[] labels;
 
 
         /// <summary>

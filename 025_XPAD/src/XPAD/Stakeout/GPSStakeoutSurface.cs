@@ -95,7 +95,7 @@ namespace XPAD.Stakeout
         double targetHeight;
         System.Timers.Timer timerPolling;
         EBubbleClick eBubbleClick;
-        string[] stringTable;
+        string[] labels;
 
         // Vocal info
         MediaPlayer slowServo;
@@ -124,7 +124,7 @@ namespace XPAD.Stakeout
 
             this.LockOrientation();
 
-            this.stringTable = MIRITIA.LanguageManager.LoadStrings(Resource.Array.strtblGPSStakeoutSurface);
+            this.labels = MIRITIA.LanguageManager.LoadStrings(Resource.Array.strtblGPSStakeoutSurface);
 
             destroyed = false;
             appDocument = MainActivity.AppActivity.Document;
@@ -163,7 +163,7 @@ namespace XPAD.Stakeout
             posWGS = new GPSPosition();
 
             this.SetContentView(Resource.Layout.layGPSStakeoutSurface);
-            this.AppBar.Title = this.stringTable[0];
+            this.AppBar.Title = this.labels[0];
 
             // App bar
             buttonBatteryGPSData = this.AppBar.AddNotifyButton(0, Resource.Drawable.bat_gps28, ToolBar.SeparatorType.None, 0);
@@ -171,10 +171,10 @@ namespace XPAD.Stakeout
 
             // Bottom bar
             this.BottomBar.AddButton((BottomBarButton)XDO_STAKEOUT_CONFIRM, Resource.Drawable.ic_back);
-            this.BottomBar.AddButton((BottomBarButton)XDO_STAKEOUT_INFO, this.stringTable[11], ViewStates.Visible, Resource.Drawable.ic_menu);
+            this.BottomBar.AddButton((BottomBarButton)XDO_STAKEOUT_INFO, this.labels[11], ViewStates.Visible, Resource.Drawable.ic_menu);
             this.BottomBar.AddButton((BottomBarButton)XDO_STAKEOUT_NEXT, Resource.Drawable.ic_separator);
-            this.BottomBar.AddButtonWithImage(XDO_STAKEOUT_NEXT, this.stringTable[12], ViewStates.Visible, Resource.Drawable.arrow_right48);
-            this.BottomBar.AddButtonWithImage(XDO_STAKEOUT_PREVIUS, this.stringTable[13], ViewStates.Gone, Resource.Drawable.ic_stop);
+            this.BottomBar.AddButtonWithImage(XDO_STAKEOUT_NEXT, this.labels[12], ViewStates.Visible, Resource.Drawable.arrow_right48);
+            this.BottomBar.AddButtonWithImage(XDO_STAKEOUT_PREVIUS, this.labels[13], ViewStates.Gone, Resource.Drawable.ic_stop);
             this.BottomBar.RegisterBarListener(this);
 
             // GPS data panel
@@ -1250,7 +1250,7 @@ namespace XPAD.Stakeout
                 txtPoint.StepIncrease = 0.1;
             }
             txtPoint.Value = targetHeight;
-            BaseDlgKeyboardActivity.SetDlgKeyboard(this.stringTable[14], txtPoint);
+            BaseDlgKeyboardActivity.SetDlgKeyboard(this.labels[14], txtPoint);
             Intent intent = new Intent(this, typeof(BaseDlgKeyboardActivity));
             this.StartActivityForResult(intent, requestEditBox);
         }
@@ -1282,19 +1282,19 @@ namespace XPAD.Stakeout
         {
             List<QuickAction> mi = new List<QuickAction>();
 
-            mi.Add(new QuickAction(this.stringTable[1], 0));
-            mi.Add(new QuickAction(this.stringTable[2], 1));
+            mi.Add(new QuickAction(this.labels[1], 0));
+            mi.Add(new QuickAction(this.labels[2], 1));
             if (fromMenu)
             {
-                mi.Add(new QuickAction(this.stringTable[3], 3));
+                mi.Add(new QuickAction(this.labels[3], 3));
             }
             else
             {
-                mi.Add(new QuickAction(this.stringTable[4], 3));
+                mi.Add(new QuickAction(this.labels[4], 3));
             }
-            mi.Add(new QuickAction(this.stringTable[5], 2));
+            mi.Add(new QuickAction(this.labels[5], 2));
 
-            MIRITIA.Components.UI.Dialogs.DialogMenuList(this, stringTable[16], mi, false, false, (int)this.Resources.GetDimension(Resource.Dimension.width_dialog_info_report),
+            MIRITIA.Components.UI.Dialogs.DialogMenuList(this, labels[16], mi, false, false, (int)this.Resources.GetDimension(Resource.Dimension.width_dialog_info_report),
                 new MIRITIA.Components.UI.Dialogs.DialogMenuListItemClick(
                    (itemID) =>
                    {
@@ -1486,7 +1486,7 @@ namespace XPAD.Stakeout
             {
                 measureIsDone = false;
                 displayPaused = false;
-                MIRITIA.Messages.MessageWarningOK(this, "", this.stringTable[18]);
+                MIRITIA.Messages.MessageWarningOK(this, "", this.labels[18]);
                 return;
             }
 
@@ -1505,7 +1505,7 @@ namespace XPAD.Stakeout
                 return;
             }
             displayPaused = false;
-            MIRITIA.Messages.MessageWarningOK(this, "", this.stringTable[19]);
+            MIRITIA.Messages.MessageWarningOK(this, "", this.labels[19]);
         }
 
         private void ConfirmPoint()
@@ -1559,7 +1559,7 @@ namespace XPAD.Stakeout
         {
             if (askSavePoint)
             {
-                MIRITIA.Messages.MessageInformationYesNo(this, this.stringTable[20], this.stringTable[21] + MIRITIA.Core.Common.CRCR + this.stringTable[22], new MIRITIA.Messages.MessageProc(OnSavePointAnswer));
+                MIRITIA.Messages.MessageInformationYesNo(this, this.labels[20], this.labels[21] + MIRITIA.Core.Common.CRCR + this.labels[22], new MIRITIA.Messages.MessageProc(OnSavePointAnswer));
                 return;
             }
             SaveStakeoutData();

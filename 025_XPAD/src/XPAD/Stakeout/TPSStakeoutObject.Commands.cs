@@ -108,7 +108,7 @@ private void DispatchCommand(int itemCode)
             if (turnTo != TPSTurnToPoint.None)
             {
                 WaitingDialogTask positioning = new WaitingDialogTask(
-                    (Context)this, AppBar.Title, VoiceMessages[(int)StakeoutStrings.TPS_Positioning],
+                    (Context)this, AppBar.Title, labels[(int)StakeoutStrings.TPS_Positioning],
                     new WaitingDialogTaskMainProc(this.PositionInBackground),
                     null);
 
@@ -219,22 +219,22 @@ private void DispatchCommand(int itemCode)
     {
         string[] btnManage = new string[5];  	      
 
-        btnManage[0] = VoiceMessages[(int)StakeoutStrings.Button_Unset_StakeOut] ;
-        btnManage[1] = VoiceMessages[(int)StakeoutStrings.Menu_Point_StakeOut_List];
-        btnManage[2] = VoiceMessages[(int)StakeoutStrings.Menu_Point_TakeOut_List] ;
+        btnManage[0] = labels[(int)StakeoutStrings.Button_Unset_StakeOut] ;
+        btnManage[1] = labels[(int)StakeoutStrings.Menu_Point_StakeOut_List];
+        btnManage[2] = labels[(int)StakeoutStrings.Menu_Point_TakeOut_List] ;
 
         if (TopoPoint != null)
         {
             // The point item shows the current target name, or a prompt when no point has been
             // chosen yet.
-            btnManage[3] = VoiceMessages[(int)StakeoutStrings.Button_StakeOut_Point] + ": " + TopoPoint.PointName;
+            btnManage[3] = labels[(int)StakeoutStrings.Button_StakeOut_Point] + ": " + TopoPoint.PointName;
         }
         else
         {
-            btnManage[3] = VoiceMessages[(int)StakeoutStrings.Button_StakeOut_Point] + ": " + VoiceMessages[(int)StakeoutStrings.Select_Point_StakeOut];
+            btnManage[3] = labels[(int)StakeoutStrings.Button_StakeOut_Point] + ": " + labels[(int)StakeoutStrings.Select_Point_StakeOut];
         }
 
-        btnManage[4] = VoiceMessages[Surveying.ResourceIds.GetInt(305377)];
+        btnManage[4] = labels[Surveying.ResourceIds.GetInt(305377)];
  
         int ty_s = -1;
 
@@ -258,7 +258,7 @@ private void DispatchCommand(int itemCode)
         Messages.MessageSingleChoiceList(
                     this, 
                     DialogButton.Cancel,
-                    VoiceMessages[(int)StakeoutStrings.Menu_Stake_Reference_Title],
+                    labels[(int)StakeoutStrings.Menu_Stake_Reference_Title],
                     btnManage,
                     ty_s,
                     this.OnReferenceChosen);
@@ -279,21 +279,21 @@ private void DispatchCommand(int itemCode)
             {
                 case (int)ReferenceMenuItem.HorizontalAngleZero:
                     session.SurveyConfig.ReferenceTPS = Survey.TTPSStakeoutReference.HorizontalAngleZero;
-                    Message = VoiceMessages[(int)StakeoutStrings.Menu_Stake_Reference_Azimuth];
+                    Message = labels[(int)StakeoutStrings.Menu_Stake_Reference_Azimuth];
                     break;
                 case (int)ReferenceMenuItem.SurfaceAxesLinearDeflection:
                     session.SurveyConfig.ReferenceTPS = Survey.TTPSStakeoutReference.SurfaceAxresLinearDeflection;
-                    Message = VoiceMessages[(int)StakeoutStrings.Menu_Stake_Reference_Linear];
+                    Message = labels[(int)StakeoutStrings.Menu_Stake_Reference_Linear];
                     break;
                 case (int)ReferenceMenuItem.SurfaceAxesAngularDeflection:
                     session.SurveyConfig.ReferenceTPS = Survey.TTPSStakeoutReference.SurfaceAxresAngularDeflection;
-                    Message = VoiceMessages[(int)StakeoutStrings.Menu_Stake_Reference_Angular];
+                    Message = labels[(int)StakeoutStrings.Menu_Stake_Reference_Angular];
                     break;
                 case (int)ReferenceMenuItem.Point:
                     if (TopoPoint != null)
                     {
                         session.SurveyConfig.ReferenceTPS = Survey.TTPSStakeoutReference.StakeOutPt;
-                        Message = VoiceMessages[(int)StakeoutStrings.Menu_Stake_Reference_Point];
+                        Message = labels[(int)StakeoutStrings.Menu_Stake_Reference_Point];
                     }
                     else
                     {
@@ -342,24 +342,24 @@ private void DispatchCommand(int itemCode)
 
         typeOfStakeoutList.Add(new QuickAction(
                                 this.Resources.GetDrawable(Resource.Drawable.menu_stakeout), 
-                                VoiceMessages[(int)StakeoutStrings.Menu_Point_StakeOut_CAD],
+                                labels[(int)StakeoutStrings.Menu_Point_StakeOut_CAD],
                                 (long)StakeoutMethod.CAD));
 
         typeOfStakeoutList.Add(new QuickAction(
                                 this.Resources.GetDrawable(Resource.Drawable.menu_stakeout), 
-                                VoiceMessages[(int)StakeoutStrings.Menu_Point_StakeOut_List],
+                                labels[(int)StakeoutStrings.Menu_Point_StakeOut_List],
                                 (long)StakeoutMethod.StakeOutList));
 
         typeOfStakeoutList.Add(new QuickAction(
                                     this.Resources.GetDrawable(Resource.Drawable.menu_stakeout), 
-                                    VoiceMessages[(int)StakeoutStrings.Menu_Point_TakeOut_List],
+                                    labels[(int)StakeoutStrings.Menu_Point_TakeOut_List],
                                     (long)StakeoutMethod.TakeOutList));
 
         if (typeOfStakeoutList.Count > 0)
         { 
             Dialogs.DialogMenuList(
                     this,
-                    VoiceMessages[(int)StakeoutStrings.Button_StakeOut_Point_Description],
+                    labels[(int)StakeoutStrings.Button_StakeOut_Point_Description],
                     typeOfStakeoutList,
                     false,
                     false, 

@@ -36,7 +36,7 @@ namespace XPAD.Stakeout
             base.OnCreate(bundle);
 
             LockOrientation();
-            VoiceMessages = LanguageManager.LoadStrings(ResourceIds.GetInt(302245));
+            labels = LanguageManager.LoadStrings(ResourceIds.GetInt(302245));
             Navigation = (StakeoutState)ResourceIds.GetInt(302249);
             IsLoaded = ResourceIds.GetInt(302253) != 0;
             session = MainActivity.AppActivity.Document;
@@ -194,27 +194,27 @@ namespace XPAD.Stakeout
             
             if ((int)stakeoutMode == ResourceIds.GetInt(302729))
             {
-                AppBar.Title = VoiceMessages[ResourceIds.GetInt(302733)];
+                AppBar.Title = labels[ResourceIds.GetInt(302733)];
             }
             else if ((int)stakeoutMode == ResourceIds.GetInt(302737) ||
                      (int)stakeoutMode == ResourceIds.GetInt(302741))
             {
-                AppBar.Title = VoiceMessages[ResourceIds.GetInt(302745)];
+                AppBar.Title = labels[ResourceIds.GetInt(302745)];
             }
             else
             {
-                AppBar.Title = VoiceMessages[ResourceIds.GetInt(302749)];
+                AppBar.Title = labels[ResourceIds.GetInt(302749)];
             }
 
             BackButton = AppBar.AddNotifyButton(ResourceIds.GetInt(302753), ResourceIds.GetInt(302757), (MIRITIA.Components.UI.ToolBar.SeparatorType)ResourceIds.GetInt(302761), ResourceIds.GetInt(302765));
             BackButton.Click += OpenBatteryActivity;
               
             BottomBar.AddButton((BottomBarButton)ResourceIds.GetInt(302769), ResourceIds.GetInt(302773));
-            BottomBar.AddButton((BottomBarButton)ResourceIds.GetInt(302777), VoiceMessages[ResourceIds.GetInt(302781)], (ViewStates)ResourceIds.GetInt(302785), ResourceIds.GetInt(302789));
-            BottomBar.AddButtonWithImage(ResourceIds.GetInt(302793), VoiceMessages[ResourceIds.GetInt(302797)], (ViewStates)ResourceIds.GetInt(302801), ResourceIds.GetInt(302805));
-            BottomBar.AddButtonWithImage(ResourceIds.GetInt(302809), VoiceMessages[ResourceIds.GetInt(302813)], (ViewStates)ResourceIds.GetInt(302817), ResourceIds.GetInt(302821));
-            BottomBar.AddButtonWithImage(ResourceIds.GetInt(302825), VoiceMessages[ResourceIds.GetInt(302829)], (ViewStates)ResourceIds.GetInt(302833), ResourceIds.GetInt(302837));
-            BottomBar.AddButtonWithImage(ResourceIds.GetInt(302841), VoiceMessages[ResourceIds.GetInt(302845)], (ViewStates)ResourceIds.GetInt(302849), ResourceIds.GetInt(302853));
+            BottomBar.AddButton((BottomBarButton)ResourceIds.GetInt(302777), labels[ResourceIds.GetInt(302781)], (ViewStates)ResourceIds.GetInt(302785), ResourceIds.GetInt(302789));
+            BottomBar.AddButtonWithImage(ResourceIds.GetInt(302793), labels[ResourceIds.GetInt(302797)], (ViewStates)ResourceIds.GetInt(302801), ResourceIds.GetInt(302805));
+            BottomBar.AddButtonWithImage(ResourceIds.GetInt(302809), labels[ResourceIds.GetInt(302813)], (ViewStates)ResourceIds.GetInt(302817), ResourceIds.GetInt(302821));
+            BottomBar.AddButtonWithImage(ResourceIds.GetInt(302825), labels[ResourceIds.GetInt(302829)], (ViewStates)ResourceIds.GetInt(302833), ResourceIds.GetInt(302837));
+            BottomBar.AddButtonWithImage(ResourceIds.GetInt(302841), labels[ResourceIds.GetInt(302845)], (ViewStates)ResourceIds.GetInt(302849), ResourceIds.GetInt(302853));
 
             BottomBar.RegisterBarListener(this);
 
@@ -548,7 +548,7 @@ namespace XPAD.Stakeout
             lacoparam1.AddRule((LayoutRules)ResourceIds.GetInt(303277));
             lacoparam1.AddRule((LayoutRules)ResourceIds.GetInt(303281));
             DistanceLabel.LayoutParameters = lacoparam1;
-            DistanceLabel.Text = VoiceMessages[ResourceIds.GetInt(303285)];
+            DistanceLabel.Text = labels[ResourceIds.GetInt(303285)];
             // The Id must be set before the next label's layout rule refers to it. RelativeLayout
             // positions views by these ids.
             DistanceLabel.Id = ResourceIds.GetInt(303289);
@@ -581,7 +581,7 @@ namespace XPAD.Stakeout
             relabs4param.AddRule((LayoutRules)ResourceIds.GetInt(303349), StatusLabel.Id);
             relabs4param.AddRule((LayoutRules)ResourceIds.GetInt(303353));
             HeightLabel.LayoutParameters = relabs4param;
-            HeightLabel.Text = VoiceMessages[ResourceIds.GetInt(303357)];
+            HeightLabel.Text = labels[ResourceIds.GetInt(303357)];
             HeightLabel.Id = ResourceIds.GetInt(303361);
             HeightLabel.Visibility = (ViewStates)ResourceIds.GetInt(303365);
             topbarrelative.AddView(HeightLabel);

@@ -209,7 +209,7 @@ namespace XPAD.Stakeout
             // The value is reloaded on every open so the dialog always starts from the current
             // profile height.
             DistanceInput.Value = (double)instrument.TPSProfile.TargetHeight;
-            BaseDlgKeyboardActivity.SetDlgKeyboard(VoiceMessages[ResourceIds.GetInt(305021)], DistanceInput);
+            BaseDlgKeyboardActivity.SetDlgKeyboard(labels[ResourceIds.GetInt(305021)], DistanceInput);
             Intent intent = new Intent(this, typeof(BaseDlgKeyboardActivity));
             StartActivityForResult(intent, ResourceIds.GetInt(305025));
         }
@@ -238,9 +238,9 @@ namespace XPAD.Stakeout
             // The array size and slots all come from ResourceIds; each slot must fall inside the
             // size or the assignment throws IndexOutOfRangeException.
             string[] mItems = new string[ResourceIds.GetInt(305029)];
-            mItems[ResourceIds.GetInt(305033)] = VoiceMessages[ResourceIds.GetInt(305037)];
-            mItems[ResourceIds.GetInt(305041)] = VoiceMessages[ResourceIds.GetInt(305045)];
-            mItems[ResourceIds.GetInt(305049)] = VoiceMessages[ResourceIds.GetInt(305053)];
+            mItems[ResourceIds.GetInt(305033)] = labels[ResourceIds.GetInt(305037)];
+            mItems[ResourceIds.GetInt(305041)] = labels[ResourceIds.GetInt(305045)];
+            mItems[ResourceIds.GetInt(305049)] = labels[ResourceIds.GetInt(305053)];
 
             // The preselected row follows the current EDM mode, and any unmatched mode falls back
             // to the last branch.
@@ -257,7 +257,7 @@ namespace XPAD.Stakeout
                 iSelected = ResourceIds.GetInt(305073);
             }
 
-            Messages.MessageSingleChoiceList(this, (Messages.DialogButton)ResourceIds.GetInt(305077), VoiceMessages[ResourceIds.GetInt(305081)], mItems, iSelected, new Messages.MessagePromptListProc(OnEdmModeChosen));
+            Messages.MessageSingleChoiceList(this, (Messages.DialogButton)ResourceIds.GetInt(305077), labels[ResourceIds.GetInt(305081)], mItems, iSelected, new Messages.MessagePromptListProc(OnEdmModeChosen));
         }
 
         /// <summary>
@@ -340,23 +340,23 @@ namespace XPAD.Stakeout
             {
                 if (instrument.IsMotorized)
                 {
-                    actions.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(305121)], ResourceIds.GetInt(305125)));
+                    actions.Add(new QuickAction(labels[ResourceIds.GetInt(305121)], ResourceIds.GetInt(305125)));
                 }
             }
 
             if (LicenseManager.IsFeatureSix() && (int)stakeoutMode == ResourceIds.GetInt(305129))
             {
-                actions.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(305133)], ResourceIds.GetInt(305137)));
+                actions.Add(new QuickAction(labels[ResourceIds.GetInt(305133)], ResourceIds.GetInt(305137)));
             }
 
-            actions.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(305141)], ResourceIds.GetInt(305145)));
+            actions.Add(new QuickAction(labels[ResourceIds.GetInt(305141)], ResourceIds.GetInt(305145)));
 
             if (MainActivity.AppActivity.JobSurveyDataEnabled())
             {
-                actions.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(305149)], ResourceIds.GetInt(305153)));
+                actions.Add(new QuickAction(labels[ResourceIds.GetInt(305149)], ResourceIds.GetInt(305153)));
             }
 
-            actions.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(305157)], ResourceIds.GetInt(305161)));
+            actions.Add(new QuickAction(labels[ResourceIds.GetInt(305157)], ResourceIds.GetInt(305161)));
 
             // Feature four adds the surface action, but not in these two stakeout modes.
             if (LicenseManager.IsFeatureFour() && (int)stakeoutMode != ResourceIds.GetInt(305165) && (int)stakeoutMode != ResourceIds.GetInt(305169))
@@ -365,16 +365,16 @@ namespace XPAD.Stakeout
                 {
                     // With no reference surface the label shows a fixed text; otherwise it shows
                     // the name of the selected surface.
-                    actions.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(305173)] + StringTable.GetString2(435) + VoiceMessages[ResourceIds.GetInt(305177)], ResourceIds.GetInt(305181)));
+                    actions.Add(new QuickAction(labels[ResourceIds.GetInt(305173)] + StringTable.GetString2(435) + labels[ResourceIds.GetInt(305177)], ResourceIds.GetInt(305181)));
                 }
                 else
                 {
-                    actions.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(305185)] + StringTable.GetString2(435) + session.Surfaces.GetSurfaceName(session.SurveyConfig.ReferenceSurfaceID), ResourceIds.GetInt(305189)));
+                    actions.Add(new QuickAction(labels[ResourceIds.GetInt(305185)] + StringTable.GetString2(435) + session.Surfaces.GetSurfaceName(session.SurveyConfig.ReferenceSurfaceID), ResourceIds.GetInt(305189)));
                 }
             }
 
             // The item height comes from the dimension resource, so it scales with screen density.
-            Dialogs.DialogMenuList(this, VoiceMessages[ResourceIds.GetInt(305193)], actions, true, true, (int)this.Resources.GetDimension(Resource.Dimension.dialog_menu_item_height),
+            Dialogs.DialogMenuList(this, labels[ResourceIds.GetInt(305193)], actions, true, true, (int)this.Resources.GetDimension(Resource.Dimension.dialog_menu_item_height),
                                    new Dialogs.DialogMenuListItemClick(DispatchCommand));
         }
 

@@ -461,11 +461,11 @@ namespace XPAD.Stakeout
         private void ShowQuickActionsMenu()
         {
             List<QuickAction> actions = new List<QuickAction>();
-            actions.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(303749)], ResourceIds.GetInt(303753)));
-            actions.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(303757)], ResourceIds.GetInt(303761)));
-            actions.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(303765)], ResourceIds.GetInt(303769)));
-            actions.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(303773)], ResourceIds.GetInt(303777)));
-            Dialogs.DialogMenuList(this, VoiceMessages[ResourceIds.GetInt(303781)], actions, ResourceIds.GetInt(303785) != 0, ResourceIds.GetInt(303789) != 0, (int)this.Resources.GetDimension(ResourceIds.GetInt(303793)), new Dialogs.DialogMenuListItemClick(ReturnAxisSelection));
+            actions.Add(new QuickAction(labels[ResourceIds.GetInt(303749)], ResourceIds.GetInt(303753)));
+            actions.Add(new QuickAction(labels[ResourceIds.GetInt(303757)], ResourceIds.GetInt(303761)));
+            actions.Add(new QuickAction(labels[ResourceIds.GetInt(303765)], ResourceIds.GetInt(303769)));
+            actions.Add(new QuickAction(labels[ResourceIds.GetInt(303773)], ResourceIds.GetInt(303777)));
+            Dialogs.DialogMenuList(this, labels[ResourceIds.GetInt(303781)], actions, ResourceIds.GetInt(303785) != 0, ResourceIds.GetInt(303789) != 0, (int)this.Resources.GetDimension(ResourceIds.GetInt(303793)), new Dialogs.DialogMenuListItemClick(ReturnAxisSelection));
         }
         #endregion
     }

@@ -12,17 +12,17 @@ namespace XPAD.Stakeout
 			{
 				if ((int) stakeoutMode != Surveying.ResourceIds.GetInt(307577) && (int) stakeoutMode != Surveying.ResourceIds.GetInt(307581))
 				{
-					LeftArrow.SetTexts(VoiceMessages[Surveying.ResourceIds.GetInt(307585)], session.LineStore.FormatDistance(distance));
+					LeftArrow.SetTexts(labels[Surveying.ResourceIds.GetInt(307585)], session.LineStore.FormatDistance(distance));
 					// An invalid offset blanks both strings on the right arrow, so a stale offset
 					// from a previous shot is never left showing.
 					if (sd.IsValue)
 					{
-						RightArrow.SetTexts(VoiceMessages[Surveying.ResourceIds.GetInt(307589)], session.LineStore.FormatDistance(sd.Value));
+						RightArrow.SetTexts(labels[Surveying.ResourceIds.GetInt(307589)], session.LineStore.FormatDistance(sd.Value));
 					}
 					else {
 						RightArrow.SetTexts("", "");
 					}
-					TargetArrow.SetTexts(VoiceMessages[Surveying.ResourceIds.GetInt(307593)], session.LineStore.FormatName(angle));
+					TargetArrow.SetTexts(labels[Surveying.ResourceIds.GetInt(307593)], session.LineStore.FormatName(angle));
 				}
 			}
 		}
@@ -101,10 +101,10 @@ namespace XPAD.Stakeout
 			}
 			if (face == Surveying.ResourceIds.GetInt(307629))
 			{
-				MIRITIA.Messages.MessageWarningOK(this, XPAD.MainActivity.APP_NAME, VoiceMessages[Surveying.ResourceIds.GetInt(307633)]);
+				MIRITIA.Messages.MessageWarningOK(this, XPAD.MainActivity.APP_NAME, labels[Surveying.ResourceIds.GetInt(307633)]);
 			}
 			else {
-				MIRITIA.Messages.MessageWarningOK(this, XPAD.MainActivity.APP_NAME, VoiceMessages[Surveying.ResourceIds.GetInt(307641)]);
+				MIRITIA.Messages.MessageWarningOK(this, XPAD.MainActivity.APP_NAME, labels[Surveying.ResourceIds.GetInt(307641)]);
 			}
 			return Surveying.ResourceIds.GetInt(307645) != 0;
 		}

@@ -41,10 +41,10 @@ namespace XPAD.Stakeout
                     if (LeftSlope.IsValue)
                     {
                         string[] textParts = new string[ResourceIds.GetInt(307157)];
-                        textParts[ResourceIds.GetInt(307161)] = VoiceMessages[ResourceIds.GetInt(307165)];
+                        textParts[ResourceIds.GetInt(307161)] = labels[ResourceIds.GetInt(307165)];
                         textParts[ResourceIds.GetInt(307169)] = AppState.Formatting.FormatAngle(LeftSlope.Value);
                         textParts[ResourceIds.GetInt(307173)] = StringTable.GetString2(435);
-                        textParts[ResourceIds.GetInt(307177)] = VoiceMessages[ResourceIds.GetInt(307181)];
+                        textParts[ResourceIds.GetInt(307177)] = labels[ResourceIds.GetInt(307181)];
                         textParts[ResourceIds.GetInt(307185)] = AppState.Formatting.FormatName(SlopeRatio);
                         DistanceLabel.Text = string.Concat(textParts);
                         // The label is measured after its text changes, so its size follows the
@@ -138,15 +138,15 @@ namespace XPAD.Stakeout
                     // the third message.
                     if (StartChainage < -AppState.SurveySettings2.DistanceTolerance)
                     {
-                        sNormalMode = VoiceMessages[ResourceIds.GetInt(307337)];
+                        sNormalMode = labels[ResourceIds.GetInt(307337)];
                     }
                     else if (StartChainage > AppState.SurveySettings2.DistanceTolerance)
                     {
-                        sNormalMode = VoiceMessages[ResourceIds.GetInt(307341)];
+                        sNormalMode = labels[ResourceIds.GetInt(307341)];
                     }
                     else
                     {
-                        sNormalMode = VoiceMessages[ResourceIds.GetInt(307345)];
+                        sNormalMode = labels[ResourceIds.GetInt(307345)];
                     }
                     // The same hysteresis rescaling as above, applied to the absolute distance.
                     double dDistAbs = Math.Abs(StartChainage);

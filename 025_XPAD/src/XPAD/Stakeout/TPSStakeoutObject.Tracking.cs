@@ -190,11 +190,11 @@ namespace XPAD.Stakeout
             // The first option is offered only in one sensor mode; the second is always listed.
             if ((int)session.SurveyConfig.SensorsMode == ResourceIds.GetInt(303909))
             {
-                ql.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(303913)], ResourceIds.GetInt(303917)));
+                ql.Add(new QuickAction(labels[ResourceIds.GetInt(303913)], ResourceIds.GetInt(303917)));
             }
-            ql.Add(new QuickAction(VoiceMessages[ResourceIds.GetInt(303921)], ResourceIds.GetInt(303925)));
+            ql.Add(new QuickAction(labels[ResourceIds.GetInt(303921)], ResourceIds.GetInt(303925)));
 
-            Dialogs.DialogMenuList(this, VoiceMessages[ResourceIds.GetInt(303929)], ql, ResourceIds.GetInt(303933) != 0, ResourceIds.GetInt(303937) != 0, (int)Resources.GetDimension(ResourceIds.GetInt(303941)), OnSensorMenuItemSelected);
+            Dialogs.DialogMenuList(this, labels[ResourceIds.GetInt(303929)], ql, ResourceIds.GetInt(303933) != 0, ResourceIds.GetInt(303937) != 0, (int)Resources.GetDimension(ResourceIds.GetInt(303941)), OnSensorMenuItemSelected);
         }
 
         private void OnSensorMenuItemSelected(int Selected)

@@ -155,7 +155,7 @@ namespace XPAD.Stakeout
 			}
 			else
 			{
-				NextButton.Text = TPSUtilities.GetTargetDesc(instrument.TPSProfile, true) + MIRITIA.Core.Common.CR + VoiceMessages[0] + MIRITIA.Core.Common.CR + "i.h: " + session.LineStore.FormatHeight((double)GetTargetHeight());
+				NextButton.Text = TPSUtilities.GetTargetDesc(instrument.TPSProfile, true) + MIRITIA.Core.Common.CR + labels[0] + MIRITIA.Core.Common.CR + "i.h: " + session.LineStore.FormatHeight((double)GetTargetHeight());
 			}
 
 

@@ -173,11 +173,11 @@ namespace XPAD.Stakeout
 					{
 						MIRITIA.Messages.MessageInformationYesNo(this, 
 							"",
-						    VoiceMessages[0] + MIRITIA.Core.Common.CRCR + 
+						    labels[0] + MIRITIA.Core.Common.CRCR + 
 							session.LineStore.FormatDistance(Math.Abs(slopeValue.Value)) + 
 							" [m]" + Surveying.StringTable.GetString2(868) + MIRITIA.Core.Common.CRCR +
 							session.LineStore.FormatDistance(check) + " [m]" + Surveying.StringTable.GetString2(855) + MIRITIA.Core.Common.CRCR +
-							VoiceMessages[1], ForceStore);
+							labels[1], ForceStore);
 					}
 					else
 					{
@@ -192,7 +192,7 @@ namespace XPAD.Stakeout
 					{
 						MIRITIA.Messages.MessageInformationYesNo(this, 
 							"",
-						    VoiceMessages[2] + MIRITIA.Core.Common.CRCR + 
+						    labels[2] + MIRITIA.Core.Common.CRCR + 
 							session.LineStore.FormatName(Math.Abs(StartChainage)) + 
 							" [m]" + Surveying.StringTable.GetString2(869) + MIRITIA.Core.Common.CRCR +
 							session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance) + 
@@ -201,18 +201,18 @@ namespace XPAD.Stakeout
 							" [m]" + Surveying.StringTable.GetString2(869) + MIRITIA.Core.Common.CRCR +
 							session.LineStore.FormatHeight(session.SurveyConfig.ElevTolerance) + 
 							" [m]" + Surveying.StringTable.GetString2(855) + MIRITIA.Core.Common.CRCR +
-							VoiceMessages[5], ForceStore);
+							labels[5], ForceStore);
 					}
 					else if (Math.Abs(StartChainage) > session.SurveyConfig.DistanceTolerance)
 					{
 						MIRITIA.Messages.MessageInformationYesNo(this, 
 							"",
-						    VoiceMessages[3] + MIRITIA.Core.Common.CRCR + 
+						    labels[3] + MIRITIA.Core.Common.CRCR + 
 							session.LineStore.FormatName(Math.Abs(StartChainage)) + 
 							" [m]" + Surveying.StringTable.GetString2(869) + MIRITIA.Core.Common.CRCR +
 							session.LineStore.FormatName(session.SurveyConfig.DistanceTolerance) + 
 							" [m]" + Surveying.StringTable.GetString2(855) + MIRITIA.Core.Common.CRCR +
-							VoiceMessages[4], ForceStore);
+							labels[4], ForceStore);
 					}
 					else
 					{
@@ -224,12 +224,12 @@ namespace XPAD.Stakeout
 							{
 								MIRITIA.Messages.MessageInformationYesNo(this, 
 							        "",
-							        VoiceMessages[5] + MIRITIA.Core.Common.CRCR +
+							        labels[5] + MIRITIA.Core.Common.CRCR +
 									session.LineStore.FormatHeight(RightSlope.Value) + 
 									" [m]" + Surveying.StringTable.GetString2(869) + MIRITIA.Core.Common.CRCR +
 									session.LineStore.FormatHeight(session.SurveyConfig.ElevTolerance) + 
 									" [m]" + Surveying.StringTable.GetString2(855) + MIRITIA.Core.Common.CRCR +
-									VoiceMessages[0], ForceStore);
+									labels[0], ForceStore);
 							}
 							else
 							{

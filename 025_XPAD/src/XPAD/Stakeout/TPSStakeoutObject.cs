@@ -243,7 +243,7 @@ namespace XPAD.Stakeout
         /// </summary>
         private System.Timers.Timer UpdateTimer;
 
-        private string[] VoiceMessages;
+        private string[] labels;
 
         /// <summary>
         /// The app bar options come from an integer resource looked up by id and cast to

@@ -133,7 +133,7 @@ namespace XPAD.Stakeout
         private bool _bAskStorePoint;
         private bool _bStorePoint;
         private System.Timers.Timer _oTPSUpdateDataTimer;
-        private string[] CellLabels;
+        private string[] labels;
         private int CodigoResultadoTargetMaterials = 8;
         private int CodigoResultadoSurfaceDescription = 9;
         private int CodigoResultadoSurfaces = 10;
@@ -152,7 +152,7 @@ namespace XPAD.Stakeout
             base.OnCreate(bundle);
             LockOrientation();
 
-            CellLabels = LanguageManager.LoadStrings(ResourceIds.GetInt(310513));
+            labels = LanguageManager.LoadStrings(ResourceIds.GetInt(310513));
 
             _bActivityPaused = false;
 
@@ -200,16 +200,16 @@ namespace XPAD.Stakeout
             SetContentView(Resource.Layout.TPS_Stakeout_Surface);
 
             // AppBar
-            AppBar.Title = CellLabels[55];
+            AppBar.Title = labels[55];
             _btNotification = AppBar.AddNotifyButton(0, 0, ToolBar.SeparatorType.None, Resource.Color.status_button_hollow);
             _btNotification.Click += new EventHandler(OnTpsStatusClick);
 
             // BottomBar
             BottomBar.AddButton(BottomBarButton.Back, 145);
-            BottomBar.AddButton(BottomBarButton.Option, CellLabels[57], ViewStates.Visible, Resource.Drawable.XPAD_Menu);
-            BottomBar.AddButtonWithImage(2, CellLabels[58], ViewStates.Visible, Resource.Drawable.XPAD_Measure);
-            BottomBar.AddButtonWithImage(3, CellLabels[59], ViewStates.Gone, Resource.Drawable.XPAD_Stop);
-            BottomBar.AddButtonWithImage(4, CellLabels[60], ViewStates.Gone, Resource.Drawable.XPAD_Store);
+            BottomBar.AddButton(BottomBarButton.Option, labels[57], ViewStates.Visible, Resource.Drawable.XPAD_Menu);
+            BottomBar.AddButtonWithImage(2, labels[58], ViewStates.Visible, Resource.Drawable.XPAD_Measure);
+            BottomBar.AddButtonWithImage(3, labels[59], ViewStates.Gone, Resource.Drawable.XPAD_Stop);
+            BottomBar.AddButtonWithImage(4, labels[60], ViewStates.Gone, Resource.Drawable.XPAD_Store);
             ((ToolBar)BottomBar).RegisterBarListener((ToolBar.IOnBarListener)this);
 
             _oTPSPanel = FindViewById<TPSPanel>(Resource.Id.tpsStakeoutPanel);
@@ -864,12 +864,12 @@ namespace XPAD.Stakeout
         {
             List<QuickAction> items = new List<QuickAction>();
             if (AppState.SurveySettings2.SensorsMode == TCheckSensorsMode.cmInternalSensors)
-                items.Add(new QuickAction(CellLabels[71], (long)Resource.Drawable.XPAD_Sensor));
-            items.Add(new QuickAction(CellLabels[63], (long)Resource.Drawable.XPAD_EBubble));
+                items.Add(new QuickAction(labels[71], (long)Resource.Drawable.XPAD_Sensor));
+            items.Add(new QuickAction(labels[63], (long)Resource.Drawable.XPAD_EBubble));
 
             Dialogs.DialogMenuList(
                 this,
-                CellLabels[61],
+                labels[61],
                 items,
                 false,
                 false,
@@ -1105,7 +1105,7 @@ namespace XPAD.Stakeout
 
             ((DoubleEdit)_dlgTargetHeigthEdit).Value = (double)TpsInstrument.TPSProfile.TargetHeight;
 
-            BaseDlgKeyboardActivity.SetDlgKeyboard(CellLabels[26], _dlgTargetHeigthEdit);
+            BaseDlgKeyboardActivity.SetDlgKeyboard(labels[26], _dlgTargetHeigthEdit);
 
             Intent openForm = new Intent(this, typeof(BaseDlgKeyboardActivity));
             StartActivityForResult(openForm, CodigoResultadoTargetHeigth);
@@ -1137,7 +1137,7 @@ namespace XPAD.Stakeout
             }
             ((DoubleEdit)_dlgMaxStorageDistErrorEdit).Value = _dHAPrismAntenna;
 
-            BaseDlgKeyboardActivity.SetDlgKeyboard(CellLabels[24], _dlgMaxStorageDistErrorEdit);
+            BaseDlgKeyboardActivity.SetDlgKeyboard(labels[24], _dlgMaxStorageDistErrorEdit);
 
             Intent openForm = new Intent(this, typeof(BaseDlgKeyboardActivity));
             StartActivityForResult(openForm, CodigoResultadoTargetMaterials);
@@ -1146,9 +1146,9 @@ namespace XPAD.Stakeout
         private void OnTpsEdmClick(object sender, EventArgs e)
         {
             string[] sa = new string[3];
-            sa[0] = CellLabels[20];
-            sa[1] = CellLabels[21];
-            sa[2] = CellLabels[22];
+            sa[0] = labels[20];
+            sa[1] = labels[21];
+            sa[2] = labels[22];
 
             int iSelected;
             if (TpsInstrument.TPSProfile.TPSSettings.EDMMode == TPSEDMMode.Standard) iSelected = 0;
@@ -1156,7 +1156,7 @@ namespace XPAD.Stakeout
             else iSelected = 2;
 
             // The list order (PRP, SA, TR) must match the ids handled in OnTargetSetProcCallBack.
-            Messages.MessageSingleChoiceList(this, Messages.DialogButton.Ok | Messages.DialogButton.Cancel, CellLabels[23], sa, iSelected, new Messages.MessagePromptListProc(OnTargetSetProcCallBack));
+            Messages.MessageSingleChoiceList(this, Messages.DialogButton.Ok | Messages.DialogButton.Cancel, labels[23], sa, iSelected, new Messages.MessagePromptListProc(OnTargetSetProcCallBack));
         }
 
         private void OnTargetSetProcCallBack(Messages.DialogButton button, int iIdCode)
@@ -1197,17 +1197,17 @@ namespace XPAD.Stakeout
         private void ShowOptionsMenu()
         {
             List<QuickAction> items = new List<QuickAction>();
-            items.Add(new QuickAction(CellLabels[74], (long)Resource.Drawable.XPAD_Surface));
-            items.Add(new QuickAction(CellLabels[75], (long)Resource.Drawable.XPAD_SurfaceList));
+            items.Add(new QuickAction(labels[74], (long)Resource.Drawable.XPAD_Surface));
+            items.Add(new QuickAction(labels[75], (long)Resource.Drawable.XPAD_SurfaceList));
             if (_bDisplayPreviousValues)
-                items.Add(new QuickAction(CellLabels[77], (long)Resource.Drawable.XPAD_Hide));
+                items.Add(new QuickAction(labels[77], (long)Resource.Drawable.XPAD_Hide));
             else
-                items.Add(new QuickAction(CellLabels[76], (long)Resource.Drawable.XPAD_Show));
-            items.Add(new QuickAction(CellLabels[62], (long)Resource.Drawable.XPAD_Settings));
+                items.Add(new QuickAction(labels[76], (long)Resource.Drawable.XPAD_Show));
+            items.Add(new QuickAction(labels[62], (long)Resource.Drawable.XPAD_Settings));
 
             Dialogs.DialogMenuList(
                 this,
-                CellLabels[70],
+                labels[70],
                 items,
                 false,
                 false,
@@ -1608,11 +1608,11 @@ namespace XPAD.Stakeout
 
             if (iFace == FACE_I)
             {
-                Messages.MessageWarningOK(this, MainActivity.APP_NAME, CellLabels[72]);
+                Messages.MessageWarningOK(this, MainActivity.APP_NAME, labels[72]);
                 return false;
             }
 
-            Messages.MessageWarningOK(this, MainActivity.APP_NAME, CellLabels[73]);
+            Messages.MessageWarningOK(this, MainActivity.APP_NAME, labels[73]);
             return false;
         }
 
@@ -1769,14 +1769,14 @@ namespace XPAD.Stakeout
             {
                 if (Math.Abs(_oStakeOutElev.Value) > AppState.SurveySettings2.ElevTolerance)
                 {
-                    string sMessage = CellLabels[64]
+                    string sMessage = labels[64]
                         + Common.CRCR
                         + AppState.Formatting.FormatHeight(_oStakeOutElev.Value)
                         + StringTable.GetString2(2669)
                         + AppState.Formatting.FormatHeight((double)AppState.SurveySettings2.ElevTolerance)
                         + StringTable.GetString2(2681)
                         + Common.CRCR
-                        + CellLabels[65];
+                        + labels[65];
                     Messages.MessageInformationYesNo(this, "", sMessage, new Messages.MessageProc(ForceStore));
                     return;
                 }
@@ -1831,7 +1831,7 @@ namespace XPAD.Stakeout
         {
             if (_bAskStorePoint)
             {
-                Messages.MessageInformationYesNo(this, CellLabels[67], CellLabels[68] + Common.CRCR + CellLabels[69], new Messages.MessageProc(ShowPointDataCallBack));
+                Messages.MessageInformationYesNo(this, labels[67], labels[68] + Common.CRCR + labels[69], new Messages.MessageProc(ShowPointDataCallBack));
                 return;
             }
             Store();
@@ -2139,7 +2139,7 @@ namespace XPAD.Stakeout
             {
                 _btnChangeTarget.Text = TPSUtilities.GetTargetDesc(TpsInstrument.TPSProfile, true)
                     + Common.CR
-                    + CellLabels[27]
+                    + labels[27]
                     + " "
                     + AppState.Formatting.FormatHeight((double)GetDescAlturaPrismAntena());
             }
