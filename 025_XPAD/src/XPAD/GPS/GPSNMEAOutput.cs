@@ -304,7 +304,7 @@ namespace XPAD.GPS
             // The updated settings go back to the calling screen as an extra on the result,
             // besides being saved above. The caller reads them with this key.
             Intent intent = new Intent();
-            Android.Content.Intent p0 = intent.PutExtra(Surveying.StringTable.GetString2(4314), nmeaOutput);
+            intent.PutExtra(Surveying.StringTable.GetString2(4314), nmeaOutput);
             // Resultado
             SetResult((Result)Surveying.ResourceIds.GetInt(20424), intent);
             // Termina la actividad

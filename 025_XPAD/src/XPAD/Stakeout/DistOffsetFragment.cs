@@ -221,7 +221,7 @@ namespace XPAD.Stakeout
 		void StakeoutIntervalChanged(object sender, EventArgs e)
 		{
 			Intent stakeoutIntervalDialog = new Intent(parentActivity, typeof(dlgStakeoutInterval));
-			Intent intervalDialog = stakeoutIntervalDialog.PutExtra("distance", parentActivity.GetLength());
+			stakeoutIntervalDialog.PutExtra("distance", parentActivity.GetLength());
 			parentActivity.StartActivityForResult(stakeoutIntervalDialog, (int)parentActivity.RequestOffsetValue);
 		}
 

@@ -106,7 +106,7 @@ namespace XPAD.Stakeout
 				if (index == ResourceIds.GetInt(244161))
 				{
 					Intent i = new Intent(this, typeof(FieldBookNoteActivity));
-					Intent y = i.PutExtra(StringTable.GetString2(25646), ResourceIds.GetInt(244165) != 0);
+					i.PutExtra(StringTable.GetString2(25646), ResourceIds.GetInt(244165) != 0);
 					this.StartActivityForResult(i, fieldBookRequestCode);
 				}
 				else if (index == ResourceIds.GetInt(244169))
@@ -120,14 +120,14 @@ namespace XPAD.Stakeout
 					// handler can tell whether the user changed it.
 					eBubbleWasEnabled = session.SurveyConfig.CheckEBubble;
 					Intent i = new Intent(this, typeof(SettingsActivity));
-					Intent y = i.PutExtra(StringTable.GetString2(696), ResourceIds.GetInt(244177));
+					i.PutExtra(StringTable.GetString2(696), ResourceIds.GetInt(244177));
 					StartActivityForResult(i, iconIdSecond);
 				}
 				else if (index == ResourceIds.GetInt(244181))
 				{
 					Intent i = new Intent(this, typeof(dlgSelectRefSurface));
-					Intent z = i.PutExtra(StringTable.GetString2(10011), (int)session.SurveyConfig.ReferenceSurfaceID);
-					Intent k = i.PutExtra(StringTable.GetString2(10032), session.SurveyConfig.DisplayReferenceSurvey);
+					i.PutExtra(StringTable.GetString2(10011), (int)session.SurveyConfig.ReferenceSurfaceID);
+					i.PutExtra(StringTable.GetString2(10032), session.SurveyConfig.DisplayReferenceSurvey);
 					this.StartActivityForResult(i, iconIdEighth);
 				}
 				else if (index == ResourceIds.GetInt(244185))
@@ -135,7 +135,7 @@ namespace XPAD.Stakeout
 					// This entry returns a result without a target class and finishes the
 					// activity; the boolean extra tells the caller how to proceed.
 					Intent i = new Intent();
-					Intent y = i.PutExtra(StringTable.GetString2(5967), ResourceIds.GetInt(244189) != 0);
+					i.PutExtra(StringTable.GetString2(5967), ResourceIds.GetInt(244189) != 0);
 					SetResult((Result)ResourceIds.GetInt(244193), i);
 					this.Finish();
 				}
@@ -179,7 +179,7 @@ namespace XPAD.Stakeout
 				// The chosen next-point behaviour goes back to the caller as an int extra, and the
 				// activity finishes at once, so the caller decides what to open next.
 				Intent i = new Intent(this, typeof(GPSStakeoutObject));
-				Intent y = i.PutExtra(StringTable.GetString2(5988), (int)axisNextPoint);
+				i.PutExtra(StringTable.GetString2(5988), (int)axisNextPoint);
 				SetResult((Result)ResourceIds.GetInt(244285), i);
 				this.Finish();
 			}

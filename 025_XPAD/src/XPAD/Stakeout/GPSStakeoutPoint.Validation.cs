@@ -133,16 +133,16 @@ namespace XPAD.Stakeout
             //pass pointname
             intent.PutExtra("PointName", pointName);
             //pass distance
-            Intent intent2 = intent.PutExtra("CalculatedDistance", horizontalDistance);
+            intent.PutExtra("CalculatedDistance", horizontalDistance);
             //pass elevation
-            Intent intent3 = intent.PutExtra("CalculatedElevationValid", elevationDifference.IsValue);
+            intent.PutExtra("CalculatedElevationValid", elevationDifference.IsValue);
             // The value is sent even when it is invalid. The receiver must check
             // CalculatedElevationValid first.
-            Intent intent4 = intent.PutExtra("CalculatedElevation", elevationDifference.Value);
+            intent.PutExtra("CalculatedElevation", elevationDifference.Value);
             //pass data control
-            Intent intent5 = intent.PutExtra("DataIsSaved", ResourceIds.GetInt(159235) != 0);
-            Intent intent6 = intent.PutExtra("HDOP", (double)hdop);
-            Intent intent7 = intent.PutExtra("PDOP", (double) pdop);
+            intent.PutExtra("DataIsSaved", ResourceIds.GetInt(159235) != 0);
+            intent.PutExtra("HDOP", (double)hdop);
+            intent.PutExtra("PDOP", (double) pdop);
             //start activity
             StartActivityForResult(intent, messageResourceId);
         }
@@ -155,13 +155,13 @@ namespace XPAD.Stakeout
             intent.PutExtra("Cmd_Added", true);
             intent.PutExtra("InStakeout", true);
             //pass pointname
-            Intent intent1 = intent.PutExtra("PointName", pointName);
+            intent.PutExtra("PointName", pointName);
             //pass offset
-            Intent intent2 = intent.PutExtra("PointOffset", "");
+            intent.PutExtra("PointOffset", "");
             //pass point description
-            Intent intent3 = intent.PutExtra("PointDescription", pointDesc);
+            intent.PutExtra("PointDescription", pointDesc);
             //pass if pointcode needed
-            Intent intent4 = intent.PutExtra("NeedsPointCode", false); 
+            intent.PutExtra("NeedsPointCode", false); 
             //start activity
             this.StartActivityForResult(intent, pointRequestCode);
         }

@@ -319,7 +319,7 @@ namespace XPAD.Stakeout
 				// shared between activities.
 
 				// put "extras" into the bundle for access in the second activity
-				Intent tmpS = intentSurvey.PutExtra(XPAD.Survey.JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)12);
+				intentSurvey.PutExtra(XPAD.Survey.JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)12);
 				activity.StartActivityForResult(intentSurvey, 0);
 			}
 			else if (selectedItemIndex == 5)
@@ -332,7 +332,7 @@ namespace XPAD.Stakeout
 				// shared between activities.
 
 				// put "extras" into the bundle for access in the second activity
-				Intent tmpC = intentCad.PutExtra(XCad4DActivity.TAG_DXFMODE,
+				intentCad.PutExtra(XCad4DActivity.TAG_DXFMODE,
 												(short)XCad4DActivity.DXFMODE.Stakeout);
 				activity.StartActivityForResult(intentCad, 0);
 			}
@@ -340,11 +340,11 @@ namespace XPAD.Stakeout
 			{
 				//load points list
 				Intent intent = new Intent(activity, typeof(MIRITIA.FileDialogs.OpenFileActivity));
-				Intent tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE, activity.SurveyDocument.FilePath);
+				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE, activity.SurveyDocument.FilePath);
 				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILTER,
 							  activity.Strings[1] + ";*.txt");
 
-				tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_CLOUD_APPFOLDER,
+				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_CLOUD_APPFOLDER,
 							  CommandLineInvoker.CloudClientId + Common.DIRSEP + CommandLineInvoker.AppFolder);
 				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_EXTENSIONS_DESCR, CommandLineInvoker.CloudClientId);
 
@@ -356,15 +356,15 @@ namespace XPAD.Stakeout
 			{
 				//save points list
 				Intent intent = new Intent(activity, typeof(MIRITIA.FileDialogs.SaveFileActivity));
-				Intent tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE,
+				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_SELECTED_FILE,
 					Path.ChangeExtension(activity.SurveyDocument.FilePath,".txt"));
-				Intent tmpO = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILTER,
+				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_FILTER,
 							  activity.Strings[1] + ";*.txt");
 
 
-				tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_CLOUD_APPFOLDER,
+				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_CLOUD_APPFOLDER,
 							  CommandLineInvoker.CloudClientId + Common.DIRSEP + CommandLineInvoker.AppFolder);
-				tmpS = intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_EXTENSIONS_DESCR, CommandLineInvoker.CloudClientId);
+				intent.PutExtra(MIRITIA.FileDialogs.OpenFileActivity.PARAM_EXTENSIONS_DESCR, CommandLineInvoker.CloudClientId);
 				activity.StartActivityForResult(intent, 988);
 			}
 			else if (selectedItemIndex == 8)

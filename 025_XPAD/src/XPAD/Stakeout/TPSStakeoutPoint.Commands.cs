@@ -64,13 +64,13 @@ namespace XPAD.Stakeout
 			else if (index == 7)
 			{
 				Intent intent = new Intent(this, typeof(XCad4DActivity));
-				Intent extras = intent.PutExtra(SelectTopoPointKey, (short)SelectTopoPointValue.AllTopoPoint);
+				intent.PutExtra(SelectTopoPointKey, (short)SelectTopoPointValue.AllTopoPoint);
 				StartActivityForResult(intent, SelectPointCode);
 			}
 			else if (index == 8)
             {
 				Intent intent = new Intent(this, typeof(JobSurveyDataActivity));
-				Intent extras = intent.PutExtra(JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)JobSurveyDataType.Points);
+				intent.PutExtra(JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)JobSurveyDataType.Points);
 				StartActivityForResult(intent, JobSurveyDataTopoSurveyListID);
 			}
 		}
@@ -256,7 +256,7 @@ namespace XPAD.Stakeout
 					// point is read as the reference point.
 					SetSelectTopoPointCompleteProc(SelectTopoPointCompleteProc);
 					Intent intent0 = new Intent(this, typeof(XCad4DActivity));
-					Intent extras0 = intent0.PutExtra(SelectTopoPointKey, (short)SelectTopoPointValue.SelectedPointOnly);
+					intent0.PutExtra(SelectTopoPointKey, (short)SelectTopoPointValue.SelectedPointOnly);
 					StartActivityForResult(intent0, SelectPointCode);
 					break;
 				case 1:
@@ -268,7 +268,7 @@ namespace XPAD.Stakeout
 				case 2:
 					SetSelectTopoPointCompleteProc(SelectTopoPointCompleteProc);
 					Intent intent2 = new Intent(this, typeof(JobSurveyDataActivity));
-					Intent extras2 = intent2.PutExtra(JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)JobSurveyDataType.JOB_SURVEY_DATATYPE_MEAS);
+					intent2.PutExtra(JobSurveyDataActivity.PARAM_JOBSURVEYDATA_TYPE, (short)JobSurveyDataType.JOB_SURVEY_DATATYPE_MEAS);
 					StartActivityForResult(intent2, JobSurveyDataTrajectSurveyListID);
 					break;
 			}

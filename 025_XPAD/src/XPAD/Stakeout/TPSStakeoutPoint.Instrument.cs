@@ -40,7 +40,7 @@ namespace XPAD.Stakeout
             Intent t = new Intent(this, typeof(TPSSelectTarget));
             // The returned intent is the same object as t, so the extra is on the intent that is
             // started.
-            Intent it = t.PutExtra(StringTable.GetString2(ActionDone), ResourceIds.GetInt(297745) != 0);
+            t.PutExtra(StringTable.GetString2(ActionDone), ResourceIds.GetInt(297745) != 0);
             StartActivityForResult(t, ResourceIds.GetInt(297749));
         }
 

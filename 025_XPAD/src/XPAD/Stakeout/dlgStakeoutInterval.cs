@@ -65,7 +65,7 @@ namespace XPAD.Stakeout
                 {
                     Intent intent = new Intent();
                     // The returned value is the computed interval length, not the total length.
-                    Intent i = intent.PutExtra("distance", edtIntervalsLength.EditComponent.Value);
+                    intent.PutExtra("distance", edtIntervalsLength.EditComponent.Value);
 
                     SetResult(Result.Ok, intent);
 
