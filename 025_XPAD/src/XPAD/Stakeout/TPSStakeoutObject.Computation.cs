@@ -76,11 +76,11 @@ namespace XPAD.Stakeout
 				dz = new XDouble();
 				if ( (int)this.stakeoutType == ResourceIds.GetInt( 306849 ) )
 				{
-					if ( this.SlopeCalculator != null )
+					if ( this.selectedEntity != null )
 					{
-						// IsRecording changes here only when a SlopeCalculator exists; otherwise
+						// IsRecording changes here only when a selectedEntity exists; otherwise
 						// it keeps the default set above.
-						this.IsRecording = this.SlopeCalculator.XYZ2StationOffset( this.OffsetPoint.X, this.OffsetPoint.Y, out this.StakeoutPoint.X, out this.StakeoutPoint.Y, out this.StakeoutPoint.Z, out this.LeftSlope.Value, out this.StartChainage, out distsq ) ;
+						this.IsRecording = this.selectedEntity.XYZ2StationOffset( this.OffsetPoint.X, this.OffsetPoint.Y, out this.StakeoutPoint.X, out this.StakeoutPoint.Y, out this.StakeoutPoint.Z, out this.LeftSlope.Value, out this.StartChainage, out distsq ) ;
 					}
 					this.LeftSlope.IsValue = this.IsRecording;
 				}

@@ -55,7 +55,7 @@ namespace XPAD.Stakeout
             DistanceTolerance = ResourceIds.GetDouble(302293);
             HeightTolerance = ResourceIds.GetDouble(302301);
             StartChainage = ResourceIds.GetDouble(302309);
-            StartTicks = ResourceIds.GetInt(302317);
+            mapChangedTicks = ResourceIds.GetInt(302317);
             IsMarkerShown = ResourceIds.GetInt(302321) != 0;
             vocalNavigator = new StakeoutVocalNavigator(this, session);
             Azimuth = ResourceIds.GetDouble(302325);
@@ -141,10 +141,10 @@ namespace XPAD.Stakeout
 
             EndSection = session.CurrentSection;
             AxisNextPoint = (TStakeoutAxisNextPoint)ResourceIds.GetInt(302681);
-            SearchArea = default(RectangleD);
+            savedView = default(RectangleD);
             DisplayArea = default(RectangleD);
             IsNearTarget = ResourceIds.GetInt(302685) != 0;
-            IsOffTrack = ResourceIds.GetInt(302689) != 0;
+            hasSavedView = ResourceIds.GetInt(302689) != 0;
 
             if ((int)stakeoutMode == ResourceIds.GetInt(302693))
             {
@@ -158,13 +158,13 @@ namespace XPAD.Stakeout
             if (session.Drawing.SelectedEntities != null &&
                 session.Drawing.SelectedEntities.Count >= ResourceIds.GetInt(302701))
             {
-                SlopeCalculator = session.Drawing.SelectedEntities[ResourceIds.GetInt(302705)];
+                selectedEntity = session.Drawing.SelectedEntities[ResourceIds.GetInt(302705)];
 
                 session.Drawing.SelectedEntities.Clear();
             }
             else
             {
-                SlopeCalculator = null;
+                selectedEntity = null;
             }
 
             // The offsets are derived from the target, edge and centre points. This call must

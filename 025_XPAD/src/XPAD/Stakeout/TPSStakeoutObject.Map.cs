@@ -52,10 +52,10 @@ namespace XPAD.Stakeout
             try
             {
                 // Passing true makes the map reload only when the map settings changed after the
-                // last initialization; StartTicks is updated only after a successful call, so a
+                // last initialization; mapChangedTicks is updated only after a successful call, so a
                 // failed call retries the reload next time.
-                MapViewer.InitializeMap(this, session.MapSettings.ChangedTicks > StartTicks);
-                StartTicks = session.MapSettings.ChangedTicks;
+                MapViewer.InitializeMap(this, session.MapSettings.ChangedTicks > mapChangedTicks);
+                mapChangedTicks = session.MapSettings.ChangedTicks;
                 cadView.Visibility = (ViewStates)ResourceIds.GetInt(306589);
                 MapViewer.Visibility = (ViewStates)ResourceIds.GetInt(306593);
                 drawPosition = new DrawPointHandler(OnMapStateChanged);
@@ -213,12 +213,12 @@ namespace XPAD.Stakeout
 				
 				
 			}else if((int)stakeoutType == ResourceIds.GetInt(306693)){
-				if(SlopeCalculator != null){
+				if(selectedEntity != null){
 					
-					CadEntity Poly = SlopeCalculator;
+					CadEntity Poly = selectedEntity;
 					// Replaces the entity with the one found at parameter targetX. This step runs
 					// only when an entity is set.
-					SlopeCalculator = Poly.GetEntityAtParam(targetX);								
+					selectedEntity = Poly.GetEntityAtParam(targetX);								
 				}
 				
 			}

@@ -51,14 +51,14 @@ namespace XPAD.Stakeout
                 }
                 if ((int)this.stakeoutType == ResourceIds.GetInt(304225))
                 {
-                    if (this.SlopeCalculator != null)
+                    if (this.selectedEntity != null)
                     {
                         // The slope calculator's colour is swapped only for this draw and then
                         // restored, so its own stored colour is unchanged for other views.
-                        short colorIndex = this.SlopeCalculator.ColorIndex;
-                        this.SlopeCalculator.ColorIndex = (short)ResourceIds.GetInt(304229);
-                        this.SlopeCalculator.DrawWithLayer(this.session, this.cadView, (DrawingMode)ResourceIds.GetInt(304233));
-                        this.SlopeCalculator.ColorIndex = colorIndex;
+                        short colorIndex = this.selectedEntity.ColorIndex;
+                        this.selectedEntity.ColorIndex = (short)ResourceIds.GetInt(304229);
+                        this.selectedEntity.DrawWithLayer(this.session, this.cadView, (DrawingMode)ResourceIds.GetInt(304233));
+                        this.selectedEntity.ColorIndex = colorIndex;
                     }
                 }
                 else if ((int)this.stakeoutType == ResourceIds.GetInt(304237))

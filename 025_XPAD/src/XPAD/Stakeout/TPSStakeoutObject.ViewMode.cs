@@ -54,8 +54,8 @@ namespace XPAD.Stakeout
                 if (stakeoutStatus == ViewState.Off) {
                     stakeoutStatus = (ViewState)ResourceIds.GetInt(305653);
 
-                    if (IsOffTrack) {
-                        cadView.SetCurrentView(SearchArea, ResourceIds.GetInt(305657) != 0, ResourceIds.GetInt(305661) != 0); // Asigns the last known zoom
+                    if (hasSavedView) {
+                        cadView.SetCurrentView(savedView, ResourceIds.GetInt(305657) != 0, ResourceIds.GetInt(305661) != 0); // Asigns the last known zoom
                     } else {
                         cadView.ZoomAll(ResourceIds.GetInt(305665) != 0);
                     }
@@ -64,8 +64,8 @@ namespace XPAD.Stakeout
                 else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305669)) {
                     // The view must be read before the mode changes, so the saved area is the one
                     // the user was looking at in the mode being left.
-                    SearchArea = cadView.GetCurrentView();
-                    IsOffTrack = ResourceIds.GetInt(305673) != 0; // The current zoom is saved for the following cycles
+                    savedView = cadView.GetCurrentView();
+                    hasSavedView = ResourceIds.GetInt(305673) != 0; // The current zoom is saved for the following cycles
                     stakeoutStatus = (ViewState)ResourceIds.GetInt(305677);
 
                     // Same rule for the second saved zoom: restore it if one was stored, otherwise
@@ -93,16 +93,16 @@ namespace XPAD.Stakeout
                     if (stakeoutStatus == ViewState.Off) {
                         stakeoutStatus = (ViewState)ResourceIds.GetInt(305709);
 
-                        if (IsOffTrack) {
-                            cadView.SetCurrentView(SearchArea, ResourceIds.GetInt(305713) != 0, ResourceIds.GetInt(305717) != 0); // Asigns the last known zoom
+                        if (hasSavedView) {
+                            cadView.SetCurrentView(savedView, ResourceIds.GetInt(305713) != 0, ResourceIds.GetInt(305717) != 0); // Asigns the last known zoom
                         } else {
                             cadView.ZoomAll(ResourceIds.GetInt(305721) != 0);
                         }
                     } else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305725)) {
                         stakeoutStatus = (ViewState)ResourceIds.GetInt(305729);
                     } else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305733)) {
-                        SearchArea = cadView.GetCurrentView();
-                        IsOffTrack = ResourceIds.GetInt(305737) != 0; // The current zoom is saved for the following cycles
+                        savedView = cadView.GetCurrentView();
+                        hasSavedView = ResourceIds.GetInt(305737) != 0; // The current zoom is saved for the following cycles
                         stakeoutStatus = (ViewState)ResourceIds.GetInt(305741);
 
                         if (IsNearTarget) {
@@ -118,14 +118,14 @@ namespace XPAD.Stakeout
                 } else {
                     if (stakeoutStatus == ViewState.Off) {
                         stakeoutStatus = (ViewState)ResourceIds.GetInt(305769);
-                        if (IsOffTrack) {
-                            cadView.SetCurrentView(SearchArea, ResourceIds.GetInt(305773) != 0, ResourceIds.GetInt(305777) != 0); // Asigns the last known zoom
+                        if (hasSavedView) {
+                            cadView.SetCurrentView(savedView, ResourceIds.GetInt(305773) != 0, ResourceIds.GetInt(305777) != 0); // Asigns the last known zoom
                         } else {
                             cadView.ZoomAll(ResourceIds.GetInt(305781) != 0);
                         }
                     } else if (stakeoutStatus == (ViewState)ResourceIds.GetInt(305785)) {
-                        SearchArea = cadView.GetCurrentView();
-                        IsOffTrack = ResourceIds.GetInt(305789) != 0; // The current zoom is saved for the following cycles
+                        savedView = cadView.GetCurrentView();
+                        hasSavedView = ResourceIds.GetInt(305789) != 0; // The current zoom is saved for the following cycles
                         stakeoutStatus = (ViewState)ResourceIds.GetInt(305793);
                         if (IsNearTarget) {
                             cadView.SetCurrentView(DisplayArea, ResourceIds.GetInt(305797) != 0, ResourceIds.GetInt(305801) != 0); // Asigns the last known zoom

@@ -138,7 +138,7 @@ namespace XPAD.Stakeout
         DrawPointHandler drawPosition;
         HidePositionHandler hidePosition;
 
-        long StartTicks;
+        long mapChangedTicks;
 
         Android.Gms.Maps.Model.Marker TargetMarker;
         bool IsMarkerShown;
@@ -193,7 +193,7 @@ namespace XPAD.Stakeout
         double Easting;
         double TargetElevation;
 
-        CadEntity SlopeCalculator;
+        CadEntity selectedEntity;
         double StartOffset;
         double targetX;
         double SlopeRatio;
@@ -219,11 +219,11 @@ namespace XPAD.Stakeout
         TCrossSection EndSection;
         THALElement HorizontalElement;
         TVALElement VerticalElement;
-        RectangleD SearchArea;
+        RectangleD savedView;
         RectangleD DisplayArea;
 
         bool IsNearTarget;
-        bool IsOffTrack;
+        bool hasSavedView;
 
         StakeoutSlope SlopeView;
         XDouble slopeValue;
