@@ -1,7 +1,7 @@
 namespace Surveying
 {
     /// <summary>
-    /// Members of the job document that the survey screens (Survey L-Z) use.
+    /// Members of the job document that the survey screens use.
     /// </summary>
     public partial class CommandLineInvoker
     {

@@ -1,6 +1,6 @@
 namespace XPAD.Survey
 {
-    /// <summary>The line works' members that the GPS survey (Survey A-O) uses.</summary>
+    /// <summary>The line works' members that the GPS survey uses.</summary>
     public partial class LineWorkManager
     {
         private MIRITIA.Cad.GL3DViewer glViewer;

@@ -1,7 +1,7 @@
 namespace Surveying
 {
     /// <summary>
-    /// Members of the job's settings that the survey screens (Survey A-K) use.
+    /// Members of the job's settings that the survey screens use.
     /// </summary>
     public partial class MeasurementSettings
     {
