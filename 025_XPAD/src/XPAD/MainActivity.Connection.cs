@@ -8,7 +8,7 @@ namespace XPAD
 {
     // The connection of the main instrument (GPS receiver or total station). The screens call it
     // before they read Gps or TpsInstrument; the handlers that it registers are the ones of
-    // MainActivity.8 and MainActivity.9.
+    // MainActivity.MonitorDevices and MainActivity.Instruments.
     public partial class MainActivity
     {
         /// <summary>
