@@ -211,18 +211,18 @@ namespace XPAD
                 {
 			        MainActivity.AppActivity.Document.SurveyConfig.AutoMode = TSurveyAutoMode.Off;
 			        // The cast to int drops any fractional part of the panel value.
-			        MainActivity.AppActivity.Document.SurveyConfig.EveryTime = (int)editPointCount.EditComponent.Value;
+			        MainActivity.AppActivity.Document.SurveyConfig.EveryTime = editPointCount.EditComponent.Value;
                 }
                 else if (comboType.ComboComponent.SelectedItemPosition == 1)
                 {
                     MainActivity.AppActivity.Document.SurveyConfig.AutoMode = TSurveyAutoMode.Distance2DRoam;
                     // Distance values are narrowed from double to float when they are stored.
-                    MainActivity.AppActivity.Document.SurveyConfig.EveryDist2D = (float)((PanelDistanceInput)editDistance).EditComponent.Value;
+                    MainActivity.AppActivity.Document.SurveyConfig.EveryDist2D = (float)editDistance.EditComponent.Value;
                 }
                 else if (comboType.ComboComponent.SelectedItemPosition == 2)
                 {
                     MainActivity.AppActivity.Document.SurveyConfig.AutoMode = TSurveyAutoMode.Distance3DRoam;
-                    MainActivity.AppActivity.Document.SurveyConfig.EveryDist3D = (float)((PanelDistanceInput)editDistance).EditComponent.Value;
+                    MainActivity.AppActivity.Document.SurveyConfig.EveryDist3D = (float)editDistance.EditComponent.Value;
                 }
                 else if (comboType.ComboComponent.SelectedItemPosition == 3)
                 {
@@ -230,8 +230,8 @@ namespace XPAD
                     // is stored as the maximum antenna movement, and the count panel is stored as
                     // the stop time.
                     MainActivity.AppActivity.Document.SurveyConfig.AutoMode = TSurveyAutoMode.Distance3DRoam;
-                    MainActivity.AppActivity.Document.SurveyConfig.MaxAntennaMov = (float)((PanelDistanceInput)editDistance).EditComponent.Value;
-                    MainActivity.AppActivity.Document.SurveyConfig.StopTime = (int)editPointCount.EditComponent.Value;
+                    MainActivity.AppActivity.Document.SurveyConfig.MaxAntennaMov = (float)editDistance.EditComponent.Value;
+                    MainActivity.AppActivity.Document.SurveyConfig.StopTime = editPointCount.EditComponent.Value;
                 }
             }
             else
@@ -255,19 +255,19 @@ namespace XPAD
                 if (comboType.ComboComponent.SelectedItemPosition == 0)
                 {
                     MainActivity.AppActivity.Document.SurveyConfig.AutoMode = TSurveyAutoMode.Off;
-                    MainActivity.AppActivity.Document.SurveyConfig.EveryTime = (int)editPointCount.EditComponent.Value;
+                    MainActivity.AppActivity.Document.SurveyConfig.EveryTime = editPointCount.EditComponent.Value;
                 }
                 else if (comboType.ComboComponent.SelectedItemPosition == 1)
                 {
                     MainActivity.AppActivity.Document.SurveyConfig.AutoMode = TSurveyAutoMode.Distance2DRoam;
-                    MainActivity.AppActivity.Document.SurveyConfig.EveryDist2D = (float)((PanelDistanceInput)editDistance).EditComponent.Value;
+                    MainActivity.AppActivity.Document.SurveyConfig.EveryDist2D = (float)editDistance.EditComponent.Value;
                 }
                 else if (comboType.ComboComponent.SelectedItemPosition == 2)
                 {
                     MainActivity.AppActivity.Document.SurveyConfig.AutoMode = TSurveyAutoMode.FixedDepth;
                     // In this variant, editDistance holds the depth movement, as loaded by the
                     // handler for position 2.
-                    MainActivity.AppActivity.Document.SurveyConfig.MaxDepthMov = (float)((PanelDistanceInput)editDistance).EditComponent.Value;
+                    MainActivity.AppActivity.Document.SurveyConfig.MaxDepthMov = (float)editDistance.EditComponent.Value;
                 }
             }
             // Runs for both variants, so Apply always rewrites the configuration file.

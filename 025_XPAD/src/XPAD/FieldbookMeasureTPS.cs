@@ -395,7 +395,7 @@ namespace XPAD
                 if (Handle == Constants.kIDNone)
                 {
                     // Marco il record come nuovo inserimento...
-                    Handle = db.AppendRecord(FieldbookBase.kTABLE_CODE, (UInt16)kRECORD_CODE, Constants.kLEN_RECORD);
+                    Handle = db.AppendRecord(FieldbookBase.kTABLE_CODE, kRECORD_CODE, Constants.kLEN_RECORD);
                     // se la data di registrazione e' nulla la imposto con quella corrente
                     if (RecordDateTime.Ticks == 0) RecordDateTime = DateTime.Now.ToUniversalTime();
                     // A non-positive handle from AppendRecord means the append failed. Nothing is

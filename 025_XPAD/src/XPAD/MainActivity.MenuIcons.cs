@@ -100,39 +100,39 @@ namespace XPAD
             {
                 if (iPos == 0)
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63720));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63720));
                 }
                 else if (iPos == ResourceIds.GetInt(63724))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63728));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63728));
                 }
                 else if (iPos == ResourceIds.GetInt(63732))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63736));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63736));
                 }
                 else if (iPos == ResourceIds.GetInt(63740))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63744));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63744));
                 }
                 else if (iPos == ResourceIds.GetInt(63748))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63752));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63752));
                 }
                 else if (iPos == ResourceIds.GetInt(63756))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63760));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63760));
                 }
                 else if (iPos == ResourceIds.GetInt(63764))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63768));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63768));
                 }
                 else if (iPos == ResourceIds.GetInt(63772))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63776));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63776));
                 }
                 else
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63780));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63780));
                 }
             }
             else if (fragment == GpsFragment)
@@ -143,33 +143,33 @@ namespace XPAD
                 // Two different tags share one icon here.
                 if (iTag == ResourceIds.GetInt(63784) || iTag == ResourceIds.GetInt(63788))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63792));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63792));
                 }
                 else if (iTag == ResourceIds.GetInt(63796))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63800));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63800));
                 }
                 else if (iTag == ResourceIds.GetInt(63804))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63808));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63808));
                 }
                 else if (iTag == ResourceIds.GetInt(63812))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63816));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63816));
                 }
                 else if (iTag == ResourceIds.GetInt(63820))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63824));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63824));
                 }
                 else if (iTag == ResourceIds.GetInt(63828))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63832));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63832));
                 }
                 else if (iTag == ResourceIds.GetInt(63836))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63840));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63840));
                 }
-                else ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63844));
+                else menuitem.SetMenuIcon(ResourceIds.GetInt(63844));
             }
             else if (fragment == GpsTpsFragment)
             {
@@ -178,82 +178,82 @@ namespace XPAD
                 int iTag = (int)menuitem.Tag;
                 if (iTag == ResourceIds.GetInt(63848) || iTag == ResourceIds.GetInt(63852))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63856));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63856));
                 }
                 else if (iTag == ResourceIds.GetInt(63860) || iTag == ResourceIds.GetInt(63864))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63868));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63868));
                 }
                 else if (iTag == ResourceIds.GetInt(63872) || iTag == ResourceIds.GetInt(63876))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63880));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63880));
                 }
                 else if (iTag == ResourceIds.GetInt(63884) || iTag == ResourceIds.GetInt(63888))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63892));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63892));
                 }
                 else if (iTag == ResourceIds.GetInt(63896))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63900));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63900));
                 }
                 else if (iTag == ResourceIds.GetInt(63904) || iTag == ResourceIds.GetInt(63908))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63912));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63912));
                 }
-                else ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63916));
+                else menuitem.SetMenuIcon(ResourceIds.GetInt(63916));
             }
             else if (fragment == ChartFragment)
             {
                 if (iPos == 0)
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63920));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63920));
                 }
                 else if (iPos == ResourceIds.GetInt(63924))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63928));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63928));
                 }
                 else if (iPos == ResourceIds.GetInt(63932))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63936));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63936));
                 }
                 else if (iPos == ResourceIds.GetInt(63940))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63944));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63944));
                 }
                 else if (iPos == ResourceIds.GetInt(63948))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63952));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63952));
                 }
-                else ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63956));
+                else menuitem.SetMenuIcon(ResourceIds.GetInt(63956));
             }
             else if (fragment == FileFragment)
             {
                 if (iPos == 0)
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63960));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63960));
                 }
                 else if (iPos == ResourceIds.GetInt(63964))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63968));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63968));
                 }
                 else if (iPos == ResourceIds.GetInt(63972))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63976));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63976));
                 }
 
                 else if (iPos == ResourceIds.GetInt(63980))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63984));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63984));
                 }
                 else if (iPos == ResourceIds.GetInt(63988))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(63992));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(63992));
                 }
                 else if (iPos == ResourceIds.GetInt(63996))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64000));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64000));
                 }
-                else ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64004));
+                else menuitem.SetMenuIcon(ResourceIds.GetInt(64004));
             }
             else if (fragment == GpsSurveyFragment)
             {
@@ -261,61 +261,61 @@ namespace XPAD
                 // keeps whatever icon the item already had.
                 if (iPos == 0)
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64008));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64008));
                 }
                 else if (iPos == ResourceIds.GetInt(64012))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64016));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64016));
                 }
                 else if (iPos == ResourceIds.GetInt(64020))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64024));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64024));
                 }
                 else if (iPos == ResourceIds.GetInt(64028))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64032));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64032));
                 }
             }
             else if (fragment == LicensedFragment)
             {
                 if (iPos == 0)
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64036));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64036));
                 }
                 else if (iPos == ResourceIds.GetInt(64040))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64044));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64044));
                 }
-                else ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64048));
+                else menuitem.SetMenuIcon(ResourceIds.GetInt(64048));
             }
             else if (fragment == AlarmsFragment)
             {
                 int iTag = (int)menuitem.Tag;
                 if (iTag == ResourceIds.GetInt(64052))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64056));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64056));
                 }
                 else if (iTag == ResourceIds.GetInt(64060))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64064));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64064));
                 }
                 else if (iTag == ResourceIds.GetInt(64068))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64072));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64072));
                 }
                 else if (iTag == ResourceIds.GetInt(64076))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64080));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64080));
                 }
                 else if (iTag == ResourceIds.GetInt(64084))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64088));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64088));
                 }
                 else if (iTag == ResourceIds.GetInt(64092))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64096));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64096));
                 }
-                else ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64100));
+                else menuitem.SetMenuIcon(ResourceIds.GetInt(64100));
             }
             else if (fragment == CoordinatesFragment)
             {
@@ -324,47 +324,47 @@ namespace XPAD
                 int iTag = (int)menuitem.Tag;
                 if (iTag == ResourceIds.GetInt(64104))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64108));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64108));
                 }
                 else if (iTag == ResourceIds.GetInt(64112))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64116));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64116));
                 }
                 else if (iTag == ResourceIds.GetInt(64120))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64124));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64124));
                 }
                 else if (iTag == ResourceIds.GetInt(64128))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64132));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64132));
                 }
                 else if (iTag == ResourceIds.GetInt(64136))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64140));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64140));
                 }
                 else if (iTag == ResourceIds.GetInt(64144))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64148));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64148));
                 }
                 else if (iTag == ResourceIds.GetInt(64152))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64156));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64156));
                 }
                 else if (iTag == ResourceIds.GetInt(64160))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64164));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64164));
                 }
                 else if (iTag == ResourceIds.GetInt(64168))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64172));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64172));
                 }
                 else if (iTag == ResourceIds.GetInt(64176))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64180));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64180));
                 }
                 else if (iTag == ResourceIds.GetInt(64184))
                 {
-                    ((MIRITIA.Components.UI.MenuItem)menuitem).SetMenuIcon(ResourceIds.GetInt(64188));
+                    menuitem.SetMenuIcon(ResourceIds.GetInt(64188));
                 }
             }
             else

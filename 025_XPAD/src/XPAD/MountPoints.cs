@@ -220,7 +220,7 @@ namespace XPAD.Settings
             bool refreshData = (parameters[0]).ToString() == PARAM_REFRESH_DATA;
             List<Mountpoint> mpointList = new List<Mountpoint>();
 
-            ((MainActivity)(MainActivity.AppActivity)).SetGPSProgressProc(updateProgress);
+            MainActivity.AppActivity.SetGPSProgressProc(updateProgress);
             try
             {
                 // if the instrument is not connected, it must be connected

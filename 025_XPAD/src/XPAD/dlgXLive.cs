@@ -70,7 +70,7 @@ namespace XPAD
 
 			//Read the input parameters
 			Mode = (dlgXLiveMode)Intent.GetShortExtra(PARAM_MODE, (short)dlgXLiveMode.New);
-			StartPage = (short)Intent.GetShortExtra (PARAM_PAGE, (short)0);
+			StartPage = Intent.GetShortExtra (PARAM_PAGE, (short)0);
 			pTipo = (tipoXLive)Intent.GetShortExtra(nameof(pTipo), (short)tipoXLive.tpvCC);
 			pModo = (modoXLive)Intent.GetShortExtra(nameof(pModo), (short)modoXLive.tmvRestClient);
 

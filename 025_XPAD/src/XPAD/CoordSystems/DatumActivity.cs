@@ -70,7 +70,7 @@ namespace XPAD.CoordSystems
                     {
                         case BOTTOMBAR_LEFT:
                             // Esci senza selezionare
-                            SetResult((Result)Android.App.Result.Canceled);
+                            SetResult(Android.App.Result.Canceled);
                             Finish();
                             break;
                         case BOTTOMBAR_RIGHT:
@@ -118,7 +118,7 @@ namespace XPAD.CoordSystems
             {
                 // A canceled edit or add returns nothing, so the list and the store are left
                 // unchanged.
-                if (resultCode == (Result)Android.App.Result.Ok)
+                if (resultCode == Android.App.Result.Ok)
                 {
                     // A result without a datum extra is ignored instead of touching the list.
                     value = data.GetSerializableExtra(PARAM_DATUM) as MIRITIA.CoordTransf.Datum;
@@ -128,7 +128,7 @@ namespace XPAD.CoordSystems
             }
             else if (requestCode == REQUEST_NEW)
             {
-                if (resultCode == (Result)Android.App.Result.Ok)
+                if (resultCode == Android.App.Result.Ok)
                 {
                     value = data.GetSerializableExtra(PARAM_DATUM) as MIRITIA.CoordTransf.Datum;
                     if (value != null)
@@ -221,7 +221,7 @@ namespace XPAD.CoordSystems
                 intent = new Intent();
                 // In Browse mode a tap returns the datum to the caller and closes the screen.
                 intent.PutExtra(PARAM_DATUM, theAdapter.GetItem(c.Position) as MIRITIA.CoordTransf.Datum);
-                SetResult((Result)Android.App.Result.Ok, intent);
+                SetResult(Android.App.Result.Ok, intent);
                 Finish();
             }
             else if (Mode == DatumActivityMode.Edit)

@@ -42,8 +42,8 @@ namespace XPAD.Instruments
                 // Coordinates are taken only as a pair; a lone latitude or longitude is ignored.
                 if (xGPS.Attributes.GetNamedItem("longitude") != null)
                 {
-                    GPS.Latitude = (Double)Common.StringToDouble(xGPS.Attributes.GetNamedItem("latitude").Value);
-                    GPS.Longitude = (Double)Common.StringToDouble(xGPS.Attributes.GetNamedItem("longitude").Value);
+                    GPS.Latitude = Common.StringToDouble(xGPS.Attributes.GetNamedItem("latitude").Value);
+                    GPS.Longitude = Common.StringToDouble(xGPS.Attributes.GetNamedItem("longitude").Value);
                     // SettedCoords is set only when the pair is not (0, 0), so an explicit zero
                     // position reads as "no coordinates". It is never cleared here, so a previous
                     // true survives.
@@ -142,7 +142,7 @@ namespace XPAD.Instruments
             if (xTPS.Attributes.GetNamedItem("BubbleMaxLevelError") != null)
                 TPS.BubbleMaxLevelError = Common.StringToDouble(xTPS.Attributes.GetNamedItem("BubbleMaxLevelError").Value);
             else
-                TPS.BubbleMaxLevelError = (Double)0.0;
+                TPS.BubbleMaxLevelError = 0.0;
             if (xTPS.Attributes.GetNamedItem("InvertVA") != null)
                 TPS.InvertVA = xTPS.Attributes.GetNamedItem("InvertVA").Value == "1";
             else

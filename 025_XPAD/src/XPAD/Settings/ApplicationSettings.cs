@@ -199,7 +199,7 @@ namespace XPAD.Settings
            prefEditor.PutInt("PrismType2", (Int32)this.PrismType2);
            prefEditor.PutInt("PrismType3", (Int32)this.PrismType3);
 
-           prefEditor.PutInt("ExportType", (Int32)this.ExportType);
+           prefEditor.PutInt("ExportType", this.ExportType);
            prefEditor.PutInt("ExportDataType", (Int32)this.ExportDataType);
            prefEditor.PutString("ExportASCIISchema", this.ExportASCIISchema);
 

@@ -197,7 +197,7 @@ namespace XPAD.Settings
             // Bottom bar positions: 0 cancels, 1 rescans, 2 (OK) has no case and does nothing.
             if (sender == this.BottomBar)
             {
-                switch ((int)position)
+                switch (position)
                 {
                     case 0:
                         // close

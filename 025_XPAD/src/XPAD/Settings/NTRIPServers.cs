@@ -97,7 +97,7 @@ namespace XPAD.Settings
 			// of mListProfiles shows up in the rows.
 			XPAD.Instruments.InstrumentsProfiles.LoadNTRIPServersList (mListProfiles);
 
-			mEmptyListTextView = (TextView)FindViewById<TextView> (Resource.Id.emptyListTextView);
+			mEmptyListTextView = FindViewById<TextView> (Resource.Id.emptyListTextView);
 			mEmptyListTextView.Text = strings[AppResource.SETTINGS_EMPTYNTRIPSERVERPROFILES];
 
 			mListView = FindViewById<ListView> (Resource.Id.listView);

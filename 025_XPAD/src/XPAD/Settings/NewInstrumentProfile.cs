@@ -332,7 +332,7 @@ namespace XPAD.Settings
 				BottomBar.SetButtonVisibility (MIRITIA.Components.UI.ToolBar.BUTTON_TOOLBAR_BLUETOOTH, ViewStates.Gone);
 			}
 
-			((PageIndicator)Indicator).SetCurrentItem (iIndex);
+			Indicator.SetCurrentItem (iIndex);
 		}
 
 		private void go_next ()
@@ -415,7 +415,7 @@ namespace XPAD.Settings
 			else if (iIndex == NewProfile_PageParamFragment._INDEX_ANTENNA)
 				AntennaPage.FillAntenna ();
 
-			((PageIndicator)Indicator).SetCurrentItem (iIndex);
+			Indicator.SetCurrentItem (iIndex);
 		}
 
 		private bool checkNTRIPValues ()
@@ -512,7 +512,7 @@ namespace XPAD.Settings
 		{
 			try {
 				profile.IDInstrument = InstrumentId;
-				profile.Name = (String)ProfilePage.edtProfileName.EditComponent.Text;
+				profile.Name = ProfilePage.edtProfileName.EditComponent.Text;
 				if (profile.Name.Trim ().Length == 0) {
 					#if DEBUG
 					profile.Name = String.Concat (ProfilePage.Brand, "_", ProfilePage.Model);

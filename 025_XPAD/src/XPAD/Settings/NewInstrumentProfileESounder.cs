@@ -178,7 +178,7 @@ namespace XPAD.Settings {
 		private void FillPageControl() {
 			PageAdapter = (FragmentPagerAdapter)new NewInstrumentProfileESounder.TabPageAdapter(SupportFragmentManager, this);
 			PageControl = FindViewById<AdvanceViewPager>(Resource.Id.pager);
-			PageControl.Adapter = (PagerAdapter)PageAdapter;
+			PageControl.Adapter = PageAdapter;
 			((AdvanceViewPager)PageControl).PagerEnabled = true;
 			((ViewPager)((AdvanceViewPager)PageControl)).OffscreenPageLimit = 2;
 			Indicator = (PageIndicator)FindViewById<TabPageIndicator>(Resource.Id.tabindicator);
@@ -221,7 +221,7 @@ namespace XPAD.Settings {
 				pos += 1;
 			} else if (pos == 1) {
 				pos += 1;
-			} else if (pos + 1 < ((PagerAdapter)PageAdapter).Count) {
+			} else if (pos + 1 < PageAdapter.Count) {
 				pos += 1;
 			}
 			// Reaching the parameter page swaps Next for OK, which is the only button that saves.

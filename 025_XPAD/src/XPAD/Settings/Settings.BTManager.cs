@@ -79,7 +79,7 @@ namespace XPAD.Settings
 		{			
 			if (sender == BottomBar)
 			{
-			    switch ((int)position){
+			    switch (position){
 			       case 0:
 			           // The changed extra is read before the flag is cleared, so the caller still
 			           // sees true when a save happened.

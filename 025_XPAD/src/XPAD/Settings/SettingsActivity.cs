@@ -151,7 +151,7 @@ namespace XPAD.Settings
             // Disable for paging
             ((AdvanceViewPager)PageControl).PagerEnabled = false;
 
-            Indicator = (ITabPageIndicator)FindViewById<ITabPageIndicator>(Resource.Id.tab_indicator);
+            Indicator = FindViewById<ITabPageIndicator>(Resource.Id.tab_indicator);
             Indicator.SetViewPager(PageControl);
             ((ITabPageIndicator)Indicator).SetOnPageChangeListener (this);
             ((ITabPageIndicator)Indicator).Visibility = ViewStates.Gone;

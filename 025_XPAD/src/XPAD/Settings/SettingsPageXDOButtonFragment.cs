@@ -360,7 +360,7 @@ namespace XPAD.Settings
 			// The index is kept on the menu and read back by every action and by the rename
 			// callback; it is not rechecked there, so it must still match the list when the action
 			// runs.
-			popupMenu.Tag = (int)selpos;
+			popupMenu.Tag = selpos;
 			
 			// The menu is shown only for an index inside the button list; otherwise it is built
 			// but never displayed.

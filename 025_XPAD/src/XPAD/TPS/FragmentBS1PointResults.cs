@@ -54,7 +54,7 @@ namespace XPAD.TPS
 
             AzimuthInput = view.FindViewById<MIRITIA.Components.UI.PanelAzimuthInput>(Resource.Id.station_setup_panelAzimuthInput);
             AzimuthInput.Caption = activity.Labels[18];
-            AzimuthInput.EditComponent.AngleDirection = (MIRITIA.Core.AngleDirection)activity.StationContext.LineStore.Units.AngleDirection;
+            AzimuthInput.EditComponent.AngleDirection = activity.StationContext.LineStore.Units.AngleDirection;
             AzimuthInput.EditComponent.AngleType = activity.StationContext.LineStore.Units.AngleType;
             AzimuthInput.EditComponent.DecDigits = (int)activity.StationContext.LineStore.Precision.DecimalsForBearings;
 
@@ -65,9 +65,9 @@ namespace XPAD.TPS
             int nSelectItem = 0;
             // Maps the stored mode to a list position: zero for THASetZero, one for THASetAzimuth,
             // and two for every other value, so an unknown mode shows as the third entry.
-            if ((TPSSetHorizontalAngleMode)activity.StationContext.SurveyConfig.SetHorizAngleMode == TPSSetHorizontalAngleMode.THASetZero)
+            if (activity.StationContext.SurveyConfig.SetHorizAngleMode == TPSSetHorizontalAngleMode.THASetZero)
                 nSelectItem = 0;
-            else if ((TPSSetHorizontalAngleMode)activity.StationContext.SurveyConfig.SetHorizAngleMode == TPSSetHorizontalAngleMode.THASetAzimuth)
+            else if (activity.StationContext.SurveyConfig.SetHorizAngleMode == TPSSetHorizontalAngleMode.THASetAzimuth)
                 nSelectItem = 1;
             else
                 nSelectItem = 2;

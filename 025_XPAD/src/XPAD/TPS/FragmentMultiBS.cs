@@ -164,7 +164,7 @@ namespace XPAD.TPS
             // An index outside the list asks no question and only clears the row highlight.
             if (position >= 0 && position < activity.pendingMeasures.Count)
             {
-                FieldbookMeasureTPS BS = (FieldbookMeasureTPS)activity.pendingMeasures[position];
+                FieldbookMeasureTPS BS = activity.pendingMeasures[position];
                 MIRITIA.Messages.MessageWarningYesNo(activity, ((MIRITIA.Components.UI.BaseActivity)activity).AppBar.Title, activity.Labels[11] + MIRITIA.Core.Common.CRCR + StringTable.GetString2(470) + BS.PointName + "\'?", MessageWarningYesNoResponse);
             }
             else
@@ -182,7 +182,7 @@ namespace XPAD.TPS
                     int position = (int)actionPopup.Tag;
                     if (position >= 0 && position < activity.pendingMeasures.Count)
                     {
-                        FieldbookMeasureTPS BS = (FieldbookMeasureTPS)activity.pendingMeasures[position];
+                        FieldbookMeasureTPS BS = activity.pendingMeasures[position];
                         // The entry is removed from the activity's own pendingMeasures list. The
                         // adapter holds that same list, so NotifyDataSetChanged is enough to
                         // refresh the rows, and FinishStationSetup recomputes with one point

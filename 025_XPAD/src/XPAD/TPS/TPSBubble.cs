@@ -188,8 +188,8 @@ namespace XPAD.TPS
 			if (Math.Sqrt(dCurXValue * dCurXValue + dCurYValue * dCurYValue) > 1)
 			{
 				dDirY = Math.Atan2(dCurYValue, dCurXValue);
-				dCurXValue = (double)Math.Cos(dDirY);
-				dCurYValue = (double)Math.Sin(dDirY);
+				dCurXValue = Math.Cos(dDirY);
+				dCurYValue = Math.Sin(dDirY);
 			}
 			// Screen axes are rotated a quarter turn against the tilt axes: screen X takes minus
 			// tilt Y, and screen Y takes tilt X. Travel is CircleRadius minus the bubble radius,
