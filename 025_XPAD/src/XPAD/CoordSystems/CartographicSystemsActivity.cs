@@ -186,13 +186,13 @@ namespace XPAD.CoordSystems
 
 			// UI components
 			// Country filter
-			textEditCountryFilter = FindViewById <PanelLabelInput>(Resource.Id.CartographicSystems_textEditCountryFilter) as PanelLabelInput;
+			textEditCountryFilter = FindViewById <PanelLabelInput>(Resource.Id.CartographicSystems_textEditCountryFilter);
             
 			// Country name filter
-            textEditFilter = FindViewById <PanelLabelInput>(Resource.Id.CartographicSystems_textEditFilter) as PanelLabelInput;
+            textEditFilter = FindViewById <PanelLabelInput>(Resource.Id.CartographicSystems_textEditFilter);
 			
 			// Dropdown with the available country CS databases
-			comboCountries = FindViewById <PanelComboInput>(Resource.Id.CartographicSystems_comboCountries) as PanelComboInput;
+			comboCountries = FindViewById <PanelComboInput>(Resource.Id.CartographicSystems_comboCountries);
 			
 			// CS list
             listView = FindViewById<ListView>(Resource.Id.CartographicSystems_listView);

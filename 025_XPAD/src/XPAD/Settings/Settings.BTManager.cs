@@ -327,7 +327,7 @@ namespace XPAD.Settings
 			public DeviceListAdapter(BTManagerActivity owner, Android.Content.Context ctx, ArrayList btlist)
 			{
 				_BTManager = owner;
-				_BTList = btlist as ArrayList;
+				_BTList = btlist;
 				_selectedPos = new Android.Util.SparseBooleanArray();
 			}
 			#region implemented abstract members of BaseAdapter

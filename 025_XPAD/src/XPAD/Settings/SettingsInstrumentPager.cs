@@ -75,7 +75,7 @@ public class NewProfileDISTO_PageProfileFragment : Android.Support.V4.App.Fragme
 	 	brandsList = new System.Collections.ArrayList();
 	 	modelsList = new System.Collections.ArrayList();
 
-		int index = typesList.Add((profileActivity.Strings[ResourceIds.GetInt(261525)] as String));
+		int index = typesList.Add(profileActivity.Strings[ResourceIds.GetInt(261525)]);
  	}
 
 	public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
@@ -85,22 +85,22 @@ public class NewProfileDISTO_PageProfileFragment : Android.Support.V4.App.Fragme
 		lblTitle = view.FindViewById<MIRITIA.Components.UI.PanelLabelInput>(ResourceIds.GetInt(261393));
 
 		edtProfileName = view.FindViewById<MIRITIA.Components.UI.PanelTextInput>(ResourceIds.GetInt(261397));
-		edtProfileName.Caption = profileActivity.Strings[ResourceIds.GetInt(261401)] as String;
+		edtProfileName.Caption = profileActivity.Strings[ResourceIds.GetInt(261401)];
 
 		cbType = view.FindViewById<MIRITIA.Components.UI.PanelComboInput>(ResourceIds.GetInt(261405));
-		cbType.Caption = profileActivity.Strings[ResourceIds.GetInt(261409)] as String;
+		cbType.Caption = profileActivity.Strings[ResourceIds.GetInt(261409)];
 		cbType.ComboComponent.SetDialogStyle(ResourceIds.GetInt(261413));
 
 		cbType.Visibility = ViewStates.Gone;
 
 		cbBrand = view.FindViewById<MIRITIA.Components.UI.PanelComboInput>(ResourceIds.GetInt(261421));
-		cbBrand.Caption = profileActivity.Strings[ResourceIds.GetInt(261425)] as String;
+		cbBrand.Caption = profileActivity.Strings[ResourceIds.GetInt(261425)];
 		cbBrand.ComboComponent.SetDialogStyle(ResourceIds.GetInt(261429));
 		cbBrand.ComboComponent.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(Brand_ItemSelected);
 		cbType.ComboComponent.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(CbType_ItemSelected);
 
 		cbModel = view.FindViewById<MIRITIA.Components.UI.PanelComboInput>(ResourceIds.GetInt(261433));
-		cbModel.Caption = profileActivity.Strings[ResourceIds.GetInt(261437)] as String;
+		cbModel.Caption = profileActivity.Strings[ResourceIds.GetInt(261437)];
 		cbModel.ComboComponent.SetDialogStyle(ResourceIds.GetInt(261441));
 		cbModel.ComboComponent.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(Model_ItemSelected);
 
@@ -137,7 +137,7 @@ public class NewProfileDISTO_PageProfileFragment : Android.Support.V4.App.Fragme
 		{
 			firstLoad = ResourceIds.GetInt(261445) != 0;
 
-			lblTitle.Caption = profileActivity.TabTitles[ResourceIds.GetInt(261449)] as string;
+			lblTitle.Caption = profileActivity.TabTitles[ResourceIds.GetInt(261449)];
 
 			profileName = profileActivity.Profile.Name;
 			typeIndex = ResourceIds.GetInt(261453);
@@ -319,15 +319,15 @@ public class NewProfileDISTO_PageDeviceFragment : Android.Support.V4.App.Fragmen
  		view = inflater.Inflate(ResourceIds.GetInt(261529), container, ResourceIds.GetInt(261533) != 0);
  		
 		lblTitle = view.FindViewById<MIRITIA.Components.UI.PanelLabelInput>(ResourceIds.GetInt(261537));
-		lblTitle.Caption = profileActivity.TabTitles[ResourceIds.GetInt(261541)] as string;
+		lblTitle.Caption = profileActivity.TabTitles[ResourceIds.GetInt(261541)];
 		
 		cbBTDevice = view.FindViewById<MIRITIA.Components.UI.PanelComboInput>(ResourceIds.GetInt(261545));
-		cbBTDevice.Caption = profileActivity.Strings[ResourceIds.GetInt(261549)] as string;
+		cbBTDevice.Caption = profileActivity.Strings[ResourceIds.GetInt(261549)];
 		cbBTDevice.ComboComponent.SetDialogStyle(ResourceIds.GetInt(261553));
 
 		scanButtonContainer = view.FindViewById<Android.Widget.LinearLayout>(ResourceIds.GetInt(261557));
 		btnSearch = view.FindViewById<Android.Widget.TextView>(ResourceIds.GetInt(261561));
-		btnSearch.Text = profileActivity.Strings[ResourceIds.GetInt(261565)] as String;
+		btnSearch.Text = profileActivity.Strings[ResourceIds.GetInt(261565)];
 		// The scan screen is started from the host activity with its request code. The result
 		// therefore comes back to the activity, not to this fragment.
 		btnSearch.Click+= 
