@@ -358,8 +358,7 @@ namespace XPAD.TPS
 		{
 			get
 			{
-				XPAD.Document.TPSSetupMode t = (XPAD.Document.TPSSetupMode)_radioGroup.Items[_radioGroup.SelectedItemIndex].Object;
-				return t;
+				return (XPAD.Document.TPSSetupMode)_radioGroup.Items[_radioGroup.SelectedItemIndex].Object;
 			}
 		}
 

@@ -134,8 +134,7 @@ namespace XPAD.TPS
         public int DpToPixel(float dp)
         {
             // Truncates toward zero, e.g. 10 dp at density 2.625 is 26.25, giving 26 px.
-            int pix = (int)(dp * this.Resources.DisplayMetrics.Density);
-            return pix;
+            return (int)(dp * this.Resources.DisplayMetrics.Density);
         }
 
         public void DrawBubble(int x, int y, int radius)

@@ -179,8 +179,7 @@ namespace XPAD.TPS
         /// </summary>
         public int DpToPixel(float dp)
         {
-            var px = (int)(dp * Resources.DisplayMetrics.Density);
-            return px;
+            return (int)(dp * Resources.DisplayMetrics.Density);
         }
 
         /// <summary>
