@@ -79,9 +79,9 @@ namespace XPAD.Settings
 			cmbOrientation.Caption = parent.Strings[9];
 			cmbOrientation.ComboComponent.SetDialogStyle(Resource.Style.MyPopupMenuStyle);
 			int coordOrientation_Selection;
-			// The stored orientation is compared by its integer value: 0 selects the second item,
+			// The stored orientation North selects the second item,
 			// and any other value selects the first.
-			if((int)MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation == 0)
+			if(MainActivity.AppActivity.Document.DocumentSettings.CoordinateNames.CoordsOrientation == MIRITIA.Core.CoordinatesOrientation.North)
 				coordOrientation_Selection = 1;
 			else
 				coordOrientation_Selection = 0;

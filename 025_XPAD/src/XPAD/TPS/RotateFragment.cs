@@ -249,7 +249,7 @@ namespace XPAD.TPS
         public void SelectTopoPointCompleteProc(Result resultCode, Intent data)
         {
             // Check which request we're responding to
-            if ((int)resultCode == 1)
+            if (resultCode == Result.FirstUser)
             {
                 // The selected point is taken from the temporary topo list rather than from the
                 // intent data; data only has to be non-null. The list is cleared right after
