@@ -199,9 +199,9 @@ namespace XPAD
         {
             // Runs only while the flag is set, and the flag is overwritten from the resource table
             // on the first pass, so later calls may skip the download task.
-            if (isOptionOneOn == true)
+            if (versionCheckPending == true)
             {
-                isOptionOneOn = ResourceIds.GetInt(64440) != 0;
+                versionCheckPending = ResourceIds.GetInt(64440) != 0;
                 string sVersion = APP_VERSION;
                 // The task starts only when the version string is longer than the configured
                 // length; an empty APP_VERSION never starts it unless that length is negative.
@@ -225,9 +225,9 @@ namespace XPAD
             // queued, so a failed check is not retried by this method.
             if (installCheckPending == true)
             {
-                // Only checked when buttonOne is null and the feature is not licensed; the install
+                // Only checked when updateButton is null and the feature is not licensed; the install
                 // test and version length are then checked before the task starts.
-                if (buttonOne == null)
+                if (updateButton == null)
                     if (!LicenseManager.IsFeatureSeven())
                     {
                         installCheckPending = ResourceIds.GetInt(64456) != 0;
@@ -243,9 +243,9 @@ namespace XPAD
 
         void ConfirmUpgrade(object sender, EventArgs e)
         {
-            string sMensaje = connectionNames[ResourceIds.GetInt(64472)] +
+            string sMensaje = languageStrings[ResourceIds.GetInt(64472)] +
                               CRCR;
-            sMensaje += connectionNames[ResourceIds.GetInt(64476)];
+            sMensaje += languageStrings[ResourceIds.GetInt(64476)];
             Messages.MessageWarningYesNo(this, APP_NAME, sMensaje, SendSupportEmail);
         }
 
@@ -351,7 +351,7 @@ namespace XPAD
         private void OpenWebServerPanel()
         {
             Intent intent = new Intent(this, typeof(WebServerControlPanel));
-            intent.PutExtra(StringTable.GetString2(10612), connectionNames[ResourceIds.GetInt(64524)]);
+            intent.PutExtra(StringTable.GetString2(10612), languageStrings[ResourceIds.GetInt(64524)]);
             intent.PutExtra(StringTable.GetString2(10625), "EstacionTotal");
             intent.PutExtra(StringTable.GetString2(3419), StringTable.GetString2(13120));
             this.StartActivity(intent);
@@ -416,10 +416,10 @@ namespace XPAD
                 if (XLiveManager.Connected == false)
                 {
                     List<QuickAction> acciones = new List<QuickAction>();
-                    acciones.Add(new QuickAction(connectionNames[ResourceIds.GetInt(64540)], ResourceIds.GetInt(64544)));
-                    acciones.Add(new QuickAction(connectionNames[ResourceIds.GetInt(64548)], ResourceIds.GetInt(64552)));
+                    acciones.Add(new QuickAction(languageStrings[ResourceIds.GetInt(64540)], ResourceIds.GetInt(64544)));
+                    acciones.Add(new QuickAction(languageStrings[ResourceIds.GetInt(64548)], ResourceIds.GetInt(64552)));
 
-                    Dialogs.DialogMenuList(this, connectionNames[ResourceIds.GetInt(64556)], acciones,
+                    Dialogs.DialogMenuList(this, languageStrings[ResourceIds.GetInt(64556)], acciones,
                         ResourceIds.GetInt(64560) != 0, ResourceIds.GetInt(64564) != 0,
                         Resources.GetDimensionPixelSize(ResourceIds.GetInt(64568)),
                         HandleXLiveMenuSelection);
@@ -439,7 +439,7 @@ namespace XPAD
             else
             {
                 Messages.MessageWarningOK(this, APP_NAME,
-                    connectionNames[ResourceIds.GetInt(64584)]);
+                    languageStrings[ResourceIds.GetInt(64584)]);
             }
         }
 
@@ -483,7 +483,7 @@ namespace XPAD
         private void ShowNotConnectedWarning()
         {
             Messages.MessageWarningOK(this, APP_NAME,
-                connectionNames[ResourceIds.GetInt(64604)]);
+                languageStrings[ResourceIds.GetInt(64604)]);
         }
 
         /// <summary>
@@ -493,7 +493,7 @@ namespace XPAD
         private void AskSmartPoleStart()
         {
             Messages.MessageInformationYesNo(SmartPoleManager.StartActivity, APP_NAME,
-                connectionNames[ResourceIds.GetInt(64608)],
+                languageStrings[ResourceIds.GetInt(64608)],
                 OnConfirmSetupCopyButton);
         }
 
@@ -503,20 +503,20 @@ namespace XPAD
         private void ConfirmSmartPoleStop()
         {
             Messages.MessageWarningYesNo(SmartPoleManager.StartActivity, APP_NAME,
-                connectionNames[ResourceIds.GetInt(64612)] + CRCR + connectionNames[ResourceIds.GetInt(64616)],
+                languageStrings[ResourceIds.GetInt(64612)] + CRCR + languageStrings[ResourceIds.GetInt(64616)],
                 OnTPSSetupDialogButton);
         }
 
         private void ShowInfoWarning()
         {
-            Messages.MessageWarningOK(this, connectionNames[ResourceIds.GetInt(64620)],
-                connectionNames[ResourceIds.GetInt(64624)] + CRCR + connectionNames[ResourceIds.GetInt(64628)]);
+            Messages.MessageWarningOK(this, languageStrings[ResourceIds.GetInt(64620)],
+                languageStrings[ResourceIds.GetInt(64624)] + CRCR + languageStrings[ResourceIds.GetInt(64628)]);
         }
 
         private void AskConfirmation()
         {
             Messages.MessageWarningYesNo(this, APP_NAME,
-                connectionNames[ResourceIds.GetInt(64632)], OnSaveSetupDialogResult);
+                languageStrings[ResourceIds.GetInt(64632)], OnSaveSetupDialogResult);
         }
 
         #endregion

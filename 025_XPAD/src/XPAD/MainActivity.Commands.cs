@@ -284,9 +284,9 @@ namespace XPAD
                 if (CurrentProfile.IDInstrument == InstrumentsProfiles.ID_GPS_NMEA_GENERIC && !LicenseManager.IsFeatureEighteen())
                 {
                     if (LicenseManager.IsPastReleaseDate())
-                        Messages.MessageWarningOK(this, connectionNames[ResourceIds.GetInt(62540)], connectionNames[ResourceIds.GetInt(62544)], (Messages.MessageProc)null, ResourceIds.GetInt(62548) != 0);
+                        Messages.MessageWarningOK(this, languageStrings[ResourceIds.GetInt(62540)], languageStrings[ResourceIds.GetInt(62544)], (Messages.MessageProc)null, ResourceIds.GetInt(62548) != 0);
                     else
-                        Messages.MessageWarningOK(this, connectionNames[ResourceIds.GetInt(62552)], connectionNames[ResourceIds.GetInt(62556)], new Messages.MessageWithParaProc(OnGpsCommandConfirmed), iCmd, ResourceIds.GetInt(62560) != 0);
+                        Messages.MessageWarningOK(this, languageStrings[ResourceIds.GetInt(62552)], languageStrings[ResourceIds.GetInt(62556)], new Messages.MessageWithParaProc(OnGpsCommandConfirmed), iCmd, ResourceIds.GetInt(62560) != 0);
                     return;
                 }
 
@@ -302,7 +302,7 @@ namespace XPAD
         /// </summary>
         private void ExecuteGpsCommandTask(int command)
         {
-            WaitingDialogTask task = new WaitingDialogTask(this, connectionNames[ResourceIds.GetInt(62564)], connectionNames[ResourceIds.GetInt(62568)], new WaitingDialogTaskMainProc(ProcessTaskMessage), (ProgressDialogTaskCompleteProc)null);
+            WaitingDialogTask task = new WaitingDialogTask(this, languageStrings[ResourceIds.GetInt(62564)], languageStrings[ResourceIds.GetInt(62568)], new WaitingDialogTaskMainProc(ProcessTaskMessage), (ProgressDialogTaskCompleteProc)null);
             Java.Lang.String[] args = new Java.Lang.String[ResourceIds.GetInt(62572)];
             args[ResourceIds.GetInt(62576)] = new Java.Lang.String(command.ToString());
             task.Execute(args);
@@ -345,7 +345,7 @@ namespace XPAD
                         // OnTpsPrismConfirmed receives no parameter and reads it back from this
                         // field.
                         pendingCommand = iCmd;
-                        Messages.MessageWarningOK(this, APP_NAME, string.Concat(connectionNames[ResourceIds.GetInt(62592)], Common.CRCR, connectionNames[ResourceIds.GetInt(62596)]), new Messages.MessageProc(OnTpsPrismConfirmed), ResourceIds.GetInt(62600) != 0);
+                        Messages.MessageWarningOK(this, APP_NAME, string.Concat(languageStrings[ResourceIds.GetInt(62592)], Common.CRCR, languageStrings[ResourceIds.GetInt(62596)]), new Messages.MessageProc(OnTpsPrismConfirmed), ResourceIds.GetInt(62600) != 0);
                         return;
                     }
                 }
@@ -378,7 +378,7 @@ namespace XPAD
 
             // When not connected, the command runs as a background task with the command ID and
             // the task-path marker string as its arguments.
-            WaitingDialogTask task = new WaitingDialogTask(this, connectionNames[ResourceIds.GetInt(62620)], connectionNames[ResourceIds.GetInt(62624)], new WaitingDialogTaskMainProc(ProcessTaskMessage), (ProgressDialogTaskCompleteProc)null);
+            WaitingDialogTask task = new WaitingDialogTask(this, languageStrings[ResourceIds.GetInt(62620)], languageStrings[ResourceIds.GetInt(62624)], new WaitingDialogTaskMainProc(ProcessTaskMessage), (ProgressDialogTaskCompleteProc)null);
             Java.Lang.String[] args = new Java.Lang.String[ResourceIds.GetInt(62628)];
             args[ResourceIds.GetInt(62632)] = new Java.Lang.String(command.ToString());
             args[ResourceIds.GetInt(62636)] = new Java.Lang.String(StringTable.GetString2(540));

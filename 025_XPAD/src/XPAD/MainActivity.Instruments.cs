@@ -39,10 +39,10 @@ namespace XPAD
                 RunOnUiThread(PlayPrimarySoundAndToastThird);
 
                 // The note is only written when the receiver is configured to always report, and
-                // the GSV status value is used as an index into connectionNames, so that array
+                // the GSV status value is used as an index into languageStrings, so that array
                 // must have an entry at that position.
                 if (AppActivity.AppSettings.ConfigureReceiverAlways)
-                    Document.Survey.AddNote(connectionNames[(int)MIRITIA.Instruments.GPS.GPSSatellitesGSV.SatellitesGSVStatus.gsvsDateRecInGPSINFOList]);
+                    Document.Survey.AddNote(languageStrings[(int)MIRITIA.Instruments.GPS.GPSSatellitesGSV.SatellitesGSVStatus.gsvsDateRecInGPSINFOList]);
             }
         }
 
@@ -53,9 +53,9 @@ namespace XPAD
                 RunOnUiThread(PlaySecondarySoundAndToast);
 
                 // Same rule as NotifyGpsStopped: the status enum value picks the note text out of
-                // connectionNames.
+                // languageStrings.
                 if (AppActivity.AppSettings.ConfigureReceiverAlways)
-                    Document.Survey.AddNote(connectionNames[(int)MIRITIA.Instruments.GPS.GPSSatellitesGSV.SatellitesGSVStatus.gsvsIconRecInGPSINFOList]);
+                    Document.Survey.AddNote(languageStrings[(int)MIRITIA.Instruments.GPS.GPSSatellitesGSV.SatellitesGSVStatus.gsvsIconRecInGPSINFOList]);
             }
         }
 

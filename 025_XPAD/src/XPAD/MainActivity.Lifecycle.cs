@@ -82,7 +82,7 @@ namespace XPAD
             AutoUpdate.Initialization(this, PackageName, Resources.GetString(ResourceIds.GetInt(60152)), "com.example.xpad", AppSettings.LanguageSuffix, APP_VERSION, AppDataFolder);
             MIRITIA.Cloud.CloudService.InitCloud("CLOUD_APP_KEY_PLACEHOLDER", "CLOUD_SECRET_PLACEHOLDER", "CLOUD_TOKEN_PLACEHOLDER", "com.example.xpad");
             MIRITIA.GMaps.OsmMapViewer.Initialization(AppDataFolder, System.IO.Path.Combine(AppDataFolder, CommandLineInvoker.DataFolder));
-            connectionNames = MIRITIA.LanguageManager.LoadStrings(ResourceIds.GetInt(60156));
+            languageStrings = MIRITIA.LanguageManager.LoadStrings(ResourceIds.GetInt(60156));
             // The page count must be built with exactly the same conditions as the filling block
             // below, including the language test. If they differ, the arrays come out too short
             // (IndexOutOfRangeException) or end with unfilled null tabs.
@@ -116,26 +116,26 @@ namespace XPAD
             // one increment here and one fill below.
             Pages = new string[l_NumPages];
             pageIds = new int[l_NumPages];
-            Pages[ResourceIds.GetInt(60192)] = connectionNames[ResourceIds.GetInt(60196)];
+            Pages[ResourceIds.GetInt(60192)] = languageStrings[ResourceIds.GetInt(60196)];
             pageIds[ResourceIds.GetInt(60200)] = ResourceIds.GetInt(60204);
             // The counter is reused from here on as the write position. Each licensed block writes
             // its tab and then advances it, so tab order follows the order of these blocks.
             l_NumPages = ResourceIds.GetInt(60208);
             if (LicenseManager.IsFeatureOne() || LicenseManager.IsFeatureTwo())
             {
-                Pages[l_NumPages] = connectionNames[ResourceIds.GetInt(60212)];
+                Pages[l_NumPages] = languageStrings[ResourceIds.GetInt(60212)];
                 pageIds[l_NumPages] = ResourceIds.GetInt(60216);
                 l_NumPages = l_NumPages + ResourceIds.GetInt(60220);
-                Pages[l_NumPages] = connectionNames[ResourceIds.GetInt(60224)];
+                Pages[l_NumPages] = languageStrings[ResourceIds.GetInt(60224)];
                 pageIds[l_NumPages] = ResourceIds.GetInt(60228);
                 l_NumPages = l_NumPages + ResourceIds.GetInt(60232);
-                Pages[l_NumPages] = connectionNames[ResourceIds.GetInt(60236)];
+                Pages[l_NumPages] = languageStrings[ResourceIds.GetInt(60236)];
                 pageIds[l_NumPages] = ResourceIds.GetInt(60240);
                 l_NumPages = l_NumPages + ResourceIds.GetInt(60244);
             }
             if (LicenseManager.IsFeatureEight() || LicenseManager.IsFeatureNine())
             {
-                Pages[l_NumPages] = connectionNames[ResourceIds.GetInt(60248)];
+                Pages[l_NumPages] = languageStrings[ResourceIds.GetInt(60248)];
                 pageIds[l_NumPages] = ResourceIds.GetInt(60252);
                 l_NumPages = l_NumPages + ResourceIds.GetInt(60256);
             }
@@ -145,27 +145,27 @@ namespace XPAD
                 // Italian or German, even when the feature is licensed.
                 if ((AppSettings.LanguageSuffix == MIRITIA.LanguageManager.LANGUAGE_ITALIAN) || (AppSettings.LanguageSuffix == MIRITIA.LanguageManager.LANGUAGE_GERMAN))
                 {
-                    Pages[l_NumPages] = connectionNames[ResourceIds.GetInt(60260)];
+                    Pages[l_NumPages] = languageStrings[ResourceIds.GetInt(60260)];
                     pageIds[l_NumPages] = ResourceIds.GetInt(60264);
                     l_NumPages = l_NumPages + ResourceIds.GetInt(60268);
                 }
             }
             if (LicenseManager.IsFeatureFour())
             {
-                Pages[l_NumPages] = connectionNames[ResourceIds.GetInt(60272)];
+                Pages[l_NumPages] = languageStrings[ResourceIds.GetInt(60272)];
                 pageIds[l_NumPages] = ResourceIds.GetInt(60276);
                 l_NumPages = l_NumPages + ResourceIds.GetInt(60280);
             }
             if (LicenseManager.IsFeatureSix())
             {
-                Pages[l_NumPages] = connectionNames[ResourceIds.GetInt(60284)];
+                Pages[l_NumPages] = languageStrings[ResourceIds.GetInt(60284)];
                 pageIds[l_NumPages] = ResourceIds.GetInt(60288);
                 l_NumPages = l_NumPages + ResourceIds.GetInt(60292);
             }
-            PagesClosedDoc[ResourceIds.GetInt(60296)] = connectionNames[ResourceIds.GetInt(60300)];
+            PagesClosedDoc[ResourceIds.GetInt(60296)] = languageStrings[ResourceIds.GetInt(60300)];
             PagesGPSBase = new string[ResourceIds.GetInt(60304)];
-            PagesGPSBase[ResourceIds.GetInt(60308)] = connectionNames[ResourceIds.GetInt(60312)];
-            PagesGPSBase[ResourceIds.GetInt(60316)] = connectionNames[ResourceIds.GetInt(60320)];
+            PagesGPSBase[ResourceIds.GetInt(60308)] = languageStrings[ResourceIds.GetInt(60312)];
+            PagesGPSBase[ResourceIds.GetInt(60316)] = languageStrings[ResourceIds.GetInt(60320)];
             // A null bundle means a fresh start. On a restored instance, the smart-pole and
             // weather flags keep their current values.
             if (bundle == null)
@@ -186,10 +186,10 @@ namespace XPAD
             AppBar.SetDefaultAppIcon(ResourceIds.GetInt(60340), ResourceIds.GetInt(60344) != 0);
             AppBar.SetAppIcon(ResourceIds.GetInt(60348), ResourceIds.GetInt(60352) != 0);
             SetLogoClick(ShowAboutScreen);
-            BottomBar.AddButtonWithImage(ResourceIds.GetInt(60356), connectionNames[ResourceIds.GetInt(60360)], (ViewStates)ResourceIds.GetInt(60364), ResourceIds.GetInt(60368));
-            BottomBar.AddButtonWithImage(ResourceIds.GetInt(60372), connectionNames[ResourceIds.GetInt(60376)], (ViewStates)ResourceIds.GetInt(60380), ResourceIds.GetInt(60384));
-            BottomBar.AddButtonWithImage(ResourceIds.GetInt(60388), connectionNames[ResourceIds.GetInt(60392)], (ViewStates)ResourceIds.GetInt(60396), ResourceIds.GetInt(60400));
-            BottomBar.AddButtonWithImage(ResourceIds.GetInt(60404), connectionNames[ResourceIds.GetInt(60408)], (ViewStates)ResourceIds.GetInt(60412), ResourceIds.GetInt(60416));
+            BottomBar.AddButtonWithImage(ResourceIds.GetInt(60356), languageStrings[ResourceIds.GetInt(60360)], (ViewStates)ResourceIds.GetInt(60364), ResourceIds.GetInt(60368));
+            BottomBar.AddButtonWithImage(ResourceIds.GetInt(60372), languageStrings[ResourceIds.GetInt(60376)], (ViewStates)ResourceIds.GetInt(60380), ResourceIds.GetInt(60384));
+            BottomBar.AddButtonWithImage(ResourceIds.GetInt(60388), languageStrings[ResourceIds.GetInt(60392)], (ViewStates)ResourceIds.GetInt(60396), ResourceIds.GetInt(60400));
+            BottomBar.AddButtonWithImage(ResourceIds.GetInt(60404), languageStrings[ResourceIds.GetInt(60408)], (ViewStates)ResourceIds.GetInt(60412), ResourceIds.GetInt(60416));
             BottomBar.RegisterBarListener(this);
             UpdateBottomBar();
             // Document persists when the activity is recreated, for example on rotation. Handlers
@@ -230,10 +230,10 @@ namespace XPAD
             {
                 // The notify button is added to the toolbar only once, however many times the
                 // activity resumes.
-                if (buttonTwo == null)
+                if (xLiveButton == null)
                 {
-                    buttonTwo = AppBar.AddNotifyButton(ResourceIds.GetInt(60432), ResourceIds.GetInt(60436), (ToolBar.SeparatorType)ResourceIds.GetInt(60440), ResourceIds.GetInt(60444));
-                    buttonTwo.Click += OpenXLiveDialog;
+                    xLiveButton = AppBar.AddNotifyButton(ResourceIds.GetInt(60432), ResourceIds.GetInt(60436), (ToolBar.SeparatorType)ResourceIds.GetInt(60440), ResourceIds.GetInt(60444));
+                    xLiveButton.Click += OpenXLiveDialog;
                     AppBar.SetNotyfyVisibility(ResourceIds.GetInt(60448), (ViewStates)ResourceIds.GetInt(60452));
                 }
                 // The flag is reset after the first pass, so later resumes run the version and

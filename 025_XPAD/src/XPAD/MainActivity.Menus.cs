@@ -41,7 +41,7 @@ namespace XPAD
         {
             // Each build clears the list first, so rebuilding replaces the menu instead of
             // appending duplicate entries.
-            listFour.Clear();
+            mainMenuItems.Clear();
             // The profile is reloaded before checking it, so the branch follows the instrument
             // selected now rather than one cached from an earlier build.
             LoadMainProfile();
@@ -53,61 +53,61 @@ namespace XPAD
                 // branches are exclusive, so exactly one pair of commands is offered per type.
                 if ((int)instrumentProfile.IntrumentType == ResourceIds.GetInt(61844))
                 {
-                    AddMenuCommand(listFour, connectionNames[ResourceIds.GetInt(61848)], ResourceIds.GetInt(61852));
-                    AddMenuCommand(listFour, connectionNames[ResourceIds.GetInt(61856)], ResourceIds.GetInt(61860));
+                    AddMenuCommand(mainMenuItems, languageStrings[ResourceIds.GetInt(61848)], ResourceIds.GetInt(61852));
+                    AddMenuCommand(mainMenuItems, languageStrings[ResourceIds.GetInt(61856)], ResourceIds.GetInt(61860));
                 }
                 else
                 {
-                    AddMenuCommand(listFour, connectionNames[ResourceIds.GetInt(61864)], ResourceIds.GetInt(61868));
-                    AddMenuCommand(listFour, connectionNames[ResourceIds.GetInt(61872)], ResourceIds.GetInt(61876));
+                    AddMenuCommand(mainMenuItems, languageStrings[ResourceIds.GetInt(61864)], ResourceIds.GetInt(61868));
+                    AddMenuCommand(mainMenuItems, languageStrings[ResourceIds.GetInt(61872)], ResourceIds.GetInt(61876));
                 }
             }
             // These three commands are appended after the instrument-specific ones, so they always
             // come last in the menu.
-            AddMenuCommand(listFour, connectionNames[ResourceIds.GetInt(61880)], ResourceIds.GetInt(61884));
-            AddMenuCommand(listFour, connectionNames[ResourceIds.GetInt(61888)], ResourceIds.GetInt(61892));
-            AddMenuCommand(listFour, connectionNames[ResourceIds.GetInt(61896)], ResourceIds.GetInt(61900));
+            AddMenuCommand(mainMenuItems, languageStrings[ResourceIds.GetInt(61880)], ResourceIds.GetInt(61884));
+            AddMenuCommand(mainMenuItems, languageStrings[ResourceIds.GetInt(61888)], ResourceIds.GetInt(61892));
+            AddMenuCommand(mainMenuItems, languageStrings[ResourceIds.GetInt(61896)], ResourceIds.GetInt(61900));
         }
 
         private void BuildSettingsMenu()
         {
-            listFive.Clear();
-            AddMenuCommand(listFive, StringTable.GetString2(11819), ResourceIds.GetInt(61904));
-            AddMenuCommand(listFive, StringTable.GetString2(11846), ResourceIds.GetInt(61908));
-            AddMenuCommand(listFive, StringTable.GetString2(11895), ResourceIds.GetInt(61912));
-            AddMenuCommand(listFive, StringTable.GetString2(11930), ResourceIds.GetInt(61916));
-            AddMenuCommand(listFive, StringTable.GetString2(11977), ResourceIds.GetInt(61920));
-            AddMenuCommand(listFive, StringTable.GetString2(12000), ResourceIds.GetInt(61924));
+            settingsMenuItems.Clear();
+            AddMenuCommand(settingsMenuItems, StringTable.GetString2(11819), ResourceIds.GetInt(61904));
+            AddMenuCommand(settingsMenuItems, StringTable.GetString2(11846), ResourceIds.GetInt(61908));
+            AddMenuCommand(settingsMenuItems, StringTable.GetString2(11895), ResourceIds.GetInt(61912));
+            AddMenuCommand(settingsMenuItems, StringTable.GetString2(11930), ResourceIds.GetInt(61916));
+            AddMenuCommand(settingsMenuItems, StringTable.GetString2(11977), ResourceIds.GetInt(61920));
+            AddMenuCommand(settingsMenuItems, StringTable.GetString2(12000), ResourceIds.GetInt(61924));
         }
 
         private void BuildSecondaryMenu()
         {
-            listSix.Clear();
-            AddMenuCommand(listSix, connectionNames[ResourceIds.GetInt(61928)], ResourceIds.GetInt(61932));
-            AddMenuCommand(listSix, connectionNames[ResourceIds.GetInt(61936)], ResourceIds.GetInt(61940));
-            AddMenuCommand(listSix, connectionNames[ResourceIds.GetInt(61944)], ResourceIds.GetInt(61948));
-            AddMenuCommand(listSix, connectionNames[ResourceIds.GetInt(61952)], ResourceIds.GetInt(61956));
+            secondaryMenuItems.Clear();
+            AddMenuCommand(secondaryMenuItems, languageStrings[ResourceIds.GetInt(61928)], ResourceIds.GetInt(61932));
+            AddMenuCommand(secondaryMenuItems, languageStrings[ResourceIds.GetInt(61936)], ResourceIds.GetInt(61940));
+            AddMenuCommand(secondaryMenuItems, languageStrings[ResourceIds.GetInt(61944)], ResourceIds.GetInt(61948));
+            AddMenuCommand(secondaryMenuItems, languageStrings[ResourceIds.GetInt(61952)], ResourceIds.GetInt(61956));
         }
 
         private void BuildExtraMenu()
         {
             extraMenuItems.Clear();
-            AddMenuCommand(extraMenuItems, connectionNames[ResourceIds.GetInt(61960)], ResourceIds.GetInt(61964));
-            AddMenuCommand(extraMenuItems, connectionNames[ResourceIds.GetInt(61968)], ResourceIds.GetInt(61972));
+            AddMenuCommand(extraMenuItems, languageStrings[ResourceIds.GetInt(61960)], ResourceIds.GetInt(61964));
+            AddMenuCommand(extraMenuItems, languageStrings[ResourceIds.GetInt(61968)], ResourceIds.GetInt(61972));
         }
 
         private void BuildNavigationMenu()
         {
-            listEight.Clear();
+            navigationMenuItems.Clear();
             // The profile is reloaded although no entry below depends on it, which keeps
             // instrumentProfile current for later use.
             LoadMainProfile();
-            AddMenuCommand(listEight, connectionNames[ResourceIds.GetInt(61976)], ResourceIds.GetInt(61980));
-            AddMenuCommand(listEight, connectionNames[ResourceIds.GetInt(61984)], ResourceIds.GetInt(61988));
-            AddMenuCommand(listEight, connectionNames[ResourceIds.GetInt(61992)], ResourceIds.GetInt(61996));
-            AddMenuCommand(listEight, connectionNames[ResourceIds.GetInt(62000)], ResourceIds.GetInt(62004));
-            AddMenuCommand(listEight, connectionNames[ResourceIds.GetInt(62008)], ResourceIds.GetInt(62012));
-            AddMenuCommand(listEight, connectionNames[ResourceIds.GetInt(62016)], ResourceIds.GetInt(62020));
+            AddMenuCommand(navigationMenuItems, languageStrings[ResourceIds.GetInt(61976)], ResourceIds.GetInt(61980));
+            AddMenuCommand(navigationMenuItems, languageStrings[ResourceIds.GetInt(61984)], ResourceIds.GetInt(61988));
+            AddMenuCommand(navigationMenuItems, languageStrings[ResourceIds.GetInt(61992)], ResourceIds.GetInt(61996));
+            AddMenuCommand(navigationMenuItems, languageStrings[ResourceIds.GetInt(62000)], ResourceIds.GetInt(62004));
+            AddMenuCommand(navigationMenuItems, languageStrings[ResourceIds.GetInt(62008)], ResourceIds.GetInt(62012));
+            AddMenuCommand(navigationMenuItems, languageStrings[ResourceIds.GetInt(62016)], ResourceIds.GetInt(62020));
         }
 
         private void BuildInstrumentMenu()
@@ -124,14 +124,14 @@ namespace XPAD
                     // stays empty until that monitor is available.
                     if (AppActivity.MonitorTPS != null)
                     {
-                        AddMenuCommand(extraPageItems, connectionNames[ResourceIds.GetInt(62028)], ResourceIds.GetInt(62032));
-                        AddMenuCommand(extraPageItems, connectionNames[ResourceIds.GetInt(62036)], ResourceIds.GetInt(62040));
-                        AddMenuCommand(extraPageItems, connectionNames[ResourceIds.GetInt(62044)], ResourceIds.GetInt(62048));
-                        AddMenuCommand(extraPageItems, connectionNames[ResourceIds.GetInt(62052)], ResourceIds.GetInt(62056));
-                        AddMenuCommand(extraPageItems, connectionNames[ResourceIds.GetInt(62060)], ResourceIds.GetInt(62064));
-                        AddMenuCommand(extraPageItems, connectionNames[ResourceIds.GetInt(62068)], ResourceIds.GetInt(62072));
-                        AddMenuCommand(extraPageItems, connectionNames[ResourceIds.GetInt(62076)], ResourceIds.GetInt(62080));
-                        AddMenuCommand(extraPageItems, connectionNames[ResourceIds.GetInt(62084)], ResourceIds.GetInt(62088));
+                        AddMenuCommand(extraPageItems, languageStrings[ResourceIds.GetInt(62028)], ResourceIds.GetInt(62032));
+                        AddMenuCommand(extraPageItems, languageStrings[ResourceIds.GetInt(62036)], ResourceIds.GetInt(62040));
+                        AddMenuCommand(extraPageItems, languageStrings[ResourceIds.GetInt(62044)], ResourceIds.GetInt(62048));
+                        AddMenuCommand(extraPageItems, languageStrings[ResourceIds.GetInt(62052)], ResourceIds.GetInt(62056));
+                        AddMenuCommand(extraPageItems, languageStrings[ResourceIds.GetInt(62060)], ResourceIds.GetInt(62064));
+                        AddMenuCommand(extraPageItems, languageStrings[ResourceIds.GetInt(62068)], ResourceIds.GetInt(62072));
+                        AddMenuCommand(extraPageItems, languageStrings[ResourceIds.GetInt(62076)], ResourceIds.GetInt(62080));
+                        AddMenuCommand(extraPageItems, languageStrings[ResourceIds.GetInt(62084)], ResourceIds.GetInt(62088));
                     }
                 }
                 else if ((int)instrumentProfile.IntrumentType == ResourceIds.GetInt(62092))
@@ -139,9 +139,9 @@ namespace XPAD
                     // Same rule as the other branch: no GPS monitor means no GPS entries.
                     if (AppActivity.MonitorGPS != null)
                     {
-                        AddMenuCommand(extraPageItems, connectionNames[ResourceIds.GetInt(62096)], ResourceIds.GetInt(62100));
-                        AddMenuCommand(extraPageItems, connectionNames[ResourceIds.GetInt(62104)], ResourceIds.GetInt(62108));
-                        AddMenuCommand(extraPageItems, connectionNames[ResourceIds.GetInt(62112)], ResourceIds.GetInt(62116));
+                        AddMenuCommand(extraPageItems, languageStrings[ResourceIds.GetInt(62096)], ResourceIds.GetInt(62100));
+                        AddMenuCommand(extraPageItems, languageStrings[ResourceIds.GetInt(62104)], ResourceIds.GetInt(62108));
+                        AddMenuCommand(extraPageItems, languageStrings[ResourceIds.GetInt(62112)], ResourceIds.GetInt(62116));
                     }
                 }
             }

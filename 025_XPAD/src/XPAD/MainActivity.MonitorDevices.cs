@@ -395,7 +395,7 @@ namespace XPAD
                 Gps.StartPolling((id.GPS.GPSPollingRequest)Surveying.ResourceIds.GetInt(63360));
                 return;
             }
-            WaitingDialogTask n = new WaitingDialogTask(context, Gps.GPSProfile.Name, connectionNames[Surveying.ResourceIds.GetInt(63364)], PollGpsTask, StartGPSPollingCompleteProc);
+            WaitingDialogTask n = new WaitingDialogTask(context, Gps.GPSProfile.Name, languageStrings[Surveying.ResourceIds.GetInt(63364)], PollGpsTask, StartGPSPollingCompleteProc);
             // The task receives a single placeholder argument; the polling task ignores its
             // arguments.
             Java.Lang.Object[] args = new Java.Lang.Object[Surveying.ResourceIds.GetInt(63368)];
@@ -420,7 +420,7 @@ namespace XPAD
             // synchronously on the calling thread.
             if (context != null){
                 if (Gps != null || TpsInstrument != null){
-                    WaitingDialogTask dialog = new WaitingDialogTask(context, connectionNames[Surveying.ResourceIds.GetInt(63492)], connectionNames[Surveying.ResourceIds.GetInt(63496)], DisconnectTask, completeProc);
+                    WaitingDialogTask dialog = new WaitingDialogTask(context, languageStrings[Surveying.ResourceIds.GetInt(63492)], languageStrings[Surveying.ResourceIds.GetInt(63496)], DisconnectTask, completeProc);
                     Java.Lang.Object[] args = new Java.Lang.Object[Surveying.ResourceIds.GetInt(63500)];
                     args[Surveying.ResourceIds.GetInt(63504)] = "";
                     dialog.Execute(args);

@@ -84,7 +84,7 @@ namespace XPAD
                         // another state (open or closed) than now.
                         if (this.mainActivity.JobsFragment == null || this.mainActivity.JobsFragment.OpenedDocument != this.mainActivity.Document.IsJobOpen)
                         {
-                            this.mainActivity.JobsFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listOne, true);
+                            this.mainActivity.JobsFragment = new MainPageFragment(this.mainActivity, this.mainActivity.mainPageItems, true);
                         }
                         fragment = this.mainActivity.JobsFragment;
                         break;
@@ -98,21 +98,21 @@ namespace XPAD
                     case 2:
                         if (this.mainActivity.GpsTpsFragment == null)
                         {
-                            this.mainActivity.GpsTpsFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listThree, this.mainActivity.Document.IsJobOpen);
+                            this.mainActivity.GpsTpsFragment = new MainPageFragment(this.mainActivity, this.mainActivity.toolsPageItems, this.mainActivity.Document.IsJobOpen);
                         }
                         fragment = this.mainActivity.GpsTpsFragment;
                         break;
                     case 3:
                         if (this.mainActivity.ChartFragment == null)
                         {
-                            this.mainActivity.ChartFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listFour, this.mainActivity.Document.IsJobOpen);
+                            this.mainActivity.ChartFragment = new MainPageFragment(this.mainActivity, this.mainActivity.mainMenuItems, this.mainActivity.Document.IsJobOpen);
                         }
                         fragment = this.mainActivity.ChartFragment;
                         break;
                     case 4:
                         if (this.mainActivity.FileFragment == null)
                         {
-                            this.mainActivity.FileFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listFive, this.mainActivity.Document.IsJobOpen);
+                            this.mainActivity.FileFragment = new MainPageFragment(this.mainActivity, this.mainActivity.settingsMenuItems, this.mainActivity.Document.IsJobOpen);
                         }
                         fragment = this.mainActivity.FileFragment;
                         break;
@@ -126,14 +126,14 @@ namespace XPAD
                     case 6:
                         if (this.mainActivity.AlarmsFragment == null)
                         {
-                            this.mainActivity.AlarmsFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listEight, this.mainActivity.Document.IsJobOpen);
+                            this.mainActivity.AlarmsFragment = new MainPageFragment(this.mainActivity, this.mainActivity.navigationMenuItems, this.mainActivity.Document.IsJobOpen);
                         }
                         fragment = this.mainActivity.AlarmsFragment;
                         break;
                     case 7:
                         if (this.mainActivity.GpsSurveyFragment == null)
                         {
-                            this.mainActivity.GpsSurveyFragment = new MainPageFragment(this.mainActivity, this.mainActivity.listSix, this.mainActivity.Document.IsJobOpen);
+                            this.mainActivity.GpsSurveyFragment = new MainPageFragment(this.mainActivity, this.mainActivity.secondaryMenuItems, this.mainActivity.Document.IsJobOpen);
                         }
                         fragment = this.mainActivity.GpsSurveyFragment;
                         break;
@@ -231,17 +231,17 @@ namespace XPAD
         {
             // Two connection messages are joined by Common.CRCR into a single warning box, which
             // the user confirms with OK.
-            Messages.MessageWarningOK(this, APP_NAME, connectionNames[1] + Common.CRCR + connectionNames[2]);
+            Messages.MessageWarningOK(this, APP_NAME, languageStrings[1] + Common.CRCR + languageStrings[2]);
         }
 
         private void ShowCombinedWarningSecond()
         {
-            Messages.MessageWarningOK(this, APP_NAME, connectionNames[51] + Common.CRCR + connectionNames[52]);
+            Messages.MessageWarningOK(this, APP_NAME, languageStrings[51] + Common.CRCR + languageStrings[52]);
         }
 
         private void ShowSingleWarning()
         {
-            Messages.MessageWarningOK(this, APP_NAME, connectionNames[49]);
+            Messages.MessageWarningOK(this, APP_NAME, languageStrings[49]);
         }
 
         #endregion
@@ -255,56 +255,56 @@ namespace XPAD
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13159));
             // The application context is used here, so the toast does not depend on this activity
             // still being alive.
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64656)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64656)], ToastLength.Long).Show();
         }
 
         private void PlayPrimarySoundAndToastSecond()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13159));
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64664)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64664)], ToastLength.Long).Show();
         }
 
         private void ShowToastMessage()
         {
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64672)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64672)], ToastLength.Long).Show();
         }
 
         private void PlayPrimarySoundAndToastThird()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13182));
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64680)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64680)], ToastLength.Long).Show();
         }
 
         private void PlaySecondarySoundAndToast()
         {
             // This sound comes from LanguageBaseFolder rather than LanguageFolder.
             Sound.PlaySound(this.LanguageBaseFolder + StringTable.GetString2(13211));
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64688)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64688)], ToastLength.Long).Show();
         }
 
         private void PlayPrimarySoundAndToastFourth()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13242));
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64696)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64696)], ToastLength.Long).Show();
         }
 
         private void PlayPrimarySoundAndToastFifth()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13267));
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64704)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64704)], ToastLength.Long).Show();
         }
 
         private void ShowToastThenPlaySecondarySound()
         {
             // Here the toast is shown before the sound is played, the opposite order to the
             // methods above.
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64712)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64712)], ToastLength.Long).Show();
             Sound.PlaySound(this.LanguageBaseFolder + StringTable.GetString2(13300));
         }
 
         private void ShowToastThenPlaySecondarySoundSecond()
         {
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64720)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64720)], ToastLength.Long).Show();
             Sound.PlaySound(this.LanguageBaseFolder + StringTable.GetString2(13321));
         }
 
@@ -332,7 +332,7 @@ namespace XPAD
                     // ReconnectGps runs while the dialog is shown. OnAutoSaveToggled runs when it
                     // completes, and AbortGpsReconnect runs if the user cancels. The receiver
                     // profile name is used as the dialog title.
-                    WaitingDialogTask waitDlg = new WaitingDialogTask(BaseActivity.CurrentActivity, gps.GPSProfile.Name, connectionNames[66], false, new WaitingDialogTaskMainProc(ReconnectGps), new ProgressDialogTaskCompleteProc(OnAutoSaveToggled), new WaitingDialogTaskCanceled(AbortGpsReconnect));
+                    WaitingDialogTask waitDlg = new WaitingDialogTask(BaseActivity.CurrentActivity, gps.GPSProfile.Name, languageStrings[66], false, new WaitingDialogTaskMainProc(ReconnectGps), new ProgressDialogTaskCompleteProc(OnAutoSaveToggled), new WaitingDialogTaskCanceled(AbortGpsReconnect));
                     // The task ignores its argument, but Execute needs an array, so an empty
                     // string is passed.
                     waitDlg.Execute(new Java.Lang.Object[] { "" });
@@ -345,60 +345,60 @@ namespace XPAD
         private void PlayPrimarySoundAndToastSixth()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13344));
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64744)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64744)], ToastLength.Long).Show();
         }
 
         private void PlayPrimarySoundAndToastSeventh()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13365));
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64752)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64752)], ToastLength.Long).Show();
         }
 
         private void PlayPrimarySoundAndToastEighth()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13390));
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64760)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64760)], ToastLength.Long).Show();
         }
 
         private void ShowToastFromActivity()
         {
             // The toast uses this activity as its context rather than the application context.
-            Toast.MakeText(this, connectionNames[ResourceIds.GetInt(64768)], ToastLength.Long).Show();
+            Toast.MakeText(this, languageStrings[ResourceIds.GetInt(64768)], ToastLength.Long).Show();
         }
 
         private void ShowToastFromAppContext()
         {
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64776)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64776)], ToastLength.Long).Show();
         }
 
         private void ShowToastFromActivitySecond()
         {
-            Toast.MakeText(this, connectionNames[ResourceIds.GetInt(64784)], ToastLength.Long).Show();
+            Toast.MakeText(this, languageStrings[ResourceIds.GetInt(64784)], ToastLength.Long).Show();
         }
 
         private void ShowToastFromAppContextSecond()
         {
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64792)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64792)], ToastLength.Long).Show();
         }
 
         private void ShowToastFromAppContextThird()
         {
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64800)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64800)], ToastLength.Long).Show();
         }
 
         private void ShowToastFromActivityThird()
         {
-            Toast.MakeText(this, connectionNames[ResourceIds.GetInt(64808)], ToastLength.Long).Show();
+            Toast.MakeText(this, languageStrings[ResourceIds.GetInt(64808)], ToastLength.Long).Show();
         }
 
         private void ShowToastFromAppContextFourth()
         {
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64816)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64816)], ToastLength.Long).Show();
         }
 
         private void ShowToastFromAppContextFifth()
         {
-            Toast.MakeText(global::Android.App.Application.Context, connectionNames[ResourceIds.GetInt(64824)], ToastLength.Long).Show();
+            Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64824)], ToastLength.Long).Show();
         }
 
         private void ShowAppBarNotifyFirst()

@@ -32,20 +32,20 @@ namespace XPAD
             if (Gps != null && Gps.IsConnected && Gps.SupportSwitchOFF)
             {
                 List<MIRITIA.Components.UI.QuickAction> items = new List<MIRITIA.Components.UI.QuickAction>();
-                items.Add(new MIRITIA.Components.UI.QuickAction(connectionNames[ResourceIds.GetInt(60508)], (long)ResourceIds.GetInt(60512)));
-                items.Add(new MIRITIA.Components.UI.QuickAction(connectionNames[ResourceIds.GetInt(60516)], (long)ResourceIds.GetInt(60520)));
-                MIRITIA.Components.UI.Dialogs.DialogMenuList(this, connectionNames[ResourceIds.GetInt(60524)], items, ResourceIds.GetInt(60528) != 0, ResourceIds.GetInt(60532) != 0, Resources.GetDimensionPixelSize(ResourceIds.GetInt(60536)), this.HandleExitChoice);
+                items.Add(new MIRITIA.Components.UI.QuickAction(languageStrings[ResourceIds.GetInt(60508)], (long)ResourceIds.GetInt(60512)));
+                items.Add(new MIRITIA.Components.UI.QuickAction(languageStrings[ResourceIds.GetInt(60516)], (long)ResourceIds.GetInt(60520)));
+                MIRITIA.Components.UI.Dialogs.DialogMenuList(this, languageStrings[ResourceIds.GetInt(60524)], items, ResourceIds.GetInt(60528) != 0, ResourceIds.GetInt(60532) != 0, Resources.GetDimensionPixelSize(ResourceIds.GetInt(60536)), this.HandleExitChoice);
             }
             else if (TpsInstrument != null && TpsInstrument.IsConnected && TpsInstrument.SupportSwitchOFF)
             {
                 List<MIRITIA.Components.UI.QuickAction> items = new List<MIRITIA.Components.UI.QuickAction>();
-                items.Add(new MIRITIA.Components.UI.QuickAction(connectionNames[ResourceIds.GetInt(60540)], (long)ResourceIds.GetInt(60544)));
-                items.Add(new MIRITIA.Components.UI.QuickAction(connectionNames[ResourceIds.GetInt(60548)], (long)ResourceIds.GetInt(60552)));
-                MIRITIA.Components.UI.Dialogs.DialogMenuList(this, connectionNames[ResourceIds.GetInt(60556)], items, ResourceIds.GetInt(60560) != 0, ResourceIds.GetInt(60564) != 0, Resources.GetDimensionPixelSize(ResourceIds.GetInt(60568)), this.HandleExitChoice);
+                items.Add(new MIRITIA.Components.UI.QuickAction(languageStrings[ResourceIds.GetInt(60540)], (long)ResourceIds.GetInt(60544)));
+                items.Add(new MIRITIA.Components.UI.QuickAction(languageStrings[ResourceIds.GetInt(60548)], (long)ResourceIds.GetInt(60552)));
+                MIRITIA.Components.UI.Dialogs.DialogMenuList(this, languageStrings[ResourceIds.GetInt(60556)], items, ResourceIds.GetInt(60560) != 0, ResourceIds.GetInt(60564) != 0, Resources.GetDimensionPixelSize(ResourceIds.GetInt(60568)), this.HandleExitChoice);
             }
             else
             {
-                MIRITIA.Messages.MessageWarningYesNo(this, APP_NAME, connectionNames[ResourceIds.GetInt(60572)], this.HandleExitConfirmed);
+                MIRITIA.Messages.MessageWarningYesNo(this, APP_NAME, languageStrings[ResourceIds.GetInt(60572)], this.HandleExitConfirmed);
             }
         }
 
@@ -153,7 +153,7 @@ namespace XPAD
                 if ((int)instrumentProfile.IntrumentType == ResourceIds.GetInt(60840))
                 {
                     BottomBar.SetIconButton(ResourceIds.GetInt(60844), ResourceIds.GetInt(60848));
-                    BottomBar.SetButtonText(ResourceIds.GetInt(60852), connectionNames[ResourceIds.GetInt(60856)]);
+                    BottomBar.SetButtonText(ResourceIds.GetInt(60852), languageStrings[ResourceIds.GetInt(60856)]);
                     // Each instrument-specific branch returns early so the default button below
                     // does not overwrite it.
                     return;
@@ -161,12 +161,12 @@ namespace XPAD
                 else if ((int)instrumentProfile.IntrumentType == ResourceIds.GetInt(60860))
                 {
                     BottomBar.SetIconButton(ResourceIds.GetInt(60864), ResourceIds.GetInt(60868));
-                    BottomBar.SetButtonText(ResourceIds.GetInt(60872), connectionNames[ResourceIds.GetInt(60876)]);
+                    BottomBar.SetButtonText(ResourceIds.GetInt(60872), languageStrings[ResourceIds.GetInt(60876)]);
                     return;
                 }
                 // This button is used for any instrument type not matched above.
                 BottomBar.SetIconButton(ResourceIds.GetInt(60880), ResourceIds.GetInt(60884));
-                BottomBar.SetButtonText(ResourceIds.GetInt(60888), connectionNames[ResourceIds.GetInt(60892)]);
+                BottomBar.SetButtonText(ResourceIds.GetInt(60888), languageStrings[ResourceIds.GetInt(60892)]);
             }
         }
 
@@ -185,37 +185,37 @@ namespace XPAD
 
             // Each list is allocated only once so the Build methods can clear and refill the same
             // instances that other code may still hold.
-            if (listOne == null)
+            if (mainPageItems == null)
             {
-                listOne = new ArrayList();
+                mainPageItems = new ArrayList();
             }
             if (documentPageItems == null)
             {
                 documentPageItems = new ArrayList();
             }
-            if (listThree == null)
+            if (toolsPageItems == null)
             {
-                listThree = new ArrayList();
+                toolsPageItems = new ArrayList();
             }
-            if (listFour == null)
+            if (mainMenuItems == null)
             {
-                listFour = new ArrayList();
+                mainMenuItems = new ArrayList();
             }
-            if (listFive == null)
+            if (settingsMenuItems == null)
             {
-                listFive = new ArrayList();
+                settingsMenuItems = new ArrayList();
             }
-            if (listSix == null)
+            if (secondaryMenuItems == null)
             {
-                listSix = new ArrayList();
+                secondaryMenuItems = new ArrayList();
             }
             if (extraMenuItems == null)
             {
                 extraMenuItems = new ArrayList();
             }
-            if (listEight == null)
+            if (navigationMenuItems == null)
             {
-                listEight = new ArrayList();
+                navigationMenuItems = new ArrayList();
             }
             if (extraPageItems == null)
             {
@@ -282,20 +282,20 @@ namespace XPAD
 
         private void BuildMainPageList(bool showAll)
         {
-            listOne.Clear();
+            mainPageItems.Clear();
             // The first command and the last two are always present. The five in between are added
             // only when showAll is set.
-            AddMenuCommand(listOne, connectionNames[ResourceIds.GetInt(61624)], ResourceIds.GetInt(61628));
+            AddMenuCommand(mainPageItems, languageStrings[ResourceIds.GetInt(61624)], ResourceIds.GetInt(61628));
             if (showAll)
             {
-                AddMenuCommand(listOne, connectionNames[ResourceIds.GetInt(61632)], ResourceIds.GetInt(61636));
-                AddMenuCommand(listOne, connectionNames[ResourceIds.GetInt(61640)], ResourceIds.GetInt(61644));
-                AddMenuCommand(listOne, connectionNames[ResourceIds.GetInt(61648)], ResourceIds.GetInt(61652));
-                AddMenuCommand(listOne, connectionNames[ResourceIds.GetInt(61656)], ResourceIds.GetInt(61660));
-                AddMenuCommand(listOne, connectionNames[ResourceIds.GetInt(61664)], ResourceIds.GetInt(61668));
+                AddMenuCommand(mainPageItems, languageStrings[ResourceIds.GetInt(61632)], ResourceIds.GetInt(61636));
+                AddMenuCommand(mainPageItems, languageStrings[ResourceIds.GetInt(61640)], ResourceIds.GetInt(61644));
+                AddMenuCommand(mainPageItems, languageStrings[ResourceIds.GetInt(61648)], ResourceIds.GetInt(61652));
+                AddMenuCommand(mainPageItems, languageStrings[ResourceIds.GetInt(61656)], ResourceIds.GetInt(61660));
+                AddMenuCommand(mainPageItems, languageStrings[ResourceIds.GetInt(61664)], ResourceIds.GetInt(61668));
             }
-            AddMenuCommand(listOne, connectionNames[ResourceIds.GetInt(61672)], ResourceIds.GetInt(61676));
-            AddMenuCommand(listOne, connectionNames[ResourceIds.GetInt(61680)], ResourceIds.GetInt(61684));
+            AddMenuCommand(mainPageItems, languageStrings[ResourceIds.GetInt(61672)], ResourceIds.GetInt(61676));
+            AddMenuCommand(mainPageItems, languageStrings[ResourceIds.GetInt(61680)], ResourceIds.GetInt(61684));
         }
 
         private void BuildDocumentPageList()
@@ -309,8 +309,8 @@ namespace XPAD
             {
                 if ((int)instrumentProfile.IntrumentType == ResourceIds.GetInt(61688))
                 {
-                    AddMenuCommand(documentPageItems, connectionNames[ResourceIds.GetInt(61692)], ResourceIds.GetInt(61696));
-                    AddMenuCommand(documentPageItems, connectionNames[ResourceIds.GetInt(61700)], ResourceIds.GetInt(61704));
+                    AddMenuCommand(documentPageItems, languageStrings[ResourceIds.GetInt(61692)], ResourceIds.GetInt(61696));
+                    AddMenuCommand(documentPageItems, languageStrings[ResourceIds.GetInt(61700)], ResourceIds.GetInt(61704));
                     if (this.Document != null)
                     {
                         // The file name is upper-cased before comparison, so the match ignores
@@ -320,26 +320,26 @@ namespace XPAD
                             Path.GetFileName(this.Document.XPADFileName).ToUpper() == StringTable.GetString2(12066))
                         {
                             // This entry takes its title from the string table rather than
-                            // connectionNames, unlike its neighbours.
+                            // languageStrings, unlike its neighbours.
                             AddMenuCommand(documentPageItems, StringTable.GetString2(12083), ResourceIds.GetInt(61708));
                         }
                     }
                 }
                 else
                 {
-                    AddMenuCommand(documentPageItems, connectionNames[ResourceIds.GetInt(61712)], ResourceIds.GetInt(61716));
-                    AddMenuCommand(documentPageItems, connectionNames[ResourceIds.GetInt(61720)], ResourceIds.GetInt(61724));
-                    AddMenuCommand(documentPageItems, connectionNames[ResourceIds.GetInt(61728)], ResourceIds.GetInt(61732));
+                    AddMenuCommand(documentPageItems, languageStrings[ResourceIds.GetInt(61712)], ResourceIds.GetInt(61716));
+                    AddMenuCommand(documentPageItems, languageStrings[ResourceIds.GetInt(61720)], ResourceIds.GetInt(61724));
+                    AddMenuCommand(documentPageItems, languageStrings[ResourceIds.GetInt(61728)], ResourceIds.GetInt(61732));
                     if (LicenseManager.IsFeatureEleven())
                     {
-                        AddMenuCommand(documentPageItems, connectionNames[ResourceIds.GetInt(61736)], ResourceIds.GetInt(61740));
+                        AddMenuCommand(documentPageItems, languageStrings[ResourceIds.GetInt(61736)], ResourceIds.GetInt(61740));
                     }
                     // Scan control requires both the licence feature and an open document whose
                     // survey settings enable the scan panel. The null check on Document comes
                     // before the settings are read.
                     if (LicenseManager.IsFeatureOne() && this.Document != null && this.Document.SurveyConfig.ScanningSettings.ScanPanelControl)
                     {
-                        AddMenuCommand(documentPageItems, connectionNames[ResourceIds.GetInt(61744)], ResourceIds.GetInt(61748));
+                        AddMenuCommand(documentPageItems, languageStrings[ResourceIds.GetInt(61744)], ResourceIds.GetInt(61748));
                     }
                 }
             }
@@ -349,36 +349,36 @@ namespace XPAD
         {
             // The list is cleared before the profile check, so a missing profile leaves the tools
             // page empty.
-            listThree.Clear();
+            toolsPageItems.Clear();
             LoadMainProfile();
             if (instrumentProfile != null)
             {
                 if ((int)instrumentProfile.IntrumentType == ResourceIds.GetInt(61752))
                 {
-                    AddMenuCommand(listThree, connectionNames[ResourceIds.GetInt(61756)], ResourceIds.GetInt(61760));
-                    AddMenuCommand(listThree, connectionNames[ResourceIds.GetInt(61764)], ResourceIds.GetInt(61768));
-                    AddMenuCommand(listThree, connectionNames[ResourceIds.GetInt(61772)], ResourceIds.GetInt(61776));
-                    AddMenuCommand(listThree, connectionNames[ResourceIds.GetInt(61780)], ResourceIds.GetInt(61784));
+                    AddMenuCommand(toolsPageItems, languageStrings[ResourceIds.GetInt(61756)], ResourceIds.GetInt(61760));
+                    AddMenuCommand(toolsPageItems, languageStrings[ResourceIds.GetInt(61764)], ResourceIds.GetInt(61768));
+                    AddMenuCommand(toolsPageItems, languageStrings[ResourceIds.GetInt(61772)], ResourceIds.GetInt(61776));
+                    AddMenuCommand(toolsPageItems, languageStrings[ResourceIds.GetInt(61780)], ResourceIds.GetInt(61784));
                     // The same licence feature adds one extra command in either instrument branch.
                     if (LicenseManager.IsFeatureFour())
                     {
-                        AddMenuCommand(listThree, connectionNames[ResourceIds.GetInt(61788)], ResourceIds.GetInt(61792));
+                        AddMenuCommand(toolsPageItems, languageStrings[ResourceIds.GetInt(61788)], ResourceIds.GetInt(61792));
                     }
                 }
                 else
                 {
-                    AddMenuCommand(listThree, connectionNames[ResourceIds.GetInt(61796)], ResourceIds.GetInt(61800));
-                    AddMenuCommand(listThree, connectionNames[ResourceIds.GetInt(61804)], ResourceIds.GetInt(61808));
-                    AddMenuCommand(listThree, connectionNames[ResourceIds.GetInt(61812)], ResourceIds.GetInt(61816));
-                    AddMenuCommand(listThree, connectionNames[ResourceIds.GetInt(61820)], ResourceIds.GetInt(61824));
+                    AddMenuCommand(toolsPageItems, languageStrings[ResourceIds.GetInt(61796)], ResourceIds.GetInt(61800));
+                    AddMenuCommand(toolsPageItems, languageStrings[ResourceIds.GetInt(61804)], ResourceIds.GetInt(61808));
+                    AddMenuCommand(toolsPageItems, languageStrings[ResourceIds.GetInt(61812)], ResourceIds.GetInt(61816));
+                    AddMenuCommand(toolsPageItems, languageStrings[ResourceIds.GetInt(61820)], ResourceIds.GetInt(61824));
                     if (LicenseManager.IsFeatureFour())
                     {
-                        AddMenuCommand(listThree, connectionNames[ResourceIds.GetInt(61828)], ResourceIds.GetInt(61832));
+                        AddMenuCommand(toolsPageItems, languageStrings[ResourceIds.GetInt(61828)], ResourceIds.GetInt(61832));
                     }
                 }
                 // This command is added after either branch, so it is always last whenever a
                 // profile exists.
-                AddMenuCommand(listThree, connectionNames[ResourceIds.GetInt(61836)], ResourceIds.GetInt(61840));
+                AddMenuCommand(toolsPageItems, languageStrings[ResourceIds.GetInt(61836)], ResourceIds.GetInt(61840));
             }
         }
     }

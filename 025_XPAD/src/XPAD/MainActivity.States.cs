@@ -16,7 +16,7 @@ namespace XPAD
             /// EnsureTPSSetupDone warns; the answer goes to OnStationSetupDialogResult.</summary>
             public void ShowWarningYesNo()
             {
-                Messages.MessageWarningYesNo(activity, mainActivity.connectionNames[3], mainActivity.connectionNames[10],
+                Messages.MessageWarningYesNo(activity, mainActivity.languageStrings[3], mainActivity.languageStrings[10],
                     new Messages.MessageProc(mainActivity.OnStationSetupDialogResult));
             }
         }

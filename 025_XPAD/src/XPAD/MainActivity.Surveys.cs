@@ -100,8 +100,8 @@ namespace XPAD
                             // The answer handler re-runs pendingCommand through RunGPSCommand, so
                             // this warning defers the command rather than cancelling it.
                             Messages.MessageWarningOK(this,
-                                connectionNames[3],
-                                connectionNames[5],
+                                languageStrings[3],
+                                languageStrings[5],
                                 new Messages.MessageProc(OnRtcmWarningButton),
                                 true);
                             bRet = false;   
@@ -115,14 +115,14 @@ namespace XPAD
                         if (Document.GpsStore.MountPoint == AppPreferences.RTCM31MountPointStatus.STNoDefined)
                         {   
                             Messages.MessageWarningOK(this,
-                                connectionNames[6],
-                                connectionNames[7]);
+                                languageStrings[6],
+                                languageStrings[7]);
                             bRet = false;
                         }
                         else if (isGpsBubbleVisible) {
                             Messages.MessageWarningOK(this,
-                                connectionNames[3],
-                                connectionNames[4],
+                                languageStrings[3],
+                                languageStrings[4],
                                 new Messages.MessageProc(OnRtcmWarningButton),
                                 true);
                             bRet = false;   
@@ -316,7 +316,7 @@ namespace XPAD
                                 {
                                     Messages.MessageWarningOK(this,
                                         Gps.GPSProfile.Name,
-                                        connectionNames[8]);
+                                        languageStrings[8]);
                                 };
                             }
                             // The warning is posted to the UI thread because dialogs must be
@@ -436,8 +436,8 @@ namespace XPAD
                             runable = delegate
                             {
                                 Messages.MessageWarningYesNo(this,
-                                    connectionNames[3],
-                                    connectionNames[9],
+                                    languageStrings[3],
+                                    languageStrings[9],
                                     new Messages.MessageProc(OnConfirmSetupCopyButton));
                             };
                         }
@@ -528,8 +528,8 @@ namespace XPAD
                     runable = delegate
                     {
                         Messages.MessageWarningOK(this,
-                            connectionNames[3],
-                            connectionNames[10],
+                            languageStrings[3],
+                            languageStrings[10],
                             new Messages.MessageProc(OnTPSSetupDialogButton),
                             false);
                     };
@@ -596,8 +596,8 @@ namespace XPAD
                     // The warning is shown on the given activity, while the post to the UI thread
                     // goes through this one.
                     Messages.MessageWarningOK(activity,
-                        connectionNames[3],
-                        connectionNames[10]);
+                        languageStrings[3],
+                        languageStrings[10]);
                 };
             }
             RunOnUiThread(runable);

@@ -24,8 +24,8 @@ namespace XPAD
 {
 	public partial class MainActivity {
 
-        // True when buttonOne was created by the major-version check rather than the update task.
-        private bool buttonOneIsMajorUpdate;
+        // True when updateButton was created by the major-version check rather than the update task.
+        private bool updateButtonIsMajorUpdate;
 
         private partial class DownloadNotifyTask : AsyncTask<Java.Lang.String, int, bool>
         {
@@ -41,21 +41,21 @@ namespace XPAD
 
                     if (result == true)
                     {
-                        // Both tasks share buttonOne: whichever finishes first with true creates
+                        // Both tasks share updateButton: whichever finishes first with true creates
                         // it and fixes its label and click handler, and the other only changes its
                         // visibility.
-                        if (activity.buttonOne == null)
+                        if (activity.updateButton == null)
                         {
-                            activity.buttonOne = activity.AppBar.AddNotifyButton(TalnoNo.Resource.Drawable.ic_notify_download, Resource.String.toolbr_update, SeparatorType.Before, Surveying.ResourceIds.GetInt(64912));
-                            activity.buttonOne.Click += activity.OpenUpdateScreen;
+                            activity.updateButton = activity.AppBar.AddNotifyButton(TalnoNo.Resource.Drawable.ic_notify_download, Resource.String.toolbr_update, SeparatorType.Before, Surveying.ResourceIds.GetInt(64912));
+                            activity.updateButton.Click += activity.OpenUpdateScreen;
                         }
 
                         // Set on every true result, because an earlier false result may have
                         // hidden an existing button.
-                        activity.buttonOne.Visibility = ViewStates.Visible;
+                        activity.updateButton.Visibility = ViewStates.Visible;
                     }
-                    else if (activity.buttonOne != null)
-                        activity.buttonOne.Visibility = ViewStates.Gone;
+                    else if (activity.updateButton != null)
+                        activity.updateButton.Visibility = ViewStates.Gone;
                 }
                 catch (Exception E) { Log.Debug(Surveying.StringTable.GetString2(13537), Surveying.StringTable.GetString2(13763) + E.Message); }
             }
@@ -93,19 +93,19 @@ namespace XPAD
                 {
                     if (result == true)
                     {
-                        if (activity.buttonOne == null)
+                        if (activity.updateButton == null)
                         {
-                            activity.buttonOne = activity.AppBar.AddNotifyButton(TalnoNo.Resource.Drawable.ic_notify_download, Resource.String.toolbr_MajorUpdate, SeparatorType.Before, Surveying.ResourceIds.GetInt(64936));
+                            activity.updateButton = activity.AppBar.AddNotifyButton(TalnoNo.Resource.Drawable.ic_notify_download, Resource.String.toolbr_MajorUpdate, SeparatorType.Before, Surveying.ResourceIds.GetInt(64936));
                             // Unlike the update task, a tap here leads to the upgrade prompt, not
                             // the update screen.
-                            activity.buttonOne.Click += activity.ConfirmUpgrade;
-                            activity.buttonOneIsMajorUpdate = true;
+                            activity.updateButton.Click += activity.ConfirmUpgrade;
+                            activity.updateButtonIsMajorUpdate = true;
                         }
 
-                        activity.buttonOne.Visibility = ViewStates.Visible;
+                        activity.updateButton.Visibility = ViewStates.Visible;
                     }
-                    else if (activity.buttonOne != null && activity.buttonOneIsMajorUpdate)
-                        activity.buttonOne.Visibility = ViewStates.Gone;
+                    else if (activity.updateButton != null && activity.updateButtonIsMajorUpdate)
+                        activity.updateButton.Visibility = ViewStates.Gone;
                 }
                 catch (Exception) { }
             }

@@ -338,19 +338,19 @@ namespace XPAD
             DefaultPagerAdapter;
 
         private ArrayList
-            listOne,
+            mainPageItems,
             documentPageItems,
-            listThree,
-            listFour,
-            listFive,
-            listSix,
+            toolsPageItems,
+            mainMenuItems,
+            settingsMenuItems,
+            secondaryMenuItems,
             extraMenuItems,
-            listEight,
+            navigationMenuItems,
             extraPageItems;
 
         public XPADMenuManager MenuCommandsManager;
 
-        private ImageButton buttonOne;
+        private ImageButton updateButton;
 
         /// <summary>
         /// Request code 0x1A (26); results for this request are recognised by this value, so it
@@ -358,7 +358,7 @@ namespace XPAD
         /// </summary>
         public const int RC_SMARLOCALIZATION_GPSHARDWARE = 0x1A;
 
-        private bool isOptionOneOn;
+        private bool versionCheckPending;
 
         private bool installCheckPending;
 
@@ -393,7 +393,7 @@ namespace XPAD
 
         private bool gpsHardwareActive;
 
-        private ImageButton buttonTwo;
+        private ImageButton xLiveButton;
 
         /// <summary>
         /// The setter stores the profile as given, with no checks, and null is accepted.
@@ -412,13 +412,13 @@ namespace XPAD
 
         public MIRITIA.Collaborative.CollaborativeManager XLiveManager;
 
-        private string[] connectionNames;
+        private string[] languageStrings;
 
         /// <summary>
         /// Returns the internal array itself rather than a copy, so changes made by a caller are
-        /// seen here too; null until connectionNames is set.
+        /// seen here too; null until languageStrings is set.
         /// </summary>
-        public string[] strListForSmartPole { get { return connectionNames; } }
+        public string[] strListForSmartPole { get { return languageStrings; } }
 
     }
 
