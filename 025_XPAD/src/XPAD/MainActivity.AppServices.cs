@@ -111,82 +111,82 @@ namespace XPAD
         /// <summary>
         /// Each set is loaded from the language manager on every call; nothing is cached here.
         /// </summary>
-        private String[] LoadStringSet01()
+        private String[] LoadGpsReceiverStrings()
         {
             return (LanguageManager.LoadStrings(ResourceIds.GetInt(64376)));
         }
 
-        private String[] LoadStringSet02()
+        private String[] LoadTpsInstrumentStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64380));
         }
 
-        private String[] LoadStringSet03()
+        private String[] LoadAsciiImportExportStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64384));
         }
 
-        private String[] LoadStringSet04()
+        private String[] LoadComponentsStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64388));
         }
 
-        private String[] LoadStringSet05()
+        private String[] LoadCloudStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64392));
         }
 
-        private String[] LoadStringSet06()
+        private String[] LoadCommonStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64396));
         }
 
-        private String[] LoadStringSet07()
+        private String[] LoadFileDialogsStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64400));
         }
 
-        private String[] LoadStringSet08()
+        private String[] LoadMapViewerStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64404));
         }
 
-        private String[] LoadStringSet09()
+        private String[] LoadLocalizationStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64408));
         }
 
-        private String[] LoadStringSet10()
+        private String[] LoadCadStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64412));
         }
 
-        private String[] LoadStringSet11()
+        private String[] LoadCameraArStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64416));
         }
 
-        private String[] LoadStringSet12()
+        private String[] LoadSatelliteStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64420));
         }
 
-        private String[] LoadStringSet13()
+        private String[] LoadAutoUpdateStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64424));
         }
 
-        private String[] LoadStringSet14()
+        private String[] LoadMonitorGpsStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64428));
         }
 
-        private String[] LoadStringSet15()
+        private String[] LoadMonitorTpsStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64432));
         }
 
-        private String[] LoadStringSet16()
+        private String[] LoadKmlStrings()
         {
             return LanguageManager.LoadStrings(ResourceIds.GetInt(64436));
         }
