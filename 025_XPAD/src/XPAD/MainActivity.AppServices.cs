@@ -369,12 +369,12 @@ namespace XPAD
         /// </summary>
         private void RefreshCollaborativeStatus()
         {
-            RunOnUiThread(ShowAppBarNotifyFirst);
+            RunOnUiThread(ShowNotifyIcon);
         }
 
         private void RefreshCollaborativeUi()
         {
-            RunOnUiThread(ShowAppBarNotifySecond);
+            RunOnUiThread(HideNotifyIcon);
         }
 
         /// <summary>

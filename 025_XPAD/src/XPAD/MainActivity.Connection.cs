@@ -46,8 +46,8 @@ namespace XPAD
                 }
                 TpsInstrument = CreateTPSInstrument((InstrumentProfileTPS)profile);
                 TpsInstrument.OnTPSConnected += ShowBrandModelNote;
-                TpsInstrument.OnTPSDisconnected += RefreshInstrumentView;
-                TpsInstrument.OnTPSNotFound += UpdateInstrumentStatus;
+                TpsInstrument.OnTPSDisconnected += OnInstrumentDisconnected;
+                TpsInstrument.OnTPSNotFound += OnInstrumentNotFound;
                 TpsInstrument.OnTPSError += ShowMessageOnUi;
                 TpsInstrument.OnTPSProgress += ReportProgress;
                 TpsInstrument.OnSmartPole += QuerySmartPole;
@@ -65,19 +65,19 @@ namespace XPAD
                 }
                 Gps = CreateGPSReceiver((InstrumentProfileGPS)profile);
                 Gps.OnGPSConnected += ShowBrandModelNote;
-                Gps.OnGPSDisconnected += RefreshInstrumentView;
-                Gps.OnGPSNotFound += UpdateInstrumentStatus;
-                Gps.OnGPSConfigurationCompleted += NotifyGpsStarted;
-                Gps.OnGPSConfigurationError += NotifyGpsStopped;
+                Gps.OnGPSDisconnected += OnInstrumentDisconnected;
+                Gps.OnGPSNotFound += OnInstrumentNotFound;
+                Gps.OnGPSConfigurationCompleted += OnGpsConfigurationCompleted;
+                Gps.OnGPSConfigurationError += OnGpsConfigurationError;
                 Gps.OnGPSQualityChanged += UpdateFixQuality;
-                Gps.OnGPSCheckQualityChanged += SetGpsActive;
+                Gps.OnGPSCheckQualityChanged += OnGpsCheckQualityChanged;
                 Gps.OnGPSProgress += ReportProgress;
-                Gps.OnGPSReconnecting += RefreshGpsView2;
-                Gps.OnGPSErrorMessage += RefreshGpsWithText;
+                Gps.OnGPSReconnecting += OnGpsReconnecting;
+                Gps.OnGPSErrorMessage += OnGpsErrorMessage;
                 Gps.OnGPSRTCM1021 += ForwardRtcm1021;
                 Gps.OnGPSRTCM1023 += ForwardRtcm1023;
                 Gps.OnGPSRTCM1025 += ForwardRtcm1025;
-                Gps.OnConnectionLost += HandleRefreshRequest;
+                Gps.OnConnectionLost += OnGpsConnectionLost;
                 Gps.GPSData.OnCalculateNEZ += gpsOnCalculateNEZ;
                 Gps.ConnectDevice(bConfigure);
             }

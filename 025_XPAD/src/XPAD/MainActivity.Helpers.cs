@@ -5,7 +5,7 @@ namespace XPAD
 {
     /// <summary>
     /// The state objects that carry a message into work posted on the UI thread
-    /// (RefreshGpsWithText, ShowMessage).
+    /// (OnGpsErrorMessage, ShowMessage).
     /// </summary>
     public partial class MainActivity
     {

@@ -32,11 +32,11 @@ namespace XPAD
 {
     public partial class MainActivity : BaseTabFormActivity, IOnBarListener, Android.Hardware.ISensorEventListener
     {
-        private void NotifyGpsStopped()
+        private void OnGpsConfigurationError()
         {
             if (Gps != null)
             {
-                RunOnUiThread(PlayPrimarySoundAndToastThird);
+                RunOnUiThread(AnnounceGpsConfigurationError);
 
                 // The note is only written when the receiver is configured to always report, and
                 // the GSV status value is used as an index into languageStrings, so that array
@@ -46,31 +46,31 @@ namespace XPAD
             }
         }
 
-        private void NotifyGpsStarted()
+        private void OnGpsConfigurationCompleted()
         {
             if (Gps != null)
             {
-                RunOnUiThread(PlaySecondarySoundAndToast);
+                RunOnUiThread(AnnounceGpsConfigured);
 
-                // Same rule as NotifyGpsStopped: the status enum value picks the note text out of
+                // Same rule as OnGpsConfigurationError: the status enum value picks the note text out of
                 // languageStrings.
                 if (AppActivity.AppSettings.ConfigureReceiverAlways)
                     Document.Survey.AddNote(languageStrings[(int)MIRITIA.Instruments.GPS.GPSSatellitesGSV.SatellitesGSVStatus.gsvsIconRecInGPSINFOList]);
             }
         }
 
-        private void UpdateInstrumentStatus()
+        private void OnInstrumentNotFound()
         {
             // A connected GPS takes priority: once it is present the total station refresh is
             // never run, even if TpsInstrument is also set.
             if (Gps != null)
             {
-                RunOnUiThread(PlayPrimarySoundAndToastFourth);
+                RunOnUiThread(AnnounceGpsNotFound);
                 return;
             }
 
             if (TpsInstrument != null)
-                RunOnUiThread(PlayPrimarySoundAndToastFifth);
+                RunOnUiThread(AnnounceTpsNotFound);
         }
 
         /// <summary>
@@ -85,14 +85,14 @@ namespace XPAD
                 RunOnUiThread(() => { UpdateGPSFixInfo(Gps); });
         }
 
-        private void SetGpsActive(bool fix)
+        private void OnGpsCheckQualityChanged(bool fix)
         {
             if (Gps != null)
             {
                 if (fix)
-                    RunOnUiThread(ShowToastThenPlaySecondarySound);
+                    RunOnUiThread(AnnounceGpsFix);
                 else
-                    RunOnUiThread(ShowToastThenPlaySecondarySoundSecond);
+                    RunOnUiThread(AnnounceGpsNoFix);
             }
         }
 
@@ -120,7 +120,7 @@ namespace XPAD
             return Document.GpsStore.Forward(posGPS.Latitude, posGPS.Longitude, posGPS.Height, out posXYZ.X, out posXYZ.Y, out posXYZ.Z);
         }
 
-        void HandleRefreshRequest(object sender, EventArgs e)
+        void OnGpsConnectionLost(object sender, EventArgs e)
         {
             RunOnUiThread(StartGpsWaitingTask);
         }
@@ -304,7 +304,7 @@ namespace XPAD
 
                     if (LaserDisto == null)
                     {
-                        RunOnUiThread(ShowToastFromActivity);
+                        RunOnUiThread(AnnounceNoLaserDisto);
                     }
                 }
             }
@@ -342,7 +342,7 @@ namespace XPAD
         private void OnLaserDisconnected()
         {
             if (LaserDisto != null)
-                RunOnUiThread(ShowToastFromAppContext);
+                RunOnUiThread(AnnounceLaserDisconnected);
         }
 
         /// <summary>
@@ -403,7 +403,7 @@ namespace XPAD
 
                     if (ESounder == null)
                     {
-                        RunOnUiThread(ShowToastFromActivitySecond);
+                        RunOnUiThread(AnnounceNoESounder);
                     }
                 }
             }
@@ -435,14 +435,14 @@ namespace XPAD
         private void OnESounderDisconnected()
         {
             if (ESounder != null)
-                RunOnUiThread(ShowToastFromAppContextSecond);
+                RunOnUiThread(AnnounceESounderDisconnected);
         }
 
         private void OnESounderNotFound()
         {
             if (ESounder != null)
             {
-                RunOnUiThread(ShowToastFromAppContextThird);
+                RunOnUiThread(AnnounceESounderNotFound);
             }
         }
 
@@ -506,7 +506,7 @@ namespace XPAD
 
                     if (Locator == null)
                     {
-                        RunOnUiThread(ShowToastFromActivityThird);
+                        RunOnUiThread(AnnounceNoLocator);
                     }
                 }
             }
@@ -546,7 +546,7 @@ namespace XPAD
         private void OnLocatorDisconnected()
         {
             if (Locator != null)
-                RunOnUiThread(ShowToastFromAppContextFourth);
+                RunOnUiThread(AnnounceLocatorDisconnected);
         }
 
         private void RefreshLocatorState()

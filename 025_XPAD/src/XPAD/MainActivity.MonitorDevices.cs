@@ -324,7 +324,7 @@ namespace XPAD
                         StartActivityForResult(intent, Surveying.ResourceIds.GetInt(63348));
                         return;
                     }
-                    if (action == null) action = new System.Action(ShowCombinedWarning);
+                    if (action == null) action = new System.Action(WarnMonitorToleranceInvalid);
                     RunOnUiThread(action);
                 }
             }
@@ -351,7 +351,7 @@ namespace XPAD
                                 StartActivity(intent);
                                 return;
                             }
-                            if (action == null) action = new System.Action(ShowCombinedWarningSecond);
+                            if (action == null) action = new System.Action(WarnManualMonitorToleranceInvalid);
                             RunOnUiThread(action);
                         }
                     }
@@ -567,18 +567,18 @@ namespace XPAD
         /// <summary>
         /// Refreshes the view of the connected instrument.
         /// </summary>
-        private void RefreshInstrumentView()
+        private void OnInstrumentDisconnected()
         {
             System.Action gpsAction = null;
             System.Action tpsAction = null;
             // Only one instrument is refreshed, with GPS taking priority over the total station.
             if (Gps != null){
-                if (gpsAction == null) gpsAction = new System.Action(PlayPrimarySoundAndToast);
+                if (gpsAction == null) gpsAction = new System.Action(AnnounceGpsDisconnected);
                 RunOnUiThread(gpsAction);
                 return;
             }
             if (TpsInstrument != null){
-                if (tpsAction == null) tpsAction = new System.Action(PlayPrimarySoundAndToastSecond);
+                if (tpsAction == null) tpsAction = new System.Action(AnnounceTpsDisconnected);
                 RunOnUiThread(tpsAction);
             }
         }
@@ -586,11 +586,11 @@ namespace XPAD
         /// <summary>
         /// Refreshes the GPS view.
         /// </summary>
-        private void RefreshGpsView2()
+        private void OnGpsReconnecting()
         {
             System.Action action = null;
             if (Gps != null){
-                if (action == null) action = new System.Action(ShowToastMessage);
+                if (action == null) action = new System.Action(AnnounceGpsReconnecting);
                 RunOnUiThread(action);
             }
         }
@@ -599,7 +599,7 @@ namespace XPAD
         /// Refreshes the GPS view with the specified text.
         /// </summary>
         /// <param name="message">The message.</param>
-        private void RefreshGpsWithText(string message)
+        private void OnGpsErrorMessage(string message)
         {
             System.Action action = null;
             // The message goes into a state object because the toast runs later on the UI thread.

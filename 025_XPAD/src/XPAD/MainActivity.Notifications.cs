@@ -227,14 +227,14 @@ namespace XPAD
 
         #region Notification Files
 
-        private void ShowCombinedWarning()
+        private void WarnMonitorToleranceInvalid()
         {
             // Two connection messages are joined by Common.CRCR into a single warning box, which
             // the user confirms with OK.
             Messages.MessageWarningOK(this, APP_NAME, languageStrings[1] + Common.CRCR + languageStrings[2]);
         }
 
-        private void ShowCombinedWarningSecond()
+        private void WarnManualMonitorToleranceInvalid()
         {
             Messages.MessageWarningOK(this, APP_NAME, languageStrings[51] + Common.CRCR + languageStrings[52]);
         }
@@ -248,7 +248,7 @@ namespace XPAD
 
         #region Notification Task
 
-        private void PlayPrimarySoundAndToast()
+        private void AnnounceGpsDisconnected()
         {
             // The sound file path is the language folder plus the file name from the string table,
             // so the sound follows the selected language.
@@ -258,43 +258,43 @@ namespace XPAD
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64656)], ToastLength.Long).Show();
         }
 
-        private void PlayPrimarySoundAndToastSecond()
+        private void AnnounceTpsDisconnected()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13159));
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64664)], ToastLength.Long).Show();
         }
 
-        private void ShowToastMessage()
+        private void AnnounceGpsReconnecting()
         {
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64672)], ToastLength.Long).Show();
         }
 
-        private void PlayPrimarySoundAndToastThird()
+        private void AnnounceGpsConfigurationError()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13182));
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64680)], ToastLength.Long).Show();
         }
 
-        private void PlaySecondarySoundAndToast()
+        private void AnnounceGpsConfigured()
         {
             // This sound comes from LanguageBaseFolder rather than LanguageFolder.
             Sound.PlaySound(this.LanguageBaseFolder + StringTable.GetString2(13211));
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64688)], ToastLength.Long).Show();
         }
 
-        private void PlayPrimarySoundAndToastFourth()
+        private void AnnounceGpsNotFound()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13242));
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64696)], ToastLength.Long).Show();
         }
 
-        private void PlayPrimarySoundAndToastFifth()
+        private void AnnounceTpsNotFound()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13267));
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64704)], ToastLength.Long).Show();
         }
 
-        private void ShowToastThenPlaySecondarySound()
+        private void AnnounceGpsFix()
         {
             // Here the toast is shown before the sound is played, the opposite order to the
             // methods above.
@@ -302,7 +302,7 @@ namespace XPAD
             Sound.PlaySound(this.LanguageBaseFolder + StringTable.GetString2(13300));
         }
 
-        private void ShowToastThenPlaySecondarySoundSecond()
+        private void AnnounceGpsNoFix()
         {
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64720)], ToastLength.Long).Show();
             Sound.PlaySound(this.LanguageBaseFolder + StringTable.GetString2(13321));
@@ -360,38 +360,38 @@ namespace XPAD
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64760)], ToastLength.Long).Show();
         }
 
-        private void ShowToastFromActivity()
+        private void AnnounceNoLaserDisto()
         {
             // The toast uses this activity as its context rather than the application context.
             Toast.MakeText(this, languageStrings[ResourceIds.GetInt(64768)], ToastLength.Long).Show();
         }
 
-        private void ShowToastFromAppContext()
+        private void AnnounceLaserDisconnected()
         {
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64776)], ToastLength.Long).Show();
         }
 
-        private void ShowToastFromActivitySecond()
+        private void AnnounceNoESounder()
         {
             Toast.MakeText(this, languageStrings[ResourceIds.GetInt(64784)], ToastLength.Long).Show();
         }
 
-        private void ShowToastFromAppContextSecond()
+        private void AnnounceESounderDisconnected()
         {
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64792)], ToastLength.Long).Show();
         }
 
-        private void ShowToastFromAppContextThird()
+        private void AnnounceESounderNotFound()
         {
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64800)], ToastLength.Long).Show();
         }
 
-        private void ShowToastFromActivityThird()
+        private void AnnounceNoLocator()
         {
             Toast.MakeText(this, languageStrings[ResourceIds.GetInt(64808)], ToastLength.Long).Show();
         }
 
-        private void ShowToastFromAppContextFourth()
+        private void AnnounceLocatorDisconnected()
         {
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64816)], ToastLength.Long).Show();
         }
@@ -401,14 +401,14 @@ namespace XPAD
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64824)], ToastLength.Long).Show();
         }
 
-        private void ShowAppBarNotifyFirst()
+        private void ShowNotifyIcon()
         {
             // The view id is looked up by its name "imgNotifyBar" at runtime. Renaming the view in
             // the layout breaks this lookup without any compile error.
             AppBar.SetNotyfyVisibility(this.Resources.GetIdentifier("imgNotifyBar", "id", PackageName), ViewStates.Visible);
         }
 
-        private void ShowAppBarNotifySecond()
+        private void HideNotifyIcon()
         {
             // Invisible hides the icon but keeps its space, so the bar layout does not shift.
             AppBar.SetNotyfyVisibility(this.Resources.GetIdentifier("imgNotifyBar", "id", PackageName), ViewStates.Invisible);

@@ -29,7 +29,7 @@ namespace XPAD
 
             public void UpdateUserImage()
             {
-                mainActivity.ShowAppBarNotifyFirst();
+                mainActivity.ShowNotifyIcon();
             }
         }
 
