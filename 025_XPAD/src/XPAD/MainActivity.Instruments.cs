@@ -170,17 +170,17 @@ namespace XPAD
 
         private void RefreshGpsView()
         {
-            RunOnUiThread(PlayPrimarySoundAndToastSixth);
+            RunOnUiThread(AnnounceGpsViewRefresh);
         }
 
         private void RefreshTpsView()
         {
-            RunOnUiThread(PlayPrimarySoundAndToastSeventh);
+            RunOnUiThread(AnnounceTpsViewRefresh);
         }
 
         private void RefreshLocatorView()
         {
-            RunOnUiThread(PlayPrimarySoundAndToastEighth);
+            RunOnUiThread(AnnounceLocatorViewRefresh);
         }
 
         private void ShowMessageOnUi(string message)
@@ -553,7 +553,7 @@ namespace XPAD
         {
             if (Locator != null)
             {
-                RunOnUiThread(ShowToastFromAppContextFifth);
+                RunOnUiThread(AnnounceLocatorStateRefresh);
             }
         }
 

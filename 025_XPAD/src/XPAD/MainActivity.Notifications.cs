@@ -342,19 +342,19 @@ namespace XPAD
 
         #endregion
 
-        private void PlayPrimarySoundAndToastSixth()
+        private void AnnounceGpsViewRefresh()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13344));
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64744)], ToastLength.Long).Show();
         }
 
-        private void PlayPrimarySoundAndToastSeventh()
+        private void AnnounceTpsViewRefresh()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13365));
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64752)], ToastLength.Long).Show();
         }
 
-        private void PlayPrimarySoundAndToastEighth()
+        private void AnnounceLocatorViewRefresh()
         {
             Sound.PlaySound(this.LanguageFolder + StringTable.GetString2(13390));
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64760)], ToastLength.Long).Show();
@@ -396,7 +396,7 @@ namespace XPAD
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64816)], ToastLength.Long).Show();
         }
 
-        private void ShowToastFromAppContextFifth()
+        private void AnnounceLocatorStateRefresh()
         {
             Toast.MakeText(global::Android.App.Application.Context, languageStrings[ResourceIds.GetInt(64824)], ToastLength.Long).Show();
         }
