@@ -50,14 +50,14 @@ namespace XPAD.TPS
             FromPoint.Z.Value = ResourceIds.GetDouble(288337);
             FromPoint.Z.IsValue = ResourceIds.GetInt(288345) != 0;
             Tolerance = ResourceIds.GetDouble(288349);
-            firstPoint.X = ResourceIds.GetDouble(288357);
-            firstPoint.Y = ResourceIds.GetDouble(288365);
-            firstPoint.Z.Value = ResourceIds.GetDouble(288373);
-            firstPoint.Z.IsValue = ResourceIds.GetInt(288381) != 0;
-            refPlaneDestPointOne.X = ResourceIds.GetDouble(288385);
-            refPlaneDestPointOne.Y = ResourceIds.GetDouble(288393);
-            refPlaneDestPointOne.Z.Value = ResourceIds.GetDouble(288401);
-            refPlaneDestPointOne.Z.IsValue = ResourceIds.GetInt(288409) != 0;
+            refPlaneDestPoint2.X = ResourceIds.GetDouble(288357);
+            refPlaneDestPoint2.Y = ResourceIds.GetDouble(288365);
+            refPlaneDestPoint2.Z.Value = ResourceIds.GetDouble(288373);
+            refPlaneDestPoint2.Z.IsValue = ResourceIds.GetInt(288381) != 0;
+            refPlaneDestPoint1.X = ResourceIds.GetDouble(288385);
+            refPlaneDestPoint1.Y = ResourceIds.GetDouble(288393);
+            refPlaneDestPoint1.Z.Value = ResourceIds.GetDouble(288401);
+            refPlaneDestPoint1.Z.IsValue = ResourceIds.GetInt(288409) != 0;
             lastAngle = ResourceIds.GetDouble(288413);
 
             // The secondary adjustment is cleared before measures are reread, so nothing from an
@@ -153,13 +153,13 @@ namespace XPAD.TPS
                             out ToPoint.Z.Value, out Tolerance);
 
                         // Success here does not depend on the inverse solution. If it fails,
-                        // refPlaneDestPointOne, firstPoint and lastAngle keep the values loaded at
+                        // refPlaneDestPoint1, refPlaneDestPoint2 and lastAngle keep the values loaded at
                         // the top.
                         if (n_CalcSignsYESC.Solve(ResourceIds.GetInt(288481) != 0, out signsYESCResultCode) == 0)
                         {
-                            n_CalcSignsYESC.GetTransform(out refPlaneDestPointOne.X, out refPlaneDestPointOne.Y,
-                                out refPlaneDestPointOne.Z.Value, out firstPoint.X, out firstPoint.Y,
-                                out firstPoint.Z.Value, out lastAngle);
+                            n_CalcSignsYESC.GetTransform(out refPlaneDestPoint1.X, out refPlaneDestPoint1.Y,
+                                out refPlaneDestPoint1.Z.Value, out refPlaneDestPoint2.X, out refPlaneDestPoint2.Y,
+                                out refPlaneDestPoint2.Z.Value, out lastAngle);
                         }
 
                         ret = ResourceIds.GetInt(288485) != 0;

@@ -105,8 +105,8 @@ namespace XPAD.TPS
                 this.StationContext.TpsConfig.RefPlaneOrPoint2 = this.ToPoint;
                 this.StationContext.TpsConfig.RefPlaneOrPoint3.X = this.Tolerance;
 
-                this.StationContext.TpsConfig.RefPlaneDestPoint1 = this.refPlaneDestPointOne;
-                this.StationContext.TpsConfig.RefPlaneDestPoint2 = this.firstPoint;
+                this.StationContext.TpsConfig.RefPlaneDestPoint1 = this.refPlaneDestPoint1;
+                this.StationContext.TpsConfig.RefPlaneDestPoint2 = this.refPlaneDestPoint2;
                 this.StationContext.TpsConfig.RefPlaneDestPoint3.X = this.lastAngle;
 
                 // Z.Value is read directly on both points, so FromPoint and ToPoint must carry

@@ -93,8 +93,8 @@ namespace XPAD.TPS
     private XYZPoint ToPoint;
     private XYZPoint FromPoint;
     private double Tolerance;
-    private XYZPoint firstPoint;
-    private XYZPoint refPlaneDestPointOne;
+    private XYZPoint refPlaneDestPoint2;
+    private XYZPoint refPlaneDestPoint1;
     private double lastAngle;
 
     private FieldbookMeasureTPS currentMeasure;
