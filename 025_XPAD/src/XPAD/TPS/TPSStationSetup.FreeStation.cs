@@ -69,12 +69,12 @@ namespace XPAD.TPS
                 if (Measures.Count > ResourceIds.GetInt(288421))
                 {
                     int i;
-                    PositionEstimator n_CalcSigns = new PositionEstimator();
-                    n_CalcSigns.Init2();
-                    PositionEstimator n_CalcSignsYESC = new PositionEstimator();
-                    n_CalcSignsYESC.Init2();
+                    PositionEstimator forwardEstimator = new PositionEstimator();
+                    forwardEstimator.Init2();
+                    PositionEstimator inverseEstimator = new PositionEstimator();
+                    inverseEstimator.Init2();
 
-                    XYZPoint st13Point;
+                    XYZPoint controlPoint;
 
                     for (i = ResourceIds.GetInt(288425); i < Measures.Count; i += ResourceIds.GetInt(288437))
                     {
@@ -98,7 +98,7 @@ namespace XPAD.TPS
                             // The control coordinates are kept aside and written back after
                             // CalcCoordinate. Whatever that call leaves in PointAux1, it ends up
                             // holding the known point again.
-                            st13Point = fb.PointAux1;
+                            controlPoint = fb.PointAux1;
 
                             bool fbCalcCoordRes = fb.CalcCoordinate(StationContext.SurveyConfig.AverageElevation, StationContext.SurveyConfig.ScaleFactor);
 
@@ -106,17 +106,17 @@ namespace XPAD.TPS
                             {
                                 // Both estimators get the same pairs, in opposite order. This one
                                 // maps measured positions onto control positions.
-                                n_CalcSigns.AddObservation(i + ResourceIds.GetInt(288445), fb.PointPos.X, fb.PointPos.Y, fb.PointPos.Z.Value, st13Point.X, st13Point.Y, st13Point.Z.Value);
+                                forwardEstimator.AddObservation(i + ResourceIds.GetInt(288445), fb.PointPos.X, fb.PointPos.Y, fb.PointPos.Z.Value, controlPoint.X, controlPoint.Y, controlPoint.Z.Value);
                                 // This one maps control positions onto measured positions, giving
                                 // the inverse transformation from the same data.
-                                n_CalcSignsYESC.AddObservation(i + ResourceIds.GetInt(288449), st13Point.X, st13Point.Y, st13Point.Z.Value, fb.PointPos.X, fb.PointPos.Y, fb.PointPos.Z.Value);
+                                inverseEstimator.AddObservation(i + ResourceIds.GetInt(288449), controlPoint.X, controlPoint.Y, controlPoint.Z.Value, fb.PointPos.X, fb.PointPos.Y, fb.PointPos.Z.Value);
                             }
-                            fb.PointAux1 = st13Point;
+                            fb.PointAux1 = controlPoint;
                         }
                     }
 
-                    int signsYESCResultCode;
-                    if (n_CalcSigns.Solve(ResourceIds.GetInt(288457) != 0, out signsYESCResultCode) == 0)
+                    int solveResultCode;
+                    if (forwardEstimator.Solve(ResourceIds.GetInt(288457) != 0, out solveResultCode) == 0)
                     {
                         List<double> SDx = new List<double>();
                         List<double> SDy = new List<double>();
@@ -129,7 +129,7 @@ namespace XPAD.TPS
                                 // RotatePoints overwrites PointPos in place. The residuals below
                                 // are therefore transformed position minus control position, and
                                 // PointPos no longer holds the raw computed coordinate.
-                                n_CalcSigns.ApplyTransform(ref fb.PointPos.X, ref fb.PointPos.Y, ref fb.PointPos.Z.Value);
+                                forwardEstimator.ApplyTransform(ref fb.PointPos.X, ref fb.PointPos.Y, ref fb.PointPos.Z.Value);
 
                                 SDx.Add(fb.PointPos.X - fb.PointAux1.X);
                                 SDy.Add(fb.PointPos.Y - fb.PointAux1.Y);
@@ -148,16 +148,16 @@ namespace XPAD.TPS
 
                         // The outputs of the forward solution are read straight into FromPoint,
                         // ToPoint and Tolerance.
-                        n_CalcSigns.GetTransform(out FromPoint.X, out FromPoint.Y,
+                        forwardEstimator.GetTransform(out FromPoint.X, out FromPoint.Y,
                             out FromPoint.Z.Value, out ToPoint.X, out ToPoint.Y,
                             out ToPoint.Z.Value, out Tolerance);
 
                         // Success here does not depend on the inverse solution. If it fails,
                         // refPlaneDestPoint1, refPlaneDestPoint2 and lastAngle keep the values loaded at
                         // the top.
-                        if (n_CalcSignsYESC.Solve(ResourceIds.GetInt(288481) != 0, out signsYESCResultCode) == 0)
+                        if (inverseEstimator.Solve(ResourceIds.GetInt(288481) != 0, out solveResultCode) == 0)
                         {
-                            n_CalcSignsYESC.GetTransform(out refPlaneDestPoint1.X, out refPlaneDestPoint1.Y,
+                            inverseEstimator.GetTransform(out refPlaneDestPoint1.X, out refPlaneDestPoint1.Y,
                                 out refPlaneDestPoint1.Z.Value, out refPlaneDestPoint2.X, out refPlaneDestPoint2.Y,
                                 out refPlaneDestPoint2.Z.Value, out lastAngle);
                         }
