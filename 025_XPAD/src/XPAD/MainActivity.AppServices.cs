@@ -364,15 +364,15 @@ namespace XPAD
         #region Terminal Colaborativo XLive Viewer
 
         /// <summary>
-        /// Both refresh methods post to the UI thread so they can be called from collaborative
+        /// Both handlers post to the UI thread so they can be called from collaborative
         /// callbacks.
         /// </summary>
-        private void RefreshCollaborativeStatus()
+        private void OnXLiveDisconnected()
         {
             RunOnUiThread(ShowNotifyIcon);
         }
 
-        private void RefreshCollaborativeUi()
+        private void OnXLiveConnected()
         {
             RunOnUiThread(HideNotifyIcon);
         }

@@ -148,7 +148,7 @@ namespace XPAD
             return ret;
         }
 
-        private void OnAutoSaveToggled(bool clickOK)
+        private void OnGpsReconnectCompleted(bool clickOK)
         {
         }
 

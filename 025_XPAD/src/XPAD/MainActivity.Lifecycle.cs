@@ -224,8 +224,8 @@ namespace XPAD
             ValidateLicense();
             // These handlers are attached on every resume and removed in OnPause. Keep the two in
             // pairs, or the handlers stack up and fire more than once.
-            XLiveManager.OnConnected += RefreshCollaborativeUi;
-            XLiveManager.OnDisconnected += RefreshCollaborativeStatus;
+            XLiveManager.OnConnected += OnXLiveConnected;
+            XLiveManager.OnDisconnected += OnXLiveDisconnected;
             if (isSmartPoleActive)
             {
                 // The notify button is added to the toolbar only once, however many times the
@@ -251,8 +251,8 @@ namespace XPAD
 
         protected override void OnPause()
         {
-            XLiveManager.OnConnected -= RefreshCollaborativeUi;
-            XLiveManager.OnDisconnected -= RefreshCollaborativeStatus;
+            XLiveManager.OnConnected -= OnXLiveConnected;
+            XLiveManager.OnDisconnected -= OnXLiveDisconnected;
             base.OnPause();
         }
 

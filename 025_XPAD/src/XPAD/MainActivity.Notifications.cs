@@ -329,10 +329,10 @@ namespace XPAD
                 }
                 if (gps != null)
                 {
-                    // ReconnectGps runs while the dialog is shown. OnAutoSaveToggled runs when it
+                    // ReconnectGps runs while the dialog is shown. OnGpsReconnectCompleted runs when it
                     // completes, and AbortGpsReconnect runs if the user cancels. The receiver
                     // profile name is used as the dialog title.
-                    WaitingDialogTask waitDlg = new WaitingDialogTask(BaseActivity.CurrentActivity, gps.GPSProfile.Name, languageStrings[66], false, new WaitingDialogTaskMainProc(ReconnectGps), new ProgressDialogTaskCompleteProc(OnAutoSaveToggled), new WaitingDialogTaskCanceled(AbortGpsReconnect));
+                    WaitingDialogTask waitDlg = new WaitingDialogTask(BaseActivity.CurrentActivity, gps.GPSProfile.Name, languageStrings[66], false, new WaitingDialogTaskMainProc(ReconnectGps), new ProgressDialogTaskCompleteProc(OnGpsReconnectCompleted), new WaitingDialogTaskCanceled(AbortGpsReconnect));
                     // The task ignores its argument, but Execute needs an array, so an empty
                     // string is passed.
                     waitDlg.Execute(new Java.Lang.Object[] { "" });
