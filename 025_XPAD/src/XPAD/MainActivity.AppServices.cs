@@ -507,13 +507,13 @@ namespace XPAD
                 OnTPSSetupDialogButton);
         }
 
-        private void ShowInfoWarning()
+        private void WarnTooFewSurfacePoints()
         {
             Messages.MessageWarningOK(this, languageStrings[ResourceIds.GetInt(64620)],
                 languageStrings[ResourceIds.GetInt(64624)] + CRCR + languageStrings[ResourceIds.GetInt(64628)]);
         }
 
-        private void AskConfirmation()
+        private void AskApplySessionSetup()
         {
             Messages.MessageWarningYesNo(this, APP_NAME,
                 languageStrings[ResourceIds.GetInt(64632)], OnSaveSetupDialogResult);

@@ -87,7 +87,7 @@ namespace XPAD
             // the warning is shown on the UI thread and nothing is stopped or opened.
             if  ((int)Mode == Surveying.ResourceIds.GetInt(63252)){
                 if (this.Document.SurfaceStore.Points.Length <= Surveying.ResourceIds.GetInt(63256)){
-                    if(f == null) f = new System.Action(ShowInfoWarning);
+                    if(f == null) f = new System.Action(WarnTooFewSurfacePoints);
                     RunOnUiThread(f);
                     return;
                 }
@@ -236,7 +236,7 @@ namespace XPAD
                     if (Document.TPSStationInfo.SetupMode != XPAD.Document.TPSSetupMode.None && 
                         Document.TPSStationInfo.SetupDone && 
                         Document.TPSStationInfo.SessionSetupDone){
-                        if (myAction == null) myAction = new System.Action(AskConfirmation);
+                        if (myAction == null) myAction = new System.Action(AskApplySessionSetup);
                         RunOnUiThread(myAction);
                     }else{
                         StartTpsStationSetup();
