@@ -107,10 +107,10 @@ namespace XPAD.TPS
                     }
                     // The warning asks yes or no, and the reply goes to the same handler that is
                     // called directly when everything is within tolerance.
-                    MIRITIA.Messages.MessageInformationYesNo(this, AppBar.Title, heading, HandleFirstDialogButton);
+                    MIRITIA.Messages.MessageInformationYesNo(this, AppBar.Title, heading, OnToleranceWarningAnswered);
                 }
                 else
-                    HandleFirstDialogButton((MIRITIA.Messages.DialogButton)ResourceIds.GetInt(289153));
+                    OnToleranceWarningAnswered((MIRITIA.Messages.DialogButton)ResourceIds.GetInt(289153));
             }
             else
             {
@@ -118,7 +118,7 @@ namespace XPAD.TPS
                 MIRITIA.Messages.MessageWarningOK(this, AppBar.Title, heading);
             }
         }
-        private void HandleFirstDialogButton(MIRITIA.Messages.DialogButton result)
+        private void OnToleranceWarningAnswered(MIRITIA.Messages.DialogButton result)
         {
             // Only the accepting button continues. Any other reply ends the setup with no report.
             if ((int)result == ResourceIds.GetInt(289165))
@@ -126,15 +126,15 @@ namespace XPAD.TPS
                 // A station with no height needs a second confirmation before the report is built.
                 if (!StationPoint.Z.IsValue)
                 {
-                    MIRITIA.Messages.MessageInformationYesNo(this, AppBar.Title, Labels[ResourceIds.GetInt(289169)] + Common.CRCR + Labels[ResourceIds.GetInt(289173)], HandleSecondDialogButton);
+                    MIRITIA.Messages.MessageInformationYesNo(this, AppBar.Title, Labels[ResourceIds.GetInt(289169)] + Common.CRCR + Labels[ResourceIds.GetInt(289173)], OnNoHeightWarningAnswered);
                 }
                 else
                 {
-                    HandleSecondDialogButton((MIRITIA.Messages.DialogButton)ResourceIds.GetInt(289177));
+                    OnNoHeightWarningAnswered((MIRITIA.Messages.DialogButton)ResourceIds.GetInt(289177));
                 }
             }
         }
-        private void HandleSecondDialogButton(MIRITIA.Messages.DialogButton result)
+        private void OnNoHeightWarningAnswered(MIRITIA.Messages.DialogButton result)
         {
             if ((int)result == ResourceIds.GetInt(289181))
             {
