@@ -330,8 +330,8 @@ namespace XPAD.TPS
 				return Resource.Drawable.lst_prisma_smartpole;
 			if (prisma == TPSPrismType.Brimeto_CompacPrism)
 				return Resource.Drawable.lst_prisma_compacto;
-			// An unset slot (value 0) and any unmapped prism type share the "not selected" image.
-			if (prisma == 0)
+			// An unset slot (None) and any unmapped prism type share the "not selected" image.
+			if (prisma == TPSPrismType.None)
 				return Resource.Drawable.lst_prisma_noseleccionado;
 
 			return Resource.Drawable.lst_prisma_noseleccionado;

@@ -243,7 +243,7 @@ namespace XPAD.TPS
                 double sdm;
 
                 // set the setup values with the measured values
-                if (BackSight1PointFragment.GetSetHorizontalAngleMode == 0)
+                if (BackSight1PointFragment.GetSetHorizontalAngleMode == TPSSetHorizontalAngleMode.THASetZero)
                 {
                     // Direction minus the measured horizontal angle, e.g. 315 - 300 = 15.
                     sdm = measuredBSDir - newPointMeasured.HorizAngle;

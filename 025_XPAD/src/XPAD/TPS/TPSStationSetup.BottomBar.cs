@@ -121,7 +121,7 @@ namespace XPAD.TPS
 							}
 							ShowStationWarning();
 						}
-						else if (SavePageData(ResourceIds.GetInt(286445) != 0) == ResourceIds.GetInt(286449) && SetupMode == 0)
+						else if (SavePageData(ResourceIds.GetInt(286445) != 0) == ResourceIds.GetInt(286449) && SetupMode == TPSSetupMode.None)
 						{
 							// When the position fragment cannot give a station, nothing is saved
 							// and no warning is shown.
