@@ -4,6 +4,10 @@ using MIRITIA.Core;
 using MIRITIA.CoordTransf;
 using Xunit;
 
+// Every coordinate system shares ProjNet's static datum callback, which the France grid sets
+// for one call and each new coordinate system clears, so no two tests may run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Surveying.Tests.CoordTransf
 {
     public class CoordTransfTests
