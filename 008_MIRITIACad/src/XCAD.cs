@@ -613,7 +613,7 @@ namespace MIRITIA.Cad
         private void TouchActionDown(Int32 iX, Int32 iY)
         {
             // Single-finger handling is suspended while a pinch is active. The mode returns to
-            // None only on touch-up.
+            // None on touch-up or on the zoom slider's release.
             if (m_gestureMode == GestureMode.Zoom) 
                 return;
             //Salva le coordinate del punto di inizio (tapdown)
@@ -3286,6 +3286,10 @@ namespace MIRITIA.Cad
                 Screen2Drawing(m_rectControl.CenterX(), m_rectControl.CenterY(), out dZoomX, out dZoomY, out dZ);
                 // Zooms about the control centre, which is where the preview scaled around.
                 ZoomScale(dZoomX, dZoomY, 1 / m_dZoomScaleFactor);
+                // The gesture ends here as on a touch-up, so the next touch on the map pans or
+                // clicks.
+                m_gestureMode = GestureMode.None;
+                m_dZoomScaleFactor = 1.0F;
                 // The handler is detached while the thumb is reset to the centre. Otherwise the
                 // reset would fire seekZoomProgress and start another preview zoom.
                 m_seekZoom.ProgressChanged -= new EventHandler<SeekBar.ProgressChangedEventArgs>(seekZoomProgress);

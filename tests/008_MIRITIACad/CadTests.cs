@@ -65,6 +65,31 @@ namespace Surveying.Tests.Cad
         }
 
         [Fact]
+        public void ATapAfterTheZoomSliderIsATapAndZoomsNoMore()
+        {
+            XCAD cad = ViewerOnTwoLines();
+            MIRITIA.Components.UI.VerticalSeekBar slider = null;
+            for (int i = 0; i < cad.ChildCount; i++)
+                slider = cad.GetChildAt(i) as MIRITIA.Components.UI.VerticalSeekBar ?? slider;
+            double width = cad.GetCurrentView().X2 - cad.GetCurrentView().X1;
+
+            // A quarter of the way down the slider is 75, a zoom-in by 5.5.
+            slider.OnTouchEvent(Touch(MotionEventActions.Down, 0, slider.Height / 4));
+            slider.OnTouchEvent(Touch(MotionEventActions.Up, 0, slider.Height / 4));
+            ((View)cad.GetChildAt(0)).Draw(new Canvas());
+            RectangleD zoomed = cad.GetCurrentView();
+            Assert.Equal(width / 5.5, zoomed.X2 - zoomed.X1, width * 1e-6);
+
+            bool tapped = false;
+            cad.OnClick += (dX, dY) => tapped = true;
+            cad.OnViewerTouch(Touch(MotionEventActions.Down, 300, 300), false, 1, 0, 0);
+            cad.OnViewerTouch(Touch(MotionEventActions.Up, 300, 300), false, 1, 0, 0);
+
+            Assert.True(tapped);
+            Assert.Equal(zoomed.X2 - zoomed.X1, cad.GetCurrentView().X2 - cad.GetCurrentView().X1, width * 1e-6);
+        }
+
+        [Fact]
         public void The3DViewLoadsItsSceneNormalisedAndTurnsItsAxisViewWithIt()
         {
             var view = new GL3DSurfaceView(new Activity());
