@@ -171,9 +171,8 @@ namespace Surveying {
                 }
             }
 
-            // Lines are written from last to first. In the drawing the anchor then steps up the
-            // perpendicular after each line, so the stack builds upward from the bottom. In block
-            // import the anchor is not advanced, so all lines share one location.
+            // Lines are written from last to first. The anchor then steps up the perpendicular
+            // after each line, so the stack builds upward from the bottom.
             for (int i = lablS.Length - ResourceIds.GetInt(197227); i >= ResourceIds.GetInt(197259); i -= ResourceIds.GetInt(197255)) {
                 if (lablS[i] != null) {
                     TextEntity pl = new TextEntity();
@@ -181,8 +180,8 @@ namespace Surveying {
                     pl.ColorIndex = attr_color;
                     pl.LineTypeIndex = attr_draw_after;
                     pl.LineTypeScale2 = attr_linewidth;
-                    // Every line is given the same nPoint value. Whether it keeps that position
-                    // after nPoint moves depends on whether XYZPoint is copied on assignment.
+                    // XYZPoint is a struct, so each line keeps the anchor as it stands here when
+                    // nPoint moves on.
                     pl.Location = nPoint;
                     pl.Text = lablS[i];
                     pl.Rotation = asp;
@@ -197,9 +196,9 @@ namespace Surveying {
                     else {
                         pl.Save(document.Document);
                         document.Drawing.Entities.Add(pl);
-                        nPoint.X = nPoint.X - Math.Sin(asp) * textHeight * ResourceIds.GetDouble(197239);
-                        nPoint.Y = nPoint.Y + Math.Cos(asp) * textHeight * ResourceIds.GetDouble(197247);
                     }
+                    nPoint.X = nPoint.X - Math.Sin(asp) * textHeight * ResourceIds.GetDouble(197239);
+                    nPoint.Y = nPoint.Y + Math.Cos(asp) * textHeight * ResourceIds.GetDouble(197247);
                 }
             }
         }
