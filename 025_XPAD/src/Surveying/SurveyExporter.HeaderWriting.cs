@@ -139,18 +139,18 @@ namespace Surveying {
             var builder = new System.Text.StringBuilder();
             builder.Append(StringTable.GetString2(29543));
             builder.Append(StringTable.GetString2(30913));
-            // Distance units other than the three compared values all fall through to the final
+            // Angle units other than the three compared values all fall through to the final
             // default label.
             if((int)this.project.LineStore.DistanceUnits2
-                   .DistanceUnit
+                   .AngleUnit
                == ResourceIds.GetInt(162839))
                 builder.Append(StringTable.GetString2(29811));
             else if((int)this.project.LineStore.DistanceUnits2
-                        .DistanceUnit
+                        .AngleUnit
                     == ResourceIds.GetInt(162843))
                 builder.Append(StringTable.GetString2(29820));
             else if((int)this.project.LineStore.DistanceUnits2
-                        .DistanceUnit
+                        .AngleUnit
                     == ResourceIds.GetInt(162847))
                 builder.Append(StringTable.GetString2(29827));
             else builder.Append(StringTable.GetString2(29804));
