@@ -414,8 +414,10 @@ namespace MIRITIA.Communication
                     try
                     {
                         IsWaitingAnswer = true;
-                        WriteData(sendData, IsWaitingAnswer);
+                        // The buffer is emptied before the write, so an answer that comes before
+                        // the write returns is kept.
                         m_iInputLength = 0;
+                        WriteData(sendData, IsWaitingAnswer);
                         StartTimeout();
                         WriteLogFile("SendData: LoopIN");
                         // Polls every 100 ms. A dropped connection also ends the wait, and in that
