@@ -48,6 +48,38 @@ namespace Surveying.Tests.App
             Assert.Equal(XPAD.ImportExport.TImportExport.MICRODRONES, settings.ExportDataType);
         }
 
+        [Fact]
+        public void TheMenuCommandsLockOpensOnlyToItsPasswordOrTheAdministratorsCode()
+        {
+            JobDocumentSetup.NewDocument();
+            var main = XPAD.MainActivity.AppActivity;
+            var prefs = main.GetSharedPreferences("XPAD_App_Preferences", Android.Content.FileCreationMode.Private);
+            // Built as its constructor builds it, with a machine code of its own: the licence's look-up of the
+            // device's code reads hidden values here.
+            var menus = (XPAD.Settings.XPADMenuManager)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(XPAD.Settings.XPADMenuManager));
+            menus.ApplicationMenu = new System.Collections.Generic.List<XPAD.Settings.XPADMenu>();
+            typeof(XPAD.Settings.XPADMenuManager).GetField("m_sAppID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(menus, "DEVICE1");
+            menus.SetPassword("secret");
+            menus.Save(main);
+            try
+            {
+                // No administrator's code set: no other code opens it, and the password stays.
+                menus.Load(main);
+                Assert.False(menus.CheckPassword("XPADADMIN"));
+                Assert.False(menus.CheckPassword(""));
+                Assert.True(menus.CheckPassword("secret"));
+
+                prefs.Edit().PutString("MenuAdminCode", "site-7").Commit();
+                menus.Load(main);
+                Assert.True(menus.CheckPassword("site-7"));
+            }
+            finally
+            {
+                prefs.Edit().Remove("MenuAdminCode").Commit();
+                File.Delete(Path.Combine(main.FilesDir.AbsolutePath, "xpadapplication.dat"));
+            }
+        }
+
         /// <summary>Turns to the page and saves it as leaving the screen does (the pages beside it save the job's survey
         /// settings, which need an open job file).</summary>
         static void LeavePage(int page, string field)

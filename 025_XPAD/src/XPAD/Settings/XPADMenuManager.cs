@@ -19,7 +19,7 @@ namespace XPAD.Settings
 	{
 		public List<XPADMenu> ApplicationMenu;
 
-		private const string sAdminCode = "XPADADMIN";
+		private string sAdminCode = "";
 		private String m_sPassword;
 		private bool m_bModified;
 		private string m_sAppID;
@@ -42,13 +42,13 @@ namespace XPAD.Settings
 
 		public bool CheckPassword(string password)
 		{
-			if(password == sAdminCode)
+			if(sAdminCode.Length > 0 && password == sAdminCode)
 			{
 				m_sPassword="";
 			}
 
 			if(m_bModified)
-				return ((m_sPassword == (password+m_sAppID)) || (password == sAdminCode));
+				return ((m_sPassword == (password+m_sAppID)) || (sAdminCode.Length > 0 && password == sAdminCode));
 			else
 				return true;
 		}
@@ -61,6 +61,7 @@ namespace XPAD.Settings
 		public void Load (Context context)
 		{
 			m_bModified = false;
+			sAdminCode = context.GetSharedPreferences("XPAD_App_Preferences", FileCreationMode.Private).GetString("MenuAdminCode", "");
 			try 
 			{
 				Java.IO.ObjectInputStream input = new Java.IO.ObjectInputStream(context.OpenFileInput("xpadapplication.dat"));
