@@ -75,6 +75,22 @@ namespace Surveying.Tests.App
             });
         }
 
+        [Fact]
+        public void ANewJobsCoordinateSystemPageRecreatedByAndroidShowsItsFields()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            XPAD.MainActivity.AppActivity.Document = doc;
+            var host = Host();
+            var screen = host.Start(typeof(XPAD.Document.NewJob));
+            // As Android gives the page back after a rotation: built through its parameterless constructor.
+            var page = new XPAD.Document.NewJobCoordSysFragment();
+            typeof(XPAD.Document.NewJob).GetField("CoordSysFragment", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(screen, page);
+
+            host.Do("page 3");
+
+            Assert.NotNull(page.View?.FindViewById(XPAD.Resource.Id.TI_EPSGValue));
+        }
+
         static Launcher.AppHost Host()
         {
             var host = new Launcher.AppHost(TextWriter.Null);

@@ -41,10 +41,10 @@ namespace XPAD.Document
         private ArrayList ProjCodexList;
 
         /// <summary>
-        /// Parameterless constructor leaves JobActivity and the lists null, so OnCreateView would
-        /// fail on an instance built this way.
+        /// Parameterless constructor (used when Android recreates the fragment) builds the lists
+        /// as the other one does; OnCreateView takes JobActivity from the host.
         /// </summary>
-        public NewJobCoordSysFragment() { }
+        public NewJobCoordSysFragment() : this(null) { }
         public NewJobCoordSysFragment(NewJob activity)
         {
             JobActivity = activity;
@@ -57,6 +57,7 @@ namespace XPAD.Document
 
         public override global::Android.Views.View OnCreateView(global::Android.Views.LayoutInflater inflater, global::Android.Views.ViewGroup container, global::Android.OS.Bundle savedInstanceState)
         {
+            JobActivity ??= (NewJob)Activity;
             view = inflater.Inflate(Resource.Layout.page_contents_newjob_coordsys, container, false);
             Prp_EPSGValue = view.FindViewById<MIRITIA.Components.UI.PanelTextInput>(Resource.Id.TI_EPSGValue);
             PaEPSGMaterial = view.FindViewById<MIRITIA.Components.UI.PanelTextInput>(Resource.Id.TI_Material);
