@@ -121,7 +121,7 @@ namespace XPAD.Document
 
            LocalStrings = MIRITIA.LanguageManager.LoadStrings("XPADExplorer");
            // When the extra is absent, the add button is shown.
-           enableAdd = Intent.GetBooleanExtra("PARAM_ENABLEDADD", true);
+           enableAdd = Intent.GetBooleanExtra(PARAM_ENABLEDADD, true);
 
             AppBar.Title = LocalStrings[0];
             Pages[0] = LocalStrings[7];
