@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using MIRITIA.Communication;
 using MIRITIA.Core;
 using MIRITIA.Instruments.TPS;
@@ -49,6 +50,54 @@ namespace Surveying.Tests.Instruments
 
             Assert.False(ok);
             Assert.False(sd.IsValue);
+        }
+
+        /// <summary>A port whose instrument sends the given reply a moment after each command that waits for one.</summary>
+        class ReplyingPort : Serial
+        {
+            readonly byte[] reply;
+            public ReplyingPort(string reply) : base(Android.App.Application.Context) { this.reply = Common.StringToByteArray(reply); Connected = true; }
+            public override bool Open(CommSettings comm) => true;
+            public override void Close() { }
+            public override PortType Port => PortType.Serial;
+            public override bool IsOpen => true;
+            public override void WriteData(byte[] sendData, bool bWaitResponse)
+            {
+                if (bWaitResponse)
+                    ThreadPool.QueueUserWorkItem(_ => { Thread.Sleep(50); ProcessDataReceived(reply, reply.Length); });
+            }
+        }
+
+        /// <summary>A Brimeto 5600 whose RG reply gives HA 100 gon and VA 50 gon.</summary>
+        class Brimeto : TPS_Brimeto5600
+        {
+            public Brimeto(InstrumentProfileTPS profile) : base(Android.App.Application.Context, profile) { }
+            protected override bool OpenPort()
+            {
+                m_port = new ReplyingPort("0" + Common.CR + "7=100.0000" + Common.CR + "8=50.0000" + Common.CR + ">");
+                m_port.OnCheckEndReceive += m_port_OnCheckEndReceive;
+                return true;
+            }
+        }
+
+        [Fact]
+        public void BrimetoPollingRefreshesTheAngles()
+        {
+            var profile = new InstrumentProfileTPS();
+            profile.TPSSettings.UpdateFrequency = 300;
+            var tps = new Brimeto(profile);
+            tps.ConnectDevice(false);
+            tps.StartPolling();
+            XDouble ha = tps.CurrentHA;
+            for (int i = 0; i < 50 && !ha.IsValue; i++)
+            {
+                Thread.Sleep(100);
+                ha = tps.CurrentHA;
+            }
+            tps.DisconnectDevice();
+
+            Assert.True(ha.IsValue);
+            Assert.Equal(Math.PI / 2, ha.Value, 9);
         }
     }
 }

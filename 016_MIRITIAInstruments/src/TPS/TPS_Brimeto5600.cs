@@ -28,6 +28,7 @@ namespace MIRITIA.Instruments.TPS
 			{
 				m_Timer = new System.Timers.Timer();
 				m_Timer.Interval = profile.TPSSettings.UpdateFrequency;
+				m_Timer.Elapsed += new ElapsedEventHandler(Timer_Elapsed);
 			}
 			else
 				m_Timer = null;
