@@ -246,14 +246,14 @@ namespace MIRITIA.Instruments.TPS
 			  string sData = Common.ByteArrayToString(data, iLength);			  
 
 			  int iAck = 0;
-			  int iIndexOfEnd = sData.IndexOf(m_sEndAnswer);
+			  int iIndexOfEnd = sData.IndexOf(m_sEndAnswer, StringComparison.Ordinal);
 			  // Counts terminators by cutting the string after each one; text after the last
 			  // terminator is ignored.
 			  while (iIndexOfEnd >= 0)
 			  {
 					iAck++;
 					sData = sData.Substring(iIndexOfEnd + m_sEndAnswer.Length);
-					iIndexOfEnd = sData.IndexOf(m_sEndAnswer);
+					iIndexOfEnd = sData.IndexOf(m_sEndAnswer, StringComparison.Ordinal);
 			  }
 
 			  if (iAck == 0)
