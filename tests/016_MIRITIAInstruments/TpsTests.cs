@@ -52,6 +52,27 @@ namespace Surveying.Tests.Instruments
             Assert.False(sd.IsValue);
         }
 
+        [Fact]
+        public void TopconPreciseFrameReadsTenthsOfSecondsInDegrees()
+        {
+            // The longer '(' frame: distance x 10000 and its unit at 11, then VA and HA as DDDMMSSs
+            // (tenths of seconds) and the angle unit at 29. Every frame sent is this one.
+            var profile = new InstrumentProfileTPS();
+            profile.ComSettings.PortType = PortType.File;
+            profile.ComSettings.FileSimulator = FileSimulationTests.Asset("(+001234567m09030365+12345123d".PadRight(49, '0') + "\x03");
+            var tps = new TPS_TopconGTS(Android.App.Application.Context, profile);
+            tps.ConnectDevice(false);
+            double ha, va;
+            XDouble sd;
+            bool ok = tps.ReadTPSData(true, false, out ha, out va, out sd);
+            tps.DisconnectDevice();
+
+            Assert.True(ok);
+            Assert.Equal(123.4567, sd.Value, 9);
+            Assert.Equal(Maths.DegreesToRadians(90 + 30 / 60.0 + 36.5 / 3600), va, 9);
+            Assert.Equal(Maths.DegreesToRadians(123 + 45 / 60.0 + 12.3 / 3600), ha, 9);
+        }
+
         /// <summary>A port whose instrument sends the given reply a moment after each command that waits for one.</summary>
         class ReplyingPort : Serial
         {

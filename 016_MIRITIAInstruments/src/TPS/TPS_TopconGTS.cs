@@ -400,11 +400,10 @@ namespace MIRITIA.Instruments.TPS
 															else if (sAnswer[iAngleUnitIndex] == 'd')
 															{
 																 // Degree fields are DDDMMSS; in the longer layout
-																 // the seconds field holds tenths. With iErrorCode
-																 // still 0, only two seconds digits are read.
+																 // the seconds field has a third digit, for tenths.
 																 double dValueAux = Common.StringToDouble(sAnswer.Substring(iAngleOffsetV, 3));
 																 double dValueAux1 = Common.StringToDouble(sAnswer.Substring(iAngleOffsetV + 3, 2));
-																 double dValueAux2 = Common.StringToDouble(sAnswer.Substring(iAngleOffsetV + 3 + 2, 2 + iErrorCode));
+																 double dValueAux2 = Common.StringToDouble(sAnswer.Substring(iAngleOffsetV + 3 + 2, iAngleLength - 5));
 																 if (bMetric)
 																 {
 																	dValueAux2 = dValueAux2 / 10;
@@ -416,7 +415,7 @@ namespace MIRITIA.Instruments.TPS
 																 m_dCurrentVA.IsValue = true;
 																 dValueAux = Common.StringToDouble(sAnswer.Substring(iAngleOffsetH, 3));
 																 dValueAux1 = Common.StringToDouble(sAnswer.Substring(iAngleOffsetH + 3, 2));
-																 dValueAux2 = Common.StringToDouble(sAnswer.Substring(iAngleOffsetH + 3 + 2, 2 + iErrorCode));
+																 dValueAux2 = Common.StringToDouble(sAnswer.Substring(iAngleOffsetH + 3 + 2, iAngleLength - 5));
 																 if (bMetric)
 																 {
 																	dValueAux2 = dValueAux2 / 10;
@@ -545,7 +544,7 @@ namespace MIRITIA.Instruments.TPS
 											iValueLength = 8;
 											iAngleOffsetV = 9;
 											iAngleOffsetH = 1;
-											iErrorOffset = 0;
+											iErrorOffset = 1;
 											dAngleToRad = 100000;
 										}
 										else
