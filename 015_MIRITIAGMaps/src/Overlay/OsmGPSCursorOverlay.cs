@@ -322,9 +322,10 @@ namespace MIRITIA.GMaps.Overlay
 
         public void ShowCurrentPositionToTarget(bool bpos, MIRITIA.Core.GPSPosition pos,MIRITIA.Core.GPSPosition posTarget, double dDir, bool bGPSQuality)
         {
-            // The line is drawn first, and the position marker is drawn over it.
-            DrawDirectionLine(pos,posTarget);
+            // The marker is drawn first, so its hide step cannot clear the line that is then drawn
+            // over it.
             DrawGPSCurrentPosition(bpos, pos, dDir, bGPSQuality);
+            DrawDirectionLine(pos,posTarget);
         }
 
         private void DrawDirectionLine(MIRITIA.Core.GPSPosition pos, MIRITIA.Core.GPSPosition posTarget)
