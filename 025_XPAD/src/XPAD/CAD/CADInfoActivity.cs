@@ -78,8 +78,8 @@ namespace XPAD.CAD
 
         public void OnBarItemClicked(ToolBar sender, int position)
         {
-            // Only bottom bar clicks are handled; position 0 closes the screen and position 1
-            // starts adding a point.
+            // Only bottom bar clicks are handled; position 0 closes the screen and position 2,
+            // the add icon, starts adding a point.
             if (sender == BottomBar)
             {
                 switch (position)
@@ -89,7 +89,7 @@ namespace XPAD.CAD
                             this.Finish();
                             break;
                         }
-                    case 1:
+                    case 2:
                         {
                             AddPoint();
                             break;
