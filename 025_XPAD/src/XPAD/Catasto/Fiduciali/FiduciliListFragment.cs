@@ -40,8 +40,8 @@ namespace XPAD.Catasto.Fiduciali
 
         public FiduciliListFragment() { }
         /// <summary>
-        /// The fragment depends on the activity passed here, so it is not usable through the empty
-        /// constructor.
+        /// The fragment depends on the activity passed here; after the empty constructor, used when
+        /// Android re-creates the fragment, it is taken from the host activity in OnCreateView.
         /// </summary>
         public FiduciliListFragment(FiducialiActivity activity)
             : base()
@@ -68,6 +68,7 @@ namespace XPAD.Catasto.Fiduciali
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            activity ??= (FiducialiActivity)Activity;
             view = inflater.Inflate(Resource.Layout.ListGenDoc, container, false);
 
             emptyLabel = view.FindViewById<TextView>(Resource.Id.lbTitle);
