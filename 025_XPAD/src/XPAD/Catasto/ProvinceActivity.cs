@@ -735,7 +735,6 @@ namespace XPAD.Catasto
 								}
 							} catch (System.Exception e) {
 								Log.Error("DownloadAndUnzipFileFromURL::ProcessSQLCadastro", e.Message);
-								db.EndTransaction();
 							}
 						}
 						
