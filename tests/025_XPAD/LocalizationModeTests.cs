@@ -9,7 +9,8 @@ using Xunit;
 
 namespace Surveying.Tests.App
 {
-    /// <summary>The localization's vertical step: a geoid of the Data folder's list picked there is kept.</summary>
+    /// <summary>The localization's vertical step: a geoid of the Data folder's list picked there is kept; the one-point
+    /// local system outlives a GPS measurement left with the back key.</summary>
     [Collection("AppHost")]
     public class LocalizationModeTests
     {
@@ -47,6 +48,27 @@ namespace Surveying.Tests.App
             {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void TheOnePointScreenStaysWhenTheGpsMeasurementIsLeftWithTheBackKey()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            doc.Survey = new XPAD.Survey.SurveyDocument(doc, "job");
+            XPAD.MainActivity.AppActivity.Document = doc;
+            var host = new Launcher.AppHost(TextWriter.Null);
+            host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+            var caller = new Surveying.Tests.FileDialogs.FileDialogTests.Caller();
+            var screen = ActivityHost.Start(caller, new Intent(caller, typeof(LocalSystem1PointActivity)), 1);
+
+            // The measurement screen (request 100) needs a receiver, so a plain screen stands for it. The back
+            // key answers with no intent.
+            ActivityHost.Start(screen, new Intent(screen, typeof(Surveying.Tests.FileDialogs.FileDialogTests.Caller)), 100);
+            host.Do("back");
+
+            Assert.Same(screen, ActivityHost.Current);
+            screen.Finish();
+            Android.OS.Looper.RunPending();
         }
     }
 }

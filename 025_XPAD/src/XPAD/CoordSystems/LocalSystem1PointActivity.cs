@@ -125,7 +125,7 @@ namespace XPAD.CoordSystems
         // every result, including cancel, so the temporary localization mode never stays on the
         // shared GpsStore.
         SurveyDocument.GpsStore.SurveyMode = xLocHorizMode;
-        xEBubbleMsg = data.GetBooleanExtra(GPSSurveyPos.PARAM_CALIBRATE, false);
+        xEBubbleMsg = data?.GetBooleanExtra(GPSSurveyPos.PARAM_CALIBRATE, false) ?? xEBubbleMsg;
 
         if (resultCode == Result.Ok)
         {
