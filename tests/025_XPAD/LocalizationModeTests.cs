@@ -10,7 +10,7 @@ using Xunit;
 namespace Surveying.Tests.App
 {
     /// <summary>The localization's vertical step: a geoid of the Data folder's list picked there is kept; the one-point
-    /// local system outlives a GPS measurement left with the back key.</summary>
+    /// local system outlives a GPS measurement left by its cancel or the back key.</summary>
     [Collection("AppHost")]
     public class LocalizationModeTests
     {
@@ -51,7 +51,7 @@ namespace Surveying.Tests.App
         }
 
         [Fact]
-        public void TheOnePointScreenStaysWhenTheGpsMeasurementIsLeftWithTheBackKey()
+        public void TheOnePointScreenStaysWhenTheGpsMeasurementIsLeftWithNoPoint()
         {
             var doc = JobDocumentSetup.NewDocument();
             doc.Survey = new XPAD.Survey.SurveyDocument(doc, "job");
@@ -61,8 +61,13 @@ namespace Surveying.Tests.App
             var caller = new Surveying.Tests.FileDialogs.FileDialogTests.Caller();
             var screen = ActivityHost.Start(caller, new Intent(caller, typeof(LocalSystem1PointActivity)), 1);
 
-            // The measurement screen (request 100) needs a receiver, so a plain screen stands for it. The back
-            // key answers with no intent.
+            // The measurement screen (request 100) needs a receiver, so a plain screen stands for it. Its cancel
+            // answers Ok with the bubble flag and no point; the back key answers with no intent.
+            var gps = ActivityHost.Start(screen, new Intent(screen, typeof(Surveying.Tests.FileDialogs.FileDialogTests.Caller)), 100);
+            var flag = new Intent();
+            flag.PutExtra(XPAD.Survey.GPSSurveyPos.PARAM_CALIBRATE, true);
+            gps.SetResult(Result.Ok, flag);
+            host.Do("back");
             ActivityHost.Start(screen, new Intent(screen, typeof(Surveying.Tests.FileDialogs.FileDialogTests.Caller)), 100);
             host.Do("back");
 

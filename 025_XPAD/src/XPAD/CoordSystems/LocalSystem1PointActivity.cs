@@ -135,11 +135,14 @@ namespace XPAD.CoordSystems
           SurveyDocument.Survey.ClearTmpTopoPointList();
 
           // The measurement brings only a position, so the name is blanked and the user must enter
-          // one before OK accepts the page.
-          GpsFragment.topoPointInput.EditComponent.Text = "";
-          GpsFragment.latitudeInput.EditComponent.Value = _topoPoint.PointGPSPosition.Latitude;
-          GpsFragment.longitudeInput.EditComponent.Value = _topoPoint.PointGPSPosition.Longitude;
-          GpsFragment.heightInput.EditComponent.Value = _topoPoint.PointGPSPosition.Height;
+          // one before OK accepts the page. The GPS screen's cancel also returns Ok, with no point.
+          if (_topoPoint != null)
+          {
+            GpsFragment.topoPointInput.EditComponent.Text = "";
+            GpsFragment.latitudeInput.EditComponent.Value = _topoPoint.PointGPSPosition.Latitude;
+            GpsFragment.longitudeInput.EditComponent.Value = _topoPoint.PointGPSPosition.Longitude;
+            GpsFragment.heightInput.EditComponent.Value = _topoPoint.PointGPSPosition.Height;
+          }
         }
         GpsFragment.topoPointInput.EditComponent.RequestFocus();
       }
