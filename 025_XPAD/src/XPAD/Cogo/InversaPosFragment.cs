@@ -41,8 +41,8 @@ namespace XPAD.Cogo
 		#region Constructor
 			
 		/// <summary>
-		/// Fragments are re-created by the platform through this constructor, so inversaGps and
-		/// document stay null on that path.
+		/// Fragments are re-created by the platform through this constructor, so document stays
+		/// null on that path; OnCreateView takes inversaGps from the host activity.
 		/// </summary>
 		public InversaPosFragment ()
 		{
@@ -98,6 +98,8 @@ namespace XPAD.Cogo
 		
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			inversaGps ??= (COGO_InversaGPS)Activity;
+			inversaGps.PosFragment ??= this;
 			view= inflater.Inflate (ResourceIds.GetInt(346210), container, ResourceIds.GetInt(346214) != 0);
 
          panelLabelName= view.FindViewById<MIRITIA.Components.UI.PanelLabelInput> (ResourceIds.GetInt(346218));
