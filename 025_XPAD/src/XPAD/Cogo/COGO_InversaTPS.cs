@@ -200,8 +200,8 @@ namespace XPAD.Cogo
             bubbleView.Tolerance = SurveyContext.SurveySettings2.EBubbleMaxErr;
             bubbleView.Click += ShowMenu;
             Sensors = (SensorManager)GetSystemService(Android.Content.Context.SensorService);
-            AccelerometerSensor = Sensors.GetDefaultSensor(Android.Hardware.SensorType.MagneticField);
-            MagnetometerSensor = Sensors.GetDefaultSensor(Android.Hardware.SensorType.RotationVector);
+            AccelerometerSensor = Sensors.GetDefaultSensor(Android.Hardware.SensorType.Accelerometer);
+            MagnetometerSensor = Sensors.GetDefaultSensor(Android.Hardware.SensorType.MagneticField);
 
             PosLayout = FindViewById<LinearLayout>(Resource.Id.panel_tps_navig);
             if (Utils.IsLandscape(this))
