@@ -73,6 +73,21 @@ namespace Surveying.Tests.Instruments
             Assert.Equal(Maths.DegreesToRadians(123 + 45 / 60.0 + 12.3 / 3600), ha, 9);
         }
 
+        [Fact]
+        public void TopconSetsTheHorizontalAngleAfterTheAcknowledgedAngleFrame()
+        {
+            // Each reply is the acknowledge frame, then an angle frame whose unit letter is at 21.
+            var profile = new InstrumentProfileTPS();
+            profile.ComSettings.PortType = PortType.File;
+            profile.ComSettings.FileSimulator = FileSimulationTests.Asset("\x06" + "006\x03<" + "0".PadRight(20, '0') + "g0000\x03");
+            var tps = new TPS_TopconGTS(Android.App.Application.Context, profile);
+            tps.ConnectDevice(false);
+            bool ok = tps.SetHorizontalAngle(1.0);
+            tps.DisconnectDevice();
+
+            Assert.True(ok);
+        }
+
         /// <summary>A port whose instrument sends the given reply a moment after each command that waits for one.</summary>
         class ReplyingPort : Serial
         {

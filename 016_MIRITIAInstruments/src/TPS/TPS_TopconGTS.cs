@@ -136,7 +136,7 @@ namespace MIRITIA.Instruments.TPS
 						{
 							// If the acknowledge frame is in the answer, skip its 5 characters
 							// (\x06, "006", \x03) so index 0 is the start of the data frame.
-							int iIndexAck = sAnswer.IndexOf(Convert.ToString("\x06") + "006" + Convert.ToString("\x03"));
+							int iIndexAck = sAnswer.IndexOf(Convert.ToString("\x06") + "006" + Convert.ToString("\x03"), StringComparison.Ordinal);
 
 							if (iIndexAck >= 0)
 							{
