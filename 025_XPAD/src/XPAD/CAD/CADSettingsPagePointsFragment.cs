@@ -28,8 +28,8 @@ namespace XPAD.CAD
         }
 
         /// <summary>
-        /// OnCreateView reads mContext.Strings, so only this constructor gives a working page.
-        /// After the parameterless one, mContext stays null and creating the view throws.
+        /// OnCreateView reads mContext.Strings. After the parameterless constructor, used when
+        /// Android re-creates the page, it is taken from the host activity in OnCreateView.
         /// </summary>
         public CADSettingsPagePointsFragment(CADSettingsActivity ma)
         {
@@ -38,6 +38,7 @@ namespace XPAD.CAD
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
+            mContext ??= (CADSettingsActivity)Activity;
             view = inflater.Inflate(Resource.Layout.CADSettingsPagePointsFragment, container, false);
             mSigleCodePointsSwitchInput = (MIRITIA.Components.UI.PanelSwitchInput)view.FindViewById(Resource.Id.CADOptions_SingleCodePoints_CheckBox);
             // The caption index comes from DxfPointsType, while the checked state comes from the
