@@ -278,8 +278,8 @@ namespace XPAD.ImportExport
             else if (PanelDataType.ComboComponent.SelectedItemPosition == 2)
             {
                 // Under the third data type positions 0 to 3 map to HD, EXT, GSI and TACHEO. The
-                // order must stay in step with getValuesFromParameters (EXT is 0 there, HD is 1)
-                // and with the labels added in PanelDataType_ComboComponent_ItemSelected.
+                // order must stay in step with getValuesFromParameters and with the labels added
+                // in PanelDataType_ComboComponent_ItemSelected.
                 switch (PanelComboOverwrite.ComboComponent.SelectedItemPosition)
                 {
                     case 0:
@@ -309,17 +309,17 @@ namespace XPAD.ImportExport
             if (MainActivity.AppActivity.AppSettings.GSIExport.DataType == TImportExportASCIIData.ExportPointsGSI8)
             {
                 pSelPos = 0;
-                pSepPos = 1;
+                pSepPos = 0;
             }
             else if (MainActivity.AppActivity.AppSettings.GSIExport.DataType == TImportExportASCIIData.ExportPointsGSI16)
             {
                 pSelPos = 0;
-                pSepPos = 2;
+                pSepPos = 1;
             }
             else if (MainActivity.AppActivity.AppSettings.GSIExport.DataType == TImportExportASCIIData.ExportPointsGSI)
             {
                 pSelPos = 0;
-                pSepPos = 8;
+                pSepPos = 2;
             }
             else if (MainActivity.AppActivity.AppSettings.GSIExport.DataType == TImportExportASCIIData.ExportPointsPRJ)
             {
@@ -329,12 +329,12 @@ namespace XPAD.ImportExport
             else if (MainActivity.AppActivity.AppSettings.GSIExport.DataType == TImportExportASCIIData.ExportPointsPRJZEXT)
             {
                 pSelPos = 2;
-                pSepPos = 0;
+                pSepPos = 1;
             }
             else if (MainActivity.AppActivity.AppSettings.GSIExport.DataType == TImportExportASCIIData.ExportPointsPRJZHD)
             {
                 pSelPos = 2;
-                pSepPos = 1;
+                pSepPos = 0;
             }
             else if (MainActivity.AppActivity.AppSettings.GSIExport.DataType == TImportExportASCIIData.ExportPointsPRJZGSI)
             {
