@@ -498,7 +498,7 @@ namespace XPAD.Glass
                 {
                     GlassDrwPolyLine param = new GlassDrwPolyLine();
                     GlassDrwVertex vertex;
-                    for (var index = 0; index < vertexes.Count; index += 3)
+                    for (var index = 0; index < vertexes.Count; index++)
                     {
                         vertex = new GlassDrwVertex();
                         vertex.X = vertexes[index].Location.X;
