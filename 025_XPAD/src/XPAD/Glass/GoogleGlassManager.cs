@@ -706,7 +706,7 @@ namespace XPAD.Glass
                             surface = ((TSurface)_Doc.Surfaces[i]);
 
                             if(surface.IsSelected)
-                                for (int j = 0; j < surface.Triangles.Count; j+= 3)
+                                for (int j = 0; j < surface.Triangles.Count; j++)
                                 {
                                         triangle = (TSurfaceTriangle)(surface.Triangles[j]);
                                         Drawing_Add3DFace(triangle.Point1, triangle.Point2, triangle.Point3);
