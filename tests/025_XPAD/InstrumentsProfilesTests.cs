@@ -1,5 +1,9 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
+using MIRITIA.Instruments;
 using MIRITIA.Instruments.GPS;
 using MIRITIA.Instruments.TPS;
 using XPAD.Instruments;
@@ -48,6 +52,28 @@ namespace Surveying.Tests.App
             InstrumentsProfiles.LoadPoleList(loaded);
 
             Assert.Contains(loaded.Cast<TPoleSettings>(), p => p.Name == "pole1" && p.PoleLength == 3 && p.ReflectorDist == 1 && p.CalcTolerance == 2);
+        }
+
+        [Fact]
+        public void ASavedRTKProfileKeepsItsProviderNameAndItsCasterPort()
+        {
+            JobDocumentSetup.NewDocument();
+            string file = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath + "/Surveying/Field/Data/MyInstruments.xml";
+            string before = File.ReadAllText(file);
+            var profile = new InstrumentProfileGPS(true) { IntrumentType = InstrumentType.GpsRTK, Name = "rtk1" };
+            profile.RTKSettings.Provider.Name = "provider1";
+            profile.RTKSettings.NTRIPServer.ServiceProvider = "dyndns1";
+            profile.RTKSettings.NTRIPServer.Port = "2101";
+            profile.RTKSettings.GPRSPort = 3;
+            try
+            {
+                new InstrumentsProfiles().SaveProfilesList(new List<InstrumentProfile> { profile });
+                var values = XDocument.Load(file).Descendants("GPSDevice").Single().Attributes().Select(a => a.Value).ToList();
+
+                Assert.Contains("provider1", values);
+                Assert.Contains("2101", values);
+            }
+            finally { File.WriteAllText(file, before); }
         }
     }
 }

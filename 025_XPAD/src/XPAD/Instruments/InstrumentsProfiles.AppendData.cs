@@ -166,7 +166,7 @@ namespace XPAD.Instruments
 			xatrib.Value = rtkSettings.NTRIPServer.Connection.ToString();
 			xnode.Attributes.Append(xatrib);
 
-			xatrib = doc.CreateAttribute("GPRSProvider");
+			xatrib = doc.CreateAttribute("GPRSServiceProvider");
 			xatrib.Value = rtkSettings.NTRIPServer.ServiceProvider;
 			xnode.Attributes.Append(xatrib);
 
@@ -206,7 +206,7 @@ namespace XPAD.Instruments
 
 
 
-			xatrib = doc.CreateAttribute("GPRSPort");
+			xatrib = doc.CreateAttribute("GPRSDevicePort");
 			xatrib.Value = rtkSettings.GPRSPort.ToString();
 			xnode.Attributes.Append(xatrib);
 
