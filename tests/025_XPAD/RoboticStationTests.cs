@@ -62,5 +62,28 @@ namespace Surveying.Tests.App
                 XPAD.MainActivity.AppActivity.TpsInstrument = null;
             }
         }
+
+        [Fact]
+        public void TheMonitorScreenTakesTheSetupScreensOkWithoutAHeightEditor()
+        {
+            var host = Host();
+            var screen = host.Start(typeof(XPAD.Monitor.MonitorTPSManual));
+            try
+            {
+                // The panel's settings button opens the robotic setup; its first bottom-bar button ends it with Ok.
+                host.Do("tap btMeasure");
+                var setup = (XPAD.TPS.TPSRoboticSetup)ActivityHost.Current;
+                setup.OnBarItemClicked(setup.BottomBar, 0);
+                Android.OS.Looper.RunPending();
+
+                Assert.Same(screen, ActivityHost.Current);
+            }
+            finally
+            {
+                if (ActivityHost.Current != screen) ActivityHost.Current?.Finish();
+                screen.Finish();
+                XPAD.MainActivity.AppActivity.TpsInstrument = null;
+            }
+        }
     }
 }

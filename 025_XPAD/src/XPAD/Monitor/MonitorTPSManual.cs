@@ -287,7 +287,9 @@ namespace XPAD.Monitor
             }
             else if (requestCode == TPSReflectorHeight.REQ_TARGET)
             {
-                if (resultCode == Result.Ok)
+                // The setup screens return with this request code too, and the editor exists only
+                // once the landscape height button has opened it.
+                if (resultCode == Result.Ok && m_DistanceEdit != null)
                 {
                     // Only the height of the active reflector type is taken from the shared
                     // editor. The other height stays as it was.
