@@ -99,7 +99,9 @@ namespace XPAD.Monitor
                     }
                     if (result)
                     {
-                        if (instrument.ReadTPSData(true, true, out Hz_read, out V_read, out dist_read))
+                        // A failed reading fails the attempt, even though the pointing succeeded.
+                        result = instrument.ReadTPSData(true, true, out Hz_read, out V_read, out dist_read);
+                        if (result)
                         {
                             // When no zenith target was computed, V_goal.Value holds 100.0, so the
                             // vertical check compares against that value.
