@@ -152,8 +152,11 @@ namespace XPAD.Monitor
             else if (requestCode == ResourceIds.GetInt(321233))
             {
                 // The bubble-check choice made on the measuring screen is kept, so the next
-                // MeasurePoint passes it back. This line reads data without a null test.
-                this.checkBubble = data.GetBooleanExtra(StringTable.GetString2(5823), ResourceIds.GetInt(321237) != 0);
+                // MeasurePoint passes it back. Back on that screen returns no data and keeps it.
+                if (data != null)
+                {
+                    this.checkBubble = data.GetBooleanExtra(StringTable.GetString2(5823), ResourceIds.GetInt(321237) != 0);
+                }
 
                 if ((int)resultCode == ResourceIds.GetInt(321241))
                 {
