@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Surveying.Tests.App
 {
-    /// <summary>The road manager on a job with no axis: it opens on its empty-list label.</summary>
+    /// <summary>The road manager on a job with no axis: it opens on its empty-list label, and its bottom bar's buttons do what they show.</summary>
     [Collection("AppHost")]
     public class RoadManagerTests
     {
@@ -19,6 +19,25 @@ namespace Surveying.Tests.App
             var screen = host.Start(typeof(XPAD.Roads.RoadManager));
 
             Assert.Equal(ViewStates.Visible, screen.FindViewById(XPAD.Resource.Id.RoadsView_lblEmptyRoads).Visibility);
+        }
+
+        [Fact]
+        public void TheOptionsButton_OpensTheMenu_AndDeleteKeepsTheScreen()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            XPAD.MainActivity.AppActivity.Document = doc;
+            var host = new Launcher.AppHost(TextWriter.Null);
+            host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+            var screen = host.Start(typeof(XPAD.Roads.RoadManager));
+
+            host.Do("tap ic_delete");
+            Assert.False(screen.IsFinishing);
+            int shown = Android.App.Dialog.Showing.Count;
+            host.Do("tap ic_menu_more");
+            Assert.Equal(shown + 1, Android.App.Dialog.Showing.Count);
+            host.Do("back");
+            screen.Finish();
+            Android.OS.Looper.RunPending();
         }
     }
 }

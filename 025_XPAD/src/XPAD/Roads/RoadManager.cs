@@ -40,9 +40,9 @@ namespace XPAD.Roads
         /// Bottom bar positions handled in OnBarItemClicked. They must match the order in which
         /// buttons are added to the bar.
         /// </summary>
-        private const short _BUTTON_BACK = 0;
+        private const short _BUTTON_BACK = 1;
 
-        private const short _BUTTON_IMPORT = 1;
+        private const short _BUTTON_IMPORT = 2;
 
         /// <summary>
         /// Action ids of the per-item popup, matched in OnPopUpMenuItemClick.
