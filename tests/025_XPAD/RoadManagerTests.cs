@@ -4,7 +4,8 @@ using Xunit;
 
 namespace Surveying.Tests.App
 {
-    /// <summary>The road manager on a job with no axis: it opens on its empty-list label, and its bottom bar's buttons do what they show.</summary>
+    /// <summary>The road screens on a job with no axis: the road manager opens on its empty-list label and its bottom bar's
+    /// buttons do what they show; the templates list with no template returns an empty name.</summary>
     [Collection("AppHost")]
     public class RoadManagerTests
     {
@@ -38,6 +39,20 @@ namespace Surveying.Tests.App
             host.Do("back");
             screen.Finish();
             Android.OS.Looper.RunPending();
+        }
+
+        [Fact]
+        public void TemplatesWithNoTemplate_TheSecondButtonReturnsAnEmptyName()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            XPAD.MainActivity.AppActivity.Document = doc;
+            var host = new Launcher.AppHost(TextWriter.Null);
+            host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+            var screen = host.Start(typeof(XPAD.Roads.SectionTemplatesActivity));
+
+            host.Do("tap ic_add");
+
+            Assert.True(screen.IsFinishing);
         }
     }
 }

@@ -247,9 +247,9 @@ namespace XPAD.Roads
                             if (isAddEdit)
                             {
                                 var returnIntent = new A.Content.Intent();
-                                // The active position is used as a list index without a bounds
-                                // check. An empty list or a missing highlight would throw here.
-                                returnIntent.PutExtra(PARAM_TEMPLATE_NAME, sectionList[adapter.GetSelectedPosition()].Name);
+                                // The active position (0 when no row is highlighted) gives the name;
+                                // an empty list gives an empty name, as when nothing is chosen.
+                                returnIntent.PutExtra(PARAM_TEMPLATE_NAME, adapter.GetSelectedPosition() < sectionList.Count ? sectionList[adapter.GetSelectedPosition()].Name : "");
 
                                 SetResult(A.App.Result.FirstUser, returnIntent);
                                 Finish();
