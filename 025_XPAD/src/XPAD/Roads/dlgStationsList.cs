@@ -73,7 +73,7 @@ namespace XPAD.Roads
         {
             base.OnCreate(bundle);
 
-            SetContentView(Resource.Layout.panelDialogCollaborativeNotifications);
+            SetContentView(Resource.Layout.dlgStationsList);
 
             strParams = MIRITIA.LanguageManager.LoadStrings(new string[] { "Stations", "Chainages", "Back", "Stake out", "MobileCoord", "LblMobileCoordNoXSections" });
 
