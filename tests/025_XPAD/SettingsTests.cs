@@ -49,6 +49,36 @@ namespace Surveying.Tests.App
         }
 
         [Fact]
+        public void ALongDateShowsItsTimeInTheChosenHourStyle()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            XPAD.MainActivity.AppActivity.Document = doc;
+            var settings = XPAD.MainActivity.AppActivity.AppSettings;
+            var dtfi = MIRITIA.Core.Common.nfs.dtfi;
+            var saved = (dtfi.ShortTimePattern, dtfi.LongTimePattern, dtfi.ShortDatePattern, dtfi.LongDatePattern, settings.TimeFormat, settings.DateFormat);
+            try
+            {
+                var time = new System.DateTime(2024, 3, 5, 14, 5, 9);
+                settings.TimeFormat = (int)XPAD.Settings.TimeFormatType.TimeFormat12;
+                settings.DateFormat = (int)XPAD.Settings.DateFormatType.DateFormat1;
+                LeavePage(9, "MiscPageFragment");
+                Assert.Equal("05/03/2024 [02:05:09 PM]", MIRITIA.Core.Common.DateToStringLong(time));
+
+                settings.TimeFormat = (int)XPAD.Settings.TimeFormatType.TimeFormat24;
+                settings.DateFormat = (int)XPAD.Settings.DateFormatType.DateFormat2;
+                LeavePage(9, "MiscPageFragment");
+                Assert.Equal("2024/03/05 [14:05:09]", MIRITIA.Core.Common.DateToStringLong(time));
+            }
+            finally
+            {
+                MIRITIA.Core.Common.nfs.SetTimeFormat(saved.Item1, saved.Item2);
+                MIRITIA.Core.Common.nfs.SetDateFormat(saved.Item3, saved.Item4);
+                settings.TimeFormat = saved.Item5;
+                settings.DateFormat = saved.Item6;
+            }
+        }
+
+        [Fact]
         public void TheMenuCommandsLockOpensOnlyToItsPasswordOrTheAdministratorsCode()
         {
             JobDocumentSetup.NewDocument();

@@ -413,11 +413,11 @@ namespace XPAD.Settings
             {
                 if (DateFormat == (int)DateFormatType.DateFormat1)
                 {
-                    return "dd/MM/yyyy [HH:mm:ss]";
+                    return "dd/MM/yyyy [" + TimeLongFormat + "]";
                 }
                 else
                 {
-                    return "yyyy/MM/dd [hh:mm:ss tt]";
+                    return "yyyy/MM/dd [" + TimeLongFormat + "]";
                 }
             }
         }
