@@ -154,9 +154,10 @@ namespace XPAD.Settings {
 		}
 
 		private void FillToolBar() {
-			string[] titles = new string[ResourceIds.GetInt(338613)];
+			string[] titles = new string[3];
 			titles[0] = Strings[3];
 			titles[1] = Strings[4];
+			titles[2] = Strings[(int)CaptionsName.mounting];
 			TabTitles = titles;
 			if (IsNewProfile) {
 				AppBar.Title = Strings[108];
