@@ -135,7 +135,8 @@ namespace XPAD.Settings
         //------------------------------------------------------------------------------------------
         public NewProfileLocator_PageDeviceFragment() 
         {
-            // As on the profile page, this constructor leaves locator and the lists unset.
+            // This constructor, which Android uses when it re-creates the page, leaves locator and
+            // the device list unset; OnCreateView takes them from the host activity.
             isFirstLoad = (0 != ResourceIds.GetInt(350651)); 
         }
 
@@ -153,6 +154,8 @@ namespace XPAD.Settings
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {         
+            locator ??= (NewInstrumentProfileLocator)Activity;
+            devicesList ??= new ArrayList();
             view = inflater.Inflate(ResourceIds.GetInt(350559), container, ResourceIds.GetInt(350563) != 0);
            
             lblTitle = view.FindViewById<MIRITIA.Components.UI.PanelLabelInput>(
