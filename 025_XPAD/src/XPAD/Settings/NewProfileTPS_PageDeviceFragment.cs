@@ -96,7 +96,9 @@ namespace XPAD.Settings{
 			panelUpdateFreq = view.FindViewById<PanelComboInput>(Resource.Id.NewProfileTPS_Page_Device_Conection_Panel_UpdateFreq);
 
 			// The first three entries are always present. Their order has to match the positions
-			// used by OnItemSelected, FillCommunicationType and CommunicationType.
+			// used by OnItemSelected, FillCommunicationType and CommunicationType. The list is
+			// cleared first, so a rebuilt view does not append the entries again.
+			ConnectionItems.Clear();
 			ConnectionItems.Add(StringTable.GetString2(42522));
 			ConnectionItems.Add(StringTable.GetString2(42541));
 			ConnectionItems.Add(StringTable.GetString2(42578));
