@@ -49,7 +49,9 @@ namespace XPAD.Settings{
 		public NewProfileTPS_PageDeviceFragment():base(){
 		}
 		/// <summary>
-		/// This constructor allocates the lists that the Fill methods and properties use.
+		/// This constructor allocates the lists that the Fill methods and properties use. After the
+		/// parameterless one, which Android uses when it re-creates the page, OnCreateView takes
+		/// the host activity and allocates them.
 		/// </summary>
 		public NewProfileTPS_PageDeviceFragment(NewInstrumentProfileTPS ma):base(){
 			newInstrumentProfileTPS = ma;
@@ -59,6 +61,10 @@ namespace XPAD.Settings{
 		}
 		
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState){
+			newInstrumentProfileTPS ??= (NewInstrumentProfileTPS)Activity;
+			arrayBTDevice ??= new ArrayList();
+			arrayStringUpdateUnits ??= new ArrayList();
+			ConnectionItems ??= new ArrayList();
 			view = inflater.Inflate(Resource.Layout.NewProfileTPS_DeviceLayout, container, false);
 
 			instrumentName = view.FindViewById<PanelLabelInput>(Resource.Id.NewProfileTPS_Page_Device_InstrumentName);
