@@ -178,16 +178,15 @@ namespace XPAD.Settings
                     m_bParamUseGalileo = ((InstrumentProfileGPS)m_NewProfile.CurrentProfile).GPSSettings.UseGalileo;
                     m_bParamUseSBAS = ((InstrumentProfileGPS)m_NewProfile.CurrentProfile).GPSSettings.UseSBAS;
 
-                    // Maps the stored update interval onto a combo position: 1000000 gives index
-                    // 4, 500000 gives 3, 200000 gives 2, and any other value gives 0. Index 1 is
-                    // never chosen here, so a stored rate outside these three always opens on the
-                    // first entry.
-                    if (((InstrumentProfileGPS)m_NewProfile.CurrentProfile).GPSSettings.UpdateFrequency == 1000000)
-                        updateFreqIndex = 4;
-                    else if (((InstrumentProfileGPS)m_NewProfile.CurrentProfile).GPSSettings.UpdateFrequency == 500000)
+                    // Maps the stored update interval (a period in ms) onto a combo position: 50
+                    // (20 Hz) gives index 3, 100 (10 Hz) gives 2, 200 (5 Hz) gives 1, and any other
+                    // value, 1000 (1 Hz) included, gives 0.
+                    if (((InstrumentProfileGPS)m_NewProfile.CurrentProfile).GPSSettings.UpdateFrequency == 50)
                         updateFreqIndex = 3;
-                    else if (((InstrumentProfileGPS)m_NewProfile.CurrentProfile).GPSSettings.UpdateFrequency == 200000)
+                    else if (((InstrumentProfileGPS)m_NewProfile.CurrentProfile).GPSSettings.UpdateFrequency == 100)
                         updateFreqIndex = 2;
+                    else if (((InstrumentProfileGPS)m_NewProfile.CurrentProfile).GPSSettings.UpdateFrequency == 200)
+                        updateFreqIndex = 1;
                     else 
                         updateFreqIndex = 0;
                 }
