@@ -69,6 +69,7 @@ namespace XPAD.Settings
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            this.profile ??= (NewInstrumentProfile)this.Activity;
             this.view = inflater.Inflate(Resource.Layout.settings_profile_new_5_rtk, container, false);
 
             // ------------------------------------------------------- User inteface
