@@ -37,15 +37,25 @@ namespace Surveying.Tests.App
         static void Set(object o, string name, object value) => o.GetType().GetField(name, Members).SetValue(o, value);
 
         [Fact]
-        public void PagesMadeAgainByTheSystem_ShowTheirLists()
+        public void PagesMadeAgainByTheSystem_ShowTheProfilesValues()
         {
             var profile = new InstrumentProfileGPS(true);
             profile.RTKSettings.RTKDevice = RTKDevice.rtkRadioInternal;
+            profile.RTKSettings.MessageType = RTKMessageType.DOP_Code;
+            profile.RTKSettings.BaseID = "7";
+            profile.GPSSettings.Latitude = 0.5;
             var editor = Editor(profile);
 
             var rtk = Show(editor, new NewProfile_PageRTKFragment());
+            Set(editor, "RtkPage", rtk);
+            var gprs = Show(editor, new NewProfile_PageRTKGPRSFragment());
+            var radio = Show(editor, new NewProfile_PageRTKRadioFragment());
+            var param = Show(editor, new NewProfile_PageParamFragment());
 
             Assert.Equal(2, rtk.cbRTKDevice.ComboComponent.SelectedItemPosition);
+            Assert.Equal(3, gprs.cbDataFormat.ComboComponent.SelectedItemPosition);
+            Assert.Equal("7", ((Android.Widget.TextView)radio.edtBaseIDText.EditComponent).Text);
+            Assert.Equal(0.5, param.edtLat.EditComponent.Value);
         }
     }
 }

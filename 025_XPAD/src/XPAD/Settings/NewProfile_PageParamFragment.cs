@@ -53,8 +53,8 @@ namespace XPAD.Settings
         }
 
         /// <summary>
-        /// The profile must be set before OnCreateView runs; with the parameterless constructor
-        /// m_NewProfile stays null, and OnCreateView then fails on its first access.
+        /// After the parameterless constructor, used when Android re-creates the page, OnCreateView
+        /// takes the profile editor from the host activity.
         /// </summary>
         public NewProfile_PageParamFragment(NewInstrumentProfile mNewProfile)
         {
@@ -70,6 +70,7 @@ namespace XPAD.Settings
         /// </summary>
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            m_NewProfile ??= (NewInstrumentProfile)Activity;
             view = inflater.Inflate(Resource.Layout.Activity_ChoseUpdateFreq, container, false);
 
             lbTitle = view.FindViewById<PanelLabelInput>(Resource.Id.lbTitle);

@@ -68,7 +68,7 @@ namespace XPAD.Settings
 		private string sGPUIDJobID;
 		private string sGPUIDUserID;
 
-		public NewProfile_PageRTKGPRSFragment()
+		public NewProfile_PageRTKGPRSFragment() : this(null)
 		{
 			this.bIsNewRTKProfile = true;
 			this.iCurrentCast = -1;
@@ -105,6 +105,7 @@ namespace XPAD.Settings
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			m_Profile ??= (NewInstrumentProfile)Activity;
 			this.view = inflater.Inflate(Resource.Layout.NewProfilePageRTKGPRS, container, false);
 			try
 			{

@@ -76,10 +76,11 @@ namespace XPAD.Settings
         private String lstRadioFreqMessage = "";
 
 		/// <summary>
-		/// Parameterless constructor; the lists and the profile are only set by the other
-		/// constructor, so this one leaves them null.
+		/// Parameterless constructor, used when Android re-creates the page: the lists are made as
+		/// the other constructor makes them, and OnCreateView takes the profile editor from the
+		/// host activity.
 		/// </summary>
-		public NewProfile_PageRTKRadioFragment () { }
+		public NewProfile_PageRTKRadioFragment () : this(null) { }
 
 		public NewProfile_PageRTKRadioFragment (NewInstrumentProfile newInstrumentProfile)
 		{
@@ -96,6 +97,7 @@ namespace XPAD.Settings
 		/// </summary>
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			m_newInstrumentProfile ??= (NewInstrumentProfile)Activity;
 			view	= inflater.Inflate(Resource.Layout.view_settingsinstruments_profilenew_extradio, container, false);
 		
 			try {
