@@ -99,8 +99,8 @@ namespace XPAD.Settings
 
 			m_RTKRTCM31ProcessMode = new ArrayList();
 			pos = m_RTKRTCM31ProcessMode.Add(Strings.InputGPS);
-			pos = m_RTKRTCM31ProcessMode.Add(Strings.RTCM31ProcessMode_SpareAsGLONASS);
 			pos = m_RTKRTCM31ProcessMode.Add(Strings.RTCM31ProcessMode_SpareAsGPS);
+			pos = m_RTKRTCM31ProcessMode.Add(Strings.RTCM31ProcessMode_SpareAsGLONASS);
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
