@@ -679,7 +679,7 @@ namespace XPAD.Settings
                     switch (msgTypeIndex)
                     {
                         case 0:
-                            return RTKMessageType.CMR;
+                            return RTKMessageType.AlrinorProprietary;
                         case 1:
                             return RTKMessageType.RTCM3MSM;
                         case 2:
