@@ -139,12 +139,12 @@ namespace XPAD.Settings
 			};
 			Adapter.OnStateChange += ( state ) =>
 			{
-				// Buttons 2 and 3 (delete and new) are shown only while the list is in multi
-				// delete mode and hidden again when it returns to idle.
+				// Button 2 (delete) is shown only while the list is in multi delete mode and
+				// hidden again when it returns to idle; button 3 (new) stays shown in both.
 				if ( state == AdvanceListViewAdapter.AdapterState.Normal )
 				{
 					BottomBar.SetButtonVisibility( 2, ViewStates.Gone );
-					BottomBar.SetButtonVisibility( 3, ViewStates.Gone );
+					BottomBar.SetButtonVisibility( 3, ViewStates.Visible );
 				}
 				else if ( state == AdvanceListViewAdapter.AdapterState.MultiDelete )
 				{
