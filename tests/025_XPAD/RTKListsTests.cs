@@ -1,6 +1,8 @@
 using System.Collections;
 using System.IO;
 using System.Linq;
+using Android.App;
+using Android.Content;
 using MIRITIA.Instruments.GPS;
 using XPAD.Instruments;
 using Xunit;
@@ -35,6 +37,23 @@ namespace Surveying.Tests.App
             {
                 InstrumentsProfiles.SaveProvidersList(new ArrayList());
             }
+        }
+
+        [Fact]
+        public void RadioFrequences_AcceptReturnsTheEditedList()
+        {
+            JobDocumentSetup.NewDocument();
+            var host = new Launcher.AppHost(TextWriter.Null);
+            host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+            var caller = new Surveying.Tests.FileDialogs.FileDialogTests.Caller();
+            var intent = new Intent(caller, typeof(XPAD.Settings.RadioFrequences));
+            intent.PutExtra(XPAD.Settings.RadioFrequences.PARAM_FREQ_LIST, "450.5|460.25");
+            ActivityHost.Start(caller, intent, 1);
+
+            host.Do("type freq 455.75");
+            host.Do("tap ic_ok");
+
+            Assert.Equal("455.75|460.25", caller.Data.GetStringExtra(XPAD.Settings.RadioFrequences.PARAM_FREQ_LIST));
         }
     }
 }

@@ -95,14 +95,14 @@ namespace XPAD.Settings
         {
             if (sender == BottomBar)
             {
-                if (position == 0)
+                if (position == 1)
                 {
                     Intent intent = new Intent();
                     intent.PutExtra(PARAM_FREQ_LIST, freqList);
-                    SetResult(Result.Ok, intent);
+                    SetResult(Result.FirstUser, intent);
                     this.Finish();
                 }
-                else if (position == 1)
+                else if (position == 0)
                 {
                     Intent intent = new Intent();
                     string newFreqList = "";
@@ -114,7 +114,7 @@ namespace XPAD.Settings
                     }
                     
                     intent.PutExtra(PARAM_FREQ_LIST, newFreqList);
-                    SetResult(Result.FirstUser, intent);
+                    SetResult(Result.Ok, intent);
                     this.Finish();
                 }
             }
