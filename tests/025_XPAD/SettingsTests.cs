@@ -110,6 +110,29 @@ namespace Surveying.Tests.App
             }
         }
 
+        /// <summary>The manual and post-processing manual modes can be chosen (position 1, which SaveData stores as the
+        /// mode on), and each shows its seconds-on-point input (saving needs an open job file).</summary>
+        [Fact]
+        public void ManualModesCanBeChosenOnTheGPSSurveyPage()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            XPAD.MainActivity.AppActivity.Document = doc;
+            var host = new Launcher.AppHost(TextWriter.Null);
+            host.Load(typeof(XPAD.MainActivity).Assembly.Location);
+            var screen = host.Start(typeof(XPAD.Settings.SettingsActivity));
+            host.Do("page 6");
+            var page = typeof(XPAD.Settings.SettingsActivity).GetField("GpsSurveyPageFragment", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(screen);
+            foreach (var (combo, seconds) in new[] { ("m_pancInputMeasurementManual", "m_pancInputNumericCodes"), ("m_pancInputPPMeasurementManual", "m_pancInputPPIntervalTime") })
+            {
+                var input = (MIRITIA.Components.UI.PanelComboInput)page.GetType().GetField(combo, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
+                input.ComboComponent.PerformClick();
+                host.Do("pick 1");
+                Assert.Equal(1, input.ComboComponent.SelectedItemPosition);
+                var panel = (Android.Views.View)page.GetType().GetField(seconds, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
+                Assert.Equal(Android.Views.ViewStates.Visible, panel.Visibility);
+            }
+        }
+
         /// <summary>Turns to the page and saves it as leaving the screen does (the pages beside it save the job's survey
         /// settings, which need an open job file).</summary>
         static void LeavePage(int page, string field)

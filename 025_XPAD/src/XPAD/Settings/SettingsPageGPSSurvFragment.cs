@@ -61,8 +61,8 @@ namespace XPAD.Settings
             la = (MIRITIA.Components.UI.PanelLabelInput)view.FindViewById(Resource.Id.panelInputTitleCodes);
             la.Caption = m_activity.Strings[874];
 
-            // This single-entry list is shared by the manual and the post-processing combos.
-            string[] strings = { m_activity.Strings[64] };
+            // This two-entry list is shared by the manual and the post-processing combos.
+            string[] strings = { m_activity.Strings[64], m_activity.Strings[65] };
             m_pancInputNumericCodes = (MIRITIA.Components.UI.PanelUpDownIntegerInput)view.FindViewById(Resource.Id.panelInputAcceptDefaultCode);
             m_pancInputNumericCodes.Caption = m_activity.Strings[871];
             (m_pancInputNumericCodes.EditComponent as IntegerEdit).MinValue = 0;
