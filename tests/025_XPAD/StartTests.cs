@@ -6,6 +6,7 @@ using Xunit;
 namespace Surveying.Tests.App
 {
     /// <summary>The program's start as the README gives it: the launcher starts the app's MainLauncher activity.</summary>
+    [Collection("LanguageFiles")]
     public class StartTests
     {
         [Fact]
@@ -24,6 +25,17 @@ namespace Surveying.Tests.App
                 Assert.True(output.IndexOf("== SplashActivity") < output.IndexOf("== LicenseActivity"));
                 Assert.DoesNotContain("== MainActivity", output);
             }
+        }
+
+        [Fact]
+        public void TheSplashRecreatedFromSavedStateShowsItsTexts()
+        {
+            // As Android creates it again after a rotation: OnCreate is given the saved state.
+            var splash = new XPAD.SplashActivity();
+            typeof(Android.App.Activity).GetMethod("OnCreate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(splash, new object[] { new Android.OS.Bundle() });
+
+            Assert.NotNull(splash.FindViewById(XPAD.Resource.Id.tvWait));
         }
     }
 }

@@ -63,14 +63,12 @@ namespace XPAD {
 
       _bLanguageChange = Intent.GetBooleanExtra("_bLanguageChange", false);
 
-      // Language and theme setup runs only on first creation, not when the activity is restored
-      // from saved state.
-      if (bundle == null) {
-        MainActivity.SetThemesAndStyles();
-        LanguageManager.InitializeLanguageManager(System.Reflection.Assembly.GetExecutingAssembly(), "Resources.Strings", ApplicationSettings.GetLanguage(this));
+      // Language and theme setup runs on every creation, a restore from saved state included: the
+      // views below read the strings, and a process killed in the background has no language loaded.
+      MainActivity.SetThemesAndStyles();
+      LanguageManager.InitializeLanguageManager(System.Reflection.Assembly.GetExecutingAssembly(), "Resources.Strings", ApplicationSettings.GetLanguage(this));
 
-        _arrStBoardStrings = LanguageManager.LoadStrings("Splash");
-      }
+      _arrStBoardStrings = LanguageManager.LoadStrings("Splash");
 
       SetContentView(Resource.Layout.SplashLayout);
       OverridePendingTransition(Resource.Animation.splash_container_in, Resource.Animation.activity_fade_out);
