@@ -102,8 +102,8 @@ namespace XPAD.Surfaces
             bool result = true;
 
             //Validar
-            EditedSurface.Label = ((TextView)propFragment.NameInput.EditComponent).Text.Trim();
-            if (EditedSurface.Label.Length == 0)
+            string label = ((TextView)propFragment.NameInput.EditComponent).Text.Trim();
+            if (label.Length == 0)
             {
                 result = false;
                 Messages.MessageInformationOK(this, propFragment.NameInput.Caption, Labels[3]);
@@ -113,8 +113,9 @@ namespace XPAD.Surfaces
                 Indicator.SetCurrentItem(0);
             }
 
-            // On a failed check, return before any other field of the surface is written.
+            // On a failed check, return before any field of the surface is written.
             if (result == false) return result;
+            EditedSurface.Label = label;
 
             // Only position 1 means "from map"; every other position, including no selection,
             // falls back to sCustom.
