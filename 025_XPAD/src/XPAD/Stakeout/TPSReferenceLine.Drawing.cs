@@ -79,8 +79,8 @@ namespace XPAD.Stakeout
 				MIRITIA.Core.Maths.Versore(firstPoint, endPoint, out v1, out v2, out v3, out r1, out r2);
 				if (this.drawPoint && stakeoutMode == ObjectStakeoutMode.stPoint)
 				{
-					// Perpendicular marker through the reference point, drawn only when staking a
-					// point on the line.
+					// Guide along the line's direction through the reference point (the foot of the
+					// position, which may lie beyond the ends), drawn only when staking a point on it.
 					bool a = cadView.DrawLine(referencePoint.X - v1 * pixDim, referencePoint.Y - v2 * pixDim, 0.0, referencePoint.X + v1 * pixDim, referencePoint.Y + v2 * pixDim, 0.0,  0, 4, 0, 0.0f, DrawingMode.cdmNormal);
 				}
 				bool b = cadView.DrawLineWithDirection(firstPoint.X, firstPoint.Y, 0.0, endPoint.X, endPoint.Y, 0.0, 0, 5, 0, 0.0f, DrawingMode.cdmNormal);
