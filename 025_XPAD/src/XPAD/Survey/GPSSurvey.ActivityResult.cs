@@ -172,11 +172,11 @@ namespace XPAD.Survey
             }
             else if (requestCode == distDistRequestCode)
             {
-                // data is read without a null check here and in the alignment branch, so these
-                // screens must always return an intent.
-                calibrationPending = data.GetBooleanExtra(HiddenPointsDistDist.PARAM_CALIBRATE, false);
+                // The back key closes this screen with no intent, which keeps the calibrate flag
+                // and the logging state; the alignment screen always returns one.
+                calibrationPending = data?.GetBooleanExtra(HiddenPointsDistDist.PARAM_CALIBRATE, false) ?? calibrationPending;
 
-                bool retCode = data.GetBooleanExtra(StringTable.GetString2(11606), false);
+                bool retCode = data?.GetBooleanExtra(StringTable.GetString2(11606), false) ?? false;
 
                 // The logging flag is only ever switched on here. A false result leaves the
                 // current state unchanged.
