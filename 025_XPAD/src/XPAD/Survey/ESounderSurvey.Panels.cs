@@ -329,11 +329,11 @@ namespace XPAD.Survey
 				}
 				AntennaHeightButton.Enabled = true;
 			}
-			// These final assignments override the antenna button state set in both branches
-			// above, so the button ends up enabled only in editing mode.
+			// The GPS panels are enabled only in editing mode, and the antenna button, as the
+			// branches above set it, only outside it.
 			gpsPanel.Enabled = pCheck;
 			GpsPanelCoords.Enabled = pCheck;
-			AntennaHeightButton.Enabled = pCheck;
+			AntennaHeightButton.Enabled = !pCheck;
 		}
 
 		// Avvia o ferma la misura dell'XEcometro
