@@ -84,9 +84,8 @@ namespace XPAD.Survey
 		public void ShowMenuInvertSignCoords_TopoPoint()
 		{
 			List<QuickAction> DialogOptions = new List<QuickAction>();
-			// When the coordinate order is not XY, the northing label comes first and is paired
-			// with InvertX. The menu position keeps the same option value, and only the label
-			// changes.
+			// When the coordinate order is not XY, the northing label comes first; each label keeps
+			// the option value of its own coordinate.
 			if(SurveyData.LineStore.Coordinates.CoordOrderXY)
 			{
 				DialogOptions.Add(new QuickAction(PageTitles[0] + Sizes.coordinateSeparator + SurveyData.LineStore.Coordinates.EastName, (long)SearchOptions.Horizontal));
@@ -94,8 +93,8 @@ namespace XPAD.Survey
 			}
 			else
 			{
-				DialogOptions.Add(new QuickAction(PageTitles[1] + Sizes.coordinateSeparator + SurveyData.LineStore.Coordinates.NorthName, (long)SearchOptions.Horizontal));
-				DialogOptions.Add(new QuickAction(PageTitles[0] + Sizes.coordinateSeparator + SurveyData.LineStore.Coordinates.EastName, (long)SearchOptions.Vertical));
+				DialogOptions.Add(new QuickAction(PageTitles[1] + Sizes.coordinateSeparator + SurveyData.LineStore.Coordinates.NorthName, (long)SearchOptions.Vertical));
+				DialogOptions.Add(new QuickAction(PageTitles[0] + Sizes.coordinateSeparator + SurveyData.LineStore.Coordinates.EastName, (long)SearchOptions.Horizontal));
 			}
 			MIRITIA.Components.UI.OptionDialog.DialogOptionMenuList(this, this.Resources.GetString(Resource.String.InvertCoordinate), DialogOptions,
 			                                                    Resource.Layout.action_list_item, false, false, (int)this.Resources.GetDimension(Resource.Dimension.actionitemwidth),
