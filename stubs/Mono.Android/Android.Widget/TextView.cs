@@ -144,7 +144,7 @@ namespace Android.Widget
         public int ImageResource { get; private set; }
         public Android.Graphics.Drawables.Drawable Drawable { get; private set; }
         public virtual void SetImageResource(int resId) => ImageResource = resId;
-        public virtual void SetImageBitmap(Android.Graphics.Bitmap bm) { }
+        public virtual void SetImageBitmap(Android.Graphics.Bitmap bm) => Drawable = new Android.Graphics.Drawables.BitmapDrawable(bm);
         public void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable) => Drawable = drawable;
         public void SetColorFilter(Android.Graphics.Color color) { }
         public void SetScaleType(ScaleType scaleType) { }

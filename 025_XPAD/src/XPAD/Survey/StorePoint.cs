@@ -374,15 +374,15 @@ namespace XPAD.Survey
             {
                 switch (position)
                 {
-                    // Button 0 finishes with Ok but puts no result data. Only button 1 validates
-                    // and returns the edited values. Button 2 has no case, so clicking it does
-                    // nothing.
-                    case c_iBARACTION_SAVE:
-                        SetResult(Result.Ok);
+                    // Button 1 (Back) finishes with Canceled and no result data. Only button 0
+                    // (OK) validates and returns the edited values. Button 2 has no case, so
+                    // clicking it does nothing.
+                    case c_iBARACTION_EXIT:
+                        SetResult(Result.Canceled);
                         Finish();
                         break;
 
-                    case c_iBARACTION_EXIT:
+                    case c_iBARACTION_SAVE:
                         if( ValidateFields() == true )
                         {
 						    StoreValueandExit();
