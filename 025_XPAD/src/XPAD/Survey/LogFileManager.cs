@@ -852,8 +852,17 @@ namespace XPAD.Survey
         {
             try
             {
-                // Call download thread
-                return this.DownloadSelectedLogFileInInstrument(UpdateProgressProc, false);
+                // Call download thread, then delete selected log files in instrument memory
+                bool bResult = this.DownloadSelectedLogFileInInstrument(UpdateProgressProc, false);
+                if (bResult)
+                {
+                    foreach (LogFileData logFileData in this.m_Adapter.CheckedItems)
+                    {
+                        this.m_GPSReceiver.DeleteLogFile(logFileData.FileName, this.m_llSource == LogFileType.Standard);
+                    }
+                }
+
+                return bResult;
             }
             catch
             {
@@ -867,6 +876,15 @@ namespace XPAD.Survey
         /// <param name="bResult">Result.</param>
         private void AfterDeleteLogFileInMemory(bool bResult)
         {
+            // Remove deleted files from items
+            if (bResult)
+            {
+                foreach (LogFileData logFileData in this.m_Adapter.CheckedItems)
+                {
+                    this.m_alLogFileList.Remove(logFileData);
+                }
+            }
+
             // Reset
             this.m_Adapter.ClearSelection();
 
