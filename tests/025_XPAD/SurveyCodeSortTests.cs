@@ -10,13 +10,13 @@ namespace Surveying.Tests.App
         static SurveyCode Code(string name, long used) { return new SurveyCode { Code = name, LastUsedDateTime = used }; }
 
         [Fact]
-        public void ByName_And_ByLastUse_MostRecentFirst_TiesByName()
+        public void ByName_And_ByLastUse_MostRecentFirst_TiesByName_NeverUsedLast()
         {
-            var codes = new List<SurveyCode> { Code("WALL", 200), Code("FENCE", 100), Code("TREE", 300), Code("CURB", 200) };
+            var codes = new List<SurveyCode> { Code("WALL", 200), Code("ANCHOR", System.DateTime.MinValue.Ticks), Code("FENCE", 100), Code("TREE", 300), Code("CURB", 200) };
             codes.Sort(new SurveyCodesUsedSortClass());
-            Assert.Equal(new[] { "TREE", "CURB", "WALL", "FENCE" }, codes.ConvertAll(c => c.Code));
+            Assert.Equal(new[] { "TREE", "CURB", "WALL", "FENCE", "ANCHOR" }, codes.ConvertAll(c => c.Code));
             codes.Sort(new SurveyCodesAlphaSortClass());
-            Assert.Equal(new[] { "CURB", "FENCE", "TREE", "WALL" }, codes.ConvertAll(c => c.Code));
+            Assert.Equal(new[] { "ANCHOR", "CURB", "FENCE", "TREE", "WALL" }, codes.ConvertAll(c => c.Code));
         }
     }
 }

@@ -50,9 +50,9 @@ namespace XPAD.Survey {
 					return (s1.Code.CompareTo(s2.Code));
 			}
 			else if (s1.LastUsedDateTime != DateTime.MinValue.Ticks)
-				return 1;
-			else if (s2.LastUsedDateTime != DateTime.MinValue.Ticks)
 				return -1;
+			else if (s2.LastUsedDateTime != DateTime.MinValue.Ticks)
+				return 1;
 			else
 				return (s1.Code.CompareTo(s2.Code));
 		}
