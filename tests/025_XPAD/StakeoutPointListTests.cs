@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Surveying.Tests.App
 {
-    /// <summary>The stakeout point list's move-down button (the list tab's third bar button) with no row selected.</summary>
+    /// <summary>The stakeout point list's move-down button (the list tab's third bar button) with no row selected; the next point to stake.</summary>
     [Collection("AppHost")]
     public class StakeoutPointListTests
     {
@@ -25,6 +25,30 @@ namespace Surveying.Tests.App
                 host.Do(input);
 
             Assert.Equal(new[] { "P1", "P2" }, doc.Survey.StakeoutPointsList.Select(p => p.PointName));
+        }
+
+        [Fact]
+        public void NextAfterAReferencePoint_IsTheNearestOrFollowingReferencePoint()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            doc.Survey = new SurveyDocument(doc, "job");
+            var id = typeof(Surveying.CadEntity).GetField("DataFlags", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            System.Func<string, uint, double, TTopoPoint> point = (name, n, x) =>
+            {
+                var p = new TTopoPoint { PointName = name, XYZData = true, PointPosition = new MIRITIA.Core.XYZPoint(x, x, 5, true) };
+                id.SetValue(p, n);
+                return p;
+            };
+            doc.Survey.TopoPoints.Add(point("T1", 1, 10));
+            var current = point("D1", 2, 0);
+            doc.Survey.DatumPoints.Add(current);
+            doc.Survey.DatumPoints.Add(point("D2", 3, 50));
+            TTopoPoint next;
+
+            Assert.True(doc.Survey.GetNextPointToStakeout(true, StakeoutNextPointMode.spmNearest, current, true, new MIRITIA.Core.XYZPoint(0, 0, 0, true), out next));
+            Assert.Equal("D2", next.PointName);
+            Assert.True(doc.Survey.GetNextPointToStakeout(true, StakeoutNextPointMode.spmNext, current, true, new MIRITIA.Core.XYZPoint(), out next));
+            Assert.Equal("D2", next.PointName);
         }
     }
 }

@@ -33,14 +33,14 @@ namespace XPAD.Survey
 
                     bool bReference = false;
 
-                    // The find methods return a value below -1 when the point is not found. Only
+                    // The find methods return -1 when the point is not found. Only
                     // then are the reference points searched, and the topo list is kept unless
                     // that search succeeds.
                     int res = FindPointByID(pCurrPoint.DataFlags, out pPoint, false);   // ricerca il punto corrente indipendentemente dal fatto che sia stato cancellato o meno
-                    if (res < -1)
+                    if (res < 0)
                     {
                         res = FindReferencePointByID(pCurrPoint.DataFlags, out pPoint, false);
-                        if (res >= -1)
+                        if (res < 0)
                             bReference = false;
                         else
                             bReference = true;
@@ -108,10 +108,10 @@ namespace XPAD.Survey
                         {
                             TTopoPoint pPoint;
                             ires = FindPointByID(pCurrPoint.DataFlags, out pPoint, false);   // ricerca il punto corrente indipendentemente dal fatto che sia stato cancellato o meno
-                            if (ires < -1)
+                            if (ires < 0)
                             {
                                 ires = FindReferencePointByID(pCurrPoint.DataFlags, out pPoint, false);
-                                if (ires >= -1)
+                                if (ires < 0)
                                     bReference = false;
                                 else
                                     bReference = true;
