@@ -349,7 +349,7 @@ namespace XPAD.Survey
                 }
                 else if (selectedIndex == 2)
                 {
-                    tpsInstrument.SetEDMMode(TPSEDMMode.APITBL);
+                    tpsInstrument.SetEDMMode(TPSEDMMode.Standard);
                 }
                 // The panel is refreshed from the profile settings, so it shows the mode the
                 // instrument holds rather than the chosen index.
