@@ -488,7 +488,7 @@ namespace XPAD.Survey
             string GisData = StringTable.GetString2(33975);
             // Geodetic text is appended only when the point already has geodetic data. Otherwise
             // the default string is used.
-            if (CurrentPoint.GPSData)
+            if (CurrentPoint.GPSData && Page1Fragment != null)
             {
                 GisData = PntCR + Page1Fragment.latitudeInput.EditComponent.Text + PntCR + Page1Fragment.longitudeInput.EditComponent.Text + PntCR + Page1Fragment.heightInput.EditComponent.Text;
             }
