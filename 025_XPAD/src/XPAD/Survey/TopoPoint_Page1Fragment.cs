@@ -137,8 +137,9 @@ namespace XPAD.Survey
 
 		/// <summary>
 		/// Public constructor TopoPoint_Page1Fragment.<para/>
+		/// Used when Android re-creates the page; OnCreateView takes ParentActivity from the host.
 		/// </summary>
-		public TopoPoint_Page1Fragment()
+		public TopoPoint_Page1Fragment() : this(null)
 		{
 		}
 
@@ -170,6 +171,8 @@ namespace XPAD.Survey
 		/// </summary>
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			this.ParentActivity ??= (TopoPointActivity)this.Activity;
+			this.ParentActivity.Page1Fragment ??= this;
 			// Every input lookup below depends on this layout holding those ids; a missing id
 			// leaves the field null and the setup lines that follow throw.
 			this.view = inflater.Inflate(Resource.Layout.TopoPo_1PageFr, container, false);
