@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Android.App;
 using Xunit;
 
@@ -30,6 +31,25 @@ namespace Surveying.Tests.App
                 // the positions that the grid's click handler acts on.
                 var grid = screen.FindViewById<MIRITIA.Components.UI.GridButtonView>(XPAD.Resource.Id.gridView);
                 Assert.Equal(10, grid.Adapter.Count);
+            }
+            finally
+            {
+                screen.Finish();
+                XPAD.MainActivity.AppActivity.TpsInstrument = null;
+            }
+        }
+
+        [Fact]
+        public void TheRotatePageIsItsOwnViewInThePager()
+        {
+            var host = Host();
+            var screen = (XPAD.TPS.TPSRoboticSetup)host.Start(typeof(XPAD.TPS.TPSRoboticSetup));
+            try
+            {
+                // The fragment manager adds a page's view to the pager; a page that returns the pager itself can't be added.
+                var pager = screen.FindViewById(XPAD.Resource.Id.viewPager);
+                var rotate = screen.SupportFragmentManager.Fragments.OfType<XPAD.TPS.RotateFragment>().Single();
+                Assert.Same(pager, rotate.View.Parent);
             }
             finally
             {

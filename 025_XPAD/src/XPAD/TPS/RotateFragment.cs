@@ -72,7 +72,7 @@ namespace XPAD.TPS
 
             // The LinearLayout is made visible, rather than the root view, because setting
             // visibility on the root has no effect here.
-            view = inflater.Inflate(Resource.Layout.TPSRobotic_BodyFrg_GridActions, container, Resource.Layout.TPSRobotic_BodyFrg_GridActions != 0);
+            view = inflater.Inflate(Resource.Layout.TPSRobotic_BodyFrg_GridActions, container, false);
 
             // Visibility to LinLayout.. if we give visibility to VIEW, no effect
             LinearLayout l1 = (LinearLayout)view.FindViewById(Resource.Id.LinGridActions);
