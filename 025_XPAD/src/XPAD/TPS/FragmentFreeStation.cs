@@ -338,8 +338,7 @@ namespace XPAD.TPS
 				if (mis.FreeStationError)
 				{
 					// When a point is in error, the rows show only the bracketed labels and no
-					// values. In Angle mode only the H line is set, so the V line keeps whatever
-					// text the recycled view had.
+					// values. In Angle mode only the H line has a label; the V line is emptied.
 					switch (TypeOfRev)
 					{
 						case DisplayMode.Distance:
@@ -367,6 +366,7 @@ namespace XPAD.TPS
 							
 						case DisplayMode.Angle:
 							m_TextViewFreeStationH.Text = MIRITIA.Core.Common.B_ARROW + activity.Labels[(int)STR.STR_ERROR] + MIRITIA.Core.Common.E_ARROW;
+							m_TextViewFreeStationV.Text = "";
 							break;
 					}
 				}
@@ -416,6 +416,7 @@ namespace XPAD.TPS
 							if (alpha > 180)
 								alpha -= 360;
 							m_TextViewFreeStationH.Text = MIRITIA.Core.Common.B_ARROW + activity.Labels[(int)STR.STR_ANGLE_TO_MERIDIAN] + ' ' + activity.StationContext.LineStore.FormatAngle(alpha);
+							m_TextViewFreeStationV.Text = "";
 							break;
 					}						
 				}						
