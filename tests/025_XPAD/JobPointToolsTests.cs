@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Reflection;
 using Android.App;
-using Android.Views;
 using Android.Widget;
 using MIRITIA.Components.UI;
 using Xunit;
@@ -26,20 +25,7 @@ namespace Surveying.Tests.App
             typeof(JobSurveyDataActivity).GetField("SurveyData", Any).SetValue(screen, doc);
             typeof(JobSurveyDataActivity).GetField("PageTitles", Any).SetValue(screen, new[] { "X", "Y" });
 
-            // Android's inflater gives the menu row and its views layout params; the stand-in's leaves them unset.
-            var load = LayoutInflater.Loader;
-            LayoutInflater.Loader = (c, id, root) =>
-            {
-                var v = load(c, id, root);
-                if (v is LinearLayout row)
-                {
-                    row.LayoutParameters = new ViewGroup.LayoutParams(-1, -2);
-                    for (int i = 0; i < row.ChildCount; i++) row.GetChildAt(i).LayoutParameters = new LinearLayout.LayoutParams(-2, -2);
-                }
-                return v;
-            };
-            try { screen.ShowMenuInvertSignCoords_TopoPoint(); }
-            finally { LayoutInflater.Loader = load; }
+            screen.ShowMenuInvertSignCoords_TopoPoint();
 
             var rows = (BaseAdapter<QuickAction>)((ListView)Dialog.Showing.Last().ContentView).Adapter;
             Dialog.Showing.Last().Dismiss();

@@ -142,6 +142,7 @@ namespace Android.Views
             var view = tag == "merge" ? new ViewGroup(context) : Create(context, tag, e);
             if (view == null) return null;
             Apply(view, e, resource);
+            if (parent != null) view.LayoutParameters = Params(parent, e);
             if (view is ViewGroup group)
                 foreach (var child in e.Elements())
                 {
@@ -150,6 +151,23 @@ namespace Android.Views
                 }
             view.FinishInflate();
             return view;
+        }
+
+        // As Android's inflater does, a view gets the params its parent makes from its layout_width
+        // and layout_height; the layout's root gets them only when a root is given.
+        static ViewGroup.LayoutParams Params(ViewGroup parent, XElement e)
+        {
+            int Size(string n)
+            {
+                var v = (string)e.Attribute(AndroidNs + n);
+                if (v == null || v == "match_parent" || v == "fill_parent") return ViewGroup.LayoutParams.MatchParent;
+                return v == "wrap_content" || v.StartsWith("@") ? ViewGroup.LayoutParams.WrapContent : (int)Dimension(v);
+            }
+            int w = Size("layout_width"), h = Size("layout_height");
+            if (parent is Android.Widget.LinearLayout) return new Android.Widget.LinearLayout.LayoutParams(w, h);
+            if (parent is Android.Widget.RelativeLayout) return new Android.Widget.RelativeLayout.LayoutParams(w, h);
+            if (parent is Android.Widget.AbsListView) return new Android.Widget.AbsListView.LayoutParams(w, h);
+            return new ViewGroup.MarginLayoutParams(w, h);
         }
 
         static void Apply(View view, XElement e, Type resource)
