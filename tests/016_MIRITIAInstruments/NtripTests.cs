@@ -102,5 +102,39 @@ namespace Surveying.Tests.Instruments
                 Assert.Contains("Authorization: Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("user:pass")), caster.requests[1]);
             }
         }
+
+        class Zenith : GPS_Zenith1020
+        {
+            public Zenith(InstrumentProfileGPS profile) : base(Android.App.Application.Context, profile, null, false) { }
+            public void Corrections(byte[] data) { ntrip_OnCorrections(data); }
+        }
+
+        static void Put(byte[] b, ref int pos, long v, int n)
+        {
+            for (int i = n - 1; i >= 0; i--, pos++)
+                if (((v >> i) & 1) != 0) b[pos / 8] |= (byte)(0x80 >> (pos % 8));
+        }
+
+        [Fact]
+        public void Rtcm1023GridOriginSouthAndWestStaysNegative()
+        {
+            // One 1023 frame: 73 payload bytes, horizontal adjustment, origin -45/-70 degrees in 0.5" units.
+            var frame = new byte[3 + 73 + 3];
+            int pos = 0;
+            Put(frame, ref pos, 0xD3, 8); Put(frame, ref pos, 0, 6); Put(frame, ref pos, 73, 10); Put(frame, ref pos, 1023, 12);
+            Put(frame, ref pos, 0, 8); Put(frame, ref pos, 1, 1); Put(frame, ref pos, 0, 1);
+            Put(frame, ref pos, -45 * 7200, 21); Put(frame, ref pos, -70 * 7200, 22);
+            Put(frame, ref pos, 720, 12); Put(frame, ref pos, 720, 12);
+            var profile = new InstrumentProfileGPS(true);
+            profile.RTKSettings.RTCM31 = true;
+            var gps = new Zenith(profile);
+            var grids = new List<MIRITIA.Core.RTCM1023>();
+            gps.OnGPSRTCM1023 += grids.Add;
+            gps.Corrections(frame);
+
+            Assert.Single(grids);
+            Assert.Equal(-45, grids[0].Phi0, 9);
+            Assert.Equal(-70, grids[0].Lam0, 9);
+        }
     }
 }

@@ -1700,13 +1700,14 @@ namespace MIRITIA.Instruments.GPS
                 iPos++;
 
                 // Read parametters
-                int param = Bits.BitsToUInt16(bits, iPos, 21);
-                // Origin and spacing values are in arc-seconds; dividing by 7200 gives degrees.
-                // For example, a raw 7200 is 1 degree.
+                int param = Bits.BitsToUInt16Complement(bits, iPos, 21);
+                // Origin and spacing values are in half arc-seconds; dividing by 7200 gives degrees.
+                // For example, a raw 7200 is 1 degree. The origin is signed, so south and west are
+                // negative.
                 rtcm1023.Phi0 = param / 7200d;
                 iPos += 21;
 
-                param = Bits.BitsToUInt16(bits, iPos, 22);
+                param = Bits.BitsToUInt16Complement(bits, iPos, 22);
                 rtcm1023.Lam0 = param / 7200d;
                 iPos += 22;
 
