@@ -92,6 +92,7 @@ namespace Surveying.Tests.Instruments
         class ReplyingPort : Serial
         {
             readonly byte[] reply;
+            public string Sent = "";
             public ReplyingPort(string reply) : base(Android.App.Application.Context) { this.reply = Common.StringToByteArray(reply); Connected = true; }
             public override bool Open(CommSettings comm) => true;
             public override void Close() { }
@@ -99,6 +100,7 @@ namespace Surveying.Tests.Instruments
             public override bool IsOpen => true;
             public override void WriteData(byte[] sendData, bool bWaitResponse)
             {
+                Sent += System.Text.Encoding.ASCII.GetString(sendData);
                 if (bWaitResponse)
                     ThreadPool.QueueUserWorkItem(_ => { Thread.Sleep(50); ProcessDataReceived(reply, reply.Length); });
             }
@@ -107,10 +109,11 @@ namespace Surveying.Tests.Instruments
         /// <summary>A Brimeto 5600 whose RG reply gives HA 100 gon and VA 50 gon.</summary>
         class Brimeto : TPS_Brimeto5600
         {
+            public ReplyingPort Sent;
             public Brimeto(InstrumentProfileTPS profile) : base(Android.App.Application.Context, profile) { }
             protected override bool OpenPort()
             {
-                m_port = new ReplyingPort("0" + Common.CR + "7=100.0000" + Common.CR + "8=50.0000" + Common.CR + ">");
+                m_port = Sent = new ReplyingPort("0" + Common.CR + "7=100.0000" + Common.CR + "8=50.0000" + Common.CR + ">");
                 m_port.OnCheckEndReceive += m_port_OnCheckEndReceive;
                 return true;
             }
@@ -134,6 +137,20 @@ namespace Surveying.Tests.Instruments
 
             Assert.True(ha.IsValue);
             Assert.Equal(Math.PI / 2, ha.Value, 9);
+        }
+
+        [Fact]
+        public void BrimetoChangeFaceMirrorsTheZenithAngle()
+        {
+            var tps = new Brimeto(new InstrumentProfileTPS());
+            tps.ConnectDevice(false);
+            tps.ChangeFace();
+            string sent = tps.Sent.Sent;
+            tps.DisconnectDevice();
+
+            // HA 100 gon turns to 300, VA 50 gon to 400 - 50.
+            Assert.Contains("WG,27=300.0000\r", sent);
+            Assert.Contains("WG,26=350.0000\r", sent);
         }
     }
 }

@@ -679,12 +679,12 @@ namespace MIRITIA.Instruments.TPS
 				if (GetHAVA(true) == TPSMeasureResult.OK)
 				{
 					string sAnswer;
-					// Changing face adds PI (200 gon) to both angles; e.g. HA 50 gon becomes
-					// 250.0000.
+					// Changing face adds PI (200 gon) to HA and mirrors VA to the full circle minus
+					// VA; e.g. HA 50 gon becomes 250.0000 and VA 80 gon becomes 320.0000.
 					double dHA = Maths.AdjustAngle(m_dCurrentHA.Value + Math.PI, AngleType.atRadians) *
 						200.0 / Math.PI;
 					string sHA = dHA.ToString("F4", Common.nfs.nfi);
-					double dVA = Maths.AdjustAngle(m_dCurrentVA.Value + Math.PI, AngleType.atRadians) *
+					double dVA = Maths.AdjustAngle(2 * Math.PI - m_dCurrentVA.Value, AngleType.atRadians) *
 						200.0 / Math.PI;
 					string sVA = dVA.ToString("F4", Common.nfs.nfi);
 					if (m_port.SendCommand("WG,27=" + sHA + Common.CR, out sAnswer) &&
