@@ -656,7 +656,7 @@ namespace MIRITIA.Cad
                 PanView(iX - m_clickedPoints[0].X, iY - m_clickedPoints[0].Y);
                 m_bPanned = true;
             }
-            else if (m_gestureMode == GestureMode.ZoomWindow || m_gestureMode == GestureMode.SelectionWindow)
+            else if ((m_gestureMode == GestureMode.ZoomWindow || m_gestureMode == GestureMode.SelectionWindow) && m_CADTmpLayer != null)
             {
                 m_CADTmpLayer.DrawFillRectangle(m_clickedPoints[0].X, m_clickedPoints[0].Y, iX, iY, true);
             }
@@ -729,12 +729,14 @@ namespace MIRITIA.Cad
         }
         private void TouchActionPointerDown(Int32 iX, Int32 iY)
         {
-            // Any failure in the pinch preview is swallowed, for example when the temporary layer
-            // is null.
+            // Any failure in the pinch preview is swallowed.
             try
             {
                 this.m_gestureMode = GestureMode.Zoom;
-                m_CADTmpLayer.Clear();
+                if (m_CADTmpLayer != null)
+                {
+                    m_CADTmpLayer.Clear();
+                }
                 ScaleView(iX, iY);
             }
             catch
@@ -2594,7 +2596,10 @@ namespace MIRITIA.Cad
             m_repaintMode = RepaintMode.Regen;
             m_CADViewer.Invalidate();
 
-            m_CADTmpLayer.Clear();
+            if (m_CADTmpLayer != null)
+            {
+                m_CADTmpLayer.Clear();
+            }
         }
         /// <summary>
         /// Ridisegno con zoom su area nota.

@@ -90,6 +90,26 @@ namespace Surveying.Tests.Cad
         }
 
         [Fact]
+        public void WithoutTheTemporaryLayerAZoomWindowStillZooms()
+        {
+            XCAD cad = ViewerOnTwoLines();
+            cad.SetTemporaryLayer(false);
+            for (int i = 0; i < cad.ChildCount; i++)
+                if ((cad.GetChildAt(i) as Android.Widget.ImageView)?.ImageResource == FendaVel.Resource.Drawable.ic_zoomWin)
+                    cad.GetChildAt(i).PerformClick();
+            int x1, y1, x2, y2;
+            cad.Drawing2Screen(0, 0, 0, out x1, out y1);
+            cad.Drawing2Screen(50, 25, 0, out x2, out y2);
+
+            cad.OnViewerTouch(Touch(MotionEventActions.Down, x1, y1), false, 1, 0, 0);
+            cad.OnViewerTouch(Touch(MotionEventActions.Move, x2, y2), false, 1, 0, 0);
+            cad.OnViewerTouch(Touch(MotionEventActions.Up, x2, y2), false, 1, 0, 0);
+
+            RectangleD view = cad.GetCurrentView();
+            Assert.True(view.X1 < 0 && view.X2 > 50 && view.X2 < 100);
+        }
+
+        [Fact]
         public void The3DViewLoadsItsSceneNormalisedAndTurnsItsAxisViewWithIt()
         {
             var view = new GL3DSurfaceView(new Activity());
