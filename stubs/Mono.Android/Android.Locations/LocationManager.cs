@@ -1,6 +1,8 @@
 // Stand-in for the Android platform: LocationManager. This machine has no GPS or network location:
 // every provider is off, no fix ever comes, listeners are kept and never called. Test providers
-// need the mock-location permission, which this app lacks: adding one throws SecurityException.
+// need the mock-location permission (the developer option that selects the mock location app), which
+// is off here: adding one then throws SecurityException. With it on, the system keeps the test
+// providers: adding an existing one, or enabling, locating or removing an unknown one, throws.
 using System.Collections.Generic;
 using Android.OS;
 
@@ -41,11 +43,21 @@ namespace Android.Locations
         public bool AddGpsStatusListener(GpsStatus.IListener listener) { lock (listeners) listeners.Add((Java.Lang.Object)listener); return true; }
         public void RemoveGpsStatusListener(GpsStatus.IListener listener) { lock (listeners) listeners.Remove((Java.Lang.Object)listener); }
 
+        public static bool MockLocationAppSelected;
+        static readonly HashSet<string> testProviders = new HashSet<string>();
+
         public void AddTestProvider(string name, bool requiresNetwork, bool requiresSatellite, bool requiresCell, bool hasMonetaryCost,
             bool supportsAltitude, bool supportsSpeed, bool supportsBearing, Power powerRequirement, Android.Hardware.SensorStatus accuracy)
-            => throw new Java.Lang.SecurityException("not allowed to perform MOCK_LOCATION");
-        public void SetTestProviderEnabled(string provider, bool enabled) => throw new System.ArgumentException("Provider \"" + provider + "\" unknown");
-        public void SetTestProviderLocation(string provider, Location loc) => throw new System.ArgumentException("Provider \"" + provider + "\" unknown");
-        public void RemoveTestProvider(string provider) => throw new System.ArgumentException("Provider \"" + provider + "\" unknown");
+        {
+            if (!MockLocationAppSelected) throw new Java.Lang.SecurityException("not allowed to perform MOCK_LOCATION");
+            lock (testProviders) if (!testProviders.Add(name)) throw new System.ArgumentException("Provider \"" + name + "\" already exists");
+        }
+        public void SetTestProviderEnabled(string provider, bool enabled) => KnownTestProvider(provider, false);
+        public void SetTestProviderLocation(string provider, Location loc) => KnownTestProvider(provider, false);
+        public void RemoveTestProvider(string provider) => KnownTestProvider(provider, true);
+        static void KnownTestProvider(string provider, bool remove)
+        {
+            lock (testProviders) if (!(remove ? testProviders.Remove(provider) : testProviders.Contains(provider))) throw new System.ArgumentException("Provider \"" + provider + "\" unknown");
+        }
     }
 }
