@@ -37,10 +37,10 @@ namespace MIRITIA.Communication
         public void Reset()
         {
             LocationManager lm = (LocationManager)ctx.GetSystemService(Context.LocationService);
-            // Adding first makes sure the provider exists, so the removal cannot fail on an
-            // unknown name. Unlike the constructor, exceptions propagate here.
-            lm.AddTestProvider(providerName, false, false, false, false, true, false, true, Power.NoRequirement, Android.Hardware.SensorStatus.AccuracyHigh);
+            // The provider added by the constructor is removed and added again, then enabled.
+            // Unlike the constructor, exceptions propagate here.
             lm.RemoveTestProvider(providerName);
+            lm.AddTestProvider(providerName, false, false, false, false, true, false, true, Power.NoRequirement, Android.Hardware.SensorStatus.AccuracyHigh);
             lm.SetTestProviderEnabled(providerName, true);
         }
 
