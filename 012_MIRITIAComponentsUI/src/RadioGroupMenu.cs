@@ -200,8 +200,7 @@ namespace MIRITIA.Components.UI
 
 		/// <summary>
 		/// In single mode the old selection is cleared even when index is out of range, so setting
-		/// -1 deselects. In that case the icons are not redrawn, because FillItem only runs for a
-		/// valid index.
+		/// -1 deselects. The icons are redrawn in every case.
 		/// </summary>
 		private void UpdateSelectedItem(int index)
 		{
@@ -226,9 +225,9 @@ namespace MIRITIA.Components.UI
 					m_SelectIdState.Put (index, true);
 
 				}
-
-				FillItem ();
 			}
+
+			FillItem ();
 		}
 
 		private void FillItem ()
