@@ -58,6 +58,7 @@ namespace Surveying.Tests.Core
             Assert.Equal(10f, DimensionConverter.stringToDimension("1 mm", metrics), 4);
             Assert.Equal(1, DimensionConverter.stringToDimensionPixelSize("0.1px", metrics));
             Assert.Throws<Java.Lang.NumberFormatException>(() => DimensionConverter.stringToDimension("3em", metrics));
+            Assert.Equal(1, Graphics.PixelToDP(Android.App.Application.Context, 1));
         }
 
         [Fact]

@@ -10,12 +10,12 @@ namespace MIRITIA.Core
     public class Graphics
     {
         /// <summary>
-        /// Divides by the display density, subtracting 0.5 before the cast truncates toward zero.
-        /// At density 2, 100 px gives 49 dp.
+        /// Divides by the display density and adds 0.5 before truncating, so the result rounds to
+        /// the nearest dp. At density 2, 100 px gives 50 dp.
         /// </summary>
         public static int PixelToDP(Context context, int pixels)
         {
-            return (int)((pixels - 0.5f) / context.Resources.DisplayMetrics.Density);
+            return (int)(pixels / context.Resources.DisplayMetrics.Density + 0.5f);
         }
 
         /// <summary>
