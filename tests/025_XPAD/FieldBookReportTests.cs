@@ -8,7 +8,7 @@ using XPAD.Survey;
 
 namespace Surveying.Tests.App
 {
-    /// <summary>The field book's text report (FieldBookFragment's row and setup writers, private).</summary>
+    /// <summary>The field book's text report (FieldBookFragment's row, setup and localization writers, private).</summary>
     [Collection("LanguageFiles")]
     public class FieldBookReportTests
     {
@@ -61,6 +61,16 @@ namespace Surveying.Tests.App
 
             Assert.Contains("0.012", block);
             Assert.Contains("0.034", block);
+        }
+
+        [Fact]
+        public void LocalizationSection_WithoutSourcePath_FailsToTheCaller()
+        {
+            var doc = JobDocumentSetup.NewDocument();
+            doc.LocalizationService.SourcePath = null;
+            var page = Page(doc);
+
+            Assert.Throws<TargetInvocationException>(() => Write(page, "WriteLocalizationReport"));
         }
     }
 }

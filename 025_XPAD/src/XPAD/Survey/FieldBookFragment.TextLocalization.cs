@@ -15,9 +15,9 @@ namespace XPAD.Survey
         /// </summary>
         void WriteLocalizationReport(StreamWriter writer)
         {
-            // Any exception thrown while writing is swallowed by the empty catch below, so a
-            // failure part way leaves a truncated report with no error raised to the caller. Lines
-            // already passed to the writer stay in it.
+            // Any exception thrown while writing is passed on to the caller by the catch below, so
+            // a failure part way is not taken for a whole report. Lines already passed to the
+            // writer stay in it.
             try
             {
                 // The banner is built from a blank field on each side of a label, with an empty
@@ -64,7 +64,7 @@ namespace XPAD.Survey
                     }
 
                     // SourcePath is dereferenced without a null check. A null value throws here,
-                    // and the empty catch then ends the report at this point.
+                    // and the error then reaches the caller.
                     string sourcePath = AppState.LocalizationService.SourcePath;
                     // When the path is longer than the looked-up threshold, only the file name
                     // without its extension is printed. For example, a path of a/b/grid.gsb prints
@@ -129,7 +129,7 @@ namespace XPAD.Survey
                 else if ((int)AppState.LocalizationService.SurveyMode == ResourceIds.GetInt(171207))
                 {
                     // The first localization point is used without null checks. A missing station
-                    // throws, and the empty catch then leaves only the lines written so far.
+                    // throws, and the error then reaches the caller.
                     var location = AppState.LocalizationService.FirstPoints.Points[0];
 
                     WriteLine2(writer, PadRightFill(ColumnLabels.Labels[ResourceIds.GetInt(171211)] + StringTable.GetString2(5410), ResourceIds.GetInt(171215)) + PadRightFill(ColumnLabels.Labels[ResourceIds.GetInt(171219)], ResourceIds.GetInt(171223)));
@@ -260,7 +260,7 @@ namespace XPAD.Survey
             }
             catch
             {
-
+                throw;
             }
         }
     }
