@@ -8,7 +8,7 @@ using XPAD.Survey;
 
 namespace Surveying.Tests.App
 {
-    /// <summary>The field book's text report (FieldBookFragment's row, setup and localization writers, private).</summary>
+    /// <summary>The field book's text and PDF reports (FieldBookFragment's row, setup and localization writers, private).</summary>
     [Collection("LanguageFiles")]
     public class FieldBookReportTests
     {
@@ -69,8 +69,11 @@ namespace Surveying.Tests.App
             var doc = JobDocumentSetup.NewDocument();
             doc.LocalizationService.SourcePath = null;
             var page = Page(doc);
+            var report = new MIRITIA.Report.XPADReport(Path.Combine(Path.GetTempPath(), "localization.pdf"), "", null);
+            report.AddStyle(MIRITIA.Report.ReportStyle_HorizontalAlignment.Left, MIRITIA.Report.ReportStyle_VerticalAlignment.Center);
 
             Assert.Throws<TargetInvocationException>(() => Write(page, "WriteLocalizationReport"));
+            Assert.Throws<TargetInvocationException>(() => typeof(FieldBookFragment).GetMethod("WriteLocalizationReport", Any, null, new[] { typeof(MIRITIA.Report.XPADReport) }, null).Invoke(page, new object[] { report }));
         }
     }
 }

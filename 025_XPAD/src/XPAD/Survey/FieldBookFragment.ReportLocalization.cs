@@ -5,15 +5,14 @@ namespace XPAD.Survey {
         /// <summary>
         /// Appends the current job's localization settings to the report as rows of label and value
         /// cells. Which rows appear depends on the survey mode, the projection kind, the source
-        /// path, the projection codex and the datum type. The whole body sits in a try with an
-        /// empty catch. Any exception therefore stops output at that point, leaves the rows already
-        /// added in the document, and returns to the caller with no signal.
+        /// path, the projection codex and the datum type. The whole body sits in a try whose catch
+        /// rethrows. Any exception therefore stops output at that point and reaches the caller,
+        /// which then reports the report build as failed.
         /// </summary>
         private void WriteLocalizationReport(MIRITIA.Report.XPADReport document) {
             try {
                 // All styles except the empty-cell style are read from the document by looked-up
-                // index. A missing entry throws, and the empty catch then leaves the report
-                // without this section.
+                // index. A missing entry throws, and the error then reaches the caller.
                 MIRITIA.Report.ReportStyle headerStyle = document.Data.Styles[ResourceIds.GetInt(174003)];
                 MIRITIA.Report.ReportStyle summaryStyle = document.Data.Styles[ResourceIds.GetInt(174007)];
                 // Unlike the other styles, this one is built here with AddStyle rather than read
@@ -307,6 +306,7 @@ namespace XPAD.Survey {
                 // matched.
                 document.AddRow(ResourceIds.GetInt(176975) != 0, ResourceIds.GetInt(176979) != 0);
             } catch {
+                throw;
             }
         }
     }
