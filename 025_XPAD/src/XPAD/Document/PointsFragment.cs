@@ -281,7 +281,7 @@ namespace XPAD.Document
 
 		MainActivity.AppActivity.Document.BackupEnabled = true;
 
-		MainActivity.AppActivity.Document.Survey.TempPointsList.Clear ();
+		MainActivity.AppActivity.Document.Survey.ClearTmpTopoPointList ();
 
 		return true;
 
