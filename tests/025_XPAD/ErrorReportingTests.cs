@@ -61,5 +61,18 @@ namespace Surveying.Tests.App
             Assert.Equal("P1", ((TTopoPoint)doc.Survey.TopoPoints[0]).PointName);
             Assert.Equal(Result.Ok, typeof(Activity).GetField("ResultCode", Any).GetValue(screen));
         }
+
+        [Fact]
+        public void PointImport_WhenItFails_TurnsBackupsBackOnAndSaysWhy()
+        {
+            var doc = Host(); // no job's survey loaded, so looking up the point's name throws
+            var screen = new dlgImpPointsGFD();
+
+            string toast = Import(screen);
+
+            Assert.True(screen.IsFinishing);
+            Assert.True(doc.BackupEnabled);
+            Assert.NotNull(toast);
+        }
     }
 }

@@ -196,8 +196,8 @@ namespace XPAD.Document
 	{
 			
 	   try {
-		// Backups stay off while the points are written. They are turned back on only on the
-		// success path, so if an exception is caught here, BackupEnabled stays false.
+		// Backups stay off while the points are written. They are turned back on at the end, or
+		// in the catch below when an exception stops the import, which then tells the user why.
 		MainActivity.AppActivity.Document.BackupEnabled = false;
 
 		int nCount = 0;
@@ -285,7 +285,9 @@ namespace XPAD.Document
 
 		return true;
 
-	   }catch{
+	   }catch(Exception ex){
+		MainActivity.AppActivity.Document.BackupEnabled = true;
+		Activity.RunOnUiThread (() => MIRITIA.Core.Toast.MakeText (Activity, Activity.labels [(int)TDialogString.IMPORT_POINTS] + Common.CRCR + ex.Message, ToastLength.Long).Show ());
 		return false;
 	   }
 
