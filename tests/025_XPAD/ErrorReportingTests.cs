@@ -3,12 +3,13 @@ using System.Linq;
 using System.Reflection;
 using Android.App;
 using XPAD.Document;
+using XPAD.Settings;
 using XPAD.Survey;
 using Xunit;
 
 namespace Surveying.Tests.App
 {
-    /// <summary>The point import from another job: its outcome as the caller and the user meet it.</summary>
+    /// <summary>The point import from another job and the GPS profile editor's save: their outcome as the caller and the user meet it.</summary>
     [Collection("AppHost")]
     public class ErrorReportingTests
     {
@@ -73,6 +74,21 @@ namespace Surveying.Tests.App
             Assert.True(screen.IsFinishing);
             Assert.True(doc.BackupEnabled);
             Assert.NotNull(toast);
+        }
+
+        [Fact]
+        public void GpsProfileSave_WhenAPageFails_WarnsAndKeepsTheEditorOpen()
+        {
+            Host();
+            var editor = new NewInstrumentProfile();
+            Set(editor, "CurrentProfile", new MIRITIA.Instruments.GPS.InstrumentProfileGPS(true));
+            int dialogs = Dialog.Showing.Count;
+
+            editor.OnBarItemClicked(editor.BottomBar, 3); // OK, with a page whose fields throw (its profile page was never made)
+
+            Assert.False(editor.IsFinishing);
+            Assert.Equal(dialogs + 1, Dialog.Showing.Count);
+            Dialog.Showing.Last().Dismiss();
         }
     }
 }

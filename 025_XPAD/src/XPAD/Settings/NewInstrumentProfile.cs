@@ -233,8 +233,8 @@ namespace XPAD.Settings
 						go_next ();
 						break;
 					case 3:
-						SaveProfile (CurrentProfile);
-						setReturnValues ();
+						if (SaveProfile (CurrentProfile))
+							setReturnValues ();
 						break;
 					default:
 						break;
@@ -508,7 +508,7 @@ namespace XPAD.Settings
 			}
 		}
 
-		internal void SaveProfile (InstrumentProfile profile)
+		internal bool SaveProfile (InstrumentProfile profile)
 		{
 			try {
 				profile.IDInstrument = InstrumentId;
@@ -862,15 +862,18 @@ namespace XPAD.Settings
 				#endregion
 				
 				#region "antenna"
-				if (AntennaPage.cbAntenna != null) {
+				if ((AntennaPage != null) && (AntennaPage.cbAntenna != null)) {
 					((InstrumentProfileGPS)profile).AntennaSettings.Model = AntennaPage.Antenna;
 					((InstrumentProfileGPS)profile).AntennaSettings.OffsetL1 = 0.0;
 					((InstrumentProfileGPS)profile).AntennaSettings.OffsetL2 = 0.0;
 					((InstrumentProfileGPS)profile).AntennaSettings.Height = AntennaPage.edtHAntenna.EditComponent.Value;
 				}
 				#endregion
-			} catch {
+			} catch (Exception ex) {
+				Messages.MessageWarningOK (this, MainActivity.APP_NAME, ex.Message);
+				return false;
 			}
+			return true;
 		}
 	}
 }
