@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Surveying.Tests.App
 {
-    /// <summary>The point import from another job and the GPS profile editor's save: their outcome as the caller and the user meet it.</summary>
+    /// <summary>The point import from another job and the instrument profile editors' save: their outcome as the caller and the user meet it.</summary>
     [Collection("AppHost")]
     public class ErrorReportingTests
     {
@@ -77,7 +77,7 @@ namespace Surveying.Tests.App
         }
 
         [Fact]
-        public void GpsProfileSave_WhenAPageFails_WarnsAndKeepsTheEditorOpen()
+        public void ProfileSave_WhenAPageFails_WarnsAndKeepsTheEditorOpen()
         {
             Host();
             var editor = new NewInstrumentProfile();
@@ -88,6 +88,12 @@ namespace Surveying.Tests.App
 
             Assert.False(editor.IsFinishing);
             Assert.Equal(dialogs + 1, Dialog.Showing.Count);
+            Dialog.Showing.Last().Dismiss();
+
+            var sounder = new NewInstrumentProfileESounder();
+            Set(sounder, "Profile", new MIRITIA.Instruments.ESounder.InstrumentProfileESounder());
+            sounder.OnBarItemClicked(sounder.BottomBar, 3);
+            Assert.False(sounder.IsFinishing);
             Dialog.Showing.Last().Dismiss();
         }
     }

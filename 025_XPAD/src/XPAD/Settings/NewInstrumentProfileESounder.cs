@@ -139,7 +139,9 @@ namespace XPAD.Settings {
 							// The profile is filled from the pages before it is serialized, so the
 							// caller receives the edited values together with the index it passed
 							// in.
-							SaveProfile(Profile);
+							if (!SaveProfile(Profile)) {
+								break;
+							}
 							Intent intent2;
 							intent2 = new Intent();
 							Intent intent3 = intent2.PutExtra(PARAM_PROFILE_INDEX, initProfileIndex);
@@ -250,9 +252,9 @@ namespace XPAD.Settings {
 			}
 		}
 
-		internal void SaveProfile(InstrumentProfile objInstrumentProfile) {
-			// Any exception while reading the pages is swallowed, so the profile keeps whatever
-			// fields were assigned before the failure and the OK path still returns it.
+		internal bool SaveProfile(InstrumentProfile objInstrumentProfile) {
+			// Any exception while reading the pages is shown in a warning and gives false, so the
+			// OK path does not return a profile that keeps only the fields assigned before it.
 			try {
 				// The instrument id is read again here because the user may have returned to the
 				// profile page and changed it after moving forward.
@@ -275,8 +277,11 @@ namespace XPAD.Settings {
 				objInstrumentProfile.ComSettings.BTDevice = DevicePage.DeviceName;
 				objInstrumentProfile.ComSettings.BTAddress = DevicePage.Address;
 				((MIRITIA.Instruments.ESounder.InstrumentProfileESounder)objInstrumentProfile).ESounderSettings.AngleDepth = ParamPage.edtDepth.EditComponent.Value;
-			} catch {
+			} catch (Exception ex) {
+				MIRITIA.Messages.MessageWarningOK(this, MainActivity.APP_NAME, ex.Message);
+				return false;
 			}
+			return true;
 		}
 
 		public class TabPageAdapter
