@@ -60,6 +60,17 @@ namespace Surveying.Tests.ImportExport
             return Expression.Lambda<T>(Expression.Throw(Expression.New(typeof(InvalidOperationException)), invoke.ReturnType), ps).Compile();
         }
 
+        /// <summary>A callback that gives the named outputs these values and every other output its default.</summary>
+        public static T Gives<T>(params (string Name, object Value)[] outs) where T : Delegate
+        {
+            var invoke = typeof(T).GetMethod("Invoke");
+            var ps = invoke.GetParameters().Select(p => Expression.Parameter(p.ParameterType, p.Name)).ToArray();
+            var body = ps.Where(p => p.IsByRef).Select(p => (Expression)Expression.Assign(p, outs.Any(o => o.Name == p.Name)
+                ? Expression.Constant(outs.First(o => o.Name == p.Name).Value, p.Type) : Expression.Default(p.Type))).ToList();
+            body.Add(Expression.Default(invoke.ReturnType));
+            return Expression.Lambda<T>(Expression.Block(body), ps).Compile();
+        }
+
         public (string Name, XYZPoint Pos) Find(string name)
         {
             var p = Points.Find(q => q.Name == name);
@@ -272,6 +283,21 @@ namespace Surveying.Tests.ImportExport
             Assert.Equal(new[] { "00NM", "10NM", "08TP", "08TP", "08TP" }, lines.Select(l => l.Substring(0, 4)));
             Assert.Equal("P3", lines[2].Substring(4, 16).Trim());
             Assert.Equal("", lines[2].Substring(52, 16).Trim());
+        }
+
+        [Fact]
+        public void MeridianaCst_TpsRowCarriesTheMeasuredPointInEcef()
+        {
+            string file = Path.Combine(dir, "job.cst");
+            var gps = new GPSPosition(Maths.DegreesToRadians(45.5), Maths.DegreesToRadians(9.25), 10);
+            Assert.True(new TMeridianaCST(context, file).Export(() => 1, Job.Gives<TExternal_MeasBookType>(("iTypeMeas", 306)),
+                Job.Never<TExternal_ExportMeasBookGPS>(), Job.Gives<TExternal_ExportMeasBookTPS>(("sPointName", "T1"), ("PointPos", new XYZPoint(1000, 2000, 10, true))),
+                Job.Never<TExternal_ExportMeasBookHIDE>(),
+                (double e, double n, XDouble z, out double lat, out double lon, out double h) => { (lat, lon, h) = e == 1000 && n == 2000 ? (gps.Latitude, gps.Longitude, gps.Height) : (0, 0, 0); return true; }));
+
+            var ecef = MathsTopo.LLH2ECEF(gps);
+            var row = File.ReadAllText(file).Split('\r', '\n').Single(l => l.StartsWith("2|T1|")).Split('|');
+            Assert.Equal(new[] { ecef.X, ecef.Y, ecef.Z }.Select(v => v.ToString("F4", Common.nfs.nfi)), row.Skip(7).Take(3));
         }
     }
 }

@@ -399,7 +399,8 @@ namespace XPAD.ImportExport
                               new TExternal_MeasBookType(Document.Survey.External_MeasBookType),
                               new TExternal_ExportMeasBookGPS(Document.Survey.External_ExportMeasBookGPS),
                               new TExternal_ExportMeasBookTPS(Document.Survey.External_ExportMeasBookTPS),
-                              new TExternal_ExportMeasBookHIDE(Document.Survey.External_ExportMeasBookHIDE));
+                              new TExternal_ExportMeasBookHIDE(Document.Survey.External_ExportMeasBookHIDE),
+                              new TExternal_CalculateLLH(Document.External_CalculateLLH));
           break;
         case 9:
           FileName = Path.ChangeExtension(FileName, StringTable.GetString2(59357));

@@ -175,13 +175,14 @@ namespace XPAD.ImportExport
 
                 TMeridianaCST Exporter = new TMeridianaCST(this, exportPath);
                 Exporter.OnSetProgressBar += new UpdateProgressProc(UpdateProgress.Invoke);
-                // Only measurement-book callbacks are passed, including the HIDE variant. No
-                // points are exported.
+                // Only measurement-book callbacks are passed, including the HIDE variant, with
+                // the grid-to-geographic conversion for TPS points. No points are exported.
                 bool Result = Exporter.Export(new TExternal_MeasBookCount(document.Survey.External_MeasBookCount),
                                               new TExternal_MeasBookType(document.Survey.External_MeasBookType),
                                               new TExternal_ExportMeasBookGPS(document.Survey.External_ExportMeasBookGPS),
                                               new TExternal_ExportMeasBookTPS(document.Survey.External_ExportMeasBookTPS),
-                                              new TExternal_ExportMeasBookHIDE(document.Survey.External_ExportMeasBookHIDE));
+                                              new TExternal_ExportMeasBookHIDE(document.Survey.External_ExportMeasBookHIDE),
+                                              new TExternal_CalculateLLH(document.External_CalculateLLH));
                 Exporter.OnSetProgressBar -= new UpdateProgressProc(UpdateProgress.Invoke);
                 return Result;
             }

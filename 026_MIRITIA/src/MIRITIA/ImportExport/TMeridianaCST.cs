@@ -41,7 +41,7 @@ namespace MIRITIA.ImportExport
         }
 
         public bool Export(TExternal_MeasBookCount MeasBookCountFunc, TExternal_MeasBookType MeasBookTypeFunc, TExternal_ExportMeasBookGPS ExportMeasBookGPSFunc,
-            TExternal_ExportMeasBookTPS ExportMeasBookTPSFunc, TExternal_ExportMeasBookHIDE ExportMeasBookHIDEFunc)
+            TExternal_ExportMeasBookTPS ExportMeasBookTPSFunc, TExternal_ExportMeasBookHIDE ExportMeasBookHIDEFunc, TExternal_CalculateLLH CalculateLLHFunc)
         {
             bool bRet = false;
             m_pMeasBookCountFunc = MeasBookCountFunc;
@@ -50,8 +50,8 @@ namespace MIRITIA.ImportExport
             m_pExportMeasBookTPSFunc = ExportMeasBookTPSFunc;
             m_pExportMeasBookHIDEFunc = ExportMeasBookHIDEFunc;
 
-            // All five delegates must be set, otherwise nothing is written and false is returned.
-            if (m_pMeasBookCountFunc != null && m_pMeasBookTypeFunc != null && m_pExportMeasBookGPSFunc != null && m_pExportMeasBookTPSFunc != null && m_pExportMeasBookHIDEFunc != null)
+            // All six delegates must be set, otherwise nothing is written and false is returned.
+            if (m_pMeasBookCountFunc != null && m_pMeasBookTypeFunc != null && m_pExportMeasBookGPSFunc != null && m_pExportMeasBookTPSFunc != null && m_pExportMeasBookHIDEFunc != null && CalculateLLHFunc != null)
             {
                 StreamWriter sw = new StreamWriter(m_FileName);
                 try
@@ -159,6 +159,9 @@ namespace MIRITIA.ImportExport
                                 m_pExportMeasBookTPSFunc(i, true, out measkey, out sensorKey, out name, out sPointCode, out sStationName, out sJobID, out dHA, out dVA,
                                     out dSlopeDist, out dHP, out dTH, out dPPM, out dTapeHA, out bHide, out bDelete, out dt, out targetXYZ, out XYZpref,
                                     out sInstCode, out sInstName, out sTgtCode, out dSS, out dCS, out dRU, out dRL);
+                                // The TPS record gives only the point's grid position; its geographic
+                                // position, converted to ECEF below, is computed from it.
+                                CalculateLLHFunc(XYZpref.X, XYZpref.Y, XYZpref.Z, out WGSpref.Latitude, out WGSpref.Longitude, out WGSpref.Height);
                                 break;
                             case ImportExport.RECTYPE_FBMEASUREGPS_DISTDIST:
                                 bOffsetLine = true;
