@@ -71,6 +71,11 @@ namespace Surveying.Tests.ImportExport
             return Expression.Lambda<T>(Expression.Block(body), ps).Compile();
         }
 
+        /// <summary>The rows of a report that an exporter keeps in its m_Report field, as lists of cell texts.</summary>
+        public static List<List<string>> Rows(object exporter) =>
+            ((MIRITIA.Report.XPADReport)exporter.GetType().GetField("m_Report", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(exporter))
+                .Data.Pages.SelectMany(pg => pg.Rows).Select(r => r.Cells.Select(c => c.Value?.ToString()).ToList()).ToList();
+
         public (string Name, XYZPoint Pos) Find(string name)
         {
             var p = Points.Find(q => q.Name == name);
@@ -298,6 +303,19 @@ namespace Surveying.Tests.ImportExport
             var ecef = MathsTopo.LLH2ECEF(gps);
             var row = File.ReadAllText(file).Split('\r', '\n').Single(l => l.StartsWith("2|T1|")).Split('|');
             Assert.Equal(new[] { ecef.X, ecef.Y, ecef.Z }.Select(v => v.ToString("F4", Common.nfs.nfi)), row.Skip(7).Take(3));
+        }
+
+        [Fact]
+        public void RtkPolski_EachControlPointRowStartsItsOwnRow()
+        {
+            var job = TwoPoints();
+            var catalogue = new Job().Add("P1", "", 1000.1, 2000.4, 10.5).Add("P2", "", 1010.5, 1990.2, 11.7);
+            var rtk = new TRTKPolski("report.txt", true, "E", "N", "H", Path.Combine(dir, "job.xpd"), null, "", "");
+            Assert.True(rtk.Export("job", "", "", datum => 2, job.Export, catalogue.Export, job.Type, () => 0,
+                Job.Never<TExternal_MeasBookType>(), Job.Never<TExternal_ExportMeasBookGPS>(), Job.Never<TExternal_ExportGetMeasBookGPSExtraData>(), null));
+
+            var named = Job.Rows(rtk).SkipWhile(r => r.FirstOrDefault() != "Nr").Skip(1).Where(r => r.Count > 0).Take(4);
+            Assert.Equal(new[] { "P2:5", "P2:7", "P1:5", "P1:7" }, named.Select(r => r[0] + ":" + r.Count));
         }
     }
 }

@@ -883,6 +883,7 @@ namespace MIRITIA.ImportExport
                                     dX = pTopo.X - pDatum.X;
                                     dY = pTopo.Y - pDatum.Y;
                                     dZ = pTopo.Z.Value - pDatum.Z.Value;
+                                    this.m_Report.AddRow(true, false);
                                     this.m_Report.AddCell(ReportCellDataType.String, sShortName, StyleCell_01, 35, 0, 0, ReportCellBorder.None);
                                     if (this.m_bOrderXY)
                                     {
