@@ -317,5 +317,18 @@ namespace Surveying.Tests.ImportExport
             var named = Job.Rows(rtk).SkipWhile(r => r.FirstOrDefault() != "Nr").Skip(1).Where(r => r.Count > 0).Take(4);
             Assert.Equal(new[] { "P2:5", "P2:7", "P1:5", "P1:7" }, named.Select(r => r[0] + ":" + r.Count));
         }
+
+        [Fact]
+        public void RtkPolskiSud_OffsetPointLeftOfLineAB()
+        {
+            var sud = new TRTKPolskiSUD("report.txt", true, "E", "N", "H", Path.Combine(dir, "job.xpd"), null, "", "");
+            Assert.True(sud.Export("job", DateTime.Now, "", "", "", "", "", "", 0, null, null, null, null, () => 1, Job.Gives<TExternal_MeasBookType>(("iTypeMeas", 304)),
+                Job.Never<TExternal_ExportMeasBookGPS>(), Job.Never<TExternal_ExportGetMeasBookGPSExtraData>(), (id, check) => new ArrayList(),
+                Job.Gives<TExternal_ExportMeasBookHIDE>(("sPointName", "H1"), ("iPosToLineAB", -1), ("PointPos", new XYZPoint(1, 2, 3, true))),
+                Job.Gives<TExportLocalizationExternal>(("sGeoidFile", "")), Job.Gives<TExportCoordinateSystemExternal>(), Job.Gives<TReportStakeoutCountExternal>(),
+                Job.Never<TReportStakeoutDataExternal>(), Job.Never<TExportLocalizationMultiPointsCount>(), Job.Never<TExportLocalizationMultiPointsData>()));
+
+            Assert.Equal("Lewo od AB", Job.Rows(sud).Single(r => r.FirstOrDefault() == "H1")[6]);
+        }
     }
 }

@@ -1513,7 +1513,10 @@ namespace MIRITIA.ImportExport
                 m_Report.AddCell(ReportCellDataType.Number, dDistFromA.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
                 m_Report.AddCell(ReportCellDataType.Number, dDistFromB.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 14, 0, 0, ReportCellBorder.All);
 
-                m_Report.AddCell(ReportCellDataType.String, "Prawo od AB", oStyleNameOrigWith, 24, 0, 0, ReportCellBorder.All);
+                if (iPosToLineAB < 0)
+                    m_Report.AddCell(ReportCellDataType.String, "Lewo od AB", oStyleNameOrigWith, 24, 0, 0, ReportCellBorder.All);
+                else
+                    m_Report.AddCell(ReportCellDataType.String, "Prawo od AB", oStyleNameOrigWith, 24, 0, 0, ReportCellBorder.All);
                 if (m_bOrderXY)
                 {
                     m_Report.AddCell(ReportCellDataType.Number, dX.ToString("F3", Common.nfs.nfi), oStyleNumberOrigWith, 19, 0, 0, ReportCellBorder.All);
