@@ -330,5 +330,12 @@ namespace Surveying.Tests.ImportExport
 
             Assert.Equal("Lewo od AB", Job.Rows(sud).Single(r => r.FirstOrDefault() == "H1")[6]);
         }
+
+        [Fact]
+        public void RtkReport_RecordThatCannotBeReadFailsTheExport()
+        {
+            var export = new XPADImpExp.RTKExport(Path.Combine(dir, "job.xpd"), new MIRITIA.Report.XPADReport(Path.Combine(dir, "rtk.pdf"), "RTK", null), false);
+            Assert.False(export.Export(() => 1, Job.Gives<TExternal_MeasBookType>(("iTypeMeas", 302)), Job.Never<TExternal_ExportMeasBookGPS>(), "E", "N", "H"));
+        }
     }
 }

@@ -96,13 +96,15 @@ namespace XPADImpExp
         }
         /// <summary>
         /// Writes the header first, then the data rows. The three names label the coordinate
-        /// columns in the header only.
+        /// columns in the header only. Returns false when a record cannot be read or a row
+        /// cannot be written; the report is then incomplete.
         /// </summary>
-        public void Export(TExternal_MeasBookCount measCountProc,
+        public bool Export(TExternal_MeasBookCount measCountProc,
                            TExternal_MeasBookType measTypeProc,
                            TExternal_ExportMeasBookGPS exportMeasProc,
                            string sEastName, string sNorthName, string sElevName)
         {
+            bool bRet = false;
             try{
                 WriteHeader(sEastName, sNorthName, sElevName);                
                 TPointHelper helper = new TPointHelper();
@@ -123,9 +125,8 @@ namespace XPADImpExp
                     SessionRMS_E,
                     SessionRMS_N,
                     SessionRMS_H;
-                // Any exception inside the read loop ends reading early without an error reaching
-                // the caller. Whatever was added to the helper up to that point is still written
-                // out.
+                // Any exception inside the read loop ends the export, and false tells the caller
+                // that the report misses the remaining records.
                 try
                 {
                     iTimeInterval = measCountProc();
@@ -179,6 +180,7 @@ namespace XPADImpExp
                     }
                 }catch(Exception)
                 {
+                    return false;
                 }
                 // These are data styles 0 and 1 from SetStyles: the green fill and the style with
                 // no background. Rows alternate between them by point, not by measure.
@@ -293,6 +295,7 @@ namespace XPADImpExp
                     }
                     iRowIndex++;
                 }
+                bRet = true;
             }catch{
             }finally{
                 //Progress
@@ -302,6 +305,7 @@ namespace XPADImpExp
                     OnSetProgressBar(100);
                 }
             }
+            return bRet;
         }
        
         /// <summary>

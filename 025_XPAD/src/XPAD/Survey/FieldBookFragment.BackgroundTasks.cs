@@ -50,7 +50,7 @@ namespace XPAD.Survey
 			bool _withMeasurementTab = Convert.ToBoolean(_params[0].ToString());
 			bool cancelled = false;
 			XPADImpExp.RTKExport _export = new XPADImpExp.RTKExport(surveyConfig.FilePath, report, _withMeasurementTab);
-			_export.Export(
+			bool exported = _export.Export(
 										new TExternal_MeasBookCount(surveyConfig.Survey.External_MeasBookCount),
 										new TExternal_MeasBookType(surveyConfig.Survey.External_MeasBookType),
 										new TExternal_ExportMeasBookGPS(surveyConfig.Survey.External_ExportMeasBookGPS),
@@ -58,8 +58,9 @@ namespace XPAD.Survey
 										surveyConfig.LineStore.CoordinateOptions.NorthName,
 										surveyConfig.LineStore.CoordinateOptions.ElevName
 									);
-			// Nothing sets cancelled, so this always returns true unless Export throws.
-			return !cancelled;
+			// Nothing sets cancelled, so this returns false only when Export fails; the report is
+			// then not saved.
+			return exported && !cancelled;
 		}
 
 		public bool ValidLicense(Context context)
