@@ -219,6 +219,14 @@ namespace XPAD
 				BottomBar.AddButtonWithImage (Resource.Drawable.settings, Strings [Resouces.SETTINGS], Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);
 				BottomBar.AddButtonWithImage (Resource.Drawable.chat, Strings [Resouces.CHAT], Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);
 				BottomBar.AddButton (BottomBarButton.None, Strings[Resouces.CONNECT]);
+			} else if (iPage == XLiveFragment_Chat.PAGE)
+			{
+				BottomBar.Clear ();
+
+				BottomBar.AddButton (BottomBarButton.None);
+				BottomBar.AddButtonWithImage (Resource.Drawable.settings, Strings [Resouces.SETTINGS], Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);
+				BottomBar.AddButtonWithImage (Resource.Drawable.ic_camera, "", Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);
+				BottomBar.AddButtonWithImage (Resource.Drawable.ic_AttachFile, "", Android.Views.ViewStates.Visible, ToolBar.BUTTONS_BALANCE_WITHOUT_BACKGROUND);
 			}
 		}
 
