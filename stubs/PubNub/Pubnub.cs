@@ -1,8 +1,9 @@
 // Stand-in for the PubNub messaging service and its client (PubNubMessaging.Core). No server is
 // reached: a broker shared by every client in this process delivers each published message to the
 // subscribers of its channel on this machine, and keeps the channels' history, presence (the
-// subscribers' session ids) and channel groups. Callbacks run before the call returns, and the
-// replies are JSON text in the forms the callers read.
+// subscribers' session ids) and channel groups. Callbacks run before the call returns (a channel
+// group's listing excepted, which replies on a thread of its own), and the replies are JSON text in
+// the forms the callers read.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -274,15 +275,21 @@ namespace PubNubMessaging.Core
             return true;
         }
 
-        /// <summary>A group that holds no channel does not exist, and its reply has no payload.</summary>
+        /// <summary>
+        /// A group that holds no channel does not exist, and its reply has no payload. The reply
+        /// comes on a thread of its own, as the service's client gives its replies.
+        /// </summary>
         public bool GetChannelsForChannelGroup<T>(string group, Action<T> userCallback, Action<PubnubClientError> errorCallback)
         {
             List<string> list;
             lock (gate) list = groups.TryGetValue(Key(group ?? ""), out var l) ? l.ToList() : null;
-            if (list == null)
-                Reply(userCallback, new { status = 200, service = "channel-registry", error = false });
-            else
-                Reply(userCallback, new { status = 200, payload = new { channels = list, group }, service = "channel-registry", error = false });
+            new System.Threading.Thread(() =>
+            {
+                if (list == null)
+                    Reply(userCallback, new { status = 200, service = "channel-registry", error = false });
+                else
+                    Reply(userCallback, new { status = 200, payload = new { channels = list, group }, service = "channel-registry", error = false });
+            }) { IsBackground = true }.Start();
             return true;
         }
     }
