@@ -369,8 +369,8 @@ namespace MIRITIA.Collaborative
                                 true,
                                 delegate (string result)
                                 {
-                                    bWait = false;
                                     bResult = true;
+                                    bWait = false;
                                     ReturnMsgCallback(result);
                                 },
                                 delegate (PubnubClientError err)
@@ -549,7 +549,6 @@ namespace MIRITIA.Collaborative
                 // copied in order.
                 m_PubNub.GetChannelsForChannelGroup<string>(group, delegate (string result) {
                     PubNubListChannelsGroup channelsGroup = JsonConvert.DeserializeObject<PubNubListChannelsGroup>(result);
-                    bWait = false;
                     if(channelsGroup != null && channelsGroup.payload != null && channelsGroup.payload.channels != null)
                     {
                         foreach (string channel in channelsGroup.payload.channels)
@@ -557,6 +556,7 @@ namespace MIRITIA.Collaborative
                             channels.Add(channel);
                         }
                     }
+                    bWait = false;
                 }, 
                 delegate (PubnubClientError err)
                 {
@@ -583,8 +583,8 @@ namespace MIRITIA.Collaborative
 
                 m_PubNub.GetChannelsForChannelGroup<string>(group, delegate (string result) {
                     PubNubListChannelsGroup channelsGroup = JsonConvert.DeserializeObject<PubNubListChannelsGroup>(result);
-                    bWait = false;
                     bExists = channelsGroup != null && channelsGroup.payload != null;
+                    bWait = false;
                 },
                 delegate (PubnubClientError err)
                 {
@@ -782,7 +782,6 @@ namespace MIRITIA.Collaborative
                     delegate(string result)
                     {
                         PubNubHereNow historyMessages = JsonConvert.DeserializeObject<PubNubHereNow>(result);
-                        bWait = false;
                         if(historyMessages != null && historyMessages.uuids != null)
                         {
                             foreach(string uuid in historyMessages.uuids)
@@ -795,6 +794,7 @@ namespace MIRITIA.Collaborative
                                 }
                             }
                         }
+                        bWait = false;
                     },
                     delegate(PubnubClientError err)
                     {

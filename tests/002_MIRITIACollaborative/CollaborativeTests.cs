@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using MIRITIA.Collaborative;
 using Newtonsoft.Json;
 using Xunit;
@@ -80,16 +81,21 @@ namespace Surveying.Tests.Collaborative
         }
 
         [Fact]
-        public void ChannelGroupExistsOnceAChannelIsAddedToIt()
+        public void ChannelGroupExistsOnceAChannelIsAddedToIt_AndListsAllItsChannels()
         {
             var manager = new PubNubManager();
             manager.Initialization("ana", "A1");
             string group = NewChannel();
+            string[] channels = Enumerable.Range(0, 1000).Select(i => "survey" + i).ToArray();
 
             Assert.False(manager.ChannelGroupExists(group));
-            Assert.True(manager.AddChannelToGroup(group, "chat,survey"));
+            Assert.True(manager.AddChannelToGroup(group, string.Join(",", channels)));
             Assert.True(manager.ChannelGroupExists(group));
-            Assert.Equal(new[] { "chat", "survey" }, manager.GetChannelsForChannelGroup(group));
+            // The listing replies on a thread of its own: each list must be whole when handed back.
+            List<string> listed = null;
+            for (int i = 0; i < 20; i++)
+                Assert.Equal(channels.Length, (listed = manager.GetChannelsForChannelGroup(group)).Count);
+            Assert.Equal(channels, listed);
         }
 
         [Fact]
