@@ -63,7 +63,7 @@ namespace XPAD.TPS
             bool FBack;
             if (FItem.MeasureMode == TPSMeasureMode.tpsHAVA)
             {
-              FBack = false;
+              FBack = true;
               FItem.MeasureMode = TPSMeasureMode.tpsHAVAD;
               double FDist = MIRITIA.Core.Maths.Distance2D(StationPoint.X, StationPoint.Y, FOldP1.X, FOldP1.Y);
               FItem.SlopeDist.IsValue = true;
@@ -75,7 +75,7 @@ namespace XPAD.TPS
             }
             else
             {
-              FBack = true;
+              FBack = false;
             }
             if (FItem.CalcCoordinate(StationContext.SurveyConfig.AverageElevation, StationContext.SurveyConfig.ScaleFactor))
             {
