@@ -273,9 +273,9 @@ namespace XPAD.TPS
                     AFBM.FreeStationUseV = false;
                     Measures.Add(AFBM);
                     bool LCurrentIsFirstLoad = ApplyFreeStationResult(true, true);
-                    // The closing prompt is considered only when the third or fourth measure
-                    // arrives.
-                    if ((Measures.Count == 3) || (Measures.Count == 4)) {
+                    // Outside free mode the count picks the prompt for the next measure; in free
+                    // mode the closing check runs when the third or fourth measure arrives.
+                    if ((SetupMode != TPSSetupMode.Free) || (Measures.Count == 3) || (Measures.Count == 4)) {
                         ValidateMeasureCount();
                     }
 
