@@ -206,13 +206,13 @@ namespace XPAD.TPS
 			_eX = view.FindViewById<PanelDistanceInput>(Resource.Id.edTxCoordE);
 			_eZ = view.FindViewById<PanelDistanceInput>(Resource.Id.edTxCoordH);
 			_eY.EditComponent.DistanceType = _activity.StationContext.LineStore.Units.Units;
-			// The two plan coordinates take their decimal digits from the angular precision. The
+			// The two plan coordinates take their decimal digits from the coordinate precision. The
 			// elevation and instrument height use the distance precision.
-			_eY.EditComponent.DecDigits = (int)_activity.StationContext.LineStore.Precision.AngleDecimals;
+			_eY.EditComponent.DecDigits = (int)_activity.StationContext.LineStore.Precision.CoordDecimals;
 			_eY.Enabled = true;
 			
 			_eX.EditComponent.DistanceType = _activity.StationContext.LineStore.Units.Units;
-			_eX.EditComponent.DecDigits = (int)_activity.StationContext.LineStore.Precision.AngleDecimals;
+			_eX.EditComponent.DecDigits = (int)_activity.StationContext.LineStore.Precision.CoordDecimals;
 			_eX.Enabled = true;
 			
 			_eZ.EditComponent.DistanceType = _activity.StationContext.LineStore.Units.Units;;
