@@ -197,10 +197,10 @@ namespace XPAD.TPS
                         ComputeSightAngles(StationPoint, APoint.PointPosition, AzimuthCorrection, out LAngleH, out LAngleV);
 
                         bool LIsPolling = Instrument.PollingActive();
-                        // Polling is stopped before turning and restored in finally only if it was
-                        // running before, so a failed positioning call does not leave the previous
-                        // polling state changed.
+                        // Polling is stopped before turning and restored when the positioning task
+                        // ends (the task runs on its own thread), only if it was running before.
                         Instrument.StopPolling();
+                        ProgressDialogTaskCompleteProc LRestorePolling = delegate (bool ADone) { if (LIsPolling) { Instrument.StartPolling(); } };
 
                         try {
 
@@ -210,7 +210,7 @@ namespace XPAD.TPS
                             // the parameter count.
                             if (LAngleV.IsValue) {
                                 WaitingDialogTask LTask = new WaitingDialogTask(this, AppBar.Title, Labels[8],
-                                    new WaitingDialogTaskMainProc(RunPositioningTask), null);
+                                    new WaitingDialogTaskMainProc(RunPositioningTask), LRestorePolling);
 
                                 // Angles cross the task boundary as strings, so they are formatted
                                 // and later parsed with the app's coordinate format; both sides
@@ -219,14 +219,16 @@ namespace XPAD.TPS
                                     new Java.Lang.String(LAngleV.Value.ToString("n", Common.nfs.nfi)));
                             } else {
                                 WaitingDialogTask LTask = new WaitingDialogTask(this, AppBar.Title, Labels[9],
-                                    new WaitingDialogTaskMainProc(RunPositioningTask), null);
+                                    new WaitingDialogTaskMainProc(RunPositioningTask), LRestorePolling);
 
                                 LTask.Execute(new Java.Lang.String(LAngleH.ToString("n", Common.nfs.nfi)));
                             }
-                        } finally {
+                        } catch {
+                            // No completion runs when the task cannot be created or started.
                             if (LIsPolling) {
                                 Instrument.StartPolling();
                             }
+                            throw;
                         }
                     }
 
