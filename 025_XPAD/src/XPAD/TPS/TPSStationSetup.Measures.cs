@@ -213,15 +213,15 @@ namespace XPAD.TPS
                                     new WaitingDialogTaskMainProc(RunPositioningTask), LRestorePolling);
 
                                 // Angles cross the task boundary as strings, so they are formatted
-                                // and later parsed with the app's coordinate format; both sides
-                                // must use matching formats.
-                                LTask.Execute(new Java.Lang.String(LAngleH.ToString("n", Common.nfs.nfi)),
-                                    new Java.Lang.String(LAngleV.Value.ToString("n", Common.nfs.nfi)));
+                                // in full (round-trip) and later parsed with the app's number
+                                // format; both sides must use matching formats.
+                                LTask.Execute(new Java.Lang.String(LAngleH.ToString("R", Common.nfs.nfi)),
+                                    new Java.Lang.String(LAngleV.Value.ToString("R", Common.nfs.nfi)));
                             } else {
                                 WaitingDialogTask LTask = new WaitingDialogTask(this, AppBar.Title, Labels[9],
                                     new WaitingDialogTaskMainProc(RunPositioningTask), LRestorePolling);
 
-                                LTask.Execute(new Java.Lang.String(LAngleH.ToString("n", Common.nfs.nfi)));
+                                LTask.Execute(new Java.Lang.String(LAngleH.ToString("R", Common.nfs.nfi)));
                             }
                         } catch {
                             // No completion runs when the task cannot be created or started.
