@@ -100,7 +100,8 @@ namespace XPAD.TPS
 
         void OnRemoveMeasureResult(DialogButton AButton, object Sender) {
 
-            if (AButton == DialogButton.Ok) {
+            // The checks accept with Ok or Yes when no prompt is needed; the tolerance prompt answers Yes.
+            if ((AButton == DialogButton.Ok) || (AButton == DialogButton.Yes)) {
                 if (Sender is FieldbookMeasureTPS) {
                     FieldbookMeasureTPS LFBM = (FieldbookMeasureTPS)Sender;
                     
@@ -112,7 +113,8 @@ namespace XPAD.TPS
 
         void OnClearMeasuresConfirmed(DialogButton AButton, object Sender) {
 
-            if (AButton == DialogButton.Ok) {
+            // The checks accept with Ok or Yes when no prompt is needed; the tolerance prompt answers Yes.
+            if ((AButton == DialogButton.Ok) || (AButton == DialogButton.Yes)) {
                 if (Sender is FieldbookMeasureTPS) {
                     FieldbookMeasureTPS LFBM = (FieldbookMeasureTPS)Sender;
                     // Temporary measures are cleared before the station point is added again with
