@@ -147,29 +147,32 @@ namespace XPAD.TPS
                     // Polling is stopped so it cannot talk to the instrument while the positioning
                     // task sends commands to it.
                     Instrument.StopPolling();
+                    // The task runs on its own thread, so polling is restarted when it completes,
+                    // and only if it was active beforehand.
+                    ProgressDialogTaskCompleteProc restorePolling = delegate (bool done) { if ((activePolling)) Instrument.StartPolling(); };
                     try
                     {
                         // With no valid elevation only the horizontal angle is passed, and the
                         // task gets one argument instead of two.
                         if (ElevAngle.IsValue)
                         {
-                            WaitingDialogTask wdt = new WaitingDialogTask(this, AppBar.Title, Labels[ResourceIds.GetInt(291353)], new WaitingDialogTaskMainProc(RunPositioningTask), null);
+                            WaitingDialogTask wdt = new WaitingDialogTask(this, AppBar.Title, Labels[ResourceIds.GetInt(291353)], new WaitingDialogTaskMainProc(RunPositioningTask), restorePolling);
                             // Angles are passed as strings in a fixed format taken from the string
                             // table, so RunPositioningTask has to parse them with the same format.
                             wdt.Execute(new Java.Lang.String(HorizAngle.ToString(StringTable.GetString2(15477))), new Java.Lang.String(ElevAngle.Value.ToString(StringTable.GetString2(15477))));
                         }
                         else
                         {
-                            WaitingDialogTask wdt = new WaitingDialogTask(this, AppBar.Title, Labels[ResourceIds.GetInt(291369)], new WaitingDialogTaskMainProc(RunPositioningTask), null);
+                            WaitingDialogTask wdt = new WaitingDialogTask(this, AppBar.Title, Labels[ResourceIds.GetInt(291369)], new WaitingDialogTaskMainProc(RunPositioningTask), restorePolling);
                             wdt.Execute(new Java.Lang.String(HorizAngle.ToString(StringTable.GetString2(15477))));
                         }
                     }
-                    finally
+                    catch
                     {
-                        // This runs in finally, so the polling state seen before aiming is
-                        // restored even when creating or starting the task throws. Polling is
-                        // restarted only if it was active beforehand.
+                        // When creating or starting the task throws, no completion will run, so
+                        // the polling state seen before aiming is restored here.
                         if ((activePolling)) Instrument.StartPolling();
+                        throw;
                     }
                 }
             }
