@@ -92,18 +92,18 @@ namespace XPAD.TPS
                         // order setting.
                         if (StationContext.LineStore.CoordinateOptions.CoordOrderXY)
                         {
-                            heading += Common.CR + StationContext.LineStore.CoordinateOptions.EastName + StringTable.GetString2(435) + StationContext.LineStore.FormatAngle(EastDelta.Value) + StringTable.GetString2(2669) + StationContext.LineStore.FormatAngle(StationContext.SurveyConfig.DistanceTolerance) + StringTable.GetString2(2681) + Common.CR;
-                            heading += StationContext.LineStore.CoordinateOptions.NorthName + StringTable.GetString2(435) + StationContext.LineStore.FormatAngle(NorthDelta.Value) + StringTable.GetString2(2669) + StationContext.LineStore.FormatAngle(StationContext.SurveyConfig.DistanceTolerance) + StringTable.GetString2(2681);
+                            heading += Common.CR + StationContext.LineStore.CoordinateOptions.EastName + StringTable.GetString2(435) + StationContext.LineStore.FormatDistance(EastDelta.Value) + StringTable.GetString2(2669) + StationContext.LineStore.FormatDistance(StationContext.SurveyConfig.DistanceTolerance) + StringTable.GetString2(2681) + Common.CR;
+                            heading += StationContext.LineStore.CoordinateOptions.NorthName + StringTable.GetString2(435) + StationContext.LineStore.FormatDistance(NorthDelta.Value) + StringTable.GetString2(2669) + StationContext.LineStore.FormatDistance(StationContext.SurveyConfig.DistanceTolerance) + StringTable.GetString2(2681);
                         }
                         else
                         {
-                            heading += Common.CR + StationContext.LineStore.CoordinateOptions.NorthName + StringTable.GetString2(435) + StationContext.LineStore.FormatAngle(NorthDelta.Value) + StringTable.GetString2(2669) + StationContext.LineStore.FormatAngle(StationContext.SurveyConfig.DistanceTolerance) + StringTable.GetString2(2681) + Common.CR;
-                            heading += StationContext.LineStore.CoordinateOptions.EastName + StringTable.GetString2(435) + StationContext.LineStore.FormatAngle(EastDelta.Value) + StringTable.GetString2(2669) + StationContext.LineStore.FormatAngle(StationContext.SurveyConfig.DistanceTolerance) + StringTable.GetString2(2681);
+                            heading += Common.CR + StationContext.LineStore.CoordinateOptions.NorthName + StringTable.GetString2(435) + StationContext.LineStore.FormatDistance(NorthDelta.Value) + StringTable.GetString2(2669) + StationContext.LineStore.FormatDistance(StationContext.SurveyConfig.DistanceTolerance) + StringTable.GetString2(2681) + Common.CR;
+                            heading += StationContext.LineStore.CoordinateOptions.EastName + StringTable.GetString2(435) + StationContext.LineStore.FormatDistance(EastDelta.Value) + StringTable.GetString2(2669) + StationContext.LineStore.FormatDistance(StationContext.SurveyConfig.DistanceTolerance) + StringTable.GetString2(2681);
                         }
                     }
                     if (ElevDelta.IsValue == true && ElevDelta.Value > StationContext.SurveyConfig.ElevTolerance)
                     {
-                        heading += Common.CR + StationContext.LineStore.CoordinateOptions.ElevName + StringTable.GetString2(435) + StationContext.LineStore.FormatHeight(ElevDelta.Value) + StringTable.GetString2(2669) + StationContext.LineStore.FormatAngle(StationContext.SurveyConfig.ElevTolerance) + StringTable.GetString2(2681);
+                        heading += Common.CR + StationContext.LineStore.CoordinateOptions.ElevName + StringTable.GetString2(435) + StationContext.LineStore.FormatHeight(ElevDelta.Value) + StringTable.GetString2(2669) + StationContext.LineStore.FormatHeight(StationContext.SurveyConfig.ElevTolerance) + StringTable.GetString2(2681);
                     }
                     // The warning asks yes or no, and the reply goes to the same handler that is
                     // called directly when everything is within tolerance.
