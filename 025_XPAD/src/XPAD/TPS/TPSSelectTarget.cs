@@ -192,8 +192,8 @@ namespace XPAD.TPS
 				if (e.Position < prismas.Count)
 				{
 					// Grid positions are fixed by the insertion order in Init: 0-2 favourite
-					// prisms, 3 360° reflector, 4 mini prism, 5 the MA_20 target (set as Sigma
-					// here), 6 laser pointer, 7 target template, 8 target height. Reordering Init
+					// prisms, 3 360° reflector, 4 mini prism, 5 the MA_20 target, 6 laser pointer,
+					// 7 target template, 8 target height. Reordering Init
 					// means changing every position test below.
 					ButtonGridItem item = prismas[e.Position];
 					if (modoConfig)
@@ -265,7 +265,7 @@ namespace XPAD.TPS
 							}
 						}
 
-						estacion.SetReflectorType(TPSReflectorType.Sigma);
+						estacion.SetReflectorType(TPSReflectorType.MA_20);
 						RellenarRespuesta();
 						return;
 					}
