@@ -196,8 +196,17 @@ namespace XPAD.TPS
         }
         void okClick()
         {
+            // The chosen position is stored as its prism type, the inverse of the mapping in
+            // initGui; any other position is the custom prism.
+            int position = cboTargetType.ComboComponent.SelectedItemPosition;
+            if (position == ResourceIds.GetInt(281465)) instrumentProfile.TargetIR.PrismType = (TPSPrismType)ResourceIds.GetInt(281461);
+            else if (position == ResourceIds.GetInt(281473)) instrumentProfile.TargetIR.PrismType = (TPSPrismType)ResourceIds.GetInt(281469);
+            else if (position == ResourceIds.GetInt(281481)) instrumentProfile.TargetIR.PrismType = (TPSPrismType)ResourceIds.GetInt(281477);
+            else if (position == ResourceIds.GetInt(281489)) instrumentProfile.TargetIR.PrismType = (TPSPrismType)ResourceIds.GetInt(281485);
+            else if (position == ResourceIds.GetInt(281497)) instrumentProfile.TargetIR.PrismType = (TPSPrismType)ResourceIds.GetInt(281493);
+            else instrumentProfile.TargetIR.PrismType = TPSPrismType.Custom;
             // The IR constants are saved only when the editable position is selected; presets are
-            // never written back, so the profile keeps its previous IR values for those.
+            // never written back, so the profile keeps its previous IR constants for those.
             if (cboTargetType.ComboComponent.SelectedItemPosition == ResourceIds.GetInt(281617))
             {
                 // Values are narrowed to float when stored, so digits beyond float precision are
